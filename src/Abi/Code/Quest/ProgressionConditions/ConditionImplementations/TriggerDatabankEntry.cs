@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class TriggerDatabankEntry : ProgressionCondition
+{
+    [SerializeField]
+    public DatabankEntryData databankEntry = null;
+
+
+    public override string name => "Trigger Databank Entry";
+
+    public override bool Evaluate(List<ProgressionCondition> otherConditions)
+    {
+
+        // Return true if the condition has already been completed to prevent the databank entry from being logged multiple times
+        if (progress.completed)
+            return true;
+
+        // Logs the entry directly instead of unlocking it, so its unlocked state is ignored.
+        TerminalManager.IL.LogDatabankData(databankEntry);
+
+        return true;
+
+    }
+
+    public override bool showProgressBar => false;
+
+    public override float Progress(List<ProgressionCondition> otherConditions)
+    {
+        return 0;
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class TriggerSignal : ProgressionCondition
+{
+    [SerializeField]
+    public NarrativeEntryData signalEntry;
+
+    public override string name => "Trigger Signal";
+
+    public override bool Evaluate(List<ProgressionCondition> otherConditions)
+    {
+        if (progress.completed)
+            return true;
+
+        if (MapDataCore.IL.signalData == null)
+            Debug.LogError("DATA DOES NOT EXIST (???) Signal is unlocked already. Self-healing.");
+        TerminalManager.IL.LogSignalData(signalEntry);
+
+        return true;
+
+    }
+
+    public override bool showProgressBar => false;
+
+    public override float Progress(List<ProgressionCondition> otherConditions)
+    {
+        return 0;
+    }
+}

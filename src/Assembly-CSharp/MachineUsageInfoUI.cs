@@ -1,0 +1,22 @@
+using System.Runtime.CompilerServices;
+using TMPro;
+using UnityEngine;
+
+public class MachineUsageInfoUI : MonoBehaviour
+{
+	[SerializeField]
+	public InventoryResourceSlotUI machineInfoUI;
+
+	[SerializeField]
+	public TextMeshProUGUI powerUseInfo;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Set(PowerNetwork.UsageBreakdownEntry entry)
+	{
+		if (entry.HasValue)
+		{
+			machineInfoUI.SetupSingle(entry.machine);
+			powerUseInfo.text = PowerNetwork.FormatPower(entry.power);
+		}
+	}
+}

@@ -1,0 +1,401 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using TMPro;
+using Techtonica;
+using Techtonica.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+
+public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
+{
+	public enum SmelterInventoryIndices
+	{
+		NONE = -2,
+		Player = -1,
+		Output = 0,
+		Input = 1,
+		Fuel = 2
+	}
+
+	public InventoryUI inputInventoryUI;
+
+	public InventoryUI fuelInventoryUI;
+
+	public InventoryUI outputInventoryUI;
+
+	public InventoryUI playerInventoryUI;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI progressPercentText;
+
+	[SerializeField]
+	public UITransformFiller progressBarFill;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI fuelLeftPercentText;
+
+	[SerializeField]
+	public UITransformFiller fuelLeftBarFill;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI selectedInfoText;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI producingText;
+
+	[Space(10f)]
+	[SerializeField]
+	public CanvasGroup fuelMask;
+
+	[Space(10f)]
+	[SerializeField]
+	public GrayedOutInventoryItem fuelGrayedOut;
+
+	[SerializeField]
+	public List<GrayedOutInventoryItem> inputGrayedOut;
+
+	[SerializeField]
+	public GrayedOutInventoryItem outputGrayedOut;
+
+	[Header("Button Prompts")]
+	[SerializeField]
+	public ControllerInventoryButtonPrompts controllerButtonPrompts;
+
+	[SerializeField]
+	public MKBInventoryButtonPrompts mkbButtonPrompts;
+
+	public List<int> _cachedSingleEntryList;
+
+	public SmelterInventoryIndices currentInventoryIndex
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			switch (controllingInventoryIndex)
+			{
+			case -1:
+				return SmelterInventoryIndices.Player;
+			case 0:
+				return SmelterInventoryIndices.Output;
+			case 1:
+				return SmelterInventoryIndices.Input;
+			case 2:
+				return SmelterInventoryIndices.Fuel;
+			default:
+				return SmelterInventoryIndices.NONE;
+			}
+		}
+	}
+
+	public ResourceStack selectedStack
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			switch (currentInventoryIndex)
+			{
+			case SmelterInventoryIndices.Player:
+				return playerInventoryUI.selectedStack;
+			case SmelterInventoryIndices.Output:
+				return outputInventoryUI.selectedStack;
+			case SmelterInventoryIndices.Input:
+				return inputInventoryUI.selectedStack;
+			case SmelterInventoryIndices.Fuel:
+				return fuelInventoryUI.selectedStack;
+			default:
+				return ResourceStack.EMPTY;
+			}
+		}
+	}
+
+	public InventoryResourceSlotUI selectedSlot
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			switch (currentInventoryIndex)
+			{
+			case SmelterInventoryIndices.Player:
+				return playerInventoryUI.selectedSlot;
+			case SmelterInventoryIndices.Output:
+				return outputInventoryUI.selectedSlot;
+			case SmelterInventoryIndices.Input:
+				return inputInventoryUI.selectedSlot;
+			case SmelterInventoryIndices.Fuel:
+				return fuelInventoryUI.selectedSlot;
+			default:
+				return null;
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override MachineTypeEnum GetMachineEnumType()
+	{
+		return MachineTypeEnum.Smelter;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateProgressBars()
+	{
+		if (scopeInst.hasPower)
+		{
+			progressBarFill.normalizedScale = scopeInst.currentProgress;
+			progressPercentText.text = $"{scopeInst.currentProgress * 100f:0.0}%";
+			fuelLeftBarFill.normalizedScale = scopeInst.currentFuelProgress;
+			fuelLeftPercentText.text = $"{scopeInst.currentFuelProgress * 100f:0.0}%";
+		}
+		else
+		{
+			progressBarFill.normalizedScale = 0f;
+			progressPercentText.text = "0.0%";
+			fuelLeftBarFill.normalizedScale = 0f;
+			fuelLeftPercentText.text = "0.0%";
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ProcessJoystick()
+	{
+		if (scopeInst.Exists())
+		{
+			selectedInfoText.text = selectedSlot.GetFacilitatorInfoText();
+		}
+		else
+		{
+			selectedInfoText.text = "";
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ProcessButtonPresses()
+	{
+		switch (currentButtonPressed)
+		{
+		case ECommand.SortChestItems:
+			playerInventoryUI.SetAndExecuteSortCommand(GameDefines.GetVanillaDisplayName(273));
+			break;
+		case ECommand.Sort:
+			playerInventoryUI.SetAndExecuteSortCommand(GameDefines.GetVanillaDisplayName(272));
+			break;
+		}
+		switch (currentButtonRelease)
+		{
+		case ECommand.SimpleAction:
+			inventoryController.HandleStackButton(isAlt: false);
+			break;
+		case ECommand.CancelAction:
+			inventoryController.HandleStackButton(isAlt: true);
+			break;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Init()
+	{
+		base.Init();
+		int num = 0;
+		for (int i = 0; i < scopeInst.definition.outputCount; i++)
+		{
+			outputInventoryUI.inventory[num].SetupEmpty(null);
+			num++;
+		}
+		for (int j = 0; j < 9 - scopeInst.definition.outputCount - scopeInst.definition.inputCount; j++)
+		{
+			outputInventoryUI.inventory[num].SetupEmpty(null);
+			num++;
+		}
+		num = 0;
+		for (int k = 0; k < scopeInst.definition.inputCount; k++)
+		{
+			inputInventoryUI.inventory[num].SetupEmpty(null);
+			inputGrayedOut[num].Set(scopeInst.GetInput(k));
+			num++;
+		}
+		for (int l = 0; l < 9 - scopeInst.definition.inputCount; l++)
+		{
+			inputInventoryUI.inventory[num].SetupEmpty(null);
+			num++;
+		}
+		fuelInventoryUI.inventory[0].SetupEmpty(null);
+		fuelGrayedOut.Set(scopeInst.fuelReceptacle);
+		playerInventoryUI.Init(Player.instance);
+		outputInventoryUI.selectionIndex = 0;
+		inputInventoryUI.selectionIndex = 0;
+		fuelInventoryUI.selectionIndex = 0;
+		playerInventoryUI.selectionIndex = 0;
+		selectedInfoText.text = "";
+		_cachedSingleEntryList = new List<int>();
+		_cachedSingleEntryList.Add(0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Open(in MachineInstanceRef<SmelterInstance> smelter)
+	{
+		base.Open(in smelter);
+		SoftRefresh();
+		fuelInventoryUI.controllable = true;
+		fuelInventoryUI.onGainedFocus();
+		playerInventoryUI.controllable = false;
+		playerInventoryUI.onLostFocus();
+		Hologlobe.instance.CloseHologlobe(force: true);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Refresh(bool hardRefresh = false)
+	{
+		if (scopeInst.Exists())
+		{
+			machineTypeText.text = Get(scopeInst.definition.machineTypeEnum);
+			if (hardRefresh)
+			{
+				GameDefines.SetRecipeInfoText(inputInventoryUI.inventory[0], scopeInst.definition);
+				GameDefines.SetRecipeInfoText(fuelInventoryUI.inventory[0], scopeInst.fuelReceptacle);
+			}
+			List<int> selectedItemIds = GameDefines.GetSelectedItemIds(scopeInst.GetInputs());
+			int num = 0;
+			int num2 = 0;
+			while (num2 < inputInventoryUI.inventory.Length)
+			{
+				if (num2 >= scopeInst.definition.inputCount)
+				{
+					num++;
+					inputInventoryUI.inventory[num2].SetupEmpty(SmelterFilter);
+				}
+				else if (hardRefresh)
+				{
+					inputInventoryUI.inventory[num2].SetupSingle(selectedItemIds[num2], SmelterFilter);
+				}
+				else if (inputInventoryUI.inventory[num2].IsEmpty())
+				{
+					num++;
+				}
+				else
+				{
+					inputInventoryUI.inventory[num2].SetupEmpty(SmelterFilter);
+				}
+				num2++;
+			}
+			for (int i = 0; i < scopeInst.definition.inputCount; i++)
+			{
+				GrayedOutInventoryItem grayedOutInventoryItem = inputGrayedOut[i];
+				GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(selectedItemIds[i]);
+				grayedOutInventoryItem.icon.sprite = resourceInfo.icon;
+				grayedOutInventoryItem.SetSimple(resourceInfo.displayName);
+			}
+			List<int> selectedItemIds2 = GameDefines.GetSelectedItemIds(scopeInst.GetOutputs());
+			int num3 = 0;
+			int num4 = 0;
+			while (num4 < outputInventoryUI.inventory.Length)
+			{
+				if (num4 >= scopeInst.definition.outputCount)
+				{
+					num3++;
+					outputInventoryUI.inventory[num4].SetupEmpty(SmelterFilter);
+				}
+				else if (hardRefresh)
+				{
+					outputInventoryUI.inventory[num4].SetupSingle(selectedItemIds2[num4], SmelterFilter);
+				}
+				else if (outputInventoryUI.inventory[num4].IsEmpty())
+				{
+					num3++;
+				}
+				else
+				{
+					outputInventoryUI.inventory[num4].SetupEmpty(SmelterFilter);
+				}
+				num4++;
+			}
+			for (int j = 0; j < scopeInst.definition.outputCount; j++)
+			{
+				GameDefines.ResourceData resourceInfo2 = GameDefines.GetResourceInfo(selectedItemIds2[j]);
+				outputGrayedOut.icon.sprite = resourceInfo2.icon;
+				outputGrayedOut.SetSimple(resourceInfo2.displayName);
+			}
+		}
+		else
+		{
+			Close();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool SmelterFilter(int resId)
+	{
+		bool num = scopeInst.GetInput(0).id == resId;
+		bool flag = scopeInst.fuelReceptacle.isFilled && scopeInst.fuelReceptacle.meta.id == resId;
+		bool flag2 = false;
+		for (int i = 1; i < scopeInst.definition.inputCount; i++)
+		{
+			if (scopeInst.GetInput(i).id == resId)
+			{
+				flag2 = true;
+			}
+		}
+		if (!num && !flag)
+		{
+			return !flag2;
+		}
+		return true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void ProcessInput()
+	{
+		Refresh();
+		ProcessButtonPresses();
+		ProcessJoystick();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void SoftRefresh()
+	{
+		if (scopeInst.selfRef.TryGet(out var inst))
+		{
+			machineNumberText.text = $"#{inst.idx}";
+			GameDefines.SetRecipeInfoText(inputInventoryUI.inventory[0], inst.definition);
+			GameDefines.SetRecipeInfoText(fuelInventoryUI.inventory[0], inst.fuelReceptacle);
+			GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(inst.fuelReceptacle.meta.id);
+			fuelInventoryUI.inventory[0].icon.sprite = resourceInfo.icon;
+			fuelInventoryUI.inventory[0].SetSimple(resourceInfo.displayName);
+			bool num = !inst.IsOutputFull() && !inst.definition.metalFunction;
+			fuelMask.alpha = ((!num) ? 1f : 0f);
+			fuelInventoryUI.controllable = num;
+			if (Hologlobe.instance.currentState != 0 || EventSystem.current.currentSelectedGameObject != null)
+			{
+				Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
+			}
+			else
+			{
+				controllerButtonPrompts.Matches(base.eventTracker, invertOrder: false, updateContent: true);
+				Techtonica.UI.ButtonPrompts.instance.SwapTo(base.eventTracker, controllerButtonPrompts);
+				Techtonica.UI.ButtonPrompts.instance.DisplayButtonPrompts();
+			}
+		}
+		else
+		{
+			Close();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnOpen()
+	{
+		Techtonica.UI.ButtonPrompts.instance.SwapTo(base.eventTracker, controllerButtonPrompts);
+		Techtonica.UI.ButtonPrompts.instance.DisplayButtonPrompts();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnClose(bool closeCarouselUI = true)
+	{
+		base.OnClose(closeCarouselUI);
+		Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
+	}
+}

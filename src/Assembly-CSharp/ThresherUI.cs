@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using TMPro;
+using Techtonica;
+using Techtonica.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
+{
+	public enum ThresherInventoryIndices
+	{
+		NONE = -2,
+		Player,
+		Output,
+		Input
+	}
+
+	public InventoryUI playerInventoryUI;
+
+	public InventoryGridUI inputInventoryUI;
+
+	[Space(10f)]
+	[SerializeField]
+	public UITransformFiller progressBarFill;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI selectedInfoText;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI producingText;
+
+	[Header("Button Prompts")]
+	[SerializeField]
+	public ControllerInventoryButtonPrompts controllerButtonPrompts;
+
+	[SerializeField]
+	public MKBInventoryButtonPrompts mkbInventoryButtonPrompts;
+
+	public ResourceStack selectedStack
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			if (inputInventoryUI.selectionIndex == -1)
+			{
+				return ResourceStack.EMPTY;
+			}
+			return inputInventoryUI.inventory[inputInventoryUI.selectionIndex].itemStack;
+		}
+	}
+
+	public InventoryResourceSlotUI selectedSlot
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			if (inputInventoryUI.selectionIndex == -1)
+			{
+				return null;
+			}
+			return inputInventoryUI.inventory[inputInventoryUI.selectionIndex];
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override MachineTypeEnum GetMachineEnumType()
+	{
+		return MachineTypeEnum.Thresher;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void ProcessInput()
+	{
+		Refresh();
+		ProcessButtonPresses();
+		ProcessJoystick();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void SoftRefresh()
+	{
+		if (scopeInst.selfRef.TryGet(out var inst))
+		{
+			machineNumberText.text = $"#{inst.idx}";
+			if (Hologlobe.instance.currentState != 0 || EventSystem.current.currentSelectedGameObject != null)
+			{
+				Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
+			}
+			else
+			{
+				controllerButtonPrompts.Matches(base.eventTracker, invertOrder: false, updateContent: true);
+				Techtonica.UI.ButtonPrompts.instance.SwapTo(base.eventTracker, controllerButtonPrompts);
+				Techtonica.UI.ButtonPrompts.instance.DisplayButtonPrompts();
+			}
+		}
+		else
+		{
+			Close();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnClose(bool closeCarouselUI = true)
+	{
+		base.OnClose(closeCarouselUI);
+		Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnOpen()
+	{
+		Techtonica.UI.ButtonPrompts.instance.SwapTo(base.eventTracker, controllerButtonPrompts);
+		Techtonica.UI.ButtonPrompts.instance.DisplayButtonPrompts();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ProcessButtonPresses()
+	{
+		switch (currentButtonPressed)
+		{
+		case ECommand.SortChestItems:
+			playerInventoryUI.SetAndExecuteSortCommand(GameDefines.GetVanillaDisplayName(273));
+			break;
+		case ECommand.Sort:
+			playerInventoryUI.SetAndExecuteSortCommand(GameDefines.GetVanillaDisplayName(272));
+			break;
+		}
+		switch (currentButtonRelease)
+		{
+		case ECommand.SimpleAction:
+			inventoryController.HandleStackButton(isAlt: false);
+			break;
+		case ECommand.CancelAction:
+			inventoryController.HandleStackButton(isAlt: true);
+			break;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ProcessJoystick()
+	{
+		if (scopeInst.Exists())
+		{
+			selectedInfoText.text = selectedSlot.GetFacilitatorInfoText();
+		}
+		else
+		{
+			selectedInfoText.text = "";
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Init()
+	{
+		GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(GameDefines.GetItemId(ResourceInfo.Iron));
+		for (int i = 0; i < scopeInst.definition.outputCount; i++)
+		{
+			inputInventoryUI.inventory[i].SetupEmptyWithText("Hood", resourceInfo.icon, null);
+		}
+		for (int j = scopeInst.definition.outputCount; j < inputInventoryUI.inventory.Length; j++)
+		{
+			inputInventoryUI.inventory[j].SetupEmptyWithText("", null, null);
+		}
+		playerInventoryUI.Init(Player.instance);
+		inputInventoryUI.selectionIndex = 0;
+		playerInventoryUI.selectionIndex = 0;
+		selectedInfoText.text = "";
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Open(in MachineInstanceRef<ThresherInstance> thresher)
+	{
+		base.Open(in thresher);
+		SoftRefresh();
+		inputInventoryUI.controllable = false;
+		inputInventoryUI.onLostFocus();
+		playerInventoryUI.controllable = false;
+		playerInventoryUI.onLostFocus();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Refresh(bool hardRefresh = false)
+	{
+		if (scopeInst.Exists())
+		{
+			machineTypeText.text = Get(scopeInst.definition.machineTypeEnum);
+			List<int> selectedItemIds = GameDefines.GetSelectedItemIds(scopeInst.mInventory.mFilters);
+			int num = 0;
+			int num2 = 0;
+			while (num2 < inputInventoryUI.inventory.Length)
+			{
+				if (num2 >= 9 - scopeInst.definition.outputCount)
+				{
+					num++;
+					inputInventoryUI.inventory[num2].SetupEmpty(ThresherFilter);
+				}
+				else if (hardRefresh)
+				{
+					inputInventoryUI.inventory[num2].SetupSingle(selectedItemIds[num2], ThresherFilter);
+				}
+				else if (inputInventoryUI.inventory[num2].IsEmpty())
+				{
+					num++;
+				}
+				else
+				{
+					inputInventoryUI.inventory[num2].SetupEmpty(ThresherFilter);
+				}
+				num2++;
+			}
+		}
+		else
+		{
+			Close();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool ThresherFilter(int resId)
+	{
+		if (!scopeInst.mInventory.IsEmpty())
+		{
+			return scopeInst.mInventory.mFilters[0].id == resId;
+		}
+		return true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateProgressBars()
+	{
+		if (scopeInst.hasPower)
+		{
+			progressBarFill.normalizedScale = scopeInst.currentProgress;
+		}
+		else
+		{
+			progressBarFill.normalizedScale = 0f;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Set()
+	{
+		machineTypeText.text = Get(scopeInst.definition.machineTypeEnum);
+	}
+}

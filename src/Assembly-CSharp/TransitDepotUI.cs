@@ -1,0 +1,480 @@
+using System.Linq;
+using System.Runtime.CompilerServices;
+using TMPro;
+using Techtonica;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
+{
+	public enum TransitDepotInventoryIndices
+	{
+		NONE = -2,
+		Player = -1,
+		Input = 0,
+		Output = 1
+	}
+
+	[Header("Inventories")]
+	[SerializeField]
+	public CanvasGroup outputInventoryCanvasGroup;
+
+	[SerializeField]
+	public CanvasGroup inputInventoryCanvasGroup;
+
+	public InventoryUI inputInventoryUI;
+
+	public InventoryUI playerInventoryUI;
+
+	public InventoryUI outputInventoryUI;
+
+	[Header("Info Slots")]
+	[SerializeField]
+	public TransitSystemResourceSlotUI[] unpackingSlots;
+
+	[SerializeField]
+	public TransitSystemResourceSlotUI[] packingSlots;
+
+	[SerializeField]
+	public TransitSystemResourceSlotUI[] arrivingSlots;
+
+	[Header("UI Elements")]
+	[SerializeField]
+	public TextMeshProUGUI packingTimeText;
+
+	[SerializeField]
+	public TextMeshProUGUI capacityText;
+
+	[SerializeField]
+	public TextMeshProUGUI etaText;
+
+	[SerializeField]
+	public TextMeshProUGUI inputInventoryCountText;
+
+	[SerializeField]
+	public TextMeshProUGUI outputInventoryCountText;
+
+	[SerializeField]
+	public TextMeshProUGUI speedText;
+
+	[SerializeField]
+	public TextMeshProUGUI stateText;
+
+	[SerializeField]
+	public TextMeshProUGUI spikeEnergyAvailableText;
+
+	[SerializeField]
+	public TextMeshProUGUI spikeEnergyRequiredText;
+
+	[SerializeField]
+	public CanvasGroup needPowerPrompt;
+
+	[Space(10f)]
+	[SerializeField]
+	public ActiveStatus status;
+
+	[SerializeField]
+	public NameInputField nameInputField;
+
+	[Space(10f)]
+	[SerializeField]
+	public TextMeshProUGUI selectedInfoText;
+
+	[Header("Button Prompts")]
+	[SerializeField]
+	public ControllerInventoryButtonPrompts controllerButtonPrompts;
+
+	[SerializeField]
+	public MKBInventoryButtonPrompts mkbButtonPrompts;
+
+	[Space(10f)]
+	[SerializeField]
+	public ButtonPromptUI sortInventoryBP;
+
+	[SerializeField]
+	public ButtonPromptUI sortChestBP;
+
+	[Space(10f)]
+	[SerializeField]
+	public ButtonPromptUI grabDropStackBP;
+
+	[SerializeField]
+	public ButtonPromptUI grabDrop1BP;
+
+	[Space(10f)]
+	[SerializeField]
+	public GameObject[] nextStationBPs;
+
+	public bool _isMenuSwap;
+
+	public GenericMachineInstanceRef accessedDepotRef;
+
+	public bool canInteractWithInventories
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			GenericMachineInstanceRef genericMachineInstanceRef = accessedDepotRef;
+			if (!genericMachineInstanceRef.exists)
+			{
+				return false;
+			}
+			return genericMachineInstanceRef.instType.IsOneOf(MachineTypeEnum.TransitDepot, MachineTypeEnum.TransitPole);
+		}
+	}
+
+	public ResourceStack selectedStack
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			switch (controllingInventoryIndex)
+			{
+			case -1:
+				return playerInventoryUI.selectedStack;
+			case 0:
+				return inputInventoryUI.selectedStack;
+			case 1:
+				return outputInventoryUI.selectedStack;
+			default:
+				return ResourceStack.EMPTY;
+			}
+		}
+	}
+
+	public InventoryResourceSlotUI selectedSlot
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			switch (controllingInventoryIndex)
+			{
+			case -1:
+				return playerInventoryUI.selectedSlot;
+			case 0:
+				return inputInventoryUI.selectedSlot;
+			case 1:
+				return outputInventoryUI.selectedSlot;
+			default:
+				return null;
+			}
+		}
+	}
+
+	public InventoryGridUI outputInventoryGridUI
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return (InventoryGridUI)outputInventoryUI;
+		}
+	}
+
+	public InventoryGridUI inputInventoryGridUI
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return (InventoryGridUI)inputInventoryUI;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Start()
+	{
+		base.Start();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override MachineTypeEnum GetMachineEnumType()
+	{
+		return MachineTypeEnum.TransitDepot;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Init()
+	{
+		base.Init();
+		for (int i = 0; i < unpackingSlots.Length; i++)
+		{
+			unpackingSlots[i].SetData(isVisible: false, 0, 0);
+			packingSlots[i].SetData(isVisible: false, 0, 0);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Refresh(bool hardRefresh = false)
+	{
+		if (!scopeInst.Exists())
+		{
+			Close();
+			return;
+		}
+		if (hardRefresh)
+		{
+			playerInventoryUI.Init(Player.instance);
+			inputInventoryUI.Init(scopeInst.mInventory.mStorage, GameDefines.GetSelectedItemIds(scopeInst.mInventory.mFilters), acceptAny: false);
+			outputInventoryUI.Init(scopeInst.mOutputInventory.mStorage, GameDefines.GetSelectedItemIds(scopeInst.mOutputInventory.mFilters), acceptAny: true);
+			machineTypeText.text = scopeInst.definition.machineName;
+			SetPlayerName(scopeInst);
+		}
+		status.SetState(scopeInst.batches, scopeInst.localHexes.First().provider);
+		unpackingSlots[0].SetandRefresh(scopeInst.formula);
+		nameInputField.interactor.canInteract = canInteractWithInventories;
+		controllerButtonPrompts.Matches(base.eventTracker, invertOrder: false, updateContent: true);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetPlayerName(TransitDepotInstance inst)
+	{
+		nameInputField.Init(canInteractWithInventories, inst.customName, delegate(string val)
+		{
+			SetDepotName(val);
+		});
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RefreshButtonPrompts()
+	{
+		if (Hologlobe.instance.currentState != 0 || EventSystem.current.currentSelectedGameObject != null)
+		{
+			Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
+		}
+		else
+		{
+			controllerButtonPrompts.Matches(base.eventTracker, invertOrder: false, updateContent: true);
+			Techtonica.UI.ButtonPrompts.instance.SwapTo(base.eventTracker, controllerButtonPrompts);
+			Techtonica.UI.ButtonPrompts.instance.DisplayButtonPrompts();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void SoftRefresh()
+	{
+		if (!accessedDepotRef.exists)
+		{
+			SwapDepotFocus(scopeInst.selfRef);
+			return;
+		}
+		if (!scopeInst.Exists())
+		{
+			Close();
+			return;
+		}
+		machineNumberText.text = $"#{scopeInst.idx}";
+		RefreshButtonPrompts();
+		inputInventoryUI.controllable = canInteractWithInventories;
+		for (int i = 0; i < nextStationBPs.Length; i++)
+		{
+			nextStationBPs[i].SetActive(canInteractWithInventories);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void HardRefresh()
+	{
+		if (!scopeInst.Exists())
+		{
+			Close();
+			return;
+		}
+		machineTypeText.text = DisplayNameOr(scopeInst.definition.machineName);
+		SetPlayerName(scopeInst);
+		_isMenuSwap = true;
+		playerInventoryUI.Init(Player.instance);
+		inputInventoryUI.Init(scopeInst.mInventory, GameDefines.GetSelectedItemIds(scopeInst.mInventory.mFilters), acceptAny: false);
+		outputInventoryUI.Init(scopeInst.mOutputInventory, null, acceptAny: true);
+		_isMenuSwap = false;
+		SetOrClearBatchLoadSlots(scopeInst, scopeInst.wagons.front(), ref arrivingSlots);
+		CircularSubArray<TransitBatchInstance> batches = scopeInst.batches;
+		TransitBatchInstance value = null;
+		if (!batches.empty)
+		{
+			foreach (TransitBatchInstance item in batches)
+			{
+				if (!item.hasRoute)
+				{
+					value = item;
+					break;
+				}
+			}
+		}
+		if (value != null)
+		{
+			unpackingSlots[0].SetData(isVisible: true, value.meta.type, value.sent);
+		}
+		else
+		{
+			ClearSlots(ref unpackingSlots);
+		}
+		if (scopeInst.sendingBatch.mPacked != null)
+		{
+			SetOrClearBatchLoadSlots(scopeInst, ref scopeInst.sendingBatch, ref packingSlots);
+		}
+		else
+		{
+			ClearSlots(ref packingSlots);
+		}
+		status.SetState(scopeInst.batches, scopeInst.localHexes.First().provider);
+		nextStationBPs = new GameObject[2] { grabDropStackBP.gameObject, grabDrop1BP.gameObject };
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Open(in MachineInstanceRef<TransitDepotInstance> newMachine, in GenericMachineInstanceRef accessMachine)
+	{
+		accessedDepotRef = accessMachine;
+		Open(in newMachine);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Open(in MachineInstanceRef<TransitDepotInstance> newMachine)
+	{
+		if (_isOpen)
+		{
+			Close();
+		}
+		base.Open(in newMachine);
+		accessedDepotRef = newMachine;
+		OpenInventories();
+		inputInventoryUI.selectionIndex = 0;
+		inputInventoryUI.controllable = canInteractWithInventories;
+		outputInventoryUI.selectionIndex = 0;
+		outputInventoryUI.controllable = false;
+		playerInventoryUI.selectionIndex = 0;
+		playerInventoryUI.onSelected.AddListener(delegate
+		{
+			mkbButtonPrompts.SetGroup(0, scopeInst.definition.machineTypeEnum);
+		});
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnClose(bool closeCarouselUI = true)
+	{
+		base.OnClose(closeCarouselUI);
+		Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetOrClearBatchLoadSlots(in TransitDepotInstance inst, int batchIndex, ref TransitSystemResourceSlotUI[] slots, int numRemaining = -1, int numProcessed = 0)
+	{
+		if (batchIndex != -1 && inst.batches.Count > batchIndex)
+		{
+			SetOrClearBatchLoadSlots(inst, ref inst.batches[batchIndex], ref slots, numRemaining, numProcessed);
+		}
+		else
+		{
+			ClearSlots(ref slots);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ClearSlots(ref TransitSystemResourceSlotUI[] slots)
+	{
+		for (int i = 0; i < slots.Length; i++)
+		{
+			slots[i].SetData(isVisible: false, 0, 0);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetOrClearBatchLoadSlots(in TransitDepotInstance inst, ref TransitBatchInstance batch, ref TransitSystemResourceSlotUI[] slots, int numRemaining = -1, int numProcessed = 0)
+	{
+		if (batch.hasData)
+		{
+			int num = 0;
+			while (num < slots.Length)
+			{
+				int loadType = ((num < batch.inventory.mStorage.Length) ? batch.inventory.mStorage[num] : 0);
+				slots[num].SetData(isVisible: true, loadType, (batch.mPacked == null) ? numProcessed : inst.inventoryCapacity, (batch.routeIndex >= 0) ? (numRemaining - numProcessed) : inst.inventoryCapacity);
+				num++;
+			}
+		}
+		else
+		{
+			ClearSlots(ref slots);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetSelectedSlotText()
+	{
+		if (selectedSlot == null)
+		{
+			selectedInfoText.text = "";
+		}
+		else if (Player.instance.navigation.Total.enabled)
+		{
+			selectedInfoText.text = selectedSlot.GetInfoText();
+		}
+		else
+		{
+			selectedInfoText.text = selectedSlot.GetWiringInfoText();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void ProcessInput()
+	{
+		Refresh();
+		ProcessButtons();
+		ProcessJoystick();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ProcessJoystick()
+	{
+		SetSelectedSlotText();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ProcessButtons()
+	{
+		switch (currentButtonPressed)
+		{
+		case ECommand.SortChestItems:
+			playerInventoryUI.SetAndExecuteSortCommand(GameDefines.GetVanillaDisplayName(273));
+			break;
+		case ECommand.Sort:
+			playerInventoryUI.SetAndExecuteSortCommand(GameDefines.GetVanillaDisplayName(272));
+			break;
+		}
+		switch (currentButtonRelease)
+		{
+		case ECommand.SimpleAction:
+			inventoryController.HandleStackButton(isAlt: false);
+			break;
+		case ECommand.CancelAction:
+			inventoryController.HandleStackButton(isAlt: true);
+			break;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SwapDepotFocus(in MachineInstanceRef<TransitDepotInstance> newDepotFocus)
+	{
+		inputInventoryUI.controllable = false;
+		outputInventoryUI.controllable = false;
+		mkbButtonPrompts.SetGroup(0, scopeInst.definition.machineTypeEnum);
+		RunOnClose();
+		accessedDepotRef = newDepotFocus;
+		HardRefresh();
+		inputInventoryUI.onLostFocus();
+		outputInventoryUI.onLostFocus();
+		playerInventoryUI.onLostFocus();
+		RefreshMachineScreenLocation();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetDepotName(string setName)
+	{
+		if (scopeInst.Exists())
+		{
+			TransitDepotInstance transitDepotInstance = scopeInst.selfRef.instance;
+			transitDepotInstance.customName = setName;
+			uint teamId = MachineManager.inst.GetTeamId(transitDepotInstance.selfRef);
+			UpdateNameMessage updateNameMessage = new UpdateNameMessage();
+			updateNameMessage.Init(scopeInst.idx, setName, teamId);
+			SendMessage(updateNameMessage);
+		}
+	}
+}

@@ -1,0 +1,387 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Rewired;
+using UnityEngine.UI;
+using RootMotion.FinalIK;
+
+public partial class PlayerInteraction : MonoBehaviour
+{
+    public enum TakeResourceMode
+    {
+        None,
+        MachineMultiCollect,
+        FrobbableMultiGather
+    }
+
+    [SerializeField] public float _interactionRange;
+
+    [Space(10)]
+    [SerializeField] public GameObject takeResourcesBox;
+    [SerializeField] public float takeResourcesRange;
+    [SerializeField] public LayerMask defaultMask;
+    [SerializeField] public LayerMask buildableMask;
+
+    public TakeResourceMode currentTakeResourceMode = TakeResourceMode.None;
+    [NonSerialized] public bool wasUsingTakeResourcesBox;
+    public Vector3 takeResourcesBoxOrigin;
+    public GenericMachineInstanceRef takeResourcesBoxOriginGridObj;
+    public Bounds _takeResourcesBounds;
+    public List<IMachineInstanceRef> targetTakeResourceSources = new List<IMachineInstanceRef>();
+
+    public ResourceInfo lastResourceTypeTaken;
+    [NonSerialized] public int resourcesTakenStreak = 0;
+    public const float STREAK_DURATION = 1f;
+    public float lastTimeResourceTaken;
+    public float lastTimeFrobbableTaken;
+    public const float MULTI_GATHER_COOLDOWN_TIME = 0.25f;
+    public IInteractable targetInteractable;
+    [NonSerialized] public GenericMachineInstanceRef targetResourceTakeable;
+    public GenericMachineInstanceRef targetMachineRef;
+    public GenericMachineInstanceRef lastInspectedMachineRef;
+    public GenericMachineInstanceRef lastInspectedPowerableMachineRef;
+
+    public Transform DEBUG_testHitObj;
+
+    public float interactionRange { get { return _interactionRange; } }
+    public bool usingTakeResourcesBox { get { return takeResourcesBox.activeSelf; } }
+    public Bounds takeResourcesBounds { get { return _takeResourcesBounds; } }
+
+    public bool cancelTakeResources = false;
+
+    public const string TOK_INTERACT = "Interact";
+    public const string TOK_INSPECT = "Inspect";
+    public const string TOK_GATHER = "Gather";
+    public const string TOK_PICKUP = "Pickup";
+    public const string TOK_DETONATE = "Detonate";
+
+    public GenericMachineInstanceRef GetLastInspectedPowerableMachine()
+    {
+        if (lastInspectedMachineRef.isNull)
+            return lastInspectedPowerableMachineRef;
+
+        if (lastInspectedMachineRef.machineInstance is IPowerableMachine)
+            return lastInspectedMachineRef;
+        else
+            return lastInspectedPowerableMachineRef;
+    }
+
+    public void OnEnable()
+    {
+        takeResourcesBox.SetActive(false);
+    }
+
+    public void Start()
+    {
+        _manager.ui.UpdateTakeResourceModeText(PlayerInteraction.TakeResourceMode.None);
+    }
+
+    public void LateUpdate()
+    {
+        ProcessInput();
+    }
+
+    public void ProcessInput()
+    {
+        UpdateRaycastTarget();
+        UpdateTakeResourcesBox();
+        UpdateUI();
+
+        hasOutlineOn = false;
+
+        bool toggledMachineOutlinesOnH = _playerInput.GetButtonUp("ToggleMachineOutlinesOn");
+        if (toggledMachineOutlinesOnH && !hasOutlineOn)
+        {
+            if (playerInspector.machineHit != null && playerInspector.machineHit.machineInstance != null)
+                playerInspector.machineHit.machineInstance.UpdateOutline(true);
+            hasOutlineOn = true;
+        }
+        bool toggledMachineOutlinesOffH = _playerInput.GetButtonUp("ToggleMachineOutlinesOff");
+        if (toggledMachineOutlinesOffH )
+        {
+            if (playerInspector.machineHit != null && playerInspector.machineHit.machineInstance != null)
+                playerInspector.machineHit.machineInstance.UpdateOutline(false);
+        }
+    }
+
+    public GenericMachineInstanceRef GetTargetResourceTakeable()
+    {
+        if (targetInteractable != null)
+            return null;
+
+        if (targetMachineRef != null && targetMachineRef.machineInstance != null)
+        {
+            if (targetMachineRef.machineInstance is IResourceTakeable)
+            {
+                return targetMachineRef;
+            }
+        }
+        return null;
+    }
+
+    public bool hasOutlineOn = false;
+    public IInteractable GetTargetInteractable()
+    {
+        if (targetMachineRef != null && targetMachineRef.machineInstance != null)
+        {
+            if (targetMachineRef.machineInstance is IInteractable)
+            {
+                return targetMachineRef.machineInstance as IInteractable;
+            }
+        }
+        return null;
+    }
+
+    public void UpdateRaycastTarget()
+    {
+        RaycastHit hit;
+
+        int mask = defaultMask;
+        if (usingTakeResourcesBox)
+            mask = buildableMask;
+
+        if (Physics.Raycast(_manager.camControl.mainCam.transform.position, _manager.camControl.mainCam.transform.forward, out hit, 10000, mask))
+        {
+            targetMachineRef = CheckForInteraction<GenericMachineInstanceRef>(hit, takeResourcesRange);
+
+            // record instances for inspection
+            if (targetMachineRef != null && targetMachineRef.machineInstance != null)
+            {
+                playerInspector._machineHit = targetMachineRef;
+                lastInspectedMachineRef = targetMachineRef;
+                if (targetMachineRef.machineInstance.isPowered || targetMachineRef.machineInstance is IPowerSupplierMachine)
+                    lastInspectedPowerableMachineRef = targetMachineRef;
+            }
+            else
+            {
+                playerInspector._machineHit = null;
+            }
+
+            // record other hits
+            playerInspector._destructibleHit = CheckForNoRangeLimitInteraction<DestructibleData>(hit);
+            playerInspector._scannableHit = CheckForNoRangeLimitInteraction<ScannableData>(hit);
+
+            targetInteractable = GetTargetInteractable();
+            targetResourceTakeable = GetTargetResourceTakeable();
+        }
+        else
+        {
+            targetMachineRef = null;
+            playerInspector._machineHit = null;
+            playerInspector._destructibleHit = null;
+            playerInspector._scannableHit = null;
+            targetInteractable = null;
+        }
+
+        return;
+    }
+
+    public T CheckForInteraction<T>(RaycastHit hit, float interactionRange)
+    {
+        float sqDist = (_manager.player.transform.position - hit.point).sqrMagnitude;
+        if (sqDist > interactionRange * interactionRange)
+            return default(T);
+
+        return CheckForNoRangeLimitInteraction<T>(hit);
+    }
+
+    public void RecordStreak(ResourceInfo ri, int count = 1)
+    {
+        if (Time.time < lastTimeResourceTaken + STREAK_DURATION)
+            resourcesTakenStreak += count;
+        else
+            resourcesTakenStreak = count;
+
+        lastResourceTypeTaken = ri;
+    }
+
+    public void UpdateUI()
+    {
+        if (targetResourceTakeable != null && targetResourceTakeable.machineInstance != null && targetResourceTakeable.machineInstance is IResourceTakeable)
+        {
+            List<ResourceStack> topResources = GetTopResources(2, out bool showMoreText);
+            string promptText = "";
+            foreach(ResourceStack topResource in topResources)
+            {
+                promptText += "Take " + topResource.resourceInfo.resName;
+                if (topResource != topResources[topResources.Count-1] || showMoreText)
+                    promptText += "\n";
+            }
+            if (showMoreText)
+                promptText += "...";
+            _manager.ui.UpdateActionPromptText(TOK_GATHER, promptText);
+            _manager.ui.UpdateInteractionPromptText(TOK_INTERACT, "");
+        }
+        else if (targetInteractable != null)
+        {
+            _manager.ui.UpdateInteractionPromptText(TOK_INTERACT, targetInteractable.GetActionText());
+            _manager.ui.UpdateActionPromptText(TOK_GATHER, "");
+        }
+        else
+        {
+            if (resourcesTakenStreak <= 0)
+            {
+                _manager.ui.UpdateActionPromptText(TOK_GATHER, "");
+            }
+            _manager.ui.UpdateInteractionPromptText(TOK_INTERACT, "");
+        }
+    }
+
+    public void UpdateMachineTakeResourcesBox(Vector3 targetPos)
+    {
+        currentTakeResourceMode = TakeResourceMode.MachineMultiCollect;
+        wasUsingTakeResourcesBox = true;
+
+        Vector3 machinePos = targetPos;
+
+        takeResourcesBoxOrigin = machinePos;
+        targetTakeResourceSources.Clear();
+
+        machinePos.y = (Mathf.FloorToInt(machinePos.y / 0.5f) * 0.5f);
+        takeResourcesBox.transform.position = machinePos;
+
+        _takeResourcesBounds = new Bounds(machinePos, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange));
+
+        foreach (IMachineInstanceRef machineInstanceRef in _manager.buildMachine.pendingBuildables)
+        {
+            if (machineInstanceRef.machineInstance is not IResourceProvider)
+                continue;
+
+            bool isWithinBounds = _takeResourcesBounds.Intersects(machineInstanceRef.machineInstance.collisionBounds);
+            if (isWithinBounds)
+            {
+                targetTakeResourceSources.Add(machineInstanceRef);
+            }
+        }
+
+        foreach (IMachineInstanceRef machineInstanceRef in _manager.buildMachine.builtBuildables)
+        {
+            if (machineInstanceRef.machineInstance is not IResourceProvider) 
+                continue;
+
+            bool isResourceProvider = machineInstanceRef.machineInstance is IResourceProvider;
+            bool isWithinBounds = _takeResourcesBounds.Intersects(machineInstanceRef.machineInstance.collisionBounds);
+            bool isWithinProviderRange = isResourceProvider && CheckForResourcesInProviderBounds(machineInstanceRef, out List<ResourceStack> stacks);
+            if (isWithinBounds || isWithinProviderRange)
+            {
+                targetTakeResourceSources.Add(machineInstanceRef);
+            }
+        }
+
+        // Then buildable conveyor miners (special case)
+        foreach (ConveyorMiner miner in _manager.conveyorMiner.GetAllConveyorMiners())
+        {
+            if (!miner.gridObj.conveyorMineInstanceRef.controller.isCollecting)
+                continue;
+
+            if (_takeResourcesBounds.Intersects(miner.gridObj.collisionBounds))
+            {
+                targetTakeResourceSources.Add(miner.gridObj.conveyorMineInstanceRef);
+            }
+        }
+    }
+
+    public void UpdateTakeResourcesBox()
+    {
+        if (currentTakeResourceMode == TakeResourceMode.MachineMultiCollect)
+        {
+            // Machine mode
+            if (usingTakeResourcesBox)
+            {
+                if (raycastHitHitSomething)
+                {
+                    wasUsingTakeResourcesBox = true;
+                    targetTakeResourcesPos = raycastPosition;
+                }
+                takeResourcesBox.transform.position = Vector3.Lerp(takeResourcesBox.transform.position, targetTakeResourcesPos, Time.deltaTime * 8f);
+                takeResourcesBox.transform.rotation = Quaternion.Lerp(takeResourcesBox.transform.rotation, Quaternion.Euler(0f, _manager.playerMover.transform.rotation.eulerAngles.y, 0f), Time.deltaTime * 8f);
+                Collider[] hitColliders = Physics.OverlapBox(takeResourcesBox.transform.position, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange), takeResourcesBox.transform.rotation, buildableMask);
+                foreach (Collider col in hitColliders)
+                {
+                    Transform curTrans = col.transform;
+                    while (curTrans != null)
+                    {
+                        if (_manager.buildMachine.hoverMachineGO == null)
+                            break;
+
+                        if (curTrans.gameObject == _manager.buildMachine.hoverMachineGO)
+                        {
+                            cancelTakeResources = false;
+                            _takeResourcesBounds = new Bounds(takeResourcesBox.transform.position, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange));
+                            break;
+                        }
+
+                        // if we didn't enter the break; then we didn't hit a valid target
+                        // keep iterating in case we hit an object within the parent hierarchy of a valid target!
+                        curTrans = curTrans.parent;
+                    }
+
+                    if (curTrans == null)
+                    {
+                        cancelTakeResources = true;
+                        break;
+                    }
+                }
+            }
+            else
+            {
+                takeResourcesBoxOriginGridObj = targetResourceTakeable;
+                UpdateMachineTakeResourcesBox(targetResourceTakeable.machineInstance.collisionBounds.center);
+                wasUsingTakeResourcesBox = false;
+            }
+        }
+        else if (currentTakeResourceMode == TakeResourceMode.FrobbableMultiGather)
+        {
+            if (raycastHitHitSomething
+                && _manager.voxel.GetShapeMaterial(raycastPosition + (raycastHitNormal * -0.5f), false) == VoxReader.VoxelandKit_blue)
+            {
+                currentTakeResourceMode = TakeResourceMode.FrobbableMultiGather;
+                wasUsingTakeResourcesBox = true;
+                targetTakeResourcesPos = raycastPosition;
+                takeResourcesBox.transform.position = Vector3.Lerp(takeResourcesBox.transform.position, targetTakeResourcesPos, Time.deltaTime * 8f);
+                takeResourcesBox.transform.rotation = Quaternion.Lerp(takeResourcesBox.transform.rotation, Quaternion.Euler(0f, _manager.playerMover.transform.rotation.eulerAngles.y, 0f), Time.deltaTime * 8f);
+                _takeResourcesBounds = new Bounds(takeResourcesBox.transform.position, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange));
+            }
+            else
+            {
+                currentTakeResourceMode = TakeResourceMode.None;
+                lastTimeFrobbableTaken -= MULTI_GATHER_COOLDOWN_TIME;
+            }
+        }
+    }
+
+    #region Resource Collection
+    public List<ResourceStack> GetAllResourcesToTake()
+    {
+        List<ResourceStack> resourcesToTake = new List<ResourceStack>();
+        foreach (IMachineInstanceRef iMiRef in targetTakeResourceSources)
+        {
+            var resProvider = iMiRef.machineInstance as IResourceProvider;
+            if (resProvider.resourceProcessorState == null || resProvider.resourceProcessorState.Count <= 0)
+                continue;
+
+            foreach (int rId in resProvider.resourceProcessorState.GetCurrentlyHeldResources())
+            {
+                var resStack = iMiRef.machineInstance.resourceProcessorState.returnStored[rId];
+                var resMaxStack = iMiRef.machineInstance.resourceProcessorState.returnStoredMax[rId];
+                if (resStack < resMaxStack)
+                    resourcesToTake.Add(resStack);
+            }
+        }
+        return resourcesToTake;
+    }
+
+    public List<ResourceStack> GetTopResources(int numTopPlaces, out bool showMoreText)
+    {
+        List<ResourceStack> holder = GetAllResourcesToTake();
+        holder.Sort((x, y) => y.resourceCount.CompareTo(x.resourceCount));
+        if (holder.Count > numTopPlaces)
+        {
+            showMoreText = true;
+            return holder.GetRange(0, numTopPlaces);
+        }
+        showMoreText = false;
+        return holder;
+    }
+    #endregion
+}

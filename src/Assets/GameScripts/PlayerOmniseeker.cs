@@ -1,0 +1,763 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+using Voxeland5;
+using PropStreaming;
+using NaughtyAttributes;
+using LitJson;
+
+public partial class PlayerOmniseeker : MonoBehaviour
+{
+    public enum SeekType
+    {
+        Voxels,
+        Buildables,
+        Props
+    }
+
+    [Serializable]
+    public partial class SeekInfo : IEquatable<SeekInfo>
+    {
+        public int frequency;
+        public SeekType seekType;
+        public List<int> ids;
+        public int associatedResId;
+        public Sprite sprite;
+    }
+
+    public partial struct ChunkCacheSeekData
+    {
+        public int chunkIndex;
+        public int lastCached;
+        public Dictionary<int, HashSet<Vector3Int>> resourceCoordLookup;
+        public Dictionary<int, HashSet<Vector3Int>> propCoordLookup;
+        public Dictionary<int, HashSet<Vector3Int>> buildableCoordLookup;
+        public Dictionary<int, HashSet<Vector3>> resourceDiscoverableCoords;
+        public Dictionary<int, HashSet<Vector3>> propDiscoverableCoords;
+        public Dictionary<int, HashSet<Vector3>> buildableDiscoverableCoords;
+    }
+
+    public partial class ChunkToProcess : IEquatable<ChunkToProcess>
+    {
+        public int chunkIndex;
+        public Vector3Int position;
+    }
+
+    [SerializeField] public ResourceRadarInfo info;
+    public int targetFrequency = 0;
+    public int currentStepIndex = 0;
+    [SerializeField, ReadOnly] public float maxDotProduct;
+    [SerializeField, ReadOnly] public float maxRangeSquared;
+
+    public int currentStepValue { get => info.steps[currentStepIndex]; }
+
+    public SeekInfo targetSeekInfo;
+
+    public Dictionary<int, int> cacheLookup = new Dictionary<int, int>(); // chunkId -> cachedIndex
+    public List<ChunkCacheSeekData> cachedChunkData = new List<ChunkCacheSeekData>();
+    public const int MAX_NUMBER_CACHED_CHUNKS = 30;
+    public HashSet<int> chunksInRange = new HashSet<int>();
+    public List<ChunkToProcess> chunksToProcess = new List<ChunkToProcess>();
+    public Matrix3<byte> matData;
+    public bool processingChunk = false;
+
+    [Header("Discoverables")]
+    [SerializeField] public Material discoverableIconMaterial;
+    public HashSet<SeekInfo> discoverableProps = new HashSet<SeekInfo>();
+    public HashSet<SeekInfo> discoverableBuildables = new HashSet<SeekInfo>();
+    public HashSet<SeekInfo> discoverableFreqs = new HashSet<SeekInfo>();
+    public HashSet<SeekInfo> seekableProps = new HashSet<SeekInfo>();
+    public HashSet<SeekInfo> seekableBuildables = new HashSet<SeekInfo>();
+    public HashSet<SeekInfo> seekableFreqs = new HashSet<SeekInfo>();
+
+    public Mesh quadMesh;
+    public float leftJoystickStartTime;
+    public Direction_4Way lastRightStickDirection;
+
+    public OmniseekerUI hud { get { return _manager.uiManager.omniseekerUI; } }
+    
+    public Vector3 camPos { get { return _manager.camControl.mainCam.transform.position; } }
+    public Vector3 camFwd { get { return _manager.camControl.mainCam.transform.forward; } }
+
+    public bool isOn = false;
+    public void TurnOff()
+    {
+        isOn = false;
+
+        axisWithinThreshold = false;
+
+        foreach (SeekInfo seekInfo in seekableProps)
+        {
+            HashSet<Vector3Int> propCoordsToSeek = SeekProps(seekInfo, chunksInRange);
+        }
+        foreach (SeekInfo seekInfo in seekableBuildables)
+        {
+            HashSet<Vector3Int> buildableCoordsToSeek = SeekBuildables(seekInfo, chunksInRange);
+        }
+        foreach (SeekInfo seekInfo in seekableFreqs)
+        {
+            HashSet<Vector3Int> voxelCoordsToSeek = SeekVoxels(seekInfo, chunksInRange);
+        }
+
+        hud.OnOffSprite.color = hud.offColor;
+        hud.Clear();
+    }
+
+    public void TurnOn()
+    {
+        isOn = true;
+        hud.OnOffSprite.color = hud.onColor;
+        GetSeekables();
+        Seek();
+    }
+
+    #region Initialization
+    public void GetDiscoverables()
+    {
+        discoverableBuildables.Clear();
+        discoverableProps.Clear();
+        List<MachineData> machines = _manager.buildMachine.machineInfo.machineData;
+        for (int i = 0; i < machines.Count; i++)
+        {
+            MachineData machine = machines[i];
+            if ((machine.machineLayer == _manager.omniseeker.info.heatAndMechanicalMachineAssetId
+               || machine.machineLayer == _manager.omniseeker.info.electricMachineAssetId)
+               && machine.machineState == MachineData.MachineBuiltState.IsNotBuilt
+               && machine.machinesNet.machinesOfType.Count > 0)
+            {
+                discoverableBuildables.Add(new SeekInfo(PlayerOmniseeker.SeekType.Buildables, machine.assetId, new List<int>() { machine.assetId }));
+            }
+            else if (machine.machineLayer == _manager.omniseeker.info.electricAndFibrousPartsAssetId
+               && machine.machineState == MachineData.MachineBuiltState.IsNotBuilt
+               && machine.machinesNet.machinesOfType.Count > 0)
+            {
+                discoverableBuildables.Add(new SeekInfo(PlayerOmniseeker.SeekType.Buildables, machine.assetId, new List<int>() { machine.assetId }));
+
+                if (machine.resourceInfo.resName.Contains("Solar") && solarPanelId == null)
+                {
+                    solarPanelId = new SeekInfo(PlayerOmniseeker.SeekType.Buildables, machine.assetId, new List<int>() { machine.assetId });
+                }
+            }
+        }
+        PropManager propManager = _manager.propSpawn.propManager;
+        for (int i = 0; i < propManager.prefabEntries.Count; i++)
+        {
+            PropManager.PrefabEntry prefabEntry = propManager.prefabEntries[i];
+            if (SeekableImpl.IsOre(prefabEntry.assetId))
+            {
+                discoverableProps.Add(new SeekInfo(PlayerOmniseeker.SeekType.Props, prefabEntry.assetId, SeekableImpl.GetDstrEntryIds(propManager, prefabEntry)));
+            }
+        }
+        discoverableFreqs.Clear();
+    }
+
+    public void GetSeekables()
+    {
+        seekableProps.Clear();
+        seekableBuildables.Clear();
+        seekableFreqs.Clear();
+
+        foreach (SeekInfo seekInfo in discoverableProps)
+        {
+            if (hud.selectedPropIds.Contains(seekInfo.ids[0]))
+            {
+                HashSet<Vector3Int> freqCoordLookupList = SeekProps(seekInfo, chunksInRange);
+                seekableProps.Add(seekInfo);
+            }
+        }
+        foreach (SeekInfo seekInfo in discoverableBuildables)
+        {
+            if (hud.selectedBuildableIds.Contains(seekInfo.associatedResId))
+            {
+                HashSet<Vector3Int> freqCoordLookupList = SeekBuildables(seekInfo, chunksInRange);
+                seekableBuildables.Add(seekInfo);
+            }
+        }
+        foreach (SeekInfo seekInfo in discoverableFreqs)
+        {
+            if (hud.selectedProps == null || hud.selectedProps.Count == 0)
+                hud.selectedProps = new List<bool>() { true, false, false, false };
+
+            if (CheckFreqMineable(GetFreqClosestToWaveHead()) && hud.selectedProps[0]
+                || CheckFreqScannable(GetFreqClosestToWaveHead()) && hud.selectedProps[1]
+                || CheckFreqSilent(GetFreqClosestToWaveHead()) && hud.selectedProps[2])
+            {
+                HashSet<Vector3Int> freqCoordLookupList = SeekVoxels(seekInfo, chunksInRange);
+                seekableFreqs.Add(seekInfo);
+            }
+        }
+    }
+
+    #endregion Init
+
+    #region Seek Management
+    public void Refresh(bool isSelected)
+    {
+        GetSeekables();
+
+        bool showFreq = false;
+        bool showBuildable = false;
+        bool showProp = false;
+
+        if (isSelected)
+        {
+            showFreq = hud.selectionIndex == 1 || hud.selectionIndex == 0;
+            showBuildable = hud.selectionIndex == 2 || hud.selectionIndex == 0;
+            showProp = hud.selectionIndex == 3 || hud.selectionIndex == 0;
+        }
+        else
+        {
+            showFreq = true;
+            showBuildable = true;
+            showProp = true;
+        }
+        if (lookingForTypes.Count == 0)
+        {
+            lookingForTypes = new List<bool>() { false, false, false, false };
+        }
+
+        lblFreeqLookingFor.text = showFreq ? "Site Data" : "";
+        lblPredictedData.text = "";
+        lblExcavList.text = showBuildable ? "Excavation" : "";
+        lblProp.text = showProp ? "Resource" : "";
+        lblKilo.text = showFreq ? "Kilo" : "";
+        lblHertz.text = showFreq ? "Hertz" : "";
+
+        lblFreeqLookingForHighlighted.text = showFreq && isSelected && hud.selectionIndex != 0 ? "Site Data" : "";
+        lblExcavListHighlighted.text = showBuildable && isSelected && hud.selectionIndex != 0 ? "Excavation" : "";
+        lblPropHighlighted.text = showProp && isSelected && hud.selectionIndex != 0 ? "Resource" : "";
+
+        lblFreqWaveLength.text = showFreq && hud.selectedProps != null && hud.selectedProps.Count > 0 && hud.selectedProps[0] ? minFreq + "" : "-";
+        lblFreqWaveHeight.text = showFreq && hud.selectedProps != null && hud.selectedProps.Count > 1  && hud.selectedProps[1] ? hiFreq + "" : "-";
+        lblFreqWavePeak.text = showFreq && hud.selectedProps != null && hud.selectedProps.Count > 2  && hud.selectedProps[2] ? silentFreq + "" : "-";
+
+        float lastXRaw = lastX;
+        float dampedLastX = lastXRaw / 2.5f;
+        float curXRaw = Input.GetAxis("RightStickHorizontal");
+        float dampedCurX = curXRaw / 2.5f;
+
+        float lastYRaw = lastY;
+        float dampedLastY = lastYRaw / 2.5f;
+        float curYRaw = Input.GetAxis("RightStickVertical");
+        float dampedCurY = curYRaw / 2.5f;
+
+        if (hud.selectionIndex == 3)
+        {
+            if (lastXRaw <= 0.5f && curXRaw > 0.5f)
+                GoToNextPropIcon();
+            if (lastXRaw >= -0.5f && curXRaw < -0.5f)
+                GoToPrevPropIcon();
+        }
+        else if (hud.selectionIndex == 2)
+        {
+            if (lastXRaw <= 0.5f && curXRaw > 0.5f)
+                GoToNextBuildableIcon();
+            if (lastXRaw >= -0.5f && curXRaw < -0.5f)
+                GoToPrevBuildableIcon();
+        }
+        else if (hud.selectionIndex == 1)
+        {
+            if (lastXRaw <= 0.5f && curXRaw > 0.5f)
+                GoToNextEnabledFilter();
+            if (lastXRaw >= -0.5f && curXRaw < -0.5f)
+                GoToPrevEnabledFilter();
+        }
+
+        bool didDrag = false;
+
+        if (hud.selectionIndex == 1)
+        {
+            if (Input.GetAxis("RightStickHorizontal") != 0f)
+            {
+                if (!isDragging)
+                {
+                    Debug.Log("Start Dragging " + curXRaw);
+                    startDragX = curXRaw;
+                    dragNumStepsAccumulated = 0f;
+                    isDragging = true;
+                }
+
+                didDrag = true;
+                float xrawDiff = curXRaw - startDragX;
+                float numSixteenths = Mathf.Floor(Mathf.Abs(xrawDiff) / 0.0625f);
+                int numSteps = Mathf.FloorToInt(numSixteenths / 4f);
+                float changeStepsAmount = Mathf.Sign(xrawDiff) * (numSteps - dragNumStepsAccumulated);
+                if (changeStepsAmount != 0)
+                {
+                    Debug.Log(changeStepsAmount + " numSteps (drag) changed: " + numSteps);
+                    dragNumStepsAccumulated = numSteps;
+                    targetFrequency += (int)changeStepsAmount;
+                    targetFrequency = Mathf.Clamp(targetFrequency, curAbsoluteMin, curAbsoluteMax);
+                }
+            }
+            else
+            {
+                isDragging = false;
+            }
+        }
+
+        if (!didDrag)
+        {
+            Debug.Log("Check </>" + curXRaw + "  " + dampedCurX + "  " + hud.selectionIndex);
+            if (hud.selectionIndex == 1)
+            {
+                if (dampedLastX <= 0f && dampedCurX > 0f)
+                    FrequencyPanRight();
+                if (dampedLastX >= 0f && dampedCurX < 0f)
+                    FrequencyPanLeft();
+            }
+        }
+
+        if (showFreq && hud.selectionIndex == 1)
+        {
+            bool didDragUpDown = false;
+            if (Input.GetAxis("RightStickVertical") != 0f)
+            {
+                if (!isDraggingUpDown)
+                {
+                    startDragYUpDown = curYRaw;
+                    dragNumStepsAccumulatedUpDown = 0f;
+                    isDraggingUpDown = true;
+                }
+
+                didDragUpDown = true;
+                float yrawDiff = curYRaw - startDragYUpDown;
+                float numSixteenths = Mathf.Floor(Mathf.Abs(yrawDiff) / 0.0625f);
+                int numSteps = Mathf.FloorToInt(numSixteenths / 4f);
+                float changeStepsAmount = Mathf.Sign(yrawDiff) * (numSteps - dragNumStepsAccumulatedUpDown);
+                if (changeStepsAmount != 0)
+                {
+                    dragNumStepsAccumulatedUpDown = numSteps;
+
+                    currentStepIndex += (int)changeStepsAmount;
+                    currentStepIndex = Mathf.Clamp(currentStepIndex, 0, info.steps.Count - 1);
+                }
+            }
+            else
+            {
+                isDraggingUpDown = false;
+            }
+            if (!didDragUpDown)
+            {
+                if (dampedLastY <= 0f && dampedCurY > 0f)
+                    StepValueDown();
+                if (dampedLastY >= 0f && dampedCurY < 0f)
+                    StepValueUp();
+
+                if (isOn)
+                    RefreshButtonPrompts();
+            }
+        }
+        lastX = Input.GetAxis("RightStickHorizontal");
+        lastY = Input.GetAxis("RightStickVertical");
+    }
+
+    public void RefreshButtonPrompts()
+    {
+        PlayerInteraction.TakeResourceMode mode = PlayerInteraction.TakeResourceMode.None;
+        string text = "";
+
+        if (GetChunksInRadius(1).Count * stepValue != 0 
+            && PlayerOmniseeker.GetClosestSeekablePropIdOrBuildableId(_manager.player, _manager.omniseeker, out _, out _, out _) > -1)
+        {
+            text = "Extract!";
+            mode = PlayerInteraction.TakeResourceMode.MachineMultiCollect;
+        }
+
+        _manager.ui.UpdateActionPromptText(PlayerInteraction.TOK_GATHER, text);
+        _manager.ui.UpdateTakeResourceModeText(mode);
+    }
+
+    public void Seek()
+    {
+        Vector3 camPosThisFrame = camPos;
+        Vector3 camFwdThisFrame = camFwd;
+
+        chunksInRange.Clear();
+
+        currentTotalSeekerStrengths = 0;
+
+        foreach(SeekInfo seekInfo in seekableProps)
+        {
+            HashSet<Vector3Int> propCoordsToSeek = SeekProps(seekInfo, chunksInRange);
+            currentTotalSeekerStrengths += GetSignalStrength(camFwdThisFrame, camPosThisFrame, propCoordsToSeek);
+        }
+        foreach (SeekInfo seekInfo in seekableBuildables)
+        {
+            HashSet<Vector3Int> buildableCoordsToSeek = SeekBuildables(seekInfo, chunksInRange);
+            currentTotalSeekerStrengths += GetSignalStrength(camFwdThisFrame, camPosThisFrame, buildableCoordsToSeek);
+        }
+        foreach (SeekInfo seekInfo in seekableFreqs)
+        {
+            HashSet<Vector3Int> voxelCoordsToSeek = SeekVoxels(seekInfo, chunksInRange);
+            currentTotalSeekerStrengths += GetSignalStrength(camFwdThisFrame, camPosThisFrame, voxelCoordsToSeek);
+        }
+
+        if (chunksToDiscoverIn.Count > 0)
+        {
+            foreach (int chunkId in chunksToDiscoverIn.Keys)
+            {
+                string missing = "";
+                if (cacheLookup[chunkId] == -1)
+                    missing += "missing lookup in discover, ";
+                if (!cachedChunkData[cacheLookup[chunkId]].resourceCoordLookup.ContainsKey(targetSeekInfo.associatedResId))
+                    missing += "missing res key given available " + JsonMapper.ToJson(cachedChunkData[cacheLookup[chunkId]].resourceCoordLookup.Keys);
+                if (!cachedChunkData[cacheLookup[chunkId]].resourceDiscoverableCoords.ContainsKey(targetSeekInfo.associatedResId))
+                    missing += "missing disc key";
+                if (missing != "")
+                    Debug.Log(missing);
+            }
+            Discover();
+            chunksToDiscoverIn.Clear();
+        }
+    }
+
+    public int GetSignalStrength(Vector3 camFwdThisFrame, Vector3 camPosThisFrame, HashSet<Vector3Int> coords)
+    {
+        int signalStrength = 0;
+        foreach (Vector3Int targetProp in coords)
+        {
+            if (targetProp.x != 0 && targetProp.y != 0 && targetProp.z != 0)
+            {
+                float dotTarget = Vector3.Dot(camFwdThisFrame.normalized, (targetProp - camPosThisFrame).normalized);
+                if (dotTarget >= maxDotProduct && 
+                    (camPosThisFrame - (targetProp + new Vector3(0.5f, 0.5f, 0.5f))).sqrMagnitude <= maxRangeSquared
+                    )
+                {
+                    signalStrength++;
+                }
+            }
+        }
+        return signalStrength;
+    }
+
+    public void Discover()
+    {
+        Debug.Log("Discover " + chunksToDiscoverIn.Count);
+        foreach (int chunkId in chunksToDiscoverIn.Keys)
+        {
+            HashSet<Vector3> discPropCoordLookupList = cachedChunkData[cacheLookup[chunkId]].GetDiscoverableCoords(targetSeekInfo.seekType, targetSeekInfo.associatedResId);
+            foreach (Vector3Int coord in chunksToDiscoverIn[chunkId])
+            {
+                int discMatAtCoord = _manager.voxel.GetShapeMaterial(coord + new Vector3(0.5f, 0.5f, 0.5f));
+                bool hasBreakdownElements = _manager.voxel.materialManager.mats[discMatAtCoord].hasBreakdownElement;
+                if (hasBreakdownElements)
+                    discPropCoordLookupList.Add(coord);
+            }
+        }
+        ShowDiscoverablesInRange(new HashSet<int>(chunksToDiscoverIn.Keys));
+    }
+
+    public void ShowDiscoverablesInRange(HashSet<int> chunksToDiscoverIn)
+    {
+        foreach (SeekInfo discovSeekInfo in discoverableProps)
+        {
+            foreach (int chunkId in chunksToDiscoverIn)
+            {
+                foreach (Vector3 discovCoord in cachedChunkData[cacheLookup[chunkId]].GetDiscoverableCoords(discovSeekInfo.seekType, discovSeekInfo.associatedResId))
+                {
+                    if ((discovCoord - camPos).sqrMagnitude < maxRangeSquared)
+                    {
+                        SetSeekableDiscovered(discovSeekInfo);
+                    }
+                }
+            }
+        }
+        foreach (SeekInfo discovSeekInfo in discoverableBuildables)
+        {
+            foreach (int chunkId in chunksToDiscoverIn)
+            {
+                foreach (Vector3 discovCoord in cachedChunkData[cacheLookup[chunkId]].GetDiscoverableCoords(discovSeekInfo.seekType, discovSeekInfo.associatedResId))
+                {
+                    if ((discovCoord - camPos).sqrMagnitude < maxRangeSquared)
+                    {
+                        SetSeekableDiscovered(discovSeekInfo);
+                    }
+                }
+            }
+        }
+        foreach (SeekInfo discovSeekInfo in discoverableFreqs)
+        {
+            foreach (int chunkId in chunksToDiscoverIn)
+            {
+                foreach (Vector3 discovCoord in cachedChunkData[cacheLookup[chunkId]].GetDiscoverableCoords(discovSeekInfo.seekType, discovSeekInfo.associatedResId))
+                {
+                    if ((discovCoord - camPos).sqrMagnitude < maxRangeSquared)
+                    {
+                        SetSeekableDiscovered(discovSeekInfo);
+                    }
+                }
+            }
+        }
+    }
+
+    public void SetSeekableDiscovered(SeekInfo seekInfo)
+    {
+        if (seekInfo.seekType == SeekType.Props)
+        {
+            if (!hud.selectedPropIds.Contains(seekInfo.ids[0]))
+                hud.selectedPropIds.Add(seekInfo.ids[0]);
+        }
+        else if (seekInfo.seekType == SeekType.Buildables)
+        {
+            if (!hud.selectedBuildableIds.Contains(seekInfo.associatedResId))
+                hud.selectedBuildableIds.Add(seekInfo.associatedResId);
+        }
+        else if (seekInfo.seekType == SeekType.Voxels)
+        {
+            if (hud.selectedProps == null)
+                hud.selectedProps = new List<bool>()
+                { true, false, false, false };
+
+            if (CheckFreqMineable(GetFreqClosestToWaveHead()))
+                hud.selectedProps[0] = true;
+            if (CheckFreqScannable(GetFreqClosestToWaveHead()))
+                hud.selectedProps[1] = true;
+            if (CheckFreqSilent(GetFreqClosestToWaveHead()))
+                hud.selectedProps[2] = true;
+        }
+    }
+    #endregion
+
+    #region Processing
+    public HashSet<int> GetChunksInLine()
+    {
+        HashSet<int> chunkIds = new HashSet<int>();
+        Vector3Int camPosVectorInt = new Vector3Int(Mathf.RoundToInt(camPos.x), Mathf.RoundToInt(camPos.y), Mathf.RoundToInt(camPos.z));
+        chunkIds.Add(Voxeland.GetChunkIndexByPosition(camPosVectorInt));
+        for (int i = 0; i < 100; i++)
+        {
+            Vector3Int offsetPos = camPosVectorInt + new Vector3Int(i, 0, 0);
+            chunkIds.Add(Voxeland.GetChunkIndexByPosition(offsetPos));
+            Vector3Int offsetPos2 = camPosVectorInt + new Vector3Int(-i, 0, 0);
+            chunkIds.Add(Voxeland.GetChunkIndexByPosition(offsetPos2));
+            Vector3Int offsetPos3 = camPosVectorInt + new Vector3Int(0, 0, i);
+            chunkIds.Add(Voxeland.GetChunkIndexByPosition(offsetPos3));
+            Vector3Int offsetPos4 = camPosVectorInt + new Vector3Int(0, 0, -i);
+            chunkIds.Add(Voxeland.GetChunkIndexByPosition(offsetPos4));
+        }
+        return chunkIds;
+    }
+
+    public HashSet<int> GetChunksInRadius(int radius)
+    {
+        HashSet<int> chunkIds = new HashSet<int>();
+        int centerId = Voxeland.GetChunkIndexByPositionForInt(new Vector3Int((int)camPos.x, (int)camPos.y, (int)camPos.z));
+        var origCenter = GetChunkCenter(centerId);
+        for (int c = -radius; c <= radius; c++)
+        {
+            for (int r = -radius; r <= radius; r++)
+            {
+                for (int z = -radius; z <= radius; z++)
+                {
+                    Vector3Int offsetPos = origCenter / 50 * 50 + new Vector3Int(c * 50, r * 50, z * 50);
+
+                    chunkIds.Add(Voxeland.GetChunkIndexByPositionForInt(offsetPos));
+                }
+            }
+        }
+        return chunkIds;
+    }
+    public ChunkToProcess GetClosestChunk()
+    {
+        float minDist = int.MaxValue;
+        int closestIndex = 0;
+        ChunkToProcess closestChunk = default(ChunkToProcess);
+        for (int i = 0; i < chunksToProcess.Count; i++)
+        {
+            float dist = Vector3.Distance(camPos, chunksToProcess[i].position);
+            if (dist < minDist)
+            {
+                closestChunk = chunksToProcess[i];
+                closestIndex = i;
+                minDist = dist;
+            }
+        }
+        chunksToProcess.RemoveAt(closestIndex);
+        return closestChunk;
+    }
+
+    public int GetCachedChunkDataIndex(int chunkId)
+    {
+        int lastCached = int.MaxValue;
+        int lastIndex = -1;
+        int chunkIndex = -1;
+        for(int i = 0; i < cachedChunkData.Count; i++)
+        {
+            ChunkCacheSeekData data = cachedChunkData[i];
+            if (data.chunkIndex == chunkId)
+            {
+                chunkIndex = i;
+                break;
+            }
+            if (data.lastCached < lastCached)
+            {
+                lastCached = data.lastCached;
+                lastIndex = i;
+            }
+        }
+        if (chunkIndex == -1)
+        {
+            // Get eviction candidate
+            ChunkCacheSeekData evictCandidate = cachedChunkData[lastIndex];
+            evictCandidate.Clear();
+            cacheLookup[chunkId] = lastIndex;
+            evictCandidate.chunkIndex = chunkId;
+            cachedChunkData[lastIndex] = evictCandidate;
+            return lastIndex;
+        }
+        for (int i = 0; i < cachedChunkData.Count; i++)
+        {
+            ChunkCacheSeekData data = cachedChunkData[i];
+            data.lastCached += 1;
+            cachedChunkData[i] = data;
+        }
+        ChunkCacheSeekData current = cachedChunkData[chunkIndex];
+        current.lastCached = 0;
+        cachedChunkData[chunkIndex] = current;
+
+        return chunkIndex;
+    }
+    #endregion
+
+    #region Resources/Freqs
+    public bool FrequencyWithinStep(int freq)
+    {
+        int curTargetFrequency = currentStepValue * (int)Mathf.Round((targetFrequency / currentStepValue));
+
+        return Mathf.Abs(curTargetFrequency - freq) <= currentStepValue || Mathf.Abs(curTargetFrequency - (freq+1)) <= currentStepValue;
+    }
+
+    public void MarkChunkForProcessing(int chunkId)
+    {
+        ChunkToProcess ctp = new ChunkToProcess();
+        ctp.chunkIndex = chunkId;
+        ctp.position = GetChunkCenter(chunkId);
+        if (!chunksToProcess.Contains(ctp))
+            chunksToProcess.Add(ctp);
+    }
+
+    public IEnumerator ProcessChunk()
+    {
+        processingChunk = true;
+
+        ChunkToProcess chunk = GetClosestChunk();
+        int cacheIndex = GetCachedChunkDataIndex(chunk.chunkIndex);
+
+        Voxeland.VoxelProject vp = _manager.voxel.GetVoxelProjectByIndex(chunk.chunkIndex);
+        if (matData != null)
+            Destroy(matData.unmanagedMemory);
+        matData = vp.GetMatData();
+
+        Vector3Int coordMin = new Vector3Int(2000000, 2000000, 2000000);
+        Vector3Int coordMax = new Vector3Int(-20000000, -20000000, -20000000);
+
+        Vector3Int centerPoint = GetChunkCenter(chunk.chunkIndex);
+
+        if (cachedChunkData[cacheIndex].hasResources)
+        {
+            coordMin = cachedChunkData[cacheIndex].resourceCoordLookup[hud.selectedResId].First();
+            coordMax = cachedChunkData[cacheIndex].resourceCoordLookup[hud.selectedResId].First();
+            foreach (Vector3Int propPos in cachedChunkData[cacheIndex].resourceCoordLookup[hud.selectedResId])
+            {
+                coordMin = new Vector3Int(Mathf.Min(coordMin.x, propPos.x), Mathf.Min(coordMin.y, propPos.y), Mathf.Min(coordMin.z, propPos.z));
+                coordMax = new Vector3Int(Mathf.Max(coordMax.x, propPos.x), Mathf.Max(coordMax.y, propPos.y), Mathf.Max(coordMax.z, propPos.z));
+            }
+        }
+        else if (cachedChunkData[cacheIndex].hasBuildables)
+        {
+            coordMin = cachedChunkData[cacheIndex].buildableCoordLookup[hud.selectedBuildableIds[0]].First();
+            coordMax = cachedChunkData[cacheIndex].buildableCoordLookup[hud.selectedBuildableIds[0]].First();
+            foreach (Vector3Int propPos in cachedChunkData[cacheIndex].buildableCoordLookup[hud.selectedBuildableIds[0]])
+            {
+                coordMin = new Vector3Int(Mathf.Min(coordMin.x, propPos.x), Mathf.Min(coordMin.y, propPos.y), Mathf.Min(coordMin.z, propPos.z));
+                coordMax = new Vector3Int(Mathf.Max(coordMax.x, propPos.x), Mathf.Max(coordMax.y, propPos.y), Mathf.Max(coordMax.z, propPos.z));
+            }
+        }
+        else if (cachedChunkData[cacheIndex].hasProps)
+        {
+            coordMin = cachedChunkData[cacheIndex].propCoordLookup[hud.selectedPropIds[0]].First();
+            coordMax = cachedChunkData[cacheIndex].propCoordLookup[hud.selectedPropIds[0]].First();
+            foreach (Vector3Int propPos in cachedChunkData[cacheIndex].propCoordLookup[hud.selectedPropIds[0]])
+            {
+                coordMin = new Vector3Int(Mathf.Min(coordMin.x, propPos.x), Mathf.Min(coordMin.y, propPos.y), Mathf.Min(coordMin.z, propPos.z));
+                coordMax = new Vector3Int(Mathf.Max(coordMax.x, propPos.x), Mathf.Max(coordMax.y, propPos.y), Mathf.Max(coordMax.z, propPos.z));
+            }
+        }
+
+        coordMin = new Vector3Int(Mathf.Max(-100, coordMin.x - 50), Mathf.Max(-100, coordMin.y - 50), Mathf.Max(-100, coordMin.z - 50));
+        coordMax = new Vector3Int(Mathf.Min(100, coordMax.x + 50), Mathf.Min(100, coordMax.y + 50), Mathf.Min(100, coordMax.z + 50));
+
+        for (int dd = coordMin.x; dd < coordMax.x; dd++)
+        {
+            for (int w = coordMin.y; w < coordMax.y; w++)
+            {
+                for (int s = coordMin.z; s < coordMax.z; s++)
+                {
+                    Vector3Int v31 = new Vector3Int(dd, w, s);
+                    int matAtCoord = _manager.voxel.GetShapeMaterial(centerPoint + v31);
+
+                    if (matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.DIRT_MAT_ID].matId ||
+                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.STONE_MAT_ID].matId ||
+                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.LODE_MAT_ID].matId ||
+                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.WEIRD_MAT_ID].matId ||
+                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.WET_MAT_ID].matId ||
+                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.MYSTERY_GLOW_MAT_ID].matId)
+                    {
+                        cachedChunkData[cacheIndex].GetDiscoverableCoords(targetSeekInfo.seekType, targetSeekInfo.associatedResId).Add(v31);
+                    }
+
+                    if (targetSeekInfo.Equals(SeekInfo.tempSeekInfo)) continue;
+
+                    if (targetSeekInfo.seekType == SeekType.Voxels)
+                    {
+                        int freqAtCoord = FreqMaterial.INSTANCE.GetFrequencyAtCoord(matAtCoord);
+
+                        int closestStep = (int)Mathf.Floor(FloatSizeFunction.Linear(freqAtCoord, step: currentStepValue));
+                        if (freqAtCoord > 0 && closestStep >= (int)Mathf.Floor(FloatSizeFunction.Linear(targetFrequency, step: currentStepValue))
+                            && closestStep <= (int)Mathf.Ceil(FloatSizeFunction.Linear(targetFrequency, step: currentStepValue)))
+                        {
+                            cachedChunkData[cacheIndex].resourceCoordLookup[freqAtCoord].Add(v31);
+                        }
+
+                        continue;
+                    }
+
+                    Transform trans = null;
+                    if (targetSeekInfo.seekType == SeekType.Buildables)
+                        if (_manager.machineInstances.instanceRefLookup.ContainsKey(v31))
+                            trans = _manager.machineInstances.instanceRefLookup[v31].machineInstance.transform;
+                        else
+                            continue;
+
+                    OreSeekable ore = null;
+                    if (targetSeekInfo.seekType == SeekType.Props)
+                        ore = _manager.propSpawn.propManager.GetSpawnFromCoord(v31);
+
+                    if (ore == null && trans == null)
+                        continue;
+
+                    int machineAssetId = trans != null ? trans.GetComponent<InteractableMachine>().machine.GetAssetId() : -1;
+
+                    int resource = ore != null ? ore.assetId : machineAssetId;
+
+                    if (targetSeekInfo.associatedResId == resource)
+                    {
+                        if (targetSeekInfo.seekType == SeekType.Props)
+                            cachedChunkData[cacheIndex].resourceCoordLookup[resource].Add(v31);
+                        else if (targetSeekInfo.seekType == SeekType.Buildables)
+                            cachedChunkData[cacheIndex].buildableCoordLookup[resource].Add(v31);
+                    }
+
+                }
+            }
+        }
+        yield return null;
+
+        processingChunk = false;
+    }
+    #endregion
+}

@@ -1,0 +1,387 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[System.Serializable]
+public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceContainer, IResourceTakeable, IEquatable<IMachineInstanceRef>, IEquatable<GenericMachineInstanceRef>, IEquatable<MachineInstanceRef<T>> where T : struct, IMachineInstance<T> {
+    public readonly int _index; 
+    public readonly uint _instanceId;
+    public readonly MachineTypeEnum _typeIndex;
+
+    public static readonly MachineInstanceRef<T> INVALID_REFERENCE;
+
+    public int index {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => _index;
+    }
+
+    public uint instanceId {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => _instanceId;
+    }
+
+    public MachineTypeEnum typeIndex {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => _typeIndex;
+    }
+    public int resId {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => default(T).InstanceIsResource;
+    }
+
+    public ref GridInfo gridInfo {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => ref GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowGridInfo(_index);
+    }
+
+    public BuilderInfo builderInfo {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowBuilderInfo(_index);
+    }
+
+    public bool UsesPowerSystem {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).connectedPowerCore.IsVoid &&
+            default(T).GetsUpstreamPowerStatus(_index, _typeIndex, null);
+    }
+
+    public bool HasPowerConnection {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => !GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).connectedPowerCore.IsVoid;
+    }
+
+    public float PowerSatisfaction {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).powerSatisfaction;
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        set => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).powerSatisfaction = value;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetBottomCenter(Vector3 bottomCenter) {
+        GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowCommonInfo(_index).bottomCenter = bottomCenter;
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetStreamedMachineInstance(out IStreamedMachineInstance streamedInstance) {
+        return GameplayCore.MM.GetStreamedInstance(new GenericMachineInstanceRef(index, typeIndex, instanceId), out streamedInstance);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetYawRotation(int newYaw) {
+        GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowCommonInfo(_index).yawValue = (byte) newYaw;
+    }
+
+    public bool IsDamaged {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Get().IsDamaged;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Damage() {
+        default(T).Damage(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Repair() {
+        default(T).Repair(this);
+    }
+
+    #region Constructors
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef(T instance) {
+       _index = instance.listIndex;
+       _instanceId = instance.instanceId;
+       _typeIndex = instance.typeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef(in GenericMachineInstanceRef instance) {
+        _index = instance.index;
+        _instanceId = instance.instanceId;
+        _typeIndex = instance.typeIndex;
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef(int newIndex, uint newInstanceId, MachineTypeEnum newTypeIndex) {
+        _index = newIndex;
+        _instanceId = newInstanceId;
+        _typeIndex = newTypeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef(MachineTypeEnum type = MachineTypeEnum.NONE) {
+        _index=-1;
+        _instanceId = uint.MaxValue;
+        _typeIndex=type;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static MachineInstanceRef() {
+        INVALID_REFERENCE = new MachineInstanceRef<T>(MachineTypeEnum.INVALID_TYPE);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef AsGeneric() {
+        return new GenericMachineInstanceRef(_index, _typeIndex, _instanceId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void TryAssign(ref MachineInstanceRef<T> myRef, IMachineInstanceRef newVal) {
+        if (newVal != null && newVal.IsValid()) {
+            myRef = new MachineInstanceRef<T>(newVal.index, newVal.instanceId, newVal.typeIndex);
+        } else {
+            myRef = INVALID_REFERENCE;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void TryAssign(ref MachineInstanceRef<T> myRef, GenericMachineInstanceRef newVal) {
+        if (newVal.IsValid()) {
+            myRef = new MachineInstanceRef<T>(newVal.index, newVal.instanceId, newVal.typeIndex);
+        } else {
+            myRef = INVALID_REFERENCE;
+        }
+    }
+    #endregion
+
+    [MethodImpl(MethodImplOptions.NoInlining)] 
+    public ref T Get() {
+        return ref GameplayCore.MM.Get(this);
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetDebugInstance( ref DebugMachineInstance debugInstance) {
+        int targetListIndx = GameplayCore.MM.debugActiveMachines.IndexOf(debugInstance);
+        int sourceListIndx = default(T).FindInDebugMachineList(_index);
+
+        if (sourceListIndx < 0) {
+            Debug.LogError("trying to assign debug view to invalid machine! check this!");
+            return;
+        }
+        if (targetListIndx < 0) {
+            Debug.LogError("Trying to assign a debug instance with invalid change count lol");
+            targetListIndx = GameplayCore.MM.debugActiveMachines.Count;
+            GameplayCore.MM.debugActiveMachines.Add(debugInstance);
+        }
+
+        //The same instance is at different positions - swap them
+        if (sourceListIndx != targetListIndx) {
+            (GameplayCore.MM.debugActiveMachines[targetListIndx], GameplayCore.MM.debugActiveMachines[sourceListIndx]) = (GameplayCore.MM.debugActiveMachines[sourceListIndx], GameplayCore.MM.debugActiveMachines[targetListIndx]);
+        }
+
+        //Apply new velocity target
+        debugInstance.velocity = (default(T).ScreenPos(this) - debugInstance.position) * 5.0f;
+    }
+
+    
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool VerifyType<U>() where U : struct, IMachineInstance<U> {
+        return typeIndex.VerifyType<U>();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Verify() {
+        return GameplayCore.MM.VerifyRef(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Destroy() {
+        GameplayCore.MM.Destroy(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Deconstruct() {
+        ref var thing = ref Get();
+        thing.GetSpawnInfo(this, out var spawnType, out var spawnPosition, out var spawnRotation, out var spawnInventories);
+
+        switch (spawnType) {
+            case ResourceSpawnType.DEFAULT: {
+                var spatialResources = ioUtils.SpawnInventoriesLog(spawnInventories, spawnRotation, spawnPosition);
+
+                foreach (GameObject resource in spatialResources) {
+                    resource.GetComponent<Rigidbody>().AddForce(spawnRotation * new Vector3(
+                        UnityEngine.Random.Range(-100f, 100f),
+                        UnityEngine.Random.Range(-10f, 10f),
+                        UnityEngine.Random.Range(-100f, 100f)
+                    ));
+                }
+                break;
+            }
+            case ResourceSpawnType.TABLE_SPREADING: {
+                var spatialResources = ioUtils.SpawnInventoriesLog(spawnInventories, spawnRotation, spawnPosition);
+
+                ItemInjection.SpreadItemsNearDeconstructedMachine(spatialResources, spawnPosition);
+                break;
+            }
+            case ResourceSpawnType.DIRECT_TO_MOO_PORTAL: {
+                foreach (Inventory inv in spawnInventories) {
+                    MachineStorageTransmission.BufferResourceStacks(
+                        inv.GetResourceStacks(), MachineStorageTransmission.TransmissionDestination.MOO_PORTAL
+                    );
+                }
+                break;
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool Equals(object obj) {
+        switch (obj) {
+            case MachineInstanceRef<T> typedRef:
+                return Equals(typedRef);
+            case GenericMachineInstanceRef genericRef:
+                return Equals(genericRef);
+            case IMachineInstanceRef anyRef:
+                return Equals(anyRef);
+            default:
+                return false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Equals(IMachineInstanceRef otherRef) {
+        return otherRef != null &&
+            _index == otherRef.index &&
+            _instanceId == otherRef.instanceId &&
+            _typeIndex == otherRef.typeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Equals(GenericMachineInstanceRef otherRef) {
+        return _index == otherRef.index &&
+            _instanceId == otherRef.instanceId &&
+            _typeIndex == otherRef.typeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Equals(MachineInstanceRef<T> otherRef) {
+        return _index == otherRef._index &&
+            _instanceId == otherRef._instanceId &&
+            _typeIndex == otherRef._typeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override int GetHashCode() {
+        return HashCode.Combine(_index, _instanceId, (int) _typeIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override string ToString() {
+        return $"{_typeIndex}[{_index}] id:{_instanceId}";
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetPowerNetwork(int newNetwork) {
+        GetPowerInfo().powerNetwork = newNetwork;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef<T1> Cast<T1>() where T1 : struct, IMachineInstance<T1> {
+        return new MachineInstanceRef<T1>(_index, _instanceId, _typeIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref CommonMachineInfo GetCommonInfo() {
+        return ref GameplayCore.MM.GetCommonInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref GridInfo GetGridInfo() {
+        return ref GameplayCore.MM.GetGridInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref PowerInfo GetPowerInfo() {
+        return ref GameplayCore.MM.GetPowerInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetInventory(int inventoryNum) {
+        return ref GameplayCore.MM.GetInventory(this, inventoryNum);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory[] GetInventoriesList() {
+        return ref GameplayCore.MM.GetMachineList(_typeIndex).BorrowInventories(_index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IUntypedMachineInstance GetReadonlyUntyped() {
+        return GameplayCore.MM.GetReadonlyUntyped(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsValid() {
+        return _index >= 0 && _typeIndex != MachineTypeEnum.INVALID_TYPE && _typeIndex != MachineTypeEnum.NONE;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T1 GetTyped<T1>() where T1 : struct, IMachineInstance<T1> {
+        return ref GameplayCore.MM.GetTyped<T1, T>(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanRotate() {
+        return _typeIndex.CanRotate();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanErase() {
+        return GetReadonlyUntyped().CanErase();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanModifyInventory() {
+        return GetReadonlyUntyped().CanModifyInventory();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanModifyRecipe() {
+        return GetReadonlyUntyped().CanModifyRecipe();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanAcceptResourceFromInserter(int resId) {
+        return GetReadonlyUntyped().CanAcceptResourceFromInserter(resId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TakeAvailableRes(out ResourceStack stack, int filterType = -1, int maxCount = 1) {
+        return GameplayCore.MM.GetMachineList(_typeIndex).TakeAvailableRes(_index, out stack, filterType, maxCount);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(int resId, out int remainder, int count = 1) {
+        return GameplayCore.MM.GetMachineList(_typeIndex).AddResources(_index, resId, out remainder, count);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ValidateAddResources(int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) {
+        return GameplayCore.MM.ValidateAddResources(AsGeneric(), resId, inventoryIndex, out slotNum, validationType);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshInventoryState() {
+        GameplayCore.MM.RefreshInventoryState(AsGeneric());
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> PeekResourcesToTake() {
+        return GameplayCore.MM.GetMachineList(_typeIndex).PeekResourcesToTake(_index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> TakeAll() {
+        return GameplayCore.MM.GetMachineList(_typeIndex).TakeAll(_index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetAllResourcesOnDeconstruct() {
+        return GameplayCore.MM.GetMachineList(_typeIndex).GetAllResourcesOnDeconstruct(_index);
+    }
+}

@@ -1,0 +1,765 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using System.Linq;
+using GPUInstancer;
+using Mirror;
+using UnityEngine.Assertions;
+using UnityEngine.Profiling;
+
+[System.Serializable]
+public partial class MachineManager
+{
+    public static MachineManager instance;
+    public int _lastActionQueued;
+    public int lastActionQueued {
+        [MethodImpl(MethodImplOptions.NoInlining)] get => _lastActionQueued;
+    }
+
+    public IMachineList[] typeBasedLists  = new IMachineList[Enum.GetValues(typeof(MachineTypeEnum)).Length];
+    public Dictionary<uint, IMachineInstanceRef> idLookup = new();
+    public static readonly IMachineInstanceRef INVALID_REFERENCE;
+
+    public const float TICK_SIZE = 1.0f / 64.0f;
+
+    public int curTick;
+    public int myIndex;
+
+    public PowerState powerState = new (); //All of the data maintained about the current connection state of power networks
+
+    public TechTreeState techTreeState = new();
+
+    public PendingVoxelChanges pendingVoxelChanges = new PendingVoxelChanges();
+
+    #region Instance Data
+    #region Basic Info
+    public List<DebugMachineInstance> debugActiveMachines = new List<DebugMachineInstance>(); 
+    #endregion
+    #endregion
+
+    public uint _nextIdToUse = 1;
+    public uint nextIdToUse {
+        [MethodImpl(MethodImplOptions.NoInlining)] get => _nextIdToUse;
+        [MethodImpl(MethodImplOptions.NoInlining)] set => _nextIdToUse = value;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public uint CreateNewInstanceId() {
+        uint ret = nextIdToUse;
+        nextIdToUse++;
+        return ret;
+    }
+
+    public string[] _profilerVisualStrings = new string[Enum.GetValues(typeof(MachineTypeEnum)).Length];
+    public string[] _profilerStrings = new string[Enum.GetValues(typeof(MachineTypeEnum)).Length];
+
+    public int[][] _portTypeUpdates;
+    
+    public Vector3 _lastPlayerPos = new (ushort.MaxValue, ushort.MaxValue, ushort.MaxValue);
+    public int playerChunkColIndex = -1;
+
+    public HashSet<int> modifiedGridChunks = new ();
+    public bool forceAxlesToRebuild = false;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Init() {
+        for (int i = 0; i < Enum.GetValues(typeof(MachineTypeEnum)).Length; i++) {
+            _profilerStrings[i] = $"Machine {((MachineTypeEnum) i).ToString()} Tick";
+            _profilerVisualStrings[i] = $"Machine {((MachineTypeEnum) i).ToString()} Visuals";
+        }
+        
+        _portTypeUpdates = new int[Enum.GetValues(typeof(PortType)).Length][];
+
+        _portTypeUpdates[(int)PortType.NONE] = new int[] {(int)MachineTypeEnum.NONE};
+
+        _portTypeUpdates[(int) PortType.FOOTPRINT] = new int[] {
+            (int) MachineTypeEnum.DETAILMAP_GREEN,
+            (int) MachineTypeEnum.DETAILMAP_BLACK,
+            (int) MachineTypeEnum.DETAILMAP_ORANGE,
+            (int) MachineTypeEnum.HEIGHTMAP_NODE,
+            (int) MachineTypeEnum.CASTLE,
+            (int) MachineTypeEnum.SPRINKLER,
+            (int) MachineTypeEnum.BUILDING
+        };
+
+        _portTypeUpdates[(int) PortType.VOXEL] = new int[] {
+            (int) MachineTypeEnum.DETAILMAP_GREEN,
+            (int) MachineTypeEnum.DETAILMAP_BLACK,
+            (int) MachineTypeEnum.DETAILMAP_GRASS,
+            (int) MachineTypeEnum.BASEMAP_PAINTER,
+            (int) MachineTypeEnum.BUILDING,
+            (int) MachineTypeEnum.HEIGHTMAP_NODE,
+            (int) MachineTypeEnum.CASTLE,
+            (int) MachineTypeEnum.SPRINKLER,
+            (int) MachineTypeEnum.TERRAFORMER,
+            (int) MachineTypeEnum.EXCAVATOR
+        };
+
+        _portTypeUpdates[(int) PortType.MAP_BOUNDARY] = new int[] {
+            (int) MachineTypeEnum.DETAILMAP_GREEN,
+            (int) MachineTypeEnum.DETAILMAP_BLACK,
+            (int) MachineTypeEnum.DETAILMAP_GRASS,
+            (int) MachineTypeEnum.CHEAT_MACHINE
+        };
+
+        _portTypeUpdates[(int) PortType.LOAD] = new int[] { (int) MachineTypeEnum.CHEAT_MACHINE };
+        
+        _portTypeUpdates[(int)PortType.CHUNK_LOAD] = new int[] {
+            (int)MachineTypeEnum.CHUNK_LOADER,
+            (int)MachineTypeEnum.SPITTER
+        };
+        
+        _portTypeUpdates[(int)PortType.FACE_DIRECTION] = new int[] {
+            (int) MachineTypeEnum.SPAWN_PRESET_MONSTER,
+            (int) MachineTypeEnum.DRILL,
+            (int) MachineTypeEnum.BOSS_AGGRO,
+            (int) MachineTypeEnum.DEFENSE_TURRET,
+            (int) MachineTypeEnum.SPAWN_ITEM_PRESET,
+            (int) MachineTypeEnum.SPAWN_CHARACTER,
+            (int) MachineTypeEnum.BALLISTA,
+        };
+        
+        _portTypeUpdates[(int)PortType.RUINS_DEACTIVATION] = new int[] {
+            (int)MachineTypeEnum.END_CRAWLERS,
+            (int)MachineTypeEnum.ACTIVATE_BATTLE,
+            (int)MachineTypeEnum.SPAWN_MONSTER,
+            (int)MachineTypeEnum.SPAWN_ZONE,
+            (int)MachineTypeEnum.SPAWN_PRESET_MONSTER
+        };
+        
+        _portTypeUpdates[(int)PortType.WORLD_BOUNDS] = new int[] {
+            (int)MachineTypeEnum.END_CRAWLERS,
+            (int)MachineTypeEnum.ACTIVATE_BATTLE,
+            (int)MachineTypeEnum.SPAWN_MONSTER,
+            (int)MachineTypeEnum.SPAWN_ZONE,
+            (int)MachineTypeEnum.SPAWN_PRESET_MONSTER,
+            (int)MachineTypeEnum.BOUNDARY_DESPAWN
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static MachineManager() {
+        INVALID_REFERENCE = new MachineInstanceRef<RulesCrawlerInstance>(
+            (int) MachineTypeEnum.INVALID_TYPE, (uint) MachineTypeEnum.INVALID_TYPE, MachineTypeEnum.INVALID_TYPE);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RegisterAll() {
+        Register<TransportCubeInstance, TransportCubeDefinition>(new TransportCubeDefinition());
+        Register<FactoryCubeInstance, FactoryCubeDefinition>(new FactoryCubeDefinition());
+        Register<CutMachineInstance, CutMachineDefinition>(new CutMachineDefinition());
+        Register<LifetimeMachineInstance, LifetimeMachineDefinition>(new LifetimeMachineDefinition());
+        Register<ExtractorMachineInstance, ExtractorMachineDefinition>(new ExtractorMachineDefinition());
+        Register<FluidMachineInstance, FluidMachineDefinition>(new FluidMachineDefinition());
+        Register<HeightMachineInstance, HeightMachineDefinition>(new HeightMachineDefinition());
+        Register<LogicMachineInstance, LogicMachineDefinition>(new LogicMachineDefinition());
+        Register<StabilizerCoreInstance, StabilizerCoreDefinition>(new StabilizerCoreDefinition());
+        Register<RulesCrawlerInstance, RulesCrawlerDefinition>(new RulesCrawlerDefinition());
+        Register<DroneInstance, DroneDefinition>(new DroneDefinition());
+        Register<PortalPanelInstance, PortalPanelDefinition>(new PortalPanelDefinition());
+        Register<DimensionActivatorInstance, DimensionActivatorDefinition>(new DimensionActivatorDefinition());
+        Register<PasswordInputInstance, PasswordInputDefinition>(new PasswordInputDefinition());
+        Register<MainTerminalInstance, MainTerminalDefinition>( new MainTerminalDefinition());
+        
+        Register<SplitterInstance, SplitterDefinition>(new SplitterDefinition());
+        Register<ResourceNodeInstance, ResourceNodeDefinition>(new ResourceNodeDefinition());
+        Register<RecyclingInstance, RecyclingDefinition>(new RecyclingDefinition());
+        Register<SorterInstance, SorterDefinition>(new SorterDefinition());
+        Register<DeconstructionInstance, DeconstructionDefinition>(new DeconstructionDefinition());
+        Register<TableMachineInstance, TableMachineDefinition>(new TableMachineDefinition());
+        Register<TransmogMachineInstance, TransmogMachineDefinition>(new TransmogMachineDefinition());
+        Register<ReTransmogMachineInstance, ReTransmogMachineDefinition>(new ReTransmogMachineDefinition());
+        Register<RecyclingDropMachineInstance, RecyclingDropMachineDefinition>(new RecyclingDropMachineDefinition());
+        Register<DetailPainterMachineInstance, DetailPainterMachineDefinition>(new DetailPainterMachineDefinition());
+        Register<ItemInjectionMachineInstance, ItemInjectionMachineDefinition>(new ItemInjectionMachineDefinition());
+        Register<OreInjectionMachineInstance, OreInjectionMachineDefinition>(new OreInjectionMachineDefinition());
+        Register<OreInjectionMachineInstance2, OreInjectionMachineDefinition2>(new OreInjectionMachineDefinition2());
+        Register<TerrainSpawnerMachineInstance, TerrainSpawnerMachineDefinition>(new TerrainSpawnerMachineDefinition());
+        Register<OreLoaderMachineInstance, OreLoaderMachineDefinition>(new OreLoaderMachineDefinition());
+        Register<DebugReferenceMachineInstance, DebugReferenceMachineDefinition>(new DebugReferenceMachineDefinition());
+        Register<PowerSiphonMachineInstance, PowerSiphonMachineDefinition>(new PowerSiphonMachineDefinition());
+        Register<PowerSupplyMachineInstance, PowerSupplyMachineDefinition>(new PowerSupplyMachineDefinition());
+        Register<PowerConductorMachineInstance, PowerConductorMachineDefinition>(new PowerConductorMachineDefinition());
+        Register<PowerConsumerMachineInstance, PowerConsumerMachineDefinition>(new PowerConsumerMachineDefinition());
+        Register<SaplingMachineInstance, SaplingMachineDefinition>(new SaplingMachineDefinition());
+        Register<OreMachineInstance, OreMachineDefinition>(new OreMachineDefinition());
+        Register<TransformerInstance, TransformerDefinition>(new TransformerDefinition());
+        Register<EnergyRouterInstance, EnergyRouterDefinition>(new EnergyRouterDefinition());
+        Register<SoilGeneratorInstance, SoilGeneratorDefinition>(new SoilGeneratorDefinition());
+        Register<SoilDestructorInstance, SoilDestructorDefinition>(new SoilDestructorDefinition());
+        Register<FrackturbineMachineInstance, FrackturbineMachineDefinition>(new FrackturbineMachineDefinition());
+        Register<TerraformerInstance, TerraformerDefinition>(new TerraformerDefinition());
+        Register<VoxelGeneratorInstance, VoxelGeneratorDefinition>(new VoxelGeneratorDefinition());
+        Register<FluidGeneratorInstance, FluidGeneratorDefinition>(new FluidGeneratorDefinition());
+        Register<ExcavatorInstance, ExcavatorDefinition>(new ExcavatorDefinition());
+        Register<OreTurbineInstance, OreTurbineDefinition>(new OreTurbineDefinition());
+        Register<QueueInstance, QueueDefinition>(new QueueDefinition());
+        Register<TriggerPortMachineInstance, TriggerPortMachineDefinition>(new TriggerPortMachineDefinition());
+        Register<CheatMachineInstance, CheatMachineDefinition>(new CheatMachineDefinition());
+        Register<TaskMachineInstance, TaskMachineDefinition>(new TaskMachineDefinition());
+        Register<AreaMarkerInstance, AreaMarkerDefinition>(new AreaMarkerDefinition());
+        Register<StabilizerInstance, StabilizerDefinition>(new StabilizerDefinition());
+        Register<GeneratorInstance, GeneratorDefinition>(new GeneratorDefinition());
+        Register<TappedGeneratorInstance, TappedGeneratorDefinition>(new TappedGeneratorDefinition());
+        Register<CrankGeneratorInstance, CrankGeneratorDefinition>(new CrankGeneratorDefinition());
+        Register<TriggerPortInstance, TriggerPortDefinition>(new TriggerPortDefinition());
+        Register<WormholeGeneratorInstance, WormholeGeneratorDefinition>( new WormholeGeneratorDefinition());
+        Register<ResearchUpgradeInstance, ResearchUpgradeDefinition>(new ResearchUpgradeDefinition());
+        Register<SellPointInstance, SellPointDefinition>(new SellPointDefinition());
+        Register<SpitterInstance, SpitterDefinition>(new SpitterDefinition());
+        Register<AffixerInstance, AffixerDefinition>(new AffixerDefinition());
+        Register<ChargeMachineInstance, ChargeMachineDefinition>(new ChargeMachineDefinition());
+        Register<ComClusteringInstance, ComClusteringDefinition>(new ComClusteringDefinition());
+        Register<CropsMachineInstance, CropsMachineDefinition>(new CropsMachineDefinition());
+	    Register<PurchaseMachineInstance, PurchaseMachineDefinition>(new PurchaseMachineDefinition());
+        Register<SkillChipMachineInstance, SkillChipMachineDefinition>(new SkillChipMachineDefinition());
+        Register<TransportCrateInstance, TransportCrateDefinition>(new TransportCrateDefinition());
+        Register<ChunkLoaderInstance, ChunkLoaderDefinition>(new ChunkLoaderDefinition());
+
+        Register<InventorsDeskInstance, InventorsDeskDefinition>(new InventorsDeskDefinition());
+        Register<DebugCarInstance, DebugCarDefinition>(new DebugCarDefinition());
+        Register<FactoryDrillInstance, FactoryDrillDefinition>(new FactoryDrillDefinition());
+        Register<TriggerSpawnInstance, TriggerSpawnDefinition>(new TriggerSpawnDefinition());
+        Register<RespawnChallengeInstance, RespawnChallengeDefinition>(new RespawnChallengeDefinition());
+        Register<TriggerEventMachineInstance, TriggerEventMachineDefinition>(new TriggerEventMachineDefinition());
+        Register<SellAreaInstance, SellAreaDefinition>(new SellAreaDefinition());
+        Register<ResourceSupplyInstance, ResourceSupplyDefinition>(new ResourceSupplyDefinition());
+
+        //World Boss Encounter v3      
+        Register<SpawnEventMachineInstance, SpawnEventMachineDefinition>(new SpawnEventMachineDefinition());
+        Register<SoundtrackTriggerMachineInstance, SoundtrackTriggerMachineDefinition>(new SoundtrackTriggerMachineDefinition());
+        Register<BossIncomeMachineInstance, BossIncomeMachineDefinition>(new BossIncomeMachineDefinition());
+        Register<BossResourceEventMachineInstance, BossResourceEventMachineDefinition>(new BossResourceEventMachineDefinition());
+        Register<BossStepsMachineInstance, BossStepsMachineDefinition>(new BossStepsMachineDefinition());
+        Register<BossBridgeMachineInstance, BossBridgeMachineDefinition>(new BossBridgeMachineDefinition());
+        Register<SpawnPresetMonsterMachineInstance, SpawnPresetMonsterMachineDefinition>(new SpawnPresetMonsterMachineDefinition());
+        Register<BossAggroMachineInstance, BossAggroMachineDefinition>(new BossAggroMachineDefinition());
+        Register<BossHearthMachineInstance, BossHearthMachineDefinition>(new BossHearthMachineDefinition());
+        Register<DefenseTurretMachineInstance, DefenseTurretMachineDefinition>(new DefenseTurretMachineDefinition());
+        Register<SpawnMonsterHeightmapMachineInstance, SpawnMonsterHeightmapMachineDefinition>(new SpawnMonsterHeightmapMachineDefinition());
+        Register<BossFinalFightMachineInstance, BossFinalFightMachineDefinition>(new BossFinalFightMachineDefinition());
+        
+        
+        //Rune Keys
+        Register<PuzzleLockControllerInstance, PuzzleLockControllerDefinition>(new PuzzleLockControllerDefinition());
+        Register<RunkeyCoreInstance, RunkeyCoreDefinition>(new RunkeyCoreDefinition());
+        Register<RunkeyCircuitInstance, RunkeyCircuitDefinition>(new RunkeyCircuitDefinition());
+        Register<RunkeyFilterInstance, RunkeyFilterDefinition>(new RunkeyFilterDefinition());
+        Register<RunkeyAmplifierInstance, RunkeyAmplifierDefinition>(new RunkeyAmplifierDefinition());
+        Register<RunkeyShiftInstance, RunkeyShiftDefinition>(new RunkeyShiftDefinition());
+        Register<RunkeyInverterInstance, RunkeyInverterDefinition>(new RunkeyInverterDefinition());
+        Register<RunkeyJunctionInstance, RunkeyJunctionDefinition>(new RunkeyJunctionDefinition());
+        Register<RunkeyPassthroughInstance, RunkeyPassthroughDefinition>(new RunkeyPassthroughDefinition());
+        Register<RunkeyPurifierInstance, RunkeyPurifierDefinition>(new RunkeyPurifierDefinition());
+        Register<RunkeyEntanglerInstance, RunkeyEntanglerDefinition>(new RunkeyEntanglerDefinition());
+        Register<RunkeyPolarisInstance, RunkeyPolarisDefinition>(new RunkeyPolarisDefinition());
+        Register<RunkeyStarInstance, RunkeyStarDefinition>( new RunkeyStarDefinition());
+        Register<StrafingProjectileInstance, StrafingProjectileDefinition>(new StrafingProjectileDefinition());
+
+        Register<DiggerCrawlerInstance, DiggerCrawlerDefinition>(new DiggerCrawlerDefinition());
+        Register<MultiTargetMachineInstance, MultiTargetMachineDefinition>(new MultiTargetMachineDefinition());
+        
+        Register<EndCrawlersInstance, EndCrawlersDefinition>(new EndCrawlersDefinition());
+        Register<SpawnMonsterInstance, SpawnMonsterDefinition>(new SpawnMonsterDefinition());
+        Register<SpawnZoneInstance, SpawnZoneDefinition>(new SpawnZoneDefinition());
+        Register<ActivateInstance, ActivateDefinition>(new ActivateDefinition());
+        Register<ActivateDimensionInstance, ActivateDimensionDefinition>(new ActivateDimensionDefinition());
+        Register<ActivateBattleInstance, ActivateBattleDefinition>(new ActivateBattleDefinition());
+        Register<ActivateTimerVictoryInstance, ActivateTimerVictoryDefinition>(new ActivateTimerVictoryDefinition());
+        Register<ActivateSpawnerInstance, ActivateSpawnerDefinition>(new ActivateSpawnerDefinition());
+        Register<ActivateStopSpawnerInstance, ActivateStopSpawnerDefinition>(new ActivateStopSpawnerDefinition());
+        Register<ActivateBossFightInstance, ActivateBossFightDefinition>(new ActivateBossFightDefinition());
+        Register<MaterialChangerInstance, MaterialChangerDefinition>(new MaterialChangerDefinition());
+        Register<SpawnPetInstance, SpawnPetDefinition>(new SpawnPetDefinition());
+        Register<SinkingLandingInstance, SinkingLandingDefinition>(new SinkingLandingDefinition());
+
+        Register<SellAreaItemQualificationInstance, SellAreaItemQualificationDefinition>(new SellAreaItemQualificationDefinition());
+        Register<FluidGeneratorSimpleInstance, FluidGeneratorSimpleDefinition>(new FluidGeneratorSimpleDefinition());
+        Register<TeleportInInstance, TeleportInDefinition>(new TeleportInDefinition());
+
+        Register<SpawnItemPresetMachineInstance, SpawnItemPresetMachineDefinition>(new SpawnItemPresetMachineDefinition());
+        
+        Register<RemoveDetailMachineInstance, RemoveDetailMachineDefinition>(new RemoveDetailMachineDefinition());
+        Register<BoundaryDespawnInstance, BoundaryDespawnDefinition>(new BoundaryDespawnDefinition());
+        
+        Register<PermissionNodeInstance, PermissionNodeDefinition>(new PermissionNodeDefinition());
+        Register<PermissionsGridInstance, PermissionsGridDefinition>(new PermissionsGridDefinition());
+
+        Register<RulesInspectorInstance, RulesInspectorDefinition>(new RulesInspectorDefinition());
+        Register<RulesBlockerInstance, RulesBlockerDefinition>(new RulesBlockerDefinition());
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MapMarkerOverlapHelper(HashSet<GPUInstancerPrefabPrototype> curSet, List<int> overlaps, List<int> toCheck) {
+        for (int i = 0; i < toCheck.Count; i++) {
+            MachineInstanceRef<GenericEntityMachineData> entRef = new(toCheck[i], uint.MaxValue, MachineTypeEnum.GENERIC_ENTITY_DATA);
+
+            if (!entRef.GetInventory((int) GenericEntityMachineData.InventoryType.Marker)
+                .GetSlotOfType((int) BaseResourceEnum.FLUROCA_CORE_ID, out int targetSlot)) {
+                continue;
+            }
+            
+            overlaps.Add(toCheck[i]);
+
+            GameplayCore.MM.techTreeState.AddMSToUpstreamSet(toCheck[i], MachineTypeEnum.MARKER_STABILIZER, curSet);
+            
+            for (int j = 0; j < toCheck.Count; j++) {
+                if (i != j &&
+                    new MachineInstanceRef<GenericEntityMachineData>(toCheck[j], uint.MaxValue,
+                            MachineTypeEnum.GENERIC_ENTITY_DATA)
+                        .GetInventory((int) GenericEntityMachineData.InventoryType.Marker)
+                        .GetSlotOfType((int) BaseResourceEnum.FLUROCA_CORE_ID, out int otherSlot) &&
+                    otherSlot == targetSlot) {
+                    
+                    overlaps.Add(toCheck[j]);
+                }
+            }
+        }
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Register<T, V>(V newThing) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        int i = (int) default(T).staticTypeVal;
+        if (typeBasedLists[i] == null) {
+            typeBasedLists[i] = new MachineInstanceList<T, V>(newThing, (MachineTypeEnum) i);
+
+            if (default(T).OverrideMachLimit) {
+                typeBasedLists[i]._maxSize = default(T).OverridenLimit;
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetMachineListRefs() {
+        debugActiveMachines.Clear();
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            typeBasedLists[i] = null;
+        }
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef<T> Add<T, V>(T newInstance, uint newId) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        //Force the id for this new instance - caller is responsible for ensuring the id isn't already in use!
+        if (idLookup.ContainsKey(newId)) {
+            Debug.LogError("Forcing the id of a new instance to one that is already in use, the old instance is likely to have invalid references from now on - IMPLEMENTATION ERROR");
+        }
+        
+        newInstance.instanceId = newId;
+        return Add<T, V>(newInstance);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef<T> Add<T, V>(T newInstance) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        //Fetch our list, handles verifying the type matches too
+        MachineInstanceList<T, V> myList = GetMachineList<T, V>(newInstance.typeIndex);
+
+        //If we don't have an id yet create one
+        if (newInstance.instanceId == uint.MinValue) {
+            //Create a new id that isn't in use
+            newInstance.instanceId = CreateNewInstanceId();
+        }
+
+        //Add our new instance to our internal list and push the reference to our id lookup table
+        myList.Add(newInstance);
+        MachineInstanceRef<T> myRef = new MachineInstanceRef<T>(myList.LastRef());
+        idLookup[newInstance.instanceId] = myRef;
+
+        //Return our new reference to our caller
+        return myRef;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetRefFromId(uint index, out IMachineInstanceRef ret) {
+        return idLookup.TryGetValue(index, out ret);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetGenericRefFromId(uint index, out GenericMachineInstanceRef ret) {
+        if (idLookup.TryGetValue(index, out IMachineInstanceRef innerRet)) {
+            ret = new GenericMachineInstanceRef(innerRet);
+            return true;
+        }
+
+        ret = new GenericMachineInstanceRef();
+        return false;
+    }
+
+    //Returns true if the index is valid in our lookup table
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetRefFromId<T>(uint index, out MachineInstanceRef<T> ret) where T : struct, IMachineInstance<T> {
+        if (idLookup.TryGetValue(index, out IMachineInstanceRef innerRet)) {
+            ret = new MachineInstanceRef<T>(innerRet.index, innerRet.instanceId, innerRet.typeIndex);
+            return true;
+        }
+
+        ret = new MachineInstanceRef<T>();
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool VerifyRef(in GenericMachineInstanceRef miRef) {
+        return TryGet(out IMachineList list, out IMachineInstance _, miRef) && list.VerifyRef(miRef);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool VerifyRef<T>(in MachineInstanceRef<T> miRef) where T : struct, IMachineInstance<T> {
+        if (TryGet(out IMachineList list, out IMachineInstance anyInstanceBase, miRef)) {
+            return list.VerifyRef(miRef);
+        } else {
+            return false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+
+    public ref T Get<T, V>(int index, MachineTypeEnum typeVal) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        var castRef = new MachineInstanceRef<T>(index, uint.MaxValue, typeVal);
+
+        return ref Get(castRef);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T Get<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        //Fetch our list - this handles verify type
+        MachineInstanceList<T, MachineDefinition<T>> myList = GetMachineList<T, MachineDefinition<T>>(miref.typeIndex);
+        
+        //Pass back a reference to the underlying array value to the caller
+        return ref myList.Get(miref._index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T Get<T>(GenericMachineInstanceRef miref) where T : struct, IMachineInstance<T> {
+        //Fetch our list - this handles verify type
+        MachineInstanceList<T, MachineDefinition<T>> myList = GetMachineList<T, MachineDefinition<T>>(miref.typeIndex);
+        
+        //Pass back a reference to the underlying array value to the caller
+        return ref myList.Get(miref._index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Destroy<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        IUntypedMachineInstance val = GetReadonlyUntyped(miref);
+        val.OnDestroy(miref.AsGeneric());
+        for (int i = 0; i < val.SourceResourceSpawnInfo.inventories.Length; i++) {
+            val.SourceResourceSpawnInfo.inventories[i].OnInventoryDestroyService(miref);
+        }
+        
+        idLookup.Remove(miref.instanceId);
+
+        //Fetch our type based list, handles verify type for us
+        GetMachineList<T, MachineDefinition<T>>(miref.typeIndex).Remove(miref.index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Destroy(GenericMachineInstanceRef miref) {
+        IUntypedMachineInstance val = miref.GetReadonlyUntyped();
+        val.OnDestroy(miref.AsGeneric());
+        for (int i = 0; i < val.SourceResourceSpawnInfo.inventories.Length; i++) {
+            val.SourceResourceSpawnInfo.inventories[i].OnInventoryDestroyService(miref);
+        }
+        
+        idLookup.Remove(miref.instanceId);
+
+        //Fetch our type based list, handles verify type for us
+        GetMachineList(miref.typeIndex).Remove(miref._index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T1 GetTyped<T1, T>(MachineInstanceRef<T> miref) where T1 : struct, IMachineInstance<T1> where T : struct, IMachineInstance<T> {
+        Assert.AreEqual(miref.typeIndex, default(T1).staticTypeVal);
+        return ref Get(new MachineInstanceRef<T1>(miref.index, miref.instanceId, miref.typeIndex));
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T GetTyped<T>(GenericMachineInstanceRef miref) where T : struct, IMachineInstance<T> {
+        Assert.AreEqual(miref.typeIndex, default(T).staticTypeVal);
+        return ref Get<T>(miref);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IUntypedMachineInstance GetReadonlyUntyped<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        return GetMachineList(miref.typeIndex).GetUntyped(miref.index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public BuilderInfo GetBuilderInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        return GetMachineList(miref.typeIndex).BorrowBuilderInfo(miref.index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public BuilderInfo GetBuilderInfo(GenericMachineInstanceRef miref) {
+        return GetMachineList(miref.typeIndex).BorrowBuilderInfo(miref.index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref CommonMachineInfo GetCommonInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        return ref GetMachineList(miref.typeIndex).BorrowCommonInfo(miref.index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref CommonMachineInfo GetCommonInfo(GenericMachineInstanceRef miref) {
+        return ref GetMachineList(miref.typeIndex).BorrowCommonInfo(miref.index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref GridInfo GetGridInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        return ref GetMachineList(miref.typeIndex).BorrowGridInfo(miref.index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref GridInfo GetGridInfo(GenericMachineInstanceRef miref) {
+        return ref GetMachineList(miref.typeIndex).BorrowGridInfo(miref.index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetStreamedInstance(in GenericMachineInstanceRef miref, out IStreamedMachineInstance outlineable) {
+        if (miref.typeIndex is MachineTypeEnum.INVALID_TYPE or MachineTypeEnum.NONE) {
+            outlineable = default;
+            return false;
+        }
+        
+        return GetMachineList(miref.typeIndex).GetStreamedInstance(miref.index, out outlineable);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetStreamedInstance<T>(in MachineInstanceRef<T> miref, out IStreamedMachineInstance outlineable) where T : struct, IMachineInstance<T> {
+        if (miref.typeIndex is MachineTypeEnum.INVALID_TYPE or MachineTypeEnum.NONE) {
+            outlineable = default;
+            return false;
+        }
+        
+        return GetMachineList(miref.typeIndex).GetStreamedInstance(miref.index, out outlineable);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref PowerInfo GetPowerInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
+        return ref GetMachineList(miref.typeIndex).BorrowPowerInfo(miref.index);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref PowerInfo GetPowerInfo(GenericMachineInstanceRef miref) {
+        return ref GetMachineList(miref.typeIndex).BorrowPowerInfo(miref.index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetInventory<T>(MachineInstanceRef<T> miref, int inventoryNum) where T : struct, IMachineInstance<T> {
+        return ref GetMachineList(miref.typeIndex).BorrowInventory(miref.index, inventoryNum);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetInventory(GenericMachineInstanceRef miref, int inventoryNum) {
+        return ref GetMachineList(miref.typeIndex).BorrowInventory(miref.index, inventoryNum);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshInventoryState(GenericMachineInstanceRef miref) {
+        GetMachineList(miref.typeIndex).RefreshInventoryState(miref.index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ValidateAddResources(GenericMachineInstanceRef miref, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) {
+        return GetMachineList(miref.typeIndex).ValidateAddResources(miref.index, resId, inventoryIndex, out slotNum, validationType);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceList<T, V> GetMachineList<T, V>(MachineTypeEnum type) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        switch (type) {
+            case MachineTypeEnum.NONE:
+            case MachineTypeEnum.INVALID_TYPE:
+                throw new ArgumentOutOfRangeException(nameof(type) + "=" + type + " in MachineManager.GetMachineList<T,V>(" + type + ")");
+            default: {
+                return (MachineInstanceList<T, V>) typeBasedLists[(int) type];
+            }
+        }
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IMachineList GetMachineList(MachineTypeEnum type) {
+        switch (type) {
+            case MachineTypeEnum.NONE:
+            case MachineTypeEnum.INVALID_TYPE:
+                throw new ArgumentOutOfRangeException(nameof(type) + "=" + type + " in MachineManager.GetMachineList(" + type + ")");
+            default: {
+                return typeBasedLists[(int) type];
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetTotalMachineCount() {
+        int ret = 0;
+
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            if (typeBasedLists[i] != null) {
+                ret += typeBasedLists[i].liveMachineCount;
+            }
+        }
+
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetPersistentData() {
+        for (int i = 0; i < GameplayCore.MM.typeBasedLists.Length; i++) {
+            IMachineList l = GameplayCore.MM.typeBasedLists[i];
+            if (l!=null) {
+                l.ResetPersistentData();
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CloneTo(ref MachineManager target, bool keepVisualsData = false) {
+        target.myIndex = myIndex;
+        powerState.CloneTo(ref target.powerState);
+        techTreeState.CloneTo(ref target.techTreeState);
+
+        target._nextIdToUse = _nextIdToUse;
+        target.idLookup = new Dictionary<uint, IMachineInstanceRef> (idLookup);
+
+        //Initialize our DebugMachineInstance to start with a reference to the correct mm right away [debug feature]
+        target.debugActiveMachines = new List<DebugMachineInstance> (debugActiveMachines);
+        for (int i = 0; i < target.debugActiveMachines.Count; i++) {
+            target.debugActiveMachines[i].BindMMRef(target);
+        }
+
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            if (typeBasedLists[i] != null) {
+                target.typeBasedLists[i] = typeBasedLists[i].CloneToAsTarget(keepVisualsData);
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void QueueUpActions(
+        Queue<NetworkActionInfo> actionsToQueue, 
+        Queue<NetworkActionInfo> _actionsToProcess,
+        ref int _nextActionTick
+    ) {
+        while (actionsToQueue.Count > 0) {
+            NetworkActionInfo nextAction = actionsToQueue.Dequeue();
+            int insertAt = 0;
+
+            while (
+                insertAt < _actionsToProcess.Count && 
+                nextAction.tickNum > _actionsToProcess.Peek().tickNum
+            ) {
+                insertAt++;
+                _actionsToProcess.Enqueue(_actionsToProcess.Dequeue());
+            }
+
+            int remaining = _actionsToProcess.Count - insertAt;
+            _actionsToProcess.Enqueue(nextAction);
+
+            while (remaining > 0) {
+                _actionsToProcess.Enqueue(_actionsToProcess.Dequeue());
+                remaining--;
+            }
+        }
+
+        if (_actionsToProcess.Count > 0) {
+            _nextActionTick = _actionsToProcess.Peek().tickNum;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ProcessClientActionsForTick(int tickNum, Queue<NetworkActionInfo> _actionsToProcess) {
+        while (_actionsToProcess.Count > 0 && _actionsToProcess.Peek().tickNum == tickNum) {
+            NetworkActionInfo nextAction = _actionsToProcess.Dequeue();
+
+            if (NetworkClient.active && !NetworkServer.active) {
+                nextAction.action.HandleAction();
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateAll(bool isRefresh = true, bool isIncrement = true) {
+        if (isRefresh) {
+            Profiler.BeginSample("TMP_Redraw");
+            for (int i = 0; i < typeBasedLists.Length; i++) {
+                var l = typeBasedLists[i];
+                if (l != null && l.liveMachineCount > 0) {
+                    l.TMPRefresh(isIncrement);
+                }
+            }
+            Profiler.EndSample();
+        }
+
+        Profiler.BeginSample("Power Redundancy Logic");
+        powerState.ResolvePowerRedundancyForTick(instance.curTick + 1);
+        Profiler.EndSample();
+        HandleOcclusionChanges();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void HandleOcclusionChanges() {
+        Profiler.BeginSample("Occlusion Overrides Handling");
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            if (typeBasedLists[i] != null && typeBasedLists[i].myType.CanRotate()) {
+                typeBasedLists[i].ResolveOcclusionOverrides();
+            }
+        }
+        Profiler.EndSample();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateVisuals(float dt) {
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            Profiler.BeginSample(_profilerVisualStrings[i]);
+            if (typeBasedLists[i] != null) {
+                typeBasedLists[i].UpdateVisuals(dt);
+            }
+            Profiler.EndSample();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void FlagAllStaticMeshesForRebuild() {
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            if (typeBasedLists[i] != null && 
+                typeBasedLists[i].GPUIPrototypes.Length > 0 && 
+                (
+                    typeBasedLists[i].GPUIPrototypes[0].isShadowCaster ||
+                    typeBasedLists[i].GPUIPrototypes[0].isRaytracingAccelStruct
+                )
+            ) {
+                typeBasedLists[i].shouldUpdateInstances = true;
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ClearAllMachineGPUI() {
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            typeBasedLists[i]?.ClearGPUInstances();
+        }
+    }
+
+    //Use this function, or a similar one, whenever wanting to remove everything from the scene, this should
+    //only ever be invoked by server - call this function whenever deconstructing a voxeland on the server
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DestroyAllMachines() {
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            IMachineList list = typeBasedLists[i];
+            if (list!=null) {
+                for (int j = list.LiveInstances - 1; j >= 0; j--) {
+                    Destroy(new GenericMachineInstanceRef(j, list.prototype.staticTypeVal, list.GetInstanceIdAtIndex(j)));
+                }
+                list.FlagDebugMachines();
+            }
+        }
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkAxlesForRebuild() {
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            if (typeBasedLists[i] is { escAxlePool: not null }) {
+                typeBasedLists[i].escAxlePool.SetInitialized(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,253 @@
+using System.Collections.Generic;
+using FMODUnity;
+using Rewired;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using Unity.Mathematics;
+
+public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevatorInstance>
+{
+  // input inventory slots
+  public InventoryUI playerInventoryUI;
+  public InventoryUI inputInventoryUI;
+
+  [Space(10)]
+  [SerializeField]
+  public List<GrayedOutInventoryItem> inputGrayedOut;
+
+  [Space(10)]
+  [SerializeField]
+  public TextMeshProUGUI terminalStatusText;
+  [SerializeField]
+  public TextMeshProUGUI upgradeResourceList;
+  [SerializeField]
+  public TextMeshProUGUI powerText;
+
+  [Space(10)]
+  [SerializeField]
+  public ControllerInventoryButtonPrompts controllerBPs;
+  [SerializeField]
+  public MKBInventoryButtonPrompts mkbBPs;
+  [SerializeField]
+  public ButtonPromptUI controllerUpgradeStationBP;
+
+  [Space(10)]
+  [SerializeField]
+  public ProductionTerminalUpgradeButton mouseUpgradeButton;
+
+  [Space(10)]
+  [SerializeField]
+  public Color validColor;
+
+  [SerializeField]
+  public Color invalidColor;
+
+  public string validHex => ColorUtility.ToHtmlStringRGB(validColor);
+  public string invalidHex => ColorUtility.ToHtmlStringRGB(invalidColor);
+  
+  [Space(10)]
+  [SerializeField]
+  public TextMeshProUGUI menuTitle;
+
+  public enum RepairableElevatorInventoryIndices
+  {
+    NONE = -2,
+    Player = -1,
+    Input = +0,
+  }
+
+  // terminal inventory UI
+  [Space(10)]
+  [Header("Terminal Inventory")]
+  [SerializeField]
+  public MouseInteraction resourceDropbox;
+  [SerializeField]
+  public CanvasGroup dropboxHighlight;
+
+  // state variables
+  public bool prevActivated;
+  public bool upgradedThisFrame;
+  public bool canUpgradeStation;
+
+  public RepairableElevatorInventoryIndices currentInventoryIndex => _curInventoryIndex;
+
+  public InventoryResourceSlotUI selectedSlot
+  {
+    get
+    {
+      switch (_curInventoryIndex)
+      {
+        case RepairableElevatorInventoryIndices.Input:
+          return inputInventoryUI.itemSlots[selectedCoords.x, selectedCoords.y];
+        case RepairableElevatorInventoryIndices.Player:
+          return playerInventoryUI.itemSlots[selectedCoords.x, selectedCoords.y];
+        default:
+          return playerInventoryUI.itemSlots[0, 0];
+      }
+    }
+  }
+
+  public ResourceStack selectedStack
+  {
+    get
+    {
+      switch (_curInventoryIndex)
+      {
+        case RepairableElevatorInventoryIndices.Player:
+          return playerInventoryUI.storage.items[selectedCoords.x, selectedCoords.y];
+        case RepairableElevatorInventoryIndices.Input:
+          return inputInventoryUI.storage.items[selectedCoords.x, selectedCoords.y];
+      }
+      return new ResourceStack();
+    }
+  }
+
+  public bool RepairableElevatorFilter(int resId)
+  {
+    return _resMask.HasResource(resId);
+  }
+
+  public override MachineTypeEnum GetMachineEnumType()
+  {
+    return MachineTypeEnum.Elevator;
+  }
+
+  public override void Init()
+  {
+    playerInventoryUI.customInventoryFilter = RepairableElevatorFilter;
+    inputInventoryUI.customInventoryFilter = RepairableElevatorFilter;
+
+    playerInventoryUI.sortingPriority = InventorySortingPriority.LastHovered;
+    inputInventoryUI.sortingPriority = InventorySortingPriority.LastHovered;
+
+    // initialize custom slot colors
+    for (int i = 0; i < inputInventoryUI.height; ++i)
+    {
+      for (int j = 0; j < inputInventoryUI.width; ++j)
+      {
+        inputInventoryUI.itemSlots[j, i].caredColor = validColor;
+        inputInventoryUI.itemSlots[j, i].unCaredColor = invalidColor;
+      }
+    }
+  }
+
+  public override void ProcessInput()
+  {
+    _inputController.Update();
+
+    playerInventoryUI.isSelected = currentInventoryIndex == RepairableElevatorInventoryIndices.Player;
+    inputInventoryUI.isSelected = currentInventoryIndex == RepairableElevatorInventoryIndices.Input;
+
+    playerInputState = _inputController.PollInputState(playerInventoryUI, inputInventoryUI);
+
+    ProcessJoystick();
+
+    ProcessButtonPresses();
+  }
+
+  public override void SoftRefresh()
+  {
+    UpdateInteractionButtons();
+
+    ghostInventory.RefreshReservedItems();
+  }
+
+  public override void OnOpen()
+  {
+    interactionButtons.enableTransfer = false;
+    interactionButtons.enableDropOff = false;
+
+    UpdateInteractionButtons();
+  }
+
+  public override void OnClose(bool closeCarouselUI = true)
+  {
+    playerInventoryUI.storage.onChangedCallback -= SoftRefresh;
+    inputInventoryUI.storage.onChangedCallback -= SoftRefresh;
+
+    inputInventoryUI.Close();
+    _inventoryRef = default;
+  }
+
+  public void ProcessButtonPresses()
+  {
+    _inputController.ProcessInput();
+
+    if (_toolsController.shouldUseTools)
+      _toolsController.Process();
+  }
+
+  public void ProcessJoystick()
+  {
+    if (_curInventoryIndex == RepairableElevatorInventoryIndices.Player && !(selectedSlot is InventorySlotUI))
+    {
+      selectedCoords.x = playerInventoryUI.selectedCoords.x;
+      selectedCoords.y = playerInventoryUI.selectedCoords.y - 3;
+    }
+    else if (_curInventoryIndex == RepairableElevatorInventoryIndices.Input && !(selectedSlot is InventorySlotUI))
+    {
+      selectedCoords.x = inputInventoryUI.selectedCoords.x;
+      selectedCoords.y = inputInventoryUI.selectedCoords.y + 3;
+    }
+  }
+
+  public override void Open(in MachineInstanceRef<RepairableElevatorInstance> elevatorRef)
+  {
+    ghostInventory = elevatorRef.instance.ghostInventory;
+    _inventoryRef = elevatorRef;
+
+    playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
+    inputInventoryUI.Open(elevatorRef.instance.input);
+    inputInventoryUI.OnOpen();
+
+    playerInventoryUI.storage.onChangedCallback += SoftRefresh;
+    inputInventoryUI.storage.onChangedCallback += SoftRefresh;
+
+    RefreshUpgradeRequirements();
+    HardRefresh();
+
+    resourceDropbox.SetCallback(MouseExitHoverInventory, MouseInteractionType.OnPointerExit);
+    resourceDropbox.SetCallback(MouseHoverInventory, MouseInteractionType.OnPointerEnter);
+    UpdateInteractionButtons();
+  }
+
+  public override void HardRefresh()
+  {
+    playerInventoryUI.Refresh();
+    inputInventoryUI.Refresh();
+
+    panelGroup.enabled = _inventoryRef.Valid;
+
+    if (_inventoryRef.Valid)
+      canvasGroup.alpha = 1f;
+
+    foreach (GrayedOutInventoryItem item in inputGrayedOut)
+      item.UpdateGrayedOut(_inventoryRef.instance.upgradeCostDict);
+
+    var upgradeCosts = _inventoryRef.instance.upgradeCostStrings;
+    int length = upgradeCosts.Length;
+
+    for (int i = 0; i < length; ++i)
+      upgradeResourceList.SetText(i, upgradeCosts[i]);
+
+    RefreshUpgradeRequirements();
+
+    powerText.SetText($"{RepairableElevatorInstance.DEFAULT_STATE.power}");
+  }
+
+  public void TryUpgrade()
+  {
+  }
+
+  public void MouseHoverInventory()
+  {
+    
+  }
+
+  public void MouseExitHoverInventory()
+  {
+   
+  }
+}

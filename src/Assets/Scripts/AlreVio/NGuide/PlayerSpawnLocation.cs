@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class PlayerSpawnLocation : MonoBehaviour
+{
+	public int prodTerminalTier;
+
+	public int spawnIndex;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class BuildWithRecipeAction : BuildMachineAction
+{
+    public BuildWithRecipeInfo info;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class ChangeFilterAction : NetworkAction
+{
+    public ChangeFilterInfo info;
+}

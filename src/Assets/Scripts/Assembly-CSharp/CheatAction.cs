@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CheatAction : NetworkAction
+{
+    public CheatInfo info;
+}

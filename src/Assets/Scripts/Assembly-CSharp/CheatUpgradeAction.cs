@@ -1,0 +1,4 @@
+public class CheatUpgradeAction : NetworkAction
+{
+    public CheatUpgradeInfo info;
+}

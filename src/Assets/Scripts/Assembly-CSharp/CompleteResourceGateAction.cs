@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CompleteResourceGateAction : NetworkAction
+{
+    public CompleteResourceGateInfo info;
+}

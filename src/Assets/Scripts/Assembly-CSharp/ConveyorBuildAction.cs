@@ -1,0 +1,4 @@
+public class ConveyorBuildAction : BuildMachineAction
+{
+    public ConveyorBuildInfo info;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class DeactivateTechAction : NetworkAction
+{
+    public DeactivateTechInfo info;
+}

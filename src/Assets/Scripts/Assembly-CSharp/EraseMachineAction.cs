@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class EraseMachineAction : NetworkAction
+{
+    public EraseMachineInfo info;
+}

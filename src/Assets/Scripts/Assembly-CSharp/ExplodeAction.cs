@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class ExplodeAction : NetworkAction
+{
+    public ExplodeActionInfo info;
+}

@@ -1,0 +1,4 @@
+public class ExplosiveBuildAction : BuildMachineAction
+{
+    public ExplosiveBuildInfo info;
+}

@@ -1,0 +1,4 @@
+public class FloorBuildAction : BuildMachineAction
+{
+    public FloorBuildInfo info;
+}

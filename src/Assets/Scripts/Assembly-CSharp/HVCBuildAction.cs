@@ -1,0 +1,4 @@
+public class HVCBuildAction : BuildMachineAction
+{
+    public HvcBuildInfo info;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HarvestPlantAction : NetworkAction
+{
+    public HarvestPlantInfo info;
+}

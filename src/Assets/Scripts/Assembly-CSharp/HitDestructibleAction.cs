@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HitDestructibleAction : NetworkAction
+{
+    public HitDestructibleInfo info;
+}

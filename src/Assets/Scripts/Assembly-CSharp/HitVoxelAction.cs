@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class HitVoxelAction : NetworkAction
+{
+    public HitVoxelInfo info;
+
+    public int previousMaterial;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class InteractAction : NetworkAction
+{
+    public InteractInfo info;
+}

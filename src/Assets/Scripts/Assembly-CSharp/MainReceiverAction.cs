@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class MainReceiverAction : NetworkAction
+{
+    public MainReceiverInfo info;
+}

@@ -1,0 +1,207 @@
+using System.Collections.Generic;
+using Rewired;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using Unity.Mathematics;
+
+public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
+{
+  [SerializeField]
+  public List<PlanterSlotUI> plantSlots;
+
+  [Space(10)]
+  public InventoryUI playerInventoryUI;
+  public InventoryGridUI outputInventoryUI;
+
+  [Space(10)]
+  [SerializeField]
+  public TextMeshProUGUI selectedInfoText;
+
+  [Header("Button Prompts")]
+  [SerializeField]
+  public ControllerInventoryButtonPrompts controllerButtonPrompts;
+  [SerializeField]
+  public MKBInventoryButtonPrompts mkbButtonPrompts;
+
+  public enum PlanterInventoryIndices
+  {
+    NONE = -2,
+    Player = -1,
+    Output = +0
+  }
+
+  // state variables
+  public Vector2Int selectedCoords;
+  public bool isOnPlayerInventory => _curInventoryIndex == PlanterInventoryIndices.Player;
+
+  public ResourceStack selectedStack
+  {
+    get
+    {
+      switch (_curInventoryIndex)
+      {
+        case PlanterInventoryIndices.Player:
+          return playerInventoryUI.storage.items[selectedCoords.x, selectedCoords.y];
+        case PlanterInventoryIndices.Output:
+          return outputInventoryUI.storage.items[selectedCoords.x, selectedCoords.y];
+      }
+      return new ResourceStack();
+    }
+  }
+
+  public InventoryResourceSlotUI selectedSlot
+  {
+    get
+    {
+      switch (_curInventoryIndex)
+      {
+        case PlanterInventoryIndices.Output:
+          return outputInventoryUI.itemSlots[selectedCoords.x, selectedCoords.y];
+        case PlanterInventoryIndices.Player:
+          return playerInventoryUI.itemSlots[selectedCoords.x, selectedCoords.y];
+        default:
+          return playerInventoryUI.itemSlots[0, 0];
+      }
+    }
+  }
+
+  public override MachineTypeEnum GetMachineEnumType()
+  {
+    return MachineTypeEnum.Planter;
+  }
+
+  public override void Init()
+  {
+    // Custom resource mask filters
+    playerInventoryUI.customInventoryFilter = PlanterFilter;
+    outputInventoryUI.customInventoryFilter = PlanterFilter;
+
+    playerInventoryUI.sortingPriority = InventorySortingPriority.LastHovered;
+    outputInventoryUI.sortingPriority = InventorySortingPriority.LastHovered;
+
+    // initialize slot colors
+    for (int i = 0; i < outputInventoryUI.height; ++i)
+    {
+      for (int j = 0; j < outputInventoryUI.width; ++j)
+      {
+        outputInventoryUI.itemSlots[j, i].caredColor = MachineManager.instance.defaultOutputSlotColor;
+        outputInventoryUI.itemSlots[j, i].unCaredColor = MachineManager.instance.defaultOutputSlotColor;
+      }
+    }
+  }
+
+  public override void Open(in MachineInstanceRef<PlanterInstance> planter)
+  {
+    _inputController.InitNative(planter);
+
+    ghostInventory = planter.instance.ghostInventory;
+    _inventoryRef = planter;
+
+    ToggleCursor(CursorMode.ENABLE_CURSOR);
+
+    playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
+    outputInventoryUI.Open(planter.instance.outputInventory);
+    outputInventoryUI.OnOpen();
+
+    playerInventoryUI.storage.onChangedCallback += SoftRefresh;
+    outputInventoryUI.storage.onChangedCallback += SoftRefresh;
+
+    // The planters in the inventory UI are stateful per-instance and won't automatically refresh
+    HardRefresh();
+  }
+
+  public override void ProcessInput()
+  {
+    StorageUser.LastActiveStorageUser = _inventoryRef.instance.ghostInventory;
+
+    _inputController.Update();
+
+    playerInventoryUI.isSelected = _curInventoryIndex == PlanterInventoryIndices.Player;
+    outputInventoryUI.isSelected = _curInventoryIndex == PlanterInventoryIndices.Output;
+    
+    playerInputState = _inputController.PollInputState(playerInventoryUI, outputInventoryUI);
+
+    selectedInfoText.text = _curInventoryIndex == selectedStack.inventoryAPI ? selectedStack.info.displayName : "";
+
+    ProcessJoystick();
+
+    ProcessButtonPresses();
+  }
+
+  public override void SoftRefresh()
+  {
+    int count = plantSlots.Count;
+    for (int i = 0; i < count; ++i)
+    {
+      PlanterSlotUI planterSlot = plantSlots[i];
+
+      if (planterSlot.plantReference.Valid)
+        planterSlot.SetPlant(planterSlot.plantReference.instance.preferences.key, planterSlot.plantReference.instance.GetFinalSize());
+      else
+        planterSlot.SetPlant(null);
+    }
+    playerInventoryUI.Refresh();
+    outputInventoryUI.Refresh();
+    UpdateInteractionButtons();
+
+    ResourceStocker.NotifyChangedInventoryAPI(_ghostAPI);
+    ResourceStocker.NotifyChangedInventoryAPI(_inventoryRef.instance.outputInventory);
+
+    ghostInventory.RefreshReservedItems();
+    _inventoryRef.instance.outputInventory.RefreshReservedItems();
+  }
+
+  public void Refresh(bool hardRefreshInventories = false)
+  {
+    if (hardRefreshInventories)
+      HardRefresh();
+    else
+      SoftRefresh();
+  }
+
+  public bool PlanterFilter(int resId)
+  {
+    return _resMask.HasResource(resId) && ResourceInfo.GetResourceInfo(resId).isLootableSeed;
+  }
+
+  public void ProcessButtonPresses()
+  {
+    _inputController.ProcessInput();
+
+    if (_toolsController.shouldUseTools)
+      _toolsController.Process();
+  }
+
+  public void ProcessJoystick()
+  {
+    if (_curInventoryIndex == PlanterInventoryIndices.Player && !(selectedSlot is InventorySlotUI))
+    {
+      selectedCoords.x = playerInventoryUI.selectedCoords.x;
+      selectedCoords.y = playerInventoryUI.selectedCoords.y;
+    }
+    else if (_curInventoryIndex == PlanterInventoryIndices.Output && !(selectedSlot is InventorySlotUI))
+    {
+      selectedCoords.x = outputInventoryUI.selectedCoords.x;
+      selectedCoords.y = outputInventoryUI.selectedCoords.y;
+    }
+  }
+
+  public override void OnOpen()
+  {
+    interactionButtons.enableTransfer = false;
+    interactionButtons.enableDropOff = false;
+
+    UpdateInteractionButtons();
+  }
+
+  public override void OnClose(bool closeCarouselUI = true)
+  {
+    playerInventoryUI.storage.onChangedCallback -= SoftRefresh;
+    outputInventoryUI.storage.onChangedCallback -= SoftRefresh;
+
+    outputInventoryUI.Close();
+    _inventoryRef = default;
+  }
+}

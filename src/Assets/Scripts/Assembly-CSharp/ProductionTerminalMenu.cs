@@ -1,0 +1,338 @@
+using System.Collections.Generic;
+using FMODUnity;
+using I2.Loc;
+using Rewired;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.Serialization;
+using Discord;
+using Unity.Mathematics;
+using DG.Tweening;
+
+public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTerminalInstance>
+{
+  public const string TERMINAL_TITLE_LOC_HASH = "E7BCCA83AC80068DC02FF85D1256D4C3F5F6F87922EB6ED96C478CB39E7294BB";
+  public const string RESOURCE_LOC_HASH = "E1E940A77042125E28DD900095741F2EBCFEA0E59B67B3A66A698A12D1792159";
+  public const string ENERGY_RESOURCE_LOC_HASH = "452C7B6D5F63EC51D5705ACB55121FEAA21A97FE341895272DEFFA02BD94BDEF";
+
+  // input inventory slots
+  public InventoryUI playerInventoryUI;
+  public InventoryUI inputInventoryUI;
+  
+  [Space(10)]
+  [SerializeField] public List<GrayedOutInventoryItem> inputGrayedOut;
+  
+  [Space(10)]
+  [SerializeField] public TextMeshProUGUI upgradeResourceList;
+
+  [Space(10)]
+  [SerializeField] public ControllerInventoryButtonPrompts controllerBPs;
+  [SerializeField] public MKBInventoryButtonPrompts mkbBPs;
+  [SerializeField] public ButtonPromptUI controllerUpgradeStationBP;
+
+  [Space(10)]
+  [SerializeField] public ProductionTerminalUpgradeButton mouseUpgradeButton;
+  [SerializeField] public GameObject closeButton;
+
+  [Space(10)]
+  [SerializeField] public Color validColor;
+  [SerializeField] public Color invalidColor;
+
+  public string validHex => ColorUtility.ToHtmlStringRGB(validColor);
+  public string invalidHex => ColorUtility.ToHtmlStringRGB(invalidColor);
+
+  [Space(10)]
+  [SerializeField] public TextMeshProUGUI menuTitle;
+  [SerializeField] public TextMeshProUGUI energyAvailable;
+  [SerializeField] public TextMeshProUGUI energyRequired;
+  [SerializeField] public TextMeshProUGUI rewardMessageTMPro;
+
+  [Space(10)]
+  [SerializeField] public ProductionTerminalDefinition popupTriggerTerminal;
+
+  [Space(10)]
+  [SerializeField] public ProductionTerminalCelebration celebration;
+
+  public enum ProductionTerminalInventoryIndices
+  {
+    NONE = -2,
+    Player = -1,
+    Input = +0,
+  }
+
+  // terminal inventory UI
+  [Space(10)]
+  [Header("Terminal Inventory")]
+  [SerializeField] public MouseInteraction resourceDropbox;
+  [SerializeField] public CanvasGroup dropboxHighlight;
+
+  // state variables
+  public int prevUpgrade;
+  public bool upgradedThisFrame;
+  public bool canUpgradeStation;
+
+  public ProductionTerminalInventoryIndices currentInventoryIndex => _curInventoryIndex;
+
+  public InventoryResourceSlotUI selectedSlot
+  {
+    get
+    {
+      switch (_curInventoryIndex)
+      {
+        case ProductionTerminalInventoryIndices.Input:
+          return inputInventoryUI.itemSlots[selectedCoords.x, selectedCoords.y];
+        case ProductionTerminalInventoryIndices.Player:
+          return 
+            playerInventoryUI.itemSlots[selectedCoords.x, 
+              selectedCoords.y];
+        default:
+          return playerInventoryUI.itemSlots[0, 0];
+      }
+    }
+  }
+
+  public ResourceStack selectedStack
+  {
+    get
+    {
+      switch (_curInventoryIndex)
+      {
+        case ProductionTerminalInventoryIndices.Player:
+          return playerInventoryUI.storage.items[selectedCoords.x, selectedCoords.y];
+        case ProductionTerminalInventoryIndices.Input:
+          return inputInventoryUI.storage.items[selectedCoords.x, selectedCoords.y];
+      }
+      return new ResourceStack();
+    }
+  }
+
+  public bool ProductionTerminalFilter(int resId)
+  {
+    return _resMask.HasResource(resId);
+  }
+
+  public override MachineTypeEnum GetMachineEnumType()
+  {
+    return MachineTypeEnum.ProductionTerminal;
+  }
+
+  public override void Start()
+  {
+    caredSlotColor = MachineManager.instance.defaultOutputSlotColor;
+
+    rewardMessageTMPro.text = Loc.Get(popupTriggerTerminal.popup_titleLocKey);
+  }
+
+  public override void Init()
+  {
+    playerInventoryUI.customInventoryFilter = ProductionTerminalFilter;
+    inputInventoryUI.customInventoryFilter = ProductionTerminalFilter;
+
+    playerInventoryUI.sortingPriority = InventorySortingPriority.LastHovered;
+    inputInventoryUI.sortingPriority = InventorySortingPriority.LastHovered;
+
+    // initialize custom slot colors
+    for (int i = 0; i < inputInventoryUI.height; ++i)
+    {
+      for (int j = 0; j < inputInventoryUI.width; ++j)
+      {
+        inputInventoryUI.itemSlots[j, i].caredColor = validColor;
+        inputInventoryUI.itemSlots[j, i].unCaredColor = invalidColor;
+      }
+    }
+  }
+
+  public override void ProcessInput()
+  {
+    _inputController.Update();
+
+    if (_inventoryRef.Valid)
+      menuTitle.text = ResourceInfo.GetCustomLocalizedResourceString(_inventoryRef.instance.processor.processable.resourceInfo);
+
+    playerInventoryUI.isSelected = currentInventoryIndex == ProductionTerminalInventoryIndices.Player;
+    inputInventoryUI.isSelected = currentInventoryIndex == ProductionTerminalInventoryIndices.Input;
+
+    playerInputState = _inputController.PollInputState(playerInventoryUI, inputInventoryUI);
+
+    ProcessJoystick();
+
+    ProcessButtonPresses();
+  }
+
+  public override void SoftRefresh()
+  {
+    bool canUpgradeNow = _inventoryRef.instance.CanUpgrade();
+
+    if (upgradedThisFrame && canUpgradeStation != canUpgradeNow)
+    {
+      upgradedThisFrame = false;
+      mouseUpgradeButton.buttonBG.color = mouseUpgradeButton.validButtonColor;
+      mouseUpgradeButton.SetClickCallback();
+    }
+    else if (!upgradedThisFrame)
+    {
+      if (canUpgradeNow)
+      {
+        mouseUpgradeButton.buttonBG.color = mouseUpgradeButton.validButtonColor;
+        mouseUpgradeButton.SetClickCallback(TryUpgrade);
+      }
+      else
+      {
+        mouseUpgradeButton.buttonBG.color = mouseUpgradeButton.invalidButtonColor;
+        mouseUpgradeButton.SetClickCallback();
+      }
+    }
+
+    if (_inventoryRef.instance.processor != null && prevUpgrade != _inventoryRef.instance.processor.upgradeStage)
+    {
+      playerInventoryUI.Refresh();
+      inputInventoryUI.Refresh();
+      RefreshRequiredResources();
+    }
+
+    UpdateInteractionButtons();
+
+    ghostInventory.RefreshReservedItems();
+
+    canUpgradeStation = canUpgradeNow;
+  }
+
+  public override void OnOpen()
+  {
+    interactionButtons.enableTransfer = false;
+    interactionButtons.enableDropOff = false;
+
+    UpdateInteractionButtons();
+  }
+
+  public override void Close()
+  {
+    base.Close();
+
+    _inventoryRef.instance.SetActive(false);
+  }
+
+  public override void OnClose(bool closeCarouselUI = true)
+  {
+    playerInventoryUI.storage.onChangedCallback -= SoftRefresh;
+    inputInventoryUI.storage.onChangedCallback -= SoftRefresh;
+
+    inputInventoryUI.Close();
+    _inventoryRef = default;
+  }
+
+  public void ProcessButtonPresses()
+  {
+    _inputController.ProcessInput();
+
+    if (_toolsController.shouldUseTools)
+      _toolsController.Process();
+  }
+
+  public void ProcessJoystick()
+  {
+    if (_curInventoryIndex == ProductionTerminalInventoryIndices.Player && !(selectedSlot is InventorySlotUI))
+    {
+      selectedCoords.x = playerInventoryUI.selectedCoords.x;
+      selectedCoords.y = playerInventoryUI.selectedCoords.y - 3;
+    }
+    else if (_curInventoryIndex == ProductionTerminalInventoryIndices.Input && !(selectedSlot is InventorySlotUI))
+    {
+      selectedCoords.x = inputInventoryUI.selectedCoords.x;
+      selectedCoords.y = inputInventoryUI.selectedCoords.y + 3;
+    }
+  }
+
+  public override void Open(in MachineInstanceRef<ProductionTerminalInstance> prodTerminal)
+  {
+    ghostInventory = prodTerminal.instance.ghostInventory;
+    _inventoryRef = prodTerminal;
+
+    _inventoryRef.instance.SetActive(true);
+
+    playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
+    inputInventoryUI.Open(prodTerminal.instance.input);
+    inputInventoryUI.OnOpen();
+
+    playerInventoryUI.storage.onChangedCallback += SoftRefresh;
+    inputInventoryUI.storage.onChangedCallback += SoftRefresh;
+    
+    RefreshUpgradeRequirements();
+    HardRefresh();
+
+    resourceDropbox.SetCallback(MouseExitHoverInventory, MouseInteractionType.OnPointerExit);
+    resourceDropbox.SetCallback(MouseHoverInventory, MouseInteractionType.OnPointerEnter);
+    UpdateInteractionButtons();
+
+    celebration.Stop();
+  }
+
+  public override void HardRefresh()
+  {
+    playerInventoryUI.Refresh();
+    inputInventoryUI.Refresh();
+
+    panelGroup.enabled = _inventoryRef.Valid;
+
+    if (_inventoryRef.Valid)
+      canvasGroup.alpha = 1f;
+
+    foreach (GrayedOutInventoryItem item in inputGrayedOut)
+      item.UpdateGrayedOut(_inventoryRef.instance.upgradeCostDict);
+
+    var upgradeCosts = _inventoryRef.instance.upgradeCostStrings;
+    int length = upgradeCosts.Length;
+
+    for (int i = 0; i < length; ++i)
+      upgradeResourceList.SetText(i, upgradeCosts[i]);
+
+    RefreshUpgradeRequirements();
+  }
+  
+  public void TryUpgrade()
+  {
+    if (_inventoryRef.instance.CanUpgrade())
+    {
+      int oldStage = _inventoryRef.instance.processor.upgradeStage;
+
+      bool upgradeSuccess = _inventoryRef.instance.ApplyUpgrade();
+
+      if (upgradeSuccess)
+      {
+        MachineManager.instance.UpgradeProcessor(_inventoryRef.instance.processor);
+
+        // celebration or no?
+        if (_inventoryRef.instance.processor.upgradeStage >= 3 && oldStage < 3)
+        {
+          celebration.PlayCelebration();
+        }
+        else
+        {
+          upgradedThisFrame = true;
+          mouseUpgradeButton.DisableButton();
+        }
+
+        HardRefresh();
+      }
+    }
+  }
+
+  public void MouseHoverInventory()
+  {
+    dropboxHighlight.DOKill();
+    dropboxHighlight.DOFade(1.0f, 0.25f);
+  }
+  
+  public void MouseExitHoverInventory()
+  {
+    dropboxHighlight.DOKill();
+    dropboxHighlight.DOFade(0.0f, 0.25f);
+  }
+
+  public void OpenDiscordRoleLink()
+  {
+    _ = ActiveDiscordManager.instance.DisplayOpenActivityInvite(ProductionTerminalLink.applicationId, ProductionTerminalLink.launchId);
+  }
+}

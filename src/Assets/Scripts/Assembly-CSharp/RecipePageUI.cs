@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using FreeStyleLibrary;
+using Rewired;
+using Steamworks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using System.Runtime.CompilerServices;
+public partial class RecipePageUI : MonoBehaviour
+{
+	public partial class DisplayResourceSorter : IComparer<ResourceInfo>
+	{
+	}
+
+	public const float GROUP_HEADER_HEIGHT = 28f;
+
+	public const float SLOT_HEIGHT = 86f;
+
+	public const int NUM_COLUMNS = 8;
+
+	[NonSerialized]
+	public bool hasFocus;
+
+	public bool isOpen;
+
+	public Vector2Int _selectedCoords;
+
+	[SerializeField]
+	public CanvasGroup mainMask;
+	[SerializeField]
+	public Camera renderCamera;
+
+	[SerializeField]
+	public RawImage renderImage;
+
+	[SerializeField]
+	public TabFilterUI filterUI;
+
+	[Space(10f)]
+	[SerializeField]
+	public CanvasGroup highlightCursor;
+
+	[SerializeField]
+	public RectTransform highlightCursorXfm;
+
+	[SerializeField]
+	public RectTransform emptySlotPrefab;
+
+	[SerializeField]
+	public RecipeSlotUI recipeSlotPrefab;
+
+	[SerializeField]
+	public RecipeGroupUI recipeGroupPrefab;
+
+	[Space(10f)]
+	[SerializeField]
+	public RectTransform viewport;
+
+	[SerializeField]
+	public RectTransform content;
+
+	[SerializeField]
+	public RectTransform backdropsParent;
+
+	[SerializeField]
+	public Scrollbar scrollbar;
+
+	[Space(10f)]
+	[SerializeField]
+	public InventoryAndCraftingUI combinedMenuUI;
+
+	[SerializeField]
+	public MouseInteraction inventorySectionMouseover;
+
+	[Header("Button Prompts")]
+	[SerializeField]
+	public ButtonPromptUI craft1Prompt;
+
+	[SerializeField]
+	public ButtonPromptUI craft5Prompt;
+
+	[SerializeField]
+	public ButtonPromptUI craftAllPrompt;
+
+	[SerializeField]
+	public ButtonPromptUI mkCraft1Prompt;
+
+	[SerializeField]
+	public ButtonPromptUI mkCraft5Prompt;
+
+	[SerializeField]
+	public ButtonPromptUI mkCraftAllPrompt;
+
+	[SerializeField]
+	public ButtonPromptUI mkAssignToPrimarySlotPrompt;
+
+	[SerializeField]
+	public ButtonPromptUI mkAssignToSecondarySlotPrompt;
+
+	[SerializeField]
+	public ButtonPromptUI clearQueuePrompt;
+
+	[SerializeField]
+	public ButtonPromptUI changeTabsPrompt;
+
+	[Space(10f)]
+	[SerializeField]
+	public CanvasGroup canCraftInMenuGroup;
+
+	[SerializeField]
+	public OnlyCraftableInUI onlyCraftableMessage;
+
+	[Space(10f)]
+	[Header("Inspector")]
+	[SerializeField]
+	public CanvasGroup inspectorMask;
+
+	[SerializeField]
+	public CanvasGroup inspectorContentMask;
+
+	[SerializeField]
+	public CanvasGroup inspectorNoRecipeMask;
+
+	[SerializeField]
+	public CanvasGroup inspectorRawMaterialsMask;
+
+	[SerializeField]
+	public CanvasGroup inspectorThreshableDisplayMask;
+
+	[SerializeField]
+	public CanvasGroup inspectorIngredientsHeaderMask;
+
+	[SerializeField]
+	public CanvasGroup cancelCraftingButton;
+
+	[SerializeField]
+	public TextMeshProUGUI resourceName;
+
+	[SerializeField]
+	public TextMeshProUGUI resourceDescription;
+
+	[SerializeField]
+	public TextMeshProUGUI canCraftQuantity;
+
+	[SerializeField]
+	public TextMeshProUGUI craftTimeDuration;
+
+	[SerializeField]
+	public TextMeshProUGUI rawCraftTimeDuration;
+
+	[SerializeField]
+	public Image resourceIcon;
+
+	[SerializeField]
+	public List<RecipeListIngredientUI> ingredientListUnits;
+
+	[SerializeField]
+	public List<ResourceSlotUI> rawIngredientListUnits;
+
+	[Header("Queue Clearing")]
+	[SerializeField]
+	public CanvasGroup clearQueueConfirm;
+
+	[Header("Power Info")]
+	[SerializeField]
+	public CanvasGroup poweredCG;
+
+	[SerializeField]
+	public TextMeshProUGUI powerInfoTitle;
+
+	[SerializeField]
+	public TextMeshProUGUI powerInfoText;
+
+	[SerializeField]
+	public Color producesPowerColor;
+
+	[SerializeField]
+	public Color takesPowerColor;
+
+	public bool hasMouseOver;
+
+	public bool _confirmClearOpen;
+
+	public bool _wasConfirmClearOpen;
+
+	public float leftJoystickStartTime;
+
+	public float rightJoystickStartTime;
+
+	public bool leftJoystickUseShortWait;
+
+	public Direction_4Way lastLeftStickDirection;
+
+	public Direction_4Way lastRightStickDirection;
+
+	public float joystickLongWait;
+
+	public float joystickShortWait;
+
+	public float joystickThreshold;
+
+	public int selectedFilterIndex;
+
+	public bool _needRebuildList;
+
+	public DisplayResourceSorter _resInfoSorter;
+
+	public List<ResourceInfo> _curResInfoList;
+
+	public readonly List<ResourceInfo> _resListForCurRecipe;
+
+	public List<int> _slotsIndices;
+
+	public List<RecipeSlotUI> _slotsPool;
+
+	public List<RectTransform> _emptyBackdropsPool;
+
+	public List<RecipeGroupUI> _headerRowsPool;
+
+	public int _numSlotRows;
+
+	public float _curHeight;
+
+	public int _curPlacementIndex;
+
+	public int _numSlotsUsed;
+
+	public int _numHeaderRowsUsed;
+
+	public int _numEmptyBackdropsUsed;
+
+	public float _targetScroll;
+}

@@ -1,0 +1,52 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ToolbarIndexUI : MonoBehaviour
+{
+	[SerializeField]
+	public TextMeshProUGUI toolbarIndex;
+
+	[SerializeField]
+	public Color textSelectedColor;
+
+	[SerializeField]
+	public Color textUnselectedColor;
+
+	[Space(10f)]
+	[SerializeField]
+	public Image navigationImage;
+
+	[SerializeField]
+	public Image connectionImage;
+
+	[SerializeField]
+	public Color connectionSelectedColor;
+
+	[SerializeField]
+	public Color connectionUnselectedColor;
+
+	[Space(10f)]
+	[SerializeField]
+	public CanvasGroup toolbarIndexBGActiveGroup;
+
+	[Space(10f)]
+	[SerializeField]
+	public RectTransform toolbarIndexBG;
+
+	[SerializeField]
+	public RectTransform toolbarNavigatorConnection;
+
+	[Space(10f)]
+	[SerializeField]
+	public Vector2 minConnectionPosition;
+
+	[SerializeField]
+	public Vector2 maxConnectionPosition;
+
+	[SerializeField]
+	public Vector2 minBGPosition;
+
+	[SerializeField]
+	public Vector2 maxBGPosition;
+}

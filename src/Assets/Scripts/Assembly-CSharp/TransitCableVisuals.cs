@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TransitCableVisuals : MachineVisuals<TransitCableInstance, TransitCableDefinition>
+{
+    public MonorailTrackMesh myTrackMesh;
+    public bool wasVisible;
+
+    public override StreamedHologramData GenerateHologramData(ref StreamedMachineData<TransitCableInstance, TransitCableDefinition> visData) => default;
+}

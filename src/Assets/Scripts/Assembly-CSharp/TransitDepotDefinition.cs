@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, TransitDepotDefinition>
+{
+    [Tooltip("Amount of time to switch between batches, also switching between packing/unpacking when low tier")]
+    public float batchTransitionTime;
+    [Tooltip("Amount of time to pack/unpack a single resource of a new type")]
+    public float initialPackingTime;
+    [Tooltip("How fast to change the time for larger batches. If set to 3, you pack the first, the next 3, the next 9, and the next 27 of a resource type all in the same time")]
+    public float packingTimeExponent;
+    [Tooltip("Move speed for batches packed by this depot")]
+    public float batchMovementSpeed;
+    [Tooltip("Max number of resources you can fit into a single batch")]
+    public int maxBatchCapacity;
+    [Tooltip("Stored energy required to finish packing a batch")]
+    public float packingEnergyCost;
+
+    public override MachineTypeEnum GetInstanceType() => default;
+
+    public override MachineInstanceList<TransitDepotInstance, TransitDepotDefinition> GenerateMachineList() => default;
+
+    public static bool UpdateAudioState(ref TransitDepotInstance inst, ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData) => default;
+
+    public static void UpdateStreamedVisuals(ref TransitDepotInstance inst, ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData, float dt) {}
+
+    public override bool SetCustomAudioUpdateFunction(out UpdateAudioStateFunction<TransitDepotInstance, TransitDepotDefinition> func) => default;
+
+    public override void CacheUpdateDelegates() {}
+
+    public override void InitStreamingDataFunctions(ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData, ref TransitDepotInstance inst) {}
+
+    public override FunctionContainerForMachineInstance<TransitDepotInstance> CreateResourceContainerImplementation() => default;
+
+    public override void InitInstance(ref TransitDepotInstance newInstance) {}
+
+    public override void SaveStateData(ref TransitDepotInstance inst, ref SaveState.BuildableSaveData saveData) {}
+
+    public override void LoadStateData(ref TransitDepotInstance inst, in SaveState.BuildableSaveData saveData) {}
+
+    public enum DepotAudioSrcs
+    {
+        Loading = 0,
+        Sending = 1,
+        Receiving = 2,
+        Unloading = 3,
+        CartMovement = 4
+    }
+
+    [Serializable]
+    public class ExtraDepotSaveData
+    {
+        public float transitionTime;
+        public bool lastActionWasPack;
+        public bool hasPair;
+        public string playerSetName;
+        public int closestIncomingBatchIndex;
+        public int curBatchUnpackIndex;
+        public float unpackingTimeLeftForCurType;
+        public float unpackingDurationForCurType;
+        public List<int> queuedBatches;
+        public float totalUnpackingDuration;
+        public List<float> queuedUnpackingTypeDurations;
+        public float currentUnpackingSpeed;
+        public int totalNumUnpacked;
+        public float packingDurationForCurType;
+        public float packingTimeLeftForCurType;
+        public List<int> packedTypes;
+        public List<TransitDepotInstance.SlotNumAmount> lockedSlotAmountsForPacking;
+        public TransitDepotDefinition.BatchSaveData packingBatch;
+        public List<float> queuedPackingTypeDurations;
+        public float currentPackingSpeed;
+        public float totalPackingDuration;
+        public float totalNumPacked;
+        public List<TransitDepotDefinition.BatchSaveData> activeBatches;
+        public float animStateLeft;
+        public float animStateRight;
+        public TransitDepotInstance.LiftState liftStateLeft;
+        public TransitDepotInstance.LiftState liftStateRight;
+    }
+
+    [Serializable]
+    public class BatchSaveData
+    {
+        public int newIndex;
+        public int cableIndex;
+        public MachineInstanceRef<TransitDepotInstance> targetDepot;
+        public MachineInstanceRef<TransitDepotInstance> sourceDepot;
+        public MachineInstanceRef<TransitCableInstance> currentCable;
+        public float curDistance;
+        public float curSpeed;
+        public bool isLeftSide;
+        public bool isDirectionFlipped;
+        public TransitBatchInstance.BatchInventoryData[] currentLoad;
+        public MachineTypeEnum currentStationType;
+        public int capacity;
+        public int maxCapacity;
+    }
+
+    [Serializable]
+    public struct DepotVisStateData
+    {
+        public TransitDepotInstance.LiftState prevLiftStateLeft;
+        public TransitDepotInstance.LiftState prevLiftStateRight;
+    }
+}

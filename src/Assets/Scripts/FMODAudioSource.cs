@@ -1,0 +1,351 @@
+using FMODUnity;
+using NaughtyAttributes;
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.Serialization;
+using static UnityEngine.GraphicsBuffer;
+using static UnityEngine.UI.GridLayoutGroup;
+using FMOD;
+using FMOD.Studio;
+using UnityEngine.PlayerLoop;
+using UnityEngine.SceneManagement;
+
+[Serializable]
+public struct FMODAudioSource
+{
+    public EventReference eventReference;
+
+    [NonSerialized] public bool hasPosition;
+    [NonSerialized] public Vector3 position;
+    [NonSerialized] public bool hasTransform;
+    [FormerlySerializedAs("playbackPosition")] public Transform worldPosition;
+    public bool randomizePitch;
+    [ShowIf("randomizePitch"), AllowNesting] public float pitchRandomRange;
+    [ShowIf("randomizePitch"), AllowNesting] public float playDelay;
+    [HideInInspector] public FMOD.Studio.EventInstance eventInstance;
+    public FMOD.Studio.EventDescription eventDescription;
+    public bool eventIs3D;
+    public bool _isPlaying;
+
+    public bool IsPlaying
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return (FMODIsPlaying || _isPlaying) && !IsNull;
+        }
+    }
+
+    public bool FMODIsPlaying
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (eventInstance.isValid())
+            {
+                return eventInstance.getPlaybackState(out var state) == FMOD.RESULT.OK &&
+                    (state == PLAYBACK_STATE.STARTING || state == PLAYBACK_STATE.PLAYING);
+            }
+
+            return false;
+        }
+    }
+
+    public bool IsNull
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return eventReference.IsNull || !eventInstance.isValid();
+        }
+    }
+
+    public bool Mute
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (!IsNull)
+            {
+                var result = eventInstance.getVolume(out var v);
+                return result == FMOD.RESULT.OK && v <= 0f;
+            }
+
+            return false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        set
+        {
+            if (!IsNull)
+            {
+                eventInstance.setVolume(value ? 0f : 1f);
+            }
+        }
+    }
+
+    public bool Is3D
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return hasPosition || hasTransform;
+        }
+    }
+
+    public float MaxDistance
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (eventDescription.isValid())
+            {
+                var result = eventDescription.getMaximumDistance(out var maxDist);
+                if (result == FMOD.RESULT.OK)
+                {
+                    return maxDist;
+                }
+            }
+
+            return 0f;
+        }
+    }
+
+    public float Volume
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (eventInstance.isValid())
+            {
+                var result = eventInstance.getVolume(out var v);
+                return result == FMOD.RESULT.OK ? v : 0f;
+            }
+
+            return 0f;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        set
+        {
+            if (eventInstance.isValid())
+            {
+                eventInstance.setVolume(value);
+            }
+        }
+    }
+
+    public float Pitch
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (eventInstance.isValid())
+            {
+                var result = eventInstance.getPitch(out var v);
+                return result == FMOD.RESULT.OK ? v : 0f;
+            }
+
+            return 0f;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        set
+        {
+            if (eventInstance.isValid())
+            {
+                eventInstance.setPitch(value);
+            }
+        }
+    }
+
+    public bool IsOneShot
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return !eventIs3D || !hasTransform || hasPosition;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Init(ref FMOD.Studio.EventInstance newInstance)
+    {
+        return Init();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Init()
+    {
+        if (eventDescription.isValid())
+        {
+            hasTransform = worldPosition != null;
+            position = Vector3.zero;
+
+        }
+        hasPosition = false;
+        return eventDescription.isValid();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetPosition(Vector3 position)
+    {
+        this.position = position;
+        hasPosition = eventIs3D;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Update3DParameters()
+    {
+        if (eventIs3D && hasTransform && !hasPosition)
+        {
+            position = worldPosition.position;
+        }
+
+        FMOD.ATTRIBUTES_3D eventAttributes = position.To3DAttributes();
+        eventInstance.set3DAttributes(eventAttributes);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PlayRandomClip(bool releaseOnEnd = true)
+    {
+        if (eventDescription.isValid())
+        {
+            eventDescription.getLength(out var length);
+            var rng = UnityEngine.Random.Range(0, length);
+            if (!eventInstance.isValid())
+            {
+                eventDescription.createInstance(out eventInstance);
+            }
+            eventInstance.start();
+            eventInstance.setTimelinePosition(rng);
+            _isPlaying = true;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Play()
+    {
+        if (eventDescription.isValid())
+        {
+            if (!eventReference.IsNull)
+            {
+                eventInstance = RuntimeManager.CreateInstance(eventReference);
+            }
+
+            Update3DParameters();
+
+            eventInstance.start();
+            eventInstance.setProperty(EVENT_PROPERTY.SCHEDULE_DELAY, playDelay);
+            _isPlaying = true;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PlayAtRandomStart()
+    {
+        if (eventDescription.isValid())
+        {
+            if (!eventReference.IsNull)
+            {
+                eventDescription.createInstance(out eventInstance);
+            }
+            eventInstance.start();
+            Update3DParameters();
+            eventDescription.getLength(out var length);
+            var rng = UnityEngine.Random.Range(0, length);
+            eventInstance.setTimelinePosition(rng);
+            eventInstance.setProperty(EVENT_PROPERTY.SCHEDULE_DELAY, playDelay);
+            _isPlaying = true;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PlayAtPosition(Vector3 position)
+    {
+        if (eventDescription.isValid())
+        {
+            if (!eventReference.IsNull)
+            {
+                eventDescription.createInstance(out eventInstance);
+            }
+            SetPosition(position);
+            eventInstance.start();
+            Update3DParameters();
+            eventInstance.setProperty(EVENT_PROPERTY.SCHEDULE_DELAY, playDelay);
+            _isPlaying = true;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PlayNewInstanceAtPosition(ref FMOD.Studio.EventInstance newInstance, Vector3 position)
+    {
+        PlayAtPosition(position);
+        newInstance = eventInstance;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Stop(FMOD.Studio.STOP_MODE stopMode = STOP_MODE.IMMEDIATE)
+    {
+        if (!IsNull)
+        {
+            if(SceneManager.GetActiveScene().isLoaded)
+            {
+                eventInstance.stop(stopMode);
+            }
+
+            _isPlaying = false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool DestroyInstance(ref FMOD.Studio.EventInstance instToClear, FMOD.Studio.STOP_MODE stopMode = FMOD.Studio.STOP_MODE.IMMEDIATE)
+    {
+        if (instToClear.isValid())
+        {
+            try
+            {
+                if (instToClear.isValid() && SceneManager.GetActiveScene().isLoaded)
+                {
+                    
+                    instToClear.stop(stopMode);
+                    instToClear.clearHandle();
+                    return true;
+                }
+                else
+                {
+                    instToClear.clearHandle();
+                }
+
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning($"Handled error on due to destroying audio source instance\n {e}");
+
+            }
+        }
+
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Destroy(FMOD.Studio.STOP_MODE stopMode = STOP_MODE.IMMEDIATE)
+    {
+        if (DestroyInstance(ref eventInstance, stopMode))
+        {
+            // We clear here in case there is no event description...
+            _isPlaying = false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public FMOD.Studio.EventInstance GetInstance()
+    {
+        if (!eventInstance.isValid())
+        {
+            eventDescription.createInstance(out eventInstance);
+        }
+        return eventInstance;
+    }
+}

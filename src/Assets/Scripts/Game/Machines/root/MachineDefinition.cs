@@ -1,0 +1,438 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Unity.Collections;
+using Unity.Mathematics;
+using UnityEngine;
+
+public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+	[NonSerialized]
+	public MachineInstanceList<T, V> myMachineList;
+	public FunctionContainerForMachineInstance<T> funcContainer;
+
+	[NonSerialized]
+	public UpdateAudioStateFunction<T, V> updateAudioStates;
+	[NonSerialized]
+	public UpdateStateFunction<T, V> updateStates;
+	[NonSerialized]
+	public UpdateTransformFunction<T, V> updateXfms;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override IMachineList GetMachineList() {
+		return myMachineList;
+	}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual bool SetCustomAudioUpdateFunction(out UpdateAudioStateFunction<T, V> func) {
+		func = null;
+		return false;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void InitStreamingDataFunctions(ref StreamedMachineData<T, V> streamedData, ref T inst) {
+		if (visualInfo.hasAudioEvents == true) {
+			SetCustomAudioUpdateFunction(out streamedData.updateAudioStates);
+		}
+
+		if (visualInfo.hasAnyStates == true) {
+			// Make sure these don't get copied over with a incompatible type
+			if (streamedData.updateXfms is null)
+				streamedData.updateXfms = updateXfms;
+			if (streamedData.updateStates is null)
+				streamedData.updateStates = updateStates;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void OnStreamIn(ref StreamedMachineData<T, V> streamedData, ref T inst) {
+		// Enable event listeners first, then add them:
+		// if something changes the enabled bool, it's probably more desirable to just let that thing update the listeners
+		// versus treating it as though the event listeners weren't enabled, and then do a full listener update manually
+		if (visualInfo.usesEventListeners == true) {
+			inst.SetEventListenerEnableStateBool(visualInfo.registerEventsOnStreamIn);
+			
+			if (visualInfo.registerEventsOnStreamIn == true) {
+				inst.RegisterGeneriEventListeners();
+			}
+		}
+
+		// When we stream in, we have to update the matrices to make sure they're accurate
+		// Upon first load, this is already handled by InitVisuals
+		if (inst.GetVisualInfo().requestBlockedMatricesUpdate == false) {
+			streamedData.UpdateMatrices(ref inst.GetGridInfo());
+		}
+		// If we're supposed to request the blocked matrices, then we have to do that from within the machine instance ref
+		else {
+			MachineInstanceRef<T> instRef = inst.GetCommonInfo().GetMachineRef(MACHINE_ID).CastToTyped<T, V>();
+			WorldGrid.inst.AddToPendingBlockedMatricesUpdateListWithCustomFunc(instRef, BlockedMatricesUpdateDelegateWithStreamCheck);
+		}
+
+		curMachineManager.RegisterVisuals(streamedData.layers, streamedData.hideLayers);
+
+		streamedData.UpdateStates();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void BaseUpdateTransformsHelper(ref GridInfo gridInfo, ref StreamedMachineData<T, V> streamedData, out Vector3 position, out Quaternion rotation) {
+		position = streamedData.translation + WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin);
+		rotation = streamedData.rotation;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void BaseUpdateTransforms(ref T inst, ref StreamedMachineData<T, V> streamedData) {
+		ref GridInfo gridInfo = ref inst.GetGridInfo();
+
+		BaseUpdateTransformsHelper(ref gridInfo, ref streamedData, out Vector3 position, out Quaternion rotation);
+		streamedData.UpdateTransforms(position, rotation);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual FunctionContainerForMachineInstance<T> CreateResourceContainerImplementation() {
+		return new FunctionContainerForMachineInstance<T>();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public FunctionContainerForMachineInstance<T> CreateDefaultResourceContainerImplementation(int outputInventory = -1, int inputInventory = -1, int fuelInventory = -1) {
+		return new FunctionContainerForMachineInstance<T>() {
+			BindRecipeInventories = BindDefaultRecipeInventories,
+			GetNextRecipeDelegate = GetNextBasicRecipe,
+			GetNextBurnDelegate = GetNextBurnInfo,
+		};
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ConvertCopyToDebugInstance(ref IUntypedMachineInstance inst, ref DebugMachineInstance debugInstance) {
+		T copiedInst = inst.CopyMachineInstance<T>();
+		copiedInst.SetGridInfo(inst.GetGridInfo());
+		
+		debugInstance.SetFrom(ref copiedInst);
+		debugInstance.machineId = MACHINE_ID;
+		debugInstance.myDefinition = this;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public T CreateBaseInstance() {
+		return new T();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override StreamedHologramData GenerateUnbuiltHologramData() {
+		if (visualInfo.hologramPrefab == null) {
+			return null;
+		}
+
+		Quaternion rotQuat = Quaternion.identity;
+		return new StreamedHologramData() {
+			prefab = visualInfo.hologramPrefab,
+			position = rotQuat * Vector3.Scale(size - new Vector3(xOffset, yOffset, zOffset), spacing) + Vector3.Scale(visualInfo.positionOffset, spacing),
+			rotation = rotQuat,
+			scale = visualInfo.scale,
+			perfHandler = curMachineManager.transform,
+		};
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void InitGridInfo(ref GridInfo gridInfo, int variationIndex = -1, bool initMatrices = true) {
+		gridInfo.InitGridInfoWithCoords(initMatrices: initMatrices, ignoreVoxels: false, canBlockDefinition: true);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void InitInstance(ref T newInstance) {
+		ref var gridInfo = ref newInstance.GetGridInfo();
+		gridInfo.rotation = 0;
+
+		visualInfo.InitBasicVisuals(ref newInstance);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void RotateBy(GenericMachineInstanceRef instRef, int amount) {
+		if (instRef.machineId != MACHINE_ID)
+			throw new ArgumentException(nameof(RotateBy) + ": MachineId mismatch! MachineId expecting " + MACHINE_ID + ", instRef has " + instRef.machineId);
+
+		ref T inst = ref GetInstance(instRef.index);
+		RotateBy(ref inst, amount);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void RotateBy(ref T inst, int amount) {
+		ref var gridInfo = ref inst.GetGridInfo();
+
+		visualInfo.OnRotate(ref gridInfo, amount);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void OnBuild(MachineInstanceRef<T> instRef, in SaveState.BuildableSaveData saveData) {
+		ref var inst = ref instRef.GetInstance();
+		var gridInfo = inst.GetGridInfo();
+
+		if (visualInfo.hasAudioEvents) {
+			AudioPoint p = curMachineManager.VoxelPosToAudioPoint(gridInfo.gridMin, gridInfo.gridMax);
+			instRef.RegisterAudioPoint(p);
+		}
+
+		if (visualInfo.usesEventListeners) {
+			inst.RegisterGeneriEventListeners();
+		}
+
+		WorldGrid.inst.AddToPendingBlockedMatricesUpdateList(instRef);
+
+		LoadStateData(ref inst, saveData);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void OnDeconstruct(ref T erasedInstance) {
+		ref GridInfo gridInfo = ref erasedInstance.GetGridInfo();
+
+		// Copying is required, despite erasing the data afterwards
+		// This is due to the data being disposed of already, and passed-in machine being a copy
+
+		// Reading directly from the instance list instead of GetCopyOfInstance, since GetCopyOfInstance would add those pending updates to the VoxelData, when they just need to be erased
+		T inst = GetInstance(gridInfo.baseInstanceNum);
+		
+		// Erase and "copy" (copy is erasing the passed in data)
+		erasedInstance.SetGridInfo(GridInfo.NullGridInfo());
+		inst.SetGridInfo(GridInfo.NullGridInfo());
+
+		ClearAllConnections(ref inst, erasedInstance.GetCommonInfo().GetMachineRef(MACHINE_ID).CastToTyped<T, V>());
+
+		// Deregistration is required here, as otherwise they'll just use the data that's erased to generate a 0,0,0 block position
+		// Which will throw off the k-d tree
+		if (visualInfo.usesEventListeners) {
+			inst.DeregisterGeneriEventListeners();
+		}
+
+		inst.SetGridInfo(gridInfo);
+
+		if (visualInfo.hasAudioEvents) {
+			AudioPoint p = MachineManager.instance.VoxelPosToAudioPoint(gridInfo.gridMin, gridInfo.gridMax);
+			MachineManager.instance.curAudioPointTree.Remove(p);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void ClearAllConnections(ref T inst, MachineInstanceRef<T> myRef) {
+		foreach (ConnectionType.Enum connection in Enum.GetValues(typeof(ConnectionType.Enum))) {
+			uint neighborId = inst.GetConnectedNeighborIdByIndex(connection);
+			inst.SetConnectedNeighborIdByIndex(connection, 0);
+
+			if (neighborId == 0) {
+				continue;
+			}
+
+			ref NeighborConnection neighborConnection = ref MachineManager.instance.machineConnectionsLookup[neighborId];
+			neighborConnection.ClearConnection(myRef, myRef.ConnectionTo(connection));
+		}
+	}
+
+	// This is required to prevent re-instantiating the MachineDefinition<T> class
+	// If we were to instead have a function like 'InitInstanceData' in MachineDefinition, when we try to use that function
+	// We would have to re-loaded the MachineDefinition<T>
+	// This allows us to initialize a instance in a generic way
+	// This method exists as a convenience method don't need to set up a type
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public IUntypedMachineInstance CreateGenericInstance() {
+		T inst = new T();
+		InitInstance(ref inst);
+		
+		MachineInstanceRef<T> instRef = MachineManager.instance.machineDefinitionRefLookup[this.MACHINE_ID].AddInstance(inst);
+		GenericMachineInstanceRef ret = instRef.AsGenericRef();
+		
+		// Update our generic instance to be properly configured
+		ref IUntypedMachineInstance newInstance = ref ret.GetGenericInstance();
+		IMachineDefinition _def = newInstance.GetDefAsInterface();
+		_def.UpdateNeighborsList(ref newInstance, ret);
+
+		return newInstance;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void UpdateNeighborsList(ref T instance, MachineInstanceRef<T> myRef) {
+		if (visualInfo.hasAnyGridConnections) {
+			instance.UpdateNeighborPorts(myRef);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public IMachineInstanceRef BuildGenericInstance(ref IUntypedMachineInstance newInstance, uint instanceId) {
+		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
+		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
+
+		int rotation = gridInfo.rotation;
+		uint machineId = instanceId;
+
+		bool forceBuild = false;
+		bool ignoreVoxels = true;
+
+		return BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override GenericMachineInstanceRef BuildGenericHelper(int rotation, Vector3Int gridMinInt, uint machineId, bool forceBuild = false, bool ignoreVoxels = false, int variationIndex = -1) {
+		// Updating the grid placement variables
+		GridInfo gridInfo = new GridInfo();
+		InitGridInfo(ref gridInfo, variationIndex, initMatrices: false);
+		gridInfo.InitWithSizeAndGridMin(gridInfo.size, (Vector3)gridMinInt);
+
+		for (int i = 0; i < rotation; ++i) {
+			gridInfo.RotateCoordinatesDiscreteCW();
+		}
+		gridInfo.InitMatricesFromCurrentCoords();
+
+		ref GridInfo newGridInfo = ref gridInfo;
+
+		if (WorldGrid.inst.CheckCanBuild(ref newGridInfo, true, ignoreVoxels) == false && forceBuild == false) {
+			return new GenericMachineInstanceRef();
+		}
+
+		T inst = new T();
+		inst.SetGridInfo(newGridInfo);
+		
+		InitInstance(ref inst);
+
+		// Updating the internal values of the instance
+		inst.SetRotation(gridInfo.rotation);
+		inst.SetGridInfo(gridInfo);
+
+		ref VisualInfo visualInfo = ref inst.GetVisualInfo();
+		visualInfo.quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin).RotateAroundPivot(gridInfo.worldGridPosition, VectorUtils.AngleTimesQuaternion(gridInfo.rotation));
+
+		MachineInstanceRef<T> instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(inst);
+		// Set the generic to the machineRef after it's been added, as the index in instanceList might change
+		gridInfo.baseInstanceNum = instRef.Index;
+		instRef.GetGridInfo().baseInstanceNum = instRef.Index;
+
+		// Make sure build is called first in case mods need this function for init due to not knowing what subclass we're using
+		OnBuild(instRef, saveData: null);
+		WorldGrid.inst.SetCollidersInGrid(ref gridInfo, machineId, gridInfo.baseInstanceNum);
+
+		return instRef.AsGenericRef();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public MachineInstanceRef<T> BuildTypedInstance(ref T newInstance) {
+		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
+		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
+
+		int rotation = gridInfo.rotation;
+		uint machineId = MACHINE_ID;
+
+		bool forceBuild = false;
+		bool ignoreVoxels = true;
+
+		return (MachineInstanceRef<T>)BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public MachineInstanceRef<T> BuildTypedInstance(ref T newInstance, bool useSaveData, in SaveState.BuildableSaveData saveData) {
+		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
+		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
+
+		int rotation = gridInfo.rotation;
+		uint machineId = MACHINE_ID;
+
+		bool forceBuild = false;
+		bool ignoreVoxels = true;
+
+		return (MachineInstanceRef<T>)BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+	}
+
+	// Used to construct the loaded machine from a save
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData) {
+		ref BuildableFromSave data = ref saveData.dataRef;
+
+		int rotation = data.rotation;
+		Vector3Int gridMinInt = new Vector3Int(data.xMin, data.yMin, data.zMin);
+		uint machineId = MACHINE_ID;
+		
+		return BuildGenericHelper(rotation, gridMinInt, machineId);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void LoadStateData(ref T inst, in SaveState.BuildableSaveData saveData) {
+		if (inst.GetVisualInfo().hasAnyStorageUIs) {
+			// Doing this so that the instance is updated properly in MachineManager
+			ref T def = ref MachineManager.instance.GetDefinition(inst.MACHINE_ID).GetInstance(inst.GetGridInfo().baseInstanceNum);
+			def.funcs.LoadDataFromSave(ref def, saveData.customData.Array);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void SaveStateData(ref T inst, ref SaveState.BuildableSaveData saveData) {
+		if (inst.GetVisualInfo().hasAnyStorageUIs) {
+			// Doing this so that the instance is updated properly in MachineManager
+			ref T def = ref MachineManager.instance.GetDefinition(inst.MACHINE_ID).GetInstance(inst.GetGridInfo().baseInstanceNum);
+			saveData.customData.Array = def.funcs.SaveDataToSave(ref def, out saveData.customData.Status, out saveData.customData.Length);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ref T GetInstance(int index) {
+		return ref myMachineList.myInstances[index];
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual MachineInstanceList<T, V> GenerateMachineList() {
+		return new MachineInstanceList<T, V>(myDefType: this.GetType(), defaultCapacity: 16) {
+			myDef = (V)this,
+		};
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void CacheUpdateDelegates() {
+		updateXfms = visualInfo.hasAnyVisualTransforms ? (UpdateTransformFunction<T, V>)BaseUpdateTransforms : null;
+		updateStates = visualInfo.hasAnyStates ? (UpdateStateFunction<T, V>)visualInfo.UpdateHelper : null;
+		updateAudioStates = visualInfo.visualIdAndTypeCount != 0 ? (UpdateAudioStateFunction<T, V>)visualInfo.UpdateAudioHelper : null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void Register(MachineManager machineManager) {
+		MACHINE_ID = machineManager.TotalMachineCount;
+
+		myMachineList = GenerateMachineList();
+
+		CacheUpdateDelegates();
+
+		var createResourceContainerImplementation = CreateResourceContainerImplementation();
+		machineManager.AddMachine(this, createResourceContainerImplementation);
+		funcContainer = MachineManager.instance.machineDefinitionRefLookup[MACHINE_ID].GetFuncContainer();
+		for (int i = 0; i < visualInfo.gotAnyResourceCategoryCount; i++) {
+			// While the funcContainer is derived from MachineManager, it's only a reference
+			// Therefore, modifications to it's contents will automatically be reflected in the original copy
+			funcContainer.gotAnyResourcePickerDel[i] = createResourceContainerImplementation.gotAnyResourcePickerDel[i];
+		}
+
+		myMachineList.CreateNewMachineList();
+	}
+}
+
+public static class MACHINE_INSTANCE_HELPER_EXTENSIONS {
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ref CommonMachineInfo GetCommonInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetCommonInfo();
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ref Inventory GetInventory<T>(ref this T me, int inventoryNum) where T : struct, IMachineInstance<T> => ref me.GetInventory(inventoryNum);
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ref GridInfo GetGridInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetGridInfo();
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ref PowerInfo GetPowerInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetPowerInfo();
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ref Inventory[] GetInventories<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetInventories();
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static MachineInstanceRef<T> CreateRef<T>(this T instance) where T : struct, IMachineInstance<T> {
+		var def = MachineManager.instance.machineDefinitionRefLookup[instance.MACHINE_ID];
+		var instRef = def.AddInstance(instance);
+		return instRef;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static GenericMachineInstanceRef CreateGenericRef<T>(this T instance) where T : struct, IMachineInstance<T> {
+		var def = MachineManager.instance.machineDefinitionRefLookup[instance.MACHINE_ID];
+		var genericRef = def.AddInstanceToInstanceList(instance);
+		return new GenericMachineInstanceRef(genericRef.myDefinition, genericRef.Index, genericRef.CommonInfo.instanceId);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Type GetDefType<T, V>(this IMachineInstance<T, V> instance) where T : struct, IMachineInstance<T, V>, IMachineInstance<T> where V : MachineDefinition<T, V> {
+		return typeof(V);
+	}
+}

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using NaughtyAttributes;
+using Unity.Collections;
+using Unity.Mathematics;
+using UnityEngine;
+using UnityEngine.Assertions;
+using Debug = UnityEngine.Debug;
+
+
+public class HighVoltageCableBuilder : ProceduralBuilder
+{
+    public HighVoltageCableDefinition cableDef;
+    
+    public HvcBuildInfo newBuildInfo;
+
+    public bool isPlacingStart;
+
+    public readonly  HashSet<GenericMachineInstanceRef> _nearbyMachinesSet   = new HashSet<GenericMachineInstanceRef>(); 
+    public           List<HVCPortConnection>            _nearbyPortsList     = new  List<HVCPortConnection>();
+    public           Dictionary<Vector3Int, HVCPortConnection> _nearbyPortsLookup   = new Dictionary<Vector3Int, HVCPortConnection>();
+
+    public List<Vector3Int> DEBUG_specialCoords            = new List<Vector3Int>();
+    public List<Vector3Int> DEBUG_arrowCoords               = new List<Vector3Int>();
+    public List<AutoOrientationDirection> DEBUG_arrowDirs   = new List<AutoOrientationDirection>();
+    public List<GenericMachineInstanceRef> DEBUG_machinesWithPorts = new List<GenericMachineInstanceRef>();
+    [Serializable] public class PortDebugState
+    {
+        public HVCPortConnection port;
+        public bool              inBounds;
+        public bool              unobstructed;
+        public List<Vector3Int>  spaces;
+    }
+    public List<PortDebugState> DEBUG_portStates = new List<PortDebugState>();
+
+    public HighVoltageCableHologramData prevCableHologram;
+    public bool hasInit;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void CreateNewInstance(BuilderInfo newType)
+    {
+        base.CreateNewInstance(newType);
+        cableDef = (HighVoltageCableDefinition)newType.buildablePrefab;
+
+        ResetCableBuilder();
+        prevCableHologram = hologram as HighVoltageCableHologramData;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnShow()
+    {
+        ResetCableBuilder();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnReset()
+    {
+        if (hasInit)
+        {
+            UpdatePreBuiltState(newBuildInfo, isPlacingStart, false);
+            hasInit = false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool OnBuildPress()
+    {
+        bool validPlacement = builderUi.curGridRotationInt >= 0;
+        if (!validPlacement)
+            return false;
+        
+        var myInfo = newBuildInfo;
+        if (isPlacingStart)
+        {
+            myInfo.SetStartConnection(GetNearbyPortCoordOverlap(), builderUi.curGridRotationInt);
+        }
+        else
+        {
+            myInfo.SetEndConnection  (GetNearbyPortCoordOverlap(), builderUi.curGridRotationInt);
+        }
+        Debug.Log($"{(isPlacingStart ? "Start" : "End")} port coord: {GetNearbyPortCoordOverlap()}");
+
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool OnCancel()
+    {
+        UpdatePreBuiltState(newBuildInfo, isPlacingStart, false);
+        
+        return false;
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override Vector3 GetGridCursorCenter()
+    {
+        return (newBuildInfo.startConnection.GetWorldPos()+newBuildInfo.endConnection.GetWorldPos())/2;
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override Vector3Int GetGridCursorDimensions()
+    {
+        var dimensions = (newBuildInfo.startConnection.GetWorldPos() - newBuildInfo.endConnection.GetWorldPos()).ToVector3IntCeil();
+        dimensions.x = Mathf.Abs(dimensions.x);
+        dimensions.y = Mathf.Abs(dimensions.y);
+        dimensions.z = Mathf.Abs(dimensions.z);
+        return dimensions;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnRotate()
+    {
+        UpdateForRotation();
+    }
+
+    public override bool canRotate
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => true;
+    }
+
+    public override bool useSpecialCoords
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => true;
+    }
+
+    public override bool useAutoOrientationCoords
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool CheckSingleCoordInvalid(VoxelManager voxelManager, Vector3Int coord, Vector3 objDimensions)
+    {
+        return false;
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void UpdateAllSpecialCoords(
+        BuilderUI                       builderUi,      ref BuilderUI.CubeMarkerPool specialCubePool,
+        Vector3Int                      gridObjPos,     Vector3Int                   objDimensions,
+        HashSet<Vector3Int>             invalidCoords)
+    {
+        _nearbyPortsList.Clear();
+        _nearbyPortsLookup.Clear();
+
+        invalidCoords.Clear();
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override BuildMachineAction GenerateNetworkData()
+    {
+        BuildMachineAction buildMachineData = new BuildMachineAction();
+        newBuildInfo.containingChunkRef = ChunkRef.NullChunk;
+        buildMachineData.buildInfo = newBuildInfo;
+        buildMachineData.machineDef = cableDef;
+        buildMachineData.player = NetworkMapSharedCore.localPlayerRef;
+        buildMachineData.gridInfo = new GridInfo() { rotIdx = 0, originCoord = default };
+        
+        return buildMachineData;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild)
+    {
+        return Build((HvcBuildInfo)buildInfo, forceBuild: forceBuild, removeResources: forceBuild);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool Build(HvcBuildInfo buildInfo, bool removeResources, bool forceBuild, HighVoltageCableVisuals logObj=null)
+    {
+        Debug.Log($"Builiding HOLOGRAM BOI");
+        bool success = WorldManager.instance.CallBuildIfInsertable(
+            VertIndexUtils.GridInsertionValidity.LimitedInsertion,
+            machineInst: ref buildInfo, 
+            subBuildData: buildInfo.machineInst, 
+            removeResources: removeResources, 
+            forceBuild: forceBuild,
+            logObj
+        );
+        WorldManager.instance.chunkEvictionSource.eventSet = true;
+        return success;
+    }
+    
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PreBuild()
+    {
+        MachineManager.QueueStructChange(cableDef.myMachineType, MachineInstanceList<HighVoltageCableInstance, HighVoltageCableDefinition>.ListChanges.GridInfoAdded, newBuildInfo.machineInst);
+    }
+                
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PostBuild()
+    {
+        UpdatePreBuiltState(newBuildInfo, isPlacingStart, false);
+        ResetCableBuilder();
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void ResetCableBuilder()
+    {
+        newBuildInfo = new HvcBuildInfo()
+        {
+            machineInst        = default,
+            startConnection    = new MessagableHVCPortConnection(),
+            endConnection      = new MessagableHVCPortConnection(),
+        };
+
+        isPlacingStart = true;
+
+        UpdateForRotation();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void SetGridDimensions(Transform dimensionsBox)
+    {
+        HighVoltageCableHologramData newHologram = (HighVoltageCableHologramData)hologram;
+        
+        if (isPlacingStart)
+        {
+            newHologram.SetAttachPointA(newBuildInfo.startConnection.GetWorldPos());
+            newHologram.SetAttachPointB(cameraController.transform.position+cameraController.transform.forward);
+        }
+        else
+        {
+            newHologram.SetAttachPointA(newBuildInfo.startConnection.GetWorldPos());
+            newHologram.SetAttachPointB(newBuildInfo.endConnection.GetWorldPos());
+        }
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnUpdate()
+    {
+        HighVoltageCableHologramData newHologram = (HighVoltageCableHologramData)hologram;
+        
+        RaycastHit hit = WorldManager.instance.GenerateChunkPreview(10);
+        if (isPlacingStart)
+        {
+            myDimensions = GetGridCursorDimensions();
+            gridOffset = GetGridCursorCenter();
+        }
+        else
+        {
+            newBuildInfo.SetStartConnection(newBuildInfo.startConnection.AsHvcPortConnection());
+        }
+
+        newBuildInfo.UpdateMachineData();
+        UpdatePreBuiltState(newBuildInfo, isPlacingStart, CheckBuildIsValid(ref newBuildInfo.machineInst.gridInfo));
+        
+        prevCableHologram = hologram as HighVoltageCableHologramData;
+
+        if (Input.GetKeyDown(KeyCode.Q))
+        {
+            if (hasInit)
+            {
+                UpdatePreBuiltState(newBuildInfo, isPlacingStart, false);
+                hasInit = false;
+            }
+            else
+            {
+                OnShow();
+            }
+        }
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3Int GetNearbyPortCoordOverlap()
+    {
+        return isPlacingStart?newBuildInfo.startConnection.portCoord:newBuildInfo.endConnection.portCoord;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdatePreBuiltState(HvcBuildInfo buildInfo, bool isPlacingStart, bool validBuild)
+    {
+        HighVoltageCableHologramData greenTempHologram = (HighVoltageCableHologramData)hologram;
+        HighVoltageCableHologramData redTempHologram = (HighVoltageCableHologramData)invalidHologram;
+
+        hasInit = true;
+
+        if (!validBuild)
+        {
+            greenTempHologram.AbandonHologramPreview();
+            redTempHologram.syncPositionEveryFrame = true;
+            redTempHologram.gameObject.SetActive(true);
+            SetHologram(redTempHologram);
+        }
+        else
+        {
+            redTempHologram.AbandonHologramPreview();
+            greenTempHologram.syncPositionEveryFrame = true;
+            greenTempHologram.gameObject.SetActive(true);
+            SetHologram(greenTempHologram);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool CheckBuildIsValid(ref GridInfo gridInfo)
+    {
+        if (isPlacingStart)
+            return true;
+        return newBuildInfo.startConnection.portCoord != newBuildInfo.endConnection.portCoord && !WorldManager.instance.HasAnyMachineAtCoord(newBuildInfo.startConnection.portCoord, out _);
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class MainReceiver : MonoBehaviour, IInteractable
+{
+	public static Queue<NarrativeEntryData> queuedEntries;
+
+	public static List<MainReceiver> allReceivers;
+
+	public GenericMachineInstanceRef _myMachineRef;
+
+	[Header("Light Objects")]
+	[SerializeField]
+	public UnityEngine.Light[] lights;
+
+	[SerializeField]
+	public Renderer lightRenderer;
+
+	[Space(10f)]
+	[SerializeField]
+	public Material lightOff;
+
+	[SerializeField]
+	public Material lightYellow;
+
+	[SerializeField]
+	public Material lightOrange;
+
+	[Space(10f)]
+	[SerializeField]
+	public float blinkDelay;
+
+	[Header("Audio")]
+	[SerializeField]
+	public FMODAudioSource lightOnAudio;
+
+	[SerializeField]
+	public FMODAudioSource lightOffAudio;
+
+	public bool awaitingCompletion;
+
+	public bool currentlyBlinking;
+
+	[Header("Temp Settings")]
+	[SerializeField]
+	public bool crossBiomeConnected;
+}

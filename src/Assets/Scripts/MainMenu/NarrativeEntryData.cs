@@ -1,0 +1,78 @@
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class NarrativeEntryData : UniqueIdScriptableObject
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public NarrativeEntryData()
+	{
+	}
+
+	public string entry;
+
+	[TextArea]
+	public string shortText;
+
+	[TextArea]
+	public string shortTextPhonetic;
+
+	[TextArea]
+	public string longText;
+
+	public NarrativeEntryData next;
+
+	public NarrativeEntryData alt;
+
+	public NarrativeEntryData noYamaAlt;
+
+	public string shortTextVOKey;
+
+	public NarrativeEntryData.Speaker speaker;
+
+	public float durationOnScreen;
+
+	public float delayBetweenEntries;
+
+	[SerializeField]
+	[TextArea]
+	public string _lastProcessedTtsVO;
+
+	public bool addToLogAfterFirstPlayback;
+
+	public bool onlyPlayForInstigatingPlayer;
+
+	[Space(10f)]
+	public bool redacted;
+
+	public enum Speaker
+	{
+		None,
+		Yourself,
+		System,
+		Sparks,
+		Paladin,
+		SparksRadio,
+		Cutscene,
+		Unknown,
+		TapwireA,
+		TapwireB,
+		EnvironmentalObject,
+		Cutscene2,
+		TapwirePlaybackSparks,
+		TapwirePlaybackPaladin
+	}
+
+	public struct EnumComparerSpeaker : IEqualityComparer<NarrativeEntryData.Speaker>
+	{
+		public bool Equals(NarrativeEntryData.Speaker x, NarrativeEntryData.Speaker y)
+		{
+			return x == y;
+		}
+
+		public int GetHashCode(NarrativeEntryData.Speaker obj)
+		{
+			return (int)obj;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using FMODUnity;
+using TMPro;
+using UnityEngine;
+
+[System.Serializable]
+public class CustomSaveInfo
+{
+    [SerializeField] public string _saveName;
+    public string saveName 
+    {
+        get
+        {
+            return _saveName + " " + FlowManager.PLAYER_GENERATED_WORLD_COUNT;
+        }
+    }
+}

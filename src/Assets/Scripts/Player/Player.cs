@@ -1,0 +1,93 @@
+using CI.QuickSave.Core.Payloads.Reflection;
+using Steamworks;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using static UISlot;
+
+public class Player : MonoBehaviour
+{
+    #region variables
+    public static Player _instance;
+
+    public PlayerInteraction interaction;
+    public PlayerData data;
+    public PlayerCrafting crafting;
+    public PlayerEquipment equipment;
+    public PlayerAudio audio;
+    public PlayerToolbar toolbar;
+    public PlayerOmniseeker omniseeker;
+    public Camera cam;
+    public Camera drawOverCam;
+    public PlayerFirstPersonController fpcontroller;
+    public FirstPersonCameraController camController;
+    public PlayerIK ik;
+    public PlayerBuilder builder;
+    public PlayerCheats cheats;
+    public PlayerInspector inspector;
+    public DJManager djManager;
+    public OverlayModeManager overlayMode;
+
+    [NonSerialized]
+    public List<GameObject> toCleanupOnExit;
+
+    public Transform uiParent;
+    public Camera uiCamera;
+    public MapCameraController mapCam;
+    public Camera upgenMaskCam;
+    public Camera upGradientCam;
+    public Camera outlineCam;
+    public Camera armsCam;
+    public Camera stillCam;
+    public OutlinePostProcess outlinePrePassCam;
+
+    public AltInputHandler altPlayerInput;
+
+    public PlayerInventory inventory => inspector.playerInventory;
+
+    public NetworkedPlayer networkedPlayer;
+
+    public static Player instance
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get { return _instance; }
+    }
+
+    #endregion
+
+    #region initialization
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+        _instance = this;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Init()
+    {
+        Debug.Log("<color=purple>Initting player.</color>");
+        _instance = this;
+        //Initialize Components
+        data = new PlayerData(interaction);
+        cheats = this.gameObject.AddComponent<PlayerCheats>();
+        builder.Init();
+        toolbar.Init(this);
+
+        omniseeker.Init();
+        audio.Init();
+
+        drawOverCam.enabled = false;
+    }
+    #endregion
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DestroyPlayer()
+    {
+        Destroy(gameObject);
+        new HomeHubLoader().Start();
+    }
+}

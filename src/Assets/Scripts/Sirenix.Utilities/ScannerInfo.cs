@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using Mirror;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ScannerInfo : EquippableResourceInfo
+{
+    public Scanner scanner => owner.scanner;
+
+    public override void OnHold() { }
+
+    public override void OnPress() { }
+
+    public override void OnEquip() { }
+
+    public override void OnUnequip() { }
+
+    public override void OnUpdate(bool isSelected) { }
+}

@@ -1,0 +1,37 @@
+using System.Runtime.CompilerServices;
+using Unity.Collections;
+using UnityEngine;
+using UnityEngine.Profiling;
+
+
+public class FloorVisuals : MachineVisuals<FloorInstance, FloorDefinition>
+{
+    public bool needRefreshSnapPoints;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshSnapPoints()
+    {
+        if (visDataList.isCreated)
+        {
+            for (int i = 0; i < visDataList.dataList.Count; i++) {
+                var curData = visDataList.dataList[i];
+                ref var curInst = ref visDataList.unsafePtr[curData.dataIdx];
+                colliders[i].enabled = curInst.hasPowerSource || states[curData.stateIdx].usrShowPower;
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkRefreshSnapPoints()
+    {
+        needRefreshSnapPoints = true;
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void HandleCleanup()
+    {
+        base.HandleCleanup();
+        RefreshSnapPoints();
+    }
+}

@@ -1,0 +1,70 @@
+using NaughtyAttributes;
+
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.Audio;
+
+
+[System.Obsolete]
+[RequireComponent(typeof(AudioSource))]
+public class SyncAudioSource : MonoBehaviour
+{
+    [SerializeField] public AudioSource audioSource;
+
+    [AudioClipRef]
+    [SerializeField] public string clipRef;
+
+    [SerializeField] public bool allowDistancePausing = false;
+
+    public FMODAudioSource audioParams;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Start()
+    {
+        if (!clipRef.EndsWith(".clip2"))
+        {
+            clipRef += ".clip2";
+        }
+        if (audioParams == null)
+        {
+            audioParams = SyncedAudioManager.instance.PlayAttached(clipRef, audioSource, allowDistancePausing);
+            if (audioParams == null)
+            {
+                Object.Destroy(gameObject);
+                return;
+            }
+        }
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void LateUpdate()
+    {
+        if (audioSource != null)
+        {
+            if (transform.position != audioSource.transform.position)
+                audioSource.transform.position = transform.position;
+            if (transform.rotation != audioSource.transform.rotation)
+                audioSource.transform.rotation = transform.rotation;
+            if (transform.parent != null && audioSource.transform.parent != null)
+                if (transform.parent.position != audioSource.transform.parent.position)
+                    audioSource.transform.parent.position = transform.parent.position;
+            if (transform.parent != null && audioSource.transform.parent != null)
+                if (transform.parent.rotation != audioSource.transform.parent.rotation)
+                    audioSource.transform.parent.rotation = transform.parent.rotation;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnDestroy()
+    {
+        if (audioParams != null)
+        {
+            if (allowDistancePausing)
+                audioParams.volumeHandledByDistancePausing = true;
+            audioParams.volume = 0;
+            if(audioParams.gameObject != null)
+                Destroy(audioParams.gameObject);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, ResearchCoreDefinition>
+{
+    public enum CoreType
+    {
+        Red,
+        Blue,
+        Green,
+        Magenta,
+        Lemon,
+        Ultraviolet,
+    }
+    public CoreType coreType;
+    public int numProvided;
+    public int activationSurge;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override MachineTypeEnum GetInstanceType()
+    {
+        return MachineTypeEnum.Core;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override MachineInstanceList<ResearchCoreInstance, ResearchCoreDefinition> GenerateMachineList()
+    {
+        return new ResearchCoreMachineList();
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void InitInstance(ref ResearchCoreInstance newInstance)
+    {
+        newInstance.maxNumProvided = numProvided;
+    }
+}

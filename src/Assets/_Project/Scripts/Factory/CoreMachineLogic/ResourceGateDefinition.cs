@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, ResourceGateDefinition>
+{
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override MachineTypeEnum GetInstanceType()
+    {
+        return MachineTypeEnum.ResourceGate;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override FunctionContainerForMachineInstance<ResourceGateInstance> CreateResourceContainerImplementation()
+    {
+        return new FunctionContainerForMachineInstance<ResourceGateInstance>()
+        {
+            takeAllDel = (ref ResourceGateInstance machine) =>
+            {
+                List<ResourceStack> result = new List<ResourceStack>();
+                ref var inv = ref machine.GetInputInventory();
+                machine.commonInfo.ToggleInventoryLock(0);
+                for (int i = 0; i < inv.numResources; i++)
+                {
+                    result.Add(inv.resources[i]);
+                }
+                machine.commonInfo.ToggleInventoryLock(0);
+                return result;
+            },
+
+            peekResourcesToTakeDel = (ref ResourceGateInstance machine) =>
+            {
+                return TakeAll(ref machine);
+            },
+        };
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void InitInstance(ref ResourceGateInstance newInstance)
+    {
+
+    }
+
+    #region Data
+
+    [Serializable]
+    public class ExtraResourceGateSaveData {
+        public int interactionState;
+        public int configId;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void SaveStateData(ref ResourceGateInstance inst, ref SaveState.BuildableSaveData saveData)
+    {
+        // Save main grid information
+        base.SaveStateData(ref inst, ref saveData);
+
+        ExtraResourceGateSaveData extraSaveData = new()
+        {
+            interactionState = inst.interactionState,
+            configId = inst.configId,
+        };
+
+        saveData.extraData = CoreHelper.JsonSerializeObject(extraSaveData);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void LoadStateData(ref ResourceGateInstance inst, in SaveState.BuildableSaveData saveData)
+    {
+        // If we have networked grid info, load that information first.
+        if (saveData.networkGridSave != null)
+        {
+            GridManager.Instance.GetNetwork(saveData.networkGridSave).TryAddPlacement(new NetworkGrid.NetworkGridPlacementSaveInfo(inst.gridInfo, inst), CommonMachineInfo.CheckInvalidOrientations); // Ignore invalid orientations.
+        }
+
+        // Deserialize give info
+        var extraLoadData = CoreHelper.JsonDeserialize<ExtraResourceGateSaveData>(saveData.extraData);
+
+        inst.configId = extraLoadData.configId;
+        inst.interactionState = extraLoadData.interactionState;
+    }
+    #endregion
+}

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using UnityEngine;
+using NaughtyAttributes;
+using System;
+using System.Runtime.CompilerServices;
+
+public class Unlock : UniqueIdScriptableObject
+{
+	[Serializable]
+	public struct RequiredCores
+	{
+		public ResearchCoreDefinition.CoreType type;
+		public int number;
+	}
+
+	public enum TechCategory
+	{
+		Terraforming,
+		Synthesis,
+		Logistics,
+		Transportation,
+		Energy,
+		Science,
+		Construction,
+		NUM_CATEGORIES,
+		CoreTech,
+	};
+
+	public UnityEngine.Sprite categorySprite
+	{
+        [MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{ return DataTablesContainer.instance.techCategorySprites[(int)category]; }
+	}
+
+	[NonSerialized]
+	public string displayName;
+	public string displayNameHash;
+
+	[NonSerialized]
+	public string description;
+	public string descriptionHash;
+	public List<RequiredCores> coresNeeded;
+
+	public List<Unlock> dependencies;
+	public Unlock dependency1;
+	public Unlock dependency2;
+
+	public Sprite sprite;
+	public int numScansNeeded;
+	public float treePosition;
+	public TechCategory category;
+
+	public float scanDuration;
+
+	public TechTreeState.ResearchTier requiredTier;
+
+    public bool isCoreTech;
+    public int priority;
+
+	[NonSerialized]
+	public bool _isNew;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref TechTreeState.UnlockState GetUnlockState()
+	{
+		var instance = TechTreeState.instance;
+		return ref instance.unlockStates[uniqueID];
+	}
+
+	public bool isDebugTech;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool CanResearch()
+	{
+		var instance = TechTreeState.instance;
+		ref var unlockState = ref instance.unlockStates[uniqueID];
+		return !unlockState.isActive;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool IsFullyScanned()
+	{
+		var instance = TechTreeState.instance;
+		ref var unlockState = ref instance.unlockStates[uniqueID];
+		int num = 0;
+		if (unlockState.everActive ||
+            unlockState.isDiscovered)
+		{
+			++num;
+		}
+
+		if (unlockState.scansRequired > 0)
+		{
+			++num;
+		}
+
+		return num > 0 && unlockState.scansCompleted == num;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ClearIsNew()
+	{
+		_isNew = false;
+    }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetNew(bool newState)
+	{
+		_isNew = newState;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool ShouldShowNotification()
+	{
+		var instance = TechTreeState.instance;
+		ref var unlockState = ref instance.unlockStates[uniqueID];
+		if (unlockState.isDiscovered)
+			return false;
+
+		if (GetActivationEnergy() == 0)
+			return false;
+
+		if (unlockState.scansRequired == 0)
+			return false;
+
+		// show new one only if we already found one previously
+		if (unlockState.scansCompleted <= 1)
+			return false;
+
+		return true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetActivationEnergy()
+	{
+		var instance = TechTreeState.instance;
+		ref var unlockState = ref instance.unlockStates[uniqueID];
+		var numDepedents = unlockState.requirementFor?.Length ?? 0;
+		if (numDepedents == 0)
+			return 0;
+
+		var energyUsed = 0;
+		for (int iter = 0; iter < numDepedents; ++iter)
+		{
+			ref var dependentUnlockState = ref instance.unlockStates[unlockState.requirementFor[iter]];
+			if (dependentUnlockState.isActive)
+			{
+				var dependentUnlock = dependentUnlockState.unlockRef;
+				energyUsed += dependentUnlock.GetActivationEnergy();
+			}
+		}
+
+		return energyUsed;
+	}
+}

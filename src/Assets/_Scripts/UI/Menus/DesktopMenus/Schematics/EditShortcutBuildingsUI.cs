@@ -1,0 +1,437 @@
+using NaughtyAttributes;
+using Rewired;
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class EditShortcutBuildingsUI : MonoBehaviour
+{
+    #region Inspector
+    [SerializeField] public TabFilterUI           filterUI;
+    [SerializeField] public GameObject            contentObj;
+    
+    [Space(10)]
+    [SerializeField] public RecipeSlotUI_ShortcutMenu recipeSlotPrefab;
+    [SerializeField] public RecipeGroupUI             recipeGroupPrefab;
+    [Space(10)]
+    [SerializeField] public RectTransform inactiveSlotsParent;
+    [SerializeField] public RectTransform recipeGroupsParent;
+
+    [Space(10)]
+    [SerializeField] public RectTransform viewport;
+    [SerializeField] public RectTransform content;
+    [SerializeField] public Scrollbar     scrollbar;
+
+    [Space(10)]
+    [SerializeField] public EditShortcutMenuUI shortcutMenuUI;
+
+    [Space(10)]
+    [SerializeField] public ButtonPromptUI changeTabsPrompt;
+
+
+    [Space(10)]
+    [Header("Inspector")]
+    [SerializeField] public CanvasGroup           inspectorContentMask;
+    [SerializeField] public CanvasGroup           inspectorNoRecipeMask;
+    [SerializeField] public TextMeshProUGUI       resourceName;
+    [SerializeField] public TextMeshProUGUI       resourceDescription;
+    [SerializeField] public Image                 resourceIcon;
+
+    #endregion
+    // Internal
+    public Stack<RecipeSlotUI_ShortcutMenu> inactiveRecipeSlots;
+    public List<RecipeSlotUI_ShortcutMenu>  activeRecipeSlots;
+    public Stack<RecipeGroupUI>             inactiveRecipeGroups;
+    public HashSet<RecipeGroupUI>           activeRecipeGroups;
+
+
+    public float                 leftJoystickStartTime;    // Used when the joystick is hovering
+    public float                 rightJoystickStartTime;   // Used when the joystick is hovering
+    public bool                  leftJoystickUseShortWait; // Used to dictate which wait time to use 
+    public Direction_4Way lastLeftStickDirection;
+    public Direction_4Way lastRightStickDirection;
+    public float                 joystickLongWait;
+    public float                 joystickShortWait;
+    public float                 joystickThreshold;
+
+
+    public int                     selectedFilterIndex;
+    public Vector2Int              _selectedCoords;
+
+    [NonSerialized]
+    public bool                    hasFocus;
+    public bool                    isOpen;
+    public bool                    hadFocus;
+    public int                     _tempSelectedIndex;
+
+    public Vector2Int              selectedCoords => _selectedCoords;
+    public Vector2Int              tableDimensions => new Vector2Int(schematicsData.Level0Tab(selectedFilterIndex).wideness, schematicsData.Level0Tab(selectedFilterIndex).headers.Count);
+    public int                     selectedIndex => _selectedCoords.x * tableDimensions.y + _selectedCoords.y;
+    public ResourceInfo selectedRecipe => schematicsData.Level0Tab(selectedFilterIndex).GetInfoAtCoord(selectedCoords);
+
+    public void Start()
+    {
+        inactiveRecipeSlots   = new Stack<RecipeSlotUI_ShortcutMenu>();
+        activeRecipeSlots     = new List<RecipeSlotUI_ShortcutMenu>();
+        inactiveRecipeGroups  = new Stack<RecipeGroupUI>();
+        activeRecipeGroups    = new HashSet<RecipeGroupUI>();
+    }
+
+    public void UpdateBuildingsMenu()
+    {
+        if (!hasFocus)
+            return;
+
+        UpdateScrollviewPosition();
+        UpdateInspector();
+        UpdateButtonSuggestions();
+    }
+
+    public void UpdateScrollviewPosition()
+    {
+        if (schematicsData.Level0Tab(selectedFilterIndex).wideness > 5)
+            return;
+
+        // Should almost never be with an extent of 5 columns
+        Vector2 viewportSizeAdj = new Vector2(0, viewport.rect.size.y);
+        Vector2 contentSizeAdj  = new Vector2(0, schematicsData.Level0Tab(selectedFilterIndex).wideness * 160);
+        Vector2 scrollPosn      = scrollbar.value * (contentSizeAdj - viewportSizeAdj);
+
+        if (float.IsNaN(scrollbar.value))
+            scrollPosn = Vector2.zero;
+
+        content.anchoredPosition3D = scrollPosn;
+    }
+
+    public void UpdateInspector()
+    {
+        inspectorNoRecipeMask.alpha = (schematicsData.Level0Tab(selectedFilterIndex).level1s.Count <= 0 ? 1 : 0);
+        inspectorContentMask.alpha  = (schematicsData.Level0Tab(selectedFilterIndex).level1s.Count > 0  ? 1 : 0);
+
+        if (schematicsData.Level0Tab(selectedFilterIndex).level1s.Count <= 0)
+            return;
+
+        RecipeSlotUI_ShortcutMenu targetSlot = activeRecipeSlots[schematicsData.Level0Tab(selectedFilterIndex).inventoryIndexAtCoord(selectedCoords)];
+
+        resourceName.text        = targetSlot.selectedResource.So().name;
+        resourceDescription.text = targetSlot.selectedResource.So().description;
+        resourceIcon.sprite      = targetSlot.recipeSlotIcon.sprite;
+    }
+
+    public void UpdateButtonSuggestions()
+    {
+        changeTabsPrompt.Set();
+    }
+
+    public void SetCoords(Vector2Int coords)
+    {
+        _selectedCoords = coords;
+        filterUI.Set(coords.x);
+        ClearTempSelection();
+        Set();
+    }
+
+    #region Input
+
+    public void ProcessInput()
+    {
+        if (inputIsLocked || !hasFocus || !isOpen)
+            return;
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("DPad Left"))
+            SetCoords(filterUI.GreedyToggleLeft());
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("DPad Right"))
+            SetCoords(filterUI.GreedyToggleRight());
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Open Shortcut Menu"))
+            shortcutMenuUI.OnClose();
+
+        ProcessJoystick();
+        ProcessButtonPresses();
+    }
+
+    public void ProcessJoystick()
+    {
+        // Time out the joystick input
+        if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") != 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
+        {
+            bool stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == leftJoystickCurrentDirection;
+            float modifier                              = Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware"));
+
+            if (stillHoldingJoystickInCurrentDirection)
+            {
+                if(leftJoystickStartTime == 0)
+                    leftJoystickStartTime = ReInput.time.realtimeSinceStartup;
+                float timeHeldDown        = ReInput.time.realtimeSinceStartup - leftJoystickStartTime;
+
+                // Set the correct wait time
+                float selectedWaitTime = leftJoystickUseShortWait ? joystickShortWait : joystickLongWait;
+
+                // Gate based on wait times
+                if(ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") != 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
+                    if(timeHeldDown >= selectedWaitTime)
+                    {
+                        if (modifier > 0)
+                            SetCoords(filterUI.GreedyToggleRight());
+                        else
+                            SetCoords(filterUI.GreedyToggleLeft());
+                        leftJoystickUseShortWait = true;
+                        lastLeftStickDirection   = Direction_4Way.Right;
+                        leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
+                    }
+            }
+            else
+            {
+                if (modifier > 0)
+                    SetCoords(filterUI.GreedyToggleRight());
+                else
+                    SetCoords(filterUI.GreedyToggleLeft());
+                
+                leftJoystickUseShortWait = true;
+                lastLeftStickDirection   = Direction_4Way.Right;
+                leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
+            }
+        }
+        else if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0)
+        {
+            // Reset wait time toggle
+            leftJoystickUseShortWait = false;
+            lastLeftStickDirection   = Direction_4Way.None;
+            leftJoystickStartTime    = 0;
+        }
+
+
+        // Time out the joystick input
+        if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") != 0)
+        {
+            // Set selected based on where highlight went to
+            bool stillHoldingJoystickInCurrentDirection = lastRightStickDirection == leftJoystickCurrentDirection;
+            float modifier                              = -Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware"));
+
+            if (stillHoldingJoystickInCurrentDirection)
+            {
+                if (rightJoystickStartTime == 0)
+                    rightJoystickStartTime = ReInput.time.realtimeSinceStartup;
+                float timeHeldDown        = ReInput.time.realtimeSinceStartup - rightJoystickStartTime;
+
+                // Set the correct wait time
+                float selectedWaitTime = leftJoystickUseShortWait ? joystickShortWait : joystickLongWait;
+
+                // Gate based on wait times
+                if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") != 0)
+                    if (timeHeldDown >= selectedWaitTime)
+                    {
+                        if (modifier > 0)
+                            SetCoords(new Vector2Int(Mathf.Clamp(_selectedCoords.x - 1, 0, tableDimensions.x - 1), _selectedCoords.y));
+                        else
+                            SetCoords(new Vector2Int(Mathf.Clamp(_selectedCoords.x + 1, 0, tableDimensions.x - 1), _selectedCoords.y));
+                        rightJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
+                        leftJoystickUseShortWait  = true;
+                        lastRightStickDirection   = Direction_4Way.Up;
+                    }
+            }
+            else
+            {
+                if (modifier > 0)
+                    SetCoords(new Vector2Int(Mathf.Clamp(_selectedCoords.x - 1,  0, tableDimensions.x - 1), _selectedCoords.y));
+                else
+                    SetCoords(new Vector2Int(Mathf.Clamp(_selectedCoords.x + 1, 0, tableDimensions.x - 1), _selectedCoords.y));
+                
+                leftJoystickUseShortWait = true;
+                lastRightStickDirection   = Direction_4Way.Up;
+                rightJoystickStartTime  = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
+            }
+        }
+        else if (ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
+        {
+            // Reset wait time toggle
+            leftJoystickUseShortWait  = false;
+            lastRightStickDirection   = Direction_4Way.None;
+            rightJoystickStartTime    = 0;
+        }
+    }
+
+    public void ProcessButtonPresses()
+    {
+        foreach (var rr in activeRecipeGroups)
+            foreach (var slot in rr.recipeSlots)
+            {
+                if (slot.currentState.Is<Hovered>())
+                {
+                    if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm")) { slot.Toggle(); break; }
+                    if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel"))  { slot.TurnOff(); break; }
+                }
+            }
+    }
+    #endregion
+    #region Tools
+
+    public ResourceInfo tempSelectedInfo
+    {
+        get { return (_tempSelectedIndex >= 0 && _tempSelectedIndex < activeRecipeSlots.Count) ? activeRecipeSlots[_tempSelectedIndex].info : null; }
+    }
+
+    public void TryCreateShortcut()
+    {
+        shortcutMenuUI.tryPlaceInfo     = tempSelectedInfo;
+        shortcutMenuUI.lastBuildingCoords = selectedCoords;
+    }
+
+    public void ClearTempSelection()
+    {
+        foreach (var slot in activeRecipeSlots)
+            slot.TurnOff(true);
+    }
+
+    #endregion
+    #region Utility
+
+    public void SetRecipeSlot(RecipeSlotUI_ShortcutMenu newSlot, ResourceInfo info, RecipeGroupUI group)
+    {
+        if (info.isRecipe)
+        {
+            newSlot.coords         = new Vector2Int(info.level0index, info.level1index);
+            newSlot.icon.sprite    = info.So().sprite;
+            newSlot.targetHeader   = group;
+            newSlot.info           = info;
+        }
+    }
+
+    public RecipeSlotUI_ShortcutMenu GetNewRecipeSlot(ResourceInfo info, RecipeGroupUI group)
+    {
+        RecipeSlotUI_ShortcutMenu newSlot = inactiveRecipeSlots.Count > 0
+                                          ? inactiveRecipeSlots.Pop()
+                                          : PrefabUtils.SafeInstantiate(recipeSlotPrefab, group.recipeContent).GetComponent<RecipeSlotUI_ShortcutMenu>();
+
+        Client.instance.UIRoot?.objDelegate.AddObj(newSlot.gameObject);
+        SetRecipeSlot(newSlot, info, group);
+        activeRecipeSlots.Add(newSlot);
+
+        return newSlot;
+    }
+
+    public RecipeGroupUI GetNewRecipeGroup(SchematicsSubHeader header)
+    {
+        RecipeGroupUI newGroup = inactiveRecipeGroups.Count > 0
+                               ? inactiveRecipeGroups.Pop().SetupGroup(header)
+                               : PrefabUtils.SafeInstantiate(recipeGroupPrefab, recipeGroupsParent).GetComponent<RecipeGroupUI>().SetupGroup(header);
+
+        newGroup.transform.SetAsLastSibling();
+        Client.instance.UIRoot?.objDelegate.AddObj(newGroup.gameObject);
+        activeRecipeGroups.Add(newGroup);
+
+        return newGroup;
+    }
+
+    #endregion
+    #region Selection
+    
+    public void Refresh(bool hardRefresh = false)
+    {
+        if (!isOpen)
+            return;
+
+        _tempSelectedIndex = shortcutMenuUI.selectedCarouselIndex;
+        if (hardRefresh)
+            RecipeGroupHardClear();
+        else
+            RecipeSlotSoftClear(activeRecipeSlots);
+
+        foreach (SchematicsSubHeader sh in schematicsData.Level0Tab(selectedFilterIndex).level1s)
+        {
+            RecipeGroupUI displayGroup = GetNewRecipeGroup(sh);
+
+            foreach (ResourceInfo recipeInfo in sh.level2s)
+            {
+                GetNewRecipeSlot(recipeInfo, displayGroup);
+            }
+
+            displayGroup.RefreshSlotPositions(recipeSlotPrefab.rectT.sizeDelta.x * 2);
+        }
+
+        Set();
+    }
+
+    public void RecipeGroupHardClear()
+    {
+        // Clear the groups
+        foreach (var pp in activeRecipeGroups)
+        {
+            Client.instance.UIRoot?.objDelegate.RemoveObj(pp.gameObject);
+
+            foreach (var uu in pp.recipeSlots)
+                if (uu != null)
+                    Client.instance.UIRoot?.objDelegate.RemoveObj(uu.gameObject);
+
+            if (pp != null)
+            {
+                pp.ClearAll();
+                pp.transform.SetParent(recipeGroupsParent);
+                inactiveRecipeGroups.Push(pp);
+            }
+        }
+        activeRecipeGroups.Clear();
+
+        // Clear the slots
+        foreach (var uu in activeRecipeSlots)
+        {
+            Client.instance.UIRoot?.objDelegate.RemoveObj(uu.gameObject);
+
+            if (uu != null)
+            {
+                uu.transform.SetParent(inactiveSlotsParent);
+                uu.TurnOff();
+                inactiveRecipeSlots.Push(uu);
+            }
+        }
+        activeRecipeSlots.Clear();
+    }
+
+    public void RecipeSlotSoftClear(List<RecipeSlotUI_ShortcutMenu> slotsToClear)
+    {
+        // Clear the slots
+        for(int i = slotsToClear.Count - 1; i >= 0; --i)
+        {
+
+            Client.instance.UIRoot?.objDelegate.RemoveObj(slotsToClear[i].gameObject);
+
+            if(slotsToClear[i] != null)
+            {
+                slotsToClear[i].transform.SetParent(inactiveSlotsParent);
+                slotsToClear[i].TurnOff();
+                inactiveRecipeSlots.Push(slotsToClear[i]);
+            }
+        }
+    }
+
+    public void ClearAll()
+    {
+        RecipeGroupHardClear();
+        selectedFilterIndex = 0;
+    }
+
+    #endregion
+    #region Open / Close
+
+    public void Open()
+    {
+        if (isOpen) return;
+
+        hasFocus = true;
+        isOpen   = true;
+    }
+
+    public void Close()
+    {
+        if (!isOpen) return;
+
+        hasFocus = false;
+        isOpen   = false;
+        hadFocus = false;
+    }
+
+    #endregion
+}

@@ -1,0 +1,326 @@
+using NaughtyAttributes;
+using Rewired;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Vector2 = UnityEngine.Vector2;
+
+public class EditShortcutMenuUI : UIMenu
+{
+    [SerializeField] public EditShortcutToolsUI     _toolsMenu;
+    [SerializeField] public EditShortcutBuildingsUI _buildingsMenu;
+    [SerializeField] public CanvasGroup           toolsTitleBarMask;
+    [SerializeField] public CanvasGroup           buildingsTitleBarMask;
+    [SerializeField] public CanvasGroup           toolsMainMask;
+    [SerializeField] public CanvasGroup           buildingsMainMask;
+    
+    [Header("Button Prompts")]
+    [SerializeField] public ButtonPromptUI        setShortcutPrompt;
+    [SerializeField] public ButtonPromptUI        swapShortcutPrompt;
+    [SerializeField] public ButtonPromptUI        moveShortcutPrompt;
+    [SerializeField] public ButtonPromptUI        eraseShortcutPrompt;
+    [SerializeField] public ButtonPromptUI        editShortcutBarPrompt;
+
+    [SerializeField] public ButtonPromptUI        shortcutMenuPrompt;
+    [SerializeField] public ButtonPromptUI        cancelPrompt;
+    [SerializeField] public ButtonPromptUI        exitMenuPrompt;
+
+    [SerializeField] public List<ToolbarSlotUI> toolbarSlots;
+
+    public bool                  toolsHasFocus;
+    public bool                  toolbarHasFocus;
+    public bool                  toolbarHadFocus;
+    public int                   selectedIndex;
+    [NonSerialized]
+    public bool                  hitCancelThisFrame;
+    public float                 leftJoystickStartTime;    // Used when the joystick is hovering
+    public bool                  leftJoystickUseShortWait; // Used to dictate which wait time to use 
+    public Direction_4Way  lastLeftStickDirection;
+    public float                 joystickLongWait;
+    public float                 joystickShortWait;
+    public float                 joystickThreshold;
+
+    public Vector2Int            lastBuildingCoords;
+    public Vector2Int            lastToolCoords;
+    public ResourceInfo          tryPlaceInfo;
+    public int                   tryMoveIndex;
+
+    public EditShortcutToolsUI     toolsMenu                => _toolsMenu;
+    public EditShortcutBuildingsUI buildingsMenu            => _buildingsMenu;
+    public int                     selectedToolbarCapacity  => StaticData.maxFixedCarouselCapacity + PlayerSaveData.carouselCapacity;
+    public bool                    useCancelInsteadOfExit   => toolsMenu.selectedStack != null || !(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <=0);
+    public ResourceInfo            selectedInfo             => toolbarSlots[selectedIndex].info;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void Start()
+    {
+        base.Start();
+        if(_boundObject == null) { _boundObject = GetComponent<UIElement>(); }
+        lastBuildingCoords = new Vector2Int(0, 0);
+        lastToolCoords     = new Vector2Int(0, ShortcutMenuInventoryUI.instance.shortcutSlots.Count - 1);
+
+        // Link the toolbar
+        for (int i = 0; i < toolbarSlots.Count; ++i)
+            Client.instance.toolbar.carousels[i].toolbarUI = toolbarSlots[i];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateHUD()
+    {
+        if (useCancelInsteadOfExit)
+        {
+            cancelPrompt.gameObject.SetActive(gameObject.activeInHierarchy);
+            exitMenuPrompt.gameObject.SetActive(false);
+        }
+        else
+        {
+            cancelPrompt.gameObject.SetActive(false);
+            exitMenuPrompt.gameObject.SetActive(gameObject.activeInHierarchy);
+        }
+
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Open()
+    {
+        OnOpen();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnOpen()
+    {
+        base.OnOpen();
+        // Open child menus
+        GetBoundObject().isOpen = true;
+        GetBoundObject().ToggleMenuAppearance(bShowMenu: transform);
+
+        hitCancelThisFrame = false;
+        UpdateHUD();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Close()
+    {
+        OnClose();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnClose(bool closeCarouselUI = true)
+    {
+        base.OnClose(closeCarouselUI);
+
+        // Close child menus
+        GetBoundObject().isOpen = false;
+        GetBoundObject().ToggleMenuAppearance(bShowMenu: false);
+
+        cancelPrompt.SetInactive();
+        exitMenuPrompt.SetInactive();
+
+        // Reset to tools on close
+        toolsHasFocus = true;
+        toolsMenu.Open();
+        buildingsMenu.Close();
+        
+        UpdateToolbarSelection();
+
+        hitCancelThisFrame = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessInput()
+    {
+        base.ProcessInput();
+
+        ProcessButtons();
+        ProcessJoysticks();
+    }
+
+    public void ProcessButtons()
+    {
+        if (Input.mousePosition.x + Input.mousePosition.y > 0)
+            selectedIndex = -1;
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && !(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <=0))
+            buildingsMenu.ClearTempSelection();
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && (toolsMenu.selectedStack != null))
+        {
+            toolsMenu.selectedStack.count = toolsMenu.tempSelectedCount;
+            toolsMenu.inventoryUI.Set(toolsMenu.selectedIndex, true);
+            lastToolCoords = toolsMenu.selectedCoords;
+            toolsMenu.ClearTempSelection();
+        }
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && (toolsMenu.selectedStack == null))
+        {
+            cancelPrompt.SetInactive();
+            exitMenuPrompt.SetInactive();
+            SwitchMenus(true);
+        }
+
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm") && selectedIndex >= 0)
+        {
+            if (toolsHasFocus)
+            {
+                toolbarSlots[selectedIndex].info = toolsMenu.selectedInfo;
+                Client.instance.toolbar.carousels[selectedIndex].info = toolsMenu.selectedInfo;
+                toolsMenu.Set();
+            }
+            else if (buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].previewImage.sprite != null)
+            {
+                toolbarSlots[selectedIndex].info = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].info;
+                Client.instance.toolbar.carousels[selectedIndex].info = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].info;
+                tryPlaceInfo = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].info;
+                lastBuildingCoords = new Vector2Int(tryPlaceInfo.level0index, tryPlaceInfo.level1index);
+                buildingsMenu.ClearTempSelection();
+            }
+        }
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Open Shortcut Menu"))
+        {
+            buildingsMenu.Close();
+            Close();
+        }
+
+        foreach (var group in buildingsMenu.activeRecipeGroups)
+        foreach (var slot in group.recipeSlots)
+        {
+            if (slot == null || group == null)
+                continue;
+
+            if (slot.currentState.Is<Hovered>())
+            {
+                if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm")) slot.Toggle();
+            }
+        }
+    }
+
+    public void ProcessJoysticks()
+    {
+        // Time out the joystick input
+        if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") != 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
+        {
+            bool  stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == leftJoystickCurrentDirection;
+            float modifier                               = Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware"));
+
+            if (stillHoldingJoystickInCurrentDirection)
+            {
+                // Set the correct wait time
+                float selectedWaitTime = leftJoystickUseShortWait ? joystickShortWait : joystickLongWait;
+
+                // Initialize the timer
+                if (leftJoystickStartTime == 0) leftJoystickStartTime = ReInput.time.realtimeSinceStartup;
+
+                // Gate based on wait times
+                float timeHeldDown = ReInput.time.realtimeSinceStartup - leftJoystickStartTime;
+                if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") != 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
+                    if (timeHeldDown >= selectedWaitTime)
+                    {
+                        if (!toolsHasFocus)
+                            selectedIndex = Mathf.Clamp(selectedIndex + (int)Mathf.Round(modifier), 0,
+                                                        Mathf.Max(selectedToolbarCapacity - 1, 0));
+                        leftJoystickUseShortWait = true;
+                        lastLeftStickDirection   = Direction_4Way.Right;
+                        leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
+                    }
+            }
+            else
+            {
+                if (!toolsHasFocus)
+                    selectedIndex = Mathf.Clamp(selectedIndex + (int)Mathf.Round(modifier), 0, Mathf.Max(selectedToolbarCapacity - 1, 0));
+
+                leftJoystickUseShortWait = true;
+                lastLeftStickDirection   = Direction_4Way.Right;
+                leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
+            }
+        }
+        else if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0)
+        {
+            // Reset wait time toggle
+            leftJoystickUseShortWait = false;
+            lastLeftStickDirection   = Direction_4Way.None;
+            leftJoystickStartTime    = 0;
+        }
+    }
+
+    public void UpdateToolbarSelection()
+    {
+        for (int i = 0; i < toolbarSlots.Count; ++i)
+            toolbarSlots[i].Set(selectedIndex == i);
+    }
+
+    public void SwitchMenus(bool returnToLastCoord = false)
+    {
+        if(toolsHasFocus)
+        {
+            toolsHasFocus = false;
+
+            toolsMenu.Close();
+            buildingsMenu.Open();
+            if(returnToLastCoord)
+                buildingsMenu.SetCoords(lastBuildingCoords);
+        }
+        else
+        {
+            toolsHasFocus = true;
+
+            toolsMenu.Open();
+            buildingsMenu.Close();
+            buildingsMenu.ClearTempSelection();
+            if(returnToLastCoord)
+                toolsMenu.SetCoords(lastToolCoords);
+        }
+    }
+
+    public void ToggleToolbarFocus(ResourceInfo targetInfo = null)
+    {
+        hitCancelThisFrame = false;
+        if (toolsHasFocus && !toolbarHasFocus)
+        {
+            toolbarHadFocus = true;
+            toolbarHasFocus = true;
+            toolsMenu.Close();
+
+            selectedIndex   = 0;
+
+            toolbarSlots[0].Select(targetInfo);
+            UpdateToolbarSelection();
+            setShortcutPrompt.SetInactive();
+            swapShortcutPrompt.SetInactive();
+        }
+        else if (!toolsHasFocus || toolbarHasFocus)
+        {
+            toolsHasFocus   = true;
+            toolbarHasFocus = false;
+            toolsMenu.Open();
+
+            UpdateToolbarSelection();
+            editShortcutBarPrompt.Set();
+        }
+    }
+
+
+    #region Refreshers
+
+    public void Refresh(bool hardRefresh = false)
+    {
+        if (buildingsMenu != null)
+            buildingsMenu.Refresh(hardRefresh);
+        RefreshToolbar();
+    }
+
+    public void RefreshToolbar()
+    {
+        for (int i = 0; i < toolbarSlots.Count; ++i)
+            toolbarSlots[i].Set(selectedIndex == i);
+    }
+
+    public override void SoftRefresh()
+    {
+        base.SoftRefresh();
+
+        RefreshToolbar();
+        setShortcutPrompt.Set();
+    }
+
+    #endregion
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FPD_FoldableAttribute : PropertyAttribute
+{
+	public string FoldVariable;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FPD_HorizontalLineAttribute : PropertyAttribute
+{
+	public Color color;
+}

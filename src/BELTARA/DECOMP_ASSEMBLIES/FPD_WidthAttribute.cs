@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FPD_WidthAttribute : PropertyAttribute
+{
+	public float LabelWidth;
+}

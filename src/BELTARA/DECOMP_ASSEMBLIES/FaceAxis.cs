@@ -1,0 +1,6 @@
+public enum FaceAxis
+{
+	X,
+	Y,
+	Z
+}

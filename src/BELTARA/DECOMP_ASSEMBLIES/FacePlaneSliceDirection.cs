@@ -1,0 +1,9 @@
+public enum FacePlaneSliceDirection
+{
+	None = -1,
+	Up,
+	Right,
+	Down,
+	Left,
+	Center
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Tools/Face Snap Data Profile", fileName = "NewFaceSnapDataProfile")]
+public class FaceSnapDataProfile : ScriptableObject
+{
+	public FaceSnapRuleSet[] SnapRules;
+}

@@ -1,0 +1,8 @@
+public enum FallbackApproach
+{
+	None,
+	Overlap,
+	Center,
+	Overlap_Center,
+	Center_Overlap
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public struct GlyphDefine
+{
+	public int elementId;
+
+	public string glyphName;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GlyphInfo
+{
+	public Sprite sprite;
+
+	public string controllerName;
+
+	public string glyphName;
+}

@@ -1,0 +1,6 @@
+public enum HVCPortStatus
+{
+	Available,
+	InUse,
+	Disabled
+}

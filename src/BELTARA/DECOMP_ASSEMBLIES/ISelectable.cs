@@ -1,0 +1,6 @@
+// Token: 0x02000351 RID: 849
+public interface ISelectable
+{
+	// Token: 0x060016D0 RID: 5840
+	void Select(bool selected);
+}

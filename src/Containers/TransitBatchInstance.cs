@@ -1,0 +1,229 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public struct TransitBatchInstance {
+    public bool isActive;
+    public bool isVisible;
+
+    public int index;
+    public int cableIndex;
+
+    public MachineInstanceRef<TransitDepotInstance> targetDepot;
+    public MachineInstanceRef<TransitDepotInstance> sourceDepot;
+
+    public MachineInstanceRef<TransitCableInstance> currentCable;
+    public float curDistance;
+    public float curSpeed;
+    public bool isMovingUpstream;
+    public bool isDirectionFlipped;
+
+    public BatchInventoryData[] currentLoad;
+    public MachineTypeEnum currentStationType;
+
+    public TransitBatchVisuals visuals;
+
+    //maxCapacity is the maximum size of the batch, capacity is the current fullness of the batch.
+    public int capacity;
+    public int maxCapacity;
+
+    public int curChunkId;
+
+    public void CopyFrom(in TransitBatchInstance src) {
+        isActive = src.isActive;
+        isVisible = src.isVisible;
+        index = src.index;
+        cableIndex = src.cableIndex;
+        targetDepot = src.targetDepot;
+        sourceDepot = src.sourceDepot;
+        currentCable = src.currentCable;
+        curDistance = src.curDistance;
+        curSpeed = src.curSpeed;
+        isMovingUpstream = src.isMovingUpstream;
+        isDirectionFlipped = src.isDirectionFlipped;
+        currentLoad = src.currentLoad;
+        currentStationType = src.currentStationType;
+        visuals = src.visuals;
+        capacity = src.capacity;
+        maxCapacity = src.maxCapacity;
+        curChunkId = src.curChunkId;
+    }
+
+    public static void CopyFrom(ref TransitBatchInstance[] batchesList, in TransitBatchInstance[] src) {
+        if(batchesList.Length != src.Length) {
+            System.Array.Resize(ref batchesList, src.Length);
+        }
+        for(int i=0;i<src.Length;++i) {
+            batchesList[i].CopyFrom(in src[i]);
+        }
+    }
+
+    public static void CopyFrom(ref List<TransitBatchInstance> batchesList, in List<TransitBatchInstance> src) {
+        if(batchesList.Count != src.Count) {
+            while (batchesList.Count > src.Count) {
+                batchesList.RemoveAt(batchesList.Count - 1);
+            }
+            while(batchesList.Count < src.Count) {
+                batchesList.Add(new TransitBatchInstance());
+            }
+        }
+        for(int i=0;i<src.Count;++i) {
+            TransitBatchInstance batch = batchesList[i];
+            batch.CopyFrom(src[i]);
+            batchesList[i] = batch;
+        }
+    }
+
+    // Simulation
+
+    public void SimUpdate(float dt) {
+        curDistance += curSpeed * dt;
+    }
+
+    public void UnloadBatch(ref List<ResourceStack> output) {
+        for(int i=0;i<currentLoad.Length;++i) {
+            output.Add(new ResourceStack(currentLoad[i].typeId, currentLoad[i].count));
+        }
+        capacity = 0;
+        for (int i = 0; i < currentLoad.Length; ++i) {
+            currentLoad[i] = new BatchInventoryData();
+        }
+        if(visuals != null) {
+            visuals.RefreshOverlayMode(false);
+        }
+    }
+
+    public TransitDepotDefinition.BatchSaveData MakeSaveData(int index) {
+        TransitDepotDefinition.BatchSaveData ret = new TransitDepotDefinition.BatchSaveData();
+        ret.index = index;
+        ret.capacity = this.capacity;
+        ret.maxCapacity = this.maxCapacity;
+        ret.stackTypes = new int[ret.capacity];
+        ret.stackAmounts = new int[ret.capacity];
+        ret.curChunkId = curChunkId < 0 ? 0 : curChunkId;
+
+        for(int i=0;i<capacity;++i) {
+            ret.stackTypes[i] = currentLoad[i].typeId;
+            ret.stackAmounts[i] = currentLoad[i].count;
+        }
+        return ret;
+    }
+
+    public void LoadFromSaveData(in TransitDepotDefinition.BatchSaveData batchData) {
+        Reset(batchData.maxCapacity);
+        capacity = batchData.capacity;
+        maxCapacity = batchData.maxCapacity;
+        curChunkId = batchData.curChunkId;
+        int largestIndex = Mathf.Min(batchData.capacity, batchData.maxCapacity);
+        for(int i=0;i<largestIndex;++i){
+            currentLoad[i].typeId = batchData.stackTypes[i];
+            currentLoad[i].count = batchData.stackAmounts[i];
+        }
+        if(visuals != null) {
+            if(capacity <= 0) {
+                visuals.RefreshOverlayMode(false);
+            } else {
+                if(GameState.main.resources.GetDefinitionById(currentLoad[0].typeId, out ResourceDefinition resDef)) {
+                    visuals.RefreshOverlayMode(resDef.displayedContent, resDef.info);
+                }
+            }
+        }
+    }
+
+    public void Reset(int newMaxCapacity) {
+        if(currentLoad == null || newMaxCapacity != maxCapacity){
+            currentLoad = new BatchInventoryData[newMaxCapacity];
+            maxCapacity = newMaxCapacity;
+        }
+
+        maxCapacity = newMaxCapacity;
+        capacity = 0;
+        for(int i=0;i<newMaxCapacity;++i) {
+            currentLoad[i] = new BatchInventoryData();
+        }
+        if(visuals != null) {
+            visuals.RefreshOverlayMode(false);
+        }
+    }
+
+    public void SetAsStalled(MachineInstanceRef<TransitCableInstance> cableRef, ref TransitCableInstance curCable, int newIndex) {
+        // If stalled on the edge of the cable but still downstream
+        if(cableRef.index == sourceDepot.id) {
+            // Currently, the 'normal upper handle' set as if outside is used for all a-depot connections
+            curDistance = 0.2f;
+            currentStationType = targetDepot.Get().definition.machineTypeEnum;
+            isMovingUpstream = false;
+        } else { // Else: stalled on the edge without reaching B-node
+            curDistance = 0.2f;
+            currentStationType = sourceDepot.Get().definition.machineTypeEnum;
+            isMovingUpstream = true;
+        }
+        index = newIndex;
+        TransitCableInstance cable = cableRef.Get();
+        Vector3 newPos = cable.GetPointAtApprox(true, out Quaternion newRot, curDistance);
+        visuals.transform.position = newPos;
+        visuals.transform.rotation = newRot;
+        curSpeed = 0f;
+        curCable = cable;
+        currentCable = cableRef;
+        visuals.isStalledOnCable = true;
+    }
+
+    public void TransferBackToDepot(MachineInstanceRef<TransitDepotInstance> depotRef, int newBatchIndex, int newCableIndex) {
+        currentStationType = depotRef.Get().definition.machineTypeEnum;
+        index = newBatchIndex;
+        curDistance = 0;
+        cableIndex = newCableIndex;
+    }
+
+    public void Clear() {
+        isActive = false;
+        capacity = 0;
+        visuals.RefreshOverlayMode(false);
+        if(visuals.isActiveAndEnabled) {
+            visuals.gameObject.SetActive(false);
+            visuals.gameObject.SetActive(true);
+        }
+    }
+
+    [System.Serializable]
+    public struct BatchInventoryData {
+        public int typeId;
+        public int count;
+    }
+
+    public List<BatchInventoryData> GetTopResources(int numTopPlaces)
+    {
+        List<BatchInventoryData> batchInventory = new List<BatchInventoryData>();
+
+        
+        if (currentLoad.Length == 0)
+        {
+            return batchInventory;
+        }
+
+        System.Array.Sort(currentLoad, (x, y) => y.count.CompareTo(x.count));
+        
+        for(int i = 0; i != currentLoad.Length; i++)
+        {
+            if (currentLoad[i].count != 0)
+            {
+                BatchInventoryData bid = new()
+                {
+                    typeId = currentLoad[i].typeId,
+                    count = currentLoad[i].count
+                };
+
+                batchInventory.Add(bid);
+            }
+
+            if (i >= numTopPlaces)
+            {
+                break;
+            }
+
+        }
+        
+        return batchInventory;
+    }
+}

@@ -1,0 +1,392 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+using NaughtyAttributes;
+
+/// <summary>
+/// This component has methods used for managing the player's current crafting needs (an ingredient, not a craftable resource)
+/// </summary>
+public partial class PlayerCrafting : MonoBehaviour
+{
+    [SerializeField] public List<ResourceRemapping> remaps;
+
+    [Space(10)]
+    [SerializeField] public float _playerSlowDown = 1f; //Set to 0.1f to recreate Godmode-style crafting
+    [SerializeField] public float _playerSmeltingSlowDown = 1f;
+
+    public CraftingQueue craftingQueue; // This class no longer tracks crafting process
+
+    public HashSet<ResourceInfo> craftedUniques;
+
+    // Official list of recipes The Player has discovered
+    public List<ResourceInfo> discoveredRecipes;
+
+    public InventoryWrapper inventory; //"inventory" is the player inventory. Same in all cases tested so far, but I think this was intended to be a handle in case I ever wanted a different kind of inventory. Original InventoryUI code makes no sense.
+
+    public bool _isActivePlayer;
+    public bool IsActivePlayer => _isActivePlayer;
+
+    public float playerSmeltingSlowDown => _playerSmeltingSlowDown;
+    public float playerSlowDown => _playerSlowDown;
+
+    public Dictionary<int, int> remapsLookup;
+
+    public readonly Dictionary<int, int> _pendingTakeFromInventory = new Dictionary<int, int>();
+    public readonly List<QueuedCraftable.ResCount> _cachedConsumedResources = new List<QueuedCraftable.ResCount>();
+    public readonly Dictionary<int, int> _pendingTotalResAvailable = new Dictionary<int, int>(); //Window into shadow copy of 'itemCounts' used for optimistic updates during crafting
+    public readonly Dictionary<int, int> _pendingNetResourceChange = new Dictionary<int, int>(); //cached rcores to be removed from player's consumed thirsty items at the end of every crafting resolution (for fixedUpdate calc simplicity)
+
+    public bool isDiscovered(ResourceInfo res) => discoveredRecipes.Contains(res); //Does the player have the recipe for this resource?
+
+    public bool CanCraftResourceWithCurrentTech(ResourceInfo res)
+    {
+        List<ResourceInfo> targets = (res == null || res.recipe == null) ? null : res.recipe.ingredients;
+        int ingredientCount = (targets == null) ? 0 : targets.Count;
+        if (ingredientCount > 0)
+        {
+            for (int i = 0; i < ingredientCount; i++)
+            {
+                ResourceInfo targetRes = res.recipe.ingredients[i];
+                bool hasRecipe = isDiscovered(targetRes);
+                if (!hasRecipe)
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    public void Discover(ResourceInfo res)
+    {
+        if (!discoveredRecipes.Contains(res))
+        {
+            discoveredRecipes.Add(res);
+        }
+    }
+
+    public void Init(InventoryWrapper playerInventory, bool isActivePlayer)
+    {
+        inventory = playerInventory;
+        _isActivePlayer = isActivePlayer;
+        remapsLookup = ResourceRemapping.RemapsToLookup(remaps);
+    }
+
+    public void FixedUpdate()
+    {
+    }
+
+    public int ApplyRemaps(int id)
+    {
+        return remapsLookup.TryGetValue(id, out var res) ? res : id;
+    }
+
+    public int GetMaxNumProducableResources(ResourceInfo targetResType)
+    {
+        return GetMaxNumProducableResourcesWithIngredientCounts(targetResType, out _, out _);
+    }
+
+    /// <summary>
+    /// Give me a target resource type, and I will tell you how many of those you can craft given your current resource bank.
+    /// This does not include any resources in the crafting queue
+    /// </summary>
+    public int GetMaxNumProducableResourcesWithIngredientCounts(ResourceInfo targetResType, out int[] ingCountAvailable, out bool[] ingUsedRecCraft)
+    {
+        if (targetResType == null || targetResType.recipe == null)
+        {
+            ingCountAvailable = null;
+            ingUsedRecCraft = null;
+            return int.MaxValue; //Raw Resources
+        }
+
+        int retVal = int.MaxValue;
+        int ingredientCount = targetResType.recipe.ingredients.Count;
+        ingCountAvailable = new int[ingredientCount];
+        ingUsedRecCraft = new bool[ingredientCount];
+        for (int resourceIndex = 0; resourceIndex < ingredientCount; resourceIndex++)
+        {
+            var ing = targetResType.recipe.ingredients[resourceIndex];
+            //If the player has no inventory and requires this ingredient right now
+            if (inventory.itemCounts[ing.saveKey] == 0 && targetResType.recipe.required)
+            {
+                //Clamp not as queued, but as how queueing this would ideally work
+                retVal = CanRecursiveCraft(ing, targetResType.recipe.amounts[resourceIndex]) ?
+                    (Mathf.Min(retVal, targetResType.recipe.craftAmount)) : 0; //Clamps retVal to 0-craftAmount (could you produce at least 1 Recursive recipe? if not entire retVal is 0)
+
+                ingCountAvailable[resourceIndex] = 0;
+                ingUsedRecCraft[resourceIndex] = true;
+            }
+            //All remaining cases, not requiring Recursively Crafted Ingredient should behave directly that player inventory's like crafting storage bank
+            else
+            {
+                retVal = ((inventory.itemCounts[ing.saveKey] / targetResType.recipe.amounts[resourceIndex]) < retVal)
+                                                                                //Indiv Ing produced counts as Producable Amount/recipe ingredient
+                                                                                ? (inventory.itemCounts[ing.saveKey] / targetResType.recipe.amounts[resourceIndex])
+                                                                                : (retVal);
+
+                ingCountAvailable[resourceIndex] = inventory.itemCounts[ing.saveKey];
+                ingUsedRecCraft[resourceIndex] = false;
+            }
+        }
+
+        return retVal;
+    }
+
+    /// <summary>
+    /// Returns true if any resourceInfo nodes in a resources dependency tree are the same
+    /// </summary>
+    public static bool CheckForCycleInRecursiveCraft(ResourceInfo targetResType)
+    {
+        if (targetResType == null || targetResType.recipe == null)
+            return false;
+
+        var parentsHashset = new HashSet<ResourceInfo>() { targetResType };
+        // Do a breadth first search to iterate through the tree of recipes and check if any of the nodes are the same
+        return CheckForCycleInRecursiveCrafting_Helper(parentsHashset, targetResType.recipe.ingredients);
+    }
+
+    public bool CanRecursiveCraft(ResourceInfo targetResource, int quantity = 1)
+    {
+        // Check if any resource in the recipe tree is the same (there can be no loops) 
+        if (CheckForCycleInRecursiveCraft(targetResource))
+            return false;
+
+        // Make sure to reset the pending dictionaries before proceeding.
+        // We need them to be empty during this process
+        InitDictionaryState();
+
+        //Should I request a #Quantity of 'targetResource' from CraftingSubRoutine (*Not* Player Inventory Subroutine)
+        return CanRecursiveCraft_Helper(targetResource, quantity);
+    }
+
+    public bool CanRecursiveCraft_Helper(ResourceInfo targetResource, int quantity)
+    {
+        if (targetResource == null || targetResource.recipe == null)
+            return false;
+
+        // Check exact number of resources avaialble by calculating the "numAvaialble" variable below
+        int availableQuantity = PretendTakeResources(targetResource.saveKey, quantity);
+        if (availableQuantity == quantity)
+            return true;
+
+        //Are we going to need to do recipe resolution here?
+        int numToCraft = quantity - availableQuantity;
+        while (numToCraft > 0)
+        {
+            var resourceToCraft = targetResource.recipe.ingredients;
+            for (int resourceIndex = 0; resourceIndex < resourceToCraft.Count; resourceIndex++)
+            {
+                ResourceInfo nextResType = resourceToCraft[resourceIndex];
+                if (!isDiscovered(nextResType)) { return false; }
+                int amountRequired = -targetResource.recipe.amounts[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds
+                if (!CanRecursiveCraft_Helper(nextResType, amountRequired))
+                    return false;
+            }
+
+            int amountProduced = targetResource.recipe.craftAmount;
+            PretendRefundResources(targetResource.saveKey, amountProduced);
+            numToCraft -= amountProduced;
+        }
+
+        return true;
+    }
+
+    public void InitDictionaryState()
+    {
+        _pendingNetResourceChange.Clear();
+        _cachedConsumedResources.Clear();
+        _pendingTotalResAvailable.Clear();
+        _pendingTakeFromInventory.Clear();
+    }
+
+    public int PretendTakeResources(int resId, int quantity)
+    {
+        /*
+         If the value we about to access is not in the dictionary
+         pendingTotalResAvailable then add it with its current value from the inventory.
+         We need this value to be able to pretend to take or pretend to give a certain set of resources
+         while still being able to reference the original values
+         */
+        if (!_pendingTotalResAvailable.ContainsKey(resId))
+            _pendingTotalResAvailable[resId] = inventory.itemCounts[resId];
+        if (!_pendingTakeFromInventory.ContainsKey(resId))
+            _pendingTakeFromInventory[resId] = 0;
+
+	    // We have enough for this
+        if (_pendingTotalResAvailable[resId] >= quantity)
+        {
+            _pendingTotalResAvailable[resId] -= quantity;
+            _pendingTakeFromInventory[resId] += quantity;
+            return quantity;
+        }
+
+	    // We do not have enough for this
+        int numTaken = _pendingTotalResAvailable[resId];
+        _pendingTotalResAvailable[resId] -= numTaken;
+        _pendingTakeFromInventory[resId] += numTaken;
+        return numTaken;
+    }
+
+    public void PretendRefundResources(int resId, int quantity)
+    {
+        if (!_pendingTotalResAvailable.ContainsKey(resId))
+            _pendingTotalResAvailable[resId] = 0;
+        _pendingTotalResAvailable[resId] += quantity;
+    }
+
+    public bool RecursiveCraft(ResourceInfo targetResource, int quantity)
+    {
+        QueuedCraftable rootCraftable = new QueuedCraftable(null, targetResource, quantity, -1, 0, false);
+        RecursiveCraft_Helper(targetResource, quantity, ref rootCraftable);
+        return craftingQueue.TryStartCraft(rootCraftable);
+    }
+
+    public void RecursiveCraft_Helper(ResourceInfo targetResource, int quantity, ref QueuedCraftable targetCraftable)
+    {
+        // Check exact number of resources avaialble by calculating the "numAvaialble" variable below
+        int availableQuantity = PretendTakeResources(targetResource.saveKey, quantity);
+        if (availableQuantity >= quantity)
+            return;
+
+        //Are we going to need to do recipe resolution here?
+        int numToCraft = quantity - availableQuantity;
+        while (numToCraft > 0)
+        {
+            var resourceToCraft = targetResource.recipe.ingredients;
+            QueuedCraftable[] ingredientCraftables = new QueuedCraftable[resourceToCraft.Count];
+            for (int resourceIndex = 0; resourceIndex < resourceToCraft.Count; resourceIndex++)
+            {
+                ResourceInfo nextResType = resourceToCraft[resourceIndex];
+
+                int amountRequired = -targetResource.recipe.amounts[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds and returns all items available
+                bool recursiveCraft = CanRecursiveCraft_Helper(nextResType, amountRequired);
+                if (!recursiveCraft)
+                {
+                    targetCraftable = null;
+                    return;
+                }
+
+                QueuedCraftable.ResCount[] resCounts = new QueuedCraftable.ResCount[_cachedConsumedResources.Count];
+                for (int i = 0; i < resCounts.Length; i++)
+                {
+                    resCounts[i] = this._cachedConsumedResources[i];
+                }
+
+                int intermediateNumToQueue = targetResource.recipe.amounts[resourceIndex] - _pendingTakeFromInventory[nextResType.saveKey];
+                QueuedCraftable nextCraftableItem = new QueuedCraftable(null, nextResType, intermediateNumToQueue, -1, 0, false);
+                if (_pendingTakeFromInventory[nextResType.saveKey] > 0)
+                    nextCraftableItem.PreRemoveCachedResources(resCounts);
+
+                ingredientCraftables[resourceIndex] = nextCraftableItem;
+                RecursiveCraft_Helper(nextResType, targetResource.recipe.amounts[resourceIndex], ref ingredientCraftables[resourceIndex]);
+            }
+
+            int amountProduced = targetResource.recipe.craftAmount;
+            PretendRefundResources(targetResource.saveKey, amountProduced);
+            numToCraft -= amountProduced;
+
+            for (int i = 0; i < ingredientCraftables.Length; i++)
+            {
+                targetCraftable.prerequisites.Add(ingredientCraftables[i]);
+            }
+        }
+    }
+
+    public void WriteSaveState(SaveState.PlayerSaveInfo playerSave)
+	{
+        playerSave.CraftedUniques = new List<long>(craftedUniques.Count);
+        foreach(var res in craftedUniques)
+        {
+            playerSave.CraftedUniques.Add(res.saveKey);
+        }
+    }
+
+    public void ReadSaveState(SaveState.PlayerSaveInfo playerSave)
+	{
+        var resources = ResourceHelper.instance.resourcesLookupSaveKeys;
+        if (playerSave.CraftedUniques != null)
+        {
+            craftedUniques.Clear();
+            foreach (var uni in playerSave.CraftedUniques)
+            {
+                if (uni < resources.Length)
+                {
+                    var resKey = resources[uni];
+                    if (resKey != null)
+                    {
+                        craftedUniques.Add(resKey);
+                    }
+                    else
+                    {
+                        Debug.LogWarning("Missing resource for saveKey " + uni, this);
+                    }
+                }
+                else
+                {
+                    Debug.LogWarning("Missing resource for saveKey " + uni, this);
+                }
+            }
+        }
+    }
+}
+
+[Serializable]
+public class InventoryStartingData
+{
+    // HACK special cases starting resources
+    public List<SerializedResourceStack> startingResources;
+
+    public bool InitializeInventory(ref PlayerInventory inv)
+    {
+        if (startingResources.Capacity < inv.invSpaces.Length)
+            startingResources.Capacity = inv.invSpaces.Length;
+        foreach (var startingResource in startingResources)
+        {
+            var first = inv.invSpaces[startingResource.Item1];
+            var resourceId = first.containedResource.saveKey;
+            first.containedResource = ResourceInfo.GetByKey(resourceId);
+            first.numContained = startingResource.Item2;
+            inv.invSpaces[startingResource.Item1] = first;
+            ++inv.itemCounts[resourceId];
+            if (GameManager.instance.cheats.infiniteCrafting && !GameManager.instance.debugging.disableResourceBlocking)
+            {
+                NetworkedManagerBase<QuestManager, QuestState>.instance.AddResourcesToRequirement(resourceId, startingResource.Item2);
+                NetworkedManagerBase<ResearchManager, ResearchState>.instance.AddResourcesToRequirement(resourceId, startingResource.Item2);
+            }
+        }
+
+        return true;
+    }
+
+    public bool InitializeInventory(ref Inventory inv, bool isPlayer = false)
+    {
+        if (startingResources.Capacity < inv.lots.Length)
+            startingResources.Capacity = inv.lots.Length;
+        foreach (var startingResource in startingResources)
+        {
+            inv.StoreResources_NoChecks(startingResource.Item1, ResourceInfo.GetByKey(startingResource.id).AsSpan(startingResource.amount));
+            if (GameManager.instance.cheats.infiniteCrafting && isPlayer)
+            {
+                NetworkedManagerBase<QuestManager, QuestState>.instance.AddResourcesToRequirement(startingResource.id, startingResource.amount);
+                NetworkedManagerBase<ResearchManager, ResearchState>.instance.AddResourcesToRequirement(startingResource.id, startingResource.amount);
+            }
+        }
+
+        return true;
+    }
+
+    public void WriteStartingResourcesToSave(SaveState.PlayerSaveInfo saveData)
+    {
+        saveData.startingResources ??= new List<SerializedStartingResource>();
+        foreach (var value in startingResources)
+        {
+            saveData.startingResources.Add(new SerializedStartingResource
+            {
+                resourceName = value.name,
+                amount = value.amount,
+                inventoryIndex = value.index,
+            });
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PlayerData : MonoBehaviour
+{
+    [SerializeField] public PlayerInventory _inventory;
+
+    public PlayerInventory inventory
+    {
+        get
+        {
+            return _inventory;
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Mirror;
+using UnityEngine;
+using UnityEngine.Scripting;
+
+[Serializable]
+public class TakeAllAction : NetworkAction
+{
+    public TakeAllInfo info;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkActionInfo GetInfo()
+    {
+        return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override List<NetworkInventorySlot> GetPlayerInventoryChanges()
+    {
+        this.GetInventoryChanges();
+        return this.extractedResources;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override Dictionary<uint, MachineInventoryChange> GetMachineInventoryChanges()
+    {
+        this.GetInventoryChanges();
+        return this.change;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GetInventoryChanges()
+    {
+        this.change = new Dictionary<uint, MachineInventoryChange>();
+        this.extractedResources = new List<NetworkInventorySlot>();
+        for (int i = 0; i < this.info.machineIDs.Length; i++)
+        {
+            uint num = this.info.machineIDs[i];
+            if (num != 0U)
+            {
+                MachineInventory component = NetworkMap.machines[num].GetComponent<MachineInventory>();
+                if (component != null)
+                {
+                    this.change.Add(num, new MachineInventoryChange());
+                    MachineInventoryChange machineInventoryChange = this.change[num];
+                    machineInventoryChange.previousInventory = default(InventoryData);
+                    machineInventoryChange.previousInventory.items = new List<ResourceStack>();
+                    for (int j = 0; j < component.GetInventoryCount(); j++)
+                    {
+                        ResourceStack resourceStack = component.GetResourceStack(j);
+                        if (resourceStack.info != null)
+                        {
+                            machineInventoryChange.previousInventory.items.Add(resourceStack);
+                            this.extractedResources.Add(new ResourceStack(resourceStack.info, resourceStack.quantity));
+                        }
+                    }
+                    machineInventoryChange.newInventory = new InventoryData();
+                    machineInventoryChange.newInventory.items = new List<ResourceStack>();
+                    for (int k = 0; k < component.GetInventoryCount(); k++)
+                    {
+                        ResourceStack resourceStack2 = component.GetResourceStack(k);
+                        if (resourceStack2.info != null)
+                        {
+                            machineInventoryChange.newInventory.items.Add(new ResourceStack(null, 0));
+                        }
+                    }
+                }
+                else
+                {
+                    NetworkLogger.Log("Take All Action GetInventoryChanges failed. Inventory reference didn't exist", 2);
+                    NetworkLogger.Log(string.Format("Debug NetworkMap count {0}", NetworkMap.machines.Count), 2);
+                    foreach (uint key in NetworkMap.machines.Keys)
+                    {
+                        NetworkLogger.Log(string.Format("Debug Key Index {0}Key: {1}, Value {2} ", key, key, NetworkMap.machines[key]), 2);
+                    }
+                    Debug.LogError(string.Format("TakeAllAction::GetInventoryChanges GetComponent<MachineInventory>() is null machineID: {0} {1} {2}", new object[]
+                    {
+                        num,
+                        NetworkMap.machines.Count,
+                        NetworkMap.machines[num].gameObject.name
+                    }));
+                }
+            }
+        }
+        if (HoldingInventory.Instance != null)
+        {
+            InventoryData inventoryData = HoldingInventory.Instance.GetInventoryData();
+            for (int l = 0; l < inventoryData.items.Count; l++)
+            {
+                ResourceStack resourceStack3 = inventoryData.items[l];
+                if (resourceStack3.info != null)
+                {
+                    this.extractedResources.Add(new ResourceStack(resourceStack3.info, resourceStack3.quantity));
+                }
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        this.info.PrepareReceive();
+        return base.ProcessOnHost(sender);
+    }
+}

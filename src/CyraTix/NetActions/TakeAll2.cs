@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Mirror;
+using UnityEngine;
+
+[Serializable]
+public class TakeAllInfo : NetworkActionInfo
+{
+    public uint[] machineIDs;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (!NetworkConnector.IsHost)
+        {
+            this.TakeAll();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> TakeAll()
+    {
+        List<ResourceStack> list = new List<ResourceStack>();
+        foreach (uint key in this.machineIDs)
+        {
+            if (key != 0U)
+            {
+                MachineInventory component = NetworkMap.machines[key].GetComponent<MachineInventory>();
+                MachineEntity component2 = NetworkMap.machines[key].GetComponent<MachineEntity>();
+
+                if (component != null && component2 && (!(component2.type == MachineEntity.MachineType.Container) || ((Container)component2).IsOpenToAll || !HoldingInventory.Instance.hideHotbarInventory))
+                {
+                    ResourceInventory resourceInventory = HoldingInventory.Instance;
+                    int storageMax = resourceInventory.GetStorageMax();
+                    bool flag = HoldingInventory.Instance.hideHotbarInventory;
+                    if (flag)
+                    {
+                        resourceInventory = HoldingInventory.Instance.GetHotbarInventory();
+                        storageMax = resourceInventory.GetStorageMax();
+                    }
+                    int inventoryCount = component.GetInventoryCount();
+                    for (int j = 0; j < inventoryCount; j++)
+                    {
+                        ResourceStack resourceStack = component.GetResourceStack(j);
+                        int num = resourceStack.info != null ? resourceStack.info.GetStorageMax() : storageMax;
+                        if (resourceStack.quantity >= num)
+                        {
+                            if (flag)
+                            {
+                                resourceInventory.RemoveFlagFromAllHelperSteel();
+                            }
+                            int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.ID, num);
+                            component.RemoveResource(amount, j);
+                        }
+                        else
+                        {
+                            if (flag)
+                            {
+                                resourceInventory.RemoveFlagFromAllHelperSteel();
+                            }
+                            int amount2 = resourceInventory.AddItemIgnoreBlackList(resourceStack.ID, resourceStack.quantity);
+                            component.RemoveResource(amount2, j);
+                        }
+                    }
+                }
+                else
+                {
+                    Debug.LogError(string.Format("TakeAllAction::TakeAll GetComponent<MachineInventory>() is null machineID: {0}", key));
+                }
+            }
+        }
+        using (List<ResourceStack>.Enumerator enumerator = list.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                ResourceStack resource = enumerator.Current;
+                ResourceStack.AddResourceToList(HoldingInventory.resources, resource);
+            }
+        }
+        return HoldingInventory.resources;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override string ToString()
+    {
+        return "TakeAll {machineIDs: " + this.machineIDs.Length + "}";
+    }
+}

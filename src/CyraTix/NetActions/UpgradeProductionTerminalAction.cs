@@ -1,0 +1,42 @@
+using System;
+using System.Runtime.CompilerServices;
+using Mirror;
+using UnityEngine;
+
+[Serializable]
+public class UpgradeProductionTerminalAction : NetworkAction
+{
+    public UpgradeProductionTerminalInfo info;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkActionInfo GetInfo()
+    {
+        return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        if (!NetworkMap.machines.TryGetValue(this.info.machineId, out GameObject gameObject))
+        {
+            return false;
+        }
+        ProductionTerminalInstance component = gameObject.gameObject.GetComponent<ProductionTerminalInstance>();
+        if (!component)
+        {
+            return false;
+        }
+        this.info.UnlockResearch(ref component);
+        if (NetworkConnector.isClient)
+        {
+            NetworkLogger.LogAction(this.action, this.ownerID, "sending host update for production terminal (onReady)", 2);
+            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.actionInfo), 0);
+        }
+        else
+        {
+            NetworkLogger.LogAction(this.action, this.ownerID, "sending host update for production terminal (to sender)", 2);
+            sender.Send(new GameActionInfoMessage(this.actionInfo), 0);
+        }
+        return false;
+    }
+}

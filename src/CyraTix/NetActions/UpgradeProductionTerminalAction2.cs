@@ -1,0 +1,41 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]
+public class UpgradeProductionTerminalInfo : NetworkActionInfo
+{
+    public uint machineId;
+
+    public int unlockLevel;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (!NetworkConnector.isHost)
+        {
+            if (!NetworkMap.machines.TryGetValue(this.machineId, out GameObject gameObject))
+            {
+                return;
+            }
+            ProductionTerminalInstance component = gameObject.gameObject.GetComponent<ProductionTerminalInstance>();
+            if (!component)
+            {
+                return;
+            }
+            this.UnlockResearch(ref component);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UnlockResearch(ref ProductionTerminalInstance productionTerminal)
+    {
+        productionTerminal.manufacturingResearchLevel = this.unlockLevel;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override string ToString()
+    {
+        return "UpgradeProductionTerminal {machineId: " + this.machineId + "}{unlockLevel: " + this.unlockLevel + "}";
+    }
+}

@@ -1,0 +1,62 @@
+using System.Runtime.CompilerServices;
+using Unity.Collections;
+using Unity.Mathematics;
+using UnityEngine;
+
+
+[System.Serializable]
+public class HvcBuildInfo : SimpleBuildInfo
+{
+    public MessagableHVCPortConnection startConnection;
+    public MessagableHVCPortConnection endConnection;
+    
+    public override BuilderInfo.BuilderType builderType
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => BuilderInfo.BuilderType.HighVoltageCable;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkBuildInfo Clone()
+    {
+        return this;
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetStartConnection(Vector3Int cableAttachPos, int yawRot)
+    {
+        machineInst.commonInfo.containingNetworkRef = NetworkMapShared.ProcessingIdx;
+        containingChunkRef = ChunkRef.NullChunk;
+        this.SetStartConnection(HVCPortConnection.DEBUG_InitWithGrid(WorldManager.instance.gridBounds.GetIntPosInGridArr()+cableAttachPos, yawRot));
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetStartConnection(HVCPortConnection targetPort)
+    {
+        machineInst.commonInfo.containingNetworkRef = NetworkMapShared.ProcessingIdx;
+        containingChunkRef = ChunkRef.NullChunk;
+        startConnection = new MessagableHVCPortConnection(targetPort);
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetEndConnection(Vector3Int cableAttachPos, int yawRot)
+    {
+        machineInst.commonInfo.containingNetworkRef = NetworkMapShared.ProcessingIdx;
+        containingChunkRef = ChunkRef.NullChunk;
+        this.SetEndConnection(HVCPortConnection.DEBUG_InitWithGrid(WorldManager.instance.gridBounds.GetIntPosInGridArr()+cableAttachPos, yawRot));
+    }
+    
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetEndConnection(HVCPortConnection targetPort)
+    {
+        machineInst.commonInfo.containingNetworkRef = NetworkMapShared.ProcessingIdx;
+        containingChunkRef = ChunkRef.NullChunk;
+        endConnection = new MessagableHVCPortConnection(targetPort);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override string ToString()
+    {
+        return $"startConnection: {startConnection}\tendConnection: {endConnection}";
+    }
+}

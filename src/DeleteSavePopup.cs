@@ -1,0 +1,62 @@
+using TMPro;
+using UnityEngine;
+
+public class DeleteSavePopup : MonoBehaviour
+{
+    [SerializeField] CanvasGroup myCanvasGroup;
+
+    [SerializeField] TextMeshProUGUI text;
+
+    [SerializeField] CanvasGroup mkbCG;
+    [SerializeField] CanvasGroup controllerCG;
+
+    private bool _open;
+    
+    private SaveState.SaveMetadata mySave;
+    private System.Action saveDeletedCB;
+
+    public bool open
+    {
+        get { lock (this) return _open; }
+    }
+
+    public void Open(SaveState.SaveMetadata save, System.Action onDeleteCallback)
+    {
+        lock (this)
+        {
+            if (!_open)
+            {
+                _open = true;
+                myCanvasGroup.alpha = 1;
+                myCanvasGroup.interactable = true;
+                myCanvasGroup.blocksRaycasts = true;
+                text.text = $"Are you sure you want to delete {save.playerName}?";
+                mySave = save;
+                saveDeletedCB = onDeleteCallback;
+            }
+        }
+    }
+
+    public void Close()
+    {
+        lock (this)
+        {
+            if (_open)
+            {
+                _open = false;
+                myCanvasGroup.alpha = 0;
+                myCanvasGroup.interactable = false;
+                myCanvasGroup.blocksRaycasts = false;
+            }
+        }
+    }
+
+    public void DeleteSave()
+    {
+        SaveDataManager.sdm.DeleteSave(mySave.playerName);
+
+        saveDeletedCB?.Invoke();
+        
+        Close();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DestructibleRayFire : Destructible
+{
+    [SerializeField]
+    public RayFire.RayfireRigid rfRigid;
+}

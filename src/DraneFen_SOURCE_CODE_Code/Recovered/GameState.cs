@@ -1,0 +1,93 @@
+using MessagePack;
+using NaughtyAttributes;
+using Rewired;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+[Serializable]
+public class GameState
+{
+	public int levelSeed;
+
+	public bool isHost;
+
+	public List<List<PlayerSpawnInfo>> tierToSpawnLocations;
+
+	public SaveState saveState;
+
+	public GPUI_Manager gpuiManager;
+
+	public Dictionary<string, NetworkedPlayer> allPlayers;
+
+	public Dictionary<int, HashSet<PropStreaming.InstanceLookup>> chunksToRecipeFragsMap;
+
+	public Dictionary<int, GenericMachineInstanceRef> resourceGateLookupByConfigType;
+
+	public List<SolarEntity> solarCrystals;
+
+	public HashSet<DatabankEntryData> discoveredDatabankEntries;
+
+	public HashSet<DatabankEntryData> readDatabankEntries;
+
+	public List<int> curKeyItems;
+
+	public AppliedVoxelChanges voxelChanges;
+
+	public RailRunnerState zipGrinderState;
+
+	public int prevMachinesPlayingAudioCount;
+
+	public Dictionary<int, ProductionTerminalVisuals> registeredProductionTerminals;
+
+	public Dictionary<int, PreBuiltMachine> registeredPrebuiltProductionTerminals;
+
+	public List<PreBuiltMachine> prebuiltMachines;
+
+	public Dictionary<int, int> unlockedLogEntries;
+
+	public HashSet<int> acknowledgedLogEntries;
+
+	public HashSet<int> acknowledgedUnlocks;
+
+	public HashSet<int> acknowledgedQuestTasks;
+
+	public HashSet<int> pinnedQuestTasks;
+
+	public HashSet<int> storedQuestTasks;
+
+	public HashSet<int> shownQuestTasks;
+
+	public HashSet<int> omniseekerDiscoveredFrequencies;
+
+	public int[] newMenuNotificationCount;
+
+	public Dictionary<int, int> recipeDefaults;
+
+	[Header("Research Cores State")]
+	public TechTreeState techTree;
+
+	[Header("Upgrades")]
+	public UpgradeState[] upgradeStates;
+
+	public float playerSmeltingSpeed;
+
+	public float pickaxeSpeed;
+
+	public float terraformHeatRate;
+
+	public int terraformHeatCapacity;
+
+	public int quickAccessMenuIndex;
+
+	[Header("Machine Damage")]
+	public DamageManager damageManager;
+
+	public bool prevCrankConnectState;
+
+	public bool lockControls;
+
+	public float[] fuelMultipliers;
+
+	public HashSet<int> _cacheCheckedRespawnPTs;
+}

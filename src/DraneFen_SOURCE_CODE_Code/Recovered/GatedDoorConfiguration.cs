@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+[CreateAssetMenu(fileName = "GatedDoorConfiguration_", menuName = "Resources/Gated Door Configuration")]
+public class GatedDoorConfiguration : UniqueIdScriptableObject
+{
+	public string displayName;
+
+	public int[] reqQuantities;
+
+	public ResourceInfo[] reqTypes;
+
+	public List<Unlock> grantedTechs;
+
+	public TechTreeState.ResearchTier unlockedTier;
+
+	public int energyReqInMJ;
+
+	[System.NonSerialized]
+	public int repairLevel;
+
+	[QuestMarker]
+	public string completionQuestMarker;
+
+	[QuestMarker]
+	public string interactionQuestMarker;
+}

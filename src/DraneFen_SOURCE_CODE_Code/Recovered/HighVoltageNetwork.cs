@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Random = UnityEngine.Random;
+[Serializable]
+public class HighVoltageNetwork
+{
+	public enum ExpandMode
+	{
+		ExpandAndRegister,
+		TrackConnections
+	}
+
+	public readonly int id;
+
+	public HashSet<GenericMachineInstanceRef> machines;
+
+	public List<MachineInstanceRef<VoltageStepperInstance>> voltageSteppers;
+
+	public List<MachineInstanceRef<AccumulatorInstance>> accumulators;
+
+	public List<GenericMachineInstanceRef> DEBUG_machines;
+
+	public HashSet<GenericMachineInstanceRef> cachedMachineSet;
+}

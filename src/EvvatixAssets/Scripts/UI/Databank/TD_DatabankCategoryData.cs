@@ -1,0 +1,140 @@
+using System;
+using UnityEngine;
+
+public class DatabankCategoryData : UniqueIdScriptableObject
+{
+    [NonSerialized] public string title;
+    public string titleHash;
+    public DatabankCategoryData parent;
+    
+    
+    [NaughtyAttributes.ReadOnly]
+    public int totalEntriesInCategory = 0;
+
+    public bool topCategory => parent == null;
+
+    public bool _collapseChildren;
+
+    public bool collapseChildren {
+        get 
+        {
+            if (Application.isPlaying)
+            {
+                for (int i = 0; i < GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+                {
+                    if (GameManager.Instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                        return true;
+                }
+                return false;
+            }
+            else
+                return _collapseChildren; // this is for handling editor preview of collapsed settings
+        }
+    }
+
+    public bool collapseMe
+    {
+        get
+        {
+            if (!Application.isPlaying)
+                return false;
+            
+            if (DatabankEntryData.EntryStateDictionary[guid].state == DatabankEntryState.Unlocked)
+                return false;
+
+            return true;
+        }
+    }
+    
+    public void ToggleCollapse()
+    {
+        if (!collapseMe)
+        {
+            for (int i = 0; i < GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+            {
+                if (GameManager.Instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                {
+                    GameManager.Instance.uiManager.uiDatabank.collapsedCategories.RemoveAt(i);
+                    return;
+                }
+            }
+        }
+        else
+        {
+            if (!Application.isPlaying)
+                return; // wait for game to start to do this.
+            
+            for (int i = 0; i < GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+            {
+                if (GameManager.Instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                    return;
+            }
+            GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Add(guid);
+        }
+    }
+
+    public int percentUnlocked 
+    {
+        get 
+        {
+            if (!Application.isPlaying)
+                return 0;
+
+            var topParent = parent;
+            if (parent.parent != null)
+            {
+                topParent = parent;
+                while (topParent.parent != null)
+                    topParent = topParent.parent;
+            }
+            
+            var totalEntries = GameManager.Instance.uiManager.uiDatabank.entryData.FindAll(e => e.category == this || e.category.topCategory && e.category.guid == topParent.guid);
+            int percent = (int)(NumDiscoveredEntries() / (float)totalEntries.Count * 100f);
+            return percent;
+        }
+    }
+    
+
+    public DatabankCategoryData() 
+    {
+    }
+
+    public void IncrementTotalEntries()
+    {
+        // increment here
+        totalEntriesInCategory++;
+
+        // increment parent
+        if (parent != null)
+	        parent.IncrementTotalEntries();
+    }
+
+    public bool TopCategoryFilter(DatabankCategoryData cat)
+    {
+        if (cat == this || (cat.parent != null && cat.parent.guid == guid))
+            return true;
+
+        return false;
+    }
+
+    public int NumDiscoveredEntries()
+    {
+        int numFound = 0;
+        
+        // check all entries
+        for (int i = 0; i < DatabankEntryData.ALL_ENTRIES.Count; i++)
+        {
+            DatabankEntryData entry = DatabankEntryData.ALL_ENTRIES[i];
+            if (entry.category.guid == guid // entry is in this category
+                || entry.category.parent != null && entry.category.parent.guid == guid // is in a child of this category
+                || entry.category.parent != null && entry.category.parent.parent != null && entry.category.parent.parent.guid == guid) // is in a child of this category
+            {
+                DatabankEntryData.EntryState state = DatabankEntryData.EntryStateDictionary[entry.guid];
+                if (state.state == DatabankEntryState.Unlocked || state.redacted)
+                    numFound++;
+            }
+        }
+
+        return numFound;
+    }
+}

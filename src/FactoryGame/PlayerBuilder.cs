@@ -1,0 +1,477 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public partial class PlayerBuilder : MonoBehaviour
+{
+    public enum ConstructionMode { Construction, Deconstruction };
+
+    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone }
+
+    public LayerMask defaultMask => _defaultMask;
+
+    [Header("Builders")]
+    [SerializeField]
+    public ConveyorBuilder _conveyorBuilder;
+    [SerializeField]
+    public DrillBuilder _drillBuilder;
+    [SerializeField]
+    public FloorBuilder _floorBuilder;
+    [SerializeField]
+    public ResearchCoreBuilder _researchCoreBuilderBuilder;
+    [SerializeField]
+    public HighVoltageCableBuilder _hvcBuilder;
+    [Space(10.0f)]
+    [SerializeField]
+    public Camera cam;
+    [SerializeField]
+    public MachineInstanceDefaultBuilder _machineInstanceDefaultBuilder;
+    [SerializeField]
+    public StairsBuilder _stairBuilder;
+    [SerializeField]
+    public MassTransitBuilder _massTransitBuilder;
+
+    [Header("Masks")]
+    [SerializeField]
+    public LayerMask _defaultMask;
+    [SerializeField]
+    public WaterWheelBuilder _waterWheelBuilder;
+    [SerializeField]
+    public LayerMask _snapMask;
+    [SerializeField]
+    public PowerGeneratorBuilder _powerGeneratorBuilder;
+    [SerializeField]
+    public ThirdPersonCameraController _overheadController;
+    [SerializeField]
+    public ExplosiveBuilder _explosiveBuilder;
+    [SerializeField]
+    public StructureBuilder _structureBuilder;
+    [SerializeField]
+    public MultiPlaceBuilder _multiPlaceBuilder;
+    public PlayerBuilder.ConstructionMode _constructionMode;
+    [SerializeField]
+    public LayerMask buildableMask;
+    [SerializeField]
+    public float _eraseBoxDragAmountToStart;
+    [SerializeField]
+    public LayerMask _buildingIntersectionMask;
+    public PlayerBuilder.Perspective _currentPerspective;
+
+    [Header("UI")]
+    [SerializeField]
+    public BuilderUI _builderUI;
+    public Vector3 _cameraDirection;
+    public Vector3 _cameraOrigin;
+    public RaycastHit _raycastHit;
+    public bool _hasRaycastHit;
+
+    [Header("Ranges")]
+    [SerializeField]
+    public float _buildAimRange;
+    [SerializeField]
+    public float _defaultBuildingInteractionRange;
+    public RaycastHit[] _allSnapRaycastHits;
+    [SerializeField]
+    public float _eraseModeInteractionRange;
+    public bool _hasSnapRaycastHit;
+    public Vector3 _snapBoximensions;
+    public Vector3 _snapBoxPosition;
+    public Quaternion _snapBoxRotation;
+    public bool _usingSnapping;
+    public bool _usingEraserBox;
+    public GenericMachineInstanceRef _eraserBoxOriginGridObj;
+    public Bounds _eraserBoxBounds;
+    public Vector3 _raycastHitPos;
+    public Vector3 playerCastSource;
+    public Vector3 originalSnapLocation;
+    public Vector3 newSnapLocation;
+    public bool _cancelErase;
+    public bool _wasUsingEraserBox;
+    public Vector3 _eraserBoxOrigin;
+
+    public StreamedHologramData CurrentBuildableHologram => _currentBuildableHologram;
+    public StreamedHologramData _currentBuildableHologram;
+    public List<GenericMachineInstanceRef> targetDeconstructables;
+    public bool _beginUsingEraserBox;
+    public Vector3 _eraseBoxStartingVoxel;
+    public bool _wasBeginningToUseEraserBox;
+
+    public ref GridInfo CurrentGridPlacementInfo => ref gridPlacementInfo;
+
+    public GenericMachineInstanceRef TargetSnapAgainstMachineRef => _targetSnapAgainstMachineRef;
+
+    public BuilderInfo CurrentBuilderInfo => _lastBuilderInfo;
+
+    public ProceduralBuilder CurrentBuilder => _currentBuilder;
+
+    public Quaternion CurrentRotation => _currentRotation;
+
+    public Vector3 CurrentAimTarget
+    {
+        get => _currentAimTarget;
+        set => _currentAimTarget = value;
+    }
+
+    public Vector3 CurrentAimNormal => _currentAimNormal;
+
+    public bool SmartSnapEnabled => _faceSnapping.smartFaceSnapping;
+
+    public int CurrentYawRotation
+    {
+        get
+        {
+            return _yawRotation;
+        }
+        set
+        {
+            _yawRotation = ((value & 0x80000003) != 0
+                ? ((((value < 0 ? (value + 1) : value) / 4) << 2) + ((value & 1) == 1 ? 2 : 0) + (0)) 
+                : value);
+            RefreshRotationQuaternion();
+        }
+    }
+
+    public bool InAContructionMode => _constructionMode == ConstructionMode.Construction;
+
+    public bool InEraseMode => _constructionMode == ConstructionMode.Deconstruction;
+
+    public bool HasBuilder => _currentBuilder != null;
+
+    public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
+
+    public bool HitTerrain => gridPlacementInfo.terrainRef.Valid;
+
+    public int MassTransitCableId => massTransitCableId;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnEnable()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Update()
+    {
+
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnDestroy()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateRaycasts()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CheckTargetLogisticsObject()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdatePlacement()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void FreeformUpdatePlacement()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GridAlignedUpdatePlacement()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AlignToGrid()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AlignToGround(Vector3 origin)
+    {
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SnapPlacement()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SnapToVolume(ref GridInfo curGridInfo, Vector3Int minInt, Vector3Int maxInt, Vector3 snapDirection, Vector3 hitPos)
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SnapToTarget(ref GridInfo curGridInfo, ref GridInfo hitGridInfo, in GenericMachineInstanceRef hitMachineRef, Vector3 snapDirection, bool tryAlignWithTarget = true)
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int FindValidSnapAlongDirection(Vector3Int startPos, Vector3Int direction, int maxOffset, ref GridInfo curGridInfo)
+    {
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ApplyCustomSnappingOffset(ref GridInfo curGridInfo, ref GridInfo hitGridInfo, in GenericMachineInstanceRef hitMachineRef, ref Vector3Int snapPosition)
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int NumDamagedInEraseBox()
+    {
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasTargetDeconstructables()
+    {
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasTargetDeconstructable(out bool isProtected)
+    {
+        isProtected = default;
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DeconstructionUpdate()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ClearOldMaterialHighlights()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReplaceMaterialHighlights()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void TrackCables(HashSet<GenericMachineInstanceRef> toMarkDeconstructable)
+    {
+
+    }
+
+    public readonly HashSet<MachineInstanceRef<TransitCableInstance>> targetDeconstructableCables;
+
+    public BuilderInfo _lastBuilderInfo;
+
+    public readonly HashSet<GenericMachineInstanceRef> targetDeconstructableDependencies;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GetOverlapNew(Vector3Int min, Vector3Int max)
+    {
+
+    }
+
+    public readonly HashSet<GenericMachineInstanceRef> _newOverlapSet;
+
+    public readonly HashSet<MachineInstanceRef<TransitCableInstance>> _newCableSet;
+
+    public GenericMachineInstanceRef _targetInteractionMachineRef;
+
+    public GenericMachineInstanceRef _targetSnapAgainstMachineRef;
+
+    public ProceduralBuilder _currentBuilder;
+
+    public Quaternion _currentRotation;
+
+    public Vector3Int _lastBuildPos;
+
+    public Vector3 _currentAimTarget;
+
+    public Vector3 _currentAimNormal;
+
+    public int _yawRotation;
+
+    public FaceSnapping _faceSnapping;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshRotationQuaternion()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ProcessInput()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ExitEraseMode()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetBuildableInstance(StreamedHologramData newHolo)
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool BuildFromNetworkData(NetworkBuildInfo buildData, bool forceBuild)
+    {
+        return default;
+    }
+
+    public BuilderInfo.BuildMode _currentBuildMode;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetCurrentBuilder()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ProceduralBuilder GetBuilderForType(BuilderInfo.BuilderType builderType)
+    {
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshBuildMode()
+    {
+
+    }
+
+    public struct SnapPointHitData
+    {
+        public float distance;
+        public SnapPointData snapData;
+        public Vector3 point;
+        public Vector3 normal;
+        public GenericMachineInstanceRef instRef;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TestFloorSnapPointsHelper(in RaycastHit hitA, in SnapPointData sp, in GenericMachineInstanceRef instRef)
+    {
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [ObsoleteAttribute]
+    public bool GetNearestSnapHitForResearchCores(out RaycastHit nearestHit, HashSet<string> filters, Func<RaycastHit, bool> validateFunction, float minDistance = 0.0f)
+    {
+        nearestHit = default;
+        return default;
+    }
+
+    [Header("Debug")]
+    [SerializeField]
+    public bool DEBUG_drawFaceSnapBoxOriginal;
+    [SerializeField]
+    public bool DEBUG_drawFaceSnapBoxRotated;
+    [SerializeField]
+    public bool DEBUG_drawFaceSnapBoxRayOriginal;
+    [SerializeField]
+    public bool DEBUG_drawFaceSnapBoxRayRotated;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetNearestSnapHitForFloor(out SnapPointHitData nearestHit, float minDistance)
+    {
+        nearestHit = default;
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetNearestSnapHitForStairs(out SnapPointHitData nearestHit, SnapPointData.SnapLayers filter, float minDistance = 0.0f)
+    {
+        nearestHit = default;
+        return default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnBuild()
+    {
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ToggleBuildMode()
+    {
+
+    }
+
+    public ThirdPersonCameraController overheadController => _overheadController;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnDrawGizmos()
+    {
+
+    }
+
+    public LayerMask snapMask => _snapMask;
+
+    public PlayerBuilder.ConstructionMode CurrentConstructionMode => _constructionMode;
+
+    public PlayerBuilder.Perspective CurrentPerspective => _currentPerspective;
+
+    public Vector3 CameraDirection => _cameraDirection;
+
+    public Vector3 CameraOrigin => _cameraOrigin;
+
+    public LayerMask BuildingIntersectionMask => _buildingIntersectionMask;
+
+    public RaycastHit CurrentRaycastHit => _raycastHit;
+
+    public ConstructableCursorUI CursorUI => _builderUI.constructableCursor;
+
+    public BuilderUI BuilderUI => _builderUI;
+
+    public bool HasRaycastHit => _hasRaycastHit;
+
+    public float BuildAimRange => _buildAimRange;
+
+    public float InteractionAimRange => _defaultBuildingInteractionRange;
+
+    public bool HasSnapRaycastHit => _hasSnapRaycastHit;
+
+    public Vector3 SnapBoxDimensions => _snapBoximensions;
+
+    public Vector3 SnapBoxPosition => _snapBoxPosition;
+
+    public Quaternion SnapBoxRotation => _snapBoxRotation;
+
+    public bool UsingSnapping => _usingSnapping;
+
+    public bool UsingEraserBox => _usingEraserBox;
+
+    public Bounds EraserBoxBounds => _eraserBoxBounds;
+
+    public Vector3 raycastHitPos => _raycastHitPos;
+
+    public bool _eraserBoxCapturedStartingMachine;
+}

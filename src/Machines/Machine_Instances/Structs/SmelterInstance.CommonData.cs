@@ -1,0 +1,55 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]public struct CommonMachineInfo
+{
+    public bool isActive;
+    public int index;
+    public uint instanceId;
+    public MachineTypeEnum typeIndex;
+    public ProtectionStatus protectionStatus;
+    public bool isDamaged;
+    public bool showAsOn;
+    public int buildTick;
+    public int resId;
+    public Vector4 materialPropState;
+    public Vector4 overrideMaterialPropState;
+    public GameObject refGameObj;
+    public Inventory[] inventories;
+    public float curEfficiency;
+    public int variationIndex;
+
+    public bool canRotate {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => false;
+    }
+    public bool canErase {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => false;
+    }
+    public bool canModifyInventory {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => false;
+    }
+    public bool canModifyRecipe {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => false;
+    }
+    public bool canMassCollect {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef CreateGenericRef() => default;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool CopyBasicInfoFrom<V>(
+        ref V myDef, ref CommonMachineInfo myCommon, ref GridInfo myGrid, ref PowerInfo myPower,
+        in V srcDef, in CommonMachineInfo srcCommon, in GridInfo srcGrid, in PowerInfo srcPower
+    ) { return false; }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CopyFrom(in CommonMachineInfo info) => false;
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]public struct DebugMachineInstance
+{
+    public MachineTypeEnum curType;
+    public AssemblerInstance myAssembler;
+    public ChestInstance myChest;
+    public FloorInstance myFloor;
+    public PlanterInstance myPlanter;
+    public PowerGeneratorInstance myPowerGenerator;
+    public SmelterInstance mySmelter;
+    
+    public delegate void ReadFrom<T>(ref DebugMachineInstance me, ref T target) where T : struct, IMachineInstance<T>;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ReadFrom<T> GetFunc<T>(MachineTypeEnum machineType) where T : struct, IMachineInstance<T> => null;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Set<T>(ref T newInstance) where T : struct, IMachineInstance<T> { }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Set(IUntypedMachineInstance newInstance, IMachineDefinition def) { }
+}

@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineInstance<T>
+{
+    public bool hasInit;
+
+    public RefreshInventoryStateDel refreshInventoryState;
+    public AddResourcesDel addResources;
+    public ValidateAddResourcesDel validateAddResources;
+    public CanGiveAnyResourceDel canGiveAnyResource;
+    public CanGiveResourcesDel canGiveResources;
+    public TakeAvailableResDel takeAvailableRes;
+    public TakeAllDel takeAll;
+    public PeekResourcesToTakeDel peekResourcesToTake;
+    public GetAllResourcesOnDeconstructDel getAllResourcesOnDeconstruct;
+    public GetCurEfficiencyDel getCurEfficiency;
+
+    public delegate void RefreshInventoryStateDel(ref T me);
+
+    public delegate bool AddResourcesDel(ref T me, int resId, out int remainder, int count = 1);
+    public delegate bool CanGiveAnyResourceDel(ref T me);
+    public delegate bool CanGiveResourcesDel(ref T me, int resId, int count = 1);
+    public delegate ResourceStack RemoveResourcesDel(ref T me, ResourceInfo info, int count = 1);
+    public delegate bool CanTakeResourceDel(ref T me, int resId);
+    public delegate bool TakeAvailableResDel(ref T me, out ResourceStack stack, int filterType = -1, int maxCount = 1);
+    public delegate List<ResourceStack> TakeAllDel(ref T me);
+    public delegate List<ResourceStack> PeekResourcesToTakeDel(ref T me);
+    public delegate List<ResourceStack> GetAllResourcesOnDeconstructDel(ref T me);
+    public delegate bool ValidateAddResourcesDel(ref T me, int resId, int inventoryIndex, out int slot, AddResourceValidationType validationType);
+    public delegate float GetCurEfficiencyDel(ref T me);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public CanGiveResourcesDel CreateCanGiveResources(int outputInventorySlot) => (ref T me, int resId, int count) => false;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public CanGiveAnyResourceDel CreateCanGiveAnyResource(int outputInventorySlot) => (ref T me) => false;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public TakeAvailableResDel CreateTakeAvailableRes(int outputInventorySlot) {
+        return (ref T me, out ResourceStack stack, int filterType, int maxCount) => {
+            stack = default;
+            return false;
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public AddResourcesDel CreateAddResources(int inputInventorySlot, int fuelInventorySlot = -1) {
+        return (ref T me, int resId, out int remainder, int count) => {
+            remainder = count;
+            return false;
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ValidateAddResourcesDel CreateValidateAddResources(int inputInventorySlot, int fuelInventorySlot = -1) {
+        return (ref T me, int resId, int inventoryIndex, out int slot, AddResourceValidationType validationType) => {
+            slot = 0;
+            return false;
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public TakeAllDel CreateTakeAll(int outputInventorySlot) {
+        return (ref T me) => new List<ResourceStack>();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public PeekResourcesToTakeDel CreatePeekResourcesToTake(int outputInventorySlot) {
+        return (ref T me) => new List<ResourceStack>();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GetAllResourcesOnDeconstructDel CreateGetAllResourcesOnDeconstruct() {
+        return (ref T me) => new List<ResourceStack>();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GetCurEfficiencyDel CreateGetCurEfficiency(bool usePower) {
+        return (ref T me) => 0f;
+    }
+}

@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Mirror;
+using Object = UnityEngine.Object;
+using Pumpkin.Conveyors;
+using MessagePack;
+
+public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, ConveyorDefinition>
+{
+  public float beltSpeed;
+
+  public override MachineTypeEnum GetInstanceType()
+  {
+    return MachineTypeEnum.Conveyor;
+  }
+
+  public override FunctionContainerForMachineInstance<ConveyorInstance> CreateResourceContainerImplementation()
+  {
+    return default;
+  }
+
+  public override void InitInstance(ref ConveyorInstance newInstance)
+  {
+    newInstance.outConvey.dontOutputToBelts = true;
+  }
+
+  public override void OnBuild(MachineInstanceRef<ConveyorInstance> instRef, in SaveState.BuildableSaveData saveData)
+  {
+    // we could possible move this to:
+    // init instance, if we have even one machineId in the resources we're contructing right away I think
+    base.OnBuild(instRef, saveData);
+    // when we build, we have to check for any conveyors we collide with, to see if we should convert...
+    var list = MultiMetalClusterDetector.CheckConnections(instRef, ConveyorInstance.conveyorPathfinder, out var depot);
+    if (depot.IsValid())
+    {
+      var c = new ConveyorConnection(depot, depot.Get<TransitDepotInstance>().list.entries[0].portConnectionPoint.m_DefPosition);
+
+      // may not want to check for port, if the port connection point is not a machine or port...
+      list.Add(c);
+    }
+
+    switch (list.Count)
+    {
+      default:
+        // given the pathfinding works out the next belt for conveyors and Conveyors build prior to depots/ports
+        // we should be able to assume a machine is not a conveyor if this is being called
+        var connections = list;
+        using (ListPool<BaseMachineInstance>.Get(out var machines))
+        {
+          foreach (var singleCon in connections)
+          {
+            machines.Add(singleCon.machineRef.Get<BaseMachineInstance>());
+          }
+          ref var conveyor = ref instRef.Get<ConveyorInstance>();
+
+          foreach (var m in machines)
+          {
+            if (m is ConveyorInstance inst)
+            {
+              conveyor.Join(instRef.CastUnsafe<GenericMachineInstance, ConveyorInstance>(), instRef.CastRef<ConveyorInstance, BaseMachineInstance>(), m);
+              break; // only build 1 conveyor under us, ignore other belts...
+            }
+            else
+            {
+              // no belt, check each other structure until we find a connection that is allowed
+              var forward = m.forward;
+              if (conveyor.CanConnect(forward, instRef.CastRef<ConveyorInstance, BaseMachineInstance>(), m))
+              {
+                var less = connections.FindAll(c => machines.IndexOf(c.machineRef.Get<BaseMachineInstance>()) >= machines.IndexOf(m));
+                if (less.Count > 1)
+                {
+                  // theres another thing on the path we want to hit, check that
+                  continue;
+                }
+                conveyor.AddConnectionAndUpdate(connections[machines.IndexOf(m)]);
+                conveyor.UpdateConnectionState(false);
+                break;
+              }
+            }
+          }
+        }
+        break;
+    }
+  }
+
+  public override void OnDeconstruct(ref ConveyorInstance erasedInstance)
+  {
+    ref var list = ref this.GetMachineList();
+    if (list.Contains(ref erasedInstance, out var id))
+    {
+      var instance = list.GetRefFromIndex(id);
+      foreach (var conn in instance.connections)
+      {
+        if (!conn.IsConveyor() && !conn.IsPort())
+        {
+          // depot connection, its index is arbitrary
+          continue;
+        }
+        var erased = erasedInstance;
+        list.ApplyRefFromIndex(id, (ref ConveyorInstance singleInst) => singleInst.OnBeltRemoved(ref erased));
+      }
+      
+      // this is possibly not the best split...
+      GlobalMachineManager.GetRef<ConveyorDefinition>().RemoveFromInstanceSplitter(id, ref erasedInstance);
+    }
+  }
+
+  public override MachineInstanceList<ConveyorInstance, ConveyorDefinition> GenerateMachineList()
+  {
+    return new SimpleMachineList<ConveyorInstance, ConveyorDefinition>(this, 250, 5000);
+  }
+
+  public override void CacheUpdateDelegates()
+  {
+    registeredAtomicUpdateFunc = UpdateAssembler;
+  }
+
+  public static void UpdateStreamedVisuals(ref ConveyorInstance inst,
+    ref StreamedMachineData<ConveyorInstance, ConveyorDefinition> streamedData, float dt)
+  {
+    for (int i = 0; i < streamedData.numEntries; i++)
+    {
+      // these effectively are independent
+      streamedData.entries[i].visibleResources.UpdateResources();
+    }
+  }
+
+  public override void InitStreamingDataFunctions(
+    ref StreamedMachineData<ConveyorInstance, ConveyorDefinition> streamedData, ref ConveyorInstance inst)
+  {
+    streamedData.entries[0].visibleResources = new ControlledMachineModel<ConveyorInstance>(this)
+    {
+    };
+  }
+
+  public List<ResTransportData> GetResourceStateList(in ConveyorInstance inst)
+  {
+    // no state, return null...
+    if (!GlobalMachineManager.GetRef<ConveyorDefinition>().Contains(inst, out var id))
+      return null;
+
+    var machine = GlobalMachineManager.GetMachineFromRef(new MachineInstanceRef<ConveyorInstance>(id));
+    ref var streamedState = ref machine.streamedState;
+
+    var entries = streamedState.entries;
+    if (machine.streamedState.numEntries != inst.numResources)
+    {
+      return null;
+    }
+    var ret = new List<ResTransportData>();
+    for (int i = 0; i < inst.length; i++)
+    {
+      ref var stateEl = ref entries[i];
+      if (stateEl.amount < 0)
+      {
+        // empty resource
+        continue;
+      }
+
+      // we can avoid this with addsorted
+      ret.QuickAdd(stateEl, i * ConveyorInstance.LENGTH_SCALE);
+    }
+    ret.QuickSort();
+    return ret;
+  }
+
+
+  public override void SaveStateData(ref ConveyorInstance inst, ref SaveState.BuildableSaveData saveData)
+  {
+    using (ListPool<ResTransportData>.Get(out var temp))
+    {
+      saveData.extraData = new ConveyorDefinition.ConveyorVisStateData
+      {
+        lastShape = inst.shape
+      };
+
+      if (!GlobalMachineManager.GetRef<ConveyorDefinition>().Contains(inst, out var id))
+      {
+        return;
+      }
+
+      var machine = GlobalMachineManager.GetMachineFromRef(new MachineInstanceRef<ConveyorInstance>(id));
+      ref var streamedState = ref machine.streamedState;
+
+
+      var entries = streamedState.entries;
+      for (int i = 0; i < inst.length; i++)
+      {
+        ref var stateEl = ref entries[i];
+        if (stateEl.amount < 0)
+        {
+          // amt is < 0 when the visible we created this based on no longer has a resource...
+          continue;
+        }
+        temp.Add(stateEl);
+      }
+
+      saveData.extraData = new ExtraGridBeltSaveData
+          {
+            resources = temp.ToArray(),
+            shape = inst.shape,
+            giveNum = inst.readIndex,
+            takeNum = inst.writeIndex
+          };
+    }
+  }
+
+  [Serializable]
+  public struct ConveyorVisStateData
+  {
+    public ConveyorInstance.BeltShape lastShape;
+  }
+
+  [Serializable]
+  public class ExtraGridBeltSaveData
+  {
+    public ConveyorInstance.BeltShape shape;
+    public ResTransportData[] resources;
+    public int takeNum;
+    public int giveNum;
+  }
+
+  public override void LoadStateData(ref ConveyorInstance inst, in SaveState.BuildableSaveData saveData)
+  {
+    if (saveData.extraData is ConveyorVisStateData visData)
+    {
+      ref var def = ref GlobalMachineManager.GetRef<ConveyorDefinition>();
+      ref var splitters = ref def.GetInstanceSplitterData();
+
+      ref var splitterParams = ref splitters.partition.parameters;
+
+      if (!GlobalMachineManager.GetRef<ConveyorDefinition>().Contains(inst, out var id))
+      {
+        return; // invalid instance, woops!
+      }
+
+      var machine = GlobalMachineManager.GetMachineFromRef(new MachineInstanceRef<ConveyorInstance>(id));
+
+      int oldId = ConveyorInstance.ChangeShape(ref inst, visData.lastShape);
+      var instanceData = new ConveyorInstance[] { inst };
+      ConveyorInstance.SplitterHelper(in splitterParams, instanceData, GenericMachineInstanceRef.INVALID_ID, oldId);
+
+
+      ref var portDef = ref GlobalMachineManager.GetRef<AssemblerDefinition>();
+      ref var resourceManager = ref ResourceManager.GetInstance();
+
+      ref var next = ref machine.streamedState.entries;
+
+
+      // step 2 - fix all the position data of our resources
+      if (saveData.extraData is ExtraGridBeltSaveData extraData)
+      {
+        bool set = false;
+        var num = Mathf.RoundToInt(machine.totalCount / ConveyorInstance.LENGTH_SCALE);
+        var tK = Mathf.Min(num + 1, extraData.takeNum);
+        var gK = extraData.giveNum;
+        gK = Mathf.Min(gK, num);
+
+        for (int i = 0; i < extraData.resources.Length; i++)
+        {
+          ref var res = ref extraData.resources[i];
+          var restockable = res.restockable;
+          var metal = res.metalValue;
+          ResTransportStateData data = default;
+          data.transitDone = 0;
+          if (res.IsMachine)
+          {
+            set = true;
+            var convey = instanceData[0];
+            convey.AddMachine(portDef.GrabServerStateFromPersistedState(res.resId), 0, out var done);
+            if (done == null)
+            {
+              Pumpkin.Debugger.LogError("Couldn't find a machine for an input port...");
+              continue;
+            }
+            data.backingMachineRef = new MachineInstanceRef<AssemblerInstance>(done);
+          }
+
+          if (set)
+          {
+            set = false;
+            continue; // we've already set it = we were handling the raw resource
+          }
+          var j = (int)((res.pos / ConveyorInstance.LENGTH_SCALE));
+          res.backingRes.Recreate(res.resId);
+
+          if (j < gK)
+          {
+            if (j < tK)
+            {
+              var nextId = machine.list.GetIdFromEntry(ref instanceData[0], out var container);
+              instanceData[0] = container.GetRefFromIndex(nextId);
+              switch (res.resId == GenericMachineInstanceRef.INVALID_ID)
+              {
+                case true:
+                  Pumpkin.Debugger.LogError("found a port filled with a 0 (none) resource...");
+                  break;
+                case false:
+                  instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY].AddRestockable(restockable, metal);
+                  portDef.OnRestockPickup(res.resId, ref instanceData[0], restockable, metal);
+                  break;
+              }
+
+              container.ApplyRefFromIndex(nextId, (ref ConveyorInstance entry) => entry = instanceData[0]);
+            }
+            // partially filled with exiting
+            // this is essentially the only change that PICKING or other effects would have
+            // which is why this isnt part of the other if statement...
+            continue; // dont remake it, just this
+          }
+
+          ref var other = ref CastRes(ref res.backingRes);
+          portDef.CloneRestockableData(res.backingRes, out data.DoubleRestockable, true);
+
+          // finally, itll always be moving in the same direction (otherwise we wouldnt be backed...)
+          instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY].visibleResource = ResourcePool.Grab(next[j - extraData.takeNum].resourceMesh).Id;
+          instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY].newAmount = next[j - extraData.takeNum].newAmount;
+          resourceManager.DetermineResourceDirection(instanceData, in j, 0, out _, out var direction);
+          portDef.OnUnstockResource(res.resId, ref instanceData[0], other.restockable, other.metalValue);
+
+          // insert the resource into our "prior state" so we make it back up the train
+          ref var temp = ref instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY];
+          temp.travelingDir = direction;
+
+          data.inTransitPassengers[0].passengerResourceData = res.backingRes;
+          data.inTransitPassengers[0].lastTransitMode = InTransitData.TransitMode.None;
+          data.inTransitPassengers[0].transitDone = res.pos;
+          data.HasInTransitPassengers = true;
+          temp.AddPassenger(data);
+        }
+      }
+    }
+  }
+}

@@ -1,0 +1,112 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ExplosiveBuilder : ProceduralBuilder
+{
+	public ExplosiveBuildInfo newBuildInfo;
+	public override bool canRotate
+	{ [MethodImpl(MethodImplOptions.NoInlining)] get { return true; } }
+
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnShow()
+	{
+		newBuildInfo = new ExplosiveBuildInfo();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnReset()
+	{
+		newBuildInfo = default;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override bool OnBuildPress()
+	{
+        GridManager gridMan = MachineManager.machineManager.gridManager;
+
+        if (currentHologram == null || !gridMan.CheckCanBuild(hologramManager.currentTransform.position, hologramManager.currentDimensions, hologramManager.currentTransform.rotation, hologramManager.isInside))
+            return false;
+
+        PreBuild();
+
+        bool result = Build(newBuildInfo, true, false);
+
+        PostBuild();
+
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override BuildMachineAction GenerateNetworkData()
+	{
+		return new BuildMachineAction(newBuildInfo);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild)
+	{
+		return Build((ExplosiveBuildInfo)buildInfo, false, forceBuild);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static bool Build(ExplosiveBuildInfo buildInfo, bool removeResources, bool forceBuild, ExplosiveVisuals logObj = null)
+	{
+		HologramPreview currentHologram = MachineManager.machineManager.buildingHologram;
+
+		//Instantiate a new machine of the correct type and initialize it with build info information
+		var generatedInstance = MachineManager.machineManager.GenerateInstance(buildInfo.GetCopyAs<SimpleBuildInfo>());
+
+		return Build(removeResources, forceBuild, buildInfo, currentHologram, generatedInstance, logObj);
+    }
+
+    public sealed class InstanceDataSetter { public ExplosiveBuildInfo buildInfo; [MethodImpl(MethodImplOptions.NoInlining)] public void SetInstanceData(ref ExplosiveInstance inst) { } }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PreBuild()
+    {
+        newBuildInfo.visualPositionOffset = hologramManager.currentExInst.visualPositionOffset;
+		newBuildInfo.visualOrientation = hologramManager.currentExInst.visualOrientation;
+		newBuildInfo.blastDirection = hologramManager.currentExInst.blastDirection;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void PostBuild()
+	{
+		
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void SetGridDimensions(Transform dimensionsBox)
+	{
+		//Setting the size of the cube/grid to the size of the loaded prefab dimensions (Cube is assumed center oriented)
+		dimensionsBox.localScale = new Vector3(curRelDims.x, curRelDims.y, curRelDims.z);
+		dimensionsBox.localPosition = GridManager.FloatToGrid(new Vector3(curRelDims.x * 0.5f, -curRelDims.y * 0.5f, -curRelDims.z * 0.5f));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnUpdate()
+	{
+		//Switch from placement and rotating build
+		bool snapPerspective = InputManager.gameInput.GetButtonDown(MachineManager.machineManager.setRotationPerspectiveButtonName);
+		if (snapPerspective)
+		{
+			if (currentPerspective == Perspective.Placement)
+				currentPerspective = Perspective.Rotation;
+			else
+				currentPerspective = Perspective.Placement;
+		} 
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override bool CheckBuildIsValid(ref GridInfo gridInfo)
+	{
+        if (gridInfo.snapped)
+        {
+            return true;
+        }
+		else
+			return false;
+	}
+}

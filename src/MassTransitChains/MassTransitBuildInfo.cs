@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class MassTransitBuildInfo : SimpleBuildInfo {
+    public int overrideHeight;
+    public Vector3Int cableStartPoint;
+    public Vector3Int nextCableChainPoint;
+    public bool useCableChain;
+
+    public uint erasedCableId;
+    public List<uint> cableIds;
+    public List<uint> cableConnections;
+    public List<bool> cableConnectionSides;
+
+    public override BuilderInfo.BuilderType builderType {get{ return BuilderInfo.BuilderType.MassTransit;}}
+    public override NetworkBuildInfo Clone() {
+        MassTransitBuildInfo ret = new MassTransitBuildInfo();
+        ret.location = location;
+        ret.rotation = rotation;
+        ret.overrideDefId = overrideDefId;
+        ret.cableStartPoint = cableStartPoint;
+        return ret;
+    }
+
+    public override string ToString() {
+        return "Mass Transit Build Info: " + location + ", " + rotation;
+    }
+}

@@ -1,0 +1,16 @@
+using Mirror;
+using System.Runtime.CompilerServices;
+
+public class EmptyNetworkAction : NetworkAction
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override NetworkActionInfo GetInfo()
+	{
+		return EmptyNetworkActionResponse.Info;
+	}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override bool ProcessOnHost(NetworkConnectionToClient sender)
+	{
+		return true;
+	}
+}

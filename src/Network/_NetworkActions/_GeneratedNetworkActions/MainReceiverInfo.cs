@@ -1,0 +1,59 @@
+using Mirror;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+[System.Serializable]
+public class MainReceiverInfo : NetworkActionInfo
+{
+	public MainReceiverInfo.ReceiverInteraction interaction;
+	public int signalID;
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void ProcessOnClient()
+	{
+		MouseBuilding mouseBuilding = LocalPlayer.Mouse.GetComponent<MouseBuilding>();
+		mouseBuilding.StopBuilding();
+		InventorySlot inventorySlot = LocalPlayer.Inventory.ActiveTarget;
+		GameApplication instance = GameApplication.instance;
+		if (MainReceiverInfo.ReceiverInteraction.Queue == this.interaction)
+		{
+			Logging.LogsFileSystem.WriteActionLog(new ActionLog(base.senderDisplayNameRichText, string.Format("<color=yellow>queued</color> {0} to receiver {1}", ReceiverResource.Database[this.signalID].Name.ForCurrentSystemLanguage(), inventorySlot.Machine.GetCenterPoint())), 8);
+			ReceiverResource.Database[this.signalID].PostId();
+			UINotification uinotification = instance.ShowNotification(UINotifications.DeviceWarning, MachineUIRegistration.GetMachineName(inventorySlot.Machine));
+			ReceiverResource.Database[this.signalID].GetPingBadEvent();
+			uinotification.uiNotificationPriority = -1f;
+			UIEventLogEntry pendingEventLogEntry = PendingUIEventLog.Add(UIEventLogEntry.GetNotificationUIEventLogEntry(UINotifications.DeviceWarning, "Distant " + MachineUIRegistration.GetMachineName(inventorySlot.Machine)));
+			uinotification.OnHideComplete += delegate()
+			{
+				UIEventLog.RemoveEventLogEntry(pendingEventLogEntry);
+			};
+			instance.AddCleanup(new Action(pendingEventLogEntry.RemoveFromPendingQueue));
+			instance.AddCleanup(delegate()
+			{
+				instance.HideNotification(uinotification, false);
+			});
+			return;
+		}
+		if (MainReceiverInfo.ReceiverInteraction.Dequeue == this.interaction)
+		{
+			Logging.LogsFileSystem.WriteActionLog(new ActionLog(base.senderDisplayNameRichText, string.Format("Removed {0} from receiver {1}", ReceiverResource.Database[this.signalID].Name.ForCurrentSystemLanguage(), inventorySlot.Machine.GetCenterPoint())), 8);
+		}
+	}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override string ToString()
+	{
+		return string.Format("{0} {1} signal {2} from {3}", new object[]
+		{
+			this.actionType,
+			this.interaction,
+			this.signalID,
+			base.senderDisplayNameRichText
+		});
+	}
+	public enum ReceiverInteraction
+	{
+		Queue,
+		Dequeue
+	}
+}

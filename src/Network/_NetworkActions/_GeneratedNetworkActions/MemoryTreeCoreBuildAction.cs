@@ -1,0 +1,83 @@
+using Mirror;
+using System.Linq;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using RFLib.Numbers;
+using RFLib.Extensions;
+using UnityEngine;
+
+public class MemoryTreeCoreBuildAction : NetworkAction
+{
+	public MemoryTreeCoreBuildInfo info;
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override NetworkActionInfo GetInfo()
+	{
+		return this.info;
+	}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override bool ProcessOnHost(NetworkConnectionToClient sender)
+	{
+		MemoryTree instance = MemoryTree.Instance;
+		if (instance == null)
+		{
+			return false;
+		}
+		MemoryTreeInstance memoryTreeInstance = instance.TryGetMemoryTree(this.info.cores[0].anchorPos);
+		if (memoryTreeInstance == null)
+		{
+			return false;
+		}
+		int num = 0;
+		foreach (MemoryTreeInstance.PendingCore core in this.info.cores)
+		{
+			if (core.placementState != MemoryTreeInstance.CorePlacementState.None)
+			{
+				MachineInfo machineInfo = IMachine.Database.Get(ResourceInfo.MEMORY_TREE_CORE);
+				NetworkInventorySlot networkInventorySlot = this.playerChanges[num];
+				if (networkInventorySlot.slotType != 1 || !GameData.IsHarvestableResourceSlot(networkInventorySlot.slot))
+				{
+					return false;
+				}
+				if (networkInventorySlot.resID != 1360 || networkInventorySlot.quantity < 1)
+				{
+					return false;
+				}
+				if (core.containedMachineInfoId != ResourceInfo.NONE && (core.containedMachineInfoId >= 1170 && core.containedMachineInfoId <= 1184))
+				{
+					return false;
+				}
+				this.playerChanges[num] = new NetworkInventorySlot(networkInventorySlot.resID, networkInventorySlot.quantity - 1, networkInventorySlot.slotType, networkInventorySlot.slot, 0);
+				int num2 = this.info.cores.GetIndexAtCoordinates(core.coordinates);
+				if (core.placementState == MemoryTreeInstance.CorePlacementState.Built && core.containedMachineInfoId != ResourceInfo.NONE)
+				{
+					this.machineChanges.Add(num2, MachineInventoryChange.CreateSummedChangeForSlot(0, core.containedMachineInfoId, 1, 0));
+					this.playerChanges.Add(new NetworkInventorySlot(core.containedMachineInfoId, 1, 1, num2, 0));
+				}
+				if (core.placementState == MemoryTreeInstance.CorePlacementState.Queued && machineInfo.ID != ResourceInfo.NONE)
+				{
+					this.machineChanges.Add(num2, MachineInventoryChange.CreateSummedChangeForSlot(0, machineInfo.ID, 1, 0));
+				}
+			}
+			num++;
+		}
+		bool flag = false;
+		foreach (KeyValuePair<uint, MachineInventoryChange> keyValuePair in this.machineChanges)
+		{
+			IMachine machineForId = NetworkMapSharedClient.Instance.GetMachineForId(keyValuePair.Key);
+			if (!(machineForId == null) && machineForId is MemoryTreeCore)
+			{
+				MachineInventoryChange value = keyValuePair.Value;
+				Inventory.Instance.PerformCachedTransaction(true, machineForId, Mathf.Max(1, machineForId.GetCraftSpeed() / 2), false, ref value.itemStacks);
+				if (value.addingItemStacks.Count > 0)
+				{
+					flag = true;
+				}
+			}
+		}
+		if (flag && GameSync.Instance)
+		{
+			GameSync.Instance.DoSyncFromHost(true);
+		}
+		return true;
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using Mirror;
+using System.Runtime.CompilerServices;
+
+[System.Serializable]
+public abstract class NetworkActionInfo
+{
+	public int tick;
+	public string actionID;
+	public string senderDisplayNameRichText;
+	public NetworkAction.NetworkActionType actionType;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SerializeForClient(long tickReceived)
+	{
+	}
+
+	public abstract void ProcessOnClient();
+}

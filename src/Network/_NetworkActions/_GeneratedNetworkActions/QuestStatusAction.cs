@@ -1,0 +1,65 @@
+using Mirror;
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[System.Serializable]
+public class QuestStatusAction : NetworkAction
+{
+	public EmptyNetworkInfo info;
+	public QuestStatusAction.ClientAuthQuests questCompleted;
+	public int extraData;
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override NetworkActionInfo GetInfo()
+	{
+		return this.info;
+	}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override bool ProcessOnHost(NetworkConnectionToClient sender)
+	{
+		switch (this.questCompleted)
+		{
+		case QuestStatusAction.ClientAuthQuests.Walk:
+			QuestTracking.PlayerHostWalks();
+			break;
+		case QuestStatusAction.ClientAuthQuests.Sprint:
+			QuestTracking.PlayerHostSprints();
+			break;
+		case QuestStatusAction.ClientAuthQuests.Jump:
+			QuestTracking.PlayerHostJumps();
+			break;
+		case QuestStatusAction.ClientAuthQuests.Look:
+			QuestTracking.PlayerHostLooks();
+			break;
+		case QuestStatusAction.ClientAuthQuests.UseTool:
+			QuestTracking.PlayerHostUsesTool((Quest.ToolQuestType)this.extraData);
+			break;
+		case QuestStatusAction.ClientAuthQuests.OpenMenu:
+			QuestTracking.PlayerHostOpensMenu((QuestStatusAction.QuestMenus)this.extraData);
+			break;
+		}
+		return true;
+	}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override string ToString()
+	{
+		return string.Format("{0} {1} {2}", this.actionType, this.questCompleted, (QuestStatusAction.QuestMenus)this.extraData);
+	}
+	public enum ClientAuthQuests
+	{
+		Walk,
+		Sprint,
+		Jump,
+		Look,
+		UseTool,
+		OpenMenu
+	}
+	public enum QuestMenus
+	{
+		Log,
+		Journal,
+		Research,
+		Crafting,
+		DataBank
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.CompilerServices;
+
+[System.Serializable]
+public class QuestStatusInfo : NetworkActionInfo
+{
+	public int[] questIDs;
+	public int numStarted;
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void ProcessOnClient()
+	{
+		QuestsAndResearch instance = QuestsAndResearch.Instance;
+		instance.UpdateCurrentQuests(this.questIDs, base.senderDisplayNameRichText, this.numStarted);
+	}
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using Mirror;
+using Rewired;
+using UnityEngine;
+
+[Serializable]
+public abstract class BuildMachineAction : NetworkAction
+{
+    public int resourceCostID = 0;
+    public int resourceCostAmount = 0;
+    public bool destroyPropsOnBuild = false; //used for deorating to destroy props on buildings, default OFF on everything until we want to add costs to decoration.
+
+    //server's version of the inventory gets stripped here
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public List<NetworkInventorySlot> GetPlayerInventoryChanges(NetworkBuildInfo info)
+    {
+        int num = RFInventory.GetInventoryAmount(inventory, resourceCostID);
+
+        if (num - resourceCostAmount < 0)
+        {
+            RFDebug.Error($"Uh-oh, the action would result in less than zero of a resource. inv:{num} - cost:{resourceCostAmount} = {num - resourceCostAmount}");
+            return new List<NetworkInventorySlot>{new NetworkInventorySlot(
+                resourceCostID,num,//set to what it was, negating this transaction.
+                info.playerSelectedHotBarIndex)};
+        }
+
+        RFInventory.RemovePlayerResource(player, resourceCostID, resourceCostAmount);
+        num = RFInventory.GetInventoryAmount(inventory, resourceCostID);
+
+        return new List<NetworkInventorySlot>{ new NetworkInventorySlot(
+                resourceCostID,num
+                ,info.playerSelectedHotBarIndex)};
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public virtual bool CheckForResources(NetworkedPlayer player, bool isHost, bool cheating, bool actuallyTake = false)
+    {
+        if (cheating)
+        {
+            if (isHost)
+            {
+                RFDebug.Error($"Error, an action was requested to be 'cheated' in when hosting! Please create and individual cheat method to make sure you don't cheat as host! (machineID:{selectedMachineID})");
+                return false;
+            }
+
+            if (!cheat)
+            {
+                RFDebug.Error($"Uh-oh, a host changed the 'cheat' param for a non-host client!!! call this an ADMIN ALERT and determine if something is seriously wrong with host promotions/demotions!");
+                return false;
+            }
+
+            return true;
+        }
+        if (RFInventory.GetInventoryAmount(player.Inventory, resourceCostID) < resourceCostAmount)
+        {
+            return false;
+        }
+        if (actuallyTake)
+        {
+            player.Inventory.RemovePlayerResource(resourceCostID, resourceCostAmount);
+        }
+        return true;
+    }
+
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool ProcessOnHost(NetworkBuildInfo info, NetworkConnectionToClient sender)
+    {
+        //try and add to their account
+        var inventory = RFInventory.TryAddInventory(player, new ResourceStack(resourceCostID, resourceCostAmount));
+
+        if (inventory -(resourceCostAmount) != -1)
+        {
+            RFInventory.GetInventoryAmount(player.Inventory, resourceCostID);
+        }
+        else
+        {
+            var inventories =
+                new List<NetworkInventorySlot> { new NetworkInventorySlot(0, 0, info.playerSelectedHotBarIndex) };
+
+            RFInventory.TargetCreateMachine(
+                player.NetworkIdentity.connectionToClient,
+                uid, parentGridCellUID
+                , action, Team.IndependantValue, Time.time
+                , PersistentEntities.BuildState.NoBuild
+                , inventories);
+
+            return false;
+        }
+        return true;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public int GetNumValidMachineIDs(NetworkBuildInfo info){
+        int machinesCount = info.machineIDs.Length-1;
+        for(int i = 0; i < info.machineIDs.Length-1; i++){
+            if(info.machineIDs[i] == 0){
+                machinesCount--;
+            }
+        }
+        return machinesCount; //don't count the parentGridCell/IslandUID
+    }
+}

@@ -1,0 +1,825 @@
+using Rewired;
+using Rewired.UI.ControlMapper;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Rewired.Integration.UnityUI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+#if MIRROR
+using Mirror;
+#endif
+
+public class PauseMenu : UIMenu
+{
+
+	public enum PauseMenuOptions
+	{
+		Resume = 0,
+		SaveGame = 1,
+		LoadGame = 2,
+		Controls = 3,
+		Settings = 4,
+		Respawn = 5,
+		FriendsList = 6,
+		MainMenu = 7,
+		ExitGame = 8
+	}
+
+	[SerializeField] public SaveDescriptionUI saveEntryPrefab;
+	[SerializeField] public RectTransform xfmSaveEntries;
+	[SerializeField] public RectTransform saveEntriesContentBounds;
+	[SerializeField] public RectTransform saveEntriesViewportBounds;
+	[SerializeField] public Scrollbar saveEntriesScrollbar;
+	[SerializeField] public ScrollRect saveEntriesScrollRect;
+	[SerializeField] public SlotUI slotEntryPrefab;
+	[SerializeField] public RectTransform xfmSlotEntries;
+	[SerializeField] public RectTransform slotEntriesContentBounds;
+	[SerializeField] public RectTransform slotEntriesViewportBounds;
+	[SerializeField] public Scrollbar slotEntriesScrollbar;
+	[SerializeField] public ScrollRect slotEntriesScrollRect;
+	[SerializeField] public DeleteSavePopup deleteSavePopup;
+	[SerializeField] public List<CanvasGroup> loadSaveButtons;
+	[SerializeField] public CanvasGroup pauseReminder;
+
+	[Space(10)]
+	[SerializeField] public CanvasGroup savesGroup;
+
+	[SerializeField]
+	public CanvasGroup settingsGroup;
+
+	[SerializeField] public SettingsMenu _settingsMenu;
+	[SerializeField] public FriendsMenu _friendsMenu;
+	
+	public SettingsMenu settingsMenu => _settingsMenu ? _settingsMenu : GetComponentInChildren<SettingsMenu>();
+	
+	[Space(10)]
+	[SerializeField]
+	public CanvasGroup controlsGroup;
+	[SerializeField] public CanvasGroup mkbControlsCG;
+	[SerializeField] public CanvasGroup controllerControlsCG;
+
+	[Space(10), SerializeField]
+	public CanvasGroup sidebarGroup;
+
+	[Space(10)]
+	[SerializeField]
+	public MainMenuItem[] menuSelections;
+
+	[Space(10), SerializeField]
+	public TextMeshProUGUI versionNum;
+	[SerializeField] public float scrollSpeed;
+
+	[Header("Save Game Confirmation")]
+	[SerializeField]
+	public CanvasGroup saveConformCanvasGroup;
+	[SerializeField] public TextMeshProUGUI saveConfirmText;
+
+	[Space(10), SerializeField]
+	public ConfirmQuitPopup confirmQuitSubmenu;
+	
+	[Header("Mouse-Specific UI")]
+	[SerializeField]
+	public CanvasGroup mouseCanvasGroup;
+	[SerializeField] public CanvasGroup backButtonCG;
+	public bool paused => _isOpen;
+
+	[System.NonSerialized] public bool _isOpen;
+	public bool subMenuOpen => settingsGroup.alpha == 1.0f || controlsGroup.alpha == 1.0f;
+	public bool loading;
+	public int menuSelectionIndex;
+	public int saveFileSelectionIndex;
+	public int slotSelectionIndex;
+	public int slotDisplayed;
+	public int preDeleteSlot;
+	public int preDeleteSave;
+	public List<SlotUI> slotEntries;
+	public List<SaveDescriptionUI> saveEntries;
+	public List<SaveState.SaveMetadata> allSaves;
+	public SaveState.SaveMetadata mostRecentSave;
+	public bool inSaveColumn;
+	public float targetScrollPos;
+
+
+	[System.NonSerialized] public bool slotsHasFocus;
+
+	[System.NonSerialized] public bool settingsHasFocus;
+
+	[System.NonSerialized] public bool controlsHasFocus;
+
+	[System.NonSerialized] public bool codeEntryHasFocus;
+	[System.NonSerialized] public bool friendsHasFocus;
+	[System.NonSerialized] public uint lastSaveUpdateTime;
+
+	public bool showingLoadSaveButtons;
+	public bool joystickPushed;
+	public float joystickStartTime;
+	public float joystickLongWait;
+	public float joystickShortWait;
+	public bool joystickUseShortWait;
+	public float joystickThreshold = 0.5f;
+	public bool hideSelectionForMouse;
+	public bool submenuJustClosed;
+    public bool _controlRemappingJustClosed = false;
+
+    public bool pauseJustOpened;
+	public System.Collections.Generic.HashSet<int> indecesToskip;
+	
+	public override void Start()
+	{
+		base.Start();
+
+		ReInput.ControllerConnectedEvent += args => HandleControllerChanged();
+		ReInput.ControllerDisconnectedEvent += args => HandleControllerChanged();
+		
+		indecesToskip = new HashSet<int>();
+		
+		if (General.Platform != Platforms.Steam) indecesToskip.Add(7);
+		
+		if (!CloudSave.CloudSaveUsable()) indecesToskip.Add(2);
+		
+		RefreshHiddenButtons();
+	}
+
+	public void OnDestroy()
+	{
+		ReInput.ControllerConnectedEvent -= args => HandleControllerChanged();
+		ReInput.ControllerDisconnectedEvent -= args => HandleControllerChanged();
+	}
+
+	public void HandleControllerChanged()
+	{
+		if(_controlRemappingJustClosed && ReInput.controllers.joystickCount == 0) return;
+
+		RefreshHiddenButtons();
+		
+		mouseCanvasGroup.gameObject.SetActive(ReInput.controllers.joystickCount <= 0);
+		
+		backButtonCG.alpha = ReInput.controllers.joystickCount <= 0 ? 1 : 0;
+	}
+
+	public void RefreshHiddenButtons()
+	{
+		for (int i = 0; i < menuSelections.Length; i++)
+		{
+			if (i == (int)PauseMenuOptions.Respawn)
+			{
+#if COOP
+				if (NetworkServer.active)
+				{
+					menuSelections[i].canvasGroup.alpha = 1;
+					menuSelections[i].canvasGroup.interactable = true;
+				}
+				else
+				{
+					menuSelections[i].canvasGroup.alpha = 0;
+					menuSelections[i].canvasGroup.interactable = false;
+				}
+#endif
+				menuSelections[i].gameObject.SetActive(true);
+			}
+			else if (i == (int)PauseMenuOptions.SaveGame)
+			{
+				menuSelections[i].gameObject.SetActive(true);
+			}
+			else if (indecesToskip.Contains(i))
+			{
+				menuSelections[i].gameObject.SetActive(false);
+			}
+			else
+			{
+				menuSelections[i].gameObject.SetActive(true);
+			}
+		}
+	}
+	
+	public void UpdateSaves(bool force = false)
+	{
+		Debug.Log("Updating saves. Metadata play time: " + (uint)General.GetMetadataPlayTime(MetadataSource.FileSystem) + ", last save time: " + lastSaveUpdateTime);
+		
+		if (lastSaveUpdateTime >= (uint)General.GetMetadataPlayTime(MetadataSource.FileSystem))
+			return;
+		
+		lastSaveUpdateTime = (uint)General.GetMetadataPlayTime(MetadataSource.FileSystem);
+		
+		RectTransform rect = saveEntries[saveFileSelectionIndex].transform as RectTransform;
+		if (force)
+			HardRefreshSaves();
+		else
+			SoftRefresh();
+		mostRecentSave = allSaves.First();
+	}
+
+	public void HighlightSaveFile(int index)
+	{
+		inSaveColumn = true;
+		saveEntries[saveFileSelectionIndex].Deselect();
+		saveFileSelectionIndex = index;
+		saveEntries[saveFileSelectionIndex].Select();
+	}
+
+	public void HighlightSlot(int index, bool justHighlight = false)
+	{
+		if (slotSelectionIndex != index)
+		{
+			slotEntries[slotSelectionIndex].Deselect();
+			slotEntries[index].Select();
+			slotSelectionIndex = index;
+
+			if (allSaves.Count > 1 && !justHighlight)
+			{
+				SelectSaveColumn();
+				slotDisplayed = index;
+				StartCoroutine("HighlightFirstSave");
+			}
+		}
+	}
+
+	public void SelectSaveColumn()
+	{
+		inSaveColumn = true;
+		targetScrollPos = 0;
+		saveFileSelectionIndex = 0;
+		if (!(saveEntries.Count > 0))
+			return;
+		saveEntries.ForEach(m => m.Deselect());
+		saveEntries[0].Select();
+	}
+
+	public void ClearSaveEntries()
+	{
+		foreach (SaveDescriptionUI desc in saveEntries)
+		{
+			Destroy(desc.gameObject);
+		}
+		saveEntries.Clear();
+	}
+
+	public void ListSavesFromSlot(int slot = -1)
+	{
+		bool destroyStuff = false;
+		if (saveEntries.Count > 0)
+		{
+			saveEntries.ForEach(m => m.Deselect ());
+			destroyStuff = true;
+		}
+		if (slot == -1)
+			slot = SaveState.loadedSlot;
+		StartCoroutine("ListSaveFilesCoroutine", (!destroyStuff));
+	}
+
+	public void UpdateJoystick()
+	{
+		// Bypassing the FMOD TimelineDelay so the joystick is usable in menus while the game is "paused"
+		long deltaTime = System.DateTime.Now.Ticks - SoundtrackManager.lastUsedTimestamp;
+		System.TimeSpan ts = new System.TimeSpan(deltaTime);
+
+		float joyY = ReInput.players.GetPlayer(0).GetAxisRaw("Menu Move Vertical");
+		
+		if (Mathf.Abs(joyY) < joystickThreshold)
+		{
+			joystickPushed = false;
+			joystickUseShortWait = false;
+		}
+		else if (!joystickPushed)
+		{
+			joystickStartTime = (float)ts.TotalSeconds;
+			joystickPushed = true;
+		}
+		else if ((float)ts.TotalSeconds > joystickStartTime + joystickLongWait && !joystickUseShortWait)
+		{
+			if (joyY < 0)
+				SoundManager.instance.PlayMenuSound(MenuSounds.Click, true);
+			else
+				SoundManager.instance.PlayMenuSound(MenuSounds.Confirm, true);
+			
+			joystickUseShortWait = true;
+			joystickStartTime = (float)ts.TotalSeconds - joystickShortWait;
+			
+			if (joyY < 0)
+				PopDownMenuSelection();
+			else
+				PopUpMenuSelection();
+		}
+		else if (joystickUseShortWait && (float)ts.TotalSeconds > joystickStartTime + joystickShortWait)
+		{
+			if (joyY < 0)
+				SoundManager.instance.PlayMenuSound(MenuSounds.Click, true);
+			else
+				SoundManager.instance.PlayMenuSound(MenuSounds.Confirm, true);
+			
+			joystickStartTime = (float)ts.TotalSeconds - joystickShortWait;
+			
+			if (Mathf.Sign(joyY) < 0)
+				PopDownMenuSelection();
+			else
+				PopUpMenuSelection();
+		}
+	}
+
+	public void UpdateButtons()
+	{
+		if (loading)
+		{
+			foreach (CanvasGroup cg in loadSaveButtons)
+			{
+				cg.alpha = 0;
+				cg.blocksRaycasts = false;
+			}
+			return;
+		}
+		if (savesGroup.alpha == 1f && saveEntries != null && allSaves != null && allSaves.Count > 0 && controlsHasFocus == false)
+		{
+			pauseReminder.alpha = 1f;
+			if (hideSelectionForMouse)
+			{
+			}
+			else if (inSaveColumn && savesGroup.GetComponent<RectMask2D>().padding.x < 0f)
+			{
+				float targetOffset = -((savesGroup.transform as RectTransform).rect.width * 0.2f) + 5f;
+				(savesGroup.GetComponent<RectMask2D>()).padding = Vector4.Lerp(new Vector4(-targetOffset, 0f, 0, 0), new Vector4(targetOffset, 0, 0, 0), 0.5f);
+			}
+			else if (!inSaveColumn && slotSelectionIndex < slotEntries.Count && slotEntries[slotSelectionIndex].GetComponent<RectMask2D>().padding.x > 0f)
+			{
+				float targetOffset2 = (savesGroup.transform as RectTransform).rect.width * 0.2f;
+				(savesGroup.GetComponent<RectMask2D>()).padding = Vector4.Lerp(new Vector4(targetOffset2, 0f, 0, 0), new Vector4(-targetOffset2, 0, 0, 0), 0.5f);
+			}
+			SaveState.SaveMetadata currentSaveFile = allSaves[saveFileSelectionIndex];
+			string timestamp = (currentSaveFile.timestamp == "empty") ? currentSaveFile.timestamp : (currentSaveFile.timestamp + currentSaveFile.log);
+			return;
+		}
+		pauseReminder.alpha = 0f;
+	}
+
+	public void Open()
+	{
+		_isOpen = true;
+		For.Instance.pauseMenu.gameObject.SetActive(true);
+		For.Instance.pauseMenu.savesGroup.alpha = 1f;
+		For.Instance.pauseMenu.settingsGroup.alpha = 0f;
+		For.Instance.pauseMenu.controlsGroup.alpha = 0f;
+		For.Instance.pauseMenu.confirmQuitSubmenu.Hide();
+		UpdateSaves();
+		SelectSaveColumn();
+		pauseJustOpened = true;
+		settingsMenu.Load();
+		StartCoroutine(InputSystemUIInputModule.EnableNavigation());
+		_isOpen = true;
+		SoundManager.instance.PlayMenuSound(MenuSounds.Pause);
+	}
+
+	public void Close()
+	{
+		_isOpen = false;
+		For.Instance.pauseMenu.gameObject.SetActive(false);
+		Time.timeScale = 1;
+		Cursor.visible = false;
+	}
+
+	public void ConfirmSaveSelection()
+	{
+	}
+
+	public void ConfirmMenuSelection()
+	{
+		switch (menuSelectionIndex)
+		{
+			case 0:
+				Close();
+				break;
+			case 1:
+				break;
+			case 2:
+				break;
+			case 3:
+				OpenControlMapper();
+				break;
+			case 4:
+				settingsMenu.OpenSettings();
+				break;
+			case 5:
+				break;
+			case 6:
+				_friendsMenu.OpenFriends();;
+				break;
+			case 7:
+				confirmQuitSubmenu.Open();
+				break;
+			case 8:
+				confirmQuitSubmenu.Open();
+				break;
+		}
+	}
+
+	public void CloseSavesMenu()
+	{
+		savesGroup.alpha = 0f;
+		StartCoroutine(ConfirmSaveAnim(saveEntries[saveFileSelectionIndex].data.timestamp));
+	}
+
+	public void CloseSubMenu()
+	{
+		submenuJustClosed = true;
+		settingsGroup.alpha = 0f;
+		controlsGroup.alpha = 0f;
+		savesGroup.alpha = 1f;
+	}
+
+	public IEnumerator ConfirmSaveAnim(string timestamp)
+	{
+		yield return new WaitForSecondsRealtime(0.2f);
+
+		if (SaveState.loadedTimestamp == timestamp)
+		{
+			saveConfirmText.text = "Current saved";
+			saveConfirmText.alpha = 1;
+		}
+		else
+		{
+			saveConfirmText.text = "Current loaded";
+			saveConfirmText.alpha = 1;
+		}
+
+		float lerpProgress = 0;
+
+		while (lerpProgress < 1)
+		{
+			saveConformCanvasGroup.alpha = Mathf.Lerp(0, 1, lerpProgress);
+
+			lerpProgress += Time.deltaTime;
+			yield return null;
+		}
+
+		saveConfirmText.text = "";
+	}
+
+	public void OnControlMapperClosed()
+	{
+		StartCoroutine(InputSystemUIInputModule.EnableNavigation());
+		_controlRemappingJustClosed = false;
+		Update();
+	}
+
+	public void UpdateMouseEnter(int index)
+	{
+		menuSelectionIndex = index;
+		hideSelectionForMouse = false;
+
+		for (int i = 0; i < menuSelections.Length; i++)
+		{
+			if (i == index)
+			{
+				menuSelections[i].Select();
+			}
+			else
+			{
+				menuSelections[i].Deselect();
+			}
+		}
+	}
+
+	public void UpdateMouseExit(int index)
+	{
+		menuSelections[index].Deselect();
+	}
+
+	public void UpdateMenuSelection()
+	{
+		for (int i = 0; i < menuSelections.Length; i++)
+		{
+			if (i == menuSelectionIndex)
+			{
+				menuSelections[i].Select();
+			}
+			else
+			{
+				menuSelections[i].Deselect();
+			}
+		}
+	}
+
+	public void OpenControlMapper()
+	{
+		savesGroup.alpha = 0f;
+		controlsGroup.alpha = 1f;
+		controlsHasFocus = true;
+		OnOpen();
+		SoftRefresh();
+		if (ReInput.controllers.joystickCount > 0)
+		{
+			controllerControlsCG.gameObject.SetActive(true);
+			controllerControlsCG.alpha = 1f;
+			mkbControlsCG.alpha = 0f;
+		}
+		else
+		{
+			controllerControlsCG.gameObject.SetActive(false);
+			mkbControlsCG.gameObject.SetActive(true);
+			mkbControlsCG.alpha = 1f;
+			controllerControlsCG.alpha = 0f;
+		}
+    }
+
+	public void OpenSavesList()
+	{
+		savesGroup.alpha = 1f;
+		controlsGroup.alpha = 0f;
+		controlsHasFocus = false;
+		SoftRefresh();
+	}
+
+	public override void ProcessInput()
+	{
+		if(hideSelectionForMouse) hideSelectionForMouse = false;
+		
+		if (codeEntryHasFocus && savesGroup.alpha == 1f)
+		{
+			OpenCodeEntry();
+			return;
+		}
+		if (loading || subMenuOpen || submenuJustClosed || _controlRemappingJustClosed)
+		{
+			submenuJustClosed = false;
+			return;
+		}
+
+		if(logging) Debug.Log("In pause menu OPEN input");
+
+		inputHandler.GetInput(logging);
+		bool menu_back = inputHandler.GetButtonDown(InputHandler.ButtonType.Cancel);
+		bool menu_accept = inputHandler.GetButtonDown(InputHandler.ButtonType.Jump);
+		var hor = inputHandler.GetAxis("Horizontal");
+		var vert = inputHandler.GetAxis("Vertical");
+		bool menu_left = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveLeft);
+		bool menu_right = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveRight);
+		bool menu_up = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveUp);
+		bool menu_down = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveDown);
+		Cursor.visible = false;
+
+		if (menu_back)
+		{
+			PauseMenu.PauseMenuOptions menuSelection = (PauseMenu.PauseMenuOptions)menuSelectionIndex;
+			
+			if (menuSelection == PauseMenu.PauseMenuOptions.Respawn || 
+			    menuSelection == PauseMenu.PauseMenuOptions.MainMenu || 
+			    menuSelection == PauseMenu.PauseMenuOptions.Controls || 
+			    menuSelection == PauseMenu.PauseMenuOptions.Settings || 
+			    menuSelection == PauseMenu.PauseMenuOptions.LoadGame || 
+			    menuSelection == PauseMenu.PauseMenuOptions.SaveGame)
+			{
+				menuSelectionIndex = 0;
+				SoundManager.instance.PlayMenuSound(MenuSounds.Back);
+				UpdateMenuSelection();
+				menu_accept = false;
+				menu_back = false;
+				menu_left = false;
+				menu_right = false;
+				menu_up = false;
+				menu_down = false;
+				hor = 0f;
+				vert = 0f;
+				Cursor.visible = false;
+			}
+			else
+			{
+				if (saveEntriesViewportBounds.parent.gameObject.activeSelf)
+				{
+					saveEntriesViewportBounds.parent.gameObject.SetActive(false);
+				}
+
+				if (slotEntriesViewportBounds.parent.gameObject.activeSelf)
+				{
+					slotEntriesViewportBounds.parent.gameObject.SetActive(false);
+				}
+				
+				Close();
+			}
+		}
+		
+		if (menu_up || vert > 0.5f)
+		{
+			PopUpMenuSelection();
+			UpdateMenuSelection();
+			Cursor.visible = false;
+			hideSelectionForMouse = false;
+		}
+		else if (menu_down || vert < -0.5f)
+		{
+			PopDownMenuSelection();
+			UpdateMenuSelection();
+			Cursor.visible = false;
+			hideSelectionForMouse = false;
+		}
+		
+		else if ((menu_right || hor > 0.5f) && savesGroup.alpha == 1f)
+		{
+			SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].data.slot;
+			SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].data.timestamp;
+
+			if (ReInput.controllers.joystickCount > 0)
+			{
+				foreach (UnityEngine.UI.Button child in UnityEngine.GameObject.Find("PauseMenu/SavesMenu/SlotsArea/SavedGames/SlotEntries").GetComponentsInChildren<UnityEngine.UI.Button>())
+				{
+					child.interactable = true;
+				}
+            }
+
+			CloseSavesMenu();
+		}
+		else if (menu_accept)
+		{
+			ConfirmMenuSelection();
+		}
+		return;
+	}
+
+	public override void SoftRefresh()
+	{
+		if (savesGroup.alpha == 1 && saveEntries != null)
+		{
+			if (allSaves != null && allSaves.Count > 0 && heldInputComponents.Any(component => component.inputWaitType == InputWaitComponent.InputWaitType.Cancel && component.isActiveAndEnabled))
+			{
+				inSaveColumn = true;
+				if (heldInputComponents.Any(component => component.inputWaitType == InputWaitComponent.InputWaitType.Cancel) == false)
+				{
+					saveFileSelectionIndex = 0;
+					(saveEntries[saveFileSelectionIndex].transform as RectTransform).localPosition = new Vector3(-576.34f, 133.88f - (float)saveFileSelectionIndex * ((saveEntries[saveFileSelectionIndex].transform as RectTransform).rect.height + 10f), 0f);
+				}
+				saveEntries[saveFileSelectionIndex].Select();
+			}
+			else
+			{
+				saveEntries[saveFileSelectionIndex].Deselect();
+			}
+		}
+		else if (savesGroup.alpha == 1 && allSaves != null && allSaves.Count <= 0)
+		{
+			saveFileSelectionIndex = 9999;
+		}
+	}
+
+	public void OpenCodeEntry()
+	{
+	}
+
+	
+	public void OpenConfirmDeleteSave(SaveState.SaveMetadata md)
+	{
+		deleteSavePopup.Open(md);
+	}
+	
+	public void HardRefreshSaves()
+	{
+		ListSavesFromSlot(-1);
+	}
+
+	public void Update()
+	{
+		if (General.IsNull(For.Instance) || 
+		    General.IsNull(For.Instance.localUser) || 
+		    General.IsNull(For.Instance.localUser.character)) return;
+
+		if (For.Instance.localUser == null || For.Instance.localUser.character == null)
+		{
+			Close();
+		}
+		if (Settings.raceForRyne)
+		{
+			Close();
+			return;
+		}
+		if (loading)
+		{
+			sidebarGroup.alpha = 0;
+			savesGroup.alpha = 0;
+			return;
+		}
+
+		if (For.Instance.localUser != null && 
+		    For.Instance.localUser.playerInput != null)
+		{
+			ProcessInput();
+		}
+		
+		if (saveEntries != null && saveEntries.Count > 0)
+		{
+			(xfmSaveEntries as RectTransform).localPosition = new Vector3((xfmSaveEntries as RectTransform).localPosition.x, Mathf.Lerp((xfmSaveEntries as RectTransform).localPosition.y, targetScrollPos, scrollSpeed), (xfmSaveEntries as RectTransform).localPosition.z);
+		}
+		
+		if (slotEntries != null && slotEntries.Count > 0)
+		{
+			float lerpProc = Mathf.Min(1f, Mathf.Max(0f, (float)(slotSelectionIndex - 5) / (float)(slotEntries.Count - 15)));
+
+			(xfmSlotEntries as RectTransform).localPosition = new Vector3((xfmSlotEntries as RectTransform).localPosition.x, lerpProc * ((xfmSlotEntries as RectTransform).rect.height - (savesGroup.transform as RectTransform).rect.height)	, (xfmSlotEntries as RectTransform).localPosition.z);
+		}
+		if (_controlRemappingJustClosed)
+		{
+			return;
+		}
+		if (pauseJustOpened)
+		{
+			for (int childIndex = 0; childIndex < saveEntriesContentBounds.childCount; childIndex++)
+			{
+				if (childIndex == 0 && allSaves != null && allSaves.Count > 1)
+				{
+					saveEntries[childIndex].Select();
+				}
+				else
+				{
+					saveEntries[childIndex].Deselect();
+				}
+			}
+			pauseJustOpened = false;
+		}
+		if (savesGroup.alpha == 1f)
+		{
+			UpdateBack(false);
+
+			UpdateButtons();
+			if (saveEntries.Count > 0)
+			{
+				if (allSaves.Count > 0 && allSaves.Count > saveFileSelectionIndex)
+				{
+					UIManager.instance.chapterTitleDisplay.lastToggleTime = Time.time;
+
+					if (allSaves[saveFileSelectionIndex].IsEmpty)
+					{
+						UIManager.instance.chapterTitleDisplay.Hide();
+					}
+				}
+				else if (allSaves.Count <= 0)
+				{
+					saveEntriesScrollbar.gameObject.SetActive(false);
+				}
+				if (allSaves[saveFileSelectionIndex].mostRecent) 
+				{
+					UIManager.instance.chapterTitleDisplay.ShowMostRecent();
+				}
+				else
+				{
+					UIManager.instance.chapterTitleDisplay.Hide();
+				}
+			}
+			else if (mostRecentSave != null)
+			{
+				if (mostRecentSave.mostRecent)
+				{
+					UIManager.instance.chapterTitleDisplay.ShowMostRecent();
+				}
+				else
+				{
+					UIManager.instance.chapterTitleDisplay.Hide();
+				}
+			}
+			if (allSaves.Count > 0 && allSaves.Count > saveFileSelectionIndex)
+			{
+				saveFileSelectionIndex = hideSelectionForMouse ? 9999 : saveFileSelectionIndex;
+
+				Controller lastActiveController = ReInput.controllers.GetLastActiveController();
+				bool usingMouse = lastActiveController != null && lastActiveController.type == ControllerType.Mouse;
+				
+				if (inputHandler.GetAxis("Horizontal") < 0 && usingMouse)
+				{
+					EventSystem.current.SetSelectedGameObject(null);
+
+					saveEntries[saveFileSelectionIndex].Deselect();
+				}
+				
+				else if (saveFileSelectionIndex < allSaves.Count - 1 &&
+				         ((inputHandler.GetButton(InputHandler.ButtonType.VerticalCamera) == false &&
+				           inputHandler.GetAxis("Vertical") < -0.05f && 
+				           usingMouse) ||
+				          inputHandler.GetButtonDown(InputHandler.ButtonType.MoveDown)))
+				{
+					if (Cursor.visible == false)
+					{
+						saveFileSelectionIndex++;
+						SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].data.slot;
+						SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].data.timestamp;
+					}
+					UpdateSaves();
+					saveEntries.ForEach(m => m.Deselect());
+					saveEntries[saveFileSelectionIndex].Select();
+				}
+				else if (saveFileSelectionIndex != 0 &&
+					(inputHandler.GetAxis("Vertical") > 0.05f && usingMouse ||
+					inputHandler.GetButtonDown(InputHandler.ButtonType.MoveUp)))
+				{
+					if (Cursor.visible == false)
+					{
+						saveFileSelectionIndex--;
+						SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].data.slot;
+						SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].data.timestamp;
+					}
+					UpdateSaves();
+					saveEntries.ForEach(m => m.Deselect());
+					saveEntries[saveFileSelectionIndex].Select();
+				}
+				
+			}
+		}
+
+	}
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using System.Linq;
+using MessagePack;
+using System.Text;
+
+[Serializable, MessagePackObject(true)]
+public class QueuedCraftable {
+
+	public List<ResCount> consumed;
+	public List<ResCount> toCraft;
+	public List<ResCount> output;
+	public List<ResCount> processedOutput;
+	public int curIndex;
+	public int curCount;
+
+	[NonSerialized, IgnoreMember] public ResourceInfo _curResourceToCraft;
+
+	[NonSerialized, IgnoreMember] public int _prevIndex;
+
+	[Serializable, MessagePackObject(false)]
+	public struct ResCount {
+		[Key(0)]
+		public int resType;
+		[Key(1)]
+		public int quantity;
+	}
+
+	public override string ToString () {
+		var sb = new StringBuilder();
+		if (consumed != null && consumed.Count > 0) {
+			sb.Append("consumed: ");
+			foreach (var item in consumed) sb.Append(item.resType + "x" + item.quantity + ", ");
+		}
+		if (toCraft != null && toCraft.Count > 0) {
+			sb.Append("toCraft: ");
+			foreach (var item in toCraft) sb.Append(item.resType + "x" + item.quantity + ", ");
+		}
+		if (output != null && output.Count > 0) {
+			sb.Append("output: ");
+			foreach (var item in output) sb.Append(item.resType + "x" + item.quantity + ", ");
+		}
+		if (processedOutput != null && processedOutput.Count > 0) {
+			sb.Append("processedOutput: ");
+			foreach (var item in processedOutput) sb.Append(item.resType + "x" + item.quantity + ", ");
+		}
+		return sb.ToString();
+	}
+
+	public void AddCraftingStep (int resId, int quantity) {
+		if (consumed == null) consumed = new List<ResCount>();
+		var consumedIndex = consumed.FindIndex(a => a.resType == resId);
+		if (consumedIndex != -1) {
+			var consumedItem = consumed[consumedIndex];
+			consumedItem.quantity += quantity;
+			consumed[consumedIndex] = consumedItem;
+		}
+		else consumed.Add(new ResCount { resType = resId, quantity = quantity });
+		if (toCraft == null) toCraft = new List<ResCount>();
+		var toCraftIndex = toCraft.FindIndex(a => a.resType == resId);
+		if (toCraftIndex != -1) {
+			var toCraftItem = toCraft[toCraftIndex];
+			toCraftItem.quantity += quantity;
+			toCraft[toCraftIndex] = toCraftItem;
+		}
+		else toCraft.Add(new ResCount { resType = resId, quantity = quantity });
+	}
+
+	[IgnoreMember]
+	public ResourceInfo resource {
+		get { return GetResource(); }
+	}
+
+	public ResourceInfo GetResource () {
+		return _curResourceToCraft != null && _prevIndex == curIndex ? _curResourceToCraft : (_curResourceToCraft = ResourceDB.GetResInfoById(toCraft[curIndex].resType));
+	}
+}

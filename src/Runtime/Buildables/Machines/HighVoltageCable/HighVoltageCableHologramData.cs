@@ -1,0 +1,259 @@
+using System;
+using System.Runtime.CompilerServices;
+using Unity.Collections;
+using Unity.Mathematics;
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityEngine.Rendering;
+
+
+public class HighVoltageCableHologramData : StreamedHologramData
+{
+    public HighVoltageCableDefinition         cableDef;
+    public HighVoltageCableVisuals            cablePrefab;
+    
+    public bool                               hasCableInstance;
+    public StreamableHighVoltageCable         currentCableInstance;
+    
+    public Vector3                            endSplitterPos;
+    public Matrix4x4                          endSplitterTRSMatrix;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshWires(Vector3 startPt, Vector3 controlA, bool hasStartSplitter, MaterialType matType=StreamedHologramData.MaterialType.Deconstruct)
+    {
+        Vector3 outPos, outControl;
+        cableDef.maxAngleBetweenConnections.ClosestPointDir(controlA, -controlA, startPt, -controlA*LocalPower, out outPos, out outControl);
+        RefreshWires(startPt, outPos, outControl, this.controlB, hasStartSplitter, false, matType);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshWires(Vector3 startPt, Vector3 controlA, Vector3 controlB, Vector3 endPt, bool hasStartSplitter, bool hasEndSplitter, StreamedHologramData.MaterialType materialType)
+    {
+        Quaternion targetRotationA;
+        Quaternion targetRotationB;
+        Vector3 controlAEnd;
+        Vector3 controlBEnd;
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        startPt.ClosestPointDir(controlA, controlB, endPt, controlB, out outStartPos , out controlAEnd, out outEndPos, out controlBEnd);
+        Quaternion.LookRotation(controlAEnd.normalized).ClosestRotationTo(Quaternion.identity, cableDef.maxAngleBetweenConnections, out targetRotationA);
+        Quaternion.LookRotation(controlBEnd.normalized).ClosestRotationTo(Quaternion.identity, cableDef.maxAngleBetweenConnections, out targetRotationB);
+        this.outStartPos = rootParent.transform.TransformPoint(outStartPos);     
+        this.outEndPos   = rootParent.transform.TransformPoint(outEndPos);     
+        
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        this.outStartDir = rootParent.transform.TransformDirection(targetRotationA * Vector3.forward);
+        this.outEndDir   = rootParent.transform.TransformDirection(targetRotationB * Vector3.forward);
+        
+        hasCableInstance = true;
+
+        switch (materialType)
+        {
+            case MaterialType.Preview:
+                SetupHoloBasedOnInfoBegin(rootParent, MaterialType.Preview);
+        
+                break;
+            case MaterialType.Block24:
+                SetupHoloBasedOnInfoBegin(rootParent, MaterialType.Block24);
+        
+                break;
+            case MaterialType.Invalid:
+                SetupHoloBasedOnInfoBegin(rootParent, MaterialType.Invalid);
+        
+                break;
+            case MaterialType.Deconstruct:
+                SetupHoloBasedOnInfoBegin(rootParent, MaterialType.Deconstruct);
+        
+                break;
+        }
+
+        if (currentCableInstance != null && (currentCableInstance.attachPositions.Length < 1 || !hasStartSplitter))
+        {
+            Debug.LogWarning("attach count must either: be at least 2 for spline knots, or...\ncount must be 1 when SplineControlFlags#SplineControlFlags_00000001 is not set.");
+            return;
+        }
+
+        currentCableInstance.attachPositions.length = hasStartSplitter ? 2 : 1;
+        if(hasStartSplitter)
+        {
+            var synthOpknt = currentCableInstance.attachPositions[0].knot;
+            synthOpknt.Position = controlA;
+            synthOpknt.Rotation = targetRotationA;
+            synthOpknt.TangentIn  = new float3(  controlA*0.334f);
+            synthOpknt.TangentOut = new float3( -controlAEnd*0.334f);
+            synthOpknt.Bitangent  = new float3(0, 1, 0);
+
+            currentCableInstance.attachPositions[0].knot                = synthOpknt;
+            currentCableInstance.attachPositions[0].twistDirection      = TwistDirection.Default;
+            currentCableInstance.attachPositions[0].twistRotation       = 0;
+            currentCableInstance.attachPositions[0].twistCompletions    = 0;
+        }
+        var synthOpknt2 = currentCableInstance.attachPositions[^1].knot;
+        synthOpknt2.Position = controlB;
+        synthOpknt2.Rotation = targetRotationB;
+        
+        synthOpknt2.TangentIn  = new float3(  controlBEnd*0.334f);
+        synthOpknt2.TangentOut = new float3( -controlB*0.334f);
+        
+        synthOpknt2.Bitangent  = new float3(0, 1, 0);
+        
+        currentCableInstance.attachPositions[^1].knot               = synthOpknt2;
+        currentCableInstance.attachPositions[^1].twistDirection     = TwistDirection.Default;
+        currentCableInstance.attachPositions[^1].twistRotation      = 0;
+        currentCableInstance.attachPositions[^1].twistCompletions   = 0;
+
+        currentCableInstance.matOverride.value               = updatedCableOverride;
+        currentCableInstance.matOverride.overrideState       = true;
+        currentCableInstance.cableMaterial.value             = intendedCableMaterials[(int)materialType];
+        currentCableInstance.cableMaterial.overrideState     = true;
+        updatedCableOverride.SetFloat(FlatWsBufId._WorldSpace_ID, 0f);
+
+        currentCableInstance.VisualUpdate();
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void SetTransform(in Vector3 position, in Quaternion rotation, bool smoothHologramFollow=false)
+    {
+        UpdateSplinePositions();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void SyncHologramTransform(bool smoothTransition=false, bool updateTransform=true)
+    {
+        SyncHologram(startSplitterPos, endSplitterPos-startSplitterPos, false, true);
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SyncHologram(Vector3 startPosition, Vector3 endPosition, bool hasStartSplitter, bool hasEndSplitter)
+    {
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        endPosition.ClosestPointDir(startPosition, Vector3.zero, startPosition, Vector3.zero, out Vector3 outStart, out Vector3 outControlA, out Vector3 outEndPos, out Vector3 controlBEnd);
+        Vector3 outControl;
+        cableDef.maxAngleBetweenConnections.ClosestPointDir(outControlA, -outControlA, outStart, -outControlA*LocalPower, out outEndPos, out outControl);
+
+        Vector3 outPos;
+        controlB.ClosestPointDir(outEndPos, outControl, endPosition, -outControl, out outStart, out outControlA, out outPos, out controlBEnd);
+        Quaternion.LookRotation(outControlA).ClosestRotationTo(Quaternion.identity, cableDef.maxAngleBetweenConnections, out var targetRotationA);
+        Quaternion.LookRotation(controlBEnd).ClosestRotationTo(Quaternion.identity, cableDef.maxAngleBetweenConnections, out var targetRotationB);
+
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        outStartPos = rootParent.transform.TransformPoint(startPosition);     
+        outEndPos   = rootParent.transform.TransformPoint(outEndPos);     
+        
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        outStartDir = rootParent.transform.TransformDirection(targetRotationA * Vector3.forward);
+        outEndDir   = rootParent.transform.TransformDirection(targetRotationB * Vector3.forward);
+        
+        rootParent.transform.position     = outStartPos;
+        rootParent.transform.rotation     = Quaternion.LookRotation(outStartDir);
+
+        spf_localStartPtPos = Vector3.zero;
+        spf_localEndPtPos   = outEndPos-outStartPos;
+        spf_toPos           = endPosition;
+        ind_fromPos         = startPosition;
+
+        RefreshWires(rootParent.transform.InverseTransformPoint(outStartPos),
+                          outControlA,
+                          outControl, Vector3.zero,
+                          hasStartSplitter,
+                          hasEndSplitter, StreamedHologramData.MaterialType.Preview);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void AbandonHologramPreview(bool immediatelyRecycle=false)
+    {
+        if (cableDef.handedUsageIdx > 0)
+        {
+            var changes = de_controllerManager.handHandler.machineUsageChanges;
+            bool placedUsages = false;
+            for (var index = 0; index < changes.Count; index++)
+            {
+                var change = changes[index];
+                change.blueprint.RemoveHologramPreviewUsages(change.usageIndex, currentCableInstance.attachPositions.length);
+                placedUsages = true;
+            }
+            if (placedUsages) 
+                de_controllerManager.handHandler.usageText.InitializeUsagesText(de_controllerManager.handHandler.machineUsageChanges, false);
+        }
+        UpdateSplinePositions();
+        attributeArrays.PerInstanceAdditionalDataArray[0].x = (isDeleted ? MaterialType.Deconstruct : MaterialType.Preview).GetMaterialInstanceIdx();
+        
+        RecycleCableInstance();
+        
+        visFlags = VisualsFlags.None;
+
+        switch (immediatelyRecycle)
+        {
+            case true:
+                SetActive(false);
+                break;
+            case false:
+                gameObject.SetActive(true);
+                SetActive(true);
+                break;
+        }
+
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RecycleCableInstance()
+    {
+        hasCableInstance = false;
+        currentCableInstance.attachPositions.length = 0;
+        if(!cablePrefab.cablePool.TryRecycle(currentCableInstance))
+            Destroy(currentCableInstance.gameObject);
+        var poolInfo = cablePrefab.wireInfoPool.GetInfo(currentCableInstance);
+        if(poolInfo != null)
+            cablePrefab.wireInfoPool.Recycle(currentCableInstance, poolInfo);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ActivateCableInstance()
+    {
+        hasCableInstance = true;
+        currentCableInstance = cablePrefab.cablePool.Request();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetAttachPointA(Vector3 pos)
+    {
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        outStartPos = rootParent.transform.TransformPoint(pos);
+        
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        outEndPos = rootParent.transform.TransformPoint(outEndPos);
+        outStartDir = rootParent.transform.TransformDirection(Vector3.forward);
+        outEndDir = rootParent.transform.TransformDirection(Vector3.forward);
+        
+        rootParent.transform.position = outStartPos;
+        rootParent.transform.rotation = Quaternion.LookRotation(outStartDir);
+
+        spf_localEndPtPos = outEndPos-outStartPos;
+        RefreshWires(rootParent.transform.InverseTransformPoint(outStartPos), Vector3.zero, Vector3.zero, spf_localEndPtPos, false, false, MaterialType.Block24);
+        
+        UpdateSplinePositions();
+        startSplitter.transform.position = outStartPos;
+        startSplitter.transform.rotation = Quaternion.LookRotation(outStartDir);
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetAttachPointB(Vector3 pos)
+    {
+        rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        outStartPos = rootParent.transform.TransformPoint(Vector3.zero);
+        outEndPos = rootParent.transform.TransformPoint(pos);
+        
+        outStartDir = rootParent.transform.TransformDirection(Vector3.forward);
+        outEndDir = rootParent.transform.TransformDirection(Vector3.forward);
+        
+        rootParent.transform.position = outStartPos;
+        rootParent.transform.rotation = Quaternion.LookRotation(outStartDir);
+
+        spf_localEndPtPos = rootParent.transform.InverseTransformPoint(outEndPos);
+        RefreshWires(Vector3.zero, Vector3.zero, Vector3.zero, spf_localEndPtPos, false, false, MaterialType.Block24);
+        
+        UpdateSplinePositions();
+        startSplitter.transform.position = outStartPos;
+        startSplitter.transform.rotation = Quaternion.LookRotation(outStartDir);
+        
+        endSplitter.transform.position = outEndPos;
+        endSplitter.transform.rotation = Quaternion.LookRotation(outEndDir);
+    }
+}

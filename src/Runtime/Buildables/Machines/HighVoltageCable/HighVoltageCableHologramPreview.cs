@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class HighVoltageCableHologramPreview : HologramPreview
+{
+    public GameObject connectorCube;
+}

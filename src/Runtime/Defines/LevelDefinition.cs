@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "LevelDefinition", menuName = "Defines/Level Definition", order = 2)]
+public class LevelDefinition  : ScriptableObject
+{
+    public List<string> levelScenes;
+
+    public BiomeDefinition biome;
+    public InventoryStartingData startingResources;
+
+    public List<Unlock> startingDiscoveredUnlock;
+    public List<Unlock> startingUnlockedUnlocks;
+
+    public bool disableQuests;
+}

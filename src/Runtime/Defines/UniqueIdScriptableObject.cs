@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class UniqueIdScriptableObject : ScriptableObject
+{
+    public int uniqueId;
+}

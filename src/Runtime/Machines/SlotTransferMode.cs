@@ -1,0 +1,8 @@
+public enum SlotTransferMode
+{
+    None,
+    Single,
+    Half,
+    All,
+    AllTypeForInventory
+}

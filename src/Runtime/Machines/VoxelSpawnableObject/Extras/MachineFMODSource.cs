@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct MachineFMODSource
+{
+    public FMODAudioSource fmod;
+    public bool isOneShot;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ResourceRemapping
+{
+    public ResourceInfo input;
+    public ResourceInfo output;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using RFUniverse;
+using System;
+using UnityEngine.Serialization;
+using Random = UnityEngine.Random;
+
+public enum VoxelActionType
+{
+    Dig,
+    Soft_Replace,
+    Fill,
+    Hard_Set,
+    DigWithBorder,
+    Flatten
+}

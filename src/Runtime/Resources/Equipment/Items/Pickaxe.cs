@@ -1,0 +1,98 @@
+using System.Collections;
+using System.Collections.Generic;
+using DormeLin.HotPot.Gameplay.Data;
+using UnityEngine;
+
+public class Pickaxe : Equipment
+{
+    public string customName;
+
+    [SerializeField] public float range = 0;
+    [SerializeField] public Transform effectsXfm;
+    [SerializeField] public GameObject decal1;
+    [SerializeField] public GameObject decal2;
+    [SerializeField] public ParticleSystem impactBurst;
+    [SerializeField] public ParticleSystem rubble;
+    [SerializeField] public FMODAudioSource impactSoundParams;
+    [SerializeField] public FMODAudioSource breakSoundParams;
+    
+    public float maxRange
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return range;
+        }
+    }
+
+    public int strength
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return ((Tool)info.resource).strength;
+        }
+    }
+
+    public int miningTier
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return ((Tool)info.resource).miningTier;
+        }
+    }
+
+
+    #region EQUIPMENT_OVERRIDES
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void OnUpdate()
+    {
+        
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void OnDestroy() {
+        Destroy(transform.parent.gameObject);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void OnSwing()
+    {
+        EditVoxels editVoxels = ClientGame.main.game.world.voxelWorld.GetComponent<EditVoxels>();
+
+        Vector3 voxCoord = ClientGame.main.gamePluginSystem.player.cam.transform.position;
+
+        if(Physics.Raycast(voxCoord, ClientGame.main.gamePluginSystem.player.cam.transform.forward, out RaycastHit hit, maxRange, ClientGame.main.game.world.voxelWorld.env.solidLayers))
+        {
+
+            effectsXfm.position = hit.point;
+            effectsXfm.rotation = Quaternion.LookRotation(hit.normal);
+        }
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void OnImpact()
+    {
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool HitWater(Vector3Int coord) {
+        return ClientGame.main.game.world.voxelWorld.ComponentIdCheck(coord) == 134 || ClientGame.main.game.world.voxelWorld.ComponentIdCheck(coord - Vector3Int.up) == 134;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void ShowRubbleSpawn(Vector3 pos) {
+        ParticleSystem.ShapeModule psm = rubble.shape;
+
+        rubble.Play();
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public IEnumerator DelayedRubbleSpawn() {
+        yield return new WaitForSeconds(strength / 50f);
+
+        ShowRubbleSpawn(new Vector3Int(0, 0, 0));
+    }
+    #endregion
+}

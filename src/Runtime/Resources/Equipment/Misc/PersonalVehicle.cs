@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PersonalVehicle : Equipment
+{
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void OnUpdate()
+    {
+        
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PoolableParticleSystem : MonoBehaviour
+{
+    public ParticleSystem rootParticleSystem;
+    public ParticleSystem[] allParticleSystems;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TempRenderer : MonoBehaviour
+{
+    public MeshFilter mf;
+    public MeshRenderer mr;
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class NamedSprite
+{
+    public string displayName;
+    public Sprite sprite;
+}

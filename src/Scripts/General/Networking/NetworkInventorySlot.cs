@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public struct NetworkInventorySlot
+{
+    public int slotIndex;
+
+    public int resID;
+
+    public int quantity;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator NetworkInventorySlot(ResourceStack stack)
+    {
+        return new NetworkInventorySlot
+        {
+            slotIndex = (stack.info != null) ? stack.info.ID : -1,
+            resID = -1,
+            quantity = stack.quantity
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator NetworkInventorySlot(DestructibleReward reward)
+    {
+        return new NetworkInventorySlot
+        {
+            slotIndex = 13,
+            resID = reward.resourceId,
+            quantity = reward.quantity
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator NetworkInventorySlot(KeyValuePair<ResourceInfo, int> pair)
+    {
+        return new NetworkInventorySlot
+        {
+            slotIndex = ((pair.Key != null) ? pair.Key.ID : -1),
+            resID = -1,
+            quantity = pair.Value
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator NetworkInventorySlot(ResourceInfo info)
+    {
+        return new NetworkInventorySlot
+        {
+            slotIndex = ((info != null) ? info.ID : -1),
+            resID = -1,
+            quantity = 0
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator NetworkInventorySlot(FragmentReward reward)
+    {
+        return new NetworkInventorySlot
+        {
+            slotIndex = 10000 + reward.databankEntryId,
+            resID = 1,
+            quantity = reward.fragmentsRequired
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator NetworkInventorySlot(Reward reward)
+    {
+        return new NetworkInventorySlot
+        {
+            slotIndex = reward.databankEntryID,
+            resID = reward.resourceID,
+            quantity = reward.quantity
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override string ToString()
+    {
+        return string.Concat(new object[]
+        {
+            "NetworkInventorySlot {slotIndex: ",
+            this.slotIndex,
+            "}{resID: ",
+            this.resID,
+            "}{quantity: ",
+            this.quantity,
+            "}"
+        });
+    }
+}

@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public abstract class CardUI<V> : MouseInteraction, ISelectable
+{
+    [SerializeField] protected CanvasGroup canvasGroup;
+
+    public abstract void Set(V info);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Show()
+    {
+        canvasGroup.alpha = 1f;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Hide()
+    {
+        canvasGroup.alpha = 0f;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Select(bool selected)
+    {
+        if (selected == true)
+            Show();
+        else
+            Hide();
+    }
+}
+
+public class CardUIPool<T, V> where T : CardUI<V>
+{
+    public Stack<T> inactiveCards = new();
+    public List<T> activeCards = new();
+    public RectTransform cardContainer;
+    public T cardPrefab;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public T MakeNewCard(V card, RectTransform container = null)
+    {
+        T newCard;
+
+        RectTransform containerFinal = cardContainer;
+        if (container != null)
+        {
+            containerFinal = container;
+        }
+
+        if (inactiveCards.Count > 0)
+        {
+            newCard = inactiveCards.Pop();
+            newCard.transform.SetParent(containerFinal);
+        }
+        else
+        {
+            newCard = Object.Instantiate(cardPrefab, containerFinal);
+        }
+        newCard.Set(card);
+        activeCards.Add(newCard); 
+        return newCard;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void HardClearCards()
+    {
+        for (int i = activeCards.Count - 1; i >= 0; i--)
+        {
+            ClearCard(activeCards[i]);
+        }
+        activeCards.Clear();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ClearCard(T card)
+    {
+        card.Hide();
+        inactiveCards.Push(card);
+        card.transform.SetParent(GameState.s.poolManager.uiTrashMountPointXfm);
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public abstract class CarouselMenu : UIMenu
+{
+    public enum CarouselMenuType
+    {
+        None,
+        TechTree,
+        Databank,
+        Log,
+        Journal,
+        Crafting,
+        Guide,
+        Power,
+        Echosketch,
+
+        MAX_NUM_MENUS
+    }
+
+    public CarouselMenuType menuType;
+    public Sprite menuIcon;
+
+    [NonSerialized]
+    public NotificationMenuIconUI menuIconUI;
+
+    [NonSerialized]
+    public string carouselTitle;
+    public string carouselTitleHash;
+
+    public GameState gs;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void RegisterMenu()
+    {
+        base.RegisterMenu();
+        gs = GameState.s;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Open()
+    {
+        gs.carouselUI.OpenCarouselMenu(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Close(bool closeCarousel = false)
+    {
+        if (closeCarousel == true){
+            gs.carouselUI.CloseCarouselMenu();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void LateUpdate()
+    {
+        if(gs.carouselUI.isOpen == true)
+            Close(true);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public string GetKBMenuOpenInput()
+    {
+#if UNITY_PS5
+        return "<sprite name=\"@PS5Button_02\">";
+#elif UNITY_XBOXSERIES
+        return "<sprite name=\"@Button_02\">";
+#endif
+        return PlayerSaveData.GetControlScheme() == InputSchemes.KB
+            ? "<sprite name=\"@KB_i\">" : (PlayerSaveData.GetControllerTypeIsPS() == true
+            ? "<sprite name=\"@PS5Button_02\">" : "<sprite name=\"@Button_02\">");
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InputRemappedCallback()
+    {
+        ((KeyValueInfoMenu)GameState.s.keyValueInfoMenu).FeedbackChangedCallback(GetKBMenuOpenInput());
+    }
+}

@@ -1,0 +1,307 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using FMODUnity;
+using UnityEngine;
+
+[Serializable]
+public struct SmelterInstance :
+  IMachineInstance<SmelterInstance, SmelterDefinition>,
+  IMachineInstance<SmelterInstance>,
+  IUntypedMachineInstance
+{
+    public GridInfo gridInfo;
+    public PowerInfo powerInfo;
+    public CommonMachineInfo commonInfo;
+    public SmelterDefinition _myDef;
+    public SchematicsRecipeData targetRecipe;
+    public ResourceInfo currentFuelInfo;
+    public float progress;
+    public bool isCrafting;
+    public bool hasFuel;
+    public float fuelLeft;
+    public static float smelterSpeedMultiplier = 1f;
+    public SmelterDefinition myDef
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return this._myDef;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        set
+        {
+            this._myDef = value;
+        }
+    }
+    public FunctionContainerForMachineInstance<SmelterInstance> funcStruct
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return this.myDef.funcContainer;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref CommonMachineInfo GetCommonInfoRef(ref SmelterInstance inst) => ref this.commonInfo;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref GridInfo GetGridInfoRef(ref SmelterInstance inst) => ref this.gridInfo;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref PowerInfo GetPowerInfoRef(ref SmelterInstance inst) => ref this.powerInfo;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GridInfo GetMyGridInfo() => this.gridInfo;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetMyGridInfo(GridInfo newGridInfo) => this.gridInfo = newGridInfo;
+
+    public int numInventories
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return 3;
+        }
+    }
+    public float curEfficiency
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return myDef.craftingEfficiency;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetGameObjReference(GameObject obj)
+    {
+        this.commonInfo.SetGameObjReference(obj);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CopyFrom(in SmelterInstance src)
+    {
+        this.commonInfo = src.commonInfo;
+        this.gridInfo = src.gridInfo;
+        this.targetRecipe = src.targetRecipe;
+        this.powerInfo = src.powerInfo;
+        this._myDef = src._myDef;
+        this.currentFuelInfo = src.currentFuelInfo;
+        this.progress = src.progress;
+        this.isCrafting = src.isCrafting;
+        this.hasFuel = src.hasFuel;
+        this.fuelLeft = src.fuelLeft;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetOutputInventory() => ref this.commonInfo.inventories[2];
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetInputInventory() => ref this.commonInfo.inventories[0];
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetFuelInventory() => ref this.commonInfo.inventories[1];
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SimUpdate(float dt)
+    {
+        if (myDef.usesFuel)
+            RefreshHasFuel();
+        if (!this.IsMachineOn() || !this.CanMachineProduceResources() || myDef.pauseAiUpdatePingOverTime)
+            return;
+        UpdateCrafting(dt * curEfficiency);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateCrafting(float dt)
+    {
+        if (progress == 0f && !HasResourcesToCraft())
+            return;
+        if (isCrafting)
+        {
+            this.progress += 1f / this.targetRecipe.recipeCraftTime * this.myDef.updateDelayHolder.updateInterval * dt * SmelterInstance.smelterSpeedMultiplier;
+            if ((double)this.progress < 1.0)
+                return;
+            RuntimeManager.PlayOneShot(commonInfo.customFinishedSound);
+            this.isCrafting = false;
+            if (myDef.usesFuel)
+                this.hasFuel = ConsumeFuel(dt * (float)this.targetRecipe.inputs[0].amount) > 0.0f;
+            inventoryController.ProduceItem(this.commonInfo.transform, this.targetRecipe.outputs[0].resourceType, out Item _);
+            this.progress -= 1f;
+        }
+        else if (HasResourcesToCraft() && progress == 0f && !(myDef.usesFuel && !hasFuel))
+        {
+            TakeResourcesToCraft();
+            this.isCrafting = true;
+            this.progress = 1f / this.targetRecipe.recipeCraftTime * this.myDef.updateDelayHolder.updateInterval * dt * SmelterInstance.smelterSpeedMultiplier;
+        }
+        else
+        {
+            if ((double)this.progress < 0.0)
+                this.progress = Mathf.Min(this.progress + 1f / Mathf.Max((float)commonInfo.outputs[0].amount, 7f), 0.0f);
+            else
+                this.progress = Mathf.Max(this.progress - 5f / Mathf.Max((float)commonInfo.outputs[0].amount, 7f), 0.0f);
+            this.RefreshRemovalResources();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasResourcesToCraft()
+    {
+        this.commonInfo.myMachineSimController.SetSimLoopIndex(50 + (int)this.targetRecipe.outputs[0].resourceType);
+        return this.commonInfo.AreInputsFilled();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void TakeResourcesToCraft() => this.commonInfo.ResetInputsAndSetOutputs();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public float ConsumeFuel(float deltaTime)
+    {
+        this.fuelLeft -= deltaTime;
+        if ((double)this.fuelLeft <= 0.0)
+        {
+            this.fuelLeft = 0.0f;
+            this.currentFuelInfo = null;
+        }
+        return this.fuelLeft;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshHasFuel()
+    {
+        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(2, this.currentFuelInfo.resourceType) && commonInfo.TryConsumeResourceFromInventory(2, this.currentFuelInfo.resourceType))
+        {
+            this.RefreshInventoryState();
+            this.hasFuel = true;
+        }
+        else
+        {
+            if ((double)this.fuelLeft > 0.0)
+                return;
+            bool flag = false;
+            for (int index = 0; index < 4; ++index)
+            {
+                if (commonInfo.TryConsumeResourceFromInventory(2, index))
+                {
+                    flag = true;
+                    this.currentFuelInfo = ResourceInfo.GetResourceInfoFromID(index);
+                    this.fuelLeft = currentFuelInfo.fuelAmount;
+                    this.RefreshInventoryState();
+                    break;
+                }
+            }
+            this.hasFuel = flag;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void RefreshInventoryState(ref SmelterInstance me)
+    {
+        me.commonInfo.ShowOutputsInOutputInventory();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshInventoryState() => SmelterInstance.RefreshInventoryState(ref this);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref SmelterInstance me)
+    {
+        List<ResourceStack> onDeconstruct = new List<ResourceStack>(me.commonInfo.GetResourcesOnDeconstruct());
+        DebugExtension.DebugWireSphere(me.gridInfo.center, Color.green, 1f, 10f);
+        if (me.myDef.usesFuel && me.currentFuelInfo != null)
+            onDeconstruct.Add(new ResourceStack(me.currentFuelInfo.resourceType, me.currentFuelInfo.fuelAmount * me.fuelLeft));
+        return onDeconstruct;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetAllResourcesOnDeconstruct() => SmelterInstance.GetAllResourcesOnDeconstruct(ref this);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool AddResources(
+        ref SmelterInstance me,
+        int resId,
+        out int remainder,
+        int count = 1)
+    {
+        remainder = count;
+        if (!me.isCrafting)
+            me.targetRecipe = me.myDef.GetRecipe(resId);
+        return me.commonInfo.TryAddToInventory(0, resId, out remainder);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(int resId, out int remainder, int count) => SmelterInstance.AddResources(ref this, resId, out remainder, count);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool ValidateAddResources(
+        ref SmelterInstance me,
+        int resId,
+        int inventoryIndex,
+        out int slotNum,
+        AddResourceValidationType validationType)
+    {
+        slotNum = -1;
+        switch (inventoryIndex)
+        {
+            case 0:
+                if (me.myDef.usesFuel || !me.CanTakeResourceHelper(resId, out SchematicsRecipeData _))
+                    return false;
+                slotNum = 48;
+                return true;
+            case 1:
+                if (!me.myDef.usesFuel || !(ResourceInfo.GetResourceInfoFromID(resId) is FuelResourceInfo))
+                    return false;
+                slotNum = 48;
+                return true;
+            default:
+                return false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ValidateAddResources(
+        int resId,
+        int inventoryIndex,
+        out int slotNum,
+        AddResourceValidationType validationType)
+    {
+        return SmelterInstance.ValidateAddResources(ref this, resId, inventoryIndex, out slotNum, validationType);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanTakeResourceHelper2(int resId, out SchematicsRecipeData newTarget)
+    {
+        return this.CanTakeResourceHelper(resId, out newTarget);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanTakeResourceHelper(int resId, out SchematicsRecipeData newTarget)
+    {
+        newTarget = null;
+        if (!(ResourceInfo.GetResourceInfoFromID(resId) is ItemResourceInfo))
+            return false;
+        if (this.targetRecipe != null)
+        {
+            if (this.targetRecipe.inputs[0].resourceType == resId)
+                return true;
+        }
+        else
+        {
+            foreach (SchematicsRecipeData schematicsRecipeData in SchematicsHandler.Handler.unlockedFabricatorRecipes)
+            {
+                newTarget = schematicsRecipeData;
+                if ((int)schematicsRecipeData.inputs[0].resourceType == resId)
+                    return true;
+            }
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void IMachineInstance<SmelterInstance>.CopyFrom(in SmelterInstance src) => this.CopyFrom(in src);
+}

@@ -1,0 +1,981 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using static BaseResourceInfo;
+
+[Serializable]
+public struct Inventory {
+
+    public int numSlots;
+    public int numConsolidatedSlots;
+    public SlotSizeSettings slotSizeMode;
+    public int maxStackSize;
+    public int[] customSlotOverrides;
+    public ResourceStack[] myStacks;
+    public bool isPlayer;
+    [NonSerialized] public InventoryWrapper myWrapper;
+
+    public enum SlotSizeSettings {
+        Default,
+        FixedOverride,
+        PerSlotOverride,
+    }
+
+    public bool isEmpty
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)] get {
+            return myStacks == null || numSlots <= 0;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReadFromSave(in SaveState.InventorySaveInfo saveInfo) {
+        if (saveInfo.count <= 0) {
+            return;
+        }
+        numSlots = saveInfo.count;
+        numConsolidatedSlots = saveInfo.numConsolidatedSlots;
+        slotSizeMode = saveInfo.slotSizeMode;
+        if (saveInfo.customSlotOverrides != null) {
+            customSlotOverrides = new int[saveInfo.customSlotOverrides.Count];
+            for (int i = 0; i < saveInfo.customSlotOverrides.Count; i++) {
+                customSlotOverrides[i] = saveInfo.customSlotOverrides[i];
+            }
+        }
+        myStacks = new ResourceStack[numSlots];
+        maxStackSize = saveInfo.maxStackSize;
+        for (int i = 0; i < numSlots; i++) {
+            myStacks[i].count = saveInfo.itemCounts[i];
+            myStacks[i].resourceType = saveInfo.itemDatas[i];
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetCustomStackSizeForSlot(int slotNum, int newSlotSetSize) {
+        if (slotNum < 0 || slotNum >= numSlots || slotSizeMode != SlotSizeSettings.PerSlotOverride) {
+            return;
+        }
+        customSlotOverrides[slotNum] = newSlotSetSize;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReadFromSaveWithoutClear(in SaveState.InventorySaveInfo saveInfo) {
+        if (saveInfo.count <= 0) {
+            return;
+        }
+        int min = Mathf.Min(saveInfo.count, myStacks.Length);
+        for (int i = 0; i < min; i++) {
+            if (saveInfo.itemCounts[i] > myStacks[i].count) {
+                myStacks[i].count = saveInfo.itemCounts[i];
+                myStacks[i].resourceType = saveInfo.itemDatas[i];
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public SaveState.InventorySaveInfo WriteToSave() {
+        SaveState.InventorySaveInfo inventorySaveInfo = default;
+        inventorySaveInfo.count = numSlots;
+        inventorySaveInfo.numConsolidatedSlots = numConsolidatedSlots;
+        inventorySaveInfo.slotSizeMode = slotSizeMode;
+        inventorySaveInfo.maxStackSize = maxStackSize;
+        inventorySaveInfo.itemCounts = new int[numSlots];
+        inventorySaveInfo.itemDatas = new int[numSlots];
+        for (int i = 0; i < numSlots; i++) {
+            inventorySaveInfo.itemCounts[i] = myStacks[i].count;
+            inventorySaveInfo.itemDatas[i] = myStacks[i].resourceType;
+        }
+        if (customSlotOverrides != null)
+        {
+            inventorySaveInfo.customSlotOverrides = new List<int>();
+            for (int i = 0; i < customSlotOverrides.Length; i++)
+            {
+                inventorySaveInfo.customSlotOverrides.Add(customSlotOverrides[i]);
+            }
+        }
+        return inventorySaveInfo;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CopyFrom(ref Inventory inv) {
+        numSlots = inv.numSlots;
+        numConsolidatedSlots = inv.numConsolidatedSlots;
+        slotSizeMode = inv.slotSizeMode;
+        customSlotOverrides = inv.customSlotOverrides;
+        myStacks = inv.myStacks;
+        maxStackSize = inv.maxStackSize;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitData() {
+        numSlots = (numSlots <= 0) ? 4 : numSlots;
+        maxStackSize = (maxStackSize <= 0) ? 64 : maxStackSize;
+        myStacks = new ResourceStack[numSlots];
+        if (slotSizeMode == SlotSizeSettings.PerSlotOverride) { 
+            customSlotOverrides = new int[myStacks.Length];
+            for (int i = 0; i < customSlotOverrides.Length; i++) {
+                if (i < numSlots) {
+                    customSlotOverrides[i] = maxStackSize;
+                } else {
+                    customSlotOverrides[i] = 0;
+                }
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetFixedMaxStackSize(int newStackSize) {
+        if (slotSizeMode != SlotSizeSettings.FixedOverride) {
+            return;
+        }
+        maxStackSize = newStackSize;
+        for (int i = 0; i < myStacks.Length; i++) {
+            if (AllResources.instance.GetResource(myStacks[i].resourceType).isStackable) {
+                myStacks[i].count = Mathf.Min(myStacks[i].count, maxStackSize);
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateConsolidatedNumSlots() {
+        if (myStacks == null) return;
+
+        numConsolidatedSlots = myStacks.Length;
+        for (var i = myStacks.Length; i-- > 0; ) {//Loop backwards
+            if (myStacks[i].count < 1) {
+                numConsolidatedSlots = i;
+            } else { 
+                break;
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SortAndConsolidate() {
+        if (myStacks == null) return;
+
+        Array.Sort(myStacks);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int ConsolidateEmptySpace() {
+        if (myStacks == null) return 0;
+
+        // Sort the stack.
+        SortAndConsolidate();
+        UpdateConsolidatedNumSlots();
+
+        if (myWrapper != null) myWrapper.RefreshUI();
+        return numConsolidatedSlots;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResourcesToPreexistingSlots(int resId, out int remainingCount, int count = 1, bool autoEquip = true) {
+        if (myStacks == null) {
+            remainingCount = count;
+            return false;
+        }
+        if (AllResources.instance.IsUsingCustomResources) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+        bool addedResource = false;
+        for (int i = 0; i < numSlots; ++i) {
+            if (count > 0 && myStacks[i].resourceType == resId) {
+                AddResourcesToSlotHelper(resId, i, out count, ref addedResource, count);
+            }
+        }
+
+        remainingCount = count;
+
+        return addedResource;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResourcesWithGrouping(int resId, out int remainingCount, int count = 1, bool autoEquip = true, bool allowUnassigned = true) {
+        if (myStacks == null) {
+            remainingCount = count;
+            return false;
+        }
+        if (AllResources.instance.IsUsingCustomResources) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+        bool addedResource = false;
+        for (int i = 0; i < numSlots; ++i) {
+            if(count > 0 && myStacks[i].resourceType == resId) { 
+                AddResourcesToSlotHelper(resId, i, out count, ref addedResource, count);
+            }
+        }
+        for (int i = 0; i < numSlots; ++i) {
+            if (count > 0 && myStacks[i].IsEmpty) {
+                AddResourcesToSlotHelper(resId, i, out count, ref addedResource, count);
+            }
+        }
+
+        remainingCount = count;
+
+        return addedResource;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ExpandInventoryForPlayer() {
+        ResourceStack[] stacks = myStacks;
+
+        numSlots = Mathf.RoundToInt((float)numSlots * 1.3f);
+        while (numSlots % 4 != 0) {
+            numSlots--;
+        }
+        InitData();
+        Array.Copy(stacks, myStacks, stacks.Length);
+
+        PlayerMain.instance.myInventory.UpdateConsolidatedNumSlots();
+        PlayerMain.instance.myInventory.myWrapper.RefreshUI();
+	}
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void EnsureMinNumberOfSlotsForPlayer(int minNumberOfSlotsToShow) {
+        if (numConsolidatedSlots < minNumberOfSlotsToShow) {
+            var totalCounts = new Dictionary<int, int>();
+            if (myStacks != null) {
+                for (int i = 0; i < myStacks.Length; i++) {
+                    ResourceStack resourceStack = myStacks[i];
+                    if (resourceStack.resourceType > 0 && resourceStack.count > 0) {
+                        if (totalCounts.ContainsKey(resourceStack.resourceType)) {
+                            totalCounts[resourceStack.resourceType] += resourceStack.count;
+                        } else {
+                            totalCounts[resourceStack.resourceType] = resourceStack.count;
+                        }
+                    }
+                }
+            }
+            var resourceIds = totalCounts.Keys.ToList();
+            resourceIds.Sort((x, y) => totalCounts[y] - totalCounts[x]);
+            int remainder = minNumberOfSlotsToShow % 4;
+            if (remainder > 0) {
+                minNumberOfSlotsToShow += 4 - remainder;
+            }
+            numSlots = minNumberOfSlotsToShow;
+            InitData();
+            foreach (var resId in resourceIds) {
+                AddResources(resId, out _, totalCounts[resId]);
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(ResourceInfo info, int count = 1, bool autoEquip = true) {
+        if (myStacks == null) return false;
+
+        bool addedResource = AddResources(info.uniqueId, count);
+
+        return addedResource;
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(int resId, int count = 1, bool autoEquip = true) {
+        if (myStacks == null) return false;
+
+        bool addedResource = AddResources(resId, out int _, count);
+
+        return addedResource;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(int resId, out int remainingCount, int count = 1, bool autoEquip = true, bool allowUnassigned = true) {
+        if (myStacks == null) {
+            remainingCount = count;
+            return false;
+        }
+
+        bool addedResource = AddResourcesWithGrouping(resId, out remainingCount, count, autoEquip, allowUnassigned);
+
+        return addedResource;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResourcesToSlot(int resId, int index, out int remainingCount, int count, bool autoEquip = true) {
+        if (myStacks == null || index < 0 || index >= myStacks.Length) {
+            Debug.LogError("AddResourcesToSlot(" + resId + "," + index + "," + count + ") failed, vars are invalid");
+            remainingCount = count;
+            return false;
+        }
+
+        bool addedResource = false;
+        AddResourcesToSlotHelper(resId, index, out remainingCount, ref addedResource, count);
+
+        return addedResource;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void HandleAddResources(int resId) {
+        if (myWrapper != null) myWrapper.OnAddedResource(resId);
+        if (isPlayer) {
+            HUD.instance.UpdateInventoryBar();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddResourcesToSlotHelper(int resId, int index, out int remainingCount, ref bool addedResource, int count) {
+        int overflow = AddForInventory(count, resId, index); // try to add as many resources to the slot as possible
+
+        if (overflow < count) {// A resource was added to a stack in the inventory
+            addedResource = true;
+            remainingCount = overflow;
+            HandleAddResources(resId);
+            return;
+        }
+        remainingCount = overflow;
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int AddForInventory(int numResources, int resType, int index) {
+        if (resType == 0) { return numResources; }
+        if (AllResources.instance.IsUsingCustomResources) {
+            resType = AllResources.instance.RemapToDefault(resType);
+        }
+        if (index < 0) {
+            for (int i = 0; i < myStacks.Length; i++) {
+                if (GameController.IsReadOnly) break;
+                if (numResources > 0) {
+                    if (myStacks[i].resourceType == resType) {
+                        numResources = AddInternal(numResources, ref myStacks[i]); //try to add to a stack that already has the resource
+                    }
+                } else {
+                    break;
+                }
+            }
+            for (int i = 0; i < myStacks.Length; i++) {
+                if (GameController.IsReadOnly) break;
+                if (numResources > 0) {
+                    if (myStacks[i].IsEmpty) {
+                        myStacks[i].resourceType = resType;
+                        numResources = AddInternal(numResources, ref myStacks[i]); //now fill empty stacks
+                    }
+                } else {
+                    break;
+                }
+            }
+            return numResources;
+        } else {
+            if (!myStacks[index].IsEmpty && myStacks[index].resourceType != resType) {
+                return numResources;
+            }
+            myStacks[index].resourceType = resType;
+            return AddInternal(numResources, ref myStacks[index]);
+        }
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int AddInternal(int numResources, ref ResourceStack stack) {
+        int max = GameController.IsMultiplayer ? NetworkResourceData.GetNetworkMaxSlotCount() : 255;
+
+        int canAdd = max - stack.count;
+        int toAdd = Mathf.Min(numResources, canAdd);
+
+        stack.count += toAdd;
+        numResources -= toAdd;
+        return numResources;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceStack RemoveTopResourceStack(SlotTransferMode mode = SlotTransferMode.Single) {
+        for (int i = 0; i < numConsolidatedSlots; ++i) {
+            if (!myStacks[i].IsEmpty) {
+                // For extreme chests it might make more sense to take from the first slot with something available rather than the first remaining slot.
+                return RemoveResourcesFromSlot(i, mode);
+            }
+        }
+        return new ResourceStack();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool RemoveResourcesFromSlot(out ResourceStack stack, int index, out int remainder, int count, bool suppressErrors = false) {
+        stack = new ResourceStack { resourceType = 0, count = 0 };
+        if (myStacks == null) {
+            remainder = count;
+            return false;
+        }
+        if (index < 0 || index >= myStacks.Length || count < 1) {
+            if(!suppressErrors)
+                Debug.LogWarning($"RemoveResourcesFromSlot({index},{count}) failed, invalid inventory slot provided.");
+            remainder = count;
+            return false;
+        }
+
+        var countTaken = RemoveResourcesFromSlotHelper(index, count, out int type);
+
+        if (countTaken > 0) {
+            remainder = count - countTaken;
+            stack = new ResourceStack(type, countTaken);
+            
+            if (myWrapper != null) myWrapper.OnRemovedResource(type);
+            return true;
+        } else {
+            remainder = count;
+            return false;
+        }
+
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int RemoveResourcesFromSlot(int index, out int remainder, int count, bool suppressErrors = false) {
+        var countTaken = RemoveResourcesFromSlotHelper(index, count, out int type);
+
+        if (countTaken > 0) {
+            remainder = count - countTaken;
+            
+            if (myWrapper != null) myWrapper.OnRemovedResource(type);
+            return countTaken;
+        } else {
+            remainder = count;
+            return 0;
+        }
+    }
+
+    // returns {prev Type, countTaken}
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceStack RemoveResourcesFromSlot(int index, SlotTransferMode mode = SlotTransferMode.Single) {
+        if (myStacks == null) {
+            return new ResourceStack();
+        }
+        if (index < 0 || index >= myStacks.Length) {
+            Debug.LogError("RemoveResourcesFromSlot("+index+","+mode+") failed, invalid inventory slot provided.");
+            return new ResourceStack();
+        }
+
+        var prevType = myStacks[index].resourceType;
+        var toRemove = mode == SlotTransferMode.Single ? 1 : (mode == SlotTransferMode.All ? myStacks[index].count : (int)Mathf.Ceil((float)myStacks[index].count / (float)2));
+        var countTaken = RemoveResourcesFromSlotHelper(index, toRemove, out _);
+
+        if (countTaken > 0) {
+            if (myWrapper != null) myWrapper.OnRemovedResource(prevType);
+            return new ResourceStack(prevType, countTaken);
+        } else {
+            return new ResourceStack();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceStack RemoveResourcesFromSlot(int index, int count) {
+        RemoveResourcesFromSlot(out var stack, index, out _, count);
+        return stack;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int RemoveResourcesFromSlotHelper(int index, int count, out int typeTaken) {
+        int countTaken = Mathf.Min(count, myStacks[index].count);
+        typeTaken = myStacks[index].resourceType;
+
+        if (countTaken == myStacks[index].count) {
+            myStacks[index] = new ResourceStack(); // empty out the slot
+        } else {
+            myStacks[index].count -= countTaken; // takes as many resources as it can.
+        }
+        return countTaken;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int RemoveForInventory(int numResources, int index) {
+        if (index < 0) {
+            for (int i = 0; i < myStacks.Length; i++) {
+                if (numResources > 0) {
+                    if (myStacks[i].count <= numResources) {
+                        numResources -= myStacks[i].count;
+                        myStacks[i] = new ResourceStack(0, 0);
+                    } else {
+                        myStacks[i].count -= numResources;
+                        numResources = 0;
+                    }
+                } else {
+                    break;
+                }
+            }
+            return numResources;
+        } else {
+            int countTaken = Mathf.Min(numResources, myStacks[index].count);
+
+            if (countTaken == myStacks[index].count) {
+                myStacks[index] = new ResourceStack(); // empty out the slot
+            } else {
+                myStacks[index].count -= countTaken; // takes as many resources as it can.
+            }
+
+            return numResources - countTaken;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int TryRemoveResources(int id, int count) {
+        if (myStacks == null) return 0;
+
+        if (AllResources.instance.IsUsingCustomResources) {
+            id = AllResources.instance.RemapToDefault(id);
+        }
+
+        int totalCountRemoved = 0;
+
+        for (int i = numSlots; i-- > 0;) {
+            if(count > 0 && myStacks[i].resourceType == id) {
+                int countRemoved = RemoveResourcesFromSlotHelper(i, count, out int type);
+                totalCountRemoved += countRemoved;
+                if (countRemoved != 0)
+                {
+                    if (myWrapper != null) myWrapper.OnRemovedResource(id);
+                }
+                count -= countRemoved;
+            }
+        }
+
+        return totalCountRemoved;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void HandleRemoveResource(int resId) {
+        if (myWrapper != null) myWrapper.OnRemovedResource(resId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TakeAvailableRes(out ResourceStack stack, int filterType = -1, int maxCount = 1) {
+        stack = default;
+        if (numSlots <= 0) 
+            return false;
+        if (filterType > -1) {
+            bool containsResType = false;
+            foreach (var slot in myStacks) {
+                if (slot.resourceType == filterType) {
+                    containsResType = true;
+                    break;
+                }
+            }
+            if (!containsResType) {
+                return false;
+            }
+        }
+        int typeTaken = filterType;
+        int numTaken = 0;
+        while (numTaken < maxCount) {
+            if (!RemoveResourcesFromSlot(out var tempStack, 
+                typeTaken > -1 ? GetFirstSlotWithResource(typeTaken, out _) : GetFirstNonEmptySlot(), out _, maxCount - numTaken, true)) {
+                break;
+            }
+            typeTaken = tempStack.resourceType;
+            numTaken += tempStack.count;
+        }
+        if (numTaken > 0) {
+            stack = new ResourceStack(typeTaken, numTaken);
+        }
+        return numTaken > 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool VerifyContentsOfSlot(int index, int resID, int count, out int prevResID) {
+        int tmp = myStacks[index].resourceType;
+        prevResID = tmp;
+        return tmp == resID && count >= myStacks[index].count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkTypeChange(int index, int newType) {
+        MarkResourceStackSlotTypeAsChanged(index, myStacks[index].resourceType, newType);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkResourceStackSlotTypeAsChanged(int index, int prevType, int newType) {
+        // Do nothing for now, this is preparing us for multiplayer.
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsFull() {
+        if (GameController.isCompetitiveMultiplayer) {
+            // In competitive multiplayer, keep the player logic simple for the duration of the game.
+            return numSlots > 0 && myStacks[numSlots - 1].count > 0;
+        } else {
+            // Calculate the number of free inventory slots:
+            int count = 0;
+            if (myStacks != null) {
+                for (int i = 0; i < myStacks.Length; i++) {
+                    if (myStacks[i].count <= 0 || myStacks[i].resourceType == 0) {
+                        count++;
+                    }
+                }
+            }
+            return count == 0;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanAddResources(int resId) {
+        return CanAddResources(resId, 1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanAddRecipeOutput(SchematicsRecipeData recipe) {
+        var deltas = new List<NetworkInventorySlot>();
+        foreach (var outputData in recipe.outputItems) {
+            if (!CanAddResources(outputData.item.uniqueId, outputData.count, deltas))
+                return false;
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanAddResources(int resId, int count, List<NetworkInventorySlot> deltas = null) {
+        if (myStacks == null) return false;
+
+        if (resId == 0) return true;
+
+        if (AllResources.instance.IsUsingCustomResources) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+
+        int countLeftToPlace = count;
+
+        // Iterate over all non-empty slots of the right type, don't stop to see if any prefer to hold less.
+        bool hasEmptySlot = false;
+        for (int i = 0; i < numSlots; i++) { 
+            bool couldPlace = false;
+            // If this is an empty slot, then we can put it in here
+            if (myStacks[i].IsEmpty) {
+                int canAdd = Mathf.Min(countLeftToPlace, maxStackSize);
+                
+                // Found a slot that could house the resource, note it.
+                hasEmptySlot = true;
+                countLeftToPlace -= canAdd;
+                couldPlace = true;
+            } else if (myStacks[i].resourceType == resId) {
+                int overflow = Mathf.Max(myStacks[i].count + countLeftToPlace - maxStackSize, 0);
+                countLeftToPlace = overflow;
+                couldPlace = true;
+            }
+
+            if (deltas != null && couldPlace) {
+                var delta = deltas.Find((d) => d.index == i);
+                if (delta == null) {
+                    deltas.Add(new NetworkInventorySlot(i, true, true));
+                } else {
+                    delta.Apply(i, true, true);
+                }
+            }
+
+            // If it's all placed, stop and just say that that was possible, we're done.
+            if (countLeftToPlace <= 0) {
+                return true;
+            }
+        }
+
+        return hasEmptySlot;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsEmpty() {
+        if (isEmpty) return false; // Has no registered contents.
+
+        foreach(var r in myStacks) {
+            if (!r.IsEmpty) {
+                return false; // Found a non-empty resource.
+            }
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasEmptySlot() {
+        if (isEmpty) return true; // There are no slots that could even be assigned.
+
+        foreach (var r in myStacks) {
+            if (r.IsEmpty) {
+                return true; // Found an empty resource.
+            }
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetNumberOfEmptySlots() {
+        if (isEmpty) return 0; // There are no slots that could even be assigned.
+
+        int num = 0;
+        foreach (var r in myStacks) {
+            if (r.IsEmpty) {
+                num++; // Found an empty resource.
+            }
+        }
+        return num;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasAnyOfResource(int resId) {
+        if (isEmpty) return false;
+        if (resId == 0) return true;
+
+        if (AllResources.instance.IsUsingCustomResources) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+
+        foreach (var r in myStacks) {
+            if (r.resourceType == resId) {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetFirstSlotWithResource(int resId, out int count) {
+        count = 0;
+        if (isEmpty) return -1;
+        if (resId == 0) return -1;
+
+        if (AllResources.instance.IsUsingCustomResources) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+
+        int idx = 0;
+
+        foreach (var r in myStacks) {
+            if (r.resourceType == resId) {
+                count = r.count;
+                return idx;
+            }
+            idx++;
+        }
+
+        return -1;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasAnyOfResource(ResourceInfo res) {
+        return HasAnyOfResource(res.uniqueId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetResourceCount(ResourceInfo info, bool useRemappedInfo = false) {
+        return GetResourceCount(info.uniqueId, useRemappedInfo);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetResourceCount(int resId, bool useRemappedInfo = false) {
+        if (isEmpty) return 0;
+        if (resId == 0) return int.MaxValue;
+
+        if (AllResources.instance.IsUsingCustomResources && !useRemappedInfo) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+
+        int count = 0;
+        foreach (var r in myStacks) {
+            if (r.resourceType == resId) {
+                count += r.count;
+            }
+        }
+        return count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasResources(ResourceInfo info, int count) {
+        return HasResources(info.uniqueId, count);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasResources(int resId, int count, List<NetworkInventorySlot> deltas = null) {
+        if (isEmpty) return false;
+
+        if (resId == 0) return true;
+
+        if (AllResources.instance.IsUsingCustomResources) {
+            resId = AllResources.instance.RemapToDefault(resId);
+        }
+
+        int countLeftToRemove = count;
+
+        for (int i = 0; i < numSlots; i++) {
+            bool couldRemove = false;
+            if (myStacks[i].resourceType == resId) {
+                int overflow = Mathf.Max(countLeftToRemove - myStacks[i].count, 0);
+                countLeftToRemove = overflow;
+                couldRemove = true;
+            }
+
+            if (deltas != null && couldRemove) {
+                var delta = deltas.Find((d) => d.index == i);
+                if (delta == null) {
+                    deltas.Add(new NetworkInventorySlot(i, true, false));
+                } else {
+                    delta.Apply(i, true, false);
+                }
+            }
+
+            if (countLeftToRemove <= 0)
+                return true;
+        }
+
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetResourceStacks(int resUniqueId) {
+        var ret = new List<ResourceStack>();
+
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                var s = myStacks[i];
+                if (s.resourceType == resUniqueId && s.count > 0) {
+                    ret.Add(s);
+                }
+            }
+        }
+
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<int> GetAllResourceTypeIds() {
+        var ids = new HashSet<int>();
+
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                var s = myStacks[i];
+                if (s.resourceType > 0 && s.count > 0) {
+                    ids.Add(s.resourceType);
+                }
+            }
+        }
+
+        return ids.ToList();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceInfo> GetAllResourceTypes() {
+        var ids = GetAllResourceTypeIds();
+
+        var ret = new List<ResourceInfo>();
+
+        foreach (var id in ids) {
+            ret.Add(AllResources.instance.GetResource(id));
+        }
+
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceStack GetFirstResource() {
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                var s = myStacks[i];
+                if (s.resourceType > 0 && s.count > 0) {
+                    return s;
+                }
+            }
+        }
+
+        return new ResourceStack(0, 0);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetFirstResourceType() {
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                var s = myStacks[i];
+                if (s.resourceType > 0 && s.count > 0) {
+                    return s.resourceType;
+                }
+            }
+        }
+
+        return 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetFirstNonEmptySlot() { 
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                var s = myStacks[i];
+                if (s.resourceType > 0 && s.count > 0) {
+                    return i;
+                }
+            }
+        }
+
+        return 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetTopResources(int amount = 3) {
+        var slots = new List<ResourceStack>();
+        int numToSkip = Mathf.Max((numSlots - GetNumberOfEmptySlots() - amount), 0);
+
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                var s = myStacks[i];
+                if (s.resourceType > 0 && s.count > 0) {
+                    if(numToSkip > 0) {
+                        numToSkip--;
+                        continue;
+                    }
+                    slots.Add(s);
+                    if (slots.Count > amount) {
+                        break;
+                    }
+                }
+            }
+        }
+
+        return slots;
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetTotalResourceCount() {
+        int total = 0;
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                total += myStacks[i].count;
+            }
+        }
+        return total;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int TransferResourcesWithPlayer(IMachineInstanceRef machine, bool fromPlayer, int machineInventoryIndex, int sourceSlotNum, SlotTransferMode mode, in ResourceStack stack, int optionalDestinationSlotNum = -1) {
+        // Move a large amount of resources between a chest and player inventory
+        if (stack.resourceType == 0) { return 0; }
+        int totalAdded = 0;
+        int totalTransferCount = (mode == SlotTransferMode.Single) ? 1 : ((mode == SlotTransferMode.All) ? stack.count : (int) ((double) stack.count / 2.0 + 0.99));
+        int unaddedCount = totalTransferCount;
+        while (unaddedCount > 0) {
+            if (fromPlayer) {
+                if (!PlayerMain.instance.myInventory.RemoveResourcesFromSlot(out ResourceStack resourceStack, sourceSlotNum, out var remainder, unaddedCount)) {
+                    return totalAdded;
+                }
+                unaddedCount = remainder;
+                if (!machine.myCachedInventoryDataRef.AddResourcesToSlot(resourceStack.resourceType, machineInventoryIndex, sourceSlotNum, optionalDestinationSlotNum, out remainder, resourceStack.count)) {
+                    ResourceStack stack2 = new ResourceStack(resourceStack.resourceType, remainder);
+                    InventoryUIController.RefreshPlayerInventoryUI();
+                    ItemSpawnController.DropResourceStackOnTheGround(stack2, false);
+                    return totalAdded;
+                }
+                totalAdded += resourceStack.count;
+            } else {
+                if (!machine.myCachedInventoryDataRef.RemoveResourcesFromSlot(out ResourceStack resourceStack2, machineInventoryIndex, sourceSlotNum, out var remainder2, unaddedCount)) {
+                    return totalAdded;
+                }
+                unaddedCount = remainder2;
+                if (!PlayerMain.instance.myInventory.AddResourcesToSlot(resourceStack2.resourceType, PlayerMain.mainInvFirstSlot + sourceSlotNum, out remainder2, resourceStack2.count)) {
+                    ResourceStack stack3 = new ResourceStack(resourceStack2.resourceType, remainder2);
+                    machine.DropResourceStackFromMachine(stack3, sourceSlotNum, machineInventoryIndex);
+                    return totalAdded;
+                }
+                totalAdded += resourceStack2.count;
+            }
+        }
+        return totalAdded;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnClickPlayerInventory(int slotNum, SlotTransferMode mode) {
+        InventoryUIController.OnClick(slotNum, mode);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnClickMachineInventory(GenericMachineInstanceRef machineRef, int inventoryIndex, int slotNum, SlotTransferMode mode) {
+        InventoryUIController.OnClick(machineRef, inventoryIndex, slotNum, mode);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class KeyItemData : UniqueIdScriptableObject {
+    public string displayName; //title of the card
+    public Sprite icon;
+
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using System;
+
+public class ChestDefinition : MachineDefinition<ChestInstance, ChestDefinition>
+{
+    public override MachineTypeEnum GetInstanceType()
+    {
+        return OwnType;
+    }
+
+    public override void InitInstance(ref ChestInstance newInstance)
+    {
+        newInstance._myDef = this;
+    }
+}
+
+[System.Serializable]
+public struct ChestInstance : IMachineInstance<ChestInstance, ChestDefinition>
+{
+    public GridInfo gridInfo;
+    public PowerInfo powerInfo;
+    public CommonMachineInfo commonInfo;
+
+    public ChestDefinition _myDef;
+    public FunctionContainerForMachineInstance<ChestInstance> _funcStruct;
+
+    public ChestDefinition myDef
+    {
+        get { return _myDef; }
+        set { _myDef = value; }
+    }
+
+    public FunctionContainerForMachineInstance<ChestInstance> funcStruct
+    {
+        get { return null; }
+    }
+
+    public ref CommonMachineInfo GetCommonInfoRef(ref ChestInstance inst) => ref inst.commonInfo;
+    public ref GridInfo GetGridInfoRef(ref ChestInstance inst) => ref inst.gridInfo;
+    public ref PowerInfo GetPowerInfoRef(ref ChestInstance inst) => ref inst.powerInfo;
+    public GridInfo GetMyGridInfo() => gridInfo;
+    public void SetMyGridInfo(GridInfo newGridInfo) => gridInfo = newGridInfo;
+    public int numInventories => 1;
+    public float curEfficiency => 1;
+
+    public void SetGameObjReference(GameObject obj)
+    {
+        commonInfo.myGameObject = obj;
+        commonInfo.myTransform = obj.transform;
+    }
+
+    public void SimUpdate(float dt)
+    {
+
+    }
+
+    #region Cloning
+
+    public void CopyFrom(in ChestInstance src)
+    {
+        commonInfo = src.commonInfo;
+        gridInfo = src.gridInfo;
+        powerInfo = src.powerInfo;
+
+        myDef = src.myDef;
+    }
+
+    void IMachineInstance<ChestInstance>.CopyFrom(in ChestInstance src) => CopyFrom(src);
+
+    #endregion    
+}

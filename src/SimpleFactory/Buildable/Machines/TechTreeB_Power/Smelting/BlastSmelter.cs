@@ -1,0 +1,726 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+
+public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, BlastSmelterDefinition>
+{
+	public float craftingEfficiency;
+	public float cooldown;
+	public float chunkMaximum;
+	public int fuelStackLimit;
+
+	public const int blastParticles = 0;
+	public const int idleParticles = 1;
+	public const int blastAudio = 1;
+
+
+	public override bool ShouldTieIdleAudioWithIsOnState()
+	{
+		return true;
+	}
+
+	public override FunctionContainerForMachineInstance<BlastSmelterInstance> CreateResourceContainerImplementation() => null;
+
+	public override MachineTypeEnum GetInstanceType()
+	{
+		return OwnType;
+	}
+	public override void InitInstance(ref BlastSmelterInstance newInstance)
+	{
+		newInstance._myDef = this;
+	}
+	public override void CacheUpdateDelegates()
+	{
+	}
+
+	public override void InitStreamingDataFunctions(ref StreamedMachineData<BlastSmelterInstance, BlastSmelterDefinition> streamedData, ref BlastSmelterInstance inst)
+	{
+		streamedData.updateVisuals = UpdateStreamedVisuals;
+	}
+
+    public static void UpdateStreamedVisuals(ref BlastSmelterInstance inst, ref StreamedMachineData<BlastSmelterInstance, BlastSmelterDefinition> streamedData, float dt)
+    {
+        ref BlastSmelterVisStateData state = ref streamedData.TryGetState<BlastSmelterVisStateData>();
+
+        UpdateAnims(ref streamedData, ref inst, ref state);
+
+        streamedData.TryWriteState(in state);
+
+        return;
+    }
+
+    public static void UpdateAnims(ref StreamedMachineData<BlastSmelterInstance, BlastSmelterDefinition> streamedData, ref BlastSmelterInstance inst, ref BlastSmelterVisStateData state, float dt = 0)
+    {
+        var streamedParticleList = streamedData.optionalStreamedParticles;
+        if (streamedParticleList != null && streamedParticleList.Length > 0)
+        {
+			var blastSmelterParticles = streamedParticleList[blastParticles];
+
+            if (blastSmelterParticles.shouldClose && blastSmelterParticles.isInitialized && streamedData.IsTouchingOutput())
+				streamedParticleList[blastParticles].Close();
+			else if (!blastSmelterParticles.shouldClose && !blastSmelterParticles.isInitialized)
+				streamedParticleList[blastParticles].Init();
+
+			var idleBlastSmelterParticles = streamedParticleList[idleParticles];
+
+            if (idleBlastSmelterParticles.shouldClose && idleBlastSmelterParticles.isInitialized && streamedData.IsOn())
+				streamedParticleList[idleParticles].Close();
+			else if (!idleBlastSmelterParticles.shouldClose && !idleBlastSmelterParticles.isInitialized)
+				streamedParticleList[idleParticles].Init();
+
+		}
+
+        return;
+    }
+
+	public override void SaveStateData(ref BlastSmelterInstance inst, ref SaveState.BuildableSaveData saveData)
+	{
+		ExtraBlastSmelterSaveData newExtraData = new ExtraBlastSmelterSaveData();
+
+		newExtraData.targetRecipeId = inst.targetRecipe == null ? -1 : inst.targetRecipe.id;
+		newExtraData.fuelType = inst.currentFuelInfo == null ? -1 : inst.currentFuelInfo.resourceId;
+		newExtraData.cooldown = inst.cooldown;
+		newExtraData.isCrafting = inst.craftingEnabled;
+
+		saveData.BuildableState = newExtraData;
+	}
+
+	public override void LoadStateData(ref BlastSmelterInstance inst, in SaveState.BuildableSaveData saveData)
+	{
+		ExtraBlastSmelterSaveData newExtraData = saveData.BuildableState as ExtraBlastSmelterSaveData;
+
+		inst.targetRecipe = GameData.instance.AllRecipes.TryGetValue(newExtraData.targetRecipeId, out var targetRecipe) ? targetRecipe : null;
+		inst.currentFuelInfo = GameData.instance.resourceDict.TryGetValue(newExtraData.fuelType, out var fuelType) ? fuelType : null;
+
+		inst.cooldown = newExtraData.cooldown;
+		inst.craftingEnabled = newExtraData.isCrafting;
+		inst.RefreshHasFuel();
+
+		//If the cached position is the end of the line or higher, there was an inventory change before our cache was ever generated, so try writing to inventory at this chance
+		if (inst.myDef && inst.myDef.myInventories[(int)InventoryDef.AccessType.Output].numSlots > 0
+			&& SnaplessManagedSortedVectorShim.instance.stableIndexCache[inst.GetCommonInfoRef(ref inst).stableVectorIndex] >= inst.myDef.myInventories[(int)InventoryDef.AccessType.Output].numSlots - 1)
+			inst.RefreshInventoryState();
+
+		inst.RefreshHasFuel();
+	}
+
+	[Serializable]
+	public struct BlastSmelterVisStateData
+	{
+		public float animTime;
+		public int lastFrame;
+	}
+
+	[Serializable]
+	public class ExtraBlastSmelterSaveData
+	{
+		public int targetRecipeId;
+		public int fuelType;
+		public float cooldown;
+		public bool isCrafting;
+	}
+}
+
+[System.Serializable]
+public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, BlastSmelterDefinition>
+{
+
+	public const int BASE_ITERATIONS_COUNT = 2;
+
+	public GridInfo gridInfo;
+	public PowerInfo powerInfo;
+	public CommonMachineInfo commonInfo;
+
+	public BlastSmelterDefinition _myDef;
+	public BlastSmelterDefinition myDef
+	{
+		get { return _myDef; }
+		set { _myDef = value; }
+	}
+
+	public SchematicsRecipeData targetRecipe;
+	public ResourceInfo currentFuelInfo;
+	public float cooldown;
+	public bool hasFuel;
+
+	public static float smelterSpeedMultiplier = 1;
+
+	public bool queuedBlastAnim;
+	public int lastFuel;
+	public int lastOutputResource;
+	public int lastOutputAmount;
+
+	public FunctionContainerForMachineInstance<BlastSmelterInstance> funcStruct => null;
+
+	public ref CommonMachineInfo GetCommonInfoRef(ref BlastSmelterInstance inst) => ref inst.commonInfo;
+	public ref GridInfo GetGridInfoRef(ref BlastSmelterInstance inst) => ref inst.gridInfo;
+	public ref PowerInfo GetPowerInfoRef(ref BlastSmelterInstance inst) => ref inst.powerInfo;
+
+	public GridInfo GetMyGridInfo() => gridInfo;
+	public void SetMyGridInfo(GridInfo newGridInfo) => gridInfo = newGridInfo;
+	public int numInventories => 3;
+	public float curEfficiency => 1;
+
+
+	public void SetGameObjReference(GameObject obj)
+	{
+		commonInfo.myGameObject = obj;
+		commonInfo.myTransform = obj.transform;
+	}
+
+
+	#region Cloning
+
+	public void CopyFrom(in BlastSmelterInstance src)
+	{
+		commonInfo = src.commonInfo;
+		gridInfo = src.gridInfo;
+		powerInfo = src.powerInfo;
+
+		myDef = src.myDef;
+		targetRecipe = src.targetRecipe;
+		currentFuelInfo = src.currentFuelInfo;
+		cooldown = src.cooldown;
+		hasFuel = src.hasFuel;
+		queuedBlastAnim = src.queuedBlastAnim;
+	}
+
+	void IMachineInstance<BlastSmelterInstance>.CopyFrom(in BlastSmelterInstance src) => CopyFrom(src);
+
+	#endregion
+
+	public ref Inventory GetOutputInventory()
+	{
+		return ref myDef.myInventories[(int)InventoryDef.AccessType.Output].SafeGetSubInventory(this, myDef);
+	}
+
+	public ref Inventory GetInputInventory()
+	{
+		return ref myDef.myInventories[(int)InventoryDef.AccessType.Input].SafeGetSubInventory(this, myDef);
+	}
+
+	public ref Inventory GetFuelInventory()
+	{
+		return ref myDef.myInventories[(int)InventoryDef.AccessType.Direct].SafeGetSubInventory(this, myDef);
+	}
+
+	public void SimUpdate(float dt)
+	{
+		if (cooldown > 0)
+		{
+			cooldown -= dt * smelterSpeedMultiplier;
+			return;
+		}
+		UpdateCrafting(dt);
+	}
+
+    #region Smelting
+
+    public void UpdateCrafting(float dt)
+	{
+		if (targetRecipe == null)
+			return;
+
+		if (!hasFuel)
+			return;
+
+		if (!this.HasPower(ref powerInfo))
+			return;
+
+		if (!HasResourcesToCraft())
+			return;
+
+		TakeResourcesToCraft();
+		//We've just taken input so its about time to try and refill the fuel
+		ConsumeFuel();
+
+		GetOutputInventory()?.QuickAdd(targetRecipe.resultingItem, targetRecipe.amountObtained);
+		cooldown = myDef.cooldown;
+
+	}
+
+	public bool HasResourcesToCraft()
+	{
+		Inventory inven = myDef.myInventories[(int)InventoryDef.AccessType.Input].SafeGetSubInventory(this, myDef);
+
+		if (inven == null)
+			return false;
+
+		for (int i = 0; i < targetRecipe.ingredients.Count; ++i)
+		{
+			if (!inven.QuickContains(targetRecipe.ingredients[i].res, targetRecipe.ingredients[i].amount))
+				return false;
+		}
+		return true;
+	}
+
+	public void TakeResourcesToCraft(bool takeAll = false)
+	{
+		Inventory inven = myDef.myInventories[(int)InventoryDef.AccessType.Input].SafeGetSubInventory(this, myDef);
+
+		if (inven == null)
+			return;
+
+		for (int i = 0; i < targetRecipe.ingredients.Count; ++i)
+		{
+			if (!inven.QuickContains(targetRecipe.ingredients[i].res, targetRecipe.ingredients[i].amount))
+				return;
+		}
+
+		for (int i = 0; i < targetRecipe.ingredients.Count; ++i)
+		{
+			var costOfRecipe = targetRecipe.ingredients[i];
+			if (takeAll)
+			{
+				inven.QuickContains(costOfRecipe.res, out var containsAmount);
+				if (containsAmount < costOfRecipe.amount)
+					continue;
+
+				costOfRecipe.amount = containsAmount;
+			}
+
+			inven.QuickTake(costOfRecipe.res, costOfRecipe.amount);
+		}
+	}
+	#endregion
+
+	#region Fueling
+	public bool ConsumeFuel()
+	{
+		Inventory inven = GetFuelInventory();
+
+		if (inven == null)
+			return false;
+
+		int resId;
+		if (currentFuelInfo != null)
+		{
+			resId = currentFuelInfo.resourceId;
+
+			if (inven.QuickTake(resId, 1))
+			{
+				if (inven.QuickCount(resId) == 0)
+					currentFuelInfo = null;
+
+				RefreshHasFuel();
+				return true;
+			}
+		}
+
+		resId = GameData.instance.fuelResources[0].resourceId;
+		currentFuelInfo = GameData.instance.resourceDict[resId];
+		if(inven.QuickTake(resId, 1))
+			return true;
+
+		//Check coal as secondary fallback since fuel resources are sorted my mj per resource, if there's more than 1 coal in fuel resources the smelter might start favoring non-coal resources
+		int coalRes = GameData.instance.resourceDict[16].resourceId;
+		currentFuelInfo = GameData.instance.resourceDict[coalRes];
+		if (inven.QuickTake(coalRes, 1))
+			return true;
+
+		for(int i = 0; i < GameData.instance.fuelResources.Length; ++i)
+		{
+			resId = GameData.instance.fuelResources[i].resourceId;
+			currentFuelInfo = GameData.instance.resourceDict[resId];
+			if(inven.QuickTake(resId, 1))
+				return true;
+		}
+
+		RefreshHasFuel();
+		return false;
+	}
+
+	public void RefreshHasFuel()
+    {
+		if (currentFuelInfo == null)
+		{
+			hasFuel = false;
+			return;
+		}
+
+		Inventory inv = GetFuelInventory();
+
+		if (inv == null)
+		{
+			hasFuel = false;
+			return;
+		}
+        int amt = inv.QuickCount(currentFuelInfo.resourceId);
+		hasFuel = amt > 0;
+	}
+
+    #endregion
+
+    #region PlayerAccess
+
+    public static void RefreshInventoryState(ref BlastSmelterInstance me)
+	{
+		if (!me.myDef)
+			return;
+
+		if(me.targetRecipe != null)
+        {
+			return;
+        }
+
+		ref Inventory output = ref me.myDef.myInventories[(int)InventoryDef.AccessType.Output].SafeGetSubInventory(me, me.myDef);
+		if (output == null)
+			return;
+
+		if (output.entries.Length == 0)
+			return;
+
+		SnaplessManagedSortedVectorShim.instance.GetPositionFromStable(me.commonInfo.stableVectorIndex, out var raycastPos, out _);
+		var inputInfo = output.entries[0];
+		var resource = GameData.instance.resourceDict[inputInfo.resId];
+
+		var recipe = resource.GetFirstRecipe();
+
+		if (recipe == null)
+			return;
+
+		me.targetRecipe = recipe;
+
+		for (int i = 0; i < VecDir.dirList.Length; ++i)
+        {
+			SnaplessManagedSortedVectorShim.WatchState state = default;
+			SnaplessManagedSortedVectorShim.instance.Watch(raycastPos + VecDir.dirList[i], ref state);
+            foreach (var connection in state.problems)
+            {
+				if (connection.targetState == BeltState.End)
+					continue;
+				SnaplessManagedSortedVectorShim.WatchState other = default;
+				SnaplessManagedSortedVectorShim.instance.Watch(connection.targetPos, ref other);
+				SnaplessManagedSortedVectorShim.instance.SetPossibleDir(connection.targetPos, (byte)(other.possiblePossibleDirection - 1));
+			}
+        }
+
+		me.RefreshHasFuel();
+	}
+
+	public void RefreshInventoryState()
+	{
+		RefreshInventoryState(ref this);
+	}
+
+	public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref BlastSmelterInstance me)
+	{
+		List<ResourceStack> outputList = new List<ResourceStack>();
+
+		for (int aIndex = 0; aIndex < (int)InventoryDef.AccessType.AccessTypeCount; ++aIndex)
+		{
+			//Skip rejects because it should be treated as an overflow slot that doesn't matter
+			if (aIndex == (int)InventoryDef.AccessType.Rejects)
+				continue;
+
+			ref var inventory = ref me.myDef.myInventories[aIndex].SafeGetSubInventory(me, me.myDef);
+			if (inventory == null)
+				continue;
+
+			for (int invIndex = 0; invIndex < inventory.entries.Length; ++invIndex)
+			{
+				var entry = inventory.entries[invIndex];
+
+				if (entry.resId == -1 || entry.resAmount <= 0)
+					continue;
+
+				var newStack = new ResourceStack();
+				newStack.resourceType = (ResourceEnum)entry.resId;
+				newStack.numResource = entry.resAmount;
+
+				outputList.Add(newStack);
+			}
+		}
+
+		if (me.currentFuelInfo != null)
+		{
+			var fuelResource = new ResourceStack();
+			fuelResource.resourceType = (ResourceEnum)me.currentFuelInfo.resourceId;
+			fuelResource.numResource = 1;
+
+			outputList.Add(fuelResource);
+		}
+
+		return outputList;
+	}
+
+	public List<ResourceStack> GetAllResourcesOnDeconstruct()
+	{
+		return GetAllResourcesOnDeconstruct(ref this);
+	}
+
+	const int inputIndx = (int)InventoryDef.AccessType.Input;
+
+	public static bool AddResources(ref BlastSmelterInstance me, int resId, out int remainder, int count = 1)
+	{
+		remainder = count;
+
+		if (me.targetRecipe == null)
+        {
+			if (!me.CanTakeResourceHelper(resId, out var recipe))
+				return false;
+
+            if (count > 1)
+            {
+				if (recipe.ingredients.Count != 1)
+					return false;
+
+				remainder = 0;
+			}
+            else
+            {
+				if (recipe.ingredients.Count < 1)
+					return false;
+
+                if(me.AddResources(recipe.ingredients[0].res, out remainder, recipe.ingredients[0].amount))
+                {
+					return true;
+                }
+				return false;
+			}
+		}
+
+		if (!ValidateAddResources(ref me, resId, inputIndx, out var slotNum, AddResourceValidationType.All))
+			return false;
+
+		ref Inventory input = ref me.myDef.myInventories[inputIndx].SafeGetSubInventory(me, me.myDef);
+
+		if (input.AvailableSpaceForAdd(resId, slotNum) >= me.targetRecipe.ingredients[slotNum].amount)
+		{
+			input[slotNum] = (resId, me.targetRecipe.ingredients[slotNum].amount);
+			remainder = 0;
+			return true;
+		}
+		else if (input.ContainsWithSlotValidation(resId, slotNum))
+        {
+			int amtExtra = me.targetRecipe.ingredients[slotNum].amount - input[slotNum].resAmount;
+
+			if (count >= amtExtra)
+			{
+				input[slotNum] = (resId, me.targetRecipe.ingredients[slotNum].amount);
+				remainder = 0;
+			}
+			else
+			{
+				input.QuickAdd(resId, count, out remainder);
+			}
+			return true;
+		}
+
+		return false;
+	}
+
+	public bool AddResources(int resId, out int remainder, int count) => AddResources(ref this, resId, out remainder, count);
+
+	public static bool ValidateAddResources(ref BlastSmelterInstance me, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType)
+	{
+		Inventory input = me.myDef.myInventories[inputIndx].SafeGetSubInventory(me, me.myDef);
+		slotNum = -1;
+
+		if (me.targetRecipe == null)
+			return false;
+
+		if (input == null || input.entries.Length == 0)
+			return false;
+
+		int targetIngredientCount = me.targetRecipe.ingredients.Count;
+
+		switch (validationType)
+		{
+			case AddResourceValidationType.Exact:
+				{
+					if (targetIngredientCount != 1)
+						return false;
+
+					if (me.targetRecipe.ingredients[0].res != resId)
+						return false;
+
+					if (input.AvailableSpaceForAdd(resId, 0) < me.targetRecipe.ingredients[0].amount)
+						return false;
+
+					slotNum = 0;
+					break;
+				}
+			case AddResourceValidationType.StackLimited:
+				{
+					var recipe = me.targetRecipe;
+
+					int stackIndex = recipe.ingredients.FindIndex((x) => x.res == resId);
+
+					if (stackIndex == -1)
+						return false;
+
+					if (input.AvailableSpaceForAdd(resId, stackIndex) < me.targetRecipe.ingredients[stackIndex].amount)
+						return false;
+
+					slotNum = stackIndex;
+					break;
+				}
+			case AddResourceValidationType.All:
+				{
+					for (int i = 0; i < targetIngredientCount; ++i)
+					{
+						if (me.targetRecipe.ingredients[i].res != resId)
+							continue;
+
+						if (input.AvailableSpaceForAdd(resId, i) < me.targetRecipe.ingredients[i].amount)
+							continue;
+
+						slotNum = i;
+						break;
+					}
+					break;
+				}
+			default:
+				return false;
+		}
+
+		return slotNum != -1;
+	}
+
+	public bool ValidateAddResources(int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) => ValidateAddResources(ref this, resId, inventoryIndex, out slotNum, validationType);
+
+	//This is for when targetRecipe is null to try and see if the recipe could be useful
+	public bool CanTakeResourceHelper2(int resId, out SchematicsRecipeData newTarget)
+	{
+		Inventory input = myDef.myInventories[inputIndx].SafeGetSubInventory(this, myDef);
+
+		int targetResId = -1;
+		if (input != null && input.entries.Length > 0)
+		{
+			if (input.entries[0].resId == -1 || input.entries[0].resAmount <= 0)
+			{
+                targetResId = GameData.instance.resourceDict[resId].GetFirstRecipe().resultingItem;
+			}
+			else
+			{
+				targetResId = GameData.instance.resourceDict[input.entries[0].resId].GetFirstRecipe().resultingItem;
+			}
+		}
+
+		if (targetResId == -1)
+		{
+			newTarget = GameData.instance.resourceDict[resId].GetFirstRecipe();
+			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
+			{
+				if (newTarget.ingredients[ingredientIndex].res == resId)
+				{
+					return true;
+				}
+			}
+		}
+		else
+		{
+            newTarget = GameData.instance.resourceDict[targetResId].GetFirstRecipe();
+			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
+			{
+				if (newTarget.ingredients[ingredientIndex].res == resId)
+				{
+					return true;
+				}
+			}
+        }
+
+		if (targetResId == -1 && input != null && input.QuickValidateContains(resId, out int slot, out int amount) && amount < input.entries[slot].resAmount) 
+		{
+			int ingredientCount = input.entries[slot].UsedAsIngredients.Count;
+            if (ingredientCount == 0)
+            {
+				targetResId = GameData.instance.resourceDict[resId].GetFirstRecipe().resultingItem;
+            }
+            else
+			{
+				var res = input.entries[slot].UsedAsIngredients[UnityEngine.Random.Range(0, ingredientCount)];
+				targetResId = GameData.instance.resourceDict[res].GetFirstRecipe().resultingItem;
+			}
+
+			newTarget = GameData.instance.resourceDict[targetResId].GetFirstRecipe();
+			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
+			{
+				if (newTarget.ingredients[ingredientIndex].res == resId)
+				{
+					return true;
+				}
+			}
+		}
+        else
+        {
+			for (int i = 0; i < input.entries.Length; ++i)
+			{
+				var res = input.entries[i].resId;
+                if (res == -1)
+                {
+					continue;
+                }
+
+				targetResId = GameData.instance.resourceDict[res].GetFirstRecipe().resultingItem;
+
+				newTarget = GameData.instance.resourceDict[targetResId].GetFirstRecipe();
+
+				for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
+				{
+					if (newTarget.ingredients[ingredientIndex].res == resId)
+					{
+						return true;
+					}
+				}
+			}
+		}
+
+		newTarget = null;
+		return false;
+	}
+
+	public bool CanTakeResourceHelper(int resId, out SchematicsRecipeData newTarget)
+	{
+		Inventory input = myDef.myInventories[inputIndx].SafeGetSubInventory(this, myDef);
+
+		if (input.QuickValidateContains(resId, out int slot, out int amount) && amount < input.entries[slot].resAmount)
+		{
+			int ingredientCount = input.entries[slot].UsedAsIngredients.Count;
+			if (ingredientCount == 0)
+			{
+				newTarget = GameData.instance.resourceDict[resId].GetFirstRecipe();
+			}
+			else
+			{
+				var res = input.entries[slot].UsedAsIngredients[UnityEngine.Random.Range(0, ingredientCount)];
+				newTarget = GameData.instance.resourceDict[res].GetFirstRecipe();
+			}
+
+			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
+			{
+				if (newTarget.ingredients[ingredientIndex].res == resId)
+				{
+					return true;
+				}
+			}
+		}
+		else
+		{
+			for (int i = 0; i < input.entries.Length; ++i)
+			{
+				var res = input.entries[i].resId;
+				if (res == -1)
+				{
+					continue;
+				}
+
+				newTarget = GameData.instance.resourceDict[res].GetFirstRecipe();
+
+				for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
+				{
+					if (newTarget.ingredients[ingredientIndex].res == resId)
+					{
+						return true;
+					}
+				}
+			}
+		}
+
+		newTarget = null;
+		return false;
+	}
+
+    #endregion
+}

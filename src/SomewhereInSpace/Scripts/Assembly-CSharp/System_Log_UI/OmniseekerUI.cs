@@ -1,0 +1,141 @@
+using TMPro;
+using UnityEngine;
+
+
+public class OmniseekerUI : MonoBehaviour
+{
+    public bool isOpen;
+
+    [SerializeField] public Canvas myCanvas;
+    [SerializeField] public RectTransform topLevelRect;
+    
+    [SerializeField] public CanvasGroup menu;
+    
+    [SerializeField] public CanvasGroup frequencySelectCG;
+    [SerializeField] public CanvasGroup signalStrenthCG;
+    
+    [Space(10)]
+    [SerializeField] public TextMeshProUGUI lowerBound;
+    [SerializeField] public TextMeshProUGUI targetFreq;
+    [SerializeField] public TextMeshProUGUI upperBound;
+
+    [Space(10)]
+    [SerializeField] public CanvasGroup unknownResourceCG;
+    [SerializeField] public CanvasGroup targetResourceCG;
+    [SerializeField] public UnityEngine.UI.Image targetResource;
+
+    [Space(10)]
+    [SerializeField] public OtherKnownResourceCard otherKnownResourcePrefab;
+    [SerializeField] public RectTransform otherKnownResourcesContainer;
+    public bool _frequencySelectMode;
+    public bool frequencySelectMode { get => _frequencySelectMode; }
+
+    [SerializeField] public TextMeshProUGUI signalStrength;
+
+    [SerializeField] public int numberOfSubdivisions;
+
+    public int targetFrequency;
+    public int minFreqValue;
+    public int maxFreqValue;
+    public int freqStep;
+
+    public int currentLowerBound;
+    public int currentUpperBound;
+
+    public CardUIPool<OtherKnownResourceCard, PlayerOmniseeker.SeekInfo> otherKnownResourcesPool;
+
+    public void Start()
+    {
+        otherKnownResourcesPool = new(otherKnownResourcesContainer, otherKnownResourcePrefab);
+    }
+
+    #region Open and Close
+    public void Open()
+    {
+        if(isOpen) return;
+
+        myCanvas.enabled = true;
+
+        GameLayers.SetMouseState(MouseUnlockFlags.omniseeker, isActive: true);
+
+        isOpen = true;
+
+        SetFrequenceSelectMode(true);
+        targetResourceCG.gameObject.SetActive(PlayerManager.Instance.localPlayer.PlayerOmniseeker.targetFreqFound);
+    }
+
+    public void Close()
+    {
+        if(!isOpen) return;
+
+        myCanvas.enabled = false;
+
+        GameLayers.SetMouseState(MouseUnlockFlags.omniseeker, isActive: false);
+
+        isOpen = false;
+    }
+
+    #endregion
+
+    public void SetFrequenceSelectMode(bool isEnabled)
+    {
+        _frequencySelectMode = isEnabled;
+
+        frequencySelectCG.gameObject.SetActive(isEnabled);
+        signalStrenthCG.gameObject.SetActive(!isEnabled);
+
+        foreach (CardUI card in otherKnownResourcesPool.activeCards)
+            card.SetHidden(isEnabled);
+        
+        RefreshResourceIndicators();
+    }
+
+    public void RefreshResourceIndicators()
+    {
+        SetMinMax(
+            PlayerManager.Instance.localPlayer.PlayerOmniseeker.startingRange.x,
+            PlayerManager.Instance.localPlayer.PlayerOmniseeker.startingRange.y,
+            PlayerManager.Instance.localPlayer.PlayerOmniseeker.subdivisionsPerSignalLoss);
+
+        OtherKnownResourcesInSystemData oksd = ResourceDatabase.Instance.GetResourceZoneData(WarpController.systemIndexCheck);
+        targetFreq.text = oksd.oreFrequency.ToString();
+        targetResource.sprite = Collect.GetResource(oksd.sampleOreID).IconSprite();
+    }
+
+    public void PlaceOtherKnownResource(PlayerOmniseeker.SeekInfo seekInfo)
+    {
+        otherKnownResourcesPool.GetFromPool(out OtherKnownResourceCard card, seekInfo);
+    }
+
+    public void SetMinMax(int minFreq, int maxFreq, int step)
+    {
+        minFreqValue = minFreq;
+        maxFreqValue = maxFreq;
+        freqStep = step;
+
+        currentUpperBound = minFreqValue + freqStep;
+
+        RefreshMinMax();
+    }
+
+    public void SetTargetFreq(int targetFrequency)
+    {
+        this.targetFrequency = targetFrequency;
+        RefreshMinMax();
+    }
+
+    void RefreshMinMax()
+    {
+        float freqOffset = Mathf.Repeat(targetFrequency - minFreqValue, freqStep);
+        currentLowerBound = targetFrequency - (int)freqOffset;
+        currentUpperBound = currentLowerBound + (freqStep - 1);
+
+        lowerBound.text = currentLowerBound.ToString();
+        upperBound.text = currentUpperBound.ToString();
+    }
+
+    public void SetSignalStrength(int strength)
+    {
+        signalStrength.text = strength + "%";
+    }
+}

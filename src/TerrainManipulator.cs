@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+using FMODUnity;
+
+/// <summary>
+/// Controller class for 'mole' equipment item. Controls sub-modes and heat + coolant management.
+/// </summary>
+public class TerrainManipulator : Equipment {
+    public const int MOLE_DIG_STRENGTH = 3;
+
+    public Mode _currentMode;
+    public Mode currentMode { get { return _currentMode; } }
+
+    [SerializeField] public Animator gunAnimator;
+    [Space(10)]
+    [SerializeField]
+    public List<Gear> gears;
+
+    [Space(10)]
+    public TerrainManipulator_AddMode addMode;
+    public TerrainManipulator_SubtractMode subtractMode;
+    public TerrainManipulator_FlattenMode flattenMode;
+    public TerrainManipulator_TunnelMode tunnelMode;
+    public TerrainManipulator_SlopedTunnelMode slopedTunnelMode;
+    public TerrainManipulator_FillMode fillMode;
+
+    [SerializeField] public float cooldownRate;
+    [SerializeField] public float overheatedCooldownRate;
+    [SerializeField] public List<ResourceInfo> coolantTypes;
+
+    public int _coolantRemaining;
+    public int _coolantType;
+    public int coolantType { get { return _coolantType; } }
+
+    public float cooldownTimer;
+    public int _heatUsed;
+    public bool _isOverheated;
+
+    public bool _isOn;
+    public bool isOn { get { return _isOn; } }
+
+    public float currentSlowDownSpeed;
+    public float currentSpeed;
+
+    public bool prevIsUsing;
+    public bool isUsing;
+    public bool tempIsUsing;
+    public bool firstUse;
+
+    [HeaderAttribute("Audio")]
+    [SerializeField]
+    public StudioEventEmitter moleHeldAudio;
+    [SerializeField]
+    public StudioEventEmitter moleOverheatingAudio;
+
+    public struct CoordDir {
+        public Vector3Int coord;
+        public enum Direction { front, back, left, right, up, down };
+        public Direction dir;
+
+        public CoordDir(Vector3Int coord, Direction dir) { this.coord = coord; this.dir = dir; }
+    }
+
+    [System.Serializable]
+    public class Gear {
+        public enum Axis { X, Y, Z, negX, negY, negZ }
+        public Transform transform;
+        public Axis axis;
+        public float numTeeth;
+        public float speedMultiplier;
+    }
+
+    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5 }
+}

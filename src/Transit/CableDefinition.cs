@@ -1,0 +1,331 @@
+using System.Collections.Generic;
+using FluffyUnderware.Curvy.Generator.Modules;
+using GPUInstancer;
+using UnityEngine;
+
+public class TransitCableDefinition : MachineDefinition<TransitCableInstance, TransitCableDefinition> {
+    public override MachineTypeEnum GetInstanceType() {
+        return MachineTypeEnum.TransitCable;
+    }
+
+    public override StreamedHologramData GenerateUnbuiltHologramData() {
+        return new MonorailHologramData();
+    }
+
+    public override void OnStreamIn(ref StreamedMachineData<TransitCableInstance, TransitCableDefinition> streamedData, ref TransitCableInstance inst) {
+        if(inst.type is TransitCableDefinition cableDef) {
+            inst.railVisuals = RenderVisualsController.main.GetVisualsFromLoadedDefinition(cableDef.railVisualsDefinition.index);
+            inst.specialRenderer = inst.railVisuals.GetComponentInChildren<IMachineStreamInstance>();
+        }
+
+        TransitCableInstance tempInst = inst;
+
+        for(int i=0;i<inst.nextCableConnectionSides.Length;++i){
+            if(inst.nextCableConnectionSides[i]){
+                GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, inst.nextCableConnections[i], out GPUInstancerPrefab prefab);
+                if(prefab != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
+                    if(!tempInst.attachedFrontNeighborList.Contains(transitLine.instanceRef)) {
+                        tempInst.attachedFrontNeighborList.Add(transitLine.instanceRef);
+                    }
+                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(streamedData.id)) {
+                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    }
+                }
+            } else {
+                GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, inst.nextCableConnections[i], out GPUInstancerPrefab prefab);
+                if(prefab != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
+                    if(!tempInst.attachedBackNeighborList.Contains(transitLine.instanceRef)) {
+                        tempInst.attachedBackNeighborList.Add(transitLine.instanceRef);
+                    }
+                    if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(streamedData.id)) {
+                        transitLine.instanceRef.Get().attachedFrontNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    }
+                }
+            }
+        }
+        // The cable span for the next cable must also add this as a neighbor to them
+        for (int i = 0; i < inst.cableSpans.Length; ++i)
+        {
+            foreach (var span in inst.cableSpans[i]){
+                GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, span.cableId, out GPUInstancerPrefab prefab);
+                if(prefab != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
+                    if(!tempInst.attachedFrontNeighborList.Contains(transitLine.instanceRef)) {
+                        tempInst.attachedFrontNeighborList.Add(transitLine.instanceRef);
+                    }
+                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(streamedData.id)) {
+                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    }
+                }
+            }
+        }
+
+        // Connections are one-way, so we need to check for connections from nearby cables
+        if(inst.attachedFrontNeighborList.Count != inst.nextCableConnections.Length) {
+            InitializeSpecialMachineRef(ref inst);
+            List<GenericMachineInstanceRef> potentialCables = GridMap.main.GetSurroundingMachinesByDefType(inst.GetMainGridSpace(), TransitLineGlobals.TransitCableDefinition, 4);
+            for(int i=0; i < potentialCables.Count; ++i){
+                ref TransitCableInstance potentialCableInst = ref potentialCables[i].GetInstanceRef<TransitCableInstance>();
+                if(potentialCableInst.attachedFrontNeighborList.Contains(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>())) {
+                    continue;
+                }
+                for(int j=0;j<potentialCableInst.nextCableConnectionSides.Length;++j){
+                    if(potentialCableInst.nextCableConnectionSides[j] && potentialCableInst.nextCableConnections[j] == streamedData.id){
+                        potentialCableInst.attachedFrontNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                        inst.attachedBackNeighborList.Add(potentialCables[i].GetRef<TransitCableInstance>());
+                    }
+                }
+            }
+        }
+
+        {
+            streamedData.renderMaterialsList = streamedData.prefab.GetComponents<Renderer>();
+            for(int i=0; i < streamedData.renderMaterialsList.Length; ++i) {
+                streamedData.renderMaterialsList[i].sharedMaterials = new Material[0];
+                streamedData.renderMaterialsList[i].enabled = false;
+            }
+        }
+    }
+
+    public override void Register(MachineManager machineManager) {
+        if (!machineManager.allMachineLists.ContainsKey(id)) {
+            var machineList = GenerateMachineList();
+            machineManager.machineLists.Add(machineList);
+            machineManager.allMachineLists[id] = machineList;
+        }
+    }
+
+    public override MachineInstanceList<TransitCableInstance, TransitCableDefinition> GenerateMachineList() {
+        return MonorailRailMachineList.InitListForDef(this);
+    }
+
+    
+    public override void OnBuild(MachineInstanceRef<TransitCableInstance> instRef, in SaveState.BuildableSaveData saveData) {
+        ref TransitCableInstance inst = ref instRef.Get();
+
+        inst.lastUpdateCheckConnectionsTime = -1f;
+
+        // For colliders and wire connection
+        SaveState.TransitCableSaveData specialDataRail = new SaveState.TransitCableSaveData();
+        if(TransitLineGlobals.TransitDepotDefinition.TryBuildAndOverwriteFromInstance(inst, specialDataRail, null)) {
+            Debug.LogWarning("UH OH: " + instRef.ToString());
+        }
+        specialDataRail.LoadValuesFromActualTypes(saveData.specialData);
+
+        System.Array.Resize(ref inst.connectedCables, specialDataRail.extraCableData.Count);
+
+        if(inst.attachedPreviewAreas==null){
+            inst.attachedPreviewAreas = new List<CurvedEdge>();
+        } else {
+            inst.attachedPreviewAreas.Clear();
+        }
+        for(int i=0;i<specialDataRail.extraCableData.Count;++i) {
+            if(!GridMap.main.TryGetAreaByUniqueId(specialDataRail.extraCableData[i].endPt1, out CurvedEdge edge1)) {
+                Debug.Log("Failed get curved edge for connected cable 1");
+            }
+            inst.attachedPreviewAreas.Add(edge1);
+            if(!GridMap.main.TryGetAreaByUniqueId(specialDataRail.extraCableData[i].endPt2, out CurvedEdge edge2)) {
+                Debug.Log("Failed get curved edge for connected cable 2");
+            }
+            inst.attachedPreviewAreas.Add(edge2);
+        }
+
+        // Update attached neighbor list
+        inst.ClearNeighborList();
+        TransitLineGlobals.TransitCableDefinition.UpdateNeighborsList(ref inst, instRef);
+        
+        // In case of build after load-in
+        List<GenericMachineInstanceRef> potentialCables = new List<GenericMachineInstanceRef>();
+        
+        GridMap.main.GetSurroundingMachinesByDefType(inst.GetMainGridSpace(), TransitLineGlobals.TransitCableDefinition, 4, ref potentialCables);
+        for(int i=0; i < potentialCables.Count; ++i){
+            ref TransitCableInstance potentialCableInst = ref potentialCables[i].GetInstanceRef<TransitCableInstance>();
+            if(potentialCableInst.ConnectsTo(in inst.attachPoint1) || potentialCableInst.ConnectsTo(in inst.attachPoint2) ||
+                inst.ConnectsTo(in potentialCableInst.attachPoint1) || inst.ConnectsTo(in potentialCableInst.attachPoint2)) {
+                potentialCableInst.ClearNeighborList();
+                TransitLineGlobals.TransitCableDefinition.UpdateNeighborsList(ref potentialCableInst, instRef);
+            }
+        }
+
+        if (inst.connectedCables == null || inst.connectedBatches == null) {
+            Debug.Log("oh no not good: " + instRef.ToString());
+        }
+    }
+
+    public override void OnDeconstruct(ref TransitCableInstance cable) {
+        TransitVisualsManager.FetchAndClearAllBatchesForCable(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>(), out List<TransitBatchInstance> loadedBatches, out List<TransitBatchInstance> offloadedBatches);
+        while(loadedBatches.Count > 0) {
+            List<ResourceStack> returnItems = new List<ResourceStack>();
+            TransitBatchInstance batch = loadedBatches[loadedBatches.Count - 1];
+            batch.UnloadBatch(ref returnItems);
+            bool vis = batch.isVisible;
+            batch.isVisible = false;
+            if(vis) {
+                TransitVisualsManager.TransitBatchDespawning(in batch);
+            }
+            TransitVisualsManager.RemoveLoadedBatch(in batch);
+            foreach(ResourceStack stk in returnItems){
+                cable.output.Add(stk);
+            }
+        }
+        while(offloadedBatches.Count > 0) {
+            List<ResourceStack> returnItems = new List<ResourceStack>();
+            TransitBatchInstance batch = offloadedBatches[offloadedBatches.Count - 1];
+            batch.UnloadBatch(ref returnItems);
+            bool vis = batch.isVisible;
+            batch.isVisible = false;
+            if(vis) {
+                TransitVisualsManager.TransitBatchDespawning(in batch);
+            }
+            TransitVisualsManager.RemoveOffloadedBatch(in batch);
+            foreach(ResourceStack stk in returnItems){
+                cable.output.Add(stk);
+            }
+        }
+
+        for(int i=0;i<cable.connectedCables.Length; ++i){
+            if(cable.connectedCables[i].IsValid()){
+                foreach(MachineInstanceRef<TransitCableInstance> backConn in cable.connectedCables[i].Get().attachedBackNeighborList) {
+                    if(backConn.Get().attachedFrontNeighborList.Contains(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>())) {
+                        backConn.Get().attachedFrontNeighborList.Remove(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    }
+                }
+                foreach(MachineInstanceRef<TransitCableInstance> frontConn in cable.connectedCables[i].Get().attachedFrontNeighborList) {
+                    if(frontConn.Get().attachedBackNeighborList.Contains(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>())) {
+                        frontConn.Get().attachedBackNeighborList.Remove(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    }
+                }
+            }
+            if(cable.attachedPreviewAreas[i*2]!=null && cable.attachedPreviewAreas[i*2 + 1] != null){
+                cable.attachedPreviewAreas[i*2].attachedConveyorNetwork = null;
+                cable.attachedPreviewAreas[i*2 + 1].attachedConveyorNetwork = null;
+            }
+        }
+    }
+
+    public override void InitInstance(ref TransitCableInstance newInstance) {
+    }
+
+    public override FunctionContainerForMachineInstance<TransitCableInstance> CreateResourceContainerImplementation() {
+        var storageRegister = new TransitCableStorageRegister();
+        storageRegister.machineDef = this;
+        return storageRegister;
+    }
+
+    [System.Serializable]
+    public class ExtraCableSaveData {
+        public uint endPt1;
+        public uint endPt2;
+        public bool isEndPt1Front;
+        public bool isEndPt2Front;
+        public List<TransitDepotDefinition.BatchSaveData> stalledBatches;
+    }
+
+    public override void SaveStateData(ref TransitCableInstance inst, ref SaveState.BuildableSaveData saveData) {
+        saveData.typeId = typeId;
+        saveData.rotation = inst.rotation; // Useless but to keep code more cohesive across types
+        saveData.position = inst.renderEndPoint1;
+
+        if(inst.type is TransitCableDefinition transitCableDef) {
+            SaveState.TransitCableSaveData specialData = ((TransitCableSaveDataHelper)inst.type.saveHelper).saveInstance;
+            transitCableDef.TryBuildAndOverwriteFromInstance(inst, specialData, null);
+
+            if(saveData.specialData == null) {
+                saveData.specialData = new List<System.IConvertible>();
+            } else {
+                saveData.specialData.Clear();
+            }
+            specialData.PushValues(saveData.specialData);
+        }
+    }
+
+    public override void LoadStateData(ref TransitCableInstance inst, in SaveState.BuildableSaveData saveData) {
+        inst.rotation = saveData.rotation;
+
+        GridSpace curGs = GridMap.main.FindClosestSpaceAtPos(saveData.position);
+        if(curGs == null) {
+            Debug.LogError("Grid space for load in is null at: " + saveData.position.ToString() + "\nNot Found!");
+        }
+        BuildRequest request = new BuildRequest(curGs, false, inst.rotation, this);
+        BuildRequest.BuildError error = GridMap.main.BuildMachineAtPositionInternal(request, out GenericMachineInstanceRef instRef);
+        ref TransitCableInstance buildInst = ref instRef.GetInstanceRef<TransitCableInstance>();
+        GridMap.main.TryGetAreaFromGridSpace(curGs, Priority.Conveyor, Priority.Transit, out Area area);
+
+        if(buildInst.railVisuals!=null){
+            MonorailTrackMesh monorailTrackComp = buildInst.railVisuals.GetComponentInChildren<MonorailTrackMesh>();
+            if(monorailTrackComp!=null) {
+                monorailTrackComp.Init(ref buildInst);
+            } else if(buildInst.specialRenderer != null) {
+                ((StreamableMonorailRail)buildInst.specialRenderer).MatchToInstance(ref buildInst);
+            }
+        }
+
+        if(area != null) {
+            // Connect your parent conveyor
+            if(buildInst.isElevated){
+                Vector3 attachSpaceOffset = 0.5f * GridMap.forwardForRotation[buildInst.rotation] + 
+                GridMap.PosFromGridVec(GridMap.DIR_DOWN_ADJACENT_INDEX, 1.0f);
+                GridSpace attachSpace = buildInst.GetMainGridSpace().Add(attachSpaceOffset);
+                if(GridMap.main.TryGetAreaFromGridSpace(attachSpace, Priority.Conveyor, Priority.Transit, out Area attachArea)) {
+                    ConveyorCurvedDefinition.AttachToUnderneathArea(ref buildInst, attachArea);
+                }
+            } else {
+                Vector3 attachSpaceOffset = 0.5f * GridMap.forwardForRotation[buildInst.rotation] + 
+                GridMap.PosFromGridVec(GridMap.DIR_UP_ADJACENT_INDEX, 1.0f);
+                GridSpace attachSpace = buildInst.GetMainGridSpace().Add(attachSpaceOffset);
+                if(GridMap.main.TryGetAreaFromGridSpace(attachSpace, Priority.Conveyor, Priority.Transit, out Area attachArea)) {
+                    ConveyorCurvedDefinition.AttachToOverhangingArea(ref buildInst, attachArea);
+                }
+            }
+            if(GridMap.main.TryGetAreaFromGridSpace(GridMap.main.FindClosestSpaceAtPos(buildInst.renderEndPoint2), Priority.Conveyor, Priority.Transit, out Area attachArea2)) {
+                AttachCableMidPoint(ref buildInst, attachArea2);
+            }
+
+            for(int i = 0; i < saveData.specialData.Count; ++i){
+                if(saveData.specialData[i] is SaveState.TransitCableSaveData transitCableData) {
+                    GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.selfId, out GPUInstancerPrefab prefab);
+                    if(prefab != null && prefab.gameObject != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
+                        if(prefab.transform.GetChild(0).gameObject.TryGetComponent(out CreateGameObject ccoTemp)) {
+                            if(transitLine.instanceRef.IsAllocated() && GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.nextCablePtOneId, out GPUInstancerPrefab prefab2)) {
+                                if(prefab2.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine2)) {
+                                    if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(transitLine2.instanceRef)) {
+                                        transitLine.instanceRef.Get().attachedFrontNeighborList.Add(transitLine2.instanceRef);
+                                    }
+                                    if(!transitLine2.instanceRef.Get().attachedBackNeighborList.Contains(transitLine.instanceRef)) {
+                                        transitLine2.instanceRef.Get().attachedBackNeighborList.Add(transitLine.instanceRef);
+                                    }
+                                }
+                            }
+                            if(transitLine.instanceRef.IsAllocated() && GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.nextCablePtTwoId, out GPUInstancerPrefab prefab3)) {
+                                if(prefab3.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine3)) {
+                                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(transitLine3.instanceRef)) {
+                                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(transitLine3.instanceRef);
+                                    }
+                                    if(!transitLine3.instanceRef.Get().attachedFrontNeighborList.Contains(transitLine.instanceRef)) {
+                                        transitLine3.instanceRef.Get().attachedFrontNeighborList.Add(transitLine.instanceRef);
+                                    }
+                                }
+                            }
+                            for(int j = 0; j < transitCableData.cableSpans.Count; ++j) {
+                                if(GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.cableSpans[j].cableId, out GPUInstancerPrefab prefab4)) {
+                                    if(transitLine.instanceRef.IsAllocated() && prefab4.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine4)) {
+                                        if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(transitLine4.instanceRef)) {
+                                            transitLine.instanceRef.Get().attachedFrontNeighborList.Add(transitLine4.instanceRef);
+                                        }
+                                        if(!transitLine4.instanceRef.Get().attachedBackNeighborList.Contains(transitLine.instanceRef)) {
+                                            transitLine4.instanceRef.Get().attachedBackNeighborList.Add(transitLine.instanceRef);
+                                        }
+                                    }
+                                }
+                            }
+
+                        } else {
+                            Debug.Log("CreateGameObject() not set for" + (prefab.transform.GetChild(0).ToString() == null ? "null" : prefab.transform.GetChild(0).ToString()));
+                        }
+                    } else {
+                        Debug.Log("Prefab for colid null");
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TransitSystemResourceSlotUI : InventoryResourceSlotUI
+{
+    [SerializeField] public CanvasGroup lockedMask;
+    [SerializeField] public CanvasGroup fillImageCG;
+    [SerializeField] public RectTransform fillImageRect;
+    public virtual void SetLocked(bool isLocked) 
+    {
+        lockedMask.alpha = isLocked ? 1 : 0;
+
+        regularMask.alpha    = !isLocked ? 1 : 0;
+        reddedOutMassk.alpha = !isLocked ? 1 : 0;
+
+        resourceCountText.enabled = !isLocked;
+        foreach (CanvasGroup pip in pips)
+            pip.alpha = (!isLocked) ? 1 : 0;
+        fillImageCG.alpha = !isLocked ? 1 : 0;
+
+        if (isLocked)
+            foreach (Image img in resourceIcons)
+                img.enabled = false;
+    }
+
+    public void SetFill (float fillAmount)
+    {
+        fillImageRect.offsetMax = new Vector2(fillImageRect.offsetMax.x, 0f - (fillAmount * 112f));
+    }
+
+    public override void Clear() 
+    {
+        Set(-1);
+
+        Highlight();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FaceSnapping
+{
+	public PlayerBuilder playerBuilder;
+
+	public Vector3 snapBoxRaycastHitPos;
+
+	public int currentRuleIndex;
+}

@@ -1,0 +1,78 @@
+using UnityEngine.EventSystems;
+using UnityEngine;
+
+public class MouseInteraction : MonoBehaviour,
+                                IPointerEnterHandler,
+                                IPointerExitHandler,
+                                IPointerClickHandler,
+                                IPointerDownHandler,
+                                IPointerUpHandler
+{
+    public System.Action mouseEnterCallback;
+    public System.Action mouseExitCallback;
+    public System.Action mouseLeftClickCallback;
+    public System.Action mouseRightClickCallback;
+    public System.Action mouseDownCallback;
+    public System.Action mouseUpCallback;
+
+    public void SetCallbacks(System.Action mouseEnterCB = null,
+                                System.Action mouseExitCB = null,
+                                System.Action mouseLeftClickCB = null,
+                                System.Action mouseRightClickCB = null,
+                                System.Action mouseDownCB = null,
+                                System.Action mouseUpCB = null)
+    {
+        if (mouseEnterCB != null)
+            mouseEnterCallback += mouseEnterCB;
+
+        if (mouseExitCB != null)
+            mouseExitCallback += mouseExitCB;
+
+        if (mouseLeftClickCB != null)
+            mouseLeftClickCallback += mouseLeftClickCB;
+
+        if (mouseRightClickCB != null)
+            mouseRightClickCallback += mouseRightClickCB;
+
+        if (mouseDownCB != null)
+            mouseDownCallback += mouseDownCB;
+
+        if (mouseUpCB != null)
+            mouseUpCallback += mouseUpCB;
+    }
+
+    public virtual void OnPointerEnter(PointerEventData eventData)
+    {
+        mouseEnterCallback?.Invoke();
+    }
+
+    public virtual void OnPointerExit(PointerEventData eventData)
+    {
+        mouseExitCallback?.Invoke();
+    }
+
+    public virtual void OnPointerClick(PointerEventData eventData)
+    {
+        switch (eventData.button)
+        {
+            case PointerEventData.InputButton.Left:
+                mouseLeftClickCallback?.Invoke();
+                break;
+
+            case PointerEventData.InputButton.Right:
+                mouseRightClickCallback?.Invoke();
+                break;
+        }
+
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        mouseDownCallback?.Invoke();
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        mouseUpCallback?.Invoke();
+    }
+}

@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class StairsBuildInfo : MultiBuildInfo
+{
+    public Vector3Int startCorner;
+    public Vector3Int dragDiff;
+    public int rotation;
+
+    public override BuilderInfo.BuilderType builderType => BuilderInfo.BuilderType.StairsBuilder;
+
+    public override NetworkBuildInfo Clone()
+    {
+        var ret = new StairsBuildInfo() {
+            startCorner = startCorner,
+            dragDiff = dragDiff,
+            rotation = rotation,
+            entries = new List<BuildData>()
+        };
+        foreach (var entry in entries)
+        {
+            ret.entries.Add(entry.Clone());
+        }
+        return ret;
+    }
+
+    public override string ToString()
+    {
+        return $"StairsBuildInfo: startCorner={startCorner} dragDiff={dragDiff} rotation={rotation} entries={this.entries}";
+    }
+
+    public override int GetQuantityToBuild()
+    {
+        return GridHelpers.EvaluateNumVoxelsInside(new BoundsInt(startCorner, dragDiff));
+    }
+}

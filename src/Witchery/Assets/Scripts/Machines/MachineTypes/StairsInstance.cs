@@ -1,0 +1,144 @@
+using System;
+using Mirror;
+using UnityEngine;
+
+[System.Serializable]
+public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDefinition>
+{
+    public GridInfo gridInfo;
+    public PowerInfo powerInfo;
+
+    public CommonMachineInfo commonInfo;
+    public StairsDefinition _myDef;
+
+    public byte snapPtState;
+
+    public StairsDefinition myDef
+    {
+        get => _myDef;
+        set {
+            _myDef = value;
+        }
+    }
+
+    public FunctionContainerForMachineInstance<StairsInstance> funcStruct
+    {
+        get => _myDef.GetFunctionContainer();
+    }
+
+    public ref CommonMachineInfo GetCommonInfoRef(ref StairsInstance inst)
+    {
+        return ref inst.commonInfo;
+    }
+    
+    public ref GridInfo GetGridInfoRef(ref StairsInstance inst)
+    {
+        return ref inst.gridInfo;
+    }
+    
+    public ref PowerInfo GetPowerInfoRef(ref StairsInstance inst)
+    {
+        return ref inst.powerInfo;
+    }
+
+    public GridInfo GetMyGridInfo()
+    {
+        return gridInfo;
+    }
+
+    public void SetMyGridInfo(GridInfo newGridInfo)
+    {
+        gridInfo = newGridInfo;
+    }
+
+    public int numInventories
+    {
+        get
+        {
+            return 0;
+        }
+    }
+    
+    public float curEfficiency {
+        get;
+    }
+
+    public void SetGameObjReference(GameObject obj)
+    {
+        commonInfo.transform = obj.transform;
+    }
+
+    public void CopyFrom(in StairsInstance src)
+    {
+        gridInfo = new GridInfo(src.gridInfo);
+        powerInfo = src.powerInfo;
+
+        commonInfo = new CommonMachineInfo(src.commonInfo);
+        
+        _myDef = src._myDef;
+        
+        RefreshSnapPoints();
+    }
+
+    public void RefreshSnapPoints()
+    {
+        CreateOrUpdateSnapPoints(_myDef.snapData, commonInfo._mySnapPtRef, ref snapPtState);
+    }
+
+    public void RefreshSnapPointsForDiagonalNeighboringStairs()
+    {
+        var neigDir = gridInfo.startCorner + new Vector3Int(1, 0, 1);
+        var grid = GameManager.gm.grid;
+        if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out var curIndex))
+        {
+            var definition = GameManager.gm.machine._stairsMachine;
+            ref var instance = ref definition.instances[curIndex];
+            instance.RefreshSnapPoints();
+        }
+            
+        neigDir = gridInfo.startCorner + new Vector3Int(-1, 0, 1);
+        if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
+        {
+            var definition = GameManager.gm.machine._stairsMachine;
+            ref var instance = ref definition.instances[curIndex];
+            instance.RefreshSnapPoints();
+        }
+            
+        neigDir = gridInfo.startCorner + new Vector3Int(-1, 0, -1);
+        if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
+        {
+            var definition = GameManager.gm.machine._stairsMachine;
+            ref var instance = ref definition.instances[curIndex];
+            instance.RefreshSnapPoints();
+        }
+            
+        neigDir = gridInfo.startCorner + new Vector3Int(1, 0, -1);
+        if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
+        {
+            var definition = GameManager.gm.machine._stairsMachine;
+            ref var instance = ref definition.instances[curIndex];
+            instance.RefreshSnapPoints();
+        }
+    }
+
+    public void HandleConnectionChange(in GenericMachineInstanceRef obj, bool isConnecting)
+    {
+        if (isConnecting)
+        {
+            RefreshSnapPoints();
+            return;
+        }
+        
+        RefreshSnapPoints();
+    }
+    
+    public void SimUpdate(float dt)
+    {
+        
+    }
+
+    void IMachineInstance<StairsInstance>.CopyFrom(in StairsInstance src)
+    {
+        CopyFrom(in src);
+    }
+}

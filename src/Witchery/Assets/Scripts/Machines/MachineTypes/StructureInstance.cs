@@ -1,0 +1,89 @@
+using System;
+using System.Runtime.CompilerServices;
+using Mirror;
+using UnityEngine;
+
+[System.Serializable]
+public struct StructureInstance : IMachineInstance<StructureInstance, StructureDefinition>
+{
+    public GridInfo gridInfo;
+    public PowerInfo powerInfo;
+
+    public CommonMachineInfo commonInfo;
+    public StructureDefinition _myDef;
+
+    public StructureDefinition myDef
+    {
+        get => _myDef;
+        set {
+            _myDef = value;
+        }
+    }
+
+    public FunctionContainerForMachineInstance<StructureInstance> funcStruct
+    {
+        get => _myDef.GetFunctionContainer();
+    }
+
+    public ref CommonMachineInfo GetCommonInfoRef(ref StructureInstance inst)
+    {
+        return ref inst.commonInfo;
+    }
+    
+    public ref GridInfo GetGridInfoRef(ref StructureInstance inst)
+    {
+        return ref inst.gridInfo;
+    }
+    
+    public ref PowerInfo GetPowerInfoRef(ref StructureInstance inst)
+    {
+        return ref inst.powerInfo;
+    }
+
+    public GridInfo GetMyGridInfo()
+    {
+        return gridInfo;
+    }
+
+    public void SetMyGridInfo(GridInfo newGridInfo)
+    {
+        gridInfo = newGridInfo;
+    }
+
+    public int numInventories
+    {
+        get
+        {
+            return 0;
+        }
+    }
+    
+    public float curEfficiency {
+        get;
+    }
+
+    public void SetGameObjReference(GameObject obj)
+    {
+        commonInfo.transform = obj.transform;
+    }
+
+    public void SimUpdate(float dt)
+    {
+        
+    }
+
+    public void CopyFrom(in StructureInstance src)
+    {
+        gridInfo = new GridInfo(src.gridInfo);
+        powerInfo = src.powerInfo;
+
+        commonInfo = new CommonMachineInfo(src.commonInfo);
+        
+        _myDef = src._myDef;
+    }
+
+    void IMachineInstance<StructureInstance>.CopyFrom(in StructureInstance src)
+    {
+        CopyFrom(in src);
+    }
+}

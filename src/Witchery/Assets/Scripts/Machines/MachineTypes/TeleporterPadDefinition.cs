@@ -1,0 +1,17 @@
+using UnityEngine;
+using Mirror;
+using Quaternion = UnityEngine.Quaternion;
+using Vector3 = UnityEngine.Vector3;
+using Rewired;
+
+public class TeleporterPadDefinition : MachineDefinition<TeleporterPadInstance, TeleporterPadDefinition>
+{
+    public override MachineTypeEnum GetInstanceType()
+    {
+        return MachineTypeEnum.TeleporterPad;
+    }
+    public override void InitInstance(ref TeleporterPadInstance newInstance)
+    {
+        newInstance.commonInfo.variationInfo.numActiveAtOnce = 1;
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using GPUInstancer;
+using UnityEngine;
+[Serializable]
+public class GPUI_Manager
+{
+    [Flags]
+    public enum MachineGpuiUpdateType
+    {
+        None = 0,
+        DynamicMaps = 1,
+        DynamicMeshes = 2,
+        StaticMaps = 4,
+        StaticMeshes = 8,
+        DrawPorts = 0x10,
+        AllMaps = 5,
+        AllMeshes = 0x1A,
+        NoMaps = -6,
+        NoMeshes = -27
+    }
+
+    public enum ClearBufferType
+    {
+        DynamicMachineMesh = 0,
+        StaticMachineMesh = 1,
+        DynamicMapMarker = 2,
+        StaticMapMarker = 3,
+        MultiMachine = 4,
+        BuilderGrid = 5,
+        ConveyorResource = 6,
+        InserterPorts = 7,
+        HvcPorts = 8,
+        AxlePorts = 9
+    }
+
+    [Serializable]
+    public class DataForGPUI
+    {
+        public int currentArraySize;
+        public Matrix4x4[] _matrix4x4Array;
+        public GPUInstancerPrefabPrototype prototype;
+        public GPUInstancerPrefabManager gpuiPrefabManager;
+        public int groupId;
+        public ClearBufferType updateType;
+        public bool isMapMarker;
+        public bool needsWrite;
+        public int lastCount;
+        public int curCount;
+        public bool hasVariationBuffer;
+        public bool useVariationBufferOverride;
+        public string variationPropsBufferName;
+        public Vector4[] variationPropsVarBuffer;
+        public static Matrix4x4 zeroMatrix;
+    }
+
+    public static GPUI_Manager instance;
+    public List<DataForGPUI> allMeshDatas;
+    public DataForGPUI mapMarkerMeshes;
+    public GPUInstancerPrefabManager mainPrefabManager;
+    public GPUInstancerPrefabManager mapPrefabManager;
+    public DataForGPUI[] convResGpuiList;
+    public DataForGPUI convResMapMarker;
+    [NonSerialized]
+    public int[][][] groupLookup;
+    [NonSerialized]
+    public int[] plantLookup;
+    [NonSerialized]
+    public int MAP_LAYER;
+    public int placeholderConvResGpuiId;
+    public static readonly Matrix4x4 ZERO_MATRIX;
+    public static readonly Matrix4x4 IDENTITY_MATRIX;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ProtectionZone : PlayerTriggerZone
+{
+	public override void Start()
+	{
+		processLocally = true;
+
+		base.Start();
+	}
+}

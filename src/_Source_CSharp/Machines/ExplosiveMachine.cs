@@ -1,0 +1,277 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using MessagePack;
+using UnityEngine;
+
+/// <summary>
+/// This struct contains all the information needed to simulate something and we will create a list of these to avoid GC allocations and have a nice cache friendly memory layout.<para />
+/// </summary>
+[System.Serializable]
+public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveDefinition>
+{
+	public GridInfo gridInfo;						//The transforms, gridposition, ect. of this living machine.
+	public PowerInfo powerInfo;
+	public CommonMachineInfo commonInfo;
+
+
+
+	public ExplosiveDefinition _myDef;				//The definition of this machine
+	public ExplosiveDefinition myDef { [MethodImpl(MethodImplOptions.NoInlining)] get { return _myDef; } [MethodImpl(MethodImplOptions.NoInlining)] set { _myDef = value; } }
+
+    public bool detonated;
+
+	public Vector3 visualPositionOffset;
+	public Vector3 visualOrientation;
+	public Vector3 blastDirection;
+
+	[MethodImpl(MethodImplOptions.NoInlining)] public ref CommonMachineInfo GetCommonInfoRef(ref ExplosiveInstance inst) { return ref inst.commonInfo;}
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ref GridInfo GetGridInfoRef(ref ExplosiveInstance inst)
+	{
+		return ref inst.gridInfo;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ref PowerInfo GetPowerInfoRef(ref ExplosiveInstance inst)
+	{
+		return ref inst.powerInfo;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public GridInfo GetMyGridInfo()
+	{
+		return this.gridInfo;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetMyGridInfo(GridInfo newGridInfo)
+	{
+		this.gridInfo = newGridInfo;
+	}
+
+	public int numInventories
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return 0;
+		}
+	}
+
+	public float curEfficiency
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return powerInfo.curEfficiency;
+		}
+	}
+
+	public FunctionContainerForMachineInstance<ExplosiveInstance> funcStruct { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetGameObjReference(GameObject obj)
+	{ 
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SimUpdate(float dt)
+	{
+		if (detonated)
+		{
+			MachineManager.machineManager.RemoveDeconMachine(gridInfo.uniId);
+			return;
+		}
+
+		powerInfo.powerSink = true;
+
+		if (powerInfo.curPowerStatus != MachinePowerState.Powered)
+		{
+			commonInfo.status = MachineStatus.NoPower;
+			return;
+		}
+
+        if (curEfficiency >= 0.999f)
+        {
+			detonated = true;
+			commonInfo.status = MachineStatus.Blasted;
+        }
+        else
+	        commonInfo.status = MachineStatus.Placed;
+	}
+
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref ExplosiveInstance me)
+	{
+		return new List<ResourceStack>(me.myDef.GetCost());
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public List<ResourceStack> GetAllResourcesOnDeconstruct()
+	{
+		return GetAllResourcesOnDeconstruct(ref this);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Detonate()
+	{
+		detonated = true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void CopyFrom(in ExplosiveInstance src)
+	{
+		commonInfo = src.commonInfo;
+		gridInfo = src.gridInfo;
+
+		powerInfo = src.powerInfo;
+
+		detonated = src.detonated;
+
+		visualPositionOffset = src.visualPositionOffset;
+		visualOrientation = src.visualOrientation;
+		blastDirection = src.blastDirection;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	void IMachineInstance<ExplosiveInstance>.CopyFrom(in ExplosiveInstance src)
+	{
+		CopyFrom(in src);
+	}
+}
+
+/// <summary>
+/// This is the main system that will follow same idea's as the ECS simulation, however each individual machine chunk will be managed as it's own struct.
+/// </summary>
+public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, ExplosiveDefinition>
+{
+	public enum ExplosiveAudioSrcs
+	{
+		Idle = 0,
+		RockBurst = 1,
+		Explode = 2
+	}
+	#region ExplosiveMachineType
+
+	[Header("Explosives")]
+	public int explosionDepth; //depth assertain
+	public int explosionRadius;
+	public int maxHardness;
+
+	public ExplodeActionInfo.Shape shape;
+	#endregion //ExplosiveMachineType
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override MachineTypeEnum GetInstanceType() { return MachineTypeEnum.Explosive; }
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override FunctionContainerForMachineInstance<ExplosiveInstance> CreateResourceContainerImplementation() { return new ExplosiveMachineImplementation(); }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void InitInstance(ref ExplosiveInstance newInstance)
+	{
+        newInstance.visualPositionOffset = Vector3.zero;
+		newInstance.visualOrientation = Vector3.up;
+		newInstance.blastDirection = Vector3.up;
+
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void TriggerDetonationFx(ref ExplosiveInstance inst)
+	{
+		var visualInst = MachineManager.machineManager.GetVisualsInstanceAs<ExplosiveVisuals>(inst.gridInfo.uniId);
+
+		var rockBurstAudioRef = visualInst.rockBurst.audioEvent;
+		if (rockBurstAudioRef != null)
+		{
+			rockBurstAudioRef.Play();
+			rockBurstAudioRef.DetachFromVisuals();
+			rockBurstAudioRef.DeferredReleaseWhenFinished();
+		}
+
+		var explosionAudioRef = visualInst.explosion.audioEvent;
+		if (explosionAudioRef != null)
+		{
+			explosionAudioRef.Play();
+			explosionAudioRef.DetachFromVisuals();
+			explosionAudioRef.DeferredReleaseWhenFinished();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void UpdateTransforms(ref ExplosiveInstance inst, ref StreamedMachineData<ExplosiveInstance, ExplosiveDefinition> streamedData)
+	{
+		StreamingChunkData streamingChunk = streamedData.streamingChunk; //Caching for speed
+
+		//Update the visual instances transforms
+		ref Matrix4x4 visualXfm = ref streamedData.transforms[0];
+		visualXfm.SetTRS(
+			streamingChunk.GetLocalPos(inst.gridInfo.localPosition) - streamingChunk.GetLocalPos(inst.gridInfo.localPosition),
+            Quaternion.FromToRotation(Vector3.up, streamingChunk.GetLocalPos(inst.gridInfo.relTransform.GetTransformedDir(inst.visualOrientation))) * Quaternion.Inverse(inst.gridInfo.localRotation),
+			Vector3.one);
+	}
+
+
+	#region updating
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void CacheUpdateDelegates()
+	{
+		instanceUpdateDelegate = new MachineUpdateDelegate(UpdateInstance);
+		staticDataUpdateDelegate = new StreamedMachineUpdateDelegate(UpdateStreamedData);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void InitStreamingDataFunctions(ref StreamedMachineData<ExplosiveInstance, ExplosiveDefinition> streamedData, ref ExplosiveInstance inst)
+	{
+		streamedData.updateTransformsJob = UpdateTransforms;
+		//Override the function that controls the position of child transforms
+
+		streamedData.transforms[0] = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
+	}
+	#endregion //updating
+
+
+    #region serialization
+    [System.Serializable]
+    public struct ExplosiveVisStateData
+    {
+        public bool needExplodeSfx;
+        public Vector3 meshPos;
+        public Quaternion meshRot;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPosFromInst(in ExplosiveInstance inst)
+        {
+        }
+    }
+
+    [System.Serializable]
+    public class ExtraEplosiveSaveData
+	{
+		public SerializableVector3 visualPositionOffset;
+		public SerializableVector3 visualOrientation;
+		public SerializableVector3 blastDirection;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void SaveStateData(ref ExplosiveInstance inst, ref SaveState.BuildableSaveData saveData)
+	{
+		ref SaveState.ExplosiveSaveData expSaveData = ref saveData.expData;
+        ref ExtraEplosiveSaveData extraEspSaveData = ref expSaveData.otherData;
+		extraEspSaveData.visualPositionOffset = inst.visualPositionOffset;
+		extraEspSaveData.visualOrientation = inst.visualOrientation;
+		extraEspSaveData.blastDirection = inst.blastDirection;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void LoadStateData(ref ExplosiveInstance inst, in SaveState.BuildableSaveData saveData)
+	{
+        ref readonly var expSaveData = ref saveData.expData;
+        ref readonly ExtraEplosiveSaveData extraEspSaveData = ref expSaveData.otherData;
+		inst.visualPositionOffset = extraEspSaveData.visualPositionOffset;
+		inst.visualOrientation = extraEspSaveData.visualOrientation;
+		inst.blastDirection = extraEspSaveData.blastDirection;
+	}
+	#endregion //serialization
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ExplosiveHologramPreview : HologramPreview
+{
+	[Header("Explosive Preview")]
+	public Transform meshXfm;
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+public class ExplosiveVisuals : MachineVisuals<ExplosiveInstance, ExplosiveDefinition>
+{
+	[SerializeField]
+	public Transform meshXfm;
+
+	[Header("Vfx")]
+	public List<PooledParticleData> explodeFX;
+
+	[Header("Audio")]
+	public FMODAudioSource rockBurst;
+	public FMODAudioSource explosion;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void CopyAudio(ref MachineFMODSource[] audioSources)
+	{
+		base.CopyAudio(ref audioSources);
+
+		rockBurst.CopyAudioFrom(audioSources[1].audioEvent);
+		explosion.CopyAudioFrom(audioSources[2].audioEvent);
+	}
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using TMPro;
+
+public class ThresherInspector : InspectorItem
+{
+    public override Vector2 inspectorSize => _inspectorSize;
+    [SerializeField] public Vector2 _inspectorSize;
+
+    public ResourceRow input;
+    public ResourceRow[] output;
+    public TextMeshProUGUI[] labels;
+    public TextMeshProUGUI[] values;
+    public void Set(ThresherInstance thresher)
+    {
+        int numSlots = thresher.def.maxProcesses.HasValue ? thresher.def.maxProcesses.y : 3;
+        labels[0].text = MachineLangUtils.GetThresherStrings(thresher.def).EX1_2;
+        values[0].text = $"{numSlots} {MachineLangUtils.GetThresherStrings(thresher.def).EX2_3}";
+        input.SetResourceRow(1, thresher._crafterInstance.inputInventory.Get(0), MachineLangUtils.GetThresherStrings(thresher.def).EX3_5);
+
+        int len = thresher._crafterInstance.outputInventory.Capacity;
+
+        for (int i = 0; i < len; i++)
+        {
+            output[i].SetResourceRow(1, thresher._crafterInstance.outputInventory.Get(i), MachineLangUtils.GetThresherStrings(thresher.def).EX4_6[i]);
+        }
+    }
+}

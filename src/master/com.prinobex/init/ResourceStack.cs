@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]
+public class SerializedResourceStack {
+	[SerializeField] public ResourceInfo _info;
+	[SerializeField] public int _count;
+	public ResourceInfo info {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+
+	public int count {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+}
+
+[Serializable]
+public struct ResourceStack {
+	public int count;
+	public int id;
+	public int maxStack;
+
+	public ResourceInfo info {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+
+	public int availableSpace {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+
+	public bool isFull {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+
+	public bool isUnassigned {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+
+	public bool isEmpty {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return default; }
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetTransferAmount(SlotTransferMode mode) { return default; }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void InitForStack(int newId, int newCount, bool shouldResize) {}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void InitAsEmpty(bool shouldResize) {}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ResourceStack CreateSimpleStack(int resId, int stackCount) {
+		ResourceStack resourceStack = default;
+		return resourceStack;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ResourceStack CreateSimpleStack(ResourceInfo resType, int stackCount) {
+		ResourceStack resourceStack = default;
+		return resourceStack;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ResourceStack CreateEmptyStack() {
+		ResourceStack resourceStack = default;
+		return resourceStack;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<ResourceStack> MakeResourceStacks(Dictionary<ResourceInfo, int> resourceCounts) { return default; }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override string ToString() { return default; }
+}
