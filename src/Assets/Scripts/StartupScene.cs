@@ -48,8 +48,11 @@ public class StartupScene : MonoBehaviour
             yield return null;
         }
         
+        float disclaimerTime = 0;
         while (gamePreviewDisclaimer.gameObject.activeInHierarchy)
         {
+            disclaimerTime += Time.unscaledDeltaTime;
+            if (disclaimerTime >= disclaimerShowTime) gamePreviewDisclaimer.gameObject.SetActive(false);
             yield return null;
         }
         

@@ -1,0 +1,11 @@
+public class AppSettings
+{
+    public static AppSettings current;
+
+    public bool hasSeenTrademarkScreen;
+
+    public static void Init()
+    {
+        current = new AppSettings();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class MainGameManager
+{
+    public static void LoadMenu()
+    {
+        Debug.Log("[MainGameManager] loading the main menu");
+    }
+}

@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Input: reads the keys and buttons that the host or a test queued for the next frame
+// through InputQueue, the stand-in's own entry (not a Unity API).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class InputQueue
+    {
+        static readonly List<string> s_Next = new List<string>();
+        internal static readonly HashSet<string> s_Down = new HashSet<string>();
+
+        /// <summary>Queues a key (a KeyCode name), a mouse button ("Mouse0") or a Rewired action (name or id) for the next frame.</summary>
+        public static void Press(string name) => s_Next.Add(name);
+
+        internal static void BeginFrame()
+        {
+            s_Down.Clear();
+            foreach (var n in s_Next) s_Down.Add(n);
+            s_Next.Clear();
+        }
+
+        /// <summary>True when the name was pressed this frame, compared without case.</summary>
+        public static bool IsDown(string name)
+        {
+            foreach (var d in s_Down)
+                if (string.Equals(d, name, System.StringComparison.OrdinalIgnoreCase)) return true;
+            return false;
+        }
+    }
+
+    public static class Input
+    {
+        internal static void BeginFrame() => InputQueue.BeginFrame();
+
+        public static bool GetKeyDown(KeyCode key) => InputQueue.IsDown(key.ToString());
+        public static bool GetKey(KeyCode key) => InputQueue.IsDown(key.ToString());
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetMouseButtonDown(int button) => InputQueue.IsDown("Mouse" + button);
+        public static bool GetMouseButton(int button) => InputQueue.IsDown("Mouse" + button);
+        public static bool GetMouseButtonUp(int button) => false;
+        public static bool anyKeyDown => InputQueue.s_Down.Count > 0;
+        public static bool anyKey => InputQueue.s_Down.Count > 0;
+        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
+        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxisRaw(string axisName) => 0f;
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for UnityEngine.ScriptableObject, Resources and JsonUtility.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = "";
+            EngineLoop.Send(so, "Awake");
+            EngineLoop.Send(so, "OnEnable");
+            return so;
+        }
+    }
+
+    public static class Resources
+    {
+        /// <summary>The folder that data shipped under src/Resources/ is read from.</summary>
+        static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+
+        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+
+        public static Object Load(string path, Type type)
+        {
+            var file = Directory.Exists(Root) ? Directory.GetFiles(Root, path.Replace('/', Path.DirectorySeparatorChar) + ".*", SearchOption.TopDirectoryOnly) : new string[0];
+            if (file.Length == 0) return null;
+            var text = File.ReadAllText(file[0]);
+            if (type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(text) { name = Path.GetFileNameWithoutExtension(file[0]) };
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                var so = ScriptableObject.CreateInstance(type);
+                JsonUtility.FromJsonOverwrite(text, so);
+                so.name = Path.GetFileNameWithoutExtension(file[0]);
+                return so;
+            }
+            return null;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+    }
+
+    public static class JsonUtility
+    {
+        static readonly Newtonsoft.Json.JsonSerializerSettings s_Settings = new Newtonsoft.Json.JsonSerializerSettings
+        {
+            ReferenceLoopHandling = Newtonsoft.Json.ReferenceLoopHandling.Ignore
+        };
+
+        public static string ToJson(object obj) => ToJson(obj, false);
+
+        public static string ToJson(object obj, bool prettyPrint) =>
+            Newtonsoft.Json.JsonConvert.SerializeObject(obj, prettyPrint ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None, s_Settings);
+
+        public static T FromJson<T>(string json) => Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, s_Settings);
+
+        public static object FromJson(string json, Type type) => Newtonsoft.Json.JsonConvert.DeserializeObject(json, type, s_Settings);
+
+        public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
+            Newtonsoft.Json.JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartupTests
+{
+    [Fact]
+    public void StartupSceneRunsThroughTheMenuLoadToFinishInit()
+    {
+        EngineLoop.Reset();
+        StartApp.isInitialized = false;
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
+            var startup = Host.CreateStartupScene();
+            Assert.True(startup.gamePreviewDisclaimer.gameObject.activeSelf);
+            Assert.False(startup.throbber.gameObject.activeSelf);
+
+            for (int frame = 0; frame < 60 * 20 && !StartApp.isInitialized; frame++) EngineLoop.RunFrame();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+
+        Assert.True(StartApp.isInitialized);
+        var text = log.ToString();
+        Assert.Contains("[MainGameManager] loading the main menu", text);
+        Assert.Contains("[Scene] loaded " + LabConstants.resourceScene, text);
+        Assert.True(text.IndexOf("[MainGameManager]") < text.IndexOf("[StartApp] init finished"));
+        Assert.False(GameObject.Find("StartupScene/GamePreviewDisclaimer"));
+        Assert.True(GameObject.Find("StartupScene/Throbber"));
+    }
+}
