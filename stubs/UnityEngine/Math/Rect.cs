@@ -21,26 +21,7 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            x = position.x;
-            y = position.y;
-            width = size.x;
-            height = size.y;
-        }
-
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
-        [IgnoreDataMember]
-        public Vector2 position
-        {
-            get => new Vector2(x, y);
-            set
-            {
-                x = value.x;
-                y = value.y;
-            }
-        }
 
         [IgnoreDataMember]
         public Vector2 size
@@ -50,17 +31,6 @@ namespace UnityEngine
             {
                 width = value.x;
                 height = value.y;
-            }
-        }
-
-        [IgnoreDataMember]
-        public Vector2 center
-        {
-            get => new Vector2(x + width / 2f, y + height / 2f);
-            set
-            {
-                x = value.x - width / 2f;
-                y = value.y - height / 2f;
             }
         }
 
@@ -100,22 +70,6 @@ namespace UnityEngine
         {
             get => y + height;
             set => height = value - y;
-        }
-
-        [IgnoreDataMember] public Vector2 min => new Vector2(xMin, yMin);
-        [IgnoreDataMember] public Vector2 max => new Vector2(xMax, yMax);
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= Math.Min(xMin, xMax) && point.x < Math.Max(xMin, xMax)
-                && point.y >= Math.Min(yMin, yMax) && point.y < Math.Max(yMin, yMax);
-        }
-
-        public bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect lhs, Rect rhs) => lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;

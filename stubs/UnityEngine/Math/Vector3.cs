@@ -73,8 +73,6 @@ namespace UnityEngine
             z = newZ;
         }
 
-        public void Normalize() => this = Normalize(this);
-
         public void Scale(Vector3 scale)
         {
             x *= scale.x;
@@ -103,26 +101,24 @@ namespace UnityEngine
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
+            t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
 
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
         // Turns the direction along the arc between a and b while the length goes linearly from |a| to |b|.
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
         {
+            t = Mathf.Clamp01(t);
             float magA = a.magnitude, magB = b.magnitude;
-            if (magA < kEpsilon || magB < kEpsilon) return LerpUnclamped(a, b, t);
+            if (magA < kEpsilon || magB < kEpsilon) return Lerp(a, b, t);
 
             Vector3 dirA = a / magA, dirB = b / magB;
             float length = magA + (magB - magA) * t;
             float cos = Mathf.Clamp(Dot(dirA, dirB), -1f, 1f);
 
-            if (cos > 1f - kEpsilon) return LerpUnclamped(dirA, dirB, t).normalized * length;
+            if (cos > 1f - kEpsilon) return Lerp(dirA, dirB, t).normalized * length;
 
             Vector3 axis;
             if (cos < -1f + kEpsilon)
@@ -160,13 +156,6 @@ namespace UnityEngine
             return Dot(axis, Cross(from, to)) < 0f ? -angle : angle;
         }
 
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqrMag = onNormal.sqrMagnitude;
-            if (sqrMag < Mathf.Epsilon) return zero;
-            return onNormal * (Dot(vector, onNormal) / sqrMag);
-        }
-
         public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
         {
             float sqrMag = planeNormal.sqrMagnitude;
@@ -187,6 +176,9 @@ namespace UnityEngine
         }
 
         // Vector form of Mathf.SmoothDamp: the spring acts along the whole offset, capped at maxSpeed.
+        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed = Mathf.Infinity) =>
+            SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             smoothTime = Mathf.Max(0.0001f, smoothTime);
