@@ -159,7 +159,7 @@ public class PlayerAudio : MonoBehaviour
         actionSoundTypeLookup = new Dictionary<PlayerAction, Dictionary<SoundType, FMODAudioSource>>();
         for (int i = 0; i < actionSoundTypeInfo.Count; i++)
         {
-            PlayerAction action = actionSoundTypeInfo[i].action;
+            PlayerAction action = actionSoundTypeInfo[i]._action;
             if (actionSoundTypeLookup.ContainsKey(action))
             {
                 Debug.LogError("There are multiple entries for the same action in the ActionSoundTypeInfo list (at the PlayerAudio prefab)... that's not supported and will be ignored");

@@ -1,5 +1,27 @@
-// Stand-in for FMOD for Unity (FMODUnity): no audio device runs here.
+// Stand-in for FMOD for Unity (FMODUnity): no audio device runs here; instances are made and keep their state.
+using System;
+using UnityEngine;
+
 namespace FMODUnity
 {
-    public static class RuntimeManager { }
+    [Serializable]
+    public struct EventReference
+    {
+        public string Path;
+
+        public bool IsNull => string.IsNullOrEmpty(Path);
+    }
+
+    public static class RuntimeManager
+    {
+        public static FMOD.Studio.System StudioSystem { get; } = FMOD.Studio.System.Create();
+
+        public static FMOD.Studio.EventInstance CreateInstance(EventReference eventReference) => FMOD.Studio.EventInstance.Create();
+    }
+
+    public static class RuntimeUtils
+    {
+        public static FMOD.ATTRIBUTES_3D To3DAttributes(this Vector3 position) =>
+            new FMOD.ATTRIBUTES_3D { position = new FMOD.VECTOR { x = position.x, y = position.y, z = position.z } };
+    }
 }

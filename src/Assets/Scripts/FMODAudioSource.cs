@@ -4,11 +4,8 @@ using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Serialization;
-using static UnityEngine.GraphicsBuffer;
-using static UnityEngine.UI.GridLayoutGroup;
 using FMOD;
 using FMOD.Studio;
-using UnityEngine.PlayerLoop;
 using UnityEngine.SceneManagement;
 
 [Serializable]

@@ -12,4 +12,6 @@ public class ActionSoundTypeInfo
 
 	// Token: 0x0400000F RID: 15
 	public FMODAudioSource _event;
+
+	public ActionSoundTypeEntry[] entries;
 }

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class ActionSoundTypeEntry
+{
+    public SoundType soundType;
+    public FMODAudioSource soundSource;
+}

@@ -1,0 +1,149 @@
+// Stand-in for the FMOD Studio API (FMOD.Studio): event instances and the studio system keep what is set on them; nothing sounds.
+using System.Collections.Generic;
+
+namespace FMOD.Studio
+{
+    public enum PLAYBACK_STATE
+    {
+        STOPPED,
+        STARTING,
+        PLAYING
+    }
+
+    public enum STOP_MODE
+    {
+        IMMEDIATE
+    }
+
+    public enum EVENT_PROPERTY
+    {
+        SCHEDULE_DELAY
+    }
+
+    public struct EventInstance
+    {
+        sealed class State
+        {
+            public PLAYBACK_STATE playbackState = PLAYBACK_STATE.STOPPED;
+            public float volume = 1f;
+            public float pitch = 1f;
+            public int timelinePosition;
+            public ATTRIBUTES_3D attributes;
+            public readonly Dictionary<EVENT_PROPERTY, float> properties = new Dictionary<EVENT_PROPERTY, float>();
+        }
+
+        State m_State;
+
+        internal static EventInstance Create() => new EventInstance { m_State = new State() };
+
+        public bool isValid() => m_State != null;
+
+        public void clearHandle() => m_State = null;
+
+        public RESULT start()
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.playbackState = PLAYBACK_STATE.PLAYING;
+            return RESULT.OK;
+        }
+
+        public RESULT stop(STOP_MODE mode)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.playbackState = PLAYBACK_STATE.STOPPED;
+            return RESULT.OK;
+        }
+
+        public RESULT getPlaybackState(out PLAYBACK_STATE state)
+        {
+            state = m_State?.playbackState ?? PLAYBACK_STATE.STOPPED;
+            return m_State == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT getVolume(out float volume)
+        {
+            volume = m_State?.volume ?? 0f;
+            return m_State == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT setVolume(float volume)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.volume = volume;
+            return RESULT.OK;
+        }
+
+        public RESULT getPitch(out float pitch)
+        {
+            pitch = m_State?.pitch ?? 0f;
+            return m_State == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT setPitch(float pitch)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.pitch = pitch;
+            return RESULT.OK;
+        }
+
+        public RESULT setTimelinePosition(int position)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.timelinePosition = position;
+            return RESULT.OK;
+        }
+
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.attributes = attributes;
+            return RESULT.OK;
+        }
+
+        public RESULT setProperty(EVENT_PROPERTY index, float value)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.properties[index] = value;
+            return RESULT.OK;
+        }
+    }
+
+    public struct EventDescription
+    {
+        string m_Path;
+
+        public bool isValid() => m_Path != null;
+
+        public RESULT getLength(out int length)
+        {
+            length = 0;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT getMaximumDistance(out float distance)
+        {
+            distance = 0f;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT createInstance(out EventInstance instance)
+        {
+            instance = isValid() ? EventInstance.Create() : default;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+    }
+
+    public struct System
+    {
+        Dictionary<string, float> m_Parameters;
+
+        internal static System Create() => new System { m_Parameters = new Dictionary<string, float>() };
+
+        public RESULT setParameterByName(string name, float value)
+        {
+            if (m_Parameters == null) return RESULT.ERR_INVALID_HANDLE;
+            m_Parameters[name] = value;
+            return RESULT.OK;
+        }
+    }
+}
