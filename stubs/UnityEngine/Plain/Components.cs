@@ -23,7 +23,16 @@ namespace UnityEngine
         public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 
-    public sealed class LineRenderer : Renderer { }
+    public sealed class LineRenderer : Renderer
+    {
+        Vector3[] m_Positions = new Vector3[0];
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index >= m_Positions.Length) System.Array.Resize(ref m_Positions, index + 1);
+            m_Positions[index] = position;
+        }
+    }
 
     public enum LightType { Spot, Directional, Point, Area }
 
@@ -32,15 +41,45 @@ namespace UnityEngine
         public LightType type { get; set; } = LightType.Point;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
+        public float spotAngle { get; set; } = 30f;
         public Color color { get; set; } = Color.white;
     }
 
+    public enum CameraClearFlags { Color }
+    public enum RenderingPath { UsePlayerSettings, Forward }
+    public enum DepthTextureMode { None }
+
     public sealed class Camera : Behaviour
     {
+        Shader m_ReplacementShader;
+        string m_ReplacementTag;
+
         public static Camera main => FindObjectOfType<Camera>();
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
+        public RenderTexture targetTexture { get; set; }
+        public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+        public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+        public CameraClearFlags clearFlags { get; set; }
+        public Color backgroundColor { get; set; }
+        public RenderingPath renderingPath { get; set; }
+        public bool useOcclusionCulling { get; set; } = true;
+        public DepthTextureMode depthTextureMode { get; set; }
+
+        public void Render() { }
+
+        public void SetReplacementShader(Shader shader, string replacementTag)
+        {
+            m_ReplacementShader = shader;
+            m_ReplacementTag = replacementTag;
+        }
+
+        public void ResetReplacementShader()
+        {
+            m_ReplacementShader = null;
+            m_ReplacementTag = null;
+        }
     }
 
     public sealed class AudioClip : Object
@@ -111,7 +150,13 @@ namespace UnityEngine
         public static int NameToLayer(string layerName) => -1;
     }
 
-    public sealed class Canvas : Behaviour { }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+    }
 
     public sealed class CanvasGroup : Behaviour
     {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's rendering types. No renderer runs here: each keeps what is set on it.
 using System.Collections.Generic;
+using UnityEngine.Experimental.Rendering;
 
 namespace UnityEngine
 {
@@ -49,6 +50,7 @@ namespace UnityEngine
     {
         PropertyStore m_Props = new PropertyStore();
         readonly HashSet<string> m_Keywords = new HashSet<string>();
+        readonly Dictionary<string, Vector2> m_TextureOffsets = new Dictionary<string, Vector2>();
 
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
@@ -82,6 +84,7 @@ namespace UnityEngine
         public void SetTexture(int id, Texture value) => m_Props.Set(id, value);
         public Texture GetTexture(string name) => m_Props.Get<Texture>(Shader.PropertyToID(name));
         public Texture GetTexture(int id) => m_Props.Get<Texture>(id);
+        public void SetTextureOffset(string name, Vector2 value) => m_TextureOffsets[name] = value;
         public void SetMatrix(int id, Matrix4x4 value) => m_Props.Set(id, value);
         public bool HasProperty(string name) => m_Props.Has(Shader.PropertyToID(name));
         public bool HasProperty(int id) => m_Props.Has(id);
@@ -136,6 +139,8 @@ namespace UnityEngine
             m_Pixels = new Color[width * height];
         }
 
+        public Texture2D(int width, int height, GraphicsFormat format, int mipCount, TextureCreationFlags flags) : this(width, height) { }
+
         public static Texture2D whiteTexture => new Texture2D(1, 1) { m_Pixels = new[] { Color.white } };
         public static Texture2D blackTexture => new Texture2D(1, 1) { m_Pixels = new[] { Color.black } };
 
@@ -160,6 +165,8 @@ namespace UnityEngine
         public void Apply() { }
     }
 
+    public enum RenderTextureFormat { ARGBHalf }
+
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth)
@@ -168,10 +175,36 @@ namespace UnityEngine
             this.height = height;
         }
 
+        public RenderTexture(int width, int height, int depth, GraphicsFormat format) : this(width, height, depth)
+        {
+            graphicsFormat = format;
+        }
+
         public static RenderTexture active { get; set; }
+        public GraphicsFormat graphicsFormat { get; }
+        public RenderTextureFormat format { get; set; }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer) { format = format };
+        public static void ReleaseTemporary(RenderTexture temp) { }
         public bool Create() => true;
         public void Release() { }
         public bool IsCreated() => true;
+    }
+
+    public static class Graphics
+    {
+        public static void CopyTexture(Texture src, Texture dst) { }
+    }
+
+    public static class Screen
+    {
+        public static int width => 1920;
+        public static int height => 1080;
+    }
+
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
     }
 
     public sealed class Sprite : Object

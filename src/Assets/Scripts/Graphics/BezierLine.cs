@@ -1,12 +1,7 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-using static Singleton.Global;
-
 using Profiler = UnityEngine.Profiling.Profiler;
-
-using static MathUtil;
-using RedefineUtility;
 
 [RequireComponent(typeof(LineRenderer)), ExecuteInEditMode]
 public class BezierLine : MonoBehaviour

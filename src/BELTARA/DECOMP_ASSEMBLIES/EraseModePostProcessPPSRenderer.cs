@@ -1,0 +1,5 @@
+using UnityEngine.Rendering.PostProcessing;
+
+public sealed class EraseModePostProcessPPSRenderer : PostProcessEffectRenderer<EraseModePostProcessPPSSettings>
+{
+}

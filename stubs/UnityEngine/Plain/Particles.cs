@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.ParticleSystem: no particles are simulated here; a system keeps what is set on it.
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        public uint randomSeed { get; set; }
+
+        public struct MinMaxCurve { }
+
+        public struct MinMaxGradient { }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.Rendering and UnityEngine.Experimental.Rendering: graphics settings keep what is set; nothing renders.
+using System.Collections.Generic;
+
+namespace UnityEngine.Rendering
+{
+    public enum BuiltinShaderType { DepthNormals }
+    public enum BuiltinShaderMode { UseCustom }
+
+    public static class GraphicsSettings
+    {
+        static readonly Dictionary<BuiltinShaderType, BuiltinShaderMode> s_Modes = new Dictionary<BuiltinShaderType, BuiltinShaderMode>();
+        static readonly Dictionary<BuiltinShaderType, Shader> s_Shaders = new Dictionary<BuiltinShaderType, Shader>();
+
+        public static void SetShaderMode(BuiltinShaderType type, BuiltinShaderMode mode) => s_Modes[type] = mode;
+        public static void SetCustomShader(BuiltinShaderType type, Shader shader) => s_Shaders[type] = shader;
+    }
+}
+
+namespace UnityEngine.Experimental.Rendering
+{
+    public enum GraphicsFormat { R8G8B8A8_SNorm }
+    public enum TextureCreationFlags { IgnoreMipmapLimit }
+}
