@@ -1,4 +1,3 @@
-using Boxophobic.StyledGUI;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "New Quest Tag", menuName = "Quest System/Quest Tag")]

@@ -11,6 +11,8 @@ using NaughtyAttributes;
 public abstract class ProgressionCondition
 {
     public bool dormant;
+    public bool previouslyCompleted;
+    public float progress;
 
     [HideInInspector] public string _name;
     [HideInInspector] public bool _showProgressBar;
@@ -47,6 +49,13 @@ public abstract class ProgressionCondition
     public void WakeUp() 
     {
         dormant = false; 
+    }
+
+    // ---------------------------------------------------------------------------------------------------
+    public void OnPostConditionEvaluate(bool result)
+    {
+        if (result)
+            previouslyCompleted = true;
     }
 
 }
