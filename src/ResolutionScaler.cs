@@ -61,6 +61,11 @@ public partial class ResolutionScaler : MonoBehaviour {
 		}
 	}
 
+	public void OnResolutionScaleChanged () {
+		if (targetTexture != null) targetTexture.Release();
+		targetTexture = new RenderTexture(Mathf.Max(1, Mathf.RoundToInt(Screen.width * scale)), Mathf.Max(1, Mathf.RoundToInt(Screen.height * scale)), 24);
+	}
+
 	public void Update () {
     }
 

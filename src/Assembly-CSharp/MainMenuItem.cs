@@ -40,9 +40,9 @@ public class MainMenuItem : MouseInteraction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Init(bool grayOut = false, Action mouseEnterCallback = null, Action mouseExitCallback = null, Action mouseClickCallback = null)
 	{
-		base.mouseEnterFunc = mouseEnterCallback;
-		base.mouseExitFunc = mouseExitCallback;
-		base.mouseClickFunc = mouseClickCallback;
+		base.mouseEnterCallback = mouseEnterCallback;
+		base.mouseExitCallback = mouseExitCallback;
+		base.mouseLeftClickCallback = mouseClickCallback;
 		this.grayOut = grayOut;
 		selectionGroup.alpha = 0f;
 		if (grayOut)

@@ -85,6 +85,6 @@ public class ProductionTerminalUpgradeButton : MouseInteraction
 
   public void ToggleInteraction(bool interactionOn)
   {
-    canvasGroup.interactable = interactionOn;
+    buttonGroup.interactable = interactionOn;
   }
 }

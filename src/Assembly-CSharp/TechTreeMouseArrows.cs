@@ -6,7 +6,7 @@ public class TechTreeMouseArrows : MouseInteraction
 {
 	public void Set(Action clickCallback)
 	{
-		base.EvLeftMouseClick = clickCallback;
+		base.mouseLeftClickCallback = clickCallback;
 	}
 
 	public void ToggleHighlight(bool on)

@@ -36,6 +36,22 @@ public partial class StringPatternDefines : ScriptableObject
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Init()
+    {
+        if (patterns == null)
+            patterns = new List<FromTo>();
+        if (_patternLookup == null)
+            _patternLookup = new Dictionary<string, string>();
+
+        _patternLookup.Clear();
+        foreach (var item in patterns)
+        {
+            if (!string.IsNullOrEmpty(item.from))
+                _patternLookup[item.from] = item.to;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Add(string fromItem, string toItem = "")
     {
         Init();

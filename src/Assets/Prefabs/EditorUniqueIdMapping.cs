@@ -47,7 +47,7 @@ public class EditorUniqueIdMapping : ScriptableObject
             {
                 name = obj.name,
                 guid = obj.guid,
-                id = obj.uniqueID,
+                id = obj.uniqueId,
             };
         }
     }
@@ -64,8 +64,8 @@ public class EditorUniqueIdMapping : ScriptableObject
         {
             MappingInfo newMappingInfo = MappingInfo.Create(id);
 
-            if (id.uniqueID < 0)
-                UnityEngine.Debug.LogWarning($"UID of {id.uniqueID} represents an explicitly invalid UID", id);
+            if (id.uniqueId < 0)
+                UnityEngine.Debug.LogWarning($"UID of {id.uniqueId} represents an explicitly invalid UID", id);
 
             if (refData != null)
             {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using QUARIMEX;
-using QUARIMEX.Procedural;
 
 /// <summary>
 /// Object which can be spawned procedurally or explicitly

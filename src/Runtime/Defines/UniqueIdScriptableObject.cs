@@ -3,4 +3,5 @@ using UnityEngine;
 public abstract class UniqueIdScriptableObject : ScriptableObject
 {
     public int uniqueId;
+    public string guid;
 }

@@ -34,6 +34,6 @@ public class RecipeGroupUI : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Set(SchematicsSubHeader header)
 	{
-		title.text = header.localized.headerText;
+		title.text = header.title;
 	}
 }

@@ -7,4 +7,10 @@ public class DropdownOptionUI : MouseInteraction
 	public TextMeshProUGUI text;
 	public RectTransform rXfm;
 	public CanvasGroup highlight;
+
+	public void Init(string entry, GameObject owner, System.Action clickCallback)
+	{
+		text.SetText(entry);
+		mouseLeftClickCallback = clickCallback;
+	}
 }

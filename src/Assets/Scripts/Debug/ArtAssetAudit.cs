@@ -4,9 +4,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using NaughtyAttributes;
 
-using static MathUtil;
-using static RedefineUtility.Profiling;
-
 #if UNITY_EDITOR
 using UnityEditor;
 

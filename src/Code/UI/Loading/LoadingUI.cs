@@ -1,5 +1,4 @@
 using System;
-using ISIS;
 using UnityEngine;
 
 [RequireComponent(typeof(CanvasGroup))]

@@ -1,5 +1,4 @@
 using System.CodeDom.Compiler;
-using ISIS;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -11,5 +11,11 @@ public enum VoxelActionType
     Fill,
     Hard_Set,
     DigWithBorder,
-    Flatten
+    Flatten,
+    Add,
+    Remove,
+    Join,
+    Detach,
+    Destruction,
+    Overwrite
 }

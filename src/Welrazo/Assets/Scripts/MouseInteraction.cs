@@ -41,6 +41,42 @@ public class MouseInteraction : MonoBehaviour,
             mouseUpCallback += mouseUpCB;
     }
 
+    public void SetCallback(System.Action callback, MouseInteractionType type = MouseInteractionType.OnLEFTCLICK)
+    {
+        switch (type)
+        {
+            case MouseInteractionType.OnLEFTCLICK:
+                mouseLeftClickCallback += callback;
+                break;
+
+            case MouseInteractionType.OnPointerEnter:
+                mouseEnterCallback += callback;
+                break;
+
+            case MouseInteractionType.OnPointerExit:
+                mouseExitCallback += callback;
+                break;
+        }
+    }
+
+    public void RemoveCallback(MouseInteractionType type)
+    {
+        switch (type)
+        {
+            case MouseInteractionType.OnLEFTCLICK:
+                mouseLeftClickCallback = null;
+                break;
+
+            case MouseInteractionType.OnPointerEnter:
+                mouseEnterCallback = null;
+                break;
+
+            case MouseInteractionType.OnPointerExit:
+                mouseExitCallback = null;
+                break;
+        }
+    }
+
     public virtual void OnPointerEnter(PointerEventData eventData)
     {
         mouseEnterCallback?.Invoke();

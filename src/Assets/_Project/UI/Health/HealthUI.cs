@@ -1,4 +1,3 @@
-using UITweenStuff.UICurves;
 using UnityEngine;
 using UnityEngine.UI;
 

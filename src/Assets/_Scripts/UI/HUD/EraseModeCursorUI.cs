@@ -9,6 +9,8 @@ public partial class EraseModeCursorUI : MonoBehaviour
     [SerializeField] public CanvasGroup           textMask;
     [SerializeField] public TextMeshProUGUI       eraseText;
 
+    public float blobTimer;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void LateUpdate()
     {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SaveSystem;
 using UnityEngine.InputSystem;
 
 public class FirstPersonCameraController : MonoBehaviour

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using RFLib;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -116,6 +115,13 @@ public partial class DropdownUI : MonoBehaviour {
     StartCoroutine(AnimateOptionsRoutine());
     listCanvasGroup.blocksRaycasts = showingOptions_;
 	}
+
+  public IEnumerator AnimateOptionsRoutine() {
+    while (listCanvasGroup.alpha != (showingOptions_ ? 1.0f : 0.0f)) {
+      listCanvasGroup.alpha = Mathf.MoveTowards(listCanvasGroup.alpha, showingOptions_ ? 1.0f : 0.0f, scrollSpeed * Time.unscaledDeltaTime);
+      yield return null;
+    }
+  }
 
   public void Set(string value) {
     TextMeshProUGUI text

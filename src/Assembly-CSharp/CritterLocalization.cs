@@ -1,0 +1,4 @@
+public static class CritterLocalization
+{
+  public static string multipleResources => "Multiple Resources";
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CameraMainLogic : MonoBehaviour
+{
+    public bool postCamera;
+
+    public bool camSim;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class VoxelClearer : MonoBehaviour
+{
+    public const byte dirtType = 1;
+}

@@ -1,0 +1,5 @@
+using System;
+
+public static class OptionsManager {
+	public static event Action onResolutionScaleChanged;
+}

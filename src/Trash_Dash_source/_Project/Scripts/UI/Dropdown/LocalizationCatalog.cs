@@ -1,0 +1,5 @@
+public static class LocalizationCatalog {
+  public static string GetTerm(string term) {
+    return term;
+  }
+}

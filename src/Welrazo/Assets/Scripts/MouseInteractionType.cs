@@ -1,0 +1,6 @@
+public enum MouseInteractionType
+{
+    OnLEFTCLICK,
+    OnPointerEnter,
+    OnPointerExit
+}
