@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-using static Singleton.Global;
-
-using RedefineUtility;
-
 [System.Obsolete("Use the PerlinScreenShake class instead")]
 public class CameraShake : MonoBehaviour
 {

@@ -1,10 +1,6 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-using static Singleton.Global;
-
-using RedefineUtility;
-
 public class CleanupTimer : MonoBehaviour
 {
     public float timeUntilCleanup = 3f;

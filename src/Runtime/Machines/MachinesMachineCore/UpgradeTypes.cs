@@ -1,5 +1,4 @@
 using NaughtyAttributes;
-using RFUniverse;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,10 +1,7 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-using static Singleton.Global;
-
 using NaughtyAttributes;
-using RedefineUtility;
 
 [ExecuteInEditMode]
 public class Billboard : MonoBehaviour
