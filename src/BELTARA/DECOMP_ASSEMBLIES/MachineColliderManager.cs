@@ -1,0 +1,6 @@
+public class MachineColliderManager
+{
+	public enum ColliderType
+	{
+	}
+}

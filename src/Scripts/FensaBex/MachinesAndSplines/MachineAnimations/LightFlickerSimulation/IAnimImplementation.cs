@@ -1,0 +1,6 @@
+namespace MachineAnimations
+{
+	public interface IAnimImplementation
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class MachineMatrices
+{
+	public struct MachineMatrixData
+	{
+		public Matrix4x4[] matrices;
+	}
+}

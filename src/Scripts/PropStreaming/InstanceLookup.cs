@@ -1,0 +1,6 @@
+namespace PropStreaming
+{
+	public struct InstanceLookup
+	{
+	}
+}
