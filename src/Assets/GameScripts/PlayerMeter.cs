@@ -17,7 +17,7 @@ public class PlayerMeter : MonoBehaviour
     public void Update()
     {
         currentAmount = Mathf.Clamp(currentAmount - (depreciationSpeed * Time.deltaTime), 0, maxAmount);
-        ui.SetFillAmount(fillAmount);
+        ui.UpdateBar(fillAmount);
     }
 
     public void Refill()

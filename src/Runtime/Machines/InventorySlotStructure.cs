@@ -1,7 +1,6 @@
 using System;
 using NaughtyAttributes;
 using UnityEngine.Serialization;
- using Unity.IO.LowLevel.Unsafe;
 using Random = UnityEngine.Random;
 using UnityEngine.Assertions;
 

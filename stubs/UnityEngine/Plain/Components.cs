@@ -90,6 +90,7 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
+        public void AddTorque(Vector3 torque) { }
     }
 
     public struct RaycastHit

@@ -1,7 +1,13 @@
 // Stand-in for UnityEngine.EventSystems: the handler interfaces and event data; no pointer is simulated.
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour { }
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnRectTransformDimensionsChange() { }
+    }
 
     public class EventSystem : UIBehaviour
     {

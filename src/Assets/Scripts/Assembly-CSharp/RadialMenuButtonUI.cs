@@ -1,4 +1,3 @@
-using FreeStyleLibrary;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Assertions;

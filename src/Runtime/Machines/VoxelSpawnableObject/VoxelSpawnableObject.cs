@@ -1,5 +1,4 @@
 using UnityEngine;
-using RFUniverse;
 using System;
 using UnityEngine.Serialization;
 using Random = UnityEngine.Random;

@@ -1,0 +1,8 @@
+namespace MachineAnimations
+{
+	public enum LoopType
+	{
+		Infinite,
+		Once
+	}
+}

@@ -1,0 +1,8 @@
+namespace MachineAnimations
+{
+	public enum TransitionType
+	{
+		Instant,
+		RampUp
+	}
+}
