@@ -30,5 +30,8 @@ namespace UnityEngine
         public static float value => (NextUInt() & 0x7FFFFFu) / (float)0x7FFFFFu;
 
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
+
+        public static int Range(int minInclusive, int maxExclusive) =>
+            maxExclusive <= minInclusive ? minInclusive : minInclusive + (int)(NextUInt() % (uint)(maxExclusive - minInclusive));
     }
 }
