@@ -45,4 +45,5 @@ public enum MachineTypeEnum
     BlastSmelter,
 
     NUMBER_OF_TYPES,
+    INVALID_TYPE,
 }

@@ -32,46 +32,46 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     public ref GridInfo gridInfo {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => ref GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowGridInfo(_index);
+        get => ref MachineManager.instance.typeBasedLists[(int) _typeIndex].GetGridInfo(_index);
     }
 
     public BuilderInfo builderInfo {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowBuilderInfo(_index);
+        get => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetBuilderInfo(_index);
     }
 
     public bool UsesPowerSystem {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).connectedPowerCore.IsVoid &&
+        get => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).connectedPowerCore.IsVoid &&
             default(T).GetsUpstreamPowerStatus(_index, _typeIndex, null);
     }
 
     public bool HasPowerConnection {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => !GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).connectedPowerCore.IsVoid;
+        get => !MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).connectedPowerCore.IsVoid;
     }
 
     public float PowerSatisfaction {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).powerSatisfaction;
+        get => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).powerSatisfaction;
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        set => GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowPowerInfo(_index).powerSatisfaction = value;
+        set => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).powerSatisfaction = value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetBottomCenter(Vector3 bottomCenter) {
-        GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowCommonInfo(_index).bottomCenter = bottomCenter;
+        MachineManager.instance.typeBasedLists[(int) _typeIndex].GetCommonInfo(_index).bottomCenter = bottomCenter;
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetStreamedMachineInstance(out IStreamedMachineInstance streamedInstance) {
-        return GameplayCore.MM.GetStreamedInstance(new GenericMachineInstanceRef(index, typeIndex, instanceId), out streamedInstance);
+        return MachineManager.instance.GetStreamedInstance(new GenericMachineInstanceRef(index, typeIndex, instanceId), out streamedInstance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetYawRotation(int newYaw) {
-        GameplayCore.MM.typeBasedLists[(int) _typeIndex].BorrowCommonInfo(_index).yawValue = (byte) newYaw;
+        MachineManager.instance.typeBasedLists[(int) _typeIndex].GetCommonInfo(_index).yawValue = (byte) newYaw;
     }
 
     public bool IsDamaged {
@@ -149,13 +149,13 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)] 
     public ref T Get() {
-        return ref GameplayCore.MM.Get(this);
+        return ref MachineManager.instance.Get(this);
     }
 
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetDebugInstance( ref DebugMachineInstance debugInstance) {
-        int targetListIndx = GameplayCore.MM.debugActiveMachines.IndexOf(debugInstance);
+        int targetListIndx = MachineManager.instance.debugActiveMachines.IndexOf(debugInstance);
         int sourceListIndx = default(T).FindInDebugMachineList(_index);
 
         if (sourceListIndx < 0) {
@@ -164,13 +164,13 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
         }
         if (targetListIndx < 0) {
             Debug.LogError("Trying to assign a debug instance with invalid change count lol");
-            targetListIndx = GameplayCore.MM.debugActiveMachines.Count;
-            GameplayCore.MM.debugActiveMachines.Add(debugInstance);
+            targetListIndx = MachineManager.instance.debugActiveMachines.Count;
+            MachineManager.instance.debugActiveMachines.Add(debugInstance);
         }
 
         //The same instance is at different positions - swap them
         if (sourceListIndx != targetListIndx) {
-            (GameplayCore.MM.debugActiveMachines[targetListIndx], GameplayCore.MM.debugActiveMachines[sourceListIndx]) = (GameplayCore.MM.debugActiveMachines[sourceListIndx], GameplayCore.MM.debugActiveMachines[targetListIndx]);
+            (MachineManager.instance.debugActiveMachines[targetListIndx], MachineManager.instance.debugActiveMachines[sourceListIndx]) = (MachineManager.instance.debugActiveMachines[sourceListIndx], MachineManager.instance.debugActiveMachines[targetListIndx]);
         }
 
         //Apply new velocity target
@@ -186,12 +186,12 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool Verify() {
-        return GameplayCore.MM.VerifyRef(this);
+        return MachineManager.instance.VerifyRef(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Destroy() {
-        GameplayCore.MM.Destroy(this);
+        MachineManager.instance.Destroy(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -287,32 +287,32 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref CommonMachineInfo GetCommonInfo() {
-        return ref GameplayCore.MM.GetCommonInfo(this);
+        return ref MachineManager.instance.GetCommonInfo(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref GridInfo GetGridInfo() {
-        return ref GameplayCore.MM.GetGridInfo(this);
+        return ref MachineManager.instance.GetGridInfo(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref PowerInfo GetPowerInfo() {
-        return ref GameplayCore.MM.GetPowerInfo(this);
+        return ref MachineManager.instance.GetPowerInfo(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref Inventory GetInventory(int inventoryNum) {
-        return ref GameplayCore.MM.GetInventory(this, inventoryNum);
+        return ref MachineManager.instance.GetInventory(this, inventoryNum);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref Inventory[] GetInventoriesList() {
-        return ref GameplayCore.MM.GetMachineList(_typeIndex).BorrowInventories(_index);
+        return ref MachineManager.instance.GetMachineList(_typeIndex).GetInventoriesList(_index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IUntypedMachineInstance GetReadonlyUntyped() {
-        return GameplayCore.MM.GetReadonlyUntyped(this);
+        return MachineManager.instance.GetReadonlyUntyped(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -322,7 +322,7 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T1 GetTyped<T1>() where T1 : struct, IMachineInstance<T1> {
-        return ref GameplayCore.MM.GetTyped<T1, T>(this);
+        return ref MachineManager.instance.GetTyped<T1, T>(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -352,36 +352,36 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool TakeAvailableRes(out ResourceStack stack, int filterType = -1, int maxCount = 1) {
-        return GameplayCore.MM.GetMachineList(_typeIndex).TakeAvailableRes(_index, out stack, filterType, maxCount);
+        return MachineManager.instance.GetMachineList(_typeIndex).TakeAvailableRes(_index, out stack, filterType, maxCount);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool AddResources(int resId, out int remainder, int count = 1) {
-        return GameplayCore.MM.GetMachineList(_typeIndex).AddResources(_index, resId, out remainder, count);
+        return MachineManager.instance.GetMachineList(_typeIndex).AddResources(_index, resId, out remainder, count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool ValidateAddResources(int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) {
-        return GameplayCore.MM.ValidateAddResources(AsGeneric(), resId, inventoryIndex, out slotNum, validationType);
+        return MachineManager.instance.ValidateAddResources(AsGeneric(), resId, inventoryIndex, out slotNum, validationType);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshInventoryState() {
-        GameplayCore.MM.RefreshInventoryState(AsGeneric());
+        MachineManager.instance.RefreshInventoryState(AsGeneric());
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public List<ResourceStack> PeekResourcesToTake() {
-        return GameplayCore.MM.GetMachineList(_typeIndex).PeekResourcesToTake(_index);
+        return MachineManager.instance.GetMachineList(_typeIndex).PeekResourcesToTake(_index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public List<ResourceStack> TakeAll() {
-        return GameplayCore.MM.GetMachineList(_typeIndex).TakeAll(_index);
+        return MachineManager.instance.GetMachineList(_typeIndex).TakeAll(_index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public List<ResourceStack> GetAllResourcesOnDeconstruct() {
-        return GameplayCore.MM.GetMachineList(_typeIndex).GetAllResourcesOnDeconstruct(_index);
+        return MachineManager.instance.GetMachineList(_typeIndex).GetAllResourcesOnDeconstruct(_index);
     }
 }

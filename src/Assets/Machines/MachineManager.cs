@@ -303,7 +303,7 @@ public partial class MachineManager
             
             overlaps.Add(toCheck[i]);
 
-            GameplayCore.MM.techTreeState.AddMSToUpstreamSet(toCheck[i], MachineTypeEnum.MARKER_STABILIZER, curSet);
+            MachineManager.instance.techTreeState.AddMSToUpstreamSet(toCheck[i], MachineTypeEnum.MARKER_STABILIZER, curSet);
             
             for (int j = 0; j < toCheck.Count; j++) {
                 if (i != j &&
@@ -481,37 +481,37 @@ public partial class MachineManager
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IUntypedMachineInstance GetReadonlyUntyped<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
-        return GetMachineList(miref.typeIndex).GetUntyped(miref.index);
+        return GetMachineList(miref.typeIndex).GetReadonlyUntyped(miref.index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public BuilderInfo GetBuilderInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
-        return GetMachineList(miref.typeIndex).BorrowBuilderInfo(miref.index);
+        return GetMachineList(miref.typeIndex).GetBuilderInfo(miref.index);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public BuilderInfo GetBuilderInfo(GenericMachineInstanceRef miref) {
-        return GetMachineList(miref.typeIndex).BorrowBuilderInfo(miref.index);
+        return GetMachineList(miref.typeIndex).GetBuilderInfo(miref.index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref CommonMachineInfo GetCommonInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
-        return ref GetMachineList(miref.typeIndex).BorrowCommonInfo(miref.index);
+        return ref GetMachineList(miref.typeIndex).GetCommonInfo(miref.index);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref CommonMachineInfo GetCommonInfo(GenericMachineInstanceRef miref) {
-        return ref GetMachineList(miref.typeIndex).BorrowCommonInfo(miref.index);
+        return ref GetMachineList(miref.typeIndex).GetCommonInfo(miref.index);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref GridInfo GetGridInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
-        return ref GetMachineList(miref.typeIndex).BorrowGridInfo(miref.index);
+        return ref GetMachineList(miref.typeIndex).GetGridInfo(miref.index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref GridInfo GetGridInfo(GenericMachineInstanceRef miref) {
-        return ref GetMachineList(miref.typeIndex).BorrowGridInfo(miref.index);
+        return ref GetMachineList(miref.typeIndex).GetGridInfo(miref.index);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -536,22 +536,22 @@ public partial class MachineManager
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref PowerInfo GetPowerInfo<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
-        return ref GetMachineList(miref.typeIndex).BorrowPowerInfo(miref.index);
+        return ref GetMachineList(miref.typeIndex).GetPowerInfo(miref.index);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref PowerInfo GetPowerInfo(GenericMachineInstanceRef miref) {
-        return ref GetMachineList(miref.typeIndex).BorrowPowerInfo(miref.index);
+        return ref GetMachineList(miref.typeIndex).GetPowerInfo(miref.index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref Inventory GetInventory<T>(MachineInstanceRef<T> miref, int inventoryNum) where T : struct, IMachineInstance<T> {
-        return ref GetMachineList(miref.typeIndex).BorrowInventory(miref.index, inventoryNum);
+        return ref GetMachineList(miref.typeIndex).GetInventory(miref.index, inventoryNum);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref Inventory GetInventory(GenericMachineInstanceRef miref, int inventoryNum) {
-        return ref GetMachineList(miref.typeIndex).BorrowInventory(miref.index, inventoryNum);
+        return ref GetMachineList(miref.typeIndex).GetInventory(miref.index, inventoryNum);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -603,8 +603,8 @@ public partial class MachineManager
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ResetPersistentData() {
-        for (int i = 0; i < GameplayCore.MM.typeBasedLists.Length; i++) {
-            IMachineList l = GameplayCore.MM.typeBasedLists[i];
+        for (int i = 0; i < MachineManager.instance.typeBasedLists.Length; i++) {
+            IMachineList l = MachineManager.instance.typeBasedLists[i];
             if (l!=null) {
                 l.ResetPersistentData();
             }

@@ -122,7 +122,7 @@ public struct FloorInstance : IMachineInstance<FloorInstance, FloorDefinition>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CopyFrom(in FloorInstance src)
     {
-        gridInfo.rotIdx      = src.gridInfo.rotIdx;
+        gridInfo.rotationIndex      = src.gridInfo.rotationIndex;
         commonInfo           = src.commonInfo;
         hasPowerSource       = src.hasPowerSource;
         snapPtState          = src.snapPtState;

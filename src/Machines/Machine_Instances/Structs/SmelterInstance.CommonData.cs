@@ -19,6 +19,13 @@ using UnityEngine;
     public Inventory[] inventories;
     public float curEfficiency;
     public int variationIndex;
+    public Vector3 bottomCenter;
+    public byte yawValue;
+
+    public Transform transform {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => refGameObj != null ? refGameObj.transform : null;
+    }
 
     public bool canRotate {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -39,6 +46,11 @@ using UnityEngine;
     public bool canMassCollect {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get => false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetGameObjReference(GameObject obj) {
+        refGameObj = obj;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

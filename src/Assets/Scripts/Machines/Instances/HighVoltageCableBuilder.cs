@@ -158,7 +158,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
         buildMachineData.buildInfo = newBuildInfo;
         buildMachineData.machineDef = cableDef;
         buildMachineData.player = NetworkMapSharedCore.localPlayerRef;
-        buildMachineData.gridInfo = new GridInfo() { rotIdx = 0, originCoord = default };
+        buildMachineData.gridInfo = new GridInfo() { rotationIndex = 0, originCoord = default };
         
         return buildMachineData;
     }

@@ -63,7 +63,7 @@ public struct ThresherInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.SetGameObjReference(obj, GetCommonInfoRef(ref this));
+        commonInfo.SetGameObjReference(obj);
     }
 
     public bool isOn => isCrafting;

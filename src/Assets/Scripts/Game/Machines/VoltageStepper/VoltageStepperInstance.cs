@@ -67,7 +67,7 @@ public struct VoltageStepperInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.SetGameObjReference(obj, GetCommonInfoRef(ref this));
+        commonInfo.SetGameObjReference(obj);
     }
 
     public bool isOn => script_Button_Toggle.toggleState;

@@ -68,7 +68,7 @@ public struct WaterWheelInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.SetGameObjReference(obj, GetCommonInfoRef(ref this));
+        commonInfo.SetGameObjReference(obj);
     }
     #endregion
 

@@ -138,7 +138,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void InitInstance(ref T newInstance) {
 		ref var gridInfo = ref newInstance.GetGridInfo();
-		gridInfo.rotation = 0;
+		gridInfo.rotationIndex = 0;
 
 		visualInfo.InitBasicVisuals(ref newInstance);
 	}
@@ -256,7 +256,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
 		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
 
-		int rotation = gridInfo.rotation;
+		int rotation = gridInfo.rotationIndex;
 		uint machineId = instanceId;
 
 		bool forceBuild = false;
@@ -289,11 +289,11 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		InitInstance(ref inst);
 
 		// Updating the internal values of the instance
-		inst.SetRotation(gridInfo.rotation);
+		inst.SetRotation(gridInfo.rotationIndex);
 		inst.SetGridInfo(gridInfo);
 
 		ref VisualInfo visualInfo = ref inst.GetVisualInfo();
-		visualInfo.quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin).RotateAroundPivot(gridInfo.worldGridPosition, VectorUtils.AngleTimesQuaternion(gridInfo.rotation));
+		visualInfo.quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin).RotateAroundPivot(gridInfo.worldGridPosition, VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex));
 
 		MachineInstanceRef<T> instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(inst);
 		// Set the generic to the machineRef after it's been added, as the index in instanceList might change
@@ -312,7 +312,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
 		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
 
-		int rotation = gridInfo.rotation;
+		int rotation = gridInfo.rotationIndex;
 		uint machineId = MACHINE_ID;
 
 		bool forceBuild = false;
@@ -326,7 +326,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
 		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
 
-		int rotation = gridInfo.rotation;
+		int rotation = gridInfo.rotationIndex;
 		uint machineId = MACHINE_ID;
 
 		bool forceBuild = false;

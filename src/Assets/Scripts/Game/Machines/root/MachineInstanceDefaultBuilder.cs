@@ -21,7 +21,7 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 		newBuildInfo.machineDef = (IMachineDefinition)definition;
 		newBuildInfo.variationIndex = curVariationIndex;
 
-		UpdateBasedOnScroll(curRotationInfo.canRotate? OffsetForRotation(curGridPlacement.rotation) : 0);
+		UpdateBasedOnScroll(curRotationInfo.canRotate? OffsetForRotation(curGridPlacement.rotationIndex) : 0);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -52,10 +52,10 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 		if (foundContainer)
 			container.RemoveTerrain(new Vector3Int(curGridPlacement.xMin, curGridPlacement.yMin, curGridPlacement.zMin), new Vector3Int(curGridPlacement.xMax, curGridPlacement.yMax, curGridPlacement.zMax));
 
-		Vector3 quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(curGridPlacement.gridMin).RotateAroundPivot(curGridPlacement.worldGridPosition, VectorUtils.AngleTimesQuaternion(curGridPlacement.rotation));
+		Vector3 quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(curGridPlacement.gridMin).RotateAroundPivot(curGridPlacement.worldGridPosition, VectorUtils.AngleTimesQuaternion(curGridPlacement.rotationIndex));
 		GenericMachineInstanceRef ret;
 		if (isMultiplayer)
-			ret = MachineManager.instance.clientBuildInstance(newBuildInfo.machineDef.MACHINE_ID, quat, VectorUtils.AngleTimesQuaternion(curGridPlacement.rotation), curGridPlacement.worldGridPosition, (Vector3)curGridPlacement.min,
+			ret = MachineManager.instance.clientBuildInstance(newBuildInfo.machineDef.MACHINE_ID, quat, VectorUtils.AngleTimesQuaternion(curGridPlacement.rotationIndex), curGridPlacement.worldGridPosition, (Vector3)curGridPlacement.gridMin,
 															NetworkClient.localPlayer.GetComponent<CharacterAggregator>(), newBuildInfo.variationIndex);
 		else if (!Build(newBuildInfo, removeResources: true, out ret, forceBuild: false))
 			return true;

@@ -116,9 +116,9 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
     {
         StructureInstance fakeInst = default;
         fakeInst.gridInfo.dimensions = gridInfo.dimensions;
-        fakeInst.gridInfo.rotation = gridInfo.rotation;
+        fakeInst.gridInfo.rotationIndex = gridInfo.rotationIndex;
         fakeInst.gridInfo.startCorner = gridInfo.startCorner;
-        fakeInst.UpdateAndBindRotationInfoFromQuaternion(Quaternion.Euler(0f, (gridInfo.rotation * 90f) % 360f, 0f));
+        fakeInst.UpdateAndBindRotationInfoFromQuaternion(Quaternion.Euler(0f, (gridInfo.rotationIndex * 90f) % 360f, 0f));
         var retval = fakeInst.CanSnapToSnapPoints(GridHelpers.GetStructureGridLayer(gridInfo.machineType));
         
         return CheckBuildHasLEqualVoxelOverlapAndNoAABBGridOverlap(ref gridInfo, 0);

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[System.Serializable]
+public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRef>, IEquatable<GenericMachineInstanceRef> {
+    public readonly int _index;
+    public readonly uint _instanceId;
+    public readonly MachineTypeEnum _typeIndex;
+
+    public int index {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => _index;
+    }
+
+    public uint instanceId {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => _instanceId;
+    }
+
+    public MachineTypeEnum typeIndex {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => _typeIndex;
+    }
+
+    public BuilderInfo builderInfo {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => MachineManager.instance.GetBuilderInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef(int newIndex, MachineTypeEnum newTypeIndex, uint newInstanceId) {
+        _index = newIndex;
+        _typeIndex = newTypeIndex;
+        _instanceId = newInstanceId;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef(IMachineInstanceRef instance) {
+        _index = instance.index;
+        _typeIndex = instance.typeIndex;
+        _instanceId = instance.instanceId;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsValid() {
+        return _index >= 0 && _typeIndex != MachineTypeEnum.INVALID_TYPE && _typeIndex != MachineTypeEnum.NONE;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef AsGeneric() {
+        return this;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceRef<T> Cast<T>() where T : struct, IMachineInstance<T> {
+        return new MachineInstanceRef<T>(_index, _instanceId, _typeIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Verify() {
+        return MachineManager.instance.VerifyRef(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Destroy() {
+        MachineManager.instance.Destroy(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T GetTyped<T>() where T : struct, IMachineInstance<T> {
+        return ref MachineManager.instance.GetTyped<T>(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IUntypedMachineInstance GetReadonlyUntyped() {
+        return MachineManager.instance.GetMachineList(_typeIndex).GetReadonlyUntyped(_index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref CommonMachineInfo GetCommonInfo() {
+        return ref MachineManager.instance.GetCommonInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref GridInfo GetGridInfo() {
+        return ref MachineManager.instance.GetGridInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref PowerInfo GetPowerInfo() {
+        return ref MachineManager.instance.GetPowerInfo(this);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetInventory(int inventoryNum) {
+        return ref MachineManager.instance.GetInventory(this, inventoryNum);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory[] GetInventoriesList() {
+        return ref MachineManager.instance.GetMachineList(_typeIndex).GetInventoriesList(_index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool Equals(object obj) {
+        switch (obj) {
+            case GenericMachineInstanceRef genericRef:
+                return Equals(genericRef);
+            case IMachineInstanceRef anyRef:
+                return Equals(anyRef);
+            default:
+                return false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Equals(IMachineInstanceRef otherRef) {
+        return otherRef != null &&
+            _index == otherRef.index &&
+            _instanceId == otherRef.instanceId &&
+            _typeIndex == otherRef.typeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Equals(GenericMachineInstanceRef otherRef) {
+        return _index == otherRef._index &&
+            _instanceId == otherRef._instanceId &&
+            _typeIndex == otherRef._typeIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool operator ==(GenericMachineInstanceRef a, GenericMachineInstanceRef b) {
+        return a.Equals(b);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool operator !=(GenericMachineInstanceRef a, GenericMachineInstanceRef b) {
+        return !a.Equals(b);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override int GetHashCode() {
+        return HashCode.Combine(_index, _instanceId, (int) _typeIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override string ToString() {
+        return $"{_typeIndex}[{_index}] id:{_instanceId}";
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]public struct GridInfo
+{
+    public Vector3Int gridMin;
+    public Vector3Int gridMax;
+    public Vector3Int size;
+    public int rotationIndex;
+    public Vector3 worldGridPosition;
+    public Bounds unityMachineAABB;
+    public int baseInstanceNum;
+    public uint id;
+    public int xOff;
+    public int zOff;
+
+    public int xMin {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => gridMin.x;
+    }
+    public int yMin {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => gridMin.y;
+    }
+    public int zMin {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => gridMin.z;
+    }
+    public int xMax {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => gridMax.x;
+    }
+    public int yMax {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => gridMax.y;
+    }
+    public int zMax {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => gridMax.z;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static GridInfo NullGridInfo() {
+        return new GridInfo() { baseInstanceNum = -1 };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitWithSizeAndGridMin(Vector3Int newSize, Vector3 newGridMin) {
+        size = newSize;
+        gridMin = Vector3Int.RoundToInt(newGridMin);
+        gridMax = gridMin + size - Vector3Int.one;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RotateCoordinatesDiscreteCW() {
+        rotationIndex = (rotationIndex + 1) % 4;
+        size = new Vector3Int(size.z, size.y, size.x);
+        gridMax = gridMin + size - Vector3Int.one;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitMatricesFromCurrentCoords() {
+        gridMax = gridMin + size - Vector3Int.one;
+        worldGridPosition = (Vector3)gridMin + (Vector3)size * 0.5f;
+        unityMachineAABB = new Bounds(worldGridPosition, size);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitGridInfoWithCoords(bool initMatrices, bool ignoreVoxels, bool canBlockDefinition = false) {
+        gridMax = gridMin + size - Vector3Int.one;
+        if (initMatrices) {
+            InitMatricesFromCurrentCoords();
+        }
+    }
+}
