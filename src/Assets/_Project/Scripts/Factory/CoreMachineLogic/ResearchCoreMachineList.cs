@@ -31,7 +31,7 @@ public class ResearchCoreMachineList : MachineInstanceList<ResearchCoreInstance,
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void Destroy(int index, uint instance)
     {
-        typeCounts[(int)allObjs[index].coreType]--;
+        typeCounts[(int)myInstances[index].coreType]--;
         base.Destroy(index, instance);
     }
 

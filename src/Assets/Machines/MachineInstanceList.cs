@@ -1,0 +1,343 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using GPUInstancer;
+using UnityEngine;
+
+public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+    public V myDef;
+    public MachineTypeEnum myType;
+    public T[] myInstances = new T[16];
+    public uint[] instanceIds = new uint[16];
+    public int curCount;
+    public int liveCount;
+    public int preBuiltCount;
+    public Stack<int> freeIndices = new Stack<int>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceList() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceList(V def, MachineTypeEnum type = MachineTypeEnum.NONE) {
+        myType = type;
+        Init(def);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public MachineInstanceList(Type myDefType, int defaultCapacity) {
+        myInstances = new T[defaultCapacity];
+        instanceIds = new uint[defaultCapacity];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Init(V machineDef) {
+        myDef = machineDef;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CreateNewMachineList() {
+        myInstances = new T[myInstances.Length];
+        instanceIds = new uint[instanceIds.Length];
+        curCount = 0;
+        liveCount = 0;
+        freeIndices.Clear();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T Get(int index) {
+        return ref myInstances[index];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual MachineInstanceRef<T> Add(ref T newObj, uint newID) {
+        int index;
+        if (freeIndices.Count > 0) {
+            index = freeIndices.Pop();
+        } else {
+            if (curCount == myInstances.Length) {
+                Array.Resize(ref myInstances, Math.Max(16, curCount * 2));
+                Array.Resize(ref instanceIds, myInstances.Length);
+            }
+            index = curCount++;
+        }
+
+        myInstances[index] = newObj;
+        instanceIds[index] = newID;
+        ref CommonMachineInfo commonInfo = ref GetCommonInfo(index);
+        commonInfo.isActive = true;
+        commonInfo.index = index;
+        commonInfo.instanceId = newID;
+        commonInfo.typeIndex = myType;
+        liveCount++;
+        MarkCountChange();
+        return new MachineInstanceRef<T>(index, newID, myType);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Destroy(int index, uint instance) {
+        if (!VerifyIndex(index, instance)) {
+            return;
+        }
+
+        myInstances[index] = default;
+        instanceIds[index] = 0;
+        freeIndices.Push(index);
+        liveCount--;
+        MarkCountChange(true);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void UpdateAll(bool shouldElapseTime, bool isRefresh) {
+        float dt = shouldElapseTime ? MachineManager.TICK_SIZE : 0f;
+        for (int i = 0; i < curCount; i++) {
+            if (instanceIds[i] != 0) {
+                myInstances[i].SimUpdate(dt);
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void UpdateAllVisuals(float dt) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateHologramAnims(in float dt) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T1 GetTyped<T1>(int index) where T1 : struct, IMachineInstance<T1> {
+        if (typeof(T1) != typeof(T)) {
+            throw new InvalidCastException($"{typeof(T1)} requested from list of {typeof(T)}");
+        }
+        return ref Unsafe.As<T, T1>(ref myInstances[index]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void CopyTo(MachineInstanceList<T, V> newList, bool keepVisualsData) {
+        newList.myDef = myDef;
+        newList.myType = myType;
+        newList.myInstances = (T[]) myInstances.Clone();
+        newList.instanceIds = (uint[]) instanceIds.Clone();
+        newList.curCount = curCount;
+        newList.liveCount = liveCount;
+        newList.preBuiltCount = preBuiltCount;
+        newList.freeIndices = new Stack<int>(freeIndices.ToArray());
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CopyTo(IMachineList target, bool keepVisualsData) {
+        CopyTo((MachineInstanceList<T, V>) target, keepVisualsData);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IUntypedMachineInstance GetReadonlyUntyped(int index) {
+        return myInstances[index];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public BuilderInfo GetBuilderInfo(int index) {
+        return myDef;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SaveAll(SaveState saveData) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool VerifyIndex(int index, uint instanceID) {
+        return IsValidIndex(index) && instanceIds[index] == instanceID;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsValidIndex(in int index) {
+        return index >= 0 && index < curCount && instanceIds[index] != 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetStreamedInstance(int index, out IStreamedMachineInstance outlineable) {
+        outlineable = null;
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref CommonMachineInfo GetCommonInfo(int index) {
+        return ref myInstances[index].GetCommonInfoRef(ref myInstances[index]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref GridInfo GetGridInfo(int index) {
+        return ref myInstances[index].GetGridInfoRef(ref myInstances[index]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref PowerInfo GetPowerInfo(int index) {
+        return ref myInstances[index].GetPowerInfoRef(ref myInstances[index]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory GetInventory(int index, int inventoryNum) {
+        return ref GetCommonInfo(index).inventories[inventoryNum];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref Inventory[] GetInventoriesList(int index) {
+        return ref GetCommonInfo(index).inventories;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshInventoryState(int index) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ValidateAddResources(int index, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) {
+        slotNum = -1;
+        Inventory[] inventories = GetCommonInfo(index).inventories;
+        return inventories != null && inventoryIndex >= 0 && inventoryIndex < inventories.Length && inventories[inventoryIndex].CanAddResources(resId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IMachineDefinition GetSourceDef() {
+        return myDef;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetPlayerBuiltCount() {
+        return liveCount - preBuiltCount;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetPlayerBuiltCount(BuilderInfo info) {
+        return info == myDef ? GetPlayerBuiltCount() : 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsPlayerBuiltAmountGreaterThanOrEqualTo(BuilderInfo info, int amount) {
+        return GetPlayerBuiltCount(info) >= amount;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsPlayerBuiltAreaGreaterThanOrEqualTo(BuilderInfo.SnapObjectType objectType, int voxelArea) {
+        if (myDef == null || myDef.objectType != objectType) {
+            return false;
+        }
+
+        int area = 0;
+        for (int i = 0; i < curCount; i++) {
+            if (instanceIds[i] != 0) {
+                ref GridInfo gridInfo = ref GetGridInfo(i);
+                area += gridInfo.size.x * gridInfo.size.z;
+            }
+        }
+        return area >= voxelArea;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetCurrentArrayCount() {
+        return curCount;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void IncrementPreBuiltCount() {
+        preBuiltCount++;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsAnyPowered() {
+        for (int i = 0; i < curCount; i++) {
+            if (instanceIds[i] != 0 && GetPowerInfo(i).hasConnection) {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshListRefs() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkRotation(in GenericMachineInstanceRef instRef, in int newYaw) {
+        GetCommonInfo(instRef.index).yawValue = (byte) newYaw;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkCollisionForRebuild(in int itemIndex) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkCountChange(bool isErase = false) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkHologramChange(in GenericMachineInstanceRef machineRef) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CheckIfMapNeedsRefresh(ref IMachineList[] typedMachineList) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshProximityLists(bool forceRebuildMaps, bool forceRebuildOcclusion) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetListOfNonOccludedMachines() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetFlagForMapRefresh() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool UpdateSharedMapMarkerList(HashSet<GPUInstancerPrefabPrototype> curSet, List<int> list) {
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasPorts(PortType type) {
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual bool NeedsToUpdatePorts() {
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkPortsForRebuild(PortType type) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitSharedLists(ref List<int> tmpList1, ref List<int> tmpList2, ref List<int> tmpList3) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PrepoolVisuals(int indexAmongMyType, int maxToPreAllocate, int maxStepSize = -1) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ClearAllVisuals() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResyncVisualsLists(IMachineList src) {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetCurrentMachinesPlayingAudioCount() {
+        return 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void SetGpuiUpdateFunction() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void UpdateMachineColliderChanges() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void InitResourcesAndMeshes() {
+    }
+}
