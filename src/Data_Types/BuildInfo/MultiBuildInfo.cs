@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public abstract class MultiBuildInfo : NetworkBuildInfo {
+    public abstract int GetQuantityToBuild();
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[Serializable]
+public abstract class NetworkBuildInfo : NetworkActionInfo {
+    public uint machineId;
+    public Vector3 posGrid;
+    public Quaternion rotation = Quaternion.identity;
+    public int rotationAmount;
+    public int xMin;
+    public int yMin;
+    public int zMin;
+    public int xSize;
+    public int ySize;
+    public int zSize;
+
+    public abstract BuilderInfo.BuilderType builderType { get; }
+
+    public abstract NetworkBuildInfo Clone();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient() {
+    }
+}
