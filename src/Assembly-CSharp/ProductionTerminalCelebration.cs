@@ -1,6 +1,5 @@
 using Unity.Mathematics;
 using UnityEngine;
-using DG.Tweening;
 
 public class ProductionTerminalCelebration : MonoBehaviour
 {

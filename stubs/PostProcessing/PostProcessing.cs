@@ -15,6 +15,8 @@ namespace UnityEngine.Rendering.PostProcessing
 
     public abstract class PostProcessEffectRenderer<T> where T : PostProcessEffectSettings { }
 
+    public sealed class PostProcessLayer : MonoBehaviour { }
+
     public sealed class FloatParameter { }
     public sealed class ColorParameter { }
     public sealed class TextureParameter { }

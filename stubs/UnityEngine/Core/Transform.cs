@@ -211,4 +211,15 @@ namespace UnityEngine
             fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
     }
+
+    public static class RectTransformUtility
+    {
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            if (cam == null) return new Vector2(worldPoint.x, worldPoint.y);
+            var p = Quaternion.Inverse(cam.transform.rotation) * (worldPoint - cam.transform.position);
+            float h = Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
+            return new Vector2((p.x / (h * cam.aspect) + 1f) * 0.5f * cam.pixelWidth, (p.y / h + 1f) * 0.5f * cam.pixelHeight);
+        }
+    }
 }

@@ -33,6 +33,8 @@ namespace UnityEngine
             Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
         }
 
+        public bool IsValid() => m_Keys.Length > 0;
+
         public float Evaluate(float time)
         {
             if (m_Keys.Length == 0) return 0f;

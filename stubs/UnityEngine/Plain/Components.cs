@@ -5,6 +5,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
+        MaterialPropertyBlock m_PropertyBlock;
 
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
@@ -12,6 +13,7 @@ namespace UnityEngine
         public Material[] sharedMaterials { get => m_Materials; set => m_Materials = value; }
         public Material[] materials { get => m_Materials; set => m_Materials = value; }
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => m_PropertyBlock = properties;
     }
 
     public class MeshRenderer : Renderer { }
@@ -61,11 +63,21 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+        public float aspect => (float)pixelWidth / pixelHeight;
+        public static int allCamerasCount => FindObjectsOfType<Camera>().Length;
         public CameraClearFlags clearFlags { get; set; }
         public Color backgroundColor { get; set; }
         public RenderingPath renderingPath { get; set; }
         public bool useOcclusionCulling { get; set; } = true;
         public DepthTextureMode depthTextureMode { get; set; }
+
+        public static int GetAllCameras(Camera[] cameras)
+        {
+            var all = FindObjectsOfType<Camera>();
+            int n = System.Math.Min(all.Length, cameras.Length);
+            System.Array.Copy(all, cameras, n);
+            return n;
+        }
 
         public void Render() { }
 

@@ -5,8 +5,13 @@ namespace UnityEngine
     {
         public uint randomSeed { get; set; }
 
+        public void Play() { }
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { }
+
         public struct MinMaxCurve { }
 
         public struct MinMaxGradient { }
     }
+
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 }

@@ -194,6 +194,7 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void CopyTexture(Texture src, Texture dst) { }
+        public static void Blit(Texture source, RenderTexture dest) { }
     }
 
     public static class Screen

@@ -297,7 +297,7 @@ namespace MachineAnimations
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void SetToTime(GpuiPrefabSettings gpuiSettings, float betweenFrameTime, int frameA, int frameB)
 			{
-				SetToTime(gpuiSettings.transform, betweenFrameTime, frameA, frameB);
+				SetToTime(gpuiSettings.refXfm, betweenFrameTime, frameA, frameB);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]

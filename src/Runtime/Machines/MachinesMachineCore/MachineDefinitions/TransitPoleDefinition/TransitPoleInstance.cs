@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using NaughtyAttributes;
 using UnityEngine;
 using Unity.Mathematics;
-using Unity.Collections;
 using UnityEngine.Assertions;
 using Collider = UnityEngine.Collider;
 using Transform = UnityEngine.Transform;

@@ -14,6 +14,12 @@ public static class Easing
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static float Normal(float t)
+	{
+		return (Mathf.PerlinNoise(t, 0.0f) - 0.5f) * 2.0f;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static float SmoothMin(float a, float b)
 	{
 		const float k = 0.1f;

@@ -6,4 +6,12 @@ public static class MachineMatrices
 	{
 		public Matrix4x4[] matrices;
 	}
+
+	public struct MatrixInstData
+	{
+	}
+
+	public struct OutlineRenderingInfo
+	{
+	}
 }
