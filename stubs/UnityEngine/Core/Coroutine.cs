@@ -54,6 +54,7 @@ namespace UnityEngine
         int m_LastFrame = -1;
         internal bool m_Done;
         internal IEnumerator Root { get; }
+        internal string MethodName { get; set; }
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

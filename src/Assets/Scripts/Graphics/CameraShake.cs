@@ -66,7 +66,7 @@ public class CameraShake : MonoBehaviour
                 {
                     if (useExactAmount)
                     {
-                        newPos = originalPos + (UnityEngine.Random.onUnitSphere * amount);
+                        newPos = originalPos + (UnityEngine.Random.onUnitSphere * amount.magnitude);
                     }
                     else
                     {
