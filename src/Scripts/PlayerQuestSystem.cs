@@ -1497,4 +1497,22 @@ public class PlayerQuestSystem : MonoBehaviour
         questSave.triggers.craftingInitiatedCount = new Dictionary<int, int>(craftingInitiatedCount);
         questSave.triggers.lastBuiltMachines = new Dictionary<MachineTypeEnum, Vector3Int>(lastBuiltMachines);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateCurrentQuests(int[] questIDs, string senderDisplayName, int numStarted)
+    {
+        for (int i = 0; i < questIDs.Length; i++)
+        {
+            unstartedQuestData.Remove(questIDs[i]);
+            if (i < numStarted)
+            {
+                activeQuestIds.Add(questIDs[i]);
+            }
+            else
+            {
+                activeQuestIds.Remove(questIDs[i]);
+                CompleteQuest(questIDs[i]);
+            }
+        }
+    }
 }

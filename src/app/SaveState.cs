@@ -388,6 +388,54 @@ public class SaveState
             [Key(5)]
             public int variationScansProcessed;
         }
+
+        [Key(1)]
+        public TechTreeState.ResearchTier curTier;
+
+        [Key(2)]
+        public int freeCores;
+
+        [Key(3)]
+        public float freeCoresAssembling;
+
+        [Key(4)]
+        public float freeCoresMining;
+
+        [Key(5)]
+        public float freeCoresPowerOutput;
+
+        [Key(6)]
+        public float freeCoresSmelting;
+
+        [Key(7)]
+        public float freeCoresThreshing;
+
+        [Key(8)]
+        public List<int> totalResearchCores;
+
+        [Key(9)]
+        public List<int> usedResearchCores;
+
+        [Key(10)]
+        public TechTreeState.UnlockState[] unlockStates;
+
+        [Key(11)]
+        public int[] unlockStateInts;
+
+        [Key(12)]
+        public bool[] knownResourcesArray;
+
+        [Key(13)]
+        public bool[] knownRecipesArray;
+
+        [Key(14)]
+        public List<SchematicsRecipeData> newlyDiscoveredRecipes;
+
+        [Key(15)]
+        public HashSet<SchematicsSubHeader>[] knownRecipeHeaders;
+
+        [Key(16)]
+        public List<int> coreTechIndices;
     }
 
     [Serializable]

@@ -74,6 +74,19 @@ public class GameDefines : ScriptableObject
 
     [Header("Common sprites")]
     public List<Sprite> techCategorySprites;
+    public List<Sprite> techTierSprites;
+    public List<Sprite> researchCoreSprites;
+
+    [Header("Tech tree start")]
+    public List<ResearchCoreDefinition> coreTypes;
+    public List<SchematicsHeader> schematicsCategories;
+    public int startingTier;
+    public int startingDataCores;
+    public float startingMiningCore;
+    public float startingSmeltingCore;
+    public float startingAssemblingCore;
+    public float startingPowerCore;
+    public float startingThreshingCore;
 
     [Header("Resource Sprite Array")]
     public SpriteArray resourceSpriteArray;
@@ -83,7 +96,7 @@ public class GameDefines : ScriptableObject
     [Header("Pooled prefabs")]
     public TransitBatchVisuals transitBatchPrefab;
 
-    public PowerCable powerCablePrefab;
+    public StreamableHighVoltageCable powerCablePrefab;
 
     public List<PlantMeshes> plantMeshes;
     public List<PooledParticleData> pooledParticleData;
@@ -267,7 +280,7 @@ public class GameDefines : ScriptableObject
         int max = 0;
         for(int i = 0; i < resources.Count; i++)
         {
-            int resId = resources[i].resourceId;
+            int resId = resources[i].uniqueId;
             if(resId > max)
                 max = resId;
         }
@@ -304,7 +317,7 @@ public class GameDefines : ScriptableObject
         for(int i = 0; i < resources.Count; i++)
         {
             ResourceInfo res = resources[i];
-            _recipeAssociatedWithDisplayResource[res.resourceId] = -1;
+            _recipeAssociatedWithDisplayResource[res.uniqueId] = -1;
         }
 
         for(int i = 0; i < _topRecipeId; i++)
@@ -577,7 +590,7 @@ public class GameDefines : ScriptableObject
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int GetMaxResId()
     {
-        return instance.resources[instance.resources.Count - 1].resourceId;
+        return instance.resources[instance.resources.Count - 1].uniqueId;
     }    
     
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -593,7 +606,7 @@ public class GameDefines : ScriptableObject
 
         foreach(var res in instance.resources)
         {
-            if(IsResIdFuel(res.resourceId))
+            if(IsResIdFuel(res.uniqueId))
                 continue;
 
             if(res.associatedResource == null) continue;
@@ -617,7 +630,7 @@ public class GameDefines : ScriptableObject
                 ResourceInfo info = instance.resources[i];
                 if(info.plantType != PlantResourceType.None)
                 {
-                    int resId = info.resourceId;
+                    int resId = info.uniqueId;
                     bool isSeed = info.plantType == PlantResourceType.ObjectSeed;
                     int id = isSeed ? resId : PlantData.pack(PlantState.Seed, resId);
 
@@ -654,9 +667,9 @@ public class GameDefines : ScriptableObject
         {
             var res = instance.resources[i];
 
-            isGasCheck |= res.classification == ResourceClassification.GAS && res.resourceId == resId;
+            isGasCheck |= res.classification == ResourceClassification.GAS && res.uniqueId == resId;
 
-            isClassifiedFuel |= res.classification == ResourceClassification.FUEL && res.resourceId == resId;
+            isClassifiedFuel |= res.classification == ResourceClassification.FUEL && res.uniqueId == resId;
         }
 
         if(resId >= 0 && resId < _isFuelCheck.Length)

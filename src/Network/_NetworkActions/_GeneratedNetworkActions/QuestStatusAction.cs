@@ -20,22 +20,22 @@ public class QuestStatusAction : NetworkAction
 		switch (this.questCompleted)
 		{
 		case QuestStatusAction.ClientAuthQuests.Walk:
-			QuestTracking.PlayerHostWalks();
+			PlayerQuestSystem.instance.OnWalk();
 			break;
 		case QuestStatusAction.ClientAuthQuests.Sprint:
-			QuestTracking.PlayerHostSprints();
+			PlayerQuestSystem.instance.OnSprint();
 			break;
 		case QuestStatusAction.ClientAuthQuests.Jump:
-			QuestTracking.PlayerHostJumps();
+			PlayerQuestSystem.instance.OnJump();
 			break;
 		case QuestStatusAction.ClientAuthQuests.Look:
-			QuestTracking.PlayerHostLooks();
+			PlayerQuestSystem.instance.OnLookAround();
 			break;
 		case QuestStatusAction.ClientAuthQuests.UseTool:
-			QuestTracking.PlayerHostUsesTool((Quest.ToolQuestType)this.extraData);
+			PlayerQuestSystem.instance.OnUseTool(SaveState.GetResInfoFromId(this.extraData) as EquippableResourceInfo);
 			break;
 		case QuestStatusAction.ClientAuthQuests.OpenMenu:
-			QuestTracking.PlayerHostOpensMenu((QuestStatusAction.QuestMenus)this.extraData);
+			PlayerQuestSystem.instance.OnOpenMenu((QuestStatusAction.QuestMenus)this.extraData);
 			break;
 		}
 		return true;

@@ -9,7 +9,7 @@ public class QuestStatusInfo : NetworkActionInfo
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void ProcessOnClient()
 	{
-		QuestsAndResearch instance = QuestsAndResearch.Instance;
+		PlayerQuestSystem instance = PlayerQuestSystem.instance;
 		instance.UpdateCurrentQuests(this.questIDs, base.senderDisplayNameRichText, this.numStarted);
 	}
 }

@@ -56,6 +56,11 @@ public class ResourceInfo : UniqueIdScriptableObject
 	
 	[Header("Fuel settings")]
 	public float fuelAmount;
+	public ResourceClassification classification;
+
+	[Header("Plant settings")]
+	public PlantResourceType plantType;
+	public Color seedColor;
 
 	[Header("Recipe")]
 	public int resultQuantity;
@@ -128,7 +133,7 @@ public class ResourceInfo : UniqueIdScriptableObject
 
 	public SchematicsHeader headerFilterType
 	{
-		get { return headerType.header; }
+		get { return headerType.filterTag; }
 	}
 
 	public string headerTag
@@ -227,10 +232,10 @@ public class ResourceInfo : UniqueIdScriptableObject
 
 	public bool ContainsIngredient(int resId)
 	{
-		if ((ingredient1 != null && ingredient1.id == resId) ||
-			(ingredient2 != null && ingredient2.id == resId) ||
-			(ingredient3 != null && ingredient3.id == resId) ||
-			(ingredient4 != null && ingredient4.id == resId))
+		if ((ingredient1 != null && ingredient1.uniqueId == resId) ||
+			(ingredient2 != null && ingredient2.uniqueId == resId) ||
+			(ingredient3 != null && ingredient3.uniqueId == resId) ||
+			(ingredient4 != null && ingredient4.uniqueId == resId))
 			return true;
 
 		return false;
@@ -238,16 +243,16 @@ public class ResourceInfo : UniqueIdScriptableObject
 
 	public int GetIngredientIndex(int resId)
 	{
-		if (ingredient1 != null && ingredient1.id == resId)
+		if (ingredient1 != null && ingredient1.uniqueId == resId)
 			return 0;
 
-		if (ingredient2 != null && ingredient2.id == resId)
+		if (ingredient2 != null && ingredient2.uniqueId == resId)
 			return 1;
 
-		if (ingredient3 != null && ingredient3.id == resId)
+		if (ingredient3 != null && ingredient3.uniqueId == resId)
 			return 2;
 
-		if (ingredient4 != null && ingredient4.id == resId)
+		if (ingredient4 != null && ingredient4.uniqueId == resId)
 			return 3;
 
 		return -1;

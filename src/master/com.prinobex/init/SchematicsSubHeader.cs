@@ -6,6 +6,7 @@ public class SchematicsSubHeader : UniqueIdScriptableObject, IComparable<Schemat
 	public string title;
 	public SchematicsHeader filterTag;
 	public int priority;
+	public bool isCraftable;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public int CompareTo(SchematicsSubHeader other) { return default; }

@@ -11,6 +11,11 @@ public class StreamedHologramData : MonoBehaviour {
         White
     }
 
+    [Flags]
+    public enum VisualsFlags {
+        None = 0
+    }
+
     public GameObject prefab;
     public Vector3 position;
     public Quaternion rotation = Quaternion.identity;
@@ -20,6 +25,7 @@ public class StreamedHologramData : MonoBehaviour {
     public GameObject go;
     public Transform to;
     public Component spawnedInstance;
+    public VisualsFlags visFlags;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void GetNewHologramPreview() {

@@ -83,6 +83,8 @@ public partial class TechTreeState
         }
     }
 
+	public static TechTreeState instance;
+
 	public static float[] coreEffiencyMultipliers = { 0.1f, 0.2f, 0.35f, 0.65f, 1.0f, 2.0f, 3.0f, 4.0f };
 
 	public ResearchTier curTier;
@@ -116,7 +118,8 @@ public partial class TechTreeState
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Init()
 	{
-		var dataObj = DataTablesContainer.instance;
+		instance = this;
+		var dataObj = GameDefines.instance;
 
 		int numCoreTypes = dataObj.coreTypes.Count;
 
@@ -134,7 +137,7 @@ public partial class TechTreeState
 		freeCoresPowerOutput = dataObj.startingPowerCore;
 		freeCoresThreshing = dataObj.startingThreshingCore;
 
-		var allUnlocks = dataObj.allUnlocks;
+		var allUnlocks = dataObj.unlocks;
 		int numUnlocks = allUnlocks.Count;
 
         unlockStates = new UnlockState[numUnlocks];
@@ -149,7 +152,7 @@ public partial class TechTreeState
 		{
 			var unlock = allUnlocks[techIter];
 
-            ref var state = ref unlockStates[unlock.uniqueID];
+            ref var state = ref unlockStates[unlock.uniqueId];
 
             state.Reset();
             state.scansCompleted = 0;
@@ -166,10 +169,10 @@ public partial class TechTreeState
             state.unlockRef = unlock;
 
             if (unlock.category < Unlock.TechCategory.NUM_CATEGORIES)
-                categoryMapping[(int)unlock.category].Add(unlock.uniqueID);
+                categoryMapping[(int)unlock.category].Add(unlock.uniqueId);
 		}
 
-        var allUpgrades = dataObj.allUpgrades;
+        var allUpgrades = dataObj.upgrades;
         int numUpgrades = allUpgrades.Count;
 
         for (int upgradeIter = 0; upgradeIter < numUpgrades; ++upgradeIter)
@@ -178,7 +181,7 @@ public partial class TechTreeState
             if (upgrade.unlock == null)
                 continue;
 
-            var unlockId = upgrade.unlock.uniqueID;
+            var unlockId = upgrade.unlock.uniqueId;
 
             ref var state = ref unlockStates[unlockId];
             state.unlockedUpgrades.Add(upgrade);
@@ -190,26 +193,26 @@ public partial class TechTreeState
         for (int resIter = 0; resIter < numResources; ++resIter)
         {
             var res = allResources[resIter];
-            if (res.unlockedFrom == null)
+            if (res.unlock == null)
                 continue;
 
-            var unlockId = res.unlockedFrom.uniqueID;
+            var unlockId = res.unlock.uniqueId;
 
             ref var state = ref unlockStates[unlockId];
 
             state.unlockedResources.Add(res);
         }
 
-        var allRecipes = dataObj.allRecipes;
+        var allRecipes = dataObj.schematicsRecipeEntries;
         int numRecipes = allRecipes.Count;
 
         for (int recipeIter = 0; recipeIter < numRecipes; ++recipeIter)
         {
             var recipe = allRecipes[recipeIter];
-            if (recipe.unlockedFrom == null)
+            if (recipe.unlock == null)
                 continue;
 
-            var unlockId = recipe.unlockedFrom.uniqueID;
+            var unlockId = recipe.unlock.uniqueId;
 
             ref var state = ref unlockStates[unlockId];
 
@@ -221,7 +224,7 @@ public partial class TechTreeState
         knownResources = new List<ResourceInfo>();
         knownResourcesArray = new bool[dataObj.resources.Count];
         knownRecipes = new List<SchematicsRecipeData>();
-        knownRecipesArray = new bool[dataObj.allRecipes.Count];
+        knownRecipesArray = new bool[dataObj.schematicsRecipeEntries.Count];
         newlyDiscoveredRecipes = new List<SchematicsRecipeData>();
 
         tierList = new List<ResearchTier>();
@@ -289,7 +292,7 @@ public partial class TechTreeState
     }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void WriteSaveState(SaveState saveState)
+	public void WriteSaveState(SaveState.TechTreeSaveInfo saveState)
 	{
 		saveState.curTier = curTier;
 		saveState.freeCores = freeCores;
@@ -316,7 +319,7 @@ public partial class TechTreeState
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void ReadSaveState(SaveState saveState)
+	public void ReadSaveState(SaveState.TechTreeSaveInfo saveState)
 	{
 		curTier = saveState.curTier;
 		freeCores = saveState.freeCores;
@@ -388,13 +391,13 @@ public partial class TechTreeState
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool IsResourceKnown(ResourceInfo info)
 	{
-		return IsResourceKnown(info.uniqueID);
+		return IsResourceKnown(info.uniqueId);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool IsRecipeKnown(SchematicsRecipeData info)
 	{
-		return IsRecipeKnown(info.uniqueID);
+		return IsRecipeKnown(info.uniqueId);
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -448,7 +451,7 @@ public partial class TechTreeState
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public void RefreshKnownResources()
 	{
-		var dataObj = DataTablesContainer.instance;
+		var dataObj = GameDefines.instance;
 
 		int numResources = dataObj.resources.Count;
 
@@ -458,7 +461,7 @@ public partial class TechTreeState
         for (int iter = 0; iter < numResources; ++iter)
         {
             var resource = dataObj.resources[iter];
-            var id = resource.uniqueID;
+            var id = resource.uniqueId;
 
             if (knownResourcesArray[id])
             {
@@ -468,11 +471,11 @@ public partial class TechTreeState
 
 		knownRecipes.Clear();
 
-        int numAllRecipes = dataObj.allRecipes.Count;
+        int numAllRecipes = dataObj.schematicsRecipeEntries.Count;
         for (int iter = 0; iter < numAllRecipes; ++iter)
         {
-            var recipe = dataObj.allRecipes[iter];
-            if (knownRecipesArray[recipe.uniqueID])
+            var recipe = dataObj.schematicsRecipeEntries[iter];
+            if (knownRecipesArray[recipe.uniqueId])
             {
                 knownRecipes.Add(recipe);
             }
@@ -567,7 +570,7 @@ public partial class TechTreeState
 		if (unlockState.isActive)
 			return false;
 
-		var unlockInfo = DataTablesContainer.instance.allUnlocks[unlockId];
+		var unlockInfo = GameDefines.instance.unlocks[unlockId];
 		return MarkTechAsActive(unlockInfo, drawPower);
     }
 
@@ -590,7 +593,7 @@ public partial class TechTreeState
 
 		unlockState.isActive = false;
 
-		var unlockInfo = DataTablesContainer.instance.allUnlocks[unlockId];
+		var unlockInfo = GameDefines.instance.unlocks[unlockId];
 
 		GameState.ProcessCustomOutputState(unlockInfo.associatedMachine, UnlockOutputState.State.Deactivate);
 		
@@ -631,7 +634,7 @@ public partial class TechTreeState
         if (GameState.isQuitting)
             return;
 
-		var allUnlocks = DataTablesContainer.instance.allUnlocks;
+		var allUnlocks = GameDefines.instance.unlocks;
 		for (int iter = 0; iter < allUnlocks.Count; ++iter)
 		{
             var u = allUnlocks[iter];
@@ -677,7 +680,7 @@ public partial class TechTreeState
 
 		if (NetState.IsHost())
 		{
-			MessagingManager.instance.RpcTechUpdated(u.uniqueID);
+			MessagingManager.instance.RpcTechUpdated(u.uniqueId);
 		}
     }
 
@@ -854,7 +857,7 @@ public partial class TechTreeState
 		if (HasInactiveDependencies(u))
 			return false;
 
-		if(unlockStates[u.uniqueID].exists == false)
+		if(unlockStates[u.uniqueId].exists == false)
 			return false;
 
 		if (!HasScannedAllFragments(u))
@@ -903,7 +906,7 @@ public partial class TechTreeState
 			researched = MarkTechAsActive(u, true);
 			if (researched)
 			{
-				MessagingManager.instance.RpcUnlockTech(u.uniqueID);
+				MessagingManager.instance.RpcUnlockTech(u.uniqueId);
 			}
 		}
 
@@ -931,7 +934,7 @@ public partial class TechTreeState
                 upgrade.Enable();
             }
 
-            var allBlueprints = DataTablesContainer.instance.allBlueprints;
+            var allBlueprints = GameDefines.instance.allBlueprints;
             var additionalBlueprints = GameState.instance.runningData.additionalBlueprints;
             for (int i = 0; i < allBlueprints.Count; ++i) {
                 var bp = allBlueprints[i];
@@ -944,8 +947,8 @@ public partial class TechTreeState
                 if (additionalBlueprints is null)
                     continue;
 
-                if (!additionalBlueprints.Contains(bp.uniqueID)) {
-                    additionalBlueprints.Add(bp.uniqueID);
+                if (!additionalBlueprints.Contains(bp.uniqueId)) {
+                    additionalBlueprints.Add(bp.uniqueId);
                 }
             }
         }
@@ -955,7 +958,7 @@ public partial class TechTreeState
 			GameState.ConsumePlayerPower(u.GetActivationEnergy());
 		}
 
-		var unlockInfo = DataTablesContainer.instance.allUnlocks[u.uniqueID];
+		var unlockInfo = GameDefines.instance.unlocks[u.uniqueId];
 		GameState.ProcessCustomOutputState(unlockInfo.associatedMachine, UnlockOutputState.State.Activate);
 
 		return true;
@@ -969,7 +972,7 @@ public partial class TechTreeState
         {
             for (int iter = 0; iter < category.Count; ++iter)
             {
-                var unlock = DataTablesContainer.instance.allUnlocks[category[iter]];
+                var unlock = GameDefines.instance.unlocks[category[iter]];
                 if (CanResearchTech(unlock))
                 {
                     researchableUnlocks.Add(unlock);
@@ -1008,7 +1011,7 @@ public partial class TechTreeState
 
 			for (int iter = 0; iter < category.Count; ++iter)
 			{
-				var unlock = DataTablesContainer.instance.allUnlocks[category[iter]];
+				var unlock = GameDefines.instance.unlocks[category[iter]];
 
                 if (!HasTier(unlock.requiredTier))
                     continue;
@@ -1016,7 +1019,7 @@ public partial class TechTreeState
                 if (HasScannedAllFragments(unlock))
                     continue;
 
-                var u = DataTablesContainer.instance.allUnlocks[unlock.uniqueID];
+                var u = GameDefines.instance.unlocks[unlock.uniqueId];
 				
 				researchableUnlocks.Add(u);
 			}
@@ -1025,7 +1028,7 @@ public partial class TechTreeState
 		for(int iter = 0; iter < researchableUnlocks.Count; ++iter)
 		{
 			var u = researchableUnlocks[iter];
-			ref var unlockState = ref unlockStates[u.uniqueID];
+			ref var unlockState = ref unlockStates[u.uniqueId];
 			unlockState.scansCompleted = unlockState.scansRequired;
             unlockState.variationScansCompleted = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
 
@@ -1045,13 +1048,13 @@ public partial class TechTreeState
 
             for (int iter = 0; iter < category.Count; ++iter)
             {
-                var unlock = DataTablesContainer.instance.allUnlocks[category[iter]];
-                if (!IsUnlockActiveOrDiscovered(unlock.uniqueID))
+                var unlock = GameDefines.instance.unlocks[category[iter]];
+                if (!IsUnlockActiveOrDiscovered(unlock.uniqueId))
                 {
                     if (!HasTier(unlock.requiredTier))
                         continue;
 
-                    var u = DataTablesContainer.instance.allUnlocks[unlock.uniqueID];
+                    var u = GameDefines.instance.unlocks[unlock.uniqueId];
 
                     researchableUnlocks.Add(u);
                 }
@@ -1061,7 +1064,7 @@ public partial class TechTreeState
         for (int iter = 0; iter < researchableUnlocks.Count; ++iter)
         {
             var u = researchableUnlocks[iter];
-            ref var unlockState = ref unlockStates[u.uniqueID];
+            ref var unlockState = ref unlockStates[u.uniqueId];
             unlockState.scansCompleted = unlockState.scansRequired;
             unlockState.variationScansCompleted = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
 
@@ -1083,11 +1086,11 @@ public partial class TechTreeState
 
             for (int iter = 0; iter < category.Count; ++iter)
             {
-                var unlock = DataTablesContainer.instance.allUnlocks[category[iter]];
+                var unlock = GameDefines.instance.unlocks[category[iter]];
                 if (!HasTier(unlock.requiredTier))
                     continue;
 
-                var u = DataTablesContainer.instance.allUnlocks[unlock.uniqueID];
+                var u = GameDefines.instance.unlocks[unlock.uniqueId];
 
                 researchableUnlocks.Add(u);
             }
@@ -1096,7 +1099,7 @@ public partial class TechTreeState
         for (int iter = 0; iter < researchableUnlocks.Count; ++iter)
         {
             var u = researchableUnlocks[iter];
-            ref var unlockState = ref unlockStates[u.uniqueID];
+            ref var unlockState = ref unlockStates[u.uniqueId];
             unlockState.scansCompleted = unlockState.scansRequired;
             unlockState.variationScansCompleted = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
 
@@ -1110,7 +1113,7 @@ public partial class TechTreeState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkTechAsDiscovered(int unlockId)
 	{
-		var unlock = DataTablesContainer.instance.allUnlocks[unlockId];
+		var unlock = GameDefines.instance.unlocks[unlockId];
 		ref var unlockState = ref unlock.GetUnlockState();
         if (unlockState.isDiscovered)
 		{
@@ -1123,7 +1126,7 @@ public partial class TechTreeState
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public int NumCoresAvailable(ResearchCoreDefinition.CoreType type)
 	{
-		var coreDef = DataTablesContainer.instance.coreTypes[(int)type];
+		var coreDef = GameDefines.instance.coreTypes[(int)type];
 		var num = 0;
 
 		if(coreDef.consumeSpecificCore)
@@ -1152,7 +1155,7 @@ public partial class TechTreeState
 			return false;
 		}
 
-		var coreDef = DataTablesContainer.instance.coreTypes[(int)type];
+		var coreDef = GameDefines.instance.coreTypes[(int)type];
 		if (number < 0)
 		{
 			if(coreDef.consumeSpecificCore)
@@ -1190,7 +1193,7 @@ public partial class TechTreeState
                 type = TerminalUnlockInfo.TerminalUnlockType.Item,
                 id = resId,
                 itemType = ContainerType.Invalid,
-                originalItem = res.uniqueID,
+                originalItem = res.uniqueId,
             };
             NetworkServer.SendToAll(new TechTreeTerminalMessage() {
                 type = TechTreeTerminalMessage.MessageType.AddTerminalInfo,
@@ -1211,7 +1214,7 @@ public partial class TechTreeState
                 type = TerminalUnlockInfo.TerminalUnlockType.Recipe,
                 id = recipeId,
                 itemType = ContainerType.Invalid,
-                originalItem = recipe.uniqueID,
+                originalItem = recipe.uniqueId,
             };
             NetworkServer.SendToAll(new TechTreeTerminalMessage() {
                 type = TechTreeTerminalMessage.MessageType.AddTerminalInfo,
@@ -1250,7 +1253,7 @@ public partial class TechTreeState
 
         for(int i = 0; i < coreTechIndices.Count; i++) {
             var techIdx = coreTechIndices[i];
-            var corInfoDef = DataTablesContainer.instance.allUnlocks[techIdx];
+            var corInfoDef = GameDefines.instance.unlocks[techIdx];
 
             var corType = corInfoDef.associatedResourceType;
 
@@ -1297,16 +1300,16 @@ public partial class TechTreeState
 	#region Extra Internal
 	static int[] FindDependenciesForUnlock(Unlock u)
 	{
-		var dataTable = DataTablesContainer.instance;
+		var dataTable = GameDefines.instance;
 		HashSet<int> dependencies = new HashSet<int>();
 		if(u.dependency1 != null)
 		{
-			dependencies.Add(u.dependency1.uniqueID);
+			dependencies.Add(u.dependency1.uniqueId);
 		}
 
 		if (u.dependency2 != null)
 		{
-			dependencies.Add(u.dependency2.uniqueID);
+			dependencies.Add(u.dependency2.uniqueId);
 		}
 
 		if (u.dependencies != null)
@@ -1316,7 +1319,7 @@ public partial class TechTreeState
 				var dependencyUnlock = u.dependencies[iter];
                 if (dependencyUnlock != null)
                 {
-                    dependencies.Add(dependencyUnlock.uniqueID);
+                    dependencies.Add(dependencyUnlock.uniqueId);
                 }
 			}
 		}

@@ -30,7 +30,7 @@ public class Unlock : UniqueIdScriptableObject
 	{
         [MethodImpl(MethodImplOptions.NoInlining)]
 		get
-		{ return DataTablesContainer.instance.techCategorySprites[(int)category]; }
+		{ return GameDefines.instance.techCategorySprites[(int)category]; }
 	}
 
 	[NonSerialized]
@@ -65,7 +65,7 @@ public class Unlock : UniqueIdScriptableObject
     public ref TechTreeState.UnlockState GetUnlockState()
 	{
 		var instance = TechTreeState.instance;
-		return ref instance.unlockStates[uniqueID];
+		return ref instance.unlockStates[uniqueId];
 	}
 
 	public bool isDebugTech;
@@ -74,7 +74,7 @@ public class Unlock : UniqueIdScriptableObject
 	public bool CanResearch()
 	{
 		var instance = TechTreeState.instance;
-		ref var unlockState = ref instance.unlockStates[uniqueID];
+		ref var unlockState = ref instance.unlockStates[uniqueId];
 		return !unlockState.isActive;
 	}
 
@@ -82,7 +82,7 @@ public class Unlock : UniqueIdScriptableObject
 	public bool IsFullyScanned()
 	{
 		var instance = TechTreeState.instance;
-		ref var unlockState = ref instance.unlockStates[uniqueID];
+		ref var unlockState = ref instance.unlockStates[uniqueId];
 		int num = 0;
 		if (unlockState.everActive ||
             unlockState.isDiscovered)
@@ -114,7 +114,7 @@ public class Unlock : UniqueIdScriptableObject
 	public bool ShouldShowNotification()
 	{
 		var instance = TechTreeState.instance;
-		ref var unlockState = ref instance.unlockStates[uniqueID];
+		ref var unlockState = ref instance.unlockStates[uniqueId];
 		if (unlockState.isDiscovered)
 			return false;
 
@@ -135,7 +135,7 @@ public class Unlock : UniqueIdScriptableObject
 	public int GetActivationEnergy()
 	{
 		var instance = TechTreeState.instance;
-		ref var unlockState = ref instance.unlockStates[uniqueID];
+		ref var unlockState = ref instance.unlockStates[uniqueId];
 		var numDepedents = unlockState.requirementFor?.Length ?? 0;
 		if (numDepedents == 0)
 			return 0;

@@ -19,6 +19,11 @@ public class InserterDefinition : MachineDefinition<InserterInstance, InserterDe
 	public InserterInstance.InserterSoundTiming rotateToGiveSoundTiming;
 	public InserterInstance.InserterSoundTiming rotateToTakeSoundTiming;
 
+	public override MachineTypeEnum GetInstanceType()
+	{
+		return MachineTypeEnum.Inserter;
+	}
+
 	[Serializable]
 	public struct InserterVisStateData
 	{

@@ -14,6 +14,7 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
     public CoreType coreType;
     public int numProvided;
     public int activationSurge;
+    public bool consumeSpecificCore;
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override MachineTypeEnum GetInstanceType()

@@ -1,0 +1,6 @@
+public enum PlantResourceType
+{
+    None,
+    ObjectSeed,
+    Plant
+}

@@ -1,0 +1,6 @@
+public enum ResourceClassification
+{
+    NONE,
+    FUEL,
+    GAS
+}

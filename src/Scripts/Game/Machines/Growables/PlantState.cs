@@ -1,0 +1,7 @@
+public enum PlantState
+{
+	Empty,
+	Seed,
+	Growing,
+	Harvestable
+}
