@@ -678,11 +678,33 @@ public partial class TechTreeState
 
 		u._isNew = true;
 
-		if (NetState.IsHost())
+		if (NetworkConnector.IsHost)
 		{
 			MessagingManager.instance.RpcTechUpdated(u.uniqueId);
 		}
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+	public void MarkRecipeAsKnown(SchematicsRecipeData recipe, bool isNew)
+	{
+		if (knownRecipesArray[recipe.uniqueId])
+			return;
+
+		knownRecipesArray[recipe.uniqueId] = true;
+		if (isNew)
+			newlyDiscoveredRecipes.Add(recipe);
+	}
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+	public void MarkResourceAsKnown(ResourceInfo resource, bool isNew)
+	{
+		if (knownResourcesArray[resource.uniqueId])
+			return;
+
+		knownResourcesArray[resource.uniqueId] = true;
+		if (isNew)
+			_newlyDiscoveredResources.Add(resource);
+	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public bool ProcessScan(int unlockId)
@@ -813,7 +835,7 @@ public partial class TechTreeState
         if (unlockState.isDiscovered)
 		{
 			// If we discovered the tech, we can unlock it as long as it has no scans or more than one scan
-			if (NetState.IsHost() && (unlockState.scansRequired == 0 || unlockState.scansRequired > 1))
+			if (NetworkConnector.IsHost && (unlockState.scansRequired == 0 || unlockState.scansRequired > 1))
 			{
 				return true;
 			}

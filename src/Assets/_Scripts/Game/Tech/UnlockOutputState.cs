@@ -1,0 +1,8 @@
+public static class UnlockOutputState
+{
+	public enum State
+	{
+		Activate,
+		Deactivate
+	}
+}
