@@ -27,7 +27,7 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
     }
     public int resId {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => default(T).InstanceIsResource;
+        get => GetCommonInfo().resId;
     }
 
     public ref GridInfo gridInfo {
@@ -42,13 +42,13 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     public bool UsesPowerSystem {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).connectedPowerCore.IsVoid &&
-            default(T).GetsUpstreamPowerStatus(_index, _typeIndex, null);
+        get => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).maxConsumptionKw > 0f ||
+            MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).hasConnection;
     }
 
     public bool HasPowerConnection {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => !MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).connectedPowerCore.IsVoid;
+        get => MachineManager.instance.typeBasedLists[(int) _typeIndex].GetPowerInfo(_index).hasConnection;
     }
 
     public float PowerSatisfaction {
@@ -76,25 +76,25 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     public bool IsDamaged {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => Get().IsDamaged;
+        get => GetCommonInfo().isDamaged;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Damage() {
-        default(T).Damage(this);
+        GetCommonInfo().isDamaged = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Repair() {
-        default(T).Repair(this);
+        GetCommonInfo().isDamaged = false;
     }
 
     #region Constructors
     [MethodImpl(MethodImplOptions.NoInlining)]
     public MachineInstanceRef(T instance) {
-       _index = instance.listIndex;
-       _instanceId = instance.instanceId;
-       _typeIndex = instance.typeIndex;
+       _index = instance.GetCommonInfoRef(ref instance).index;
+       _instanceId = instance.GetCommonInfoRef(ref instance).instanceId;
+       _typeIndex = instance.GetCommonInfoRef(ref instance).typeIndex;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -121,6 +121,11 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
     [MethodImpl(MethodImplOptions.NoInlining)]
     static MachineInstanceRef() {
         INVALID_REFERENCE = new MachineInstanceRef<T>(MachineTypeEnum.INVALID_TYPE);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static implicit operator GenericMachineInstanceRef(MachineInstanceRef<T> typedRef) {
+        return typedRef.AsGeneric();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -181,7 +186,7 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool VerifyType<U>() where U : struct, IMachineInstance<U> {
-        return typeIndex.VerifyType<U>();
+        return GetReadonlyUntyped() is U;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -327,22 +332,22 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanRotate() {
-        return _typeIndex.CanRotate();
+        return GetCommonInfo().canRotate;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanErase() {
-        return GetReadonlyUntyped().CanErase();
+        return GetCommonInfo().canErase;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanModifyInventory() {
-        return GetReadonlyUntyped().CanModifyInventory();
+        return GetCommonInfo().canModifyInventory;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanModifyRecipe() {
-        return GetReadonlyUntyped().CanModifyRecipe();
+        return GetCommonInfo().canModifyRecipe;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

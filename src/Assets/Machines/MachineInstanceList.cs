@@ -6,11 +6,14 @@ using UnityEngine;
 
 public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
     public V myDef;
-    public MachineTypeEnum myType;
+    public MachineTypeEnum myType { get; set; }
     public T[] myInstances = new T[16];
     public uint[] instanceIds = new uint[16];
     public int curCount;
-    public int liveCount;
+    public int liveMachineCount { get; set; }
+    public int lastIndex;
+    public int _maxSize { get; set; } = int.MaxValue;
+    public bool shouldUpdateInstances { get; set; }
     public int preBuiltCount;
     public Stack<int> freeIndices = new Stack<int>();
 
@@ -40,7 +43,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         myInstances = new T[myInstances.Length];
         instanceIds = new uint[instanceIds.Length];
         curCount = 0;
-        liveCount = 0;
+        liveMachineCount = 0;
         freeIndices.Clear();
     }
 
@@ -64,12 +67,13 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
         myInstances[index] = newObj;
         instanceIds[index] = newID;
+        lastIndex = index;
         ref CommonMachineInfo commonInfo = ref GetCommonInfo(index);
         commonInfo.isActive = true;
         commonInfo.index = index;
         commonInfo.instanceId = newID;
         commonInfo.typeIndex = myType;
-        liveCount++;
+        liveMachineCount++;
         MarkCountChange();
         return new MachineInstanceRef<T>(index, newID, myType);
     }
@@ -83,7 +87,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         myInstances[index] = default;
         instanceIds[index] = 0;
         freeIndices.Push(index);
-        liveCount--;
+        liveMachineCount--;
         MarkCountChange(true);
     }
 
@@ -120,7 +124,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         newList.myInstances = (T[]) myInstances.Clone();
         newList.instanceIds = (uint[]) instanceIds.Clone();
         newList.curCount = curCount;
-        newList.liveCount = liveCount;
+        newList.liveMachineCount = liveMachineCount;
         newList.preBuiltCount = preBuiltCount;
         newList.freeIndices = new Stack<int>(freeIndices.ToArray());
     }
@@ -203,7 +207,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetPlayerBuiltCount() {
-        return liveCount - preBuiltCount;
+        return liveMachineCount - preBuiltCount;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -339,5 +343,98 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void InitResourcesAndMeshes() {
+    }
+
+    public GPUInstancerPrefabPrototype[] GPUIPrototypes {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Array.Empty<GPUInstancerPrefabPrototype>();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef LastRef() {
+        return new GenericMachineInstanceRef(lastIndex, myType, instanceIds[lastIndex]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IMachineList CloneToAsTarget(bool keepVisualsData) {
+        MachineInstanceList<T, V> newList = new MachineInstanceList<T, V>();
+        CopyTo(newList, keepVisualsData);
+        return newList;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResolveOcclusionOverrides() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public uint GetInstanceIdAtIndex(int index) {
+        return instanceIds[index];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void FlagDebugMachines() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TakeAvailableRes(int index, out ResourceStack stack, int filterType = -1, int maxCount = 1) {
+        Inventory[] inventories = GetCommonInfo(index).inventories;
+        if (inventories != null) {
+            for (int i = 0; i < inventories.Length; i++) {
+                if (inventories[i].TakeAvailableRes(out stack, filterType, maxCount)) {
+                    return true;
+                }
+            }
+        }
+        stack = default;
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(int index, int resId, out int remainder, int count = 1) {
+        remainder = count;
+        Inventory[] inventories = GetCommonInfo(index).inventories;
+        if (inventories == null) {
+            return false;
+        }
+        for (int i = 0; i < inventories.Length && remainder > 0; i++) {
+            inventories[i].AddResources(resId, out remainder, remainder);
+        }
+        return remainder < count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> PeekResourcesToTake(int index) {
+        List<ResourceStack> ret = new List<ResourceStack>();
+        Inventory[] inventories = GetCommonInfo(index).inventories;
+        if (inventories != null) {
+            for (int i = 0; i < inventories.Length; i++) {
+                foreach (int resId in inventories[i].GetAllResourceTypeIds()) {
+                    ret.AddRange(inventories[i].GetResourceStacks(resId));
+                }
+            }
+        }
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> TakeAll(int index) {
+        List<ResourceStack> ret = new List<ResourceStack>();
+        Inventory[] inventories = GetCommonInfo(index).inventories;
+        if (inventories != null) {
+            for (int i = 0; i < inventories.Length; i++) {
+                foreach (int resId in inventories[i].GetAllResourceTypeIds()) {
+                    int count = inventories[i].TryRemoveResources(resId, inventories[i].GetResourceCount(resId));
+                    if (count > 0) {
+                        ret.Add(new ResourceStack { id = resId, count = count });
+                    }
+                }
+            }
+        }
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetAllResourcesOnDeconstruct(int index) {
+        return PeekResourcesToTake(index);
     }
 }

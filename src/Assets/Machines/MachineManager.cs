@@ -72,7 +72,7 @@ public partial class MachineManager
         
         _portTypeUpdates = new int[Enum.GetValues(typeof(PortType)).Length][];
 
-        _portTypeUpdates[(int)PortType.NONE] = new int[] {(int)MachineTypeEnum.NONE};
+        _portTypeUpdates[(int)PortType.None] = new int[] {(int)MachineTypeEnum.NONE};
 
         _portTypeUpdates[(int) PortType.FOOTPRINT] = new int[] {
             (int) MachineTypeEnum.DETAILMAP_GREEN,
@@ -113,7 +113,7 @@ public partial class MachineManager
         
         _portTypeUpdates[(int)PortType.FACE_DIRECTION] = new int[] {
             (int) MachineTypeEnum.SPAWN_PRESET_MONSTER,
-            (int) MachineTypeEnum.DRILL,
+            (int) MachineTypeEnum.Drill,
             (int) MachineTypeEnum.BOSS_AGGRO,
             (int) MachineTypeEnum.DEFENSE_TURRET,
             (int) MachineTypeEnum.SPAWN_ITEM_PRESET,
@@ -322,7 +322,7 @@ public partial class MachineManager
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Register<T, V>(V newThing) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
-        int i = (int) default(T).staticTypeVal;
+        int i = (int) newThing.GetInstanceType();
         if (typeBasedLists[i] == null) {
             typeBasedLists[i] = new MachineInstanceList<T, V>(newThing, (MachineTypeEnum) i);
 
@@ -347,25 +347,25 @@ public partial class MachineManager
             Debug.LogError("Forcing the id of a new instance to one that is already in use, the old instance is likely to have invalid references from now on - IMPLEMENTATION ERROR");
         }
         
-        newInstance.instanceId = newId;
+        newInstance.GetCommonInfoRef(ref newInstance).instanceId = newId;
         return Add<T, V>(newInstance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public MachineInstanceRef<T> Add<T, V>(T newInstance) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
         //Fetch our list, handles verifying the type matches too
-        MachineInstanceList<T, V> myList = GetMachineList<T, V>(newInstance.typeIndex);
+        MachineInstanceList<T, V> myList = GetMachineList<T, V>(newInstance.myDef.GetInstanceType());
 
         //If we don't have an id yet create one
-        if (newInstance.instanceId == uint.MinValue) {
+        if (newInstance.GetCommonInfoRef(ref newInstance).instanceId == uint.MinValue) {
             //Create a new id that isn't in use
-            newInstance.instanceId = CreateNewInstanceId();
+            newInstance.GetCommonInfoRef(ref newInstance).instanceId = CreateNewInstanceId();
         }
 
         //Add our new instance to our internal list and push the reference to our id lookup table
-        myList.Add(newInstance);
+        myList.Add(ref newInstance, newInstance.GetCommonInfoRef(ref newInstance).instanceId);
         MachineInstanceRef<T> myRef = new MachineInstanceRef<T>(myList.LastRef());
-        idLookup[newInstance.instanceId] = myRef;
+        idLookup[myRef.instanceId] = myRef;
 
         //Return our new reference to our caller
         return myRef;
@@ -400,14 +400,31 @@ public partial class MachineManager
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGet(out IMachineList list, out IUntypedMachineInstance instance, in GenericMachineInstanceRef miRef) {
+        list = null;
+        instance = null;
+        if (miRef.typeIndex is MachineTypeEnum.INVALID_TYPE or MachineTypeEnum.NONE || (int) miRef.typeIndex >= typeBasedLists.Length) {
+            return false;
+        }
+
+        list = typeBasedLists[(int) miRef.typeIndex];
+        if (list == null || !list.IsValidIndex(miRef.index)) {
+            return false;
+        }
+
+        instance = list.GetReadonlyUntyped(miRef.index);
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool VerifyRef(in GenericMachineInstanceRef miRef) {
-        return TryGet(out IMachineList list, out IMachineInstance _, miRef) && list.VerifyRef(miRef);
+        return TryGet(out IMachineList list, out IUntypedMachineInstance _, miRef) && list.VerifyIndex(miRef.index, miRef.instanceId);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool VerifyRef<T>(in MachineInstanceRef<T> miRef) where T : struct, IMachineInstance<T> {
-        if (TryGet(out IMachineList list, out IMachineInstance anyInstanceBase, miRef)) {
-            return list.VerifyRef(miRef);
+        if (TryGet(out IMachineList list, out IUntypedMachineInstance anyInstanceBase, miRef.AsGeneric())) {
+            return list.VerifyIndex(miRef.index, miRef.instanceId);
         } else {
             return false;
         }
@@ -424,58 +441,58 @@ public partial class MachineManager
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T Get<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
         //Fetch our list - this handles verify type
-        MachineInstanceList<T, MachineDefinition<T>> myList = GetMachineList<T, MachineDefinition<T>>(miref.typeIndex);
+        IMachineList myList = GetMachineList(miref.typeIndex);
         
         //Pass back a reference to the underlying array value to the caller
-        return ref myList.Get(miref._index);
+        return ref myList.GetTyped<T>(miref._index);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T Get<T>(GenericMachineInstanceRef miref) where T : struct, IMachineInstance<T> {
         //Fetch our list - this handles verify type
-        MachineInstanceList<T, MachineDefinition<T>> myList = GetMachineList<T, MachineDefinition<T>>(miref.typeIndex);
+        IMachineList myList = GetMachineList(miref.typeIndex);
         
         //Pass back a reference to the underlying array value to the caller
-        return ref myList.Get(miref._index);
+        return ref myList.GetTyped<T>(miref._index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Destroy<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
         IUntypedMachineInstance val = GetReadonlyUntyped(miref);
         val.OnDestroy(miref.AsGeneric());
-        for (int i = 0; i < val.SourceResourceSpawnInfo.inventories.Length; i++) {
-            val.SourceResourceSpawnInfo.inventories[i].OnInventoryDestroyService(miref);
+        for (int i = 0; i < miref.GetInventoriesList().Length; i++) {
+            miref.GetInventoriesList()[i].OnInventoryDestroyService(miref);
         }
         
         idLookup.Remove(miref.instanceId);
 
         //Fetch our type based list, handles verify type for us
-        GetMachineList<T, MachineDefinition<T>>(miref.typeIndex).Remove(miref.index);
+        GetMachineList(miref.typeIndex).Destroy(miref.index, miref.instanceId);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Destroy(GenericMachineInstanceRef miref) {
         IUntypedMachineInstance val = miref.GetReadonlyUntyped();
         val.OnDestroy(miref.AsGeneric());
-        for (int i = 0; i < val.SourceResourceSpawnInfo.inventories.Length; i++) {
-            val.SourceResourceSpawnInfo.inventories[i].OnInventoryDestroyService(miref);
+        for (int i = 0; i < miref.GetInventoriesList().Length; i++) {
+            miref.GetInventoriesList()[i].OnInventoryDestroyService(miref);
         }
         
         idLookup.Remove(miref.instanceId);
 
         //Fetch our type based list, handles verify type for us
-        GetMachineList(miref.typeIndex).Remove(miref._index);
+        GetMachineList(miref.typeIndex).Destroy(miref._index, miref.instanceId);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T1 GetTyped<T1, T>(MachineInstanceRef<T> miref) where T1 : struct, IMachineInstance<T1> where T : struct, IMachineInstance<T> {
-        Assert.AreEqual(miref.typeIndex, default(T1).staticTypeVal);
+        Assert.AreEqual(typeof(T1), GetMachineList(miref.typeIndex).GetReadonlyUntyped(miref.index).GetType());
         return ref Get(new MachineInstanceRef<T1>(miref.index, miref.instanceId, miref.typeIndex));
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T GetTyped<T>(GenericMachineInstanceRef miref) where T : struct, IMachineInstance<T> {
-        Assert.AreEqual(miref.typeIndex, default(T).staticTypeVal);
+        Assert.AreEqual(typeof(T), GetMachineList(miref.typeIndex).GetReadonlyUntyped(miref.index).GetType());
         return ref Get<T>(miref);
     }
     
@@ -606,7 +623,7 @@ public partial class MachineManager
         for (int i = 0; i < MachineManager.instance.typeBasedLists.Length; i++) {
             IMachineList l = MachineManager.instance.typeBasedLists[i];
             if (l!=null) {
-                l.ResetPersistentData();
+                l.CreateNewMachineList();
             }
         }
     }
@@ -645,7 +662,7 @@ public partial class MachineManager
 
             while (
                 insertAt < _actionsToProcess.Count && 
-                nextAction.tickNum > _actionsToProcess.Peek().tickNum
+                nextAction.tick > _actionsToProcess.Peek().tick
             ) {
                 insertAt++;
                 _actionsToProcess.Enqueue(_actionsToProcess.Dequeue());
@@ -661,17 +678,17 @@ public partial class MachineManager
         }
 
         if (_actionsToProcess.Count > 0) {
-            _nextActionTick = _actionsToProcess.Peek().tickNum;
+            _nextActionTick = _actionsToProcess.Peek().tick;
         }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ProcessClientActionsForTick(int tickNum, Queue<NetworkActionInfo> _actionsToProcess) {
-        while (_actionsToProcess.Count > 0 && _actionsToProcess.Peek().tickNum == tickNum) {
+        while (_actionsToProcess.Count > 0 && _actionsToProcess.Peek().tick == tickNum) {
             NetworkActionInfo nextAction = _actionsToProcess.Dequeue();
 
             if (NetworkClient.active && !NetworkServer.active) {
-                nextAction.action.HandleAction();
+                nextAction.ProcessOnClient();
             }
         }
     }
@@ -683,7 +700,7 @@ public partial class MachineManager
             for (int i = 0; i < typeBasedLists.Length; i++) {
                 var l = typeBasedLists[i];
                 if (l != null && l.liveMachineCount > 0) {
-                    l.TMPRefresh(isIncrement);
+                    l.UpdateAll(isIncrement, isRefresh);
                 }
             }
             Profiler.EndSample();
@@ -711,7 +728,7 @@ public partial class MachineManager
         for (int i = 0; i < typeBasedLists.Length; i++) {
             Profiler.BeginSample(_profilerVisualStrings[i]);
             if (typeBasedLists[i] != null) {
-                typeBasedLists[i].UpdateVisuals(dt);
+                typeBasedLists[i].UpdateAllVisuals(dt);
             }
             Profiler.EndSample();
         }
@@ -735,7 +752,7 @@ public partial class MachineManager
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ClearAllMachineGPUI() {
         for (int i = 0; i < typeBasedLists.Length; i++) {
-            typeBasedLists[i]?.ClearGPUInstances();
+            typeBasedLists[i]?.ClearAllVisuals();
         }
     }
 
@@ -746,8 +763,8 @@ public partial class MachineManager
         for (int i = 0; i < typeBasedLists.Length; i++) {
             IMachineList list = typeBasedLists[i];
             if (list!=null) {
-                for (int j = list.LiveInstances - 1; j >= 0; j--) {
-                    Destroy(new GenericMachineInstanceRef(j, list.prototype.staticTypeVal, list.GetInstanceIdAtIndex(j)));
+                for (int j = list.GetCurrentArrayCount() - 1; j >= 0; j--) {
+                    Destroy(new GenericMachineInstanceRef(j, list.myType, list.GetInstanceIdAtIndex(j)));
                 }
                 list.FlagDebugMachines();
             }

@@ -18,4 +18,8 @@ public interface IMachineInstance<T> : IUntypedMachineInstance where T : struct,
 
 	// Token: 0x06003987 RID: 14727
 	void CopyFrom(in T src);
+
+	bool OverrideMachLimit => false;
+
+	int OverridenLimit => int.MaxValue;
 }

@@ -139,4 +139,34 @@ public interface IMachineList
 
 	// Token: 0x060039F5 RID: 14837
 	int GetCurrentMachinesPlayingAudioCount();
+
+	int _maxSize { get; set; }
+
+	int liveMachineCount { get; }
+
+	MachineTypeEnum myType { get; }
+
+	GPUInstancerPrefabPrototype[] GPUIPrototypes { get; }
+
+	bool shouldUpdateInstances { get; set; }
+
+	void CreateNewMachineList();
+
+	IMachineList CloneToAsTarget(bool keepVisualsData);
+
+	void ResolveOcclusionOverrides();
+
+	uint GetInstanceIdAtIndex(int index);
+
+	void FlagDebugMachines();
+
+	bool TakeAvailableRes(int index, out ResourceStack stack, int filterType = -1, int maxCount = 1);
+
+	bool AddResources(int index, int resId, out int remainder, int count = 1);
+
+	List<ResourceStack> PeekResourcesToTake(int index);
+
+	List<ResourceStack> TakeAll(int index);
+
+	List<ResourceStack> GetAllResourcesOnDeconstruct(int index);
 }

@@ -21,4 +21,9 @@ public interface IUntypedMachineInstance
 
 	// Token: 0x06003980 RID: 14720
 	void SetGameObjReference(GameObject obj);
+
+	bool CanAcceptResourceFromInserter(int resId)
+	{
+		return false;
+	}
 }

@@ -13,7 +13,15 @@ public enum PortType
     Conveyor,
     HighVoltage,
     Axle,
-    NumTypes
+    NumTypes,
+    FOOTPRINT,
+    VOXEL,
+    MAP_BOUNDARY,
+    LOAD,
+    CHUNK_LOAD,
+    FACE_DIRECTION,
+    RUINS_DEACTIVATION,
+    WORLD_BOUNDS
 }
 
 public enum PortTypesUpdate : byte

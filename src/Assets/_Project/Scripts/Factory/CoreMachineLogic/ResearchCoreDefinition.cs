@@ -18,7 +18,7 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override MachineTypeEnum GetInstanceType()
     {
-        return MachineTypeEnum.Core;
+        return MachineTypeEnum.ResearchCore;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
