@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Text;
 using TMPro;
-using Techtonica;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -91,7 +90,7 @@ public class MachineStats : MonoBehaviour
 		}
 		stringBuilder.Append("/1");
 		values.text = stringBuilder.ToString();
-		meterFills[0].fillAmount = conveyor.vertexProgress * CraftingFormula.secondsPerTick;
+		meterFills[0].fillAmount = conveyor.vertexProgress * MachineManager.TICK_SIZE;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

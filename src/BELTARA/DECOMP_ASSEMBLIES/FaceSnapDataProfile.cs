@@ -4,4 +4,6 @@ using UnityEngine;
 public class FaceSnapDataProfile : ScriptableObject
 {
 	public FaceSnapRuleSet[] SnapRules;
+
+	public bool massTransitSnap;
 }

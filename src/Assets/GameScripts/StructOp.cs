@@ -1,0 +1,5 @@
+public enum StructOp
+{
+    OperatePut,
+    OperateRemove
+}

@@ -1,0 +1,7 @@
+public enum CharacterSlot
+{
+    Head,
+    Body,
+    Legs,
+    NUM
+}

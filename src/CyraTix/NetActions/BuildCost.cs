@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct BuildCost
+{
+    public int resourceID;
+    public int quantity;
+}

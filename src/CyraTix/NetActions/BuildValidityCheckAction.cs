@@ -1,0 +1,5 @@
+public struct BuildValidityCheckAction
+{
+    public string[] options;
+    public NetworkActionInfo actionInfo;
+}

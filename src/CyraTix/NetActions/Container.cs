@@ -1,0 +1,4 @@
+public class Container : MachineEntity
+{
+    public bool IsOpenToAll;
+}

@@ -1,0 +1,11 @@
+using Mirror;
+
+public struct GameActionInfoMessage : NetworkMessage
+{
+    public NetworkActionInfo actionInfo;
+
+    public GameActionInfoMessage(NetworkActionInfo actionInfo)
+    {
+        this.actionInfo = actionInfo;
+    }
+}

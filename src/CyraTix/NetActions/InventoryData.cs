@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public struct InventoryData
+{
+    public List<ResourceStack> items;
+}

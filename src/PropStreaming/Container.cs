@@ -1,0 +1,8 @@
+namespace PropStreaming
+{
+    public enum Container
+    {
+        None,
+        Puff
+    }
+}

@@ -1,0 +1,5 @@
+public enum InOutEnum
+{
+    Input,
+    Output
+}

@@ -1,0 +1,5 @@
+public enum PowerOrientationEnum
+{
+    None,
+    AxleBased
+}
