@@ -26,12 +26,12 @@ public class UnlockTechInfo : NetworkActionInfo
         {
             return false;
         }
-        if (HubResearchManager.Instance.IsResearchUnlocked(this.unlockID))
+        if (MachineManager.instance.techTreeState.IsUnlockActive(this.unlockID))
         {
             NetworkLogger.LogAction(this.action, this.ownerID, "Is Already Unlocked", 0);
             return false;
         }
-        HubResearchManager.Instance.AddResearchToUnlock(this.unlockID);
+        MachineManager.instance.techTreeState.UnlockTech(this.unlockID, this.drawPower);
         NetworkLogger.LogAction(this.action, this.ownerID, "Is Approved", 0);
         return true;
     }

@@ -1,0 +1,9 @@
+public static class WorldJobManager
+{
+    public static bool initialized;
+
+    public static void Init()
+    {
+        initialized = true;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UiFillBarX : MonoBehaviour
+{
+	public float fillAmount;
+
+	public void DestroySelf()
+	{
+		Destroy(gameObject);
+	}
+}

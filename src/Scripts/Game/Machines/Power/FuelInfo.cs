@@ -1,0 +1,4 @@
+public class FuelInfo : ResourceInfo
+{
+	public int maxCount;
+}
