@@ -171,20 +171,20 @@ public class DestructibleData : ScriptableObject
             for (int i = 0; i < rewards.Count; i++)
             {
                 DestructibleReward rewardRef = rewards[i];
-                matsCollectedDict.TryGetValueOrCache(rewardRef.rewardMaterial.matName, out int matsCollected);
-                matsCollectedDict[rewardRef.rewardMaterial.matName] = matsCollected + rewardRef.matCount;
+                matsCollectedDict.TryGetValue(rewardRef.resource.name, out int matsCollected);
+                matsCollectedDict[rewardRef.resource.name] = matsCollected + rewardRef.quantity;
 
-                float matsToAward = rewardRef.matCount;
+                float matsToAward = rewardRef.quantity;
                 if (matsToAward > 0)
                 {
-                    if (ResourcesManager.instance.TryGetResourceClass(rewardRef.rewardMaterial.matName, out ResourceClass resourceClass))
+                    if (ResourcesManager.instance.TryGetResourceClass(rewardRef.resource.name, out ResourceClass resourceClass))
                     {
                         matsToAward *= 0.25f;
                         ResourcesManager.instance.Add(ref resourceClass, matsToAward);
                     }
                     else
                     {
-                        Debug.LogWarning("Couldn't get material " + rewardRef.rewardMaterial.matName);
+                        Debug.LogWarning("Couldn't get material " + rewardRef.resource.name);
                     }
                 }
             }

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using Mirror;
 using UnityEngine.SceneManagement;
 using static LockNetworkActionCore;
-using static PropStreaming;
+using PropStreaming;
 using MessagePack;
 using MessagePack.Resolvers;
 

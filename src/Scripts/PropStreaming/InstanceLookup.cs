@@ -2,5 +2,7 @@ namespace PropStreaming
 {
 	public struct InstanceLookup
 	{
+		public UnityEngine.MonoBehaviour backingStore;
+		public int index;
 	}
 }

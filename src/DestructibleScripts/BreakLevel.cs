@@ -1,0 +1,5 @@
+public enum BreakLevel
+{
+    None,
+    Full
+}

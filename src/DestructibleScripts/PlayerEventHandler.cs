@@ -1,0 +1,6 @@
+using System;
+
+public static class PlayerEventHandler
+{
+    public static Action AwardedMaterial;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct ResourceClass
+{
+    public string name;
+    public float amount;
+}

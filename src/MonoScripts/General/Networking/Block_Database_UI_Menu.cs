@@ -1,0 +1,4 @@
+public static class Block_Database_UI_Menu
+{
+    public static bool canBeLoadedIntoMachines;
+}

@@ -1,0 +1,4 @@
+public static class BuildingSnapIndicator
+{
+    public static bool canPlaceThings;
+}

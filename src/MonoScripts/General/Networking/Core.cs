@@ -1,0 +1,4 @@
+public static class Core
+{
+    public static Rewired.Player localPlayer;
+}

@@ -1,0 +1,4 @@
+public static class MachineStateInstance
+{
+    public static bool allowRemoveOwner;
+}

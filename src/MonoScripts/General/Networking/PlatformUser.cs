@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class PlatformUser
+{
+    public PlatformUserId PlatformUserId;
+    public string Name = "";
+    public PlatformUser CurrentUser;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct PowerConduitNode {
+	public GenericMachineInstanceRef machineRef;
+	public int networkId;
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class PowerNetwork {
+	public const float kwPerUnit = 1f;
+
+	public int id;
+	public HashSet<GenericMachineInstanceRef> machines = new HashSet<GenericMachineInstanceRef>();
+}

@@ -1,0 +1,3 @@
+public static class StateType {
+	public static SimStateType Current = SimStateType.Continuous;
+}
