@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "VoxelMaterial_", menuName = "Voxel Terrain/Voxel Material")]
+public class VoxelMaterial : ResourceInfo
+{
+    public int indexNumForDigDestroyEffects;
+
+    [NonSerialized]
+    public int smallHash;
+    [NonSerialized]
+    public string mixedHash;
+}

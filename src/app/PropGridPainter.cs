@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public static class PropGridPainter
+{
+    public static readonly HashSet<(Vector3Int chunk, Vector3Int node, byte prop)> unregisteredProps = new HashSet<(Vector3Int chunk, Vector3Int node, byte prop)>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void UnregisterPropInDefaultPrefab(Vector3Int chunk, Vector3Int node, byte prop, bool isNetworked)
+    {
+        unregisteredProps.Add((chunk, node, prop));
+    }
+}

@@ -1,0 +1,4 @@
+public static class UploadGames
+{
+    public static string playerId = "";
+}
