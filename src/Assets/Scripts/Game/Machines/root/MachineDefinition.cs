@@ -16,6 +16,9 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	public UpdateStateFunction<T, V> updateStates;
 	[NonSerialized]
 	public UpdateTransformFunction<T, V> updateXfms;
+	[NonSerialized]
+	public uint MACHINE_ID;
+	public VisualInfo visualInfo;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override IMachineList GetMachineList() {
@@ -83,6 +86,11 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 		BaseUpdateTransformsHelper(ref gridInfo, ref streamedData, out Vector3 position, out Quaternion rotation);
 		streamedData.UpdateTransforms(position, rotation);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void BlockedMatricesUpdateDelegateWithStreamCheck(MachineInstanceRef<T> instRef) {
+		instRef.GetGridInfo().InitMatricesFromCurrentCoords();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

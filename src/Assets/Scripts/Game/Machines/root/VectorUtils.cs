@@ -1,0 +1,22 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public static class VectorUtils {
+	public static readonly Vector3Int FORWARD = new Vector3Int(0, 0, 1);
+	public static readonly Vector3Int BACKWARD = new Vector3Int(0, 0, -1);
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Quaternion AngleTimesQuaternion(int rotationIndex) {
+		return Quaternion.Euler(0f, 90f * rotationIndex, 0f);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Vector3Int V3ToV3Int(Vector3 v) {
+		return new Vector3Int(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Vector3 RotateAroundPivot(this Vector3 point, Vector3 pivot, Quaternion rotation) {
+		return rotation * (point - pivot) + pivot;
+	}
+}
