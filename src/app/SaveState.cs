@@ -235,6 +235,27 @@ public class SaveState
         [Key(0)]
         public List<ResourceStackSaveInfo> stacks;
 
+        [Key(1)]
+        public int count;
+
+        [Key(2)]
+        public int numConsolidatedSlots;
+
+        [Key(3)]
+        public Inventory.SlotSizeSettings slotSizeMode;
+
+        [Key(4)]
+        public int maxStackSize;
+
+        [Key(5)]
+        public List<int> customSlotOverrides;
+
+        [Key(6)]
+        public int[] itemCounts;
+
+        [Key(7)]
+        public int[] itemDatas;
+
         [Serializable]
         [MessagePackObject(false)]
         public class ResourceStackSaveInfo

@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -9,4 +10,25 @@ public class CheatInfo : NetworkActionInfo
     public CheatInfo() { }
 
     public KeyCode keyPressed;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        ApplyCheat();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ApplyCheat()
+    {
+        if (Player.instance == null || Player.instance.cheats == null || !Player.instance.cheats.enabled)
+        {
+            return false;
+        }
+        Debug.Log(string.Format("{0} cheat {1} from {2}", actionType, keyPressed, senderDisplayNameRichText));
+        return true;
+    }
 }

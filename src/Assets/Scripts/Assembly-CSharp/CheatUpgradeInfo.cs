@@ -1,3 +1,4 @@
+using Mirror;
 using System.Runtime.CompilerServices;
 
 public class CheatUpgradeInfo : NetworkActionInfo
@@ -8,4 +9,25 @@ public class CheatUpgradeInfo : NetworkActionInfo
     public uint machineId;
 
     public int unlockLevel;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        ApplyUpgrade();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ApplyUpgrade()
+    {
+        if (!MachineManager.instance.GetRefFromId(machineId, out MachineInstanceRef<RepairableElevatorInstance> elevator) || elevator.typeIndex != MachineTypeEnum.RepairableElevator)
+        {
+            return false;
+        }
+        elevator.Get().ProcessUpgrade(unlockLevel, false);
+        return true;
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -10,4 +11,30 @@ public class CompleteRepairElevatorInfo : NetworkActionInfo
     public uint machineId;
 
     public int unlockLevel;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        CompleteRepair();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CompleteRepair()
+    {
+        if (!MachineManager.instance.GetRefFromId(machineId, out MachineInstanceRef<RepairableElevatorInstance> elevator) || elevator.typeIndex != MachineTypeEnum.RepairableElevator)
+        {
+            return false;
+        }
+        ref RepairableElevatorInstance inst = ref elevator.Get();
+        if (!inst.CheckForRequiredResources())
+        {
+            return false;
+        }
+        inst.ProcessUpgrade(unlockLevel);
+        return true;
+    }
 }

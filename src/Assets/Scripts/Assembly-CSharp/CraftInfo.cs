@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -12,4 +13,14 @@ public class CraftInfo : NetworkActionInfo
     public int[] mainIngIndices;
 
     public float _curTimer;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active || newCraftingQueue == null || newCraftingQueue.Length == 0)
+        {
+            return;
+        }
+        Player.instance.crafting.craftingQueue.SetClientQueue(newCraftingQueue, mainIngIndices, _curTimer);
+    }
 }

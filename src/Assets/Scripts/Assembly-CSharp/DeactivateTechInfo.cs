@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -8,4 +9,20 @@ public class DeactivateTechInfo : NetworkActionInfo
     public DeactivateTechInfo() { }
 
     public int unlockID;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        DeactivateTech();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool DeactivateTech()
+    {
+        return MachineManager.instance.techTreeState.DeactivateTech(unlockID);
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -8,4 +9,29 @@ public class EraseMachineInfo : NetworkActionInfo
     public EraseMachineInfo() { }
 
     public uint[] machineIDs;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        EraseMachines();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool EraseMachines()
+    {
+        bool erasedAny = false;
+        for (int i = 0; i < machineIDs.Length; i++)
+        {
+            if (MachineManager.instance.GetGenericRefFromId(machineIDs[i], out GenericMachineInstanceRef machine) && machine.IsValid() && machine.GetCommonInfo().canErase)
+            {
+                machine.Destroy();
+                erasedAny = true;
+            }
+        }
+        return erasedAny;
+    }
 }

@@ -1,3 +1,5 @@
+using Mirror;
+using System.Runtime.CompilerServices;
 using System;
 
 [Serializable]
@@ -10,4 +12,16 @@ public class ExchangeMachineAction : NetworkAction
     public bool directExchange;
 
     public bool clearBuffer;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkActionInfo GetInfo()
+    {
+        return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        return this.info.Exchange(this.mode);
+    }
 }

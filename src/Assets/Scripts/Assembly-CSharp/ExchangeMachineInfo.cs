@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -20,4 +21,25 @@ public class ExchangeMachineInfo : NetworkActionInfo
     public int destInventorySlot;
 
     public int inventoryIndex;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        Exchange(quantity == 1 ? SlotTransferMode.Single : SlotTransferMode.All);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Exchange(SlotTransferMode mode)
+    {
+        if (!MachineManager.instance.GetRefFromId(machineID, out IMachineInstanceRef machine))
+        {
+            return false;
+        }
+        ResourceStack stack = ResourceStack.CreateSimpleStack(resID, quantity);
+        return Inventory.TransferResourcesWithPlayer(machine, addingToMachine, inventoryIndex, sourceInventorySlot, mode, in stack, destInventorySlot) > 0;
+    }
 }

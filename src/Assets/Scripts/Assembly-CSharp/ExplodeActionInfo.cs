@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -14,4 +15,29 @@ public class ExplodeActionInfo : NetworkActionInfo
     public ExplodeActionInfo() { }
 
     public uint[] explosiveIDs;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        Detonate();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Detonate()
+    {
+        bool detonatedAny = false;
+        for (int i = 0; i < explosiveIDs.Length; i++)
+        {
+            if (MachineManager.instance.GetRefFromId(explosiveIDs[i], out MachineInstanceRef<ExplosiveInstance> explosive) && explosive.typeIndex == MachineTypeEnum.Explosive)
+            {
+                explosive.Get().Detonate();
+                detonatedAny = true;
+            }
+        }
+        return detonatedAny;
+    }
 }

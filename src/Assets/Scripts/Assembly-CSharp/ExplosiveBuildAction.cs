@@ -1,4 +1,18 @@
+using Mirror;
+using System.Runtime.CompilerServices;
 public class ExplosiveBuildAction : BuildMachineAction
 {
     public ExplosiveBuildInfo info;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkActionInfo GetInfo()
+    {
+        return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        return base.ProcessOnHost(this.info, sender);
+    }
 }

@@ -1,7 +1,21 @@
+using Mirror;
+using System.Runtime.CompilerServices;
 using System;
 
 [Serializable]
 public class HitDestructibleAction : NetworkAction
 {
     public HitDestructibleInfo info;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkActionInfo GetInfo()
+    {
+        return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        return this.info.HitDestructibles();
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -14,4 +15,28 @@ public class HitDestructibleInfo : NetworkActionInfo
     public float impactRadius;
 
     public UnityEngine.Vector3[] impactPos;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        HitDestructibles();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HitDestructibles()
+    {
+        if (propLookups == null || propLookups.Length == 0)
+        {
+            return false;
+        }
+        for (int i = 0; i < propLookups.Length; i++)
+        {
+            SaveState.instance.MarkPropDestroyed(propLookups[i]);
+        }
+        return true;
+    }
 }

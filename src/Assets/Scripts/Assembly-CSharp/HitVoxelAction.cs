@@ -1,3 +1,5 @@
+using Mirror;
+using System.Runtime.CompilerServices;
 using System;
 
 [Serializable]
@@ -6,4 +8,16 @@ public class HitVoxelAction : NetworkAction
     public HitVoxelInfo info;
 
     public int previousMaterial;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override NetworkActionInfo GetInfo()
+    {
+        return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        return this.info.HitVoxel();
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using Mirror;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -15,4 +16,25 @@ public class HitVoxelInfo : NetworkActionInfo
     public int miningTier;
 
     public Vector3Int coord;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active)
+        {
+            return;
+        }
+        HitVoxel();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HitVoxel()
+    {
+        if (PlayerDigger.instance == null || digPower < minBreakStrength)
+        {
+            return false;
+        }
+        PlayerDigger.DigResultInfo digResultInfo = default;
+        return PlayerDigger.instance.DigRange(coord, coord, digPower, miningTier, false, false, ref digResultInfo);
+    }
 }

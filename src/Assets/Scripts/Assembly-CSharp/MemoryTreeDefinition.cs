@@ -104,7 +104,7 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 		saveData.GetGridLocation(out var gridPoint);
 		if (gridPoint != Vector3Int.zero)
 		{
-			FactoryVoxelUpdatesController.instance.AddSingleTransformRotate(instRef.inst.commonInfo.instID, (int)instRef.inst.commonInfo.facing, MachineTypeEnum.MemoryTree);
+			FactoryVoxelUpdatesController.instance.AddSingleTransformRotate(instRef.Get().commonInfo.instID, (int)instRef.Get().commonInfo.facing, MachineTypeEnum.MemoryTree);
 		}
 	}
 }

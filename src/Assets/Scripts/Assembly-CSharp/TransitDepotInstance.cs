@@ -397,7 +397,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	{
 		spikeRequestMadeLastFrame = false;
 		SimUpdateMyConveyorStates(dt);
-		bool num = AttachedToTerminal() && GetAttachedTerminal().TryGetInst() != null && GetAttachedTerminal().inst.hasValidRecipe;
+		bool num = AttachedToTerminal() && GetAttachedTerminal().IsValid() && GetAttachedTerminal().Get().hasValidRecipe;
 		int num2 = ((isPrimaryDepot && attachedTerminalConfig.hasAttachedTerminal) ? 4 : 3);
 		if (packingBatch.numOutputAvailable > 0)
 		{
@@ -442,7 +442,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			}
 			UpdateAllBatches(dt);
 		}
-		if (AttachedToTerminal() && num && !isPrimaryDepot && (bool)GetAttachedTerminal().TryGetInst() && (bool)GetAttachedTerminal().inst.myDef)
+		if (AttachedToTerminal() && num && !isPrimaryDepot && GetAttachedTerminal().IsValid() && (bool)GetAttachedTerminal().Get().myDef)
 		{
 			if (transitionTime > 0f)
 			{
@@ -489,10 +489,10 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		cables = new CableSummary[0];
 		pairedDepot = new MachineInstanceRef<TransitDepotInstance>();
 		isPrimaryDepot = false;
-		if (newPairedDepot.TryGetInst() != null)
+		if (newPairedDepot.IsValid())
 		{
 			pairedDepot = newPairedDepot;
-			isPrimaryDepot = commonInfo.instID > newPairedDepot.inst.commonInfo.instID;
+			isPrimaryDepot = commonInfo.instID > newPairedDepot.Get().commonInfo.instID;
 		}
 		if (newCables != null && newCables.Count > 0)
 		{
@@ -502,26 +502,26 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			cables = newCables.ToArray();
 			for (int i = 0; i < newCables.Count; i++)
 			{
-				if ((!pairedDepot.TryGetInst() || !(pairedDepot.inst.commonInfo.playerPlacedID != cables[i].cableRef.inst.commonInfo.onEndID)) && (!(cableConn.inst.commonInfo.onEndID != cables[i].cableRef.inst.commonInfo.playerPlacedID) || !(cableConn.inst.commonInfo.onStartID != cables[i].cableRef.inst.commonInfo.playerPlacedID)) && (array == null || array.Length <= i || !array[i].Equals(cables[i])))
+				if ((!pairedDepot.IsValid() || !(pairedDepot.Get().commonInfo.playerPlacedID != cables[i].cableRef.Get().commonInfo.onEndID)) && (!(cableConn.Get().commonInfo.onEndID != cables[i].cableRef.Get().commonInfo.playerPlacedID) || !(cableConn.Get().commonInfo.onStartID != cables[i].cableRef.Get().commonInfo.playerPlacedID)) && (array == null || array.Length <= i || !array[i].Equals(cables[i])))
 				{
 					flag = true;
 				}
 			}
 			if (flag)
 			{
-				if (pairedDepot.TryGetInst() == null && cables.Length > 1)
+				if (!pairedDepot.IsValid() && cables.Length > 1)
 				{
-					pairedDepot = cables[1].cableRef.inst.FindConnectedDepot(commonInfo.instID, out var _);
+					pairedDepot = cables[1].cableRef.Get().FindConnectedDepot(commonInfo.instID, out var _);
 				}
 				commonInfo.poleID = 0u;
-				if (cableConn.inst.commonInfo.onEndID != newCables[0].cableRef.inst.commonInfo.playerPlacedID)
+				if (cableConn.Get().commonInfo.onEndID != newCables[0].cableRef.Get().commonInfo.playerPlacedID)
 				{
-					cableConn.inst.FlipDepotRelationToCable();
+					cableConn.Get().FlipDepotRelationToCable();
 					commonInfo.poleID = 0u;
 				}
 			}
 		}
-		if (!pairedDepot.TryGetInst())
+		if (!pairedDepot.IsValid())
 		{
 			SetGameObjReference(null);
 			SetAnimatorBoolAllGameObjRefs("Active", val: false);
@@ -585,10 +585,10 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			myBatches[i].SimUpdate(dt);
 			if (myBatches[i].movementState == 2)
 			{
-				if (cableConn.TryGetInst() != null)
+				if (cableConn.IsValid())
 				{
 					myBatches[i].SetMovementType(TransitBatchMovementState.MovingToDepot);
-					pairedDepot.inst.HandleIncomingBatchToUnpack(ref myBatches[i], dt);
+					pairedDepot.Get().HandleIncomingBatchToUnpack(ref myBatches[i], dt);
 					continue;
 				}
 				TransferBatchOwnershipToPairedDepot();
@@ -603,20 +603,20 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 					{
 						myBatches[i].SetMovementType(TransitBatchMovementState.TransprintingToDepot);
 					}
-					else if (pairedDepot.TryGetInst().curBatchUnpackIndex != i && pairedDepot.TryGetInst().queuedBatches.Contains(i))
+					else if (pairedDepot.Get().curBatchUnpackIndex != i && pairedDepot.Get().queuedBatches.Contains(i))
 					{
-						pairedDepot.TryGetInst().queuedBatches = new Queue<int>(pairedDepot.TryGetInst().queuedBatches.Where((int x) => x != i));
+						pairedDepot.Get().queuedBatches = new Queue<int>(pairedDepot.Get().queuedBatches.Where((int x) => x != i));
 						myBatches[i].SetMovementType(TransitBatchMovementState.None);
 					}
 					else
 					{
-						pairedDepot.TryGetInst().HandleIncomingBatchToUnpack(ref myBatches[i], dt);
+						pairedDepot.Get().HandleIncomingBatchToUnpack(ref myBatches[i], dt);
 					}
 				}
 			}
 			else if (myBatches[i].isEmpty && myBatches[i].movementState != 5 && myBatches[i].movementState != 6)
 			{
-				if ((isPrimaryDepot && GetFirstBatchIndex() != i) || (!isPrimaryDepot && pairedDepot.TryGetInst().curBatchUnpackIndex != i))
+				if ((isPrimaryDepot && GetFirstBatchIndex() != i) || (!isPrimaryDepot && pairedDepot.Get().curBatchUnpackIndex != i))
 				{
 					myBatches[i].SetMovementType(TransitBatchMovementState.None);
 				}
@@ -655,58 +655,58 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		float num = GetIncomingBatchETA();
 		float num2 = myBatches[curBatchUnpackIndex].batchPosition / batchMovementSpeed;
 		float num3 = (curNumUnpacked - 1) * 25;
-		if (pairedDepot.inst.transitionTimeLeft > 0f)
+		if (pairedDepot.Get().transitionTimeLeft > 0f)
 		{
-			pairedDepot.inst.transitionTimeLeft -= dt;
+			pairedDepot.Get().transitionTimeLeft -= dt;
 		}
-		else if (pairedDepot.inst.animStateRight < pairedDepot.inst.myDef.rightAnimData.animationData[4].endTime)
+		else if (pairedDepot.Get().animStateRight < pairedDepot.Get().myDef.rightAnimData.animationData[4].endTime)
 		{
-			if (pairedDepot.inst.liftStateRight == LiftState.WaitingBottomWithCarts)
+			if (pairedDepot.Get().liftStateRight == LiftState.WaitingBottomWithCarts)
 			{
-				pairedDepot.inst.liftStateRight = LiftState.RemovingCartsBottom;
-				pairedDepot.inst.animStateRight = pairedDepot.inst.myDef.rightAnimData.animationData[4].startTime;
+				pairedDepot.Get().liftStateRight = LiftState.RemovingCartsBottom;
+				pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.rightAnimData.animationData[4].startTime;
 			}
-			pairedDepot.inst.animStateRight += dt;
-			switch (pairedDepot.inst.liftStateRight)
+			pairedDepot.Get().animStateRight += dt;
+			switch (pairedDepot.Get().liftStateRight)
 			{
 			default:
-				UnityEngine.Debug.LogError("Error: Right Lift State " + pairedDepot.inst.liftStateRight.ToString() + " not supported");
+				UnityEngine.Debug.LogError("Error: Right Lift State " + pairedDepot.Get().liftStateRight.ToString() + " not supported");
 				break;
 			case LiftState.RemovingCartsBottom:
-				if (!pairedDepot.inst.myDef.rightAnimData.animIsOverTime(pairedDepot.inst.animStateRight, pairedDepot.inst.myDef.rightAnimData.animationData[4].endTime))
+				if (!pairedDepot.Get().myDef.rightAnimData.animIsOverTime(pairedDepot.Get().animStateRight, pairedDepot.Get().myDef.rightAnimData.animationData[4].endTime))
 				{
 					break;
 				}
-				pairedDepot.inst.gridGameObjectRefs[0].SetActive(value: false);
+				pairedDepot.Get().gridGameObjectRefs[0].SetActive(value: false);
 				if (num <= 10f)
 				{
-					pairedDepot.inst.liftStateRight = LiftState.WaitingBottomWithoutCarts;
+					pairedDepot.Get().liftStateRight = LiftState.WaitingBottomWithoutCarts;
 					break;
 				}
-				pairedDepot.inst.liftStateRight = LiftState.Raising;
+				pairedDepot.Get().liftStateRight = LiftState.Raising;
 				break;
 			case LiftState.WaitingBottomWithCarts:
-				pairedDepot.inst.animStateRight = pairedDepot.inst.myDef.rightAnimData.animationData[4].startTime;
-				pairedDepot.inst.transitionTimeLeft = num - 4.8333335f - (num2 + num3);
-				if (!(pairedDepot.inst.transitionTimeLeft <= 0f))
+				pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.rightAnimData.animationData[4].startTime;
+				pairedDepot.Get().transitionTimeLeft = num - 4.8333335f - (num2 + num3);
+				if (!(pairedDepot.Get().transitionTimeLeft <= 0f))
 				{
 					break;
 				}
-				pairedDepot.inst.liftStateRight = LiftState.Raising;
+				pairedDepot.Get().liftStateRight = LiftState.Raising;
 				break;
 			case LiftState.WaitingBottomWithoutCarts:
-				pairedDepot.inst.transitionTimeLeft = num - 4.816666f - (num2 + num3);
-				if (!(pairedDepot.inst.transitionTimeLeft <= 0f))
+				pairedDepot.Get().transitionTimeLeft = num - 4.816666f - (num2 + num3);
+				if (!(pairedDepot.Get().transitionTimeLeft <= 0f))
 				{
 					break;
 				}
-				pairedDepot.inst.liftStateRight = LiftState.Raising;
+				pairedDepot.Get().liftStateRight = LiftState.Raising;
 				break;
 			}
 		}
 		else
 		{
-			pairedDepot.inst.liftStateRight = LiftState.Raising;
+			pairedDepot.Get().liftStateRight = LiftState.Raising;
 		}
 		hasPair = true;
 		RefreshMachineVisuals(commonInfo.instID);
@@ -717,9 +717,9 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	{
 		if (isPrimaryDepot)
 		{
-			if (pairedDepot.TryGetInst() != null)
+			if (pairedDepot.IsValid())
 			{
-				return pairedDepot.inst.myBatches[pairedDepot.inst.GetFirstBatchIndex()].batchPosition / batchMovementSpeed / 2f;
+				return pairedDepot.Get().myBatches[pairedDepot.Get().GetFirstBatchIndex()].batchPosition / batchMovementSpeed / 2f;
 			}
 			return 10f;
 		}
@@ -727,7 +727,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		float num = transitBatchInstance.pathPosition + transitBatchInstance.batchPosition;
 		float num2 = batchMovementSpeed;
 		float num3 = ((curBatchUnpackIndex == -1) ? 1.6f : (cables[0].distance + 7.2f - 1.6f)) / batchMovementSpeed;
-		float num4 = ((cableConn.TryGetInst() != null) ? cableConn.inst.GetNoTilesCanLift() : 0) + 15;
+		float num4 = ((cableConn.IsValid()) ? cableConn.Get().GetNoTilesCanLift() : 0) + 15;
 		return num / num2 + num3 * 2f + num4;
 	}
 
@@ -762,13 +762,13 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			{
 				if (hasPair && !isPrimaryDepot)
 				{
-					if (pairedDepot.inst.myBatches[curBatchUnpackIndex].movementState == 5)
+					if (pairedDepot.Get().myBatches[curBatchUnpackIndex].movementState == 5)
 					{
 						liftStateLeft = LiftState.Lowering;
 					}
 					else
 					{
-						UnityEngine.Debug.Log("Waiting for batch: " + pairedDepot.inst.myBatches[curBatchUnpackIndex].movementState);
+						UnityEngine.Debug.Log("Waiting for batch: " + pairedDepot.Get().myBatches[curBatchUnpackIndex].movementState);
 					}
 				}
 				else
@@ -797,9 +797,9 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			if (myBatches[0].batchPosition < 0.01f)
 			{
 				myBatches[0].movementState = 4;
-				if (pairedDepot.TryGetInst() != null)
+				if (pairedDepot.IsValid())
 				{
-					pairedDepot.TryGetInst().myBatches[pairedDepot.TryGetInst().GetFirstBatchIndex()].SetMovementType(TransitBatchMovementState.TransprintingToDepot);
+					pairedDepot.Get().myBatches[pairedDepot.Get().GetFirstBatchIndex()].SetMovementType(TransitBatchMovementState.TransprintingToDepot);
 				}
 				animStateLeft = myDef.leftAnimData.animationData[2].startTime;
 				liftStateLeft = LiftState.AddingCartsBottom;
@@ -860,7 +860,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			{
 				break;
 			}
-			if (cableConn.TryGetInst() == null || cableConn.inst.isMoving)
+			if (!cableConn.IsValid() || cableConn.Get().isMoving)
 			{
 				liftStateRight = LiftState.WaitingBottomWithCarts;
 				break;
@@ -881,7 +881,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			gridGameObjectRefs[0].SetActive(value: false);
 			if (CountDownTime(ref transitionTimeLeft, ref dt))
 			{
-				if (pairedDepot.inst.myBatches[GetFirstBatchIndex()].GetMovementType() == TransitBatchMovementState.TransprintingInDepot)
+				if (pairedDepot.Get().myBatches[GetFirstBatchIndex()].GetMovementType() == TransitBatchMovementState.TransprintingInDepot)
 				{
 					liftStateRight = LiftState.Raising;
 				}
@@ -896,10 +896,10 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			}
 			break;
 	case LiftState.Raising:
-		if (pairedDepot.TryGetInst() != null && pairedDepot.inst.queuedBatches.Count > 0 && GetIncomingBatchETA() < 10f + (pairedDepot.inst.myBatches[pairedDepot.inst.curBatchUnpackIndex].batchPosition + (pairedDepot.inst.curNumUnpacked - curNumUnpacked) * 25) / batchMovementSpeed)
+		if (pairedDepot.IsValid() && pairedDepot.Get().queuedBatches.Count > 0 && GetIncomingBatchETA() < 10f + (pairedDepot.Get().myBatches[pairedDepot.Get().curBatchUnpackIndex].batchPosition + (pairedDepot.Get().curNumUnpacked - curNumUnpacked) * 25) / batchMovementSpeed)
 		{
-			pairedDepot.inst.curBatchUnpackIndex = pairedDepot.inst.queuedBatches.Dequeue();
-			pairedDepot.inst.myBatches[pairedDepot.inst.curBatchUnpackIndex].movementState = 7;
+			pairedDepot.Get().curBatchUnpackIndex = pairedDepot.Get().queuedBatches.Dequeue();
+			pairedDepot.Get().myBatches[pairedDepot.Get().curBatchUnpackIndex].movementState = 7;
 		}
 		if (!AttachedToTerminal() && myBatches[GetFirstBatchIndex()].GetMovementType() == TransitBatchMovementState.TransprintingInDepot)
 		{
@@ -958,14 +958,14 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetPackingSpeed()
 	{
-		if (pairedDepot.TryGetInst() != null && !pairedDepot.inst.isPrimaryDepot)
+		if (pairedDepot.IsValid() && !pairedDepot.Get().isPrimaryDepot)
 		{
 			float value = initialPackingTime + (1f - commonInfo.overclock) * batchTransitionTime / myDef.visuals.leftAnimData.animationData[2].endTime * 5f;
 			UpdateDimensionGameObjsValue(ref value, 1, 0.96f);
 			return 1f / value;
 		}
 		float num = ((curBatchUnpackIndex == -1) ? 1.6f : (cables[0].distance + 7.2f - 1.6f)) / batchMovementSpeed;
-		float num2 = ((cableConn.TryGetInst() != null) ? cableConn.inst.GetNoTilesCanLift() : 0) + 15;
+		float num2 = ((cableConn.IsValid()) ? cableConn.Get().GetNoTilesCanLift() : 0) + 15;
 		float num3 = ((curBatchUnpackIndex == -1) ? TransitBatchInstance.ITEMS_PER_TYPE : TransitBatchInstance.ITEMS_PER_TYPE * (curNumUnpacked - 1));
 		float currentWaitTime = num3 / GetUnpackingSpeed() + 2f + (float)packedTypes.Count;
 		return GetNewPackingSpeed(num2, num, currentWaitTime);
@@ -974,7 +974,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void TryUpdateUnpacking(float dt)
 	{
-		if (isPrimaryDepot || pairedDepot.TryGetInst() == null || !((float)(pairedDepot.inst.curNumPacked + pairedDepot.inst.queuedPackingTypeDurations.Count) * (float)TransitBatchInstance.ITEMS_PER_TYPE + pairedDepot.inst.packingTimeLeftForCurType * pairedDepot.inst.GetPackingSpeedForType((float)pairedDepot.inst.packedTypes.Count - 1f) * (float)TransitBatchInstance.ITEMS_PER_TYPE >= (float)curNumUnpacked * (float)TransitBatchInstance.ITEMS_PER_TYPE))
+		if (isPrimaryDepot || !pairedDepot.IsValid() || !((float)(pairedDepot.Get().curNumPacked + pairedDepot.Get().queuedPackingTypeDurations.Count) * (float)TransitBatchInstance.ITEMS_PER_TYPE + pairedDepot.Get().packingTimeLeftForCurType * pairedDepot.Get().GetPackingSpeedForType((float)pairedDepot.Get().packedTypes.Count - 1f) * (float)TransitBatchInstance.ITEMS_PER_TYPE >= (float)curNumUnpacked * (float)TransitBatchInstance.ITEMS_PER_TYPE))
 		{
 			return;
 		}
@@ -1013,41 +1013,41 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void StartUnpacking()
 	{
-		if (isPrimaryDepot || pairedDepot.TryGetInst() == null)
+		if (isPrimaryDepot || !pairedDepot.IsValid())
 		{
 			return;
 		}
-		if (pairedDepot.inst.totalPackingDuration > 0f)
+		if (pairedDepot.Get().totalPackingDuration > 0f)
 		{
 			totalNumUnpacked = 0f;
 		}
 		else
 		{
-			totalNumUnpacked = pairedDepot.inst.prevNumPacked;
+			totalNumUnpacked = pairedDepot.Get().prevNumPacked;
 		}
-		float num = GetNumPackedForCurType(pairedDepot.inst.totalPackingDuration) - totalNumUnpacked;
+		float num = GetNumPackedForCurType(pairedDepot.Get().totalPackingDuration) - totalNumUnpacked;
 		if (num <= 0f)
 		{
-			pairedDepot.inst.curBatchUnpackIndex = -1;
+			pairedDepot.Get().curBatchUnpackIndex = -1;
 			TransferBatchOwnershipToPairedDepot();
 			return;
 		}
 		unpackingDurationForCurType = num / GetUnpackingSpeed();
 		unpackingTimeLeftForCurType = unpackingDurationForCurType;
-		totalUnpackingDuration = pairedDepot.inst.totalPackingDuration;
+		totalUnpackingDuration = pairedDepot.Get().totalPackingDuration;
 		queuedUnpackingTypeDurations = new Queue<float>();
-		float num2 = pairedDepot.inst.GetNumPackedForCurType(pairedDepot.inst.totalPackingDuration);
-		float currentPackingSpeed = pairedDepot.inst.GetPackingSpeedForType(pairedDepot.inst.totalPackingDuration);
-		for (int i = (int)(num2 / (float)TransitBatchInstance.ITEMS_PER_TYPE) + 1; i < pairedDepot.inst.curNumPacked / TransitBatchInstance.ITEMS_PER_TYPE + pairedDepot.inst.queuedPackingTypeDurations.Count + 1; i++)
+		float num2 = pairedDepot.Get().GetNumPackedForCurType(pairedDepot.Get().totalPackingDuration);
+		float currentPackingSpeed = pairedDepot.Get().GetPackingSpeedForType(pairedDepot.Get().totalPackingDuration);
+		for (int i = (int)(num2 / (float)TransitBatchInstance.ITEMS_PER_TYPE) + 1; i < pairedDepot.Get().curNumPacked / TransitBatchInstance.ITEMS_PER_TYPE + pairedDepot.Get().queuedPackingTypeDurations.Count + 1; i++)
 		{
-			float numPacked = Mathf.Min((float)((i + 1) * TransitBatchInstance.ITEMS_PER_TYPE) + num2 % (float)TransitBatchInstance.ITEMS_PER_TYPE, pairedDepot.inst.curNumPacked);
+			float numPacked = Mathf.Min((float)((i + 1) * TransitBatchInstance.ITEMS_PER_TYPE) + num2 % (float)TransitBatchInstance.ITEMS_PER_TYPE, pairedDepot.Get().curNumPacked);
 			float num3 = GetNewUnpackingDuration(numPacked, num2, currentPackingSpeed, progressAlreadyMade: true);
 			if (num3 <= 0f)
 			{
 				num3 = 1f / GetUnpackingSpeed();
 			}
 			queuedUnpackingTypeDurations.Enqueue(num3);
-			currentPackingSpeed = pairedDepot.inst.GetPackingSpeedForType(pairedDepot.inst.totalPackingDuration + totalUnpackingDuration);
+			currentPackingSpeed = pairedDepot.Get().GetPackingSpeedForType(pairedDepot.Get().totalPackingDuration + totalUnpackingDuration);
 			totalUnpackingDuration += num3;
 			num2 = numPacked;
 		}
@@ -1057,13 +1057,13 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool OnFinishUnpackingType()
 	{
-		float num = (curNumUnpacked = (int)Mathf.Min(pairedDepot.inst.curNumPacked, totalNumUnpacked));
-		if (pairedDepot.inst.queuedPackingTypeDurations.Count == 0 && num % (float)TransitBatchInstance.ITEMS_PER_TYPE >= TransitBatchInstance.ITEMS_PER_TYPE - 1 && num < pairedDepot.inst.curNumPacked)
+		float num = (curNumUnpacked = (int)Mathf.Min(pairedDepot.Get().curNumPacked, totalNumUnpacked));
+		if (pairedDepot.Get().queuedPackingTypeDurations.Count == 0 && num % (float)TransitBatchInstance.ITEMS_PER_TYPE >= TransitBatchInstance.ITEMS_PER_TYPE - 1 && num < pairedDepot.Get().curNumPacked)
 		{
 			totalNumUnpacked += 1f;
 			return false;
 		}
-		if (num < pairedDepot.inst.curNumPacked || pairedDepot.inst.queuedPackingTypeDurations.Count != 0)
+		if (num < pairedDepot.Get().curNumPacked || pairedDepot.Get().queuedPackingTypeDurations.Count != 0)
 		{
 			return false;
 		}
@@ -1078,22 +1078,22 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		bool result = false;
 		for (int i = 0; i < inventory.curNumSlots(); i++)
 		{
-			int num = ((pairedDepot.inst.packedTypes.Count <= i) ? (-1) : pairedDepot.inst.packedTypes.ElementAt(i));
+			int num = ((pairedDepot.Get().packedTypes.Count <= i) ? (-1) : pairedDepot.Get().packedTypes.ElementAt(i));
 			int remainder;
 			bool num2 = inventory.SetSlotToResource(i, num, 3, addIfNonEmpty: true, overflowIfCantFit: true, out remainder);
 			int num3 = inventory.GetStack(i).count - remainder;
 			int num4 = 0;
-			for (int j = 0; j < pairedDepot.inst.lockedSlotAmountsForPacking.Count; j++)
+			for (int j = 0; j < pairedDepot.Get().lockedSlotAmountsForPacking.Count; j++)
 			{
-				if (pairedDepot.inst.lockedSlotAmountsForPacking[j].slotNum == i)
+				if (pairedDepot.Get().lockedSlotAmountsForPacking[j].slotNum == i)
 				{
-					int num5 = pairedDepot.inst.packingBatch.myLockedInv.UpdateLockedRequest(i, num3);
-					lock (pairedDepot.inst.packingBatch.myLockedInv)
+					int num5 = pairedDepot.Get().packingBatch.myLockedInv.UpdateLockedRequest(i, num3);
+					lock (pairedDepot.Get().packingBatch.myLockedInv)
 					{
-						pairedDepot.inst.packingBatch.myLockedInv.QueueAddLock(num, shouldPurgeBeforeAdding: false, out var _);
+						pairedDepot.Get().packingBatch.myLockedInv.QueueAddLock(num, shouldPurgeBeforeAdding: false, out var _);
 						inventory.QueueReplaceResource(num3 / num5, num, i, shouldUpdateLocks: false);
-						List<SlotNumAmount> list2 = pairedDepot.inst.lockedSlotAmountsForPacking;
-						list2[num4] = new SlotNumAmount(j, pairedDepot.inst.lockedSlotAmountsForPacking[num4].amount - num3);
+						List<SlotNumAmount> list2 = pairedDepot.Get().lockedSlotAmountsForPacking;
+						list2[num4] = new SlotNumAmount(j, pairedDepot.Get().lockedSlotAmountsForPacking[num4].amount - num3);
 						num4++;
 					}
 					break;
@@ -1149,7 +1149,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	{
 		totalPackingDuration = GetPackingDuration((int)(commonInfo.overclock * (float)TransitBatchInstance.ITEMS_PER_TYPE));
 		queuedPackingTypeDurations = new Queue<float>();
-		if (pairedDepot.TryGetInst() == null || pairedDepot.TryGetInst().pairedDepot.TryGetInst() == null || !pairedDepot.TryGetInst().pairedDepot.TryGetInst().cableConn.TryGetInst().isMoving)
+		if (!pairedDepot.IsValid() || !pairedDepot.Get().pairedDepot.IsValid() || !pairedDepot.Get().pairedDepot.Get().cableConn.Get().isMoving)
 		{
 			packingDurationForCurType = 1f / GetPackingSpeed();
 			packingTimeLeftForCurType = packingDurationForCurType;
@@ -1182,7 +1182,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			return false;
 		}
-		int num = pairedDepot.inst.inventoryPoolIndex;
+		int num = pairedDepot.Get().inventoryPoolIndex;
 		if (!FactoryManager.instance.retrieveAsyncInventoriesSuccessful)
 		{
 			return false;
@@ -1213,7 +1213,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				lockedSlotAmountsForPacking = new List<SlotNumAmount>();
 				for (int i = 0; i < inventory.curNumSlots(); i++)
 				{
-					ResourceStack resourceStack = consumingRecipe.inst.outputInventory.GetStack(i);
+					ResourceStack resourceStack = consumingRecipe.Get().outputInventory.GetStack(i);
 					if (resourceStack.resID >= 0)
 					{
 						lockedSlotAmountsForPacking.Add(new SlotNumAmount(i, resourceStack.count));
@@ -1222,9 +1222,9 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				}
 				packingBatch.MigrateData(ref inventory);
 				packingBatch.outputLayout = myDef.myInventories[1].myLayout;
-				if (consumingRecipe.inst.commonInfo.instID == pairedDepot.inst.attachedTerminalId)
+				if (consumingRecipe.Get().commonInfo.instID == pairedDepot.Get().attachedTerminalId)
 				{
-					inventory.PushToTerminal(MachineInstanceRef<DynInvAsNode>.MakeRef(consumingRecipe.inst), consumingRecipe.inst.dynInvAsNodePuller);
+					inventory.PushToTerminal(MachineInstanceRef<DynInvAsNode>.MakeRef(consumingRecipe.Get()), consumingRecipe.Get().dynInvAsNodePuller);
 				}
 				packingBatch.InitializeFromDef();
 				packingBatch.PlayAudioOnMyBatchVisual("LoadOntoCart");
@@ -1266,7 +1266,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			FactoryManager.instance.ReturnInventoryToInventoryPool(packingBatch.inventoryPoolIndex);
 			packingBatch = new TransitBatchInstance();
 		}
-		if (cableConn.TryGetInst() != null)
+		if (cableConn.IsValid())
 		{
 			animStateLeft = myDef.leftAnimData.animationData[1].endTime;
 			transitionTimeLeft = packingBatch.batchPosition / batchMovementSpeed / 2f + 4.8333335f;
@@ -1277,7 +1277,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	public void TransferBatchOwnershipToPairedDepot()
 	{
 		packingBatch.movementState = 2;
-		pairedDepot.TryGetInst().AddBatch(packingBatch);
+		pairedDepot.Get().AddBatch(packingBatch);
 		CreateNewPackingBatch();
 	}
 
@@ -1365,7 +1365,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void FixErrorsAfterLoad()
 	{
-		if (!isPrimaryDepot && pairedDepot.TryGetInst() != null && pairedDepot.inst.lastActionWasPack && liftStateRight != LiftState.RemovingCartsBottom && liftStateRight != LiftState.Raising)
+		if (!isPrimaryDepot && pairedDepot.IsValid() && pairedDepot.Get().lastActionWasPack && liftStateRight != LiftState.RemovingCartsBottom && liftStateRight != LiftState.Raising)
 		{
 			if (liftStateRight == LiftState.WaitingBottomWithCarts)
 			{
@@ -1377,12 +1377,12 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				liftStateRight = LiftState.WaitingBottomWithoutCarts;
 			}
 			animStateRight = myDef.rightAnimData.animationData[4].endTime;
-			if ((bool)pairedDepot.inst.gridGameObjectRefs[0])
+			if ((bool)pairedDepot.Get().gridGameObjectRefs[0])
 			{
-				pairedDepot.inst.gridGameObjectRefs[0].SetActive(value: true);
+				pairedDepot.Get().gridGameObjectRefs[0].SetActive(value: true);
 			}
-			pairedDepot.inst.animStateRight = pairedDepot.inst.myDef.visuals.rightAnimData.animationData[1].endTime;
-			pairedDepot.inst.liftStateRight = LiftState.Lowering;
+			pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.visuals.rightAnimData.animationData[1].endTime;
+			pairedDepot.Get().liftStateRight = LiftState.Lowering;
 			animStateLeft = myDef.visuals.leftAnimData.animationData[2].endTime;
 			animStateLeft = myDef.visuals.leftAnimData.animationData[2].endTime;
 			liftStateLeft = LiftState.WaitingBottomWithCarts;
@@ -1398,7 +1398,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			myBatches[curBatchUnpackIndex].batchPosition = curNumUnpacked * TransitBatchInstance.ITEMS_PER_TYPE * 25;
 		}
 		ReserveSlotsForPacking();
-		if ((isPrimaryDepot && !FactoryManager.instance.retrieveAsyncInventoriesSuccessful) || (!isPrimaryDepot && (pairedDepot.TryGetInst() == null || !FactoryManager.instance.retrieveAsyncInventoriesSuccessful)))
+		if ((isPrimaryDepot && !FactoryManager.instance.retrieveAsyncInventoriesSuccessful) || (!isPrimaryDepot && (!pairedDepot.IsValid() || !FactoryManager.instance.retrieveAsyncInventoriesSuccessful)))
 		{
 			StartCoroutine(FactoryManager.instance.ValidateInventoryPool(myBatches[0].inventoryPoolIndex, 3, 1));
 		}
@@ -1474,8 +1474,8 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		}
 		if (isPrimaryDepot && newSize == 3)
 		{
-			myBatches[1].batchPosition = pairedDepot.inst.myBatches[1].batchPosition;
-			myBatches[2].batchPosition = pairedDepot.inst.myBatches[2].batchPosition;
+			myBatches[1].batchPosition = pairedDepot.Get().myBatches[1].batchPosition;
+			myBatches[2].batchPosition = pairedDepot.Get().myBatches[2].batchPosition;
 		}
 	}
 

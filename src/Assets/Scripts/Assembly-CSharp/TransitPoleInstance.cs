@@ -144,13 +144,13 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MachineInstanceRef<TransitCableInstance> GetOtherCable(uint instanceId)
 	{
-		if (backCable.TryGetInst() != null)
+		if (backCable.IsValid())
 		{
-			if (backCable.inst.commonInfo.instID != instanceId)
+			if (backCable.Get().commonInfo.instID != instanceId)
 			{
 				return backCable;
 			}
-			if (frontCable.TryGetInst() != null && frontCable.inst.commonInfo.instID != instanceId)
+			if (frontCable.IsValid() && frontCable.Get().commonInfo.instID != instanceId)
 			{
 				return frontCable;
 			}
@@ -161,17 +161,17 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void RefreshPivots(MachineInstanceRef<TransitCableInstance> cableRef, bool isDownstream)
 	{
-		bool flag = cableRef.inst.commonInfo.instID == backCable.inst.commonInfo.instID;
-		isDownstream = isDownstream && cableRef.inst.myDef.IsSingleHangerVisual();
+		bool flag = cableRef.Get().commonInfo.instID == backCable.Get().commonInfo.instID;
+		isDownstream = isDownstream && cableRef.Get().myDef.IsSingleHangerVisual();
 		for (int i = 0; i < 3; i++)
 		{
 			myDef.visuals.cableCrossbarUp[i].transform.localRotation = Quaternion.identity;
 			myDef.visuals.cableCrossbarUp[i].transform.localPosition = myDef.polePivotOffset;
 			myDef.visuals.cableCrossbarDown[i].transform.localRotation = Quaternion.identity;
 			myDef.visuals.cableCrossbarDown[i].transform.localPosition = myDef.polePivotOffset;
-			ref CableInfo visuals = ref cableRef.inst.cablesPool[i].visuals;
-			visuals.isLargeCable = cableRef.inst.myDef.IsSingleHangerVisual();
-			visuals.isLastAttached = cableRef.inst.myDef.isLastAttached;
+			ref CableInfo visuals = ref cableRef.Get().cablesPool[i].visuals;
+			visuals.isLargeCable = cableRef.Get().myDef.IsSingleHangerVisual();
+			visuals.isLastAttached = cableRef.Get().myDef.isLastAttached;
 			Transform obj = ((!isDownstream) ? myDef.visuals.cableCrossbarDown[i] : myDef.visuals.cableCrossbarUp[i]);
 			Transform obj2 = ((!isDownstream || flag) ? myDef.visuals.cableCrossbarUp[i] : myDef.visuals.cableCrossbarDown[i]);
 			Quaternion quaternion = (flag ? Quaternion.EulerRotation(visuals.cableEndRotation) : Quaternion.EulerRotation(visuals.cableStartRotation));
@@ -190,13 +190,13 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 			}
 			if (flag)
 			{
-				Debug.LogError("backCable is: " + cableRef.inst.commonInfo.onEndID + " - " + gridInfo.position.x + ", " + gridInfo.position.z);
+				Debug.LogError("backCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.position.x + ", " + gridInfo.position.z);
 				obj.localPosition += obj.rotation * vector;
 				obj2.localPosition += obj2.rotation * vector2;
 			}
 			else
 			{
-				Debug.LogError("frontCable is: " + cableRef.inst.commonInfo.onEndID + " - " + gridInfo.position.x + ", " + gridInfo.position.z);
+				Debug.LogError("frontCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.position.x + ", " + gridInfo.position.z);
 				obj.localPosition += obj.rotation * vector;
 				obj2.localPosition += obj2.rotation * vector2;
 			}
@@ -218,7 +218,7 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MachineInstanceRef<TransitDepotInstance> GetSecondaryDepot()
 	{
-		return frontCable.inst.primaryDepot;
+		return frontCable.Get().primaryDepot;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using static BaseResourceInfo;
 
 [Serializable]
 public struct Inventory {
@@ -48,7 +47,7 @@ public struct Inventory {
         maxStackSize = saveInfo.maxStackSize;
         for (int i = 0; i < numSlots; i++) {
             myStacks[i].count = saveInfo.itemCounts[i];
-            myStacks[i].resourceType = saveInfo.itemDatas[i];
+            myStacks[i].id = saveInfo.itemDatas[i];
         }
     }
 
@@ -69,14 +68,14 @@ public struct Inventory {
         for (int i = 0; i < min; i++) {
             if (saveInfo.itemCounts[i] > myStacks[i].count) {
                 myStacks[i].count = saveInfo.itemCounts[i];
-                myStacks[i].resourceType = saveInfo.itemDatas[i];
+                myStacks[i].id = saveInfo.itemDatas[i];
             }
         }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public SaveState.InventorySaveInfo WriteToSave() {
-        SaveState.InventorySaveInfo inventorySaveInfo = default;
+        SaveState.InventorySaveInfo inventorySaveInfo = new SaveState.InventorySaveInfo();
         inventorySaveInfo.count = numSlots;
         inventorySaveInfo.numConsolidatedSlots = numConsolidatedSlots;
         inventorySaveInfo.slotSizeMode = slotSizeMode;
@@ -85,7 +84,7 @@ public struct Inventory {
         inventorySaveInfo.itemDatas = new int[numSlots];
         for (int i = 0; i < numSlots; i++) {
             inventorySaveInfo.itemCounts[i] = myStacks[i].count;
-            inventorySaveInfo.itemDatas[i] = myStacks[i].resourceType;
+            inventorySaveInfo.itemDatas[i] = myStacks[i].id;
         }
         if (customSlotOverrides != null)
         {
@@ -132,7 +131,7 @@ public struct Inventory {
         }
         maxStackSize = newStackSize;
         for (int i = 0; i < myStacks.Length; i++) {
-            if (AllResources.instance.GetResource(myStacks[i].resourceType).isStackable) {
+            if (AllResources.instance.GetResource(myStacks[i].id).maxStackCount > 1) {
                 myStacks[i].count = Mathf.Min(myStacks[i].count, maxStackSize);
             }
         }
@@ -182,7 +181,7 @@ public struct Inventory {
         }
         bool addedResource = false;
         for (int i = 0; i < numSlots; ++i) {
-            if (count > 0 && myStacks[i].resourceType == resId) {
+            if (count > 0 && myStacks[i].id == resId) {
                 AddResourcesToSlotHelper(resId, i, out count, ref addedResource, count);
             }
         }
@@ -203,12 +202,12 @@ public struct Inventory {
         }
         bool addedResource = false;
         for (int i = 0; i < numSlots; ++i) {
-            if(count > 0 && myStacks[i].resourceType == resId) { 
+            if(count > 0 && myStacks[i].id == resId) { 
                 AddResourcesToSlotHelper(resId, i, out count, ref addedResource, count);
             }
         }
         for (int i = 0; i < numSlots; ++i) {
-            if (count > 0 && myStacks[i].IsEmpty) {
+            if (count > 0 && myStacks[i].isEmpty) {
                 AddResourcesToSlotHelper(resId, i, out count, ref addedResource, count);
             }
         }
@@ -229,8 +228,8 @@ public struct Inventory {
         InitData();
         Array.Copy(stacks, myStacks, stacks.Length);
 
-        PlayerMain.instance.myInventory.UpdateConsolidatedNumSlots();
-        PlayerMain.instance.myInventory.myWrapper.RefreshUI();
+        Player.instance.inventory.myInv.UpdateConsolidatedNumSlots();
+        Player.instance.inventory.myInv.myWrapper.RefreshUI();
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -240,11 +239,11 @@ public struct Inventory {
             if (myStacks != null) {
                 for (int i = 0; i < myStacks.Length; i++) {
                     ResourceStack resourceStack = myStacks[i];
-                    if (resourceStack.resourceType > 0 && resourceStack.count > 0) {
-                        if (totalCounts.ContainsKey(resourceStack.resourceType)) {
-                            totalCounts[resourceStack.resourceType] += resourceStack.count;
+                    if (resourceStack.id > 0 && resourceStack.count > 0) {
+                        if (totalCounts.ContainsKey(resourceStack.id)) {
+                            totalCounts[resourceStack.id] += resourceStack.count;
                         } else {
-                            totalCounts[resourceStack.resourceType] = resourceStack.count;
+                            totalCounts[resourceStack.id] = resourceStack.count;
                         }
                     }
                 }
@@ -338,7 +337,7 @@ public struct Inventory {
             for (int i = 0; i < myStacks.Length; i++) {
                 if (GameController.IsReadOnly) break;
                 if (numResources > 0) {
-                    if (myStacks[i].resourceType == resType) {
+                    if (myStacks[i].id == resType) {
                         numResources = AddInternal(numResources, ref myStacks[i]); //try to add to a stack that already has the resource
                     }
                 } else {
@@ -348,8 +347,8 @@ public struct Inventory {
             for (int i = 0; i < myStacks.Length; i++) {
                 if (GameController.IsReadOnly) break;
                 if (numResources > 0) {
-                    if (myStacks[i].IsEmpty) {
-                        myStacks[i].resourceType = resType;
+                    if (myStacks[i].isEmpty) {
+                        myStacks[i].id = resType;
                         numResources = AddInternal(numResources, ref myStacks[i]); //now fill empty stacks
                     }
                 } else {
@@ -358,10 +357,10 @@ public struct Inventory {
             }
             return numResources;
         } else {
-            if (!myStacks[index].IsEmpty && myStacks[index].resourceType != resType) {
+            if (!myStacks[index].isEmpty && myStacks[index].id != resType) {
                 return numResources;
             }
-            myStacks[index].resourceType = resType;
+            myStacks[index].id = resType;
             return AddInternal(numResources, ref myStacks[index]);
         }
     }
@@ -380,7 +379,7 @@ public struct Inventory {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ResourceStack RemoveTopResourceStack(SlotTransferMode mode = SlotTransferMode.Single) {
         for (int i = 0; i < numConsolidatedSlots; ++i) {
-            if (!myStacks[i].IsEmpty) {
+            if (!myStacks[i].isEmpty) {
                 // For extreme chests it might make more sense to take from the first slot with something available rather than the first remaining slot.
                 return RemoveResourcesFromSlot(i, mode);
             }
@@ -390,7 +389,7 @@ public struct Inventory {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool RemoveResourcesFromSlot(out ResourceStack stack, int index, out int remainder, int count, bool suppressErrors = false) {
-        stack = new ResourceStack { resourceType = 0, count = 0 };
+        stack = new ResourceStack { id = 0, count = 0 };
         if (myStacks == null) {
             remainder = count;
             return false;
@@ -406,7 +405,7 @@ public struct Inventory {
 
         if (countTaken > 0) {
             remainder = count - countTaken;
-            stack = new ResourceStack(type, countTaken);
+            stack = ResourceStack.CreateSimpleStack(type, countTaken);
             
             if (myWrapper != null) myWrapper.OnRemovedResource(type);
             return true;
@@ -443,13 +442,13 @@ public struct Inventory {
             return new ResourceStack();
         }
 
-        var prevType = myStacks[index].resourceType;
+        var prevType = myStacks[index].id;
         var toRemove = mode == SlotTransferMode.Single ? 1 : (mode == SlotTransferMode.All ? myStacks[index].count : (int)Mathf.Ceil((float)myStacks[index].count / (float)2));
         var countTaken = RemoveResourcesFromSlotHelper(index, toRemove, out _);
 
         if (countTaken > 0) {
             if (myWrapper != null) myWrapper.OnRemovedResource(prevType);
-            return new ResourceStack(prevType, countTaken);
+            return ResourceStack.CreateSimpleStack(prevType, countTaken);
         } else {
             return new ResourceStack();
         }
@@ -464,7 +463,7 @@ public struct Inventory {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int RemoveResourcesFromSlotHelper(int index, int count, out int typeTaken) {
         int countTaken = Mathf.Min(count, myStacks[index].count);
-        typeTaken = myStacks[index].resourceType;
+        typeTaken = myStacks[index].id;
 
         if (countTaken == myStacks[index].count) {
             myStacks[index] = new ResourceStack(); // empty out the slot
@@ -481,7 +480,7 @@ public struct Inventory {
                 if (numResources > 0) {
                     if (myStacks[i].count <= numResources) {
                         numResources -= myStacks[i].count;
-                        myStacks[i] = new ResourceStack(0, 0);
+                        myStacks[i] = ResourceStack.CreateSimpleStack(0, 0);
                     } else {
                         myStacks[i].count -= numResources;
                         numResources = 0;
@@ -515,7 +514,7 @@ public struct Inventory {
         int totalCountRemoved = 0;
 
         for (int i = numSlots; i-- > 0;) {
-            if(count > 0 && myStacks[i].resourceType == id) {
+            if(count > 0 && myStacks[i].id == id) {
                 int countRemoved = RemoveResourcesFromSlotHelper(i, count, out int type);
                 totalCountRemoved += countRemoved;
                 if (countRemoved != 0)
@@ -542,7 +541,7 @@ public struct Inventory {
         if (filterType > -1) {
             bool containsResType = false;
             foreach (var slot in myStacks) {
-                if (slot.resourceType == filterType) {
+                if (slot.id == filterType) {
                     containsResType = true;
                     break;
                 }
@@ -558,25 +557,25 @@ public struct Inventory {
                 typeTaken > -1 ? GetFirstSlotWithResource(typeTaken, out _) : GetFirstNonEmptySlot(), out _, maxCount - numTaken, true)) {
                 break;
             }
-            typeTaken = tempStack.resourceType;
+            typeTaken = tempStack.id;
             numTaken += tempStack.count;
         }
         if (numTaken > 0) {
-            stack = new ResourceStack(typeTaken, numTaken);
+            stack = ResourceStack.CreateSimpleStack(typeTaken, numTaken);
         }
         return numTaken > 0;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool VerifyContentsOfSlot(int index, int resID, int count, out int prevResID) {
-        int tmp = myStacks[index].resourceType;
+        int tmp = myStacks[index].id;
         prevResID = tmp;
         return tmp == resID && count >= myStacks[index].count;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkTypeChange(int index, int newType) {
-        MarkResourceStackSlotTypeAsChanged(index, myStacks[index].resourceType, newType);
+        MarkResourceStackSlotTypeAsChanged(index, myStacks[index].id, newType);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -594,7 +593,7 @@ public struct Inventory {
             int count = 0;
             if (myStacks != null) {
                 for (int i = 0; i < myStacks.Length; i++) {
-                    if (myStacks[i].count <= 0 || myStacks[i].resourceType == 0) {
+                    if (myStacks[i].count <= 0 || myStacks[i].id == 0) {
                         count++;
                     }
                 }
@@ -611,8 +610,8 @@ public struct Inventory {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanAddRecipeOutput(SchematicsRecipeData recipe) {
         var deltas = new List<NetworkInventorySlot>();
-        foreach (var outputData in recipe.outputItems) {
-            if (!CanAddResources(outputData.item.uniqueId, outputData.count, deltas))
+        for (int i = 0; i < recipe.outputTypes.Length; i++) {
+            if (!CanAddResources(recipe.outputTypes[i].uniqueId, recipe.outputQuantities[i], deltas))
                 return false;
         }
         return true;
@@ -635,25 +634,25 @@ public struct Inventory {
         for (int i = 0; i < numSlots; i++) { 
             bool couldPlace = false;
             // If this is an empty slot, then we can put it in here
-            if (myStacks[i].IsEmpty) {
+            if (myStacks[i].isEmpty) {
                 int canAdd = Mathf.Min(countLeftToPlace, maxStackSize);
                 
                 // Found a slot that could house the resource, note it.
                 hasEmptySlot = true;
                 countLeftToPlace -= canAdd;
                 couldPlace = true;
-            } else if (myStacks[i].resourceType == resId) {
+            } else if (myStacks[i].id == resId) {
                 int overflow = Mathf.Max(myStacks[i].count + countLeftToPlace - maxStackSize, 0);
                 countLeftToPlace = overflow;
                 couldPlace = true;
             }
 
             if (deltas != null && couldPlace) {
-                var delta = deltas.Find((d) => d.index == i);
-                if (delta == null) {
-                    deltas.Add(new NetworkInventorySlot(i, true, true));
+                int deltaIndex = deltas.FindIndex((d) => d.slotIndex == i);
+                if (deltaIndex < 0) {
+                    deltas.Add(new NetworkInventorySlot { slotIndex = i, resID = resId, quantity = myStacks[i].count });
                 } else {
-                    delta.Apply(i, true, true);
+                    deltas[deltaIndex] = new NetworkInventorySlot { slotIndex = i, resID = resId, quantity = myStacks[i].count };
                 }
             }
 
@@ -671,7 +670,7 @@ public struct Inventory {
         if (isEmpty) return false; // Has no registered contents.
 
         foreach(var r in myStacks) {
-            if (!r.IsEmpty) {
+            if (!r.isEmpty) {
                 return false; // Found a non-empty resource.
             }
         }
@@ -683,7 +682,7 @@ public struct Inventory {
         if (isEmpty) return true; // There are no slots that could even be assigned.
 
         foreach (var r in myStacks) {
-            if (r.IsEmpty) {
+            if (r.isEmpty) {
                 return true; // Found an empty resource.
             }
         }
@@ -696,7 +695,7 @@ public struct Inventory {
 
         int num = 0;
         foreach (var r in myStacks) {
-            if (r.IsEmpty) {
+            if (r.isEmpty) {
                 num++; // Found an empty resource.
             }
         }
@@ -713,7 +712,7 @@ public struct Inventory {
         }
 
         foreach (var r in myStacks) {
-            if (r.resourceType == resId) {
+            if (r.id == resId) {
                 return true;
             }
         }
@@ -733,7 +732,7 @@ public struct Inventory {
         int idx = 0;
 
         foreach (var r in myStacks) {
-            if (r.resourceType == resId) {
+            if (r.id == resId) {
                 count = r.count;
                 return idx;
             }
@@ -764,7 +763,7 @@ public struct Inventory {
 
         int count = 0;
         foreach (var r in myStacks) {
-            if (r.resourceType == resId) {
+            if (r.id == resId) {
                 count += r.count;
             }
         }
@@ -790,18 +789,18 @@ public struct Inventory {
 
         for (int i = 0; i < numSlots; i++) {
             bool couldRemove = false;
-            if (myStacks[i].resourceType == resId) {
+            if (myStacks[i].id == resId) {
                 int overflow = Mathf.Max(countLeftToRemove - myStacks[i].count, 0);
                 countLeftToRemove = overflow;
                 couldRemove = true;
             }
 
             if (deltas != null && couldRemove) {
-                var delta = deltas.Find((d) => d.index == i);
-                if (delta == null) {
-                    deltas.Add(new NetworkInventorySlot(i, true, false));
+                int deltaIndex = deltas.FindIndex((d) => d.slotIndex == i);
+                if (deltaIndex < 0) {
+                    deltas.Add(new NetworkInventorySlot { slotIndex = i, resID = resId, quantity = myStacks[i].count });
                 } else {
-                    delta.Apply(i, true, false);
+                    deltas[deltaIndex] = new NetworkInventorySlot { slotIndex = i, resID = resId, quantity = myStacks[i].count };
                 }
             }
 
@@ -819,7 +818,7 @@ public struct Inventory {
         if (!isEmpty) {
             for (int i = 0; i < numSlots; ++i) {
                 var s = myStacks[i];
-                if (s.resourceType == resUniqueId && s.count > 0) {
+                if (s.id == resUniqueId && s.count > 0) {
                     ret.Add(s);
                 }
             }
@@ -835,8 +834,8 @@ public struct Inventory {
         if (!isEmpty) {
             for (int i = 0; i < numSlots; ++i) {
                 var s = myStacks[i];
-                if (s.resourceType > 0 && s.count > 0) {
-                    ids.Add(s.resourceType);
+                if (s.id > 0 && s.count > 0) {
+                    ids.Add(s.id);
                 }
             }
         }
@@ -862,13 +861,13 @@ public struct Inventory {
         if (!isEmpty) {
             for (int i = 0; i < numSlots; ++i) {
                 var s = myStacks[i];
-                if (s.resourceType > 0 && s.count > 0) {
+                if (s.id > 0 && s.count > 0) {
                     return s;
                 }
             }
         }
 
-        return new ResourceStack(0, 0);
+        return ResourceStack.CreateSimpleStack(0, 0);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -876,8 +875,8 @@ public struct Inventory {
         if (!isEmpty) {
             for (int i = 0; i < numSlots; ++i) {
                 var s = myStacks[i];
-                if (s.resourceType > 0 && s.count > 0) {
-                    return s.resourceType;
+                if (s.id > 0 && s.count > 0) {
+                    return s.id;
                 }
             }
         }
@@ -890,7 +889,7 @@ public struct Inventory {
         if (!isEmpty) {
             for (int i = 0; i < numSlots; ++i) {
                 var s = myStacks[i];
-                if (s.resourceType > 0 && s.count > 0) {
+                if (s.id > 0 && s.count > 0) {
                     return i;
                 }
             }
@@ -907,7 +906,7 @@ public struct Inventory {
         if (!isEmpty) {
             for (int i = 0; i < numSlots; ++i) {
                 var s = myStacks[i];
-                if (s.resourceType > 0 && s.count > 0) {
+                if (s.id > 0 && s.count > 0) {
                     if(numToSkip > 0) {
                         numToSkip--;
                         continue;
@@ -936,31 +935,31 @@ public struct Inventory {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int TransferResourcesWithPlayer(IMachineInstanceRef machine, bool fromPlayer, int machineInventoryIndex, int sourceSlotNum, SlotTransferMode mode, in ResourceStack stack, int optionalDestinationSlotNum = -1) {
         // Move a large amount of resources between a chest and player inventory
-        if (stack.resourceType == 0) { return 0; }
+        if (stack.id == 0) { return 0; }
         int totalAdded = 0;
         int totalTransferCount = (mode == SlotTransferMode.Single) ? 1 : ((mode == SlotTransferMode.All) ? stack.count : (int) ((double) stack.count / 2.0 + 0.99));
         int unaddedCount = totalTransferCount;
         while (unaddedCount > 0) {
             if (fromPlayer) {
-                if (!PlayerMain.instance.myInventory.RemoveResourcesFromSlot(out ResourceStack resourceStack, sourceSlotNum, out var remainder, unaddedCount)) {
+                if (!Player.instance.inventory.myInv.RemoveResourcesFromSlot(out ResourceStack resourceStack, sourceSlotNum, out var remainder, unaddedCount)) {
                     return totalAdded;
                 }
                 unaddedCount = remainder;
-                if (!machine.myCachedInventoryDataRef.AddResourcesToSlot(resourceStack.resourceType, machineInventoryIndex, sourceSlotNum, optionalDestinationSlotNum, out remainder, resourceStack.count)) {
-                    ResourceStack stack2 = new ResourceStack(resourceStack.resourceType, remainder);
-                    InventoryUIController.RefreshPlayerInventoryUI();
-                    ItemSpawnController.DropResourceStackOnTheGround(stack2, false);
+                if (!(optionalDestinationSlotNum < 0 ? machine.GetInventory(machineInventoryIndex).AddResources(resourceStack.id, out remainder, resourceStack.count) : machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(resourceStack.id, optionalDestinationSlotNum, out remainder, resourceStack.count))) {
+                    ResourceStack stack2 = ResourceStack.CreateSimpleStack(resourceStack.id, remainder);
+                    Player.instance.inventory.RefreshUI();
+                    Player.instance.inventory.myInv.AddResourcesToSlot(stack2.id, sourceSlotNum, out _, stack2.count);
                     return totalAdded;
                 }
                 totalAdded += resourceStack.count;
             } else {
-                if (!machine.myCachedInventoryDataRef.RemoveResourcesFromSlot(out ResourceStack resourceStack2, machineInventoryIndex, sourceSlotNum, out var remainder2, unaddedCount)) {
+                if (!machine.GetInventory(machineInventoryIndex).RemoveResourcesFromSlot(out ResourceStack resourceStack2, sourceSlotNum, out var remainder2, unaddedCount)) {
                     return totalAdded;
                 }
                 unaddedCount = remainder2;
-                if (!PlayerMain.instance.myInventory.AddResourcesToSlot(resourceStack2.resourceType, PlayerMain.mainInvFirstSlot + sourceSlotNum, out remainder2, resourceStack2.count)) {
-                    ResourceStack stack3 = new ResourceStack(resourceStack2.resourceType, remainder2);
-                    machine.DropResourceStackFromMachine(stack3, sourceSlotNum, machineInventoryIndex);
+                if (!Player.instance.inventory.myInv.AddResources(resourceStack2.id, out remainder2, resourceStack2.count)) {
+                    ResourceStack stack3 = ResourceStack.CreateSimpleStack(resourceStack2.id, remainder2);
+                    machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(stack3.id, sourceSlotNum, out _, stack3.count);
                     return totalAdded;
                 }
                 totalAdded += resourceStack2.count;

@@ -116,12 +116,12 @@ public class InventoryWrapper {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ReadFromSave(in SaveState.PlayerSaveInfo saveInfo) {
-        myInv.ReadFromSave(saveInfo.playerInventorySave);
+        myInv.ReadFromSave(saveInfo.inventory);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void WriteToSave(ref SaveState.PlayerSaveInfo saveInfo) {
-        saveInfo.playerInventorySave = myInv.WriteToSave();
+        saveInfo.inventory = myInv.WriteToSave();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

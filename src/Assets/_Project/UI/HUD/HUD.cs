@@ -211,4 +211,18 @@ public class HUD : MonoBehaviour
         
     }
     #endregion
+
+    public static HUD instance;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void UpdateInventoryBar()
+    {
+        SetEncumberedWarning(Player.instance.inventory.GetNumEncumberedSlots() > 0);
+    }
 }
