@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Mirror;
 using System.Runtime.CompilerServices;
 
@@ -13,6 +14,12 @@ public class CraftInfo : NetworkActionInfo
     public int[] mainIngIndices;
 
     public float _curTimer;
+
+    public List<QueuedCraftable> craftables;
+
+    public Dictionary<int, int> returns;
+
+    public Dictionary<int, int> expectedReturns;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ProcessOnClient()

@@ -44,19 +44,19 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref CommonMachineInfo GetCommonInfoRef(ref TransitPoleInstance inst)
 	{
-		return ref commonInfo;
+		return ref inst.commonInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref GridInfo GetGridInfoRef(ref TransitPoleInstance inst)
 	{
-		return ref gridInfo;
+		return ref inst.gridInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref PowerInfo GetPowerInfoRef(ref TransitPoleInstance inst)
 	{
-		return ref powerInfo;
+		return ref inst.powerInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -119,4 +119,6 @@ public class AudioZone : MonoBehaviour
 	    Gizmos.DrawLine(frontTopLeft, frontTopRight);
 	    #endregion
     }
+
+	public Bounds bounds => new Bounds(transform.position, transform.localScale);
 }

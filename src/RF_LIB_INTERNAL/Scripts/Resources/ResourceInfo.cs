@@ -394,4 +394,16 @@ public class ResourceInfo : UniqueIdScriptableObject
 	        }
 	    }
 	}
+
+	public static ResourceInfo _empty;
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public static ResourceInfo Empty()
+	{
+		if (_empty == null)
+		{
+			_empty = CreateInstance<ResourceInfo>();
+		}
+		return _empty;
+	}
 }

@@ -101,7 +101,7 @@ public class CraftingQueue
             expectedReturns[returnable.Key] = returnable.Value;
         }
 
-        _curTimer = info.curTimer;
+        _curTimer = info._curTimer;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -81,20 +81,19 @@ public class InventoryResourceSlotUI : MouseInteraction
 		_needsToClear = false;
 
 
-		if ( this._curResourceId != info.uiVoxelIndex ) {
+		if ( this._curResourceId != info.uniqueId ) {
 			
-			if ( info.uiVoxelIndex == VoxelType._EMPTY ) {
+			if ( info.uniqueId == 0 ) {
 				grayedOut = false;
 			} else {
-				RendererInfo rendererInfo = VoxelWorld.instance.GetRenderer( info.uiVoxelIndex );
 				for ( int i = 0; i < resourceIcons.Count; i++ ) {
-					resourceIcons[i].sprite = rendererInfo.ui_sprite;
+					resourceIcons[i].sprite = info.rawSprite;
 				}
 			}
 		}
 
 		_resourceType = info;
-		_curResourceId = info.uiVoxelIndex;
+		_curResourceId = info.uniqueId;
 		_resourceQuantity = quantity;
 
 		for ( int i = 0; i < resourceCountTexts.Count; i++ ) {
@@ -117,5 +116,12 @@ public class InventoryResourceSlotUI : MouseInteraction
 		SetSelected( false );
 
 		RefreshCG( coloredMask, false );
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static void RefreshCG( CanvasGroup cg, bool isVisible ) {
+		cg.alpha = isVisible ? 1f : 0f;
+		cg.interactable = isVisible;
+		cg.blocksRaycasts = isVisible;
 	}
 }

@@ -38,13 +38,13 @@ public struct ResourceGateInstance :
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref CommonMachineInfo GetCommonInfoRef(ref ResourceGateInstance inst) => ref this.commonInfo;
+    public ref CommonMachineInfo GetCommonInfoRef(ref ResourceGateInstance inst) => ref inst.commonInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref GridInfo GetGridInfoRef(ref ResourceGateInstance inst) => ref this.gridInfo;
+    public ref GridInfo GetGridInfoRef(ref ResourceGateInstance inst) => ref inst.gridInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref PowerInfo GetPowerInfoRef(ref ResourceGateInstance inst) => ref this.powerInfo;
+    public ref PowerInfo GetPowerInfoRef(ref ResourceGateInstance inst) => ref inst.powerInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public GridInfo GetMyGridInfo() => this.gridInfo;

@@ -8,6 +8,7 @@ public abstract class EquippableResourceInfo : ResourceInfo
     [SerializeField] public bool _useLastHit;
     [SerializeField] public bool _powered;
     [SerializeField] public bool _usable;
+    [SerializeField] public bool _hasVariations;
     [SerializeField] public bool _hasDuration;
     [SerializeField] public float _duration;
     public float _durationLeft;

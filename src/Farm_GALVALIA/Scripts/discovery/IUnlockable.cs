@@ -1,0 +1,4 @@
+public interface IUnlockable
+{
+    bool CheckNeedsUnlocking();
+}
