@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Mirror;
 using System.Runtime.CompilerServices;
 
 [Serializable]
@@ -12,4 +14,20 @@ public class CraftInfo : NetworkActionInfo
     public int[] mainIngIndices;
 
     public float _curTimer;
+
+    public List<QueuedCraftable> craftables;
+
+    public Dictionary<int, int> returns;
+
+    public Dictionary<int, int> expectedReturns;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void ProcessOnClient()
+    {
+        if (NetworkServer.active || newCraftingQueue == null || newCraftingQueue.Length == 0)
+        {
+            return;
+        }
+        Player.instance.crafting.craftingQueue.SetClientQueue(newCraftingQueue, mainIngIndices, _curTimer);
+    }
 }
