@@ -4,5 +4,8 @@ namespace Mirror
     public class NetworkConnection
     {
         public bool isAuthenticated;
+        public bool isReady;
+        public int connectionId;
+        public NetworkIdentity identity;
     }
 }

@@ -3,5 +3,14 @@ using UnityEngine;
 
 namespace Rewired.UI.ControlMapper
 {
-    public class ControlMapper : MonoBehaviour { }
+    public class ControlMapper : MonoBehaviour
+    {
+        public readonly Options options = new Options();
+
+        public sealed class Options
+        {
+            public float mouseXYSensitivity = 1f;
+            public float xySensitivity = 1f;
+        }
+    }
 }

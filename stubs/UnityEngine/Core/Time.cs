@@ -12,6 +12,9 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad => time - s_LevelLoadTime;
+        public static double timeAsDouble => time;
+        public static double unscaledTimeAsDouble => unscaledTime;
+        public static double timeSinceLevelLoadAsDouble => timeSinceLevelLoad;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 

@@ -1,0 +1,8 @@
+// Stand-in for Rewired.Keyboard: the keyboard controller.
+namespace Rewired
+{
+    public sealed class Keyboard : Controller
+    {
+        internal Keyboard() : base(ControllerType.Keyboard, 0, "Keyboard") { }
+    }
+}

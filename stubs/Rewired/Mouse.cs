@@ -1,0 +1,12 @@
+// Stand-in for Rewired.Mouse: the mouse controller; its screen position is the engine's mouse position.
+using UnityEngine;
+
+namespace Rewired
+{
+    public sealed class Mouse : Controller
+    {
+        internal Mouse() : base(ControllerType.Mouse, 0, "Mouse") { }
+
+        public Vector2 screenPosition => Input.mousePosition;
+    }
+}
