@@ -12,7 +12,20 @@ namespace FMOD.Studio
 
     public enum STOP_MODE
     {
+        ALLOWFADEOUT,
         IMMEDIATE
+    }
+
+    public struct PARAMETER_ID
+    {
+        internal uint data1;
+        internal uint data2;
+    }
+
+    public struct PARAMETER_DESCRIPTION
+    {
+        public string name;
+        public PARAMETER_ID id;
     }
 
     public enum EVENT_PROPERTY
@@ -30,6 +43,7 @@ namespace FMOD.Studio
             public int timelinePosition;
             public ATTRIBUTES_3D attributes;
             public readonly Dictionary<EVENT_PROPERTY, float> properties = new Dictionary<EVENT_PROPERTY, float>();
+            public readonly Dictionary<PARAMETER_ID, float> parameters = new Dictionary<PARAMETER_ID, float>();
         }
 
         State m_State;
@@ -106,6 +120,13 @@ namespace FMOD.Studio
             m_State.properties[index] = value;
             return RESULT.OK;
         }
+
+        public RESULT setParameterByID(PARAMETER_ID id, float value)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.parameters[id] = value;
+            return RESULT.OK;
+        }
     }
 
     public struct EventDescription
@@ -123,6 +144,14 @@ namespace FMOD.Studio
         public RESULT getMaximumDistance(out float distance)
         {
             distance = 0f;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT getParameterDescriptionByName(string name, out PARAMETER_DESCRIPTION parameter)
+        {
+            parameter = isValid()
+                ? new PARAMETER_DESCRIPTION { name = name, id = new PARAMETER_ID { data1 = (uint)m_Path.GetHashCode(), data2 = (uint)name.GetHashCode() } }
+                : default;
             return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
 

@@ -17,6 +17,22 @@ namespace FMODUnity
         public static FMOD.Studio.System StudioSystem { get; } = FMOD.Studio.System.Create();
 
         public static FMOD.Studio.EventInstance CreateInstance(EventReference eventReference) => FMOD.Studio.EventInstance.Create();
+
+        public static void PlayOneShot(EventReference eventReference, Vector3 position = default)
+        {
+            var instance = CreateInstance(eventReference);
+            instance.set3DAttributes(position.To3DAttributes());
+            instance.start();
+        }
+    }
+
+    public class StudioEventEmitter : MonoBehaviour
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class ParamRefAttribute : Attribute
+    {
     }
 
     public static class RuntimeUtils

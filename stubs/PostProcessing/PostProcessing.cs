@@ -13,9 +13,57 @@ namespace UnityEngine.Rendering.PostProcessing
 
     public class PostProcessEffectSettings : ScriptableObject { }
 
+    public sealed class DepthOfField : PostProcessEffectSettings
+    {
+        public FloatParameter focusDistance = new FloatParameter();
+        public FloatParameter aperture = new FloatParameter();
+    }
+
+    public sealed class LensDistortion : PostProcessEffectSettings
+    {
+        public FloatParameter intensity = new FloatParameter();
+        public FloatParameter x = new FloatParameter();
+        public FloatParameter y = new FloatParameter();
+    }
+
+    public sealed class MotionBlur : PostProcessEffectSettings
+    {
+        public FloatParameter shutterAngle = new FloatParameter();
+    }
+
+    public sealed class ChromaticAberration : PostProcessEffectSettings
+    {
+        public FloatParameter intensity = new FloatParameter();
+    }
+
+    public sealed class Vignette : PostProcessEffectSettings
+    {
+        public FloatParameter intensity = new FloatParameter();
+    }
+
+    public sealed class PostProcessProfile : ScriptableObject
+    {
+        public readonly System.Collections.Generic.List<PostProcessEffectSettings> settings = new System.Collections.Generic.List<PostProcessEffectSettings>();
+
+        public T GetSetting<T>() where T : PostProcessEffectSettings
+        {
+            foreach (var s in settings)
+                if (s is T t) return t;
+            return null;
+        }
+    }
+
+    public sealed class PostProcessVolume : MonoBehaviour
+    {
+        public PostProcessProfile profile;
+    }
+
     public abstract class PostProcessEffectRenderer<T> where T : PostProcessEffectSettings { }
 
-    public sealed class FloatParameter { }
+    public sealed class FloatParameter
+    {
+        public float value;
+    }
     public sealed class ColorParameter { }
     public sealed class TextureParameter { }
 }

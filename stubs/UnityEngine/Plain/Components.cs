@@ -12,10 +12,18 @@ namespace UnityEngine
         public Material[] sharedMaterials { get => m_Materials; set => m_Materials = value; }
         public Material[] materials { get => m_Materials; set => m_Materials = value; }
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+
+        MaterialPropertyBlock m_PropertyBlock;
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => m_PropertyBlock = properties;
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+    }
 
     public sealed class MeshFilter : Component
     {
@@ -32,6 +40,8 @@ namespace UnityEngine
             if (index >= m_Positions.Length) System.Array.Resize(ref m_Positions, index + 1);
             m_Positions[index] = position;
         }
+
+        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public enum LightType { Spot, Directional, Point, Area }
@@ -55,6 +65,7 @@ namespace UnityEngine
         string m_ReplacementTag;
 
         public static Camera main => FindObjectOfType<Camera>();
+        public static Camera current => null;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -94,12 +105,24 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
     }
 
-    public class Animator : Behaviour { }
+    public class Animator : Behaviour
+    {
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                int hash = (int)2166136261;
+                foreach (char c in name) hash = (hash ^ c) * 16777619;
+                return hash;
+            }
+        }
+    }
 
     public class Collider : Component
     {
@@ -111,6 +134,7 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+        public Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
     }
 
     public sealed class SphereCollider : Collider
@@ -124,12 +148,15 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;
     }
 
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
+
+        public void AddForce(Vector3 force) { }
     }
 
     public struct RaycastHit

@@ -4,6 +4,11 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         public uint randomSeed { get; set; }
+        public ShapeModule shape => default;
+
+        public void Play() { }
+
+        public struct ShapeModule { }
 
         public struct MinMaxCurve { }
 

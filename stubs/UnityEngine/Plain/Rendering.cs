@@ -205,6 +205,7 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static bool fog { get; set; }
+        public static Light sun { get; set; }
     }
 
     public sealed class Sprite : Object

@@ -1,0 +1,11 @@
+// Stand-in for Voxeland5.VoxelChunkInfo: where a chunk of the voxel terrain lies.
+using UnityEngine;
+
+namespace Voxeland5
+{
+    public struct VoxelChunkInfo
+    {
+        public Vector3Int Min;
+        public Vector3Int centerPt;
+    }
+}
