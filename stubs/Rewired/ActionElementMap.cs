@@ -5,7 +5,6 @@ namespace Rewired
 {
     public class ActionElementMap
     {
-        public int actionId;
         public ControllerElementType elementType;
         public int elementIdentifierId;
         public string elementIdentifierName;

@@ -4,15 +4,11 @@ namespace Rewired
     public class Controller
     {
         public readonly ControllerType type;
-        public readonly int id;
-        public readonly string name;
         public int deviceIndex;
 
-        internal Controller(ControllerType type, int id, string name)
+        internal Controller(ControllerType type)
         {
             this.type = type;
-            this.id = id;
-            this.name = name;
         }
     }
 }

@@ -3,15 +3,5 @@ namespace Rewired
 {
     public sealed class ControllerStatusChangedEventArgs
     {
-        public readonly int controllerId;
-        public readonly string name;
-        public readonly ControllerType controllerType;
-
-        public ControllerStatusChangedEventArgs(string name, int controllerId, ControllerType controllerType)
-        {
-            this.name = name;
-            this.controllerId = controllerId;
-            this.controllerType = controllerType;
-        }
     }
 }

@@ -3,6 +3,6 @@ namespace Rewired
 {
     public class CustomController : Controller
     {
-        internal CustomController(int id, string name) : base(ControllerType.Custom, id, name) { }
+        internal CustomController() : base(ControllerType.Custom) { }
     }
 }

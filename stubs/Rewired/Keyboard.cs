@@ -3,6 +3,6 @@ namespace Rewired
 {
     public sealed class Keyboard : Controller
     {
-        internal Keyboard() : base(ControllerType.Keyboard, 0, "Keyboard") { }
+        internal Keyboard() : base(ControllerType.Keyboard) { }
     }
 }

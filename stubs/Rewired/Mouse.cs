@@ -5,7 +5,7 @@ namespace Rewired
 {
     public sealed class Mouse : Controller
     {
-        internal Mouse() : base(ControllerType.Mouse, 0, "Mouse") { }
+        internal Mouse() : base(ControllerType.Mouse) { }
 
         public Vector2 screenPosition => Input.mousePosition;
     }
