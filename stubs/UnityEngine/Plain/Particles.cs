@@ -4,6 +4,9 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         public uint randomSeed { get; set; }
+        public ShapeModule shape => default;
+
+        public struct ShapeModule { }
 
         public void Play() { }
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { }

@@ -206,12 +206,14 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static bool fog { get; set; }
+        public static Light sun { get; set; }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; set; }
         public Rect rect { get; set; }
+        public Rect textureRect => rect;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
