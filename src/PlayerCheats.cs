@@ -139,7 +139,7 @@ public class PlayerCheats : MonoBehaviour
 
     public void SubscribeToCheat(DeactivateStaticObjects.CheatSubscription cheatSubscription, DeactivateStaticObjects obj)
     {
-        if (cheatSubscription == DeactivateStaticObjects.CheatSubscription.Facility && !facilityObjectsToDeactivate.Contains(obj))
+        if (cheatSubscription == DeactivateStaticObjects.CheatSubscription.Facilities && !facilityObjectsToDeactivate.Contains(obj))
         {
             facilityObjectsToDeactivate.Add(obj);
         }

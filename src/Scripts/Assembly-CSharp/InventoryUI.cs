@@ -238,7 +238,7 @@ public class InventoryUI
 			{
 				PoolMonitor.ReturnToPool(invSlot, (BaseResourceGridUI)gridComponent);
 			};
-			GameManager.main.ActionAfterDelay(0.1f, actionToDo);
+			GameManager.instance.ActionAfterDelay(0.1f, actionToDo);
 		}
 	}
 
@@ -740,10 +740,10 @@ public class InventoryUI
 		}
 		gridComponent.SetSlotCallback(index + 100, delegate
 		{
-			GameManager.main.ShowInfoOnGridItem(index);
+			GameManager.instance.ShowInfoOnGridItem(index);
 		}, delegate
 		{
-			GameManager.main.ShowInfoOnGridItem(index);
+			GameManager.instance.ShowInfoOnGridItem(index);
 		});
 	}
 
@@ -755,10 +755,10 @@ public class InventoryUI
 			int slotIndex = index;
 			gridComponent.SetSlotCallback(index + 100, delegate
 			{
-				GameManager.main.ShowInfoOnGridItem(slotIndex);
+				GameManager.instance.ShowInfoOnGridItem(slotIndex);
 			}, delegate
 			{
-				GameManager.main.ShowInfoOnGridItem(slotIndex);
+				GameManager.instance.ShowInfoOnGridItem(slotIndex);
 			});
 		}
 	}
@@ -782,11 +782,11 @@ public class InventoryUI
 				};
 				gridComponent.SetSlotCallback(_i + 100, delegate
 				{
-					GameManager.main.ShowInfoOnGridItem(index);
+					GameManager.instance.ShowInfoOnGridItem(index);
 					UIPage.main.investButton.onClick.AddListener(action.Invoke);
 				}, delegate
 				{
-					GameManager.main.ShowInfoOnGridItem(index);
+					GameManager.instance.ShowInfoOnGridItem(index);
 				});
 			}
 			else
@@ -794,11 +794,11 @@ public class InventoryUI
 				gridComponent.SetSlotCallback(_i + 100, delegate
 				{
 					UIPage.main.investButton.gameObject.SetActive(false);
-					GameManager.main.ShowInfoOnGridItem(index, targetMachine, inventoryIndex);
+					GameManager.instance.ShowInfoOnGridItem(index, targetMachine, inventoryIndex);
 				}, delegate
 				{
 					UIPage.main.investButton.gameObject.SetActive(false);
-					GameManager.main.ShowInfoOnGridItem(index, targetMachine, inventoryIndex);
+					GameManager.instance.ShowInfoOnGridItem(index, targetMachine, inventoryIndex);
 				});
 			}
 		}

@@ -56,7 +56,7 @@ public class AudioTriggerZone : TriggerZone
     public override void LateStart()
     {
 		if (!pqs)
-			pqs = GameManager.Instance.PlayerQuestSystem;
+			pqs = GameManager.instance.PlayerQuestSystem;
 
         // don't worry about controlling these, let the collections do the work
         foreach (var trigger in audioTriggers)

@@ -34,9 +34,9 @@ public class AudioZone : MonoBehaviour
     
     public void Update()
     {
-        if (GameManager.Instance.ReferencedPlayer != null)
+        if (GameManager.instance.ReferencedPlayer != null)
         {
-            Vector3 pos = GameManager.Instance.ReferencedPlayer.transform.position;
+            Vector3 pos = GameManager.instance.ReferencedPlayer.transform.position;
             
             if (pos.x >= InnerBackBottomLeft.x && pos.x <= InnerFrontTopRight.x && pos.y >= InnerBackBottomLeft.y &&
                 pos.y <= InnerFrontTopRight.y && pos.z >= InnerBackBottomLeft.z && pos.z <= InnerFrontTopRight.z)

@@ -222,7 +222,7 @@ public struct ResourceGateInstance :
             if (resId == resourceReqData.resource.gameResourceId && resourceReqData.curCount != resourceReqData.requiredCount)
             {
                 remainder = 0;
-                if (!GameManager.main.isConstructing)
+                if (!GameManager.instance.isConstructing)
                     StatPanelHandler.main.RegisterToGate();
                 for (int i = 0; i < count; ++i)
                 {
@@ -233,7 +233,7 @@ public struct ResourceGateInstance :
                     if (resourceReqData.curCount == resourceReqData.requiredCount)
                     {
                         me.commonInfo.ResetState();
-                        if (!GameManager.main.isConstructing)
+                        if (!GameManager.instance.isConstructing)
                             StatPanelHandler.main.UnregisterToGate();
                         return true;
                     }

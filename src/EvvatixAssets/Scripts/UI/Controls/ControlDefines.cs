@@ -19,10 +19,10 @@ public class ControlDefines : ScriptableObject
     
     public Rewired.ActionElementMap GetActionElementMap(Rewired.ControllerType controllerType, int actionId, Rewired.AxisRange axisRange, int mapCategory = -1)
     {
-        if (string.IsNullOrWhiteSpace(GameManager.Instance.ReferencedPlayer.name))
+        if (string.IsNullOrWhiteSpace(GameManager.instance.ReferencedPlayer.name))
             return null;
         
-        return Rewired.ReInput.players.GetPlayer(GameManager.Instance.ReferencedPlayer.name).controllers
+        return Rewired.ReInput.players.GetPlayer(GameManager.instance.ReferencedPlayer.name).controllers
                               .maps.GetFirstElementMapWithAction(controllerType, actionId, false, axisRange, Rewired.ModifierKeyFlags.None, mapCategory);
     }
 
@@ -78,10 +78,10 @@ public class ControlDefines : ScriptableObject
 
     public void UpdateCurrentController()
     {
-        if (Rewired.ReInput.controllers.IsControllerAttachedToPlayer(GameManager.Instance.ReferencedPlayer.name, Rewired.ControllerType.Keyboard))
+        if (Rewired.ReInput.controllers.IsControllerAttachedToPlayer(GameManager.instance.ReferencedPlayer.name, Rewired.ControllerType.Keyboard))
             currentController = KEYBOARD_INDEX;
-        else if (Rewired.ReInput.controllers.IsControllerAttachedToPlayer(GameManager.Instance.ReferencedPlayer.name, Rewired.ControllerType.Joystick))
-            currentController = Rewired.ReInput.controllers.GetCustomController(GameManager.Instance.ReferencedPlayer.name, "Xbox Controller").deviceIndex;
+        else if (Rewired.ReInput.controllers.IsControllerAttachedToPlayer(GameManager.instance.ReferencedPlayer.name, Rewired.ControllerType.Joystick))
+            currentController = Rewired.ReInput.controllers.GetCustomController(GameManager.instance.ReferencedPlayer.name, "Xbox Controller").deviceIndex;
         else
             currentController = -1;
     }

@@ -20,9 +20,9 @@ public class DatabankCategoryData : UniqueIdScriptableObject
         {
             if (Application.isPlaying)
             {
-                for (int i = 0; i < GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+                for (int i = 0; i < GameManager.instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
                 {
-                    if (GameManager.Instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                    if (GameManager.instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
                         return true;
                 }
                 return false;
@@ -50,11 +50,11 @@ public class DatabankCategoryData : UniqueIdScriptableObject
     {
         if (!collapseMe)
         {
-            for (int i = 0; i < GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+            for (int i = 0; i < GameManager.instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
             {
-                if (GameManager.Instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                if (GameManager.instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
                 {
-                    GameManager.Instance.uiManager.uiDatabank.collapsedCategories.RemoveAt(i);
+                    GameManager.instance.uiManager.uiDatabank.collapsedCategories.RemoveAt(i);
                     return;
                 }
             }
@@ -64,12 +64,12 @@ public class DatabankCategoryData : UniqueIdScriptableObject
             if (!Application.isPlaying)
                 return; // wait for game to start to do this.
             
-            for (int i = 0; i < GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+            for (int i = 0; i < GameManager.instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
             {
-                if (GameManager.Instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                if (GameManager.instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
                     return;
             }
-            GameManager.Instance.uiManager.uiDatabank.collapsedCategories.Add(guid);
+            GameManager.instance.uiManager.uiDatabank.collapsedCategories.Add(guid);
         }
     }
 
@@ -88,7 +88,7 @@ public class DatabankCategoryData : UniqueIdScriptableObject
                     topParent = topParent.parent;
             }
             
-            var totalEntries = GameManager.Instance.uiManager.uiDatabank.entryData.FindAll(e => e.category == this || e.category.topCategory && e.category.guid == topParent.guid);
+            var totalEntries = GameManager.instance.uiManager.uiDatabank.entryData.FindAll(e => e.category == this || e.category.topCategory && e.category.guid == topParent.guid);
             int percent = (int)(NumDiscoveredEntries() / (float)totalEntries.Count * 100f);
             return percent;
         }

@@ -20,7 +20,7 @@ public class DrillInspectorItem : InspectorItem
         fuel.SetResourceRow(drill.pipCount, drill.curFuel, "");
 
         statsSeparator.SetActive(true);
-        cycleCost.SetResourceRow(1, drill.def.fuelCost, "Cycle Cost");
+        cycleCost.SetResourceRow(1, drill.myDef.fuelCost, "Cycle Cost");
         cycleTime.SetResourceRow(1, ResourceStack.None, $"Cycle Time: {drill.CCTimeEX}s");
         lastCycle.SetResourceRow(1, ResourceStack.None, $"Last Cycle: {drill.LastCycleNormalized.ToString("F2")}%");
 

@@ -19,13 +19,13 @@ public class InserterInspectorItem : InspectorItem
 
         }
         transporting.SetSlot(inserter.transInventory.resourceStack);
-        labels[0].text = MachineLangUtils.GetInserterStrings(inserter.def).EX1_2;
-        labels[1].text = MachineLangUtils.GetInserterStrings(inserter.def).EX2_4;
+        labels[0].text = MachineLangUtils.GetInserterStrings(inserter.myDef).EX1_2;
+        labels[1].text = MachineLangUtils.GetInserterStrings(inserter.myDef).EX2_4;
         labels[2].text = $"{InserterInstance.NUM_STACKS_INSERT}";
         labels[3].text = $"{InserterInstance.NUM_STACKS_INSERT * inserter.stackAmtMult}";
-        labels[4].text = $"{inserter.def.fuelConsumption}";
+        labels[4].text = $"{inserter.myDef.fuelConsumption}";
         labels[5].text = $"{inserter.fuelConsumption}";
-        machineStats.SetSatisfactionRating(inserter.satisfaction, inserter.def.powerUsage);
+        machineStats.SetSatisfactionRating(inserter.satisfaction, inserter.myDef.powerUsage);
 
     }
 }

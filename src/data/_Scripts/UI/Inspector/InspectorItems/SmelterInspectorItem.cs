@@ -13,8 +13,8 @@ public class SmelterInspectorItem : InspectorItem
     {
         ResourceStack fuelRes = smelter.crafter.GetFuel();
         Resource fuelResDef = fuelRes.HasResource ? fuelRes.Resource : null;
-        input.SetResourceRow(smelter.crafter.CurrentCraftProgress, smelter.crafter.CurrentRecipe.input, MachineLangUtils.GetSmelterStrings(smelter.def).EX1_2, SmNumFormat.Vals);
-        output.SetResourceRow(smelter.crafter.curProcessed, new ResourceStack(smelter.crafter.CurrentRecipe.output, smelter.aoeOutput), MachineLangUtils.GetSmelterStrings(smelter.def).EX2_4);
-        fuel.SetResourceRow(smelter.fuelSatisfied, fuelRes, $"{MachineLangUtils.GetSmelterStrings(smelter.def).EX3_6}: {smelter.crafter.maxFuelPerCraft}/use", SmNumFormat.FuelDiv);
+        input.SetResourceRow(smelter.crafter.CurrentCraftProgress, smelter.crafter.CurrentRecipe.input, MachineLangUtils.GetSmelterStrings(smelter.myDef).EX1_2, SmNumFormat.Vals);
+        output.SetResourceRow(smelter.crafter.curProcessed, new ResourceStack(smelter.crafter.CurrentRecipe.output, smelter.aoeOutput), MachineLangUtils.GetSmelterStrings(smelter.myDef).EX2_4);
+        fuel.SetResourceRow(smelter.fuelSatisfied, fuelRes, $"{MachineLangUtils.GetSmelterStrings(smelter.myDef).EX3_6}: {smelter.crafter.maxFuelPerCraft}/use", SmNumFormat.FuelDiv);
     }
 }

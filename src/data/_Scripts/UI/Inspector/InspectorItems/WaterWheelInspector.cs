@@ -9,10 +9,10 @@ public class WaterWheelInspector : InspectorItem
     public TextMeshProUGUI[] values;
     public void Set(WaterWheelInstance wheel)
     {
-        labels[0].text = MachineLangUtils.GetWaterWheelStrings(wheel.def).VAL1_1;
-        labels[1].text = MachineLangUtils.GetWaterWheelStrings(wheel.def).VAL1_2;
-        labels[2].text = MachineLangUtils.GetWaterWheelStrings(wheel.def).VAL2_1;
-        labels[3].text = MachineLangUtils.GetWaterWheelStrings(wheel.def).VAL2_2;
+        labels[0].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL1_1;
+        labels[1].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL1_2;
+        labels[2].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL2_1;
+        labels[3].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL2_2;
         values[0].text = $"{wheel.emissionStrength:N0}";
         values[1].text = $"{wheel.GetPowerGenerationFactor_WaterTiles(false)}";
         values[2].text = $"{wheel.GetFutureEmissionsSeconds(5f):N0}";

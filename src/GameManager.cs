@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class GameManager : MonoBehaviour
+{
+    private static GameManager _main;
+    public static bool isLoading;
+    public static bool tutorialMode;
+    public static bool isMultiplayerClient;
+
+    public PlayerCheats cheats;
+    public PlayerDigger playerDigger;
+    public PlayerQuestSystem PlayerQuestSystem;
+    public Player ReferencedPlayer;
+    public QuestManager questManager;
+    public bool isConstructing;
+
+    public static GameManager instance
+    {
+        get
+        {
+            if (_main == null)
+            {
+                _main = new GameObject("GameManager").AddComponent<GameManager>();
+            }
+            return _main;
+        }
+    }
+
+    public void Awake()
+    {
+        _main = this;
+    }
+
+    public void ActionAfterDelay(float delay, Action action)
+    {
+        StartCoroutine(RunActionAfterDelay(delay, action));
+    }
+
+    private IEnumerator RunActionAfterDelay(float delay, Action action)
+    {
+        yield return new WaitForSeconds(delay);
+        action?.Invoke();
+    }
+
+    public static string ConvertBigNumbersToString(double amount)
+    {
+        if (amount >= 1000000000d)
+        {
+            return (amount / 1000000000d).ToString("0.#") + "B";
+        }
+        if (amount >= 1000000d)
+        {
+            return (amount / 1000000d).ToString("0.#") + "M";
+        }
+        if (amount >= 10000d)
+        {
+            return (amount / 1000d).ToString("0.#") + "K";
+        }
+        return amount.ToString("0");
+    }
+
+    public static GameObject GetObjectInScene(string objectName)
+    {
+        return GameObject.Find(objectName);
+    }
+}
