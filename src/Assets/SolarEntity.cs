@@ -40,6 +40,7 @@ public class SolarEntity : MonoBehaviour
     public float timeElapsed;
     public float aax;
     public MaterialPropertyBlock propBlock;
+    public HashSet<uint> connectedPanels = new HashSet<uint>();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnEnable()

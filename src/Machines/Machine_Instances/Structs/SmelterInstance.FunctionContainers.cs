@@ -15,6 +15,8 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public PeekResourcesToTakeDel peekResourcesToTake;
     public GetAllResourcesOnDeconstructDel getAllResourcesOnDeconstruct;
     public GetCurEfficiencyDel getCurEfficiency;
+    public SetPowerSupplyDataDel setPowerSupplyData;
+    public GetCurrentPowerSupplyOutputDel getCurrentPowerSupplyOutput;
 
     public delegate void RefreshInventoryStateDel(ref T me);
 
@@ -29,6 +31,8 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public delegate List<ResourceStack> GetAllResourcesOnDeconstructDel(ref T me);
     public delegate bool ValidateAddResourcesDel(ref T me, int resId, int inventoryIndex, out int slot, AddResourceValidationType validationType);
     public delegate float GetCurEfficiencyDel(ref T me);
+    public delegate void SetPowerSupplyDataDel(ref T me, float powerSupply);
+    public delegate float GetCurrentPowerSupplyOutputDel(ref T me);
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public CanGiveResourcesDel CreateCanGiveResources(int outputInventorySlot) => (ref T me, int resId, int count) => false;

@@ -3,6 +3,25 @@ using UnityEngine;
 
 public class SolarPanelDefinition : MachineDefinition<SolarPanelInstance, SolarPanelDefinition>
 {
+    [System.Serializable]
+    public class PowerSupplyData
+    {
+        public float supplyRadius;
+        public int numBonusRadius;
+        public float bonusRadiusPer;
+        public float minimumSupplyForConnection;
+    }
+
+    [System.Serializable]
+    public class ObjectPlacementOverrides
+    {
+        public bool useXForward;
+        public bool useYForward;
+    }
+
+    public PowerSupplyData powerSupplyData;
+    public ObjectPlacementOverrides objectPlacementOverrides;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override MachineTypeEnum GetInstanceType()
     {

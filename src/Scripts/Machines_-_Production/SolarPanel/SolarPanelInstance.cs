@@ -32,19 +32,56 @@ public partial struct SolarPanelInstance : IMachineInstance<SolarPanelInstance, 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref CommonMachineInfo GetCommonInfoRef(ref SolarPanelInstance inst) => ref this.commonInfo;
+    public ref CommonMachineInfo GetCommonInfoRef(ref SolarPanelInstance inst) => ref inst.commonInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref GridInfo GetGridInfoRef(ref SolarPanelInstance inst) => ref this.gridInfo;
+    public ref GridInfo GetGridInfoRef(ref SolarPanelInstance inst) => ref inst.gridInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref PowerInfo GetPowerInfoRef(ref SolarPanelInstance inst) => ref this.powerInfo;
+    public ref PowerInfo GetPowerInfoRef(ref SolarPanelInstance inst) => ref inst.powerInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public GridInfo GetMyGridInfo() => this.gridInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetMyGridInfo(GridInfo newGridInfo) => this.gridInfo = newGridInfo;
+
+    public int numInventories
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return -1;
+        }
+    }
+    public float curEfficiency
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return this.IsMachineActivated() ? this.distanceModdedPower : 0f;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsMachineActivated() => this.commonInfo.showAsOn;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetMachineActivated(bool activated) => this.commonInfo.showAsOn = activated;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshSolarEntityHasPanel()
+    {
+        if (this.nearestEntity != null)
+            this.nearestEntity.connectedPanels.Add(this.commonInfo.instanceId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RemoveSolarEntityPanel()
+    {
+        if (this.nearestEntity != null)
+            this.nearestEntity.connectedPanels.Remove(this.commonInfo.instanceId);
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetGameObjReference(UnityEngine.GameObject obj)
@@ -68,19 +105,19 @@ public partial struct SolarPanelInstance : IMachineInstance<SolarPanelInstance, 
     {
         if (this.funcStruct.setPowerSupplyData == null || this.funcStruct.getCurrentPowerSupplyOutput == null)
             return;
-        if (this.nearestEntity == null || (double)this.nearestEntity.powerSupply < (double)myDef.powerSupplyData.minimumSupplyForConnection)
+        if (this.nearestEntity == null || (double)this.nearestEntity.powerOutput < (double)myDef.powerSupplyData.minimumSupplyForConnection)
         {
             if (this.IsMachineActivated())
             {
                 this.SetMachineActivated(false);
             }
-            this.nearestEntity = SolarPanelVisuals.FindNearestSolarEntity(this.commonInfo.selfTransform.position, out this.distanceModdedPower);
+            this.nearestEntity = SolarPanelVisuals.FindNearestSolarEntity(this.commonInfo.transform.position, out this.distanceModdedPower);
             this.RefreshSolarEntityHasPanel();
         }
         else
         {
             float distanceModdedPower;
-            var nearestEntity = SolarPanelVisuals.FindNearestSolarEntity(this.commonInfo.selfTransform.position, out distanceModdedPower);
+            var nearestEntity = SolarPanelVisuals.FindNearestSolarEntity(this.commonInfo.transform.position, out distanceModdedPower);
             distanceModdedPower *= 0.5f;
             if (this.nearestEntity != null && nearestEntity != this.nearestEntity)
             {
@@ -104,7 +141,7 @@ public partial struct SolarPanelInstance : IMachineInstance<SolarPanelInstance, 
                 }
             }
 
-            this.myDef.funcContainer.setPowerSupplyData(ref this, nearestEntity.powerSupply * this.distanceModdedPower);
+            this.myDef.funcContainer.setPowerSupplyData(ref this, nearestEntity.powerOutput * this.distanceModdedPower);
         }
     }
 

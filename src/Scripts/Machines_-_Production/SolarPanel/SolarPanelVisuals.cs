@@ -42,10 +42,28 @@ public class SolarPanelVisuals : MachineVisuals<SolarPanelInstance, SolarPanelDe
 
         Quaternion targetRot = Quaternion.LookRotation(zAxis, yAxis);
 
-        machineInstance.commonInfo.mainModel.rotation = Quaternion.RotateTowards(
-            machineInstance.commonInfo.mainModel.rotation,
+        machineInstance.commonInfo.transform.rotation = Quaternion.RotateTowards(
+            machineInstance.commonInfo.transform.rotation,
             targetRot,
             2.5f * dt
         );
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static SolarEntity FindNearestSolarEntity(Vector3 position, out float distanceModdedPower)
+    {
+        SolarEntity nearest = null;
+        distanceModdedPower = 0f;
+        float nearestDistance = float.MaxValue;
+        foreach (SolarEntity entity in FindObjectsOfType<SolarEntity>())
+        {
+            float distance = Vector3.Distance(position, entity.transform.position);
+            if (distance > entity.powerRadius || distance >= nearestDistance)
+                continue;
+            nearest = entity;
+            nearestDistance = distance;
+            distanceModdedPower = entity.powerRadius > 0f ? 1f - distance / entity.powerRadius : 1f;
+        }
+        return nearest;
     }
 }
