@@ -12,4 +12,8 @@ public class Stilts : Equipment {
     public float stiltThresholdClose { get { return _stiltThresholdClose; } }
     public float stiltThresholdFar { get { return _stiltThresholdFar; } }
     public bool active { get { return _active; } }
+
+    public override void OnUpdate() {
+        _active = isActive;
+    }
 }

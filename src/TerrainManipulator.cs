@@ -71,4 +71,22 @@ public class TerrainManipulator : Equipment {
     }
 
     public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5 }
+
+    public override void OnUpdate() {
+        prevIsUsing = isUsing;
+        if (isUsing) {
+            cooldownTimer = 0f;
+            return;
+        }
+        if (_heatUsed <= 0) {
+            _isOverheated = false;
+            return;
+        }
+        cooldownTimer += Time.deltaTime * (_isOverheated ? overheatedCooldownRate : cooldownRate);
+        int cooled = (int)cooldownTimer;
+        if (cooled > 0) {
+            _heatUsed = Mathf.Max(0, _heatUsed - cooled);
+            cooldownTimer -= cooled;
+        }
+    }
 }

@@ -12,4 +12,8 @@ public class FragmentReward
 
 	[Range(0f, 1f)]
 	public float giveAsWholeItemOdds;
+
+	public int databankEntryId;
+
+	public int fragmentsRequired;
 }

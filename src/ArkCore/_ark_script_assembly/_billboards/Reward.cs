@@ -7,6 +7,7 @@ using UnityEngine.Serialization;
 public class Reward : IEquatable<Reward> {
     [FormerlySerializedAs("resource")] public ResourceInfo info;
     public int quantity;
+    public int databankEntryID;
 
     public bool Equals(Reward other) {
         return other != null && info == other.info && quantity == other.quantity;

@@ -22,7 +22,7 @@ public struct StructureInstance : IMachineInstance<StructureInstance, StructureD
 
     public FunctionContainerForMachineInstance<StructureInstance> funcStruct
     {
-        get => _myDef.GetFunctionContainer();
+        get => _myDef.funcContainer;
     }
 
     public ref CommonMachineInfo GetCommonInfoRef(ref StructureInstance inst)
@@ -64,7 +64,7 @@ public struct StructureInstance : IMachineInstance<StructureInstance, StructureD
 
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.transform = obj.transform;
+        commonInfo.SetGameObjReference(obj);
     }
 
     public void SimUpdate(float dt)
@@ -74,10 +74,10 @@ public struct StructureInstance : IMachineInstance<StructureInstance, StructureD
 
     public void CopyFrom(in StructureInstance src)
     {
-        gridInfo = new GridInfo(src.gridInfo);
+        gridInfo = src.gridInfo;
         powerInfo = src.powerInfo;
 
-        commonInfo = new CommonMachineInfo(src.commonInfo);
+        commonInfo = src.commonInfo;
         
         _myDef = src._myDef;
     }
