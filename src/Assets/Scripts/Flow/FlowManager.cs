@@ -48,6 +48,7 @@ public partial class FlowManager : MonoBehaviour
     public bool useController;
     public bool _showMultiplayerMenus;
     public static bool shouldShowWarningMessage = false;
+    public static int PLAYER_GENERATED_WORLD_COUNT = 0;
 
     public const string LOADING_SCENE_NAME = "Loading";
     public const string MAIN_MENU_SCENE_NAME = "Main Menu";
@@ -452,6 +453,7 @@ public partial class FlowManager : MonoBehaviour
     public static void StartNewGame(Action callback = null)
     {
         sessionGUID = System.Guid.NewGuid().ToString();
+        PLAYER_GENERATED_WORLD_COUNT++;
 
         instance._saveToLoad = null;
         instance._joinAsClient = false;

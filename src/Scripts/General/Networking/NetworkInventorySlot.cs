@@ -15,7 +15,7 @@ public struct NetworkInventorySlot
     {
         return new NetworkInventorySlot
         {
-            slotIndex = (stack.info != null) ? stack.info.id : -1,
+            slotIndex = (stack.info != null) ? stack.info.uniqueId : -1,
             resID = -1,
             quantity = stack.count
         };
@@ -27,7 +27,7 @@ public struct NetworkInventorySlot
         return new NetworkInventorySlot
         {
             slotIndex = 13,
-            resID = reward.resource.id,
+            resID = reward.resource.uniqueId,
             quantity = reward.quantity
         };
     }
@@ -37,7 +37,7 @@ public struct NetworkInventorySlot
     {
         return new NetworkInventorySlot
         {
-            slotIndex = ((pair.Key != null) ? pair.Key.id : -1),
+            slotIndex = ((pair.Key != null) ? pair.Key.uniqueId : -1),
             resID = -1,
             quantity = pair.Value
         };
@@ -48,7 +48,7 @@ public struct NetworkInventorySlot
     {
         return new NetworkInventorySlot
         {
-            slotIndex = ((info != null) ? info.id : -1),
+            slotIndex = ((info != null) ? info.uniqueId : -1),
             resID = -1,
             quantity = 0
         };
@@ -71,7 +71,7 @@ public struct NetworkInventorySlot
         return new NetworkInventorySlot
         {
             slotIndex = reward.databankEntryID,
-            resID = reward.info.id,
+            resID = reward.info.uniqueId,
             quantity = reward.quantity
         };
     }

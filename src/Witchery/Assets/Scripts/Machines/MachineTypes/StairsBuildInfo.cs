@@ -7,6 +7,7 @@ public class StairsBuildInfo : MultiBuildInfo
     public Vector3Int startCorner;
     public Vector3Int dragDiff;
     public int rotation;
+    public List<BuildData> entries = new List<BuildData>();
 
     public override BuilderInfo.BuilderType builderType => BuilderInfo.BuilderType.StairsBuilder;
 
