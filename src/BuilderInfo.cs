@@ -48,11 +48,11 @@ public struct FaceSnapRuleSet
     {
         return direction switch
         {
-            Direction_6Way.FORWARD => frontSnapAlignment,
-            Direction_6Way.RIGHT => rightSnapAlignment,
-            Direction_6Way.BACKWARD => backSnapAlignment,
-            Direction_6Way.LEFT => leftSnapAlignment,
-            Direction_6Way.UP => upSnapAlignment,
+            Direction_6Way.Forward => frontSnapAlignment,
+            Direction_6Way.Right => rightSnapAlignment,
+            Direction_6Way.Back => backSnapAlignment,
+            Direction_6Way.Left => leftSnapAlignment,
+            Direction_6Way.Up => upSnapAlignment,
             _ => downSnapAlignment
         };
     }

@@ -15,7 +15,7 @@ public class MonorailHologramData : StreamedHologramData {
             currentMonorailInstance.previewRailStub.enabled = true;
             hasMonorailInstance = true;
         }
-        currentMonorailInstance.RefreshWires(startPt, controlA, isValid, true);
+        currentMonorailInstance.RefreshWires(startPt, startPt, controlA, controlA, isValid, true);
     }
 
 

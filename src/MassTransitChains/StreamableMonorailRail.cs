@@ -52,7 +52,7 @@ public partial class StreamableMonorailRail : MonoBehaviour {
 
         Vector3 control2Estimate = endPtEstimate + GridMap.forwardForRotation[cachedInstance.rotation] * 0.75f;
 
-        RefreshWires(startPtEstimate, control1Estimate, control2Estimate, endPtEstimate);
+        RefreshWires(startPtEstimate, control1Estimate, control2Estimate, endPtEstimate, true, false);
     }
 
     // Internal, complex 4-point

@@ -271,7 +271,7 @@ public class PlayerQuestSystem : MonoBehaviour
         }
         foreach (QuestData quest in DataMapping.instance.allQuests)
         {
-            if (quest.id == id)
+            if (quest.uniqueId == id)
             {
                 return quest;
             }
@@ -332,11 +332,11 @@ public class PlayerQuestSystem : MonoBehaviour
         {
             quest.onComplete();
         }
-        UpdateQuestProgressionDependencies(quest, QuestProgressionCondition.QuestStatus.Complete);
-        questFinishTimestamps[quest.id] = GameProgressTracker.instance.secondsElapsed;
-        if (quest.rewards != null)
+        UpdateQuestProgressionDependencies(quest, QuestProgressionCondition.QuestStatus.Completed);
+        questFinishTimestamps[quest.uniqueId] = GameProgressTracker.instance.secondsElapsed;
+        if (quest.reward != null)
         {
-            StartCoroutine(ShowRewardsDelay(quest.rewards));
+            StartCoroutine(ShowRewardsDelay(quest.reward));
         }
     }
 
@@ -351,7 +351,7 @@ public class PlayerQuestSystem : MonoBehaviour
         {
             if (questProgressionDependency.ShouldTransitionTo(quest, currentStatus))
             {
-                questProgressionDependency.TransitionTo(currentStatus);
+                questProgressionDependency.ChangeLockBecauseOfQuest(currentStatus);
             }
         }
     }
@@ -364,7 +364,7 @@ public class PlayerQuestSystem : MonoBehaviour
         {
             if (reward.type == Reward.Type.Core)
             {
-                yield return GameProgressTracker.instance.CollectCore(reward.amount, Vector3.zero);
+                yield return GameProgressTracker.instance.CollectCore(reward.quantity, Vector3.zero);
             }
         }
     }
@@ -382,19 +382,19 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsQuestUnstarted(QuestData qData)
     {
-        return unstartedQuestData.Contains(qData.id);
+        return unstartedQuestData.Contains(qData.uniqueId);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsQuestActive(QuestData qData)
     {
-        return activeQuestIds.Contains(qData.id);
+        return activeQuestIds.Contains(qData.uniqueId);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsQuestCompleted(QuestData qData)
     {
-        return completedQuestIds.Contains(qData.id);
+        return completedQuestIds.Contains(qData.uniqueId);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -587,7 +587,7 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetQuestStartTime(QuestData qData)
     {
-        if (!questStartTimestamps.TryGetValue(qData.id, out var value))
+        if (!questStartTimestamps.TryGetValue(qData.uniqueId, out var value))
         {
             return 0;
         }
@@ -597,7 +597,7 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetQuestFinishTime(QuestData qData)
     {
-        if (!questFinishTimestamps.TryGetValue(qData.id, out var value))
+        if (!questFinishTimestamps.TryGetValue(qData.uniqueId, out var value))
         {
             return 0;
         }
@@ -670,11 +670,11 @@ public class PlayerQuestSystem : MonoBehaviour
         {
             return false;
         }
-        if (info.resourceInfo == null)
+        if (info == null)
         {
             return false;
         }
-        MachineTypeEnum machineTypeEnumFromResourceId = ProgressIndicatorConfiguration.GetMachineTypeEnumFromResourceId(info.resourceInfo.uniqueId);
+        MachineTypeEnum machineTypeEnumFromResourceId = ProgressIndicatorConfiguration.GetMachineTypeEnumFromResourceId(info.uniqueId);
         if (!lastBuiltMachines.TryGetValue(machineTypeEnumFromResourceId, out var value))
         {
             return false;
@@ -827,8 +827,8 @@ public class PlayerQuestSystem : MonoBehaviour
         equippedItems.Add(info);
         if (TutorialManager.instance != null)
         {
-            bool num = TutorialManager.instance.TryTriggerTutorialPopup("CraftHand", info.uniqueId == ResourceConfiguration.instance.handInventory.equip[0].card.uniqueId);
-            bool flag = TutorialManager.instance.TryTriggerTutorialPopup("CraftPickaxeDrill", info.uniqueId == ResourceConfiguration.instance.pickaxeInventory.equip[0].card.uniqueId);
+            bool num = TutorialManager.instance.TryTriggerTutorialPopup("CraftHand", info.uniqueId == ResourceConfiguration.instance.handInventory.equip[0].uniqueId);
+            bool flag = TutorialManager.instance.TryTriggerTutorialPopup("CraftPickaxeDrill", info.uniqueId == ResourceConfiguration.instance.pickaxeInventory.equip[0].uniqueId);
             if (num || flag)
             {
                 return;
@@ -917,7 +917,7 @@ public class PlayerQuestSystem : MonoBehaviour
         }
         foreach (DrillStats item in DataMapping.instance.FindDrillsOutputting(minedResource))
         {
-            if (item != null && item.backpackSize >= targetAmount)
+            if (item != null && item.amountDrilled >= targetAmount)
             {
                 return true;
             }
@@ -933,7 +933,7 @@ public class PlayerQuestSystem : MonoBehaviour
         {
             if (!(item == null))
             {
-                num = Mathf.Max(num, item.backpackSize);
+                num = Mathf.Max(num, item.amountDrilled);
             }
         }
         return num;
@@ -1134,7 +1134,7 @@ public class PlayerQuestSystem : MonoBehaviour
         }
         foreach (ResourceAmountPair item in value)
         {
-            if (info.card.uniqueId == item.info.uniqueId)
+            if (info.uniqueId == item.info.uniqueId)
             {
                 return item.amount >= amount;
             }
@@ -1227,7 +1227,7 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnCraftResourceFromRaw(ResourceInfo info)
     {
-        if (info.card.isRaw)
+        if (info.isRawIngredient)
         {
             OnCraftResourceFromRaw(info.uniqueId);
         }
@@ -1392,14 +1392,14 @@ public class PlayerQuestSystem : MonoBehaviour
     {
         foreach (SerializableVector3Int logEntry in logEntries)
         {
-            Vector3Int position = logEntry.GetVector3Int();
+            Vector3Int position = logEntry;
             if (MachineManager.instance.GetMachineAtLocation(position) == null)
             {
                 continue;
             }
             int resourceUniqueIdByPosition = MachineManager.instance.GetResourceUniqueIdByPosition(position);
             ResourceInfo resourceInfo = DataMapping.instance.TryFindResource(resourceUniqueIdByPosition);
-            if (resourceInfo != null && resourceInfo.card.name.ToLower() == "drill")
+            if (resourceInfo != null && resourceInfo.name.ToLower() == "drill")
             {
                 DrillStats drillStats = DataMapping.instance.FindDrillByResource(resourceInfo);
                 if (drillStats != null)
@@ -1427,7 +1427,7 @@ public class PlayerQuestSystem : MonoBehaviour
         questSave.shownQuests = new List<int>(shownQuests.Count);
         foreach (QuestData shownQuest in shownQuests)
         {
-            questSave.shownQuests.Add(shownQuest.id);
+            questSave.shownQuests.Add(shownQuest.uniqueId);
         }
         questSave.lastAchievementProgressNotified = new Dictionary<string, int>(lastAchievementProgressNotified);
         questSave.unstartedQuestData = new HashSet<int>(unstartedQuestData);
@@ -1443,17 +1443,17 @@ public class PlayerQuestSystem : MonoBehaviour
         questSave.triggers.inspectedMachineInfos = new HashSet<int>();
         foreach (BuilderInfo inspectedMachineInfo in inspectedMachineInfos)
         {
-            questSave.triggers.inspectedMachineInfos.Add(inspectedMachineInfo.resourceInfo.card.uniqueId);
+            questSave.triggers.inspectedMachineInfos.Add(inspectedMachineInfo.uniqueId);
         }
         questSave.triggers.usedTools = new HashSet<int>();
         foreach (EquippableResourceInfo usedTool in usedTools)
         {
-            questSave.triggers.usedTools.Add(usedTool.card.uniqueId);
+            questSave.triggers.usedTools.Add(usedTool.uniqueId);
         }
         questSave.triggers.builtMachines = new HashSet<int>();
         foreach (BuilderInfo builtMachine in builtMachines)
         {
-            questSave.triggers.builtMachines.Add(builtMachine.resourceInfo.uniqueId);
+            questSave.triggers.builtMachines.Add(builtMachine.uniqueId);
         }
         questSave.triggers.needsMoreCores = needsMoreCores;
         questSave.questStartTimestamps = new Dictionary<int, int>(questStartTimestamps);
@@ -1466,7 +1466,7 @@ public class PlayerQuestSystem : MonoBehaviour
         questSave.triggers.drillSuccesses = new HashSet<int>();
         foreach (DrillStats drillSuccess in drillSuccesses)
         {
-            questSave.triggers.drillSuccesses.Add(drillSuccess.drillPickaxeCard.uniqueId);
+            questSave.triggers.drillSuccesses.Add(drillSuccess.resource.uniqueId);
         }
         questSave.triggers.assemblerCrafted = new HashSet<int>();
         foreach (AssemblerStats item in assemblerCrafted)

@@ -357,6 +357,14 @@ public class SaveState
         public List<int> dialogueEntriesPlayed;
         public float skyhookDistancetravelled;
         public float waterWheelGeneratedPower;
+        public List<int> shownQuests;
+        public Dictionary<string, int> lastAchievementProgressNotified;
+        public HashSet<int> unstartedQuestData;
+        public HashSet<int> activeQuestIds;
+        public HashSet<int> completedQuestIds;
+        public Dictionary<int, int> questStartTimestamps;
+        public Dictionary<int, int> questFinishTimestamps;
+        public QuestSlotData triggers = new QuestSlotData();
     }
 
     [Serializable]

@@ -9,11 +9,13 @@ public class HvcBuildInfo : SimpleBuildInfo
 {
     public MessagableHVCPortConnection startConnection;
     public MessagableHVCPortConnection endConnection;
+    public HighVoltageCableInstance machineInst;
+    public ChunkRef containingChunkRef;
     
     public override BuilderInfo.BuilderType builderType
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => BuilderInfo.BuilderType.HighVoltageCable;
+        get => BuilderInfo.BuilderType.HighVoltageCableBuilder;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,4 +22,18 @@ public abstract class NetworkBuildInfo : NetworkActionInfo {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ProcessOnClient() {
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DataClone(NetworkBuildInfo result) {
+        result.machineId = machineId;
+        result.posGrid = posGrid;
+        result.rotation = rotation;
+        result.rotationAmount = rotationAmount;
+        result.xMin = xMin;
+        result.yMin = yMin;
+        result.zMin = zMin;
+        result.xSize = xSize;
+        result.ySize = ySize;
+        result.zSize = zSize;
+    }
 }

@@ -16,4 +16,19 @@ public class SimpleBuildInfo : NetworkBuildInfo {
     public override NetworkBuildInfo Clone() {
         return (SimpleBuildInfo) MemberwiseClone();
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SimpleDataClone(SimpleBuildInfo result) {
+        result.gridInfo = gridInfo;
+        result.machineDef = machineDef;
+        result.variationIndex = variationIndex;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public T GetCopyAs<T>() where T : SimpleBuildInfo, new() {
+        T result = new T();
+        DataClone(result);
+        SimpleDataClone(result);
+        return result;
+    }
 }

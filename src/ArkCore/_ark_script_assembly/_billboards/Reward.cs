@@ -11,4 +11,11 @@ public class Reward : IEquatable<Reward> {
     public bool Equals(Reward other) {
         return other != null && info == other.info && quantity == other.quantity;
     }
+
+    public Type type;
+
+    public enum Type {
+        Resource,
+        Core
+    }
 }

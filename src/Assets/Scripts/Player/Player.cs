@@ -90,4 +90,6 @@ public class Player : MonoBehaviour
         Destroy(gameObject);
         new HomeHubLoader().Start();
     }
+
+    public Scanner scanner;
 }

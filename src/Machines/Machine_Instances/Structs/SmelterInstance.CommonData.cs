@@ -21,6 +21,7 @@ using UnityEngine;
     public int variationIndex;
     public Vector3 bottomCenter;
     public byte yawValue;
+    public int containingNetworkRef;
 
     public Transform transform {
         [MethodImpl(MethodImplOptions.NoInlining)]

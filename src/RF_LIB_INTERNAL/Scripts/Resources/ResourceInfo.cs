@@ -394,4 +394,14 @@ public class ResourceInfo : UniqueIdScriptableObject
 	        }
 	    }
 	}
+
+	public bool IsPlant()
+	{
+		return this is PlantInfo;
+	}
+
+	public bool IsSeed()
+	{
+		return this is SeedInfo;
+	}
 }

@@ -11,7 +11,7 @@ public class ConveyorBuildInfo : MultiBuildInfo
   public bool isReversed;
   public List<ChainData> chainData;
   public string ownerID;
-  public override BuilderInfo.BuilderType builderType => BuilderInfo.BuilderType.Belt;
+  public override BuilderInfo.BuilderType builderType => BuilderInfo.BuilderType.ConveyorBuilder;
 
   [Serializable]
   public struct ChainData

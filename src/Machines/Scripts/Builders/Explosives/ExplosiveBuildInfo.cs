@@ -6,7 +6,7 @@ using UnityEngine;
 [System.Serializable]
 public class ExplosiveBuildInfo : SimpleBuildInfo
 {
-    public override BuilderInfo.BuilderType builderType { [MethodImpl(MethodImplOptions.NoInlining)] get { return BuilderInfo.BuilderType.Explosive; } }
+    public override BuilderInfo.BuilderType builderType { [MethodImpl(MethodImplOptions.NoInlining)] get { return BuilderInfo.BuilderType.ExplosiveBuilder; } }
 	public Vector3 visualPositionOffset;
 	public Vector3 visualOrientation;
 	public Vector3 blastDirection;

@@ -4,7 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public class FloorBuildInfo : MultiBuildInfo
 {
-    public override BuilderInfo.BuilderType builderType { [MethodImpl(MethodImplOptions.NoInlining)] get { return BuilderInfo.BuilderType.Floor; } }
+    public override BuilderInfo.BuilderType builderType { [MethodImpl(MethodImplOptions.NoInlining)] get { return BuilderInfo.BuilderType.FloorBuilder; } }
 	public Vector3Int startCorner;
 
 	[Tooltip("The corner opposite to the starting corner")]
@@ -40,5 +40,24 @@ public class FloorBuildInfo : MultiBuildInfo
 	public override int GetQuantityToBuild()
 	{
 		return ((GetDimensions().x) * (GetDimensions().y) * (GetDimensions().z));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Vector3Int GetBounds()
+	{
+		return endCorner - startCorner;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Vector3Int GetDimensions()
+	{
+		Vector3Int bounds = GetBounds();
+		return new Vector3Int(Mathf.Abs(bounds.x) + 1, Mathf.Abs(bounds.y) + 1, Mathf.Abs(bounds.z) + 1);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Vector2Int GetAxisBoundsPoints(int axis)
+	{
+		return new Vector2Int(Mathf.Min(startCorner[axis], endCorner[axis]), Mathf.Max(startCorner[axis], endCorner[axis]));
 	}
 }

@@ -47,6 +47,11 @@ public class QuestProgressionCondition : ProgressionCondition
     {
         return 0.0f;
     }
+
+    public bool ShouldTransitionTo(QuestData changedQuest, QuestStatus currentStatus)
+    {
+        return changedQuest == quest;
+    }
 }
 [System.Serializable]
 public class OnQuestNotCompletedTimer : QuestProgressionCondition

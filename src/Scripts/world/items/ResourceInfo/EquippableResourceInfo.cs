@@ -122,4 +122,6 @@ public abstract class EquippableResourceInfo : ResourceInfo
     public abstract void OnEquip();
     public abstract void OnUnequip();
     public abstract void OnUpdate(bool isSelected);
+
+    public Player owner;
 }

@@ -196,4 +196,8 @@ public class QuestData : UniqueIdScriptableObject
     {
         return displayText;
     }
+
+    public Action onStart;
+    public Action onReset;
+    public Action onComplete;
 }

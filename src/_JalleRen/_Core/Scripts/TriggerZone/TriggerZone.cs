@@ -157,4 +157,7 @@ public class TriggerZone : MonoBehaviour
 		Down = 1 << 6,
 		All = 127,
 	}
+
+	public BoxCollider box;
+	public System.Action onTriggerHit;
 }

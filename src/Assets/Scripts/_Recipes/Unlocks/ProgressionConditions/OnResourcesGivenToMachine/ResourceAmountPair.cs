@@ -5,6 +5,14 @@ public class ResourceAmountPair : IEqualityComparer<ResourceAmountPair>
 {
     public int resourceId;
     public int amount;
+    public ResourceInfo info;
+
+    public ResourceAmountPair(ResourceInfo info, int amount)
+    {
+        this.info = info;
+        resourceId = info.uniqueId;
+        this.amount = amount;
+    }
 
     #region IEqualityComparer
     public bool Equals(ResourceAmountPair x, ResourceAmountPair y)
@@ -21,5 +29,17 @@ public class ResourceAmountPair : IEqualityComparer<ResourceAmountPair>
     public void Increment(int amount = 1)
     {
         this.amount += amount;
+    }
+
+    public Serializable ToSerializable()
+    {
+        return new Serializable { info = resourceId, amount = amount };
+    }
+
+    [System.Serializable]
+    public struct Serializable
+    {
+        public int info;
+        public int amount;
     }
 }

@@ -1,0 +1,4 @@
+public static class NetworkMapShared
+{
+    public const int ProcessingIdx = 0;
+}

@@ -1,0 +1,6 @@
+public enum QuestState
+{
+    Inactive,
+    Active,
+    Complete
+}

@@ -1,0 +1,7 @@
+using System;
+using UnityEngine;
+
+[AttributeUsage(AttributeTargets.Field)]
+public class EditInPrefabModeOnlyAttribute : PropertyAttribute
+{
+}

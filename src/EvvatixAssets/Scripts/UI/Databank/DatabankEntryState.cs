@@ -1,0 +1,5 @@
+public enum DatabankEntryState
+{
+    Locked,
+    Unlocked
+}
