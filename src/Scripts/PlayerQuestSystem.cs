@@ -37,6 +37,8 @@ public class PlayerQuestSystem : MonoBehaviour
 
     public HashSet<string> enteredTriggerZoneTags = new HashSet<string>(128);
 
+    public string currentZone;
+
     public Dictionary<string, List<TriggerZone>> triggerZonesWithTags = new Dictionary<string, List<TriggerZone>>();
 
     public HashSet<string> questMarkers = new HashSet<string>();
@@ -486,6 +488,7 @@ public class PlayerQuestSystem : MonoBehaviour
     public void OnEnterTriggerZone(string tag)
     {
         enteredTriggerZoneTags.Add(tag);
+        currentZone = tag;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,4 +7,10 @@ public class GlyphInfo
 	public string controllerName;
 
 	public string glyphName;
+
+	public string glyphDefinePath;
+
+	public string glyphCompanionPath;
+
+	public Rect glyphRectInSprite;
 }

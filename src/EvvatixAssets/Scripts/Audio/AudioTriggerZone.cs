@@ -82,7 +82,7 @@ public class AudioTriggerZone : TriggerZone
         // Check for trigger
         if (ActiveUseQuestMarker)
         {
-            if (PlayerQuestSystem.instance.activeQuestMarkers.Contains(activeConditionQuestMarker) == false)
+            if (PlayerQuestSystem.instance.questMarkers.Contains(activeConditionQuestMarker) == false)
                 return false;
         }
         
@@ -105,7 +105,7 @@ public class AudioTriggerZone : TriggerZone
         // Check for Ignore
         if (IgnoreUseQuestMarker)
         {
-            if (PlayerQuestSystem.instance.activeQuestMarkers.Contains(ignoreConditionQuestMarker))
+            if (PlayerQuestSystem.instance.questMarkers.Contains(ignoreConditionQuestMarker))
                 return false;
         }
         

@@ -22,6 +22,7 @@ using UnityEngine;
     public Vector3 bottomCenter;
     public byte yawValue;
     public int containingNetworkRef;
+    public int stableVectorIndex;
 
     public Transform transform {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -12,7 +12,7 @@ public class DestructibleReward : System.IEquatable<DestructibleReward>
 
 	public bool Equals(DestructibleReward other)
 	{
-		return other.resource.resourceId == resource.resourceId;
+		return other.resource.uniqueId == resource.uniqueId;
 	}
 }
 
@@ -81,7 +81,7 @@ public class DestructibleConfig : MonoBehaviour
 
 					instance.resources.Add(new ResourceStack
 					{
-						info = bundle.info, quantity = Mathf.Clamp(quantity, bundle.minQuantity, bundle.maxQuantity)
+						id = bundle.info.uniqueId, count = Mathf.Clamp(quantity, bundle.minQuantity, bundle.maxQuantity)
 					});
 				}
 		}

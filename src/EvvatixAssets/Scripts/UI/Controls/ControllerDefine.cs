@@ -99,7 +99,7 @@ public class ControllerDefine : ScriptableObject
         return new GlyphInfo
         {
             glyphDefinePath = glyphPath, 
-            glyphSprite = glyphAtlas.GetSprite("Xbox-DPAD-Up"), 
+            sprite = glyphAtlas.GetSprite("Xbox-DPAD-Up"), 
             glyphCompanionPath = companionPath,
             glyphRectInSprite = spriteRect
         };

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class DatabankEntryData : UniqueIdScriptableObject
@@ -14,8 +15,18 @@ public class DatabankEntryData : UniqueIdScriptableObject
 	[Space(10)]
 	public bool redacted;
 
+	public static List<DatabankEntryData> ALL_ENTRIES => GameDefines.instance.databankEntries;
+
+	public static Dictionary<string, EntryState> EntryStateDictionary = new Dictionary<string, EntryState>();
+
 	public bool IsValid()
 	{
 		return true;
+	}
+
+	public struct EntryState
+	{
+		public DatabankEntryState state;
+		public bool redacted;
 	}
 }

@@ -200,4 +200,6 @@ public class QuestData : UniqueIdScriptableObject
     public Action onStart;
     public Action onReset;
     public Action onComplete;
+
+    public static Dictionary<string, QuestState> QuestStateDictionary = new Dictionary<string, QuestState>();
 }

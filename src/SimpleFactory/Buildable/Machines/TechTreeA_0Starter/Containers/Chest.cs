@@ -5,7 +5,7 @@ public class ChestDefinition : MachineDefinition<ChestInstance, ChestDefinition>
 {
     public override MachineTypeEnum GetInstanceType()
     {
-        return OwnType;
+        return MachineTypeEnum.Chest;
     }
 
     public override void InitInstance(ref ChestInstance newInstance)
@@ -32,7 +32,7 @@ public struct ChestInstance : IMachineInstance<ChestInstance, ChestDefinition>
 
     public FunctionContainerForMachineInstance<ChestInstance> funcStruct
     {
-        get { return null; }
+        get { return default; }
     }
 
     public ref CommonMachineInfo GetCommonInfoRef(ref ChestInstance inst) => ref inst.commonInfo;
@@ -45,7 +45,7 @@ public struct ChestInstance : IMachineInstance<ChestInstance, ChestDefinition>
 
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.myGameObject = obj;
+        commonInfo.refGameObj = obj;
         commonInfo.myTransform = obj.transform;
     }
 

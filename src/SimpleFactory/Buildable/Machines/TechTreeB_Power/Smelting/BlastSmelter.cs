@@ -8,6 +8,7 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 	public float cooldown;
 	public float chunkMaximum;
 	public int fuelStackLimit;
+	public InventoryDef[] myInventories;
 
 	public const int blastParticles = 0;
 	public const int idleParticles = 1;
@@ -19,11 +20,11 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 		return true;
 	}
 
-	public override FunctionContainerForMachineInstance<BlastSmelterInstance> CreateResourceContainerImplementation() => null;
+	public override FunctionContainerForMachineInstance<BlastSmelterInstance> CreateResourceContainerImplementation() => default;
 
 	public override MachineTypeEnum GetInstanceType()
 	{
-		return OwnType;
+		return MachineTypeEnum.BlastSmelter;
 	}
 	public override void InitInstance(ref BlastSmelterInstance newInstance)
 	{
@@ -77,8 +78,8 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 	{
 		ExtraBlastSmelterSaveData newExtraData = new ExtraBlastSmelterSaveData();
 
-		newExtraData.targetRecipeId = inst.targetRecipe == null ? -1 : inst.targetRecipe.id;
-		newExtraData.fuelType = inst.currentFuelInfo == null ? -1 : inst.currentFuelInfo.resourceId;
+		newExtraData.targetRecipeId = inst.targetRecipe == null ? -1 : inst.targetRecipe.uniqueId;
+		newExtraData.fuelType = inst.currentFuelInfo == null ? -1 : inst.currentFuelInfo.uniqueId;
 		newExtraData.cooldown = inst.cooldown;
 		newExtraData.isCrafting = inst.craftingEnabled;
 
@@ -150,7 +151,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	public int lastOutputResource;
 	public int lastOutputAmount;
 
-	public FunctionContainerForMachineInstance<BlastSmelterInstance> funcStruct => null;
+	public FunctionContainerForMachineInstance<BlastSmelterInstance> funcStruct => default;
 
 	public ref CommonMachineInfo GetCommonInfoRef(ref BlastSmelterInstance inst) => ref inst.commonInfo;
 	public ref GridInfo GetGridInfoRef(ref BlastSmelterInstance inst) => ref inst.gridInfo;
@@ -164,7 +165,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 
 	public void SetGameObjReference(GameObject obj)
 	{
-		commonInfo.myGameObject = obj;
+		commonInfo.refGameObj = obj;
 		commonInfo.myTransform = obj.transform;
 	}
 
@@ -295,7 +296,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		int resId;
 		if (currentFuelInfo != null)
 		{
-			resId = currentFuelInfo.resourceId;
+			resId = currentFuelInfo.uniqueId;
 
 			if (inven.QuickTake(resId, 1))
 			{
@@ -307,20 +308,20 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 			}
 		}
 
-		resId = GameData.instance.fuelResources[0].resourceId;
+		resId = GameData.instance.fuelResources[0].uniqueId;
 		currentFuelInfo = GameData.instance.resourceDict[resId];
 		if(inven.QuickTake(resId, 1))
 			return true;
 
 		//Check coal as secondary fallback since fuel resources are sorted my mj per resource, if there's more than 1 coal in fuel resources the smelter might start favoring non-coal resources
-		int coalRes = GameData.instance.resourceDict[16].resourceId;
+		int coalRes = GameData.instance.resourceDict[16].uniqueId;
 		currentFuelInfo = GameData.instance.resourceDict[coalRes];
 		if (inven.QuickTake(coalRes, 1))
 			return true;
 
 		for(int i = 0; i < GameData.instance.fuelResources.Length; ++i)
 		{
-			resId = GameData.instance.fuelResources[i].resourceId;
+			resId = GameData.instance.fuelResources[i].uniqueId;
 			currentFuelInfo = GameData.instance.resourceDict[resId];
 			if(inven.QuickTake(resId, 1))
 				return true;
@@ -345,7 +346,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 			hasFuel = false;
 			return;
 		}
-        int amt = inv.QuickCount(currentFuelInfo.resourceId);
+        int amt = inv.QuickCount(currentFuelInfo.uniqueId);
 		hasFuel = amt > 0;
 	}
 
@@ -435,7 +436,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		if (me.currentFuelInfo != null)
 		{
 			var fuelResource = new ResourceStack();
-			fuelResource.resourceType = (ResourceEnum)me.currentFuelInfo.resourceId;
+			fuelResource.resourceType = (ResourceEnum)me.currentFuelInfo.uniqueId;
 			fuelResource.numResource = 1;
 
 			outputList.Add(fuelResource);

@@ -1,0 +1,6 @@
+public enum BeltState
+{
+    Start,
+    Middle,
+    End
+}
