@@ -8,7 +8,7 @@ public partial class PlayerBuilder : MonoBehaviour
 {
     public enum ConstructionMode { Construction, Deconstruction };
 
-    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone }
+    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone, Placement, Rotation }
 
     public LayerMask defaultMask => _defaultMask;
 

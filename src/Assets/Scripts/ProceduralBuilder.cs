@@ -41,7 +41,7 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     /// <summary>
     /// Update the build preview
     /// </summary>
-    public abstract void OnUpdate();
+    public virtual void OnUpdate() { }
 
     /// <summary>
     /// Clear out any current build operations
@@ -269,4 +269,14 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
         Forward = 3,
         Back = 4
     }
+
+    public HologramPreviewManager hologramManager;
+
+    public virtual ref GridInfo curGridPlacement => ref myNewGridInfo;
+
+    public virtual Vector3Int GetGridCursorDimensions() { return curGridPlacement.size; }
+
+    public virtual BuildMachineAction GenerateNetworkData() { return null; }
+
+    public virtual bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild) { return false; }
 }

@@ -53,6 +53,28 @@ public partial class ConveyorBuilder : ProceduralBuilder
 
   public GridInfo tempGridInfo;
 
+  public const int MetalMask = 1 << 2;
+  public const int WoodMask = 1 << 3;
+
+  public GridManager gm;
+  public Transform gridBox;
+  public Transform gridOffset;
+  public int curYawRotation;
+  public BuildingState myState = new BuildingState();
+  public Material previewLine;
+  public Material canBuildLine;
+  public float placementHeight;
+  public float basePlacementHeight;
+  public Vector3 placementOffsetScale = Vector3.one;
+  public Vector3 gridBoxVector = Vector3.one;
+  public Vector3 intentOffsetFromHit;
+  public Vector3 rotationIndependentOffset;
+  public Vector3 refPoint;
+  public Vector3 realPosition;
+  public Vector3 finalPosition;
+  public Vector3 v3;
+  public Vector3 v3b;
+
   public override int currentNumUnits
   {
     get { return beltBuildInfo.curCount + curBeltCount; }
@@ -399,7 +421,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
       // our dimensions are different - the box for the belt shrinks!
       // this is because "onreset" does "snap to grid visual" and checks if our current position is
       // different from our actual position... HACK!
-      CleanupInstance(ref hologramInst);
+      CleanupInstance(ref myHolo);
       UpdateChainData();
 
       var last = beltBuildInfo.chainData.Last();

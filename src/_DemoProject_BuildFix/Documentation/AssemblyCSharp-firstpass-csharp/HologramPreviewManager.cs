@@ -3,4 +3,9 @@ using UnityEngine;
 
 public class HologramPreviewManager : MonoBehaviour
 {
+    public Transform currentTransform;
+    public Vector3Int currentDimensions;
+    public bool isInside;
+    public bool lastHitTransformIsInValidState;
+    public ExplosiveInstance currentExInst;
 }

@@ -24,9 +24,9 @@ public class ExplosiveBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool OnBuildPress()
 	{
-        GridManager gridMan = MachineManager.machineManager.gridManager;
+        GridManager gridMan = MachineManager.instance.gridManager;
 
-        if (currentHologram == null || !gridMan.CheckCanBuild(hologramManager.currentTransform.position, hologramManager.currentDimensions, hologramManager.currentTransform.rotation, hologramManager.isInside))
+        if (myHolo == null || !gridMan.CheckCanBuild(hologramManager.currentTransform.position, hologramManager.currentDimensions, hologramManager.currentTransform.rotation, hologramManager.isInside))
             return false;
 
         PreBuild();
@@ -41,7 +41,7 @@ public class ExplosiveBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override BuildMachineAction GenerateNetworkData()
 	{
-		return new BuildMachineAction(newBuildInfo);
+		return new ExplosiveBuildAction { info = newBuildInfo };
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,10 +53,10 @@ public class ExplosiveBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool Build(ExplosiveBuildInfo buildInfo, bool removeResources, bool forceBuild, ExplosiveVisuals logObj = null)
 	{
-		HologramPreview currentHologram = MachineManager.machineManager.buildingHologram;
+		HologramPreview currentHologram = MachineManager.instance.buildingHologram;
 
 		//Instantiate a new machine of the correct type and initialize it with build info information
-		var generatedInstance = MachineManager.machineManager.GenerateInstance(buildInfo.GetCopyAs<SimpleBuildInfo>());
+		var generatedInstance = MachineManager.instance.GenerateInstance(buildInfo.GetCopyAs<SimpleBuildInfo>());
 
 		return Build(removeResources, forceBuild, buildInfo, currentHologram, generatedInstance, logObj);
     }
@@ -81,21 +81,21 @@ public class ExplosiveBuilder : ProceduralBuilder
 	public override void SetGridDimensions(Transform dimensionsBox)
 	{
 		//Setting the size of the cube/grid to the size of the loaded prefab dimensions (Cube is assumed center oriented)
-		dimensionsBox.localScale = new Vector3(curRelDims.x, curRelDims.y, curRelDims.z);
-		dimensionsBox.localPosition = GridManager.FloatToGrid(new Vector3(curRelDims.x * 0.5f, -curRelDims.y * 0.5f, -curRelDims.z * 0.5f));
+		dimensionsBox.localScale = new Vector3(curGridPlacement.size.x, curGridPlacement.size.y, curGridPlacement.size.z);
+		dimensionsBox.localPosition = GridManager.FloatToGrid(new Vector3(curGridPlacement.size.x * 0.5f, -curGridPlacement.size.y * 0.5f, -curGridPlacement.size.z * 0.5f));
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnUpdate()
 	{
 		//Switch from placement and rotating build
-		bool snapPerspective = InputManager.gameInput.GetButtonDown(MachineManager.machineManager.setRotationPerspectiveButtonName);
+		bool snapPerspective = InputManager.gameInput.GetButtonDown(MachineManager.instance.setRotationPerspectiveButtonName);
 		if (snapPerspective)
 		{
-			if (currentPerspective == Perspective.Placement)
-				currentPerspective = Perspective.Rotation;
+			if (currentPerspective == PlayerBuilder.Perspective.Placement)
+				currentPerspective = PlayerBuilder.Perspective.Rotation;
 			else
-				currentPerspective = Perspective.Placement;
+				currentPerspective = PlayerBuilder.Perspective.Placement;
 		} 
 	}
 

@@ -32,7 +32,7 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImplAttribute(MethodImplOptions.NoInlining)]
 	public override Vector3Int GetGridCursorDimensions()
 	{
-		return (curRelDims * floorHolograms.Count) + new Vector3Int(0, 0, 1 * floorHolograms.Count);
+		return (curGridPlacement.size * floorHolograms.Count) + new Vector3Int(0, 0, 1 * floorHolograms.Count);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,7 +53,7 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnUpdate()
 	{
-		if (InputManager.gameInput.GetButtonDown(MachineManager.machineManager.setRotationPerspectiveButtonName))
+		if (InputManager.gameInput.GetButtonDown(MachineManager.instance.setRotationPerspectiveButtonName))
 		{
 			myCurrentPerspective++;
 			if ((int) myCurrentPerspective == 2)
@@ -61,18 +61,18 @@ public class FloorBuilder : ProceduralBuilder
 
 			UpdateStartPoint(startPoint);
 		}
-		if (InputManager.gameInput.GetButtonDown(MachineManager.machineManager.hologramModeRotateLeft) || InputManager.gameInput.GetButtonDown(MachineManager.machineManager.hologramModeRotateRight))
+		if (InputManager.gameInput.GetButtonDown(MachineManager.instance.hologramModeRotateLeft) || InputManager.gameInput.GetButtonDown(MachineManager.instance.hologramModeRotateRight))
 		{
 			if (myCurrentPerspective == PlayerBuilder.Perspective.Placement)
 			{
-				bool rotateRight = InputManager.gameInput.GetButtonDown(MachineManager.machineManager.hologramModeRotateRight);
+				bool rotateRight = InputManager.gameInput.GetButtonDown(MachineManager.instance.hologramModeRotateRight);
 				floorBuildInfo.rotation += rotateRight ? 90 : -90;
 				UpdateEndPoint(endPoint);
 			}
 			else
 			{
 				float dir = Vector3.Angle(floorBuildInfo.startCorner, endPoint) > 0 ? 1 : -1;
-				float rotateRight = InputManager.gameInput.GetButtonDown(MachineManager.machineManager.setRotationPerspectiveButtonName) ? 45 : 90;
+				float rotateRight = InputManager.gameInput.GetButtonDown(MachineManager.instance.setRotationPerspectiveButtonName) ? 45 : 90;
 				myCurrentYawRotation += rotateRight * dir;
 				myCurrentYawRotation %= 360.0f;
 				UpdateEndPoint(endPoint);
@@ -83,7 +83,7 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool OnBuildPress()
 	{
-		if (lastHitTransformIsInValidState)
+		if (hologramManager.lastHitTransformIsInValidState)
 		{
 			PreBuild();
 
@@ -149,9 +149,9 @@ public class FloorBuilder : ProceduralBuilder
 	public override BuildMachineAction GenerateNetworkData()
 	{
 		if (hologramManager.lastHitTransformIsInValidState)
-			return new BuildMachineAction(floorBuildInfo, true);
+			return new FloorBuildAction { info = floorBuildInfo };
 		else
-			return new BuildMachineAction();
+			return new FloorBuildAction();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -183,8 +183,8 @@ public class FloorBuilder : ProceduralBuilder
 		CreateFloorTilemapData(ref vm.floorMap, buildInfo.GetAxisBoundsPoints(0), buildInfo.GetAxisBoundsPoints(1), buildInfo.GetAxisBoundsPoints(2));
 
 		// We should always alert the player their connectivity is down when they place down floors, or build walls/wall pillars, basically anything that creates a face and not "empty space".
-		if (MachineManager.machineManager.deconstructorSim != null)
-			MachineManager.machineManager.deconstructorSim.RecalculateIndicatorFlags();
+		if (MachineManager.instance.deconstructorSim != null)
+			MachineManager.instance.deconstructorSim.RecalculateIndicatorFlags();
 
 		return true;
 	}
@@ -220,12 +220,12 @@ public class FloorBuilder : ProceduralBuilder
 				break;
 		}
 
-		int numX = Mathf.CeilToInt(((float) (Mathf.Abs(defDims[0]) + 1)) / myCurDims.x);
+		int numX = Mathf.CeilToInt(((float) (Mathf.Abs(defDims[0]) + 1)) / curGridPlacement.size.x);
 
 		if (numX < 0)
 			numX *= -1;
 
-		int numZ = Mathf.CeilToInt(((float) (Mathf.Abs(defDims[1]) + 1)) / myCurDims.z);
+		int numZ = Mathf.CeilToInt(((float) (Mathf.Abs(defDims[1]) + 1)) / curGridPlacement.size.z);
 
 		if (numZ < 0) //arithmetic negatives suck but this makes amount correct
 			numZ *= -1;

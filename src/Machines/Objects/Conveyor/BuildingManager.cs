@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class BuildingManager : MonoBehaviour
+{
+  public static BuildingManager _instance;
+
+  public static BuildingManager instance
+  {
+    get
+    {
+      if (_instance == null)
+      {
+        _instance = new GameObject("BuildingManager").AddComponent<BuildingManager>();
+      }
+      return _instance;
+    }
+  }
+
+  public static bool populateFixQueued;
+
+  public GridManager gm;
+}
