@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Mirror;
-using Pumpkin.Extensions;
 using MessagePack;
 
 [System.Serializable]
@@ -11,6 +10,11 @@ public class ConveyorBuildInfo : MultiBuildInfo
   public bool isReversed;
   public List<ChainData> chainData;
   public string ownerID;
+  public bool isBuilding;
+  public bool snapToGridVisual;
+  public bool fromBackwards;
+  public int cutoffResultingFromLastRes;
+  public int orphans;
   public override BuilderInfo.BuilderType builderType => BuilderInfo.BuilderType.ConveyorBuilder;
 
   [Serializable]
@@ -20,6 +24,18 @@ public class ConveyorBuildInfo : MultiBuildInfo
     public ConveyorInstance.BeltShape shape;
     public Vector3Int start;
     public int count;
+    public int rotationBefore;
+
+    public void ApplyRotationBefore(int rotation)
+    {
+      rotationBefore = rotation;
+    }
+
+    public bool RotIsX()
+    {
+      return Mathf.RoundToInt(rotation / 90f) % 2 != 0;
+    }
+
     public override string ToString()
     {
       return $"{{rotation: {rotation}, shape: {shape}, start: {start}, count: {count}}}";
@@ -34,6 +50,28 @@ public class ConveyorBuildInfo : MultiBuildInfo
     return toRet;
   }
 
+
+  public void CopyInto(ConveyorBuildInfo result)
+  {
+    DataClone(result);
+    result.quantity = quantity;
+    result.direction = direction;
+    result.directionFromNorth = directionFromNorth;
+    result.curCount = curCount;
+    result.isReversed = isReversed;
+    result.chainData = new List<ChainData>(chainData);
+    result.ownerID = ownerID;
+    result.isBuilding = isBuilding;
+    result.snapToGridVisual = snapToGridVisual;
+    result.fromBackwards = fromBackwards;
+    result.cutoffResultingFromLastRes = cutoffResultingFromLastRes;
+    result.orphans = orphans;
+  }
+
+  public string GetSerializationJSON()
+  {
+    return Newtonsoft.Json.JsonConvert.SerializeObject(chainData);
+  }
 
   public override int GetQuantityToBuild()
   {

@@ -300,4 +300,6 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 		base.SetGridDimensions(dimensionsBox);
 		curGridPlacement.InitGridInfoWithCoords(initMatrices: true, ignoreVoxels: false);
 	}
+
+	public const int BUILD_NUM_AT_ONCE = 1;
 }
