@@ -21,6 +21,8 @@ using UnityEngine;
     public int variationIndex;
     public Vector3 bottomCenter;
     public byte yawValue;
+    public int containingNetworkRef;
+    public int stableVectorIndex;
 
     public Transform transform {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -411,4 +411,14 @@ public class ResourceInfo : UniqueIdScriptableObject
 		}
 		return _empty;
 	}
+
+	public bool IsPlant()
+	{
+		return this is PlantInfo;
+	}
+
+	public bool IsSeed()
+	{
+		return this is SeedInfo;
+	}
 }

@@ -123,4 +123,6 @@ public abstract class EquippableResourceInfo : ResourceInfo
     public abstract void OnEquip();
     public abstract void OnUnequip();
     public abstract void OnUpdate(bool isSelected);
+
+    public Player owner;
 }

@@ -196,4 +196,10 @@ public class QuestData : UniqueIdScriptableObject
     {
         return displayText;
     }
+
+    public Action onStart;
+    public Action onReset;
+    public Action onComplete;
+
+    public static Dictionary<string, QuestState> QuestStateDictionary = new Dictionary<string, QuestState>();
 }
