@@ -178,13 +178,13 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
 
         if (!currentAutoOrientationCoords.ContainsKey(leftCoord) && !currentAutoOrientationCoords.ContainsKey(rightCoord))
         {
-            if (VoxelManager.inst.HasAnyVoxelNominal(rightCoord)) return AutoOrientationDirection.Right; //Left is clear, prefer it.
-            else if (VoxelManager.inst.HasAnyVoxelNominal(leftCoord)) return AutoOrientationDirection.Left; //Right is clear, prefer it.
+            if (VoxelManager.instance.HasAnyVoxelNominal(rightCoord)) return AutoOrientationDirection.Right; //Left is clear, prefer it.
+            else if (VoxelManager.instance.HasAnyVoxelNominal(leftCoord)) return AutoOrientationDirection.Left; //Right is clear, prefer it.
         }
         if (!currentAutoOrientationCoords.ContainsKey(forwardCoord) && !currentAutoOrientationCoords.ContainsKey(backCoord))
         {
-            if (VoxelManager.inst.HasAnyVoxelNominal(backCoord)) return AutoOrientationDirection.Back; //Forward clear, prefer it.
-            else if (VoxelManager.inst.HasAnyVoxelNominal(forwardCoord)) return AutoOrientationDirection.Forward; //Backward cleark prefer it.
+            if (VoxelManager.instance.HasAnyVoxelNominal(backCoord)) return AutoOrientationDirection.Back; //Forward clear, prefer it.
+            else if (VoxelManager.instance.HasAnyVoxelNominal(forwardCoord)) return AutoOrientationDirection.Forward; //Backward cleark prefer it.
         }
 
         return AutoOrientationDirection.None;

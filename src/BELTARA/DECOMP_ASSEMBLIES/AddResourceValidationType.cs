@@ -8,5 +8,6 @@ public enum AddResourceValidationType
 	// Token: 0x04000021 RID: 33
 	InserterReady,
 	// Token: 0x04000022 RID: 34
-	InventoryTransfer
+	InventoryTransfer,
+	None
 }

@@ -155,13 +155,13 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref Inventory GetOutputInventory()
 	{
-		return ref commonInfo.inventory[outputInventorySlot];
+		return ref commonInfo.inventories[outputInventorySlot];
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref Inventory GetFuelInventory()
 	{
-		return ref commonInfo.inventory[fuelInventorySlot];
+		return ref commonInfo.inventories[fuelInventorySlot];
 	}
 
 	public bool hasResourcesToDrill
@@ -188,7 +188,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	{
         if (powerInfo.curPowerStatus != MachinePowerState.Powered)
         {
-            commonInfo.status = MachineStatus.NoPower;
+            commonInfo.status = MachineStatus.OutOfPower;
             return;
         }
         if (queuedBlast)
@@ -220,7 +220,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
         if (!hasFuel)
         {
-            commonInfo.status = MachineStatus.NeedsFuel;
+            commonInfo.status = MachineStatus.OutOfFuel;
             return;
         }
 
@@ -259,13 +259,13 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool AddResources(ref DrillInstance me, int resId, out int remainder, int count = 1)
 	{
-		return ResourceContainer.AddResourcesToInventory(ref me.commonInfo.inventory[outputInventorySlot], resId, out remainder, count);
+		return ResourceContainer.AddResourcesToInventory(ref me.commonInfo.inventories[outputInventorySlot], resId, out remainder, count);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool ValidateAddResources(ref DrillInstance me, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType)
 	{
-		return ResourceContainer.ValidateAddResources(ref me.commonInfo.inventory[outputInventorySlot], resId, out slotNum, AddResourceValidationType.None);
+		return ResourceContainer.ValidateAddResources(ref me.commonInfo.inventories[outputInventorySlot], resId, out slotNum, AddResourceValidationType.None);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -308,7 +308,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ResourceInfo TargetOre()
 	{
-		ResourceInfo targetOre = MachineManager.voxelManager.QueryOre(currentCoordinate);
+		ResourceInfo targetOre = VoxelManager.instance.QueryOre(currentCoordinate);
 		return targetOre;
 	}
 
@@ -316,7 +316,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	public void Dig(int numberOfChunksOverride = 0)
 	{
 		//Try to snag a chunk from the Ore Map
-		var voxelMan = MachineManager.voxelManager;
+		var voxelMan = VoxelManager.instance;
 
 		if (numberOfChunksOverride > 0)
 		{
@@ -325,7 +325,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				if (GetOutputInventory().IsFull())
 					break;
 
-				voxelMan.Dig(currentCoordinate, commonInfo.inventory[outputInventorySlot], myDef, voxTypeDiggingNow);
+				voxelMan.Dig(currentCoordinate, commonInfo.inventories[outputInventorySlot], myDef, voxTypeDiggingNow);
 				ResetDigProgress();
 				GetNextCoord();
 			}
@@ -334,7 +334,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
 		while (progress >= myDef.digPower && !GetOutputInventory().IsFull())
 		{
-			var isOreDepleted = voxelMan.Dig(currentCoordinate, commonInfo.inventory[outputInventorySlot], myDef, voxTypeDiggingNow);
+			var isOreDepleted = voxelMan.Dig(currentCoordinate, commonInfo.inventories[outputInventorySlot], myDef, voxTypeDiggingNow);
 
 			progress -= myDef.digPower;
             if (isOreDepleted)
@@ -359,7 +359,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 			//Make sure there's no overflow. Leftover cooldown goes into the cooldown for the next ore chunk
 			explosivesConsumed = (int)explosiveCooldown / myDef.digPower;
 			float leftOverCooldown = explosiveCooldown - explosivesConsumed * myDef.digPower;
-			ResourceContainer.AddResourcesToInventory(ref output, TargetOre().resourceId, out int remainder, explosivesConsumed);
+			ResourceContainer.AddResourcesToInventory(ref output, TargetOre().uniqueId, out int remainder, explosivesConsumed);
 			int consumedAmountOfOre = explosivesConsumed - remainder;
 			if (remainder > 0)
 				leftOverCooldown = myDef.digPower;
@@ -370,11 +370,11 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				for (int i = 0; i < remainder; i++)
 				{
 					ResourceInfo targetOre = TargetOre();
-					if (targetOre.resourceId == 0)
+					if (targetOre.uniqueId == 0)
 						break;
 
-					VoxelMaterial voxelType = MachineManager.voxelManager.GetVoxelType(TargetOre(), currentCoordinate, false);
-					MachineManager.voxelManager.Dig(currentCoordinate, null, myDef, voxelType);
+					VoxelMaterial voxelType = VoxelManager.instance.GetVoxelType(TargetOre(), currentCoordinate, false);
+					VoxelManager.instance.Dig(currentCoordinate, null, myDef, voxelType);
 				}
 			}
 
@@ -393,7 +393,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
 		lastFuel = fuelInv.slots.Count;
 
-		int neededFuel = Mathf.CeilToInt((myDef.fuelConsumptionRate - fuelLeft) / currentFuelInfo.calorficValue); //From first principles... We need to add at-least the difference.
+		int neededFuel = Mathf.CeilToInt((myDef.fuelConsumptionRate - fuelLeft) / currentFuelInfo.fuelAmount); //From first principles... We need to add at-least the difference.
 
         if (fuelInv.IsEmpty())
         {
@@ -411,9 +411,9 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 			for (int slotNum = 0; slotNum < fuelInv.slots.Count; slotNum++)
             {
 				ResourceInfo curInvInfo = fuelInv.GetResourceInfoAt(slotNum);
-                if (possibleFuel.IsNone() || (curInvInfo.resourceId == possibleFuel.resourceId && fuelInv.slots[slotNum].countInSlot == 0))
+                if (possibleFuel.IsNone() || (curInvInfo.uniqueId == possibleFuel.uniqueId && fuelInv.slots[slotNum].countInSlot == 0))
                     possibleFuel = curInvInfo;
-                else if (curInvInfo.resourceId != possibleFuel.resourceId) //Fuel has been exhausted we need to find more
+                else if (curInvInfo.uniqueId != possibleFuel.uniqueId) //Fuel has been exhausted we need to find more
                 {
 					Debug.LogError($"Shouldn't get here?");
                     moreFuelNeeded = true;
@@ -439,8 +439,8 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
 			if (moreFuelNeeded)
 			{
-				ResourceInfo bestItem = MachineManager.machineManager.FindBestFuelSource(commonInfo, typeof(DrillDefinition).Name);
-				if (bestItem.IsNone() || !(bestItem.calorficValue > 0))
+				ResourceInfo bestItem = MachineManager.instance.FindBestFuelSource(commonInfo, typeof(DrillDefinition).Name);
+				if (bestItem.IsNone() || !(bestItem.fuelAmount > 0))
 				{
 					RefreshHasFuel();
                     return 0.0f;
@@ -457,7 +457,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 						needed = 50;
 					}
 
-					((DrillDefinition.FuelContainer)funcStruct.resourceContainerFuncs).RequestResource(_myDef, ref inv, bestItem.resourceId, needed);
+					((DrillDefinition.FuelContainer)funcStruct.resourceContainerFuncs).RequestResource(_myDef, ref inv, bestItem.uniqueId, needed);
 
 					if (needed > 0)
 					{
@@ -470,37 +470,37 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				possibleFuel = bestItem;
 
 
-				int neededResourcesFromPlayerInventory = (int) ((myDef.fuelConsumptionRate) / possibleFuel.calorficValue);
-				if (neededResourcesFromPlayerInventory > possibleFuel.maxAmountPerStack)
+				int neededResourcesFromPlayerInventory = (int) ((myDef.fuelConsumptionRate) / possibleFuel.fuelAmount);
+				if (neededResourcesFromPlayerInventory > possibleFuel.maxStackCount)
 				{
-					int remainder = neededResourcesFromPlayerInventory % possibleFuel.maxAmountPerStack;
+					int remainder = neededResourcesFromPlayerInventory % possibleFuel.maxStackCount;
 					PlayerInventory inv = commonInfo.localPlayerInventoryRef.Value.value;
-					bool addItemsToInventory = inv.RemoveResource(possibleFuel.resourceId, neededResourcesFromPlayerInventory - remainder);
+					bool addItemsToInventory = inv.RemoveResource(possibleFuel.uniqueId, neededResourcesFromPlayerInventory - remainder);
 
 					if (addItemsToInventory)
 					{
-						ResourceContainer.AddResourcesToInventory(ref fuelInv, possibleFuel.resourceId, out int newRemainder,(int) (neededResourcesFromPlayerInventory - remainder));
+						ResourceContainer.AddResourcesToInventory(ref fuelInv, possibleFuel.uniqueId, out int newRemainder,(int) (neededResourcesFromPlayerInventory - remainder));
 
 						if (addItemsToInventory)
 						{
-							float drilledFuelLeft = ((neededResourcesFromPlayerInventory - remainder) * possibleFuel.calorficValue) + remainder;
+							float drilledFuelLeft = ((neededResourcesFromPlayerInventory - remainder) * possibleFuel.fuelAmount) + remainder;
 							fuelLeft = drilledFuelLeft;
 							lastFuel = fuelInv.slots.Count;
 							RefreshHasFuel();
                             fuelLeft = Mathf.Min(fuelLeft, myDef.fuelConsumptionRate);
-                            neededFuel = (int) ((myDef.fuelConsumptionRate - fuelLeft) / possibleFuel.calorficValue); //Extra amount allotted for going down a level, in fuel cal amount
+                            neededFuel = (int) ((myDef.fuelConsumptionRate - fuelLeft) / possibleFuel.fuelAmount); //Extra amount allotted for going down a level, in fuel cal amount
 
                         }
 						else
 						{
-							ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.resourceId, out _, neededResourcesFromPlayerInventory);
+							ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out _, neededResourcesFromPlayerInventory);
 							RefreshHasFuel();
 							return 0.0f;
                         }
 					}
 					else
 					{
-						ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.resourceId, out int newRemainder, neededResourcesFromPlayerInventory);
+						ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out int newRemainder, neededResourcesFromPlayerInventory);
 						RefreshHasFuel();
 						return 0.0f;
 					}
@@ -509,31 +509,31 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				else
 				{
 					PlayerInventory inv = commonInfo.localPlayerInventoryRef.Value.value;
-					bool addItemsToInventory = inv.RemoveResource(possibleFuel.resourceId, neededResourcesFromPlayerInventory);
+					bool addItemsToInventory = inv.RemoveResource(possibleFuel.uniqueId, neededResourcesFromPlayerInventory);
 
 					if (addItemsToInventory)
 					{
-						ResourceContainer.AddResourcesToInventory(ref fuelInv, possibleFuel.resourceId, out int newRemainder, neededResourcesFromPlayerInventory);
+						ResourceContainer.AddResourcesToInventory(ref fuelInv, possibleFuel.uniqueId, out int newRemainder, neededResourcesFromPlayerInventory);
 
 						if (addItemsToInventory)
 						{
-							fuelLeft = neededResourcesFromPlayerInventory * possibleFuel.calorficValue; ;
+							fuelLeft = neededResourcesFromPlayerInventory * possibleFuel.fuelAmount; ;
 							lastFuel = fuelInv.slots.Count;
 							RefreshHasFuel();
                             fuelLeft = Mathf.Min(fuelLeft, myDef.fuelConsumptionRate);
-                            neededFuel = (int)((myDef.fuelConsumptionRate - fuelLeft) / possibleFuel.calorficValue); //Extra amount allotted for going down a level, in fuel cal amount
+                            neededFuel = (int)((myDef.fuelConsumptionRate - fuelLeft) / possibleFuel.fuelAmount); //Extra amount allotted for going down a level, in fuel cal amount
 
                         }
 						else
 						{
-							ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.resourceId, out _, neededResourcesFromPlayerInventory);
+							ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out _, neededResourcesFromPlayerInventory);
 							RefreshHasFuel();
 							return 0.0f;
                         }
 					}
 					else
 					{
-						ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.resourceId, out _, neededResourcesFromPlayerInventory);
+						ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out _, neededResourcesFromPlayerInventory);
 						RefreshHasFuel();
 						return 0.0f;
 					}
@@ -550,10 +550,10 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 		{
 			//Get the leftover fuel and subtract it from this tick's rate
 			float burnedDelta = fuelLeft * -1;
-			fuelLeft = Mathf.Max(1, possibleFuel.calorficValue) - burnedDelta;
-			ret = possibleFuel.calorficValue;
+			fuelLeft = Mathf.Max(1, possibleFuel.fuelAmount) - burnedDelta;
+			ret = possibleFuel.fuelAmount;
 
-			return ret * ((myDef.fuelConsumptionRate / possibleFuel.calorficValue)); ;
+			return ret * ((myDef.fuelConsumptionRate / possibleFuel.fuelAmount)); ;
 		}
 
 		RefreshHasFuel();
@@ -633,7 +633,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
         if (hasResourcesToDrill)
         {
-            var voxelManager = MachineManager.voxelManager;
+            var voxelManager = VoxelManager.instance;
 
             ref ResourceInfo curInfo = ref commonInfo.groundOre;
 
@@ -653,7 +653,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
                     triedCoordinates.Add(coord);
                     triedVoxels.Add(voxType);
                     invalidVoxelType = commonInfo.GetDrillStatus(voxType);
-                    if (!triedCoordinates.Contains(currentCoordinate) && curInfo.resourceId == TargetOre().resourceId)
+                    if (!triedCoordinates.Contains(currentCoordinate) && curInfo.uniqueId == TargetOre().uniqueId)
                          return true;
                     GetNextCoord();
                     funcStruct.resourceContainerFuncs.RefreshStatus(ref commonInfo);
@@ -671,6 +671,6 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void RefreshHasFuel()
     {
-        hasFuel = commonInfo.status != MachineStatus.NeedsFuel;
+        hasFuel = commonInfo.status != MachineStatus.OutOfFuel;
     }
 }

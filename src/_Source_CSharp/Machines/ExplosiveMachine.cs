@@ -79,7 +79,7 @@ public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveD
 	{
 		if (detonated)
 		{
-			MachineManager.machineManager.RemoveDeconMachine(gridInfo.uniId);
+			MachineManager.instance.RemoveDeconMachine(gridInfo.uniId);
 			return;
 		}
 
@@ -87,7 +87,7 @@ public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveD
 
 		if (powerInfo.curPowerStatus != MachinePowerState.Powered)
 		{
-			commonInfo.status = MachineStatus.NoPower;
+			commonInfo.status = MachineStatus.OutOfPower;
 			return;
 		}
 
@@ -179,7 +179,7 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void TriggerDetonationFx(ref ExplosiveInstance inst)
 	{
-		var visualInst = MachineManager.machineManager.GetVisualsInstanceAs<ExplosiveVisuals>(inst.gridInfo.uniId);
+		var visualInst = MachineManager.instance.GetVisualsInstanceAs<ExplosiveVisuals>(inst.gridInfo.uniId);
 
 		var rockBurstAudioRef = visualInst.rockBurst.audioEvent;
 		if (rockBurstAudioRef != null)

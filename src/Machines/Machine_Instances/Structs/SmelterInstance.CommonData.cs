@@ -64,4 +64,8 @@ using UnityEngine;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CopyFrom(in CommonMachineInfo info) => false;
+
+    public MachineStatus status;
+    public ResourceInfo groundOre;
+    public PowerNetwork containingNetwork;
 }

@@ -411,4 +411,10 @@ public class ResourceInfo : UniqueIdScriptableObject
 		}
 		return _empty;
 	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public bool IsNone()
+	{
+		return uniqueId == 0;
+	}
 }

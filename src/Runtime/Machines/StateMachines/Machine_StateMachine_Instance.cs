@@ -25,5 +25,14 @@ public enum MachineStatus
     Paused,
     GenericError,
     NeedAccumEnergy,
-    NeedCranking
+    NeedCranking,
+    BlastedExplosive,
+    BlastedOre,
+    Extending,
+    Mining,
+    DepletedOfOre,
+    OutputFull,
+    Automated,
+    Blasted,
+    Placed
 }

@@ -7,4 +7,9 @@ public class PowerNetwork {
 
 	public int id;
 	public HashSet<GenericMachineInstanceRef> machines = new HashSet<GenericMachineInstanceRef>();
+	public float maxSplitterScale;
+	public int queryArea;
+	public float splitterMovePct;
+	public float splitterScalePct;
+	public float splitterRingRot;
 }

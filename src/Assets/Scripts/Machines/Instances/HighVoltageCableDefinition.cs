@@ -38,7 +38,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override StreamedHologramData GenerateUnbuiltHologramData()
     {
-        var holographicVersion = Instantiate(hologramPrefab, WorldManager.worldManagerGameObject.transform, false);
+        var holographicVersion = Instantiate(visualInfo.hologramPrefab, WorldManager.worldManagerGameObject.transform, false);
         HighVoltageCableHologramData data = holographicVersion.gameObject.AddComponent<HighVoltageCableHologramData>();
         data.enabled = false;
         
@@ -115,9 +115,9 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         ExtraHVCSaveData extraData = (ExtraHVCSaveData) saveData.extraData;
         
         if(extraData.startConn.originSet)
-            instRef.instData.startConnection                = extraData.startConn.AsHvcPortConnection();
+            instRef.instData.startConn                = extraData.startConn.AsHvcPortConnection();
         if(extraData.endConn  .originSet)
-            instRef.instData.endConnection                  = extraData.endConn  .AsHvcPortConnection();
+            instRef.instData.endConn                  = extraData.endConn  .AsHvcPortConnection();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -190,7 +190,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         
         streamedData.visData.Value = new HvcVisStateData()
         {
-            endPtPos = inst.commonInfo.coreOrTopLeft + inst.endConnection.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConnection.portDirSubPosInInt * 0.5f,
+            endPtPos = inst.commonInfo.bottomCenter + inst.endConn.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConn.portDirSubPosInInt * 0.5f,
         };
     }
 
@@ -215,10 +215,10 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     {
         var cableHologram = (HighVoltageCableHologramData)holo;
 
-        cableHologram.spf_localStartPtPos = inst.startConnection.GetLocalPos();
-        cableHologram.spf_localEndPtPos   = inst.endConnection.  GetLocalPos();
-        cableHologram.spf_toPos           = inst.endConnection.  GetWorldPos();
-        cableHologram.ind_fromPos         = inst.startConnection.GetWorldPos();
+        cableHologram.spf_localStartPtPos = inst.startConn.GetLocalPos();
+        cableHologram.spf_localEndPtPos   = inst.endConn.  GetLocalPos();
+        cableHologram.spf_toPos           = inst.endConn.  GetWorldPos();
+        cableHologram.ind_fromPos         = inst.startConn.GetWorldPos();
 
         cableHologram.RefreshWires
         (
@@ -273,7 +273,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         ref var renderPtr = ref streamedData.renderer;
         
         dataPtr.visState.AndFlag      ((byte)~VisibilityState.AllEventMask);
-        dataPtr.localPosEndPt         =  inst.commonInfo.coreOrTopLeft + inst.endConnection.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConnection.portDirSubPosInInt * 0.5f;
+        dataPtr.localPosEndPt         =  inst.commonInfo.bottomCenter + inst.endConn.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConn.portDirSubPosInInt * 0.5f;
         
         if (renderPtr != null)
         renderPtr.cableStartRenderPortConnection = dataPtr.startRenderPortConnection;
@@ -305,8 +305,8 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         base.SaveStateData(ref inst, ref saveData);
         saveData.extraData = new ExtraHVCSaveData
         {
-            startConn = new MessagableHVCPortConnection(inst.startConnection),
-            endConn   = new MessagableHVCPortConnection(inst.endConnection  )
+            startConn = new MessagableHVCPortConnection(inst.startConn),
+            endConn   = new MessagableHVCPortConnection(inst.endConn  )
         };
     }
 

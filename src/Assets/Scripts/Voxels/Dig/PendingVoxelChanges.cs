@@ -318,6 +318,7 @@ public struct ModifiedCoordData
 {
     public int integrity;
     public int curVoxType;
+    public byte age;
 }
 
 [Serializable]

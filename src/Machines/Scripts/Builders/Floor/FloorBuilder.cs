@@ -128,7 +128,7 @@ public class FloorBuilder : ProceduralBuilder
 
 		if (shouldShow)
 		{
-			status = info.CheckForPlacementIssues(curHolo.transform.localPosition, curHolo.dimensions, curHolo.transform.localRotation, gm, MachineManager.voxelManager);
+			status = info.CheckForPlacementIssues(curHolo.transform.localPosition, curHolo.dimensions, curHolo.transform.localRotation, gm, VoxelManager.instance);
 			shouldShow &= status.IsValid();
 		}
 		else
@@ -178,7 +178,7 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImplAttribute(MethodImplOptions.NoInlining)]
 	public static bool Build(FloorBuildInfo buildInfo, bool removeResources, bool forceBuild)
 	{
-		var vm = MachineManager.voxelManager;
+		var vm = VoxelManager.instance;
 
 		CreateFloorTilemapData(ref vm.floorMap, buildInfo.GetAxisBoundsPoints(0), buildInfo.GetAxisBoundsPoints(1), buildInfo.GetAxisBoundsPoints(2));
 

@@ -256,4 +256,41 @@ public class HighVoltageCableHologramData : StreamedHologramData
         endSplitter.transform.position = outEndPos;
         endSplitter.transform.rotation = Quaternion.LookRotation(outEndDir);
     }
+
+    public GameObject                         rootParent;
+    public Transform                          startSplitter;
+    public Transform                          endSplitter;
+    public Transform                          startSplitterRing;
+    public Transform                          endSplitterRing;
+    public MeshRenderer                       startSplitterMainRenderer;
+    public MeshRenderer                       endSplitterMainRenderer;
+    public MeshRenderer[]                     startSplitterAllRenderers;
+    public MeshRenderer[]                     endSplitterAllRenderers;
+    public RingSegmentMover                   startSplitterRingRef;
+    public RingSegmentMover                   endSplitterRingRef;
+    public InstanceAttribute                  startSplitterCoordAttach1PosAttr;
+    public InstanceAttribute                  startSplitterCoordAttach2PosAttr;
+    public InstanceAttribute                  endSplitterCoordAttach1PosAttr;
+    public InstanceAttribute                  endSplitterCoordAttach2PosAttr;
+    public InstanceAttribute                  startSplitterPosAttr;
+    public InstanceAttribute                  endSplitterPosAttr;
+    public bool                               startSplitterRingAlpha;
+    public bool                               endSplitterRingAlpha;
+    public float                              startSplitterRingAlphaPct;
+    public float                              endSplitterRingAlphaPct;
+    public float                              startSplitterRingEndDeg;
+    public float                              endSplitterRingEndDeg;
+    public float                              startSplitterRingScale;
+    public float                              endSplitterRingScale;
+    public Vector3                            startSplitterPos;
+    public Matrix4x4                          startSplitterTRSMatrix;
+    public Vector3                            spf_localStartPtPos;
+    public Vector3                            spf_localEndPtPos;
+    public Vector3                            spf_toPos;
+    public Vector3                            ind_fromPos;
+    public float                              spf_maxSplitterScale;
+    public int                                spf_queryAreaInt;
+    public float                              spf_movePct;
+    public float                              spf_scalePct;
+    public float                              spf_ringRot;
 }

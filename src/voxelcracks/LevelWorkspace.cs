@@ -1,0 +1,4 @@
+public class LevelWorkspace
+{
+    public VoxelManager voxelManager;
+}

@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class VoxelManager : MonoBehaviour
+{
+    public const int VoxelChunkSize = 32;
+
+    public struct ChunkData
+    {
+        public byte[] voxels;
+    }
+
+    public class ChunkUtility
+    {
+        public VoxelManager manager;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetChunkCoordsFromIndex(int chunkIndex, out int chunkX, out int chunkY, out int chunkZ)
+        {
+            chunkY = chunkIndex / manager.horizontalWorldSizeInChunks;
+            chunkZ = (chunkIndex - chunkY * manager.horizontalWorldSizeInChunks) / manager.worldSizeInChunks.x;
+            chunkX = chunkIndex % manager.worldSizeInChunks.x;
+        }
+    }
+
+    public static VoxelManager _instance;
+
+    public static VoxelManager instance
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("VoxelManager").AddComponent<VoxelManager>();
+            }
+            return _instance;
+        }
+    }
+
+    public Vector3Int worldSizeInChunks = new Vector3Int(8, 4, 8);
+    public List<VoxelMaterial> voxelMaterials = new List<VoxelMaterial>();
+    public ChunkData[] chunkData;
+    public ChunkUtility utility;
+    public Dictionary<int, VoxelModificationCache> coordToCacheInChunk = new Dictionary<int, VoxelModificationCache>();
+    public Stack<VoxelModificationCache> freeModificationCaches = new Stack<VoxelModificationCache>();
+
+    public int horizontalWorldSizeInChunks
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => worldSizeInChunks.x * worldSizeInChunks.z;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+        _instance = this;
+        utility = new ChunkUtility { manager = this };
+        chunkData = new ChunkData[horizontalWorldSizeInChunks * worldSizeInChunks.y];
+        for (int i = 0; i < chunkData.Length; i++)
+        {
+            chunkData[i].voxels = new byte[VoxelChunkSize * VoxelChunkSize * VoxelChunkSize];
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelModificationCache GetFreeModificationCache()
+    {
+        VoxelModificationCache cache = freeModificationCaches.Count > 0 ? freeModificationCaches.Pop() : new VoxelModificationCache { owner = this };
+        cache.numCacheCoords = 0;
+        return cache;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGetChunkAndIndex(Vector3Int coord, out int chunkIndex, out int index)
+    {
+        chunkIndex = -1;
+        index = -1;
+        if (coord.x < 0 || coord.y < 0 || coord.z < 0)
+        {
+            return false;
+        }
+        int chunkX = coord.x / VoxelChunkSize;
+        int chunkY = coord.y / VoxelChunkSize;
+        int chunkZ = coord.z / VoxelChunkSize;
+        if (chunkX >= worldSizeInChunks.x || chunkY >= worldSizeInChunks.y || chunkZ >= worldSizeInChunks.z)
+        {
+            return false;
+        }
+        chunkIndex = chunkX + chunkZ * worldSizeInChunks.x + chunkY * horizontalWorldSizeInChunks;
+        index = coord.x % VoxelChunkSize + (coord.z % VoxelChunkSize) * VoxelChunkSize + (coord.y % VoxelChunkSize) * VoxelChunkSize * VoxelChunkSize;
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public byte GetVoxel(Vector3Int coord)
+    {
+        return TryGetChunkAndIndex(coord, out int chunkIndex, out int index) ? chunkData[chunkIndex].voxels[index] : (byte)0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetVoxelAtIndex(int chunkX, int chunkY, int chunkZ, int index, byte value)
+    {
+        chunkData[chunkX + chunkZ * worldSizeInChunks.x + chunkY * horizontalWorldSizeInChunks].voxels[index] = value;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasAnyVoxelNominal(Vector3Int coord)
+    {
+        return GetVoxel(coord) != 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsAnyCorner_SetTrue(Vector3Int coord, Vector3 objDimensions)
+    {
+        Vector3Int far = coord + new Vector3Int(Mathf.CeilToInt(objDimensions.x), Mathf.CeilToInt(objDimensions.y), Mathf.CeilToInt(objDimensions.z)) - Vector3Int.one;
+        for (int i = 0; i < 8; i++)
+        {
+            Vector3Int corner = new Vector3Int((i & 1) == 0 ? coord.x : far.x, (i & 2) == 0 ? coord.y : far.y, (i & 4) == 0 ? coord.z : far.z);
+            if (HasAnyVoxelNominal(corner))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelMaterial GetMaterialAt(Vector3Int coord)
+    {
+        int value = GetVoxel(coord);
+        return value > 0 && value < voxelMaterials.Count ? voxelMaterials[value] : VoxelMaterial.Air;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceInfo QueryOre(Vector3Int coord)
+    {
+        return GetMaterialAt(coord);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelMaterial GetVoxelType(ResourceInfo ore, Vector3Int coord, bool matchOre = true)
+    {
+        VoxelMaterial material = GetMaterialAt(coord);
+        return !matchOre || material == ore ? material : VoxelMaterial.Air;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Dig(Vector3Int coord, Inventory? output, BuilderInfo digger, VoxelMaterial material)
+    {
+        if (!TryGetChunkAndIndex(coord, out int chunkIndex, out int index) || chunkData[chunkIndex].voxels[index] == 0)
+        {
+            return;
+        }
+        chunkData[chunkIndex].voxels[index] = 0;
+        if (output.HasValue && material != null)
+        {
+            Inventory inv = output.Value;
+            inv.AddResources(material);
+        }
+    }
+}
