@@ -389,4 +389,9 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
     public List<ResourceStack> GetAllResourcesOnDeconstruct() {
         return MachineManager.instance.GetMachineList(_typeIndex).GetAllResourcesOnDeconstruct(_index);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RegisterAudioPoint(AudioPoint point) {
+        MachineManager.instance.curAudioPointTree.Add(point);
+    }
 }

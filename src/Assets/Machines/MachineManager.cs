@@ -779,4 +779,11 @@ public partial class MachineManager
             }
         }
     }
+
+    public List<AudioPoint> curAudioPointTree = new List<AudioPoint>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public AudioPoint VoxelPosToAudioPoint(Vector3Int gridMin, Vector3Int gridMax) {
+        return new AudioPoint { position = ((Vector3)gridMin + (Vector3)gridMax) * 0.5f };
+    }
 }

@@ -69,7 +69,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 			WorldGrid.inst.AddToPendingBlockedMatricesUpdateListWithCustomFunc(instRef, BlockedMatricesUpdateDelegateWithStreamCheck);
 		}
 
-		curMachineManager.RegisterVisuals(streamedData.layers, streamedData.hideLayers);
+		MachineManager.instance.RegisterVisuals(streamedData.layers, streamedData.hideLayers);
 
 		streamedData.UpdateStates();
 	}
@@ -134,7 +134,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 			position = rotQuat * Vector3.Scale(size - new Vector3(xOffset, yOffset, zOffset), spacing) + Vector3.Scale(visualInfo.positionOffset, spacing),
 			rotation = rotQuat,
 			scale = visualInfo.scale,
-			perfHandler = curMachineManager.transform,
+			perfHandler = MachineManager.instance.transform,
 		};
 	}
 
@@ -169,11 +169,11 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void OnBuild(MachineInstanceRef<T> instRef, in SaveState.BuildableSaveData saveData) {
-		ref var inst = ref instRef.GetInstance();
+		ref var inst = ref instRef.Get();
 		var gridInfo = inst.GetGridInfo();
 
 		if (visualInfo.hasAudioEvents) {
-			AudioPoint p = curMachineManager.VoxelPosToAudioPoint(gridInfo.gridMin, gridInfo.gridMax);
+			AudioPoint p = MachineManager.instance.VoxelPosToAudioPoint(gridInfo.gridMin, gridInfo.gridMax);
 			instRef.RegisterAudioPoint(p);
 		}
 
@@ -242,7 +242,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		InitInstance(ref inst);
 		
 		MachineInstanceRef<T> instRef = MachineManager.instance.machineDefinitionRefLookup[this.MACHINE_ID].AddInstance(inst);
-		GenericMachineInstanceRef ret = instRef.AsGenericRef();
+		GenericMachineInstanceRef ret = instRef.AsGeneric();
 		
 		// Update our generic instance to be properly configured
 		ref IUntypedMachineInstance newInstance = ref ret.GetGenericInstance();
@@ -312,7 +312,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		OnBuild(instRef, saveData: null);
 		WorldGrid.inst.SetCollidersInGrid(ref gridInfo, machineId, gridInfo.baseInstanceNum);
 
-		return instRef.AsGenericRef();
+		return instRef.AsGeneric();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

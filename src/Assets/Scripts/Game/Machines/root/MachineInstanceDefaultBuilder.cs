@@ -7,6 +7,8 @@ using UnityEngine;
 
 public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	public bool hasInstance;
+	public bool revalidateConditions;
+	public bool multiplayerClientHasData;
 
 	public SimpleBuildInfo newBuildInfo;
 	public override ref GridInfo curGridPlacement {
@@ -292,12 +294,61 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 		ref var gridInfo = ref buildInfo.gridInfo;
 		var vec3IntMin = new Vector3Int(gridInfo.xMin, gridInfo.yMin, gridInfo.zMin);
 		
-		return buildInfo.machineDef.BuildGenericHelper(gridInfo.rotation, vec3IntMin, buildInfo.machineId);
+		return buildInfo.machineDef.BuildGenericHelper(gridInfo.rotationIndex, vec3IntMin, buildInfo.machineId);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SetGridDimensions(Transform dimensionsBox) {
 		base.SetGridDimensions(dimensionsBox);
 		curGridPlacement.InitGridInfoWithCoords(initMatrices: true, ignoreVoxels: false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int OffsetForRotation(int rotationIndex) {
+		return (rotationIndex % 4 + 4) % 4;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateBasedOnScroll(int rotationSteps) {
+		for (int i = 0; i < rotationSteps; ++i) {
+			curGridPlacement.RotateCoordinatesDiscreteCW();
+		}
+		curGridPlacement.InitMatricesFromCurrentCoords();
+		revalidateConditions = true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void StartHolograms() {
+		if (myHolo != null) {
+			myHolo.gameObject.SetActive(true);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void StopHolograms() {
+		if (myHolo != null) {
+			myHolo.gameObject.SetActive(false);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ResetAfterBuild() {
+		recentlyBuilt = true;
+		OnReset();
+		OnShow();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateSpaceLists() {
+		curGridPlacement.InitGridInfoWithCoords(initMatrices: true, ignoreVoxels: false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateConditions(bool checkCanBuild, float xOffset, float zOffset) {
+		revalidateConditions = false;
+		if (myHolo != null) {
+			myHolo.position = curGridPlacement.worldGridPosition + new Vector3(xOffset, 0f, zOffset);
+			UpdatePlaceableInstanceVisibility(checkCanBuild, curBuilderInfo, ref myHolo);
+		}
 	}
 }

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct AudioPoint
+{
+	public Vector3 position;
+}

@@ -1,0 +1,8 @@
+public static class ConnectionType
+{
+	public enum Enum
+	{
+		Input,
+		Output
+	}
+}
