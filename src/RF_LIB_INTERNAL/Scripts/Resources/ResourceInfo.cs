@@ -421,4 +421,10 @@ public class ResourceInfo : UniqueIdScriptableObject
 	{
 		return this is SeedInfo;
 	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public bool IsNone()
+	{
+		return uniqueId == 0;
+	}
 }
