@@ -73,6 +73,8 @@ public abstract class TerrainManipulatorMode {
 
     public abstract void Refresh(bool isUsing, bool isOn);
 
+    public virtual void Setup() { }
+
     [System.Serializable]
     public class LockPlaneConfiguration {
         public Vector3 normal;

@@ -451,7 +451,7 @@ public class InputHandler : MonoBehaviour
                     result = "";
                     break;
                 }
-            case CarouselMenu.CarouselMenuType.LogMenu:
+            case CarouselMenu.CarouselMenuType.Log:
                 {
                     result = "OpenLogMenu";
                     bool flag7 = !hotbarClosedThisPress;
@@ -462,7 +462,7 @@ public class InputHandler : MonoBehaviour
                     result = "";
                     break;
                 }
-            case CarouselMenu.CarouselMenuType.JPage:
+            case CarouselMenu.CarouselMenuType.Journal:
                 {
                     result = "OpenJournalMenu";
                     bool flag8 = !hotbarClosedThisPress;
@@ -1511,6 +1511,21 @@ public class InputHandler : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetCurrentRuleSet()
+    {
+        ControllerMapEnabler controllerMapEnabler = this.input.controllers.maps.mapEnabler;
+        if (controllerMapEnabler.ruleSets.Exists((ControllerMapEnabler.RuleSet rule) => rule.enabled && rule.tag == "OverheadView"))
+        {
+            return (int)InputHandler.FilterMacro.OverheadView;
+        }
+        if (controllerMapEnabler.ruleSets.Exists((ControllerMapEnabler.RuleSet rule) => rule.enabled && rule.tag == "ControllerEncounter"))
+        {
+            return (int)InputHandler.FilterMacro.Interaction;
+        }
+        return (int)InputHandler.FilterMacro.TerrainManipulator;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetInteractionOverride(string ruleSetTag, int ruleSetID, bool value)
     {
         ControllerMapEnabler.RuleSet ruleSet = this.input.controllers.maps.mapEnabler.ruleSets.Find((ControllerMapEnabler.RuleSet item) => item.tag == ruleSetTag && item.id == ruleSetID);
@@ -1717,6 +1732,8 @@ public class InputHandler : MonoBehaviour
     public HashSet<int> activeInteractionOverrides = new HashSet<int>();
 
     public bool isShaking = false;
+
+    public bool wasMKB;
 
     public enum FilterMacro
     {

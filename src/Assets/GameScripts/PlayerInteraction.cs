@@ -203,8 +203,8 @@ public partial class PlayerInteraction : MonoBehaviour
             string promptText = "";
             foreach(ResourceStack topResource in topResources)
             {
-                promptText += "Take " + topResource.resourceInfo.resName;
-                if (topResource != topResources[topResources.Count-1] || showMoreText)
+                promptText += "Take " + topResource.info.displayName;
+                if (!topResource.Equals(topResources[topResources.Count-1]) || showMoreText)
                     promptText += "\n";
             }
             if (showMoreText)
@@ -374,7 +374,7 @@ public partial class PlayerInteraction : MonoBehaviour
     public List<ResourceStack> GetTopResources(int numTopPlaces, out bool showMoreText)
     {
         List<ResourceStack> holder = GetAllResourcesToTake();
-        holder.Sort((x, y) => y.resourceCount.CompareTo(x.resourceCount));
+        holder.Sort((x, y) => y.count.CompareTo(x.count));
         if (holder.Count > numTopPlaces)
         {
             showMoreText = true;

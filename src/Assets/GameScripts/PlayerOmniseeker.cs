@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 
 using Voxeland5;
@@ -26,6 +27,30 @@ public partial class PlayerOmniseeker : MonoBehaviour
         public List<int> ids;
         public int associatedResId;
         public Sprite sprite;
+
+        public static SeekInfo tempSeekInfo = new SeekInfo(SeekType.Voxels, -1, new List<int>());
+
+        public SeekInfo(SeekType seekType, int associatedResId, List<int> ids)
+        {
+            this.seekType = seekType;
+            this.associatedResId = associatedResId;
+            this.ids = ids;
+        }
+
+        public bool Equals(SeekInfo other)
+        {
+            return other != null && seekType == other.seekType && associatedResId == other.associatedResId && frequency == other.frequency;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SeekInfo);
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(seekType, associatedResId, frequency);
+        }
     }
 
     public partial struct ChunkCacheSeekData
@@ -38,12 +63,55 @@ public partial class PlayerOmniseeker : MonoBehaviour
         public Dictionary<int, HashSet<Vector3>> resourceDiscoverableCoords;
         public Dictionary<int, HashSet<Vector3>> propDiscoverableCoords;
         public Dictionary<int, HashSet<Vector3>> buildableDiscoverableCoords;
+
+        public bool hasResources => resourceCoordLookup != null && resourceCoordLookup.Count > 0;
+        public bool hasProps => propCoordLookup != null && propCoordLookup.Count > 0;
+        public bool hasBuildables => buildableCoordLookup != null && buildableCoordLookup.Count > 0;
+
+        public HashSet<Vector3> GetDiscoverableCoords(SeekType seekType, int resId)
+        {
+            Dictionary<int, HashSet<Vector3>> lookup = seekType == SeekType.Props ? propDiscoverableCoords
+                : seekType == SeekType.Buildables ? buildableDiscoverableCoords
+                : resourceDiscoverableCoords;
+            if (!lookup.TryGetValue(resId, out HashSet<Vector3> coords))
+            {
+                coords = new HashSet<Vector3>();
+                lookup[resId] = coords;
+            }
+            return coords;
+        }
+
+        public void Clear()
+        {
+            lastCached = 0;
+            resourceCoordLookup = new Dictionary<int, HashSet<Vector3Int>>();
+            propCoordLookup = new Dictionary<int, HashSet<Vector3Int>>();
+            buildableCoordLookup = new Dictionary<int, HashSet<Vector3Int>>();
+            resourceDiscoverableCoords = new Dictionary<int, HashSet<Vector3>>();
+            propDiscoverableCoords = new Dictionary<int, HashSet<Vector3>>();
+            buildableDiscoverableCoords = new Dictionary<int, HashSet<Vector3>>();
+        }
     }
 
     public partial class ChunkToProcess : IEquatable<ChunkToProcess>
     {
         public int chunkIndex;
         public Vector3Int position;
+
+        public bool Equals(ChunkToProcess other)
+        {
+            return other != null && chunkIndex == other.chunkIndex;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ChunkToProcess);
+        }
+
+        public override int GetHashCode()
+        {
+            return chunkIndex;
+        }
     }
 
     [SerializeField] public ResourceRadarInfo info;
@@ -52,7 +120,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
     [SerializeField, ReadOnly] public float maxDotProduct;
     [SerializeField, ReadOnly] public float maxRangeSquared;
 
-    public int currentStepValue { get => info.steps[currentStepIndex]; }
+    public int currentStepValue { get => info.stepValues[currentStepIndex]; }
 
     public SeekInfo targetSeekInfo;
 
@@ -136,7 +204,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
             {
                 discoverableBuildables.Add(new SeekInfo(PlayerOmniseeker.SeekType.Buildables, machine.assetId, new List<int>() { machine.assetId }));
 
-                if (machine.resourceInfo.resName.Contains("Solar") && solarPanelId == null)
+                if (machine.resourceInfo.displayName.Contains("Solar") && solarPanelId == null)
                 {
                     solarPanelId = new SeekInfo(PlayerOmniseeker.SeekType.Buildables, machine.assetId, new List<int>() { machine.assetId });
                 }
@@ -290,7 +358,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
                     Debug.Log(changeStepsAmount + " numSteps (drag) changed: " + numSteps);
                     dragNumStepsAccumulated = numSteps;
                     targetFrequency += (int)changeStepsAmount;
-                    targetFrequency = Mathf.Clamp(targetFrequency, curAbsoluteMin, curAbsoluteMax);
+                    targetFrequency = Mathf.Clamp(targetFrequency, info.minFreq, info.maxFreq);
                 }
             }
             else
@@ -333,7 +401,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
                     dragNumStepsAccumulatedUpDown = numSteps;
 
                     currentStepIndex += (int)changeStepsAmount;
-                    currentStepIndex = Mathf.Clamp(currentStepIndex, 0, info.steps.Count - 1);
+                    currentStepIndex = Mathf.Clamp(currentStepIndex, 0, info.stepValues.Length - 1);
                 }
             }
             else
@@ -360,7 +428,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
         PlayerInteraction.TakeResourceMode mode = PlayerInteraction.TakeResourceMode.None;
         string text = "";
 
-        if (GetChunksInRadius(1).Count * stepValue != 0 
+        if (GetChunksInRadius(1).Count * currentStepValue != 0 
             && PlayerOmniseeker.GetClosestSeekablePropIdOrBuildableId(_manager.player, _manager.omniseeker, out _, out _, out _) > -1)
         {
             text = "Extract!";
@@ -760,4 +828,178 @@ public partial class PlayerOmniseeker : MonoBehaviour
         processingChunk = false;
     }
     #endregion
+
+    [Header("HUD")]
+    public TextMeshProUGUI lblFreeqLookingFor;
+    public TextMeshProUGUI lblFreeqLookingForHighlighted;
+    public TextMeshProUGUI lblPredictedData;
+    public TextMeshProUGUI lblExcavList;
+    public TextMeshProUGUI lblExcavListHighlighted;
+    public TextMeshProUGUI lblProp;
+    public TextMeshProUGUI lblPropHighlighted;
+    public TextMeshProUGUI lblKilo;
+    public TextMeshProUGUI lblHertz;
+    public TextMeshProUGUI lblFreqWaveLength;
+    public TextMeshProUGUI lblFreqWaveHeight;
+    public TextMeshProUGUI lblFreqWavePeak;
+
+    [Header("Frequency bands")]
+    public int minFreq;
+    public int hiFreq;
+    public int silentFreq;
+
+    public bool axisWithinThreshold;
+    public List<bool> lookingForTypes = new List<bool>();
+    public float lastX;
+    public float lastY;
+    public bool isDragging;
+    public float startDragX;
+    public float dragNumStepsAccumulated;
+    public bool isDraggingUpDown;
+    public float startDragYUpDown;
+    public float dragNumStepsAccumulatedUpDown;
+    public int currentTotalSeekerStrengths;
+    public Dictionary<int, HashSet<Vector3Int>> chunksToDiscoverIn = new Dictionary<int, HashSet<Vector3Int>>();
+    public SeekInfo solarPanelId;
+    public int propIconIndex;
+    public int buildableIconIndex;
+    public int enabledFilterIndex;
+
+    public HashSet<Vector3Int> SeekProps(SeekInfo seekInfo, HashSet<int> chunks)
+    {
+        return SeekCoords(seekInfo.associatedResId, chunks, (ChunkCacheSeekData data) => data.propCoordLookup);
+    }
+
+    public HashSet<Vector3Int> SeekBuildables(SeekInfo seekInfo, HashSet<int> chunks)
+    {
+        return SeekCoords(seekInfo.associatedResId, chunks, (ChunkCacheSeekData data) => data.buildableCoordLookup);
+    }
+
+    public HashSet<Vector3Int> SeekVoxels(SeekInfo seekInfo, HashSet<int> chunks)
+    {
+        return SeekCoords(seekInfo.frequency, chunks, (ChunkCacheSeekData data) => data.resourceCoordLookup);
+    }
+
+    public HashSet<Vector3Int> SeekCoords(int key, HashSet<int> chunks, Func<ChunkCacheSeekData, Dictionary<int, HashSet<Vector3Int>>> lookupOf)
+    {
+        HashSet<Vector3Int> coords = new HashSet<Vector3Int>();
+        foreach (int chunkId in chunks)
+        {
+            if (!cacheLookup.TryGetValue(chunkId, out int cacheIndex) || cacheIndex < 0)
+            {
+                MarkChunkForProcessing(chunkId);
+                continue;
+            }
+            Dictionary<int, HashSet<Vector3Int>> lookup = lookupOf(cachedChunkData[cacheIndex]);
+            if (lookup != null && lookup.TryGetValue(key, out HashSet<Vector3Int> chunkCoords))
+                coords.UnionWith(chunkCoords);
+        }
+        return coords;
+    }
+
+    public bool CheckFreqMineable(int freq)
+    {
+        return freq >= minFreq && freq < hiFreq;
+    }
+
+    public bool CheckFreqScannable(int freq)
+    {
+        return freq >= hiFreq && freq < silentFreq;
+    }
+
+    public bool CheckFreqSilent(int freq)
+    {
+        return freq >= silentFreq;
+    }
+
+    public int GetFreqClosestToWaveHead()
+    {
+        int closest = targetFrequency;
+        int closestDist = int.MaxValue;
+        foreach (SeekInfo seekInfo in discoverableFreqs)
+        {
+            int dist = Mathf.Abs(seekInfo.frequency - targetFrequency);
+            if (dist < closestDist)
+            {
+                closestDist = dist;
+                closest = seekInfo.frequency;
+            }
+        }
+        return closest;
+    }
+
+    public void GoToNextPropIcon()
+    {
+        SelectPropIcon(propIconIndex + 1);
+    }
+
+    public void GoToPrevPropIcon()
+    {
+        SelectPropIcon(propIconIndex - 1);
+    }
+
+    public void SelectPropIcon(int index)
+    {
+        if (discoverableProps.Count == 0)
+            return;
+        propIconIndex = (index % discoverableProps.Count + discoverableProps.Count) % discoverableProps.Count;
+        hud.selectedPropIds.Clear();
+        hud.selectedPropIds.Add(discoverableProps.ElementAt(propIconIndex).ids[0]);
+    }
+
+    public void GoToNextBuildableIcon()
+    {
+        SelectBuildableIcon(buildableIconIndex + 1);
+    }
+
+    public void GoToPrevBuildableIcon()
+    {
+        SelectBuildableIcon(buildableIconIndex - 1);
+    }
+
+    public void SelectBuildableIcon(int index)
+    {
+        if (discoverableBuildables.Count == 0)
+            return;
+        buildableIconIndex = (index % discoverableBuildables.Count + discoverableBuildables.Count) % discoverableBuildables.Count;
+        hud.selectedBuildableIds.Clear();
+        hud.selectedBuildableIds.Add(discoverableBuildables.ElementAt(buildableIconIndex).associatedResId);
+    }
+
+    public void GoToNextEnabledFilter()
+    {
+        SelectEnabledFilter(enabledFilterIndex + 1);
+    }
+
+    public void GoToPrevEnabledFilter()
+    {
+        SelectEnabledFilter(enabledFilterIndex - 1);
+    }
+
+    public void SelectEnabledFilter(int index)
+    {
+        enabledFilterIndex = (index % 3 + 3) % 3;
+        hud.selectedProps = new List<bool>() { false, false, false, false };
+        hud.selectedProps[enabledFilterIndex] = true;
+    }
+
+    public void FrequencyPanRight()
+    {
+        targetFrequency = Mathf.Clamp(targetFrequency + currentStepValue, info.minFreq, info.maxFreq);
+    }
+
+    public void FrequencyPanLeft()
+    {
+        targetFrequency = Mathf.Clamp(targetFrequency - currentStepValue, info.minFreq, info.maxFreq);
+    }
+
+    public void StepValueUp()
+    {
+        currentStepIndex = Mathf.Clamp(currentStepIndex + 1, 0, info.stepValues.Length - 1);
+    }
+
+    public void StepValueDown()
+    {
+        currentStepIndex = Mathf.Clamp(currentStepIndex - 1, 0, info.stepValues.Length - 1);
+    }
 }

@@ -2,6 +2,9 @@ using System.Collections.Generic;
 
 public class MachineInventoryChange : Dictionary<int,List<NetworkInventorySlot>>
 {
+    public InventoryData previousInventory;
+    public InventoryData newInventory;
+
     public void Add(MachineInventoryChange other)
     {
         foreach(var key in other.Keys)

@@ -24,7 +24,7 @@ public class StairsBuildAction : BuildMachineAction
                 List<ResourceStack> buildCost = this.info.stairs[i].machine.GetComponent<BuildObject>().data.buildCost;
                 if (buildCost.Count > 0)
                 {
-                    num = -buildCost[0].quantity;
+                    num = -buildCost[0].count;
                 }
             }
             if (num != 0)
@@ -45,5 +45,11 @@ public class StairsBuildAction : BuildMachineAction
     public override NetworkActionInfo GetInfo()
     {
         return this.info;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override bool ProcessOnHost(NetworkConnectionToClient sender)
+    {
+        return base.ProcessOnHost(this.info, sender);
     }
 }

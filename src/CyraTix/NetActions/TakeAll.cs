@@ -10,6 +10,10 @@ public class TakeAllAction : NetworkAction
 {
     public TakeAllInfo info;
 
+    public Dictionary<uint, MachineInventoryChange> change;
+
+    public List<NetworkInventorySlot> extractedResources;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override NetworkActionInfo GetInfo()
     {
@@ -53,7 +57,7 @@ public class TakeAllAction : NetworkAction
                         if (resourceStack.info != null)
                         {
                             machineInventoryChange.previousInventory.items.Add(resourceStack);
-                            this.extractedResources.Add(new ResourceStack(resourceStack.info, resourceStack.quantity));
+                            this.extractedResources.Add(new ResourceStack(resourceStack.info, resourceStack.count));
                         }
                     }
                     machineInventoryChange.newInventory = new InventoryData();
@@ -92,7 +96,7 @@ public class TakeAllAction : NetworkAction
                 ResourceStack resourceStack3 = inventoryData.items[l];
                 if (resourceStack3.info != null)
                 {
-                    this.extractedResources.Add(new ResourceStack(resourceStack3.info, resourceStack3.quantity));
+                    this.extractedResources.Add(new ResourceStack(resourceStack3.info, resourceStack3.count));
                 }
             }
         }
@@ -102,6 +106,6 @@ public class TakeAllAction : NetworkAction
     public override bool ProcessOnHost(NetworkConnectionToClient sender)
     {
         this.info.PrepareReceive();
-        return base.ProcessOnHost(sender);
+        return true;
     }
 }

@@ -44,13 +44,13 @@ public class TakeAllInfo : NetworkActionInfo
                     {
                         ResourceStack resourceStack = component.GetResourceStack(j);
                         int num = resourceStack.info != null ? resourceStack.info.GetStorageMax() : storageMax;
-                        if (resourceStack.quantity >= num)
+                        if (resourceStack.count >= num)
                         {
                             if (flag)
                             {
                                 resourceInventory.RemoveFlagFromAllHelperSteel();
                             }
-                            int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.ID, num);
+                            int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, num);
                             component.RemoveResource(amount, j);
                         }
                         else
@@ -59,7 +59,7 @@ public class TakeAllInfo : NetworkActionInfo
                             {
                                 resourceInventory.RemoveFlagFromAllHelperSteel();
                             }
-                            int amount2 = resourceInventory.AddItemIgnoreBlackList(resourceStack.ID, resourceStack.quantity);
+                            int amount2 = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, resourceStack.count);
                             component.RemoveResource(amount2, j);
                         }
                     }

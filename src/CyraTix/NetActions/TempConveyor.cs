@@ -20,7 +20,7 @@ public partial class TempConveyorAction : NetworkAction
         NetworkedPlayer networkedPlayer = NetworkDataStore.GetPlayer(sender);
         if (networkedPlayer == null || networkedPlayer.id != this.info.ownerID)
         {
-            NetworkLogger.LogAction(this.action, this.ownerID, (networkedPlayer == null) ? "player doesn't exist" : "owner doesn't match", 1);
+            NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, (networkedPlayer == null) ? "player doesn't exist" : "owner doesn't match", 1);
         }
         else
         {

@@ -17,16 +17,16 @@ public class UnlockDatabankEntryAction : NetworkAction
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ProcessOnHost(NetworkConnectionToClient sender)
     {
-        if (!this.info.UnlockDatabankEntry(DataConfig.GetDatabankEntry(this.info.databankEntryID)))
+        if (!this.info.UnlockDatabankEntry(SaveState.GetDatabankEntryFromId(this.info.databankEntryID)))
         {
             return false;
         }
         if (NetworkConnector.isClient)
         {
-            NetworkLogger.LogAction(this.action, this.ownerID, "sending host update for databank", 2);
-            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.actionInfo), 0);
+            NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, "sending host update for databank", 2);
+            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.GetInfo()), 0);
             return false;
         }
-        return base.ProcessOnHost(sender);
+        return true;
     }
 }

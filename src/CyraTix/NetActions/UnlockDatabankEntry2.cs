@@ -12,7 +12,7 @@ public class UnlockDatabankEntryInfo : NetworkActionInfo
     {
         if (!NetworkConnector.isHost)
         {
-            this.UnlockDatabankEntry(DataConfig.GetDatabankEntry(this.databankEntryID));
+            this.UnlockDatabankEntry(SaveState.GetDatabankEntryFromId(this.databankEntryID));
         }
     }
 

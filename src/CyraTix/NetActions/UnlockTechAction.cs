@@ -23,10 +23,10 @@ public class UnlockTechAction : NetworkAction
         }
         if (NetworkConnector.isClient)
         {
-            NetworkLogger.LogAction(this.action, this.ownerID, "sending host update for tech", 2);
-            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.actionInfo), 0);
+            NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, "sending host update for tech", 2);
+            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.GetInfo()), 0);
             return false;
         }
-        return base.ProcessOnHost(sender);
+        return true;
     }
 }

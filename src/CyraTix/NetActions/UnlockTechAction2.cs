@@ -28,11 +28,11 @@ public class UnlockTechInfo : NetworkActionInfo
         }
         if (MachineManager.instance.techTreeState.IsUnlockActive(this.unlockID))
         {
-            NetworkLogger.LogAction(this.action, this.ownerID, "Is Already Unlocked", 0);
+            NetworkLogger.LogAction(this.actionType, this.senderDisplayNameRichText, "Is Already Unlocked", 0);
             return false;
         }
         MachineManager.instance.techTreeState.UnlockTech(this.unlockID, this.drawPower);
-        NetworkLogger.LogAction(this.action, this.ownerID, "Is Approved", 0);
+        NetworkLogger.LogAction(this.actionType, this.senderDisplayNameRichText, "Is Approved", 0);
         return true;
     }
 

@@ -29,13 +29,13 @@ public class UpgradeProductionTerminalAction : NetworkAction
         this.info.UnlockResearch(ref component);
         if (NetworkConnector.isClient)
         {
-            NetworkLogger.LogAction(this.action, this.ownerID, "sending host update for production terminal (onReady)", 2);
-            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.actionInfo), 0);
+            NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, "sending host update for production terminal (onReady)", 2);
+            NetworkServer.SendToReady<GameActionInfoMessage>(new GameActionInfoMessage(this.GetInfo()), 0);
         }
         else
         {
-            NetworkLogger.LogAction(this.action, this.ownerID, "sending host update for production terminal (to sender)", 2);
-            sender.Send(new GameActionInfoMessage(this.actionInfo), 0);
+            NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, "sending host update for production terminal (to sender)", 2);
+            sender.Send(new GameActionInfoMessage(this.GetInfo()), 0);
         }
         return false;
     }

@@ -176,7 +176,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
         if (lockPlaneConfiguration == LockPlaneConfiguration.UseOriginalAimHitNormal)
         {
-            Vector3 viewDir = player.trans.position - centerPosition;
+            Vector3 viewDir = player.transform.position - centerPosition;
             float dot = Vector3.Dot(viewDir, -aimHitNormal);
             if (dot > 0)
             {
@@ -210,7 +210,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         }
         else if (lockPlaneConfiguration == LockPlaneConfiguration.ScreenspacePlane)
         {
-            Vector3 viewDir = player.trans.position - centerPosition;
+            Vector3 viewDir = player.transform.position - centerPosition;
             if (Mathf.Abs(viewDir.x) > Mathf.Abs(viewDir.y) && Mathf.Abs(viewDir.x) > Mathf.Abs(viewDir.z))
             {
                 lockedPlane = new Vector4(-Mathf.Sign(viewDir.x), 0, 0, Vector3.Dot(centerPosition, Vector3.left * Mathf.Sign(viewDir.x)) - vp.VoxelHalfHeight);
@@ -226,7 +226,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         }
         else
         {
-            Vector3 viewDir = player.trans.position - centerPosition;
+            Vector3 viewDir = player.transform.position - centerPosition;
             if (Vector3.Dot(viewDir, Vector3.up) > 0.7f) //has to be not exactly 0.5f because you'd lock on a plane you couldn't tell was locked
             {
                 lockedPlane = new Vector4(0, 1, 0, centerPosition.y - vp.VoxelHalfHeight);
@@ -256,7 +256,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         blackHoleLoop.gameObject.SetActive(false);
         blackHoleOnDestroy.gameObject.SetActive(false);
         blackHoleBuildUpLoop.gameObject.SetActive(false);
-        blackHoleBuildUpLoopInWorld = Instantiate(blackHoleBuildUpLoopInWorldPrefab);
+        blackHoleBuildUpLoopInWorld = UnityEngine.Object.Instantiate(blackHoleBuildUpLoopInWorldPrefab);
         blackHoleBuildUpLoopInWorld.gameObject.SetActive(false);
         MOLECursorQuadFacePrefab.SetActive(false);
 
@@ -498,17 +498,17 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         }
         
         // Step 3A. Place explosive small mole particles where they're supposed to go
-        Vector3 screenPoint = player.activeCamera.WorldToScreenPoint(beamRenderer.GetPosition(1));
+        Vector3 screenPoint = player.cam.WorldToScreenPoint(beamRenderer.GetPosition(1));
 
         Vector2 panOffset = new Vector2((screenPoint.x / Screen.width - 0.5f),
                                         (screenPoint.y / Screen.height - 0.5f));
 
         foreach (TerrainManipulator.CoordDir placementLocation in placementLocations)
         {
-            RFX1_ParticleGravityPoint absPartieles = Instantiate(moltenRockPrefab, 
+            RFX1_ParticleGravityPoint absPartieles = UnityEngine.Object.Instantiate(moltenRockPrefab, 
                                                                       vp.transform.position + 0.5f * Vector3.one + placementLocation.coord,
                                                                       placementLocation.dir,
-                                                                      this.transform.parent.transform.parent.transform.parent.transform.parent);
+                                                                      terrainManipulator.transform.parent.transform.parent.transform.parent.transform.parent);
             absPartieles.inputCurve = beamBezier;
             surfaceVoxelEffectInstances.Add(placementLocation, absPartieles);
             absPartieles.SetPanOffsetOverride(panOffset);
@@ -538,10 +538,10 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         if (boundsNullable != null)
         {
             Bounds bounds = boundsNullable.Value;
-            TM_BrokenVoxelInstance brokenVoxelInstance = Instantiate(brokenVoxelPrefab, 
+            TM_BrokenVoxelInstance brokenVoxelInstance = UnityEngine.Object.Instantiate(brokenVoxelPrefab, 
                                                                      bounds.center + new Vector3(vp.VoxelHalfWidth, -vp.VoxelHalfHeight, vp.VoxelHalfWidth),
-                                                                     transform.rotation,
-                                                                     transform);
+                                                                     terrainManipulator.transform.rotation,
+                                                                     terrainManipulator.transform);
 
             brokenVoxelInstance.gameObject.transform.localScale = bounds.size + new Vector3(2.05f*vp.VoxelHalfWidth, 2.05f*vp.VoxelHalfHeight, 2.05f*vp.VoxelHalfWidth);
 
@@ -556,7 +556,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
     public void RefreshBrokenVoxelEffect(bool killParticles)
     {
-        foreach (RBC_Disappear rbcDisappear in gameObject.GetComponentsInChildren<RBC_Disappear>())
+        foreach (RBC_Disappear rbcDisappear in terrainManipulator.gameObject.GetComponentsInChildren<RBC_Disappear>())
         {
             rbcDisappear.TimeToRun = 6f;
             rbcDisappear.UpdateChanges();
@@ -582,7 +582,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
     public Vector3 GetGridAlignedCenter(Vector3 centerPt)
     {
         // Center the Lock Plane
-        if (vp.SnapToFloor(player.trans.position).y < centerPt.y)
+        if (vp.SnapToFloor(player.transform.position).y < centerPt.y)
         {
             lockedPlane = new Vector4(0, 1, 0, centerPt.y - vp.VoxelHalfHeight);
             centerPt.x = vp.GridSpacingWorldUnits * Mathf.RoundToInt(centerPt.x / vp.GridSpacingWorldUnits);
@@ -591,7 +591,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         }
         else
         {
-            lockedPlane = new Vector4(0, 1, 0, player.trans.position.y - vp.VoxelStep);
+            lockedPlane = new Vector4(0, 1, 0, player.transform.position.y - vp.VoxelStep);
             centerPt.x = vp.GridSpacingWorldUnits * Mathf.RoundToInt(centerPt.x / vp.GridSpacingWorldUnits);
             centerPt.z = vp.GridSpacingWorldUnits * Mathf.RoundToInt(centerPt.z / vp.GridSpacingWorldUnits);
         }
@@ -626,7 +626,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
     public void RefreshActionUI(Vector3Int minInt)
     {
-        if (lockAimPosition && (minInt - lastMinInt).sqrMagnitude == 0 && (aimHit.point - new Vector3(0, 1, 0)) == (vp.GetVoxelPosition(player.activeCamera.transform.position) + (5f * (player.activeCamera.transform.forward - new Vector3(0, 1, 0)).normalized)))
+        if (lockAimPosition && (minInt - lastMinInt).sqrMagnitude == 0 && (aimHit.point - new Vector3(0, 1, 0)) == (vp.GetVoxelPosition(player.cam.transform.position) + (5f * (player.cam.transform.forward - new Vector3(0, 1, 0)).normalized)))
             return;
 
         int seed = VoxelUtils.VectorToInt(
@@ -667,8 +667,8 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         }
         else
         {
-            beamLoop.transform.position = Vector3.Lerp(player.trans.position, player.trans.position + 0 * player.trans.forward, viewportAimPoint);
-            beamLoop.transform.rotation = Quaternion.LookRotation(player.trans.forward);
+            beamLoop.transform.position = Vector3.Lerp(player.transform.position, player.transform.position + 0 * player.transform.forward, viewportAimPoint);
+            beamLoop.transform.rotation = Quaternion.LookRotation(player.transform.forward);
             beamLoop.gameObject.SetActive(true);
         }
     }
@@ -676,5 +676,74 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
     public void RubbleConsumedCallback()
     {
         Debug.Log("RubbleConsumedCallback");
+    }
+
+    public VoxelPlayEnvironment vp;
+    public Player player;
+    public TerrainManipulator terrainManipulator;
+    public RaycastHit aimHit;
+    public Vector3 aimHitNormal;
+    public bool ignorePlane;
+    public bool EditVoxelBasedOnDistanceToPlane;
+
+    public float MoleSpherecastDiameter
+    {
+        get { return currentDimensions.x; }
+    }
+
+    public float MoleSpherecastRadius
+    {
+        get { return MoleSpherecastDiameter / 2f; }
+    }
+
+    public Vector3 MoleCubecastDimensions
+    {
+        get { return (Vector3)currentDimensions * 0.5f; }
+    }
+
+    public List<MoleCastPoint> GetSelectedPoints(Vector3 min, Vector3 max, bool isSphere, out HashSet<Vector3Int> volumeOffsets, Vector3? center = null)
+    {
+        List<MoleCastPoint> points = new List<MoleCastPoint>();
+        volumeOffsets = new HashSet<Vector3Int>();
+        Vector3Int intMin = Vector3Int.FloorToInt(Vector3.Min(min, max));
+        Vector3Int intMax = Vector3Int.FloorToInt(Vector3.Max(min, max));
+        Vector3 sphereCenter = center ?? (Vector3)(intMin + intMax + Vector3Int.one) * 0.5f;
+        float sqrRadius = MoleSpherecastRadius * MoleSpherecastRadius;
+        for (int x = intMin.x; x <= intMax.x; x++)
+        {
+            for (int y = intMin.y; y <= intMax.y; y++)
+            {
+                for (int z = intMin.z; z <= intMax.z; z++)
+                {
+                    Vector3Int coord = new Vector3Int(x, y, z);
+                    if (isSphere && ((Vector3)coord + 0.5f * Vector3.one - sphereCenter).sqrMagnitude > sqrRadius)
+                        continue;
+
+                    volumeOffsets.Add(coord - intMin);
+                    points.Add(new MoleCastPoint { point_floor = coord });
+                }
+            }
+        }
+        return points;
+    }
+
+    public void DeleteOldSurfaceEffects()
+    {
+        foreach (RFX1_ParticleGravityPoint effect in surfaceVoxelEffectInstances.Values)
+        {
+            if (effect != null)
+                UnityEngine.Object.Destroy(effect.gameObject);
+        }
+        surfaceVoxelEffectInstances.Clear();
+    }
+
+    public void DeleteOldBrokenVoxels()
+    {
+        foreach (TM_BrokenVoxelInstance brokenVoxelInstance in brokenVoxelInstances)
+        {
+            if (brokenVoxelInstance != null)
+                brokenVoxelInstance.SuicidePill();
+        }
+        brokenVoxelInstances.Clear();
     }
 }

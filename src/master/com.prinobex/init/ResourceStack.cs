@@ -24,6 +24,18 @@ public struct ResourceStack {
 	public int id;
 	public int maxStack;
 
+	public ResourceStack(int id, int count) {
+		this.id = id;
+		this.count = count;
+		this.maxStack = 0;
+	}
+
+	public ResourceStack(ResourceInfo info, int count) {
+		this.id = info == null ? 0 : info.uniqueId;
+		this.count = count;
+		this.maxStack = info == null ? 0 : info.maxStackCount;
+	}
+
 	public ResourceInfo info {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get { return default; }

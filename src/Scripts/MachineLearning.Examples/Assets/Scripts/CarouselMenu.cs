@@ -15,6 +15,9 @@ public abstract class CarouselMenu : UIMenu
         Guide,
         Power,
         Echosketch,
+        Inventory,
+        Hotbar,
+        Map,
 
         MAX_NUM_MENUS
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -137,5 +138,20 @@ public class OmniseekerUI : MonoBehaviour
     public void SetSignalStrength(int strength)
     {
         signalStrength.text = strength + "%";
+    }
+
+    [SerializeField] public UnityEngine.UI.Image OnOffSprite;
+    public Color onColor;
+    public Color offColor;
+
+    public List<bool> selectedProps;
+    public int selectionIndex;
+    public List<int> selectedPropIds = new List<int>();
+    public List<int> selectedBuildableIds = new List<int>();
+    public int selectedResId;
+
+    public void Clear()
+    {
+        otherKnownResourcesPool.HardClearCards();
     }
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct MoleCastPoint
+{
+    public Vector3Int point_floor;
+}
