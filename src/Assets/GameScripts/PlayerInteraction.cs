@@ -57,7 +57,7 @@ public partial class PlayerInteraction : MonoBehaviour
 
     public GenericMachineInstanceRef GetLastInspectedPowerableMachine()
     {
-        if (lastInspectedMachineRef.isNull)
+        if (!lastInspectedMachineRef.IsValid())
             return lastInspectedPowerableMachineRef;
 
         if (lastInspectedMachineRef.machineInstance is IPowerableMachine)
@@ -89,25 +89,25 @@ public partial class PlayerInteraction : MonoBehaviour
 
         hasOutlineOn = false;
 
-        bool toggledMachineOutlinesOnH = _playerInput.GetButtonUp("ToggleMachineOutlinesOn");
+        bool toggledMachineOutlinesOnH = InputHandler.instance.input.GetButtonUp("ToggleMachineOutlinesOn");
         if (toggledMachineOutlinesOnH && !hasOutlineOn)
         {
-            if (playerInspector.machineHit != null && playerInspector.machineHit.machineInstance != null)
-                playerInspector.machineHit.machineInstance.UpdateOutline(true);
+            if (Player.instance.inspector.machineHit != null && Player.instance.inspector.machineHit.machineInstance != null)
+                Player.instance.inspector.machineHit.machineInstance.UpdateOutline(true);
             hasOutlineOn = true;
         }
-        bool toggledMachineOutlinesOffH = _playerInput.GetButtonUp("ToggleMachineOutlinesOff");
+        bool toggledMachineOutlinesOffH = InputHandler.instance.input.GetButtonUp("ToggleMachineOutlinesOff");
         if (toggledMachineOutlinesOffH )
         {
-            if (playerInspector.machineHit != null && playerInspector.machineHit.machineInstance != null)
-                playerInspector.machineHit.machineInstance.UpdateOutline(false);
+            if (Player.instance.inspector.machineHit != null && Player.instance.inspector.machineHit.machineInstance != null)
+                Player.instance.inspector.machineHit.machineInstance.UpdateOutline(false);
         }
     }
 
     public GenericMachineInstanceRef GetTargetResourceTakeable()
     {
         if (targetInteractable != null)
-            return null;
+            return default;
 
         if (targetMachineRef != null && targetMachineRef.machineInstance != null)
         {
@@ -116,7 +116,7 @@ public partial class PlayerInteraction : MonoBehaviour
                 return targetMachineRef;
             }
         }
-        return null;
+        return default;
     }
 
     public bool hasOutlineOn = false;
@@ -147,29 +147,29 @@ public partial class PlayerInteraction : MonoBehaviour
             // record instances for inspection
             if (targetMachineRef != null && targetMachineRef.machineInstance != null)
             {
-                playerInspector._machineHit = targetMachineRef;
+                Player.instance.inspector._machineHit = targetMachineRef;
                 lastInspectedMachineRef = targetMachineRef;
                 if (targetMachineRef.machineInstance.isPowered || targetMachineRef.machineInstance is IPowerSupplierMachine)
                     lastInspectedPowerableMachineRef = targetMachineRef;
             }
             else
             {
-                playerInspector._machineHit = null;
+                Player.instance.inspector._machineHit = default;
             }
 
             // record other hits
-            playerInspector._destructibleHit = CheckForNoRangeLimitInteraction<DestructibleData>(hit);
-            playerInspector._scannableHit = CheckForNoRangeLimitInteraction<ScannableData>(hit);
+            Player.instance.inspector._destructibleHit = CheckForNoRangeLimitInteraction<DestructibleData>(hit);
+            Player.instance.inspector._scannableHit = CheckForNoRangeLimitInteraction<ScannableData>(hit);
 
             targetInteractable = GetTargetInteractable();
             targetResourceTakeable = GetTargetResourceTakeable();
         }
         else
         {
-            targetMachineRef = null;
-            playerInspector._machineHit = null;
-            playerInspector._destructibleHit = null;
-            playerInspector._scannableHit = null;
+            targetMachineRef = default;
+            Player.instance.inspector._machineHit = default;
+            Player.instance.inspector._destructibleHit = null;
+            Player.instance.inspector._scannableHit = null;
             targetInteractable = null;
         }
 
@@ -384,4 +384,17 @@ public partial class PlayerInteraction : MonoBehaviour
         return holder;
     }
     #endregion
+
+    public bool raycastHitHitSomething;
+    public Vector3 raycastPosition;
+    public Vector3 raycastHitNormal;
+    public Vector3 targetTakeResourcesPos;
+
+    public T CheckForNoRangeLimitInteraction<T>(RaycastHit hit)
+    {
+        if (hit.collider == null)
+            return default(T);
+
+        return hit.collider.GetComponentInParent<T>();
+    }
 }

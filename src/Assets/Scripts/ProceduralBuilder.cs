@@ -247,7 +247,7 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     }
 
     public bool CanSinkIntoTerrain(Vector3Int minInt) {
-        Player p = Player.localPlayer;
+        Player p = Player.instance;
 
         bool sinkableToGround = false;
 

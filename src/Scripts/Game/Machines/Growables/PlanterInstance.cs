@@ -226,8 +226,8 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 				return;
 			}
 
-			seedId  = seedInfo.resId;
-			plantId = seedInfo.ProducesResource;
+			seedId  = seedInfo.uniqueId;
+			plantId = seedInfo.plant.uniqueId;
 
 			growthProgress = 0f;
 

@@ -16,20 +16,20 @@ public class PlanterMachineList : MachineInstanceList<PlanterInstance, PlanterDe
 
 		if (plantIndices == null)
 		{
-			plantIndices = new int[SingletonManager.resourceMan.resourceInfos.Length];
+			plantIndices = new int[GameDefines.instance.resources.Count];
 		}
 
-		for (int i = 0; i < SingletonManager.resourceMan.resourceInfos.Length; ++i)
+		for (int i = 0; i < GameDefines.instance.resources.Count; ++i)
 		{
-			ResourceInfo info = SingletonManager.resourceMan.resourceInfos[i];
+			ResourceInfo info = GameDefines.instance.resources[i];
 			if (info == null || info.type != ResourceTypeEnum.Seed)
 			{
 				continue;
 			}
 
-			SeedInfo seedInfo = (SeedInfo)SingletonManager.resourceMan.resourceInfos[i];
-			ClientMachineInfoClass.MachineVisInfo plantedVis = SingletonManager.resourceMan.PkInfo[seedInfo.ProducesResource];
-			plantIndices[seedInfo.resId] = plantedVis.prefabIndex;
+			SeedInfo seedInfo = (SeedInfo)GameDefines.instance.resources[i];
+			ClientMachineInfoClass.MachineVisInfo plantedVis = SingletonManager.resourceMan.PkInfo[seedInfo.plant.uniqueId];
+			plantIndices[seedInfo.uniqueId] = plantedVis.prefabIndex;
 		}
 	}
 

@@ -249,7 +249,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 			
 			if (inst.fuelType != ResourceTypeEnum.INVALID_ItemType)
 			{
-				FuelInfo fuelInfo = (FuelInfo)SingletonManager.resourceMan.resourceInfos[data.fuelType];
+				FuelInfo fuelInfo = (FuelInfo)GameDefines.instance.resources[data.fuelType];
 				inst.fuelAmount = fuelInfo.maxCount;
 
 				// As we can have a different power duration for the same type of fuel over a machine definition, this solves the issue of reloading the world

@@ -4,4 +4,5 @@ using UnityEngine;
 public class SeedInfo : ResourceInfo
 {
 	public PlantInfo plant;
+	public float GrowthTime;
 }

@@ -127,7 +127,7 @@ public class TriggerZone : MonoBehaviour
 
 	public bool DirectionMatch(Direction targetDirection)
 	{
-		KinematicCharacterController.Walkthrough.LookInput_OrbitLook lookObject = Player.localPlayer.GetComponentInChildren<KinematicCharacterController.Walkthrough.LookInput_OrbitLook>();
+		KinematicCharacterController.Walkthrough.LookInput_OrbitLook lookObject = Player.instance.GetComponentInChildren<KinematicCharacterController.Walkthrough.LookInput_OrbitLook>();
 		float viewAngle = lookObject.PitchAngle;
 		if (viewAngle > -15f && viewAngle < 15f)
 		{

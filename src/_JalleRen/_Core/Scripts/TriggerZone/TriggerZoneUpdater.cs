@@ -58,13 +58,13 @@ public class TriggerZoneUpdater
 
 			if (entry.processLocally)
 			{
-				entry.targetZone.playerInZone = PlayerWithinBounds(Player.localPlayer.transform.position, entry.minCoord, entry.maxCoord);
+				entry.targetZone.playerInZone = PlayerWithinBounds(Player.instance.transform.position, entry.minCoord, entry.maxCoord);
 				continue;
 			}
 
 			if (entry.targetZone.requireAllPlayers)
 			{
-				if (PlayerWithinBounds(Player.localPlayer.transform.position, entry.minCoord, entry.maxCoord)
+				if (PlayerWithinBounds(Player.instance.transform.position, entry.minCoord, entry.maxCoord)
 					&& PlayerWithinBounds(Player.otherPlayer.transform.position, entry.minCoord, entry.maxCoord))
 				{
 					if (entry.triggering == true)
@@ -94,7 +94,7 @@ public class TriggerZoneUpdater
 			}
 			else
 			{
-				if (PlayerWithinBounds(Player.localPlayer.transform.position, entry.minCoord, entry.maxCoord)
+				if (PlayerWithinBounds(Player.instance.transform.position, entry.minCoord, entry.maxCoord)
 					|| PlayerWithinBounds(Player.otherPlayer.transform.position, entry.minCoord, entry.maxCoord))
 				{
 					if (entry.triggering == true)
