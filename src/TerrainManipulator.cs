@@ -89,4 +89,5 @@ public class TerrainManipulator : Equipment {
             cooldownTimer -= cooled;
         }
     }
+    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6 }
 }
