@@ -307,4 +307,9 @@ public abstract class BuilderInfo : ResourceInfo {
 	public abstract StreamedHologramData GenerateUnbuiltHologramData();
 
 	public abstract GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData);
+
+	public const int ALL_VARIATIONS = 32;
+	public List<string> supportedVariations;
+	public int supportedIndex = ALL_VARIATIONS;
+	public bool isIncoming;
 }

@@ -12,6 +12,8 @@ public class MassTransitBuildInfo : SimpleBuildInfo {
     public List<uint> cableIds;
     public List<uint> cableConnections;
     public List<bool> cableConnectionSides;
+    public bool canSplit;
+    public int Quantity;
 
     public override BuilderInfo.BuilderType builderType {get{ return BuilderInfo.BuilderType.MassTransit;}}
     public override NetworkBuildInfo Clone() {

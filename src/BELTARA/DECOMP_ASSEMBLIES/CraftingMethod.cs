@@ -10,5 +10,6 @@ public enum CraftingMethod
 	// Token: 0x04001109 RID: 4361
 	Thresher,
 	// Token: 0x0400110A RID: 4362
-	BlastSmelter
+	BlastSmelter,
+	Autocrafter
 }

@@ -14,6 +14,8 @@ public abstract class NetworkBuildInfo : NetworkActionInfo {
     public int xSize;
     public int ySize;
     public int zSize;
+    public Vector3 worldPos;
+    public bool needsPowerToBuild;
 
     public abstract BuilderInfo.BuilderType builderType { get; }
 

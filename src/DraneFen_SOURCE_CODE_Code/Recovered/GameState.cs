@@ -90,4 +90,50 @@ public class GameState
 	public float[] fuelMultipliers;
 
 	public HashSet<int> _cacheCheckedRespawnPTs;
+
+	public static GameState instance;
+
+	public static bool isQuitting;
+
+	public static float playerPower;
+
+	public static HashSet<BuilderInfo> activatedCustomOutputs = new HashSet<BuilderInfo>();
+
+	public GameState()
+	{
+		instance = this;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ConsumePlayerPower(int amount)
+	{
+		playerPower -= amount;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ProcessCustomOutputState(BuilderInfo machine, UnlockOutputState.State state)
+	{
+		if (machine == null)
+			return;
+
+		if (state == UnlockOutputState.State.Activate)
+			activatedCustomOutputs.Add(machine);
+		else
+			activatedCustomOutputs.Remove(machine);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool IsResourceSetComplete(List<int> resIds, out int key)
+	{
+		key = 0;
+		for (int i = 0; i < resIds.Count; i++)
+		{
+			if (resIds[i] < 0 || resIds[i] >= 32)
+				return false;
+
+			key |= 1 << resIds[i];
+		}
+
+		return true;
+	}
 }

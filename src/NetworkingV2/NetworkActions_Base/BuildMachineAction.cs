@@ -101,4 +101,18 @@ public abstract class BuildMachineAction : NetworkAction
         }
         return machinesCount; //don't count the parentGridCell/IslandUID
     }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool ProcessOnHost(NetworkConnectionToClient sender, bool cheating, List<NetworkInventorySlot> changes)
+    {
+        playerChanges = changes;
+        return ProcessOnHost((NetworkBuildInfo)GetInfo(), sender);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool CheckForResources(NetworkedPlayer player, bool isHost, bool cheating, bool actuallyTake, List<NetworkInventorySlot> changes)
+    {
+        playerChanges = changes;
+        return CheckForResources(player, isHost, cheating, actuallyTake);
+    }
 }

@@ -289,7 +289,7 @@ public class GameDefines : ScriptableObject
         max = 0;
         for(int i = 0; i < schematicsRecipeEntries.Count; i++)
         {
-            int recipeId = schematicsRecipeEntries[i].schematicsRecipeId;
+            int recipeId = schematicsRecipeEntries[i].uniqueId;
             if(recipeId > max)
                 max = recipeId;
         }
@@ -326,36 +326,36 @@ public class GameDefines : ScriptableObject
         for(int i = 0; i < schematicsRecipeEntries.Count; i++)
         {
             SchematicsRecipeData recipe = schematicsRecipeEntries[i];
-            var recipeId = recipe.schematicsRecipeId;
+            var recipeId = recipe.uniqueId;
             if(ids.Contains(recipeId))
             {
-                Debug.LogError($"Duplicate recipe id generated for {recipe.recipeName}! Check the hashing function!");
+                Debug.LogError($"Duplicate recipe id generated for {recipe.name}! Check the hashing function!");
                 continue;
             }
 
             ids.Add(recipeId);
             _cachedRecipeLookupArray[recipeId] = recipe;
-            MarkRecipeForDisplayResource(recipeId, recipe.resultResource.resourceId);
+            MarkRecipeForDisplayResource(recipeId, recipe.outputTypes[0].uniqueId);
 
-            switch(recipe.method)
+            switch(recipe.craftingMethod)
             {
                 case CraftingMethod.Thresher:
-                    _cachedThresherRecipesLookupByResId[recipe.requirementsListCV[0].resource.resourceId] = i;
-                    thresherRecipeInputs.Add(recipe.requirementsListCV[0].resource.resourceId);
+                    _cachedThresherRecipesLookupByResId[recipe.ingTypes[0].uniqueId] = i;
+                    thresherRecipeInputs.Add(recipe.ingTypes[0].uniqueId);
                     break;
                     
                 case CraftingMethod.Smelter:
-                    AddToRecipeList(recipe, recipe.resultResource.resourceId, _cachedSmelterRecipesLookupByOutputId);
+                    AddToRecipeList(recipe, recipe.outputTypes[0].uniqueId, _cachedSmelterRecipesLookupByOutputId);
                     break;
                     
                 case CraftingMethod.BlastSmelter:
-                    AddToRecipeList(recipe, recipe.resultResource.resourceId, _cachedBlastSmelterRecipesLookupByOutputId);
+                    AddToRecipeList(recipe, recipe.outputTypes[0].uniqueId, _cachedBlastSmelterRecipesLookupByOutputId);
                     break;
 
                 case CraftingMethod.Autocrafter:
-                    AddToRecipeList(recipe, recipe.resultResource.resourceId, _cachedAssemblerRecipesLookupByOutputId);
-                    AddToRecipeList(recipe, recipe.resultResource.resourceId, _cachedSmelterRecipesLookupByOutputId);
-                    AddToRecipeList(recipe, recipe.resultResource.resourceId, _cachedBlastSmelterRecipesLookupByOutputId);
+                    AddToRecipeList(recipe, recipe.outputTypes[0].uniqueId, _cachedAssemblerRecipesLookupByOutputId);
+                    AddToRecipeList(recipe, recipe.outputTypes[0].uniqueId, _cachedSmelterRecipesLookupByOutputId);
+                    AddToRecipeList(recipe, recipe.outputTypes[0].uniqueId, _cachedBlastSmelterRecipesLookupByOutputId);
                     break;
             }
         }
@@ -389,7 +389,7 @@ public class GameDefines : ScriptableObject
         if (recipeIndex < 0)
             return false;
 
-        return schematicsRecipeEntries[recipeIndex].tier <= machineTier;
+        return schematicsRecipeEntries[recipeIndex].craftTierRequired <= machineTier;
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -476,7 +476,7 @@ public class GameDefines : ScriptableObject
                     //We can use the lookup table to find the matching recipes. The key uses the bits of the integer as booleans for whether an ingredient is in the input set
                     for(int i = 0; i < _blastSmelterRecipeLookup[key].Count; i++)
                     {   
-                        if(_blastSmelterRecipeLookup[key][i].tier <= tier)
+                        if(_blastSmelterRecipeLookup[key][i].craftTierRequired <= tier)
                             _cachedFoundBlastSmelterRecipes.Add(_blastSmelterRecipeLookup[key][i]);
                     }
 
@@ -541,7 +541,7 @@ public class GameDefines : ScriptableObject
                     //We can use the lookup table to find the matching recipes. The key uses the bits of the integer as booleans for whether an ingredient is in the input set
                     for(int i = 0; i < _smelterRecipeLookup[key].Count; i++)
                     {   
-                        if(_smelterRecipeLookup[key][i].tier <= tier)
+                        if(_smelterRecipeLookup[key][i].craftTierRequired <= tier)
                             _cachedFoundSmelterRecipes.Add(_smelterRecipeLookup[key][i]);
                     }
 
@@ -575,10 +575,10 @@ public class GameDefines : ScriptableObject
         {
             var recipe = schematicsRecipeEntries[i];
             
-            if(recipe.method != craftMethod) continue;
+            if(recipe.craftingMethod != craftMethod) continue;
             if(knownResourcesOnly && !recipe.IsAvailable()) continue;
-            if(recipe.tier > tier) continue;
-            if(recipe.requirementsListCV.Count > maxIngredients) continue;
+            if(recipe.craftTierRequired > tier) continue;
+            if(recipe.ingTypes.Length > maxIngredients) continue;
 
             //With all these checks done, we should make note of this recipe for the rest of the process
             _cachedRecipesForTierAndMethod.Add(recipe);
@@ -596,7 +596,7 @@ public class GameDefines : ScriptableObject
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int GetMaxRecipeId()
     {
-        return instance.schematicsRecipeEntries[instance.schematicsRecipeEntries.Count - 1].schematicsRecipeId;
+        return instance.schematicsRecipeEntries[instance.schematicsRecipeEntries.Count - 1].uniqueId;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -637,7 +637,7 @@ public class GameDefines : ScriptableObject
                     //seed id, plant id
                     instance._seedsForPlantsLookup[id] = new SeedInfo
                     {
-                        id = id,
+                        uniqueId = id,
                         plantType = info.plantType,
                         seedColor = info.seedColor
                     };
@@ -699,7 +699,7 @@ public class GameDefines : ScriptableObject
         for(int i = 0; i < keyItemEntries.Count; i++)
         {
             var entry = keyItemEntries[i];
-            if (entry.itemId == keyItemId)
+            if (entry.uniqueId == keyItemId)
                 return entry;
         }
 
@@ -737,7 +737,7 @@ public class GameDefines : ScriptableObject
     {
         for(int i = 0, count = gatedDoorConfigurations.Count; i < count; i++)
         {
-            if(gatedDoorConfigurations[i].gateId == configId)
+            if(gatedDoorConfigurations[i].uniqueId == configId)
                 return gatedDoorConfigurations[i];
         }
         
@@ -749,7 +749,7 @@ public class GameDefines : ScriptableObject
     {
         for(int i = 0; i < prodTerminalConfigs.Count; i++)
         {
-            if(prodTerminalConfigs[i].configId == configId)
+            if(prodTerminalConfigs[i].uniqueId == configId)
                 return prodTerminalConfigs[i];
         }
         
@@ -813,7 +813,7 @@ public class GameDefines : ScriptableObject
 
         for (int i = 0; i < schematicsRecipeEntries.Count; i++)
         {
-            switch(schematicsRecipeEntries[i].method)
+            switch(schematicsRecipeEntries[i].craftingMethod)
             {
                 case CraftingMethod.Smelter:
                 {
@@ -863,10 +863,10 @@ public class GameDefines : ScriptableObject
             BuilderInfo binfo = buildableResources[i];
             if (binfo.isIncoming) continue;
 
-            if(!_craftMachinesByType.TryGetValue(binfo.craftMethod, out var list))
+            if(!_craftMachinesByType.TryGetValue(binfo.craftingMethod, out var list))
             {
                 list = new List<BuilderInfo>();
-                _craftMachinesByType[binfo.craftMethod] = list;
+                _craftMachinesByType[binfo.craftingMethod] = list;
             }
 
             list.Add(binfo);
@@ -882,14 +882,14 @@ public class GameDefines : ScriptableObject
         {
             var recipe = schematicsRecipeEntries[i];
 
-            if (!_recipeRequirementLookup.TryGetValue(recipe.method, out var tierPool))
+            if (!_recipeRequirementLookup.TryGetValue(recipe.craftingMethod, out var tierPool))
             {
                 tierPool = new List<List<int>>();
-                _recipeRequirementLookup[recipe.method] = tierPool;
+                _recipeRequirementLookup[recipe.craftingMethod] = tierPool;
             }
 
             int key = recipe.GenerateIngredientListKey();            
-            tierPool.Add(recipe.requirementsListCV.Select(c => c.resource.resourceId).ToList());
+            tierPool.Add(recipe.ingTypes.Select(c => c.uniqueId).ToList());
         }
     }
 
@@ -899,7 +899,7 @@ public class GameDefines : ScriptableObject
         _speakerInfoLookup = new Dictionary<NarrativeEntryData.Speaker, SpeakerInfo>();
         foreach(var speaker in speakerInfo)
         {
-            _speakerInfoLookup[speaker.speaker] = speaker;
+            _speakerInfoLookup[speaker._speaker] = speaker;
         }
     }
     

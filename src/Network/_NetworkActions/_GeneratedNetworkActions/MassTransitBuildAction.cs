@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Rewired;
 using FMOD.Studio;
 using UnityEngine.Events;
-using RFLib.String;
 public class MassTransitBuildAction : BuildMachineAction {
 
     public MassTransitBuildInfo info;
@@ -15,13 +14,13 @@ public class MassTransitBuildAction : BuildMachineAction {
         if (IMachine.IsWithinMachinePowerability(this.info.worldPos, this.playerChanges) > 0) {
             return this.playerChanges;
         }
-        NetworkInventorySlot changeLowestPower = null;
+        NetworkInventorySlot? changeLowestPower = null;
         this.playerChanges.ForEach(change => {
-            if (changeLowestPower == null || change.currentPowerLevel < changeLowestPower.currentPowerLevel) {
+            if (changeLowestPower == null || change.currentPowerLevel < changeLowestPower.Value.currentPowerLevel) {
                 changeLowestPower = change;
             }
         });
-        return new List<NetworkInventorySlot>() { changeLowestPower };
+        return new List<NetworkInventorySlot>() { changeLowestPower.GetValueOrDefault() };
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override NetworkActionInfo GetInfo() {
@@ -45,7 +44,7 @@ public class MassTransitBuildAction : BuildMachineAction {
         if (info.needsPowerToBuild) {
             var unpowered = this.playerChanges
                 .Where(s => s.currentPowerLevel == 0)
-                .OrderBy(s => s.slot)
+                .OrderBy(s => s.slotIndex)
                 .ToList();
 
             cores.AddRange(unpowered);
@@ -74,7 +73,7 @@ public class MassTransitBuildAction : BuildMachineAction {
         if (info.needsPowerToBuild) {
             var unpowered = this.playerChanges
                 .Where(s => s.currentPowerLevel == 0)
-                .OrderBy(s => s.slot)
+                .OrderBy(s => s.slotIndex)
                 .ToList();
 
             cores.AddRange(unpowered);

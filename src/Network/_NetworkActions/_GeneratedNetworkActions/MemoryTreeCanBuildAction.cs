@@ -1,7 +1,5 @@
 using Mirror;
 using System.Runtime.CompilerServices;
-using RFLib.Numbers;
-using RFLib.Extensions;
 
 public class MemoryTreeCanBuildAction : NetworkAction
 {

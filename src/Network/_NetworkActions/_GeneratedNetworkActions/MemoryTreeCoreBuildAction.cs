@@ -34,7 +34,7 @@ public class MemoryTreeCoreBuildAction : NetworkAction
 			{
 				MachineInfo machineInfo = IMachine.Database.Get(ResourceInfo.MEMORY_TREE_CORE);
 				NetworkInventorySlot networkInventorySlot = this.playerChanges[num];
-				if (networkInventorySlot.slotType != 1 || !GameData.IsHarvestableResourceSlot(networkInventorySlot.slot))
+				if (networkInventorySlot.slotType != 1 || !GameData.IsHarvestableResourceSlot(networkInventorySlot.slotIndex))
 				{
 					return false;
 				}
@@ -46,7 +46,7 @@ public class MemoryTreeCoreBuildAction : NetworkAction
 				{
 					return false;
 				}
-				this.playerChanges[num] = new NetworkInventorySlot(networkInventorySlot.resID, networkInventorySlot.quantity - 1, networkInventorySlot.slotType, networkInventorySlot.slot, 0);
+				this.playerChanges[num] = new NetworkInventorySlot(networkInventorySlot.resID, networkInventorySlot.quantity - 1, networkInventorySlot.slotType, networkInventorySlot.slotIndex, 0);
 				int num2 = this.info.cores.GetIndexAtCoordinates(core.coordinates);
 				if (core.placementState == MemoryTreeInstance.CorePlacementState.Built && core.containedMachineInfoId != ResourceInfo.NONE)
 				{

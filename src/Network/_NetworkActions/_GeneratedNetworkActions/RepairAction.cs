@@ -8,9 +8,6 @@ using Rewired;
 using FMOD.Studio;
 using UnityEngine.Events;
 using FMODUnity;
-using RFLib.String;
-using RFLib.Database;
-using RFLib.Numbers.Interpolation;
 [System.Serializable]
 public class RepairAction : NetworkAction
 {

@@ -22,13 +22,13 @@ public class ResearchCoreBuildAction : BuildMachineAction
 		{
 			return this.playerChanges;
 		}
-		NetworkInventorySlot changeLowestPower = null;
+		NetworkInventorySlot? changeLowestPower = null;
 		this.playerChanges.ForEach(change => {
-			if (changeLowestPower == null || change.currentPowerLevel < changeLowestPower.currentPowerLevel) {
+			if (changeLowestPower == null || change.currentPowerLevel < changeLowestPower.Value.currentPowerLevel) {
 				changeLowestPower = change;
 			}
 		});
-		return new List<NetworkInventorySlot>() { changeLowestPower };
+		return new List<NetworkInventorySlot>() { changeLowestPower.GetValueOrDefault() };
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override NetworkActionInfo GetInfo()
@@ -55,7 +55,7 @@ public class ResearchCoreBuildAction : BuildMachineAction
 		if (info.needsPowerToBuild) {
 			var unpowered = this.playerChanges
 				.Where(s => s.currentPowerLevel == 0)
-				.OrderBy(s => s.slot)
+				.OrderBy(s => s.slotIndex)
 				.ToList();
 
 			cores.AddRange(unpowered);

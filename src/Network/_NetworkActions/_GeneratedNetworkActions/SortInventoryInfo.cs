@@ -19,13 +19,13 @@ public class SortInventoryInfo : NetworkActionInfo
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool SortMachineInventory()
 	{
-		if (NetworkMapSharedClient.Instance.TryGetMachineForId(this.machineID, out var foundMachine) && IMachine.CheckOperationCost(foundMachine, GameBalance.inventorySortCostinFE)) {
+		if (NetworkMapSharedClient.Instance.TryGetMachineForId(this.machineID, out IMachine foundMachine) && IMachine.CheckOperationCost(foundMachine, GameBalance.inventorySortCostinFE)) {
             // simulate machine power on this client
             IMachine.BurnOperationCost(foundMachine, NetworkMapSharedClient.Instance.TryGetPlayerForId(base.senderDisplayNameRichText, out NetworkedPlayer np) ? np.ConnectionToClient : null, GameBalance.inventorySortCostinFE);
             try
 			{
 				Inventory machineInv = foundMachine.GetInventory(this.inventoryIndex);
-				machineInv.Sort();
+				machineInv.SortAndConsolidate();
 			}
 			catch (Exception)
 			{

@@ -88,6 +88,9 @@ public class ResourceInfo : UniqueIdScriptableObject
 	[Space(10)]
 	public bool saveRecipe;
 
+	public ResourceInfo associatedResource;
+	public bool displayInTerminal_resource;
+
 	public List<IngredientInfo> _ingredients = new List<IngredientInfo>();
 
 	public virtual GameObject conveyorResourcePrefab

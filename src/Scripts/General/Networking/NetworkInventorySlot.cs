@@ -10,6 +10,20 @@ public struct NetworkInventorySlot
 
     public int quantity;
 
+    public int slotType;
+
+    public int currentPowerLevel;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public NetworkInventorySlot(int resID, int quantity, int slotType, int slot, int currentPowerLevel)
+    {
+        this.slotIndex = slot;
+        this.resID = resID;
+        this.quantity = quantity;
+        this.slotType = slotType;
+        this.currentPowerLevel = currentPowerLevel;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static implicit operator NetworkInventorySlot(ResourceStack stack)
     {

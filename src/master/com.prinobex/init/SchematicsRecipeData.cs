@@ -25,4 +25,35 @@ public class SchematicsRecipeData : UniqueIdScriptableObject {
 	public ResourceInfo[] ingTypes;
 	public int[] outputQuantities;
 	public ResourceInfo[] outputTypes;
+
+	public int category;
+	public List<SchematicsSubHeader> subHeaders;
+	public bool displayInTerminal_recipe;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+	public bool IsAvailable() { return TechTreeState.instance.IsRecipeKnown(this); }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+	public int GenerateIngredientListKey() {
+		int key = 0;
+		for (int i = 0; i < ingTypes.Length; i++) {
+			key |= 1 << ingTypes[i].uniqueId;
+		}
+		return key;
+	}
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+	public bool CanSatisfyIngredientList(List<int> ingredients, out int numMissing, out int numUnused) {
+		numMissing = 0;
+		for (int i = 0; i < ingTypes.Length; i++) {
+			if (!ingredients.Contains(ingTypes[i].uniqueId))
+				numMissing++;
+		}
+		numUnused = 0;
+		for (int i = 0; i < ingredients.Count; i++) {
+			if (ingTypes.All(x => x.uniqueId != ingredients[i]))
+				numUnused++;
+		}
+		return numMissing == 0;
+	}
 }

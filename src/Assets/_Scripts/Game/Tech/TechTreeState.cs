@@ -156,7 +156,7 @@ public partial class TechTreeState
 
             state.Reset();
             state.scansCompleted = 0;
-            state.variationScansCompleted = VariationIndex.Common;
+            state.variationScansCompleted = VariationIndex.Variation_1;
 			state.scansRequired = unlock.numScansNeeded;
 			state.exists = unlock.numScansNeeded > 0;
 			state.dependencies = FindDependenciesForUnlock(unlock);
@@ -411,10 +411,16 @@ public partial class TechTreeState
         // until someone "opts-out" by specifying an item in supportedVariations (after editing in the inspector)
 
         GetSupportedVariant(info, variationIndex, out var variant);
-        var supportEntry = variant.IsAvailableInGame ? $"{variant.VariantName}!" : variant.VariantName;
+        var supportEntry = !variant.isRedacted ? $"{variant.name}!" : variant.name;
 
         var containsOptOut = info.supportedVariations.Contains(supportEntry);
         return !containsOptOut;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GetSupportedVariant(BuilderInfo info, int variationIndex, out BuilderInfo.VariationData variant)
+    {
+        variant = variationIndex < info.numVariations ? info.variationData[variationIndex] : default;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -502,7 +508,7 @@ public partial class TechTreeState
             var cat = (int)recipe.category;
             if (cat >= numSchematicCategories)
             {
-                Debug.LogWarning($"Category {recipe.category} ({cat}) isn't included in the schematics categories, while registering recipe {recipe.displayName}");
+                Debug.LogWarning($"Category {recipe.category} ({cat}) isn't included in the schematics categories, while registering recipe {recipe.name}");
                 continue;
             }
             
@@ -729,7 +735,7 @@ public partial class TechTreeState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool ProcessScanWithAllVariations(int unlockId)
     {
-        var varIndex = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
+        var varIndex = VariationIndex.Variation_1 | VariationIndex.Variation_2 | VariationIndex.Variation_3 | VariationIndex.Variation_4 | VariationIndex.Variation_5;
         var result = ProcessScan(unlockId, varIndex);
         return result;
     }
@@ -1052,7 +1058,7 @@ public partial class TechTreeState
 			var u = researchableUnlocks[iter];
 			ref var unlockState = ref unlockStates[u.uniqueId];
 			unlockState.scansCompleted = unlockState.scansRequired;
-            unlockState.variationScansCompleted = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
+            unlockState.variationScansCompleted = VariationIndex.Variation_1 | VariationIndex.Variation_2 | VariationIndex.Variation_3 | VariationIndex.Variation_4 | VariationIndex.Variation_5;
 
             if (ScanContributesToTechUnlock(unlockState.scansCompleted, unlockState.scansRequired))
 				TryResearchTech(u);
@@ -1088,7 +1094,7 @@ public partial class TechTreeState
             var u = researchableUnlocks[iter];
             ref var unlockState = ref unlockStates[u.uniqueId];
             unlockState.scansCompleted = unlockState.scansRequired;
-            unlockState.variationScansCompleted = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
+            unlockState.variationScansCompleted = VariationIndex.Variation_1 | VariationIndex.Variation_2 | VariationIndex.Variation_3 | VariationIndex.Variation_4 | VariationIndex.Variation_5;
 
             if (ScanContributesToTechUnlock(unlockState.scansCompleted, unlockState.scansRequired))
                 TryResearchTech(u);
@@ -1123,7 +1129,7 @@ public partial class TechTreeState
             var u = researchableUnlocks[iter];
             ref var unlockState = ref unlockStates[u.uniqueId];
             unlockState.scansCompleted = unlockState.scansRequired;
-            unlockState.variationScansCompleted = VariationIndex.Common | VariationIndex.Uncommon | VariationIndex.Rare | VariationIndex.Epic | VariationIndex.Legendary;
+            unlockState.variationScansCompleted = VariationIndex.Variation_1 | VariationIndex.Variation_2 | VariationIndex.Variation_3 | VariationIndex.Variation_4 | VariationIndex.Variation_5;
 
             if (ScanContributesToTechUnlock(unlockState.scansCompleted, unlockState.scansRequired))
                 TryResearchTech(u);

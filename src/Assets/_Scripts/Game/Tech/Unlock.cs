@@ -57,6 +57,8 @@ public class Unlock : UniqueIdScriptableObject
 
     public bool isCoreTech;
     public int priority;
+    public BuilderInfo associatedMachine;
+    public ResearchCoreDefinition.CoreType associatedResourceType;
 
 	[NonSerialized]
 	public bool _isNew;
@@ -152,5 +154,23 @@ public class Unlock : UniqueIdScriptableObject
 		}
 
 		return energyUsed;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int[] CollectWhatUnlockRequires()
+	{
+		var result = new List<int>();
+		var allUnlocks = GameDefines.instance.unlocks;
+		for (int iter = 0; iter < allUnlocks.Count; ++iter)
+		{
+			var other = allUnlocks[iter];
+			if (other == null)
+				continue;
+
+			if (other.dependency1 == this || other.dependency2 == this || (other.dependencies != null && other.dependencies.Contains(this)))
+				result.Add(other.uniqueId);
+		}
+
+		return result.ToArray();
 	}
 }

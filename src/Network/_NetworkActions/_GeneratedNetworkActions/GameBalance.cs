@@ -1,0 +1,4 @@
+public static class GameBalance
+{
+	public const float inventorySortCostinFE = 1f;
+}

@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public static class MachineUIRegistration
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string GetMachineName(Component machine)
+	{
+		return machine != null ? machine.gameObject.name : string.Empty;
+	}
+}
