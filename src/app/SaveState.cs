@@ -77,6 +77,7 @@ public class SaveState
     public List<int> mainReceiverQueuedMessages;
     public List<SerializableVector3Int> recipeDefaults;
     public TechTreeSaveInfo techTree;
+    public AppliedVoxelChanges voxelDigState;
     public List<BuildableSaveData> buildings;
     public int levelSeed;
     public string levelName;

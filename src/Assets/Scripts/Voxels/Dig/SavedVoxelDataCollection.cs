@@ -223,7 +223,7 @@ public struct SavedVoxelDataCollection
     public void ApplyMatData(int chunkId, in Matrix3<byte> matData)
     {
         rawData[chunkId].cachedBytes = new byte[matData.vertexBytes.Length];
-        rawData[chunkId].cachedBytes = CloneProper.Create(matData.vertexBytes);
+        rawData[chunkId].cachedBytes = ReadExtensions.ArrayClone(matData.vertexBytes);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
