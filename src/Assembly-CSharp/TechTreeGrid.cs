@@ -728,23 +728,23 @@ public partial class TechTreeGrid : MonoBehaviour
 
 	public void HandlePurchaseAction()
 	{
-		TechTreeState.Status currentTechStatus = TechTreeState.Instance.GetCurrentTechStatus();
+		TechTreeState.Status currentTechStatus = TechTreeState.instance.GetCurrentTechStatus();
 
 		if (this._lastCursor > 0 && this._lastSelection >= 0)
 		{
 			Unlock node = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
 			if (node != null)
 			{
-				bool isDeactivated = TechTreeState.Instance.IsUnlockDeactivated(node.Id);
+				bool isDeactivated = TechTreeState.instance.IsUnlockDeactivated(node.Id);
 				List<SchematicsRecipeData> unlockedSchematicUnlocks =
 					node.Action == Unlock.UnlockAction.AddSchematics ? 
-					TechTreeState.Instance.todo_nextBuildLayer.UnlockedResource : 
+					TechTreeState.instance.todo_nextBuildLayer.UnlockedResource : 
 					null;
 
-				bool flag = currentTechStatus == TechTreeState.Status.Normal && isDeactivated && TechTreeState.Instance.CanActivateUnlock(node) && TechTreeState.Instance.CanAffordUnlock(node) && !TechTreeState.Instance.IsUnlockPurchased(node.Id) &&
+				bool flag = currentTechStatus == TechTreeState.Status.Normal && isDeactivated && TechTreeState.instance.CanActivateUnlock(node) && TechTreeState.instance.CanAffordUnlock(node) && !TechTreeState.instance.IsUnlockPurchased(node.Id) &&
 					(unlockedSchematicUnlocks == null || this._parentUi._sidebar.DoesRecipeExists(unlockedSchematicUnlocks[0]));
 
-				bool flag2 = currentTechStatus == TechTreeState.Status.Normal && !isDeactivated && TechTreeState.Instance.CanDeactivateUnlock(node);
+				bool flag2 = currentTechStatus == TechTreeState.Status.Normal && !isDeactivated && TechTreeState.instance.CanDeactivateUnlock(node);
 				if (currentTechStatus == TechTreeState.Status.Normal && (flag || flag2) && this._parentUi != null)
 				{
 					this._parentUi.OnUnlockPurchaseAction(node.Id);
@@ -753,12 +753,12 @@ public partial class TechTreeGrid : MonoBehaviour
 			}
 		}
 		if (currentTechStatus == TechTreeState.Status.Normal && 
-			TechTreeState.Instance.GetTechTreeConfig().CanRespec(this.curCategory, 
+			TechTreeState.instance.GetTechTreeConfig().CanRespec(this.curCategory, 
 			                                                     TechTreeState.ResearchTier.Tier1) && 
 			this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].CopperButtonActive())
 		{
 			TechTreeState.PersistentData.InitiateRespec(this.curCategory, TechTreeState.ResearchTier.Tier1, false);
-			TechTreeState.Instance.Save_PersistentData();
+			TechTreeState.instance.Save_PersistentData();
 			this.RefreshActivateDeactivateButtons();
 			DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_Node_Force_Restart");
 		}
@@ -849,11 +849,11 @@ public partial class TechTreeGrid : MonoBehaviour
 			Unlock node = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
 			if (node != null)
 			{
-				if (TechTreeState.Instance.CanPurchaseUnlock(node))
+				if (TechTreeState.instance.CanPurchaseUnlock(node))
 				{
 					flag = true;
 				}
-				if (TechTreeState.Instance.CanDeactivateUnlock(node))
+				if (TechTreeState.instance.CanDeactivateUnlock(node))
 				{
 					flag2 = true;
 				}
@@ -868,7 +868,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		if (this._lastCursor > 0 && this._lastSelection >= 0)
 		{
 			Unlock unlock = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
-			if (unlock != null && TechTreeState.Instance.TryStartPurchaseUnlock(unlock))
+			if (unlock != null && TechTreeState.instance.TryStartPurchaseUnlock(unlock))
 			{
 				this._parentUi._responseManager.HandlePurchase(unlock.Id);
 			}
@@ -880,7 +880,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		if (this._lastCursor > 0 && this._lastSelection >= 0)
 		{
 			Unlock unlock = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
-			if (unlock != null && TechTreeState.Instance.TryCancelPurchaseUnlock(unlock))
+			if (unlock != null && TechTreeState.instance.TryCancelPurchaseUnlock(unlock))
 			{
 				this._parentUi.RefreshState();
 				DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_Node_Cancel");

@@ -41,21 +41,21 @@ public class TechTreeNode : MouseInteraction
 
 	public void RefreshState()
 	{
-		bool flag = TechTreeState.Instance.GetVisibilityForUnlockWithId(this._unlockId) != TechTreeState.Instance.guaranteedTooltip;
+		bool flag = TechTreeState.instance.GetVisibilityForUnlockWithId(this._unlockId) != TechTreeState.instance.guaranteedTooltip;
 
 		this.nodeNameText.text = flag ? Unlock.Unlocks[this._unlockId].GetTitle() : "???";
 
-		bool flag2 = TechTreeState.Instance.IsUnlockPurchased(this._unlockId);
-		bool isUnlockActivating = TechTreeState.Instance.IsUnlockActivating(this._unlockId);
-		bool flag3 = TechTreeState.Instance.IsUnlockDeactivated(this._unlockId);
-		bool flag4 = TechTreeState.Instance.CanPurchaseUnlock(this.myUnlock);
-		bool flag5 = TechTreeState.Instance.CanActivateUnlock(this.myUnlock);
-		bool flag6 = TechTreeState.Instance.IsUnlockPartiallyAffordable(this.myUnlock);
+		bool flag2 = TechTreeState.instance.IsUnlockPurchased(this._unlockId);
+		bool isUnlockActivating = TechTreeState.instance.IsUnlockActivating(this._unlockId);
+		bool flag3 = TechTreeState.instance.IsUnlockDeactivated(this._unlockId);
+		bool flag4 = TechTreeState.instance.CanPurchaseUnlock(this.myUnlock);
+		bool flag5 = TechTreeState.instance.CanActivateUnlock(this.myUnlock);
+		bool flag6 = TechTreeState.instance.IsUnlockPartiallyAffordable(this.myUnlock);
 		bool flag7 = this.myUnlock.cost > 0;
 		Color activeTextColor = this.activeTextColor;
 		Color activeDetailColor = this.activeDetailColor;
 		Sprite sprite = this.activeBackgroundSprite;
-		bool flag8 = TechTreeState.Instance.IsUnlockBlocked(this._myUnlock.Id);
+		bool flag8 = TechTreeState.instance.IsUnlockBlocked(this._myUnlock.Id);
 		if (flag6 && !flag4 && !isUnlockActivating)
 		{
 			activeTextColor = this.partialScanTextColor;
@@ -93,7 +93,7 @@ public class TechTreeNode : MouseInteraction
 		}
 
 		Unlock myUnlock = this.myUnlock;
-		this.icon.sprite = ((myUnlock != null) ? TechTreeState.Instance.GetSpriteForUnlockWithId(myUnlock.Id) : null);
+		this.icon.sprite = ((myUnlock != null) ? TechTreeState.instance.GetSpriteForUnlockWithId(myUnlock.Id) : null);
 
 		if (this.icon.sprite == null)
 		{
@@ -118,8 +118,8 @@ public class TechTreeNode : MouseInteraction
 			text.color = ((text == this.needEnergyErrorText) ? this.blockedDetailColor : activeDetailColor);
 		}
 
-		TechTreeState.Status currentTechStatus = TechTreeState.Instance.GetCurrentTechStatus();
-		bool isReplacingThisUnlock = TechTreeState.Instance.IsUnlockReplacer(this._unlockId);
+		TechTreeState.Status currentTechStatus = TechTreeState.instance.GetCurrentTechStatus();
+		bool isReplacingThisUnlock = TechTreeState.instance.IsUnlockReplacer(this._unlockId);
 		if (!flag2 && !isUnlockActivating || !this.myUnlock.ShouldShowScanning())
 		{
 			this.scansCanvas.DisableAndInactivate();
@@ -127,8 +127,8 @@ public class TechTreeNode : MouseInteraction
 		else
 		{
 			this.scansCanvas.alpha = 1f;
-			int value = TechTreeState.Instance.GetScannedAmmountForUnlock(this.myUnlock.Id);
-			int cap = Mathf.Min(this.myUnlock.cost, TechTreeState.Instance.GetCollectionsCapForUnlock(this.myUnlock.Id));
+			int value = TechTreeState.instance.GetScannedAmmountForUnlock(this.myUnlock.Id);
+			int cap = Mathf.Min(this.myUnlock.cost, TechTreeState.instance.GetCollectionsCapForUnlock(this.myUnlock.Id));
 			this.scansCanvas.gameObject.SetActive(true);
 			this.scansNeeded.color = this.activeTextColor;
 			this.scansNeeded.text = string.Format("[ {0} / {1} ]", value, cap); 
@@ -136,7 +136,7 @@ public class TechTreeNode : MouseInteraction
 
 		if (this.myUnlock.cost <= 0 || !TechTreeState.ShouldShowCoreCost(this.myUnlock.Id) || currentTechStatus != TechTreeState.Status.Normal) // : Transitional status is inside here, which hides the cost throughout the transition.
 		{
-			if (isReplacingThisUnlock && TechTreeState.Instance.GetUnlockThisUnlockIsReplacing(this._myUnlock.Id) == -1)
+			if (isReplacingThisUnlock && TechTreeState.instance.GetUnlockThisUnlockIsReplacing(this._myUnlock.Id) == -1)
 			{
 				if (currentTechStatus == TechTreeState.Status.Replacing)
                 {
@@ -162,7 +162,7 @@ public class TechTreeNode : MouseInteraction
 		{
 			this.energyCost.color = this.activeTextColor;
 			uint num = (uint)WorldPower.UnitsForAmount((float)this.myUnlock.energy, false);
-			long num2 = TechTreeState.Instance.GetAvailablePower();
+			long num2 = TechTreeState.instance.GetAvailablePower();
 			this.energyCost.text = ((num == 0U) ? "FREE" : ("[ " + Terminal.FixToDecimalStringByMode((long)((ulong)num), 4) + " ]"));
 			if(num >= 0xAF08E0L /*Powerfactor Largest Value available*/)
             {
@@ -192,8 +192,8 @@ public class TechTreeNode : MouseInteraction
 				this.energyCost.color = this.activeTextColor;
 				uint num3 = (uint)WorldPower.UnitsForAmount((float)this.myUnlock.energy, false);
 				this.energyCost.text = ((num3 == 0U) ? "FREE" : ("[ " + Terminal.FixToDecimalStringByMode((long)((ulong)num3), 4) + "W ]"));
-				long num4 = TechTreeState.Instance.GetAvailablePower();
-				if (flag5 && !flag2 && (double)(this.myUnlock.timeToActivateUnlock + 3f) > TechTreeState.Instance.GetTimeSincePurchaseStart(this.unlockId) && num4 < (long)((ulong)num3))
+				long num4 = TechTreeState.instance.GetAvailablePower();
+				if (flag5 && !flag2 && (double)(this.myUnlock.timeToActivateUnlock + 3f) > TechTreeState.instance.GetTimeSincePurchaseStart(this.unlockId) && num4 < (long)((ulong)num3))
 				{
 					this.needEnergyErrorCG.alpha = 1f;
 					this.needEnergyErrorText.color = this.blockedDetailColor;
@@ -215,7 +215,7 @@ public class TechTreeNode : MouseInteraction
 		TechTreeState.UnlockNodeStatus status = TechTreeState.UnlockNodeStatus.Active;
 		if (!this.myUnlock.PreventStatusDetail())
 		{
-			status = TechTreeState.Instance.GetUnlockNodeStatusWithId(this._unlockId);
+			status = TechTreeState.instance.GetUnlockNodeStatusWithId(this._unlockId);
 		}
         switch (status)
         {
@@ -305,16 +305,16 @@ public class TechTreeNode : MouseInteraction
 
 	public void TryStartActivateDeactivate()
 	{
-		if (TechTreeState.Instance.CanAnyActivateDeactivateTimeStart() && TechTreeState.Instance.PlayerCanStartAnyActivateDeactivate_Overworld())
+		if (TechTreeState.instance.CanAnyActivateDeactivateTimeStart() && TechTreeState.instance.PlayerCanStartAnyActivateDeactivate_Overworld())
 		{
-			bool isUnlockDeactivated = TechTreeState.Instance.IsUnlockDeactivated(this._unlockId);
-			if (!TechTreeState.Instance.IsUnlockPurchased(this._unlockId) && TechTreeState.Instance.CanActivateUnlock(this.myUnlock))
+			bool isUnlockDeactivated = TechTreeState.instance.IsUnlockDeactivated(this._unlockId);
+			if (!TechTreeState.instance.IsUnlockPurchased(this._unlockId) && TechTreeState.instance.CanActivateUnlock(this.myUnlock))
 			{
 				this.activating = true;
 				this.activateFill.color = this.activateFillColor;
 				return;
 			}
-			if (TechTreeState.Instance.IsUnlockPurchased(this._unlockId) && TechTreeState.Instance.CanDeactivateUnlock(this.myUnlock))
+			if (TechTreeState.instance.IsUnlockPurchased(this._unlockId) && TechTreeState.instance.CanDeactivateUnlock(this.myUnlock))
 			{
 				this.activating = true;
 				this.activateFill.color = this.deactivateFillColor;

@@ -68,7 +68,7 @@ public class TechTreeQuickScrollButton : MouseInteraction
 
     public bool CanSelect()
     {
-        return TechTreeState.Instance.CanQuickAccessPTTechsToNavigate(ptConfig);
+        return TechTreeState.instance.CanQuickAccessPTTechsToNavigate(ptConfig);
     }
 
     public void SelectButton(bool scrollToTier)
@@ -84,7 +84,7 @@ public class TechTreeQuickScrollButton : MouseInteraction
         {
             foreach (UnlockBundleConfig unlockBundleConfig in ptConfig.UnlockBundles)
             {
-                if (unlockBundleConfig.tierToEnableButton <= TechTreeState.Instance.relaysActivated)
+                if (unlockBundleConfig.tierToEnableButton <= TechTreeState.instance.relaysActivated)
                 {
                     unlockBundleConfig.PreviouslyActivatedQuickBarButton = true;
                 }

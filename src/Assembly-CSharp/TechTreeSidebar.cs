@@ -38,7 +38,7 @@ public class TechTreeSidebar : MonoBehaviour
 		{
 			currentlyAnimated = component.TrySetAnimatedSprite(unlock.Id);
 		}
-		Sprite sprite = TechTreeState.Instance.GetSpriteForUnlockWithId(unlock.Id);
+		Sprite sprite = TechTreeState.instance.GetSpriteForUnlockWithId(unlock.Id);
 		if (sprite != null)
 		{
 			this.unlockImage.sprite = sprite;
@@ -76,9 +76,9 @@ public class TechTreeSidebar : MonoBehaviour
 			powerRequired.transform.parent.parent.gameObject.SetActive(true);
 		}
 
-		if (this.CurrentUnlock.RequiresScanning() && !TechTreeState.Instance.IsUnlockPurchased(unlock.Id))
+		if (this.CurrentUnlock.RequiresScanning() && !TechTreeState.instance.IsUnlockPurchased(unlock.Id))
 		{
-			this.unlockCoreReq.SetCoreCount(TechTreeState.Instance.GetBalanceForCabal(this.CurrentUnlock.cabal));
+			this.unlockCoreReq.SetCoreCount(TechTreeState.instance.GetBalanceForCabal(this.CurrentUnlock.cabal));
 			this.unlockCoreReq.gameObject.SetActive(true);
 			return;
 		}
@@ -87,7 +87,7 @@ public class TechTreeSidebar : MonoBehaviour
 
 	public bool DoesRecipeExists(SchematicsRecipeData schematicsRecipeData)
 	{
-		RecipeController recipeController = ObjectComponents.GetComponent_New<RecipeController>(ObjectGroup.MainGrid, TechTreeState.Instance.GetTerminalLinkIdForRecipeData(schematicsRecipeData));
+		RecipeController recipeController = ObjectComponents.GetComponent_New<RecipeController>(ObjectGroup.MainGrid, TechTreeState.instance.GetTerminalLinkIdForRecipeData(schematicsRecipeData));
 		if (!(recipeController != null))
 		{
 			return false;

@@ -5,35 +5,35 @@ using QUARIMEX.Procedural;
 public class AnimatorEventCallbacks : MonoBehaviour
 {
      public void OnPickaxeImpact() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.PickaxeImpact); 
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.PickaxeImpact); 
     }     
 
     public void OnPickaxeSwing() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.PickaxeSwing);
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.PickaxeSwing);
     }   
 
     public void OnShovelImpact() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.ShovelImpact);
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.ShovelImpact);
     }   
 
     public void OnShovelSwing() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.ShovelSwing);
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.ShovelSwing);
     }   
 
 
     public void OnFlashlightClick() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.FlashlightClick);
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.FlashlightClick);
     }       
     
     public void OnRepairKitSwing() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.RepairKitSwing);
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.RepairKitSwing);
     }     
     
     public void OnRepairKitUse() {
-        NetMessages.PlayAnimationEvent(Player.localPlayer, PlayerAnimator.PlayerAnimationEvent.RepairKitUse);
+        NetMessages.PlayAnimationEvent(Player.instance, PlayerAnimator.PlayerAnimationEvent.RepairKitUse);
     }
 
     public void PlayFootstep() {
-        NetMessages.PlayerConstructionStep(Player.localPlayer, Player.localPlayer.vehicle.gameObject);
+        NetMessages.PlayerConstructionStep(Player.instance, Player.instance.vehicle.gameObject);
     }
 }

@@ -10,8 +10,8 @@ public class EditorMachineStateDebugInfo<T, V> : MonoBehaviour where T : struct,
     {
         try
         {
-            if (machineRef.isValid)
-                inst = machineRef.ReadMachineInstance<T, V>();
+            if (machineRef.IsValid())
+                inst = machineRef.GetTyped<T>();
         }
         catch(ArgumentOutOfRangeException e)
         {

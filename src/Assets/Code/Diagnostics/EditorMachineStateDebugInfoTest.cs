@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Profiling;
 
-using static MachineDefinition;
 
 [Serializable]
 public class EditorMachineStateDebugInfoTest

@@ -10,7 +10,7 @@ public class OnMachineTypeHasPower : ProgressionCondition {
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)

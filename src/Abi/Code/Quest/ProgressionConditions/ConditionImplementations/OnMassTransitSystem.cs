@@ -8,7 +8,7 @@ public class OnMassTransitSystem : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)

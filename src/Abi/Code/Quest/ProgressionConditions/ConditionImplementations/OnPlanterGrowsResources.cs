@@ -16,7 +16,7 @@ public class OnPlanterGrowsResources : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)

@@ -18,7 +18,7 @@ public class OnResourceFilledIntoResourceGate : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)

@@ -14,7 +14,7 @@ public class TriggerDatabankEntry : ProgressionCondition
     {
 
         // Return true if the condition has already been completed to prevent the databank entry from being logged multiple times
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         // Logs the entry directly instead of unlocking it, so its unlocked state is ignored.

@@ -11,7 +11,7 @@ public class TriggerSignal : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (MapDataCore.IL.signalData == null)
