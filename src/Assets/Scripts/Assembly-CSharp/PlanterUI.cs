@@ -33,6 +33,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
   }
 
   // state variables
+  public PlanterInventoryIndices _curInventoryIndex;
   public Vector2Int selectedCoords;
   public bool isOnPlayerInventory => _curInventoryIndex == PlanterInventoryIndices.Player;
 
@@ -96,13 +97,13 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
   {
     _inputController.InitNative(planter);
 
-    ghostInventory = planter.instance.ghostInventory;
+    ghostInventory = planter.Get().ghostInventory;
     _inventoryRef = planter;
 
     ToggleCursor(CursorMode.ENABLE_CURSOR);
 
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
-    outputInventoryUI.Open(planter.instance.outputInventory);
+    outputInventoryUI.Open(planter.Get().outputInventory);
     outputInventoryUI.OnOpen();
 
     playerInventoryUI.storage.onChangedCallback += SoftRefresh;
@@ -114,7 +115,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
 
   public override void ProcessInput()
   {
-    StorageUser.LastActiveStorageUser = _inventoryRef.instance.ghostInventory;
+    StorageUser.LastActiveStorageUser = _inventoryRef.Get().ghostInventory;
 
     _inputController.Update();
 
@@ -147,10 +148,10 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
     UpdateInteractionButtons();
 
     ResourceStocker.NotifyChangedInventoryAPI(_ghostAPI);
-    ResourceStocker.NotifyChangedInventoryAPI(_inventoryRef.instance.outputInventory);
+    ResourceStocker.NotifyChangedInventoryAPI(_inventoryRef.Get().outputInventory);
 
     ghostInventory.RefreshReservedItems();
-    _inventoryRef.instance.outputInventory.RefreshReservedItems();
+    _inventoryRef.Get().outputInventory.RefreshReservedItems();
   }
 
   public void Refresh(bool hardRefreshInventories = false)

@@ -69,6 +69,8 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   [SerializeField] public CanvasGroup dropboxHighlight;
 
   // state variables
+  public Vector2Int selectedCoords;
+  public ProductionTerminalInventoryIndices _curInventoryIndex;
   public int prevUpgrade;
   public bool upgradedThisFrame;
   public bool canUpgradeStation;
@@ -148,8 +150,8 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   {
     _inputController.Update();
 
-    if (_inventoryRef.Valid)
-      menuTitle.text = ResourceInfo.GetCustomLocalizedResourceString(_inventoryRef.instance.processor.processable.resourceInfo);
+    if (_inventoryRef.IsValid())
+      menuTitle.text = ResourceInfo.GetCustomLocalizedResourceString(_inventoryRef.Get().processor.processable.resourceInfo);
 
     playerInventoryUI.isSelected = currentInventoryIndex == ProductionTerminalInventoryIndices.Player;
     inputInventoryUI.isSelected = currentInventoryIndex == ProductionTerminalInventoryIndices.Input;
@@ -163,7 +165,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
 
   public override void SoftRefresh()
   {
-    bool canUpgradeNow = _inventoryRef.instance.CanUpgrade();
+    bool canUpgradeNow = _inventoryRef.Get().CanUpgrade();
 
     if (upgradedThisFrame && canUpgradeStation != canUpgradeNow)
     {
@@ -185,7 +187,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
       }
     }
 
-    if (_inventoryRef.instance.processor != null && prevUpgrade != _inventoryRef.instance.processor.upgradeStage)
+    if (_inventoryRef.Get().processor != null && prevUpgrade != _inventoryRef.Get().processor.upgradeStage)
     {
       playerInventoryUI.Refresh();
       inputInventoryUI.Refresh();
@@ -211,7 +213,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   {
     base.Close();
 
-    _inventoryRef.instance.SetActive(false);
+    _inventoryRef.Get().SetActive(false);
   }
 
   public override void OnClose(bool closeCarouselUI = true)
@@ -247,13 +249,13 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
 
   public override void Open(in MachineInstanceRef<ProductionTerminalInstance> prodTerminal)
   {
-    ghostInventory = prodTerminal.instance.ghostInventory;
+    ghostInventory = prodTerminal.Get().ghostInventory;
     _inventoryRef = prodTerminal;
 
-    _inventoryRef.instance.SetActive(true);
+    _inventoryRef.Get().SetActive(true);
 
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
-    inputInventoryUI.Open(prodTerminal.instance.input);
+    inputInventoryUI.Open(prodTerminal.Get().input);
     inputInventoryUI.OnOpen();
 
     playerInventoryUI.storage.onChangedCallback += SoftRefresh;
@@ -274,15 +276,15 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
     playerInventoryUI.Refresh();
     inputInventoryUI.Refresh();
 
-    panelGroup.enabled = _inventoryRef.Valid;
+    panelGroup.enabled = _inventoryRef.IsValid();
 
-    if (_inventoryRef.Valid)
+    if (_inventoryRef.IsValid())
       canvasGroup.alpha = 1f;
 
     foreach (GrayedOutInventoryItem item in inputGrayedOut)
-      item.UpdateGrayedOut(_inventoryRef.instance.upgradeCostDict);
+      item.UpdateGrayedOut(_inventoryRef.Get().upgradeCostDict);
 
-    var upgradeCosts = _inventoryRef.instance.upgradeCostStrings;
+    var upgradeCosts = _inventoryRef.Get().upgradeCostStrings;
     int length = upgradeCosts.Length;
 
     for (int i = 0; i < length; ++i)
@@ -293,18 +295,18 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   
   public void TryUpgrade()
   {
-    if (_inventoryRef.instance.CanUpgrade())
+    if (_inventoryRef.Get().CanUpgrade())
     {
-      int oldStage = _inventoryRef.instance.processor.upgradeStage;
+      int oldStage = _inventoryRef.Get().processor.upgradeStage;
 
-      bool upgradeSuccess = _inventoryRef.instance.ApplyUpgrade();
+      bool upgradeSuccess = _inventoryRef.Get().ApplyUpgrade();
 
       if (upgradeSuccess)
       {
-        MachineManager.instance.UpgradeProcessor(_inventoryRef.instance.processor);
+        MachineManager.instance.UpgradeProcessor(_inventoryRef.Get().processor);
 
         // celebration or no?
-        if (_inventoryRef.instance.processor.upgradeStage >= 3 && oldStage < 3)
+        if (_inventoryRef.Get().processor.upgradeStage >= 3 && oldStage < 3)
         {
           celebration.PlayCelebration();
         }

@@ -67,6 +67,8 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
   public CanvasGroup dropboxHighlight;
 
   // state variables
+  public Vector2Int selectedCoords;
+  public RepairableElevatorInventoryIndices _curInventoryIndex;
   public bool prevActivated;
   public bool upgradedThisFrame;
   public bool canUpgradeStation;
@@ -195,11 +197,11 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
 
   public override void Open(in MachineInstanceRef<RepairableElevatorInstance> elevatorRef)
   {
-    ghostInventory = elevatorRef.instance.ghostInventory;
+    ghostInventory = elevatorRef.Get().ghostInventory;
     _inventoryRef = elevatorRef;
 
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
-    inputInventoryUI.Open(elevatorRef.instance.input);
+    inputInventoryUI.Open(elevatorRef.Get().input);
     inputInventoryUI.OnOpen();
 
     playerInventoryUI.storage.onChangedCallback += SoftRefresh;
@@ -218,15 +220,15 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
     playerInventoryUI.Refresh();
     inputInventoryUI.Refresh();
 
-    panelGroup.enabled = _inventoryRef.Valid;
+    panelGroup.enabled = _inventoryRef.IsValid();
 
-    if (_inventoryRef.Valid)
+    if (_inventoryRef.IsValid())
       canvasGroup.alpha = 1f;
 
     foreach (GrayedOutInventoryItem item in inputGrayedOut)
-      item.UpdateGrayedOut(_inventoryRef.instance.upgradeCostDict);
+      item.UpdateGrayedOut(_inventoryRef.Get().upgradeCostDict);
 
-    var upgradeCosts = _inventoryRef.instance.upgradeCostStrings;
+    var upgradeCosts = _inventoryRef.Get().upgradeCostStrings;
     int length = upgradeCosts.Length;
 
     for (int i = 0; i < length; ++i)

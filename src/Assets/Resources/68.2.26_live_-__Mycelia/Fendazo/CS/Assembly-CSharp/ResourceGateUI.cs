@@ -65,6 +65,8 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
   public CanvasGroup dropboxHighlight;
   
   // state variables
+  public Vector2Int selectedCoords;
+  public ResourceGateInventoryIndices _curInventoryIndex;
   public bool prevActivated;
   public bool upgradedThisFrame;
   public bool canUpgradeStation;
@@ -193,11 +195,11 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
 
   public override void Open(in MachineInstanceRef<ResourceGateInstance> resourceGate)
   {
-    ghostInventory = resourceGate.instance.ghostInventory;
+    ghostInventory = resourceGate.Get().ghostInventory;
     _inventoryRef = resourceGate;
     
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
-    inputInventoryUI.Open(resourceGate.instance.input);
+    inputInventoryUI.Open(resourceGate.Get().input);
     inputInventoryUI.OnOpen();
 
     playerInventoryUI.storage.onChangedCallback += SoftRefresh;
@@ -216,15 +218,15 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
     playerInventoryUI.Refresh();
     inputInventoryUI.Refresh();
 
-    panelGroup.enabled = _inventoryRef.Valid;
+    panelGroup.enabled = _inventoryRef.IsValid();
 
-    if (_inventoryRef.Valid)
+    if (_inventoryRef.IsValid())
       canvasGroup.alpha = 1f;
 
     foreach (GrayedOutInventoryItem item in inputGrayedOut)
-      item.UpdateGrayedOut(_inventoryRef.instance.upgradeCostDict);
+      item.UpdateGrayedOut(_inventoryRef.Get().upgradeCostDict);
 
-    var upgradeCosts = _inventoryRef.instance.upgradeCostStrings;
+    var upgradeCosts = _inventoryRef.Get().upgradeCostStrings;
     int length = upgradeCosts.Length;
 
     for (int i = 0; i < length; ++i)

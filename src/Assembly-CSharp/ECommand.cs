@@ -1,0 +1,8 @@
+public enum ECommand
+{
+	None,
+	SortChestItems,
+	Sort,
+	SimpleAction,
+	CancelAction
+}
