@@ -74,221 +74,51 @@ public partial class MachineManager
 
         _portTypeUpdates[(int)PortType.None] = new int[] {(int)MachineTypeEnum.NONE};
 
-        _portTypeUpdates[(int) PortType.FOOTPRINT] = new int[] {
-            (int) MachineTypeEnum.DETAILMAP_GREEN,
-            (int) MachineTypeEnum.DETAILMAP_BLACK,
-            (int) MachineTypeEnum.DETAILMAP_ORANGE,
-            (int) MachineTypeEnum.HEIGHTMAP_NODE,
-            (int) MachineTypeEnum.CASTLE,
-            (int) MachineTypeEnum.SPRINKLER,
-            (int) MachineTypeEnum.BUILDING
-        };
-
-        _portTypeUpdates[(int) PortType.VOXEL] = new int[] {
-            (int) MachineTypeEnum.DETAILMAP_GREEN,
-            (int) MachineTypeEnum.DETAILMAP_BLACK,
-            (int) MachineTypeEnum.DETAILMAP_GRASS,
-            (int) MachineTypeEnum.BASEMAP_PAINTER,
-            (int) MachineTypeEnum.BUILDING,
-            (int) MachineTypeEnum.HEIGHTMAP_NODE,
-            (int) MachineTypeEnum.CASTLE,
-            (int) MachineTypeEnum.SPRINKLER,
-            (int) MachineTypeEnum.TERRAFORMER,
-            (int) MachineTypeEnum.EXCAVATOR
-        };
-
-        _portTypeUpdates[(int) PortType.MAP_BOUNDARY] = new int[] {
-            (int) MachineTypeEnum.DETAILMAP_GREEN,
-            (int) MachineTypeEnum.DETAILMAP_BLACK,
-            (int) MachineTypeEnum.DETAILMAP_GRASS,
-            (int) MachineTypeEnum.CHEAT_MACHINE
-        };
-
-        _portTypeUpdates[(int) PortType.LOAD] = new int[] { (int) MachineTypeEnum.CHEAT_MACHINE };
-        
-        _portTypeUpdates[(int)PortType.CHUNK_LOAD] = new int[] {
-            (int)MachineTypeEnum.CHUNK_LOADER,
-            (int)MachineTypeEnum.SPITTER
-        };
-        
         _portTypeUpdates[(int)PortType.FACE_DIRECTION] = new int[] {
-            (int) MachineTypeEnum.SPAWN_PRESET_MONSTER,
             (int) MachineTypeEnum.Drill,
-            (int) MachineTypeEnum.BOSS_AGGRO,
-            (int) MachineTypeEnum.DEFENSE_TURRET,
-            (int) MachineTypeEnum.SPAWN_ITEM_PRESET,
-            (int) MachineTypeEnum.SPAWN_CHARACTER,
-            (int) MachineTypeEnum.BALLISTA,
-        };
-        
-        _portTypeUpdates[(int)PortType.RUINS_DEACTIVATION] = new int[] {
-            (int)MachineTypeEnum.END_CRAWLERS,
-            (int)MachineTypeEnum.ACTIVATE_BATTLE,
-            (int)MachineTypeEnum.SPAWN_MONSTER,
-            (int)MachineTypeEnum.SPAWN_ZONE,
-            (int)MachineTypeEnum.SPAWN_PRESET_MONSTER
-        };
-        
-        _portTypeUpdates[(int)PortType.WORLD_BOUNDS] = new int[] {
-            (int)MachineTypeEnum.END_CRAWLERS,
-            (int)MachineTypeEnum.ACTIVATE_BATTLE,
-            (int)MachineTypeEnum.SPAWN_MONSTER,
-            (int)MachineTypeEnum.SPAWN_ZONE,
-            (int)MachineTypeEnum.SPAWN_PRESET_MONSTER,
-            (int)MachineTypeEnum.BOUNDARY_DESPAWN
         };
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     static MachineManager() {
-        INVALID_REFERENCE = new MachineInstanceRef<RulesCrawlerInstance>(
+        INVALID_REFERENCE = new MachineInstanceRef<ConveyorInstance>(
             (int) MachineTypeEnum.INVALID_TYPE, (uint) MachineTypeEnum.INVALID_TYPE, MachineTypeEnum.INVALID_TYPE);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RegisterAll() {
-        Register<TransportCubeInstance, TransportCubeDefinition>(new TransportCubeDefinition());
-        Register<FactoryCubeInstance, FactoryCubeDefinition>(new FactoryCubeDefinition());
-        Register<CutMachineInstance, CutMachineDefinition>(new CutMachineDefinition());
-        Register<LifetimeMachineInstance, LifetimeMachineDefinition>(new LifetimeMachineDefinition());
-        Register<ExtractorMachineInstance, ExtractorMachineDefinition>(new ExtractorMachineDefinition());
-        Register<FluidMachineInstance, FluidMachineDefinition>(new FluidMachineDefinition());
-        Register<HeightMachineInstance, HeightMachineDefinition>(new HeightMachineDefinition());
-        Register<LogicMachineInstance, LogicMachineDefinition>(new LogicMachineDefinition());
-        Register<StabilizerCoreInstance, StabilizerCoreDefinition>(new StabilizerCoreDefinition());
-        Register<RulesCrawlerInstance, RulesCrawlerDefinition>(new RulesCrawlerDefinition());
-        Register<DroneInstance, DroneDefinition>(new DroneDefinition());
-        Register<PortalPanelInstance, PortalPanelDefinition>(new PortalPanelDefinition());
-        Register<DimensionActivatorInstance, DimensionActivatorDefinition>(new DimensionActivatorDefinition());
-        Register<PasswordInputInstance, PasswordInputDefinition>(new PasswordInputDefinition());
-        Register<MainTerminalInstance, MainTerminalDefinition>( new MainTerminalDefinition());
-        
-        Register<SplitterInstance, SplitterDefinition>(new SplitterDefinition());
-        Register<ResourceNodeInstance, ResourceNodeDefinition>(new ResourceNodeDefinition());
-        Register<RecyclingInstance, RecyclingDefinition>(new RecyclingDefinition());
-        Register<SorterInstance, SorterDefinition>(new SorterDefinition());
-        Register<DeconstructionInstance, DeconstructionDefinition>(new DeconstructionDefinition());
-        Register<TableMachineInstance, TableMachineDefinition>(new TableMachineDefinition());
-        Register<TransmogMachineInstance, TransmogMachineDefinition>(new TransmogMachineDefinition());
-        Register<ReTransmogMachineInstance, ReTransmogMachineDefinition>(new ReTransmogMachineDefinition());
-        Register<RecyclingDropMachineInstance, RecyclingDropMachineDefinition>(new RecyclingDropMachineDefinition());
-        Register<DetailPainterMachineInstance, DetailPainterMachineDefinition>(new DetailPainterMachineDefinition());
-        Register<ItemInjectionMachineInstance, ItemInjectionMachineDefinition>(new ItemInjectionMachineDefinition());
-        Register<OreInjectionMachineInstance, OreInjectionMachineDefinition>(new OreInjectionMachineDefinition());
-        Register<OreInjectionMachineInstance2, OreInjectionMachineDefinition2>(new OreInjectionMachineDefinition2());
-        Register<TerrainSpawnerMachineInstance, TerrainSpawnerMachineDefinition>(new TerrainSpawnerMachineDefinition());
-        Register<OreLoaderMachineInstance, OreLoaderMachineDefinition>(new OreLoaderMachineDefinition());
-        Register<DebugReferenceMachineInstance, DebugReferenceMachineDefinition>(new DebugReferenceMachineDefinition());
-        Register<PowerSiphonMachineInstance, PowerSiphonMachineDefinition>(new PowerSiphonMachineDefinition());
-        Register<PowerSupplyMachineInstance, PowerSupplyMachineDefinition>(new PowerSupplyMachineDefinition());
-        Register<PowerConductorMachineInstance, PowerConductorMachineDefinition>(new PowerConductorMachineDefinition());
-        Register<PowerConsumerMachineInstance, PowerConsumerMachineDefinition>(new PowerConsumerMachineDefinition());
-        Register<SaplingMachineInstance, SaplingMachineDefinition>(new SaplingMachineDefinition());
-        Register<OreMachineInstance, OreMachineDefinition>(new OreMachineDefinition());
-        Register<TransformerInstance, TransformerDefinition>(new TransformerDefinition());
-        Register<EnergyRouterInstance, EnergyRouterDefinition>(new EnergyRouterDefinition());
-        Register<SoilGeneratorInstance, SoilGeneratorDefinition>(new SoilGeneratorDefinition());
-        Register<SoilDestructorInstance, SoilDestructorDefinition>(new SoilDestructorDefinition());
-        Register<FrackturbineMachineInstance, FrackturbineMachineDefinition>(new FrackturbineMachineDefinition());
-        Register<TerraformerInstance, TerraformerDefinition>(new TerraformerDefinition());
-        Register<VoxelGeneratorInstance, VoxelGeneratorDefinition>(new VoxelGeneratorDefinition());
-        Register<FluidGeneratorInstance, FluidGeneratorDefinition>(new FluidGeneratorDefinition());
-        Register<ExcavatorInstance, ExcavatorDefinition>(new ExcavatorDefinition());
-        Register<OreTurbineInstance, OreTurbineDefinition>(new OreTurbineDefinition());
-        Register<QueueInstance, QueueDefinition>(new QueueDefinition());
-        Register<TriggerPortMachineInstance, TriggerPortMachineDefinition>(new TriggerPortMachineDefinition());
-        Register<CheatMachineInstance, CheatMachineDefinition>(new CheatMachineDefinition());
-        Register<TaskMachineInstance, TaskMachineDefinition>(new TaskMachineDefinition());
-        Register<AreaMarkerInstance, AreaMarkerDefinition>(new AreaMarkerDefinition());
-        Register<StabilizerInstance, StabilizerDefinition>(new StabilizerDefinition());
-        Register<GeneratorInstance, GeneratorDefinition>(new GeneratorDefinition());
-        Register<TappedGeneratorInstance, TappedGeneratorDefinition>(new TappedGeneratorDefinition());
-        Register<CrankGeneratorInstance, CrankGeneratorDefinition>(new CrankGeneratorDefinition());
-        Register<TriggerPortInstance, TriggerPortDefinition>(new TriggerPortDefinition());
-        Register<WormholeGeneratorInstance, WormholeGeneratorDefinition>( new WormholeGeneratorDefinition());
-        Register<ResearchUpgradeInstance, ResearchUpgradeDefinition>(new ResearchUpgradeDefinition());
-        Register<SellPointInstance, SellPointDefinition>(new SellPointDefinition());
-        Register<SpitterInstance, SpitterDefinition>(new SpitterDefinition());
-        Register<AffixerInstance, AffixerDefinition>(new AffixerDefinition());
-        Register<ChargeMachineInstance, ChargeMachineDefinition>(new ChargeMachineDefinition());
-        Register<ComClusteringInstance, ComClusteringDefinition>(new ComClusteringDefinition());
-        Register<CropsMachineInstance, CropsMachineDefinition>(new CropsMachineDefinition());
-	    Register<PurchaseMachineInstance, PurchaseMachineDefinition>(new PurchaseMachineDefinition());
-        Register<SkillChipMachineInstance, SkillChipMachineDefinition>(new SkillChipMachineDefinition());
-        Register<TransportCrateInstance, TransportCrateDefinition>(new TransportCrateDefinition());
-        Register<ChunkLoaderInstance, ChunkLoaderDefinition>(new ChunkLoaderDefinition());
-
-        Register<InventorsDeskInstance, InventorsDeskDefinition>(new InventorsDeskDefinition());
-        Register<DebugCarInstance, DebugCarDefinition>(new DebugCarDefinition());
-        Register<FactoryDrillInstance, FactoryDrillDefinition>(new FactoryDrillDefinition());
-        Register<TriggerSpawnInstance, TriggerSpawnDefinition>(new TriggerSpawnDefinition());
-        Register<RespawnChallengeInstance, RespawnChallengeDefinition>(new RespawnChallengeDefinition());
-        Register<TriggerEventMachineInstance, TriggerEventMachineDefinition>(new TriggerEventMachineDefinition());
-        Register<SellAreaInstance, SellAreaDefinition>(new SellAreaDefinition());
-        Register<ResourceSupplyInstance, ResourceSupplyDefinition>(new ResourceSupplyDefinition());
-
-        //World Boss Encounter v3      
-        Register<SpawnEventMachineInstance, SpawnEventMachineDefinition>(new SpawnEventMachineDefinition());
-        Register<SoundtrackTriggerMachineInstance, SoundtrackTriggerMachineDefinition>(new SoundtrackTriggerMachineDefinition());
-        Register<BossIncomeMachineInstance, BossIncomeMachineDefinition>(new BossIncomeMachineDefinition());
-        Register<BossResourceEventMachineInstance, BossResourceEventMachineDefinition>(new BossResourceEventMachineDefinition());
-        Register<BossStepsMachineInstance, BossStepsMachineDefinition>(new BossStepsMachineDefinition());
-        Register<BossBridgeMachineInstance, BossBridgeMachineDefinition>(new BossBridgeMachineDefinition());
-        Register<SpawnPresetMonsterMachineInstance, SpawnPresetMonsterMachineDefinition>(new SpawnPresetMonsterMachineDefinition());
-        Register<BossAggroMachineInstance, BossAggroMachineDefinition>(new BossAggroMachineDefinition());
-        Register<BossHearthMachineInstance, BossHearthMachineDefinition>(new BossHearthMachineDefinition());
-        Register<DefenseTurretMachineInstance, DefenseTurretMachineDefinition>(new DefenseTurretMachineDefinition());
-        Register<SpawnMonsterHeightmapMachineInstance, SpawnMonsterHeightmapMachineDefinition>(new SpawnMonsterHeightmapMachineDefinition());
-        Register<BossFinalFightMachineInstance, BossFinalFightMachineDefinition>(new BossFinalFightMachineDefinition());
-        
-        
-        //Rune Keys
-        Register<PuzzleLockControllerInstance, PuzzleLockControllerDefinition>(new PuzzleLockControllerDefinition());
-        Register<RunkeyCoreInstance, RunkeyCoreDefinition>(new RunkeyCoreDefinition());
-        Register<RunkeyCircuitInstance, RunkeyCircuitDefinition>(new RunkeyCircuitDefinition());
-        Register<RunkeyFilterInstance, RunkeyFilterDefinition>(new RunkeyFilterDefinition());
-        Register<RunkeyAmplifierInstance, RunkeyAmplifierDefinition>(new RunkeyAmplifierDefinition());
-        Register<RunkeyShiftInstance, RunkeyShiftDefinition>(new RunkeyShiftDefinition());
-        Register<RunkeyInverterInstance, RunkeyInverterDefinition>(new RunkeyInverterDefinition());
-        Register<RunkeyJunctionInstance, RunkeyJunctionDefinition>(new RunkeyJunctionDefinition());
-        Register<RunkeyPassthroughInstance, RunkeyPassthroughDefinition>(new RunkeyPassthroughDefinition());
-        Register<RunkeyPurifierInstance, RunkeyPurifierDefinition>(new RunkeyPurifierDefinition());
-        Register<RunkeyEntanglerInstance, RunkeyEntanglerDefinition>(new RunkeyEntanglerDefinition());
-        Register<RunkeyPolarisInstance, RunkeyPolarisDefinition>(new RunkeyPolarisDefinition());
-        Register<RunkeyStarInstance, RunkeyStarDefinition>( new RunkeyStarDefinition());
-        Register<StrafingProjectileInstance, StrafingProjectileDefinition>(new StrafingProjectileDefinition());
-
-        Register<DiggerCrawlerInstance, DiggerCrawlerDefinition>(new DiggerCrawlerDefinition());
-        Register<MultiTargetMachineInstance, MultiTargetMachineDefinition>(new MultiTargetMachineDefinition());
-        
-        Register<EndCrawlersInstance, EndCrawlersDefinition>(new EndCrawlersDefinition());
-        Register<SpawnMonsterInstance, SpawnMonsterDefinition>(new SpawnMonsterDefinition());
-        Register<SpawnZoneInstance, SpawnZoneDefinition>(new SpawnZoneDefinition());
-        Register<ActivateInstance, ActivateDefinition>(new ActivateDefinition());
-        Register<ActivateDimensionInstance, ActivateDimensionDefinition>(new ActivateDimensionDefinition());
-        Register<ActivateBattleInstance, ActivateBattleDefinition>(new ActivateBattleDefinition());
-        Register<ActivateTimerVictoryInstance, ActivateTimerVictoryDefinition>(new ActivateTimerVictoryDefinition());
-        Register<ActivateSpawnerInstance, ActivateSpawnerDefinition>(new ActivateSpawnerDefinition());
-        Register<ActivateStopSpawnerInstance, ActivateStopSpawnerDefinition>(new ActivateStopSpawnerDefinition());
-        Register<ActivateBossFightInstance, ActivateBossFightDefinition>(new ActivateBossFightDefinition());
-        Register<MaterialChangerInstance, MaterialChangerDefinition>(new MaterialChangerDefinition());
-        Register<SpawnPetInstance, SpawnPetDefinition>(new SpawnPetDefinition());
-        Register<SinkingLandingInstance, SinkingLandingDefinition>(new SinkingLandingDefinition());
-
-        Register<SellAreaItemQualificationInstance, SellAreaItemQualificationDefinition>(new SellAreaItemQualificationDefinition());
-        Register<FluidGeneratorSimpleInstance, FluidGeneratorSimpleDefinition>(new FluidGeneratorSimpleDefinition());
-        Register<TeleportInInstance, TeleportInDefinition>(new TeleportInDefinition());
-
-        Register<SpawnItemPresetMachineInstance, SpawnItemPresetMachineDefinition>(new SpawnItemPresetMachineDefinition());
-        
-        Register<RemoveDetailMachineInstance, RemoveDetailMachineDefinition>(new RemoveDetailMachineDefinition());
-        Register<BoundaryDespawnInstance, BoundaryDespawnDefinition>(new BoundaryDespawnDefinition());
-        
-        Register<PermissionNodeInstance, PermissionNodeDefinition>(new PermissionNodeDefinition());
-        Register<PermissionsGridInstance, PermissionsGridDefinition>(new PermissionsGridDefinition());
-
-        Register<RulesInspectorInstance, RulesInspectorDefinition>(new RulesInspectorDefinition());
-        Register<RulesBlockerInstance, RulesBlockerDefinition>(new RulesBlockerDefinition());
+        Register<AssemblerInstance, AssemblerDefinition>(new AssemblerDefinition());
+        Register<BeaconInstance, BeaconDefinition>(new BeaconDefinition());
+        Register<ChestInstance, ChestDefinition>(new ChestDefinition());
+        Register<ConveyorInstance, ConveyorDefinition>(new ConveyorDefinition());
+        Register<DrillInstance, DrillDefinition>(new DrillDefinition());
+        Register<FloorInstance, FloorDefinition>(new FloorDefinition());
+        Register<InserterInstance, InserterDefinition>(new InserterDefinition());
+        Register<LightStickInstance, LightStickDefinition>(new LightStickDefinition());
+        Register<LightningRodInstance, LightningRodDefinition>(new LightningRodDefinition());
+        Register<PlanterInstance, PlanterDefinition>(new PlanterDefinition());
+        Register<PowerGeneratorInstance, PowerGeneratorDefinition>(new PowerGeneratorDefinition());
+        Register<ResearchCoreInstance, ResearchCoreDefinition>(new ResearchCoreDefinition());
+        Register<ProductionTerminalInstance, ProductionTerminalDefinition>(new ProductionTerminalDefinition());
+        Register<SolarPanelInstance, SolarPanelDefinition>(new SolarPanelDefinition());
+        Register<SonarScannerInstance, SonarScannerDefinition>(new SonarScannerDefinition());
+        Register<SmelterInstance, SmelterDefinition>(new SmelterDefinition());
+        Register<StairsInstance, StairsDefinition>(new StairsDefinition());
+        Register<TeleporterPadInstance, TeleporterPadDefinition>(new TeleporterPadDefinition());
+        Register<ThresherInstance, ThresherDefinition>(new ThresherDefinition());
+        Register<TransitCableInstance, TransitCableDefinition>(new TransitCableDefinition());
+        Register<TransitDepotInstance, TransitDepotDefinition>(new TransitDepotDefinition());
+        Register<TransitPoleInstance, TransitPoleDefinition>(new TransitPoleDefinition());
+        Register<WaterWheelInstance, WaterWheelDefinition>(new WaterWheelDefinition());
+        Register<AccumulatorInstance, AccumulatorDefinition>(new AccumulatorDefinition());
+        Register<HighVoltageCableInstance, HighVoltageCableDefinition>(new HighVoltageCableDefinition());
+        Register<VoltageStepperInstance, VoltageStepperDefinition>(new VoltageStepperDefinition());
+        Register<ExplosiveInstance, ExplosiveDefinition>(new ExplosiveDefinition());
+        Register<ResourceGateInstance, ResourceGateDefinition>(new ResourceGateDefinition());
+        Register<RepairableElevatorInstance, RepairableElevatorDefinition>(new RepairableElevatorDefinition());
+        Register<MemoryTreeInstance, MemoryTreeDefinition>(new MemoryTreeDefinition());
+        Register<StructureInstance, StructureDefinition>(new StructureDefinition());
+        Register<BlastSmelterInstance, BlastSmelterDefinition>(new BlastSmelterDefinition());
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,4 +7,5 @@ using System;
     public float powerSatisfaction;
     public float currentConsumptionKw;
     public float maxConsumptionKw;
+    public MachineStatus status;
 }

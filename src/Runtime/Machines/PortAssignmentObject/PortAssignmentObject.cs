@@ -14,14 +14,7 @@ public enum PortType
     HighVoltage,
     Axle,
     NumTypes,
-    FOOTPRINT,
-    VOXEL,
-    MAP_BOUNDARY,
-    LOAD,
-    CHUNK_LOAD,
-    FACE_DIRECTION,
-    RUINS_DEACTIVATION,
-    WORLD_BOUNDS
+    FACE_DIRECTION
 }
 
 public enum PortTypesUpdate : byte

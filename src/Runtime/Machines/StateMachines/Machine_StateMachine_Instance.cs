@@ -25,5 +25,6 @@ public enum MachineStatus
     Paused,
     GenericError,
     NeedAccumEnergy,
-    NeedCranking
+    NeedCranking,
+    HighCapacity
 }

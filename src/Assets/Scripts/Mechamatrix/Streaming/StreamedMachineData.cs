@@ -173,8 +173,8 @@ public struct StreamedMachineData<MachineType, MachineDef>
             return;
         }
         
-        if (audioInstances.Length != type.audioSources.Count) {
-            Array.Resize(ref audioInstances, type.audioSources.Count);
+        if (audioInstances.Length != type.audioSources.Length) {
+            Array.Resize(ref audioInstances, type.audioSources.Length);
         }
 
         var newStateInfoLength = (type.visualsPrefabData?.Count ?? 0) * MachineVisuals<MachineType, MachineDef>.AnimationComponentListCount;
@@ -204,7 +204,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
             }
         }
         if (updateAudio) {
-            updateAudioState(ref myInstRef.GetInstanceRef(), ref this);
+            updateAudioState(ref myInstRef.Get(), ref this);
             return;
         }
 
@@ -240,7 +240,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
             return;
         }
 
-        updateAudioState(ref myInstRef.GetInstanceRef(), ref this);
+        updateAudioState(ref myInstRef.Get(), ref this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,6 @@
+public struct MachineAudioInstance {
+    public MachineFMODSource audioSource;
+    public bool playing;
+    public bool secondPass;
+    public float timer;
+}
