@@ -160,7 +160,7 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 		if (info == null) return true;
 		if (info is EquippableResourceInfo) {
-			if (Player.me != null && Player.me.hasToolbarLock && Player.me.toolbarUnlockInfo.id == info.id)
+			if (Player.instance != null && Player.instance.hasToolbarLock && Player.instance.toolbarUnlockInfo.id == info.uniqueId)
 				return false; 
 			return true;
 		}
@@ -225,10 +225,10 @@ public partial class PlayerToolbar : MonoBehaviour {
 		if (ReInput.controllers.GetLastActiveController() != null && ReInput.controllers.GetLastActiveController().type == ControllerType.Keyboard) {
 			if (Input.mouseScrollDelta.y != 0f) _primaryToolbarSelected = true;
 			
-			if (InputManager.main.rewiredPlayer.GetButtonDown("Lower Toolbar")) {
+			if (InputHandler.instance.input.GetButtonDown("Lower Toolbar")) {
 				_primaryToolbarSelected = false;
 			}
-			if (InputManager.main.rewiredPlayer.GetButtonDown("Higher Toolbar")) {
+			if (InputHandler.instance.input.GetButtonDown("Higher Toolbar")) {
 				_primaryToolbarSelected = true;
 			}
 		}
@@ -238,8 +238,8 @@ public partial class PlayerToolbar : MonoBehaviour {
 				if (Input.mouseScrollDelta.y < 0f) Select(_selectedIndex+1);
 				if (Input.mouseScrollDelta.y > 0f) Select(_selectedIndex-1);
 			} else if (ReInput.controllers.GetLastActiveController()?.type == ControllerType.Joystick) {
-				if (InputManager.main.rewiredPlayer.GetAxis("D-Pad Vertical") < 0f) Select(_selectedIndex+1);
-				else if (InputManager.main.rewiredPlayer.GetAxis("D-Pad Vertical") > 0f) Select(_selectedIndex-1);
+				if (InputHandler.instance.input.GetAxis("D-Pad Vertical") < 0f) Select(_selectedIndex+1);
+				else if (InputHandler.instance.input.GetAxis("D-Pad Vertical") > 0f) Select(_selectedIndex-1);
 			}
 		}
 		
@@ -248,18 +248,18 @@ public partial class PlayerToolbar : MonoBehaviour {
 				if (Input.mouseScrollDelta.y < 0f) _secondaryToolbar = WrapWithinRange(_secondaryToolbar + 1, 0, _numToolbars - 1);
 				if (Input.mouseScrollDelta.y > 0f) _secondaryToolbar = WrapWithinRange(_secondaryToolbar - 1, 0, _numToolbars - 1);
 			} else if (ReInput.controllers.GetLastActiveController()?.type == ControllerType.Joystick) {
-				if (InputManager.main.rewiredPlayer.GetAxis("D-Pad Vertical") < 0f) _secondaryToolbar = WrapWithinRange(_secondaryToolbar + 1, 0, _numToolbars - 1);
-				if (InputManager.main.rewiredPlayer.GetAxis("D-Pad Vertical") > 0f) _secondaryToolbar = WrapWithinRange(_secondaryToolbar - 1, 0, _numToolbars - 1);
+				if (InputHandler.instance.input.GetAxis("D-Pad Vertical") < 0f) _secondaryToolbar = WrapWithinRange(_secondaryToolbar + 1, 0, _numToolbars - 1);
+				if (InputHandler.instance.input.GetAxis("D-Pad Vertical") > 0f) _secondaryToolbar = WrapWithinRange(_secondaryToolbar - 1, 0, _numToolbars - 1);
 			}
 		}
 		
-		if (_hoveredResource != null && InputManager.main.rewiredPlayer.GetButtonDown("Hide Shortcut")) {
-			if (InputManager.main.rewiredPlayer.GetAxis("Ctrl") > 0f) {
+		if (_hoveredResource != null && InputHandler.instance.input.GetButtonDown("Hide Shortcut")) {
+			if (InputHandler.instance.input.GetAxis("Ctrl") > 0f) {
 				if (_hoveredResource is MasterItemResourceInfo) {
-					if (DevConsole.instance.adjustLootDropRatesA.Contains(_hoveredResource.id)) DevConsole.instance.adjustLootDropRatesA.RemoveValueAll(_hoveredResource.id);
+					if (DevConsole.instance.adjustLootDropRatesA.Contains(_hoveredResource.uniqueId)) DevConsole.instance.adjustLootDropRatesA.RemoveValueAll(_hoveredResource.uniqueId);
 					else {
-						DevConsole.instance.adjustLootDropRatesA.Add(_hoveredResource.id);
-						DevConsole.instance.adjustLootDropRatesB.RemoveValueAll(_hoveredResource.id);
+						DevConsole.instance.adjustLootDropRatesA.Add(_hoveredResource.uniqueId);
+						DevConsole.instance.adjustLootDropRatesB.RemoveValueAll(_hoveredResource.uniqueId);
 					}
 
 
@@ -271,10 +271,10 @@ public partial class PlayerToolbar : MonoBehaviour {
 				}
 			} else {
 				if (_hoveredResource is MasterItemResourceInfo) {
-					if (DevConsole.instance.adjustLootDropRatesB.Contains(_hoveredResource.id)) DevConsole.instance.adjustLootDropRatesB.RemoveValueAll(_hoveredResource.id);
+					if (DevConsole.instance.adjustLootDropRatesB.Contains(_hoveredResource.uniqueId)) DevConsole.instance.adjustLootDropRatesB.RemoveValueAll(_hoveredResource.uniqueId);
 					else {
-						DevConsole.instance.adjustLootDropRatesB.Add(_hoveredResource.id);
-						DevConsole.instance.adjustLootDropRatesA.RemoveValueAll(_hoveredResource.id);
+						DevConsole.instance.adjustLootDropRatesB.Add(_hoveredResource.uniqueId);
+						DevConsole.instance.adjustLootDropRatesA.RemoveValueAll(_hoveredResource.uniqueId);
 					}
 				}
 			}
@@ -283,7 +283,7 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 	public bool CanScrollToolbar () {
 		if (CraftingMenu.main.open) return false;
-		Crate crate = Crate.GetClosestCrateInRange(Player.me);
+		Crate crate = Crate.GetClosestCrateInRange(Player.instance);
 		if (InventoryManager.main.opened) return false;
 		if (crate) return false;
 		if (Player.inPost) return false;
@@ -293,9 +293,9 @@ public partial class PlayerToolbar : MonoBehaviour {
 		}
 
 		if (ReInput.controllers.GetLastActiveController()?.type == ControllerType.Joystick) {
-			if (InputManager.main.rewiredPlayer.GetAxis("Throwable") != 0.0f) return false;
-			if (InputManager.main.rewiredPlayer.GetButton("Use Circuits")) return false;
-			if (InputManager.main.rewiredPlayer.GetAxis("D-Pad Vertical") != 0f) return false;
+			if (InputHandler.instance.input.GetAxis("Throwable") != 0.0f) return false;
+			if (InputHandler.instance.input.GetButton("Use Circuits")) return false;
+			if (InputHandler.instance.input.GetAxis("D-Pad Vertical") != 0f) return false;
 			return true;
 		}
 		return false;
@@ -375,12 +375,12 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 	public void SetToolbarKey (int index, int toolbarIndex, ResourceInfo info, bool overrideLock = true) {
 		if (Player.HasAuthority() && (overrideLock || (!ForceLockToolbarChecker.ForcedLockWithPlayerRestriction() && (toolbarIndex == _selectedToolbar ? !_primaryLocked : !_secondaryLocked)))) {
-			foreach (var i in toolbars.SelectMany(j => j.Where(k => k is EquippableResourceInfo && !(k is BlueprintResourceInfo) && k.id == info.id))) {
+			foreach (var i in toolbars.SelectMany(j => j.Where(k => k is EquippableResourceInfo && !(k is BlueprintResourceInfo) && k.uniqueId == info.uniqueId))) {
 				i.equipped = false;
 			}
-			if (info.id == 0) toolbars[toolbarIndex][index] = null;
+			if (info.uniqueId == 0) toolbars[toolbarIndex][index] = null;
 			else {
-				toolbars[toolbarIndex][index] = toolbars[toolbarIndex][index] == null || toolbars[toolbarIndex][index].id != info.id ? info : null;
+				toolbars[toolbarIndex][index] = toolbars[toolbarIndex][index] == null || toolbars[toolbarIndex][index].uniqueId != info.uniqueId ? info : null;
 				GameAnalytics.NewDesignEvent("Toolbar Changed", EquippableResourceInfo.GetGAToolProgressDict());
 			}
 		}
@@ -399,7 +399,7 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 
 	public void TryEquipResource (ResourceInfo info) {
-		if (!Player.me.ignoreInventoryLimit && (Player.me.tutorialMode || (Player.inPost && Player.me.hp + 1 > Player.me.GetMaxHp()))) return;
+		if (!Player.instance.ignoreInventoryLimit && (Player.instance.tutorialMode || (Player.inPost && Player.instance.hp + 1 > Player.instance.GetMaxHp()))) return;
 
 		if (info is CraftableResourceInfo && info.Info().autoQueue != -1) {
 			int slot = GetFirstNullIndex();
@@ -416,13 +416,13 @@ public partial class PlayerToolbar : MonoBehaviour {
 			return;
 		}
 
-		if (Player.me.health <= 0f) return;
+		if (Player.instance.health <= 0f) return;
 
 		if (((EquippableResourceInfo)info).Info().offerManager == LootSpawner.Reward.Source.None) {
 			if (!InventoryManager.main.storage.AllContainers().Any(inv => inv.open) && !CraftingMenu.main.open) {
 				if (UnlockWorkbenchProgress.me.attachedWorkbench != null || CraftAtWorkbench.VerifyCraftRest(info as CraftableResourceInfo)) {
-					if (InventoryManager.main.UpdateOrder(info, true) > 0) Player.me.OnEquipResource(info.id);
-				} else Player.me.SendNotify("craftRestriction");
+					if (InventoryManager.main.UpdateOrder(info, true) > 0) Player.instance.OnEquipResource(info.uniqueId);
+				} else Player.instance.SendNotify("craftRestriction");
 			}
 		} else if (info is BlueprintResourceInfo) {
 			HandheldSingleton.instance.ToggleInventory(true);
@@ -434,8 +434,8 @@ public partial class PlayerToolbar : MonoBehaviour {
 		foreach (var set in toolbars) {
 			foreach (var item in set) {
 				if (item == null) continue;
-				if (item.id == info.id) return true;
-				if (tier1Check != null && item.id == tier1Check.originalVariant.id) return true;
+				if (item.uniqueId == info.uniqueId) return true;
+				if (tier1Check != null && item.uniqueId == tier1Check.originalVariant.id) return true;
 				var tier1CheckItem = item as Tier1ModifiedResourceInfo;
 				if (tier1CheckItem != null && tier1CheckItem.universal == info.universal) return true;
 			}
@@ -448,7 +448,7 @@ public partial class PlayerToolbar : MonoBehaviour {
 		int counter = 0;
 
 		foreach (var resource in toolbars[_primaryToolbarSelected ? _selectedToolbar : _secondaryToolbar]) {
-			if (resource != null && resource.id == info.id) {
+			if (resource != null && resource.uniqueId == info.uniqueId) {
 				position = counter;
 				break;
 			}
@@ -464,7 +464,7 @@ public partial class PlayerToolbar : MonoBehaviour {
 		int counter = 0;
 
 		foreach (var resource in toolbars[toolbarIndex]) {
-			if (resource != null && resource.id == info.id) {
+			if (resource != null && resource.uniqueId == info.uniqueId) {
 				position = counter;
 				break;
 			}

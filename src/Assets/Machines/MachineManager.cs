@@ -461,8 +461,8 @@ public partial class MachineManager
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloneTo(ref MachineManager target, bool keepVisualsData = false) {
         target.myIndex = myIndex;
-        powerState.CloneTo(ref target.powerState);
-        techTreeState.CloneTo(ref target.techTreeState);
+        powerState.CopyTo(ref target.powerState);
+        techTreeState.CopyTo(ref target.techTreeState);
 
         target._nextIdToUse = _nextIdToUse;
         target.idLookup = new Dictionary<uint, IMachineInstanceRef> (idLookup);

@@ -11,6 +11,9 @@ using UnityEngine;
     public PlanterInstance myPlanter;
     public PowerGeneratorInstance myPowerGenerator;
     public SmelterInstance mySmelter;
+    public Vector3 position;
+    public Vector3 velocity;
+    public MachineManager mmRef;
     
     public delegate void ReadFrom<T>(ref DebugMachineInstance me, ref T target) where T : struct, IMachineInstance<T>;
 
@@ -22,4 +25,9 @@ using UnityEngine;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Set(IUntypedMachineInstance newInstance, IMachineDefinition def) { }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void BindMMRef(MachineManager mm) {
+        mmRef = mm;
+    }
 }

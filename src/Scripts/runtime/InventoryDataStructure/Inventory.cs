@@ -977,4 +977,11 @@ public struct Inventory {
     public void OnClickMachineInventory(GenericMachineInstanceRef machineRef, int inventoryIndex, int slotNum, SlotTransferMode mode) {
         InventoryUIController.OnClick(machineRef, inventoryIndex, slotNum, mode);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnInventoryDestroyService(GenericMachineInstanceRef owner) {
+        if (InventoryUIController.openMachine.instanceId == owner.instanceId) {
+            InventoryUIController.openMachine = default;
+        }
+    }
 }

@@ -155,4 +155,7 @@ public class PowerState {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetAccumulatorGainPerSecond() { return default; }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ResolvePowerRedundancyForTick(int tick) {}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using System.Collections;
-using UITweenStuff.UICurves;
 using System;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using Rewired;
-using UITweenStuff;
 
 public class FriendsMenu : MonoBehaviour
 {

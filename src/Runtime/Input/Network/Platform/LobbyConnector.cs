@@ -1,4 +1,3 @@
-using RFUniverse;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -19,6 +19,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	[NonSerialized]
 	public uint MACHINE_ID;
 	public VisualInfo visualInfo;
+	public int INTERNAL_NumInternalInventories;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override IMachineList GetMachineList() {

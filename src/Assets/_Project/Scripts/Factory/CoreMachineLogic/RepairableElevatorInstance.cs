@@ -26,7 +26,7 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     public FunctionContainerForMachineInstance<RepairableElevatorInstance> funcStruct
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get => myDef.storedFuncStruct;
+        get => myDef.funcContainer;
     }
 
     #region Function Overrides

@@ -10,7 +10,7 @@ public class ResearchCoreBuildInfo : MultiBuildInfo
     public override BuilderInfo.BuilderType builderType
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get => BuilderInfo.BuilderType.ResearchCore;
+        get => BuilderInfo.BuilderType.ResearchCoreBuilder;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

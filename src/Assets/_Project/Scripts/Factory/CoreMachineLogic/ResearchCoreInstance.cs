@@ -30,7 +30,7 @@ public struct ResearchCoreInstance : IMachineInstance<ResearchCoreInstance, Rese
     public FunctionContainerForMachineInstance<ResearchCoreInstance> funcStruct
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get => myDef.storedFuncStruct;
+        get => myDef.funcContainer;
     }
 
     #region Function Overrides
