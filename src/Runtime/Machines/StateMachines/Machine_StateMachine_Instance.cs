@@ -34,5 +34,6 @@ public enum MachineStatus
     OutputFull,
     Automated,
     Blasted,
-    Placed
+    Placed,
+    HighCapacity
 }
