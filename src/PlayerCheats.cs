@@ -50,6 +50,7 @@ public class PlayerCheats : MonoBehaviour
         None,
         ForceOn,
         ForceOff,
+        AutoSet,
     }
 
 
@@ -210,6 +211,11 @@ public class PlayerCheats : MonoBehaviour
     public void SetAllScrollRects(ScrollRectMode scrollRectMode)
     {
         foreach (var scrollRect in scrollRects) { scrollRect.enabled = scrollRectMode != ScrollRectMode.DisableAll; }
+    }
+
+    [MessagePack.MessagePackObject]
+    public struct PackedCheatData
+    {
     }
 }
 

@@ -2068,4 +2068,9 @@ public class SaveState
 
 
     #endregion
+
+    public enum LoadState
+    {
+        NotLoaded,
+    }
 }

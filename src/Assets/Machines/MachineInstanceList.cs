@@ -437,4 +437,25 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public List<ResourceStack> GetAllResourcesOnDeconstruct(int index) {
         return PeekResourcesToTake(index);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Init(int count) {
+        if (myInstances.Length < count) {
+            Array.Resize(ref myInstances, count);
+            Array.Resize(ref instanceIds, count);
+        }
+        curCount = count;
+        lastIndex = 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CopyFrom(IMachineList srcList, int index) {
+        myInstances[lastIndex] = srcList.GetTyped<T>(index);
+        instanceIds[lastIndex] = srcList.GetInstanceIdAtIndex(index);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Advance() {
+        lastIndex++;
+    }
 }

@@ -779,4 +779,24 @@ public partial class MachineManager
             }
         }
     }
+
+    public Inventory inventory;
+    public FactoryManager.SimUpdateList constructionZones = new FactoryManager.SimUpdateList();
+    public FactoryManager.SimUpdateList deconstructZones = new FactoryManager.SimUpdateList();
+
+    public static bool isClient {
+        [MethodImpl(MethodImplOptions.NoInlining)] get => NetworkClient.active && !NetworkServer.active;
+    }
+    public static int framesSinceLoad;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ClearFramesSinceLoad() {
+        framesSinceLoad = 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SimUpdate(float dt) {
+        UpdateAll(true, dt > 0f);
+        curTick++;
+    }
 }

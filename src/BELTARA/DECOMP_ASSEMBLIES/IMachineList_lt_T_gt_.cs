@@ -169,4 +169,10 @@ public interface IMachineList
 	List<ResourceStack> TakeAll(int index);
 
 	List<ResourceStack> GetAllResourcesOnDeconstruct(int index);
+
+	void Init(int count);
+
+	void CopyFrom(IMachineList srcList, int index);
+
+	void Advance();
 }

@@ -13,4 +13,9 @@ public class LevelDefinition  : ScriptableObject
     public List<Unlock> startingUnlockedUnlocks;
 
     public bool disableQuests;
+
+    public string sceneName;
+    public int sceneIndex;
+    public bool useVoxelData;
+    public bool levelIsVoxelFactory;
 }

@@ -184,9 +184,9 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
     {
         FactoryVisualsManager.instance.syncListDirtyBits[(int)machineType] = true;
         var dstList = FactoryVisualsManager.instance.machineLists[(int)machineType];
-        dstList.Init(srcList.Count());
-        var lastItemIdx = srcList.Count() - 1;
-        for (int i = 0; i < srcList.Count(); ++i)
+        dstList.Init(srcList.GetCurrentArrayCount());
+        var lastItemIdx = srcList.GetCurrentArrayCount() - 1;
+        for (int i = 0; i < srcList.GetCurrentArrayCount(); ++i)
         {
             dstList.CopyFrom(srcList, i);
             if (i != lastItemIdx)
@@ -423,5 +423,16 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
 
         var newState = machineManagers[machineStateIndex];
         newState.SetSimStateFromBytes(byteBuffer);
+    }
+
+    public const int AFTER_PROCESSING_BUFFER_TICKS = 2;
+    public const int MAIN_PRODUCTION_TERMINAL_LEVELS = 3;
+    public Quaternion _lastCameraRotation;
+    public float _inGameTimeInSeconds;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ClientRequestServerTimeSync()
+    {
+        lastSyncTick = targetTick;
     }
 }

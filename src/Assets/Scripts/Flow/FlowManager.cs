@@ -48,6 +48,8 @@ public partial class FlowManager : MonoBehaviour
     public bool useController;
     public bool _showMultiplayerMenus;
     public static bool shouldShowWarningMessage = false;
+    public static bool showingPauseMenu = false;
+    public static int PLAYER_GENERATED_WORLD_COUNT = 0;
 
     public const string LOADING_SCENE_NAME = "Loading";
     public const string MAIN_MENU_SCENE_NAME = "Main Menu";
@@ -371,7 +373,7 @@ public partial class FlowManager : MonoBehaviour
         {
             builder.ExtractIntoBuffer(partialMessages);
             var str = string.Join(string.Empty, partialMessages);
-            _saveToLoad = SaveState.MpServerString(str, true);
+            _saveToLoad = SaveState.ReadFromString(str);
         }
 
         return index == numTotal - 1;
@@ -392,7 +394,8 @@ public partial class FlowManager : MonoBehaviour
             isSinglePlayerGame = true;  // Doing so that enemies/environment do AI, when loading next game
             if(shouldAutosave)
             {
-                SaveState.AutoSave(() => LoadMainMenu(), true);
+                SaveState.AutoSave();
+                LoadMainMenu();
             }
             else
             {
@@ -485,7 +488,23 @@ public partial class FlowManager : MonoBehaviour
             }
         }
 
-        LogHelper.LogError($"Could not set level to {name}");
+        Debug.LogError($"Could not set level to {name}");
         return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CreateStartingCachedStates()
+    {
+        var sim = FactorySimManager.instance;
+        if (sim == null || MachineManager.instance == null)
+        {
+            return;
+        }
+
+        sim.Reset();
+        for (int i = 0; i < sim.machineManagers.Length; ++i)
+        {
+            MachineManager.instance.CloneTo(ref sim.machineManagers[i]);
+        }
     }
 }

@@ -14,3 +14,8 @@ public class CustomSaveInfo
         }
     }
 }
+
+public static class OrangeSaveSystem
+{
+    public const string gameLoadingStatusAudioParam = "GameLoadingStatus";
+}

@@ -6,6 +6,7 @@ public class BuildVersionSetting : ScriptableObject
     public string version;
     public BuildVersionSetting.BuildType buildType;
     public string minSupportedVersion;
+    public BuildVersionSetting.BuildEnabledState enabledStates = BuildVersionSetting.BuildEnabledState.StartSimWorldOnStart;
 
     public const string EXPERIMENTAL_TAG = "Exp";
     public const string DEVELOPMENT_TAG = "Dev";
@@ -31,5 +32,12 @@ public class BuildVersionSetting : ScriptableObject
         Development = 0,
         Production = 1,
         Experimental = 2,
+    }
+
+    [System.Flags]
+    public enum BuildEnabledState
+    {
+        None = 0,
+        StartSimWorldOnStart = 1,
     }
 }

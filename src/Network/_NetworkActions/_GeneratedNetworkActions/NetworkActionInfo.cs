@@ -9,6 +9,8 @@ public abstract class NetworkActionInfo
 	public string actionID;
 	public string senderDisplayNameRichText;
 	public NetworkAction.NetworkActionType actionType;
+	public uint enableActionBits;
+	public byte[] messagePackData;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SerializeForClient(long tickReceived)

@@ -977,4 +977,11 @@ public struct Inventory {
     public void OnClickMachineInventory(GenericMachineInstanceRef machineRef, int inventoryIndex, int slotNum, SlotTransferMode mode) {
         InventoryUIController.OnClick(machineRef, inventoryIndex, slotNum, mode);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public System.Collections.IEnumerator InitFreshInventory() {
+        InitData();
+        FlowManager.instance.curLevel.startingResources.InitializeInventory(ref this);
+        return Enumerable.Empty<object>().GetEnumerator();
+    }
 }

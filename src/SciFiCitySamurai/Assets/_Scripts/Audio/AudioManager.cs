@@ -114,4 +114,10 @@ public class AudioManager : MonoBehaviour
             return null;
         }
     }
+
+    public static FMOD.Studio.PARAMETER_ID GetParameterIDFromPath(string path)
+    {
+        FMODUnity.RuntimeManager.StudioSystem.getParameterDescriptionByName(path, out FMOD.Studio.PARAMETER_DESCRIPTION description);
+        return description.id;
+    }
 }

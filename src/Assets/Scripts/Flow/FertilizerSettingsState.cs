@@ -1,0 +1,5 @@
+public enum FertilizerSettingsState
+{
+    _NOT_SET,
+    GAME_LOAD_NO_RULES_ENFORCEMENT,
+}

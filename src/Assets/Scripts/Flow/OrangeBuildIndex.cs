@@ -1,0 +1,5 @@
+public enum OrangeBuildIndex
+{
+    VoxelFactorySceneMain = 1,
+    VoxelFactorySceneFXMesh = 2,
+}

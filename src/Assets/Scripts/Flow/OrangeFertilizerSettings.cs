@@ -1,0 +1,5 @@
+public static class OrangeFertilizerSettings
+{
+    public static bool multiplayerMenus;
+    public static FertilizerSettingsState OverrideState = FertilizerSettingsState._NOT_SET;
+}

@@ -1,0 +1,20 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class PauseMenuController : BasePanelController
+{
+    public static PauseMenuController _instance;
+
+    public static PauseMenuController instance
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("PauseMenuController").AddComponent<PauseMenuController>();
+            }
+            return _instance;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+
+public static class ScreensController
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void RefreshMainMenu()
+    {
+    }
+}

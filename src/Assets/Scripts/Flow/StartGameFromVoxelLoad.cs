@@ -1,0 +1,4 @@
+public static class StartGameFromVoxelLoad
+{
+    public static SaveState.LoadState LastState = SaveState.LoadState.NotLoaded;
+}

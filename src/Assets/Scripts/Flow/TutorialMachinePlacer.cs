@@ -1,0 +1,11 @@
+using System.Collections;
+using System.Runtime.CompilerServices;
+
+public static class TutorialMachinePlacer
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static IEnumerator PlaceStartingMachines()
+    {
+        yield break;
+    }
+}
