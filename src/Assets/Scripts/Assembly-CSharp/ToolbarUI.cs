@@ -290,7 +290,7 @@ public class ToolbarUI : MonoBehaviour
 		this.UpdateSelection(false);
 		EventInfo.onBufferSwapped += delegate (bool swapped) { tempRef.Refresh(); };
 		WorldInteractionController.OnEquipmentChange += delegate { tempRef.UpdateSelection(false); };
-		if (Player.localPlayer != null && Player.localPlayer.prefs.autoHideStatus) {
+		if (Player.instance != null && Player.instance.prefs.autoHideStatus) {
 			this.mainCG.ToggleCanvasGroup(false);
 		}
 		this.ToggleHotbarEditMode(KeybindingManager.instance.keyboardModeActive);

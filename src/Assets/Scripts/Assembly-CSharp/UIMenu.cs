@@ -209,11 +209,11 @@ public abstract class UIMenu : MonoBehaviour
 		{
 			if (this.isCarouselMenu)
 			{
-				WorldInteractionController.worldInteractionController.ToggleCarouselMenu(false, null);
+				WorldInteractionController.localController.ToggleCarouselMenu(false, null);
 			}
 			else
 			{
-				WorldInteractionController.worldInteractionController.ToggleCarouselMenu(false, this);
+				WorldInteractionController.localController.ToggleCarouselMenu(false, this);
 			}
 		}
 		this.OnEndTransitionOut();

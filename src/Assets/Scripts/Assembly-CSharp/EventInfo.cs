@@ -1,0 +1,6 @@
+using System;
+
+public static class EventInfo
+{
+	public static event Action<bool> onBufferSwapped;
+}
