@@ -2077,4 +2077,9 @@ public class SaveState
 
 
     #endregion
+
+    public enum LoadState
+    {
+        NotLoaded,
+    }
 }

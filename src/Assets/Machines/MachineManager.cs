@@ -616,4 +616,24 @@ public partial class MachineManager
     public AudioPoint VoxelPosToAudioPoint(Vector3Int gridMin, Vector3Int gridMax) {
         return new AudioPoint { position = ((Vector3)gridMin + (Vector3)gridMax) * 0.5f };
     }
+
+    public Inventory inventory;
+    public FactoryManager.SimUpdateList constructionZones = new FactoryManager.SimUpdateList();
+    public FactoryManager.SimUpdateList deconstructZones = new FactoryManager.SimUpdateList();
+
+    public static bool isClient {
+        [MethodImpl(MethodImplOptions.NoInlining)] get => NetworkClient.active && !NetworkServer.active;
+    }
+    public static int framesSinceLoad;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ClearFramesSinceLoad() {
+        framesSinceLoad = 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SimUpdate(float dt) {
+        UpdateAll(true, dt > 0f);
+        curTick++;
+    }
 }

@@ -984,4 +984,10 @@ public struct Inventory {
             InventoryUIController.openMachine = default;
         }
     }
+
+    public System.Collections.IEnumerator InitFreshInventory() {
+        InitData();
+        FlowManager.instance.curLevel.startingResources.InitializeInventory(ref this);
+        return Enumerable.Empty<object>().GetEnumerator();
+    }
 }
