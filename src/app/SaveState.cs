@@ -192,6 +192,10 @@ public class SaveState
         [IgnoreMember]
         public GenericMachineInstanceRef machineRef;
 
+        [NonSerialized]
+        [IgnoreMember]
+        public object extraData;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsValid()
         {

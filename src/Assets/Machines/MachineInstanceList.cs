@@ -437,4 +437,27 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public List<ResourceStack> GetAllResourcesOnDeconstruct(int index) {
         return PeekResourcesToTake(index);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Contains(ref T inst, out int id) {
+        ref CommonMachineInfo commonInfo = ref inst.GetCommonInfoRef(ref inst);
+        id = commonInfo.index;
+        return VerifyIndex(id, commonInfo.instanceId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T GetRefFromIndex(int index) {
+        return ref myInstances[index];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ApplyRefFromIndex(int index, FunctionContainerForMachineInstance<T>.RefreshInventoryStateDel action) {
+        action(ref myInstances[index]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetIdFromEntry(ref T inst, out MachineInstanceList<T, V> container) {
+        container = this;
+        return inst.GetCommonInfoRef(ref inst).index;
+    }
 }

@@ -9,6 +9,8 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
     public readonly uint _instanceId;
     public readonly MachineTypeEnum _typeIndex;
 
+    public const int INVALID_ID = -1;
+
     public int index {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get => _index;
@@ -143,6 +145,16 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override int GetHashCode() {
         return HashCode.Combine(_index, _instanceId, (int) _typeIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsConveyor() {
+        return _typeIndex == MachineTypeEnum.Conveyor;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsPort() {
+        return _typeIndex == MachineTypeEnum.Assembler;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

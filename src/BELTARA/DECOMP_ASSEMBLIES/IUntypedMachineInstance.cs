@@ -22,6 +22,8 @@ public interface IUntypedMachineInstance
 	// Token: 0x06003980 RID: 14720
 	void SetGameObjReference(GameObject obj);
 
+	Vector3 forward => Quaternion.Euler(0f, 90f * GetMyGridInfo().rotationIndex, 0f) * Vector3.forward;
+
 	bool CanAcceptResourceFromInserter(int resId)
 	{
 		return false;

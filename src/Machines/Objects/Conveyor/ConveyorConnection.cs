@@ -10,14 +10,15 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
 
   public GenericMachineInstanceRef machineRef;
   public int connectorIndex;
+  public bool dontOutputToBelts;
 
-  public ConveyorConnection(GenericMachineInstanceRef newMachineRef, int index = 0)
+  public ConveyorConnection(GenericMachineInstanceRef newMachineRef, int index = 0) : this()
   {
     machineRef = newMachineRef;
     connectorIndex = index;
   }
 
-  public ConveyorConnection(MachineInstanceRef<ConveyorInstance> newMachineRef)
+  public ConveyorConnection(MachineInstanceRef<ConveyorInstance> newMachineRef) : this()
   {
     machineRef = newMachineRef;
     connectorIndex = 0;
@@ -35,7 +36,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
     connectorIndex = index;
   }
 
-  public ConveyorConnection(MachineInstanceRef<TransitDepotInstance> depotRef, Vector3Int connectionPoint)
+  public ConveyorConnection(MachineInstanceRef<TransitDepotInstance> depotRef, Vector3Int connectionPoint) : this()
   {
     machineRef = depotRef;
     connectorIndex = Mathf.RoundToInt(connectionPoint.magnitude);
@@ -43,7 +44,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
 
   public ref T Get<T>() where T : struct, IMachineInstance<T>
   {
-    return ref machineRef.Get<T>();
+    return ref machineRef.GetTyped<T>();
   }
   public MachineInstanceRef<T> Cast<T>() where T : struct, IMachineInstance<T>
   {
@@ -68,7 +69,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
       // port is no longer valid, dont do anything...
       return;
     }
-    ref var portInst = ref machineRef.Get<AssemblerInstance>();
+    ref var portInst = ref machineRef.GetTyped<AssemblerInstance>();
     ref readonly var portDef = ref portInst.GetDefCached();
 
 
@@ -76,8 +77,8 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
     if (portInst.takeInputsFromBelts)
     {
       Pumpkin.ProfilerManager.StartProfile();
-      ConveyorFuncs.HandleToPort(portInst, portDef, machineRef, portInst.ResourceState.inputs);
-      Pumpkin.ProfilerManager.EndProfile($"Conveyor to port input: {portDef.name} - {machineRef.idx}");
+      ConveyorFuncs.HandleToPort(portInst, portDef, machineRef, portInst.GetInputInventory());
+      Pumpkin.ProfilerManager.EndProfile($"Conveyor to port input: {portDef.name} - {machineRef.index}");
     }
   }
 
@@ -88,14 +89,14 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
       // port is no longer valid, dont move or do anything...
       return false;
     }
-    ref var portInst = ref machineRef.Get<AssemblerInstance>();
+    ref var portInst = ref machineRef.GetTyped<AssemblerInstance>();
     if (portInst.dontOutputToBelts)
     {
       // we're a disabled intake port, return false and remove us...
       return false;
     }
 
-    ref var portResState = ref portInst.ResourceState;
+    ref var portResState = ref portInst.GetInputInventory();
       ConveyorFuncs.HandleFromPort(machineRef, resId, portResState, offsetPos);
 
     return true;
@@ -106,7 +107,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
     if (!machineRef.IsValid())
       return;
 
-    ref var portRef = ref machineRef.Get<AssemblerInstance>();
+    ref var portRef = ref machineRef.GetTyped<AssemblerInstance>();
     if (portRef.dontOutputToBelts == !isIntakePort)
       return; // already set
 
@@ -115,7 +116,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
     portRef.dontOutputToBelts = !isIntakePort;
     portRef.outputBeltRef = myRef;
     ref var conveyorRef = ref GlobalMachineManager.GetRef<SimpleMachineList<ConveyorInstance, ConveyorDefinition>>();
-    if (machineRef.idx < conveyorRef.Capacity)
+    if (machineRef.index < conveyorRef.Capacity)
     {
       // redundant way of checking if a machine is a conveyor
       foreach (var c in portRef.connections)
@@ -141,6 +142,6 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
 
   public bool Equals(IMachineInstanceRef other)
   {
-    return machineRef == other;
+    return machineRef.Equals(other);
   }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Pool;
 using Mirror;
 using Object = UnityEngine.Object;
 using Pumpkin.Conveyors;
@@ -9,6 +10,50 @@ using MessagePack;
 public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, ConveyorDefinition>
 {
   public float beltSpeed;
+  public InstanceSplitterData instanceSplitterData;
+  public static ResTransportData castResult;
+
+  public struct InstanceSplitterData
+  {
+    public SplitterPartition partition;
+  }
+
+  public struct SplitterPartition
+  {
+    public int[] parameters;
+  }
+
+  public ref InstanceSplitterData GetInstanceSplitterData()
+  {
+    instanceSplitterData.partition.parameters ??= new int[(int)ConveyorInstance.BeltShape.NumTypes];
+    return ref instanceSplitterData;
+  }
+
+  public void RemoveFromInstanceSplitter(int id, ref ConveyorInstance erasedInstance)
+  {
+    ref var counts = ref GetInstanceSplitterData().partition.parameters;
+    counts[(int)erasedInstance.beltShape] = Mathf.Max(0, counts[(int)erasedInstance.beltShape] - 1);
+  }
+
+  public bool Contains(ConveyorInstance inst, out GenericMachineInstanceRef id)
+  {
+    if (myMachineList.Contains(ref inst, out var index))
+    {
+      id = new GenericMachineInstanceRef(index, GetInstanceType(), myMachineList.instanceIds[index]);
+      return true;
+    }
+    id = default;
+    return false;
+  }
+
+  public static ref ResTransportData CastRes(ref ResourceStack stack)
+  {
+    castResult = default;
+    castResult.resId = stack.id;
+    castResult.amount = stack.count;
+    castResult.backingRes = stack;
+    return ref castResult;
+  }
 
   public override MachineTypeEnum GetInstanceType()
   {
@@ -22,7 +67,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
   public override void InitInstance(ref ConveyorInstance newInstance)
   {
-    newInstance.outConvey.dontOutputToBelts = true;
+    newInstance.mainOutputRef.dontOutputToBelts = true;
   }
 
   public override void OnBuild(MachineInstanceRef<ConveyorInstance> instRef, in SaveState.BuildableSaveData saveData)
@@ -34,7 +79,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
     var list = MultiMetalClusterDetector.CheckConnections(instRef, ConveyorInstance.conveyorPathfinder, out var depot);
     if (depot.IsValid())
     {
-      var c = new ConveyorConnection(depot, depot.Get<TransitDepotInstance>().list.entries[0].portConnectionPoint.m_DefPosition);
+      var c = new ConveyorConnection(depot, depot.Get().conveyorStates[0].lookupPoint);
 
       // may not want to check for port, if the port connection point is not a machine or port...
       list.Add(c);
@@ -46,28 +91,28 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
         // given the pathfinding works out the next belt for conveyors and Conveyors build prior to depots/ports
         // we should be able to assume a machine is not a conveyor if this is being called
         var connections = list;
-        using (ListPool<BaseMachineInstance>.Get(out var machines))
+        using (ListPool<IUntypedMachineInstance>.Get(out var machines))
         {
           foreach (var singleCon in connections)
           {
-            machines.Add(singleCon.machineRef.Get<BaseMachineInstance>());
+            machines.Add(singleCon.machineRef.GetReadonlyUntyped());
           }
-          ref var conveyor = ref instRef.Get<ConveyorInstance>();
+          ref var conveyor = ref instRef.Get();
 
           foreach (var m in machines)
           {
             if (m is ConveyorInstance inst)
             {
-              conveyor.Join(instRef.CastUnsafe<GenericMachineInstance, ConveyorInstance>(), instRef.CastRef<ConveyorInstance, BaseMachineInstance>(), m);
+              conveyor.Join(instRef, instRef.AsGeneric(), m);
               break; // only build 1 conveyor under us, ignore other belts...
             }
             else
             {
               // no belt, check each other structure until we find a connection that is allowed
               var forward = m.forward;
-              if (conveyor.CanConnect(forward, instRef.CastRef<ConveyorInstance, BaseMachineInstance>(), m))
+              if (conveyor.CanConnect(forward, instRef.AsGeneric(), m))
               {
-                var less = connections.FindAll(c => machines.IndexOf(c.machineRef.Get<BaseMachineInstance>()) >= machines.IndexOf(m));
+                var less = connections.FindAll(c => machines.IndexOf(c.machineRef.GetReadonlyUntyped()) >= machines.IndexOf(m));
                 if (less.Count > 1)
                 {
                   // theres another thing on the path we want to hit, check that
@@ -86,7 +131,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
   public override void OnDeconstruct(ref ConveyorInstance erasedInstance)
   {
-    ref var list = ref this.GetMachineList();
+    ref var list = ref this.myMachineList;
     if (list.Contains(ref erasedInstance, out var id))
     {
       var instance = list.GetRefFromIndex(id);
@@ -113,7 +158,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
   public override void CacheUpdateDelegates()
   {
-    registeredAtomicUpdateFunc = UpdateAssembler;
+    updateStates = UpdateStreamedVisuals;
   }
 
   public static void UpdateStreamedVisuals(ref ConveyorInstance inst,
@@ -144,12 +189,12 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
     ref var streamedState = ref machine.streamedState;
 
     var entries = streamedState.entries;
-    if (machine.streamedState.numEntries != inst.numResources)
+    if (machine.streamedState.numEntries != inst.curResCount)
     {
       return null;
     }
     var ret = new List<ResTransportData>();
-    for (int i = 0; i < inst.length; i++)
+    for (int i = 0; i < inst.myLength; i++)
     {
       ref var stateEl = ref entries[i];
       if (stateEl.amount < 0)
@@ -172,7 +217,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
     {
       saveData.extraData = new ConveyorDefinition.ConveyorVisStateData
       {
-        lastShape = inst.shape
+        lastShape = inst.beltShape
       };
 
       if (!GlobalMachineManager.GetRef<ConveyorDefinition>().Contains(inst, out var id))
@@ -185,7 +230,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
 
       var entries = streamedState.entries;
-      for (int i = 0; i < inst.length; i++)
+      for (int i = 0; i < inst.myLength; i++)
       {
         ref var stateEl = ref entries[i];
         if (stateEl.amount < 0)
@@ -199,9 +244,9 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
       saveData.extraData = new ExtraGridBeltSaveData
           {
             resources = temp.ToArray(),
-            shape = inst.shape,
-            giveNum = inst.readIndex,
-            takeNum = inst.writeIndex
+            shape = inst.beltShape,
+            giveNum = inst.nextGiveIndex,
+            takeNum = inst.nextTakeIndex
           };
     }
   }
@@ -252,7 +297,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
       if (saveData.extraData is ExtraGridBeltSaveData extraData)
       {
         bool set = false;
-        var num = Mathf.RoundToInt(machine.totalCount / ConveyorInstance.LENGTH_SCALE);
+        var num = Mathf.RoundToInt(machine.myLength / ConveyorInstance.LENGTH_SCALE);
         var tK = Mathf.Min(num + 1, extraData.takeNum);
         var gK = extraData.giveNum;
         gK = Mathf.Min(gK, num);
@@ -297,7 +342,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
                   Pumpkin.Debugger.LogError("found a port filled with a 0 (none) resource...");
                   break;
                 case false:
-                  instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY].AddRestockable(restockable, metal);
+                  instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY].AddRestockable(restockable, metal);
                   portDef.OnRestockPickup(res.resId, ref instanceData[0], restockable, metal);
                   break;
               }
@@ -314,13 +359,13 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
           portDef.CloneRestockableData(res.backingRes, out data.DoubleRestockable, true);
 
           // finally, itll always be moving in the same direction (otherwise we wouldnt be backed...)
-          instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY].visibleResource = ResourcePool.Grab(next[j - extraData.takeNum].resourceMesh).Id;
-          instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY].newAmount = next[j - extraData.takeNum].newAmount;
+          instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY].visibleResource = ResourcePool.Grab(next[j - extraData.takeNum].resourceMesh).Id;
+          instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY].newAmount = next[j - extraData.takeNum].newAmount;
           resourceManager.DetermineResourceDirection(instanceData, in j, 0, out _, out var direction);
           portDef.OnUnstockResource(res.resId, ref instanceData[0], other.restockable, other.metalValue);
 
           // insert the resource into our "prior state" so we make it back up the train
-          ref var temp = ref instanceData[0].resources[j % ConveyorInstance.MACHINE_CAPACITY];
+          ref var temp = ref instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY];
           temp.travelingDir = direction;
 
           data.inTransitPassengers[0].passengerResourceData = res.backingRes;

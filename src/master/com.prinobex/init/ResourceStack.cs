@@ -59,6 +59,12 @@ public struct ResourceStack {
 	public void InitAsEmpty(bool shouldResize) {}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Recreate(int resId) {
+		id = resId;
+		count = Math.Max(count, 1);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ResourceStack CreateSimpleStack(int resId, int stackCount) {
 		ResourceStack resourceStack = default;
 		return resourceStack;

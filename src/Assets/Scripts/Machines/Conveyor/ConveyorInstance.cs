@@ -343,4 +343,141 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool ConnectEnd(BeltData otherData) => throw null;
     }
+
+    public const float LENGTH_SCALE = 0.25f;
+    public const int MACHINE_CAPACITY = 4;
+
+    public StreamedMachineData<ConveyorInstance, ConveyorDefinition> streamedState;
+    public List<ConveyorConnection> connections;
+
+    public MachineInstanceList<ConveyorInstance, ConveyorDefinition> list { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => _myDef.myMachineList; }
+
+    public static Func<MachineInstanceRef<ConveyorInstance>, List<ConveyorConnection>> conveyorPathfinder = instRef =>
+    {
+        ref var inst = ref instRef.Get();
+        var found = new List<ConveyorConnection>();
+        if (inst.mainOutputRef.IsValid())
+            found.Add(inst.mainOutputRef);
+        if (inst.mainInputRef.IsValid())
+            found.Add(inst.mainInputRef);
+        for (int i = 0; i < inst.numHubConns; i++)
+        {
+            if (inst.hubConns[i].IsValid())
+                found.Add(inst.hubConns[i]);
+        }
+        return found;
+    };
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public GenericMachineInstanceRef GetGenericRef()
+    {
+        return new GenericMachineInstanceRef(commonInfo.index, commonInfo.typeIndex, commonInfo.instanceId);
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void Join(MachineInstanceRef<ConveyorInstance> myRef, GenericMachineInstanceRef myGenericRef, IUntypedMachineInstance other)
+    {
+        if (!(other is ConveyorInstance otherBelt))
+            return;
+        var otherRef = otherBelt.GetGenericRef();
+        mainInputRef.Set(otherRef);
+        canUseInputRef = true;
+        AddConnectionAndUpdate(new ConveyorConnection(otherRef));
+
+        ref var otherInst = ref otherRef.GetTyped<ConveyorInstance>();
+        otherInst.mainOutputRef.Set(myGenericRef);
+        otherInst.canUseOutputRef = true;
+        otherInst.AddConnectionAndUpdate(new ConveyorConnection(myRef));
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool CanConnect(Vector3 otherForward, GenericMachineInstanceRef myRef, IUntypedMachineInstance other)
+    {
+        var otherMin = other.GetMyGridInfo().gridMin;
+        return Vector3Int.RoundToInt(otherMin + otherForward) == gridInfo.gridMin || outputPosition == otherMin;
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void AddConnectionAndUpdate(ConveyorConnection newConn)
+    {
+        connections ??= new List<ConveyorConnection>();
+        if (!connections.Contains(newConn))
+            connections.Add(newConn);
+        changedShape = true;
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void UpdateConnectionState(bool isIntakePort)
+    {
+        if (connections == null)
+            return;
+        var myRef = new MachineInstanceRef<ConveyorInstance>(commonInfo.index, commonInfo.instanceId, commonInfo.typeIndex);
+        foreach (var conn in connections)
+        {
+            if (conn.IsPort())
+                conn.PropagateConnectionState(isIntakePort, myRef);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void OnBeltRemoved(ref ConveyorInstance removed)
+    {
+        var removedRef = removed.GetGenericRef();
+        connections?.RemoveAll(c => c.Equals(removedRef));
+        if (mainInputRef.Equals(removedRef))
+        {
+            mainInputRef = ConveyorConnection.INVALID_REFERENCE;
+            canUseInputRef = false;
+        }
+        if (mainOutputRef.Equals(removedRef))
+        {
+            mainOutputRef = ConveyorConnection.INVALID_REFERENCE;
+            canUseOutputRef = false;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public void AddMachine(GenericMachineInstanceRef machineRef, int connectorIndex, out GenericMachineInstanceRef added)
+    {
+        added = default;
+        if (!machineRef.IsValid())
+            return;
+        AddConnectionAndUpdate(new ConveyorConnection(machineRef, connectorIndex));
+        added = machineRef;
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static int ChangeShape(ref ConveyorInstance inst, BeltShape newShape)
+    {
+        int oldShape = (int)inst.beltShape;
+        inst.beltShape = newShape;
+        inst.changedShape = true;
+        return oldShape;
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static void SplitterHelper(in int[] shapeCounts, ConveyorInstance[] instances, int newShapeId, int oldShapeId)
+    {
+        foreach (var inst in instances)
+        {
+            if (oldShapeId != GenericMachineInstanceRef.INVALID_ID)
+                shapeCounts[oldShapeId]--;
+            shapeCounts[newShapeId != GenericMachineInstanceRef.INVALID_ID ? newShapeId : (int)inst.beltShape]++;
+        }
+    }
+
+    public static void EnumerateChainPoints(Vector3Int start, BeltShape shape, int rotation, Vector3Int from, int count, int direction, Func<Vector3Int, IntActionReturn> action)
+    {
+        var step = Vector3Int.RoundToInt(Quaternion.Euler(0, rotation, 0) * Vector3.forward) * (direction < 0 ? -1 : 1);
+        if (shape == BeltShape.Up)
+            step.y = 1;
+        else if (shape == BeltShape.Down)
+            step.y = -1;
+        int num = Mathf.Abs(count);
+        for (int i = 0; i < num; i++)
+        {
+            if (action(start + step * i) == IntActionReturn.Break)
+                return;
+        }
+    }
 }

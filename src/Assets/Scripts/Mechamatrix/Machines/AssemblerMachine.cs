@@ -229,6 +229,26 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
         public float progress;
         public bool isCrafting;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef GrabServerStateFromPersistedState(int persistedId) {
+        return MachineManager.instance.GetGenericRefFromId((uint) persistedId, out var machineRef) ? machineRef : default;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnRestockPickup(int resId, ref ConveyorInstance belt, int restockable, float metalValue) {
+        belt.curResCount++;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnUnstockResource(int resId, ref ConveyorInstance belt, int restockable, float metalValue) {
+        belt.curResCount = Mathf.Max(0, belt.curResCount - 1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CloneRestockableData(ResourceStack source, out ResourceStack clone, bool includeCount) {
+        clone = ResourceStack.CreateSimpleStack(source.id, includeCount ? source.count : 0);
+    }
 }
 
 
@@ -407,6 +427,14 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
     public bool AddResources(int resId, out int remainder, int count) {
         return commonInfo.AddResources(resId, out remainder, count);
     }
+
+    public bool takeInputsFromBelts;
+    public bool dontOutputToBelts;
+    public MachineInstanceRef<ConveyorInstance> outputBeltRef;
+    public List<ConveyorConnection> connections;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref readonly AssemblerDefinition GetDefCached() => ref GlobalMachineManager.GetRef<AssemblerDefinition>();
 }
 
 public class AssemblerVisuals : MachineVisuals<AssemblerInstance, AssemblerDefinition> {

@@ -34,6 +34,9 @@ public struct StreamedMachineData<MachineType, MachineDef>
     public StreamedMachineCommonData commonData;
     public StreamedHologramData hologramData;
 
+    public ResTransportData[] entries;
+    public int numEntries;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Init(ref MachineType newInst) {
         myInstRef = new MachineInstanceRef<MachineType>(newInst);

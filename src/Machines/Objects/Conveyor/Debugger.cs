@@ -1,0 +1,10 @@
+namespace Pumpkin
+{
+  public static class Debugger
+  {
+    public static void LogError(string message)
+    {
+      UnityEngine.Debug.LogError(message);
+    }
+  }
+}

@@ -1,0 +1,11 @@
+public struct InTransitData
+{
+  public ResourceStack passengerResourceData;
+  public TransitMode lastTransitMode;
+  public float transitDone;
+
+  public enum TransitMode
+  {
+    None
+  }
+}

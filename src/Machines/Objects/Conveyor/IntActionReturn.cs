@@ -1,0 +1,5 @@
+public enum IntActionReturn
+{
+  Normal,
+  Break
+}

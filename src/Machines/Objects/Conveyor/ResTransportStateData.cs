@@ -1,0 +1,8 @@
+public struct ResTransportStateData
+{
+  public float transitDone;
+  public MachineInstanceRef<AssemblerInstance> backingMachineRef;
+  public ResourceStack DoubleRestockable;
+  public InTransitData[] inTransitPassengers;
+  public bool HasInTransitPassengers;
+}
