@@ -74,6 +74,8 @@ public partial class ConveyorBuilder : ProceduralBuilder
   public Vector3 finalPosition;
   public Vector3 v3;
   public Vector3 v3b;
+  public Vector3 respectX;
+  public const int FULL_SIZE = 256;
 
   public override int currentNumUnits
   {
@@ -96,7 +98,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
       tempGridInfo = gm.GetState(gridBox.position, Quaternion.Euler(gridBox.localEulerAngles), gridBox.localScale);
       if (!beltBuildInfo.isBuilding)
       {
-        _initialPos = gridBox.position;
+        _initialPos = gridBox.position.RoundToInt();
         _initialRotation = curYawRotation;
       }
 
@@ -226,7 +228,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
       }
       gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
       PreBuild();
-      _initialPos = gridBox.position;
+      _initialPos = gridBox.position.RoundToInt();
       gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
       intentOffsetFromHit = Vector3.zero;
       _initialRotation = curYawRotation;
@@ -244,7 +246,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
       // if were not using our custom placement, aka  
       // resetting back to the default
       PreBuild();
-      _initialPos = gridBox.position;
+      _initialPos = gridBox.position.RoundToInt();
       intentOffsetFromHit = Vector3.zero;
       _initialRotation = curYawRotation;
       useEndPoint = true;
@@ -491,7 +493,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
   {
     // dont worry for removal, cause that should be stacked floors
     // for overlapping (think a platform built above an elevator)
-    var curBounds = gridInfo.GetBounds();
+    var curBounds = gridInfo.unityMachineAABB;
     var start = curBounds.min.RoundToInt();
     var end = curBounds.max.RoundToInt();
 
@@ -617,7 +619,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
     gridBox.position.AddTo(Vector3.up * 1);
     lineAxis.SetPosition(0, gridBox.position);
     gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
-    endPoint = endPoint.RoundToInt() - definition.transform.localScale.x * distToMove; // undo the belt path changing!
+    endPoint = endPoint.RoundToInt() - Mathf.RoundToInt(gridBox.localScale.x) * distToMove; // undo the belt path changing!
   }
 
   public override bool CheckBuildIsValid(ref GridInfo gridInfo)
@@ -666,5 +668,63 @@ public partial class ConveyorBuilder : ProceduralBuilder
     public Vector3Int pos;
     public int rot;
     public ConveyorInstance.BeltShape shape;
+  }
+
+  public void PreBuild()
+  {
+    refPoint = gridBox.position;
+  }
+
+  public void PostBuild()
+  {
+    SetGridDimensions(gridBox);
+  }
+
+  public void StartNewChain()
+  {
+    chainIndices ??= new List<int>();
+    chainIndices.Add(curBeltCount);
+  }
+
+  public void UpdateChainData()
+  {
+    tempGrid.Clear();
+    curBeltCount = 0;
+    foreach (var c in beltBuildInfo.chainData)
+    {
+      ConveyorInstance.EnumerateChainPoints(c.start, c.shape, c.rotation, c.start, c.count, beltBuildInfo.direction, (pt) =>
+      {
+        if (curBeltCount >= beltDatas.Length)
+          return IntActionReturn.Break;
+        beltDatas[curBeltCount++] = new TempBeltData() { pos = pt, rot = c.rotation, shape = c.shape };
+        tempGrid.Add(pt);
+        return IntActionReturn.Normal;
+      });
+    }
+  }
+
+  public void ClearTempBelts(string ownerID)
+  {
+    if (ownerID != null && networkVisuals.TryGetValue(ownerID, out var previews) && previews.perTypeCount != null)
+      Array.Clear(previews.perTypeCount, 0, previews.perTypeCount.Length);
+  }
+
+  public void SendTempBeltData()
+  {
+    curBeltPreviews.netId = beltBuildInfo.ownerID;
+    if (beltBuildInfo.ownerID != null)
+      networkVisuals[beltBuildInfo.ownerID] = curBeltPreviews;
+  }
+
+  public void EmptyTempbeltData()
+  {
+    Array.Clear(beltDatas, 0, beltDatas.Length);
+    curBeltCount = 0;
+    tempGrid.Clear();
+  }
+
+  public bool CheckCanBuildMachine(ref GridInfo gridInfo)
+  {
+    return WorldGrid.inst.CheckCanBuild(ref gridInfo, true);
   }
 }

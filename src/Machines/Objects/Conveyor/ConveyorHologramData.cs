@@ -64,7 +64,7 @@ public partial class ConveyorHologramData : StreamedHologramData
       ref var splitterParams = ref instanceSplitter.partition.parameters;
 
       int oldId = ConveyorInstance.ChangeShape(ref inst, ConveyorInstance.BeltShape.Straight);
-      ConveyorInstance.SplitterHelper(in splitterParams, new[] { inst }, myInstRef.idx, oldId);
+      ConveyorInstance.SplitterHelper(in splitterParams, new[] { inst }, myInstRef.index, oldId);
     }
 
     this.numBelts = numBelts;
