@@ -169,7 +169,7 @@ public class DJManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public PlaylistZone PriorityZone()
     {
-        if (!SaveDataManager.instance.isUnlocked)
+        if (!SaveDataManager.sdm.isUnlocked)
         {
             return null;
         }

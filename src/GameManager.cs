@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using PropStreaming;
 using UnityEngine;
 
 public class GameManager : MonoBehaviour
@@ -15,6 +17,9 @@ public class GameManager : MonoBehaviour
     public Player ReferencedPlayer;
     public QuestManager questManager;
     public bool isConstructing;
+    public GridManager grid;
+
+    public static Dictionary<InstanceLookup, ScannableFragment> scanLookup = new Dictionary<InstanceLookup, ScannableFragment>();
 
     public static GameManager instance
     {
@@ -64,5 +69,10 @@ public class GameManager : MonoBehaviour
     public static GameObject GetObjectInScene(string objectName)
     {
         return GameObject.Find(objectName);
+    }
+
+    public Vector3Int WorldToGrid(Vector3 worldPos)
+    {
+        return Vector3Int.FloorToInt(worldPos);
     }
 }

@@ -70,6 +70,7 @@ public enum MachineTypeEnum
     SPITTER,
     SPRINKLER,
     TERRAFORMER,
+    Library,
 
     NUMBER_OF_TYPES,
     INVALID_TYPE,

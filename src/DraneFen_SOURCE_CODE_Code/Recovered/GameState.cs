@@ -90,4 +90,45 @@ public class GameState
 	public float[] fuelMultipliers;
 
 	public HashSet<int> _cacheCheckedRespawnPTs;
+
+	public static UpgradeState playerFallDistanceLimit;
+
+	public static UpgradeState depositAmount;
+
+	public static UpgradeState miningDensity;
+
+	public static UpgradeState playerMaxStamina;
+
+	public static UpgradeState staminaRegenRate;
+
+	public static UpgradeState playerMaxHealth;
+
+	public static UpgradeState healthRegenRate;
+
+	public static UpgradeState playerMaxPower;
+
+	public static UpgradeState blueprintCap;
+
+	public static UpgradeState globalMaxItemStackSize;
+
+	public static UpgradeState maxQuickbarSlots;
+
+	public static UpgradeState playerItemSpeedMultiplier;
+
+	public static UpgradeState[] itemStackSizeModifications = new UpgradeState[0];
+
+	public static HashSet<int> preferedRespawnItems = new HashSet<int>();
+
+	public static int manualMineAmount;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ProcessPlayerUpgrades()
+	{
+		if (Player.instance == null || Player.instance.inventory == null || globalMaxItemStackSize.intVal <= 0)
+		{
+			return;
+		}
+		Player.instance.inventory.myInv.SetFixedMaxStackSize(globalMaxItemStackSize.intVal);
+		Player.instance.inventory.RefreshUI();
+	}
 }

@@ -554,7 +554,7 @@ public class InventoryUI
 			{
 				slots[index].spriteImage.color = Color.white;
 			}
-			slots[index].visibility.slot.cross.sprite = ((!xOut) ? null : TerminalManager.main.GetXSpr());
+			slots[index].visibility.slot.cross.sprite = ((!xOut) ? null : TerminalManager.IL.GetXSpr());
 		}
 	}
 

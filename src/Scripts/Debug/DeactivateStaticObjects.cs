@@ -3,7 +3,6 @@ using UnityEngine;
 
 using static Singleton.Global;
 
-using RedefineUtility;
 using NaughtyAttributes;
 
 public class DeactivateStaticObjects : MonoBehaviour, IVoxelChunkOccludable
@@ -62,6 +61,16 @@ public class DeactivateStaticObjects : MonoBehaviour, IVoxelChunkOccludable
             if (!voxelManager.occludableColumns.ContainsKey(chunkID)) continue;
             chunkIndicesInRange[i] = voxelManager.occludableColumns[chunkID];
 
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ApplyDisableState()
+    {
+        bool shouldDisable = cheatSubscription.IsCheatEnabled();
+        if (gameObject.activeSelf == shouldDisable)
+        {
+            gameObject.SetActive(!shouldDisable);
         }
     }
 }

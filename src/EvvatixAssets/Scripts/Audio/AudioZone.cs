@@ -121,4 +121,15 @@ public class AudioZone : MonoBehaviour
     }
 
 	public Bounds bounds => new Bounds(transform.position, transform.localScale);
+
+	public bool InBounds()
+	{
+		if (GameManager.instance.ReferencedPlayer == null)
+		{
+			return false;
+		}
+		Vector3 pos = GameManager.instance.ReferencedPlayer.transform.position;
+		return pos.x >= InnerBackBottomLeft.x && pos.x <= InnerFrontTopRight.x && pos.y >= InnerBackBottomLeft.y &&
+			pos.y <= InnerFrontTopRight.y && pos.z >= InnerBackBottomLeft.z && pos.z <= InnerFrontTopRight.z;
+	}
 }

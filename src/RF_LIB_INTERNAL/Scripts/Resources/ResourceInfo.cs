@@ -421,4 +421,17 @@ public class ResourceInfo : UniqueIdScriptableObject
 	{
 		return this is SeedInfo;
 	}
+
+	public static Dictionary<int, UpgradeState[]> _timeScales = new Dictionary<int, UpgradeState[]>();
+
+	public static ref UpgradeState GetTimeScaleForResource(int resId)
+	{
+		if (!_timeScales.TryGetValue(resId, out UpgradeState[] state))
+		{
+			state = new UpgradeState[1];
+			state[0].Init(100, true);
+			_timeScales[resId] = state;
+		}
+		return ref state[0];
+	}
 }

@@ -57,6 +57,22 @@ public enum UpgradeType
     BlastSmelterMultiples,
     BlastDrillMultiples,
     BlastSmelterIterations,
+    SurvivabilityFalling,
+    WorldGeneration,
+    WorldGeneration_Mining,
+    Survivability_MaxStamina,
+    Survivability_StaminaRegen,
+    Survivability_MaxHealth,
+    Survivability_HealthRegen,
+    Survivability_MaxPower,
+    Management_ManualMine,
+    Blueprints_MaxValue,
+    Inventory_MaxStackSize,
+    Inventory_StackSizeItem,
+    Inventory_RespawnItem,
+    Quickbar_MaxSlots,
+    Resource_TimeScale,
+    Player_ItemBeltSpeed,
 
     NUM_UPGRADE_TYPES
 }

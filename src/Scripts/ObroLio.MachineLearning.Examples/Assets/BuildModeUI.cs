@@ -14,10 +14,10 @@ public class BuildModeUI : MonoBehaviour
 
     public void LateUpdate()
     {
-        var pb = (ProceduralBuilder)GameState.s.builderMenu;
-        var canvasGroup = pb.gridAlignDisabled == true || pb.deconstructOn ? multiPlaceText : singlePlaceText;
+        var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
+        var canvasGroup = pb.gridAlignDisabled == true || Player.instance.builder.InEraseMode ? multiPlaceText : singlePlaceText;
 
-        float turnOnOff = pb.state == BuildMode.Active ? 1 : 0;
+        float turnOnOff = Player.instance.builder.HasBuilder ? 1 : 0;
         background.alpha = Mathf.MoveTowards(background.alpha, turnOnOff, Time.deltaTime * 2f);
         singlePlaceText.alpha = canvasGroup == singlePlaceText ? 1f : 0f;
         multiPlaceText.alpha = canvasGroup == multiPlaceText ? 1f : 0f;

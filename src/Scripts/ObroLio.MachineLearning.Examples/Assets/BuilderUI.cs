@@ -133,7 +133,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     void Start()
     {
-        if (((GenericWorldState)GameState.s.worldManager).doesContainBlocks == true && Constants.buildReqIsFree == false)
+        if (((GenericWorldState)TerminalManager.IL.LocalWorldModel).doesContainBlocks == true && Constants.buildReqIsFree == false)
         {
             long invProgressionCheck = GameState.s.simStats.FindStatByName("InventoryProgression60");
 
@@ -183,7 +183,7 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        ProceduralBuilder pb = (ProceduralBuilder)GameState.s.builderMenu;
+        ProceduralBuilder pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
         GridManager gm = Player.instance.grid;
         var self = this;
 
@@ -208,9 +208,9 @@ public class BuilderUI : MonoBehaviour
                 {
                     Vector3Int intPos = Player.instance.grid.NearestPositionClamped((item.partTrs.position - Vector3.one * 0.687f) - Player.instance.grid.transform.position, hasGridAlignment);
                     self.invalidCubePool.currentCoords.Add(intPos);
-                    var gmiRef = GameState.s.worldManager.GetMachineInstanceRefAt(Player.instance.grid.ToGridPosition(intPos));
+                    var gmiRef = TerminalManager.IL.LocalWorldModel.GetMachineInstanceRefAt(Player.instance.grid.ToGridPosition(intPos));
                     _cachedNeighbors.Add(gmiRef);
-                    _cachedNeighbors.UnionWith(gmiRef.GetImmediateNeighborsUnsafe(GameState.s.worldManager));
+                    _cachedNeighbors.UnionWith(gmiRef.GetImmediateNeighborsUnsafe(TerminalManager.IL.LocalWorldModel));
                 }
             }
 
@@ -219,10 +219,10 @@ public class BuilderUI : MonoBehaviour
         }
 
 
-        eraseModePostProcess.enabled = !pb.deconstructOn;
-        self.gridVisibility = Mathf.Lerp(self.gridVisibility, pb.deconstructOn ? 0.05f : 1f, Mathf.Clamp01(Time.deltaTime * 15f));
+        eraseModePostProcess.enabled = !Player.instance.builder.InEraseMode;
+        self.gridVisibility = Mathf.Lerp(self.gridVisibility, Player.instance.builder.InEraseMode ? 0.05f : 1f, Mathf.Clamp01(Time.deltaTime * 15f));
 
-        if (pb.deconstructOn)
+        if (Player.instance.builder.InEraseMode)
         {
             targetDeconstructCenter = pb.deconstructionPointA + ((pb.deconstructionPointB - pb.deconstructionPointA) / 2f) + Vector3.one * 0.5f;
 
@@ -299,9 +299,9 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        var pb = (ProceduralBuilder)GameState.s.builderMenu;
+        var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
         var cube = eraseModePostProcess.startPositionOuterCube;
-        bool isDeconstruct = pb.deconstructOn;
+        bool isDeconstruct = Player.instance.builder.InEraseMode;
         if (isDeconstruct)
         {
             cube = pb.previousGridHoverPoint;
@@ -340,8 +340,8 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        GenericWorldState gws = (GenericWorldState)GameState.s.worldManager;
-        ProceduralBuilder pb = (ProceduralBuilder)GameState.s.builderMenu;
+        GenericWorldState gws = (GenericWorldState)TerminalManager.IL.LocalWorldModel;
+        ProceduralBuilder pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
         var playerGrid = Player.instance.grid;
         Color gridClear = Settings.settings.gridClear;
 
@@ -536,7 +536,7 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        var pb = (ProceduralBuilder)GameState.s.builderMenu;
+        var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
 
         float animationOffset = 0.1f;
 
@@ -625,7 +625,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetValidInserterPosition(Vector3Int currentIntPosition)
     {
-        return ((ProceduralBuilder)GameState.s.builderMenu).GetValidInserterPosition(currentIntPosition);
+        return ((ProceduralBuilder)Player.instance.builder.CurrentBuilder).GetValidInserterPosition(currentIntPosition);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -636,7 +636,7 @@ public class BuilderUI : MonoBehaviour
 
         extraSnapFeedbackBox.SetActive(hasGridAlignment);
 
-        var ig = ((ProceduralBuilder)GameState.s.builderMenu).ignoreShadowCasts;
+        var ig = ((ProceduralBuilder)Player.instance.builder.CurrentBuilder).ignoreShadowCasts;
         ig.Clear();
         if(dimensionsBox.activeInHierarchy == true)
         {
@@ -673,7 +673,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateEraserBox()
     {
-        var pb = ((ProceduralBuilder)GameState.s.builderMenu);
-        eraserBox.SetActive(!pb.deconstructOn);
+        var pb = ((ProceduralBuilder)Player.instance.builder.CurrentBuilder);
+        eraserBox.SetActive(!Player.instance.builder.InEraseMode);
     }
 }

@@ -13,13 +13,16 @@ public class TriggerTutorialTip : ProgressionCondition
     [SerializeField]
     public Vector3 _offsetPosition = new Vector3(0f,4f,0f);
 
+    [SerializeField]
+    public GameRuleset gameRuleset;
+
     public override string name => "Trigger Tutorial Tip";
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
 
         // Spawn the tutorial tip above the first machine of _lastBuiltMachineType. If done, the condition is completed.
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;

@@ -87,7 +87,7 @@ public class StairsBuilder : ProceduralBuilder
 
     public void RefreshHolograms()
     {
-        var camTraPos = GameManager.gm.cam.transform.position;
+        var camTraPos = Player.instance.cam.transform.position;
         for (int i = 0; i < currentNumUnits; ++i)
         {
             var curHolo = stairHolograms[i];
@@ -152,7 +152,7 @@ public class StairsBuilder : ProceduralBuilder
         {
             logObjs.Clear();
         }
-        var sBuilder = GameManager.gm._instance.sBuilder;
+        var sBuilder = Player.instance.builder._stairBuilder;
         {
             sBuilder.PreBuild();
             bool placeForward = sBuilder.stairsBuildInfo.dragDiff.y >= 0;
@@ -197,7 +197,7 @@ public class StairsBuilder : ProceduralBuilder
 
     public void PreBuild()
     {
-        var retRot = SetPlayerPerspective(GameManager.gm.WorldToGrid(GameManager.gm.player.transform.position) - stairsBuildInfo.startCorner);
+        var retRot = SetPlayerPerspective(GameManager.instance.WorldToGrid(Player.instance.transform.position) - stairsBuildInfo.startCorner);
         int offset = -1 * (retRot / 90 );
         if (retRot != 0)
         {
@@ -244,7 +244,7 @@ public class StairsBuilder : ProceduralBuilder
         
         RefreshHolograms();
 
-        var point = GameManager.gm.WorldToGrid(endPoint);
+        var point = GameManager.instance.WorldToGrid(endPoint);
         UpdateEndPoint(point);
         chunksModified.Clear();
         
@@ -255,12 +255,12 @@ public class StairsBuilder : ProceduralBuilder
 
     public void Reassemble()
     {
-        GameManager.gm.sBuilder.SetHologramCount(0);
+        Player.instance.builder._stairBuilder.SetHologramCount(0);
 
         useEndPoint = false;
-        startPoint = GameManager.gm.player.myInteract.inHand.currentCandiateGridPosition;
-        GameManager.gm.sBuilder.stairsBuildInfo.startCorner = GameManager.gm.WorldToGrid(startPoint);
-        GameManager.gm.sBuilder.stairsBuildInfo.entries[0].buildRot = GameManager.gm.sBuilder.myCurrentYawRotation;
+        startPoint = Player.instance.builder.CurrentAimTarget;
+        Player.instance.builder._stairBuilder.stairsBuildInfo.startCorner = GameManager.instance.WorldToGrid(startPoint);
+        Player.instance.builder._stairBuilder.stairsBuildInfo.entries[0].buildRot = Player.instance.builder._stairBuilder.myCurrentYawRotation;
 
         useEndPoint = true;
     }
@@ -324,7 +324,7 @@ public class StairsBuilder : ProceduralBuilder
 
     public override bool CheckBuildIsValid(ref GridInfo gridInfo)
     {
-        return CheckCanBuildStairs(gridInfo.startCorner, entryBuildInfo, GameManager.gm.grid);
+        return CheckCanBuildStairs(gridInfo.startCorner, entryBuildInfo, GameManager.instance.grid);
     }
 
     public Vector3 GetPos(int index)
@@ -377,7 +377,7 @@ public class StairsBuilder : ProceduralBuilder
         SetHologramCount(currentNumUnits);
         useEndPoint = validHeights;
         
-        myCurrentYawRotation = GameManager.gm.player.roundAngleToYawEnum;
+        myCurrentYawRotation = Player.instance.builder.CurrentYawRotation;
         
         GetOffsetDirections(myCurrentYawRotation, startToEndDiff, out var forwardAndUp, out var localRight, out var numX, out var numZ);
         

@@ -18,7 +18,7 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
                 "CrateVolume"
             };
 
-            var player = GameManager.gm.player;
+            var player = Player.instance;
 
             if (SimpleRay.Raycast(player.myInteract.interactCamTra, out var hitData, 3f, layerFilters, false, in rayFilter))
             {
@@ -45,7 +45,7 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
                                 objPickup.trans.position;
                         }
                         
-                        var mainGridPos = GameManager.gm.grid.WorldToGrid(origin);
+                        var mainGridPos = GameManager.instance.grid.WorldToGrid(origin);
                         var outerGridPos = GridHelpers.RoundGridPositionInProperDirection(mainGridPos, scale * GridConstants.oneSixthVerticalBuildOffsetHalf, true);
                         var chk = GameManager.gm.chunk.GetChunkObject(chkIndex);
                         var quat = GameManager.gm.structure.definition.instances[objPickup.instanceId].commonInfo._transform.rotation;
@@ -54,8 +54,8 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
                             float pitch = 0f;
                             float roll = 0f;
 
-                            float calcPitch = prefab.rotationSettings.pitchSurfaceMatches ? GameManager.gm.grid.CheckMaxLocalPitch(outerGridPos, scale) : 0f;
-                            float calcRoll = prefab.rotationSettings.rollSurfaceMatches ? GameManager.gm.grid.CheckMaxLocalRoll(outerGridPos, scale) : 0f;
+                            float calcPitch = prefab.rotationSettings.pitchSurfaceMatches ? GameManager.instance.grid.CheckMaxLocalPitch(outerGridPos, scale) : 0f;
+                            float calcRoll = prefab.rotationSettings.rollSurfaceMatches ? GameManager.instance.grid.CheckMaxLocalRoll(outerGridPos, scale) : 0f;
 
                             
                             if (Mathf.Abs(calcPitch) >= prefab.rotationSettings.minPitchAngleTrigger)

@@ -62,12 +62,12 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
         var curSave = GameManager.gm.structure.GetInstanceSaveData(Time.timeAsDouble);
         if (curSave != null && curSave.curHealth <= 0f)
         {
-            return GameManager.IsTrueAndCheckNetworkAuthority(GameManager.gm.player.myInteract.cachedPS);
+            return GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.myInteract.cachedPS);
         }
 
-        if (openRange[0].IsPointWithinBounds_InclusiveLL(GameManager.gm.player.myInteract.curObjectDistSqr))
+        if (openRange[0].IsPointWithinBounds_InclusiveLL(Player.instance.myInteract.curObjectDistSqr))
         {
-            return GameManager.IsTrueAndCheckNetworkAuthority(GameManager.gm.player.myInteract.cachedPS);
+            return GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.myInteract.cachedPS);
         }
 
         return false;
@@ -93,10 +93,10 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
     public override GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData)
     {
         var retval = base.BuildGenericInstanceFromSave(in saveData);
-        GameManager.gm.machine.GetAdditionalOccupiedCells(saveData.buildData.machineType, out var b, saveData.gridInfo.startCorner, saveData.gridInfo.rotation);
+        MachineManager.instance.GetAdditionalOccupiedCells(saveData.buildData.machineType, out var b, saveData.gridInfo.startCorner, saveData.gridInfo.rotation);
         if (saveData.structureData != null && saveData.structureData.health <= 0f)
         {
-            GameManager.gm.machine._structureMachineList.TemporarilyDisableAsBuildability(retval);
+            MachineManager.instance._structureMachineList.TemporarilyDisableAsBuildability(retval);
 
 #if enable_debug
         Debug.LogWarning($"A0 whilst loading data {retval.listIndex} {retval.myIndex} {retval.funcContainer.GetCurrentInstanceRef().voxelOverlapRemovalCounter}");

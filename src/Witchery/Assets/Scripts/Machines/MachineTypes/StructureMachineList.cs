@@ -71,7 +71,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
 
         if (colliderMaskLenWasNegOne < 0)
         {
-            GameManager.gm.machine._structureMachineList.sharedInfo.shouldUseColliderMasks = false;
+            MachineManager.instance._structureMachineList.sharedInfo.shouldUseColliderMasks = false;
         }
     }
 
@@ -118,7 +118,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
     public override void RunVisualUpdates(GPUI_Manager.MachineGpuiUpdateType updateMode, GPUI_Manager.MachineGpuiUpdateType clearMode, float dt)
     {
         base.RunVisualUpdates(updateMode, clearMode, dt);
-        var machineDef = GameManager.gm.machine.GetDefinition(MachineTypeEnum.Structure);
+        var machineDef = MachineManager.instance.GetDefinition(MachineTypeEnum.Structure);
         chunkStreamData.IterateElementsMT(machineDef, machineDef.anyObjectUpdates[(int) updateMode], dt);
     }
 

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MachineInstance
+{
+    public string fullname;
+    public Transform data;
+}

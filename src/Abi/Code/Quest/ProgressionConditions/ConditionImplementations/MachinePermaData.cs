@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MachinePermaData : ScriptableObject
+{
+    public string fullname;
+    public MachineTypeEnum type;
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class TerminalManager : MonoBehaviour
+{
+    private static TerminalManager _il;
+
+    public GenericWorldState LocalWorldModel = new GenericWorldState();
+    public Sprite xSpr;
+
+    public static TerminalManager IL
+    {
+        get
+        {
+            if (_il == null)
+            {
+                _il = new GameObject("TerminalManager").AddComponent<TerminalManager>();
+            }
+            return _il;
+        }
+    }
+
+    public void Awake()
+    {
+        _il = this;
+    }
+
+    public Sprite GetXSpr()
+    {
+        return xSpr;
+    }
+}

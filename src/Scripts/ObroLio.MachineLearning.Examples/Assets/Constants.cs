@@ -1,0 +1,5 @@
+public static class Constants
+{
+    public static bool buildReqIsFree;
+    public static bool allowGridDirection;
+}

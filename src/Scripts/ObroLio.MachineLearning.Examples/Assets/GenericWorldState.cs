@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GenericWorldState
+{
+    public LinkedList<MachineInstance> MachineList = new LinkedList<MachineInstance>();
+    public bool doesContainBlocks;
+    public bool canEraseThisFrame;
+
+    public static Vector3Int FloorToInt(Vector3 pos)
+    {
+        return Vector3Int.FloorToInt(pos);
+    }
+}

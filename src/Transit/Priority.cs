@@ -1,0 +1,5 @@
+public enum Priority
+{
+    Conveyor,
+    Transit
+}
