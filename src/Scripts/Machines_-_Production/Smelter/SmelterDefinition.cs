@@ -62,7 +62,7 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
     {
         base.LoadStateData(ref inst, in saveData);
         ref CommonMachineInfo commonInfo = ref inst.commonInfo;
-        SetupMachineRecipeResult machineRecipeResult = commonInfo.myDef.TrySetupMachineCraftRecipe(in commonInfo, in saveData.recipeInfo, ResourceInfo.GetResourceInfoFromID(saveData.heldResourceId));
+        SetupMachineRecipeResult machineRecipeResult = commonInfo.myDef.TrySetupMachineCraftRecipe(in commonInfo, in saveData.recipeInfo, SaveState.GetResInfoFromId(saveData.heldResourceId));
         string errorMessage = machineRecipeResult.errorMessage;
         SchematicsRecipeData recipe = machineRecipeResult.recipe;
         if (!string.IsNullOrEmpty(errorMessage))
@@ -72,7 +72,7 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
         SmelterDefinition.ExtraSmelterSaveData extra = (SmelterDefinition.ExtraSmelterSaveData)saveData.extra;
         if (extra.targetResType != -1)
             inst.targetRecipe = schematics.main.GetInputResourceDictionary()[extra.targetResType].First<SchematicsRecipeData>();
-        ResourceInfo resourceInfoFromId = extra.fuelType != -1 ? ResourceInfo.GetResourceInfoFromID(extra.fuelType) : null;
+        ResourceInfo resourceInfoFromId = extra.fuelType != -1 ? SaveState.GetResInfoFromId(extra.fuelType) : null;
         inst.currentFuelInfo = resourceInfoFromId;
         inst.progress = extra.progress;
         inst.fuelLeft = !extra.isCrafting ? Mathf.Max(0.0f, extra.fuelLeft - Mathf.Abs(inst.progress)) : extra.fuelLeft;

@@ -189,7 +189,7 @@ public struct SmelterInstance :
                 if (commonInfo.TryConsumeResourceFromInventory(2, index))
                 {
                     flag = true;
-                    this.currentFuelInfo = ResourceInfo.GetResourceInfoFromID(index);
+                    this.currentFuelInfo = SaveState.GetResInfoFromId(index);
                     this.fuelLeft = currentFuelInfo.fuelAmount;
                     this.RefreshInventoryState();
                     break;
@@ -214,7 +214,7 @@ public struct SmelterInstance :
         List<ResourceStack> onDeconstruct = new List<ResourceStack>(me.commonInfo.GetResourcesOnDeconstruct());
         DebugExtension.DebugWireSphere(me.gridInfo.center, Color.green, 1f, 10f);
         if (me.myDef.usesFuel && me.currentFuelInfo != null)
-            onDeconstruct.Add(new ResourceStack(me.currentFuelInfo.resourceType, me.currentFuelInfo.fuelAmount * me.fuelLeft));
+            onDeconstruct.Add(ResourceStack.CreateSimpleStack(me.currentFuelInfo.resourceType, me.currentFuelInfo.fuelAmount * me.fuelLeft));
         return onDeconstruct;
     }
 
@@ -254,7 +254,7 @@ public struct SmelterInstance :
                 slotNum = 48;
                 return true;
             case 1:
-                if (!me.myDef.usesFuel || !(ResourceInfo.GetResourceInfoFromID(resId) is FuelResourceInfo))
+                if (!me.myDef.usesFuel || !(SaveState.GetResInfoFromId(resId) is FuelResourceInfo))
                     return false;
                 slotNum = 48;
                 return true;
@@ -283,7 +283,7 @@ public struct SmelterInstance :
     public bool CanTakeResourceHelper(int resId, out SchematicsRecipeData newTarget)
     {
         newTarget = null;
-        if (!(ResourceInfo.GetResourceInfoFromID(resId) is ItemResourceInfo))
+        if (!(SaveState.GetResInfoFromId(resId) is ItemResourceInfo))
             return false;
         if (this.targetRecipe != null)
         {

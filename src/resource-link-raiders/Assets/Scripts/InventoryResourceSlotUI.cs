@@ -110,6 +110,24 @@ public class InventoryResourceSlotUI : MouseInteraction
 
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
+	public virtual void SetSlot( int resId ) {
+		if ( resId == 0 ) {
+			Clear();
+			return;
+		}
+		Set( SaveState.GetResInfoFromId( resId ), -1 );
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public virtual void SetSlot( ResourceStack stack ) {
+		if ( stack.id == 0 || stack.count <= 0 ) {
+			Clear();
+			return;
+		}
+		Set( SaveState.GetResInfoFromId( stack.id ), stack.count );
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
 	public virtual void Clear() {
 		
 		Set( ResourceInfo.Empty(), -1 );

@@ -21,21 +21,21 @@ public class DrillInspectorItem : InspectorItem
 
         statsSeparator.SetActive(true);
         cycleCost.SetResourceRow(1, drill.myDef.fuelCost, "Cycle Cost");
-        cycleTime.SetResourceRow(1, ResourceStack.None, $"Cycle Time: {drill.CCTimeEX}s");
-        lastCycle.SetResourceRow(1, ResourceStack.None, $"Last Cycle: {drill.LastCycleNormalized.ToString("F2")}%");
+        cycleTime.SetResourceRow(1, ResourceStack.CreateEmptyStack(), $"Cycle Time: {drill.CCTimeEX}s");
+        lastCycle.SetResourceRow(1, ResourceStack.CreateEmptyStack(), $"Last Cycle: {drill.LastCycleNormalized.ToString("F2")}%");
 
-        machineStats.SetResourceRow(1, ResourceStack.None, "");
+        machineStats.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "");
     }
 
     public void SetBlastDrillInspector(DrillInstance drill)
     {
-        output.SetResourceRow(1, new ResourceStack(drill._miningFuelResID, 0), MachineLangUtils.GetWaterTileStrings().EX1_2);
-        fuel.SetResourceRow(1, new ResourceStack(0, 0), MachineLangUtils.GetWaterTileStrings().EX2_3);
+        output.SetResourceRow(1, ResourceStack.CreateSimpleStack(drill._miningFuelResID, 0), MachineLangUtils.GetWaterTileStrings().EX1_2);
+        fuel.SetResourceRow(1, ResourceStack.CreateSimpleStack(0, 0), MachineLangUtils.GetWaterTileStrings().EX2_3);
 
         statsSeparator.SetActive(false);
-        cycleCost.SetResourceRow(1, ResourceStack.None, "", useNumbers: false);
-        cycleTime.SetResourceRow(1, ResourceStack.None, "", useNumbers: false);
-        lastCycle.SetResourceRow(1, ResourceStack.None, "", useNumbers: false);
+        cycleCost.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "", useNumbers: false);
+        cycleTime.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "", useNumbers: false);
+        lastCycle.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "", useNumbers: false);
 
         bool hasHardPower = drill.waterTile._def.hardInputPowerRequirement > 0;
         float powerReq = hasHardPower ? drill.waterTile._def.hardInputPowerRequirement : drill.waterTile._def.powerRequirement;

@@ -21,7 +21,7 @@ public class MemoryTreeInspectorItem : InspectorItem
 
         for (int i = 0; i < queued.Length; i++)
         {
-            var resStack = queued.Length < i ? queued[i].resourceStack : ResourceStack.None;
+            var resStack = queued.Length < i ? queued[i].resourceStack : ResourceStack.CreateEmptyStack();
             if (!resStack.IsEmpty)
             {
                 int item = resStack.item;
@@ -35,7 +35,7 @@ public class MemoryTreeInspectorItem : InspectorItem
         }
         foreach (var result in resList)
         {
-            queued[result].SetSlot(new ResourceStack(result, resCount[result]));
+            queued[result].SetSlot(ResourceStack.CreateSimpleStack(result, resCount[result]));
 
         }
 

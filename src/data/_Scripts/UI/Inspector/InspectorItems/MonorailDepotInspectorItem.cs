@@ -53,7 +53,7 @@ public class MonorailDepotInspector : InspectorItem
         {
             int resID = resList[i];
             int cnt = resCount[resID];
-            slots[i].SetSlot(new ResourceStack(resID, cnt));
+            slots[i].SetSlot(ResourceStack.CreateSimpleStack(resID, cnt));
         }
 
         for (int i = len; i < slots.Length; i++)
@@ -86,7 +86,7 @@ public class MonorailDepotInspector : InspectorItem
                     if (allD.Count > 0)
                     {
                         var oneSend = allD[i % allD.Count];
-                        oneSend = new ResourceStack(oneSend.id, 0);
+                        oneSend = ResourceStack.CreateSimpleStack(oneSend.id, 0);
                         this.toSend[i].SetSlot(oneSend);
                     }
 

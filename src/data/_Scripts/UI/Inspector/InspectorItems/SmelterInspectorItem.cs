@@ -14,7 +14,7 @@ public class SmelterInspectorItem : InspectorItem
         ResourceStack fuelRes = smelter.crafter.GetFuel();
         Resource fuelResDef = fuelRes.HasResource ? fuelRes.Resource : null;
         input.SetResourceRow(smelter.crafter.CurrentCraftProgress, smelter.crafter.CurrentRecipe.input, MachineLangUtils.GetSmelterStrings(smelter.myDef).EX1_2, SmNumFormat.Vals);
-        output.SetResourceRow(smelter.crafter.curProcessed, new ResourceStack(smelter.crafter.CurrentRecipe.output, smelter.aoeOutput), MachineLangUtils.GetSmelterStrings(smelter.myDef).EX2_4);
+        output.SetResourceRow(smelter.crafter.curProcessed, ResourceStack.CreateSimpleStack(smelter.crafter.CurrentRecipe.output, smelter.aoeOutput), MachineLangUtils.GetSmelterStrings(smelter.myDef).EX2_4);
         fuel.SetResourceRow(smelter.fuelSatisfied, fuelRes, $"{MachineLangUtils.GetSmelterStrings(smelter.myDef).EX3_6}: {smelter.crafter.maxFuelPerCraft}/use", SmNumFormat.FuelDiv);
     }
 }
