@@ -158,6 +158,7 @@ public enum MachineTypeEnum
     ACTIVATE,
     LIFETIME_CUBE,
     UMACHINE_TYPE,
+    Library,
 
     NUMBER_OF_TYPES,
     INVALID_TYPE,
