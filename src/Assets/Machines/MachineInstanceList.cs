@@ -480,4 +480,14 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         container = this;
         return inst.GetCommonInfoRef(ref inst).index;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual ITypedStreamedMachineInstance<T, V> GenerateData(int instIndex) {
+        return null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual GPUI_Manager.MachineGpuiUpdateType DetermineUpdateMode() {
+        return GPUI_Manager.MachineGpuiUpdateType.None;
+    }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FreeStyleLibrary;
 using Rewired;
 using Steamworks;
 using TMPro;
@@ -12,6 +11,14 @@ public partial class RecipePageUI : MonoBehaviour
 {
 	public partial class DisplayResourceSorter : IComparer<ResourceInfo>
 	{
+		public int Compare(ResourceInfo a, ResourceInfo b)
+		{
+			int byHeader = a.headerPriority.CompareTo(b.headerPriority);
+			if (byHeader != 0)
+				return byHeader;
+
+			return a.sortPriority.CompareTo(b.sortPriority);
+		}
 	}
 
 	public const float GROUP_HEADER_HEIGHT = 28f;
@@ -232,4 +239,20 @@ public partial class RecipePageUI : MonoBehaviour
 	public int _numEmptyBackdropsUsed;
 
 	public float _targetScroll;
+
+	public void FilterHighlightOn(TabFilterUI.FilterUnit filterUnit)
+	{
+		filterUnit.ToggleHighlight(true);
+	}
+
+	public void FilterHighlightOff(TabFilterUI.FilterUnit filterUnit)
+	{
+		filterUnit.ToggleHighlight(false);
+	}
+
+	public void FilterSelected(TabFilterUI.FilterUnit filterUnit)
+	{
+		selectedFilterIndex = filterUI.selectedIndex;
+		_needRebuildList = true;
+	}
 }

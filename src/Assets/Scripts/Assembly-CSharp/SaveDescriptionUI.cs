@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FreeStyleLibrary;
 using Mirror;
 using Rewired;
 using TMPro;

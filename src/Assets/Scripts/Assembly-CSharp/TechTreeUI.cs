@@ -126,4 +126,19 @@ public class TechTreeUI : CarouselMenu
 	public bool _hasInit;
 
 	public Dictionary<int, TechTreePTGroup> _ptsToUIGroup;
+
+	public override void ProcessInput()
+	{
+		if (ReInput.players.GetPlayer(0).GetButtonDown(RewiredConsts.Action.UI_Cancel))
+		{
+			Close(true);
+		}
+	}
+
+	public override void SoftRefresh()
+	{
+		bool hasRecommendations = recTechs.Exists(recTech => recTech.gameObject.activeSelf);
+		recTechsCG.alpha = hasRecommendations ? 1f : 0f;
+		noRecsCG.alpha = hasRecommendations ? 0f : 1f;
+	}
 }

@@ -37,4 +37,24 @@ public class TerrainManipulatorOptionsUI : UIMenu
 	public float joystickThreshold = 0.64f;
 
 	public int selectedIndex = -1;
+
+	public override void ProcessInput()
+	{
+		Rewired.Player player = ReInput.players.GetPlayer(0);
+		Vector2 stick = new Vector2(player.GetAxis(RewiredConsts.Action.UI_Horizontal_Primary), player.GetAxis(RewiredConsts.Action.UI_Vertical_Primary));
+		if (stick.magnitude < joystickThreshold || validMenuOptions.Count == 0)
+		{
+			return;
+		}
+		float angle = Mathf.Repeat(Mathf.Atan2(stick.x, stick.y) * Mathf.Rad2Deg, 360f);
+		selectedIndex = Mathf.FloorToInt(angle / (360f / validMenuOptions.Count)) % validMenuOptions.Count;
+		SoftRefresh();
+	}
+
+	public override void SoftRefresh()
+	{
+		bool hasSelection = selectedIndex >= 0 && selectedIndex < validMenuOptions.Count;
+		selectedImg.sprite = hasSelection ? validMenuOptions[selectedIndex].namedSprite.sprite : null;
+		selectedName.text = hasSelection ? validMenuOptions[selectedIndex].namedSprite.displayName : "";
+	}
 }

@@ -70,12 +70,12 @@ public class TransitDepotVisuals : MachineVisuals<TransitDepotInstance, TransitD
     public static void CopyInventory(in Inventory source, ref List<TransitBatchInstance.BatchInventoryData> list)
     {
         list = new List<TransitBatchInstance.BatchInventoryData>();
-        for (int i = 0; i < source.curNumSlots(); i++)
+        for (int i = 0; i < source.numSlots; i++)
         {
             list.Add(new TransitBatchInstance.BatchInventoryData
             {
-                id = source.GetStack(i).resID,
-                count = source.maxSlotSizes[i]
+                typeId = source.myStacks[i].id,
+                count = source.myStacks[i].maxStack
             });
         }
     }

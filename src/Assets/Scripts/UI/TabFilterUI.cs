@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ElreNix.HeavyIndustry.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -82,7 +81,7 @@ public class TabFilterUI
                 filter.ToggleHighlight(false);
             }
 
-            EventSystem customEventSystem = TGESingleton<EventSystem>.Instance;
+            EventSystem customEventSystem = EventSystem.current;
             customEventSystem.SetSelectedGameObject(null);
         }
     }
@@ -111,7 +110,7 @@ public class TabFilterUI
                 recipePageUI.FilterSelected( filterUnits[index] );
             };
             
-            filterUnits[i].mouseInteraction.SetupCallbacks(filterChangeCB, highlightOnCB, highlightOffCB);
+            filterUnits[i].mouseInteraction.SetCallbacks(highlightOnCB, highlightOffCB, filterChangeCB);
         }
     }
 
@@ -132,7 +131,7 @@ public class TabFilterUI
             SortableFilterUnit newUnit = new SortableFilterUnit
             {
                 filterUnit = unit,
-                distanceFromSelected = Math.Abs(unit.filterType - filter)
+                distanceFromSelected = Math.Abs(unit.filterType.order - filter.order)
             };
             
             sortableFilterUnits.Add(newUnit);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using GPUInstancer;
-using Unity.Collections;
 using Unity.Mathematics;
 using UnityEngine;
 using Mirror;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using System.Diagnostics;
-using Unity.Collections.LowLevel.Unsafe;
 using Voxeland5;
 using Debug = UnityEngine.Debug;
 
