@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class RailRunnerInfo : EquippableResourceInfo
 {
     public override bool isPassiveEquipment => true;
-    public RailRunner railRunner => owner.railRunner;
+    public RailRunner railRunner => owner.equipment.railRunner;
 
     public override void OnEquip() { }
 

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class StiltInfo : EquippableResourceInfo
 {
     public override bool isPassiveEquipment => true;
-    public Stilts stilts => owner.stilts;
+    public Stilts stilts => owner.equipment.hoverPack;
     
     public override void OnEquip() { }
 

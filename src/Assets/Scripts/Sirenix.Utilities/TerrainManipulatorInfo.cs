@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class TerrainManipulatorInfo : EquippableResourceInfo
 {
-    public TerrainManipulator terrainManipulator => owner.terrainManipulator;
+    public TerrainManipulator terrainManipulator => owner.equipment.GetEquipment<TerrainManipulator>(this);
     public override void OnHold() { }
 
     public override void OnPress() { }

@@ -17,7 +17,7 @@ public class TakeResourcesUI : MonoBehaviour
 
         for (int i = 0; i < resourceSlots.Count; i++)
         {
-            resourceSlots[i].SetShow( resourceSlots[i].hasResource );
+            resourceSlots[i].SetShow( resourceSlots[i].hasResourceSet );
 
             if ( resourceSlots[i].showSlot )
             {
@@ -25,7 +25,7 @@ public class TakeResourcesUI : MonoBehaviour
                 continue;
             }
             
-            if ( resourceSlots[i].hasResource )
+            if ( resourceSlots[i].hasResourceSet )
             {
                 showMoreText = true;
             }

@@ -142,4 +142,12 @@ public class InventoryResourceSlotUI : MouseInteraction
 		cg.interactable = isVisible;
 		cg.blocksRaycasts = isVisible;
 	}
+
+	public bool showSlot;
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetShow( bool show ) {
+		showSlot = show;
+		gameObject.SetActive( show );
+	}
 }

@@ -73,4 +73,11 @@ public class CompressedVoxelData : ScriptableObject
 
         numBytesPerChunk = SavedVoxelDataCollection.NUM_BYTES_IN_CHUNK; 
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int CalculateColumnsInChunkForColumnSize(int columnSize)
+    {
+        int columnsPerSide = SavedVoxelDataCollection.CHUNK_SIZE / Mathf.Max(columnSize, 1);
+        return columnsPerSide * columnsPerSide;
+    }
 }

@@ -7,27 +7,27 @@ public static class Extension_TechTree{
 	public static Color ToColor(this ResearchCoreDefinition.CoreType coreType)
 	{
 		var color = new Color();
-		if (coreType == ResearchCoreDefinition.CoreType.Mining)
+		if (coreType == ResearchCoreDefinition.CoreType.Green)
 		{
 			color = ColorExtensions.HexStringToColor("#5aff79");
 		}
-		if (coreType == ResearchCoreDefinition.CoreType.Smelting)
+		if (coreType == ResearchCoreDefinition.CoreType.Lemon)
 		{
 			color = ColorExtensions.HexStringToColor("#ff701d");
 		}
-		if (coreType == ResearchCoreDefinition.CoreType.Assembling)
+		if (coreType == ResearchCoreDefinition.CoreType.Red)
 		{
 			color = ColorExtensions.HexStringToColor("#ff2c1d");
 		}
-		if (coreType == ResearchCoreDefinition.CoreType.PowerOutput)
+		if (coreType == ResearchCoreDefinition.CoreType.Blue)
 		{
 			color = ColorExtensions.HexStringToColor("#1d88ff");
 		}
-		if (coreType == ResearchCoreDefinition.CoreType.Threshing)
+		if (coreType == ResearchCoreDefinition.CoreType.Magenta)
 		{
 			color = ColorExtensions.HexStringToColor("#ffffff");
 		}
-		if (coreType == ResearchCoreDefinition.CoreType.Data)
+		if (coreType == ResearchCoreDefinition.CoreType.Ultraviolet)
 		{
 			color = ColorExtensions.HexStringToColor("#0b1fff");
         }

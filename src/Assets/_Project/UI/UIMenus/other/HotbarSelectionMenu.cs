@@ -48,7 +48,7 @@ public class HotbarSelectionMenu : UIMenu
 
     public void Init()
     {
-        _potentialHotbarIndex = StateManager.Find.hotbarIndex;
+        _potentialHotbarIndex = WorldInteractionController.hotbarIndex;
     }
 
     public override void ProcessInput()

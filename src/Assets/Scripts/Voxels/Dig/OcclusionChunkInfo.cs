@@ -1,0 +1,8 @@
+namespace Voxels.Occlusion
+{
+    public struct OcclusionChunkInfo
+    {
+        public bool isFilled;
+        public ushort opaqueHeight;
+    }
+}
