@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using System.Diagnostics;
-using Unity.Collections.LowLevel.Unsafe;
 using Voxeland5;
 using Debug = UnityEngine.Debug;
 
@@ -73,5 +72,12 @@ public class CompressedVoxelData : ScriptableObject
             numColumnsPerChunk = 1;
 
         numBytesPerChunk = SavedVoxelDataCollection.NUM_BYTES_IN_CHUNK; 
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int CalculateColumnsInChunkForColumnSize(int columnSize)
+    {
+        int columnsPerSide = SavedVoxelDataCollection.CHUNK_SIZE / Mathf.Max(columnSize, 1);
+        return columnsPerSide * columnsPerSide;
     }
 }
