@@ -63,6 +63,17 @@ public class DataMapping : MonoBehaviour
         return drills.Find(drill => drill.resource == resource);
     }
 
+    public AssemblerStats FindAssemblerByResource(ResourceInfo resource)
+    {
+        AssemblerStats stats = assemblers.Find(assembler => assembler.resourceInfo == resource);
+        if (stats == null)
+        {
+            stats = new AssemblerStats { resourceInfo = resource };
+            assemblers.Add(stats);
+        }
+        return stats;
+    }
+
     public List<DrillStats> FindDrillsOutputting(ResourceInfo resource)
     {
         return drills.FindAll(drill => drill.resource == resource);

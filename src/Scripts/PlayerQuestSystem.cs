@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using RFLib;
-using RFLib.Utilities;
 using UnityEngine;
 
 public class PlayerQuestSystem : MonoBehaviour
@@ -682,7 +680,7 @@ public class PlayerQuestSystem : MonoBehaviour
         {
             return false;
         }
-        Vector3 worldPos = MachineManager.instance.machineTileMaps[0].CellToWorld(value);
+        Vector3 worldPos = value;
         foreach (TriggerZone item in triggerZonesWithTags[tag])
         {
             if (item.box != null && item.box.enabled && GeometryUtilities.ContainsPoint(item.box.bounds, worldPos))
@@ -878,9 +876,9 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDrillSuccess(ResourceInfo minedResource)
     {
-        if (minedResource.material != null)
+        if (DataMapping.instance.FindDrillByResource(minedResource) != null)
         {
-            drillSuccesses.Add(minedResource.material);
+            drillSuccesses.Add(DataMapping.instance.FindDrillByResource(minedResource));
         }
         else if (MachineProperties.IsMachine(minedResource.uniqueId))
         {
@@ -895,9 +893,9 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasDrillSuccess(ResourceInfo minedResource, int targetAmount)
     {
-        if (minedResource.material != null)
+        if (DataMapping.instance.FindDrillByResource(minedResource) != null)
         {
-            if (!drillSuccesses.Contains(minedResource.material))
+            if (!drillSuccesses.Contains(DataMapping.instance.FindDrillByResource(minedResource)))
             {
                 return false;
             }
@@ -945,7 +943,7 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnAssemblerCraft(ResourceInfo assembled, int amount)
     {
-        if (assemblerCrafted.Add(assembled.card.assemblable))
+        if (assemblerCrafted.Add(DataMapping.instance.FindAssemblerByResource(assembled)))
         {
             if (TutorialManager.instance != null)
             {
@@ -957,27 +955,27 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasAssemblerCrafted(ResourceInfo assembled, int targetAmount)
     {
-        if (!assemblerCrafted.Contains(assembled.card.assemblable))
+        if (!assemblerCrafted.Contains(DataMapping.instance.FindAssemblerByResource(assembled)))
         {
             return false;
         }
-        if (assembled.card.uniqueId == assembled.source.assemblable.input)
+        if (assembled.uniqueId == DataMapping.instance.FindAssemblerByResource(assembled).input)
         {
-            return targetAmount <= assembled.source.assemblable.inputCraftAmount;
+            return targetAmount <= DataMapping.instance.FindAssemblerByResource(assembled).inputCraftAmount;
         }
-        return targetAmount <= assembled.source.assemblable.outputAmount;
+        return targetAmount <= DataMapping.instance.FindAssemblerByResource(assembled).outputAmount;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int AmountCrafted(ResourceInfo assembledResource)
     {
-        return assembledResource.source.assemblable.inputCraftAmount;
+        return DataMapping.instance.FindAssemblerByResource(assembledResource).inputCraftAmount;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnSmelterCraft(ResourceInfo smelted, int amount)
     {
-        if (assemblerCrafted.Add(smelted.card.assemblable))
+        if (assemblerCrafted.Add(DataMapping.instance.FindAssemblerByResource(smelted)))
         {
             if (TutorialManager.instance != null)
             {
@@ -989,21 +987,21 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasSmelterCrafted(ResourceInfo smelted, int targetAmount)
     {
-        if (!assemblerCrafted.Contains(smelted.card.assemblable))
+        if (!assemblerCrafted.Contains(DataMapping.instance.FindAssemblerByResource(smelted)))
         {
             return false;
         }
-        if (smelted.card.uniqueId == smelted.source.smelter.input)
+        if (smelted.uniqueId == DataMapping.instance.FindAssemblerByResource(smelted).input)
         {
-            return targetAmount <= smelted.source.smelter.ingotAmount;
+            return targetAmount <= DataMapping.instance.FindAssemblerByResource(smelted).ingotAmount;
         }
-        return targetAmount <= smelted.source.smelter.outputAmount;
+        return targetAmount <= DataMapping.instance.FindAssemblerByResource(smelted).outputAmount;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int AmountSmelted(ResourceInfo smelted)
     {
-        return smelted.source.smelter.ingotAmount;
+        return DataMapping.instance.FindAssemblerByResource(smelted).ingotAmount;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -636,4 +636,36 @@ public partial class MachineManager
         UpdateAll(true, dt > 0f);
         curTick++;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGetIndexAtLocation(Vector3Int position, out IMachineList list, out int index) {
+        for (int i = 0; i < typeBasedLists.Length; i++) {
+            list = typeBasedLists[i];
+            if (list == null) {
+                continue;
+            }
+            for (index = 0; index < list.GetCurrentArrayCount(); index++) {
+                if (!list.IsValidIndex(index)) {
+                    continue;
+                }
+                ref GridInfo grid = ref list.GetGridInfo(index);
+                if (position.x >= grid.xMin && position.x <= grid.xMax && position.y >= grid.yMin && position.y <= grid.yMax && position.z >= grid.zMin && position.z <= grid.zMax) {
+                    return true;
+                }
+            }
+        }
+        list = null;
+        index = -1;
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IUntypedMachineInstance GetMachineAtLocation(Vector3Int position) {
+        return TryGetIndexAtLocation(position, out IMachineList list, out int index) ? list.GetReadonlyUntyped(index) : null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetResourceUniqueIdByPosition(Vector3Int position) {
+        return TryGetIndexAtLocation(position, out IMachineList list, out int index) ? list.GetBuilderInfo(index).uniqueId : 0;
+    }
 }
