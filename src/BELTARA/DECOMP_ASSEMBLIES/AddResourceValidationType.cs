@@ -9,5 +9,8 @@ public enum AddResourceValidationType
 	InserterReady,
 	// Token: 0x04000022 RID: 34
 	InventoryTransfer,
-	None
+	None,
+	All,
+	Exact,
+	StackLimited
 }

@@ -23,6 +23,7 @@ using UnityEngine;
     public byte yawValue;
     public int containingNetworkRef;
     public int stableVectorIndex;
+    public Transform myTransform;
 
     public Transform transform {
         [MethodImpl(MethodImplOptions.NoInlining)]

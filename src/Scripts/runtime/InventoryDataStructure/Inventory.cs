@@ -985,6 +985,19 @@ public struct Inventory {
         }
     }
 
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int AvailableSpaceForAdd(int resId, int index) {
+        if (myStacks == null || index < 0 || index >= myStacks.Length) return 0;
+        if (myStacks[index].count > 0 && myStacks[index].id != resId) return 0;
+        int max = GameController.IsMultiplayer ? NetworkResourceData.GetNetworkMaxSlotCount() : 255;
+        return max - myStacks[index].count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ContainsWithSlotValidation(int resId, int index) {
+        return myStacks != null && index >= 0 && index < myStacks.Length && myStacks[index].id == resId && myStacks[index].count > 0;
+    }
+
     public System.Collections.IEnumerator InitFreshInventory() {
         InitData();
         FlowManager.instance.curLevel.startingResources.InitializeInventory(ref this);

@@ -99,4 +99,20 @@ public struct ResourceStack {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override string ToString() { return default; }
+
+	public List<int> UsedAsIngredients {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get {
+			List<int> ret = new List<int>();
+			foreach (SchematicsRecipeData recipe in GameDefines.instance.schematicsRecipeEntries) {
+				for (int i = 0; i < recipe.ingTypes.Length; i++) {
+					if (recipe.ingTypes[i].uniqueId == id) {
+						ret.Add(recipe.outputTypes[0].uniqueId);
+						break;
+					}
+				}
+			}
+			return ret;
+		}
+	}
 }

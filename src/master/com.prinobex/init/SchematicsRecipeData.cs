@@ -42,6 +42,27 @@ public class SchematicsRecipeData : UniqueIdScriptableObject {
 		return key;
 	}
 
+	public List<ResourceStack> ingredients {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		get {
+			List<ResourceStack> ret = new List<ResourceStack>(ingTypes.Length);
+			for (int i = 0; i < ingTypes.Length; i++) {
+				ret.Add(new ResourceStack(ingTypes[i].uniqueId, ingQuantities[i]));
+			}
+			return ret;
+		}
+	}
+
+	public int resultingItem {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		get { return outputTypes[0].uniqueId; }
+	}
+
+	public int amountObtained {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		get { return outputQuantities[0]; }
+	}
+
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public bool CanSatisfyIngredientList(List<int> ingredients, out int numMissing, out int numUnused) {
 		numMissing = 0;

@@ -299,4 +299,9 @@ public struct StreamedMachineData<MachineType, MachineDef>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RunAnims(MachineAnimComponent anims, float dt, bool isAnimsOn) => 
         anims.AnimUpdateStreamed(ref commonData, ref this, dt, isAnimsOn);
+
+    public StreamedParticles[] optionalStreamedParticles;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsTouchingOutput() => numEntries > 0;
 }

@@ -36,16 +36,16 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 
 	public override void InitStreamingDataFunctions(ref StreamedMachineData<BlastSmelterInstance, BlastSmelterDefinition> streamedData, ref BlastSmelterInstance inst)
 	{
-		streamedData.updateVisuals = UpdateStreamedVisuals;
+		streamedData.updateState = UpdateStreamedVisuals;
 	}
 
     public static void UpdateStreamedVisuals(ref BlastSmelterInstance inst, ref StreamedMachineData<BlastSmelterInstance, BlastSmelterDefinition> streamedData, float dt)
     {
-        ref BlastSmelterVisStateData state = ref streamedData.TryGetState<BlastSmelterVisStateData>();
+        BlastSmelterVisStateData state = streamedData.animState.GetStreamedVisState<BlastSmelterVisStateData>();
 
         UpdateAnims(ref streamedData, ref inst, ref state);
 
-        streamedData.TryWriteState(in state);
+        streamedData.animState.SetStreamedVisState(ref state);
 
         return;
     }
@@ -64,7 +64,7 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 
 			var idleBlastSmelterParticles = streamedParticleList[idleParticles];
 
-            if (idleBlastSmelterParticles.shouldClose && idleBlastSmelterParticles.isInitialized && streamedData.IsOn())
+            if (idleBlastSmelterParticles.shouldClose && idleBlastSmelterParticles.isInitialized && streamedData.commonData.GetIsOn())
 				streamedParticleList[idleParticles].Close();
 			else if (!idleBlastSmelterParticles.shouldClose && !idleBlastSmelterParticles.isInitialized)
 				streamedParticleList[idleParticles].Init();
@@ -83,12 +83,12 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 		newExtraData.cooldown = inst.cooldown;
 		newExtraData.isCrafting = inst.craftingEnabled;
 
-		saveData.BuildableState = newExtraData;
+		saveData.extraData = newExtraData;
 	}
 
 	public override void LoadStateData(ref BlastSmelterInstance inst, in SaveState.BuildableSaveData saveData)
 	{
-		ExtraBlastSmelterSaveData newExtraData = saveData.BuildableState as ExtraBlastSmelterSaveData;
+		ExtraBlastSmelterSaveData newExtraData = saveData.extraData as ExtraBlastSmelterSaveData;
 
 		inst.targetRecipe = GameData.instance.AllRecipes.TryGetValue(newExtraData.targetRecipeId, out var targetRecipe) ? targetRecipe : null;
 		inst.currentFuelInfo = GameData.instance.resourceDict.TryGetValue(newExtraData.fuelType, out var fuelType) ? fuelType : null;
@@ -150,6 +150,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	public int lastFuel;
 	public int lastOutputResource;
 	public int lastOutputAmount;
+	public bool craftingEnabled;
 
 	public FunctionContainerForMachineInstance<BlastSmelterInstance> funcStruct => default;
 
@@ -205,6 +206,11 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		return ref myDef.myInventories[(int)InventoryDef.AccessType.Direct].SafeGetSubInventory(this, myDef);
 	}
 
+	public bool HasPower(ref PowerInfo info)
+	{
+		return info.status != MachineStatus.OutOfPower;
+	}
+
 	public void SimUpdate(float dt)
 	{
 		if (cooldown > 0)
@@ -235,7 +241,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		//We've just taken input so its about time to try and refill the fuel
 		ConsumeFuel();
 
-		GetOutputInventory()?.QuickAdd(targetRecipe.resultingItem, targetRecipe.amountObtained);
+		GetOutputInventory().AddResources(targetRecipe.resultingItem, targetRecipe.amountObtained);
 		cooldown = myDef.cooldown;
 
 	}
@@ -244,12 +250,12 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	{
 		Inventory inven = myDef.myInventories[(int)InventoryDef.AccessType.Input].SafeGetSubInventory(this, myDef);
 
-		if (inven == null)
+		if (inven.myStacks == null)
 			return false;
 
 		for (int i = 0; i < targetRecipe.ingredients.Count; ++i)
 		{
-			if (!inven.QuickContains(targetRecipe.ingredients[i].res, targetRecipe.ingredients[i].amount))
+			if (!inven.HasResources(targetRecipe.ingredients[i].id, targetRecipe.ingredients[i].count))
 				return false;
 		}
 		return true;
@@ -259,12 +265,12 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	{
 		Inventory inven = myDef.myInventories[(int)InventoryDef.AccessType.Input].SafeGetSubInventory(this, myDef);
 
-		if (inven == null)
+		if (inven.myStacks == null)
 			return;
 
 		for (int i = 0; i < targetRecipe.ingredients.Count; ++i)
 		{
-			if (!inven.QuickContains(targetRecipe.ingredients[i].res, targetRecipe.ingredients[i].amount))
+			if (!inven.HasResources(targetRecipe.ingredients[i].id, targetRecipe.ingredients[i].count))
 				return;
 		}
 
@@ -273,14 +279,14 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 			var costOfRecipe = targetRecipe.ingredients[i];
 			if (takeAll)
 			{
-				inven.QuickContains(costOfRecipe.res, out var containsAmount);
-				if (containsAmount < costOfRecipe.amount)
+				inven.GetFirstSlotWithResource(costOfRecipe.id, out var containsAmount);
+				if (containsAmount < costOfRecipe.count)
 					continue;
 
-				costOfRecipe.amount = containsAmount;
+				costOfRecipe.count = containsAmount;
 			}
 
-			inven.QuickTake(costOfRecipe.res, costOfRecipe.amount);
+			inven.TryRemoveResources(costOfRecipe.id, costOfRecipe.count);
 		}
 	}
 	#endregion
@@ -290,7 +296,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	{
 		Inventory inven = GetFuelInventory();
 
-		if (inven == null)
+		if (inven.myStacks == null)
 			return false;
 
 		int resId;
@@ -298,9 +304,9 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		{
 			resId = currentFuelInfo.uniqueId;
 
-			if (inven.QuickTake(resId, 1))
+			if (inven.TryRemoveResources(resId, 1) > 0)
 			{
-				if (inven.QuickCount(resId) == 0)
+				if (inven.GetResourceCount(resId) == 0)
 					currentFuelInfo = null;
 
 				RefreshHasFuel();
@@ -310,20 +316,20 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 
 		resId = GameData.instance.fuelResources[0].uniqueId;
 		currentFuelInfo = GameData.instance.resourceDict[resId];
-		if(inven.QuickTake(resId, 1))
+		if(inven.TryRemoveResources(resId, 1) > 0)
 			return true;
 
 		//Check coal as secondary fallback since fuel resources are sorted my mj per resource, if there's more than 1 coal in fuel resources the smelter might start favoring non-coal resources
 		int coalRes = GameData.instance.resourceDict[16].uniqueId;
 		currentFuelInfo = GameData.instance.resourceDict[coalRes];
-		if (inven.QuickTake(coalRes, 1))
+		if (inven.TryRemoveResources(coalRes, 1) > 0)
 			return true;
 
 		for(int i = 0; i < GameData.instance.fuelResources.Length; ++i)
 		{
 			resId = GameData.instance.fuelResources[i].uniqueId;
 			currentFuelInfo = GameData.instance.resourceDict[resId];
-			if(inven.QuickTake(resId, 1))
+			if(inven.TryRemoveResources(resId, 1) > 0)
 				return true;
 		}
 
@@ -341,12 +347,12 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 
 		Inventory inv = GetFuelInventory();
 
-		if (inv == null)
+		if (inv.myStacks == null)
 		{
 			hasFuel = false;
 			return;
 		}
-        int amt = inv.QuickCount(currentFuelInfo.uniqueId);
+        int amt = inv.GetResourceCount(currentFuelInfo.uniqueId);
 		hasFuel = amt > 0;
 	}
 
@@ -365,17 +371,17 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
         }
 
 		ref Inventory output = ref me.myDef.myInventories[(int)InventoryDef.AccessType.Output].SafeGetSubInventory(me, me.myDef);
-		if (output == null)
+		if (output.myStacks == null)
 			return;
 
-		if (output.entries.Length == 0)
+		if (output.myStacks.Length == 0)
 			return;
 
 		SnaplessManagedSortedVectorShim.instance.GetPositionFromStable(me.commonInfo.stableVectorIndex, out var raycastPos, out _);
-		var inputInfo = output.entries[0];
-		var resource = GameData.instance.resourceDict[inputInfo.resId];
+		var inputInfo = output.myStacks[0];
+		var resource = GameData.instance.resourceDict[inputInfo.id];
 
-		var recipe = resource.GetFirstRecipe();
+		var recipe = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(resource.uniqueId);
 
 		if (recipe == null)
 			return;
@@ -415,19 +421,19 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 				continue;
 
 			ref var inventory = ref me.myDef.myInventories[aIndex].SafeGetSubInventory(me, me.myDef);
-			if (inventory == null)
+			if (inventory.myStacks == null)
 				continue;
 
-			for (int invIndex = 0; invIndex < inventory.entries.Length; ++invIndex)
+			for (int invIndex = 0; invIndex < inventory.myStacks.Length; ++invIndex)
 			{
-				var entry = inventory.entries[invIndex];
+				var entry = inventory.myStacks[invIndex];
 
-				if (entry.resId == -1 || entry.resAmount <= 0)
+				if (entry.id == -1 || entry.count <= 0)
 					continue;
 
 				var newStack = new ResourceStack();
-				newStack.resourceType = (ResourceEnum)entry.resId;
-				newStack.numResource = entry.resAmount;
+				newStack.id = entry.id;
+				newStack.count = entry.count;
 
 				outputList.Add(newStack);
 			}
@@ -436,8 +442,8 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		if (me.currentFuelInfo != null)
 		{
 			var fuelResource = new ResourceStack();
-			fuelResource.resourceType = (ResourceEnum)me.currentFuelInfo.uniqueId;
-			fuelResource.numResource = 1;
+			fuelResource.id = me.currentFuelInfo.uniqueId;
+			fuelResource.count = 1;
 
 			outputList.Add(fuelResource);
 		}
@@ -473,7 +479,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 				if (recipe.ingredients.Count < 1)
 					return false;
 
-                if(me.AddResources(recipe.ingredients[0].res, out remainder, recipe.ingredients[0].amount))
+                if(me.AddResources(recipe.ingredients[0].id, out remainder, recipe.ingredients[0].count))
                 {
 					return true;
                 }
@@ -486,24 +492,24 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 
 		ref Inventory input = ref me.myDef.myInventories[inputIndx].SafeGetSubInventory(me, me.myDef);
 
-		if (input.AvailableSpaceForAdd(resId, slotNum) >= me.targetRecipe.ingredients[slotNum].amount)
+		if (input.AvailableSpaceForAdd(resId, slotNum) >= me.targetRecipe.ingredients[slotNum].count)
 		{
-			input[slotNum] = (resId, me.targetRecipe.ingredients[slotNum].amount);
+			input.myStacks[slotNum] = new ResourceStack(resId, me.targetRecipe.ingredients[slotNum].count);
 			remainder = 0;
 			return true;
 		}
 		else if (input.ContainsWithSlotValidation(resId, slotNum))
         {
-			int amtExtra = me.targetRecipe.ingredients[slotNum].amount - input[slotNum].resAmount;
+			int amtExtra = me.targetRecipe.ingredients[slotNum].count - input.myStacks[slotNum].count;
 
 			if (count >= amtExtra)
 			{
-				input[slotNum] = (resId, me.targetRecipe.ingredients[slotNum].amount);
+				input.myStacks[slotNum] = new ResourceStack(resId, me.targetRecipe.ingredients[slotNum].count);
 				remainder = 0;
 			}
 			else
 			{
-				input.QuickAdd(resId, count, out remainder);
+				input.AddResources(resId, out remainder, count);
 			}
 			return true;
 		}
@@ -521,7 +527,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		if (me.targetRecipe == null)
 			return false;
 
-		if (input == null || input.entries.Length == 0)
+		if (input.myStacks == null || input.myStacks.Length == 0)
 			return false;
 
 		int targetIngredientCount = me.targetRecipe.ingredients.Count;
@@ -533,10 +539,10 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 					if (targetIngredientCount != 1)
 						return false;
 
-					if (me.targetRecipe.ingredients[0].res != resId)
+					if (me.targetRecipe.ingredients[0].id != resId)
 						return false;
 
-					if (input.AvailableSpaceForAdd(resId, 0) < me.targetRecipe.ingredients[0].amount)
+					if (input.AvailableSpaceForAdd(resId, 0) < me.targetRecipe.ingredients[0].count)
 						return false;
 
 					slotNum = 0;
@@ -546,12 +552,12 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 				{
 					var recipe = me.targetRecipe;
 
-					int stackIndex = recipe.ingredients.FindIndex((x) => x.res == resId);
+					int stackIndex = recipe.ingredients.FindIndex((x) => x.id == resId);
 
 					if (stackIndex == -1)
 						return false;
 
-					if (input.AvailableSpaceForAdd(resId, stackIndex) < me.targetRecipe.ingredients[stackIndex].amount)
+					if (input.AvailableSpaceForAdd(resId, stackIndex) < me.targetRecipe.ingredients[stackIndex].count)
 						return false;
 
 					slotNum = stackIndex;
@@ -561,10 +567,10 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 				{
 					for (int i = 0; i < targetIngredientCount; ++i)
 					{
-						if (me.targetRecipe.ingredients[i].res != resId)
+						if (me.targetRecipe.ingredients[i].id != resId)
 							continue;
 
-						if (input.AvailableSpaceForAdd(resId, i) < me.targetRecipe.ingredients[i].amount)
+						if (input.AvailableSpaceForAdd(resId, i) < me.targetRecipe.ingredients[i].count)
 							continue;
 
 						slotNum = i;
@@ -587,24 +593,24 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		Inventory input = myDef.myInventories[inputIndx].SafeGetSubInventory(this, myDef);
 
 		int targetResId = -1;
-		if (input != null && input.entries.Length > 0)
+		if (input.myStacks != null && input.myStacks.Length > 0)
 		{
-			if (input.entries[0].resId == -1 || input.entries[0].resAmount <= 0)
+			if (input.myStacks[0].id == -1 || input.myStacks[0].count <= 0)
 			{
-                targetResId = GameData.instance.resourceDict[resId].GetFirstRecipe().resultingItem;
+                targetResId = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(resId).resultingItem;
 			}
 			else
 			{
-				targetResId = GameData.instance.resourceDict[input.entries[0].resId].GetFirstRecipe().resultingItem;
+				targetResId = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(input.myStacks[0].id).resultingItem;
 			}
 		}
 
 		if (targetResId == -1)
 		{
-			newTarget = GameData.instance.resourceDict[resId].GetFirstRecipe();
+			newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(resId);
 			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
 			{
-				if (newTarget.ingredients[ingredientIndex].res == resId)
+				if (newTarget.ingredients[ingredientIndex].id == resId)
 				{
 					return true;
 				}
@@ -612,33 +618,33 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		}
 		else
 		{
-            newTarget = GameData.instance.resourceDict[targetResId].GetFirstRecipe();
+            newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(targetResId);
 			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
 			{
-				if (newTarget.ingredients[ingredientIndex].res == resId)
+				if (newTarget.ingredients[ingredientIndex].id == resId)
 				{
 					return true;
 				}
 			}
         }
 
-		if (targetResId == -1 && input != null && input.QuickValidateContains(resId, out int slot, out int amount) && amount < input.entries[slot].resAmount) 
+		if (targetResId == -1 && input.myStacks != null && input.GetFirstSlotWithResource(resId, out int amount) is int slot and >= 0 && amount < input.myStacks[slot].count) 
 		{
-			int ingredientCount = input.entries[slot].UsedAsIngredients.Count;
+			int ingredientCount = input.myStacks[slot].UsedAsIngredients.Count;
             if (ingredientCount == 0)
             {
-				targetResId = GameData.instance.resourceDict[resId].GetFirstRecipe().resultingItem;
+				targetResId = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(resId).resultingItem;
             }
             else
 			{
-				var res = input.entries[slot].UsedAsIngredients[UnityEngine.Random.Range(0, ingredientCount)];
-				targetResId = GameData.instance.resourceDict[res].GetFirstRecipe().resultingItem;
+				var res = input.myStacks[slot].UsedAsIngredients[UnityEngine.Random.Range(0, ingredientCount)];
+				targetResId = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(res).resultingItem;
 			}
 
-			newTarget = GameData.instance.resourceDict[targetResId].GetFirstRecipe();
+			newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(targetResId);
 			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
 			{
-				if (newTarget.ingredients[ingredientIndex].res == resId)
+				if (newTarget.ingredients[ingredientIndex].id == resId)
 				{
 					return true;
 				}
@@ -646,21 +652,21 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		}
         else
         {
-			for (int i = 0; i < input.entries.Length; ++i)
+			for (int i = 0; i < input.myStacks.Length; ++i)
 			{
-				var res = input.entries[i].resId;
+				var res = input.myStacks[i].id;
                 if (res == -1)
                 {
 					continue;
                 }
 
-				targetResId = GameData.instance.resourceDict[res].GetFirstRecipe().resultingItem;
+				targetResId = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(res).resultingItem;
 
-				newTarget = GameData.instance.resourceDict[targetResId].GetFirstRecipe();
+				newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(targetResId);
 
 				for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
 				{
-					if (newTarget.ingredients[ingredientIndex].res == resId)
+					if (newTarget.ingredients[ingredientIndex].id == resId)
 					{
 						return true;
 					}
@@ -676,22 +682,22 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	{
 		Inventory input = myDef.myInventories[inputIndx].SafeGetSubInventory(this, myDef);
 
-		if (input.QuickValidateContains(resId, out int slot, out int amount) && amount < input.entries[slot].resAmount)
+		if (input.GetFirstSlotWithResource(resId, out int amount) is int slot and >= 0 && amount < input.myStacks[slot].count)
 		{
-			int ingredientCount = input.entries[slot].UsedAsIngredients.Count;
+			int ingredientCount = input.myStacks[slot].UsedAsIngredients.Count;
 			if (ingredientCount == 0)
 			{
-				newTarget = GameData.instance.resourceDict[resId].GetFirstRecipe();
+				newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(resId);
 			}
 			else
 			{
-				var res = input.entries[slot].UsedAsIngredients[UnityEngine.Random.Range(0, ingredientCount)];
-				newTarget = GameData.instance.resourceDict[res].GetFirstRecipe();
+				var res = input.myStacks[slot].UsedAsIngredients[UnityEngine.Random.Range(0, ingredientCount)];
+				newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(res);
 			}
 
 			for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
 			{
-				if (newTarget.ingredients[ingredientIndex].res == resId)
+				if (newTarget.ingredients[ingredientIndex].id == resId)
 				{
 					return true;
 				}
@@ -699,19 +705,19 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		}
 		else
 		{
-			for (int i = 0; i < input.entries.Length; ++i)
+			for (int i = 0; i < input.myStacks.Length; ++i)
 			{
-				var res = input.entries[i].resId;
+				var res = input.myStacks[i].id;
 				if (res == -1)
 				{
 					continue;
 				}
 
-				newTarget = GameData.instance.resourceDict[res].GetFirstRecipe();
+				newTarget = GameDefines.instance.GetDefaultBlastSmeltingRecipeForResource(res);
 
 				for (int ingredientIndex = 0; ingredientIndex < newTarget.ingredients.Count; ++ingredientIndex)
 				{
-					if (newTarget.ingredients[ingredientIndex].res == resId)
+					if (newTarget.ingredients[ingredientIndex].id == resId)
 					{
 						return true;
 					}
