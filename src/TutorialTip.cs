@@ -38,7 +38,7 @@ public class TutorialTip : MonoBehaviour
 	public List<float> startProgresses;
 
 	// Checking different trigger states to see if this should be visible or hidden
-	public bool shouldSetVisible { get { return ((useTriggerZone == false || triggerZone.playerInZone == true) && (useQuestActive == false || QuestManager.instance.isQuestActive(quest) == true) && (useBlockingQuest == false || QuestManager.instance.isQuestActive(blockingQuest) == false) 	&& (destroyOnQuestCompletion == false || !QuestManager.instance.isQuestDone(destroyQuest))); } }
+	public bool shouldSetVisible { get { return ((useTriggerZone == false || triggerZone.playerInZone == true) && (useQuestActive == false || PlayerQuestSystem.instance.IsQuestActive(quest) == true) && (useBlockingQuest == false || PlayerQuestSystem.instance.IsQuestActive(blockingQuest) == false) 	&& (destroyOnQuestCompletion == false || !PlayerQuestSystem.instance.IsQuestCompleted(destroyQuest))); } }
 
 	public void Start()
 	{

@@ -1755,4 +1755,12 @@ public class InputHandler : MonoBehaviour
         WaitingForRepeat,
         Repeating
     }
+
+    public InputIntent myIntent = new InputIntent();
+
+    public class InputIntent
+    {
+        public ItemIntentData rotateAroundX;
+        public ItemIntentData rotateAroundY;
+    }
 }

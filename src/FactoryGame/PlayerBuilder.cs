@@ -474,4 +474,10 @@ public partial class PlayerBuilder : MonoBehaviour
     public Vector3 raycastHitPos => _raycastHitPos;
 
     public bool _eraserBoxCapturedStartingMachine;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Quaternion GetRotationFromPerspective(Perspective perspective, int yawRotation, ItemIntentData rotateAroundX)
+    {
+        return Quaternion.Euler(perspective == Perspective.Rotation ? rotateAroundX.value : 0f, yawRotation, 0f);
+    }
 }

@@ -112,8 +112,8 @@ public partial class ConveyorBuilder : ProceduralBuilder
 
   public override void OnReset()
   {
-    if (reciever != null)
-      reciever.haveReceivedState = false;
+    if (curBeltPreviews != null)
+      curBeltPreviews.haveReceivedState = false;
     useEndPoint = false;
   }
 
@@ -146,7 +146,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
     {
       // make sure to reset the resource visuals to prepare
       // for building the next one...
-      PlayerBuilder.instance.resourceVisualPerPlayer.CreateNewEmptyModelsForPhysicalRes(PlayerBuilder.instance);
+      Player.instance.builder.resourceVisualPerPlayer.CreateNewEmptyModelsForPhysicalRes(Player.instance.builder);
 
       beltBuildInfo.isBuilding = true;
       // our grid position was updated by postbuild
@@ -182,11 +182,11 @@ public partial class ConveyorBuilder : ProceduralBuilder
       curAxisIsX = !curAxisIsX;
       if (curAxisIsX)
       {
-        inputs.myIntent.rotateAroundY.ToggleZero();
+        InputHandler.instance.myIntent.rotateAroundY.ToggleZero();
       }
       else
       {
-        inputs.myIntent.rotateAroundX.ToggleZero();
+        InputHandler.instance.myIntent.rotateAroundX.ToggleZero();
       }
       //start new chain:
       StartNewChain();
@@ -220,11 +220,11 @@ public partial class ConveyorBuilder : ProceduralBuilder
       curAxisIsX = !curAxisIsX;
       if (curAxisIsX)
       {
-        inputs.myIntent.rotateAroundY.ToggleZero();
+        InputHandler.instance.myIntent.rotateAroundY.ToggleZero();
       }
       else
       {
-        inputs.myIntent.rotateAroundX.ToggleZero();
+        InputHandler.instance.myIntent.rotateAroundX.ToggleZero();
       }
       gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
       PreBuild();
@@ -232,7 +232,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
       gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
       intentOffsetFromHit = Vector3.zero;
       _initialRotation = curYawRotation;
-      cachedRotation = PlayerBuilder.GetRotationFromPerspective(myCurrentPerspective, myCurrentYawRotation, inputs.myIntent.rotateAroundX.Get<ItemIntentData>());
+      cachedRotation = PlayerBuilder.GetRotationFromPerspective(myCurrentPerspective, myCurrentYawRotation, InputHandler.instance.myIntent.rotateAroundX.Get<ItemIntentData>());
       useEndPoint = false;
       PostBuild();
       useEndPoint = true;
@@ -650,6 +650,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
     public string netId;
     public bool isValidBuild;
     public bool hasInventory;
+    public bool haveReceivedState;
   }
 
   public class BeltPreview
