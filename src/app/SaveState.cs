@@ -189,6 +189,12 @@ public class SaveState
         [Key(7)]
         public bool damaged;
 
+        [Key(8)]
+        public int recipeInfo;
+
+        [Key(9)]
+        public int heldResourceId;
+
         [NonSerialized]    //runtime only
         [IgnoreMember]
         public GenericMachineInstanceRef machineRef;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -70,4 +71,31 @@ using UnityEngine;
     public MachineStatus status;
     public ResourceInfo groundOre;
     public PowerNetwork containingNetwork;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanConsumeResourceFromInventory(int inventoryIndex, int resId) => inventories[inventoryIndex].HasResources(resId, 1);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryConsumeResourceFromInventory(int inventoryIndex, int resId) => inventories[inventoryIndex].TryRemoveResources(resId, 1) == 1;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryAddToInventory(int inventoryIndex, int resId, out int remainder, int count = 1) => inventories[inventoryIndex].AddResources(resId, out remainder, count);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ShowOutputsInOutputInventory() {
+        for (int i = 0; i < inventories.Length; i++) {
+            if (inventories[i].myWrapper != null) inventories[i].myWrapper.RefreshUI();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetResourcesOnDeconstruct() {
+        List<ResourceStack> stacks = new List<ResourceStack>();
+        for (int i = 0; i < inventories.Length; i++) {
+            for (int j = 0; j < inventories[i].numSlots; j++) {
+                if (inventories[i].myStacks[j].count > 0) stacks.Add(inventories[i].myStacks[j]);
+            }
+        }
+        return stacks;
+    }
 }

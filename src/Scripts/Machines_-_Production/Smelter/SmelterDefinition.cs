@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using FMODUnity;
 using UnityEngine;
 
 public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefinition>
@@ -18,7 +19,13 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override FunctionContainerForMachineInstance<SmelterInstance> CreateResourceContainerImplementation()
     {
-        return new FunctionContainerForMachineInstance<SmelterInstance>(new SmelterFunctionInitInfo(SmelterInstance.AddResources, SmelterInstance.ValidateAddResources, SmelterInstance.RefreshInventoryState, SmelterInstance.GetAllResourcesOnDeconstruct));
+        return new FunctionContainerForMachineInstance<SmelterInstance>
+        {
+            addResources = SmelterInstance.AddResources,
+            validateAddResources = SmelterInstance.ValidateAddResources,
+            refreshInventoryState = SmelterInstance.RefreshInventoryState,
+            getAllResourcesOnDeconstruct = SmelterInstance.GetAllResourcesOnDeconstruct
+        };
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -30,7 +37,7 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void CacheUpdateDelegates()
     {
-        this.updateStreamedVisuals = new StreamedMachineData<SmelterInstance, SmelterDefinition>.VisualsUpdate(SmelterDefinition.UpdateStreamedVisuals);
+        this.updateStates = new UpdateStateFunction<SmelterInstance, SmelterDefinition>(SmelterDefinition.UpdateStreamedVisuals);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -39,20 +46,22 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
         ref StreamedMachineData<SmelterInstance, SmelterDefinition> streamedData,
         float dt)
     {
-        streamedData.instance.commonInfo.animator.SetBool("Working", inst.IsMachineOn() && inst.powerInfo.hasPower);
+        streamedData.ToggleOnOff(inst.IsMachineOn() && inst.powerInfo.hasConnection);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void SaveStateData(ref SmelterInstance inst, ref SaveState.BuildableSaveData saveData)
     {
         SmelterDefinition.ExtraSmelterSaveData extraSmelterSaveData = new SmelterDefinition.ExtraSmelterSaveData();
-        extraSmelterSaveData.targetResType = inst.targetRecipe != null ? inst.targetRecipe.input.resourceType : -1;
-        extraSmelterSaveData.targetRecipeId = inst.targetRecipe != null ? inst.targetRecipe.outputs[0].resourceType : -1;
-        extraSmelterSaveData.fuelType = inst.currentFuelInfo != null ? inst.currentFuelInfo.resourceType : -1;
+        extraSmelterSaveData.targetResType = inst.targetRecipe != null ? inst.targetRecipe.ingTypes[0].uniqueId : -1;
+        extraSmelterSaveData.targetRecipeId = inst.targetRecipe != null ? inst.targetRecipe.outputTypes[0].uniqueId : -1;
+        extraSmelterSaveData.fuelType = inst.currentFuelInfo != null ? inst.currentFuelInfo.uniqueId : -1;
         extraSmelterSaveData.progress = inst.progress;
         extraSmelterSaveData.fuelLeft = inst.fuelLeft;
         extraSmelterSaveData.isCrafting = inst.isCrafting;
-        saveData.extra = extraSmelterSaveData;
+        saveData.extraData = extraSmelterSaveData;
+        saveData.recipeInfo = inst.targetRecipe != null ? inst.targetRecipe.uniqueId : -1;
+        saveData.heldResourceId = extraSmelterSaveData.targetResType;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -62,21 +71,57 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
     {
         base.LoadStateData(ref inst, in saveData);
         ref CommonMachineInfo commonInfo = ref inst.commonInfo;
-        SetupMachineRecipeResult machineRecipeResult = commonInfo.myDef.TrySetupMachineCraftRecipe(in commonInfo, in saveData.recipeInfo, SaveState.GetResInfoFromId(saveData.heldResourceId));
+        SetupMachineRecipeResult machineRecipeResult = inst.myDef.TrySetupMachineCraftRecipe(in commonInfo, in saveData.recipeInfo, SaveState.GetResInfoFromId(saveData.heldResourceId));
         string errorMessage = machineRecipeResult.errorMessage;
         SchematicsRecipeData recipe = machineRecipeResult.recipe;
         if (!string.IsNullOrEmpty(errorMessage))
             Debug.Assert(false, errorMessage);
-        if (saveData.extra == null)
+        if (saveData.extraData == null)
             return;
-        SmelterDefinition.ExtraSmelterSaveData extra = (SmelterDefinition.ExtraSmelterSaveData)saveData.extra;
+        SmelterDefinition.ExtraSmelterSaveData extra = (SmelterDefinition.ExtraSmelterSaveData)saveData.extraData;
         if (extra.targetResType != -1)
-            inst.targetRecipe = schematics.main.GetInputResourceDictionary()[extra.targetResType].First<SchematicsRecipeData>();
+            inst.targetRecipe = SchematicsHandler.Handler.GetInputResourceDictionary()[extra.targetResType].First<SchematicsRecipeData>();
         ResourceInfo resourceInfoFromId = extra.fuelType != -1 ? SaveState.GetResInfoFromId(extra.fuelType) : null;
         inst.currentFuelInfo = resourceInfoFromId;
         inst.progress = extra.progress;
         inst.fuelLeft = !extra.isCrafting ? Mathf.Max(0.0f, extra.fuelLeft - Mathf.Abs(inst.progress)) : extra.fuelLeft;
         inst.isCrafting = extra.isCrafting;
+    }
+
+    public bool pauseAiUpdatePingOverTime;
+    public float updateInterval = 1f;
+    public EventReference customFinishedSound;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void InitInstance(ref SmelterInstance newInstance)
+    {
+        base.InitInstance(ref newInstance);
+        newInstance.myDef = this;
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+            newInstance.commonInfo.inventories[index].InitData();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public SchematicsRecipeData GetRecipe(int resId)
+    {
+        return SchematicsHandler.Handler.GetInputResourceDictionary().TryGetValue(resId, out var recipes) ? recipes.First<SchematicsRecipeData>() : null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public SetupMachineRecipeResult TrySetupMachineCraftRecipe(in CommonMachineInfo commonInfo, in int recipeId, ResourceInfo heldResource)
+    {
+        SetupMachineRecipeResult result = new SetupMachineRecipeResult();
+        int savedRecipeId = recipeId;
+        if (savedRecipeId > 0)
+        {
+            result.recipe = GameDefines.instance.schematicsRecipeEntries.Find(recipe => recipe.uniqueId == savedRecipeId);
+            if (result.recipe == null)
+                result.errorMessage = "No recipe with id " + savedRecipeId + " for " + this.displayName;
+        }
+        else if (heldResource != null)
+            result.recipe = this.GetRecipe(heldResource.uniqueId);
+        return result;
     }
 
     [Serializable]

@@ -45,13 +45,13 @@ public struct SmelterInstance :
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref CommonMachineInfo GetCommonInfoRef(ref SmelterInstance inst) => ref this.commonInfo;
+    public ref CommonMachineInfo GetCommonInfoRef(ref SmelterInstance inst) => ref inst.commonInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref GridInfo GetGridInfoRef(ref SmelterInstance inst) => ref this.gridInfo;
+    public ref GridInfo GetGridInfoRef(ref SmelterInstance inst) => ref inst.gridInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref PowerInfo GetPowerInfoRef(ref SmelterInstance inst) => ref this.powerInfo;
+    public ref PowerInfo GetPowerInfoRef(ref SmelterInstance inst) => ref inst.powerInfo;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public GridInfo GetMyGridInfo() => this.gridInfo;
@@ -123,41 +123,42 @@ public struct SmelterInstance :
             return;
         if (isCrafting)
         {
-            this.progress += 1f / this.targetRecipe.recipeCraftTime * this.myDef.updateDelayHolder.updateInterval * dt * SmelterInstance.smelterSpeedMultiplier;
+            this.progress += 1f / this.targetRecipe.duration * this.myDef.updateInterval * dt * SmelterInstance.smelterSpeedMultiplier;
             if ((double)this.progress < 1.0)
                 return;
-            RuntimeManager.PlayOneShot(commonInfo.customFinishedSound);
+            RuntimeManager.PlayOneShot(myDef.customFinishedSound);
             this.isCrafting = false;
             if (myDef.usesFuel)
-                this.hasFuel = ConsumeFuel(dt * (float)this.targetRecipe.inputs[0].amount) > 0.0f;
-            inventoryController.ProduceItem(this.commonInfo.transform, this.targetRecipe.outputs[0].resourceType, out Item _);
+                this.hasFuel = ConsumeFuel(dt * (float)this.targetRecipe.ingQuantities[0]) > 0.0f;
+            this.ProduceItem(this.commonInfo.transform, this.targetRecipe.outputTypes[0].uniqueId, out _);
             this.progress -= 1f;
         }
         else if (HasResourcesToCraft() && progress == 0f && !(myDef.usesFuel && !hasFuel))
         {
             TakeResourcesToCraft();
             this.isCrafting = true;
-            this.progress = 1f / this.targetRecipe.recipeCraftTime * this.myDef.updateDelayHolder.updateInterval * dt * SmelterInstance.smelterSpeedMultiplier;
+            this.progress = 1f / this.targetRecipe.duration * this.myDef.updateInterval * dt * SmelterInstance.smelterSpeedMultiplier;
         }
         else
         {
             if ((double)this.progress < 0.0)
-                this.progress = Mathf.Min(this.progress + 1f / Mathf.Max((float)commonInfo.outputs[0].amount, 7f), 0.0f);
+                this.progress = Mathf.Min(this.progress + 1f / Mathf.Max((float)targetRecipe.outputQuantities[0], 7f), 0.0f);
             else
-                this.progress = Mathf.Max(this.progress - 5f / Mathf.Max((float)commonInfo.outputs[0].amount, 7f), 0.0f);
-            this.RefreshRemovalResources();
+                this.progress = Mathf.Max(this.progress - 5f / Mathf.Max((float)targetRecipe.outputQuantities[0], 7f), 0.0f);
+            this.RefreshInventoryState();
         }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasResourcesToCraft()
     {
-        this.commonInfo.myMachineSimController.SetSimLoopIndex(50 + (int)this.targetRecipe.outputs[0].resourceType);
-        return this.commonInfo.AreInputsFilled();
+        if (this.targetRecipe == null)
+            return false;
+        return this.AreInputsFilled();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void TakeResourcesToCraft() => this.commonInfo.ResetInputsAndSetOutputs();
+    public void TakeResourcesToCraft() => this.ResetInputsAndSetOutputs();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float ConsumeFuel(float deltaTime)
@@ -174,7 +175,7 @@ public struct SmelterInstance :
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshHasFuel()
     {
-        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(2, this.currentFuelInfo.resourceType) && commonInfo.TryConsumeResourceFromInventory(2, this.currentFuelInfo.resourceType))
+        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(2, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(2, this.currentFuelInfo.uniqueId))
         {
             this.RefreshInventoryState();
             this.hasFuel = true;
@@ -212,9 +213,9 @@ public struct SmelterInstance :
     public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref SmelterInstance me)
     {
         List<ResourceStack> onDeconstruct = new List<ResourceStack>(me.commonInfo.GetResourcesOnDeconstruct());
-        DebugExtension.DebugWireSphere(me.gridInfo.center, Color.green, 1f, 10f);
+        DebugExtension.DebugWireSphere(me.gridInfo.worldGridPosition, Color.green, 1f, 10f);
         if (me.myDef.usesFuel && me.currentFuelInfo != null)
-            onDeconstruct.Add(ResourceStack.CreateSimpleStack(me.currentFuelInfo.resourceType, me.currentFuelInfo.fuelAmount * me.fuelLeft));
+            onDeconstruct.Add(ResourceStack.CreateSimpleStack(me.currentFuelInfo.uniqueId, (int)(me.currentFuelInfo.fuelAmount * me.fuelLeft)));
         return onDeconstruct;
     }
 
@@ -231,7 +232,7 @@ public struct SmelterInstance :
         remainder = count;
         if (!me.isCrafting)
             me.targetRecipe = me.myDef.GetRecipe(resId);
-        return me.commonInfo.TryAddToInventory(0, resId, out remainder);
+        return me.commonInfo.TryAddToInventory(0, resId, out remainder, count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -254,7 +255,7 @@ public struct SmelterInstance :
                 slotNum = 48;
                 return true;
             case 1:
-                if (!me.myDef.usesFuel || !(SaveState.GetResInfoFromId(resId) is FuelResourceInfo))
+                if (!me.myDef.usesFuel || !(SaveState.GetResInfoFromId(resId) is FuelInfo))
                     return false;
                 slotNum = 48;
                 return true;
@@ -283,11 +284,11 @@ public struct SmelterInstance :
     public bool CanTakeResourceHelper(int resId, out SchematicsRecipeData newTarget)
     {
         newTarget = null;
-        if (!(SaveState.GetResInfoFromId(resId) is ItemResourceInfo))
+        if (!(SaveState.GetResInfoFromId(resId) is ResourceInfo))
             return false;
         if (this.targetRecipe != null)
         {
-            if (this.targetRecipe.inputs[0].resourceType == resId)
+            if (this.targetRecipe.ingTypes[0].uniqueId == resId)
                 return true;
         }
         else
@@ -295,7 +296,7 @@ public struct SmelterInstance :
             foreach (SchematicsRecipeData schematicsRecipeData in SchematicsHandler.Handler.unlockedFabricatorRecipes)
             {
                 newTarget = schematicsRecipeData;
-                if ((int)schematicsRecipeData.inputs[0].resourceType == resId)
+                if ((int)schematicsRecipeData.ingTypes[0].uniqueId == resId)
                     return true;
             }
         }
@@ -304,4 +305,38 @@ public struct SmelterInstance :
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IMachineInstance<SmelterInstance>.CopyFrom(in SmelterInstance src) => this.CopyFrom(in src);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsMachineOn() => this.commonInfo.isActive;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanMachineProduceResources() => this.targetRecipe == null || this.GetOutputInventory().CanAddRecipeOutput(this.targetRecipe);
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AreInputsFilled()
+    {
+        for (int index = 0; index < this.targetRecipe.ingTypes.Length; ++index)
+        {
+            if (!this.GetInputInventory().HasResources(this.targetRecipe.ingTypes[index].uniqueId, this.targetRecipe.ingQuantities[index]))
+                return false;
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetInputsAndSetOutputs()
+    {
+        for (int index = 0; index < this.targetRecipe.ingTypes.Length; ++index)
+            this.GetInputInventory().TryRemoveResources(this.targetRecipe.ingTypes[index].uniqueId, this.targetRecipe.ingQuantities[index]);
+        this.RefreshInventoryState();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ProduceItem(Transform at, int resId, out ResourceStack produced)
+    {
+        int count = this.targetRecipe.outputQuantities[Array.FindIndex(this.targetRecipe.outputTypes, info => info.uniqueId == resId)];
+        this.GetOutputInventory().AddResources(resId, out int remainder, count);
+        produced = ResourceStack.CreateSimpleStack(resId, count - remainder);
+        this.RefreshInventoryState();
+    }
 }

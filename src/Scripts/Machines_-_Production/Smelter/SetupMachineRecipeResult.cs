@@ -1,0 +1,5 @@
+public struct SetupMachineRecipeResult
+{
+    public SchematicsRecipeData recipe;
+    public string errorMessage;
+}
