@@ -24,8 +24,12 @@ public class ThresherDefinition : MachineDefinition<ThresherInstance, ThresherDe
 
     public override FunctionContainerForMachineInstance<ThresherInstance> CreateResourceContainerImplementation()
     {
-        var retval = new ResourceContainerImplementation();
-        retval.InitFunctionContainer(this);
+        var retval = new FunctionContainerForMachineInstance<ThresherInstance>
+        {
+            addResources = ThresherInstance.AddResources,
+            validateAddResources = ThresherInstance.ValidateAddResources,
+            getAllResourcesOnDeconstruct = ThresherInstance.GetAllResourcesOnDeconstruct
+        };
         return retval;
     }
     
@@ -36,57 +40,54 @@ public class ThresherDefinition : MachineDefinition<ThresherInstance, ThresherDe
     
     public override void InitInstance(ref ThresherInstance newInstance)
     {
-        newInstance.commonInfo.variationInfo.numActiveAtOnce = 2;
-        newInstance.native.functionContainer = new ResourceContainerImplementation();
-        
-        newInstance.craftingInfo.animatorParameters.TryGetValue("IsCrafting", out newInstance.craftingInfo.animationBoolIdHash);
-        newInstance.craftingInfo.UpdateIdPoolFromSpeciesInfo();
+        base.InitInstance(ref newInstance);
+        newInstance.myDef = this;
+        newInstance.usesFuel = usesFuel;
+        newInstance.energyConsumption = fuelConsumptionRate;
+        newInstance.commonInfo.inventories = new Inventory[3];
+        for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
+            newInstance.commonInfo.inventories[i].InitData();
     }
 
     public override void CacheUpdateDelegates()
     {
         base.CacheUpdateDelegates();
-        overrideUpdateVisuals = (int)GPUI_Manager.MachineGpuiUpdateType.Active;
-        overrideUpdateRemainderVisuals = _stepClosestTryClearInactive;
-
-        instanceListToSave = ((int) SaveState.SaveExecutionOrder.Thresher);
-
-        overrideStreamUpdateVisuals = UpdateStreamedVisuals;
+        updateStates = UpdateStreamedVisuals;
     }
 
     public static void UpdateStreamedVisuals(ref ThresherInstance inst, ref StreamedMachineData<ThresherInstance, ThresherDefinition> streamedData, float dt)
     {
-        if (streamedData.LODChange == 0 || streamedData.LODChange == ((BuilderTypes.INVALID_LOD + BuilderTypes.MIN_LOD_LEVEL)/2))
-            inst.StreamedVisualUpdate(ref streamedData, 0, dt);
+        streamedData.ToggleOnOff(inst.isOn);
     }
 
     public override void SaveStateData(ref ThresherInstance inst, ref SaveState.BuildableSaveData saveData)
     {
-        saveData.customData = new ExtraThresherSaveData()
+        saveData.extraData = new ExtraThresherSaveData()
         {
-            fuelType = inst.fuelState.fuelType,
-            fuelLeft = inst.fuelState.fuelLeft,
-            curPlant = inst.craftingInfo.curPlant,
-            curSchematic = inst.craftingInfo.curSchematic,
-            curPlantProgress = inst.craftingInfo.acceleration,
-            isCrafting = inst.craftingInfo.isCrafting
+            fuelType = inst.currentFuelInfo != null ? inst.currentFuelInfo.uniqueId : -1,
+            fuelLeft = inst.fuelLeft,
+            curPlant = inst.curSchematic != null ? inst.curSchematic.ingTypes[0].uniqueId : -1,
+            curSchematic = inst.curSchematic != null ? inst.curSchematic.uniqueId : -1,
+            curPlantProgress = inst.progress,
+            isCrafting = inst.isCrafting
         };
     }
 
     public override void LoadStateData(ref ThresherInstance inst, in SaveState.BuildableSaveData saveData)
     {
-        var customSaveData = ((ExtraThresherSaveData) saveData.customData);
+        var customSaveData = (saveData.extraData as ExtraThresherSaveData);
         if (customSaveData != null)
         {
-            inst.fuelState.fuelType = customSaveData.fuelType;
-            inst.fuelState.fuelLeft = customSaveData.fuelLeft;
+            inst.currentFuelInfo = customSaveData.fuelType != -1 ? SaveState.GetResInfoFromId(customSaveData.fuelType) : null;
+            inst.fuelLeft = customSaveData.fuelLeft;
+            inst.hasFuel = inst.fuelLeft > 0f;
 
-            inst.craftingInfo.curPlant = customSaveData.curPlant;
-            inst.craftingInfo.curSchematic = customSaveData.curSchematic;
+            inst.curSchematic = GameDefines.instance.schematicsRecipeEntries.Find(recipe => recipe.uniqueId == customSaveData.curSchematic);
+            inst.lastSchematic = inst.curSchematic;
 
-            inst.craftingInfo.acceleration = customSaveData.curPlantProgress;
+            inst.progress = customSaveData.curPlantProgress;
 
-            inst.craftingInfo.isCrafting = customSaveData.isCrafting;
+            inst.isCrafting = customSaveData.isCrafting && inst.curSchematic != null;
         }
     }
 }
