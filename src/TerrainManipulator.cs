@@ -70,7 +70,7 @@ public class TerrainManipulator : Equipment {
         public float speedMultiplier;
     }
 
-    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5 }
+    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6 }
 
     public override void OnUpdate() {
         prevIsUsing = isUsing;
@@ -89,5 +89,4 @@ public class TerrainManipulator : Equipment {
             cooldownTimer -= cooled;
         }
     }
-    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6 }
 }

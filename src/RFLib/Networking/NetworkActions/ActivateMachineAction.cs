@@ -30,7 +30,7 @@ public class ActivateMachineInfo : NetworkActionInfo
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void ProcessOnClient()
     {
-        if (Networking.IsHost)
+        if (NetworkConnector.IsHost)
         {
             throw new Exception($"Error, the host is processing ProcessOnClient()! Something has gone very wrong! offending message:{ToString()}");
         }

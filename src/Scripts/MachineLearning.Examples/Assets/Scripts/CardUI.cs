@@ -78,6 +78,6 @@ public class CardUIPool<T, V> where T : CardUI<V>
     {
         card.Hide();
         inactiveCards.Push(card);
-        card.transform.SetParent(GameState.s.poolManager.uiTrashMountPointXfm);
+        card.transform.SetParent(cardContainer);
     }
 }
