@@ -32,6 +32,8 @@ public class GameState
 
 	public List<int> curKeyItems;
 
+	public List<int> additionalBlueprints = new List<int>();
+
 	public AppliedVoxelChanges voxelChanges;
 
 	public RailRunnerState zipGrinderState;

@@ -43,6 +43,7 @@ public class GameDefines : ScriptableObject
     public List<Unlock> unlocks;
     [Tooltip("All the global upgrades in the game. This is automatically populated with all UpgradeInfo objects in the Resources folder whenever CSV's are imported.")]
     public List<UpgradeInfo> upgrades;
+    public List<BlueprintData> allBlueprints = new List<BlueprintData>();
 
     [Tooltip("All the narrative database entries in the game. This is automatically populated with all NarrativeEntryData objects in the CSVs folder whenever CSV's are imported.")]
     public List<NarrativeEntryData> narrativeEntries;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -6,6 +7,8 @@ public class TechTreeManager : MonoBehaviour
 	public static TechTreeManager _singleton;
 
 	public byte validId;
+
+	public List<UIMenu> machineTrees = new List<UIMenu>();
 
 	public static TechTreeManager singleton
 	{

@@ -613,7 +613,7 @@ public partial class TechTreeState
 
 		foreach (var tree in TechTreeManager.singleton.machineTrees)
 		{
-            tree.Refresh();
+            tree.HardRefresh();
 		}
     }
 
@@ -963,7 +963,7 @@ public partial class TechTreeState
             }
 
             var allBlueprints = GameDefines.instance.allBlueprints;
-            var additionalBlueprints = GameState.instance.runningData.additionalBlueprints;
+            var additionalBlueprints = GameState.instance.additionalBlueprints;
             for (int i = 0; i < allBlueprints.Count; ++i) {
                 var bp = allBlueprints[i];
                 if (bp == null || bp.bp == null)

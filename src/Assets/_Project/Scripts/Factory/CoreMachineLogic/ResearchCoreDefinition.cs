@@ -10,6 +10,12 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
         Magenta,
         Lemon,
         Ultraviolet,
+        Mining,
+        Smelting,
+        Assembling,
+        PowerOutput,
+        Threshing,
+        Data,
     }
     public CoreType coreType;
     public int numProvided;

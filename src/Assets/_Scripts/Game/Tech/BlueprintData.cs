@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BlueprintData : UniqueIdScriptableObject
+{
+	public Unlock unlock;
+	public TextAsset bp;
+}
