@@ -161,4 +161,33 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
     public override string ToString() {
         return $"{_typeIndex}[{_index}] id:{_instanceId}";
     }
+
+    public static readonly List<int> noIndicesLookup = new List<int>();
+
+    public IndustryMachine parent {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+            if (!IsValid()) {
+                return null;
+            }
+            GameObject obj = GetCommonInfo().refGameObj;
+            return obj != null ? obj.GetComponent<IndustryMachine>() : null;
+        }
+    }
+
+    public List<int> inputIndicesLookup {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+            IndustryMachine machine = parent;
+            return machine != null ? machine.inputIndicesLookup : noIndicesLookup;
+        }
+    }
+
+    public List<int> outputIndicesLookup {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get {
+            IndustryMachine machine = parent;
+            return machine != null ? machine.outputIndicesLookup : noIndicesLookup;
+        }
+    }
 }

@@ -89,20 +89,20 @@ public class InventoryUI
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			if ((bool)_machineRef)
+			if (_machineRef.IsValid())
 			{
 				if (invIndex == -1)
 				{
-					if ((bool)_machineRef.parent && (bool)_machineRef.index)
+					if ((bool)_machineRef.parent && _machineRef.parent is ResourceProcessor processor)
 					{
-						invIndex = _machineRef.index.invNum;
+						invIndex = processor.invNum;
 					}
 					else
 					{
 						invIndex = 0;
 					}
 				}
-				return ref _machineRef.GetInv(invIndex);
+				return ref _machineRef.GetInventory(invIndex);
 			}
 			return ref Inventory.nullInventory;
 		}
@@ -125,7 +125,7 @@ public class InventoryUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetAsPlayerInventory(bool doRefresh = true)
 	{
-		_machineRef = null;
+		_machineRef = default;
 		Clear();
 		EnsureSlots(UIPage.main.inventoryGridColumns * UIPage.main.inventoryGridRows);
 		if (doRefresh)
@@ -137,7 +137,7 @@ public class InventoryUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetInventory(in Inventory inventory, GenericMachineInstanceRef machineRef, int inventoryIndex, bool doRefresh = true)
 	{
-		EnsureSlots(inventory.size);
+		EnsureSlots(inventory.numSlots);
 		_hasLiveReference = true;
 		_machineRef = machineRef;
 		invIndex = inventoryIndex;
@@ -150,7 +150,7 @@ public class InventoryUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetAsEmpty(GenericMachineInstanceRef machineRef, int inventoryIndex, bool doRefresh = true)
 	{
-		inventory.isNull = true;
+		Inventory.nullInventory = default;
 		_hasLiveReference = true;
 		_machineRef = machineRef;
 		invIndex = inventoryIndex;
@@ -163,7 +163,7 @@ public class InventoryUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasInventory()
 	{
-		return _machineRef;
+		return _machineRef.IsValid();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -258,39 +258,39 @@ public class InventoryUI
 		ref Inventory reference = ref inventory;
 		bool limitToCapacity = false;
 		_tableDimensions = default(Vector2Int);
-		if ((bool)_machineRef)
+		if (_machineRef.IsValid())
 		{
 			IndustryMachine parent = _machineRef.parent;
-			EnsureSlots(GetAdjustedIndex(reference.capacity - 1) + 1);
+			EnsureSlots(GetAdjustedIndex(reference.numSlots - 1) + 1);
 			limitToCapacity = parent is ResourceProcessor;
 			_tableDimensions.x = parent.inventoryTableWidth;
 		}
 		else
 		{
-			limitToCapacity = !reference.isNull && (bool)_machineRef;
+			limitToCapacity = !reference.isEmpty && _machineRef.IsValid();
 		}
 		_tableDimensions.x = Mathf.Max(1, _tableDimensions.x);
-		if (hardRefresh && reference.hasValue)
+		if (hardRefresh && !reference.isEmpty)
 		{
 			EnsureSlots(targetSlotCount);
 		}
-		if (reference.hasValue)
+		if (!reference.isEmpty)
 		{
 			for (int i = 0; i < slots.Count; i++)
 			{
 				int adjustedIndex = GetAdjustedIndex(i);
-				int resId = ((reference.capacity > adjustedIndex) ? reference[adjustedIndex] : 0);
-				ResourceInfo info = ((resId > 0 && ResourceInfo.GetResourceInfo(resId).uimg == UiMapping.main.nullImage) ? ResourceInfo.GetResourceInfo(0) : ResourceInfo.GetResourceInfo(resId));
+				int resId = ((reference.numSlots > adjustedIndex) ? reference.myStacks[adjustedIndex].id : 0);
+				ResourceInfo info = ((resId > 0 && SaveState.GetResInfoFromId(resId).rawSprite == UiMapping.main.nullImage) ? SaveState.GetResInfoFromId(0) : SaveState.GetResInfoFromId(resId));
 				double maxCount = reference.GetMax(adjustedIndex);
 				int lockedSprite = 0;
 				Vector3[] lockedColors = null;
-				if (reference.resources.Count > adjustedIndex)
+				if (reference.myStacks.Length > adjustedIndex)
 				{
-					maxCount = reference.resources[adjustedIndex].lockedSize;
+					maxCount = reference.myStacks[adjustedIndex].lockedSize;
 					if (maxCount == 0.0)
 					{
 						lockedSprite = 0;
-						maxCount = reference.resources[adjustedIndex].size;
+						maxCount = reference.myStacks[adjustedIndex].maxStack;
 					}
 					else
 					{
@@ -298,8 +298,8 @@ public class InventoryUI
 						lockedColors = UIPalette.main.lockedSlotColors;
 					}
 				}
-				SetSlot(i, info, resId, !(bool)_machineRef.canInterfaceWithInventory, xOut: false);
-				if (info == ResourceInfo.GetResourceInfo(0))
+				SetSlot(i, info, resId, !_machineRef.GetCommonInfo().canModifyInventory, xOut: false);
+				if (info == SaveState.GetResInfoFromId(0))
 				{
 					slots[i].count = "";
 				}
@@ -313,9 +313,9 @@ public class InventoryUI
 				}
 				else if ((resId == 0 || reference.hasInifiniteReource) && reference.resInfo == info)
 				{
-					if (reference.resources.Count > i && reference.resources[i].lockedSize != 0.0)
+					if (reference.myStacks.Length > i && reference.myStacks[i].lockedSize != 0.0)
 					{
-						slots[i].count = "(" + maxCount.ToCashString() + ")";
+						slots[i].count = "(" + GameManager.ConvertBigNumbersToString(maxCount) + ")";
 					}
 					else
 					{
@@ -324,7 +324,7 @@ public class InventoryUI
 				}
 				else
 				{
-					slots[i].count = GameManager.ConvertBigNumbersToString(resId) + "/" + maxCount.ToCashString();
+					slots[i].count = GameManager.ConvertBigNumbersToString(resId) + "/" + GameManager.ConvertBigNumbersToString(maxCount);
 				}
 				if (lockedSprite != 0)
 				{
@@ -342,9 +342,9 @@ public class InventoryUI
 			for (int j = 0; j < slots.Count; j++)
 			{
 				int slotIndex = indexLookup[j];
-				int resId = ((reference.capacity > slotIndex && reference.capacity != 0) ? reference[slotIndex] : 0);
-				ResourceInfo slotInfo = ResourceInfo.GetResourceInfo(resId);
-				var (slotBlocked, maxXOut) = ((_machineRef != null) ? _machineRef.GetSlotInfo(slotIndex) : (false, -1));
+				int resId = ((reference.numSlots > slotIndex && reference.numSlots != 0) ? reference.myStacks[slotIndex].id : 0);
+				ResourceInfo slotInfo = SaveState.GetResInfoFromId(resId);
+				var (slotBlocked, maxXOut) = (_machineRef.IsValid() ? reference.GetSlotInfo(slotIndex) : (false, -1));
 				bool xOut = maxXOut != -1;
 				bool blocked = slotBlocked;
 				SetSlot(j, slotInfo, resId, grayedOut: false, xOut && blocked);
@@ -356,7 +356,7 @@ public class InventoryUI
 			for (int k = 0; k < slots.Count; k++)
 			{
 				InventoryResourceSlotUI inventoryResourceSlotUI = slots[k];
-				if (k < reference.capacity)
+				if (k < reference.numSlots)
 				{
 					activeSlots.Add(inventoryResourceSlotUI);
 				}
@@ -373,7 +373,7 @@ public class InventoryUI
 			machineIndex = invIndex;
 		}
 		ref Inventory reference = ref inventory;
-		if (reference.hasValue)
+		if (!reference.isEmpty)
 		{
 			activeSlots.Clear();
 			if (!_hasLiveReference)
@@ -383,7 +383,7 @@ public class InventoryUI
 			}
 			_tableDimensions = default(Vector2Int);
 			bool limitToCapacity = false;
-			if ((bool)_machineRef)
+			if (_machineRef.IsValid())
 			{
 				IndustryMachine parent = _machineRef.parent;
 				ResourceProcessor resourceProcessor = parent as ResourceProcessor;
@@ -400,10 +400,10 @@ public class InventoryUI
 				{
 					_tableDimensions.x = resourceProcessor.inventoryTableWidth;
 				}
-				else if (reference.size != 0)
+				else if (reference.numSlots != 0)
 				{
 					int adjustedIndex = GetAdjustedIndex(0);
-					int reservedSize = ((reference.resources.Count > adjustedIndex) ? reference.resources[adjustedIndex].reservedSize : 0);
+					int reservedSize = ((reference.myStacks.Length > adjustedIndex) ? reference.myStacks[adjustedIndex].reservedSize : 0);
 					EnsureSlots(reservedSize);
 				}
 			}
@@ -416,7 +416,7 @@ public class InventoryUI
 			{
 				_curFilterFunction = NoFilter;
 			}
-			if (hardRefresh && reference.hasValue)
+			if (hardRefresh && !reference.isEmpty)
 			{
 				EnsureSlots(targetSlotCount);
 			}
@@ -429,8 +429,8 @@ public class InventoryUI
 			{
 				slots[i].canvas.enabled = true;
 				int adjustedIndex = GetAdjustedIndex(i);
-				int resId = ((reference.capacity > adjustedIndex && reference.capacity != 0) ? reference[adjustedIndex] : 0);
-				ResourceInfo info = ResourceInfo.GetResourceInfo(resId);
+				int resId = ((reference.numSlots > adjustedIndex && reference.numSlots != 0) ? reference.myStacks[adjustedIndex].id : 0);
+				ResourceInfo info = SaveState.GetResInfoFromId(resId);
 				double maxCount = reference.GetMax(adjustedIndex);
 				int lockedSprite = 0;
 				if (_machineRef.inputIndicesLookup.Count == 0 || (reference.isInputInventory && _machineRef.inputIndicesLookup.Contains(adjustedIndex)) || (!reference.isInputInventory && _machineRef.outputIndicesLookup.Contains(adjustedIndex)))
@@ -441,8 +441,8 @@ public class InventoryUI
 				{
 					slots[i].canvas.enabled = false;
 				}
-				int shownCount = ((reference.hasInifiniteReource && reference.resInfo == info) ? reference[0] : reference[adjustedIndex]);
-				if (info == ResourceInfo.GetResourceInfo(0))
+				int shownCount = ((reference.hasInifiniteReource && reference.resInfo == info) ? reference.myStacks[0].count : reference.myStacks[adjustedIndex].count);
+				if (info == SaveState.GetResInfoFromId(0))
 				{
 					slots[i].count = "";
 				}
@@ -452,7 +452,7 @@ public class InventoryUI
 				}
 				else if ((shownCount == 0 && !reference.hasInifiniteReource) || reference.resInfo != info)
 				{
-					if (reference.resources.Count <= i || !(reference.resources[i].lockedSize > 0.0))
+					if (reference.myStacks.Length <= i || !(reference.myStacks[i].lockedSize > 0.0))
 					{
 						slots[i].count = GameManager.ConvertBigNumbersToString(shownCount) + "/" + GameManager.ConvertBigNumbersToString(maxCount);
 					}
@@ -480,7 +480,7 @@ public class InventoryUI
 				for (int j = 0; j < slots.Count; j++)
 				{
 					InventoryResourceSlotUI inventoryResourceSlotUI = slots[j];
-					if (j < reference.capacity)
+					if (j < reference.numSlots)
 					{
 						activeSlots.Add(inventoryResourceSlotUI);
 					}
@@ -489,11 +489,11 @@ public class InventoryUI
 			gridComponent.UpdateActiveTab();
 			return;
 		}
-		if ((bool)_machineRef && _machineRef.parent is ResourceProcessor)
+		if (_machineRef.IsValid() && _machineRef.parent is ResourceProcessor)
 		{
 			ResourceProcessor processor = (ResourceProcessor)_machineRef.parent;
 			reference = ref processor.GetInventoryForInvIndex(processor.invNum);
-			if (!reference.hasValue)
+			if (!!reference.isEmpty)
 			{
 				return;
 			}
@@ -508,8 +508,8 @@ public class InventoryUI
 			for (int k = 0; k < slots.Count; k++)
 			{
 				int adjustedIndex = GetAdjustedIndex(k);
-				int slotResId = ((reference.capacity > adjustedIndex) ? reference[adjustedIndex] : 0);
-				ResourceInfo slotInfo = ResourceInfo.GetResourceInfo(slotResId);
+				int slotResId = ((reference.numSlots > adjustedIndex) ? reference.myStacks[adjustedIndex].id : 0);
+				ResourceInfo slotInfo = SaveState.GetResInfoFromId(slotResId);
 				double slotMax = reference.GetMax(adjustedIndex);
 				int slotSprite = 0;
 				SetSlot(k, slotInfo, slotResId, !_curFilterFunction(slotResId));
@@ -530,7 +530,7 @@ public class InventoryUI
 		{
 			InventoryResourceSlotUI inventoryResourceSlotUI = slots[n];
 			inventoryResourceSlotUI.count = "";
-			inventoryResourceSlotUI.visibility.slot.slotInfo = ResourceInfo.GetResourceInfo(0);
+			inventoryResourceSlotUI.visibility.slot.slotInfo = SaveState.GetResInfoFromId(0);
 			inventoryResourceSlotUI.visibility.slot.count = 0;
 			inventoryResourceSlotUI.spriteRenderer.sortingLayerName = "UI";
 			inventoryResourceSlotUI.spriteImage.color = Color.white;
@@ -565,7 +565,7 @@ public class InventoryUI
 		{
 			InventoryResourceSlotUI inventoryResourceSlotUI = slots[i];
 			inventoryResourceSlotUI.count = "";
-			inventoryResourceSlotUI.visibility.slot.slotInfo = ResourceInfo.GetResourceInfo(0);
+			inventoryResourceSlotUI.visibility.slot.slotInfo = SaveState.GetResInfoFromId(0);
 			inventoryResourceSlotUI.visibility.slot.count = 0;
 			inventoryResourceSlotUI.spriteRenderer.sortingLayerName = "UI";
 			inventoryResourceSlotUI.spriteImage.color = Color.white;
@@ -622,14 +622,14 @@ public class InventoryUI
 		{
 			return slotNum1 - slotNum2;
 		}
-		int resId1 = ((reference.capacity > slotNum1 && reference.capacity != 0) ? reference[slotNum1] : 0);
-		ResourceInfo resourceInfo = (reference.hasOnlyOneResource ? reference.resInfo : ResourceInfo.GetResourceInfo(resId1));
-		int resId2 = ((reference.capacity > slotNum2 && reference.capacity != 0) ? reference[slotNum2] : 0);
-		ResourceInfo resourceInfo2 = (reference.hasOnlyOneResource ? reference.resInfo : ResourceInfo.GetResourceInfo(resId2));
-		int count1 = (reference.hasInifiniteReource ? reference[0] : reference[slotNum1]);
-		int count2 = (reference.hasInifiniteReource ? reference[0] : reference[slotNum2]);
-		bool passes1 = GetCachedFilterResult(resourceInfo.id);
-		bool passes2 = GetCachedFilterResult(resourceInfo2.id);
+		int resId1 = ((reference.numSlots > slotNum1 && reference.numSlots != 0) ? reference.myStacks[slotNum1].id : 0);
+		ResourceInfo resourceInfo = (reference.hasOnlyOneResource ? reference.resInfo : SaveState.GetResInfoFromId(resId1));
+		int resId2 = ((reference.numSlots > slotNum2 && reference.numSlots != 0) ? reference.myStacks[slotNum2].id : 0);
+		ResourceInfo resourceInfo2 = (reference.hasOnlyOneResource ? reference.resInfo : SaveState.GetResInfoFromId(resId2));
+		int count1 = (reference.hasInifiniteReource ? reference.myStacks[0].count : reference.myStacks[slotNum1].count);
+		int count2 = (reference.hasInifiniteReource ? reference.myStacks[0].count : reference.myStacks[slotNum2].count);
+		bool passes1 = GetCachedFilterResult(resourceInfo.uniqueId);
+		bool passes2 = GetCachedFilterResult(resourceInfo2.uniqueId);
 		Func<bool, int> func = delegate(bool isSlotFilledWithRes)
 		{
 			if (!isSlotFilledWithRes)
@@ -638,7 +638,7 @@ public class InventoryUI
 			}
 			return 2 * slotNum1 - slotNum2;
 		};
-		if ((!passes1 && !passes2) || (resourceInfo.id == resourceInfo2.id && !reference.hasOnlyOneResource))
+		if ((!passes1 && !passes2) || (resourceInfo.uniqueId == resourceInfo2.uniqueId && !reference.hasOnlyOneResource))
 		{
 			bool hasCount1 = count1 >= 1;
 			bool hasCount2 = count2 >= 1;
@@ -663,7 +663,7 @@ public class InventoryUI
 		{
 			return slotNum1 * 2 - slotNum2;
 		}
-		return func(resourceInfo.id == resourceInfo2.id);
+		return func(resourceInfo.uniqueId == resourceInfo2.uniqueId);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -683,11 +683,11 @@ public class InventoryUI
 		for (int i = 0; i < slots.Count; i++)
 		{
 			ResourceInfo slotInfo = slots[i].visibility.slot.slotInfo;
-			int id = slotInfo.id;
+			int id = slotInfo.uniqueId;
 			if (!GetCachedFilterResult(id))
 			{
 				slots[i].spriteImage.color = UIPalette.main.lockedResourceSlotColor;
-				slots[i].spriteImage.sprite = slotInfo.uimg;
+				slots[i].spriteImage.sprite = slotInfo.rawSprite;
 				slots[i].spriteRenderer.sortingLayerName = "UI";
 			}
 		}
@@ -721,7 +721,7 @@ public class InventoryUI
 		{
 			if (index != -1)
 			{
-				Debug.LogWarning($"Attempted to set a slot not in inventory with GMM inventory {_machineRef.hashCodeParent}-{_machineRef.hashCode}");
+				Debug.LogWarning($"Attempted to set a slot not in inventory with GMM inventory {_machineRef.typeIndex}-{_machineRef.instanceId}");
 			}
 		}
 		else if (_machineRef.parent is Miner && !_machineRef.parent.invested)
@@ -769,7 +769,7 @@ public class InventoryUI
 		for (int _i = 0; _i < slots.Count; _i++)
 		{
 			int index = _i;
-			if (targetMachine.isPlayerOwned && targetMachine.parent is Miner && !targetMachine.parent.invested)
+			if ((targetMachine.GetCommonInfo().protectionStatus & ProtectionStatus.Protected) == 0 && targetMachine.parent is Miner && !targetMachine.parent.invested)
 			{
 				UIPage.main.investButton.gameObject.SetActive(true);
 				targetMachine.parent.investButton = UIPage.main.investButton;
@@ -823,9 +823,9 @@ public class InventoryUI
 		}
 		ref Inventory reference = ref inventory;
 		index = gridComponent.lastHoverIndex - 100;
-		if (reference.hasValue && reference.capacity > index && index >= 0)
+		if (!reference.isEmpty && reference.numSlots > index && index >= 0)
 		{
-			int resourceId = reference[index];
+			int resourceId = reference.myStacks[index].id;
 			return _machineRef.IsStockInfo(resourceId);
 		}
 		return false;

@@ -14,6 +14,11 @@ public struct Inventory {
     public int[] customSlotOverrides;
     public ResourceStack[] myStacks;
     public bool isPlayer;
+    public bool isInputInventory;
+    public bool hasInifiniteReource;
+    public bool hasOnlyOneResource;
+    [NonSerialized] public ResourceInfo resInfo;
+    public static Inventory nullInventory;
     [NonSerialized] public InventoryWrapper myWrapper;
 
     public enum SlotSizeSettings {
@@ -989,5 +994,21 @@ public struct Inventory {
         InitData();
         FlowManager.instance.curLevel.startingResources.InitializeInventory(ref this);
         return Enumerable.Empty<object>().GetEnumerator();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public double GetMax(int index) {
+        if (myStacks == null || index < 0 || index >= myStacks.Length) {
+            return 0;
+        }
+        return myStacks[index].maxStack;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public (bool, int) GetSlotInfo(int index) {
+        if (slotSizeMode != SlotSizeSettings.PerSlotOverride || customSlotOverrides == null || index < 0 || index >= customSlotOverrides.Length) {
+            return (false, -1);
+        }
+        return (customSlotOverrides[index] == 0, customSlotOverrides[index]);
     }
 }

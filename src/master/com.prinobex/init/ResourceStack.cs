@@ -23,6 +23,8 @@ public struct ResourceStack {
 	public int count;
 	public int id;
 	public int maxStack;
+	public int lockedSize;
+	public int reservedSize;
 
 	public ResourceStack(int id, int count) {
 		this.id = id;

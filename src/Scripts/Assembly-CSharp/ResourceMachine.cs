@@ -1,0 +1,4 @@
+public class ResourceMachine : IndustryMachine
+{
+	public ResourceProcessor resourceProcessor;
+}
