@@ -32,7 +32,7 @@ public class MOLEAction : NetworkAction
 		if (!madeChanges)
 		{
 			NetworkServer.SendToClientOfPlayer<NetworkActionResponseMessage>(sender.identity, 
-				new NetworkActionResponseMessage(new NetworkActionResponseInfo(sender.GetPlayerId(), tick, false))
+				new NetworkActionResponseMessage(new NetworkActionResponseInfo(NetworkMapSharedCommon.GetSerializablePlayerDisplayName(sender), tick, false))
 			);
 			return;
 		}
