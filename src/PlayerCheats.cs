@@ -28,6 +28,7 @@ public class PlayerCheats : MonoBehaviour
     // Hack flags
     [NonSerialized] public bool showMultiplayerDebugInfo;
     [NonSerialized] public bool infiniteCrafting;
+    [NonSerialized] public bool disableResourceBlocking;
 
     [NonSerialized] public bool hideMachineLights; // Disables all the machine lights
     [NonSerialized] public bool hideMachineParticles; // Disables all the machine particles

@@ -360,10 +360,10 @@ public partial class PlayerToolbar : MonoBehaviour {
 	public void SetResForCurrentToolbar (int index, int resId, bool isPrimary) {
 		List<ResourceInfo> selectedToolbar = toolbars[isPrimary ? _selectedToolbar : _secondaryToolbar];
 
-		var resourceInfo = ResourceDB.GetResInfoById(resId);
+		var resourceInfo = SaveState.GetResInfoFromId(resId);
 		selectedToolbar[index] = resourceInfo;
 		// If we are assigning a universal/derivative resInfo, make it the selectedInfoVariation
-		var resInfoOriginal = ResourceDB.GetResInfoById(resourceInfo.Info().originalVariant.Info().id);
+		var resInfoOriginal = SaveState.GetResInfoFromId(resourceInfo.Info().originalVariant.Info().id);
 		int originalIdx = resInfoOriginal.outits.FindIndex(a => a.res.Info().id == selectedToolbar[index].Info().id);
 		if (originalIdx != -1)
 			toolbarVariationAssignments[isPrimary ? _selectedToolbar : _secondaryToolbar][index] = originalIdx;

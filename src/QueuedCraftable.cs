@@ -73,6 +73,36 @@ public class QueuedCraftable {
 	}
 
 	public ResourceInfo GetResource () {
-		return _curResourceToCraft != null && _prevIndex == curIndex ? _curResourceToCraft : (_curResourceToCraft = ResourceDB.GetResInfoById(toCraft[curIndex].resType));
+		return _curResourceToCraft != null && _prevIndex == curIndex ? _curResourceToCraft : (_curResourceToCraft = SaveState.GetResInfoFromId(toCraft[curIndex].resType));
+	}
+
+	public List<QueuedCraftable> prerequisites;
+
+	public QueuedCraftable () {
+	}
+
+	public QueuedCraftable (ResCount[] consumedResources, ResourceInfo resourceToCraft, int quantity, int prevIndex, int count, bool outputProcessed) {
+		consumed = consumedResources == null ? new List<ResCount>() : new List<ResCount>(consumedResources);
+		toCraft = new List<ResCount> { new ResCount { resType = resourceToCraft.uniqueId, quantity = quantity } };
+		output = new List<ResCount>();
+		processedOutput = new List<ResCount>();
+		(outputProcessed ? processedOutput : output).Add(new ResCount { resType = resourceToCraft.uniqueId, quantity = quantity });
+		prerequisites = new List<QueuedCraftable>();
+		_curResourceToCraft = resourceToCraft;
+		_prevIndex = prevIndex;
+		curCount = count;
+	}
+
+	public void PreRemoveCachedResources (ResCount[] resCounts) {
+		if (consumed == null) consumed = new List<ResCount>();
+		foreach (var resCount in resCounts) {
+			var consumedIndex = consumed.FindIndex(a => a.resType == resCount.resType);
+			if (consumedIndex != -1) {
+				var consumedItem = consumed[consumedIndex];
+				consumedItem.quantity += resCount.quantity;
+				consumed[consumedIndex] = consumedItem;
+			}
+			else consumed.Add(resCount);
+		}
 	}
 }

@@ -41,13 +41,13 @@ public partial class PlayerCrafting : MonoBehaviour
 
     public bool CanCraftResourceWithCurrentTech(ResourceInfo res)
     {
-        List<ResourceInfo> targets = (res == null || res.recipe == null) ? null : res.recipe.ingredients;
-        int ingredientCount = (targets == null) ? 0 : targets.Count;
+        ResourceInfo[] targets = (res == null || res.recipe == null) ? null : res.recipe.ingTypes;
+        int ingredientCount = (targets == null) ? 0 : targets.Length;
         if (ingredientCount > 0)
         {
             for (int i = 0; i < ingredientCount; i++)
             {
-                ResourceInfo targetRes = res.recipe.ingredients[i];
+                ResourceInfo targetRes = res.recipe.ingTypes[i];
                 bool hasRecipe = isDiscovered(targetRes);
                 if (!hasRecipe)
                 {
@@ -101,18 +101,18 @@ public partial class PlayerCrafting : MonoBehaviour
         }
 
         int retVal = int.MaxValue;
-        int ingredientCount = targetResType.recipe.ingredients.Count;
+        int ingredientCount = targetResType.recipe.ingTypes.Length;
         ingCountAvailable = new int[ingredientCount];
         ingUsedRecCraft = new bool[ingredientCount];
         for (int resourceIndex = 0; resourceIndex < ingredientCount; resourceIndex++)
         {
-            var ing = targetResType.recipe.ingredients[resourceIndex];
+            var ing = targetResType.recipe.ingTypes[resourceIndex];
             //If the player has no inventory and requires this ingredient right now
-            if (inventory.itemCounts[ing.saveKey] == 0 && targetResType.recipe.required)
+            if (inventory.GetResourceCount(ing.uniqueId) == 0 && targetResType.recipe.required)
             {
                 //Clamp not as queued, but as how queueing this would ideally work
-                retVal = CanRecursiveCraft(ing, targetResType.recipe.amounts[resourceIndex]) ?
-                    (Mathf.Min(retVal, targetResType.recipe.craftAmount)) : 0; //Clamps retVal to 0-craftAmount (could you produce at least 1 Recursive recipe? if not entire retVal is 0)
+                retVal = CanRecursiveCraft(ing, targetResType.recipe.ingQuantities[resourceIndex]) ?
+                    (Mathf.Min(retVal, targetResType.recipe.outputQuantities[0])) : 0; //Clamps retVal to 0-craftAmount (could you produce at least 1 Recursive recipe? if not entire retVal is 0)
 
                 ingCountAvailable[resourceIndex] = 0;
                 ingUsedRecCraft[resourceIndex] = true;
@@ -120,12 +120,12 @@ public partial class PlayerCrafting : MonoBehaviour
             //All remaining cases, not requiring Recursively Crafted Ingredient should behave directly that player inventory's like crafting storage bank
             else
             {
-                retVal = ((inventory.itemCounts[ing.saveKey] / targetResType.recipe.amounts[resourceIndex]) < retVal)
+                retVal = ((inventory.GetResourceCount(ing.uniqueId) / targetResType.recipe.ingQuantities[resourceIndex]) < retVal)
                                                                                 //Indiv Ing produced counts as Producable Amount/recipe ingredient
-                                                                                ? (inventory.itemCounts[ing.saveKey] / targetResType.recipe.amounts[resourceIndex])
+                                                                                ? (inventory.GetResourceCount(ing.uniqueId) / targetResType.recipe.ingQuantities[resourceIndex])
                                                                                 : (retVal);
 
-                ingCountAvailable[resourceIndex] = inventory.itemCounts[ing.saveKey];
+                ingCountAvailable[resourceIndex] = inventory.GetResourceCount(ing.uniqueId);
                 ingUsedRecCraft[resourceIndex] = false;
             }
         }
@@ -143,7 +143,26 @@ public partial class PlayerCrafting : MonoBehaviour
 
         var parentsHashset = new HashSet<ResourceInfo>() { targetResType };
         // Do a breadth first search to iterate through the tree of recipes and check if any of the nodes are the same
-        return CheckForCycleInRecursiveCrafting_Helper(parentsHashset, targetResType.recipe.ingredients);
+        return CheckForCycleInRecursiveCrafting_Helper(parentsHashset, targetResType.recipe.ingTypes);
+    }
+
+    public static bool CheckForCycleInRecursiveCrafting_Helper(HashSet<ResourceInfo> parentsHashset, ResourceInfo[] ingredients)
+    {
+        for (int i = 0; i < ingredients.Length; i++)
+        {
+            ResourceInfo ingredient = ingredients[i];
+            if (parentsHashset.Contains(ingredient))
+                return true;
+            if (ingredient.recipe == null)
+                continue;
+
+            parentsHashset.Add(ingredient);
+            bool hasCycle = CheckForCycleInRecursiveCrafting_Helper(parentsHashset, ingredient.recipe.ingTypes);
+            parentsHashset.Remove(ingredient);
+            if (hasCycle)
+                return true;
+        }
+        return false;
     }
 
     public bool CanRecursiveCraft(ResourceInfo targetResource, int quantity = 1)
@@ -166,7 +185,7 @@ public partial class PlayerCrafting : MonoBehaviour
             return false;
 
         // Check exact number of resources avaialble by calculating the "numAvaialble" variable below
-        int availableQuantity = PretendTakeResources(targetResource.saveKey, quantity);
+        int availableQuantity = PretendTakeResources(targetResource.uniqueId, quantity);
         if (availableQuantity == quantity)
             return true;
 
@@ -174,18 +193,18 @@ public partial class PlayerCrafting : MonoBehaviour
         int numToCraft = quantity - availableQuantity;
         while (numToCraft > 0)
         {
-            var resourceToCraft = targetResource.recipe.ingredients;
-            for (int resourceIndex = 0; resourceIndex < resourceToCraft.Count; resourceIndex++)
+            var resourceToCraft = targetResource.recipe.ingTypes;
+            for (int resourceIndex = 0; resourceIndex < resourceToCraft.Length; resourceIndex++)
             {
                 ResourceInfo nextResType = resourceToCraft[resourceIndex];
                 if (!isDiscovered(nextResType)) { return false; }
-                int amountRequired = -targetResource.recipe.amounts[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds
+                int amountRequired = -targetResource.recipe.ingQuantities[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds
                 if (!CanRecursiveCraft_Helper(nextResType, amountRequired))
                     return false;
             }
 
-            int amountProduced = targetResource.recipe.craftAmount;
-            PretendRefundResources(targetResource.saveKey, amountProduced);
+            int amountProduced = targetResource.recipe.outputQuantities[0];
+            PretendRefundResources(targetResource.uniqueId, amountProduced);
             numToCraft -= amountProduced;
         }
 
@@ -209,7 +228,7 @@ public partial class PlayerCrafting : MonoBehaviour
          while still being able to reference the original values
          */
         if (!_pendingTotalResAvailable.ContainsKey(resId))
-            _pendingTotalResAvailable[resId] = inventory.itemCounts[resId];
+            _pendingTotalResAvailable[resId] = inventory.GetResourceCount(resId);
         if (!_pendingTakeFromInventory.ContainsKey(resId))
             _pendingTakeFromInventory[resId] = 0;
 
@@ -245,7 +264,7 @@ public partial class PlayerCrafting : MonoBehaviour
     public void RecursiveCraft_Helper(ResourceInfo targetResource, int quantity, ref QueuedCraftable targetCraftable)
     {
         // Check exact number of resources avaialble by calculating the "numAvaialble" variable below
-        int availableQuantity = PretendTakeResources(targetResource.saveKey, quantity);
+        int availableQuantity = PretendTakeResources(targetResource.uniqueId, quantity);
         if (availableQuantity >= quantity)
             return;
 
@@ -253,13 +272,13 @@ public partial class PlayerCrafting : MonoBehaviour
         int numToCraft = quantity - availableQuantity;
         while (numToCraft > 0)
         {
-            var resourceToCraft = targetResource.recipe.ingredients;
-            QueuedCraftable[] ingredientCraftables = new QueuedCraftable[resourceToCraft.Count];
-            for (int resourceIndex = 0; resourceIndex < resourceToCraft.Count; resourceIndex++)
+            var resourceToCraft = targetResource.recipe.ingTypes;
+            QueuedCraftable[] ingredientCraftables = new QueuedCraftable[resourceToCraft.Length];
+            for (int resourceIndex = 0; resourceIndex < resourceToCraft.Length; resourceIndex++)
             {
                 ResourceInfo nextResType = resourceToCraft[resourceIndex];
 
-                int amountRequired = -targetResource.recipe.amounts[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds and returns all items available
+                int amountRequired = -targetResource.recipe.ingQuantities[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds and returns all items available
                 bool recursiveCraft = CanRecursiveCraft_Helper(nextResType, amountRequired);
                 if (!recursiveCraft)
                 {
@@ -273,17 +292,17 @@ public partial class PlayerCrafting : MonoBehaviour
                     resCounts[i] = this._cachedConsumedResources[i];
                 }
 
-                int intermediateNumToQueue = targetResource.recipe.amounts[resourceIndex] - _pendingTakeFromInventory[nextResType.saveKey];
+                int intermediateNumToQueue = targetResource.recipe.ingQuantities[resourceIndex] - _pendingTakeFromInventory[nextResType.uniqueId];
                 QueuedCraftable nextCraftableItem = new QueuedCraftable(null, nextResType, intermediateNumToQueue, -1, 0, false);
-                if (_pendingTakeFromInventory[nextResType.saveKey] > 0)
+                if (_pendingTakeFromInventory[nextResType.uniqueId] > 0)
                     nextCraftableItem.PreRemoveCachedResources(resCounts);
 
                 ingredientCraftables[resourceIndex] = nextCraftableItem;
-                RecursiveCraft_Helper(nextResType, targetResource.recipe.amounts[resourceIndex], ref ingredientCraftables[resourceIndex]);
+                RecursiveCraft_Helper(nextResType, targetResource.recipe.ingQuantities[resourceIndex], ref ingredientCraftables[resourceIndex]);
             }
 
-            int amountProduced = targetResource.recipe.craftAmount;
-            PretendRefundResources(targetResource.saveKey, amountProduced);
+            int amountProduced = targetResource.recipe.outputQuantities[0];
+            PretendRefundResources(targetResource.uniqueId, amountProduced);
             numToCraft -= amountProduced;
 
             for (int i = 0; i < ingredientCraftables.Length; i++)
@@ -298,13 +317,13 @@ public partial class PlayerCrafting : MonoBehaviour
         playerSave.CraftedUniques = new List<long>(craftedUniques.Count);
         foreach(var res in craftedUniques)
         {
-            playerSave.CraftedUniques.Add(res.saveKey);
+            playerSave.CraftedUniques.Add(res.uniqueId);
         }
     }
 
     public void ReadSaveState(SaveState.PlayerSaveInfo playerSave)
 	{
-        var resources = ResourceHelper.instance.resourcesLookupSaveKeys;
+        var resources = GameDefines.instance.resourcesLookupSaveKeys;
         if (playerSave.CraftedUniques != null)
         {
             craftedUniques.Clear();
@@ -339,20 +358,20 @@ public class InventoryStartingData
 
     public bool InitializeInventory(ref PlayerInventory inv)
     {
-        if (startingResources.Capacity < inv.invSpaces.Length)
-            startingResources.Capacity = inv.invSpaces.Length;
+        if (startingResources.Capacity < inv.myInv.myStacks.Length)
+            startingResources.Capacity = inv.myInv.myStacks.Length;
         foreach (var startingResource in startingResources)
         {
-            var first = inv.invSpaces[startingResource.Item1];
-            var resourceId = first.containedResource.saveKey;
-            first.containedResource = ResourceInfo.GetByKey(resourceId);
-            first.numContained = startingResource.Item2;
-            inv.invSpaces[startingResource.Item1] = first;
-            ++inv.itemCounts[resourceId];
-            if (GameManager.instance.cheats.infiniteCrafting && !GameManager.instance.debugging.disableResourceBlocking)
+            var first = inv.myInv.myStacks[startingResource.index];
+            var resourceId = startingResource._info.uniqueId;
+            first = new ResourceStack(SaveState.GetResInfoFromId(resourceId), first.count);
+            first.count = startingResource._count;
+            inv.myInv.myStacks[startingResource.index] = first;
+            inv.OnAddedResource(resourceId);
+            if (GameManager.instance.cheats.infiniteCrafting && !GameManager.instance.cheats.disableResourceBlocking)
             {
-                NetworkedManagerBase<QuestManager, QuestState>.instance.AddResourcesToRequirement(resourceId, startingResource.Item2);
-                NetworkedManagerBase<ResearchManager, ResearchState>.instance.AddResourcesToRequirement(resourceId, startingResource.Item2);
+                PlayerQuestSystem.instance.OnCraftResource(resourceId, startingResource._count);
+                TechTreeState.instance.MarkResourceAsKnown(SaveState.GetResInfoFromId(resourceId), true);
             }
         }
 
@@ -361,15 +380,15 @@ public class InventoryStartingData
 
     public bool InitializeInventory(ref Inventory inv, bool isPlayer = false)
     {
-        if (startingResources.Capacity < inv.lots.Length)
-            startingResources.Capacity = inv.lots.Length;
+        if (startingResources.Capacity < inv.myStacks.Length)
+            startingResources.Capacity = inv.myStacks.Length;
         foreach (var startingResource in startingResources)
         {
-            inv.StoreResources_NoChecks(startingResource.Item1, ResourceInfo.GetByKey(startingResource.id).AsSpan(startingResource.amount));
+            inv.AddResourcesToSlot(startingResource._info.uniqueId, startingResource.index, out _, startingResource._count);
             if (GameManager.instance.cheats.infiniteCrafting && isPlayer)
             {
-                NetworkedManagerBase<QuestManager, QuestState>.instance.AddResourcesToRequirement(startingResource.id, startingResource.amount);
-                NetworkedManagerBase<ResearchManager, ResearchState>.instance.AddResourcesToRequirement(startingResource.id, startingResource.amount);
+                PlayerQuestSystem.instance.OnCraftResource(startingResource._info.uniqueId, startingResource._count);
+                TechTreeState.instance.MarkResourceAsKnown(startingResource._info, true);
             }
         }
 
@@ -383,8 +402,8 @@ public class InventoryStartingData
         {
             saveData.startingResources.Add(new SerializedStartingResource
             {
-                resourceName = value.name,
-                amount = value.amount,
+                resourceName = value._info.name,
+                amount = value._count,
                 inventoryIndex = value.index,
             });
         }

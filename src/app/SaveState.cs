@@ -350,6 +350,8 @@ public class SaveState
         public CraftingSaveData crafting;
         public ToolbarSettingsData toolbar;
         public List<string> interactablesRemoved;
+        public List<long> CraftedUniques;
+        public List<SerializedStartingResource> startingResources;
     }
 
     [Serializable]

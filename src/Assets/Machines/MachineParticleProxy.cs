@@ -23,6 +23,11 @@ public class MachineParticleProxy : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Stop() {
+        state.Stop();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateParticleState(bool turnOn, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) {
         state.UpdateParticleState(turnOn, stopBehavior);
     }

@@ -4,11 +4,6 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
-    public V myDef;
-
-    public virtual void UpdateVisuals(ref T machineInstance, float dt) {
-    }
-
     public enum AnimType {
         State,
         AmbientFX
@@ -23,6 +18,9 @@ public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInst
 
     [NonSerialized]
     public StreamedMachineData<T, V> preRenderData;
+
+    [NonSerialized]
+    public int machineInstanceReference;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void InitAnimStateForMachine(ref StreamedAnimStateForMachines animState, ref MachineInstanceRef<T> instRef) {

@@ -912,4 +912,23 @@ public class GameDefines : ScriptableObject
             _frequencyLookup[info.frequency] = info;
         }
     }
+
+    public ResourceInfo[] _resourcesLookupSaveKeys;
+
+    public ResourceInfo[] resourcesLookupSaveKeys
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (_resourcesLookupSaveKeys == null)
+            {
+                _resourcesLookupSaveKeys = new ResourceInfo[resources.Count == 0 ? 0 : resources.Max(res => res.uniqueId) + 1];
+                foreach (var res in resources)
+                {
+                    _resourcesLookupSaveKeys[res.uniqueId] = res;
+                }
+            }
+            return _resourcesLookupSaveKeys;
+        }
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 
 [Serializable]public struct PowerInfo
 {
@@ -8,4 +9,18 @@ using System;
     public float currentConsumptionKw;
     public float maxConsumptionKw;
     public MachineStatus status;
+    public float maxSupply;
+    public bool reqIsInfinite;
+    public bool hasUpdated;
+    public bool isActive;
+    public float energyCapMultiplier;
+    public bool hasOnSiteSupply;
+    public float curStored;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetAfterMachineUpdate()
+    {
+        hasUpdated = false;
+        isActive = false;
+    }
 }

@@ -70,4 +70,45 @@ using UnityEngine;
     public MachineStatus status;
     public ResourceInfo groundOre;
     public PowerNetwork containingNetwork;
+
+    public bool shouldSaveManifestOnDeconstruct;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ValidateAddResources(int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) {
+        slotNum = -1;
+        return inventories != null && inventoryIndex >= 0 && inventoryIndex < inventories.Length && inventories[inventoryIndex].CanAddResources(resId);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool AddResources(int resId, out int remainder, int count) {
+        remainder = count;
+        if (inventories == null) {
+            return false;
+        }
+        for (int i = 0; i < inventories.Length && remainder > 0; i++) {
+            inventories[i].AddResources(resId, out remainder, remainder);
+        }
+        return remainder < count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void AddResStacksToList(ref System.Collections.Generic.List<ResourceStack> list, in Inventory inventory) {
+        list ??= new System.Collections.Generic.List<ResourceStack>();
+        if (inventory.myStacks == null) {
+            return;
+        }
+        foreach (var stack in inventory.myStacks) {
+            if (stack.id != 0 && stack.count > 0) {
+                list.Add(stack);
+            }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void AddResStacksToList(ref System.Collections.Generic.List<ResourceStack> list, SchematicsRecipeData recipe) {
+        list ??= new System.Collections.Generic.List<ResourceStack>();
+        for (int i = 0; i < recipe.ingTypes.Length; i++) {
+            list.Add(new ResourceStack(recipe.ingTypes[i], recipe.ingQuantities[i]));
+        }
+    }
 }

@@ -83,4 +83,18 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public GetCurEfficiencyDel CreateGetCurEfficiency(bool usePower) {
         return (ref T me) => 0f;
     }
+
+    public delegate ref CommonMachineInfo GetCommonInfoRefDel(ref T me);
+    public delegate ref GridInfo GetGridInfoRefDel(ref T me);
+    public delegate ref PowerInfo GetPowerInfoRefDel(ref T me);
+    public delegate void SetMyGridInfoDel(ref T me, GridInfo newGridInfo);
+    public delegate void SetGameObjReferenceDel(ref T me, UnityEngine.GameObject obj);
+
+    public GetCommonInfoRefDel GetCommonInfoRef;
+    public GetGridInfoRefDel GetGridInfoRef;
+    public GetPowerInfoRefDel GetPowerInfoRef;
+    public GetGridInfoRefDel GetMyGridInfo;
+    public SetMyGridInfoDel SetMyGridInfo;
+    public int numInventories;
+    public SetGameObjReferenceDel SetGameObjReference;
 }

@@ -443,4 +443,14 @@ public class ResourceInfo : UniqueIdScriptableObject
 		}
 		return ref state[0];
 	}
+
+	public SchematicsRecipeData recipe
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			int recipeId = GameDefines.instance.GetRecipeForDisplayResource(uniqueId);
+			return recipeId < 0 ? null : GameDefines.instance.GetSchematicsRecipeDataById(recipeId);
+		}
+	}
 }

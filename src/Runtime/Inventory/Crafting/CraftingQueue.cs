@@ -324,4 +324,24 @@ public class CraftingQueue
     {
         craftQueue.Clear();
     }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool TryStartCraft(QueuedCraftable rootCraftable)
+    {
+        if (rootCraftable == null || rootCraftable.prerequisites.Contains(null))
+        {
+            return false;
+        }
+
+        foreach (var prerequisite in rootCraftable.prerequisites)
+        {
+            if (!TryStartCraft(prerequisite))
+            {
+                return false;
+            }
+        }
+
+        Enqueue(rootCraftable);
+        return true;
+    }
 }

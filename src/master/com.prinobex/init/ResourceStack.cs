@@ -7,6 +7,7 @@ using UnityEngine;
 public class SerializedResourceStack {
 	[SerializeField] public ResourceInfo _info;
 	[SerializeField] public int _count;
+	[SerializeField] public int index;
 	public ResourceInfo info {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get { return default; }

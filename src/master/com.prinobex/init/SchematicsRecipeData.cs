@@ -29,6 +29,7 @@ public class SchematicsRecipeData : UniqueIdScriptableObject {
 	public int category;
 	public List<SchematicsSubHeader> subHeaders;
 	public bool displayInTerminal_recipe;
+	public bool required;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public bool IsAvailable() { return TechTreeState.instance.IsRecipeKnown(this); }

@@ -14,7 +14,7 @@ public class AccumulatorDefinition : MachineDefinition<AccumulatorInstance, Accu
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void InitInstance(ref AccumulatorInstance newInstance) {
-        newInstance.powerInfo.maxDemand = 0f;
+        newInstance.powerInfo.maxConsumptionKw = 0f;
         newInstance.powerInfo.maxSupply = 30f;
         newInstance.powerInfo.reqIsInfinite = false;
 
@@ -31,7 +31,7 @@ public class AccumulatorDefinition : MachineDefinition<AccumulatorInstance, Accu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void CacheUpdateDelegates() {
         base.CacheUpdateDelegates();
-        MachineUpdateVisuals += UpdateStreamedVisuals;
+        updateStates += UpdateStreamedVisuals;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -42,7 +42,7 @@ public class AccumulatorDefinition : MachineDefinition<AccumulatorInstance, Accu
         GetMyGridInfo = (ref AccumulatorInstance inst) => ref inst.gridInfo,
         SetMyGridInfo = (ref AccumulatorInstance inst, GridInfo newGridInfo) => inst.gridInfo = newGridInfo,
         numInventories = 0,
-        GetCurEfficiency = (ref AccumulatorInstance inst) => 1f,
+        getCurEfficiency = (ref AccumulatorInstance inst) => 1f,
         SetGameObjReference = (ref AccumulatorInstance inst, GameObject obj) => { },
     };
 
@@ -53,14 +53,14 @@ public class AccumulatorDefinition : MachineDefinition<AccumulatorInstance, Accu
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void SaveStateData(ref AccumulatorInstance inst, ref SaveState.BuildableSaveData saveData) {
-        saveData.genericSaveData = new ExtraAccumulatorSaveData() {
+        saveData.extraData = new ExtraAccumulatorSaveData() {
             energy = inst.storedEnergy
         };
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void LoadStateData(ref AccumulatorInstance inst, in SaveState.BuildableSaveData saveData) {
-        inst.storedEnergy = ((ExtraAccumulatorSaveData)saveData.genericSaveData)?.energy ?? 0f;
+        inst.storedEnergy = ((ExtraAccumulatorSaveData)saveData.extraData)?.energy ?? 0f;
     }
 
     [System.Serializable]
@@ -106,7 +106,7 @@ public struct AccumulatorInstance : IMachineInstance<AccumulatorInstance, Accumu
     public int numInventories {
         [MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.numInventories;}
     public float curEfficiency {
-        [MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.GetCurEfficiency(ref this);}
+        [MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.getCurEfficiency(ref this);}
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetGameObjReference(GameObject obj) {
@@ -123,7 +123,7 @@ public struct AccumulatorInstance : IMachineInstance<AccumulatorInstance, Accumu
 
         powerInfo.ResetAfterMachineUpdate();
 
-        if ((powerInfo.plugs == null || powerInfo.plugs.Count <= 0) && !powerInfo.hasOnSiteSupply) {
+        if (!powerInfo.hasConnection && !powerInfo.hasOnSiteSupply) {
             prevEnergy = storedEnergy;
             return;
         }
@@ -135,19 +135,19 @@ public struct AccumulatorInstance : IMachineInstance<AccumulatorInstance, Accumu
 
         bool isPlaying;
         if (storedEnergy <= 0f) {
-            powerInfo.status = MachineStatus.NeedsInput;
-            commonInfo.idleState = MachineIsOnState.NoInput;
+            powerInfo.status = MachineStatus.NeedAccumEnergy;
+            commonInfo.showAsOn = false;
             isPlaying = false;
         } else if (storedEnergy >= maxCapacity) {
             powerInfo.status = MachineStatus.HighCapacity;
-            commonInfo.idleState = MachineIsOnState.Full;
+            commonInfo.showAsOn = true;
             isPlaying = true;
 
             powerInfo.isActive = true;
         } else {
-            powerInfo.status = MachineStatus.Full;
+            powerInfo.status = MachineStatus.Working;
             powerInfo.isActive = true;
-            commonInfo.idleState = MachineIsOnState.Playing;
+            commonInfo.showAsOn = true;
             isPlaying = true;
         }
 

@@ -22,7 +22,7 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
         SetMyGridInfo = (ref AssemblerInstance inst, GridInfo newGridInfo) => inst.gridInfo = newGridInfo,
         numInventories = 2,
         SetGameObjReference = (ref AssemblerInstance inst, GameObject obj) => { },
-        GetCurEfficiency = (ref AssemblerInstance inst) => inst.commonInfo.GetInventoryEfficiency(),
+        getCurEfficiency = (ref AssemblerInstance inst) => inst.commonInfo.curEfficiency,
     };
 
     public enum AssemblerAudioSrcs {
@@ -36,13 +36,13 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void InitInstance(ref AssemblerInstance newInstance) {
-        newInstance.powerInfo.maxDemand = 12f;
+        newInstance.powerInfo.maxConsumptionKw = 12f;
         newInstance.powerInfo.maxSupply = 0f;
         newInstance.powerInfo.reqIsInfinite = false;
         newInstance._myDef = this;
-        newInstance.commonInfo.storage = new ItemStorage[2] {
-            new(10, ItemStorage.StoargeType.InputStorage, this),
-            new(10, ItemStorage.StoargeType.OutputStorage, this),
+        newInstance.commonInfo.inventories = new Inventory[2] {
+            new() { numSlots = 10, maxStackSize = 64, myStacks = new ResourceStack[10] },
+            new() { numSlots = 10, maxStackSize = 64, myStacks = new ResourceStack[10] },
         };
 
         newInstance.targetRecipe = null;
@@ -58,7 +58,7 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void CacheUpdateDelegates() {
         base.CacheUpdateDelegates();
-        MachineUpdateVisuals += UpdateStreamedVisuals;
+        updateStates += UpdateStreamedVisuals;
     }
 
 
@@ -82,7 +82,7 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
         }
 
         ref var flags = ref streamedData.stateInfo[0];
-        if (!inst.commonInfo.GetIsOn() || !inst.isCrafting) {
+        if (!inst.commonInfo.showAsOn || !inst.isCrafting) {
             flags = 0;
             return true;
         }
@@ -133,7 +133,7 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
         var progress = inst.isCrafting ? inst.progress : 0f;
         var closestFrame = Mathf.RoundToInt(progress * 240.0f);
         var itemCount = inst.targetRecipe != null
-            ? inst.GetOutputInventory().GetCount(inst.targetRecipe.outputIndex)
+            ? inst.GetOutputInventory().GetResourceCount(inst.targetRecipe.outputTypes[0].uniqueId)
             : 0;
 
         var armOut = closestFrame >= AssemblerVisuals.armExtendSoundFrame &&
@@ -193,9 +193,9 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void SaveStateData(ref AssemblerInstance inst, ref SaveState.BuildableSaveData saveData) {
-        saveData.genericSaveData = new ExtraAssemblerSaveData() {
-            targetResType = inst.targetRecipe?.outputIndex ?? -1,
-            targetRecipeId = inst.targetRecipe?.recipeId ?? -1,
+        saveData.extraData = new ExtraAssemblerSaveData() {
+            targetResType = inst.targetRecipe?.outputTypes[0].uniqueId ?? -1,
+            targetRecipeId = inst.targetRecipe?.uniqueId ?? -1,
             progress = inst.progress,
             isCrafting = inst.isCrafting
         };
@@ -203,13 +203,13 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void LoadStateData(ref AssemblerInstance inst, in SaveState.BuildableSaveData saveData) {
-        if (!(saveData.genericSaveData is ExtraAssemblerSaveData data)) {
+        if (!(saveData.extraData is ExtraAssemblerSaveData data)) {
             return;
         }
 
         inst.targetRecipe = data.targetRecipeId < 0
             ? null
-            : SchematicsRecipeData.GetRecipe(data.targetResType, data.targetRecipeId);
+            : GameDefines.instance.GetSchematicsRecipeDataById(data.targetRecipeId);
         inst.isCrafting = data.isCrafting && inst.targetRecipe != null;
         inst.timeCrafting = inst.isCrafting ? data.progress * inst.curCraftingDuration : 0f;
     }
@@ -291,7 +291,7 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
         [MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.numInventories;}
 
     public float curEfficiency {
-        [MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.GetCurEfficiency(ref this);}
+        [MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.getCurEfficiency(ref this);}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetGameObjReference(GameObject obj) {
@@ -305,20 +305,20 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
 
     public float curCraftingDuration {
         [MethodImpl(MethodImplOptions.NoInlining)] get =>
-            targetRecipe != null ? (targetRecipe.craftingTime / assemblerSpeedMultiplier) * commonInfo.GetInventoryEfficiency() : Mathf.Epsilon;}
+            targetRecipe != null ? (targetRecipe.duration / assemblerSpeedMultiplier) * commonInfo.curEfficiency : Mathf.Epsilon;}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CopyFrom(in AssemblerInstance src) {
-        powerInfo.maxDemand = src.powerInfo.maxDemand;
+        powerInfo.maxConsumptionKw = src.powerInfo.maxConsumptionKw;
         maxIngredients = src.maxIngredients;
-        targetRecipe = src.targetRecipe == null ? null : new(src.targetRecipe);
+        targetRecipe = src.targetRecipe == null ? null : src.targetRecipe;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref Inventory GetOutputInventory() => ref commonInfo.storage[1].inventories[0];
+    public ref Inventory GetOutputInventory() => ref commonInfo.inventories[1];
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref Inventory GetInputInventory() => ref commonInfo.storage[0].inventories[0];
+    public ref Inventory GetInputInventory() => ref commonInfo.inventories[0];
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SimUpdate(float dt) {
@@ -327,10 +327,10 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
         if (targetRecipe == null) {
             isCrafting = false;
             timeCrafting = 0f;
-            powerInfo.status = MachineStatus.NeedsInput;
-            commonInfo.idleState = MachineIsOnState.NoInput;
-        } else if (powerInfo.demandShare < 1.0f) {
-            powerInfo.status = MachineStatus.PowerUnavail;
+            powerInfo.status = MachineStatus.OutOfIngredients;
+            commonInfo.showAsOn = false;
+        } else if (powerInfo.powerSatisfaction < 1.0f) {
+            powerInfo.status = MachineStatus.OutOfPower;
         } else {
             UpdateCrafting(dt);
         }
@@ -339,20 +339,20 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public int GetOutputAmount() => targetRecipe.outputAmount * myDef.outputEfficiency;
+    public int GetOutputAmount() => targetRecipe.outputQuantities[0] * myDef.outputEfficiency;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateCrafting(float dt) {
         if (!isCrafting) {
             if (!HasResourcesToCraft()) {
-                powerInfo.status = MachineStatus.NeedsInput;
-                commonInfo.idleState = MachineIsOnState.NoInput;
+                powerInfo.status = MachineStatus.OutOfIngredients;
+                commonInfo.showAsOn = false;
                 return;
             }
 
             if (!HasSpaceToCraftOutput()) {
-                powerInfo.status = MachineStatus.NeedsOutputSpace;
-                commonInfo.idleState = MachineIsOnState.Full;
+                powerInfo.status = MachineStatus.OutputFull;
+                commonInfo.showAsOn = false;
                 return;
             }
 
@@ -363,12 +363,12 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
         }
 
         timeCrafting += dt;
-        powerInfo.status = MachineStatus.Full;
+        powerInfo.status = MachineStatus.MakingResource;
         powerInfo.isActive = true;
-        commonInfo.idleState = MachineIsOnState.Playing;
+        commonInfo.showAsOn = true;
 
         if (timeCrafting >= curCraftingDuration) {
-            GetOutputInventory().AddResources(targetRecipe.outputIndex, GetOutputAmount());
+            GetOutputInventory().AddResources(targetRecipe.outputTypes[0].uniqueId, GetOutputAmount());
             isCrafting = false;
             timeCrafting = 0f;
         }
@@ -376,29 +376,40 @@ public struct AssemblerInstance : IMachineInstance<AssemblerInstance, AssemblerD
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasSpaceToCraftOutput()
-        => targetRecipe != null && commonInfo.storage[1].inventories[0].CheckHasSpace(targetRecipe.outputIndex, GetOutputAmount());
+        => targetRecipe != null && commonInfo.inventories[1].CanAddResources(targetRecipe.outputTypes[0].uniqueId, GetOutputAmount());
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public bool HasResourcesToCraft()
-        => targetRecipe != null && commonInfo.storage[0].inventories[0].GetCount(targetRecipe.ingredients.id) >= targetRecipe.ingredients.quantity;
+    public bool HasResourcesToCraft() {
+        if (targetRecipe == null) {
+            return false;
+        }
+        for (int i = 0; i < targetRecipe.ingTypes.Length; i++) {
+            if (commonInfo.inventories[0].GetResourceCount(targetRecipe.ingTypes[i].uniqueId) < targetRecipe.ingQuantities[i]) {
+                return false;
+            }
+        }
+        return true;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void TakeResourcesToCraft() {
         Assert.IsTrue(HasResourcesToCraft());
         Assert.IsTrue(HasSpaceToCraftOutput());
 
-        commonInfo.storage[0].inventories[0].RemoveStack(targetRecipe.ingredients);
+        for (int i = 0; i < targetRecipe.ingTypes.Length; i++) {
+            commonInfo.inventories[0].TryRemoveResources(targetRecipe.ingTypes[i].uniqueId, targetRecipe.ingQuantities[i]);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref AssemblerInstance me) {
         List<ResourceStack> allResourcesOnDeconstruct = null;
 
-        CommonMachineInfo.AddResStacksToList(ref allResourcesOnDeconstruct, me.commonInfo.storage[0].inventories[0]);
-        CommonMachineInfo.AddResStacksToList(ref allResourcesOnDeconstruct, me.commonInfo.storage[1].inventories[0]);
+        CommonMachineInfo.AddResStacksToList(ref allResourcesOnDeconstruct, me.commonInfo.inventories[0]);
+        CommonMachineInfo.AddResStacksToList(ref allResourcesOnDeconstruct, me.commonInfo.inventories[1]);
 
-        if (me.isCrafting && me.targetRecipe != null && me.targetRecipe.ingredients.quantity > 0) {
-            CommonMachineInfo.AddResStacksToList(ref allResourcesOnDeconstruct, me.targetRecipe.ingredients);
+        if (me.isCrafting && me.targetRecipe != null && me.targetRecipe.ingTypes.Length > 0) {
+            CommonMachineInfo.AddResStacksToList(ref allResourcesOnDeconstruct, me.targetRecipe);
         }
 
         return allResourcesOnDeconstruct;
