@@ -19,6 +19,9 @@ public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInst
     [NonSerialized]
     public StreamedMachineData<T, V> preRenderData;
 
+    [NonSerialized]
+    public int machineInstanceReference;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void InitAnimStateForMachine(ref StreamedAnimStateForMachines animState, ref MachineInstanceRef<T> instRef) {
         animState.globalStateIndexOffset = 0;
