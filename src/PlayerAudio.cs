@@ -154,6 +154,11 @@ public class PlayerAudio : MonoBehaviour
         SetupActionSoundTypeInfo();
     }
 
+    public void Init()
+    {
+        SetupActionSoundTypeInfo();
+    }
+
     public void SetupActionSoundTypeInfo()
     {
         actionSoundTypeLookup = new Dictionary<PlayerAction, Dictionary<SoundType, FMODAudioSource>>();

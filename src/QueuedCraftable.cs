@@ -25,6 +25,8 @@ public class QueuedCraftable {
 		public int resType;
 		[Key(1)]
 		public int quantity;
+		[Key(2)]
+		public int resourcesUsedCount;
 	}
 
 	public override string ToString () {
@@ -74,5 +76,13 @@ public class QueuedCraftable {
 
 	public ResourceInfo GetResource () {
 		return _curResourceToCraft != null && _prevIndex == curIndex ? _curResourceToCraft : (_curResourceToCraft = ResourceDB.GetResInfoById(toCraft[curIndex].resType));
+	}
+
+	public QueuedCraftable () {
+	}
+
+	public QueuedCraftable (ResCount[] resCounts, int[] mainIngIndices) {
+		toCraft = new List<ResCount>(resCounts);
+		curIndex = mainIngIndices != null && mainIngIndices.Length > 0 ? mainIngIndices[0] : 0;
 	}
 }

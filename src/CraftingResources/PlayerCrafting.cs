@@ -329,6 +329,19 @@ public partial class PlayerCrafting : MonoBehaviour
             }
         }
     }
+
+    public bool isCrafting;
+
+    public bool TryStepQueue(QueuedCraftable craftable)
+    {
+        if (craftable == null || craftable.toCraft == null || craftable.toCraft.Count == 0)
+        {
+            craftingQueue.Dequeue();
+            isCrafting = false;
+            return false;
+        }
+        return true;
+    }
 }
 
 [Serializable]

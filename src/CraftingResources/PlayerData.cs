@@ -11,4 +11,6 @@ public class PlayerData : MonoBehaviour
             return _inventory;
         }
     }
+
+    public bool autoHideStatus;
 }

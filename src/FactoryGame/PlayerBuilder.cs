@@ -150,6 +150,12 @@ public partial class PlayerBuilder : MonoBehaviour
     {
 
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Init()
+    {
+        cam = Player.instance.cam;
+    }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnEnable()
     {

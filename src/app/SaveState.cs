@@ -318,8 +318,8 @@ public class SaveState
     public class CraftingSaveData
     {
         public List<QueuedCraftable> craftData;
-        public List<int> expectedReturns;
-        public List<int> onCancel;
+        public List<QueuedCraftable.ResCount> expectedReturns;
+        public List<QueuedCraftable.ResCount> onCancel;
         public List<int> craftedUniques;
         public List<int> discoveredRecipes;
     }

@@ -183,6 +183,11 @@ public partial class PlayerOmniseeker : MonoBehaviour
     }
 
     #region Initialization
+    public void Init()
+    {
+        GetDiscoverables();
+    }
+
     public void GetDiscoverables()
     {
         discoverableBuildables.Clear();

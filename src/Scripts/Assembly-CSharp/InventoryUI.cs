@@ -830,4 +830,14 @@ public class InventoryUI
 		}
 		return false;
 	}
+
+	public bool needsRefreshAfterNetworkOpData;
+
+	public bool backdropIsFocused;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void MouseOverCallback(int slotIndex, bool isEntering)
+	{
+		gridComponent.lastHoverIndex = isEntering ? slotIndex + 100 : -1;
+	}
 }

@@ -49,4 +49,34 @@ public class ToolbarIndexUI : MonoBehaviour
 
 	[SerializeField]
 	public Vector2 maxBGPosition;
+
+	public bool _selected;
+
+	public bool selected
+	{
+		get
+		{
+			return this._selected;
+		}
+		set
+		{
+			this._selected = value;
+			this.toolbarIndex.color = value ? this.textSelectedColor : this.textUnselectedColor;
+			this.connectionImage.color = value ? this.connectionSelectedColor : this.connectionUnselectedColor;
+			this.toolbarIndexBGActiveGroup.alpha = value ? 1f : 0f;
+		}
+	}
+
+	public void OnClickIndex()
+	{
+		ToolbarUI toolbarUI = base.GetComponentInParent<ToolbarUI>();
+		if (toolbarUI == null)
+		{
+			return;
+		}
+		WorldInteractionController.primaryHotbarActive = toolbarUI.primaryToolbarIndexUI == this;
+		toolbarUI.primaryToolbarIndexUI.selected = WorldInteractionController.primaryHotbarActive;
+		toolbarUI.secondaryToolbarIndexUI.selected = !WorldInteractionController.primaryHotbarActive;
+		toolbarUI.UpdateSelection(false);
+	}
 }

@@ -145,11 +145,11 @@ public class ToolbarSlotUI : MouseInteraction
 			Sprite sprite;
 			if (this._setVariationIndex >= 0 && this._setResource.produces.Length != 0)
 			{
-				sprite = this._setResource.produces[this._setVariationIndex].icon;
+				sprite = this._setResource.produces[this._setVariationIndex].sprite;
 			}
 			else
 			{
-				sprite = this._setResource.icon;
+				sprite = this._setResource.sprite;
 			}
 			this.resourceImage.sprite = sprite;
 			foreach (Image image in this.toGrayscaleImages)
@@ -164,7 +164,7 @@ public class ToolbarSlotUI : MouseInteraction
 			}
 			if (this.primaryToolbar)
 			{
-				this.resourceQuantity.text = "x" + InventoryUI.instance.playerInventory.GetCount(this._setResource).ToString();
+				this.resourceQuantity.text = "x" + Player.instance.inventory.GetResourceCount(this._setResource).ToString();
 			}
 		}
 		else
@@ -246,7 +246,7 @@ public class ToolbarUI : MonoBehaviour
 			}
 			if (!WorldInteractionController.primaryHotbarActive)
 			{
-				return InventoryUI.TBAR_N + WorldInteractionController.hotbarIndex;
+				return Player.instance.toolbar.toolbarCapacity + WorldInteractionController.hotbarIndex;
 			}
 			return WorldInteractionController.hotbarIndex;
 		}
@@ -290,7 +290,7 @@ public class ToolbarUI : MonoBehaviour
 		this.UpdateSelection(false);
 		EventInfo.onBufferSwapped += delegate (bool swapped) { tempRef.Refresh(); };
 		WorldInteractionController.OnEquipmentChange += delegate { tempRef.UpdateSelection(false); };
-		if (Player.instance != null && Player.instance.prefs.autoHideStatus) {
+		if (Player.instance != null && Player.instance.data.autoHideStatus) {
 			this.mainCG.ToggleCanvasGroup(false);
 		}
 		this.ToggleHotbarEditMode(KeybindingManager.instance.keyboardModeActive);
@@ -313,7 +313,7 @@ public class ToolbarUI : MonoBehaviour
 		ToolbarUI tempRef = this;
 		tempRef.ToggleHotbarEditMode(KeybindingManager.instance.keyboardMenusActive);
 		ResourceExtraction[] array;
-		MiningController.GetResourceVeinsSurrounding(Player.localPlayerTransform.position, out array);
+		MiningController.GetResourceVeinsSurrounding(Player.instance.transform.position, out array);
 		if (array.Length == 0)
 		{
 			tempRef._toolbarHover = (tempRef.primaryContainerXFM.RectTransformContainsScreenPoint(Input.mousePosition, null) || tempRef.secondaryContainerXFM.RectTransformContainsScreenPoint(Input.mousePosition, null));
@@ -436,9 +436,9 @@ public class ToolbarUI : MonoBehaviour
 
 	public void Refresh()
 	{
-		List<ResourceInfo> setResources = InventoryUI.instance.hotbarInventory.GetSetResources();
-		List<int> setVariations = InventoryUI.instance.hotbarInventory.GetSetVariations();
-		this.SetBar(setResources, setVariations, InventoryUI.TBAR_N, false);
+		List<ResourceInfo> setResources = Player.instance.toolbar.currentEquippedInfos(Player.instance.toolbar.selectedToolbar);
+		List<int> setVariations = Player.instance.toolbar.CurrentEquippedInfoVariations(Player.instance.toolbar.selectedToolbar);
+		this.SetBar(setResources, setVariations, Player.instance.toolbar.toolbarCapacity, false);
 		this.SetBar(setResources, setVariations, 0, true);
 		this.UpdateSelection(false);
 	}

@@ -25,7 +25,11 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
 
     public static void UpdateStreamedVisuals(ref TransitDepotInstance inst, ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData, float dt) {}
 
-    public override bool SetCustomAudioUpdateFunction(out UpdateAudioStateFunction<TransitDepotInstance, TransitDepotDefinition> func) => default;
+    public override bool SetCustomAudioUpdateFunction(out UpdateAudioStateFunction<TransitDepotInstance, TransitDepotDefinition> func)
+    {
+        func = UpdateAudioState;
+        return true;
+    }
 
     public override void CacheUpdateDelegates() {}
 

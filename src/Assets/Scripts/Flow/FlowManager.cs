@@ -224,8 +224,8 @@ public partial class FlowManager : MonoBehaviour
             }
 
             // Spawn player (but not input)
-            yield return PlayerController.instance.SpawnPlayer();
-            var spawnPlayerPosition = PlayerController.instance.transform.position;
+            yield return Player.SpawnPlayer();
+            var spawnPlayerPosition = Player.instance.transform.position;
 
             if (curLevel.useVoxelData)
             {
@@ -276,8 +276,8 @@ public partial class FlowManager : MonoBehaviour
 
             PlayMainMenuMusic();
             yield return new WaitForSeconds(0.25f);
-            var asyncLoad = uiScenes.menuScene.LoadSceneAsync(LoadSceneMode.Additive);
-            while (!asyncLoad.IsDone)
+            var asyncLoad = SceneManager.LoadSceneAsync(MAIN_MENU_SCENE_NAME, LoadSceneMode.Additive);
+            while (!asyncLoad.isDone)
             {
                 yield return null;
             }
@@ -303,7 +303,7 @@ public partial class FlowManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IEnumerator EmergencyRefreshVoxels()
     {
-        uiScenes.menuScene.UnloadScene();
+        SceneManager.UnloadSceneAsync(SceneManager.GetSceneByName(MAIN_MENU_SCENE_NAME));
         VoxelSettings vox = VoxelSettings.instance;
         vox.enabled = false;
         vox.gameObject.SetActive(false);
@@ -386,7 +386,7 @@ public partial class FlowManager : MonoBehaviour
         {
             // Remove paused state
             showingPauseMenu = false;
-            PlayerController.instance.isPaused = false;
+            Player.instance.isPaused = false;
             PauseMenuController.instance.ClosePanel();
 
             instance._saveToLoad = null;

@@ -1,4 +1,3 @@
-using CI.QuickSave.Core.Payloads.Reflection;
 using Steamworks;
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.Runtime.CompilerServices;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
-using static UISlot;
 
 public class Player : MonoBehaviour
 {
@@ -46,7 +44,7 @@ public class Player : MonoBehaviour
 
     public AltInputHandler altPlayerInput;
 
-    public PlayerInventory inventory => inspector.playerInventory;
+    public PlayerInventory inventory => data.inventory;
 
     public NetworkedPlayer networkedPlayer;
 
@@ -71,10 +69,10 @@ public class Player : MonoBehaviour
         Debug.Log("<color=purple>Initting player.</color>");
         _instance = this;
         //Initialize Components
-        data = new PlayerData(interaction);
+        data = this.gameObject.AddComponent<PlayerData>();
         cheats = this.gameObject.AddComponent<PlayerCheats>();
         builder.Init();
-        toolbar.Init(this);
+        toolbar.Init();
 
         omniseeker.Init();
         audio.Init();
@@ -88,8 +86,23 @@ public class Player : MonoBehaviour
     public void DestroyPlayer()
     {
         Destroy(gameObject);
-        new HomeHubLoader().Start();
+        FlowManager.LoadMainMenu();
     }
 
     public Scanner scanner;
+
+    public InventoryGridUI full_UI;
+    public InventoryGridUI base_UI;
+
+    public bool isPaused;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static System.Collections.IEnumerator SpawnPlayer()
+    {
+        if (_instance == null)
+        {
+            new GameObject("Player").AddComponent<Player>();
+        }
+        yield return null;
+    }
 }

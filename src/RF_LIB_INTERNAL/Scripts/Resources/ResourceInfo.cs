@@ -93,6 +93,8 @@ public class ResourceInfo : UniqueIdScriptableObject
 
 	public List<IngredientInfo> _ingredients = new List<IngredientInfo>();
 
+	public ResourceInfo[] produces = new ResourceInfo[0];
+
 	public virtual GameObject conveyorResourcePrefab
 	{
 		get

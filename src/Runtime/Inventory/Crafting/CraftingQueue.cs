@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using DormeLin.HotPot.Gameplay.Data;
 
 public class CraftingQueue
 {
@@ -46,7 +45,7 @@ public class CraftingQueue
         int steps = 0;
         for (int i = 0; i < craftQueue.Count; i++)
         {
-            steps += craftQueue[i].resCounts.Length;
+            steps += craftQueue[i].toCraft.Count;
         }
 
         steps += 2;
@@ -129,20 +128,20 @@ public class CraftingQueue
     {
 
         returnablesOnCancel.Clear();
-        if (craftingSave.returnablesStash.Length > 0)
+        if (craftingSave.onCancel.Count > 0)
         {
-            for (int i = 0; i < craftingSave.returnablesStash.Length; i++)
+            for (int i = 0; i < craftingSave.onCancel.Count; i++)
             {
-                returnablesOnCancel[craftingSave.returnablesStash[i].itemId] = craftingSave.returnablesStash[i].quantity;
+                returnablesOnCancel[craftingSave.onCancel[i].resType] = craftingSave.onCancel[i].quantity;
             }
         }
 
         expectedReturns.Clear();
-        if (craftingSave.expectedReturns.Length > 0)
+        if (craftingSave.expectedReturns.Count > 0)
         {
-            for (int i = 0; i < craftingSave.expectedReturns.Length; i++)
+            for (int i = 0; i < craftingSave.expectedReturns.Count; i++)
             {
-                expectedReturns[craftingSave.expectedReturns[i].itemId] = craftingSave.expectedReturns[i].quantity;
+                expectedReturns[craftingSave.expectedReturns[i].resType] = craftingSave.expectedReturns[i].quantity;
             }
         }
 
@@ -159,7 +158,7 @@ public class CraftingQueue
     {
         if (craftQueue.Count <= 0)
         {
-            return QueuedCraftable.Empty;
+            return null;
         }
 
         var queuedItem = craftQueue[0];
@@ -268,11 +267,11 @@ public class CraftingQueue
 
         CraftChain chain = new CraftChain();
 
-        chain.recipe = GameHelper.GetResourceData<Recipe>(curProcessing.mainIng.resId);
+        chain.recipe = curProcessing.resource;
 
-        _curTimer += dt * craftQueue[0].craftCount;
+        _curTimer += dt * craftQueue[0].toCraft.Count;
 
-        float totalTime = craftQueue[0].craftCount;
+        float totalTime = craftQueue[0].toCraft.Count;
 
         if (_curTimer < totalTime)
         {
@@ -280,28 +279,28 @@ public class CraftingQueue
             return;
         }
 
-        foreach (var productCount in craftQueue[0].resCounts)
+        foreach (var productCount in craftQueue[0].toCraft)
         {
-            var resData = GameHelper.GetResourceData<ResourceData>(productCount.resId);
+            var resData = SaveState.GetResInfoFromId(productCount.resType);
             if (resData == null)
             {
-                throw new Exception("There is no resource with id " + productCount.resId);
+                throw new Exception("There is no resource with id " + productCount.resType);
             }
 
-            int stored = inventory.StoreResource(resData, productCount.count, allowPartialAdd: true);
+            int stored = inventory.StoreResource(resData, productCount.quantity, allowPartialAdd: true);
 
-            if (stored < productCount.count)
+            if (stored < productCount.quantity)
             {
                 crafting.isCrafting = false;
-                _curTimer = resData.craftTime;
+                _curTimer = resData.craftingDuration;
                 return;
             }
 
-            if (productCount.count > productCount.resourcesUsedCount)
+            if (productCount.quantity > productCount.resourcesUsedCount)
             {
-                int givenReturns = Math.Min(productCount.resourcesUsedCount - stored, expectedReturns[productCount.resId]);
+                int givenReturns = Math.Min(productCount.resourcesUsedCount - stored, expectedReturns[productCount.resType]);
 
-                CompleteCrafting(productCount.resId, productCount.count - productCount.resourcesUsedCount + givenReturns);
+                CompleteCrafting(productCount.resType, productCount.quantity - productCount.resourcesUsedCount + givenReturns);
             }
         }
 
@@ -323,5 +322,34 @@ public class CraftingQueue
     public void ClearQueue()
     {
         craftQueue.Clear();
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool TryStartCraft(QueuedCraftable newQueuedCraftable)
+    {
+        if (newQueuedCraftable == null)
+        {
+            return false;
+        }
+
+        foreach (var pending in crafting._pendingTakeFromInventory)
+        {
+            if (pending.Value > 0 && inventory.HasResources(pending.Key, pending.Value) == false)
+            {
+                return false;
+            }
+        }
+
+        foreach (var pending in crafting._pendingTakeFromInventory)
+        {
+            if (pending.Value > 0)
+            {
+                int removed = inventory.TryRemoveResources(pending.Key, pending.Value);
+                AdjustCancelOrReturnsCount(pending.Key, removed);
+            }
+        }
+
+        Enqueue(newQueuedCraftable);
+        return true;
     }
 }

@@ -130,4 +130,12 @@ public class InventoryWrapper {
         RefreshUI();
         myInv.UpdateConsolidatedNumSlots();
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int StoreResource(ResourceInfo info, int count, bool allowPartialAdd = false) {
+        if (info == null || count <= 0) return 0;
+        if (!allowPartialAdd && !CanAddResources(info.uniqueId, count)) return 0;
+        myInv.AddResources(info.uniqueId, out int remainingCount, count);
+        return count - remainingCount;
+    }
 }

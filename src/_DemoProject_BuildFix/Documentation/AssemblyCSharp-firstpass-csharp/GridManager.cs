@@ -1,6 +1,5 @@
 using Mirror;
 using PropStreaming;
-using SaveStreaming;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -3,10 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using RFLib.NymphECS.Input;
-using RFLib.Utility;
-using Cookie;
-using NPMRFLib;
 using UnityEngine.InputSystem;
 using UnityEngine.Serialization;
 using Debug = UnityEngine.Debug;
@@ -27,17 +23,17 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	public override Vector2Int tableDimensions { [MethodImpl( MethodImplOptions.NoInlining )] get => ui.tableDimensions; }
 
 	
-	[MethodImpl( MethodImplOptions.NoInlining )] public override int GetNumActiveSlots() => ui.curNumSlots;
-	[MethodImpl( MethodImplOptions.NoInlining )] public override int GetNumInvSlots() => ui.numSlots;
-	[MethodImpl( MethodImplOptions.NoInlining )] public override int GetTargetNumSlots() => ui.targetNumSlots;
+	[MethodImpl( MethodImplOptions.NoInlining )] public override int GetNumActiveSlots() => ui.inventorySlots.Count;
+	[MethodImpl( MethodImplOptions.NoInlining )] public override int GetNumInvSlots() => ui.slots.Count;
+	[MethodImpl( MethodImplOptions.NoInlining )] public override int GetTargetNumSlots() => ui.targetSlotCount;
 
-	[MethodImpl( MethodImplOptions.NoInlining )] public override RectTransform GetXfmForSlot( int index ) => ui.GetXfm( index );
+	[MethodImpl( MethodImplOptions.NoInlining )] public override RectTransform GetXfmForSlot( int index ) => ui.GetSlot( index ).rect;
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void SetInventory( ref Inventory inv, GenericMachineInstanceRef machineRef, int invIndexForMachine ) {
 		curMachine = machineRef;
 
-		ui.SetInventory( ref inv, machineRef.typeEnum, invIndexForMachine, myFilterFunc );
+		ui.SetInventory( inv, machineRef, invIndexForMachine );
 		ui.needsRefreshAfterNetworkOpData = true;
 	}
 	
@@ -45,7 +41,7 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	public void SetAsEmpty( GenericMachineInstanceRef machineRef, int invIndexForMachine ) {
 		curMachine = machineRef;
 	
-		ui.SetAsEmpty( machineRef.typeEnum, invIndexForMachine );
+		ui.SetAsEmpty( machineRef, invIndexForMachine );
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
@@ -71,7 +67,7 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	[MethodImpl( MethodImplOptions.NoInlining )] public string GetButtonText( int intAmt ) => ui.GetButtonText( intAmt );
 
 	
-	[MethodImpl( MethodImplOptions.NoInlining )] public void SortCommand() => ui.SortRequest();
+	[MethodImpl( MethodImplOptions.NoInlining )] public void SortCommand() => ui.SortIndicesWithFilter();
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public override void Init( JoystickNavContainer container) {
@@ -101,11 +97,11 @@ public partial class InventoryGridUI : BaseResourceGridUI
 		}
 		else
 		{
-			if ( Player.instance.CurWorkbench == null ) {
-				Player.instance.nav.SetInventoryContainer();
+			if ( FindObjectOfType<RecipePickerUI>() == null ) {
+				Player.instance.full_UI.Set( 0 );
 			}
 			else {
-				Player.instance.InstantiateCraftingSelection();
+				FindObjectOfType<RecipePickerUI>().Open();
 			}
 		}
 	}
@@ -114,11 +110,11 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	public static void HandleClickPlayerInventoryBackdrop( bool isLeftClick ) {
 		_TransferSelectedStack_FullToBase( Player.instance.full_UI, Player.instance.base_UI );
 
-		if ( Player.instance.CurWorkbench == null ) {
-			Player.instance.full_UI.Refresh();
+		if ( FindObjectOfType<RecipePickerUI>() == null ) {
+			Player.instance.full_UI.RefreshWithDefaultSettings();
 		}
 		else
-			Player.instance.SetCraftingUI();
+			FindObjectOfType<RecipePickerUI>().Open();
 	}
 
 
@@ -126,5 +122,55 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void HandleClickSlot( int index, bool isLeftClick ) {
 		InventoryGridUI_HandleClickSlot( isLeftClick, index, this, ui );
+	}
+
+	public int lastHoverIndex = -1;
+	public int lastClickedIndex = -1;
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void Set( Vector2Int coords, bool highlight = false ) {
+		int index = GetIndex( coords );
+		for ( int i = 0; i < ui.slots.Count; i++ ) {
+			ui.slots[i].SetSelected( i == index, highlight );
+		}
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static void InventoryGridUI_HandleClickSlot( bool isLeftClick, int index, InventoryGridUI grid, InventoryUI ui ) {
+		SlotTransferMode mode = isLeftClick ? SlotTransferMode.All : SlotTransferMode.Half;
+		grid.lastClickedIndex = index;
+		if ( grid.curMachine.IsValid() )
+			InventoryUIController.OnClick( grid.curMachine, grid.inventoryIndex, index, mode );
+		else
+			InventoryUIController.OnClick( index, mode );
+		ui.Refresh();
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static void _TransferHeldStack_ToFrom( InventoryGridUI playerUI, InventoryGridUI otherUI, GenericMachineInstanceRef machine ) {
+		if ( playerUI == null || playerUI.lastClickedIndex < 0 || !machine.IsValid() )
+			return;
+		InventoryUIController.openMachine = machine;
+		InventoryUIController.openInventoryIndex = otherUI != null ? otherUI.inventoryIndex : 0;
+		InventoryUIController.OnClick( playerUI.lastClickedIndex, SlotTransferMode.All );
+		playerUI.lastClickedIndex = -1;
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static void _TransferSelectedStack_FullToBase( InventoryGridUI playerUI, InventoryGridUI otherUI ) {
+		if ( playerUI == null || playerUI.lastClickedIndex < 0 )
+			return;
+		InventoryUIController.OnClick( playerUI.lastClickedIndex, SlotTransferMode.All );
+		playerUI.lastClickedIndex = -1;
+		if ( otherUI != null )
+			otherUI.RefreshWithDefaultSettings();
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static void _RefreshUIsIfPlayerMouseOver( InventoryGridUI playerUI, InventoryGridUI otherUI ) {
+		if ( playerUI != null && playerUI.lastHoverIndex >= 0 )
+			playerUI.RefreshWithDefaultSettings();
+		if ( otherUI != null && otherUI.lastHoverIndex >= 0 )
+			otherUI.RefreshWithDefaultSettings();
 	}
 }

@@ -1,0 +1,4 @@
+public class CraftChain
+{
+    public ResourceInfo recipe;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class JoystickNavContainer : MonoBehaviour
+{
+	public int index;
+}
