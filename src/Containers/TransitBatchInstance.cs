@@ -95,7 +95,7 @@ public struct TransitBatchInstance {
 
     public TransitDepotDefinition.BatchSaveData MakeSaveData(int index) {
         TransitDepotDefinition.BatchSaveData ret = new TransitDepotDefinition.BatchSaveData();
-        ret.index = index;
+        ret.newIndex = index;
         ret.capacity = this.capacity;
         ret.maxCapacity = this.maxCapacity;
         ret.stackTypes = new int[ret.capacity];
@@ -225,5 +225,36 @@ public struct TransitBatchInstance {
         }
         
         return batchInventory;
+    }
+
+    public float batchPosition;
+    public uint pathPosition;
+    public int movementState;
+    public int inventoryPoolIndex;
+    public Inventory inputInventory;
+    public Inventory outputInventory;
+    public TransitBatchLiftState liftState;
+    public TransitBatchVisuals batchPrefab;
+    public TransitBatchVisuals assignedVisuals;
+    public bool assignedVisualsInitialized;
+
+    public bool isEmpty => outputInventory.GetTotalResourceCount() == 0;
+
+    public int numOutputAvailable => outputInventory.GetTotalResourceCount();
+
+    public TransitBatchMovementState GetMovementType() {
+        return (TransitBatchMovementState)movementState;
+    }
+
+    public void SetMovementType(TransitBatchMovementState newState) {
+        movementState = (int)newState;
+    }
+
+    public void SetBatchPosition(float newPosition) {
+        batchPosition = newPosition;
+    }
+
+    public void SetPathPosition(uint newPosition) {
+        pathPosition = newPosition;
     }
 }

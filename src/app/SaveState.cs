@@ -231,6 +231,25 @@ public class SaveState
             for (int i = 0; i < list.Length && i < inventories.Count; i++)
                 ResourceInfo.SIUnpack(list[i], inventories[i].stacks);
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetExtraData(object data)
+        {
+            extraData = data;
+            stateJson = JsonUtility.ToJson(data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasExtraData()
+        {
+            return extraData != null || !string.IsNullOrEmpty(stateJson);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T ConvertExtraData<T>()
+        {
+            return extraData is T data ? data : JsonUtility.FromJson<T>(stateJson);
+        }
     }
 
     [Serializable]

@@ -36,11 +36,11 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public TransitCableDefinition myDef {get => default; set {}}
     public FunctionContainerForMachineInstance<TransitCableInstance> funcStruct => default;
 
-    public ref CommonMachineInfo GetCommonInfoRef(ref TransitCableInstance inst) => ref commonInfo;
+    public ref CommonMachineInfo GetCommonInfoRef(ref TransitCableInstance inst) => ref inst.commonInfo;
 
-    public ref GridInfo GetGridInfoRef(ref TransitCableInstance inst) => ref gridInfo;
+    public ref GridInfo GetGridInfoRef(ref TransitCableInstance inst) => ref inst.gridInfo;
 
-    public ref PowerInfo GetPowerInfoRef(ref TransitCableInstance inst) => ref powerInfo;
+    public ref PowerInfo GetPowerInfoRef(ref TransitCableInstance inst) => ref inst.powerInfo;
 
     public GridInfo GetMyGridInfo() => default;
 
@@ -60,9 +60,19 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
 
     public void RecalculateDistance() {}
 
-    public float RailDistanceMappingHelper(float start, float end, in Vector3 startPos, Vector3 lstartPos, Vector3 rstartPos, out Vector3 endPos, out Vector3 lPos, out Vector3 rPos) => default;
+    public float RailDistanceMappingHelper(float start, float end, in Vector3 startPos, Vector3 lstartPos, Vector3 rstartPos, out Vector3 endPos, out Vector3 lPos, out Vector3 rPos) {
+        endPos = default;
+        lPos = default;
+        rPos = default;
+        return default;
+    }
 
-    public static void SetControlPointHandles(in Vector3 attachPointA, in Vector3 controlPointA, in Vector3 controlPointB, in Vector3 attachPointB, out Vector3 controlAIn, out Vector3 controlAOut, out Vector3 controlBIn, out Vector3 controlBOut) {}
+    public static void SetControlPointHandles(in Vector3 attachPointA, in Vector3 controlPointA, in Vector3 controlPointB, in Vector3 attachPointB, out Vector3 controlAIn, out Vector3 controlAOut, out Vector3 controlBIn, out Vector3 controlBOut) {
+        controlAIn = default;
+        controlAOut = default;
+        controlBIn = default;
+        controlBOut = default;
+    }
 
     public bool IsUpstream(MachineInstanceRef<TransitDepotInstance> testRef) => default;
 
@@ -76,15 +86,27 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
 
     public float GetInsideCurveRatio(float dist, bool isOnLeft) => default;
 
-    public Vector3 GetPosForCar(ref float dist, float offset, bool isOnLeft, out Quaternion rot, ref Vector3 prevPos, float thresholdDistSqr) => default;
+    public Vector3 GetPosForCar(ref float dist, float offset, bool isOnLeft, out Quaternion rot, ref Vector3 prevPos, float thresholdDistSqr) {
+        rot = default;
+        return default;
+    }
 
-    public Vector3 GetNonDirectionalPosAlongCable(in float dist, bool isOnLeft, bool isReversed, out Quaternion rot) => default;
+    public Vector3 GetNonDirectionalPosAlongCable(in float dist, bool isOnLeft, bool isReversed, out Quaternion rot) {
+        rot = default;
+        return default;
+    }
 
     public float ConvertDistanceToBezierParameter(float targetDistance, List<float> distMapForDir) => default;
 
-    public Vector3 GetPositionOnCable(float orientedDistance, bool isOnLeft, out Vector3 fwd, float offset = 0.5f) => default;
+    public Vector3 GetPositionOnCable(float orientedDistance, bool isOnLeft, out Vector3 fwd, float offset = 0.5f) {
+        fwd = default;
+        return default;
+    }
 
-    public Vector3 GetPos(float dist, bool isOnLeft, out Quaternion rot) => default;
+    public Vector3 GetPos(float dist, bool isOnLeft, out Quaternion rot) {
+        rot = default;
+        return default;
+    }
 
     public void SimUpdate(float dt) {}
 

@@ -100,6 +100,9 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         public MachineTypeEnum currentStationType;
         public int capacity;
         public int maxCapacity;
+        public int[] stackTypes;
+        public int[] stackAmounts;
+        public int curChunkId;
     }
 
     [Serializable]

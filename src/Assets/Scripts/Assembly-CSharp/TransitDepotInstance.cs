@@ -221,19 +221,19 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref CommonMachineInfo GetCommonInfoRef(ref TransitDepotInstance inst)
 	{
-		return ref commonInfo;
+		return ref inst.commonInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref GridInfo GetGridInfoRef(ref TransitDepotInstance inst)
 	{
-		return ref gridInfo;
+		return ref inst.gridInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref PowerInfo GetPowerInfoRef(ref TransitDepotInstance inst)
 	{
-		return ref powerInfo;
+		return ref inst.powerInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
