@@ -25,6 +25,8 @@ public class QueuedCraftable {
 		public int resType;
 		[Key(1)]
 		public int quantity;
+		[Key(2)]
+		public int resourcesUsedCount;
 	}
 
 	public override string ToString () {
@@ -104,5 +106,13 @@ public class QueuedCraftable {
 			}
 			else consumed.Add(resCount);
 		}
+	}
+
+	public QueuedCraftable () {
+	}
+
+	public QueuedCraftable (ResCount[] resCounts, int[] mainIngIndices) {
+		toCraft = new List<ResCount>(resCounts);
+		curIndex = mainIngIndices != null && mainIngIndices.Length > 0 ? mainIngIndices[0] : 0;
 	}
 }

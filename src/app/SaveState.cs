@@ -237,6 +237,25 @@ public class SaveState
             for (int i = 0; i < list.Length && i < inventories.Count; i++)
                 ResourceInfo.SIUnpack(list[i], inventories[i].stacks);
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetExtraData(object data)
+        {
+            extraData = data;
+            stateJson = JsonUtility.ToJson(data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasExtraData()
+        {
+            return extraData != null || !string.IsNullOrEmpty(stateJson);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T ConvertExtraData<T>()
+        {
+            return extraData is T data ? data : JsonUtility.FromJson<T>(stateJson);
+        }
     }
 
     [Serializable]
@@ -324,8 +343,8 @@ public class SaveState
     public class CraftingSaveData
     {
         public List<QueuedCraftable> craftData;
-        public List<int> expectedReturns;
-        public List<int> onCancel;
+        public List<QueuedCraftable.ResCount> expectedReturns;
+        public List<QueuedCraftable.ResCount> onCancel;
         public List<int> craftedUniques;
         public List<int> discoveredRecipes;
     }
