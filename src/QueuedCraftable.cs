@@ -108,9 +108,6 @@ public class QueuedCraftable {
 		}
 	}
 
-	public QueuedCraftable () {
-	}
-
 	public QueuedCraftable (ResCount[] resCounts, int[] mainIngIndices) {
 		toCraft = new List<ResCount>(resCounts);
 		curIndex = mainIngIndices != null && mainIngIndices.Length > 0 ? mainIngIndices[0] : 0;

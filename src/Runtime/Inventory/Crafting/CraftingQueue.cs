@@ -327,20 +327,10 @@ public class CraftingQueue
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool TryStartCraft(QueuedCraftable rootCraftable)
     {
-        if (rootCraftable == null || rootCraftable.prerequisites.Contains(null))
-        {
-
-    public bool TryStartCraft(QueuedCraftable newQueuedCraftable)
-    {
-        if (newQueuedCraftable == null)
+        if (rootCraftable == null || (rootCraftable.prerequisites != null && rootCraftable.prerequisites.Contains(null)))
         {
             return false;
         }
-
-        foreach (var prerequisite in rootCraftable.prerequisites)
-        {
-            if (!TryStartCraft(prerequisite))
-            {
 
         foreach (var pending in crafting._pendingTakeFromInventory)
         {
@@ -350,7 +340,6 @@ public class CraftingQueue
             }
         }
 
-        Enqueue(rootCraftable);
         foreach (var pending in crafting._pendingTakeFromInventory)
         {
             if (pending.Value > 0)
@@ -360,7 +349,20 @@ public class CraftingQueue
             }
         }
 
-        Enqueue(newQueuedCraftable);
+        EnqueueWithPrerequisites(rootCraftable);
         return true;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private void EnqueueWithPrerequisites(QueuedCraftable craftable)
+    {
+        if (craftable.prerequisites != null)
+        {
+            foreach (var prerequisite in craftable.prerequisites)
+            {
+                EnqueueWithPrerequisites(prerequisite);
+            }
+        }
+        Enqueue(craftable);
     }
 }
