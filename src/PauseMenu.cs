@@ -126,6 +126,9 @@ public class PauseMenu : UIMenu
 
     public bool pauseJustOpened;
 	public System.Collections.Generic.HashSet<int> indecesToskip;
+	public bool logging;
+	public List<InputWaitComponent> heldInputComponents;
+	public InputHandler inputHandler => InputHandler.instance;
 	
 	public override void Start()
 	{
@@ -224,8 +227,8 @@ public class PauseMenu : UIMenu
 	{
 		if (slotSelectionIndex != index)
 		{
-			slotEntries[slotSelectionIndex].Deselect();
-			slotEntries[index].Select();
+			slotEntries[slotSelectionIndex].ToggleHighlight(false);
+			slotEntries[index].ToggleHighlight(true);
 			slotSelectionIndex = index;
 
 			if (allSaves.Count > 1 && !justHighlight)
@@ -319,6 +322,29 @@ public class PauseMenu : UIMenu
 		}
 	}
 
+	public void PopUpMenuSelection()
+	{
+		do
+		{
+			menuSelectionIndex = (menuSelectionIndex - 1 + menuSelections.Length) % menuSelections.Length;
+		}
+		while (indecesToskip.Contains(menuSelectionIndex));
+	}
+
+	public void PopDownMenuSelection()
+	{
+		do
+		{
+			menuSelectionIndex = (menuSelectionIndex + 1) % menuSelections.Length;
+		}
+		while (indecesToskip.Contains(menuSelectionIndex));
+	}
+
+	public void UpdateBack(bool show)
+	{
+		backButtonCG.alpha = show || ReInput.controllers.joystickCount <= 0 ? 1 : 0;
+	}
+
 	public void UpdateButtons()
 	{
 		if (loading)
@@ -347,7 +373,7 @@ public class PauseMenu : UIMenu
 				(savesGroup.GetComponent<RectMask2D>()).padding = Vector4.Lerp(new Vector4(targetOffset2, 0f, 0, 0), new Vector4(-targetOffset2, 0, 0, 0), 0.5f);
 			}
 			SaveState.SaveMetadata currentSaveFile = allSaves[saveFileSelectionIndex];
-			string timestamp = (currentSaveFile.timestamp == "empty") ? currentSaveFile.timestamp : (currentSaveFile.timestamp + currentSaveFile.log);
+			string timestamp = (currentSaveFile.time == "empty") ? currentSaveFile.time : (currentSaveFile.time + currentSaveFile.worldName);
 			return;
 		}
 		pauseReminder.alpha = 0f;
@@ -356,15 +382,15 @@ public class PauseMenu : UIMenu
 	public void Open()
 	{
 		_isOpen = true;
-		For.Instance.pauseMenu.gameObject.SetActive(true);
-		For.Instance.pauseMenu.savesGroup.alpha = 1f;
-		For.Instance.pauseMenu.settingsGroup.alpha = 0f;
-		For.Instance.pauseMenu.controlsGroup.alpha = 0f;
-		For.Instance.pauseMenu.confirmQuitSubmenu.Hide();
+		UIManager.instance.pauseMenu.gameObject.SetActive(true);
+		UIManager.instance.pauseMenu.savesGroup.alpha = 1f;
+		UIManager.instance.pauseMenu.settingsGroup.alpha = 0f;
+		UIManager.instance.pauseMenu.controlsGroup.alpha = 0f;
+		UIManager.instance.pauseMenu.confirmQuitSubmenu.Hide();
 		UpdateSaves();
 		SelectSaveColumn();
 		pauseJustOpened = true;
-		settingsMenu.Load();
+		settingsMenu.InitSettingsUI();
 		StartCoroutine(InputSystemUIInputModule.EnableNavigation());
 		_isOpen = true;
 		SoundManager.instance.PlayMenuSound(MenuSounds.Pause);
@@ -373,7 +399,7 @@ public class PauseMenu : UIMenu
 	public void Close()
 	{
 		_isOpen = false;
-		For.Instance.pauseMenu.gameObject.SetActive(false);
+		UIManager.instance.pauseMenu.gameObject.SetActive(false);
 		Time.timeScale = 1;
 		Cursor.visible = false;
 	}
@@ -397,12 +423,12 @@ public class PauseMenu : UIMenu
 				OpenControlMapper();
 				break;
 			case 4:
-				settingsMenu.OpenSettings();
+				settingsMenu.Open();
 				break;
 			case 5:
 				break;
 			case 6:
-				_friendsMenu.OpenFriends();;
+				_friendsMenu.Open(false);;
 				break;
 			case 7:
 				confirmQuitSubmenu.Open();
@@ -416,7 +442,7 @@ public class PauseMenu : UIMenu
 	public void CloseSavesMenu()
 	{
 		savesGroup.alpha = 0f;
-		StartCoroutine(ConfirmSaveAnim(saveEntries[saveFileSelectionIndex].data.timestamp));
+		StartCoroutine(ConfirmSaveAnim(saveEntries[saveFileSelectionIndex].mySave.time));
 	}
 
 	public void CloseSubMenu()
@@ -471,18 +497,18 @@ public class PauseMenu : UIMenu
 		{
 			if (i == index)
 			{
-				menuSelections[i].Select();
+				menuSelections[i].Select(true);
 			}
 			else
 			{
-				menuSelections[i].Deselect();
+				menuSelections[i].Select(false);
 			}
 		}
 	}
 
 	public void UpdateMouseExit(int index)
 	{
-		menuSelections[index].Deselect();
+		menuSelections[index].Select(false);
 	}
 
 	public void UpdateMenuSelection()
@@ -491,11 +517,11 @@ public class PauseMenu : UIMenu
 		{
 			if (i == menuSelectionIndex)
 			{
-				menuSelections[i].Select();
+				menuSelections[i].Select(true);
 			}
 			else
 			{
-				menuSelections[i].Deselect();
+				menuSelections[i].Select(false);
 			}
 		}
 	}
@@ -547,7 +573,7 @@ public class PauseMenu : UIMenu
 
 		if(logging) Debug.Log("In pause menu OPEN input");
 
-		inputHandler.GetInput(logging);
+		inputHandler.UpdateControllers();
 		bool menu_back = inputHandler.GetButtonDown(InputHandler.ButtonType.Cancel);
 		bool menu_accept = inputHandler.GetButtonDown(InputHandler.ButtonType.Jump);
 		var hor = inputHandler.GetAxis("Horizontal");
@@ -615,8 +641,8 @@ public class PauseMenu : UIMenu
 		
 		else if ((menu_right || hor > 0.5f) && savesGroup.alpha == 1f)
 		{
-			SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].data.slot;
-			SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].data.timestamp;
+			SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].mySave.slot;
+			SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].mySave.time;
 
 			if (ReInput.controllers.joystickCount > 0)
 			{
@@ -667,7 +693,7 @@ public class PauseMenu : UIMenu
 	
 	public void OpenConfirmDeleteSave(SaveState.SaveMetadata md)
 	{
-		deleteSavePopup.Open(md);
+		deleteSavePopup.Open(md, HardRefreshSaves);
 	}
 	
 	public void HardRefreshSaves()
@@ -677,11 +703,11 @@ public class PauseMenu : UIMenu
 
 	public void Update()
 	{
-		if (General.IsNull(For.Instance) || 
-		    General.IsNull(For.Instance.localUser) || 
-		    General.IsNull(For.Instance.localUser.character)) return;
+		if (General.IsNull(UIManager.instance) || 
+		    General.IsNull(Player.instance) || 
+		    General.IsNull(Player.instance.fpcontroller)) return;
 
-		if (For.Instance.localUser == null || For.Instance.localUser.character == null)
+		if (Player.instance == null || Player.instance.fpcontroller == null)
 		{
 			Close();
 		}
@@ -697,8 +723,8 @@ public class PauseMenu : UIMenu
 			return;
 		}
 
-		if (For.Instance.localUser != null && 
-		    For.Instance.localUser.playerInput != null)
+		if (Player.instance != null && 
+		    Player.instance.altPlayerInput != null)
 		{
 			ProcessInput();
 		}
@@ -796,8 +822,8 @@ public class PauseMenu : UIMenu
 					if (Cursor.visible == false)
 					{
 						saveFileSelectionIndex++;
-						SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].data.slot;
-						SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].data.timestamp;
+						SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].mySave.slot;
+						SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].mySave.time;
 					}
 					UpdateSaves();
 					saveEntries.ForEach(m => m.Deselect());
@@ -810,8 +836,8 @@ public class PauseMenu : UIMenu
 					if (Cursor.visible == false)
 					{
 						saveFileSelectionIndex--;
-						SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].data.slot;
-						SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].data.timestamp;
+						SaveState.loadedSlot = saveEntries[saveFileSelectionIndex].mySave.slot;
+						SaveState.loadedTimestamp = saveEntries[saveFileSelectionIndex].mySave.time;
 					}
 					UpdateSaves();
 					saveEntries.ForEach(m => m.Deselect());

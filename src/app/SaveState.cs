@@ -118,6 +118,12 @@ public class SaveState
             if (regressionTest.returnAlways) return true;
             return (regressionTest.bypassVersionCheck || (build == SaveState.BUILD_VERSION_INFO && version == RFLib_DotNet_2018.VERSION_INFO));
         }
+
+        [IgnoreMember]
+        public bool IsEmpty => string.IsNullOrEmpty(fileName);
+
+        [IgnoreMember]
+        public bool mostRecent => !IsEmpty && fileName == GetMostRecentSave().fileName;
     }
 
     public static Dictionary<int, ResourceInfo> resDictionary;
@@ -2086,4 +2092,7 @@ public class SaveState
     {
         NotLoaded,
     }
+
+    public static int loadedSlot;
+    public static string loadedTimestamp;
 }

@@ -39,6 +39,8 @@ namespace Rewired
         public float GetAxis(string actionName) => InputQueue.IsDown(actionName) ? 1f : 0f;
         public float GetAxis(int actionId) => GetAxis(actionId.ToString());
 
+        public float GetAxisRaw(string actionName) => GetAxis(actionName);
+
         public sealed class ControllerHelper
         {
             public readonly MapHelper maps = new MapHelper();

@@ -412,6 +412,7 @@ public partial class UIManager : MonoBehaviour
     public static UIManager _instance;
     public MouseCursorBuffer mouseCursor;
     [System.NonSerialized][Space(10)] public PauseMenu pauseMenu;
+    public ChapterTitleDisplay chapterTitleDisplay;
     [System.NonSerialized] public EditShortcutMenuUI editShortcutMenu;
     [System.NonSerialized] public CompassUI compassUI;
     [SerializeField] public WaypointManager waypointManager;

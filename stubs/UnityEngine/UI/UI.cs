@@ -14,6 +14,11 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic { }
 
+    public class RectMask2D : UIBehaviour
+    {
+        public Vector4 padding { get; set; }
+    }
+
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }

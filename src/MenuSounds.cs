@@ -1,0 +1,7 @@
+public enum MenuSounds
+{
+	Click,
+	Confirm,
+	Back,
+	Pause
+}

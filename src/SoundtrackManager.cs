@@ -1,0 +1,4 @@
+public static class SoundtrackManager
+{
+	public static long lastUsedTimestamp;
+}
