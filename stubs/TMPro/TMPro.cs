@@ -10,6 +10,11 @@ namespace TMPro
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
         public void SetText(string sourceText) => text = sourceText;
+        public float alpha
+        {
+            get => color.a;
+            set { var c = color; c.a = value; color = c; }
+        }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
