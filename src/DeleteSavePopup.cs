@@ -30,7 +30,7 @@ public class DeleteSavePopup : MonoBehaviour
                 myCanvasGroup.alpha = 1;
                 myCanvasGroup.interactable = true;
                 myCanvasGroup.blocksRaycasts = true;
-                text.text = $"Are you sure you want to delete {save.playerName}?";
+                text.text = $"Are you sure you want to delete {save.worldName}?";
                 mySave = save;
                 saveDeletedCB = onDeleteCallback;
             }
@@ -53,7 +53,7 @@ public class DeleteSavePopup : MonoBehaviour
 
     public void DeleteSave()
     {
-        SaveDataManager.sdm.DeleteSave(mySave.playerName);
+        SaveState.DeleteSave(mySave);
 
         saveDeletedCB?.Invoke();
         

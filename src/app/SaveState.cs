@@ -124,6 +124,28 @@ public class SaveState
 
         [IgnoreMember]
         public bool mostRecent => !IsEmpty && fileName == GetMostRecentSave().fileName;
+
+        [IgnoreMember]
+        public Dictionary<string, string> replays
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                var result = new Dictionary<string, string>();
+                var replayPath = Path.ChangeExtension(absolutePath, ".lrvoxelandreplay");
+                if (File.Exists(replayPath))
+                {
+                    result[replayPath] = Path.GetFileNameWithoutExtension(replayPath);
+                }
+                return result;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T LoadObjectFromFile<T>(string replayPath)
+        {
+            return MessagePackSerializer.Deserialize<T>(File.ReadAllBytes(replayPath));
+        }
     }
 
     public static Dictionary<int, ResourceInfo> resDictionary;

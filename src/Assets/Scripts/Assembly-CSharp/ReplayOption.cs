@@ -9,4 +9,10 @@ public class ReplayOption : MonoBehaviour
 	public LoadReplayPopup parent;
 
 	public string fileName;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Set(string replayDescription)
+	{
+		description.text = replayDescription;
+	}
 }

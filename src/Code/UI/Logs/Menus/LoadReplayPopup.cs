@@ -1,5 +1,4 @@
 using System;
-using ISIS;
 using UnityEngine;
 
 public class LoadReplayPopup : MonoBehaviour
@@ -55,7 +54,7 @@ public class LoadReplayPopup : MonoBehaviour
         {
             ReplayOption replayOption = UnityEngine.Object.Instantiate<ReplayOption>(this.replayOptionPrefab, this.replayListContainer);
             replayOption.Set(this.mySave.replays[text]);
-            replayOption.GetComponent<MouseInteraction>().AddCallbackFunc_Release(delegate
+            replayOption.GetComponent<MouseInteraction>().SetCallback(delegate
             {
                 this.ClickReplay(text);
             });

@@ -1,0 +1,6 @@
+using MessagePack;
+
+[MessagePackObject(true)]
+public class InputRecorderState
+{
+}
