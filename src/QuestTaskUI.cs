@@ -53,9 +53,9 @@ public class QuestTaskUI : MonoBehaviour
 
         if(progressBarGroup.activeInHierarchy)
         {
-            float proc = curQuest.questType == QuestType.Item_Collect ? curQuest.itemCollectProgress : curQuest.reachProgress;
+            float proc = curQuest.EvaluateProgress();
             progressFill.fillAmount = Mathf.Lerp(0.1f, 1.0f, proc);
-            progressFill.color = curQuest.isComplete ? completeFillColor : fillColor;
+            progressFill.color = curQuest.EvaluateEndCondition() ? completeFillColor : fillColor;
         }
     }
 
@@ -69,7 +69,8 @@ public class QuestTaskUI : MonoBehaviour
 
     public void LocalizeCallback()
     {
-        textField.text = curQuest.localizedQuestDescription + (curQuest.questType == QuestType.Item_Collect ? " (" + curQuest.itemCollectQuantity + "/" + curQuest.itemCollectNeeded +")" : null);
+        curQuest.EvaluateProgressFraction(out int amount, out int target);
+        textField.text = curQuest.GetDisplayText() + (target > 0 ? " (" + amount + "/" + target +")" : null);
         StartCoroutine(DelayedSetText());
     }
 }

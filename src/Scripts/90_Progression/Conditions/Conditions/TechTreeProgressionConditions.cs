@@ -16,7 +16,7 @@ public class OnReachingTier : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------------------------
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        return tier <= TechTreeState.instance.CurrentTier;
+        return tier <= TechTreeState.instance.curTier;
     }
 
     public override bool showProgressBar => false;
@@ -24,6 +24,6 @@ public class OnReachingTier : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return tier <= TechTreeState.instance.CurrentTier ? 1.0f : 0.0f;
+        return tier <= TechTreeState.instance.curTier ? 1.0f : 0.0f;
     }
 }
