@@ -1,4 +1,3 @@
-using ISIS;
 using TMPro;
 using UnityEngine;
 
@@ -9,7 +8,7 @@ public class LogEntrySpeakerNameCard : CardUI<SpeakerInfo>
 
     public override void Set(SpeakerInfo speakerInfo)
     {
-        string name = speakerInfo.name;
+        string name = speakerInfo._displayName;
         this.speaker.text = name;
     }
 

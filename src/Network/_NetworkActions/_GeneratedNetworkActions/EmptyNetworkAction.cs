@@ -6,7 +6,7 @@ public class EmptyNetworkAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override NetworkActionInfo GetInfo()
 	{
-		return EmptyNetworkActionResponse.Info;
+		return new EmptyNetworkInfo();
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool ProcessOnHost(NetworkConnectionToClient sender)

@@ -4,4 +4,7 @@ using UnityEngine;
 public class PlantInfo : ResourceInfo
 {
 	public GameObject plantMesh;
+	public bool interactable;
+	public MachineBasedLogisticsObject logisticsObject;
+	public string interactButtonPromptOverride;
 }
