@@ -45,7 +45,7 @@ public class RecipeSlotUI_ShortcutMenu : MonoBehaviour
         for (int i = 0; i < resourceIcons.Count; i++)
         {
             resourceIcons[i].gameObject.SetActive(info != null);
-            resourceIcons[i].sprite = info is null ? null : info.materialIcon;
+            resourceIcons[i].sprite = info is null ? null : info.sprite;
             
             selectedMasks[i].gameObject.SetActive(false);
         }
