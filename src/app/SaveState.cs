@@ -118,6 +118,34 @@ public class SaveState
             if (regressionTest.returnAlways) return true;
             return (regressionTest.bypassVersionCheck || (build == SaveState.BUILD_VERSION_INFO && version == RFLib_DotNet_2018.VERSION_INFO));
         }
+
+        [IgnoreMember]
+        public bool IsEmpty => string.IsNullOrEmpty(fileName);
+
+        [IgnoreMember]
+        public bool mostRecent => !IsEmpty && fileName == GetMostRecentSave().fileName;
+
+        [IgnoreMember]
+        public Dictionary<string, string> replays
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                var result = new Dictionary<string, string>();
+                var replayPath = Path.ChangeExtension(absolutePath, ".lrvoxelandreplay");
+                if (File.Exists(replayPath))
+                {
+                    result[replayPath] = Path.GetFileNameWithoutExtension(replayPath);
+                }
+                return result;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public T LoadObjectFromFile<T>(string replayPath)
+        {
+            return MessagePackSerializer.Deserialize<T>(File.ReadAllBytes(replayPath));
+        }
     }
 
     public static Dictionary<int, ResourceInfo> resDictionary;
@@ -2113,4 +2141,7 @@ public class SaveState
     {
         NotLoaded,
     }
+
+    public static int loadedSlot;
+    public static string loadedTimestamp;
 }
