@@ -70,8 +70,6 @@ public class TerrainManipulator : Equipment {
         public float speedMultiplier;
     }
 
-    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5 }
-
     public override void OnUpdate() {
         prevIsUsing = isUsing;
         if (isUsing) {

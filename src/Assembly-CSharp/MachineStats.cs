@@ -41,17 +41,17 @@ public class MachineStats : MonoBehaviour
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.Append(GameDefines.GetMachineState(assembler));
 		stringBuilder.Append('\n');
-		stringBuilder.Append((assembler.recipe == null) ? "?" : assembler.recipe.meta.displayName);
+		stringBuilder.Append((assembler.targetRecipe == null) ? "?" : assembler.targetRecipe.name);
 		stringBuilder.Append('\n');
 		stringBuilder.Append(PowerValue(assembler.powerInfo));
 		stringBuilder.Append('\n');
-		stringBuilder.AppendFormat("{0}/{1}", assembler.ValueOrDefault((AssemblerInstance cc) => cc.processors, 0), (assembler.hardcodedAssembler == null) ? "?" : ((object)assembler.hardcodedAssembler.processorCount));
+		stringBuilder.AppendFormat("{0}/{1}", assembler.GetInputInventory().GetTotalResourceCount(), assembler.maxIngredients);
 		stringBuilder.Append('\n');
-		stringBuilder.AppendFormat("{0}/{1}", assembler.ValueOrDefault((AssemblerInstance cc) => cc.totalBufferItems, 0), (assembler.recipe == null) ? "?" : ((object)(assembler.recipe.outputCountInt * 20)));
+		stringBuilder.AppendFormat("{0}/{1}", assembler.GetOutputInventory().GetTotalResourceCount(), (assembler.targetRecipe == null) ? "?" : ((object)(assembler.targetRecipe.outputQuantities[0] * 20)));
 		values.text = stringBuilder.ToString();
 		meters[0].SetActive(value: true);
 		meters[1].SetActive(value: true);
-		if (assembler.recipe == null)
+		if (assembler.targetRecipe == null)
 		{
 			meterFills[0].fillAmount = 0f;
 			meterFills[1].fillAmount = 0f;
@@ -59,7 +59,7 @@ public class MachineStats : MonoBehaviour
 		else
 		{
 			meterFills[0].fillAmount = assembler.powerInfo.powerSatisfaction;
-			meterFills[1].fillAmount = (float)assembler.ValueOrDefault((AssemblerInstance cc) => cc.totalBufferItems, 0) / (float)(assembler.recipe.outputCountInt * 20);
+			meterFills[1].fillAmount = (float)assembler.GetOutputInventory().GetTotalResourceCount() / (float)(assembler.targetRecipe.outputQuantities[0] * 20);
 		}
 		meters[2].SetActive(value: false);
 		meters[3].SetActive(value: false);
@@ -78,9 +78,9 @@ public class MachineStats : MonoBehaviour
 		stringBuilder.Append('\n');
 		stringBuilder.Append(GameDefines.GetMachineTypeName(conveyor));
 		stringBuilder.Append('\n');
-		stringBuilder.Append(conveyor.definition.vertexMoveRate);
+		stringBuilder.Append(conveyor.beltSpeed);
 		stringBuilder.Append('\n');
-		if (conveyor.isFilled)
+		if (conveyor.curResCount > 0)
 		{
 			stringBuilder.Append("1");
 		}
@@ -90,7 +90,7 @@ public class MachineStats : MonoBehaviour
 		}
 		stringBuilder.Append("/1");
 		values.text = stringBuilder.ToString();
-		meterFills[0].fillAmount = conveyor.vertexProgress * MachineManager.TICK_SIZE;
+		meterFills[0].fillAmount = conveyor.beltSpeed * MachineManager.TICK_SIZE;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -106,9 +106,9 @@ public class MachineStats : MonoBehaviour
 		stringBuilder.Append('\n');
 		stringBuilder.Append(GameDefines.GetMachineTypeName(inserter));
 		stringBuilder.Append('\n');
-		stringBuilder.Append(inserter.definition.speedInSecondsPerCycle);
+		stringBuilder.Append(inserter.cyclesPerMinute);
 		stringBuilder.Append('\n');
-		if (inserter.isFilled)
+		if (inserter.currentHeldStackCount > 0)
 		{
 			stringBuilder.Append("1");
 		}
@@ -118,7 +118,7 @@ public class MachineStats : MonoBehaviour
 		}
 		stringBuilder.Append("/1");
 		values.text = stringBuilder.ToString();
-		meterFills[0].fillAmount = inserter.progress;
+		meterFills[0].fillAmount = inserter.animState;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -127,7 +127,7 @@ public class MachineStats : MonoBehaviour
 		meters[0].SetActive(value: true);
 		meters[1].SetActive(value: true);
 		meters[2].SetActive(value: false);
-		if (drill.definition.sciFiDrill)
+		if (drill.myDef.usesExplosives)
 		{
 			meters[3].SetActive(value: true);
 			labels.text = "Status\nName\nPower\nProgress\nGathering Speed\nBuffered Coins";
@@ -137,15 +137,15 @@ public class MachineStats : MonoBehaviour
 			meters[3].SetActive(value: false);
 			labels.text = "Status\nName\nPower\nProgress\nGathering Speed";
 		}
-		values.text = $"{GameDefines.GetMachineState(drill)}\n{drill.processInfo.guiDisplayFriendlyName}\n{PowerValue(drill.powerInfo)}\n{drill.mProgress100Eff:0}%\n{drill.processInfo.speedEfficiency * 3600f / drill.definition.cycleLength:0.0} {drill.processInfo.guiDisplaySpeedUnit}" + (drill.definition.sciFiDrill ? $"\n{Mathf.Floor((float)drill.mBufferedCoins)}" : "");
-		meterFills[0].fillAmount = ((drill.hasPower && drill.hasMetadata) ? drill.mProgress : 0f);
-		if (drill.definition.sciFiDrill)
+		values.text = $"{GameDefines.GetMachineState(drill)}\n{drill.myDef.displayName}\n{PowerValue(drill.powerInfo)}\n{drill.progress * 100f:0}%\n{drill.digRate * 3600f:0.0} /h" + (drill.myDef.usesExplosives ? $"\n{Mathf.Floor(drill.fuelLeft)}" : "");
+		meterFills[0].fillAmount = ((drill.isOn && drill.hasFuel) ? drill.progress : 0f);
+		if (drill.myDef.usesExplosives)
 		{
-			meterFills[1].fillAmount = (float)drill.mBufferedCoins;
+			meterFills[1].fillAmount = drill.fuelLeft;
 		}
 		else
 		{
-			meterFills[1].fillAmount = ((drill.hasPower && drill.hasMetadata) ? (drill.mPowerSatisfaction100 / 100f) : 0f);
+			meterFills[1].fillAmount = ((drill.isOn && drill.hasFuel) ? drill.powerInfo.powerSatisfaction : 0f);
 		}
 	}
 
@@ -157,8 +157,8 @@ public class MachineStats : MonoBehaviour
 		meters[2].SetActive(value: false);
 		meters[3].SetActive(value: false);
 		labels.text = "Energy Stored";
-		values.text = $"{accum.mCurrentEnergyStored * PowerNetwork.kwPerUnit} kwh/{accum.definition.powerUnitCapacity * PowerNetwork.kwPerUnit} kwh";
-		meterFills[0].fillAmount = ((float)accum.mCurrentEnergyStored / (float)accum.definition.powerUnitCapacity);
+		values.text = $"{accum.storedEnergy * PowerNetwork.kwPerUnit} kwh/{accum.maxCapacity * PowerNetwork.kwPerUnit} kwh";
+		meterFills[0].fillAmount = ((float)accum.storedEnergy / (float)accum.maxCapacity);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -169,8 +169,8 @@ public class MachineStats : MonoBehaviour
 		meters[2].SetActive(value: false);
 		meters[3].SetActive(value: false);
 		labels.text = "Status\nPower";
-		values.text = $"{GameDefines.GetMachineState(wheel)}\n{PowerValue(wheel.powerInfo.hasConnection, wheel.definition.maxPowerGeneration, wheel.poweredSpeedModifier)}";
-		meterFills[0].fillAmount = wheel.poweredSpeedModifier;
+		values.text = $"{GameDefines.GetMachineState(wheel)}\n{PowerValue(wheel.powerInfo.hasConnection, wheel.myDef.torqueProduction, wheel.curEfficiency)}";
+		meterFills[0].fillAmount = wheel.curEfficiency;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -181,25 +181,25 @@ public class MachineStats : MonoBehaviour
 		meters[2].SetActive(value: false);
 		meters[3].SetActive(value: false);
 		labels.text = "Status\nName\nPower\nEfficiency";
-		values.text = $"{GameDefines.GetMachineState(generator)}\n{generator.definition.fuelInfo.displayName}\n{PowerValue(generator.powerInfo)}\n{generator.speedEfficiency100 / 100f * generator.definition.productionPercent:0.0%}";
-		meterFills[0].fillAmount = generator.progressEff;
+		values.text = $"{GameDefines.GetMachineState(generator)}\n{generator.currentFuelInfo?.displayName}\n{PowerValue(generator.powerInfo)}\n{generator.powerRatio:0.0%}";
+		meterFills[0].fillAmount = generator.powerRatio;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetPlanterStats(PlanterInstance planter)
 	{
-		if (planter.fertileSeedReceptacle.isFilled && planter.currentPlant != null)
+		if (planter.plantSlots != null && planter.plantSlots.Length > 0 && planter.plantSlots[0].seedId != 0)
 		{
-			ResourceStack meta = planter.fertileSeedReceptacle.meta;
-			GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(meta.id);
+			ResourceStack meta = new ResourceStack(planter.plantSlots[0].seedId, 1);
+			ResourceInfo resourceInfo = SaveState.GetResInfoFromId(meta.id);
 			meters[0].SetActive(value: false);
 			meters[1].SetActive(value: false);
 			meters[2].SetActive(value: true);
 			meters[3].SetActive(value: true);
 			labels.text = "Status\nPlant Name\nGrowth";
-			values.text = $"{GameDefines.GetMachineState(planter)}\n{resourceInfo.displayName}\n{Mathf.RoundToInt(planter.mGrowthProgress100 * 100f) / 100f}/100%";
-			meterFills[2].fillAmount = planter.mWaterTank / (float)planter.fertileSeedReceptacle.meta.definition.plantInfo.fertileSeedThreshold100;
-			meterFills[3].fillAmount = planter.mGrowthProgress01;
+			values.text = $"{GameDefines.GetMachineState(planter)}\n{resourceInfo.displayName}\n{Mathf.RoundToInt(planter.plantSlots[0].progress * 100f * 100f) / 100f}/100%";
+			meterFills[2].fillAmount = planter.adjustedPowerSatisfaction;
+			meterFills[3].fillAmount = planter.plantSlots[0].progress;
 		}
 		else
 		{
@@ -220,7 +220,7 @@ public class MachineStats : MonoBehaviour
 		meters[2].SetActive(value: false);
 		meters[3].SetActive(value: true);
 		labels.text = "\nGrowth";
-		values.text = $"\n{tree.mPowerFinished && tree.currentCraftingProcess.processEnabled}\n{Mathf.RoundToInt(tree.mGrowthProgress100 * 100f) / 100f}/100%";
-		meterFills[3].fillAmount = tree.mGrowthProgress01;
+		values.text = $"\n{tree.canBuild}\n{Mathf.RoundToInt(tree.curEfficiency * 100f * 100f) / 100f}/100%";
+		meterFills[3].fillAmount = tree.curEfficiency;
 	}
 }

@@ -141,7 +141,7 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
 
-    public bool HitTerrain => gridPlacementInfo.terrainRef.Valid;
+    public bool HitTerrain => _hasRaycastHit && !_targetSnapAgainstMachineRef.IsValid();
 
     public int MassTransitCableId => massTransitCableId;
 
@@ -447,7 +447,7 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public RaycastHit CurrentRaycastHit => _raycastHit;
 
-    public ConstructableCursorUI CursorUI => _builderUI.constructableCursor;
+    public ConstructableCursorUI CursorUI => HUD.instance.constructableCursor;
 
     public BuilderUI BuilderUI => _builderUI;
 
@@ -474,4 +474,12 @@ public partial class PlayerBuilder : MonoBehaviour
     public Vector3 raycastHitPos => _raycastHitPos;
 
     public bool _eraserBoxCapturedStartingMachine;
+
+    public GridInfo gridPlacementInfo;
+
+    public int massTransitCableId;
+
+    public List<IMachineInstanceRef> pendingBuildables = new List<IMachineInstanceRef>();
+
+    public GameObject hoverMachineGO;
 }

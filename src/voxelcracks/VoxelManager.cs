@@ -45,6 +45,7 @@ public class VoxelManager : MonoBehaviour
     public ChunkUtility utility;
     public Dictionary<int, VoxelModificationCache> coordToCacheInChunk = new Dictionary<int, VoxelModificationCache>();
     public Stack<VoxelModificationCache> freeModificationCaches = new Stack<VoxelModificationCache>();
+    public float mineRadius = 0.5f;
 
     public int horizontalWorldSizeInChunks
     {
@@ -124,6 +125,12 @@ public class VoxelManager : MonoBehaviour
             }
         }
         return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetShapeMaterial(Vector3 pos, bool includeEmpty = true)
+    {
+        return GetVoxel(Vector3Int.FloorToInt(pos));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -15,7 +15,7 @@ public class PlayerInspector : MonoBehaviour
     [SerializeField] public ScannerInfo scannerInfo;
     public GameObject curInspected;
 
-    public InspectorUI ui { get { return _manager.uiManager.inspectorUI; } }
+    public InspectorUI ui { get { return FindObjectOfType<InspectorUI>(); } }
     public VoxelMaterial voxelHit { get { return _voxelHit; } }
     public GenericMachineInstanceRef machineHit { get { return _machineHit; } }
     public DestructibleData destructibleHit { get { return _destructibleHit; } }
@@ -28,6 +28,7 @@ public class PlayerInspector : MonoBehaviour
     public DestructibleData _destructibleHit;
     public ScannableData _scannableHit;
     public Frobbable frobbable;
+    public PlayerInventory playerInventory = new PlayerInventory();
 
     public void LateUpdate()
     {
@@ -36,7 +37,7 @@ public class PlayerInspector : MonoBehaviour
 
         if (!voxelHit && frobbable == null)
         {
-            ui.Clear();
+            ui.HideAllInspectors();
         }
     }
 
@@ -49,9 +50,9 @@ public class PlayerInspector : MonoBehaviour
         rayDir = playerCamera.forward;
 
         RaycastHit hit;
-        if (Physics.Raycast(rayOrigin, rayDir, out hit, _manager.voxel.MaxVoxelRange, collisionLayers))
+        if (Physics.Raycast(rayOrigin, rayDir, out hit, voxelandMaxDistance, collisionLayers))
         {
-            Vector3 voxOffsDir = (_manager.voxel.TerrainGen.MineRadius * hit.normal) * -1f;
+            Vector3 voxOffsDir = (VoxelManager.instance.mineRadius * hit.normal) * -1f;
 
             Vector3 pos = hit.point + (voxOffsDir);
             hitVoxCoord = new Vector3Int((int)(pos.x), (int)(pos.y - 0.51f), (int)(pos.z));

@@ -60,7 +60,7 @@ public partial class PlayerInteraction : MonoBehaviour
         if (!lastInspectedMachineRef.IsValid())
             return lastInspectedPowerableMachineRef;
 
-        if (lastInspectedMachineRef.machineInstance is IPowerableMachine)
+        if (lastInspectedMachineRef.GetReadonlyUntyped() is IPowerableMachine)
             return lastInspectedMachineRef;
         else
             return lastInspectedPowerableMachineRef;
@@ -73,7 +73,7 @@ public partial class PlayerInteraction : MonoBehaviour
 
     public void Start()
     {
-        _manager.ui.UpdateTakeResourceModeText(PlayerInteraction.TakeResourceMode.None);
+        HUD.instance?.UpdateTakeResourceModeText(PlayerInteraction.TakeResourceMode.None);
     }
 
     public void LateUpdate()
@@ -92,15 +92,15 @@ public partial class PlayerInteraction : MonoBehaviour
         bool toggledMachineOutlinesOnH = InputHandler.instance.input.GetButtonUp("ToggleMachineOutlinesOn");
         if (toggledMachineOutlinesOnH && !hasOutlineOn)
         {
-            if (Player.instance.inspector.machineHit != null && Player.instance.inspector.machineHit.machineInstance != null)
-                Player.instance.inspector.machineHit.machineInstance.UpdateOutline(true);
+            if (Player.instance.inspector.machineHit != null && Player.instance.inspector.machineHit.IsValid())
+                Player.instance.inspector.ui.SetOutlineable(Player.instance.inspector.machineHit);
             hasOutlineOn = true;
         }
         bool toggledMachineOutlinesOffH = InputHandler.instance.input.GetButtonUp("ToggleMachineOutlinesOff");
         if (toggledMachineOutlinesOffH )
         {
-            if (Player.instance.inspector.machineHit != null && Player.instance.inspector.machineHit.machineInstance != null)
-                Player.instance.inspector.machineHit.machineInstance.UpdateOutline(false);
+            if (Player.instance.inspector.machineHit != null && Player.instance.inspector.machineHit.IsValid())
+                Player.instance.inspector.ui.ClearOutlineable();
         }
     }
 
@@ -109,9 +109,9 @@ public partial class PlayerInteraction : MonoBehaviour
         if (targetInteractable != null)
             return default;
 
-        if (targetMachineRef != null && targetMachineRef.machineInstance != null)
+        if (targetMachineRef != null && targetMachineRef.IsValid())
         {
-            if (targetMachineRef.machineInstance is IResourceTakeable)
+            if (targetMachineRef.GetReadonlyUntyped() is IResourceTakeable)
             {
                 return targetMachineRef;
             }
@@ -122,11 +122,11 @@ public partial class PlayerInteraction : MonoBehaviour
     public bool hasOutlineOn = false;
     public IInteractable GetTargetInteractable()
     {
-        if (targetMachineRef != null && targetMachineRef.machineInstance != null)
+        if (targetMachineRef != null && targetMachineRef.IsValid())
         {
-            if (targetMachineRef.machineInstance is IInteractable)
+            if (targetMachineRef.GetReadonlyUntyped() is IInteractable)
             {
-                return targetMachineRef.machineInstance as IInteractable;
+                return targetMachineRef.GetReadonlyUntyped() as IInteractable;
             }
         }
         return null;
@@ -140,16 +140,16 @@ public partial class PlayerInteraction : MonoBehaviour
         if (usingTakeResourcesBox)
             mask = buildableMask;
 
-        if (Physics.Raycast(_manager.camControl.mainCam.transform.position, _manager.camControl.mainCam.transform.forward, out hit, 10000, mask))
+        if (Physics.Raycast(Player.instance.cam.transform.position, Player.instance.cam.transform.forward, out hit, 10000, mask))
         {
             targetMachineRef = CheckForInteraction<GenericMachineInstanceRef>(hit, takeResourcesRange);
 
             // record instances for inspection
-            if (targetMachineRef != null && targetMachineRef.machineInstance != null)
+            if (targetMachineRef != null && targetMachineRef.IsValid())
             {
                 Player.instance.inspector._machineHit = targetMachineRef;
                 lastInspectedMachineRef = targetMachineRef;
-                if (targetMachineRef.machineInstance.isPowered || targetMachineRef.machineInstance is IPowerSupplierMachine)
+                if (targetMachineRef.GetPowerInfo().hasConnection || targetMachineRef.GetReadonlyUntyped() is IPowerSupplierMachine)
                     lastInspectedPowerableMachineRef = targetMachineRef;
             }
             else
@@ -178,7 +178,7 @@ public partial class PlayerInteraction : MonoBehaviour
 
     public T CheckForInteraction<T>(RaycastHit hit, float interactionRange)
     {
-        float sqDist = (_manager.player.transform.position - hit.point).sqrMagnitude;
+        float sqDist = (Player.instance.transform.position - hit.point).sqrMagnitude;
         if (sqDist > interactionRange * interactionRange)
             return default(T);
 
@@ -197,7 +197,7 @@ public partial class PlayerInteraction : MonoBehaviour
 
     public void UpdateUI()
     {
-        if (targetResourceTakeable != null && targetResourceTakeable.machineInstance != null && targetResourceTakeable.machineInstance is IResourceTakeable)
+        if (targetResourceTakeable != null && targetResourceTakeable.IsValid() && targetResourceTakeable.GetReadonlyUntyped() is IResourceTakeable)
         {
             List<ResourceStack> topResources = GetTopResources(2, out bool showMoreText);
             string promptText = "";
@@ -209,21 +209,21 @@ public partial class PlayerInteraction : MonoBehaviour
             }
             if (showMoreText)
                 promptText += "...";
-            _manager.ui.UpdateActionPromptText(TOK_GATHER, promptText);
-            _manager.ui.UpdateInteractionPromptText(TOK_INTERACT, "");
+            HUD.instance?.UpdateActionPromptText(TOK_GATHER, promptText);
+            HUD.instance?.UpdateInteractionPromptText(TOK_INTERACT, "");
         }
         else if (targetInteractable != null)
         {
-            _manager.ui.UpdateInteractionPromptText(TOK_INTERACT, targetInteractable.GetActionText());
-            _manager.ui.UpdateActionPromptText(TOK_GATHER, "");
+            HUD.instance?.UpdateInteractionPromptText(TOK_INTERACT, targetInteractable.interactButtonPromptOverride);
+            HUD.instance?.UpdateActionPromptText(TOK_GATHER, "");
         }
         else
         {
             if (resourcesTakenStreak <= 0)
             {
-                _manager.ui.UpdateActionPromptText(TOK_GATHER, "");
+                HUD.instance?.UpdateActionPromptText(TOK_GATHER, "");
             }
-            _manager.ui.UpdateInteractionPromptText(TOK_INTERACT, "");
+            HUD.instance?.UpdateInteractionPromptText(TOK_INTERACT, "");
         }
     }
 
@@ -242,25 +242,25 @@ public partial class PlayerInteraction : MonoBehaviour
 
         _takeResourcesBounds = new Bounds(machinePos, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange));
 
-        foreach (IMachineInstanceRef machineInstanceRef in _manager.buildMachine.pendingBuildables)
+        foreach (IMachineInstanceRef machineInstanceRef in Player.instance.builder.pendingBuildables)
         {
-            if (machineInstanceRef.machineInstance is not IResourceProvider)
+            if (machineInstanceRef.GetReadonlyUntyped() is not IResourceProvider)
                 continue;
 
-            bool isWithinBounds = _takeResourcesBounds.Intersects(machineInstanceRef.machineInstance.collisionBounds);
+            bool isWithinBounds = _takeResourcesBounds.Intersects(machineInstanceRef.GetGridInfo().unityMachineAABB);
             if (isWithinBounds)
             {
                 targetTakeResourceSources.Add(machineInstanceRef);
             }
         }
 
-        foreach (IMachineInstanceRef machineInstanceRef in _manager.buildMachine.builtBuildables)
+        foreach (IMachineInstanceRef machineInstanceRef in MachineManager.instance.idLookup.Values)
         {
-            if (machineInstanceRef.machineInstance is not IResourceProvider) 
+            if (machineInstanceRef.GetReadonlyUntyped() is not IResourceProvider) 
                 continue;
 
-            bool isResourceProvider = machineInstanceRef.machineInstance is IResourceProvider;
-            bool isWithinBounds = _takeResourcesBounds.Intersects(machineInstanceRef.machineInstance.collisionBounds);
+            bool isResourceProvider = machineInstanceRef.GetReadonlyUntyped() is IResourceProvider;
+            bool isWithinBounds = _takeResourcesBounds.Intersects(machineInstanceRef.GetGridInfo().unityMachineAABB);
             bool isWithinProviderRange = isResourceProvider && CheckForResourcesInProviderBounds(machineInstanceRef, out List<ResourceStack> stacks);
             if (isWithinBounds || isWithinProviderRange)
             {
@@ -294,17 +294,17 @@ public partial class PlayerInteraction : MonoBehaviour
                     targetTakeResourcesPos = raycastPosition;
                 }
                 takeResourcesBox.transform.position = Vector3.Lerp(takeResourcesBox.transform.position, targetTakeResourcesPos, Time.deltaTime * 8f);
-                takeResourcesBox.transform.rotation = Quaternion.Lerp(takeResourcesBox.transform.rotation, Quaternion.Euler(0f, _manager.playerMover.transform.rotation.eulerAngles.y, 0f), Time.deltaTime * 8f);
+                takeResourcesBox.transform.rotation = Quaternion.Lerp(takeResourcesBox.transform.rotation, Quaternion.Euler(0f, Player.instance.fpcontroller.transform.rotation.eulerAngles.y, 0f), Time.deltaTime * 8f);
                 Collider[] hitColliders = Physics.OverlapBox(takeResourcesBox.transform.position, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange), takeResourcesBox.transform.rotation, buildableMask);
                 foreach (Collider col in hitColliders)
                 {
                     Transform curTrans = col.transform;
                     while (curTrans != null)
                     {
-                        if (_manager.buildMachine.hoverMachineGO == null)
+                        if (Player.instance.builder.hoverMachineGO == null)
                             break;
 
-                        if (curTrans.gameObject == _manager.buildMachine.hoverMachineGO)
+                        if (curTrans.gameObject == Player.instance.builder.hoverMachineGO)
                         {
                             cancelTakeResources = false;
                             _takeResourcesBounds = new Bounds(takeResourcesBox.transform.position, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange));
@@ -326,20 +326,20 @@ public partial class PlayerInteraction : MonoBehaviour
             else
             {
                 takeResourcesBoxOriginGridObj = targetResourceTakeable;
-                UpdateMachineTakeResourcesBox(targetResourceTakeable.machineInstance.collisionBounds.center);
+                UpdateMachineTakeResourcesBox(targetResourceTakeable.GetGridInfo().unityMachineAABB.center);
                 wasUsingTakeResourcesBox = false;
             }
         }
         else if (currentTakeResourceMode == TakeResourceMode.FrobbableMultiGather)
         {
             if (raycastHitHitSomething
-                && _manager.voxel.GetShapeMaterial(raycastPosition + (raycastHitNormal * -0.5f), false) == VoxReader.VoxelandKit_blue)
+                && VoxelManager.instance.GetShapeMaterial(raycastPosition + (raycastHitNormal * -0.5f), false) == VoxReader.VoxelandKit_blue)
             {
                 currentTakeResourceMode = TakeResourceMode.FrobbableMultiGather;
                 wasUsingTakeResourcesBox = true;
                 targetTakeResourcesPos = raycastPosition;
                 takeResourcesBox.transform.position = Vector3.Lerp(takeResourcesBox.transform.position, targetTakeResourcesPos, Time.deltaTime * 8f);
-                takeResourcesBox.transform.rotation = Quaternion.Lerp(takeResourcesBox.transform.rotation, Quaternion.Euler(0f, _manager.playerMover.transform.rotation.eulerAngles.y, 0f), Time.deltaTime * 8f);
+                takeResourcesBox.transform.rotation = Quaternion.Lerp(takeResourcesBox.transform.rotation, Quaternion.Euler(0f, Player.instance.fpcontroller.transform.rotation.eulerAngles.y, 0f), Time.deltaTime * 8f);
                 _takeResourcesBounds = new Bounds(takeResourcesBox.transform.position, new Vector3(takeResourcesRange, takeResourcesRange, takeResourcesRange));
             }
             else
@@ -356,15 +356,15 @@ public partial class PlayerInteraction : MonoBehaviour
         List<ResourceStack> resourcesToTake = new List<ResourceStack>();
         foreach (IMachineInstanceRef iMiRef in targetTakeResourceSources)
         {
-            var resProvider = iMiRef.machineInstance as IResourceProvider;
+            var resProvider = iMiRef.GetReadonlyUntyped() as IResourceProvider;
             if (resProvider.resourceProcessorState == null || resProvider.resourceProcessorState.Count <= 0)
                 continue;
 
             foreach (int rId in resProvider.resourceProcessorState.GetCurrentlyHeldResources())
             {
-                var resStack = iMiRef.machineInstance.resourceProcessorState.returnStored[rId];
-                var resMaxStack = iMiRef.machineInstance.resourceProcessorState.returnStoredMax[rId];
-                if (resStack < resMaxStack)
+                var resStack = resProvider.resourceProcessorState.returnStored[rId];
+                var resMaxStack = resProvider.resourceProcessorState.returnStoredMax[rId];
+                if (resStack.count < resMaxStack.count)
                     resourcesToTake.Add(resStack);
             }
         }
@@ -396,5 +396,11 @@ public partial class PlayerInteraction : MonoBehaviour
             return default(T);
 
         return hit.collider.GetComponentInParent<T>();
+    }
+
+    public bool CheckForResourcesInProviderBounds(IMachineInstanceRef provider, out List<ResourceStack> stacks)
+    {
+        stacks = provider.PeekResourcesToTake();
+        return stacks != null && stacks.Count > 0 && _takeResourcesBounds.Intersects(provider.GetGridInfo().unityMachineAABB);
     }
 }

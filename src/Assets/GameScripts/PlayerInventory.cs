@@ -2,11 +2,21 @@ using LitJson;
 using Mirror;
 using System;
 using UnityEngine;
-using UnityEngine.Networking;
+using System.Collections.Generic;
 
 [Serializable]
 public class PlayerInventory : InventoryWrapper
 {
+    public ResourceInventory resInv;
+    public Dictionary<int, int> stagedChanges = new Dictionary<int, int>();
+
+    public PlayerInventory()
+    {
+        resInv = new ResourceInventory(this);
+        myInv.myWrapper = this;
+        InitWithDefaultSettings();
+    }
+
     /// <summary>
     /// Forcibly replaces local copy with local server's
     /// </summary>
@@ -15,11 +25,11 @@ public class PlayerInventory : InventoryWrapper
         Clear(false);
         resInv.Clear(false);
 
-        if (_manager.sync.isRunningServer)
+        if (NetworkServer.active)
         {
-            foreach (var kvp in _manager.game.netGame.inventories[_manager.sync.unetIdentity.netId].Values)
+            foreach (var kvp in Player.instance.networkedPlayer.networkedInventory.Values)
             {
-                resInv.AddResources(kvp.resourceSlotIndex, kvp.resourceStack);
+                resInv.AddResources(kvp.slotIndex, kvp.resourceStack);
             }
             // Don't trigger HUD update, or directly modify HUD
         }
@@ -45,7 +55,7 @@ public class PlayerInventory : InventoryWrapper
         if (onHost)
             return;
 
-        UpdateHUD(new InventoryCallback[] { new InventoryCallback(Enum.GetName(typeof(StructOp), StructOp.OperatePut), slot.resourceSlotIndex, slot.resourceStack) });
+        UpdateHUD(new InventoryCallback[] { new InventoryCallback(Enum.GetName(typeof(StructOp), StructOp.OperatePut), slot.slotIndex, slot.resourceStack) });
     }
 
     public void SetFromNetwork(SyncIDictionary<int, NetworkInventorySlot>.Operation op, int key, NetworkInventorySlot slot)
@@ -53,7 +63,7 @@ public class PlayerInventory : InventoryWrapper
         resInv.SetSlot(slot);
 
         // Exits early listening server, to avoid double triggering the inventory. (It's already both server + client)
-        if (_manager.sync.isListenServer)
+        if (NetworkServer.localClientActive)
             return;
 
         UpdateHUD(new InventoryCallback[] { new InventoryCallback(Enum.GetName(typeof(SyncIDictionary<int, NetworkInventorySlot>.Operation), op), key, slot.resourceStack) });
@@ -62,6 +72,8 @@ public class PlayerInventory : InventoryWrapper
     public override void OnAddedResource(int resId)
     {
         base.OnAddedResource(resId);
+        resInv.Sync(resId);
+        stagedChanges[resId] = resInv.network[resId].quantity;
         InventoryCallback callback = new InventoryCallback(Enum.GetName(typeof(StructOp), StructOp.OperatePut), resId, resInv.resourceInventoryStacks[resId]);
         RefreshUI(callback);
     }
@@ -69,6 +81,8 @@ public class PlayerInventory : InventoryWrapper
     public override void OnRemovedResource(int resId)
     {
         base.OnRemovedResource(resId);
+        resInv.Sync(resId);
+        stagedChanges[resId] = resInv.network[resId].quantity;
         InventoryCallback callback = new InventoryCallback(Enum.GetName(typeof(StructOp), StructOp.OperateRemove), resId, resInv.resourceInventoryStacks[resId]);
         RefreshUI(callback);
     }
@@ -79,4 +93,21 @@ public class PlayerInventory : InventoryWrapper
         RefreshUI(callback);
     }
 
+    public void RefreshUI(InventoryCallback callback)
+    {
+        UpdateHUD(new InventoryCallback[] { callback });
+    }
+
+    public void UpdateHUD(InventoryCallback[] callbacks)
+    {
+        if (callbacks.Length > 0 && HUD.instance != null)
+        {
+            HUD.instance.UpdateInventoryBar();
+        }
+    }
+
+    public void Clear(bool refresh)
+    {
+        resInv.Clear(refresh);
+    }
 }

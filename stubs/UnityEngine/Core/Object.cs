@@ -104,6 +104,12 @@ namespace UnityEngine
             return null;
         }
 
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (var o in EngineLoop.AllObjectsOfType(type)) return (Object)o;
+            return null;
+        }
+
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();

@@ -912,4 +912,16 @@ public class GameDefines : ScriptableObject
             _frequencyLookup[info.frequency] = info;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetMachineState<T>(T inst) where T : struct, IMachineInstance<T>
+    {
+        return inst.GetPowerInfoRef(ref inst).status.ToString();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetMachineTypeName<T>(T inst) where T : struct, IMachineInstance<T>
+    {
+        return inst.GetCommonInfoRef(ref inst).typeIndex.ToString();
+    }
 }

@@ -156,4 +156,19 @@ public abstract class NetworkAction : IEquatable<NetworkAction>
 		[NetworkAttr(Action = typeof(MultiPlaceBuildAction), Info = typeof(MultiPlaceBuildInfo))]
 		MultiPlaceBuild,
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void FinalizePendingAction()
+	{
+		machineChanges = null;
+		playerChanges = null;
+		mouseBufferChange = null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void CleanupPendingAction()
+	{
+		Undo();
+		FinalizePendingAction();
+	}
 }

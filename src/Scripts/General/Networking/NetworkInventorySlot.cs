@@ -14,6 +14,12 @@ public struct NetworkInventorySlot
 
     public int currentPowerLevel;
 
+    public ResourceStack resourceStack
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get { return new ResourceStack(resID, quantity); }
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public NetworkInventorySlot(int resID, int quantity, int slotType, int slot, int currentPowerLevel)
     {

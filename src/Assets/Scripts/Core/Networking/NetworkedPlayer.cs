@@ -47,28 +47,29 @@ public class NetworkedPlayer : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
     {
-        WorldManager._instance.worldOptions.options[NetStatics.PLAYERCOUNT_OPTION]++;
+        WorldManager.instance.worldOptions.options[NetStatics.PLAYERCOUNT_OPTION]++;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStartClient()
     {
-        if(mouseBuffer != null)
+        if(serverInventory != null)
         {
             // Already Initialized (host)
             return;
         }
 
-        mouseBuffer = new NetworkInventorySlot(0, 0, 0);
+        mouseBuffer = new NetworkInventorySlot(0, 0, 0, 0, 0);
         serverInventory = new ServerInventory(networkedInventory);
-        serverCrafting = new PlayerCrafting(serverInventory, (int)CharacterSlot.NUM);
+        serverCrafting = gameObject.AddComponent<PlayerCrafting>();
+        serverCrafting.Init(serverInventory, false);
 
         pendingActions = new Dictionary<string, NetworkAction>();
         pendingMachineInventory = new Dictionary<uint, MachineInventoryChange>();
         pendingPlayerInventory = new List<NetworkInventorySlot>();
         pendingMouseBuffer = new MouseBufferChange();
 
-        WorldManager._instance.AddNetworkIDPlayer(connection.connectionId, this);
+        NetworkMapSharedClient.Instance.players[NetworkID] = this;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -98,7 +99,7 @@ public class NetworkedPlayer : NetworkBehaviour
     [Command]
     public void UpdateToolbarSelection( int selectedIndex)
     {
-        toolbarSettings.selectedToolbarIndex = selectedIndex;
+        toolbarSettings.selectedToolbar = selectedIndex;
         ServerToolbarManager.UpdateToolbarForPlayer(this, selectedIndex);
     }
 
@@ -106,7 +107,7 @@ public class NetworkedPlayer : NetworkBehaviour
     [Command]
     public void UpdateToolbarIndex(int selectedIndex)
     {
-        toolbarSettings.selectedToolbarIndex = selectedIndex;
+        toolbarSettings.selectedToolbar = selectedIndex;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -119,7 +120,7 @@ public class NetworkedPlayer : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IEnumerator SendSaveString(NetworkConnectionToClient sender)
     {
-        string saveString = JsonConvert.SerializeObject(SaveState.currentSaveState, Formatting.None);
+        string saveString = JsonConvert.SerializeObject(SaveState.instance, Formatting.None);
 
         int numTotal = (int)Mathf.Ceil((float)saveString.Length/NetStatics.MAX_BATCH_VOXEL_PACKET_SIZE);
         
@@ -138,9 +139,9 @@ public class NetworkedPlayer : NetworkBehaviour
     {
         if (hasAuthority)
         {
-            WorldManager._instance.SaveWorldToJson();
+            SaveState.AutoSave();
         }
-        UISoundPlayer._instance.PlayJoinLeaveGame(NickNameServer.PlayerPrettyPrint(NetworkID, false), playerID.raw, false);
+        UISoundPlayer._instance.PlayJoinLeaveGame(NickNameServer.PlayerPrettyPrint(NetworkID, false), playerID.id, false);
     }
     #endregion
 
@@ -148,8 +149,8 @@ public class NetworkedPlayer : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStopServer()
     {
-        UISoundPlayer._instance.PlayJoinLeaveGame(NickNameServer.PlayerPrettyPrint(NetworkID, false), playerID.raw, false);
-        GameAnalyticsManager.RecordDesignEvent("Multiplayer:LeaveGame", 1, scaleValue: WorldManager._instance.worldOptions.options[NetStatics.PLAYERCOUNT_OPTION]);
+        UISoundPlayer._instance.PlayJoinLeaveGame(NickNameServer.PlayerPrettyPrint(NetworkID, false), playerID.id, false);
+        GameAnalyticsManager.RecordDesignEvent("Multiplayer:LeaveGame", 1, scaleValue: WorldManager.instance.worldOptions.options[NetStatics.PLAYERCOUNT_OPTION]);
     }
     #endregion
 
@@ -192,8 +193,8 @@ public class NetworkedPlayer : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void DisplayInventory(InventoryWrapper inv, bool delta)
     {
-        InventoryWrapper.EnableForPlayerMode();
-        inv.FillInventory(delta);
+        UserInterfaceManager._instance.SetUIMode(UserInterfaceManager.PLAY_MODE);
+        inv.RefreshUI();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -204,10 +205,10 @@ public class NetworkedPlayer : NetworkBehaviour
             return;
         }
         
-        InventoryWrapper.EnableForPlayerMode();
+        UserInterfaceManager._instance.SetUIMode(UserInterfaceManager.PLAY_MODE);
         foreach(var slot in slots)
         {
-            InventoryWrapper.DisplayInventory(NetworkPlayerInventory.NetworkSlotToUISlot(slot,Player._instance.inventory), delta);
+            Player._instance.inventory.SetFromNetwork(slot, false);
         }
     }
 
@@ -246,8 +247,8 @@ public class NetworkedPlayer : NetworkBehaviour
         if(Input.GetKeyDown(KeyCode.L) && timeSinceToolbarUpdated > TOOLBAR_REFRESH_INTERVAL)
         {
             timeSinceToolbarUpdated = 0;
-            ToolbarUISettings optionsImage = Player._instance.toolbar.uiFiller.uiElement.GetComponent<ToolbarUISettings>();
-            optionsImage.ResetToolbarSettings();
+            ToolbarUI optionsImage = Player._instance.toolbar.ui;
+            optionsImage.Refresh();
         }
 
         if (flagForInvRefresh)
@@ -266,28 +267,28 @@ public class NetworkedPlayer : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void WriteToSaveFile(ref PlayerSaveInfo saveData)
     {
-        saveData.id = connection.connectionId;
+        saveData.id = connection.connectionId.ToString();
         saveData.inventory = serverInventory.GetInventory();
-        saveData.toolbarSettings = toolbarSettings;
+        saveData.toolbar = toolbarSettings;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public PlayerSaveInfo LoadOrCreateSaveFile()
     {
-        PlayerSaveInfo load = new PlayerSaveInfo(connection.connectionId);
+        PlayerSaveInfo load = new PlayerSaveInfo { id = connection.connectionId.ToString() };
         return load;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void LoadInventoryFromSave(PlayerSaveInfo saveData)
     {
-        if (saveData.inventory != null && saveData.inventory.Length>0)
+        if (saveData.inventory != null && saveData.inventory.stacks.Count>0)
         {
             //Load from save - on other, copy the reference to the inventory to the object here
             networkedInventory.Clear();
-            for (int i = 0; i < saveData.inventory.Length;i++)
+            for (int i = 0; i < saveData.inventory.stacks.Count;i++)
             {
-                networkedInventory.Add(i, saveData.inventory[i]);
+                networkedInventory.Add(i, new NetworkInventorySlot(saveData.inventory.stacks[i].resourceID, saveData.inventory.stacks[i].count, 0, i, 0));
             }
         }
         else
@@ -295,5 +296,15 @@ public class NetworkedPlayer : NetworkBehaviour
             Debug.Log("No Inventory Save Found");
             DisplayInventory(networkedInventory.Values, false);
         }
+    }
+
+    public ServerInventory Inventory => serverInventory;
+
+    public NetworkConnectionToClient ConnectionToClient => connection as NetworkConnectionToClient;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public UINotifications.PlayerID GetPlayerUINotificationId()
+    {
+        return new UINotifications.PlayerID(NetworkID);
     }
 }

@@ -32,6 +32,8 @@ public class WorldManager : MonoBehaviour
 
     public Material[] headBodyMat = new Material[2];
 
+    public WorldOptions worldOptions = new WorldOptions();
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
     {

@@ -224,4 +224,25 @@ public class HUD : MonoBehaviour
     {
         SetEncumberedWarning(Player.instance.inventory.GetNumEncumberedSlots() > 0);
     }
+
+    public Dictionary<string, string> promptTexts = new Dictionary<string, string>();
+    public PlayerInteraction.TakeResourceMode takeResourceMode;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void UpdateActionPromptText(string token, string text)
+    {
+        promptTexts[token] = text;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void UpdateInteractionPromptText(string token, string text)
+    {
+        promptTexts[token] = text;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void UpdateTakeResourceModeText(PlayerInteraction.TakeResourceMode mode)
+    {
+        takeResourceMode = mode;
+    }
 }

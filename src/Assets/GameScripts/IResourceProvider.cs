@@ -1,0 +1,4 @@
+public interface IResourceProvider
+{
+    ResourceProcessorState resourceProcessorState { get; }
+}

@@ -1,0 +1,4 @@
+public static class VoxReader
+{
+    public const int VoxelandKit_blue = 6;
+}
