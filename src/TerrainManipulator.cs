@@ -59,6 +59,7 @@ public class TerrainManipulator : Equipment {
         public Direction dir;
 
         public CoordDir(Vector3Int coord, Direction dir) { this.coord = coord; this.dir = dir; }
+        public Quaternion rotation { get { return Quaternion.LookRotation(surfaceOffsets[(int)dir]); } }
     }
 
     [System.Serializable]
@@ -88,4 +89,35 @@ public class TerrainManipulator : Equipment {
         }
     }
     public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6 }
+
+    public static EditPlane plane = new EditPlane();
+
+    public bool hasSurfaceInfo;
+    public EditVolume lastAimHitSurfaceInfo = new EditVolume();
+    public RaycastHit lastAimHit;
+
+    public static readonly Vector3Int[] surfaceOffsets = { Vector3Int.forward, -Vector3Int.forward, Vector3Int.left, Vector3Int.right, Vector3Int.up, Vector3Int.down };
+
+    public static HashSet<CoordDir> GetEditableSurfaces(Vector3Int coord, EditPlane editPlane, VoxelPlayEnvironment vp, EditVolume volume) {
+        HashSet<CoordDir> surfaces = new HashSet<CoordDir>();
+        foreach (CoordDir surface in GetEditableSurfaces(coord, vp, volume)) {
+            if (editPlane.VoxelValid(coord + surfaceOffsets[(int)surface.dir], vp)) {
+                surfaces.Add(surface);
+            }
+        }
+        return surfaces;
+    }
+
+    public static HashSet<CoordDir> GetEditableSurfaces(Vector3Int coord, VoxelPlayEnvironment vp, EditVolume volume) {
+        HashSet<CoordDir> surfaces = new HashSet<CoordDir>();
+        if (!VoxelManager.instance.HasAnyVoxelNominal(coord) || !volume.IsPositionBuildable((Vector3)coord + Vector3.one * vp.VoxelHalfHeight)) {
+            return surfaces;
+        }
+        for (int i = 0; i < surfaceOffsets.Length; i++) {
+            if (!VoxelManager.instance.HasAnyVoxelNominal(coord + surfaceOffsets[i])) {
+                surfaces.Add(new CoordDir(coord, (CoordDir.Direction)i));
+            }
+        }
+        return surfaces;
+    }
 }

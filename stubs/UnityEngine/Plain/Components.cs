@@ -88,6 +88,15 @@ namespace UnityEngine
 
         public void Render() { }
 
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 local = transform.InverseTransformPoint(position);
+            float f = 1f / Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float x = local.z != 0f ? local.x * f / (aspect * local.z) : 0f;
+            float y = local.z != 0f ? local.y * f / local.z : 0f;
+            return new Vector3((x + 1f) * 0.5f * pixelWidth, (y + 1f) * 0.5f * pixelHeight, local.z);
+        }
+
         public void SetReplacementShader(Shader shader, string replacementTag)
         {
             m_ReplacementShader = shader;

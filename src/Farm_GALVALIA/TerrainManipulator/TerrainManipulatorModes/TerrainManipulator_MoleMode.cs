@@ -26,6 +26,13 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         Sphere,
         Cube
     };
+
+    public enum LockPlaneMode
+    {
+        Manual,
+        UseOriginalAimHitNormal,
+        ScreenspacePlane
+    }
 	// ================================================================
 	// ---------------------------- VARIABLES ------------------------- 
 	// ================================================================
@@ -63,7 +70,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
     [SerializeField] 
     public Transform blackHoleTarget;
     [SerializeField] 
-    public LockPlaneConfiguration lockPlaneConfiguration;
+    public LockPlaneMode lockPlaneConfiguration;
     public Vector4 lockedPlane;
     public Vector3 planarMask;
     [Space(10)]
@@ -171,10 +178,10 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
     public void SetLockPlane(Vector3 centerPosition)
     {
-        if (lockPlaneConfiguration == LockPlaneConfiguration.Manual)
+        if (lockPlaneConfiguration == LockPlaneMode.Manual)
             return;
 
-        if (lockPlaneConfiguration == LockPlaneConfiguration.UseOriginalAimHitNormal)
+        if (lockPlaneConfiguration == LockPlaneMode.UseOriginalAimHitNormal)
         {
             Vector3 viewDir = player.transform.position - centerPosition;
             float dot = Vector3.Dot(viewDir, -aimHitNormal);
@@ -208,7 +215,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
                 }
             }
         }
-        else if (lockPlaneConfiguration == LockPlaneConfiguration.ScreenspacePlane)
+        else if (lockPlaneConfiguration == LockPlaneMode.ScreenspacePlane)
         {
             Vector3 viewDir = player.transform.position - centerPosition;
             if (Mathf.Abs(viewDir.x) > Mathf.Abs(viewDir.y) && Mathf.Abs(viewDir.x) > Mathf.Abs(viewDir.z))
@@ -235,7 +242,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
             {
                 lockedPlane = new Vector4(0, 1, 0, centerPosition.y - vp.VoxelHalfHeight);
             }
-            else if (Vector3.Dot(Vector3.Scale(viewDir, new Vector3(1, 0, 1)).normalized, Vector3.Scale(centerPosition - vp.trans.position, new Vector3(1, 0, 1)).normalized) >= 0)
+            else if (Vector3.Dot(Vector3.Scale(viewDir, new Vector3(1, 0, 1)).normalized, Vector3.Scale(centerPosition - vp.transform.position, new Vector3(1, 0, 1)).normalized) >= 0)
             {
                 lockedPlane = new Vector4(0, 0, 1, centerPosition.z - vp.VoxelHalfHeight);
             }
@@ -267,7 +274,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         _lookRotationBackUp = Quaternion.LookRotation(Vector3.back);
         _lookRotationForwardUp = Quaternion.LookRotation(Vector3.forward, Vector3.up);
 
-        Refresh(false, terrainManipulator.Linkable.IsPowered);
+        Refresh(false, terrainManipulator.isOn);
         ResetActionUI();
 
         foreach (RFX1_ParticleGravityBezierLine rubbleTrail in rubbleToTool)
@@ -282,15 +289,15 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         Vector3 centerPt = new Vector3();
         switch (lockPlaneConfiguration)
         {
-            case TerrainManipulatorMode.LockPlaneConfiguration.Manual:
+            case LockPlaneMode.Manual:
                 centerPt = GetCenterPoint_HorizontalAim(out intMin, out intMax);
                 break;
             
-            case TerrainManipulatorMode.LockPlaneConfiguration.UseOriginalAimHitNormal:
+            case LockPlaneMode.UseOriginalAimHitNormal:
                 centerPt = GetCenterPoint_HorizontalAim(out intMin, out intMax, setLockPlane);
                 break;
             
-            case TerrainManipulatorMode.LockPlaneConfiguration.ScreenspacePlane:
+            case LockPlaneMode.ScreenspacePlane:
                 centerPt = GetCenterPoint_VerticalAim(out intMin, out intMax, setLockPlane);
                 break;
             
@@ -313,7 +320,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         {
             if (setLockPlane && !hasLockedPlane)
             {
-                if (terrainManipulator.hasSurfaceInfo && !terrainManipulator.lastAimHitSurfaceInfo.volume.IsPositionBuildable(terrainManipulator.lastAimHit.point))
+                if (terrainManipulator.hasSurfaceInfo && !terrainManipulator.lastAimHitSurfaceInfo.IsPositionBuildable(terrainManipulator.lastAimHit.point))
                 {
                     if (aimHitVolume.IsPositionBuildable(terrainManipulator.lastAimHit.point))
                         terrainManipulator.lastAimHitSurfaceInfo = aimHitVolume;
@@ -321,7 +328,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
                 if (terrainManipulator.hasSurfaceInfo)
                 {
-                    if (lockPlaneConfiguration == TerrainManipulatorMode.LockPlaneConfiguration.UseOriginalAimHitNormal)
+                    if (lockPlaneConfiguration == LockPlaneMode.UseOriginalAimHitNormal)
                     {
                         if (centerPt != aimHit.point && centerPt != Vector3.zero) { lockedPlane = new Vector4(aimHitNormal.x, aimHitNormal.y, aimHitNormal.z, Vector3.Dot(centerPt, aimHitNormal) - vp.VoxelHalfHeight); }
                         else { lockedPlane = new Vector4(-aimHit.normal.x, -aimHit.normal.y, -aimHit.normal.z, Vector3.Dot(aimHit.point, -aimHit.normal) - vp.VoxelHalfHeight); }
@@ -354,7 +361,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         
         if (setLockPlane && !hasLockedPlane)
         {
-            if (terrainManipulator.hasSurfaceInfo && !terrainManipulator.lastAimHitSurfaceInfo.volume.IsPositionBuildable(terrainManipulator.lastAimHit.point))
+            if (terrainManipulator.hasSurfaceInfo && !terrainManipulator.lastAimHitSurfaceInfo.IsPositionBuildable(terrainManipulator.lastAimHit.point))
             {
                 if (aimHitVolume.IsPositionBuildable(terrainManipulator.lastAimHit.point))
                     terrainManipulator.lastAimHitSurfaceInfo = aimHitVolume;
@@ -362,7 +369,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
             if (terrainManipulator.hasSurfaceInfo)
             {
-                if (lockPlaneConfiguration == TerrainManipulatorMode.LockPlaneConfiguration.UseOriginalAimHitNormal)
+                if (lockPlaneConfiguration == LockPlaneMode.UseOriginalAimHitNormal)
                 {
                     if (centerPt != aimHit.point && centerPt != Vector3.zero) { lockedPlane = new Vector4(aimHitNormal.x, aimHitNormal.y, aimHitNormal.z, Vector3.Dot(aimHit.point, aimHitNormal) - vp.VoxelHalfHeight); }
                     else { lockedPlane = new Vector4(-aimHit.normal.x, -aimHit.normal.y, -aimHit.normal.z, Vector3.Dot(aimHit.point, -aimHit.normal) - vp.VoxelHalfHeight); }
@@ -449,7 +456,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         HashSet<TerrainManipulator.CoordDir> placementLocations = new HashSet<TerrainManipulator.CoordDir>();
         HashSet<Vector3Int> volumeOffsets;
         List<MoleCastPoint> points = new List<MoleCastPoint>();
-        if (lockPlaneConfiguration == TerrainManipulatorMode.LockPlaneConfiguration.ScreenspacePlane)
+        if (lockPlaneConfiguration == LockPlaneMode.ScreenspacePlane)
         {
             if (currentShape == Shape.Sphere)
                 points = GetSelectedPoints(vp.GetVoxelPosition(aimTarget.transform.position), vp.GetVoxelPosition(aimTarget.transform.position), currentShape == Shape.Sphere, out volumeOffsets);
@@ -462,7 +469,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
                     continue;
                 
                 if (EditVoxelBasedOnDistanceToPlane)
-                    placementLocations.UnionWith(TerrainManipulator.GetEditableSurfaces(point.point_floor, plane, vp, editVolume));
+                    placementLocations.UnionWith(TerrainManipulator.GetEditableSurfaces(point.point_floor, TerrainManipulator.plane, vp, editVolume));
                 
                 else
                     placementLocations.UnionWith(TerrainManipulator.GetEditableSurfaces(point.point_floor, vp, editVolume));
@@ -490,7 +497,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
                     continue;
                 
                 if (EditVoxelBasedOnDistanceToPlane)
-                    placementLocations.UnionWith(TerrainManipulator.GetEditableSurfaces(point.point_floor, plane, vp, editVolume));
+                    placementLocations.UnionWith(TerrainManipulator.GetEditableSurfaces(point.point_floor, TerrainManipulator.plane, vp, editVolume));
                 
                 else
                     placementLocations.UnionWith(TerrainManipulator.GetEditableSurfaces(point.point_floor, vp, editVolume));
@@ -507,7 +514,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
         {
             RFX1_ParticleGravityPoint absPartieles = UnityEngine.Object.Instantiate(moltenRockPrefab, 
                                                                       vp.transform.position + 0.5f * Vector3.one + placementLocation.coord,
-                                                                      placementLocation.dir,
+                                                                      placementLocation.rotation,
                                                                       terrainManipulator.transform.parent.transform.parent.transform.parent.transform.parent);
             absPartieles.inputCurve = beamBezier;
             surfaceVoxelEffectInstances.Add(placementLocation, absPartieles);
@@ -685,6 +692,8 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
     public Vector3 aimHitNormal;
     public bool ignorePlane;
     public bool EditVoxelBasedOnDistanceToPlane;
+    public EditVolume aimHitVolume = new EditVolume();
+    public EditVolume editVolume = new EditVolume();
 
     public float MoleSpherecastDiameter
     {
