@@ -92,4 +92,20 @@ public class Player : MonoBehaviour
     }
 
     public Scanner scanner;
+
+    public static Player otherPlayer
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            foreach (Player player in FindObjectsOfType<Player>())
+            {
+                if (player != _instance)
+                {
+                    return player;
+                }
+            }
+            return _instance;
+        }
+    }
 }

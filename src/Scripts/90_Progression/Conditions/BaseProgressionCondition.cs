@@ -8,7 +8,7 @@ using NaughtyAttributes;
 // ---------------------------------------------------------------------------------------------------------------------
 
 [System.Serializable]
-public abstract class ProgressionCondition
+public abstract partial class ProgressionCondition
 {
     public bool dormant;
     public bool previouslyCompleted;
@@ -58,4 +58,10 @@ public abstract class ProgressionCondition
             previouslyCompleted = true;
     }
 
+    // ---------------------------------------------------------------------------------------------------
+    public void ProgressFraction(List<ProgressionCondition> otherConditions, out int amount, out int target)
+    {
+        target = progressMax;
+        amount = ProgressAmount(otherConditions);
+    }
 }

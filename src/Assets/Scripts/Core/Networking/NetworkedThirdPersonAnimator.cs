@@ -13,7 +13,7 @@ public class NetworkedThirdPerson : NetworkBehaviour
     public List<PlayerColorPalette> colors;
 
     [SyncVar(hook = "SetColorPalette")]
-    public PlayerColorPalette networkColor = new PlayerColorPalette(new Color(.85f,.85f,.85f), new Color(0f,0f,0f));
+    public PlayerColorPalette networkColor = new PlayerColorPalette { suitColor = new Color(.85f,.85f,.85f), stripeColor1 = new Color(0f,0f,0f) };
 
     [SyncVar(hook = "DisplayPlayer")]
     public bool displayModel;
@@ -26,7 +26,7 @@ public class NetworkedThirdPerson : NetworkBehaviour
         [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
-            Color clr = networkColor.display;
+            Color clr = networkColor.suitColor;
 
             return string.Format("<color=#{0:X2}{1:X2}{2:X2}{3:X2}>{4}</color>", 
                 (byte)(clr.r * 255f), 
@@ -110,7 +110,7 @@ public class NetworkedThirdPerson : NetworkBehaviour
     {
         foreach (SkinnedMeshRenderer mesh in meshes)
         {
-            FlatColoredMeshInstance.recolorSkinnedMesh(new FlatColoredPalette() { skin = newColor.skin, shirt = newColor.primary, pants = newColor.complement }, mesh);
+            FlatColoredMeshInstance.recolorSkinnedMesh(new FlatColoredPalette() { skin = newColor.gloveColor, shirt = newColor.suitColor, pants = newColor.stripeColor1 }, mesh);
         }
     }
 

@@ -39,7 +39,7 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 
 	public float curEfficiency
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)] get => commonInfo.efficiency;
+		[MethodImpl(MethodImplOptions.NoInlining)] get => commonInfo.curEfficiency;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -68,6 +68,60 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 	public static bool ValidateAddResources(ref MemoryTreeInstance me, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType)
 	{
 		return me.ValidateAddResources(resId, inventoryIndex, out slotNum, validationType);
+	}
+
+	public FunctionContainerForMachineInstance<MemoryTreeInstance> funcStruct
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)] get => _myDef.CreateResourceContainerImplementation();
+	}
+
+	public int numInventories
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)] get => commonInfo.inventories == null ? 0 : commonInfo.inventories.Length;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetGameObjReference(GameObject obj)
+	{
+		commonInfo.SetGameObjReference(obj);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SimUpdate(float dt)
+	{
+		if (!canBuild)
+		{
+			return;
+		}
+		coreBuildTimer += dt;
+		if (coreBuildTimer >= _myDef.coreBuildInterval)
+		{
+			coreBuildTimer = 0f;
+			needCheckBuildStatus = true;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public List<ResourceStack> GetAllResourcesOnDeconstruct()
+	{
+		List<ResourceStack> stacks = new List<ResourceStack>();
+		for (int i = 0; i < numInventories; i++)
+		{
+			stacks.AddRange(commonInfo.inventories[i].GetTopResources(commonInfo.inventories[i].numSlots));
+		}
+		return stacks;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool ValidateAddResources(int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType)
+	{
+		slotNum = -1;
+		if (inventoryIndex < 0 || inventoryIndex >= numInventories || !commonInfo.inventories[inventoryIndex].CanAddResources(resId))
+		{
+			return false;
+		}
+		slotNum = commonInfo.inventories[inventoryIndex].GetFirstSlotWithResource(resId, out _);
+		return true;
 	}
 
 	public enum ErrorState

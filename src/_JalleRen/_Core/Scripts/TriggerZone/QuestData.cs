@@ -8,6 +8,7 @@ public class QuestData : UniqueIdScriptableObject
 {
     [Header("Data")]
     public string title;
+    [NonSerialized] public QuestProgress Progressable = new QuestProgress();
     public string category;
     public Sprite sprite;
     [TextArea, NonSerialized]

@@ -1,0 +1,15 @@
+using System;
+
+public class UINotifications
+{
+	[Serializable]
+	public struct PlayerID
+	{
+		public string id;
+
+		public PlayerID(string id)
+		{
+			this.id = id;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+public abstract partial class ProgressionCondition
+{
+    [System.NonSerialized] public QuestData quest;
+
+    // ---------------------------------------------------------------------------------------------------
+    public virtual bool CaresAboutMenu(QuestStatusAction.QuestMenus menu)
+    {
+        return false;
+    }
+}
