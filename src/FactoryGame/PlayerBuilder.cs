@@ -141,7 +141,7 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
 
-    public bool HitTerrain => gridPlacementInfo.terrainRef.Valid;
+    public bool HitTerrain => _hasRaycastHit && !_targetSnapAgainstMachineRef.IsValid();
 
     public int MassTransitCableId => massTransitCableId;
 
@@ -453,7 +453,7 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public RaycastHit CurrentRaycastHit => _raycastHit;
 
-    public ConstructableCursorUI CursorUI => _builderUI.constructableCursor;
+    public ConstructableCursorUI CursorUI => HUD.instance.constructableCursor;
 
     public BuilderUI BuilderUI => _builderUI;
 
@@ -486,4 +486,11 @@ public partial class PlayerBuilder : MonoBehaviour
     {
         return Quaternion.Euler(perspective == Perspective.Rotation ? rotateAroundX.value : 0f, yawRotation, 0f);
     }
+    public GridInfo gridPlacementInfo;
+
+    public int massTransitCableId;
+
+    public List<IMachineInstanceRef> pendingBuildables = new List<IMachineInstanceRef>();
+
+    public GameObject hoverMachineGO;
 }

@@ -105,4 +105,20 @@ public class Player : MonoBehaviour
         }
         yield return null;
     }
+
+    public static Player otherPlayer
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            foreach (Player player in FindObjectsOfType<Player>())
+            {
+                if (player != _instance)
+                {
+                    return player;
+                }
+            }
+            return _instance;
+        }
+    }
 }
