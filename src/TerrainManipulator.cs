@@ -94,7 +94,6 @@ public class TerrainManipulator : Equipment {
         _currentMode = (Mode)(((int)_currentMode + 1) % System.Enum.GetValues(typeof(Mode)).Length);
     }
 
-    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6 }
 
     public static EditPlane plane = new EditPlane();
 
