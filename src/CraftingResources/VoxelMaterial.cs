@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "VoxelMaterial_", menuName = "Voxel Terrain/Voxel Material")]
@@ -8,9 +7,4 @@ public class VoxelMaterial : ResourceInfo
     public static VoxelMaterial Host;
 
     public int indexNumForDigDestroyEffects;
-
-    [NonSerialized]
-    public int smallHash;
-    [NonSerialized]
-    public string mixedHash;
 }

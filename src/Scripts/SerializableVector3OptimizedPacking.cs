@@ -76,6 +76,19 @@ public struct SerializableVector3Int : IEquatable<SerializableVector3Int>
         z = vec.z;
     }
 
+    public static SerializableVector3Int zero
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get { return new SerializableVector3Int(0, 0, 0); }
+    }
+
+    [IgnoreMember]
+    public Vector3Int value
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get { return new Vector3Int(x, y, z); }
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static implicit operator SerializableVector3Int(Vector3Int vector)
     {

@@ -1,20 +1,29 @@
 using System.Runtime.CompilerServices;
-using UnityEngine;
 
-public class BuildingWithInventory : MonoBehaviour
+public class BuildingWithInventory
 {
-    public BuilderInfo buildableType;
-    public Inventory inventory;
+    public GenericMachineInstanceRef machineRef;
+    public SaveState.BuildableSaveData saveData;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public BuildingWithInventory(GenericMachineInstanceRef machineRef, SaveState.BuildableSaveData saveData)
+    {
+        this.machineRef = machineRef;
+        this.saveData = saveData;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public BuilderInfo GetBuildableType()
     {
-        return buildableType;
+        return machineRef.builderInfo;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void PopulateInventoryFromBuilding()
     {
-        inventory = new Inventory();
+        if (machineRef.IsValid() && saveData.inventories != null)
+        {
+            saveData.LoadInventories(ref machineRef.GetInventoriesList());
+        }
     }
 }

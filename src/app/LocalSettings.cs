@@ -24,6 +24,7 @@ public class LocalSettings : MonoBehaviour
 
     public string playerId = "";
     public string playerId_cached = "";
+    public bool enableAnonymousMP;
     public LocalWorldInfo lastLoadedLocalWorld;
 
     [Serializable]

@@ -14,6 +14,21 @@ public static class NetworkActionManager
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<string> DeserializeNetworkActionListWithMulti(string text)
+    {
+        List<string> actions = new List<string>();
+        foreach (string line in text.Split('\n'))
+        {
+            string action = line.Trim();
+            if (action.Length > 0)
+            {
+                actions.Add(action);
+            }
+        }
+        return actions;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool CheckRecentHistory()
     {
         recentActionTimes.RemoveAll(t => Time.unscaledTime - t > RECENT_HISTORY_SECONDS);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Mirror;
 using UnityEngine;
@@ -13,6 +14,7 @@ public class PlayerState : NetworkBehaviour
     public bool isSpawning;
     public bool inRailrunner;
     public bool isInPod;
+    public List<ResourceInfo> autoEquippedResources = new List<ResourceInfo>();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()

@@ -27,11 +27,11 @@ public static class RodSerializer
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static bool SerializeRodFormat(string path, Action<BinaryWriter> write)
+    public static bool SerializeRodFormat(string path, Action<BinaryWriter> write, bool append = false)
     {
         try
         {
-            using (FileStream stream = File.Open(path, FileMode.Create, FileAccess.Write, FileShare.None))
+            using (FileStream stream = File.Open(path, append ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.None))
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
                 write(writer);
@@ -46,9 +46,9 @@ public static class RodSerializer
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static bool SerializeRodFormat<T>(string path, T value, Action<BinaryWriter, T> write)
+    public static bool SerializeRodFormat<T>(string path, T value, Action<BinaryWriter, T> write, bool append = false)
     {
-        return SerializeRodFormat(path, writer => write(writer, value));
+        return SerializeRodFormat(path, writer => write(writer, value), append);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -89,6 +89,16 @@ public static class RodSerializer
             return null;
         }
         return values;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Stream WithBase(this BinaryReader reader, bool leaveOpen, Stream baseStream)
+    {
+        if (!leaveOpen)
+        {
+            reader.BaseStream.Dispose();
+        }
+        return baseStream;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -212,7 +212,7 @@ public class SaveState
             _gridYaw = 0;
             inventories = null;
             stateJson = null;
-            machineRef = null;
+            machineRef = default;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -221,7 +221,7 @@ public class SaveState
         {
             inventories = new List<InventorySaveInfo>();
             foreach (var inv in list)
-                inventories.Add(new InventorySaveInfo(inv));
+                inventories.Add(inv.WriteToSave());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -229,7 +229,7 @@ public class SaveState
         public void LoadInventories(ref Inventory[] list)
         {
             for (int i = 0; i < list.Length && i < inventories.Count; i++)
-                ResourceInfo.SIUnpack(list[i], inventories[i].stacks);
+                list[i].ReadFromSave(inventories[i]);
         }
     }
 
@@ -275,7 +275,7 @@ public class SaveState
 
             public override string ToString()
             {
-                return new UniqueIdScriptableObject(resourceID).ToString() + " x" + count;
+                return SaveState.GetResInfoFromId(resourceID).ToString() + " x" + count;
             }
         }
     }
@@ -508,6 +508,17 @@ public class SaveState
         public Dictionary<InstanceLookup, DetectionState> detectedItems;
         public List<string> foundRecipes;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BeginSave()
+        {
+            chunkData ??= new List<ChunkData>();
+            destroyedProps ??= new List<InstanceLookup>();
+            interactedObjects ??= new Dictionary<string, InteractionState>();
+            scannedItems ??= new List<InstanceLookup>();
+            detectedItems ??= new Dictionary<InstanceLookup, DetectionState>();
+            foundRecipes ??= new List<string>();
+        }
+
         [Serializable]
         [MessagePackObject(false)]
         public class ChunkData
@@ -537,20 +548,20 @@ public class SaveState
             drill.drill.SendDrillFakeScanCode(lookup);
         }
         else if (PointOfView.instance?.currentPrimaryAction is LaserDrillInstance)
-            questTracking.drillSuccesses.TryAdd(PlayerState.GetPlayerFeetPosition().VoxelCoordsToNodeCoords());
+            questTracking.drillSuccesses.TryAdd(PlayerState.GetPlayerFeetPosition());
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkInteractionRemoved(Interaction interaction)
     {
         if (!GameManager.isLoading && GameManager.tutorialMode == false)
-            interaction.MarkInteractionRemoved();
+            voxeland.interactedObjects[interaction.registeredID] = InteractionState.Removed;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkInteractionToggled(Interaction interaction)
     {
-        if (!GameManager.isLoading && GameManager.tutorialMode == false) interaction.MarkInteractionToggled();
+        if (!GameManager.isLoading && GameManager.tutorialMode == false) voxeland.interactedObjects[interaction.registeredID] = InteractionState.Toggled;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -580,7 +591,7 @@ public class SaveState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkFindableRecipeClaimed(PedestalInteraction findableRecipeInteractable)
     {
-        voxeland.foundRecipes.Add(new UniqueIdScriptableObject(findableRecipeInteractable.pickedUpItem).uniqueName);
+        voxeland.foundRecipes.Add(findableRecipeInteractable.pickedUpItem.name);
     }
 
     ////////////
@@ -759,9 +770,9 @@ public class SaveState
         {
             w.Write(true);
 
-            w.binaryWriter.WriteNoPrefix(MessagePackSerializer.Serialize(saveState.metadata));
+            w.Write(MessagePackSerializer.Serialize(saveState.metadata));
 
-            w.binaryWriter.WriteNoPrefix(MessagePackSerializer.Serialize(saveState));
+            w.Write(MessagePackSerializer.Serialize(saveState));
         });
     }
 
@@ -959,7 +970,7 @@ public class SaveState
     public static Dictionary<int, QuestData> questDataDict;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static int GetIdForResInfo(UniqueIdScriptableObject info)
+    public static int GetIdForResInfo(ResourceInfo info)
     {
         if (resDictionary == null)
         {
@@ -983,7 +994,7 @@ public class SaveState
             }
             //possible fix for old data with incomplete hashing
 
-            var hackyFix = new UniqueIdScriptableObject(info.name);
+            var hackyFix = info;
 
             foreach (var kvp in resDictionary)
             {
@@ -1064,7 +1075,7 @@ public class SaveState
             ResourceInfo resource;
             if (VoxelTerrain.voxelMaterialDictionary.TryGetValue(resourceIndex, out resource) == true) return resource;
 
-            var res = new UniqueIdScriptableObject(resourceIndex);
+            var res = (item: GameData.instance.resourceDict.GetValueOrDefault(resourceIndex), machine: GameDefines.instance.buildableResources.Find(b => b.uniqueId == resourceIndex));
             if (res.item != null)
             {
                 resDictionary.Add(resourceIndex, res.item);
@@ -1190,7 +1201,7 @@ public class SaveState
 
         foreach (var playerInfo in this.playerSaves)
         {
-            if (openWorldToggle.instance.enableAnonymousMP && playerInfo.id.First() == '6' && GameManager.isLoading)
+            if (LocalSettings.instance.enableAnonymousMP && playerInfo.id.First() == '6' && GameManager.isLoading)
             {
                 continue;
             }
@@ -1209,13 +1220,13 @@ public class SaveState
             var myPlayerState = myPlayerObj.gameObject.GetComponent<PlayerState>();
             playerInfo.playerPos = myPlayerState.lastPos;
             playerInfo.playerCamEuler = myPlayerState.lastCamRot;
-            playerInfo.autoEquippedResources = myPlayerState.autoEquippedResources.GetList().Select(r => SaveState.GetIdForResInfo(r)).ToList();
+            playerInfo.autoEquippedResources = myPlayerState.autoEquippedResources.Select(r => SaveState.GetIdForResInfo(r)).ToList();
             playerInfo.toolbar = ToolbarWindow.SaveToolbarData(myPlayerState.toolbarWindow);
         }
 
         voxeland.BeginSave();
 
-        techTree.BeginSave();
+        TechTreeState.instance.WriteSaveState(techTree);
 
         quickAccessIndex = QuickAccessArea.instance._selectedIndex;
         startTick = (int)(Time.unscaledTime - timeLevelStarted);
@@ -1223,7 +1234,7 @@ public class SaveState
         replaySaveName = null;
         if (mpHostCommands != null && mpHostCommands.Count > 1)
         {
-            RodSerializer.SerializeRodFormat(Application.persistentDataPath + metadata.mpActionsFile, mpHostCommands, (w, val) =>
+            RodSerializer.SerializeRodFormat<SerializedHostAction>(Application.persistentDataPath + metadata.mpActionsFile, mpHostCommands, (w, val) =>
             {
                 w.Write(MessagePackSerializer.Serialize(val));
             });
@@ -1418,16 +1429,7 @@ public class SaveState
     {
         foreach (var chunk in voxeland.destroyedProps)
         {
-            var nodes = chunk.Value;
-
-            foreach (var nodeKeyPair in nodes)
-            {
-                var node = nodeKeyPair.Key;
-                foreach (byte prop in nodeKeyPair.Value)
-                {
-                    PropGridPainter.UnregisterPropInDefaultPrefab(chunk.Key, node, prop, false);
-                }
-            }
+            PropGridPainter.UnregisterPropInDefaultPrefab(chunk, false);
         }
     }
 
@@ -1470,16 +1472,16 @@ public class SaveState
     {
         foreach (var detectInfo in voxeland.detectedItems)
         {
-            Scanner.ScannedObjectID value;
-            if (GameManager.detectLookup.TryGetValue(detectInfo.Key, out value) == true)
+            ScannableFragment value;
+            if (GameManager.scanLookup.TryGetValue(detectInfo.Key, out value) == true)
             {
                 if (detectInfo.Value == SaveState.DetectionState.Detected)
                 {
-                    Scanner.TryDetect(value);
+                    value.TryDetect();
                 }
                 else if (detectInfo.Value == SaveState.DetectionState.Removed)
                 {
-                    Scanner.TryRemoveDetection(value);
+                    value.TryRemoveDetection();
                 }
             }
         }
@@ -1497,13 +1499,13 @@ public class SaveState
             {
                 var pos = new Vector3Int(building.gridMin.value.x, building.gridMin.value.y, building.gridMin.value.z);
                 var machineRef = BuildingManager.instance.ManuallyBuildSavedConstructable(building.buildType, pos, building._gridYaw);
-                var inventory = machineRef.machine.GetComponent<BuildingWithInventory>();
+                var inventory = new BuildingWithInventory(machineRef, building);
                 emergencyFixList = inventory;
                 if (inventory != null)
                 {
-                    if (techTree.hasLookedAt(inventory.GetBuildableType().uniqueName) == false)
+                    if (TechTreeState.instance.IsResourceKnown(inventory.GetBuildableType()) == false)
                     {
-                        techTree.MarkNewlyDiscovered(inventory.GetBuildableType().uniqueName);
+                        TechTreeState.instance.MarkResourceAsKnown(inventory.GetBuildableType(), true);
                     }
                 }
                 building.machineRef = machineRef;
@@ -1540,7 +1542,7 @@ public class SaveState
     {
         foreach (var foundRecipeName in voxeland.foundRecipes)
         {
-            if (std.instance.findables.TryGetValue(new UniqueIdScriptableObject(foundRecipeName), out var interactable))
+            if (PedestalInteraction.findables.TryGetValue(foundRecipeName, out var interactable))
             {
                 interactable.TogglePickableState(false);
             }
@@ -1631,7 +1633,7 @@ public class SaveState
                 Debug.LogError("Failed to load with serializer : " + e.ToString());
                 return default;
             }
-        });
+        })?.FirstOrDefault();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1755,7 +1757,7 @@ public class SaveState
                     Debug.Log("this exception in load : " + ex.ToString());
                     return default;
                 }
-            });
+            })?.FirstOrDefault();
         } catch (Exception e)
         {
             Debug.Log("wtf load file data : " + e.ToString());
@@ -1931,7 +1933,7 @@ public class SaveState
 
             if (metadata.mpActionsFile != null && metadata.mpActionsFile.Length > 0)
             {
-                RodSerializer.SerializeRodFormat(Application.persistentDataPath + metadata.mpActionsFile, mpHostCommands, (writer, obj) =>
+                RodSerializer.SerializeRodFormat<SerializedHostAction>(Application.persistentDataPath + metadata.mpActionsFile, mpHostCommands, (writer, obj) =>
                 {
                     writer.Write(MessagePackSerializer.Serialize(obj));
                 });
@@ -1939,7 +1941,7 @@ public class SaveState
             }
             else if (mpHostCommands != null && mpHostCommands.Count != 0)
             {
-                RodSerializer.SerializeRodFormat(mpPath, mpHostCommands, (writer, obj) =>
+                RodSerializer.SerializeRodFormat<SerializedHostAction>(mpPath, mpHostCommands, (writer, obj) =>
                 {
                     writer.Write(MessagePackSerializer.Serialize(obj));
                 });
@@ -2031,7 +2033,7 @@ public class SaveState
                 try
                 {
                     File.Open(mpFilePath, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
-                    mpHostCommands = networkActions.Select(str => NetworkAction.ParseNetworkAction(str)).Where(x => NetworkActionManager.FilterNetworkAction(x)).Select(action => new SaveState.SerializedHostAction { action = action, actionStr = NetworkAction.SerializeMessagePackToString(action), networkID = action.networkId, type = action.type }).ToList();
+                    mpHostCommands = networkActions.Select(str => NetworkAction.ParseNetworkAction(str)).Where(x => NetworkActionManager.FilterNetworkAction(x)).Select(action => new SaveState.SerializedHostAction { action = action, actionStr = NetworkAction.SerializeMessagePackToString(action), networkID = action.actionID, type = action.actionType }).ToList();
                     mpClientCommands = new();
                     metadata.mpActionsFile = Application.persistentDataPath + metadata.mpActionsFile;
                     replaySaveName = metadata.mpActionsFile;

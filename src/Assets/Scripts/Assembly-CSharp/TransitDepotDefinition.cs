@@ -17,6 +17,13 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
     [Tooltip("Stored energy required to finish packing a batch")]
     public float packingEnergyCost;
 
+    public static int batchIDCounter;
+
+    public static List<BatchSaveData> LoadTransitBatchData()
+    {
+        return new List<BatchSaveData>(TransitManager.loadedBatches);
+    }
+
     public override MachineTypeEnum GetInstanceType() => default;
 
     public override MachineInstanceList<TransitDepotInstance, TransitDepotDefinition> GenerateMachineList() => default;
@@ -96,6 +103,16 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         public MachineTypeEnum currentStationType;
         public int capacity;
         public int maxCapacity;
+
+        public static void Serialize(BatchSaveData batch)
+        {
+            batch.newIndex = batchIDCounter++;
+        }
+
+        public void Build()
+        {
+            sourceDepot.Get().LoadBatchSaveData(this);
+        }
     }
 
     [Serializable]

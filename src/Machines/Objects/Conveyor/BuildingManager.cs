@@ -19,4 +19,10 @@ public class BuildingManager : MonoBehaviour
   public static bool populateFixQueued;
 
   public GridManager gm;
+
+  public GenericMachineInstanceRef ManuallyBuildSavedConstructable(int buildType, Vector3Int gridMin, int gridYaw)
+  {
+    SaveState.BuildableSaveData saveData = new SaveState.BuildableSaveData { buildType = buildType, gridMin = gridMin, _gridYaw = gridYaw };
+    return ((BuilderInfo)SaveState.GetResInfoFromId(buildType)).BuildGenericInstanceFromSave(saveData);
+  }
 }

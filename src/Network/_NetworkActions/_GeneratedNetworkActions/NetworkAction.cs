@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Mirror;
+using MessagePack;
 using System.Runtime.CompilerServices;
 
 [System.Serializable]
@@ -67,6 +68,21 @@ public abstract class NetworkAction : IEquatable<NetworkAction>
 	public override string ToString()
 	{
 		return this.actionType.ToString();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string SerializeMessagePackToString(NetworkAction action)
+	{
+		return action.actionType + ":" + Convert.ToBase64String(MessagePackSerializer.Serialize(action.GetType(), action, SaveState.normalOptions));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static NetworkAction ParseNetworkAction(string str)
+	{
+		int split = str.IndexOf(':');
+		if (split < 0 || !Enum.TryParse(str.Substring(0, split), out NetworkActionType type))
+			return null;
+		return (NetworkAction)MessagePackSerializer.Deserialize(type.GetActionType(), Convert.FromBase64String(str.Substring(split + 1)), SaveState.normalOptions);
 	}
 
 	public enum NetworkActionType

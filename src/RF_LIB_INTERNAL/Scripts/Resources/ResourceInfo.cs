@@ -93,6 +93,9 @@ public class ResourceInfo : UniqueIdScriptableObject
 
 	public List<IngredientInfo> _ingredients = new List<IngredientInfo>();
 
+	[System.NonSerialized] public int smallHash;
+	[System.NonSerialized] public string mixedHash;
+
 	public virtual GameObject conveyorResourcePrefab
 	{
 		get
