@@ -223,6 +223,10 @@ public abstract class BuilderInfo : ResourceInfo {
 		MultiPlaceBuilder
 	}
 
+	public enum Type {
+		MachineInstance
+	}
+
 	[Flags]
 	public enum SnapObjectType {
 		None = 0,

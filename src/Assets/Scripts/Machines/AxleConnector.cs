@@ -3,6 +3,51 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class AxleConnector {
+    public IDefinitionWithAxlePorts _axleNetworkDefinition;
+    public Connector[] connectors;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public AxleConnector(IDefinitionWithAxlePorts axleNetworkDefinition) {
+        _axleNetworkDefinition = axleNetworkDefinition;
+        connectors = new Connector[axleNetworkDefinition.GetNumAvailablePorts()];
+        for (int i = 0; i < connectors.Length; i++) {
+            connectors[i] = new Connector { owner = this, myPortIndex = i };
+        }
+    }
+
+    public class Connector {
+        public AxleConnector owner;
+        public AxleNetworkManager manager;
+        public int myPortIndex;
+        public int connectedPortIndex = -1;
+        public Vector3Int coord;
+        public Vector3Int direction;
+        public int AxlePortLength = 1;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ConnectToAxlePortAtIndex(AxleNetworkManager axleNetworkManager, int portIndex, int length, Vector3Int portCoord) {
+            connectedPortIndex = portIndex;
+            axleNetworkManager.Register(this, portCoord, length);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DisconnectFromAxlePorts() {
+            manager?.Unregister(this, true);
+            manager = null;
+            connectedPortIndex = -1;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DisconnectFromAxlePortsExternal(AxleNetworkManager axleNetworkManager, bool refreshNetwork = true, bool keepLength = false) {
+            axleNetworkManager.Unregister(this, refreshNetwork);
+            manager = null;
+            connectedPortIndex = -1;
+            if (!keepLength) {
+                AxlePortLength = 1;
+            }
+        }
+    }
+
     public struct ConnectionInfo
     {
         public Vector3Int connectionSpot;
@@ -60,7 +105,7 @@ public class AxleConnector {
     #region Grid Updates
     public ref GridInfo gridInfo {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => ref genericInstRef.GetGridRef();
+        get => ref genericInstRef.GetGridInfo();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -95,13 +95,13 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override Vector3 GetGridCursorCenter()
     {
-        return (newBuildInfo.startConnection.GetWorldPos()+newBuildInfo.endConnection.GetWorldPos())/2;
+        return (newBuildInfo.startConnection.connection.GetWorldPos()+newBuildInfo.endConnection.connection.GetWorldPos())/2;
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override Vector3Int GetGridCursorDimensions()
     {
-        var dimensions = (newBuildInfo.startConnection.GetWorldPos() - newBuildInfo.endConnection.GetWorldPos()).ToVector3IntCeil();
+        var dimensions = (newBuildInfo.startConnection.connection.GetWorldPos() - newBuildInfo.endConnection.connection.GetWorldPos()).ToVector3IntCeil();
         dimensions.x = Mathf.Abs(dimensions.x);
         dimensions.y = Mathf.Abs(dimensions.y);
         dimensions.z = Mathf.Abs(dimensions.z);
@@ -221,13 +221,13 @@ public class HighVoltageCableBuilder : ProceduralBuilder
         
         if (isPlacingStart)
         {
-            newHologram.SetAttachPointA(newBuildInfo.startConnection.GetWorldPos());
+            newHologram.SetAttachPointA(newBuildInfo.startConnection.connection.GetWorldPos());
             newHologram.SetAttachPointB(cameraController.transform.position+cameraController.transform.forward);
         }
         else
         {
-            newHologram.SetAttachPointA(newBuildInfo.startConnection.GetWorldPos());
-            newHologram.SetAttachPointB(newBuildInfo.endConnection.GetWorldPos());
+            newHologram.SetAttachPointA(newBuildInfo.startConnection.connection.GetWorldPos());
+            newHologram.SetAttachPointB(newBuildInfo.endConnection.connection.GetWorldPos());
         }
     }
 
@@ -269,7 +269,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Vector3Int GetNearbyPortCoordOverlap()
     {
-        return isPlacingStart?newBuildInfo.startConnection.portCoord:newBuildInfo.endConnection.portCoord;
+        return isPlacingStart?newBuildInfo.startConnection.connection.portCoord:newBuildInfo.endConnection.connection.portCoord;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -301,6 +301,6 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     {
         if (isPlacingStart)
             return true;
-        return newBuildInfo.startConnection.portCoord != newBuildInfo.endConnection.portCoord && !WorldManager.instance.HasAnyMachineAtCoord(newBuildInfo.startConnection.portCoord, out _);
+        return newBuildInfo.startConnection.connection.portCoord != newBuildInfo.endConnection.connection.portCoord && !WorldManager.instance.HasAnyMachineAtCoord(newBuildInfo.startConnection.connection.portCoord, out _);
     }
 }

@@ -8,6 +8,12 @@ public class MessagableHVCPortConnection
     public HVCPortConnection connection;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public MessagableHVCPortConnection()
+    {
+        originSet = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public MessagableHVCPortConnection(HVCPortConnection connection)
     {
         this.connection = connection;

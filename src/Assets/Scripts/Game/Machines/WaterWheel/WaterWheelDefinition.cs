@@ -2,7 +2,7 @@ using UnityEngine;
 using NaughtyAttributes;
 using System;
 
-public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterWheelDefinition> {
+public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterWheelDefinition>, IDefinitionWithAxlePorts {
 
     #region Settings
 
@@ -11,6 +11,41 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
     public int maxAxleExtensionAmount;
     public int torqueProduction;
     #endregion
+    #region IDefinitionWithAxlePorts
+    public IDefinitionWithAxlePorts AxleNetworkDefinition {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get => this;
+    }
+    public int PortLengthMin {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get => 1;
+    }
+    public int PortLengthMax {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get => maxAxleExtensionAmount;
+    }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public int GetTorqueProduction() { return torqueProduction; }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public int GetNumAvailablePorts() { return 2; }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public System.Collections.Generic.IEnumerable<Vector3Int> GetAxlePortSetCoordinates(GridInfo gridInfo) {
+        var axis = VectorUtils.V3ToV3Int(VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex) * Vector3.right);
+        var center = (gridInfo.gridMin + gridInfo.gridMax) / 2;
+        var reach = axis * ((gridInfo.gridMax - gridInfo.gridMin) / 2 + Vector3Int.one);
+        yield return center - reach;
+        yield return center + reach;
+    }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool TryAddAxlePort(AxleConnector.Connector connector, int portIndex, int length, Vector3Int coord) {
+        var neighbor = PreviewMachine.Instance.axleNetworkManager.FindNeighbor(connector, coord, PortLengthMin, Mathf.Max(length, PortLengthMin), out _);
+        if(neighbor == null) {
+            return false;
+        }
+        neighbor.connectedPortIndex = portIndex;
+        return true;
+    }
+    #endregion
     #region MachineDefinition Base
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public override MachineTypeEnum GetInstanceType() { return MachineTypeEnum.WaterWheel; }
@@ -18,7 +53,7 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
     public override void InitInstance(ref WaterWheelInstance newInstance) { newInstance.myDef = this; }
 
     public override void OnBuild(MachineInstanceRef<WaterWheelInstance> instRef, in SaveState.BuildableSaveData saveData) {
-        ref var inst = ref instRef.machineInstance;
+        ref var inst = ref instRef.Get();
         inst.axleConnector = new AxleConnector(inst.myDef.AxleNetworkDefinition);
         {
             var gridInfo = inst.GetMyGridInfo();
@@ -93,9 +128,9 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public static void UpdateTransforms(ref WaterWheelInstance inst, ref StreamedMachineData<WaterWheelInstance, WaterWheelDefinition> streamedData) {
         var gridInfo = inst.GetMyGridInfo();
-        var targetTransform = streamedData.tr;
+        var targetTransform = streamedData.machineVisuals.transform;
         targetTransform.position = inst.GetRealWorldCenter(gridInfo);
-        var stepRotate90 = gridInfo._StepRotate90;
+        var stepRotate90 = gridInfo.rotationIndex;
 
         int degrees = ((int)stepRotate90) * -90;
         targetTransform.rotation = Quaternion.AngleAxis(degrees, Vector3.up);
@@ -104,7 +139,7 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
     #region Hologram
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public static void SyncHologramTransformForWaterWheel(StreamedHologramData holo, ref GridInfo grid) {
-        holo.hologramInst.myDef.SyncHologram(holo.hologram, ref grid);
+        holo.SetTransform(WorldGrid.inst.WorldGridPosToUnityWorldPos(grid.gridMin), VectorUtils.AngleTimesQuaternion(grid.rotationIndex));
     }
     #endregion
 
@@ -112,13 +147,12 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public static bool IsAlignedWithAxlePort(ref GridInfo MyGridInfo, BuilderInfo BuildInfoType, out int portIndex, out int length)
     {
-        var adjacents = BuildInfoType.builderUi.GetTargetedMachines();
-        ref var myDef = ref MyGridInfo.GetMyDefinition<WaterWheelDefinition>();
-        foreach(var portCoord in myDef.GetAxlePortOffsets(MyGridInfo.coords_debug22)) {
-            foreach(var targetMachine in adjacents) {
-                if(PreviewMachine.Instance.axleNetworkManager.AxleNetworkBuilder_WouldConnect(myDef, MyGridInfo, targetMachine.gridInfo, VectorUtils.FORWARD, VectorUtils.BACKWARD, 0, 1, out portIndex, out length)) {
-                    return true;
-                }
+        var myDef = (WaterWheelDefinition)BuildInfoType;
+        var probe = new AxleConnector(myDef).connectors[0];
+        foreach(var portCoord in myDef.GetAxlePortSetCoordinates(MyGridInfo)) {
+            if(PreviewMachine.Instance.axleNetworkManager.HasNeighbor(probe, portCoord, 0, 1, out length)) {
+                portIndex = PreviewMachine.Instance.axleNetworkManager.GetNeighborPortIndex(probe, portCoord);
+                return true;
             }
         }
         portIndex = -1;

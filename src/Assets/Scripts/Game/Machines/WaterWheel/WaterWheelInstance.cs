@@ -59,7 +59,7 @@ public struct WaterWheelInstance :
     }
     public int numInventories {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        get => commonInfo.totalNumInventories;
+        get => commonInfo.inventories == null ? 0 : commonInfo.inventories.Length;
     }
       public float curEfficiency {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
@@ -78,6 +78,12 @@ public struct WaterWheelInstance :
         gridInfo = src.gridInfo;
         powerInfo = src.powerInfo;
         commonInfo = src.commonInfo;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+    public Vector3 GetRealWorldCenter(GridInfo gridInfo)
+    {
+        return WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin) + (Vector3)gridInfo.size * 0.5f;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]

@@ -34,15 +34,15 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void InitStreamingDataFunctions(ref StreamedMachineData<T, V> streamedData, ref T inst) {
 		if (visualInfo.hasAudioEvents == true) {
-			SetCustomAudioUpdateFunction(out streamedData.updateAudioStates);
+			SetCustomAudioUpdateFunction(out streamedData.updateAudioState);
 		}
 
 		if (visualInfo.hasAnyStates == true) {
 			// Make sure these don't get copied over with a incompatible type
 			if (streamedData.updateXfms is null)
 				streamedData.updateXfms = updateXfms;
-			if (streamedData.updateStates is null)
-				streamedData.updateStates = updateStates;
+			if (streamedData.updateState is null)
+				streamedData.updateState = updateStates;
 		}
 	}
 
@@ -61,12 +61,12 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 		// When we stream in, we have to update the matrices to make sure they're accurate
 		// Upon first load, this is already handled by InitVisuals
-		if (inst.GetVisualInfo().requestBlockedMatricesUpdate == false) {
-			streamedData.UpdateMatrices(ref inst.GetGridInfo());
+		if (visualInfo.requestBlockedMatricesUpdate == false) {
+			streamedData.UpdateTransforms(ref inst);
 		}
 		// If we're supposed to request the blocked matrices, then we have to do that from within the machine instance ref
 		else {
-			MachineInstanceRef<T> instRef = inst.GetCommonInfo().GetMachineRef(MACHINE_ID).CastToTyped<T, V>();
+			MachineInstanceRef<T> instRef = new MachineInstanceRef<T>(inst);
 			WorldGrid.inst.AddToPendingBlockedMatricesUpdateListWithCustomFunc(instRef, BlockedMatricesUpdateDelegateWithStreamCheck);
 		}
 
@@ -110,8 +110,8 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ConvertCopyToDebugInstance(ref IUntypedMachineInstance inst, ref DebugMachineInstance debugInstance) {
-		T copiedInst = inst.CopyMachineInstance<T>();
-		copiedInst.SetGridInfo(inst.GetGridInfo());
+		T copiedInst = (T)inst;
+		copiedInst.SetMyGridInfo(inst.GetMyGridInfo());
 		
 		debugInstance.SetFrom(ref copiedInst);
 		debugInstance.machineId = MACHINE_ID;
@@ -154,8 +154,8 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void RotateBy(GenericMachineInstanceRef instRef, int amount) {
-		if (instRef.machineId != MACHINE_ID)
-			throw new ArgumentException(nameof(RotateBy) + ": MachineId mismatch! MachineId expecting " + MACHINE_ID + ", instRef has " + instRef.machineId);
+		if (instRef.typeIndex != GetInstanceType())
+			throw new ArgumentException(nameof(RotateBy) + ": MachineId mismatch! MachineId expecting " + GetInstanceType() + ", instRef has " + instRef.typeIndex);
 
 		ref T inst = ref GetInstance(instRef.index);
 		RotateBy(ref inst, amount);
@@ -198,10 +198,10 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		T inst = GetInstance(gridInfo.baseInstanceNum);
 		
 		// Erase and "copy" (copy is erasing the passed in data)
-		erasedInstance.SetGridInfo(GridInfo.NullGridInfo());
-		inst.SetGridInfo(GridInfo.NullGridInfo());
+		erasedInstance.SetMyGridInfo(GridInfo.NullGridInfo());
+		inst.SetMyGridInfo(GridInfo.NullGridInfo());
 
-		ClearAllConnections(ref inst, erasedInstance.GetCommonInfo().GetMachineRef(MACHINE_ID).CastToTyped<T, V>());
+		ClearAllConnections(ref inst, new MachineInstanceRef<T>(erasedInstance));
 
 		// Deregistration is required here, as otherwise they'll just use the data that's erased to generate a 0,0,0 block position
 		// Which will throw off the k-d tree
@@ -209,7 +209,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 			inst.DeregisterGeneriEventListeners();
 		}
 
-		inst.SetGridInfo(gridInfo);
+		inst.SetMyGridInfo(gridInfo);
 
 		if (visualInfo.hasAudioEvents) {
 			AudioPoint p = MachineManager.instance.VoxelPosToAudioPoint(gridInfo.gridMin, gridInfo.gridMax);
@@ -242,7 +242,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		T inst = new T();
 		InitInstance(ref inst);
 		
-		MachineInstanceRef<T> instRef = MachineManager.instance.machineDefinitionRefLookup[this.MACHINE_ID].AddInstance(inst);
+		MachineInstanceRef<T> instRef = MachineManager.instance.Add<T, V>(inst);
 		GenericMachineInstanceRef ret = instRef.AsGeneric();
 		
 		// Update our generic instance to be properly configured
@@ -262,7 +262,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public IMachineInstanceRef BuildGenericInstance(ref IUntypedMachineInstance newInstance, uint instanceId) {
-		ref GridInfo gridInfo = ref newInstance.GetGridInfo();
+		GridInfo gridInfo = newInstance.GetMyGridInfo();
 		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
 
 		int rotation = gridInfo.rotationIndex;
@@ -271,7 +271,8 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		bool forceBuild = false;
 		bool ignoreVoxels = true;
 
-		return BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+		MachineManager.instance.GetRefFromId(BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels).instanceId, out IMachineInstanceRef ret);
+		return ret;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -293,24 +294,24 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		}
 
 		T inst = new T();
-		inst.SetGridInfo(newGridInfo);
+		inst.SetMyGridInfo(newGridInfo);
 		
 		InitInstance(ref inst);
 
 		// Updating the internal values of the instance
-		inst.SetRotation(gridInfo.rotationIndex);
-		inst.SetGridInfo(gridInfo);
+		inst.GetGridInfo().rotationIndex = gridInfo.rotationIndex;
+		inst.SetMyGridInfo(gridInfo);
 
-		ref VisualInfo visualInfo = ref inst.GetVisualInfo();
+		ref VisualInfo visualInfo = ref this.visualInfo;
 		visualInfo.quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin).RotateAroundPivot(gridInfo.worldGridPosition, VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex));
 
-		MachineInstanceRef<T> instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(inst);
+		MachineInstanceRef<T> instRef = MachineManager.instance.Add<T, V>(inst);
 		// Set the generic to the machineRef after it's been added, as the index in instanceList might change
-		gridInfo.baseInstanceNum = instRef.Index;
-		instRef.GetGridInfo().baseInstanceNum = instRef.Index;
+		gridInfo.baseInstanceNum = instRef.index;
+		instRef.GetGridInfo().baseInstanceNum = instRef.index;
 
 		// Make sure build is called first in case mods need this function for init due to not knowing what subclass we're using
-		OnBuild(instRef, saveData: null);
+		OnBuild(instRef, saveData: default);
 		WorldGrid.inst.SetCollidersInGrid(ref gridInfo, machineId, gridInfo.baseInstanceNum);
 
 		return instRef.AsGeneric();
@@ -327,7 +328,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		bool forceBuild = false;
 		bool ignoreVoxels = true;
 
-		return (MachineInstanceRef<T>)BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+		return BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels).Cast<T>();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -341,16 +342,14 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		bool forceBuild = false;
 		bool ignoreVoxels = true;
 
-		return (MachineInstanceRef<T>)BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+		return BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels).Cast<T>();
 	}
 
 	// Used to construct the loaded machine from a save
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData) {
-		ref BuildableFromSave data = ref saveData.dataRef;
-
-		int rotation = data.rotation;
-		Vector3Int gridMinInt = new Vector3Int(data.xMin, data.yMin, data.zMin);
+		int rotation = saveData.gridYaw;
+		Vector3Int gridMinInt = saveData.gridMin;
 		uint machineId = MACHINE_ID;
 		
 		return BuildGenericHelper(rotation, gridMinInt, machineId);
@@ -358,19 +357,19 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void LoadStateData(ref T inst, in SaveState.BuildableSaveData saveData) {
-		if (inst.GetVisualInfo().hasAnyStorageUIs) {
+		if (visualInfo.hasAnyStorageUIs && saveData.inventories != null) {
 			// Doing this so that the instance is updated properly in MachineManager
-			ref T def = ref MachineManager.instance.GetDefinition(inst.MACHINE_ID).GetInstance(inst.GetGridInfo().baseInstanceNum);
-			def.funcs.LoadDataFromSave(ref def, saveData.customData.Array);
+			ref T def = ref GetInstance(inst.GetGridInfo().baseInstanceNum);
+			saveData.LoadInventories(ref def.GetCommonInfoRef(ref def).inventories);
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void SaveStateData(ref T inst, ref SaveState.BuildableSaveData saveData) {
-		if (inst.GetVisualInfo().hasAnyStorageUIs) {
+		if (visualInfo.hasAnyStorageUIs) {
 			// Doing this so that the instance is updated properly in MachineManager
-			ref T def = ref MachineManager.instance.GetDefinition(inst.MACHINE_ID).GetInstance(inst.GetGridInfo().baseInstanceNum);
-			saveData.customData.Array = def.funcs.SaveDataToSave(ref def, out saveData.customData.Status, out saveData.customData.Length);
+			ref T def = ref GetInstance(inst.GetGridInfo().baseInstanceNum);
+			saveData.SaveInventories(def.GetCommonInfoRef(ref def).inventories);
 		}
 	}
 
@@ -389,13 +388,13 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void CacheUpdateDelegates() {
 		updateXfms = visualInfo.hasAnyVisualTransforms ? (UpdateTransformFunction<T, V>)BaseUpdateTransforms : null;
-		updateStates = visualInfo.hasAnyStates ? (UpdateStateFunction<T, V>)visualInfo.UpdateHelper : null;
-		updateAudioStates = visualInfo.visualIdAndTypeCount != 0 ? (UpdateAudioStateFunction<T, V>)visualInfo.UpdateAudioHelper : null;
+		updateStates = visualInfo.hasAnyStates ? (UpdateStateFunction<T, V>)VisualInfo.UpdateHelper : null;
+		updateAudioStates = visualInfo.visualIdAndTypeCount != 0 ? (UpdateAudioStateFunction<T, V>)VisualInfo.UpdateAudioHelper : null;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void Register(MachineManager machineManager) {
-		MACHINE_ID = machineManager.TotalMachineCount;
+		MACHINE_ID = (uint)machineManager.GetTotalMachineCount();
 
 		myMachineList = GenerateMachineList();
 
@@ -416,15 +415,15 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 public static class MACHINE_INSTANCE_HELPER_EXTENSIONS {
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref CommonMachineInfo GetCommonInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetCommonInfo();
+	public static ref CommonMachineInfo GetCommonInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetCommonInfoRef(ref me);
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref Inventory GetInventory<T>(ref this T me, int inventoryNum) where T : struct, IMachineInstance<T> => ref me.GetInventory(inventoryNum);
+	public static ref Inventory GetInventory<T>(ref this T me, int inventoryNum) where T : struct, IMachineInstance<T> => ref me.GetCommonInfoRef(ref me).inventories[inventoryNum];
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref GridInfo GetGridInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetGridInfo();
+	public static ref GridInfo GetGridInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetGridInfoRef(ref me);
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref PowerInfo GetPowerInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetPowerInfo();
+	public static ref PowerInfo GetPowerInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetPowerInfoRef(ref me);
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref Inventory[] GetInventories<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetInventories();
+	public static ref Inventory[] GetInventories<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetCommonInfoRef(ref me).inventories;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static MachineInstanceRef<T> CreateRef<T>(this T instance) where T : struct, IMachineInstance<T> {

@@ -16,6 +16,16 @@ public static class VectorUtils {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Quaternion DirectionRotatedByZAxisQuaternion(this Vector3Int direction) {
+		return Quaternion.LookRotation(direction);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Vector3Int ToVector3IntCeil(this Vector3 v) {
+		return new Vector3Int(Mathf.CeilToInt(v.x), Mathf.CeilToInt(v.y), Mathf.CeilToInt(v.z));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static Vector3 RotateAroundPivot(this Vector3 point, Vector3 pivot, Quaternion rotation) {
 		return rotation * (point - pivot) + pivot;
 	}

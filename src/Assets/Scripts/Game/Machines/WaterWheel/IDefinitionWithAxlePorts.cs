@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public interface IDefinitionWithAxlePorts
+{
+    int PortLengthMin { get; }
+    int PortLengthMax { get; }
+    int GetTorqueProduction();
+    int GetNumAvailablePorts();
+    IEnumerable<Vector3Int> GetAxlePortSetCoordinates(GridInfo gridInfo);
+}
