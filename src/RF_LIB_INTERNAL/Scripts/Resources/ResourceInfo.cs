@@ -94,6 +94,8 @@ public class ResourceInfo : UniqueIdScriptableObject
 	public List<IngredientInfo> _ingredients = new List<IngredientInfo>();
 
 	public ResourceInfo[] produces = new ResourceInfo[0];
+	[System.NonSerialized] public int smallHash;
+	[System.NonSerialized] public string mixedHash;
 
 	public virtual GameObject conveyorResourcePrefab
 	{
