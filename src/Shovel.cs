@@ -12,4 +12,8 @@ public class Shovel : Equipment {
     public Vector3 dugCamAngles;
     public Vector3 dugPlayerPosition;
     public Vector3 dugCoord;
+
+    public override void OnUpdate() {
+        dirtRenderer.enabled = currentLoad != null;
+    }
 }

@@ -1,4 +1,6 @@
 using UnityEngine;
 
 public class SonarMap : Equipment {
+    public override void OnUpdate() {
+    }
 }

@@ -4,5 +4,6 @@ namespace PropStreaming
 {
 	public class SpawnDataCollection : ScriptableObject
 	{
+		public string displayName;
 	}
 }

@@ -48,7 +48,7 @@ public class RecipeSlotUI : MouseInteraction
     }
     public void Update() 
     {
-        if (_curAnim == null && _resourceType.isCraftableResource)
+        if (_curAnim == null && _resourceType.IsPlayerCraftable())
         {
             var info = GetData<SchematicsRecipeData>();
             bool selected = _recipePageUI is null ? false : _recipePageUI.currentRecipeSO == info; // recipe data won't match if menu is closed.
@@ -88,7 +88,7 @@ public class RecipeSlotUI : MouseInteraction
         for (int i = 0; i < resourceIcons.Count; i++)
         {
             resourceIcons[i].gameObject.SetActive(info != null);
-            resourceIcons[i].sprite = info is null ? null : info.materialIcon;
+            resourceIcons[i].sprite = info is null ? null : info.sprite;
             
             selectedMasks[i].gameObject.SetActive(false);
         }
@@ -97,7 +97,7 @@ public class RecipeSlotUI : MouseInteraction
         grayedOutMask.alpha = 0;
         if   (craftableIn) redMask.alpha = 0;
         else               redMask.alpha = 1;
-        bool seenIt = Database.Get<PlayerData>().knownShortcutRecipes.Contains(info);
+        bool seenIt = TechTreeState.instance.IsResourceKnown(info);
         coloredMask.alpha = seenIt ? 1 : 0;
 
         Color idkHelp = new Color(0.2573848f, 0.35546875f, 0.46875f);

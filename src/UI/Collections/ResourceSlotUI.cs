@@ -68,18 +68,18 @@ public class ResourceSlotUI : MouseInteraction
         // DEPRECATED. RecipeSlotUI only.
         recipeData = null;
 
-        ResourceInfo _resourceType = ResourceInfo.GetByID(stack.resourceId);
+        ResourceInfo _resourceType = SaveState.GetResInfoFromId(stack.id);
 
         for (int i = 0; i < resourceIcons.Count; i++)
         {
             resourceIcons[i].gameObject.SetActive(true);
-            resourceIcons[i].sprite = _resourceType.materialIcon;
+            resourceIcons[i].sprite = _resourceType.sprite;
 
         }
 
         if (resourceCountText != null)
         {
-            int count = InventorySystem.GetInventoryData(true).Find((s) => s.info == _resourceType) is ResourceStack curStack ? curStack.count : 0;
+            int count = Player.instance.inventory.GetResourceCount(_resourceType);
 
             resourceCountText.text = $"{count} /{(valid ? " " : "")}{stack.count}";
             resourceCountText.color = valid ? Color.white : Color.red;
@@ -103,13 +103,13 @@ public class ResourceSlotUI : MouseInteraction
         for (int i = 0; i < resourceIcons.Count; i++)
         {
             resourceIcons[i].gameObject.SetActive(true);
-            resourceIcons[i].sprite = info is null ? null : info.materialIcon;
+            resourceIcons[i].sprite = info is null ? null : info.sprite;
 
         }
 
         if (resourceCountText != null)
         {
-            int count = InventorySystem.GetInventoryData(true).Find((s) => s.info == info) is ResourceStack curStack ? curStack.count : 0;
+            int count = Player.instance.inventory.GetResourceCount(info);
 
             resourceCountText.text = $"{count} /{(valid ? " " : "")}{0}";
 
@@ -122,7 +122,7 @@ public class ResourceSlotUI : MouseInteraction
     }
     public void Set(int resId, bool valid = true, int numIngredients = 0) 
     {
-        Set(ResourceInfo.GetByID(resId), valid, numIngredients);
+        Set(SaveState.GetResInfoFromId(resId), valid, numIngredients);
     }
     public void Set(SchematicsRecipeData recipe, bool valid = true) 
     {
@@ -135,20 +135,20 @@ public class ResourceSlotUI : MouseInteraction
         recipeData = recipe;
 
         bool anyValid = false;
-        List<ResourceStack> ingredientList = new List<ResourceStack>(recipe.resourceInputs);
+        List<ResourceStack> ingredientList = new List<ResourceStack>(recipe.ingredients);
         if (recipe.schematicInput is not null)
             ingredientList.Add(new(recipe.schematicInput, 1));
 
-        PlayerData playerData = Database.Get<PlayerData>();
+        TechTreeState playerData = TechTreeState.instance;
         int i = 0;
         foreach(ResourceStack resourceStack in recipe.resourceOutputs)
         {
             ResourceInfo resourceInfo = resourceStack.info;
             int quantity = resourceStack.count;
 
-            bool craftable = playerData.knownCraftableRecipes.Contains(resourceInfo);
-            bool discoveredRecipe = playerData.knownShortcutRecipes.Contains(resourceInfo);
-            bool buildable = playerData.knownBuildMenuBuildingStates.Exists((bs) => bs.buildingInfo.buildableResource == resourceInfo);
+            bool craftable = playerData.IsRecipeKnown(recipe);
+            bool discoveredRecipe = playerData.IsResourceKnown(resourceInfo);
+            bool buildable = resourceInfo.buildable && playerData.IsResourceKnown(resourceInfo);
 
             bool shouldBeVisible = craftable || discoveredRecipe || buildable;
             anyValid = anyValid || shouldBeVisible;
@@ -156,7 +156,7 @@ public class ResourceSlotUI : MouseInteraction
             UnityEngine.Debug.Log($"{resourceInfo.name} is {shouldBeVisible}");
 
             if (i < resourceIcons.Count)
-                resourceIcons[i++].sprite = playerData.knownShortcutRecipes.Contains(resourceInfo) ? resourceInfo.materialIcon : Database.Get<ResourceSystem>().unknownResourceIcon;
+                resourceIcons[i++].sprite = playerData.IsResourceKnown(resourceInfo) ? resourceInfo.sprite : null;
         }
 
         resourceCountText.text = "";
@@ -168,14 +168,14 @@ public class ResourceSlotUI : MouseInteraction
         ResourceInfo upgradeInfo = upgrade.upgradeResource;
         ResourceStack stack = new ResourceStack(upgradeInfo);
         
-        upgradeInfo.materialIcon = upgrade.level >= upgradeInfo.baseResource.GetChildElements().Count ? upgradeInfo.materialIcon : upgradeInfo.baseResource.GetChildElements()[upgrade.level].materialIcon;
+        upgradeInfo.rawSprite = upgrade.level >= upgradeInfo.baseResource.GetChildElements().Count ? upgradeInfo.rawSprite : upgradeInfo.baseResource.GetChildElements()[upgrade.level].rawSprite;
         stack.count = upgrade.cost;
 
         hoverImage.enabled = false;
 
         Set(stack);
     }
-    public void Clear() 
+    public virtual void Clear() 
     {
         recipeData = null;
         resourceStack = new();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TransitSystemResourceSlotUI : InventoryResourceSlotUI
+public class TransitSystemResourceSlotUI : ResourceSlotUI
 {
     [SerializeField] public CanvasGroup lockedMask;
     [SerializeField] public CanvasGroup fillImageCG;

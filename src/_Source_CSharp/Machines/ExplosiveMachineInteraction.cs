@@ -6,9 +6,9 @@ public class ExplosiveInteration : MonoBehaviour, IInteractable
 	[SerializeField]
 	public ExplosiveVisuals explosiveVisuals;
 	public GenericMachineInstanceRef myMachineRefOverride;
-	public GenericMachineInstanceRef myMachineRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return myMachineRefOverride.GetMachineRef(); } }
+	public GenericMachineInstanceRef myMachineRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return myMachineRefOverride.AsGeneric(); } }
 	public string interactButtonPromptOverride { [MethodImpl(MethodImplOptions.NoInlining)] get { return "ARM"; } }
-	public bool interactable { [MethodImpl(MethodImplOptions.NoInlining)] get { return myMachineRef.GetMachinePowerState() == MachinePowerState.Powered; } }
+	public bool interactable { [MethodImpl(MethodImplOptions.NoInlining)] get { return myMachineRef.GetPowerInfo().curPowerStatus == MachinePowerState.Powered; } }
 	public bool showHudPrompt { [MethodImpl(MethodImplOptions.NoInlining)] get { return false; } }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

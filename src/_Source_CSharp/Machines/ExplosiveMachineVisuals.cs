@@ -22,4 +22,12 @@ public class ExplosiveVisuals : MachineVisuals<ExplosiveInstance, ExplosiveDefin
 		rockBurst.CopyAudioFrom(audioSources[1].audioEvent);
 		explosion.CopyAudioFrom(audioSources[2].audioEvent);
 	}
+
+	public bool isUiOpen;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ShowUi(bool show)
+	{
+		isUiOpen = show;
+	}
 }

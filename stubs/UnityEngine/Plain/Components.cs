@@ -159,6 +159,11 @@ namespace UnityEngine
         public int direction { get; set; } = 1;
     }
 
+    public sealed class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+    }
+
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }

@@ -5,6 +5,25 @@ namespace UnityEngine
     {
         public uint randomSeed { get; set; }
         public ShapeModule shape => default;
+        public MainModule main => new MainModule(this);
+
+        Transform _customSimulationSpace;
+        ParticleSystemStopAction _stopAction;
+
+        public struct MainModule
+        {
+            readonly ParticleSystem _system;
+
+            public MainModule(ParticleSystem system) { _system = system; }
+
+            public Transform customSimulationSpace => _system._customSimulationSpace;
+
+            public ParticleSystemStopAction stopAction
+            {
+                get => _system._stopAction;
+                set => _system._stopAction = value;
+            }
+        }
 
         public struct ShapeModule { }
 
@@ -17,4 +36,6 @@ namespace UnityEngine
     }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+
+    public enum ParticleSystemStopAction { None }
 }

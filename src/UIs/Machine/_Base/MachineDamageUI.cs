@@ -18,7 +18,7 @@ public class MachineDamageUI : MonoBehaviour {
     public TextMeshProUGUI machineDamagedText;
 
     public int numDamaged {
-        get => GameManager.Instance.field.machineSystem.numOfDamagedMachines;
+        get => GameState.instance.damageManager.numDamaged;
     }
 
     public bool isDamaged {

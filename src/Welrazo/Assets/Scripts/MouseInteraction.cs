@@ -1,5 +1,6 @@
 using UnityEngine.EventSystems;
 using UnityEngine;
+using UnityEngine.Events;
 
 public class MouseInteraction : MonoBehaviour,
                                 IPointerEnterHandler,
@@ -14,6 +15,10 @@ public class MouseInteraction : MonoBehaviour,
     public System.Action mouseRightClickCallback;
     public System.Action mouseDownCallback;
     public System.Action mouseUpCallback;
+    public System.Action<bool> onMouseOver;
+    public UnityEvent<bool> onClick = new UnityEvent<bool>();
+    public bool _isMouseOver;
+    public object data;
 
     public void SetCallbacks(System.Action mouseEnterCB = null,
                                 System.Action mouseExitCB = null,
@@ -79,12 +84,16 @@ public class MouseInteraction : MonoBehaviour,
 
     public virtual void OnPointerEnter(PointerEventData eventData)
     {
+        _isMouseOver = true;
         mouseEnterCallback?.Invoke();
+        onMouseOver?.Invoke(true);
     }
 
     public virtual void OnPointerExit(PointerEventData eventData)
     {
+        _isMouseOver = false;
         mouseExitCallback?.Invoke();
+        onMouseOver?.Invoke(false);
     }
 
     public virtual void OnPointerClick(PointerEventData eventData)
@@ -93,10 +102,12 @@ public class MouseInteraction : MonoBehaviour,
         {
             case PointerEventData.InputButton.Left:
                 mouseLeftClickCallback?.Invoke();
+                onClick.Invoke(true);
                 break;
 
             case PointerEventData.InputButton.Right:
                 mouseRightClickCallback?.Invoke();
+                onClick.Invoke(false);
                 break;
         }
 
@@ -110,5 +121,15 @@ public class MouseInteraction : MonoBehaviour,
     public void OnPointerUp(PointerEventData eventData)
     {
         mouseUpCallback?.Invoke();
+    }
+
+    public T GetData<T>() where T : class
+    {
+        return data as T;
+    }
+
+    public void SetData<T>(T newData) where T : class
+    {
+        data = newData;
     }
 }

@@ -78,4 +78,17 @@ public class SchematicsRecipeData : UniqueIdScriptableObject {
 		}
 		return numMissing == 0;
 	}
+
+	public ResourceInfo schematicInput;
+
+	public List<ResourceStack> resourceOutputs {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		get {
+			List<ResourceStack> ret = new List<ResourceStack>(outputTypes.Length);
+			for (int i = 0; i < outputTypes.Length; i++) {
+				ret.Add(new ResourceStack(outputTypes[i].uniqueId, outputQuantities[i]));
+			}
+			return ret;
+		}
+	}
 }

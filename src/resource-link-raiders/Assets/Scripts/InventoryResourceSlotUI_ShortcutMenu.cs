@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Cookie;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -18,7 +18,7 @@ public class CollectionSystemMessage : SystemMessageInfo
 
     public override string ToString()
     {
-        return $"+{quantity} {GetTextHighlightColor()}{resource.GetDisplayName()}</color>";
+        return $"+{quantity} {GetTextHighlightColor()}{resource.displayName}</color>";
     }
 
     public override void Update(SystemMessageInfo other)

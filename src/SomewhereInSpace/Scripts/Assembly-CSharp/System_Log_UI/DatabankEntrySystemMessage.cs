@@ -16,6 +16,6 @@ public class DatabankEntrySystemMessage : SystemMessageInfo
 
     public override string ToString()
     {
-        return $"New Databank Entry: {entry.buildableName}";
+        return $"New Databank Entry: {entry.title}";
     }
 }

@@ -24,7 +24,7 @@ public class OnlyCraftableInUI : MonoBehaviour
 
         for (int i = 0; i < validMachines.Count; i++)
         {
-            validMachines[i].gameObject.SetActive(curRecipe.machineType.ToString() == validMachines[i].sprite.name);
+            validMachines[i].gameObject.SetActive(curRecipe.craftingMethod.ToString() == validMachines[i].sprite.name);
         }
 
         if(showing)

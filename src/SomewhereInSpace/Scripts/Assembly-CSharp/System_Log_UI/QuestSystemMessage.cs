@@ -17,7 +17,7 @@ public class QuestSystemMessage : SystemMessageInfo
 
     public override string ToString()
     {
-        if (startingQuest) return "New Quest: " + GetTextHighlightColor() + quest.stageName + "</color>";
-        return "Quest Complete! : " + GetTextHighlightColor() + quest.stageName + "</color>";
+        if (startingQuest) return "New Quest: " + GetTextHighlightColor() + quest.title + "</color>";
+        return "Quest Complete! : " + GetTextHighlightColor() + quest.title + "</color>";
     }
 }

@@ -16,7 +16,7 @@ public class ResourcesAvaibleSystemMessage : SystemMessageInfo
 
     public override string ToString()
     {
-        return $"Scanner Found: {GetTextHighlightColor()}{mainResource.GetDisplayName()}</color>{(othersPresent ? $", and nearby area" : "")}";
+        return $"Scanner Found: {GetTextHighlightColor()}{mainResource.displayName}</color>{(othersPresent ? $", and nearby area" : "")}";
     }
 
     public override void Update(SystemMessageInfo other)

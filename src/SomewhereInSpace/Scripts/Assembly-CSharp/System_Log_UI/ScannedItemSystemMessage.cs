@@ -15,6 +15,6 @@ public class ScannedItemSystemMessage : SystemMessageInfo
 
     public override string ToString()
     {
-        return $"Scanned: {GetTextHighlightColor()}{unlock.Name()}</color>";
+        return $"Scanned: {GetTextHighlightColor()}{unlock.displayName}</color>";
     }
 }

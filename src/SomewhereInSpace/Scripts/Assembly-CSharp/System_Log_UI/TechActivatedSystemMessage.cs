@@ -16,6 +16,6 @@ public class TechActivatedSystemMessage : SystemMessageInfo
 
     public override string ToString()
     {
-        return $"Activated: {GetTextHighlightColor()}{unlock.Name()}</color>";
+        return $"Activated: {GetTextHighlightColor()}{unlock.displayName}</color>";
     }
 }

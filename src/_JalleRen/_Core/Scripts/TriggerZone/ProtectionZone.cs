@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class ProtectionZone : PlayerTriggerZone
 {
+	public override bool processLocally => true;
+
 	public override void Start()
 	{
-		processLocally = true;
-
 		base.Start();
 	}
 }

@@ -22,13 +22,13 @@ public class ShortcutMenuInventoryUI : InventoryUI
     public override void Set(int selectedIndex, bool highlight = false)
     {
         for (int i = 0; i < shortcutInventorySlots.Count; ++i)
-            shortcutInventorySlots[i].Set(i, i == selectedIndex, highlight && i == selectedIndex);
+            shortcutInventorySlots[i].SetSelected(i == selectedIndex, highlight && i == selectedIndex);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void SetSlot(int index, ResourceInfo info, int count, bool grayedOut = false, bool xOut = false)
     {
-        shortcutInventorySlots[index].Set(index, info, count, grayedOut, xOut);
+        shortcutInventorySlots[index].Set(info, count, grayedOut, xOut);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
