@@ -15,7 +15,7 @@ public class OnNavigateVerticalInToolbar : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        return GameUI.instance.toolbar.totalNavigationsVertical >= 2;
+        return Player.instance.toolbar.ui.totalNavigationsVertical >= 2;
     }
 
     public override bool showProgressBar => true;
@@ -23,7 +23,7 @@ public class OnNavigateVerticalInToolbar : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return (GameUI.instance.toolbar.totalNavigationsVertical >= 2) ? 1.0f : 0.0f;
+        return (Player.instance.toolbar.ui.totalNavigationsVertical >= 2) ? 1.0f : 0.0f;
     }
 }
 
@@ -35,7 +35,7 @@ public class OnNavigateHorizontalInToolbar : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        return GameUI.instance.toolbar.totalNavigationsHorizontal >= 6;
+        return Player.instance.toolbar.ui.totalNavigationsHorizontal >= 6;
     }
 
     public override bool showProgressBar => true;
@@ -43,7 +43,7 @@ public class OnNavigateHorizontalInToolbar : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return (GameUI.instance.toolbar.totalNavigationsHorizontal >= 6) ? 1.0f : 0.0f;
+        return (Player.instance.toolbar.ui.totalNavigationsHorizontal >= 6) ? 1.0f : 0.0f;
     }
 }
 
@@ -57,7 +57,7 @@ public class OnSelectInfoInToolbar : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        var toolbar = GameUI.instance.toolbar;
+        var toolbar = Player.instance.toolbar.ui;
         return (toolbar.totalSelectedInfo == info) ||
             (toolbar.totalSelectedInfo == info);
     }
@@ -67,7 +67,7 @@ public class OnSelectInfoInToolbar : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        var toolbar = GameUI.instance.toolbar;
+        var toolbar = Player.instance.toolbar.ui;
         return ((toolbar.totalSelectedInfo == info) ||
             (toolbar.totalSelectedInfo == info))
                 ? 1.0f : 0.0f;

@@ -6,5 +6,6 @@ namespace UnityEngine
     public static class Cursor
     {
         public static CursorLockMode lockState { get; set; }
+        public static bool visible { get; set; } = true;
     }
 }

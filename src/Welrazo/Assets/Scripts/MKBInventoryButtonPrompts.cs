@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TLC;
-using TLC.Input;
 
 public class MKBInventoryButtonPrompts : MonoBehaviour
 {
@@ -17,23 +15,23 @@ public class MKBInventoryButtonPrompts : MonoBehaviour
 
     public void UpdatePrompts()
     {
-        UpdatePickUpDropPrompts(game.player.mouseUI.isHoldingStack);
+        UpdatePickUpDropPrompts(FindObjectOfType<MouseUICanvas>().isHoldingStack);
     }
 
 
     public void UpdateTakeAllResource(Sprite newSprite)
     {
-        takeAllPrompt.iconImage.sprite = newSprite;
+        takeAllPrompt.resourceImage.sprite = newSprite;
     }
 
     public void ToggleTakeAllPrompt(bool turnOn)
     {
-        takeAllPrompt.xfm.gameObject.SetActive(turnOn);
+        takeAllPrompt.gameObject.SetActive(turnOn);
     }
 
     public void UpdatePickUpDropPrompts(bool holdingStack)
     {
-        pickUpStackPrompt.xfm.gameObject.SetActive(!holdingStack);
-        dropStackPrompt.xfm.gameObject.SetActive(holdingStack);
+        pickUpStackPrompt.gameObject.SetActive(!holdingStack);
+        dropStackPrompt.gameObject.SetActive(holdingStack);
     }
 }

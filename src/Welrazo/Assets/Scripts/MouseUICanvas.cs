@@ -32,14 +32,16 @@ public class MouseUICanvas : MonoBehaviour
     public ResourceStack _heldStack;
     public ResourceInfo _toolbarBuffer;
 
+    public bool isHoldingStack => cursorMode == CursorMode.MOUSE_STACK && !_heldStack.isEmpty;
+
     #region Cursor Controls
 
     public void Refresh(bool hardRefresh = false)
     {
-        mouseStack.Refresh(_heldStack);
-        toolbarBuffer.SetSlotImage(game.player.bagAreaUI.GetBufferResourceInfo());
+        mouseStack.SetSlot(_heldStack);
+        toolbarBuffer.Set(_toolbarBuffer, -1, false);
 
-        cursor.gameObject.SetActive(game.player.state == Player.State.INVENTORY);
+        cursor.gameObject.SetActive(UIMenuManager.isInMenu);
     }
 
     public void SetCursorToNull()
@@ -65,12 +67,12 @@ public class MouseUICanvas : MonoBehaviour
     {
         Cursor.visible = false;
 
-        inputManager.inputDeviceChanged += HandleControllerChanged;
+        InputHandler.instance.ActiveControllerChanged += HandleControllerChanged;
     }
 
     public void OnDestroy()
     {
-        inputManager.inputDeviceChanged -= HandleControllerChanged;
+        InputHandler.instance.ActiveControllerChanged -= HandleControllerChanged;
     }
 
     public void HandleControllerChanged()
@@ -80,7 +82,7 @@ public class MouseUICanvas : MonoBehaviour
 
     public void LateUpdate()
     {
-        cursor.position = inputManager.mousePosition;
+        cursor.position = Input.mousePosition;
     }
     #endregion
 }

@@ -51,10 +51,10 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
         }
 
         // Initial text and naming.
-        gameObject.name = info.quest.title;
+        gameObject.name = info.questData.title;
         
         // Update task card visuals.
-        taskTitle.text = info.quest.title;
+        taskTitle.text = info.questData.title;
     }
     public void Refresh(bool hardRefresh, bool showNewFlag)
     {
@@ -81,10 +81,10 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
         taskTitle.color = c_text;
 
         progressPercent.color = c_text;
-        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.quest.ReturnCompletionProgress()*100)}%";
+        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.ReturnCompletionProgress()*100)}%";
 
         time.color            = c_text;
-        time.text             = currentInfo.completed ? "" : currentInfo.quest.validTimeRemaining(); 
+        time.text             = currentInfo.completed ? "" : currentInfo.questData.validTimeRemaining(); 
         
         progressBG.color      = c_fillBG;
         progressFill.color    = c_fillBG;
