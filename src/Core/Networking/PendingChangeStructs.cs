@@ -37,6 +37,22 @@ public class MachineInventoryChange : Dictionary<int,List<NetworkInventorySlot>>
     {
         return Keys.Count == 0;
     }
+
+    public List<NetworkInventorySlot> itemStacks = new List<NetworkInventorySlot>();
+
+    public List<NetworkInventorySlot> addingItemStacks
+    {
+        get { return itemStacks.FindAll(slot => slot.quantity > 0); }
+    }
+
+    public static MachineInventoryChange CreateSummedChangeForSlot(int inventoryIndex, int resID, int quantity, int slotIndex)
+    {
+        MachineInventoryChange change = new MachineInventoryChange();
+        NetworkInventorySlot slot = new NetworkInventorySlot(resID, quantity, 0, slotIndex, 0);
+        change.Add(inventoryIndex, new List<NetworkInventorySlot> { slot });
+        change.itemStacks.Add(slot);
+        return change;
+    }
 }
 
 public class MouseBufferChange

@@ -8,6 +8,7 @@ public abstract class IMachine : MonoBehaviour, IDurabilityMachine
 	public uint networkID;
 	public float durability = 1f;
 	public float storedPower;
+	public int craftSpeed = 1;
 	public List<Inventory> inventories = new List<Inventory>();
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -74,5 +75,11 @@ public abstract class IMachine : MonoBehaviour, IDurabilityMachine
 	public void BrownOutSequence()
 	{
 		storedPower = 0f;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetCraftSpeed()
+	{
+		return craftSpeed;
 	}
 }

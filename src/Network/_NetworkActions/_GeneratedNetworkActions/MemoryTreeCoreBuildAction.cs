@@ -2,7 +2,6 @@ using Mirror;
 using System.Linq;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using RFLib.Numbers;
 using RFLib.Extensions;
 using UnityEngine;
 
@@ -22,8 +21,8 @@ public class MemoryTreeCoreBuildAction : NetworkAction
 		{
 			return false;
 		}
-		MemoryTreeInstance memoryTreeInstance = instance.TryGetMemoryTree(this.info.cores[0].anchorPos);
-		if (memoryTreeInstance == null)
+		ref MemoryTreeInstance memoryTreeInstance = ref instance.TryGetMemoryTree(this.info.cores[0].memoryTreeId, out bool found);
+		if (!found)
 		{
 			return false;
 		}
@@ -32,7 +31,7 @@ public class MemoryTreeCoreBuildAction : NetworkAction
 		{
 			if (core.placementState != MemoryTreeInstance.CorePlacementState.None)
 			{
-				MachineInfo machineInfo = IMachine.Database.Get(ResourceInfo.MEMORY_TREE_CORE);
+				ResourceInfo machineInfo = SaveState.GetResInfoFromId(ResourceInfo.MEMORY_TREE_CORE);
 				NetworkInventorySlot networkInventorySlot = this.playerChanges[num];
 				if (networkInventorySlot.slotType != 1 || !GameData.IsHarvestableResourceSlot(networkInventorySlot.slotIndex))
 				{
@@ -47,15 +46,15 @@ public class MemoryTreeCoreBuildAction : NetworkAction
 					return false;
 				}
 				this.playerChanges[num] = new NetworkInventorySlot(networkInventorySlot.resID, networkInventorySlot.quantity - 1, networkInventorySlot.slotType, networkInventorySlot.slotIndex, 0);
-				int num2 = this.info.cores.GetIndexAtCoordinates(core.coordinates);
+				int num2 = this.info.cores.GetIndexAtCoordinates(core.place);
 				if (core.placementState == MemoryTreeInstance.CorePlacementState.Built && core.containedMachineInfoId != ResourceInfo.NONE)
 				{
-					this.machineChanges.Add(num2, MachineInventoryChange.CreateSummedChangeForSlot(0, core.containedMachineInfoId, 1, 0));
+					this.machineChanges.Add(core.machineId, MachineInventoryChange.CreateSummedChangeForSlot(0, core.containedMachineInfoId, 1, 0));
 					this.playerChanges.Add(new NetworkInventorySlot(core.containedMachineInfoId, 1, 1, num2, 0));
 				}
-				if (core.placementState == MemoryTreeInstance.CorePlacementState.Queued && machineInfo.ID != ResourceInfo.NONE)
+				if (core.placementState == MemoryTreeInstance.CorePlacementState.Queued && machineInfo.uniqueId != ResourceInfo.NONE)
 				{
-					this.machineChanges.Add(num2, MachineInventoryChange.CreateSummedChangeForSlot(0, machineInfo.ID, 1, 0));
+					this.machineChanges.Add(core.machineId, MachineInventoryChange.CreateSummedChangeForSlot(0, machineInfo.uniqueId, 1, 0));
 				}
 			}
 			num++;
@@ -67,7 +66,7 @@ public class MemoryTreeCoreBuildAction : NetworkAction
 			if (!(machineForId == null) && machineForId is MemoryTreeCore)
 			{
 				MachineInventoryChange value = keyValuePair.Value;
-				Inventory.Instance.PerformCachedTransaction(true, machineForId, Mathf.Max(1, machineForId.GetCraftSpeed() / 2), false, ref value.itemStacks);
+				Player.instance.inventory.myInv.PerformCachedTransaction(true, machineForId, Mathf.Max(1, machineForId.GetCraftSpeed() / 2), false, ref value.itemStacks);
 				if (value.addingItemStacks.Count > 0)
 				{
 					flag = true;

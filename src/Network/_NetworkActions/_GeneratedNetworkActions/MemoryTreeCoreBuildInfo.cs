@@ -14,8 +14,8 @@ public class MemoryTreeCoreBuildInfo : NetworkActionInfo
 		MemoryTree memoryTree = MemoryTree.Instance;
 		if (memoryTree == null) return;
 
-		MemoryTreeInstance tree = memoryTree.TryGetMemoryTree(cores[0].anchorPos);
-		if (tree == null) return;
+		ref MemoryTreeInstance tree = ref memoryTree.TryGetMemoryTree(cores[0].memoryTreeId, out bool found);
+		if (!found) return;
 
 		tree.ReplaceCores(cores);
 	}
@@ -23,6 +23,6 @@ public class MemoryTreeCoreBuildInfo : NetworkActionInfo
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override string ToString()
 	{
-		return string.Format("{0} memory tree core - {1}", this.actionType, this.cores.FirstOrDefault().coordinates);
+		return string.Format("{0} memory tree core - {1}", this.actionType, this.cores.FirstOrDefault().place);
 	}
 }

@@ -27,7 +27,7 @@ public class ModifyMouseBufferAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MouseBufferChange GetMouseBufferChange()
 	{
-		return new MouseBufferChange(this.resID, this.quantity);
+		return new MouseBufferChange { resID = this.resID, deltaQuantity = this.quantity };
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override List<NetworkInventorySlot> GetPlayerInventoryChanges()
@@ -50,7 +50,7 @@ public class ModifyMouseBufferAction : NetworkAction
 		NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(sender);
 
         // Now call into the common code.
-        Inventory playerInv = Inventory.Instance;
+        Inventory playerInv = Player.instance.inventory.myInv;
         ModifyMouseBufferAction.ModifyMouseBuffer(isPickup, player, ref playerInv, clearBuffer, resID, quantity);
 
         return true;
@@ -61,11 +61,11 @@ public class ModifyMouseBufferAction : NetworkAction
 		// Add or remove it from the mouse buffer.
 		if (adding)
 		{
-			playerInv.AddToMouseBuffer(player.ConnectionToClient, resID, quantity, clearBuffer);
+			playerInv.AddToMouseBuffer(player.netIdentity.connectionToClient, resID, quantity, clearBuffer);
 		}
 		else
 		{
-			playerInv.RemoveFromMouseBuffer(player.ConnectionToClient, resID, quantity, clearBuffer);
+			playerInv.RemoveFromMouseBuffer(player.netIdentity.connectionToClient, resID, quantity, clearBuffer);
 		}
 	}
 	

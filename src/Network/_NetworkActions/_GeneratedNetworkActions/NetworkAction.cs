@@ -9,7 +9,7 @@ public abstract class NetworkAction : IEquatable<NetworkAction>
 	public string actionID;
 	public NetworkAction.NetworkActionType actionType;
 	[NonSerialized]
-	public Dictionary<uint, MachineInventoryChange> machineChanges;
+	public Dictionary<uint, MachineInventoryChange> machineChanges = new Dictionary<uint, MachineInventoryChange>();
 	[NonSerialized]
 	public MouseBufferChange mouseBufferChange;
 	[NonSerialized]

@@ -21,7 +21,7 @@ public class SortInventoryInfo : NetworkActionInfo
 	{
 		if (NetworkMapSharedClient.Instance.TryGetMachineForId(this.machineID, out IMachine foundMachine) && IMachine.CheckOperationCost(foundMachine, GameBalance.inventorySortCostinFE)) {
             // simulate machine power on this client
-            IMachine.BurnOperationCost(foundMachine, NetworkMapSharedClient.Instance.TryGetPlayerForId(base.senderDisplayNameRichText, out NetworkedPlayer np) ? np.ConnectionToClient : null, GameBalance.inventorySortCostinFE);
+            IMachine.BurnOperationCost(foundMachine, NetworkMapSharedClient.Instance.TryGetPlayerForId(base.senderDisplayNameRichText, out NetworkedPlayer np) ? np.netIdentity.connectionToClient : null, GameBalance.inventorySortCostinFE);
             try
 			{
 				Inventory machineInv = foundMachine.GetInventory(this.inventoryIndex);

@@ -455,4 +455,8 @@ public class ResourceInfo : UniqueIdScriptableObject
 			return recipeId < 0 ? null : GameDefines.instance.GetSchematicsRecipeDataById(recipeId);
 		}
 	}
+
+	public const int NONE = 0;
+
+	public const int MEMORY_TREE_CORE = 1360;
 }

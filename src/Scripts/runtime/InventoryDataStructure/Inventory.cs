@@ -1024,4 +1024,50 @@ public struct Inventory {
         }
         return (customSlotOverrides[index] == 0, customSlotOverrides[index]);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddToMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
+        NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
+        if (player == null) return;
+        if (clearBuffer || player.mouseBuffer.resID != resId) {
+            player.mouseBuffer.quantity = 0;
+        }
+        player.mouseBuffer.resID = resId;
+        player.mouseBuffer.quantity += count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RemoveFromMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
+        NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
+        if (player == null || player.mouseBuffer.resID != resId) return;
+        player.mouseBuffer.quantity = clearBuffer ? 0 : Mathf.Max(0, player.mouseBuffer.quantity - count);
+        if (player.mouseBuffer.quantity == 0) {
+            player.mouseBuffer.resID = ResourceInfo.NONE;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PerformCachedTransaction(bool toMachine, IMachine machine, int maxCount, bool takeFromThis, ref List<NetworkInventorySlot> stacks) {
+        List<NetworkInventorySlot> applied = new List<NetworkInventorySlot>();
+        for (int i = 0; i < stacks.Count && machine.inventories.Count > 0; i++) {
+            NetworkInventorySlot stack = stacks[i];
+            Inventory machineInv = machine.GetInventory(0);
+            int count = Mathf.Min(maxCount, Mathf.Abs(stack.quantity));
+            int moved;
+            if (toMachine == stack.quantity > 0) {
+                machineInv.AddResourcesToSlot(stack.resID, stack.slotIndex, out int remaining, count);
+                moved = count - remaining;
+                if (takeFromThis) TryRemoveResources(stack.resID, moved);
+            } else {
+                moved = machineInv.RemoveResourcesFromSlot(stack.slotIndex, out _, count);
+                if (takeFromThis) AddResources(stack.resID, moved);
+                moved = -moved;
+            }
+            machine.inventories[0] = machineInv;
+            if (moved != 0) {
+                applied.Add(new NetworkInventorySlot(stack.resID, moved, stack.slotType, stack.slotIndex, stack.currentPowerLevel));
+            }
+        }
+        stacks = applied;
+    }
 }

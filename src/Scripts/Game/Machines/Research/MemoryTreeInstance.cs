@@ -85,5 +85,34 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 		public uint memoryTreeId;
 		public int coreType;
 		public ResearchCoreDefinition.CoreType type;
+		public CorePlacementState placementState;
+		public int containedMachineInfoId;
+	}
+
+	public enum CorePlacementState
+	{
+		None,
+		Queued,
+		Built
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ReplaceCores(PendingCore[] cores)
+	{
+		List<PendingCore> merged = pendingCores == null ? new List<PendingCore>() : new List<PendingCore>(pendingCores);
+		foreach (PendingCore core in cores)
+		{
+			int index = merged.FindIndex(pending => pending.place == core.place);
+			if (index >= 0)
+			{
+				merged[index] = core;
+			}
+			else
+			{
+				merged.Add(core);
+			}
+		}
+		pendingCores = merged.ToArray();
+		pendingCoreCount = pendingCores.Length;
 	}
 }

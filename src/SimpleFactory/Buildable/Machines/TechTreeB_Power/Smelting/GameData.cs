@@ -40,4 +40,9 @@ public class GameData : MonoBehaviour
             AllRecipes[recipe.uniqueId] = recipe;
         }
     }
+
+    public static bool IsHarvestableResourceSlot(int slotIndex)
+    {
+        return Player.instance != null && slotIndex >= 0 && slotIndex < Player.instance.inventory.myInv.numSlots;
+    }
 }
