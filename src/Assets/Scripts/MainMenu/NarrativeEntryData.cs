@@ -45,6 +45,22 @@ public class NarrativeEntryData : UniqueIdScriptableObject
 	[Space(10f)]
 	public bool redacted;
 
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void PostId()
+	{
+		if (MainReceiver.queuedEntries == null)
+		{
+			MainReceiver.queuedEntries = new Queue<NarrativeEntryData>();
+		}
+		MainReceiver.queuedEntries.Enqueue(this);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public string GetPingBadEvent()
+	{
+		return shortTextVOKey;
+	}
+
 	public enum Speaker
 	{
 		None,

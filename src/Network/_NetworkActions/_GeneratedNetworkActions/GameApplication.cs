@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -6,6 +8,8 @@ public class GameApplication : MonoBehaviour
 	public static GameApplication _instance;
 
 	public bool memoryTreeCanBuild;
+	public List<UINotification> notifications = new List<UINotification>();
+	public List<Action> cleanups = new List<Action>();
 
 	public static GameApplication instance
 	{
@@ -30,5 +34,29 @@ public class GameApplication : MonoBehaviour
 	public void MemoryTreePlacingHandleResponse(bool canBuild)
 	{
 		memoryTreeCanBuild = canBuild;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public UINotification ShowNotification(UINotifications type, string message)
+	{
+		UINotification notification = new UINotification(type, message);
+		notifications.Add(notification);
+		Debug.Log(type + ": " + message);
+		return notification;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void HideNotification(UINotification notification, bool immediate)
+	{
+		if (notifications.Remove(notification))
+		{
+			notification.Hide();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void AddCleanup(Action cleanup)
+	{
+		cleanups.Add(cleanup);
 	}
 }

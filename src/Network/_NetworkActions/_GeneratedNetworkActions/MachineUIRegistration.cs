@@ -8,4 +8,10 @@ public static class MachineUIRegistration
 	{
 		return machine != null ? machine.gameObject.name : string.Empty;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static string GetMachineName(GenericMachineInstanceRef machine)
+	{
+		return machine.IsValid() && machine.builderInfo != null ? machine.builderInfo.displayName : string.Empty;
+	}
 }

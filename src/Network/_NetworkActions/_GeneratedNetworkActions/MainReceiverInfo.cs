@@ -12,18 +12,18 @@ public class MainReceiverInfo : NetworkActionInfo
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void ProcessOnClient()
 	{
-		MouseBuilding mouseBuilding = LocalPlayer.Mouse.GetComponent<MouseBuilding>();
-		mouseBuilding.StopBuilding();
-		InventorySlot inventorySlot = LocalPlayer.Inventory.ActiveTarget;
+		PlayerBuilder mouseBuilding = Player.instance.builder;
+		mouseBuilding.ResetCurrentBuilder();
+		GenericMachineInstanceRef inventorySlot = InventoryUIController.openMachine;
 		GameApplication instance = GameApplication.instance;
 		if (MainReceiverInfo.ReceiverInteraction.Queue == this.interaction)
 		{
-			Logging.LogsFileSystem.WriteActionLog(new ActionLog(base.senderDisplayNameRichText, string.Format("<color=yellow>queued</color> {0} to receiver {1}", ReceiverResource.Database[this.signalID].Name.ForCurrentSystemLanguage(), inventorySlot.Machine.GetCenterPoint())), 8);
-			ReceiverResource.Database[this.signalID].PostId();
-			UINotification uinotification = instance.ShowNotification(UINotifications.DeviceWarning, MachineUIRegistration.GetMachineName(inventorySlot.Machine));
-			ReceiverResource.Database[this.signalID].GetPingBadEvent();
+			instance.ResponseLoggingDoNotification(string.Format("<color=yellow>queued</color> {0} to receiver {1}", SaveState.narrativeEntryDict[this.signalID].shortText, inventorySlot.GetGridInfo().unityMachineAABB.center), base.senderDisplayNameRichText);
+			SaveState.narrativeEntryDict[this.signalID].PostId();
+			UINotification uinotification = instance.ShowNotification(UINotifications.DeviceWarning, MachineUIRegistration.GetMachineName(inventorySlot));
+			SaveState.narrativeEntryDict[this.signalID].GetPingBadEvent();
 			uinotification.uiNotificationPriority = -1f;
-			UIEventLogEntry pendingEventLogEntry = PendingUIEventLog.Add(UIEventLogEntry.GetNotificationUIEventLogEntry(UINotifications.DeviceWarning, "Distant " + MachineUIRegistration.GetMachineName(inventorySlot.Machine)));
+			UIEventLogEntry pendingEventLogEntry = PendingUIEventLog.Add(UIEventLogEntry.GetNotificationUIEventLogEntry(UINotifications.DeviceWarning, "Distant " + MachineUIRegistration.GetMachineName(inventorySlot)));
 			uinotification.OnHideComplete += delegate()
 			{
 				UIEventLog.RemoveEventLogEntry(pendingEventLogEntry);
@@ -37,7 +37,7 @@ public class MainReceiverInfo : NetworkActionInfo
 		}
 		if (MainReceiverInfo.ReceiverInteraction.Dequeue == this.interaction)
 		{
-			Logging.LogsFileSystem.WriteActionLog(new ActionLog(base.senderDisplayNameRichText, string.Format("Removed {0} from receiver {1}", ReceiverResource.Database[this.signalID].Name.ForCurrentSystemLanguage(), inventorySlot.Machine.GetCenterPoint())), 8);
+			instance.ResponseLoggingDoNotification(string.Format("Removed {0} from receiver {1}", SaveState.narrativeEntryDict[this.signalID].shortText, inventorySlot.GetGridInfo().unityMachineAABB.center), base.senderDisplayNameRichText);
 		}
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]

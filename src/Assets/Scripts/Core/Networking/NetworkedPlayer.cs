@@ -296,4 +296,10 @@ public class NetworkedPlayer : NetworkBehaviour
             DisplayInventory(networkedInventory.Values, false);
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public UINotifications.PlayerID GetPlayerUINotificationId()
+    {
+        return new UINotifications.PlayerID(NetworkID);
+    }
 }
