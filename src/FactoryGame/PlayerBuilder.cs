@@ -141,9 +141,13 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
 
-    public bool HitTerrain => gridPlacementInfo.terrainRef.Valid;
+    public bool HitTerrain => gridPlacementInfo.terrainRef.IsValid();
 
     public int MassTransitCableId => massTransitCableId;
+
+    public GridInfo gridPlacementInfo;
+
+    public int massTransitCableId;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
@@ -349,7 +353,8 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool BuildFromNetworkData(NetworkBuildInfo buildData, bool forceBuild)
     {
-        return default;
+        ProceduralBuilder builder = GetBuilderForType(buildData.builderType);
+        return builder != null && builder.BuildFromNetworkData(buildData, forceBuild);
     }
 
     public BuilderInfo.BuildMode _currentBuildMode;
@@ -363,6 +368,22 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ProceduralBuilder GetBuilderForType(BuilderInfo.BuilderType builderType)
     {
+        switch (builderType)
+        {
+            case BuilderInfo.BuilderType.ConveyorBuilder: return _conveyorBuilder;
+            case BuilderInfo.BuilderType.DrillBuilder: return _drillBuilder;
+            case BuilderInfo.BuilderType.FloorBuilder: return _floorBuilder;
+            case BuilderInfo.BuilderType.MachineInstanceDefaultBuilder: return _machineInstanceDefaultBuilder;
+            case BuilderInfo.BuilderType.MassTransitBuilder: return _massTransitBuilder;
+            case BuilderInfo.BuilderType.ResearchCoreBuilder: return _researchCoreBuilderBuilder;
+            case BuilderInfo.BuilderType.StairsBuilder: return _stairBuilder;
+            case BuilderInfo.BuilderType.WaterWheelBuilder: return _waterWheelBuilder;
+            case BuilderInfo.BuilderType.HighVoltageCableBuilder: return _hvcBuilder;
+            case BuilderInfo.BuilderType.PowerGeneratorBuilder: return _powerGeneratorBuilder;
+            case BuilderInfo.BuilderType.ExplosiveBuilder: return _explosiveBuilder;
+            case BuilderInfo.BuilderType.StructureBuilder: return _structureBuilder;
+            case BuilderInfo.BuilderType.MultiPlaceBuilder: return _multiPlaceBuilder;
+        }
         return default;
     }
 
@@ -453,7 +474,7 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public RaycastHit CurrentRaycastHit => _raycastHit;
 
-    public ConstructableCursorUI CursorUI => _builderUI.constructableCursor;
+    public ConstructableCursorUI CursorUI => HUD.instance.constructableCursor;
 
     public BuilderUI BuilderUI => _builderUI;
 

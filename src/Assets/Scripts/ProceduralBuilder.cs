@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Mirror;
 using FMODUnity;
-using QUARIMEX.Procedural;
 using static BuilderInfo;
 using static NetMessages;
 

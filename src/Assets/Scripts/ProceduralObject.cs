@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
-using QUARIMEX;
-using QUARIMEX.Procedural;
 using NaughtyAttributes;
 
 using MaterialType = StreamedHologramData.MaterialType;
@@ -90,7 +88,7 @@ public abstract class ProceduralObject : MonoBehaviour
     /// </summary>
     [Space(10f)]
     [SerializeField]
-    private List<SnapPoint> _snapPoints;
+    private List<SnapPointData> _snapPoints;
 
     /// <summary>
     /// Size Category of this machine
@@ -160,7 +158,7 @@ public abstract class ProceduralObject : MonoBehaviour
 
     public abstract BuilderInfo BuildInfoType { get; }
 
-    public List<SnapPoint> SnapPoints {
+    public List<SnapPointData> SnapPoints {
         get {
             return _snapPoints;
         }

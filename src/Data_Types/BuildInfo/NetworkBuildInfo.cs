@@ -38,4 +38,7 @@ public abstract class NetworkBuildInfo : NetworkActionInfo {
         result.ySize = ySize;
         result.zSize = zSize;
     }
+
+    public int playerSelectedHotBarIndex;
+    public uint[] machineIDs;
 }

@@ -10,27 +10,28 @@ public abstract class BuildMachineAction : NetworkAction
     public int resourceCostID = 0;
     public int resourceCostAmount = 0;
     public bool destroyPropsOnBuild = false; //used for deorating to destroy props on buildings, default OFF on everything until we want to add costs to decoration.
+    public bool cheat;
 
     //server's version of the inventory gets stripped here
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public List<NetworkInventorySlot> GetPlayerInventoryChanges(NetworkBuildInfo info)
     {
-        int num = RFInventory.GetInventoryAmount(inventory, resourceCostID);
+        int num = Player.instance.inventory.GetResourceCount(resourceCostID);
 
         if (num - resourceCostAmount < 0)
         {
-            RFDebug.Error($"Uh-oh, the action would result in less than zero of a resource. inv:{num} - cost:{resourceCostAmount} = {num - resourceCostAmount}");
+            Debug.LogError($"Uh-oh, the action would result in less than zero of a resource. inv:{num} - cost:{resourceCostAmount} = {num - resourceCostAmount}");
             return new List<NetworkInventorySlot>{new NetworkInventorySlot(
                 resourceCostID,num,//set to what it was, negating this transaction.
-                info.playerSelectedHotBarIndex)};
+                0, info.playerSelectedHotBarIndex, 0)};
         }
 
-        RFInventory.RemovePlayerResource(player, resourceCostID, resourceCostAmount);
-        num = RFInventory.GetInventoryAmount(inventory, resourceCostID);
+        Player.instance.inventory.TryRemoveResources(resourceCostID, resourceCostAmount);
+        num = Player.instance.inventory.GetResourceCount(resourceCostID);
 
         return new List<NetworkInventorySlot>{ new NetworkInventorySlot(
                 resourceCostID,num
-                ,info.playerSelectedHotBarIndex)};
+                ,0, info.playerSelectedHotBarIndex, 0)};
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -40,25 +41,25 @@ public abstract class BuildMachineAction : NetworkAction
         {
             if (isHost)
             {
-                RFDebug.Error($"Error, an action was requested to be 'cheated' in when hosting! Please create and individual cheat method to make sure you don't cheat as host! (machineID:{selectedMachineID})");
+                Debug.LogError($"Error, an action was requested to be 'cheated' in when hosting! Please create and individual cheat method to make sure you don't cheat as host! (machineID:{((NetworkBuildInfo)GetInfo()).machineId})");
                 return false;
             }
 
             if (!cheat)
             {
-                RFDebug.Error($"Uh-oh, a host changed the 'cheat' param for a non-host client!!! call this an ADMIN ALERT and determine if something is seriously wrong with host promotions/demotions!");
+                Debug.LogError($"Uh-oh, a host changed the 'cheat' param for a non-host client!!! call this an ADMIN ALERT and determine if something is seriously wrong with host promotions/demotions!");
                 return false;
             }
 
             return true;
         }
-        if (RFInventory.GetInventoryAmount(player.Inventory, resourceCostID) < resourceCostAmount)
+        if (Player.instance.inventory.GetResourceCount(resourceCostID) < resourceCostAmount)
         {
             return false;
         }
         if (actuallyTake)
         {
-            player.Inventory.RemovePlayerResource(resourceCostID, resourceCostAmount);
+            Player.instance.inventory.TryRemoveResources(resourceCostID, resourceCostAmount);
         }
         return true;
     }
@@ -68,23 +69,18 @@ public abstract class BuildMachineAction : NetworkAction
     public bool ProcessOnHost(NetworkBuildInfo info, NetworkConnectionToClient sender)
     {
         //try and add to their account
-        var inventory = RFInventory.TryAddInventory(player, new ResourceStack(resourceCostID, resourceCostAmount));
+        var inventory = Player.instance.inventory.GetResourceCount(resourceCostID);
 
-        if (inventory -(resourceCostAmount) != -1)
+        if (inventory -(resourceCostAmount) >= 0 && Player.instance.builder.BuildFromNetworkData(info, false))
         {
-            RFInventory.GetInventoryAmount(player.Inventory, resourceCostID);
+            Player.instance.inventory.TryRemoveResources(resourceCostID, resourceCostAmount);
         }
         else
         {
             var inventories =
-                new List<NetworkInventorySlot> { new NetworkInventorySlot(0, 0, info.playerSelectedHotBarIndex) };
+                new List<NetworkInventorySlot> { new NetworkInventorySlot(resourceCostID, inventory, 0, info.playerSelectedHotBarIndex, 0) };
 
-            RFInventory.TargetCreateMachine(
-                player.NetworkIdentity.connectionToClient,
-                uid, parentGridCellUID
-                , action, Team.IndependantValue, Time.time
-                , PersistentEntities.BuildState.NoBuild
-                , inventories);
+            playerChanges = inventories;
 
             return false;
         }

@@ -73,4 +73,6 @@ using UnityEngine;
             InitMatricesFromCurrentCoords();
         }
     }
+
+    public GenericMachineInstanceRef terrainRef;
 }

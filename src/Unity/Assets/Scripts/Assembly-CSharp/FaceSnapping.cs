@@ -7,4 +7,6 @@ public class FaceSnapping
 	public Vector3 snapBoxRaycastHitPos;
 
 	public int currentRuleIndex;
+
+	public bool smartFaceSnapping;
 }
