@@ -141,7 +141,7 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
 
-    public bool HitTerrain => gridPlacementInfo.terrainRef.IsValid();
+    public bool HitTerrain => _hasRaycastHit;
 
     public int MassTransitCableId => massTransitCableId;
 

@@ -604,8 +604,8 @@ public partial class MachineManager
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkAxlesForRebuild() {
         for (int i = 0; i < typeBasedLists.Length; i++) {
-            if (typeBasedLists[i] is { escAxlePool: not null }) {
-                typeBasedLists[i].escAxlePool.SetInitialized(false);
+            if (typeBasedLists[i] != null && typeBasedLists[i].HasPorts(PortType.Axle)) {
+                typeBasedLists[i].MarkPortsForRebuild(PortType.Axle);
             }
         }
     }

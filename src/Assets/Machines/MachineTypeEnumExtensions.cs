@@ -11,7 +11,7 @@ public static class EXTENSIONS_ForMachineTypeEnum
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool VerifyType<T>(this MachineTypeEnum me) where T : IUntypedMachineInstance {
-        return (int) me == ( int ) default(T).staticTypeVal;
+        return MachineManager.instance.GetMachineList(me)?.GetSourceDef().CreateGenericInstance() is T;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -231,7 +231,12 @@ public static class EXTENSIONS_ForMachineTypeEnum
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static IMachineInstanceRef GenerateReference(in GenericMachineInstanceRef genericRef) {
-        return genericRef.GetReadonlyUntyped().GenerateReference(genericRef.index);
+        MachineManager.instance.GetRefFromId(genericRef.instanceId, out IMachineInstanceRef ret);
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void OnDestroy(this IUntypedMachineInstance me, GenericMachineInstanceRef selfRef) {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -73,6 +73,4 @@ using UnityEngine;
             InitMatricesFromCurrentCoords();
         }
     }
-
-    public GenericMachineInstanceRef terrainRef;
 }

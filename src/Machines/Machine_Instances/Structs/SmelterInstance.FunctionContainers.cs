@@ -97,4 +97,7 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public SetMyGridInfoDel SetMyGridInfo;
     public int numInventories;
     public SetGameObjReferenceDel SetGameObjReference;
+
+    public delegate void SetPointsOfInterestDataDel(ref T me, float radius, UnityEngine.Vector3 position);
+    public SetPointsOfInterestDataDel setPointsOfInterestData;
 }

@@ -22,7 +22,7 @@ public class SonarScannerDefinition : MachineDefinition<SonarScannerInstance, So
     {
       var extraSonarScannerSaveData = new SonarScannerDefinition.ExtraSonarScannerSaveData();
       extraSonarScannerSaveData.runTime = inst.timeRunning;
-      saveData.extra = extraSonarScannerSaveData;
+      saveData.SetExtraData(extraSonarScannerSaveData);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -30,7 +30,7 @@ public class SonarScannerDefinition : MachineDefinition<SonarScannerInstance, So
       ref SonarScannerInstance inst,
       in SaveState.BuildableSaveData saveData)
     {
-      if (saveData.extra is SonarScannerDefinition.ExtraSonarScannerSaveData extra)
-        inst.timeRunning = extra.runTime;
+      if (saveData.HasExtraData())
+        inst.timeRunning = saveData.ConvertExtraData<SonarScannerDefinition.ExtraSonarScannerSaveData>().runTime;
     }
 }

@@ -34,13 +34,13 @@ public struct SonarScannerInstance : IMachineInstance<SonarScannerInstance, Sona
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public ref CommonMachineInfo GetCommonInfoRef(ref SonarScannerInstance inst) => ref this.commonInfo;
+  public ref CommonMachineInfo GetCommonInfoRef(ref SonarScannerInstance inst) => ref inst.commonInfo;
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public ref GridInfo GetGridInfoRef(ref SonarScannerInstance inst) => ref this.gridInfo;
+  public ref GridInfo GetGridInfoRef(ref SonarScannerInstance inst) => ref inst.gridInfo;
 
   [MethodImpl(MethodImplOptions.NoInlining)]
-  public ref PowerInfo GetPowerInfoRef(ref SonarScannerInstance inst) => ref this.powerInfo;
+  public ref PowerInfo GetPowerInfoRef(ref SonarScannerInstance inst) => ref inst.powerInfo;
 
   [MethodImpl(MethodImplOptions.NoInlining)]
   public GridInfo GetMyGridInfo() => this.gridInfo;
@@ -97,9 +97,12 @@ public struct SonarScannerInstance : IMachineInstance<SonarScannerInstance, Sona
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RunScan()
     {
-      this.myDef.funcContainer.setPointsOfInterestData(ref this, this.GetScanRadius(), this.commonInfo.transform.position);
+      this.myDef.funcContainer.setPointsOfInterestData?.Invoke(ref this, this.GetScanRadius(), this.commonInfo.transform.position);
       this.timeRunning = 1f / this.radiusSpeed * 10f;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsMachineActivated() => this.commonInfo.showAsOn;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IMachineInstance<SonarScannerInstance>.CopyFrom(

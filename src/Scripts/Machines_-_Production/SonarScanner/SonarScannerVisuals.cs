@@ -6,11 +6,12 @@ public class SonarScannerVisuals : MachineVisuals<SonarScannerInstance, SonarSca
   [SerializeField]
   public ParticleSystem needPowerEffect;
   public bool needPowerEffectIsPlaying;
+  public const float MAX_SCALE_SIZE = 10f;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void UpdateVisuals(ref SonarScannerInstance machineInstance, float dt)
     {
-      this.commonInfo.animator.SetBool("Working", machineInstance.IsMachineActivated());
+      this.GetComponent<Animator>().SetBool("Working", machineInstance.IsMachineActivated());
       if (machineInstance.IsMachineActivated() && this.needPowerEffectIsPlaying)
       {
         this.needPowerEffect.Stop();

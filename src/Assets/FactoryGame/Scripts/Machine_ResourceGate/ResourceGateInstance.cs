@@ -15,6 +15,7 @@ public struct ResourceGateInstance :
     public ProductionTerminalDefinition.ResourceRequirementData[] resourcesRequired;
     public GatedDoorConfiguration myConfig;
     public int interactionState;
+    public int configId;
     public ResourceGateDefinition myDef
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -119,6 +120,7 @@ public struct ResourceGateInstance :
         this.resourcesRequired = src.resourcesRequired;
         this.myConfig = src.myConfig;
         this.interactionState = src.interactionState;
+        this.configId = src.configId;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

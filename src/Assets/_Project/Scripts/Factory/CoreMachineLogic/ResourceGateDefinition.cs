@@ -15,7 +15,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     {
         return new FunctionContainerForMachineInstance<ResourceGateInstance>()
         {
-            takeAllDel = (ref ResourceGateInstance machine) =>
+            takeAll = (ref ResourceGateInstance machine) =>
             {
                 List<ResourceStack> result = new List<ResourceStack>();
                 ref var inv = ref machine.GetInputInventory();
@@ -28,7 +28,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
                 return result;
             },
 
-            peekResourcesToTakeDel = (ref ResourceGateInstance machine) =>
+            peekResourcesToTake = (ref ResourceGateInstance machine) =>
             {
                 return TakeAll(ref machine);
             },
@@ -61,7 +61,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
             configId = inst.configId,
         };
 
-        saveData.extraData = CoreHelper.JsonSerializeObject(extraSaveData);
+        saveData.SetExtraData(extraSaveData);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -74,7 +74,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
         }
 
         // Deserialize give info
-        var extraLoadData = CoreHelper.JsonDeserialize<ExtraResourceGateSaveData>(saveData.extraData);
+        var extraLoadData = saveData.ConvertExtraData<ExtraResourceGateSaveData>();
 
         inst.configId = extraLoadData.configId;
         inst.interactionState = extraLoadData.interactionState;

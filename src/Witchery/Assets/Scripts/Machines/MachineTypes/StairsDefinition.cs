@@ -36,7 +36,7 @@ public class StairsDefinition : MachineDefinition<StairsInstance, StairsDefiniti
     public override unsafe void OnBuild(MachineInstanceRef<StairsInstance> instRef,
         in SaveState.BuildableSaveData saveData)
     {
-        instRef.structPtr->RefreshSnapPoints();
+        instRef.Get().RefreshSnapPoints();
     }
     
     

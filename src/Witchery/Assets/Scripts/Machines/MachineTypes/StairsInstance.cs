@@ -23,7 +23,7 @@ public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDe
 
     public FunctionContainerForMachineInstance<StairsInstance> funcStruct
     {
-        get => _myDef.GetFunctionContainer();
+        get => _myDef.funcContainer;
     }
 
     public ref CommonMachineInfo GetCommonInfoRef(ref StairsInstance inst)
@@ -65,15 +65,15 @@ public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDe
 
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.transform = obj.transform;
+        commonInfo.myTransform = obj.transform;
     }
 
     public void CopyFrom(in StairsInstance src)
     {
-        gridInfo = new GridInfo(src.gridInfo);
+        gridInfo = src.gridInfo;
         powerInfo = src.powerInfo;
 
-        commonInfo = new CommonMachineInfo(src.commonInfo);
+        commonInfo = src.commonInfo;
         
         _myDef = src._myDef;
         
@@ -87,35 +87,35 @@ public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDe
 
     public void RefreshSnapPointsForDiagonalNeighboringStairs()
     {
-        var neigDir = gridInfo.startCorner + new Vector3Int(1, 0, 1);
-        var grid = GameManager.gm.grid;
+        var neigDir = gridInfo.gridMin + new Vector3Int(1, 0, 1);
+        var grid = GameManager.instance.grid;
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out var curIndex))
         {
-            var definition = GameManager.gm.machine._stairsMachine;
+            var definition = GameManager.instance.machine._stairsMachine;
             ref var instance = ref definition.instances[curIndex];
             instance.RefreshSnapPoints();
         }
             
-        neigDir = gridInfo.startCorner + new Vector3Int(-1, 0, 1);
+        neigDir = gridInfo.gridMin + new Vector3Int(-1, 0, 1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.gm.machine._stairsMachine;
+            var definition = GameManager.instance.machine._stairsMachine;
             ref var instance = ref definition.instances[curIndex];
             instance.RefreshSnapPoints();
         }
             
-        neigDir = gridInfo.startCorner + new Vector3Int(-1, 0, -1);
+        neigDir = gridInfo.gridMin + new Vector3Int(-1, 0, -1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.gm.machine._stairsMachine;
+            var definition = GameManager.instance.machine._stairsMachine;
             ref var instance = ref definition.instances[curIndex];
             instance.RefreshSnapPoints();
         }
             
-        neigDir = gridInfo.startCorner + new Vector3Int(1, 0, -1);
+        neigDir = gridInfo.gridMin + new Vector3Int(1, 0, -1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.gm.machine._stairsMachine;
+            var definition = GameManager.instance.machine._stairsMachine;
             ref var instance = ref definition.instances[curIndex];
             instance.RefreshSnapPoints();
         }

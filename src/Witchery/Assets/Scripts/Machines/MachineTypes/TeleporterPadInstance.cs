@@ -22,7 +22,7 @@ public struct TeleporterPadInstance : IMachineInstance<TeleporterPadInstance, Te
 
     public FunctionContainerForMachineInstance<TeleporterPadInstance> funcStruct
     {
-        get => _myDef.GetFunctionContainer();
+        get => _myDef.funcContainer;
     }
 
     public ref CommonMachineInfo GetCommonInfoRef(ref TeleporterPadInstance inst)
@@ -64,15 +64,15 @@ public struct TeleporterPadInstance : IMachineInstance<TeleporterPadInstance, Te
 
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.transform = obj.transform;
+        commonInfo.myTransform = obj.transform;
     }
 
     public void CopyFrom(in TeleporterPadInstance src)
     {
-        gridInfo = new GridInfo(src.gridInfo);
+        gridInfo = src.gridInfo;
         powerInfo = src.powerInfo;
         
-        commonInfo = new CommonMachineInfo(src.commonInfo); 
+        commonInfo = src.commonInfo; 
         
         _myDef = src._myDef;
     }

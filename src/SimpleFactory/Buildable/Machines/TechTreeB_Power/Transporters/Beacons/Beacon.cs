@@ -16,7 +16,7 @@ public struct BeaconInstance : IMachineInstance<BeaconInstance, BeaconDefinition
         set { _myDef = value; }
     }
 
-    public FunctionContainerForMachineInstance<BeaconInstance> funcStruct => null;
+    public FunctionContainerForMachineInstance<BeaconInstance> funcStruct => default;
     public ref CommonMachineInfo GetCommonInfoRef(ref BeaconInstance inst) => ref inst.commonInfo;
     public ref GridInfo GetGridInfoRef(ref BeaconInstance inst) => ref inst.gridInfo;
     public ref PowerInfo GetPowerInfoRef(ref BeaconInstance inst) => ref inst.powerInfo;
@@ -27,7 +27,7 @@ public struct BeaconInstance : IMachineInstance<BeaconInstance, BeaconDefinition
 
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.myGameObject = obj;
+        commonInfo.refGameObj = obj;
         commonInfo.myTransform = obj.transform;
     }
 
