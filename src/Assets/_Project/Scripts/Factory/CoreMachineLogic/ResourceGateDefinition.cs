@@ -20,9 +20,9 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
                 List<ResourceStack> result = new List<ResourceStack>();
                 ref var inv = ref machine.GetInputInventory();
                 machine.commonInfo.ToggleInventoryLock(0);
-                for (int i = 0; i < inv.numResources; i++)
+                for (int i = 0; i < inv.numSlots; i++)
                 {
-                    result.Add(inv.resources[i]);
+                    result.Add(inv.myStacks[i]);
                 }
                 machine.commonInfo.ToggleInventoryLock(0);
                 return result;
