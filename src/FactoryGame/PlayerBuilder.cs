@@ -142,8 +142,13 @@ public partial class PlayerBuilder : MonoBehaviour
     public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
 
     public bool HitTerrain => _hasRaycastHit && !_targetSnapAgainstMachineRef.IsValid();
+    public bool HitTerrain => _hasRaycastHit;
 
     public int MassTransitCableId => massTransitCableId;
+
+    public GridInfo gridPlacementInfo;
+
+    public int massTransitCableId;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
@@ -349,7 +354,8 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool BuildFromNetworkData(NetworkBuildInfo buildData, bool forceBuild)
     {
-        return default;
+        ProceduralBuilder builder = GetBuilderForType(buildData.builderType);
+        return builder != null && builder.BuildFromNetworkData(buildData, forceBuild);
     }
 
     public BuilderInfo.BuildMode _currentBuildMode;
@@ -363,6 +369,22 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ProceduralBuilder GetBuilderForType(BuilderInfo.BuilderType builderType)
     {
+        switch (builderType)
+        {
+            case BuilderInfo.BuilderType.ConveyorBuilder: return _conveyorBuilder;
+            case BuilderInfo.BuilderType.DrillBuilder: return _drillBuilder;
+            case BuilderInfo.BuilderType.FloorBuilder: return _floorBuilder;
+            case BuilderInfo.BuilderType.MachineInstanceDefaultBuilder: return _machineInstanceDefaultBuilder;
+            case BuilderInfo.BuilderType.MassTransitBuilder: return _massTransitBuilder;
+            case BuilderInfo.BuilderType.ResearchCoreBuilder: return _researchCoreBuilderBuilder;
+            case BuilderInfo.BuilderType.StairsBuilder: return _stairBuilder;
+            case BuilderInfo.BuilderType.WaterWheelBuilder: return _waterWheelBuilder;
+            case BuilderInfo.BuilderType.HighVoltageCableBuilder: return _hvcBuilder;
+            case BuilderInfo.BuilderType.PowerGeneratorBuilder: return _powerGeneratorBuilder;
+            case BuilderInfo.BuilderType.ExplosiveBuilder: return _explosiveBuilder;
+            case BuilderInfo.BuilderType.StructureBuilder: return _structureBuilder;
+            case BuilderInfo.BuilderType.MultiPlaceBuilder: return _multiPlaceBuilder;
+        }
         return default;
     }
 
