@@ -328,4 +328,9 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
             }
         }
     }
+
+    public bool isSingleHanger;
+    public bool isLastAttached;
+
+    public bool IsSingleHangerVisual() => isSingleHanger;
 }

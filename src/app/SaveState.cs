@@ -256,6 +256,12 @@ public class SaveState
         {
             return extraData is T data ? data : JsonUtility.FromJson<T>(stateJson);
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetGridLocation(out Vector3Int gridPoint)
+        {
+            gridPoint = gridMin;
+        }
     }
 
     [Serializable]

@@ -268,6 +268,8 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 	{
 		public ResourceInfo resType;
 		public int quantity;
+		public int curCount;
+		public float delayBetweenResourceInPlacement;
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string ToString()

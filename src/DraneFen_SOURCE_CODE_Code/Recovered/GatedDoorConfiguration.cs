@@ -24,4 +24,10 @@ public class GatedDoorConfiguration : UniqueIdScriptableObject
 
 	[QuestMarker]
 	public string interactionQuestMarker;
+
+	public ProductionTerminalDefinition.ResourceRequirementData[] resourceReqDataList;
+
+	public bool playerReceivesUpgradeOnMeet;
+
+	public UpgradeData upgradeData;
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using Visuals;
 
 public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, MemoryTreeDefinition>
 {
@@ -55,7 +54,7 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CacheUpdateDelegates()
 	{
-		StreamedVisualUpdates.Instance.ToAddMemoryTree.Add(UpdateStreamedVisuals);
+		updateStates = UpdateStreamedVisuals;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -68,7 +67,7 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SaveStateData(ref MemoryTreeInstance inst, ref SaveState.BuildableSaveData saveData)
 	{
-		if (saveData.IsReadExtra())
+		if (saveData.HasExtraData())
 		{
 			ExtraMemoryTreeSaveData extraMemoryTreeSaveData = saveData.ConvertExtraData<ExtraMemoryTreeSaveData>();
 			inst.pendingCores = extraMemoryTreeSaveData.pendingCores;
@@ -104,7 +103,7 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 		saveData.GetGridLocation(out var gridPoint);
 		if (gridPoint != Vector3Int.zero)
 		{
-			FactoryVoxelUpdatesController.instance.AddSingleTransformRotate(instRef.Get().commonInfo.instID, (int)instRef.Get().commonInfo.facing, MachineTypeEnum.MemoryTree);
+			FactoryVoxelUpdatesController.instance.AddSingleTransformRotate(instRef.Get().commonInfo.instanceId, (int)instRef.Get().commonInfo.yawValue, MachineTypeEnum.MemoryTree);
 		}
 	}
 }

@@ -31,6 +31,7 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public List<float> rightDistanceMapping;
     public List<TransitBatchInstance> stalledBatches;
     public bool hasReversedEndPts;
+    public TransitCableVisuals[] cablesPool;
     public const float BEZIER_CONSTANT_BIG = 2f;
     public const float BEZIER_CONSTANT_SMALL = 0.2f;
     public TransitCableDefinition myDef {get => default; set {}}

@@ -4,6 +4,7 @@ public class TransitCableVisuals : MachineVisuals<TransitCableInstance, TransitC
 {
     public MonorailTrackMesh myTrackMesh;
     public bool wasVisible;
+    public CableInfo visuals;
 
     public override StreamedHologramData GenerateHologramData(ref StreamedMachineData<TransitCableInstance, TransitCableDefinition> visData) => default;
 }

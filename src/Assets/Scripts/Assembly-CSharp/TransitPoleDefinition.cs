@@ -5,6 +5,14 @@ using UnityEngine;
 public class TransitPoleDefinition : MachineDefinition<TransitPoleInstance, TransitPoleDefinition>
 {
 	[Serializable]
+	public class PoleVisuals
+	{
+		public Transform[] cableCrossbarUp;
+
+		public Transform[] cableCrossbarDown;
+	}
+
+	[Serializable]
 	public class ExtraPoleSaveData
 	{
 		public int height;
@@ -15,6 +23,10 @@ public class TransitPoleDefinition : MachineDefinition<TransitPoleInstance, Tran
 	public int maxHeight;
 
 	public Vector3 polePivotOffset;
+
+	public InventoryDef[] myInventories;
+
+	public PoleVisuals visuals;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()

@@ -85,14 +85,14 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return powerInfo.efficiency;
+			return powerInfo.powerSatisfaction;
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetGameObjReference(GameObject obj)
 	{
-		gameObjRef = obj;
+		commonInfo.refGameObj = obj;
 		for (int i = 0; i < 3; i++)
 		{
 			myDef.visuals.cableCrossbarDown[i].transform.localPosition = myDef.polePivotOffset;
@@ -135,7 +135,7 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetHeight(int newHeight)
 	{
-		PolePivot polePivot = gameObjRef.GetComponent<MachineGridObjectLinkDefinition>().myObjsRow1[0][0].GetComponent<PolePivot>();
+		PolePivot polePivot = commonInfo.refGameObj.GetComponent<MachineGridObjectLinkDefinition>().myObjsRow1[0][0].GetComponent<PolePivot>();
 		polePivot.transform.localScale = new Vector3(polePivot.transform.localScale.x, polePivot.transform.localScale.y * ((float)newHeight - polePivot.height + 1f), polePivot.transform.localScale.z);
 		polePivot.height = (int)((float)newHeight - 0.1f);
 		myHeight = newHeight;
@@ -146,11 +146,11 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	{
 		if (backCable.IsValid())
 		{
-			if (backCable.Get().commonInfo.instID != instanceId)
+			if (backCable.Get().commonInfo.instanceId != instanceId)
 			{
 				return backCable;
 			}
-			if (frontCable.IsValid() && frontCable.Get().commonInfo.instID != instanceId)
+			if (frontCable.IsValid() && frontCable.Get().commonInfo.instanceId != instanceId)
 			{
 				return frontCable;
 			}
@@ -161,7 +161,7 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void RefreshPivots(MachineInstanceRef<TransitCableInstance> cableRef, bool isDownstream)
 	{
-		bool flag = cableRef.Get().commonInfo.instID == backCable.Get().commonInfo.instID;
+		bool flag = cableRef.Get().commonInfo.instanceId == backCable.Get().commonInfo.instanceId;
 		isDownstream = isDownstream && cableRef.Get().myDef.IsSingleHangerVisual();
 		for (int i = 0; i < 3; i++)
 		{
@@ -190,13 +190,13 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 			}
 			if (flag)
 			{
-				Debug.LogError("backCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.position.x + ", " + gridInfo.position.z);
+				Debug.LogError("backCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.gridMin.x + ", " + gridInfo.gridMin.z);
 				obj.localPosition += obj.rotation * vector;
 				obj2.localPosition += obj2.rotation * vector2;
 			}
 			else
 			{
-				Debug.LogError("frontCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.position.x + ", " + gridInfo.position.z);
+				Debug.LogError("frontCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.gridMin.x + ", " + gridInfo.gridMin.z);
 				obj.localPosition += obj.rotation * vector;
 				obj2.localPosition += obj2.rotation * vector2;
 			}
@@ -224,6 +224,12 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SimUpdate(float dt)
 	{
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static FunctionContainerForMachineInstance<TransitPoleInstance> CreateResourceContainerImplementationStatic()
+	{
+		return new FunctionContainerForMachineInstance<TransitPoleInstance>();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -419,10 +419,9 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
         prevMachineStateIndex = machineStateIndex > 0 ? machineStateIndex - 1 : Math.Max(0, machineManagers.Length - 2);
 
         var stateToCopy = machineManagers[prevMachineStateIndex];
-        var byteBuffer = stateToCopy.GetSimStateAsBytes();
 
         var newState = machineManagers[machineStateIndex];
-        newState.SetSimStateFromBytes(byteBuffer);
+        stateToCopy.CloneTo(ref newState);
     }
 
     public const int AFTER_PROCESSING_BUFFER_TICKS = 2;

@@ -45,4 +45,25 @@ public class MainReceiver : MonoBehaviour, IInteractable
 	[Header("Temp Settings")]
 	[SerializeField]
 	public bool crossBiomeConnected;
+
+	public GenericMachineInstanceRef myMachineRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return _myMachineRef; } }
+
+	public string interactButtonPromptOverride { [MethodImpl(MethodImplOptions.NoInlining)] get { return null; } }
+
+	public bool interactable { [MethodImpl(MethodImplOptions.NoInlining)] get { return queuedEntries != null && queuedEntries.Count > 0; } }
+
+	public bool showHudPrompt { [MethodImpl(MethodImplOptions.NoInlining)] get { return interactable; } }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Interact()
+	{
+		if (!interactable)
+		{
+			return;
+		}
+		NarrativeEntryData entry = queuedEntries.Dequeue();
+		Debug.Log(entry.shortText);
+		awaitingCompletion = queuedEntries.Count > 0;
+		currentlyBlinking = awaitingCompletion;
+	}
 }

@@ -140,4 +140,15 @@ using UnityEngine;
             list.Add(new ResourceStack(recipe.ingTypes[i], recipe.ingQuantities[i]));
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SendUpdateMessage() {
+        if (inventories != null) ShowOutputsInOutputInventory();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ResetState() {
+        status = MachineStatus.None;
+        showAsOn = false;
+    }
 }

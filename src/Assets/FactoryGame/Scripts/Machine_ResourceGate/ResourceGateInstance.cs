@@ -138,7 +138,7 @@ public struct ResourceGateInstance :
     {
         for (int index = 0; index < this.myConfig.resourceReqDataList.Length; ++index)
         {
-            if (this.myConfig.resourceReqDataList[index].curCount != this.myConfig.resourceReqDataList[index].requiredCount)
+            if (this.myConfig.resourceReqDataList[index].curCount != this.myConfig.resourceReqDataList[index].quantity)
                 return false;
         }
         this.commonInfo.transform.GetChild(3).gameObject.SetActive(true);
@@ -152,9 +152,9 @@ public struct ResourceGateInstance :
         out int curCount,
         out int requiredCount)
     {
-        resId = this.myConfig.resourceReqDataList[index].resource.gameResourceId;
+        resId = this.myConfig.resourceReqDataList[index].resType.uniqueId;
         curCount = this.myConfig.resourceReqDataList[index].curCount;
-        requiredCount = this.myConfig.resourceReqDataList[index].requiredCount;
+        requiredCount = this.myConfig.resourceReqDataList[index].quantity;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkAsDiscovered()
@@ -172,7 +172,7 @@ public struct ResourceGateInstance :
         if (upgradeData == null || upgradeData.tieredUpgrade.upgrade == null)
             return;
         UpgradeData upgradeData2 = this.myConfig.upgradeData;
-        inventoryController.main.productionInventory.AddResource((GameResourceDefinition)upgradeData2.tieredUpgrade.upgrade, (int)upgradeData2.tiersToIncrease);
+        Player.instance.inventory.AddResources((ResourceInfo)upgradeData2.tieredUpgrade.upgrade, (int)upgradeData2.tiersToIncrease);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -189,7 +189,7 @@ public struct ResourceGateInstance :
         for (int index = 0; index < me.myConfig.resourceReqDataList.Length; ++index)
         {
             ProductionTerminalDefinition.ResourceRequirementData resourceReqData = me.myConfig.resourceReqDataList[index];
-            if (resId == resourceReqData.resource.gameResourceId && resourceReqData.curCount != resourceReqData.requiredCount)
+            if (resId == resourceReqData.resType.uniqueId && resourceReqData.curCount != resourceReqData.quantity)
             {
                 slotNum = index;
                 return true;
@@ -218,8 +218,8 @@ public struct ResourceGateInstance :
         remainder = count;
         for (int index = 0; index < me.myConfig.resourceReqDataList.Length; ++index)
         {
-            ProductionTerminalDefinition.ResourceRequirementData resourceReqData = me.myConfig.resourceReqDataList[index];
-            if (resId == resourceReqData.resource.gameResourceId && resourceReqData.curCount != resourceReqData.requiredCount)
+            ref ProductionTerminalDefinition.ResourceRequirementData resourceReqData = ref me.myConfig.resourceReqDataList[index];
+            if (resId == resourceReqData.resType.uniqueId && resourceReqData.curCount != resourceReqData.quantity)
             {
                 remainder = 0;
                 if (!GameManager.instance.isConstructing)
@@ -230,7 +230,7 @@ public struct ResourceGateInstance :
                     if ((double)resourceReqData.delayBetweenResourceInPlacement != 0.0)
                         return true;
                     me.commonInfo.SendUpdateMessage();
-                    if (resourceReqData.curCount == resourceReqData.requiredCount)
+                    if (resourceReqData.curCount == resourceReqData.quantity)
                     {
                         me.commonInfo.ResetState();
                         if (!GameManager.instance.isConstructing)

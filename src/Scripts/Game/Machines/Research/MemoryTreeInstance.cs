@@ -86,4 +86,40 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 		public int coreType;
 		public ResearchCoreDefinition.CoreType type;
 	}
+
+	public bool treeMeshDataInitialized;
+	public bool treeMeshGenerated;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Init()
+	{
+		pendingCores = new PendingCore[myDef.maxCores];
+		pendingCoreCount = 0;
+		coreBuildTimer = 0f;
+		canBuild = true;
+		corePlaces = new Vector3Int[myDef.maxCores];
+		affectedChunks = new HashSet<int>();
+		lastFound = 0;
+		needCheckBuildStatus = true;
+		treeMeshDataInitialized = false;
+		treeMeshGenerated = false;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static FunctionContainerForMachineInstance<MemoryTreeInstance> CreateResourceContainerImplementationStatic()
+	{
+		return new FunctionContainerForMachineInstance<MemoryTreeInstance>();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateTreeMeshData()
+	{
+		treeMeshDataInitialized = true;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateTree(PendingCore[] cores, float dt)
+	{
+		treeMeshGenerated = treeMeshDataInitialized;
+	}
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MachineGridObjectLinkDefinition : MonoBehaviour
+{
+	public GameObject[][] myObjsRow1;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PolePivot : MonoBehaviour
+{
+	public int height;
+}
