@@ -257,4 +257,99 @@ public struct TransitBatchInstance {
     public void SetPathPosition(uint newPosition) {
         pathPosition = newPosition;
     }
+
+    public const int ITEMS_PER_TYPE = 10;
+    public LockedInventory myLockedInv;
+    public List<TransitDepotInstance.SlotNumAmount> unlockedSlotAmountsForPacking;
+    public InventoryLayout outputLayout;
+    public bool isLargeCable;
+
+    public static TransitBatchInstance CreateFromOther(TransitBatchVisuals prefab) {
+        TransitBatchInstance batch = new TransitBatchInstance();
+        batch.batchPrefab = prefab;
+        batch.myLockedInv = new LockedInventory();
+        batch.unlockedSlotAmountsForPacking = new List<TransitDepotInstance.SlotNumAmount>();
+        batch.inventoryPoolIndex = FactoryManager.instance.RequestAdditionalInventoryForCurrentPool();
+        batch.outputInventory = FactoryManager.instance.GetInventoryForPool(batch.inventoryPoolIndex);
+        batch.inputInventory = FactoryManager.CreatePoolInventory();
+        if(prefab != null) {
+            batch.assignedVisuals = Object.Instantiate(prefab);
+            batch.assignedVisualsInitialized = true;
+        }
+        return batch;
+    }
+
+    public void Init(Inventory newOutputInventory, Inventory newInputInventory, bool largeCable, TransitDepotInstance owner) {
+        outputInventory = newOutputInventory;
+        inputInventory = newInputInventory;
+        if(inputInventory.myStacks == null) {
+            inputInventory.InitData();
+        }
+        isLargeCable = largeCable;
+        MachineManager.instance.GetRefFromId(owner.commonInfo.instanceId, out sourceDepot);
+    }
+
+    public void InitializeFromDef() {
+        if(myLockedInv == null) {
+            myLockedInv = new LockedInventory();
+        }
+        myLockedInv.outputLayout = outputLayout;
+        if(unlockedSlotAmountsForPacking == null) {
+            unlockedSlotAmountsForPacking = new List<TransitDepotInstance.SlotNumAmount>();
+        }
+    }
+
+    public static void MigrateData(ref TransitBatchInstance dest, ref TransitBatchInstance src) {
+        dest.inputInventory = src.inputInventory;
+        dest.outputInventory = src.outputInventory;
+        dest.inventoryPoolIndex = src.inventoryPoolIndex;
+        dest.batchPosition = src.batchPosition;
+        dest.pathPosition = src.pathPosition;
+        dest.myLockedInv = src.myLockedInv;
+        dest.unlockedSlotAmountsForPacking = src.unlockedSlotAmountsForPacking;
+        dest.outputLayout = src.outputLayout;
+    }
+
+    public void MigrateData(ref Inventory newOutputInventory) {
+        outputInventory = newOutputInventory;
+    }
+
+    public int ConvertIndex(int slotNum) {
+        return inventoryPoolIndex;
+    }
+
+    public List<ResourceStack> TakeInputResources() {
+        List<ResourceStack> stacks = new List<ResourceStack>();
+        if(inputInventory.myStacks == null) {
+            return stacks;
+        }
+        for(int i=0;i<inputInventory.myStacks.Length;++i) {
+            if(inputInventory.myStacks[i].count > 0) {
+                stacks.Add(inputInventory.myStacks[i]);
+                inputInventory.myStacks[i] = new ResourceStack();
+            }
+        }
+        return stacks;
+    }
+
+    public void CheckIfBatchShouldBeDestroyed() {
+        if(isEmpty && GetMovementType() != TransitBatchMovementState.None) {
+            SetMovementType(TransitBatchMovementState.None);
+        }
+    }
+
+    public void SetGameObjReference(GameObject obj) {
+        if(assignedVisuals != null) {
+            assignedVisuals.gameObject.SetActive(obj != null);
+            if(obj != null) {
+                assignedVisuals.transform.SetParent(obj.transform, false);
+            }
+        }
+    }
+
+    public void PlayAudioOnMyBatchVisual(string sfxName) {
+        if(assignedVisuals != null) {
+            AudioHelper.PlaySFXFromListAtPosition(sfxName, assignedVisuals.transform.position);
+        }
+    }
 }

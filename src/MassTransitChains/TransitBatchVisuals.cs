@@ -14,6 +14,7 @@ public class TransitBatchVisuals : MonoBehaviour {
     public Transform car1;
     public Transform car2;
     public Transform car3;
+    public Transform euler;
 
     [SerializeField] float overlayBillboardScale;
     [SerializeField] float overlayBillboardHeight;

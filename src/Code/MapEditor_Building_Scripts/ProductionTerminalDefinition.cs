@@ -211,6 +211,15 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 	{
 		throw null;
 	}
+
+	public bool hasValidRecipe
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			return resourcesRequired != null && resourcesRequired.Length > 0;
+		}
+	}
 }
 
 public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminalInstance, ProductionTerminalDefinition>

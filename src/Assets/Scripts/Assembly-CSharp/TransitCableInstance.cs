@@ -32,6 +32,7 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public List<TransitBatchInstance> stalledBatches;
     public bool hasReversedEndPts;
     public TransitCableVisuals[] cablesPool;
+    public bool isMoving;
     public const float BEZIER_CONSTANT_BIG = 2f;
     public const float BEZIER_CONSTANT_SMALL = 0.2f;
     public TransitCableDefinition myDef {get => default; set {}}
@@ -112,6 +113,25 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public void SimUpdate(float dt) {}
 
     public List<ResourceStack> GetAllResourcesOnDeconstruct() => default;
+
+    public int GetNoTilesCanLift() => Mathf.CeilToInt(distance);
+
+    public void FlipDepotRelationToCable() {
+        MachineInstanceRef<TransitDepotInstance> prevPrimary = primaryDepot;
+        primaryDepot = secondaryDepot;
+        secondaryDepot = prevPrimary;
+    }
+
+    public MachineInstanceRef<TransitDepotInstance> FindConnectedDepot(uint excludingInstanceId, out float depotDistance) {
+        depotDistance = distance;
+        if (primaryDepot.IsValid() && primaryDepot.instanceId != excludingInstanceId) {
+            return primaryDepot;
+        }
+        if (secondaryDepot.IsValid() && secondaryDepot.instanceId != excludingInstanceId) {
+            return secondaryDepot;
+        }
+        return new MachineInstanceRef<TransitDepotInstance>();
+    }
 
     void IMachineInstance<TransitCableInstance>.CopyFrom(in TransitCableInstance src) {}
 }

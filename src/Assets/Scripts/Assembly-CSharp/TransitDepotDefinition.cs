@@ -16,6 +16,9 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
     public int maxBatchCapacity;
     [Tooltip("Stored energy required to finish packing a batch")]
     public float packingEnergyCost;
+    public InventoryDef[] myInventories;
+    public DepotVisuals visuals;
+    public ConveyorOffsets[] conveyorOffsetsInput;
 
     public override MachineTypeEnum GetInstanceType() => default;
 
@@ -103,6 +106,54 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         public int[] stackTypes;
         public int[] stackAmounts;
         public int curChunkId;
+        public BatchPositionData batch1;
+        public BatchPositionData batch2;
+        public int input1;
+        public int output1;
+        public int output2;
+        public Dictionary<int, int> packingLocks;
+    }
+
+    [Serializable]
+    public class BatchPositionData
+    {
+        public int movementState;
+        public float pos;
+        public float batchPosition;
+        public uint pathPosition;
+        public int inventoryPoolIndex;
+    }
+
+    [Serializable]
+    public class DepotVisuals
+    {
+        public LiftAnimData leftAnimData;
+        public LiftAnimData rightAnimData;
+        public TransitBatchVisuals batchPrefab;
+        public GameObject packingLocksPrefab;
+        public bool isLargeCable;
+        public float batchOffset;
+    }
+
+    [Serializable]
+    public class LiftAnimData
+    {
+        public AnimClipData[] animationData;
+
+        public bool animIsOverTime(float time, float endTime) => time >= endTime;
+    }
+
+    [Serializable]
+    public struct AnimClipData
+    {
+        public float startTime;
+        public float endTime;
+    }
+
+    [Serializable]
+    public class ConveyorOffsets
+    {
+        public Vector3Int[] conveyorConnectionPointOffsets;
     }
 
     [Serializable]

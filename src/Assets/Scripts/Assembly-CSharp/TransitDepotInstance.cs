@@ -195,6 +195,12 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 
 	public bool spikeRequestMadeLastFrame;
 
+	public GameObject[] gridGameObjectRefs;
+
+	public uint poleID;
+
+	public int inventoryPoolIndex;
+
 	public TransitDepotDefinition myDef
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -327,7 +333,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool AttachedToTerminal()
 	{
-		return attachedTerminalConfig.hasAttachedTerminal;
+		return GetAttachedTerminal().IsValid();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -336,7 +342,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		int num = -1;
 		for (int i = 1; i < myDef.conveyorOffsetsInput.Length; i++)
 		{
-			Vector3Int worldPos = commonInfo.localToWorld.ThisMatrixTimesOffset(myDef.conveyorOffsetsInput[i].conveyorConnectionPointOffsets[conveyorStates[i].startingIndex]);
+			Vector3Int worldPos = gridInfo.ThisMatrixTimesOffset(myDef.conveyorOffsetsInput[i].conveyorConnectionPointOffsets[conveyorStates[i].startingIndex]);
 			if (gridInfo.IsAdjacent(worldPos, new GridInfo(adjacentPos)))
 			{
 				num = i;
@@ -398,26 +404,26 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		spikeRequestMadeLastFrame = false;
 		SimUpdateMyConveyorStates(dt);
 		bool num = AttachedToTerminal() && GetAttachedTerminal().IsValid() && GetAttachedTerminal().Get().hasValidRecipe;
-		int num2 = ((isPrimaryDepot && attachedTerminalConfig.hasAttachedTerminal) ? 4 : 3);
+		int num2 = ((isPrimaryDepot && AttachedToTerminal()) ? 4 : 3);
 		if (packingBatch.numOutputAvailable > 0)
 		{
 			Inventory outputInventory = packingBatch.outputInventory;
-			for (int i = 0; i < outputInventory.curNumSlots(); i++)
+			for (int i = 0; i < outputInventory.numSlots; i++)
 			{
-				while (outputInventory.GetStack(i).count > 0)
+				while (outputInventory.myStacks[i].count > 0)
 				{
 					if (num)
 					{
-						if (TransferOutputToTerminal(outputInventory.GetStack(i).resID))
+						if (TransferOutputToTerminal(outputInventory.myStacks[i].id))
 						{
-							outputInventory.RemoveOneFromSlot(i);
+							outputInventory.RemoveResourcesFromSlot(i, 1);
 							continue;
 						}
 						break;
 					}
-					if (outputInventory.RemoveOneStack(outputInventory.GetStack(i).resID, out var slotNum, num2))
+					if (outputInventory.RemoveOneStack(outputInventory.myStacks[i].id, out var slotNum, num2))
 					{
-						num2 = outputInventory.GetStack(i).resID;
+						num2 = outputInventory.myStacks[i].id;
 						continue;
 					}
 					break;
@@ -458,17 +464,17 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		if (!(transitionTime > 0f))
 		{
 			Inventory inputInventory = GetInputInventory();
-			int curNumSlots = inputInventory.curNumSlots();
+			int curNumSlots = inputInventory.numSlots;
 			bool flag = false;
 			for (int i = 0; i < curNumSlots; i++)
 			{
-				if (TransferOutputToTerminal(GetInputInventory().GetStack(i).resID))
+				if (TransferOutputToTerminal(GetInputInventory().myStacks[i].id))
 				{
-					inputInventory.RemoveOneFromSlot(i);
+					inputInventory.RemoveResourcesFromSlot(i, 1);
 					flag = true;
 					if (transitionTime <= 0f)
 					{
-						AudioHelper.PlaySFXFromListAtPosition("ExportResource", transform.position);
+						AudioHelper.PlaySFXFromListAtPosition("ExportResource", commonInfo.transform.position);
 						transitionTime += 0.09f;
 					}
 				}
@@ -492,17 +498,17 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		if (newPairedDepot.IsValid())
 		{
 			pairedDepot = newPairedDepot;
-			isPrimaryDepot = commonInfo.instID > newPairedDepot.Get().commonInfo.instID;
+			isPrimaryDepot = commonInfo.instanceId > newPairedDepot.Get().commonInfo.instanceId;
 		}
 		if (newCables != null && newCables.Count > 0)
 		{
-			SM.AddMissingWarning("Transit Depot selected multiple cables", MachineTypeEnum.MAX);
+			SM.AddMissingWarning("Transit Depot selected multiple cables", MachineTypeEnum.NONE);
 			newCables.Sort((CableSummary x, CableSummary y) => x.distance.CompareTo(y.distance));
 			cableConn = newCables[0].cableRef;
 			cables = newCables.ToArray();
 			for (int i = 0; i < newCables.Count; i++)
 			{
-				if ((!pairedDepot.IsValid() || !(pairedDepot.Get().commonInfo.playerPlacedID != cables[i].cableRef.Get().commonInfo.onEndID)) && (!(cableConn.Get().commonInfo.onEndID != cables[i].cableRef.Get().commonInfo.playerPlacedID) || !(cableConn.Get().commonInfo.onStartID != cables[i].cableRef.Get().commonInfo.playerPlacedID)) && (array == null || array.Length <= i || !array[i].Equals(cables[i])))
+				if ((!pairedDepot.IsValid() || !(pairedDepot.Get().commonInfo.instanceId != cables[i].cableRef.Get().endPoints[1].GetSelectedInstanceId())) && (!(cableConn.Get().endPoints[1].GetSelectedInstanceId() != cables[i].cableRef.Get().commonInfo.instanceId) || !(cableConn.Get().endPoints[0].GetSelectedInstanceId() != cables[i].cableRef.Get().commonInfo.instanceId)) && (array == null || array.Length <= i || !array[i].Equals(cables[i])))
 				{
 					flag = true;
 				}
@@ -511,13 +517,13 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			{
 				if (!pairedDepot.IsValid() && cables.Length > 1)
 				{
-					pairedDepot = cables[1].cableRef.Get().FindConnectedDepot(commonInfo.instID, out var _);
+					pairedDepot = cables[1].cableRef.Get().FindConnectedDepot(commonInfo.instanceId, out var _);
 				}
-				commonInfo.poleID = 0u;
-				if (cableConn.Get().commonInfo.onEndID != newCables[0].cableRef.Get().commonInfo.playerPlacedID)
+				poleID = 0u;
+				if (cableConn.Get().endPoints[1].GetSelectedInstanceId() != newCables[0].cableRef.Get().commonInfo.instanceId)
 				{
 					cableConn.Get().FlipDepotRelationToCable();
-					commonInfo.poleID = 0u;
+					poleID = 0u;
 				}
 			}
 		}
@@ -535,13 +541,13 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool AddResources(ref TransitDepotInstance me, int resId, out int remainder, int count = 1)
 	{
-		return me.GetInputInventory().TryAddResource(resId, count, out remainder, 3);
+		return me.GetInputInventory().AddResources(resId, out remainder, count);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool AddResources(int resId, out int remainder, int count)
 	{
-		return GetInputInventory().TryAddResource(resId, count, out remainder, 3);
+		return GetInputInventory().AddResources(resId, out remainder, count);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -552,7 +558,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		if (depotConveyorState.curResCount < myDef.conveyorOffsetsInput[index].conveyorConnectionPointOffsets.Length && offsetPos <= 1f)
 		{
 			depotConveyorState.displayedResPos = offsetPos;
-			result = GetInputInventory().TryAddResource(resId, 1, out var _);
+			result = GetInputInventory().AddResources(resId, out var _, 1);
 			depotConveyorState.curResCount++;
 			depotConveyorState.displayedResType = resId;
 		}
@@ -568,7 +574,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			DepotConveyorState initialState = default(DepotConveyorState);
 			initialState.Init(depotConveyorState.startingIndex);
-			initialState.currentConnection = MachineInstanceRef<ConveyorInstance>.MakeRef(belt);
+			initialState.currentConnection = new MachineInstanceRef<ConveyorInstance>(belt);
 			initialState.displayedResType = belt.displayedResType;
 			initialState.displayedResPos = 0f;
 			initialState.isOutgoing = true;
@@ -659,12 +665,12 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			pairedDepot.Get().transitionTimeLeft -= dt;
 		}
-		else if (pairedDepot.Get().animStateRight < pairedDepot.Get().myDef.rightAnimData.animationData[4].endTime)
+		else if (pairedDepot.Get().animStateRight < pairedDepot.Get().myDef.visuals.rightAnimData.animationData[4].endTime)
 		{
 			if (pairedDepot.Get().liftStateRight == LiftState.WaitingBottomWithCarts)
 			{
 				pairedDepot.Get().liftStateRight = LiftState.RemovingCartsBottom;
-				pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.rightAnimData.animationData[4].startTime;
+				pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.visuals.rightAnimData.animationData[4].startTime;
 			}
 			pairedDepot.Get().animStateRight += dt;
 			switch (pairedDepot.Get().liftStateRight)
@@ -673,7 +679,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				UnityEngine.Debug.LogError("Error: Right Lift State " + pairedDepot.Get().liftStateRight.ToString() + " not supported");
 				break;
 			case LiftState.RemovingCartsBottom:
-				if (!pairedDepot.Get().myDef.rightAnimData.animIsOverTime(pairedDepot.Get().animStateRight, pairedDepot.Get().myDef.rightAnimData.animationData[4].endTime))
+				if (!pairedDepot.Get().myDef.visuals.rightAnimData.animIsOverTime(pairedDepot.Get().animStateRight, pairedDepot.Get().myDef.visuals.rightAnimData.animationData[4].endTime))
 				{
 					break;
 				}
@@ -686,7 +692,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				pairedDepot.Get().liftStateRight = LiftState.Raising;
 				break;
 			case LiftState.WaitingBottomWithCarts:
-				pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.rightAnimData.animationData[4].startTime;
+				pairedDepot.Get().animStateRight = pairedDepot.Get().myDef.visuals.rightAnimData.animationData[4].startTime;
 				pairedDepot.Get().transitionTimeLeft = num - 4.8333335f - (num2 + num3);
 				if (!(pairedDepot.Get().transitionTimeLeft <= 0f))
 				{
@@ -709,7 +715,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			pairedDepot.Get().liftStateRight = LiftState.Raising;
 		}
 		hasPair = true;
-		RefreshMachineVisuals(commonInfo.instID);
+		RefreshMachineVisuals(commonInfo.instanceId);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -753,11 +759,11 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		switch (liftStateLeft)
 		{
 		case LiftState.RemovingCartsTop:
-			if (!myDef.leftAnimData.animIsOverTime(animStateLeft, myDef.leftAnimData.animationData[0].endTime))
+			if (!myDef.visuals.leftAnimData.animIsOverTime(animStateLeft, myDef.visuals.leftAnimData.animationData[0].endTime))
 			{
 				break;
 			}
-			myGameObjRefs[0].SetActive(value: false);
+			gridGameObjectRefs[0].SetActive(value: false);
 			if (CountDownTime(ref transitionTimeLeft, ref dt))
 			{
 				if (hasPair && !isPrimaryDepot)
@@ -789,7 +795,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			break;
 		case LiftState.Lowering:
 			animStateLeft += dt;
-			if (!myDef.leftAnimData.animIsOverTime(animStateLeft, myDef.leftAnimData.animationData[1].endTime))
+			if (!myDef.visuals.leftAnimData.animIsOverTime(animStateLeft, myDef.visuals.leftAnimData.animationData[1].endTime))
 			{
 				break;
 			}
@@ -801,16 +807,16 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				{
 					pairedDepot.Get().myBatches[pairedDepot.Get().GetFirstBatchIndex()].SetMovementType(TransitBatchMovementState.TransprintingToDepot);
 				}
-				animStateLeft = myDef.leftAnimData.animationData[2].startTime;
+				animStateLeft = myDef.visuals.leftAnimData.animationData[2].startTime;
 				liftStateLeft = LiftState.AddingCartsBottom;
 			}
 			break;
 		case LiftState.AddingCartsBottom:
 			animStateLeft += dt;
-			if (myDef.leftAnimData.animIsOverTime(animStateLeft, 2f))
+			if (myDef.visuals.leftAnimData.animIsOverTime(animStateLeft, 2f))
 			{
 				liftStateLeft = LiftState.WaitingBottomWithCarts;
-				myGameObjRefs[0].SetActive(value: true);
+				gridGameObjectRefs[0].SetActive(value: true);
 			}
 			break;
 		case LiftState.WaitingBottomWithCarts:
@@ -818,13 +824,13 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		case LiftState.Raising:
 		{
 			animStateLeft += dt;
-			if (!myDef.leftAnimData.animIsOverTime(animStateLeft, myDef.leftAnimData.animationData[0].endTime))
+			if (!myDef.visuals.leftAnimData.animIsOverTime(animStateLeft, myDef.visuals.leftAnimData.animationData[0].endTime))
 			{
 				break;
 			}
 			if (CountDownTime(ref transitionTimeLeft, ref dt))
 			{
-				myGameObjRefs[0].SetActive(value: false);
+				gridGameObjectRefs[0].SetActive(value: false);
 				liftStateLeft = LiftState.RemovingCartsBottom;
 			}
 			break;
@@ -846,7 +852,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		switch (liftStateRight)
 		{
 		case LiftState.AddingCartsBottom:
-			if (animStateRight < myDef.rightAnimData.animationData[3].endTime - 2f)
+			if (animStateRight < myDef.visuals.rightAnimData.animationData[3].endTime - 2f)
 			{
 				break;
 			}
@@ -856,7 +862,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			break;
 		case LiftState.Lowering:
 			animStateRight += dt;
-			if (!myDef.rightAnimData.animIsOverTime(animStateRight, myDef.rightAnimData.animationData[3].endTime))
+			if (!myDef.visuals.rightAnimData.animIsOverTime(animStateRight, myDef.visuals.rightAnimData.animationData[3].endTime))
 			{
 				break;
 			}
@@ -865,7 +871,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				liftStateRight = LiftState.WaitingBottomWithCarts;
 				break;
 			}
-			animStateRight = myDef.rightAnimData.animationData[5].startTime;
+			animStateRight = myDef.visuals.rightAnimData.animationData[5].startTime;
 			liftStateRight = LiftState.RemovingCartsBottom;
 			gridGameObjectRefs[0].SetActive(value: false);
 			break;
@@ -874,7 +880,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			break;
 		case LiftState.RemovingCartsBottom:
 			animStateRight += dt;
-			if (!myDef.rightAnimData.animIsOverTime(animStateRight, myDef.rightAnimData.animationData[4].endTime))
+			if (!myDef.visuals.rightAnimData.animIsOverTime(animStateRight, myDef.visuals.rightAnimData.animationData[4].endTime))
 			{
 				break;
 			}
@@ -905,17 +911,17 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			transitionTime = 3.5f;
 			liftStateRight = LiftState.AddingCartsBottom;
-			animStateRight = myDef.rightAnimData.animationData[2].startTime;
+			animStateRight = myDef.visuals.rightAnimData.animationData[2].startTime;
 			myBatches[GetFirstBatchIndex()].batchPosition = 0f;
 			myBatches[GetFirstBatchIndex()].assignedVisuals.transform.localPosition = Vector3.zero;
 			myBatches[GetFirstBatchIndex()].SetMovementType(TransitBatchMovementState.None);
 			myBatches[GetFirstBatchIndex()].SetPathPosition(0u);
 		}
 		animStateRight += dt;
-		if (myDef.rightAnimData.animIsOverTime(animStateRight, myDef.rightAnimData.animationData[0].endTime))
+		if (myDef.visuals.rightAnimData.animIsOverTime(animStateRight, myDef.visuals.rightAnimData.animationData[0].endTime))
 		{
 			transitionTimeLeft = -1f;
-			animStateRight = myDef.rightAnimData.animationData[0].startTime;
+			animStateRight = myDef.visuals.rightAnimData.animationData[0].startTime;
 			liftStateRight = LiftState.Lowering;
 		}
 		break;
@@ -950,7 +956,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetUnpackingSpeed()
 	{
-		float num = initialPackingTime + (1f - commonInfo.overclock) * (1f / myDef.visuals.leftAnimData.animationData[2].endTime * 5f);
+		float num = initialPackingTime + (1f - curEfficiency) * (1f / myDef.visuals.leftAnimData.animationData[2].endTime * 5f);
 		UpdateDimensionGameObjsValue(ref num, 0, 0.96f);
 		return 1f / num;
 	}
@@ -960,7 +966,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	{
 		if (pairedDepot.IsValid() && !pairedDepot.Get().isPrimaryDepot)
 		{
-			float value = initialPackingTime + (1f - commonInfo.overclock) * batchTransitionTime / myDef.visuals.leftAnimData.animationData[2].endTime * 5f;
+			float value = initialPackingTime + (1f - curEfficiency) * batchTransitionTime / myDef.visuals.leftAnimData.animationData[2].endTime * 5f;
 			UpdateDimensionGameObjsValue(ref value, 1, 0.96f);
 			return 1f / value;
 		}
@@ -991,7 +997,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			{
 				TransferUnpackedInventory();
 				lastActionWasPack = false;
-				AudioHelper.PlaySFXFromListAtPosition("Depot_Finish", transform.position);
+				AudioHelper.PlaySFXFromListAtPosition("Depot_Finish", commonInfo.transform.position);
 				if (liftStateLeft == LiftState.WaitingTop)
 				{
 					liftStateLeft = LiftState.Lowering;
@@ -1076,12 +1082,12 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		Inventory inventory = myBatches[curBatchUnpackIndex].outputInventory;
 		List<int> list = new List<int>();
 		bool result = false;
-		for (int i = 0; i < inventory.curNumSlots(); i++)
+		for (int i = 0; i < inventory.numSlots; i++)
 		{
 			int num = ((pairedDepot.Get().packedTypes.Count <= i) ? (-1) : pairedDepot.Get().packedTypes.ElementAt(i));
 			int remainder;
 			bool num2 = inventory.SetSlotToResource(i, num, 3, addIfNonEmpty: true, overflowIfCantFit: true, out remainder);
-			int num3 = inventory.GetStack(i).count - remainder;
+			int num3 = inventory.myStacks[i].count - remainder;
 			int num4 = 0;
 			for (int j = 0; j < pairedDepot.Get().lockedSlotAmountsForPacking.Count; j++)
 			{
@@ -1107,7 +1113,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		}
 		for (int num6 = list.Count - 1; num6 >= 0; num6--)
 		{
-			FactoryManager.GetInstance(idBasedMachine.instEntityType).ReturnInventoryToInventoryPool(myBatches[curBatchUnpackIndex].ConvertIndex(list[num6]));
+			FactoryManager.instance.ReturnInventoryToInventoryPool(myBatches[curBatchUnpackIndex].ConvertIndex(list[num6]));
 		}
 		return result;
 	}
@@ -1147,7 +1153,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void StartPacking()
 	{
-		totalPackingDuration = GetPackingDuration((int)(commonInfo.overclock * (float)TransitBatchInstance.ITEMS_PER_TYPE));
+		totalPackingDuration = GetPackingDuration((int)(curEfficiency * (float)TransitBatchInstance.ITEMS_PER_TYPE));
 		queuedPackingTypeDurations = new Queue<float>();
 		if (!pairedDepot.IsValid() || !pairedDepot.Get().pairedDepot.IsValid() || !pairedDepot.Get().pairedDepot.Get().cableConn.Get().isMoving)
 		{
@@ -1157,7 +1163,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			ReserveSlotsForPacking();
 			transitionTime = 7.5f;
 			liftStateLeft = LiftState.AddingCartsBottom;
-			animStateLeft = myDef.leftAnimData.animationData[2].startTime;
+			animStateLeft = myDef.visuals.leftAnimData.animationData[2].startTime;
 		}
 	}
 
@@ -1187,7 +1193,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			return false;
 		}
-		Inventory inventory = FactoryManager.GetInstance(idBasedMachine.instEntityType).GetInventoryForPool(num);
+		Inventory inventory = FactoryManager.instance.GetInventoryForPool(num);
 		int num2 = 0;
 		while (true)
 		{
@@ -1200,8 +1206,8 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				num2++;
 				continue;
 			}
-			int num3 = inventory.curMaxStackSize();
-			int num4 = Mathf.Min(inventory.maxSlots - packedTypes.Count, Mathf.Min(TransitBatchInstance.ITEMS_PER_TYPE * (int)commonInfo.overclock, myBatches[0].myLockedInv.numFreeSlotsIfAllLocksWereResolved(packedTypes.Append(-1).ToArray()) * num3));
+			int num3 = inventory.maxStackSize;
+			int num4 = Mathf.Min(inventory.numSlots - packedTypes.Count, Mathf.Min(TransitBatchInstance.ITEMS_PER_TYPE * (int)curEfficiency, myBatches[0].myLockedInv.numFreeSlotsIfAllLocksWereResolved(packedTypes.Append(-1).ToArray()) * num3));
 			if (!inventory.LightVersionSetup(out var _, 1, 3, overclock: true, spikesAllowed: false, GetTotalPackResCount, packInventory: true, num4, 1, packedTypes.Append(-1).ToArray()))
 			{
 				return false;
@@ -1211,20 +1217,20 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				myDef.myInventories[1].myLayout.EnforceLayout(ref inventory);
 				inventory = packingBatch.myLockedInv.AutoLockResources(inventory, out var _);
 				lockedSlotAmountsForPacking = new List<SlotNumAmount>();
-				for (int i = 0; i < inventory.curNumSlots(); i++)
+				for (int i = 0; i < inventory.numSlots; i++)
 				{
-					ResourceStack resourceStack = consumingRecipe.Get().outputInventory.GetStack(i);
-					if (resourceStack.resID >= 0)
+					ResourceStack resourceStack = pairedDepot.Get().GetAttachedTerminal().Get().GetInputInventory().myStacks[i];
+					if (resourceStack.id >= 0)
 					{
 						lockedSlotAmountsForPacking.Add(new SlotNumAmount(i, resourceStack.count));
-						packedTypes.Add(resourceStack.resID);
+						packedTypes.Add(resourceStack.id);
 					}
 				}
 				packingBatch.MigrateData(ref inventory);
 				packingBatch.outputLayout = myDef.myInventories[1].myLayout;
-				if (consumingRecipe.Get().commonInfo.instID == pairedDepot.Get().attachedTerminalId)
+				if (pairedDepot.Get().GetAttachedTerminal().Get().commonInfo.instanceId == pairedDepot.Get().attachedTerminalId)
 				{
-					inventory.PushToTerminal(MachineInstanceRef<DynInvAsNode>.MakeRef(consumingRecipe.Get()), consumingRecipe.Get().dynInvAsNodePuller);
+					inventory.PushToTerminal(pairedDepot.Get().GetAttachedTerminal());
 				}
 				packingBatch.InitializeFromDef();
 				packingBatch.PlayAudioOnMyBatchVisual("LoadOntoCart");
@@ -1260,7 +1266,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		TransferBatchOwnershipToPairedDepot();
 		lastActionWasPack = true;
 		liftStateLeft = LiftState.RemovingCartsTop;
-		animStateLeft = myDef.leftAnimData.animationData[0].startTime;
+		animStateLeft = myDef.visuals.leftAnimData.animationData[0].startTime;
 		if (packingBatch.outputInventory.isEmpty)
 		{
 			FactoryManager.instance.ReturnInventoryToInventoryPool(packingBatch.inventoryPoolIndex);
@@ -1268,7 +1274,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		}
 		if (cableConn.IsValid())
 		{
-			animStateLeft = myDef.leftAnimData.animationData[1].endTime;
+			animStateLeft = myDef.visuals.leftAnimData.animationData[1].endTime;
 			transitionTimeLeft = packingBatch.batchPosition / batchMovementSpeed / 2f + 4.8333335f;
 		}
 	}
@@ -1352,9 +1358,9 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		packingBatch = TransitBatchInstance.CreateFromOther(myDef.visuals.batchPrefab);
 		packingBatch.movementState = 2;
 		int inventoryPoolIndex = packingBatch.inventoryPoolIndex;
-		Inventory rePackInv = FactoryManager.GetInstance(idBasedMachine.instEntityType).GetInventoryForPool(inventoryPoolIndex);
-		rePackInv.LoadConfig(commonInfo.overclock == 1f, 1, 3);
-		for (int i = 0; i < rePackInv.curNumSlots(); i++)
+		Inventory rePackInv = FactoryManager.instance.GetInventoryForPool(inventoryPoolIndex);
+		rePackInv.LoadConfig(curEfficiency == 1f, 1, 3);
+		for (int i = 0; i < rePackInv.numSlots; i++)
 		{
 			rePackInv.SetSlotToResource(i, -1, maxStackSizeOfSlot(i, rePackInv), overflowIfCantFit: false);
 		}
@@ -1376,7 +1382,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				gridGameObjectRefs[0].SetActive(value: false);
 				liftStateRight = LiftState.WaitingBottomWithoutCarts;
 			}
-			animStateRight = myDef.rightAnimData.animationData[4].endTime;
+			animStateRight = myDef.visuals.rightAnimData.animationData[4].endTime;
 			if ((bool)pairedDepot.Get().gridGameObjectRefs[0])
 			{
 				pairedDepot.Get().gridGameObjectRefs[0].SetActive(value: true);
@@ -1400,7 +1406,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		ReserveSlotsForPacking();
 		if ((isPrimaryDepot && !FactoryManager.instance.retrieveAsyncInventoriesSuccessful) || (!isPrimaryDepot && (!pairedDepot.IsValid() || !FactoryManager.instance.retrieveAsyncInventoriesSuccessful)))
 		{
-			StartCoroutine(FactoryManager.instance.ValidateInventoryPool(myBatches[0].inventoryPoolIndex, 3, 1));
+			FactoryManager.instance.StartCoroutine(FactoryManager.instance.ValidateInventoryPool(myBatches[0].inventoryPoolIndex, 3, 1));
 		}
 	}
 
@@ -1408,8 +1414,8 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	public void ExpandBatchArraySize(int newSize)
 	{
 		PersistentFactoryInfo persistentData = FactoryManager.instance.GetPersistentData();
-		int num = query34InstUpgrade.instUpgrade((int)commonInfo.overclock);
-		int num2 = persistentData.GetBonusUpgrades(query34InstUpgrade.folderType, num) ? 1 : 0;
+		int num = persistentData.GetUpgradeLevel(MachineTypeEnum.TransitDepot, (int)curEfficiency);
+		int num2 = persistentData.GetBonusUpgrades(MachineTypeEnum.TransitDepot, num) ? 1 : 0;
 		newSize = ((newSize + num2 > num) ? num : (newSize + num2));
 		if (newSize < 1)
 		{
@@ -1431,8 +1437,8 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				{
 					Debug.LogError("New instance of batch: " + j + ", was not empty");
 				}
-				myBatches[j].inventoryPoolIndex = FactoryManager.GetInstance(idBasedMachine.instEntityType).RequestAdditionalInventoryForCurrentPool();
-				myBatches[j].Init(FactoryManager.GetInstance(idBasedMachine.instEntityType).GetInventoryForPool(myBatches[j].inventoryPoolIndex), new Inventory(), myDef.visuals.isLargeCable, this);
+				myBatches[j].inventoryPoolIndex = FactoryManager.instance.RequestAdditionalInventoryForCurrentPool();
+				myBatches[j].Init(FactoryManager.instance.GetInventoryForPool(myBatches[j].inventoryPoolIndex), new Inventory(), myDef.visuals.isLargeCable, this);
 				myBatches[j].unlockedSlotAmountsForPacking = packingBatch.unlockedSlotAmountsForPacking;
 				myBatches[j].movementState = 3;
 				myBatches[j].batchPosition = 0f;
@@ -1446,7 +1452,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 					if (myDef.myInventories[1].myLayout.inventoryLayoutSlots[k].isOutput)
 					{
 						ResourceStack resourceStack = new ResourceStack();
-						resourceStack.InitAnySlot();
+						resourceStack.InitAsEmpty(false);
 						myBatches[j].myLockedInv.QueueAddLock(resourceStack, shouldPurgeBeforeAdding: false, out var _);
 						myBatches[j].myLockedInv.TryResolveMyLocks();
 					}
@@ -1463,7 +1469,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			}
 			for (int m = newSize; m < array2.Length; m++)
 			{
-				FactoryManager.GetInstance(idBasedMachine.instEntityType).ReturnInventoryToInventoryPool(array2[m].inventoryPoolIndex);
+				FactoryManager.instance.ReturnInventoryToInventoryPool(array2[m].inventoryPoolIndex);
 			}
 		}
 		curBatchArraySize = newSize;
@@ -1491,6 +1497,134 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		}
 		UnityEngine.Debug.LogError("Could not find an empty batch to assign this to...");
 		return -1;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static FunctionContainerForMachineInstance<TransitDepotInstance> CreateResourceContainerImplementationStatic()
+	{
+		return new FunctionContainerForMachineInstance<TransitDepotInstance>();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public MachineInstanceRef<ProductionTerminalInstance> GetAttachedTerminal()
+	{
+		MachineManager.instance.GetRefFromId(attachedTerminalId, out MachineInstanceRef<ProductionTerminalInstance> terminal);
+		return terminal;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool TransferOutputToTerminal(int resId)
+	{
+		MachineInstanceRef<ProductionTerminalInstance> terminal = GetAttachedTerminal();
+		if (resId <= 0 || !terminal.IsValid())
+		{
+			return false;
+		}
+		return terminal.Get().GetInputInventory().AddResources(resId, out int remainder, 1) && remainder == 0;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetAnimatorBoolAllGameObjRefs(string paramName, bool val)
+	{
+		if (gridGameObjectRefs == null)
+		{
+			return;
+		}
+		for (int i = 0; i < gridGameObjectRefs.Length; i++)
+		{
+			if (gridGameObjectRefs[i] != null && gridGameObjectRefs[i].TryGetComponent(out Animator animator))
+			{
+				animator.SetBool(paramName, val);
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SimUpdateMyConveyorStates(float dt)
+	{
+		if (conveyorStates == null)
+		{
+			return;
+		}
+		for (int i = 0; i < conveyorStates.Length; i++)
+		{
+			if (conveyorStates[i].curResCount <= 0)
+			{
+				continue;
+			}
+			conveyorStates[i].displayedResPos += dt;
+			if (conveyorStates[i].displayedResPos >= 1f)
+			{
+				conveyorStates[i].displayedResPos = 0f;
+				conveyorStates[i].curResCount--;
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RefreshMachineVisuals(uint instanceId)
+	{
+		if (commonInfo.instanceId == instanceId)
+		{
+			commonInfo.showAsOn = hasPair;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetTotalPackResCount(int resId)
+	{
+		return packingBatch.outputInventory.myStacks == null ? 0 : packingBatch.outputInventory.GetResourceCount(resId);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public float GetNewUnpackingDuration(float numPacked, float prevNumPacked, float currentPackingSpeed, bool progressAlreadyMade)
+	{
+		if (currentPackingSpeed <= 0f)
+		{
+			return 0f;
+		}
+		float duration = (numPacked - prevNumPacked) / currentPackingSpeed;
+		return progressAlreadyMade ? duration : duration + initialPackingTime;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public float GetNewPackingSpeed(float liftTime, float travelTime, float currentWaitTime)
+	{
+		float roundTrip = liftTime + travelTime * 2f + currentWaitTime;
+		return roundTrip <= 0f ? 0f : (float)TransitBatchInstance.ITEMS_PER_TYPE / roundTrip;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static int maxStackSizeOfSlot(int slotNum, Inventory inventory)
+	{
+		if (inventory.slotSizeMode == Inventory.SlotSizeSettings.PerSlotOverride && inventory.customSlotOverrides != null && slotNum < inventory.customSlotOverrides.Length)
+		{
+			return inventory.customSlotOverrides[slotNum];
+		}
+		return inventory.maxStackSize;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateDimensionGameObjsValue(ref float value, int liftIndex, float minValue)
+	{
+		value = Mathf.Max(value, minValue);
+		if (gridGameObjectRefs != null && liftIndex < gridGameObjectRefs.Length && gridGameObjectRefs[liftIndex] != null)
+		{
+			gridGameObjectRefs[liftIndex].SetActive(value > minValue);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void AddBatch(TransitBatchInstance batch)
+	{
+		int index = GetNextBatchIndex();
+		if (index < 0)
+		{
+			index = myBatches.Length;
+			Array.Resize(ref myBatches, index + 1);
+			curBatchArraySize = myBatches.Length;
+		}
+		myBatches[index] = batch;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

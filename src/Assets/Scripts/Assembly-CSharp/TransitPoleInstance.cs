@@ -190,13 +190,13 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 			}
 			if (flag)
 			{
-				Debug.LogError("backCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.gridMin.x + ", " + gridInfo.gridMin.z);
+				Debug.LogError("backCable is: " + cableRef.Get().endPoints[1].GetSelectedInstanceId() + " - " + gridInfo.gridMin.x + ", " + gridInfo.gridMin.z);
 				obj.localPosition += obj.rotation * vector;
 				obj2.localPosition += obj2.rotation * vector2;
 			}
 			else
 			{
-				Debug.LogError("frontCable is: " + cableRef.Get().commonInfo.onEndID + " - " + gridInfo.gridMin.x + ", " + gridInfo.gridMin.z);
+				Debug.LogError("frontCable is: " + cableRef.Get().endPoints[1].GetSelectedInstanceId() + " - " + gridInfo.gridMin.x + ", " + gridInfo.gridMin.z);
 				obj.localPosition += obj.rotation * vector;
 				obj2.localPosition += obj2.rotation * vector2;
 			}

@@ -222,7 +222,7 @@ public abstract class UIMenu : MonoBehaviour
 
 	public virtual GenericMachineInstanceRef GetGenericMachineRef()
 	{
-		return null;
+		return default;
 	}
 
 	public virtual void TryOpen(GenericMachineInstanceRef machineRef)

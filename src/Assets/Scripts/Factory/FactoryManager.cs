@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -36,6 +37,10 @@ public class FactoryManager : MonoBehaviour
     public SimUpdateList[] bioGelVats = NewLists(FactorySimManager.MAIN_PRODUCTION_TERMINAL_LEVELS);
     public int curMainBioTerms;
     public SimRig simRig = new SimRig();
+    public List<Inventory> inventoryPool = new List<Inventory>();
+    public List<int> freeInventoryPoolIndices = new List<int>();
+    public bool retrieveAsyncInventoriesSuccessful = true;
+    public PersistentFactoryInfo persistentData = new PersistentFactoryInfo();
 
     public static FactoryManager instance
     {
@@ -92,5 +97,64 @@ public class FactoryManager : MonoBehaviour
     public Vector3 LocalVoxelToGlobalVoxelPos(Vector3 localPos)
     {
         return transform.position + localPos;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Inventory CreatePoolInventory()
+    {
+        Inventory inventory = new Inventory();
+        inventory.InitData();
+        return inventory;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Inventory GetInventoryForPool(int poolIndex)
+    {
+        while (inventoryPool.Count <= poolIndex)
+        {
+            inventoryPool.Add(CreatePoolInventory());
+        }
+        return inventoryPool[poolIndex];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int RequestAdditionalInventoryForCurrentPool()
+    {
+        if (freeInventoryPoolIndices.Count > 0)
+        {
+            int poolIndex = freeInventoryPoolIndices[freeInventoryPoolIndices.Count - 1];
+            freeInventoryPoolIndices.RemoveAt(freeInventoryPoolIndices.Count - 1);
+            return poolIndex;
+        }
+        inventoryPool.Add(CreatePoolInventory());
+        return inventoryPool.Count - 1;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReturnInventoryToInventoryPool(int poolIndex)
+    {
+        if (poolIndex < 0 || poolIndex >= inventoryPool.Count || freeInventoryPoolIndices.Contains(poolIndex))
+        {
+            return;
+        }
+        inventoryPool[poolIndex] = CreatePoolInventory();
+        freeInventoryPoolIndices.Add(poolIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IEnumerator ValidateInventoryPool(int firstPoolIndex, int count, int step)
+    {
+        for (int i = 0; i < count; ++i)
+        {
+            GetInventoryForPool(firstPoolIndex + i * step);
+        }
+        retrieveAsyncInventoriesSuccessful = true;
+        yield break;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public PersistentFactoryInfo GetPersistentData()
+    {
+        return persistentData;
     }
 }

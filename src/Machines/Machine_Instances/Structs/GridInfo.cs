@@ -73,4 +73,28 @@ using UnityEngine;
             InitMatricesFromCurrentCoords();
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GridInfo(Vector3Int pos) : this() {
+        gridMin = pos;
+        gridMax = pos;
+        size = Vector3Int.one;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3Int ThisMatrixTimesOffset(Vector3Int offset) {
+        Vector3Int rotated = offset;
+        for (int i = 0; i < rotationIndex; i++) {
+            rotated = new Vector3Int(rotated.z, rotated.y, -rotated.x);
+        }
+        return gridMin + rotated;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsAdjacent(Vector3Int pos, GridInfo other) {
+        int dx = Mathf.Max(0, Mathf.Max(other.gridMin.x - pos.x, pos.x - other.gridMax.x));
+        int dy = Mathf.Max(0, Mathf.Max(other.gridMin.y - pos.y, pos.y - other.gridMax.y));
+        int dz = Mathf.Max(0, Mathf.Max(other.gridMin.z - pos.z, pos.z - other.gridMax.z));
+        return dx + dy + dz == 1;
+    }
 }

@@ -1024,4 +1024,113 @@ public struct Inventory {
         }
         return (customSlotOverrides[index] == 0, customSlotOverrides[index]);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ValidateAddResource(int resId, bool onlyEmptySlots, out int slotNum, AddResourceValidationType validationType) {
+        slotNum = -1;
+        if (myStacks == null) {
+            return false;
+        }
+        for (int i = 0; i < myStacks.Length && !onlyEmptySlots; i++) {
+            if (myStacks[i].id == resId && myStacks[i].count > 0 && myStacks[i].count < maxStackSize) {
+                slotNum = i;
+                return true;
+            }
+        }
+        for (int i = 0; i < myStacks.Length; i++) {
+            if (myStacks[i].count <= 0) {
+                slotNum = i;
+                return true;
+            }
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool SetSlotToResource(int index, int resId, int maxStack, bool addIfNonEmpty, bool overflowIfCantFit, out int remainder) {
+        remainder = 0;
+        if (myStacks == null || index < 0 || index >= myStacks.Length) {
+            return false;
+        }
+        if (myStacks[index].count > 0 && myStacks[index].id != resId && !addIfNonEmpty) {
+            return false;
+        }
+        myStacks[index].id = resId;
+        myStacks[index].maxStack = maxStack;
+        if (maxStack > 0 && myStacks[index].count > maxStack) {
+            remainder = myStacks[index].count - maxStack;
+            if (!overflowIfCantFit) {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool SetSlotToResource(int index, int resId, int maxStack, bool overflowIfCantFit) {
+        return SetSlotToResource(index, resId, maxStack, false, overflowIfCantFit, out int _);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool RemoveOneStack(int resId, out int slotNum, int maxCount) {
+        slotNum = GetFirstSlotWithResource(resId, out int count);
+        if (slotNum < 0 || count <= 0) {
+            return false;
+        }
+        RemoveResourcesFromSlot(slotNum, Mathf.Clamp(maxCount, 1, count));
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void QueueReplaceResource(int count, int resId, int slotNum, bool shouldUpdateLocks) {
+        if (myStacks == null || slotNum < 0 || slotNum >= myStacks.Length) {
+            return;
+        }
+        myStacks[slotNum].id = resId;
+        myStacks[slotNum].count = count;
+        if (myWrapper != null) myWrapper.RefreshUI();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void LoadConfig(bool fixedStackSize, int minSlots, int maxStack) {
+        slotSizeMode = fixedStackSize ? SlotSizeSettings.FixedOverride : SlotSizeSettings.Default;
+        if (myStacks == null) {
+            numSlots = Mathf.Max(numSlots, minSlots);
+            InitData();
+        }
+        else if (myStacks.Length < minSlots) {
+            Array.Resize(ref myStacks, minSlots);
+            numSlots = minSlots;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool LightVersionSetup(out int numFreeSlots, int minSlots, int maxStack, bool overclock, bool spikesAllowed, Func<int, int> getResCount, bool packInventory, int maxItems, int numRows, int[] allowedTypes) {
+        LoadConfig(overclock, Mathf.Max(minSlots, numRows), maxStack);
+        numFreeSlots = GetNumberOfEmptySlots();
+        int numItems = 0;
+        for (int i = 0; i < allowedTypes.Length; i++) {
+            if (allowedTypes[i] > 0) {
+                numItems += getResCount(allowedTypes[i]);
+            }
+        }
+        return numFreeSlots > 0 && (maxItems <= 0 || numItems < maxItems || !packInventory);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool PushToTerminal(MachineInstanceRef<ProductionTerminalInstance> terminal) {
+        if (myStacks == null || !terminal.IsValid()) {
+            return false;
+        }
+        ref Inventory terminalInventory = ref terminal.Get().GetInputInventory();
+        bool pushedAny = false;
+        for (int i = 0; i < myStacks.Length; i++) {
+            if (myStacks[i].id > 0 && myStacks[i].count > 0) {
+                terminalInventory.AddResources(myStacks[i].id, out int remainder, myStacks[i].count);
+                pushedAny |= remainder < myStacks[i].count;
+                myStacks[i].count = remainder;
+            }
+        }
+        return pushedAny;
+    }
 }

@@ -33,6 +33,8 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
 
     public int numInventories { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
     public int curResCount;
+    public float displayedResPos;
+    public int displayedResType;
     public ResTransportData[] curResPositions;
 
     public float curEfficiency { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }

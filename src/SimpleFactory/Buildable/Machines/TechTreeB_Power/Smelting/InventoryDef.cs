@@ -5,6 +5,7 @@ public class InventoryDef
 {
     public AccessType accessType;
     public int numSlots;
+    public InventoryLayout myLayout;
 
     public ref Inventory SafeGetSubInventory<T, V>(T inst, V def) where T : struct, IMachineInstance<T>
     {

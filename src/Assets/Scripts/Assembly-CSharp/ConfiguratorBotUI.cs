@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ConfiguratorBotUI : MonoBehaviour
+{
+	public static bool circleMenuOpen;
+}
