@@ -211,6 +211,15 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 	{
 		throw null;
 	}
+
+	public bool hasValidRecipe
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			return resourcesRequired != null && resourcesRequired.Length > 0;
+		}
+	}
 }
 
 public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminalInstance, ProductionTerminalDefinition>
@@ -268,6 +277,8 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 	{
 		public ResourceInfo resType;
 		public int quantity;
+		public int curCount;
+		public float delayBetweenResourceInPlacement;
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string ToString()
