@@ -486,4 +486,6 @@ public partial class PlayerBuilder : MonoBehaviour
     {
         return Quaternion.Euler(perspective == Perspective.Rotation ? rotateAroundX.value : 0f, yawRotation, 0f);
     }
+
+    public readonly ResourceVisualPerPlayer resourceVisualPerPlayer = new ResourceVisualPerPlayer();
 }

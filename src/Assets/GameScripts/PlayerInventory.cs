@@ -79,4 +79,17 @@ public class PlayerInventory : InventoryWrapper
         RefreshUI(callback);
     }
 
+    public int metalResources
+    {
+        get
+        {
+            BuilderInfo info = Player.instance.builder.CurrentBuilderInfo;
+            return info == null ? 0 : GetResourceCount(info);
+        }
+    }
+
+    public void Add1Resource(ConveyorBuildInfo.BeltResource res)
+    {
+        AddResources(res.resId, 1);
+    }
 }

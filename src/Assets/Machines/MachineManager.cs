@@ -13,6 +13,7 @@ using UnityEngine.Profiling;
 public partial class MachineManager
 {
     public static MachineManager instance;
+    public HologramPreview buildingHologram;
     public int _lastActionQueued;
     public int lastActionQueued {
         [MethodImpl(MethodImplOptions.NoInlining)] get => _lastActionQueued;

@@ -74,7 +74,7 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     public Vector3 currentAimTarget => myVisuals.currentAimTarget;
     public Quaternion currentRotation => currentGridInfoPos.orientation;
     public int currentYawRotation => currentGridInfoPos.yawRotation;//this is a byte, contains orientation rotation rounded clockwise
-    public PlayerBuilder.Perspective currentPerspective => myVisuals.currentPerspective;
+    public PlayerBuilder.Perspective currentPerspective { get => myVisuals.currentPerspective; set => myVisuals.currentPerspective = value; }
     public virtual bool allowSnapping => myVisuals.allowSnapping;
     public virtual bool canRotate => myVisuals.canRotate;
     public virtual bool hasVariations => true;

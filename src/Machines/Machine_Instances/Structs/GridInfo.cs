@@ -14,6 +14,10 @@ using UnityEngine;
     public uint id;
     public int xOff;
     public int zOff;
+    public RequiredResource requiredResource;
+    public Transform curGridPlacement;
+    public RaycastHit hit;
+    public bool snapped;
 
     public int xMin {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,5 +76,10 @@ using UnityEngine;
         if (initMatrices) {
             InitMatricesFromCurrentCoords();
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ShouldCheckBoundIntersect(Vector3Int up) {
+        return size.x * up.x != 0 || size.y * up.y != 0 || size.z * up.z != 0;
     }
 }

@@ -11,6 +11,7 @@ public class BuildingManager : MonoBehaviour
       if (_instance == null)
       {
         _instance = new GameObject("BuildingManager").AddComponent<BuildingManager>();
+        _instance.gm = _instance.gameObject.AddComponent<GridManager>();
       }
       return _instance;
     }

@@ -373,11 +373,11 @@ public partial class ConveyorBuilder : ProceduralBuilder
       {
         var cost = gridInfo.requiredResource / Mathf.Max(1, beltBuildInfo.quantity - beltBuildInfo.curCount - curBeltCount);
         beltBuildInfo.nextCost = cost.inventory;
-        if (cost.metalCost > PlayerInventory.myResources.metalResources)
+        if (cost.metalCost > Player.instance.inventory.metalResources)
         {
           // these should just be virtual resources... 
           // but don't let this edge case accidentally hurt us...
-          beltBuildInfo.nextCost.metalCost = PlayerInventory.myResources.metalResources == 0 ? 1 : 0;
+          beltBuildInfo.nextCost.metalCost = Player.instance.inventory.metalResources == 0 ? 1 : 0;
         }
       }
 
@@ -397,7 +397,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
     {
       if (beltBuildInfo.IsOrphan(i))
       {
-        PlayerInventory.myResources.Add1Resource(beltBuildInfo.resources[i]);
+        Player.instance.inventory.Add1Resource(beltBuildInfo.resources[i]);
         beltBuildInfo.RemoveAt(i);
         numRemoved++;
       }
@@ -669,6 +669,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
     public Vector3Int pos;
     public int rot;
     public ConveyorInstance.BeltShape shape;
+    public BuildCost cost;
   }
 
   public void PreBuild()
@@ -727,5 +728,20 @@ public partial class ConveyorBuilder : ProceduralBuilder
   public bool CheckCanBuildMachine(ref GridInfo gridInfo)
   {
     return WorldGrid.inst.CheckCanBuild(ref gridInfo, true);
+  }
+
+  public RequiredResource GetRequiredResourcesForMachine(ref GridInfo gridInfo)
+  {
+    return gridInfo.requiredResource / Mathf.Max(1, curBeltCount);
+  }
+
+  public void BuildHelperForSingleBelt(Vector3Int pt, ConveyorBuildInfo buildInfo, int totalCount, ConveyorDefinition machineDef, ref int curCount, ref int numBuilt, bool hasMachineIds, in ConveyorBuildInfo.ChainData chain, bool fromBackwards)
+  {
+    if (curCount >= totalCount || curBeltCount >= beltDatas.Length)
+      return;
+    beltDatas[curBeltCount++] = new TempBeltData() { pos = pt, rot = chain.rotation, shape = chain.shape };
+    tempGrid.Add(pt);
+    curCount++;
+    numBuilt++;
   }
 }

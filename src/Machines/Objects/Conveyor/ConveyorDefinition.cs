@@ -377,4 +377,10 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
       }
     }
   }
+
+  public static ConveyorDefinition GetFromIndex(int index)
+  {
+    var defs = GameDefines.instance.buildableResources.FindAll(b => b is ConveyorDefinition);
+    return index >= 0 && index < defs.Count ? (ConveyorDefinition)defs[index] : null;
+  }
 }

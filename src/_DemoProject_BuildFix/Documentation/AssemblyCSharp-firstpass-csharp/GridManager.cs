@@ -30,6 +30,7 @@ public class GridManager : MonoBehaviour
     public List<Vector3Int> _customFootprintCoords = new List<Vector3Int>();
     public const int PROTECTION_VOXEL_GROUP_THRESHOLD = 4;
     public const int BUILD_OVER_FRILL_HARDNESS_THRESHOLD = 1;
+    public Transform gridBox;
 
     public struct ZoneRange
     {
@@ -59,5 +60,79 @@ public class GridManager : MonoBehaviour
         public Vector3Int[] extraCoords;
         public bool usesModifyOperations;
         public ModifyOperationData[] modOperations;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GridInfo GetState(Vector3 position, Quaternion rotation, Vector3 scale)
+    {
+        Vector3 extents = rotation * scale;
+        Vector3Int size = new Vector3Int(Mathf.Max(1, Mathf.RoundToInt(Mathf.Abs(extents.x))), Mathf.Max(1, Mathf.RoundToInt(Mathf.Abs(extents.y))), Mathf.Max(1, Mathf.RoundToInt(Mathf.Abs(extents.z))));
+        GridInfo gridInfo = new GridInfo();
+        gridInfo.InitWithSizeAndGridMin(size, position - (Vector3)size * 0.5f);
+        gridInfo.InitMatricesFromCurrentCoords();
+        gridInfo.curGridPlacement = gridBox;
+        gridInfo.requiredResource.inventory.metalCost = size.x * size.y * size.z;
+        return gridInfo;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CheckCanBuild(Vector3 position, Vector3Int dimensions, Quaternion rotation, bool isInside)
+    {
+        GridInfo gridInfo = GetState(position, rotation, dimensions);
+        return WorldGrid.inst.CheckCanBuild(ref gridInfo, true, isInside);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TestBoundsOverlap(ref GridInfo other, Vector3Int start, Vector3Int end)
+    {
+        return other.gridMin.x <= end.x && other.gridMax.x >= start.x && other.gridMin.y <= end.y && other.gridMax.y >= start.y && other.gridMin.z <= end.z && other.gridMax.z >= start.z;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TestPointIntersection(Func<GridInfo, bool> overlaps, Vector3Int from, Vector3Int to, Func<GridInfo, bool> shouldCheck)
+    {
+        Vector3Int min = Vector3Int.Min(from, to);
+        Vector3Int max = Vector3Int.Max(from, to);
+        foreach (var cell in WorldGrid.inst.occupiedCells)
+        {
+            Vector3Int p = cell.Key;
+            if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y || p.z < min.z || p.z > max.z)
+                continue;
+            if (!MachineManager.instance.GetGenericRefFromId(cell.Value.machineId, out GenericMachineInstanceRef machineRef))
+                continue;
+            GridInfo other = machineRef.GetGridInfo();
+            if (shouldCheck(other) && overlaps(other))
+                return false;
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Ray ValidateState(Ray ray, int mask)
+    {
+        return new Ray(Vector3Int.RoundToInt(ray.origin), ray.direction);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TestRayIntersect(int mask, Ray ray, float length)
+    {
+        for (int i = 0; i <= Mathf.CeilToInt(length); i++)
+        {
+            if (WorldGrid.inst.occupiedCells.ContainsKey(Vector3Int.RoundToInt(ray.origin + ray.direction * i)))
+                return true;
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Vector3 FloatToGrid(Vector3 position)
+    {
+        return new Vector3(Mathf.Round(position.x), Mathf.Round(position.y), Mathf.Round(position.z));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Vector3Int WorldToVoxelPosition(Vector3 position)
+    {
+        return Vector3Int.FloorToInt(position);
     }
 }

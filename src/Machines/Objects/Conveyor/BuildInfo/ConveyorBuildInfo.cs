@@ -15,6 +15,8 @@ public class ConveyorBuildInfo : MultiBuildInfo
   public bool fromBackwards;
   public int cutoffResultingFromLastRes;
   public int orphans;
+  public BeltResources resources = new BeltResources();
+  public ResourceCost nextCost;
   public override BuilderInfo.BuilderType builderType => BuilderInfo.BuilderType.ConveyorBuilder;
 
   [Serializable]
@@ -43,6 +45,76 @@ public class ConveyorBuildInfo : MultiBuildInfo
   }
 
 
+  [Serializable]
+  public struct BeltResource
+  {
+    public int resId;
+    public uint machineId;
+  }
+
+  [Serializable]
+  public class BeltResources : List<BeltResource>
+  {
+    public bool full
+    {
+      get { return Count >= ConveyorBuilder.FULL_SIZE; }
+    }
+
+    public bool HasMachineInfo()
+    {
+      return Exists(r => r.machineId != 0);
+    }
+
+    public override string ToString()
+    {
+      return Count.ToString();
+    }
+  }
+
+  public bool TestResourcesAvailable(RequiredResource cost)
+  {
+    return Player.instance.inventory.metalResources >= cost.metalCost;
+  }
+
+  public bool CanBuild(RequiredResource cost)
+  {
+    return curCount < quantity && TestResourcesAvailable(cost);
+  }
+
+  public int CountChainPoints()
+  {
+    int total = 0;
+    foreach (var c in chainData)
+    {
+      total += Mathf.Abs(c.count);
+    }
+    return total;
+  }
+
+  public bool IsOrphan(int index)
+  {
+    return index < resources.Count && index >= CountChainPoints();
+  }
+
+  public void RemoveAt(int index)
+  {
+    resources.RemoveAt(index);
+  }
+
+  public Vector3 GetLastPoint()
+  {
+    if (chainData.Count == 0)
+      return Vector3.zero;
+    var c = chainData[chainData.Count - 1];
+    var last = c.start;
+    ConveyorInstance.EnumerateChainPoints(c.start, c.shape, c.rotation, c.start, c.count, direction, pt =>
+    {
+      last = pt;
+      return IntActionReturn.Normal;
+    });
+    return last;
+  }
+
   public override NetworkBuildInfo Clone()
   {
     var toRet = new ConveyorBuildInfo();
@@ -66,6 +138,8 @@ public class ConveyorBuildInfo : MultiBuildInfo
     result.fromBackwards = fromBackwards;
     result.cutoffResultingFromLastRes = cutoffResultingFromLastRes;
     result.orphans = orphans;
+    result.resources.AddRange(resources);
+    result.nextCost = nextCost;
   }
 
   public string GetSerializationJSON()

@@ -24,7 +24,7 @@ public class ExplosiveBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool OnBuildPress()
 	{
-        GridManager gridMan = MachineManager.instance.gridManager;
+        GridManager gridMan = BuildingManager.instance.gm;
 
         if (myHolo == null || !gridMan.CheckCanBuild(hologramManager.currentTransform.position, hologramManager.currentDimensions, hologramManager.currentTransform.rotation, hologramManager.isInside))
             return false;
@@ -56,9 +56,20 @@ public class ExplosiveBuilder : ProceduralBuilder
 		HologramPreview currentHologram = MachineManager.instance.buildingHologram;
 
 		//Instantiate a new machine of the correct type and initialize it with build info information
-		var generatedInstance = MachineManager.instance.GenerateInstance(buildInfo.GetCopyAs<SimpleBuildInfo>());
+		var generatedInstance = MachineInstanceDefaultBuilder.BuildImmediate(buildInfo.GetCopyAs<SimpleBuildInfo>());
 
 		return Build(removeResources, forceBuild, buildInfo, currentHologram, generatedInstance, logObj);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool Build(bool removeResources, bool forceBuild, ExplosiveBuildInfo buildInfo, HologramPreview currentHologram, GenericMachineInstanceRef generatedInstance, ExplosiveVisuals logObj)
+    {
+        if (!generatedInstance.IsValid())
+            return false;
+        if (removeResources)
+            Player.instance.inventory.TryRemoveResources(generatedInstance.builderInfo, 1);
+        new InstanceDataSetter { buildInfo = buildInfo }.SetInstanceData(ref generatedInstance.GetTyped<ExplosiveInstance>());
+        return true;
     }
 
     public sealed class InstanceDataSetter { public ExplosiveBuildInfo buildInfo; [MethodImpl(MethodImplOptions.NoInlining)] public void SetInstanceData(ref ExplosiveInstance inst) { } }

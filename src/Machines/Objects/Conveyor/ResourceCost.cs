@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct ResourceCost
+{
+  public int metalCost;
+}
