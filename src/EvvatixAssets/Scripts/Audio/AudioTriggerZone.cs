@@ -191,10 +191,10 @@ public class AudioTriggerZone : TriggerZone
                         switch (soundAction)
                         {
                             case AudioStartStop.Start:
-                                AudioManager.Instance.PlayOneShot(eventReference);
+                                AudioManager.instance.PlayOneShot(eventReference);
                                 break;
                             case AudioStartStop.Stop:
-                                AudioManager.Instance.FadeOutOneShot(eventReference);
+                                AudioManager.instance.FadeOutOneShot(eventReference);
                                 break;
                         }
 

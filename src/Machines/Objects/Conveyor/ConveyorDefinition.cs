@@ -12,6 +12,58 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
   public float beltSpeed;
   public InstanceSplitterData instanceSplitterData;
   public static ResTransportData castResult;
+  public PoolableBuildEffect breakEffect;
+  public readonly StreamedBeltHolograms streamedData = new StreamedBeltHolograms();
+
+  public class StreamedBeltHolograms
+  {
+    public readonly StreamedBeltHologram[] entries = new StreamedBeltHologram[ConveyorBuilder.FULL_SIZE];
+
+    public int arrayLength
+    {
+      get { return entries.Length; }
+    }
+  }
+
+  public struct StreamedBeltHologram
+  {
+    public GameObject visibleBelt;
+    public bool isErasing;
+    public int numBelts;
+    public int beltIndex;
+    public bool buildBackwards;
+    public float startTime;
+    public float effectDuration;
+    public float effectProgress;
+
+    public void UnlockHologram()
+    {
+      isErasing = false;
+      startTime = 0;
+      effectDuration = 0;
+      effectProgress = 0;
+    }
+
+    public void SetupConveyorBuildEffect(bool isErasing, int numBelts, int beltIndex, bool buildBackwards)
+    {
+      this.isErasing = isErasing;
+      this.numBelts = numBelts;
+      this.beltIndex = beltIndex;
+      this.buildBackwards = buildBackwards;
+    }
+
+    public void BeginConveyorBuildEffect(float duration)
+    {
+      startTime = NetworkClient.localTimeInFixedUpdate;
+      effectDuration = duration;
+      effectProgress = 0;
+    }
+
+    public void ConveyorBuildEffectLoop(float elapsed)
+    {
+      effectProgress = effectDuration <= 0 ? 1 : Mathf.Clamp01(elapsed / effectDuration);
+    }
+  }
 
   public struct InstanceSplitterData
   {

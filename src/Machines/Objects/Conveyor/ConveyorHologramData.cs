@@ -58,7 +58,7 @@ public partial class ConveyorHologramData : StreamedHologramData
     if (isErasing)
     {
       ref var inst = ref myInstRef.Get();
-      ref var def = ref myInstRef.GetDef<ConveyorDefinition>();
+      var def = (ConveyorDefinition)myInstRef.builderInfo;
 
       ref var instanceSplitter = ref def.GetInstanceSplitterData();
       ref var splitterParams = ref instanceSplitter.partition.parameters;

@@ -31,6 +31,7 @@ public class WorldManager : MonoBehaviour
     }
 
     public Material[] headBodyMat = new Material[2];
+    public WorldGridBounds gridBounds;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()

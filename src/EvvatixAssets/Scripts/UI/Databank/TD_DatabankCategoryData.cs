@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class DatabankCategoryData : UniqueIdScriptableObject
@@ -15,14 +16,16 @@ public class DatabankCategoryData : UniqueIdScriptableObject
 
     public bool _collapseChildren;
 
+    public static readonly List<string> collapsedCategories = new List<string>();
+
     public bool collapseChildren {
         get 
         {
             if (Application.isPlaying)
             {
-                for (int i = 0; i < GameManager.instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+                for (int i = 0; i < collapsedCategories.Count; i++)
                 {
-                    if (GameManager.instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                    if (collapsedCategories[i] == guid)
                         return true;
                 }
                 return false;
@@ -50,11 +53,11 @@ public class DatabankCategoryData : UniqueIdScriptableObject
     {
         if (!collapseMe)
         {
-            for (int i = 0; i < GameManager.instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+            for (int i = 0; i < collapsedCategories.Count; i++)
             {
-                if (GameManager.instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                if (collapsedCategories[i] == guid)
                 {
-                    GameManager.instance.uiManager.uiDatabank.collapsedCategories.RemoveAt(i);
+                    collapsedCategories.RemoveAt(i);
                     return;
                 }
             }
@@ -64,12 +67,12 @@ public class DatabankCategoryData : UniqueIdScriptableObject
             if (!Application.isPlaying)
                 return; // wait for game to start to do this.
             
-            for (int i = 0; i < GameManager.instance.uiManager.uiDatabank.collapsedCategories.Count; i++)
+            for (int i = 0; i < collapsedCategories.Count; i++)
             {
-                if (GameManager.instance.uiManager.uiDatabank.collapsedCategories[i] == guid)
+                if (collapsedCategories[i] == guid)
                     return;
             }
-            GameManager.instance.uiManager.uiDatabank.collapsedCategories.Add(guid);
+            collapsedCategories.Add(guid);
         }
     }
 
@@ -88,7 +91,7 @@ public class DatabankCategoryData : UniqueIdScriptableObject
                     topParent = topParent.parent;
             }
             
-            var totalEntries = GameManager.instance.uiManager.uiDatabank.entryData.FindAll(e => e.category == this || e.category.topCategory && e.category.guid == topParent.guid);
+            var totalEntries = DatabankEntryData.ALL_ENTRIES.FindAll(e => e.category == this || e.category.topCategory && e.category.guid == topParent.guid);
             int percent = (int)(NumDiscoveredEntries() / (float)totalEntries.Count * 100f);
             return percent;
         }

@@ -93,6 +93,22 @@ public class AudioManager : MonoBehaviour
     {
         FMODUnity.RuntimeManager.PlayOneShot(GetAudioClip(s).eventReference, position);
     }
+    public readonly Dictionary<EventReference, FMOD.Studio.EventInstance> playingOneShots = new Dictionary<EventReference, FMOD.Studio.EventInstance>();
+    public void PlayOneShot(EventReference eventReference)
+    {
+        FadeOutOneShot(eventReference);
+        var oneShot = FMODUnity.RuntimeManager.CreateInstance(eventReference);
+        oneShot.start();
+        playingOneShots[eventReference] = oneShot;
+    }
+    public void FadeOutOneShot(EventReference eventReference)
+    {
+        if (playingOneShots.TryGetValue(eventReference, out var oneShot))
+        {
+            oneShot.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            playingOneShots.Remove(eventReference);
+        }
+    }
     public void CompileAudioClipLookup()
     {
         propertyToAudioClip = new Dictionary<string, PlayableAudioClip>();

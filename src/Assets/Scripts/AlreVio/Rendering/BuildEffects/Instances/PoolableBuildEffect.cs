@@ -47,6 +47,12 @@ public abstract class PoolableBuildEffect : MonoBehaviour
 
 	public PoolableBuildEffect.BuildEffectPropBlockData propBlockData;
 
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void GetPropBlockData(out PoolableBuildEffect.BuildEffectPropBlockData data)
+	{
+		data = propBlockData;
+	}
+
 	public struct BuildEffectPropBlockData
 	{
 		public float isErasing;
