@@ -597,4 +597,11 @@ public partial class PlayerFirstPersonController : MonoBehaviour {
     public void ToggleVehicle() {
     }
     #endregion
+
+    public bool _isMeditating;
+    public InputMoveState inputMove;
+
+    public bool personalVehicleOut => Player.instance.equipment.vehicle != null && Player.instance.equipment.vehicle.isActive;
+
+    public bool hasStiltsEquipped => Player.instance.equipment.hoverPack != null && Player.instance.equipment.hoverPack.isActive;
 }

@@ -83,7 +83,7 @@ public partial class PlayerEquipment : MonoBehaviour {
             equipmentLookup = new Dictionary<ResourceInfo, Equipment>();
         }
 
-        equipmentLookup[e.equipmentItem] = e;
+        equipmentLookup[e.info] = e;
     }
 
     public void LateUpdate() {
@@ -125,5 +125,19 @@ public partial class PlayerEquipment : MonoBehaviour {
 
     public void RefreshInventory() {
         pickaxe.UpdateMineTarget();
+    }
+
+    public class HotkeyState {
+        public BindableItemType hotkey0Type;
+        public ResourceInfo hotkey0;
+        public Rewired.Player playerInput;
+    }
+
+    public HotkeyState state = new HotkeyState();
+    public bool initializedMultiInput;
+    public HotkeySlot[] hotkeySlots = new HotkeySlot[0];
+
+    public int TotalResourceCount(ResourceInfo info) {
+        return info == null ? 0 : Player.instance.inventory.GetResourceCount(info);
     }
 }

@@ -44,6 +44,14 @@ public class Pickaxe : Equipment
     }
 
 
+    public int mineTargetTier;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void UpdateMineTarget()
+    {
+        mineTargetTier = miningTier;
+    }
+
     #region EQUIPMENT_OVERRIDES
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnUpdate()

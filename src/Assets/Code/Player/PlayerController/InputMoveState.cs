@@ -1,0 +1,4 @@
+public enum InputMoveState {
+    NONE,
+    WALK
+}
