@@ -515,4 +515,6 @@ public partial class PlayerBuilder : MonoBehaviour
     public List<IMachineInstanceRef> pendingBuildables = new List<IMachineInstanceRef>();
 
     public GameObject hoverMachineGO;
+
+    public readonly ResourceVisualPerPlayer resourceVisualPerPlayer = new ResourceVisualPerPlayer();
 }

@@ -14,6 +14,10 @@ using UnityEngine;
     public uint id;
     public int xOff;
     public int zOff;
+    public RequiredResource requiredResource;
+    public Transform curGridPlacement;
+    public RaycastHit hit;
+    public bool snapped;
 
     public int xMin {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,5 +100,9 @@ using UnityEngine;
         int dy = Mathf.Max(0, Mathf.Max(other.gridMin.y - pos.y, pos.y - other.gridMax.y));
         int dz = Mathf.Max(0, Mathf.Max(other.gridMin.z - pos.z, pos.z - other.gridMax.z));
         return dx + dy + dz == 1;
+    }
+
+    public bool ShouldCheckBoundIntersect(Vector3Int up) {
+        return size.x * up.x != 0 || size.y * up.y != 0 || size.z * up.z != 0;
     }
 }
