@@ -142,7 +142,6 @@ public partial class PlayerBuilder : MonoBehaviour
     public BuilderInfo.BuildMode CurrentBuildMode => _currentBuildMode;
 
     public bool HitTerrain => _hasRaycastHit && !_targetSnapAgainstMachineRef.IsValid();
-    public bool HitTerrain => _hasRaycastHit;
 
     public int MassTransitCableId => massTransitCableId;
 
@@ -508,9 +507,6 @@ public partial class PlayerBuilder : MonoBehaviour
     {
         return Quaternion.Euler(perspective == Perspective.Rotation ? rotateAroundX.value : 0f, yawRotation, 0f);
     }
-    public GridInfo gridPlacementInfo;
-
-    public int massTransitCableId;
 
     public List<IMachineInstanceRef> pendingBuildables = new List<IMachineInstanceRef>();
 
