@@ -46,6 +46,8 @@ public class VoxelManager : MonoBehaviour
     public Dictionary<int, VoxelModificationCache> coordToCacheInChunk = new Dictionary<int, VoxelModificationCache>();
     public Stack<VoxelModificationCache> freeModificationCaches = new Stack<VoxelModificationCache>();
     public float mineRadius = 0.5f;
+    public float voxelSize = 1f;
+    public float waterHeight;
 
     public int horizontalWorldSizeInChunks
     {

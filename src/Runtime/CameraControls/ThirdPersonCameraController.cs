@@ -1,6 +1,5 @@
 using NaughtyAttributes;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 
@@ -101,27 +100,27 @@ public class ThirdPersonCameraController : MonoBehaviour
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void ProcessInput() {
-        if(ClientGame.main.game.input.GetButtonDown("Terrain Raise")) {
+        if(InputHandler.instance.input.GetButtonDown("Terrain Raise")) {
             currentSelectedTileOutline.transform.localPosition += new Vector3(0f, .1f, 0f);
             currentSelectedTileCursor.transform.localPosition += new Vector3(0f, -.1f, 0f);
         }
 
-        if(ClientGame.main.game.input.GetButtonDown("Terrain Lower")) {
+        if(InputHandler.instance.input.GetButtonDown("Terrain Lower")) {
             currentSelectedTileOutline.transform.localPosition -= new Vector3(0f, .1f, 0f);
             currentSelectedTileCursor.transform.localPosition -= new Vector3(0f, -.1f, 0f);
         }
 
-        if(ClientGame.main.game.input.GetButtonDown("Reset Cube Height Offset")) {
+        if(InputHandler.instance.input.GetButtonDown("Reset Cube Height Offset")) {
             currentSelectedTileOutline.transform.localPosition = Vector3.zero;
             currentSelectedTileCursor.transform.localPosition = Vector3.zero;
         }
 
-        moveVertically = ClientGame.main.game.input.GetButton("Terrain Raise") || ClientGame.main.game.input.GetButton("Terrain Lower");
+        moveVertically = InputHandler.instance.input.GetButton("Terrain Raise") || InputHandler.instance.input.GetButton("Terrain Lower");
     }
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void UpdateRotation() {
-        Vector2 input = new Vector2(ClientGame.main.gamePluginSystem.moveCameraHorizontal.value, ClientGame.main.gamePluginSystem.moveCameraVertical.value);
+        Vector2 input = new Vector2(InputHandler.instance.LookAxes.x, InputHandler.instance.LookAxes.y);
         
         if (input.magnitude > 0f) {
             currentRotationSpeed += input * angularAcceleration * Time.deltaTime;
@@ -218,15 +217,15 @@ public class ThirdPersonCameraController : MonoBehaviour
         Vector3 targetPosition = GetTargetPosition();
         Vector3 tangentSpace;
 
-        if(ClientGame.main.game.world.streamingWorld.streaming) {
+        if(VoxelManager._instance != null) {
             targetPosition = VoxelSafeTranslate(targetPosition, Vector3.zero, out tangentSpace);
         } else {
-            tangentSpace = GameplayMainManager.main.tangent.transform.position;
+            tangentSpace = VoxelManager.instance.transform.position;
         }
 
         Vector3Int voxCoord = new Vector3Int(
             Mathf.FloorToInt(targetPosition.x),
-            Mathf.FloorToInt(targetPosition.y + GameplayMainManager.main.tangent.transform.position.y - tangentSpace.y),
+            Mathf.FloorToInt(targetPosition.y + VoxelManager.instance.transform.position.y - tangentSpace.y),
             Mathf.FloorToInt(targetPosition.z)
         );
 
@@ -234,7 +233,7 @@ public class ThirdPersonCameraController : MonoBehaviour
         currentSelectedTileOutline.GetComponent<CubePlacer>().SetPosition(voxCoord);
 
         GameSurface surface = new GameSurface();
-        ClientGame.main.game.world.GetSurfaceInfo(voxCoord, out surface);
+        WorldGrid.inst.GetSurfaceInfo(voxCoord, out surface);
 
         float pointerY = pointerHeightOffset;
         switch(surface.type) {
@@ -244,7 +243,7 @@ public class ThirdPersonCameraController : MonoBehaviour
             }
         }
 
-        bool hideCursor = (voxCoord.y + GameplayMainManager.main.tangent.transform.position.y - tangentSpace.y <= ClientGame.main.game.world.voxelWorld.waterHeight) || (ClientGame.main.game.world.StructureCoordCheck(voxCoord) || ClientGame.main.game.world.StructureCoordCheck(voxCoord + Vector3Int.up));
+        bool hideCursor = (voxCoord.y + VoxelManager.instance.transform.position.y - tangentSpace.y <= VoxelManager.instance.waterHeight) || (WorldGrid.inst.occupiedCells.ContainsKey(voxCoord) || WorldGrid.inst.occupiedCells.ContainsKey(voxCoord + Vector3Int.up));
 
         currentSelectedTileCursor.GetComponent<PropMR>().SetHidden(hideCursor);
         currentSelectedTileOutline.GetComponent<PropMR>().SetHidden(hideCursor);
@@ -259,7 +258,7 @@ public class ThirdPersonCameraController : MonoBehaviour
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void UpdatePosition() {
-        Vector2 input = new Vector2(ClientGame.main.gamePluginSystem.moveCameraHorizontal.value, ClientGame.main.gamePluginSystem.moveCameraVertical.value);
+        Vector2 input = new Vector2(InputHandler.instance.LookAxes.x, InputHandler.instance.LookAxes.y);
         
         if (input.magnitude <= 0f) {
             currentRecenterSpeed += recenterAcceleration * Time.deltaTime;
@@ -272,12 +271,12 @@ public class ThirdPersonCameraController : MonoBehaviour
 
         currentRecenterSpeed = Mathf.Clamp(currentRecenterSpeed, recenterAcceleration, maxRotateSpeed);
 
-        if(ClientGame.main.game.input.GetButton("MovePlayerHere")) {
-            heightAnchor.position = GameplayMainManager.FloorVec(GetTargetPosition()) + new Vector3(0.4f, 0.4f, 0.4f);
+        if(InputHandler.instance.input.GetButton("MovePlayerHere")) {
+            heightAnchor.position = Vector3Int.FloorToInt(GetTargetPosition()) + new Vector3(0.4f, 0.4f, 0.4f);
             return;
         }
 
-        Vector3 playerPosition = ClientGame.main.gamePluginSystem.player.transform.position;
+        Vector3 playerPosition = Player.instance.transform.position;
         Vector3 recenter = new Vector3(playerPosition.x, 0f, playerPosition.z) - new Vector3(heightAnchor.transform.position.x, 0f, heightAnchor.transform.position.z);
         Vector3 recenterDir = recenter.normalized;
 
@@ -294,23 +293,23 @@ public class ThirdPersonCameraController : MonoBehaviour
     public Vector3 VoxelSafeTranslate(Vector3 originalPos, Vector3 targetTranslation, out Vector3 tangentDir) {
         Vector3 searchDir = pitchPivot.transform.forward;
 
-        Vector3 posAboveSurface = originalPos - searchDir * ClientGame.main.game.world.voxelWorld.voxelSize;
+        Vector3 posAboveSurface = originalPos - searchDir * VoxelManager.instance.voxelSize;
         Vector3Int voxAboveSurface = new Vector3Int(
             Mathf.FloorToInt(posAboveSurface.x),
             Mathf.FloorToInt(posAboveSurface.y),
             Mathf.FloorToInt(posAboveSurface.z)
         );
 
-        Vector3 tangentSpacePos = GameplayMainManager.FloorVec(posAboveSurface);
+        Vector3 tangentSpacePos = Vector3Int.FloorToInt(posAboveSurface);
         float distToTangentSpace = Vector3.Distance(tangentSpacePos, posAboveSurface);
 
-        if(ClientGame.main.game.world.StructureCoordCheck(voxAboveSurface)) {
+        if(WorldGrid.inst.occupiedCells.ContainsKey(voxAboveSurface)) {
             RaycastHit hit;
 
             int mask = LayerMask.NameToLayer("Structures");
             float originalSize = gameObject.transform.localScale.x;
 
-            if(Physics.SphereCast(posAboveSurface, originalSize * ClientGame.main.game.world.voxelWorld.voxelSize/2f, -searchDir, out hit, distToTangentSpace + ClientGame.main.game.world.voxelWorld.voxelSize/2f, (1 << mask))) {
+            if(Physics.SphereCast(posAboveSurface, originalSize * VoxelManager.instance.voxelSize/2f, -searchDir, out hit, distToTangentSpace + VoxelManager.instance.voxelSize/2f, (1 << mask))) {
                 RaycastHit rayHit;
                 
                 if(Physics.Raycast(hit.point, searchDir, out rayHit, 8f)) {
@@ -320,12 +319,12 @@ public class ThirdPersonCameraController : MonoBehaviour
                 }
 
                 if(Vector3.Distance(hit.point, tangentSpacePos) < Vector3.Distance(posAboveSurface, tangentSpacePos)) {
-                    tangentSpacePos -= searchDir * originalSize * ClientGame.main.game.world.voxelWorld.voxelSize;
+                    tangentSpacePos -= searchDir * originalSize * VoxelManager.instance.voxelSize;
                 }
 
-                ClientGame.main.game.world.GetSurfaceInfo(hit.point, out GameSurface tempSurface);
+                WorldGrid.inst.GetSurfaceInfo(hit.point, out GameSurface tempSurface);
                 if(tempSurface.type != SurfaceType.Structure) {
-                    tangentSpacePos = GameplayMainManager.FloorVec(hit.point - searchDir * originalSize/2f);
+                    tangentSpacePos = Vector3Int.FloorToInt(hit.point - searchDir * originalSize/2f);
                 }
             }
         }

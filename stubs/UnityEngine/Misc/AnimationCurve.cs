@@ -35,6 +35,8 @@ namespace UnityEngine
 
         public bool IsValid() => m_Keys.Length > 0;
 
+        public WrapMode postWrapMode { get; set; }
+
         public float Evaluate(float time)
         {
             if (m_Keys.Length == 0) return 0f;

@@ -51,4 +51,27 @@ public class WorldGrid {
 	public void AddToPendingBlockedMatricesUpdateListWithCustomFunc<T>(MachineInstanceRef<T> instRef, Action<MachineInstanceRef<T>> func) where T : struct, IMachineInstance<T> {
 		pendingBlockedMatricesCustomUpdates.Add(() => func(instRef));
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void GetSurfaceInfo(Vector3Int coord, out GameSurface surface) {
+		surface = new GameSurface { type = SurfaceType.None, coord = coord };
+		for (int y = coord.y; y >= 0; y--) {
+			Vector3Int cell = new Vector3Int(coord.x, y, coord.z);
+			if (occupiedCells.ContainsKey(cell)) {
+				surface.type = SurfaceType.Structure;
+				surface.coord = cell;
+				return;
+			}
+			if (VoxelManager.instance.HasAnyVoxelNominal(cell)) {
+				surface.type = SurfaceType.Terrain;
+				surface.coord = cell;
+				return;
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void GetSurfaceInfo(Vector3 pos, out GameSurface surface) {
+		GetSurfaceInfo(Vector3Int.FloorToInt(pos), out surface);
+	}
 }

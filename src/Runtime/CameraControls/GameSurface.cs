@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct GameSurface {
+    public SurfaceType type;
+    public Vector3Int coord;
+}
