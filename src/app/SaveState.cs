@@ -223,6 +223,9 @@ public class SaveState
         [Key(9)]
         public int heldResourceId;
 
+        [Key(10)]
+        public byte[] genericData;
+
         [NonSerialized]    //runtime only
         [IgnoreMember]
         public GenericMachineInstanceRef machineRef;

@@ -28,6 +28,22 @@ namespace FMODUnity
 
     public class StudioEventEmitter : MonoBehaviour
     {
+        public EventReference EventReference;
+        public float OverrideMaxDistance;
+        FMOD.Studio.EventInstance instance;
+        readonly System.Collections.Generic.Dictionary<string, float> parameters = new System.Collections.Generic.Dictionary<string, float>();
+
+        public void Play()
+        {
+            instance = RuntimeManager.CreateInstance(EventReference);
+            instance.set3DAttributes(transform.position.To3DAttributes());
+            instance.start();
+        }
+
+        public void SetParameter(string name, float value)
+        {
+            parameters[name] = value;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -337,6 +337,9 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public virtual void SetGpuiUpdateFunction() {
     }
 
+    public delegate void GpuiUpdateFunc(ref T curInst, ref StreamedMachineData<T, V> visData, GPUI_Manager gpuiMan, float dt, GPUI_Manager.MachineGpuiUpdateType updateMode);
+    public GpuiUpdateFunc onGPUIUpdate;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void UpdateMachineColliderChanges() {
     }

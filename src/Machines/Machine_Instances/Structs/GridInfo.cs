@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -14,6 +15,9 @@ using UnityEngine;
     public uint id;
     public int xOff;
     public int zOff;
+    public List<AxlePortConnection> axlePortConnections;
+    public int axleCount;
+    public IMachineList graphToUpdate;
 
     public int xMin {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,5 +76,27 @@ using UnityEngine;
         if (initMatrices) {
             InitMatricesFromCurrentCoords();
         }
+    }
+
+    public float outerRadius {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Mathf.Max(size.x, size.z) * 0.5f;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetPosAtEdgeOfGrid(int dimX, int dimY, Vector3 direction) {
+        Vector3 dir = direction.normalized;
+        return worldGridPosition + new Vector3(dir.x * (size.x + dimX), dir.y * (size.y + dimY), dir.z * (size.z + dimX)) * 0.5f;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetCrankGeneratorNextPosition(Vector3 direction) {
+        return worldGridPosition + direction.normalized * (axleCount + 1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetOuterRadialGeoRelativeAnchor(Vector3 relativeAnchor, Vector2Int dims, float radius) {
+        Vector3 outward = new Vector3(relativeAnchor.x, 0f, relativeAnchor.z).normalized;
+        return worldGridPosition + relativeAnchor + outward * (radius + Mathf.Max(dims.x, dims.y) * 0.5f);
     }
 }

@@ -16,6 +16,7 @@ using System.Runtime.CompilerServices;
     public float energyCapMultiplier;
     public bool hasOnSiteSupply;
     public float curStored;
+    public PowerOrientationEnum powerOrientation;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ResetAfterMachineUpdate()

@@ -72,6 +72,8 @@ using UnityEngine;
     public MachineStatus status;
     public ResourceInfo groundOre;
     public PowerNetwork containingNetwork;
+    public UiFillBarX progressBar;
+    public bool shouldUpdateAnimatorNextUpdate;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanConsumeResourceFromInventory(int inventoryIndex, int resId) => inventories[inventoryIndex].HasResources(resId, 1);

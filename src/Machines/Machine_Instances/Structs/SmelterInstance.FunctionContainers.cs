@@ -97,4 +97,8 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public SetMyGridInfoDel SetMyGridInfo;
     public int numInventories;
     public SetGameObjReferenceDel SetGameObjReference;
+
+    public delegate void TakeInputStacksDel(ref T me, ref List<ResourceStack> stacks, bool checkValidity, bool allGood);
+    public TakeInputStacksDel takeInputStacksFunc;
+    public RefreshInventoryStateDel refreshOutputStateFunc;
 }

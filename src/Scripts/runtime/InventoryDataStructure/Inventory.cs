@@ -1024,4 +1024,20 @@ public struct Inventory {
         }
         return (customSlotOverrides[index] == 0, customSlotOverrides[index]);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> TakeAllResources(bool peekOnly) {
+        var stacks = new List<ResourceStack>();
+        if (!isEmpty) {
+            for (int i = 0; i < numSlots; ++i) {
+                if (myStacks[i].id > 0 && myStacks[i].count > 0) {
+                    stacks.Add(ResourceStack.CreateSimpleStack(myStacks[i].id, myStacks[i].count));
+                    if (!peekOnly) {
+                        RemoveResourcesFromSlot(i, out _, myStacks[i].count, true);
+                    }
+                }
+            }
+        }
+        return stacks;
+    }
 }

@@ -14,6 +14,23 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 	[NonSerialized]
 	public int[] slotDynamicMatrixIndices;
 
+	[NonSerialized]
+	public FunctionContainerForMachineInstance<PlanterInstance>.RefreshInventoryStateDel refreshStateFunc = RefreshState;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void RefreshState(ref PlanterInstance me)
+	{
+		me.isRunning = false;
+		for (int i = 0; i < me.plantSlots.Length; ++i)
+		{
+			if (me.plantSlots[i].state == PlanterInstance.PlantState.Growing)
+			{
+				me.isRunning = true;
+			}
+		}
+		me.commonInfo.showAsOn = me.isRunning;
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool ShouldTieIdleAudioWithIsOnState()
 	{
@@ -26,20 +43,20 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 		var result = new FunctionContainerForMachineInstance<PlanterInstance>
 		{
 			// Outputs
-			giveAnyResFunc   = (ref PlanterInstance me) => me.CanGiveAnyResource(),
-			giveSpecificFunc = (ref PlanterInstance me, int resId, int count) => me.CanGiveResources(resId, count),
-			peekResourcesToTakeFunc = (ref PlanterInstance me) => me.TakeAll(false),
+			canGiveAnyResource   = (ref PlanterInstance me) => me.CanGiveAnyResource(),
+			canGiveResources = (ref PlanterInstance me, int resId, int count) => me.CanGiveResources(resId, count),
+			peekResourcesToTake = (ref PlanterInstance me) => me.TakeAll(false),
 
 			// Input: planter is placed-only (no direct inserts)
 			takeInputStacksFunc          = null,
-			canAddSpecificResourceToSlot = null,
-			refreshInventoryStateFunc    = null,
+			validateAddResources = null,
+			refreshInventoryState    = null,
 
-			takeAllOutputsFunc = (ref PlanterInstance me) => me.TakeAll(true),
+			takeAll = (ref PlanterInstance me) => me.TakeAll(true),
 
 			// Take resources
 			refreshOutputStateFunc = (ref PlanterInstance me) => me.RefreshInventoryState(),
-			takeStackFromOutputFunc = (ref PlanterInstance me, out ResourceStack stack, int filterType, int maxCount)
+			takeAvailableRes = (ref PlanterInstance me, out ResourceStack stack, int filterType, int maxCount)
 				=> me.TakeAvailableRes(out stack, filterType, maxCount)
 		};
 
@@ -49,21 +66,21 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		return MachineTypeEnum.ResourceContainer;
+		return MachineTypeEnum.Planter;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CacheUpdateDelegates()
 	{
-		updateForwardDel = null;
-		updateForwardDelLowFi = null;
+		updateXfms = null;
+		updateStates = null;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void UpdateStreamedVisuals(ref PlanterInstance inst, ref StreamedMachineData<PlanterInstance, PlanterDefinition> streamedData, float dt)
 	{
-		var visData = streamedData.visuals as PlanterMachineList.PlanterMachineListVisualData;
-		visData.gpuiMan.DoPlanterUpdateStreamedVisuals(ref inst, visData, dt, streamedData.instRef.myListUpdateMode);
+		var visData = streamedData.machineVisuals as PlanterMachineList.PlanterMachineListVisualData;
+		visData.gpuiMan.DoPlanterUpdateStreamedVisuals(ref inst, visData, dt, streamedData.type.myMachineList.DetermineUpdateMode());
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -81,10 +98,10 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnBuild(MachineInstanceRef<PlanterInstance> instRef, in SaveState.BuildableSaveData saveData)
 	{
-		AudioMan.CreateLoopingEmitter(instRef.GetMyGridInfo().pos, outerRadius, AudioMan.snd_generic_planter_loop)
+		AudioMan.CreateLoopingEmitter(instRef.GetGridInfo().worldGridPosition, audioRange, AudioMan.snd_generic_planter_loop)
 			.SetParameter(AudioMan.param_generic_planter_activity, AudioMan.param_value_activity_on);
 
-		instRef.gridInfo.graphToUpdate = SingletonManager.resourceSharingMan.myMachineToGraph[(int) machineType];
+		instRef.gridInfo.graphToUpdate = MachineManager.instance.typeBasedLists[(int) GetInstanceType()];
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

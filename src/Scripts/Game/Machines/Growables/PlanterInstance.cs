@@ -31,7 +31,7 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 
 	public FunctionContainerForMachineInstance<PlanterInstance> funcStruct
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)] get => SingletonManager.machineMan.GetPlanterFuncBag();
+		[MethodImpl(MethodImplOptions.NoInlining)] get => _myDef.funcContainer;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)] 
@@ -46,12 +46,12 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 
 	public int numInventories
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.funcPack.numInventories;
+		[MethodImpl(MethodImplOptions.NoInlining)] get => funcStruct.numInventories;
 	}
 
 	public float curEfficiency
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)] get => commonInfo.efficiency;
+		[MethodImpl(MethodImplOptions.NoInlining)] get => commonInfo.curEfficiency;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -75,7 +75,7 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref Inventory GetOutputInventory()
 	{
-		return ref gridInfo.graphToUpdate.inventoryPool[gridInfo.outputInvIndicesInPool[0]];
+		return ref gridInfo.graphToUpdate.GetInventory(commonInfo.index, 0);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -169,7 +169,7 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 		int available = 0;
 		for (int i = 0; i < stacks.Count; ++i)
 		{
-			if (stacks[i].itemType == resId)
+			if (stacks[i].id == resId)
 			{
 				available += stacks[i].count;
 			}

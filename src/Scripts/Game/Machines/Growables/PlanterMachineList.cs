@@ -9,6 +9,11 @@ public class PlanterMachineList : MachineInstanceList<PlanterInstance, PlanterDe
 
 	public int[][] slotMatrixIndicesByResId;
 
+	public class PlanterMachineListVisualData : MachineVisuals<PlanterInstance, PlanterDefinition>
+	{
+		public GPUI_Manager gpuiMan;
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitResourcesAndMeshes()
 	{
@@ -22,26 +27,26 @@ public class PlanterMachineList : MachineInstanceList<PlanterInstance, PlanterDe
 		for (int i = 0; i < GameDefines.instance.resources.Count; ++i)
 		{
 			ResourceInfo info = GameDefines.instance.resources[i];
-			if (info == null || info.type != ResourceTypeEnum.Seed)
+			if (info == null || info is not SeedInfo)
 			{
 				continue;
 			}
 
 			SeedInfo seedInfo = (SeedInfo)GameDefines.instance.resources[i];
-			ClientMachineInfoClass.MachineVisInfo plantedVis = SingletonManager.resourceMan.PkInfo[seedInfo.plant.uniqueId];
-			plantIndices[seedInfo.uniqueId] = plantedVis.prefabIndex;
+			int plantedVis = GPUI_Manager.instance.plantLookup[seedInfo.plant.uniqueId];
+			plantIndices[seedInfo.uniqueId] = plantedVis;
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SetGpuiUpdateFunction()
 	{
-		updateNearGpuiAction = HandleGpuiUpdateNear;
+		onGPUIUpdate = HandleGpuiUpdateNear;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void HandleGpuiUpdateNear(ref PlanterInstance curInst, ref StreamedMachineData<PlanterInstance, PlanterDefinition> visData, GPUI_Manager gpuiMan, float dt, GPUI_Manager.MachineGpuiUpdateType updateMode)
 	{
-		gpuiMan.DoPlanterUpdateStreamedVisuals(ref curInst, visData.visuals as PlanterMachineListVisualData, dt, updateMode);
+		gpuiMan.DoPlanterUpdateStreamedVisuals(ref curInst, visData.machineVisuals as PlanterMachineListVisualData, dt, updateMode);
 	}
 }

@@ -8,5 +8,11 @@ namespace FENVENIX_GlobalExtentions
 		{
 			return rotation * vector;
 		}
+
+		public static bool TryGetCoords(this Vector3 vector, out Vector2Int coords)
+		{
+			coords = new Vector2Int(Mathf.FloorToInt(vector.x), Mathf.FloorToInt(vector.z));
+			return !float.IsNaN(vector.x) && !float.IsNaN(vector.z);
+		}
 	}
 }

@@ -3,34 +3,34 @@ using UnityEngine;
 
 public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 {
-	public PowerGeneratorDefinition myDef => (PowerGeneratorDefinition) machineDefinitionToSpawn;
+	public PowerGeneratorDefinition myDef => (PowerGeneratorDefinition) curBuilderInfo;
 
 	public override void OnUpdate()
 	{
 		// Only adjust the transform for crank generators, they are the ones with axle ports.
 		if (!myDef.isCrankDriven) { return; }
 
-		Vector3 pos = myHologram.transform.position;
+		Vector3 pos = myHolo.transform.position;
 		TryAlignAxlePort(ref pos);
 
-		myHologram.transform.position = pos;
+		myHolo.transform.position = pos;
 	}
 
 	public bool ValidMachineToCheckAxlePortAlignmentWith(GenericMachineInstanceRef foundMachine, int currentExtension)
 	{
-		if (foundMachine.CheckMachineType() == MachineTypeEnum.PowerGenerator)
+		if (foundMachine.typeIndex == MachineTypeEnum.PowerGenerator)
 		{
-			ref PowerGeneratorInstance foundGenerator = ref foundMachine.Get<PowerGeneratorInstance>(out _);
+			ref PowerGeneratorInstance foundGenerator = ref foundMachine.GetTyped<PowerGeneratorInstance>();
 			return (foundGenerator.myDef.isCrankDriven);
 		} 
 
-		return (foundMachine.CheckMachineType() == MachineTypeEnum.Mill) && (myDef.maxAxleExtensionAmount == 1);
+		return (foundMachine.typeIndex == MachineTypeEnum.WaterWheel) && (myDef.maxAxleExtensionAmount == 1);
 	}
 
 	public void TryAlignAxlePort(ref Vector3 placementPosition)
 	{
-		GenericMachineInstanceRef targetMachine = GenericMachineInstanceRef.NewRef(SingletonManager.machineMan.PowerGeneratorMan);
-		GridInfo targetGridInfo = targetMachine.GetMyGridInfo();
+		GenericMachineInstanceRef targetMachine = MachineManager.instance.GetMachineList<PowerGeneratorInstance, PowerGeneratorDefinition>(MachineTypeEnum.PowerGenerator).LastRef();
+		GridInfo targetGridInfo = targetMachine.GetGridInfo();
 		AlignPosition(ref placementPosition, ref targetGridInfo, ref targetMachine);
 	}
 
@@ -42,7 +42,7 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 		// Relative anchors mean we can do this trickery.
 		if (Vector3.Distance(placementPosition, nearestPort.port.gridCenter) <= 0.1f)
 		{
-			placementPosition = targetMachine.GetMyGridInfo().GetOuterRadialGeoRelativeAnchor(nearestPort.port.GetGridRelativeAnchor(gridInfo.pos), nearestPort.port.gridDims, gridInfo.outerRadius);
+			placementPosition = targetMachine.GetGridInfo().GetOuterRadialGeoRelativeAnchor(nearestPort.port.GetGridRelativeAnchor(gridInfo.worldGridPosition), nearestPort.port.gridDims, gridInfo.outerRadius);
 			return true;
 		}
 		else 
@@ -66,7 +66,7 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 			AxlePortConnection port = targetPorts[i];
 
 			// Can't have them directly attatch to the port.
-			if (GridDataHashless.GridDistance(port.port.gridCenter, myHologram.transform.position) <= 1) 
+			if (GridDataHashless.GridDistance(port.port.gridCenter, myHolo.transform.position) <= 1) 
 			{
 				continue; 
 			}
@@ -76,7 +76,7 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 			if (GridDataHashless.GridDistance(port.port.gridCenter, targetPosition) <= GridDataHashless.GridDistance(nearestPort.port.gridCenter, targetPosition))
 			{
 				// If this is true we are either looking for the closestPort or it is off limits.
-				if (closestPort || !ValidMachineToCheckAxlePortAlignmentWith(port.connectedMachine, port.connectedMachine.Get<PowerGeneratorInstance>(out _).gridInfo.axleCount))
+				if (closestPort || !ValidMachineToCheckAxlePortAlignmentWith(port.connectedMachine, port.connectedMachine.GetTyped<PowerGeneratorInstance>().gridInfo.axleCount))
 				{
 					nearestPort = port;
 				}

@@ -32,14 +32,14 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 		// Only support one produced item at a time currently.
 		var result = new FunctionContainerForMachineInstance<PowerGeneratorInstance>
 		{
-			giveAnyResFunc   = (ref PowerGeneratorInstance me) => me.InvContainsAtLeast(1),
-			giveSpecificFunc = (ref PowerGeneratorInstance me, int resId, int count) => me.InvContainsAtLeast(resId, count),
+			canGiveAnyResource   = (ref PowerGeneratorInstance me) => me.InvContainsAtLeast(1),
+			canGiveResources = (ref PowerGeneratorInstance me, int resId, int count) => me.InvContainsAtLeast(resId, count),
 			takeInputStacksFunc = (ref PowerGeneratorInstance me, ref List<ResourceStack> stack, bool checkValidity, bool allGood) => me.FillAvailableFuelStacks(ref stack, checkValidity, allGood),
-			canAddSpecificResourceToSlot = (ref PowerGeneratorInstance me, int resId, out int slotNum, AddResourceValidationType validationType) => me.ValidateAddResources(resId, 0, out slotNum, validationType),
-			refreshInventoryStateFunc   = (ref PowerGeneratorInstance me) => me.RefreshInventoryState(),
-			takeAllOutputsFunc = (ref PowerGeneratorInstance me) => me.TakeAll(true),
+			validateAddResources = (ref PowerGeneratorInstance me, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType) => me.ValidateAddResources(resId, 0, out slotNum, validationType),
+			refreshInventoryState   = (ref PowerGeneratorInstance me) => me.RefreshInventoryState(),
+			takeAll = (ref PowerGeneratorInstance me) => me.TakeAll(true),
 			refreshOutputStateFunc = (ref PowerGeneratorInstance me) => me.RefreshInventoryState(),
-			takeStackFromOutputFunc = (ref PowerGeneratorInstance me, out ResourceStack stack, int filterType, int maxCount) => me.TakeAvailableRes(out stack, filterType, maxCount)
+			takeAvailableRes = (ref PowerGeneratorInstance me, out ResourceStack stack, int filterType, int maxCount) => me.TakeAvailableRes(out stack, filterType, maxCount)
 		};
 
 		return result;
@@ -54,7 +54,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void ActivateCrank(MachineInstanceRef<PowerGeneratorInstance> instToCrank)
 	{
-		instToCrank.commonInfo.shouldUpdateAnimatorNextUpdate = true;
+		instToCrank.GetCommonInfo().shouldUpdateAnimatorNextUpdate = true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -67,7 +67,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnBuild(MachineInstanceRef<PowerGeneratorInstance> instRef, in SaveState.BuildableSaveData saveData)
 	{
-		instRef.gridInfo.graphToUpdate = SingletonManager.resourceSharingMan.myMachineToGraph[(int) machineType];
+		instRef.gridInfo.graphToUpdate = MachineManager.instance.typeBasedLists[(int) GetInstanceType()];
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -84,30 +84,30 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void RotateBy(ref PowerGeneratorInstance inst, int amount)
 	{
-		inst.gridInfo.dir += amount;
-		inst.gridInfo.pos = GridDataHashless.RotatePos(inst.gridInfo.pos, inst.gridInfo.anchor, amount);
+		inst.gridInfo.rotationIndex += amount;
+		inst.gridInfo.worldGridPosition = GridDataHashless.RotatePos(inst.gridInfo.worldGridPosition, inst.gridInfo.worldGridPosition, amount);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CacheUpdateDelegates()
 	{
-		updateForwardDel = null;
-		updateForwardDelLowFi = null;
+		updateXfms = null;
+		updateStates = null;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void UpdateStreamedVisuals(ref PowerGeneratorInstance inst, 
 		ref StreamedMachineData<PowerGeneratorInstance, PowerGeneratorDefinition> streamedData, float dt)
 	{
-		var powGenVisData = streamedData.visuals as PowerGeneratorMachineList.PowerGeneratorMachineListVisualData;
-		powGenVisData.gpuiMan.DoPowerGeneratorUpdateStreamedVisuals(ref inst, powGenVisData, dt, streamedData.instRef.myListUpdateMode);
+		var powGenVisData = streamedData.machineVisuals as PowerGeneratorMachineList.PowerGeneratorMachineListVisualData;
+		powGenVisData.gpuiMan.DoPowerGeneratorUpdateStreamedVisuals(ref inst, powGenVisData, dt, streamedData.type.myMachineList.DetermineUpdateMode());
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void UpdateTransforms(ref PowerGeneratorInstance inst, 
 	ref StreamedMachineData<PowerGeneratorInstance, PowerGeneratorDefinition> streamedData)
 	{
-		var powGenVisData = streamedData.visuals as PowerGeneratorMachineList.PowerGeneratorMachineListVisualData;
+		var powGenVisData = streamedData.machineVisuals as PowerGeneratorMachineList.PowerGeneratorMachineListVisualData;
 		powGenVisData.gpuiMan.DoPowerGeneratorUpdateStreamedTransforms(ref inst, powGenVisData);
 	}
 
@@ -116,18 +116,18 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 	{
 		Vector3 pos = holo.transform.position;
 		
-		if (!IsCrankGeneratorAlignedWithAxlePort(ref grid, grid._curBuilder._buildInfoType, out int portIndex, out int length, out MachineTypeEnum machineType) && portIndex >= 0)
+		if (!IsCrankGeneratorAlignedWithAxlePort(ref grid, Player.instance.builder.CurrentBuilder.curBuilderInfo, out int portIndex, out int length, out MachineTypeEnum machineType) && portIndex >= 0)
 		{
 			// Move the object if it position does not align.
 			
-			int maximumPortExtension = (machineType is MachineTypeEnum.Mill) ? 1 : 4;
+			int maximumPortExtension = (machineType is MachineTypeEnum.WaterWheel) ? 1 : 4;
 			
 			// Get the closes port to the hologram
 			grid.axlePortConnections[portIndex].port.gridCenter.TryGetCoords(out Vector2Int coordSubset);
 			int newPortIndex = grid.axlePortConnections.FindIndex(x =>
 			{
 				x.port.gridCenter.TryGetCoords(out Vector2Int t1); // cord here
-				return (t1 == coordSubset) && x.machineReference.machineType == machineType;
+				return (t1 == coordSubset) && x.machineReference.typeIndex == machineType;
 			});
 			if (newPortIndex < 0) { newPortIndex = portIndex; }
 
@@ -144,7 +144,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 			}
 			else
 			{
-				pos = connect.connectedMachine.GetMyGridInfo().pos + Vector3.forward.ApplyRotationToVector(Quaternion.LookRotation(connect.port.direction) * Quaternion.Euler(0, 90, 0));
+				pos = connect.connectedMachine.GetGridInfo().worldGridPosition + Vector3.forward.ApplyRotationToVector(Quaternion.LookRotation(connect.port.direction) * Quaternion.Euler(0, 90, 0));
 			}
 		}
 
@@ -154,7 +154,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool IsCrankGeneratorAlignedWithAxlePort(ref GridInfo gridInfo, BuilderInfo type, out int portIndex, out int length, out MachineTypeEnum machineType)
 	{
-		Vector3 pos = gridInfo.pos;
+		Vector3 pos = gridInfo.worldGridPosition;
 		int axleCount = gridInfo.axleCount;
 		length = 0;
 
@@ -171,15 +171,15 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 			// Check if it's an 'end port' and if it's not connected, if it is we exclude it so we prevent extending the machine in that direction.
 			if (port.port.isEndPort) { if (!port.connectedToOtherPort) { endPortsExcluded.Add(index1); } continue; }
 			
-			int maximumPortExtension = (port.machineReference.machineType is MachineTypeEnum.Mill) ? 1 : 4;
+			int maximumPortExtension = (port.machineReference.typeIndex is MachineTypeEnum.WaterWheel) ? 1 : 4;
 
 			// If the amount of axles under it has surpassed the limit skip it.
-			if (port.connectedMachine.Get<PowerGeneratorInstance>(out _).gridInfo.axleCount >= maximumPortExtension) { continue; }
+			if (port.connectedMachine.GetTyped<PowerGeneratorInstance>().gridInfo.axleCount >= maximumPortExtension) { continue; }
 			
-			machineType = port.machineReference.machineType;
+			machineType = port.machineReference.typeIndex;
 
 			// Check is dependent on type of machine, a mill can only have a single axle, and so there's extra logic.
-			if (port.port.offsetFromPivot == pos || (machineType is MachineTypeEnum.Mill && port.port.offsetFromPivot == pos + GridDataHashless.BuilderInfoToCoordsDir(gridInfo.dir, type) * ((axleCount != 0) ? axleCount : 1) + Vector3.up))
+			if (port.port.offsetFromPivot == pos || (machineType is MachineTypeEnum.WaterWheel && port.port.offsetFromPivot == pos + GridDataHashless.BuilderInfoToCoordsDir(gridInfo.rotationIndex, type) * ((axleCount != 0) ? axleCount : 1) + Vector3.up))
 			{
 				// So if we were at 0 connected machines, there were no axle ports in this grid yet, we can be at 2 length max
 				// However if a mill is there the port is excluded from checks so it is still 0.
@@ -198,8 +198,8 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 				
 				// If the axle port has a crank on it, we can extend it, else, we forget about the port.
 				if (port.interactDir == InOutEnum.Input
-						&& port.connectedMachine.CheckMachineType() == MachineTypeEnum.PowerGenerator
-						&& port.connectedMachine.Get<PowerGeneratorInstance>(out _).powerInfo.powerOrientation == PowerOrientationEnum.AxleBased)
+						&& port.connectedMachine.typeIndex == MachineTypeEnum.PowerGenerator
+						&& port.connectedMachine.GetTyped<PowerGeneratorInstance>().powerInfo.powerOrientation == PowerOrientationEnum.AxleBased)
 				{
 					// Else, there is at least 1 axle, so we set the length to the axle count. But because we exclude the last port,
 					// we deduct 1 from it. 
@@ -213,12 +213,13 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 		}
 			
 		portIndex = -1;
-		machineType = MachineTypeEnum.Empty;
+		machineType = MachineTypeEnum.NONE;
 		return false;
 	}
 	
 	
 	[Serializable]
+	[MessagePackObject(true)]
 	public class ExtraGeneratorSaveData
 	{
 		public int fuelType;
@@ -254,7 +255,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 
 				// As we can have a different power duration for the same type of fuel over a machine definition, this solves the issue of reloading the world
 				// and that fuel burning faster or slower for no reason.
-				inst.powerDuration = data.powerDuration;
+				inst.maxPowerDuration = data.powerDuration;
 			}
 		}
 	}
