@@ -84,6 +84,8 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 
 	public int interactionState;
 
+	public int manufacturingResearchLevel;
+
 	public float mostEnergyAvailable;
 
 	public float curEnergyAvailable;

@@ -21,12 +21,11 @@ public class UpgradeProductionTerminalAction : NetworkAction
         {
             return false;
         }
-        ProductionTerminalInstance component = gameObject.gameObject.GetComponent<ProductionTerminalInstance>();
-        if (!component)
+        if (!MachineManager.instance.GetRefFromId(this.info.machineId, out MachineInstanceRef<ProductionTerminalInstance> component))
         {
             return false;
         }
-        this.info.UnlockResearch(ref component);
+        this.info.UnlockResearch(ref component.Get());
         if (NetworkConnector.isClient)
         {
             NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, "sending host update for production terminal (onReady)", 2);

@@ -18,12 +18,11 @@ public class UpgradeProductionTerminalInfo : NetworkActionInfo
             {
                 return;
             }
-            ProductionTerminalInstance component = gameObject.gameObject.GetComponent<ProductionTerminalInstance>();
-            if (!component)
+            if (!MachineManager.instance.GetRefFromId(this.machineId, out MachineInstanceRef<ProductionTerminalInstance> component))
             {
                 return;
             }
-            this.UnlockResearch(ref component);
+            this.UnlockResearch(ref component.Get());
         }
     }
 
