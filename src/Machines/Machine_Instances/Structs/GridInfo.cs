@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-[Serializable]public struct GridInfo
+[Serializable]public partial struct GridInfo
 {
     public Vector3Int gridMin;
     public Vector3Int gridMax;
@@ -17,7 +17,6 @@ using UnityEngine;
     public int zOff;
     public List<AxlePortConnection> axlePortConnections;
     public int axleCount;
-    public IMachineList graphToUpdate;
 
     public int xMin {
         [MethodImpl(MethodImplOptions.NoInlining)]

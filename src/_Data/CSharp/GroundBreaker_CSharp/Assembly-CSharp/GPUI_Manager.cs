@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GPUInstancer;
 using UnityEngine;
 [Serializable]
-public class GPUI_Manager
+public partial class GPUI_Manager
 {
     [Flags]
     public enum MachineGpuiUpdateType
@@ -70,29 +70,4 @@ public class GPUI_Manager
     public int placeholderConvResGpuiId;
     public static readonly Matrix4x4 ZERO_MATRIX;
     public static readonly Matrix4x4 IDENTITY_MATRIX;
-
-    public void DoPowerGeneratorUpdateStreamedVisuals(ref PowerGeneratorInstance inst, PowerGeneratorMachineList.PowerGeneratorMachineListVisualData visData, float dt, MachineGpuiUpdateType updateMode)
-    {
-        if (updateMode == MachineGpuiUpdateType.None)
-        {
-            return;
-        }
-        DoPowerGeneratorUpdateStreamedTransforms(ref inst, visData);
-    }
-
-    public void DoPowerGeneratorUpdateStreamedTransforms(ref PowerGeneratorInstance inst, PowerGeneratorMachineList.PowerGeneratorMachineListVisualData visData)
-    {
-        visData.transform.position = inst.gridInfo.worldGridPosition;
-        visData.transform.rotation = Quaternion.Euler(0f, 90f * inst.gridInfo.rotationIndex, 0f);
-    }
-
-    public void DoPlanterUpdateStreamedVisuals(ref PlanterInstance inst, PlanterMachineList.PlanterMachineListVisualData visData, float dt, MachineGpuiUpdateType updateMode)
-    {
-        if (updateMode == MachineGpuiUpdateType.None)
-        {
-            return;
-        }
-        visData.transform.position = inst.gridInfo.worldGridPosition;
-        visData.transform.rotation = Quaternion.Euler(0f, 90f * inst.gridInfo.rotationIndex, 0f);
-    }
 }

@@ -2,13 +2,11 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public struct AxlePortConnection
+public partial struct AxlePortConnection
 {
     public int portIndex;
     public Vector3 connectionPosition;
     public AxlePort port;
     public InOutEnum interactDir;
-    public GenericMachineInstanceRef connectedMachine;
     public bool connectedToOtherPort;
-    public GenericMachineInstanceRef machineReference;
 }

@@ -1,0 +1,5 @@
+public partial struct AxlePortConnection
+{
+    public GenericMachineInstanceRef connectedMachine;
+    public GenericMachineInstanceRef machineReference;
+}

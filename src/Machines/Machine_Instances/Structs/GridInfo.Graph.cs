@@ -1,0 +1,4 @@
+public partial struct GridInfo
+{
+    public IMachineList graphToUpdate;
+}
