@@ -1,8 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-[Serializable]public struct GridInfo
+[Serializable]public partial struct GridInfo
 {
     public Vector3Int gridMin;
     public Vector3Int gridMax;
@@ -18,6 +19,8 @@ using UnityEngine;
     public Transform curGridPlacement;
     public RaycastHit hit;
     public bool snapped;
+    public List<AxlePortConnection> axlePortConnections;
+    public int axleCount;
 
     public int xMin {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -104,5 +107,27 @@ using UnityEngine;
 
     public bool ShouldCheckBoundIntersect(Vector3Int up) {
         return size.x * up.x != 0 || size.y * up.y != 0 || size.z * up.z != 0;
+    }
+
+    public float outerRadius {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Mathf.Max(size.x, size.z) * 0.5f;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetPosAtEdgeOfGrid(int dimX, int dimY, Vector3 direction) {
+        Vector3 dir = direction.normalized;
+        return worldGridPosition + new Vector3(dir.x * (size.x + dimX), dir.y * (size.y + dimY), dir.z * (size.z + dimX)) * 0.5f;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetCrankGeneratorNextPosition(Vector3 direction) {
+        return worldGridPosition + direction.normalized * (axleCount + 1);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetOuterRadialGeoRelativeAnchor(Vector3 relativeAnchor, Vector2Int dims, float radius) {
+        Vector3 outward = new Vector3(relativeAnchor.x, 0f, relativeAnchor.z).normalized;
+        return worldGridPosition + relativeAnchor + outward * (radius + Mathf.Max(dims.x, dims.y) * 0.5f);
     }
 }

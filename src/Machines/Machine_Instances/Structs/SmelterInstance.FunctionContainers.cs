@@ -100,4 +100,7 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
 
     public delegate void SetPointsOfInterestDataDel(ref T me, float radius, UnityEngine.Vector3 position);
     public SetPointsOfInterestDataDel setPointsOfInterestData;
+    public delegate void TakeInputStacksDel(ref T me, ref List<ResourceStack> stacks, bool checkValidity, bool allGood);
+    public TakeInputStacksDel takeInputStacksFunc;
+    public RefreshInventoryStateDel refreshOutputStateFunc;
 }

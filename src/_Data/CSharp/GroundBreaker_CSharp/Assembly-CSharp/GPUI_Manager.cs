@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GPUInstancer;
 using UnityEngine;
 [Serializable]
-public class GPUI_Manager
+public partial class GPUI_Manager
 {
     [Flags]
     public enum MachineGpuiUpdateType
