@@ -52,7 +52,7 @@ public class MonorailTrackMesh : MonoBehaviour {
     }
 
     public void InitColliderAction(GameObject colliderObj) {
-        if(GridMap.main.TryGetGenericMachineMatchingObject(colliderObj.GetInstanceID(), out instanceRef)) {
+        if(WorldGrid.inst.TryGetGenericMachineMatchingObject(colliderObj.GetInstanceID(), out instanceRef)) {
             ref TransitCableInstance inst = ref instanceRef.GetInstanceRef<TransitCableInstance>();
             Init(ref inst);
         }

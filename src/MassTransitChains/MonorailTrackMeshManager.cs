@@ -53,7 +53,7 @@ public class MonorailTrackMeshManager {
                 }
             }
             GameObject tempColliderObj = Object.Instantiate(Resources.Load<GameObject>("TransitCableColliderPrefab"), ret.gameObject.transform, false);
-            if (GridMap.main.TryGetGenericMachineMatchingObject(tempColliderObj.GetInstanceID(), out ret.instanceRef)) {
+            if (WorldGrid.inst.TryGetGenericMachineMatchingObject(tempColliderObj.GetInstanceID(), out ret.instanceRef)) {
                 ref TransitCableInstance nInst = ref ret.instanceRef.GetInstanceRef<TransitCableInstance>();
                 nInst.debug_displayText = "UNINITIALIZED TRACK MESH";
             }

@@ -4,6 +4,9 @@ using GPUInstancer;
 using UnityEngine;
 
 public class TransitCableDefinition : MachineDefinition<TransitCableInstance, TransitCableDefinition> {
+    public RenderVisualsController.VisualsDefinition railVisualsDefinition;
+    public TransitCableSaveDataHelper saveHelper = new TransitCableSaveDataHelper();
+
     public override MachineTypeEnum GetInstanceType() {
         return MachineTypeEnum.TransitCable;
     }
@@ -13,32 +16,32 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     }
 
     public override void OnStreamIn(ref StreamedMachineData<TransitCableInstance, TransitCableDefinition> streamedData, ref TransitCableInstance inst) {
-        if(inst.type is TransitCableDefinition cableDef) {
+        if(inst.myDef is TransitCableDefinition cableDef) {
             inst.railVisuals = RenderVisualsController.main.GetVisualsFromLoadedDefinition(cableDef.railVisualsDefinition.index);
-            inst.specialRenderer = inst.railVisuals.GetComponentInChildren<IMachineStreamInstance>();
+            inst.specialRenderer = inst.railVisuals.GetComponentInChildren<IStreamedMachineInstance>();
         }
 
         TransitCableInstance tempInst = inst;
 
         for(int i=0;i<inst.nextCableConnectionSides.Length;++i){
             if(inst.nextCableConnectionSides[i]){
-                GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, inst.nextCableConnections[i], out GPUInstancerPrefab prefab);
+                WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, inst.nextCableConnections[i], out GPUInstancerPrefab prefab);
                 if(prefab != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
                     if(!tempInst.attachedFrontNeighborList.Contains(transitLine.instanceRef)) {
                         tempInst.attachedFrontNeighborList.Add(transitLine.instanceRef);
                     }
-                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(streamedData.id)) {
-                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(streamedData.myInstRef)) {
+                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(new MachineInstanceRef<TransitCableInstance>(inst));
                     }
                 }
             } else {
-                GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, inst.nextCableConnections[i], out GPUInstancerPrefab prefab);
+                WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, inst.nextCableConnections[i], out GPUInstancerPrefab prefab);
                 if(prefab != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
                     if(!tempInst.attachedBackNeighborList.Contains(transitLine.instanceRef)) {
                         tempInst.attachedBackNeighborList.Add(transitLine.instanceRef);
                     }
-                    if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(streamedData.id)) {
-                        transitLine.instanceRef.Get().attachedFrontNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(streamedData.myInstRef)) {
+                        transitLine.instanceRef.Get().attachedFrontNeighborList.Add(new MachineInstanceRef<TransitCableInstance>(inst));
                     }
                 }
             }
@@ -47,13 +50,13 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         for (int i = 0; i < inst.cableSpans.Length; ++i)
         {
             foreach (var span in inst.cableSpans[i]){
-                GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, span.cableId, out GPUInstancerPrefab prefab);
+                WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, span.cableId, out GPUInstancerPrefab prefab);
                 if(prefab != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
                     if(!tempInst.attachedFrontNeighborList.Contains(transitLine.instanceRef)) {
                         tempInst.attachedFrontNeighborList.Add(transitLine.instanceRef);
                     }
-                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(streamedData.id)) {
-                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(streamedData.myInstRef)) {
+                        transitLine.instanceRef.Get().attachedBackNeighborList.Add(new MachineInstanceRef<TransitCableInstance>(inst));
                     }
                 }
             }
@@ -62,23 +65,23 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         // Connections are one-way, so we need to check for connections from nearby cables
         if(inst.attachedFrontNeighborList.Count != inst.nextCableConnections.Length) {
             InitializeSpecialMachineRef(ref inst);
-            List<GenericMachineInstanceRef> potentialCables = GridMap.main.GetSurroundingMachinesByDefType(inst.GetMainGridSpace(), TransitLineGlobals.TransitCableDefinition, 4);
+            List<GenericMachineInstanceRef> potentialCables = WorldGrid.inst.GetSurroundingMachinesByDefType(inst.GetMainGridSpace(), TransitLineGlobals.TransitCableDefinition, 4);
             for(int i=0; i < potentialCables.Count; ++i){
-                ref TransitCableInstance potentialCableInst = ref potentialCables[i].GetInstanceRef<TransitCableInstance>();
-                if(potentialCableInst.attachedFrontNeighborList.Contains(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>())) {
+                ref TransitCableInstance potentialCableInst = ref potentialCables[i].GetTyped<TransitCableInstance>();
+                if(potentialCableInst.attachedFrontNeighborList.Contains(new MachineInstanceRef<TransitCableInstance>(inst))) {
                     continue;
                 }
                 for(int j=0;j<potentialCableInst.nextCableConnectionSides.Length;++j){
-                    if(potentialCableInst.nextCableConnectionSides[j] && potentialCableInst.nextCableConnections[j] == streamedData.id){
-                        potentialCableInst.attachedFrontNeighborList.Add(inst.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
-                        inst.attachedBackNeighborList.Add(potentialCables[i].GetRef<TransitCableInstance>());
+                    if(potentialCableInst.nextCableConnectionSides[j] && potentialCableInst.nextCableConnections[j] == streamedData.myInstRef.instanceId){
+                        potentialCableInst.attachedFrontNeighborList.Add(new MachineInstanceRef<TransitCableInstance>(inst));
+                        inst.attachedBackNeighborList.Add(potentialCables[i].Cast<TransitCableInstance>());
                     }
                 }
             }
         }
 
         {
-            streamedData.renderMaterialsList = streamedData.prefab.GetComponents<Renderer>();
+            streamedData.renderMaterialsList = streamedData.machineVisuals.GetComponents<Renderer>();
             for(int i=0; i < streamedData.renderMaterialsList.Length; ++i) {
                 streamedData.renderMaterialsList[i].sharedMaterials = new Material[0];
                 streamedData.renderMaterialsList[i].enabled = false;
@@ -87,10 +90,10 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     }
 
     public override void Register(MachineManager machineManager) {
-        if (!machineManager.allMachineLists.ContainsKey(id)) {
+        if (machineManager.typeBasedLists[(int)GetInstanceType()] == null) {
             var machineList = GenerateMachineList();
-            machineManager.machineLists.Add(machineList);
-            machineManager.allMachineLists[id] = machineList;
+            myMachineList = machineList;
+            machineManager.typeBasedLists[(int)GetInstanceType()] = machineList;
         }
     }
 
@@ -106,7 +109,7 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
 
         // For colliders and wire connection
         SaveState.TransitCableSaveData specialDataRail = new SaveState.TransitCableSaveData();
-        if(TransitLineGlobals.TransitDepotDefinition.TryBuildAndOverwriteFromInstance(inst, specialDataRail, null)) {
+        if(TransitLineGlobals.TransitCableDefinition.TryBuildAndOverwriteFromInstance(inst, specialDataRail, null)) {
             Debug.LogWarning("UH OH: " + instRef.ToString());
         }
         specialDataRail.LoadValuesFromActualTypes(saveData.specialData);
@@ -119,11 +122,11 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
             inst.attachedPreviewAreas.Clear();
         }
         for(int i=0;i<specialDataRail.extraCableData.Count;++i) {
-            if(!GridMap.main.TryGetAreaByUniqueId(specialDataRail.extraCableData[i].endPt1, out CurvedEdge edge1)) {
+            if(!WorldGrid.inst.TryGetAreaByUniqueId(specialDataRail.extraCableData[i].endPt1, out CurvedEdge edge1)) {
                 Debug.Log("Failed get curved edge for connected cable 1");
             }
             inst.attachedPreviewAreas.Add(edge1);
-            if(!GridMap.main.TryGetAreaByUniqueId(specialDataRail.extraCableData[i].endPt2, out CurvedEdge edge2)) {
+            if(!WorldGrid.inst.TryGetAreaByUniqueId(specialDataRail.extraCableData[i].endPt2, out CurvedEdge edge2)) {
                 Debug.Log("Failed get curved edge for connected cable 2");
             }
             inst.attachedPreviewAreas.Add(edge2);
@@ -136,23 +139,23 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         // In case of build after load-in
         List<GenericMachineInstanceRef> potentialCables = new List<GenericMachineInstanceRef>();
         
-        GridMap.main.GetSurroundingMachinesByDefType(inst.GetMainGridSpace(), TransitLineGlobals.TransitCableDefinition, 4, ref potentialCables);
+        WorldGrid.inst.GetSurroundingMachinesByDefType(inst.GetMainGridSpace(), TransitLineGlobals.TransitCableDefinition, 4, ref potentialCables);
         for(int i=0; i < potentialCables.Count; ++i){
-            ref TransitCableInstance potentialCableInst = ref potentialCables[i].GetInstanceRef<TransitCableInstance>();
-            if(potentialCableInst.ConnectsTo(in inst.attachPoint1) || potentialCableInst.ConnectsTo(in inst.attachPoint2) ||
-                inst.ConnectsTo(in potentialCableInst.attachPoint1) || inst.ConnectsTo(in potentialCableInst.attachPoint2)) {
+            ref TransitCableInstance potentialCableInst = ref potentialCables[i].GetTyped<TransitCableInstance>();
+            if(potentialCableInst.ConnectsTo(in inst.attachPointA) || potentialCableInst.ConnectsTo(in inst.attachPointB) ||
+                inst.ConnectsTo(in potentialCableInst.attachPointA) || inst.ConnectsTo(in potentialCableInst.attachPointB)) {
                 potentialCableInst.ClearNeighborList();
                 TransitLineGlobals.TransitCableDefinition.UpdateNeighborsList(ref potentialCableInst, instRef);
             }
         }
 
-        if (inst.connectedCables == null || inst.connectedBatches == null) {
+        if (inst.connectedCables == null || inst.stalledBatches == null) {
             Debug.Log("oh no not good: " + instRef.ToString());
         }
     }
 
     public override void OnDeconstruct(ref TransitCableInstance cable) {
-        TransitVisualsManager.FetchAndClearAllBatchesForCable(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>(), out List<TransitBatchInstance> loadedBatches, out List<TransitBatchInstance> offloadedBatches);
+        TransitVisualsManager.FetchAndClearAllBatchesForCable(new MachineInstanceRef<TransitCableInstance>(cable), out List<TransitBatchInstance> loadedBatches, out List<TransitBatchInstance> offloadedBatches);
         while(loadedBatches.Count > 0) {
             List<ResourceStack> returnItems = new List<ResourceStack>();
             TransitBatchInstance batch = loadedBatches[loadedBatches.Count - 1];
@@ -185,13 +188,13 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         for(int i=0;i<cable.connectedCables.Length; ++i){
             if(cable.connectedCables[i].IsValid()){
                 foreach(MachineInstanceRef<TransitCableInstance> backConn in cable.connectedCables[i].Get().attachedBackNeighborList) {
-                    if(backConn.Get().attachedFrontNeighborList.Contains(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>())) {
-                        backConn.Get().attachedFrontNeighborList.Remove(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    if(backConn.Get().attachedFrontNeighborList.Contains(new MachineInstanceRef<TransitCableInstance>(cable))) {
+                        backConn.Get().attachedFrontNeighborList.Remove(new MachineInstanceRef<TransitCableInstance>(cable));
                     }
                 }
                 foreach(MachineInstanceRef<TransitCableInstance> frontConn in cable.connectedCables[i].Get().attachedFrontNeighborList) {
-                    if(frontConn.Get().attachedBackNeighborList.Contains(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>())) {
-                        frontConn.Get().attachedBackNeighborList.Remove(cable.specialInstManager.GetRef<MachineInstanceRef<TransitCableInstance>>());
+                    if(frontConn.Get().attachedBackNeighborList.Contains(new MachineInstanceRef<TransitCableInstance>(cable))) {
+                        frontConn.Get().attachedBackNeighborList.Remove(new MachineInstanceRef<TransitCableInstance>(cable));
                     }
                 }
             }
@@ -211,6 +214,54 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         return storageRegister;
     }
 
+    public void InitializeSpecialMachineRef(ref TransitCableInstance inst) {
+        inst.commonInfo.typeIndex = GetInstanceType();
+        inst.attachedFrontNeighborList ??= new List<MachineInstanceRef<TransitCableInstance>>();
+        inst.attachedBackNeighborList ??= new List<MachineInstanceRef<TransitCableInstance>>();
+    }
+
+    public void AttachCableMidPoint(ref TransitCableInstance inst, Area area) {
+        GenericMachineInstanceRef cableRef = new MachineInstanceRef<TransitCableInstance>(inst);
+        if(!area.attachedMachines.Contains(cableRef)) {
+            area.attachedMachines.Add(cableRef);
+        }
+    }
+
+    public bool TryBuildAndOverwriteFromInstance(in TransitCableInstance inst, SaveState.TransitCableSaveData saveData, List<System.IConvertible> pushTo) {
+        if(inst.nextCableConnections == null && inst.cableSpans == null && inst.attachedPreviewAreas == null) {
+            return false;
+        }
+        saveData.selfId = inst.commonInfo.instanceId;
+        saveData.nextCablePtOneId = inst.nextCableConnections != null && inst.nextCableConnections.Length > 0 ? inst.nextCableConnections[0] : 0;
+        saveData.nextCablePtTwoId = inst.nextCableConnections != null && inst.nextCableConnections.Length > 1 ? inst.nextCableConnections[1] : 0;
+        saveData.cableSpans.Clear();
+        if(inst.cableSpans != null) {
+            foreach(List<CableSpan> spans in inst.cableSpans) {
+                saveData.cableSpans.AddRange(spans);
+            }
+        }
+        saveData.extraCableData.Clear();
+        if(inst.attachedPreviewAreas != null) {
+            for(int i = 0; i + 1 < inst.attachedPreviewAreas.Count; i += 2) {
+                saveData.extraCableData.Add(new ExtraCableSaveData {
+                    endPt1 = inst.attachedPreviewAreas[i]?.uniqueId ?? 0,
+                    endPt2 = inst.attachedPreviewAreas[i + 1]?.uniqueId ?? 0,
+                    isEndPt1Front = inst.isFrontAttachedA,
+                    isEndPt2Front = inst.isFrontAttachedB
+                });
+            }
+        }
+        if(pushTo != null) {
+            saveData.PushValues(pushTo);
+        }
+        return true;
+    }
+
+    [System.Serializable]
+    public class CableSpan {
+        public uint cableId;
+    }
+
     [System.Serializable]
     public class ExtraCableSaveData {
         public uint endPt1;
@@ -221,12 +272,12 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     }
 
     public override void SaveStateData(ref TransitCableInstance inst, ref SaveState.BuildableSaveData saveData) {
-        saveData.typeId = typeId;
-        saveData.rotation = inst.rotation; // Useless but to keep code more cohesive across types
-        saveData.position = inst.renderEndPoint1;
+        saveData.buildType = uniqueId;
+        saveData.gridYaw = inst.gridInfo.rotationIndex; // Useless but to keep code more cohesive across types
+        saveData.gridMin = Vector3Int.RoundToInt(inst.attachPointA);
 
-        if(inst.type is TransitCableDefinition transitCableDef) {
-            SaveState.TransitCableSaveData specialData = ((TransitCableSaveDataHelper)inst.type.saveHelper).saveInstance;
+        if(inst.myDef is TransitCableDefinition transitCableDef) {
+            SaveState.TransitCableSaveData specialData = ((TransitCableSaveDataHelper)inst.myDef.saveHelper).saveInstance;
             transitCableDef.TryBuildAndOverwriteFromInstance(inst, specialData, null);
 
             if(saveData.specialData == null) {
@@ -239,16 +290,16 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     }
 
     public override void LoadStateData(ref TransitCableInstance inst, in SaveState.BuildableSaveData saveData) {
-        inst.rotation = saveData.rotation;
+        inst.gridInfo.rotationIndex = saveData.gridYaw;
 
-        GridSpace curGs = GridMap.main.FindClosestSpaceAtPos(saveData.position);
+        GridSpace curGs = WorldGrid.inst.FindClosestSpaceAtPos((Vector3Int)saveData.gridMin);
         if(curGs == null) {
-            Debug.LogError("Grid space for load in is null at: " + saveData.position.ToString() + "\nNot Found!");
+            Debug.LogError("Grid space for load in is null at: " + saveData.gridMin.ToString() + "\nNot Found!");
         }
-        BuildRequest request = new BuildRequest(curGs, false, inst.rotation, this);
-        BuildRequest.BuildError error = GridMap.main.BuildMachineAtPositionInternal(request, out GenericMachineInstanceRef instRef);
-        ref TransitCableInstance buildInst = ref instRef.GetInstanceRef<TransitCableInstance>();
-        GridMap.main.TryGetAreaFromGridSpace(curGs, Priority.Conveyor, Priority.Transit, out Area area);
+        BuildRequest request = new BuildRequest(curGs, false, inst.gridInfo.rotationIndex, this);
+        BuildRequest.BuildError error = WorldGrid.inst.BuildMachineAtPositionInternal(request, out GenericMachineInstanceRef instRef);
+        ref TransitCableInstance buildInst = ref instRef.GetTyped<TransitCableInstance>();
+        WorldGrid.inst.TryGetAreaFromGridSpace(curGs, Priority.Conveyor, Priority.Transit, out Area area);
 
         if(buildInst.railVisuals!=null){
             MonorailTrackMesh monorailTrackComp = buildInst.railVisuals.GetComponentInChildren<MonorailTrackMesh>();
@@ -262,30 +313,30 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         if(area != null) {
             // Connect your parent conveyor
             if(buildInst.isElevated){
-                Vector3 attachSpaceOffset = 0.5f * GridMap.forwardForRotation[buildInst.rotation] + 
-                GridMap.PosFromGridVec(GridMap.DIR_DOWN_ADJACENT_INDEX, 1.0f);
+                Vector3 attachSpaceOffset = 0.5f * WorldGrid.forwardForRotation[buildInst.gridInfo.rotationIndex] + 
+                WorldGrid.PosFromGridVec(WorldGrid.DIR_DOWN_ADJACENT_INDEX, 1.0f);
                 GridSpace attachSpace = buildInst.GetMainGridSpace().Add(attachSpaceOffset);
-                if(GridMap.main.TryGetAreaFromGridSpace(attachSpace, Priority.Conveyor, Priority.Transit, out Area attachArea)) {
-                    ConveyorCurvedDefinition.AttachToUnderneathArea(ref buildInst, attachArea);
+                if(WorldGrid.inst.TryGetAreaFromGridSpace(attachSpace, Priority.Conveyor, Priority.Transit, out Area attachArea)) {
+                    ConveyorDefinition.AttachToUnderneathArea(ref buildInst, attachArea);
                 }
             } else {
-                Vector3 attachSpaceOffset = 0.5f * GridMap.forwardForRotation[buildInst.rotation] + 
-                GridMap.PosFromGridVec(GridMap.DIR_UP_ADJACENT_INDEX, 1.0f);
+                Vector3 attachSpaceOffset = 0.5f * WorldGrid.forwardForRotation[buildInst.gridInfo.rotationIndex] + 
+                WorldGrid.PosFromGridVec(WorldGrid.DIR_UP_ADJACENT_INDEX, 1.0f);
                 GridSpace attachSpace = buildInst.GetMainGridSpace().Add(attachSpaceOffset);
-                if(GridMap.main.TryGetAreaFromGridSpace(attachSpace, Priority.Conveyor, Priority.Transit, out Area attachArea)) {
-                    ConveyorCurvedDefinition.AttachToOverhangingArea(ref buildInst, attachArea);
+                if(WorldGrid.inst.TryGetAreaFromGridSpace(attachSpace, Priority.Conveyor, Priority.Transit, out Area attachArea)) {
+                    ConveyorDefinition.AttachToOverhangingArea(ref buildInst, attachArea);
                 }
             }
-            if(GridMap.main.TryGetAreaFromGridSpace(GridMap.main.FindClosestSpaceAtPos(buildInst.renderEndPoint2), Priority.Conveyor, Priority.Transit, out Area attachArea2)) {
+            if(WorldGrid.inst.TryGetAreaFromGridSpace(WorldGrid.inst.FindClosestSpaceAtPos(buildInst.attachPointB), Priority.Conveyor, Priority.Transit, out Area attachArea2)) {
                 AttachCableMidPoint(ref buildInst, attachArea2);
             }
 
             for(int i = 0; i < saveData.specialData.Count; ++i){
                 if(saveData.specialData[i] is SaveState.TransitCableSaveData transitCableData) {
-                    GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.selfId, out GPUInstancerPrefab prefab);
+                    WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.selfId, out GPUInstancerPrefab prefab);
                     if(prefab != null && prefab.gameObject != null && prefab.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine)) {
                         if(prefab.transform.GetChild(0).gameObject.TryGetComponent(out CreateGameObject ccoTemp)) {
-                            if(transitLine.instanceRef.IsAllocated() && GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.nextCablePtOneId, out GPUInstancerPrefab prefab2)) {
+                            if(transitLine.instanceRef.IsValid() && WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.nextCablePtOneId, out GPUInstancerPrefab prefab2)) {
                                 if(prefab2.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine2)) {
                                     if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(transitLine2.instanceRef)) {
                                         transitLine.instanceRef.Get().attachedFrontNeighborList.Add(transitLine2.instanceRef);
@@ -295,7 +346,7 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
                                     }
                                 }
                             }
-                            if(transitLine.instanceRef.IsAllocated() && GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.nextCablePtTwoId, out GPUInstancerPrefab prefab3)) {
+                            if(transitLine.instanceRef.IsValid() && WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.nextCablePtTwoId, out GPUInstancerPrefab prefab3)) {
                                 if(prefab3.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine3)) {
                                     if(!transitLine.instanceRef.Get().attachedBackNeighborList.Contains(transitLine3.instanceRef)) {
                                         transitLine.instanceRef.Get().attachedBackNeighborList.Add(transitLine3.instanceRef);
@@ -306,8 +357,8 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
                                 }
                             }
                             for(int j = 0; j < transitCableData.cableSpans.Count; ++j) {
-                                if(GridMap.main.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.cableSpans[j].cableId, out GPUInstancerPrefab prefab4)) {
-                                    if(transitLine.instanceRef.IsAllocated() && prefab4.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine4)) {
+                                if(WorldGrid.inst.TryGetById(TransitLineGlobals.LINE_LAYER, transitCableData.cableSpans[j].cableId, out GPUInstancerPrefab prefab4)) {
+                                    if(transitLine.instanceRef.IsValid() && prefab4.gameObject.TryGetComponent(out TransitCableColliderComponent transitLine4)) {
                                         if(!transitLine.instanceRef.Get().attachedFrontNeighborList.Contains(transitLine4.instanceRef)) {
                                             transitLine.instanceRef.Get().attachedFrontNeighborList.Add(transitLine4.instanceRef);
                                         }

@@ -203,6 +203,9 @@ public class SaveState
         [IgnoreMember]
         public object extraData;
 
+        [IgnoreMember]
+        public List<IConvertible> specialData;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsValid()
         {
@@ -255,6 +258,62 @@ public class SaveState
         public T ConvertExtraData<T>()
         {
             return extraData is T data ? data : JsonUtility.FromJson<T>(stateJson);
+        }
+    }
+
+    [Serializable]
+    public class TransitCableSaveData
+    {
+        public uint selfId;
+        public uint nextCablePtOneId;
+        public uint nextCablePtTwoId;
+        public List<TransitCableDefinition.CableSpan> cableSpans = new List<TransitCableDefinition.CableSpan>();
+        public List<TransitCableDefinition.ExtraCableSaveData> extraCableData = new List<TransitCableDefinition.ExtraCableSaveData>();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PushValues(List<IConvertible> values)
+        {
+            values.Add(selfId);
+            values.Add(nextCablePtOneId);
+            values.Add(nextCablePtTwoId);
+            values.Add(cableSpans.Count);
+            foreach (var span in cableSpans)
+                values.Add(span.cableId);
+            values.Add(extraCableData.Count);
+            foreach (var extra in extraCableData)
+            {
+                values.Add(extra.endPt1);
+                values.Add(extra.endPt2);
+                values.Add(extra.isEndPt1Front);
+                values.Add(extra.isEndPt2Front);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadValuesFromActualTypes(List<IConvertible> values)
+        {
+            cableSpans.Clear();
+            extraCableData.Clear();
+            if (values == null || values.Count < 5)
+                return;
+            int i = 0;
+            selfId = Convert.ToUInt32(values[i++]);
+            nextCablePtOneId = Convert.ToUInt32(values[i++]);
+            nextCablePtTwoId = Convert.ToUInt32(values[i++]);
+            int spanCount = Convert.ToInt32(values[i++]);
+            for (int s = 0; s < spanCount; s++)
+                cableSpans.Add(new TransitCableDefinition.CableSpan { cableId = Convert.ToUInt32(values[i++]) });
+            int extraCount = Convert.ToInt32(values[i++]);
+            for (int e = 0; e < extraCount; e++)
+            {
+                extraCableData.Add(new TransitCableDefinition.ExtraCableSaveData
+                {
+                    endPt1 = Convert.ToUInt32(values[i++]),
+                    endPt2 = Convert.ToUInt32(values[i++]),
+                    isEndPt1Front = Convert.ToBoolean(values[i++]),
+                    isEndPt2Front = Convert.ToBoolean(values[i++])
+                });
+            }
         }
     }
 

@@ -33,7 +33,7 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public bool hasReversedEndPts;
     public const float BEZIER_CONSTANT_BIG = 2f;
     public const float BEZIER_CONSTANT_SMALL = 0.2f;
-    public TransitCableDefinition myDef {get => default; set {}}
+    public TransitCableDefinition myDef {get => _myDef; set => _myDef = value;}
     public FunctionContainerForMachineInstance<TransitCableInstance> funcStruct => default;
 
     public ref CommonMachineInfo GetCommonInfoRef(ref TransitCableInstance inst) => ref inst.commonInfo;
@@ -113,4 +113,33 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public List<ResourceStack> GetAllResourcesOnDeconstruct() => default;
 
     void IMachineInstance<TransitCableInstance>.CopyFrom(in TransitCableInstance src) {}
+    public List<MachineInstanceRef<TransitCableInstance>> attachedFrontNeighborList;
+    public List<MachineInstanceRef<TransitCableInstance>> attachedBackNeighborList;
+    public List<CurvedEdge> attachedPreviewAreas;
+    public MachineInstanceRef<TransitCableInstance>[] connectedCables;
+    public bool[] nextCableConnectionSides;
+    public uint[] nextCableConnections;
+    public List<TransitCableDefinition.CableSpan>[] cableSpans;
+    public float lastUpdateCheckConnectionsTime;
+    public bool isElevated;
+    public GameObject railVisuals;
+    public IStreamedMachineInstance specialRenderer;
+    public List<ResourceStack> output;
+
+    public GridSpace GetMainGridSpace() => new GridSpace(gridInfo.gridMin);
+
+    public bool ConnectsTo(in Vector3 point) => attachPointA == point || attachPointB == point;
+
+    public void ClearNeighborList() {
+        if (attachedFrontNeighborList == null) {
+            attachedFrontNeighborList = new List<MachineInstanceRef<TransitCableInstance>>();
+        } else {
+            attachedFrontNeighborList.Clear();
+        }
+        if (attachedBackNeighborList == null) {
+            attachedBackNeighborList = new List<MachineInstanceRef<TransitCableInstance>>();
+        } else {
+            attachedBackNeighborList.Clear();
+        }
+    }
 }

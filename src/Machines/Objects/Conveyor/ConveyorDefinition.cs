@@ -377,4 +377,14 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
       }
     }
   }
+
+  public static void AttachToUnderneathArea(ref TransitCableInstance inst, Area area)
+  {
+    area.attachedMachines.Add(new MachineInstanceRef<TransitCableInstance>(inst));
+  }
+
+  public static void AttachToOverhangingArea(ref TransitCableInstance inst, Area area)
+  {
+    area.attachedMachines.Add(new MachineInstanceRef<TransitCableInstance>(inst));
+  }
 }

@@ -29,6 +29,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
     // StreamedMachineVisualsData
     public MachineVisuals<MachineType, MachineDef> machineVisuals;
     public bool hasMachineVisuals;
+    public Renderer[] renderMaterialsList;
 
     // Combined CommonData struct
     public StreamedMachineCommonData commonData;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using GPUInstancer;
 using UnityEngine;
 
 public class WorldGrid {
@@ -50,5 +51,80 @@ public class WorldGrid {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void AddToPendingBlockedMatricesUpdateListWithCustomFunc<T>(MachineInstanceRef<T> instRef, Action<MachineInstanceRef<T>> func) where T : struct, IMachineInstance<T> {
 		pendingBlockedMatricesCustomUpdates.Add(() => func(instRef));
+	}
+	public static readonly Vector3Int[] gridDirections = { Vector3Int.up, Vector3Int.down, Vector3Int.forward, new Vector3Int(0, 0, -1), Vector3Int.right, Vector3Int.left };
+	public static readonly Vector3[] forwardForRotation = { Vector3.forward, Vector3.right, Vector3.back, Vector3.left };
+	public const int DIR_UP_ADJACENT_INDEX = 0;
+	public const int DIR_DOWN_ADJACENT_INDEX = 1;
+	public const int DIR_DOWN_FROM_UP_ADJACENT_INDEX = 1;
+	public static readonly int DIR_UP_ADJACENT_MASK = 1 << DIR_UP_ADJACENT_INDEX;
+
+	public readonly Dictionary<int, Dictionary<uint, GPUInstancerPrefab>> layerPrefabsById = new Dictionary<int, Dictionary<uint, GPUInstancerPrefab>>();
+	public readonly Dictionary<uint, Area> areasById = new Dictionary<uint, Area>();
+	public readonly Dictionary<Vector3Int, List<Area>> areasBySpace = new Dictionary<Vector3Int, List<Area>>();
+	public readonly Dictionary<int, GenericMachineInstanceRef> machinesByObjectId = new Dictionary<int, GenericMachineInstanceRef>();
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Vector3 PosFromGridVec(int dirIndex, float scale) {
+		return (Vector3)gridDirections[dirIndex] * scale;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool TryGetById(int layer, uint id, out GPUInstancerPrefab prefab) {
+		prefab = null;
+		return layerPrefabsById.TryGetValue(layer, out var prefabs) && prefabs.TryGetValue(id, out prefab);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool TryGetGenericMachineMatchingObject(int objectInstanceId, out GenericMachineInstanceRef instanceRef) {
+		return machinesByObjectId.TryGetValue(objectInstanceId, out instanceRef);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool TryGetAreaByUniqueId(uint uniqueId, out CurvedEdge edge) {
+		edge = areasById.TryGetValue(uniqueId, out Area area) ? area as CurvedEdge : null;
+		return edge != null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool TryGetAreaFromGridSpace(GridSpace space, Priority first, Priority second, out Area area) {
+		area = null;
+		if (space == null || !areasBySpace.TryGetValue(space.coord, out List<Area> areas)) {
+			return false;
+		}
+		area = areas.Find(a => a.priority == first) ?? areas.Find(a => a.priority == second);
+		return area != null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public GridSpace FindClosestSpaceAtPos(Vector3 pos) {
+		return new GridSpace(Vector3Int.RoundToInt(pos));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public List<GenericMachineInstanceRef> GetSurroundingMachinesByDefType<T, V>(GridSpace space, MachineDefinition<T, V> def, int radius) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+		List<GenericMachineInstanceRef> found = new List<GenericMachineInstanceRef>();
+		GetSurroundingMachinesByDefType(space, def, radius, ref found);
+		return found;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void GetSurroundingMachinesByDefType<T, V>(GridSpace space, MachineDefinition<T, V> def, int radius, ref List<GenericMachineInstanceRef> found) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+		HashSet<int> seen = new HashSet<int>();
+		for (int x = -radius; x <= radius; x++) {
+			for (int y = -radius; y <= radius; y++) {
+				for (int z = -radius; z <= radius; z++) {
+					if (occupiedCells.TryGetValue(space.coord + new Vector3Int(x, y, z), out var cell) && cell.machineId == def.MACHINE_ID && cell.instanceNum >= 0 && seen.Add(cell.instanceNum)) {
+						found.Add(new MachineInstanceRef<T>(def.GetInstance(cell.instanceNum)).AsGeneric());
+					}
+				}
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public BuildRequest.BuildError BuildMachineAtPositionInternal(BuildRequest request, out GenericMachineInstanceRef instRef) {
+		instRef = request.machineDef.BuildGenericHelper(request.rotation, request.space.coord, (uint)request.machineDef.uniqueId, request.forceBuild);
+		return instRef.IsValid() ? BuildRequest.BuildError.None : BuildRequest.BuildError.Blocked;
 	}
 }

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class Area {
+    public uint uniqueId;
+    public Priority priority;
+    public List<GenericMachineInstanceRef> attachedMachines = new List<GenericMachineInstanceRef>();
+}

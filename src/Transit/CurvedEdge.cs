@@ -1,0 +1,3 @@
+public class CurvedEdge : Area {
+    public object attachedConveyorNetwork;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TransitCableColliderComponent : MonoBehaviour {
+    public MachineInstanceRef<TransitCableInstance> instanceRef;
+}

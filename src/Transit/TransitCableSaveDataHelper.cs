@@ -1,0 +1,3 @@
+public class TransitCableSaveDataHelper {
+    public SaveState.TransitCableSaveData saveInstance = new SaveState.TransitCableSaveData();
+}
