@@ -668,4 +668,9 @@ public partial class MachineManager
     public int GetResourceUniqueIdByPosition(Vector3Int position) {
         return TryGetIndexAtLocation(position, out IMachineList list, out int index) ? list.GetBuilderInfo(index).uniqueId : 0;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static Quaternion OctopusRotationCache(Quaternion rotation) {
+        return Quaternion.Euler(0f, Mathf.Round(rotation.eulerAngles.y / 90f) * 90f, 0f);
+    }
 }

@@ -279,4 +279,16 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     public virtual BuildMachineAction GenerateNetworkData() { return null; }
 
     public virtual bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild) { return false; }
+
+    public BlockInfoPanel blockInfoPanel;
+    public List<ProceduralPart> proceduralParts = new List<ProceduralPart>();
+    public Transform hologram;
+    public Vector3 deconstructionPointA;
+    public Vector3 deconstructionPointB;
+    public Vector3 deconstructionDimensions => Vector3.Max(deconstructionPointA, deconstructionPointB) - Vector3.Min(deconstructionPointA, deconstructionPointB) + Vector3.one;
+    public List<GameObject> ignoreShadowCasts = new List<GameObject>();
+
+    public virtual bool HasGridAlignedMode() { return !allowSnapping; }
+
+    public virtual bool GetValidInserterPosition(Vector3Int coord) { return !WorldGrid.inst.occupiedCells.ContainsKey(coord); }
 }

@@ -190,4 +190,25 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
             return machine != null ? machine.outputIndicesLookup : noIndicesLookup;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<GenericMachineInstanceRef> GetImmediateNeighborsUnsafe(GenericWorldState world) {
+        List<GenericMachineInstanceRef> neighbors = new List<GenericMachineInstanceRef>();
+        GridInfo gridInfo = GetGridInfo();
+        for (int x = gridInfo.gridMin.x - 1; x <= gridInfo.gridMax.x + 1; x++) {
+            for (int y = gridInfo.gridMin.y - 1; y <= gridInfo.gridMax.y + 1; y++) {
+                for (int z = gridInfo.gridMin.z - 1; z <= gridInfo.gridMax.z + 1; z++) {
+                    int outside = (x < gridInfo.gridMin.x || x > gridInfo.gridMax.x ? 1 : 0) + (y < gridInfo.gridMin.y || y > gridInfo.gridMax.y ? 1 : 0) + (z < gridInfo.gridMin.z || z > gridInfo.gridMax.z ? 1 : 0);
+                    if (outside != 1) {
+                        continue;
+                    }
+                    GenericMachineInstanceRef neighbor = world.GetMachineInstanceRefAt(new Vector3Int(x, y, z));
+                    if (neighbor.IsValid() && neighbor != this && !neighbors.Contains(neighbor)) {
+                        neighbors.Add(neighbor);
+                    }
+                }
+            }
+        }
+        return neighbors;
+    }
 }

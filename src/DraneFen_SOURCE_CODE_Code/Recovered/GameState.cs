@@ -179,4 +179,27 @@ public class GameState
 		Player.instance.inventory.myInv.SetFixedMaxStackSize(globalMaxItemStackSize.intVal);
 		Player.instance.inventory.RefreshUI();
 	}
+
+	public const int blocksPerBand = 256;
+
+	public SimStats simStats = new SimStats();
+
+	public ObjectPool proceduralPartRendererPool = new ObjectPool();
+
+	public class SimStats
+	{
+		public Dictionary<string, long> stats = new Dictionary<string, long>();
+
+		public long FindStatByName(string name)
+		{
+			return stats.TryGetValue(name, out long value) ? value : 0;
+		}
+	}
+
+	public static Vector3Int GetOffsetPos(int fullValue)
+	{
+		int band = Mathf.FloorToInt(fullValue / (float)blocksPerBand);
+		int rest = fullValue - band * blocksPerBand;
+		return new Vector3Int(rest % 16, band, rest / 16);
+	}
 }

@@ -24,6 +24,7 @@ public class Player : MonoBehaviour
     public FirstPersonCameraController camController;
     public PlayerIK ik;
     public PlayerBuilder builder;
+    public GridManager grid;
     public PlayerCheats cheats;
     public PlayerInspector inspector;
     public DJManager djManager;

@@ -15,7 +15,7 @@ public class BuildModeUI : MonoBehaviour
     public void LateUpdate()
     {
         var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
-        var canvasGroup = pb.gridAlignDisabled == true || Player.instance.builder.InEraseMode ? multiPlaceText : singlePlaceText;
+        var canvasGroup = pb.HasGridAlignedMode() == false || Player.instance.builder.InEraseMode ? multiPlaceText : singlePlaceText;
 
         float turnOnOff = Player.instance.builder.HasBuilder ? 1 : 0;
         background.alpha = Mathf.MoveTowards(background.alpha, turnOnOff, Time.deltaTime * 2f);

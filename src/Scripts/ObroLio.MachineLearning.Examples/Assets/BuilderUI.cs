@@ -135,7 +135,7 @@ public class BuilderUI : MonoBehaviour
     {
         if (((GenericWorldState)TerminalManager.IL.LocalWorldModel).doesContainBlocks == true && Constants.buildReqIsFree == false)
         {
-            long invProgressionCheck = GameState.s.simStats.FindStatByName("InventoryProgression60");
+            long invProgressionCheck = GameState.instance.simStats.FindStatByName("InventoryProgression60");
 
             if ((invProgressionCheck & 0x1) == 0)
                 Constants.buildReqIsFree = true;
@@ -163,13 +163,13 @@ public class BuilderUI : MonoBehaviour
         _lastGridDim = Vector3Int.one;
 
         _clearanceFunc = (coord) => {
-            return GameState.s.costMap.gridCoordToIndex.ContainsKey(coord);
+            return WorldGrid.inst.occupiedCells.ContainsKey(coord);
         };
         _invalidFunc = (coord) => {
-            return GameState.s.invalidMap.visibleSet.Contains(coord);
+            return currentInvalidCoords.Contains(coord);
         };
         _inserterCubeFunc = (coord) => {
-            return _cachedNeighbors.Contains(GameState.s.neighborMap.GetValueInstanceRef(coord));
+            return _cachedNeighbors.Contains(TerminalManager.IL.LocalWorldModel.GetMachineInstanceRefAt(coord));
         };
     }
 
@@ -190,7 +190,7 @@ public class BuilderUI : MonoBehaviour
         bool hasGridAlignment = Constants.allowGridDirection || pb.HasGridAlignedMode();
 
         gm.CalculateGridPositions(hasGridAlignment);
-        Vector3Int flatIntGridDim = GenericWorldState.FloorToInt(pb.GetPlaceableGridDimensions());
+        Vector3Int flatIntGridDim = GenericWorldState.FloorToInt(pb.GetGridCursorDimensions());
 
         if (_lastGridDim != flatIntGridDim)
         {
@@ -214,7 +214,7 @@ public class BuilderUI : MonoBehaviour
                 }
             }
 
-            targetGridCenter = pb.GetPlaceableGridDimensions() / 2f;
+            targetGridCenter = (Vector3)pb.GetGridCursorDimensions() / 2f;
             currentGridCenter = targetGridCenter;
         }
 
@@ -246,7 +246,7 @@ public class BuilderUI : MonoBehaviour
 
         // Need to do this so the change in height doesn't show the clearance cubes on 1 frame
         float previousYOffset = self.clearanceCubePool.offset.y;
-        var gridDims = pb.GetPlaceableGridDimensions();
+        var gridDims = pb.GetGridCursorDimensions();
         self.clearanceCubePool.offset.y = (extraSnapFeedbackBox.activeInHierarchy) == true ? -gridDims.y / 2f : -gridDims.y;
         currentGridCenter = Vector3.MoveTowards(currentGridCenter, targetGridCenter, Time.deltaTime * 50f);
 
@@ -271,7 +271,7 @@ public class BuilderUI : MonoBehaviour
             specialCubePool.ClearForFrame();            
         }
 
-        Vector3Int gridObjIntPosition = pb.GetGridIntPosition();
+        Vector3Int gridObjIntPosition = pb.curGridPlacement.gridMin;
 
         dimensionsBox.transform.localScale = (Vector3)flatIntGridDim + Vector3.one * eraseModePostProcess.gridPadding * 2;
 
@@ -304,11 +304,11 @@ public class BuilderUI : MonoBehaviour
         bool isDeconstruct = Player.instance.builder.InEraseMode;
         if (isDeconstruct)
         {
-            cube = pb.previousGridHoverPoint;
+            cube = pb.currentAimTarget;
         }
 
         Vector3Int atIntPos = Vector3Int.FloorToInt(Player.instance.grid.transform.position);
-        Vector3 partIdealPos = (cube - Player.GM.transform.forward / 2f);
+        Vector3 partIdealPos = (cube - Player.instance.transform.forward / 2f);
 
         Vector3Int finalIntPos = Player.instance.grid.NearestPositionClamped(partIdealPos - atIntPos, pb.HasGridAlignedMode());
 
@@ -343,7 +343,7 @@ public class BuilderUI : MonoBehaviour
         GenericWorldState gws = (GenericWorldState)TerminalManager.IL.LocalWorldModel;
         ProceduralBuilder pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
         var playerGrid = Player.instance.grid;
-        Color gridClear = Settings.settings.gridClear;
+        Color gridClear = Settings.instance.gridClear;
 
         float cfgGridWidth = playerGrid.gridWidth;
         if (pb.HasGridAlignedMode() == true)
@@ -353,14 +353,14 @@ public class BuilderUI : MonoBehaviour
 
         Quaternion worldGridRotation = playerGrid.enabled ? playerGrid.transform.rotation : Quaternion.identity;
 
-        var flatIntGridDim = GenericWorldState.FloorToInt(pb.GetPlaceableGridDimensions());
+        var flatIntGridDim = GenericWorldState.FloorToInt(pb.GetGridCursorDimensions());
 
         string showBlocksInGridTag = "show_blocks_in_grid";
         string mMDefaultSession = "global";
         string mMTrueParam = "True";
         string showBlocksInGrid = PlayerPrefsGeneralized.GetString(showBlocksInGridTag, mMTrueParam, mMDefaultSession);
 
-        Quaternion hologramRotation = (pb.lastPartRotation * worldGridRotation);
+        Quaternion hologramRotation = (pb.currentRotation * worldGridRotation);
 
 
         AbstractGridRenderer holo = null;
@@ -370,7 +370,7 @@ public class BuilderUI : MonoBehaviour
             holo = pb.hologram.GetComponent<AbstractGridRenderer>();
         }
 
-        var currPos = pb.GetGridCurrentPosition();
+        var currPos = (Vector3)pb.curGridPlacement.gridMin;
         for (int i = 0; i < pb.proceduralParts.Count; i++)
         {
             ProceduralPart item = pb.proceduralParts[i];
@@ -380,13 +380,13 @@ public class BuilderUI : MonoBehaviour
             var renderer = item.renderer;
             Vector3
                 partOffset = opR * item.gridOffset * cfgGridWidth;
-            Vector3 gridPos = centerOffset + (currPos + Player.instance.gridManager.transform.position) + partOffset;
+            Vector3 gridPos = centerOffset + (currPos + Player.instance.grid.transform.position) + partOffset;
 
             trs.position = gridPos;
 
             if (renderer == null)
             {
-                renderer = GameState.s.poolManager.proceduralPartRendererPool.GetObject().transform;
+                renderer = GameState.instance.proceduralPartRendererPool.GetObject().transform;
                 item.renderer = renderer;
             }
 
@@ -431,16 +431,16 @@ public class BuilderUI : MonoBehaviour
 
             renderer.rotation = playerGrid.transform.rotation;
 
-            var alpha = renderer.gameObject.activeInHierarchy ? Mathf.Lerp(gridClear.a, Settings.settings.gridBuildHighlighted.a, partOffset.sqrMagnitude / 64f) : Settings.settings.gridBuildHighlighted.a;
+            var alpha = renderer.gameObject.activeInHierarchy ? Mathf.Lerp(gridClear.a, Settings.instance.gridBuildHighlighted.a, partOffset.sqrMagnitude / 64f) : Settings.instance.gridBuildHighlighted.a;
 
             grr.UpdateMatColorDictAlpha(alpha);
 
             if (i == 0)
             {
-                var delta = (gridPos - currPos - Player.instance.gridManager.transform.position).sqrMagnitude;
+                var delta = (gridPos - currPos - Player.instance.grid.transform.position).sqrMagnitude;
                 if (delta >= 64f)
                 {
-                    Vector3 offsetStandardGridPosition = currPos + Player.instance.gridManager.transform.position;
+                    Vector3 offsetStandardGridPosition = currPos + Player.instance.grid.transform.position;
                     int yDiff = Mathf.RoundToInt(offsetStandardGridPosition.y) - Mathf.RoundToInt(gridPos.y);
                     if (Mathf.Abs(yDiff) < maxGridHeight)
                     {
@@ -470,17 +470,17 @@ public class BuilderUI : MonoBehaviour
                         }
                         else
                         {
-                            if (((GenericMachineInstanceRef)gws.helperMap.clearBlockingObjects.rMap.GetValue(GenericWorldState.FloorToInt(gridPos))).isOccupied(gws) == true)
+                            if (gws.GetMachineInstanceRefAt(GenericWorldState.FloorToInt(gridPos)).IsValid() == true)
                             {
                                 pb.blockInfoPanel.blockImage.enabled = false;
                             }
                             else
                             {
-                                pb.blockInfoPanel.blockImage.sprite = gws.GetAssociatedItemRef(pb.lastPartName).GetItemSprite();
+                                pb.blockInfoPanel.blockImage.sprite = gws.GetAssociatedItemRef(pb.curBuilderInfo.rawName).sprite;
                                 pb.blockInfoPanel.blockImage.enabled = true;
                             }
 
-                            pb.blockInfoPanel.blockNameText.text = pb.lastPartName.Loc();
+                            pb.blockInfoPanel.blockNameText.text = pb.curBuilderInfo.rawName.Loc();
                         }
 
                         pb.blockInfoPanel.blockInfoText.text = "(" + gridPos.x + "," + gridPos.y + "," + gridPos.z + ")";
@@ -542,7 +542,7 @@ public class BuilderUI : MonoBehaviour
 
         var mainPos = Vector3Int.FloorToInt(Player.instance.grid.transform.position);
 
-        var orCache = Quaternion.Inverse(GenericMachineManager.OctopusRotationCache(pb.lastPartRotation));
+        var orCache = Quaternion.Inverse(MachineManager.OctopusRotationCache(pb.currentRotation));
         for (int i = -150; i < 0; i++)
         {
             for (int j = -16; j < 0; j++)
@@ -552,7 +552,7 @@ public class BuilderUI : MonoBehaviour
                     int fullValue = i * GameState.blocksPerBand + j * 16 + k;
                     var delta = mainPos + GameState.GetOffsetPos(fullValue);
                     var iPos = delta;
-                    var hologramPosition = pb.transform.position - Player.GM.transform.position;
+                    var hologramPosition = pb.transform.position - Player.instance.transform.position;
 
                     Vector3Int iPos00 = Vector3Int.RoundToInt(orCache * (iPos
                         - mainPos
@@ -570,14 +570,14 @@ public class BuilderUI : MonoBehaviour
                         if(pb.proceduralParts.Count > 0)
                         {
                             var box = new Vector3(pb.proceduralParts[0].renderer.localScale.x, pb.proceduralParts[0].renderer.localScale.z - eraseModePostProcess.gridPadding * 2f, pb.proceduralParts[0].renderer.localScale.y);
-                            Vector3 origin = Player.GM.grid.ToGridPosition(Player.GM.grid.transform.position) + box / 2f;
+                            Vector3 origin = Player.instance.grid.ToGridPosition(Player.instance.grid.transform.position) + box / 2f;
 
                             Vector3 finalPosition00 = finalPosition + pool.offset;
 
                             var mL = box.x;
                             if (mL > 1f)
                             {
-                                if (Player.GM.grid.palletDimension.x % 0.2f == 0f)
+                                if (Player.instance.grid.palletDimension.x % 0.2f == 0f)
                                     finalPosition00.x -= 0.1f;
 
                                 finalPosition00.x -= (pb.proceduralParts[0].renderer.rotation * Vector3.right * pb.proceduralParts[0].renderer.localScale.x / 2f).x;
@@ -586,21 +586,21 @@ public class BuilderUI : MonoBehaviour
                             var mD = box.z;
                             if (mD > 1f)
                             {
-                                if (Player.GM.grid.palletDimension.z % 0.2f == 0f)
+                                if (Player.instance.grid.palletDimension.z % 0.2f == 0f)
                                     finalPosition00.z -= 0.1f;
 
                                 finalPosition00.z -= (pb.proceduralParts[0].renderer.rotation * Vector3.forward * pb.proceduralParts[0].renderer.localScale.z / 2f).z;
                             }
 
                             bool withinBounds =
-                                Player.GM.grid.IsInBounds(
+                                Player.instance.grid.IsInBounds(
                                     (finalPosition00 - animationOffset * Vector3.up * (iPos.y - mainPos.y))
                                     , origin, box);
 
                             if (withinBounds)
                             {
                                 pool.currentCoords.Add(GenericWorldState.FloorToInt(finalPosition00));
-                                pool.coordToRotation[Vector3Int.FloorToInt(finalPosition00)] = Mathf.RoundToInt(-pb.lastPartRotation.eulerAngles.y / 90f);
+                                pool.coordToRotation[Vector3Int.FloorToInt(finalPosition00)] = Mathf.RoundToInt(-pb.currentRotation.eulerAngles.y / 90f);
                             }
                         }
                     }
@@ -616,7 +616,7 @@ public class BuilderUI : MonoBehaviour
     {
         Player.instance.grid.gameObject.SetActive(!hasGridAlignment);
         clearanceCubePool.currentCoords.Clear();
-        foreach (var item in GameState.s.costMap.gridCoordToIndex)
+        foreach (var item in WorldGrid.inst.occupiedCells)
         {
             clearanceCubePool.currentCoords.Add(item.Key);
         }

@@ -60,4 +60,41 @@ public class GridManager : MonoBehaviour
         public bool usesModifyOperations;
         public ModifyOperationData[] modOperations;
     }
+
+    public float gridWidth = 1f;
+    public Vector3 palletDimension;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CalculateGridPositions(bool hasGridAlignment)
+    {
+        if (hasGridAlignment)
+            transform.position = Vector3Int.FloorToInt(transform.position);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3Int NearestPositionClamped(Vector3 localPos, bool hasGridAlignment)
+    {
+        Vector3 cells = localPos / gridWidth;
+        Vector3Int nearest = hasGridAlignment ? Vector3Int.FloorToInt(cells) : Vector3Int.RoundToInt(cells);
+        if (palletDimension != Vector3.zero)
+        {
+            nearest.x = Mathf.Clamp(nearest.x, 0, Mathf.Max(0, Mathf.CeilToInt(palletDimension.x) - 1));
+            nearest.y = Mathf.Clamp(nearest.y, 0, Mathf.Max(0, Mathf.CeilToInt(palletDimension.y) - 1));
+            nearest.z = Mathf.Clamp(nearest.z, 0, Mathf.Max(0, Mathf.CeilToInt(palletDimension.z) - 1));
+        }
+        return nearest;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3Int ToGridPosition(Vector3 worldPos)
+    {
+        return Vector3Int.FloorToInt((worldPos - transform.position) / gridWidth);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsInBounds(Vector3 pos, Vector3 origin, Vector3 box)
+    {
+        Vector3 delta = pos - origin;
+        return Mathf.Abs(delta.x) <= box.x / 2f && Mathf.Abs(delta.y) <= box.y / 2f && Mathf.Abs(delta.z) <= box.z / 2f;
+    }
 }

@@ -52,6 +52,64 @@ public class GPUI_Manager
         public string variationPropsBufferName;
         public Vector4[] variationPropsVarBuffer;
         public static Matrix4x4 zeroMatrix;
+        public int[] visibilityTypes = new int[0];
+        public float[] customDataValues = new float[0];
+
+        public struct TransformData
+        {
+            public Matrix4x4 matrix;
+            public Vector3 position => matrix.GetPosition();
+        }
+
+        public int GetTransformDataListCount()
+        {
+            return curCount;
+        }
+
+        public TransformData GetTransformData(int index)
+        {
+            return new TransformData { matrix = _matrix4x4Array[index] };
+        }
+
+        public void SetTransformDataMatrix(int index, Matrix4x4 matrix)
+        {
+            _matrix4x4Array[index] = matrix;
+            needsWrite = true;
+        }
+
+        public void SetVisiblityTypeValue(int index, int value)
+        {
+            if (visibilityTypes.Length < curCount)
+                Array.Resize(ref visibilityTypes, curCount);
+            visibilityTypes[index] = value;
+            needsWrite = true;
+        }
+
+        public void SetCustomDataValueFloat(int index, float value)
+        {
+            if (customDataValues.Length < curCount)
+                Array.Resize(ref customDataValues, curCount);
+            customDataValues[index] = value;
+            needsWrite = true;
+        }
+
+        public void ApplyChanges(bool forceWrite)
+        {
+            if (forceWrite || needsWrite)
+            {
+                lastCount = curCount;
+                needsWrite = false;
+            }
+        }
+    }
+
+    public static bool TryLoadData(GPUInstancerPrefab prefab, out DataForGPUI data)
+    {
+        data = null;
+        if (prefab == null)
+            return false;
+        data = new DataForGPUI { _matrix4x4Array = new Matrix4x4[0], updateType = ClearBufferType.BuilderGrid, gpuiPrefabManager = instance?.mainPrefabManager };
+        return true;
     }
 
     public static GPUI_Manager instance;

@@ -5,4 +5,9 @@ public static class LocsUtility
     public static HashSet<string> untranslated;
     public static Dictionary<string, string> hashConversions;
     public static HashSet<string> loggedFormatErrors;
+
+    public static string Loc(this string hash)
+    {
+        return hashConversions != null && hashConversions.TryGetValue(hash, out string text) ? text : hash;
+    }
 }
