@@ -192,7 +192,7 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public List<GenericMachineInstanceRef> GetImmediateNeighborsUnsafe(GenericWorldState world) {
+    public List<GenericMachineInstanceRef> GetImmediateNeighborsUnsafe(WorldGrid world) {
         List<GenericMachineInstanceRef> neighbors = new List<GenericMachineInstanceRef>();
         GridInfo gridInfo = GetGridInfo();
         for (int x = gridInfo.gridMin.x - 1; x <= gridInfo.gridMax.x + 1; x++) {

@@ -169,7 +169,7 @@ public class BuilderUI : MonoBehaviour
             return currentInvalidCoords.Contains(coord);
         };
         _inserterCubeFunc = (coord) => {
-            return _cachedNeighbors.Contains(TerminalManager.IL.LocalWorldModel.GetMachineInstanceRefAt(coord));
+            return _cachedNeighbors.Contains(WorldGrid.inst.GetMachineInstanceRefAt(coord));
         };
     }
 
@@ -208,9 +208,9 @@ public class BuilderUI : MonoBehaviour
                 {
                     Vector3Int intPos = Player.instance.grid.NearestPositionClamped((item.partTrs.position - Vector3.one * 0.687f) - Player.instance.grid.transform.position, hasGridAlignment);
                     self.invalidCubePool.currentCoords.Add(intPos);
-                    var gmiRef = TerminalManager.IL.LocalWorldModel.GetMachineInstanceRefAt(Player.instance.grid.ToGridPosition(intPos));
+                    var gmiRef = WorldGrid.inst.GetMachineInstanceRefAt(Player.instance.grid.ToGridPosition(intPos));
                     _cachedNeighbors.Add(gmiRef);
-                    _cachedNeighbors.UnionWith(gmiRef.GetImmediateNeighborsUnsafe(TerminalManager.IL.LocalWorldModel));
+                    _cachedNeighbors.UnionWith(gmiRef.GetImmediateNeighborsUnsafe(WorldGrid.inst));
                 }
             }
 
@@ -348,7 +348,7 @@ public class BuilderUI : MonoBehaviour
         float cfgGridWidth = playerGrid.gridWidth;
         if (pb.HasGridAlignedMode() == true)
         {
-            cfgGridWidth = gws.GetGridCellSizeForGridDimension();
+            cfgGridWidth = WorldGrid.inst.GetGridCellSizeForGridDimension();
         }
 
         Quaternion worldGridRotation = playerGrid.enabled ? playerGrid.transform.rotation : Quaternion.identity;
@@ -470,13 +470,13 @@ public class BuilderUI : MonoBehaviour
                         }
                         else
                         {
-                            if (gws.GetMachineInstanceRefAt(GenericWorldState.FloorToInt(gridPos)).IsValid() == true)
+                            if (WorldGrid.inst.GetMachineInstanceRefAt(GenericWorldState.FloorToInt(gridPos)).IsValid() == true)
                             {
                                 pb.blockInfoPanel.blockImage.enabled = false;
                             }
                             else
                             {
-                                pb.blockInfoPanel.blockImage.sprite = gws.GetAssociatedItemRef(pb.curBuilderInfo.rawName).sprite;
+                                pb.blockInfoPanel.blockImage.sprite = pb.curBuilderInfo.sprite;
                                 pb.blockInfoPanel.blockImage.enabled = true;
                             }
 

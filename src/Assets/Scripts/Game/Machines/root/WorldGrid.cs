@@ -127,4 +127,29 @@ public class WorldGrid {
 		instRef = request.machineDef.BuildGenericHelper(request.rotation, request.space.coord, (uint)request.machineDef.uniqueId, request.forceBuild);
 		return instRef.IsValid() ? BuildRequest.BuildError.None : BuildRequest.BuildError.Blocked;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public GenericMachineInstanceRef GetMachineInstanceRefAt(Vector3Int coord) {
+		foreach (IMachineList list in MachineManager.instance.typeBasedLists) {
+			if (list == null) {
+				continue;
+			}
+			for (int i = 0; i < list.GetCurrentArrayCount(); i++) {
+				if (!list.IsValidIndex(i)) {
+					continue;
+				}
+				ref GridInfo gridInfo = ref list.GetGridInfo(i);
+				if (coord.x >= gridInfo.gridMin.x && coord.x <= gridInfo.gridMax.x && coord.y >= gridInfo.gridMin.y && coord.y <= gridInfo.gridMax.y && coord.z >= gridInfo.gridMin.z && coord.z <= gridInfo.gridMax.z) {
+					ref CommonMachineInfo commonInfo = ref list.GetCommonInfo(i);
+					return new GenericMachineInstanceRef(i, commonInfo.typeIndex, commonInfo.instanceId);
+				}
+			}
+		}
+		return new GenericMachineInstanceRef(GenericMachineInstanceRef.INVALID_ID, MachineTypeEnum.NONE, 0);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public float GetGridCellSizeForGridDimension() {
+		return (WorldGridPosToUnityWorldPos(Vector3Int.one) - WorldGridPosToUnityWorldPos(Vector3Int.zero)).x;
+	}
 }
