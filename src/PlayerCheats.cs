@@ -167,7 +167,7 @@ public class PlayerCheats : MonoBehaviour
             tryTeleport = false;
         else if (NetworkServer.connections.Count == 1)
             tryTeleport = false;
-        if (GameManager.instance.pauseController.isPaused)
+        if (Player.instance.isPaused)
             return;
         var newMode = freeCameraMode == FreeCameraMode.Normal ? FreeCameraMode.Free : FreeCameraMode.Normal;
         SetFreeCameraMode(newMode);

@@ -114,4 +114,9 @@ public partial class StringPatternDefines : ScriptableObject
         return contains;
     }
 
+
+    public static string GetResultForComplete(string text, FromTo conversion)
+    {
+        return string.IsNullOrEmpty(conversion.from) ? text : text.Replace(conversion.from, conversion.to);
+    }
 }

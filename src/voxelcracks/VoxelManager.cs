@@ -160,4 +160,37 @@ public class VoxelManager : MonoBehaviour
             inv.AddResources(material);
         }
     }
+
+    public List<IVoxelChunkOccludable> occludables = new List<IVoxelChunkOccludable>();
+    public Dictionary<int, int> _occludableColumns;
+
+    public Dictionary<int, int> occludableColumns
+    {
+        get
+        {
+            if (_occludableColumns == null)
+            {
+                _occludableColumns = new Dictionary<int, int>();
+                for (int chunkIndex = 0; chunkIndex < horizontalWorldSizeInChunks * worldSizeInChunks.y; chunkIndex++)
+                {
+                    _occludableColumns[chunkIndex] = chunkIndex % horizontalWorldSizeInChunks;
+                }
+            }
+            return _occludableColumns;
+        }
+    }
+
+    public void AddOccludable(IVoxelChunkOccludable occludable)
+    {
+        if (!occludables.Contains(occludable))
+        {
+            occludables.Add(occludable);
+        }
+    }
+
+    public void ManageOccludedChunks(DeactivateStaticObjects occludable)
+    {
+        occludable.currentlyVisible = true;
+        occludable.ApplyDisableState();
+    }
 }

@@ -345,4 +345,31 @@ public struct FMODAudioSource
         }
         return eventInstance;
     }
+
+    [NonSerialized] public Action onStop;
+
+    public void OneShotDucking()
+    {
+        Stop();
+        Play();
+    }
+
+    public void TriggerOnStop(Action callback)
+    {
+        onStop = callback;
+    }
+
+    public void SkipOneShot()
+    {
+        Stop();
+        Action callback = onStop;
+        onStop = null;
+        callback?.Invoke();
+    }
+
+    public void PauseAndRestart()
+    {
+        Stop();
+        Play();
+    }
 }

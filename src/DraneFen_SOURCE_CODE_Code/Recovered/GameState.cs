@@ -202,4 +202,8 @@ public class GameState
 		int rest = fullValue - band * blocksPerBand;
 		return new Vector3Int(rest % 16, band, rest / 16);
 	}
+
+	public UIMenu keyValueInfoMenu;
+
+	public CarouselUI carouselUI;
 }

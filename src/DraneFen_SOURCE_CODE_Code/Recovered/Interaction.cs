@@ -78,4 +78,107 @@ public class Interaction : MonoBehaviour, IInteractable
 	public AudioTriggerZone.AudioTrigger[] audioTriggers;
 
 	public readonly int _hashToggle;
+
+	public GenericMachineInstanceRef myMachineRef
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return new GenericMachineInstanceRef(GenericMachineInstanceRef.INVALID_ID, MachineTypeEnum.NONE, 0);
+		}
+	}
+
+	public string interactButtonPromptOverride
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return _interactButtonPromptOverride;
+		}
+	}
+
+	public bool interactable
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return _interactionType != InteractionType.Unassigned && gameObject.activeInHierarchy;
+		}
+	}
+
+	public bool showHudPrompt
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return interactable;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Interact()
+	{
+		if (keyItemRequired != null && !GameState.instance.curKeyItems.Contains(keyItemRequired.uniqueId))
+		{
+			if (missingItemDialogue != null)
+			{
+				SaveState.instance.queuedDialogue.Add(missingItemDialogue.uniqueId);
+			}
+			return;
+		}
+		if (keyItemRequired != null && consumesKeyItem)
+		{
+			GameState.instance.curKeyItems.Remove(keyItemRequired.uniqueId);
+		}
+		if (_onInteractFX != null)
+		{
+			_onInteractFX.Play();
+		}
+		switch (_interactionType)
+		{
+			case InteractionType.Pickup:
+				foreach (Reward reward in _rewards)
+				{
+					Player.instance.inventory.AddResources(reward.info, reward.quantity);
+				}
+				foreach (KeyItemData keyItem in keyItemsGranted)
+				{
+					GameState.instance.curKeyItems.Add(keyItem.uniqueId);
+				}
+				SaveState.instance.MarkInteractionRemoved(this);
+				gameObject.SetActive(false);
+				break;
+			case InteractionType.ToggleObject:
+				_toggleObject.SetActive(!_toggleObject.activeSelf);
+				SaveState.instance.MarkInteractionToggled(this);
+				break;
+			case InteractionType.ToggleAnimator:
+				_toggleAnimator.SetTrigger(_hashToggle);
+				SaveState.instance.MarkInteractionToggled(this);
+				break;
+			case InteractionType.TriggerDialogue:
+				SaveState.instance.queuedDialogue.Add(_dialogue.uniqueId);
+				break;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void MarkInteractionRemoved()
+	{
+		SaveState.instance.voxeland.interactedObjects[registeredID] = SaveState.InteractionState.Removed;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void MarkInteractionToggled()
+	{
+		var interacted = SaveState.instance.voxeland.interactedObjects;
+		if (interacted.TryGetValue(registeredID, out SaveState.InteractionState state) && state == SaveState.InteractionState.Toggled)
+		{
+			interacted.Remove(registeredID);
+		}
+		else
+		{
+			interacted[registeredID] = SaveState.InteractionState.Toggled;
+		}
+	}
 }

@@ -111,4 +111,10 @@ public class MouseInteraction : MonoBehaviour,
     {
         mouseUpCallback?.Invoke();
     }
+
+    public static void CheckMouseIntersect(MouseInteraction target, bool isEnabled, System.Action onClick)
+    {
+        target.enabled = isEnabled;
+        target.SetCallback(isEnabled ? onClick : null, MouseInteractionType.OnLEFTCLICK);
+    }
 }

@@ -47,7 +47,7 @@ public class NotificationMenuIconUI : MonoBehaviour
         keyText.text = menu.shortKey;
         keyTextCG.alpha = 1;
 
-        icon.sprite = menu.icon;
+        icon.sprite = menu.menuIcon;
     }
 
     public void SetNotificationCount(int count)

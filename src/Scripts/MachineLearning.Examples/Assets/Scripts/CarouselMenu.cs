@@ -24,6 +24,8 @@ public abstract class CarouselMenu : UIMenu
 
     public CarouselMenuType menuType;
     public Sprite menuIcon;
+    public string shortKey;
+    public bool visibleInMenuIcons = true;
 
     [NonSerialized]
     public NotificationMenuIconUI menuIconUI;
@@ -38,7 +40,7 @@ public abstract class CarouselMenu : UIMenu
     public override void RegisterMenu()
     {
         base.RegisterMenu();
-        gs = GameState.s;
+        gs = GameState.instance;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -78,6 +80,6 @@ public abstract class CarouselMenu : UIMenu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void InputRemappedCallback()
     {
-        ((KeyValueInfoMenu)GameState.s.keyValueInfoMenu).FeedbackChangedCallback(GetKBMenuOpenInput());
+        ((KeyValueInfoMenu)GameState.instance.keyValueInfoMenu).FeedbackChangedCallback(GetKBMenuOpenInput());
     }
 }

@@ -104,13 +104,13 @@ public class CarouselUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OpenCarouselMenu(UIMenu menu)
     {
-        IndependentCursorManager.OpenMenu(menu);
+        UIMenuManager.RegisterUIMenu(menu);
         this._isOpen = true;
-        EquipmentUI.OpenUIMenu(menu);
+        menu.TransitionIn();
         SetMenuIndexByMenu(menu);
         Refresh();
         topLevelRect.gameObject.SetActive(true);
-        GameCursor.ReleaseCursor();
+        Cursor.lockState = CursorLockMode.None;
         Debug.Log(menuIndex);
     }
 
@@ -154,12 +154,12 @@ public class CarouselUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloseCarouselMenu()
     {
-        IndependentCursorManager.RemoveMenu(carouselMenus[menuIndex].myMenu);
-        EquipmentUI.RemoveUIMenu(carouselMenus[menuIndex].myMenu);
+        UIMenuManager.menus.Remove(carouselMenus[menuIndex].myMenu);
+        carouselMenus[menuIndex].myMenu.TransitionOut(false);
         this._isOpen = false;
         topLevelRect.gameObject.SetActive(false);
 
-        GameCursor.ReleaseCursor();
+        Cursor.lockState = CursorLockMode.None;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -227,7 +227,7 @@ public class CarouselUI : MonoBehaviour
         {
             bool flag = i == index;
             CarouselMenu myMenu = carouselMenus[i].myMenu;
-            myMenu.raycaster.enabled = flag;
+            myMenu.myRaycaster.enabled = flag;
             myMenu.canvasGroup.alpha = flag ? 1f : 0f;     
         }
 

@@ -10,4 +10,14 @@ public static class LocsUtility
     {
         return hashConversions != null && hashConversions.TryGetValue(hash, out string text) ? text : hash;
     }
+
+    public static string LocTags(this string text)
+    {
+        return text.Loc();
+    }
+
+    public static string LocFormat(this string hash, params object[] args)
+    {
+        return string.Format(hash.Loc(), args);
+    }
 }

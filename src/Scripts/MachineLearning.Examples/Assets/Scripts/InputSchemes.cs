@@ -1,0 +1,5 @@
+public enum InputSchemes
+{
+    KB,
+    Controller
+}
