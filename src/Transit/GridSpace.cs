@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class GridSpace {
+    public Vector3Int coord;
+
+    public GridSpace(Vector3Int coord) {
+        this.coord = coord;
+    }
+
+    public GridSpace Add(Vector3 offset) {
+        return new GridSpace(coord + Vector3Int.RoundToInt(offset));
+    }
+}
