@@ -223,4 +223,36 @@ public class MachineStats : MonoBehaviour
 		values.text = $"\n{tree.mPowerFinished && tree.currentCraftingProcess.processEnabled}\n{Mathf.RoundToInt(tree.mGrowthProgress100 * 100f) / 100f}/100%";
 		meterFills[3].fillAmount = tree.mGrowthProgress01;
 	}
+
+	public bool hasFuel;
+
+	public ResourceStack curFuel;
+
+	public bool hasPower;
+
+	public float satisfaction;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetSatisfactionRating(float newSatisfaction, float powerUsage)
+	{
+		hasPower = powerUsage > 0f;
+		satisfaction = newSatisfaction;
+		meters[0].SetActive(hasPower);
+		meterFills[0].fillAmount = hasPower ? Mathf.Clamp01(newSatisfaction) : 0f;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetResourceRow(int slots, ResourceStack stack, string label)
+	{
+		hasFuel = stack.count > 0;
+		curFuel = stack;
+		labels.text = label;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetProductivityRating(int produced, float capacity, string label)
+	{
+		values.text = $"{produced}/{capacity}{label}";
+		meterFills[0].fillAmount = capacity > 0f ? Mathf.Clamp01(produced / capacity) : 0f;
+	}
 }

@@ -11,6 +11,8 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
 
     public const int INVALID_ID = -1;
 
+    public static readonly GenericMachineInstanceRef INVALID_REFERENCE = new GenericMachineInstanceRef(INVALID_ID, MachineTypeEnum.INVALID_TYPE, 0);
+
     public int index {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get => _index;

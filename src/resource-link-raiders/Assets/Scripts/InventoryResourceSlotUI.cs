@@ -22,6 +22,7 @@ public class InventoryResourceSlotUI : MouseInteraction
 	[SerializeField] List<Image> resourceIcons;
 	[SerializeField] List<CanvasGroup> selectedMasks;
 	[SerializeField] List<TextMeshProUGUI> resourceCountTexts;
+	public TextMeshProUGUI topText;
 
 	public int curResourceId {
 		[MethodImpl( MethodImplOptions.NoInlining )]

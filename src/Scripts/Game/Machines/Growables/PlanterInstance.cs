@@ -271,4 +271,6 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 		Growing,
 		Harvestable
 	}
+
+	public static PlanterInstance emptyPlant;
 }

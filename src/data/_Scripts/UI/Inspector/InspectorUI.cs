@@ -85,10 +85,10 @@ public class InspectorUI : MonoBehaviour
 
         if (inspecting == false)
         {
-            if (_lastOutlinedInstanceRef.IsNotNull())
+            if (_lastOutlinedInstanceRef.IsValid())
             {
-                var outlineComponent = _lastOutlinedInstanceRef.GetInstance().outliner;
-                outlineComponent.EnableOutline();
+                MachineManager.instance.GetStreamedInstance(_lastOutlinedInstanceRef, out var outlineComponent);
+                outlineComponent?.SetOutline(true);
             }
         }
     }
@@ -96,26 +96,26 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetOutlineable(in GenericMachineInstanceRef inspected)
     {
-        if (_lastOutlinedInstanceRef.IsNotNull())
+        if (_lastOutlinedInstanceRef.IsValid())
         {
-            var outlineComponent = _lastOutlinedInstanceRef.GetInstance().outliner;
-            outlineComponent.DisableOutline();
+            MachineManager.instance.GetStreamedInstance(_lastOutlinedInstanceRef, out var outlineComponent);
+            outlineComponent?.SetOutline(false);
         }
 
         _lastOutlinedInstanceRef = inspected;
-        var outline = _lastOutlinedInstanceRef.GetInstance().outliner;
-        outline.EnableOutline();
+        MachineManager.instance.GetStreamedInstance(_lastOutlinedInstanceRef, out var outline);
+        outline?.SetOutline(true);
 
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void ClearOutlineable()
     {
-        if (_lastOutlinedInstanceRef.IsNotNull())
+        if (_lastOutlinedInstanceRef.IsValid())
         {
-            var outlineComponent = _lastOutlinedInstanceRef.GetInstance().outliner;
-            outlineComponent.DisableOutline();
+            MachineManager.instance.GetStreamedInstance(_lastOutlinedInstanceRef, out var outlineComponent);
+            outlineComponent?.SetOutline(false);
         }
-        _lastOutlinedInstanceRef = GenericMachineInstanceRef.empty;
+        _lastOutlinedInstanceRef = GenericMachineInstanceRef.INVALID_REFERENCE;
 
     }
 
@@ -136,8 +136,8 @@ public class InspectorUI : MonoBehaviour
         SetOutlineable(machineRef);
         defaultInspector.SetAlpha(1);
 
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
     }
 
     [Obsolete]
@@ -167,33 +167,45 @@ public class InspectorUI : MonoBehaviour
         ClearOutlineable();
         HideAllInspectors();
 
-        FMachineDefinition machineDef = machineHit.def;
+        BuilderInfo machineDef = machineHit.builderInfo;
 
-        if (machineDef.def.industryCat == IndustryCat.Destructable)
+        if (machineHit.GetCommonInfo().refGameObj != null && machineHit.GetCommonInfo().refGameObj.TryGetComponent(out Frobbable frob))
         {
-            SetDestructibleInspected(machineHit.GetHumanInstance() as Frobbable);
+            SetDestructibleInspected(frob);
             return;
         }
 
-        if (machineDef.inspectorUI.isNull)
+        switch (machineHit.typeIndex)
         {
-            SetDefaultMachineInspected(machineHit);
-            return;
+            case MachineTypeEnum.Accumulator: SetAccumulatorInspected(machineHit); return;
+            case MachineTypeEnum.Conveyor: SetConveyorInspected(machineHit); return;
+            case MachineTypeEnum.Inserter: SetInserterInspected(machineHit); return;
+            case MachineTypeEnum.TransitDepot: SetMonorailDepotInspected(machineHit); return;
+            case MachineTypeEnum.Chest: SetChestInspected(machineHit); return;
+            case MachineTypeEnum.Drill: SetMiningInspected(machineHit); return;
+            case MachineTypeEnum.Smelter: SetSmelterInspected(machineHit); return;
+            case MachineTypeEnum.BlastSmelter: SetBlastSmelterInspected(machineHit); return;
+            case MachineTypeEnum.Assembler: SetAssemblerInspector(machineHit); return;
+            case MachineTypeEnum.Planter: SetPlanterInspector(machineHit); return;
+            case MachineTypeEnum.PowerGenerator: SetGeneratorInspected(machineHit); return;
+            case MachineTypeEnum.Thresher: SetThresherInspected(machineHit); return;
+            case MachineTypeEnum.MemoryTree: SetMemoryTreeInspected(machineHit); return;
+            case MachineTypeEnum.WaterWheel: SetWaterWheelInspected(machineHit); return;
+            case MachineTypeEnum.SolarPanel: SetSolarPanelInspected(machineHit); return;
+            case MachineTypeEnum.ProductionTerminal: SetProductionTerminalInspected(machineHit); return;
         }
-        ClearInspected();
-        machineDef.inspectorUI.Get(out var inspectorUIElem, out var inspectorUIUnity);
-        inspectorUIElem.SetInspectingUI(machineHit.GetInstance(), inspectorUIElem, inspectorUIUnity);
+        SetDefaultMachineInspected(machineHit);
 
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetAccumulatorInspected(GenericMachineInstanceRef machineRef)
     {
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
         HideAllInspectors();
         SetOutlineable(machineRef);
         accumulatorInspector.SetAlpha(1);
-        accumulatorInspector.Set(inst as AccumulatorInstance);
+        accumulatorInspector.Set((AccumulatorInstance)inst);
 
     }
 
@@ -203,26 +215,25 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetConveyorInspected(GenericMachineInstanceRef machineRef)
     {
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
         HideAllInspectors();
         SetOutlineable(machineRef);
         conveyorInspector.SetAlpha(1);
 
         conveyorInspector.gameObject.SetActive(true);
 
-        BeltConveyorInstance item = inst as BeltConveyorInstance;
-        var grid = FactoryManager.main.GetGrid();
-        var conv = grid.GetConveyor(item.Start);
+        ConveyorInstance item = (ConveyorInstance)inst;
+        var conv = ConveyorInstance.PeekResourcesToTake(ref item);
 
         void UpdateSidePanel(int idx)
         {
-            if (conv.itemPositions.Length <= idx)
+            if (conv.Count <= idx)
             {
                 conveyorInspector.items[idx].SetSlot(0);
                 return;
             }
-            int conID = conv.itemPositions[idx].id;
+            int conID = conv[idx].id;
             conveyorInspector.items[idx].SetSlot(conID);
         }
 
@@ -239,14 +250,14 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetInserterInspected(GenericMachineInstanceRef machineRef)
     {
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
 
         HideAllInspectors();
         SetOutlineable(machineRef);
         inserterInspector.SetAlpha(1);
 
-        inserterInspector.Set(inst as InserterInstance);
+        inserterInspector.Set((InserterInstance)inst);
         SetFuelStatus(inserterInspector.machineStats.hasFuel, inserterInspector.machineStats.curFuel);
 
 
@@ -255,9 +266,9 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetMonorailDepotInspected(GenericMachineInstanceRef machineRef)
     {
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
-        TransitDepotInstance depot = inst.TryAs<TransitDepotInstance>(out var depotT) ? depotT : null;
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        TransitDepotInstance depot = inst is TransitDepotInstance depotT ? depotT : default;
 
         HideAllInspectors();
         SetOutlineable(machineRef);
@@ -268,7 +279,7 @@ public class InspectorUI : MonoBehaviour
         monorailDepotInspector.labels[2].text = MachineLangUtils.GetDepotStrings().EX3_4;
         monorailDepotInspector.labels[3].text = MachineLangUtils.GetDepotStrings().EX4_5;
 
-        monorailDepotInspector.Set(depot.storageInventory, depot.recieveInventory, depot);
+        monorailDepotInspector.Set(depot.GetInputInventory(), depot.GetOutputInventory(), depot);
 
         InspectorItem inspectorSize = monorailDepotInspector;
         SetInspectorSize(inspectorSize.inspectorSize);
@@ -277,9 +288,9 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetChestInspected(GenericMachineInstanceRef machineRef)
     {
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
-        WorldChestInstance entin = inst as WorldChestInstance;
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        ChestInstance entin = (ChestInstance)inst;
 
         HideAllInspectors();
         SetOutlineable(machineRef);
@@ -299,16 +310,16 @@ public class InspectorUI : MonoBehaviour
         SetOutlineable(machineRef);
         drillInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
 
-        if (entin.TryAs<DrillInstance>(out var drill))
+        if (entin is DrillInstance drill)
         {
             drillInspector.SetInspector(drill);
             SetFuelStatus(drillInspector.machineStats.hasFuel, drillInspector.machineStats.curFuel);
             SetPowerStatus(drillInspector.machineStats.hasPower, drillInspector.machineStats.satisfaction);
         }
-        if (entin.TryAs<BlastDrillInstance>(out var blastDrill))
+        if (entin is BlastDrillInstance blastDrill)
         {
             drillInspector.SetBlastDrillInspector(blastDrill.drillInstance);
             SetFuelStatus(drillInspector.machineStats.hasFuel, drillInspector.machineStats.curFuel);
@@ -329,14 +340,14 @@ public class InspectorUI : MonoBehaviour
         SetOutlineable(machineRef);
         smelterInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<SmelterInstance>(out var cur))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is SmelterInstance cur)
         {
             smelterInspector.Set(cur);
 
-            SetFuelStatus(cur.crafter.hasFuel, cur.crafter.GetFuel());
-            SetPowerStatus(cur.crafter.hasSatisfactionStat, cur.crafter.PowerSatisfaction);
+            SetFuelStatus(cur.hasFuel, cur.GetFuelInventory().GetFirstResource());
+            SetPowerStatus(cur.powerInfo.hasConnection, cur.powerInfo.powerSatisfaction);
         }
         SetInspectorSize(smelterInspector.inspectorSize);
 
@@ -353,14 +364,14 @@ public class InspectorUI : MonoBehaviour
 
         blastSmelterInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<BlastSmelterInstance>(out var cur))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is BlastSmelterInstance cur)
         {
             blastSmelterInspector.Set(cur);
 
-            SetFuelStatus(cur._cachedCraftMachine.hasFuel, cur._cachedCraftMachine.GetFuel());
-            SetPowerStatus(cur.crafter.hasSatisfactionStat, cur.crafter.PowerSatisfaction);
+            SetFuelStatus(cur.hasFuel, new ResourceStack(cur.currentFuelInfo, cur.lastFuel));
+            SetPowerStatus(cur.powerInfo.hasConnection, cur.powerInfo.powerSatisfaction);
         }
         SetInspectorSize(blastSmelterInspector.inspectorSize);
 
@@ -375,10 +386,10 @@ public class InspectorUI : MonoBehaviour
 
         assemblerInspector.SetAlpha(1);
 
-        var inst = machineRef.GetInstance();
-        title.text = $"{inst.def.frobName}";
+        var inst = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
 
-        assemblerInspector.Set(inst as AssemblerInstance);
+        assemblerInspector.Set((AssemblerInstance)inst);
 
         SetInspectorSize(assemblerInspector.inspectorSize);
     }
@@ -391,10 +402,10 @@ public class InspectorUI : MonoBehaviour
         HideAllInspectors();
         SetOutlineable(machineRef);
         planterInspector.SetAlpha(1);
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
 
-        if (entin.TryAs<PlanterInstance>(out var planter))
+        if (entin is PlanterInstance planter)
         {
             planterInspector.UpdateSlots(ref planter);
         }
@@ -415,9 +426,9 @@ public class InspectorUI : MonoBehaviour
 
         generatorInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<PowerGeneratorInstance>(out var crucible))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is PowerGeneratorInstance crucible)
         {
             generatorInspector.Set(crucible);
         }
@@ -436,9 +447,9 @@ public class InspectorUI : MonoBehaviour
 
         thresherInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<ThresherInstance>(out var crucible))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is ThresherInstance crucible)
         {
             thresherInspector.Set(crucible);
         }
@@ -456,9 +467,9 @@ public class InspectorUI : MonoBehaviour
 
         memorytreeInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<MemoryTreeInstance>(out var crucible))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is MemoryTreeInstance crucible)
         {
             memorytreeInspector.Set(crucible);
         }
@@ -476,9 +487,9 @@ public class InspectorUI : MonoBehaviour
 
         waterWheelInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<WaterWheelInstance>(out var crucible))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is WaterWheelInstance crucible)
         {
             waterWheelInspector.Set(crucible);
         }
@@ -496,11 +507,11 @@ public class InspectorUI : MonoBehaviour
         solarPanelInspector.SetAlpha(1);
 
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<SolarPanelInstance>(out var curSolar))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is SolarPanelInstance curSolar)
         {
-            solarPanelInspector.Set(curSolar.sunLocationRef.IsNotNull(), curSolar.lastSolarProduced, curSolar._maxProduction);
+            solarPanelInspector.Set(curSolar.nearestEntity != null, Mathf.RoundToInt(curSolar.distanceModdedPower), Mathf.RoundToInt(curSolar.powerInfo.maxSupply));
         }
         SetInspectorSize(solarPanelInspector.inspectorSize);
     }
@@ -513,18 +524,18 @@ public class InspectorUI : MonoBehaviour
         SetOutlineable(machineRef);
         researchStationInspector.SetAlpha(1);
 
-        var entin = machineRef.GetInstance();
-        title.text = $"{entin.def.frobName}";
-        if (entin.TryAs<ProductionTerminalInstance>(out var terminalInstance))
+        var entin = machineRef.GetReadonlyUntyped();
+        title.text = $"{machineRef.builderInfo.displayName}";
+        if (entin is ProductionTerminalInstance terminalInstance)
         {
-            var curDef = terminalInstance.assoc as ProductionTerminalDefinition;
-            if (curDef.IsDiscovered)
+            var curDef = terminalInstance.myDef;
+            if (terminalInstance.beenDiscovered)
             {
-                researchStationInspector.Set(!terminalInstance.IsOnCooldown, curDef.CoreRewardDataList);
+                researchStationInspector.Set(terminalInstance.curEnergyAvailable >= terminalInstance.targetEnergyRequirement, curDef.discoveryReward.coreRewards);
             }
             else
             {
-                researchStationInspector.Set(!terminalInstance.IsOnCooldown);
+                researchStationInspector.Set(terminalInstance.curEnergyAvailable >= terminalInstance.targetEnergyRequirement);
             }
         }
         SetInspectorSize(researchStationInspector.inspectorSize);
@@ -540,13 +551,13 @@ public class InspectorUI : MonoBehaviour
         ClearOutlineable();
 
         destructibleInspector.SetAlpha(1);
-        SetOutlineable(frob);
+        SetOutlineable(frob.myMachineRef);
 
-        var def = frob.frobD;
+        var def = frob.myMachineRef.builderInfo;
 
-        title.text = $"{def.frobName}";
+        title.text = $"{def.displayName}";
 
-        destructibleInspector.SetHealthBar(frob.CurrentHealth != 0, frob.CurrentHealth, frob.MaxHealth);
+        destructibleInspector.SetHealthBar(!frob.myMachineRef.GetCommonInfo().isDamaged, frob.myMachineRef.GetCommonInfo().isDamaged ? 0 : 1, 1);
         SetInspectorSize(destructibleInspector.inspectorSize);
     }
 
@@ -558,22 +569,22 @@ public class InspectorUI : MonoBehaviour
         HideAllInspectors();
         ClearOutlineable();
 
-        Scannable scanReport = frob.GetInstance() as Scannable;
+        ScannableData scanReport = frob.streamData.scannableData;
         Debug.Log("Getting");
-        if (scanReport == null || scanReport.state != Scannable.ResourceState.Found)
+        if (scanReport == null || !GameState.instance.discoveredDatabankEntries.Contains(scanReport.onScanDatabankEntry))
         {
-            SetDefaultMachineInspected(frob);
+            SetDefaultMachineInspected(frob.myMachineRef);
             return;
         }
         Debug.Log("Success!");
 
         scannableInspector.SetAlpha(1);
 
-        SetOutlineable(frob);
+        SetOutlineable(frob.myMachineRef);
 
-        var def = frob.frobD;
+        var def = frob.myMachineRef.builderInfo;
 
-        title.text = $"{def.frobName}";
+        title.text = $"{def.displayName}";
 
         SetInspectorSize(scannableInspector.inspectorSize);
     }
@@ -595,10 +606,10 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void ClearInspected()
     {
-        if (_lastOutlinedInstanceRef.IsNotNull())
+        if (_lastOutlinedInstanceRef.IsValid())
         {
-            var outlineComponent = _lastOutlinedInstanceRef.GetInstance().outliner;
-            outlineComponent.DisableOutline();
+            MachineManager.instance.GetStreamedInstance(_lastOutlinedInstanceRef, out var outlineComponent);
+            outlineComponent?.SetOutline(false);
         }
 
         inspecting = false;
@@ -608,7 +619,7 @@ public class InspectorUI : MonoBehaviour
         InspectorItem inspectorSize = defaultInspector;
         SetInspectorSize(inspectorSize.inspectorSize);
 
-        _lastOutlinedInstanceRef = GenericMachineInstanceRef.empty;
+        _lastOutlinedInstanceRef = GenericMachineInstanceRef.INVALID_REFERENCE;
     }
 
 
@@ -620,7 +631,7 @@ public class InspectorUI : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetFuelStatus(bool hasFuel, in ResourceStack fuel)
     {
-        if (fuel.HasResource != true || hasFuel == false)
+        if (fuel.count <= 0 || hasFuel == false)
         {
             HideFuelStatus();
             return;
@@ -629,7 +640,7 @@ public class InspectorUI : MonoBehaviour
         fuelCanvasGroup.alpha = 1;
         fuelOutCanvasGroup.alpha = 1;
         fuelSlot.SetSlot(fuel);
-        var numFuelL = $"<color=#7398D1>{(AppState_Game.resourceMan.Get(fuel.item).def.name)}</color>\n{fuel.amount}";
+        var numFuelL = $"<color=#7398D1>{fuel.info.displayName}</color>\n{fuel.count}";
         fuelSlot.topText.text = numFuelL;
     }
 

@@ -9,4 +9,9 @@ public class AccumulatorInspector : InspectorItem
     public MachineStats machineStats;
 
     public override Vector2 inspectorSize { get { return _inspectorSize; } }
+
+    public void Set(AccumulatorInstance accumulator)
+    {
+        machineStats.SetAccumulatorStats(accumulator);
+    }
 }

@@ -14,4 +14,13 @@ public class ChestInspectorItem : InspectorItem
         
     }
     public int numSlots { get; }
+
+    public void Set(ChestInstance chest)
+    {
+        ResourceStack[] stacks = chest.commonInfo.inventories != null && chest.commonInfo.inventories.Length > 0 ? chest.commonInfo.inventories[0].myStacks : null;
+        for (int i = 0; i < resourceSlots.Length; i++)
+        {
+            resourceSlots[i].SetSlot(stacks != null && i < stacks.Length ? stacks[i] : new ResourceStack(0, 0));
+        }
+    }
 }

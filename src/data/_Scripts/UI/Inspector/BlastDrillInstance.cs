@@ -1,0 +1,4 @@
+public class BlastDrillInstance
+{
+    public DrillInstance drillInstance;
+}
