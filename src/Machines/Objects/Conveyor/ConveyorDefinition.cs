@@ -435,4 +435,14 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
     var defs = GameDefines.instance.buildableResources.FindAll(b => b is ConveyorDefinition);
     return index >= 0 && index < defs.Count ? (ConveyorDefinition)defs[index] : null;
   }
+
+  public static void AttachToUnderneathArea(ref TransitCableInstance inst, Area area)
+  {
+    area.attachedMachines.Add(new MachineInstanceRef<TransitCableInstance>(inst));
+  }
+
+  public static void AttachToOverhangingArea(ref TransitCableInstance inst, Area area)
+  {
+    area.attachedMachines.Add(new MachineInstanceRef<TransitCableInstance>(inst));
+  }
 }

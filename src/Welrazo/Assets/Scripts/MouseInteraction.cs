@@ -132,4 +132,10 @@ public class MouseInteraction : MonoBehaviour,
     {
         data = newData;
     }
+
+    public static void CheckMouseIntersect(MouseInteraction target, bool isEnabled, System.Action onClick)
+    {
+        target.enabled = isEnabled;
+        target.SetCallback(isEnabled ? onClick : null, MouseInteractionType.OnLEFTCLICK);
+    }
 }
