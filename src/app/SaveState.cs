@@ -161,6 +161,8 @@ public class SaveState
         }
     }
 
+    public static SaveState current;
+
     public static SaveState instance
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -168,9 +170,18 @@ public class SaveState
         get
         {
             if (GameLoadIndicator.instance != null && GameLoadIndicator.instance.loadingActive == true)
-                return GameLoadIndicator.instance.saveToLoad;
-            else return SaveState.ReadFromString("");
+                return current = GameLoadIndicator.instance.saveToLoad;
+            else return current ??= new SaveState { metadata = new SaveMetadata { worldName = "" }, voxeland = new VoxelandSaveInfo(), playerSaves = new List<PlayerSaveInfo>(), techTree = new TechTreeSaveInfo() };
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static SaveMetadata ReadSaveHeader(BinaryReader reader)
+    {
+        reader.Read7BitEncodedInt();
+        var meta = MessagePackSerializer.Deserialize<SaveMetadata>(reader.ReadBytes(reader.Read7BitEncodedInt()));
+        reader.ReadBytes(2);
+        return meta;
     }
 
     #endregion
@@ -646,7 +657,7 @@ public class SaveState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkFindableRecipeClaimed(PedestalInteraction findableRecipeInteractable)
     {
-        voxeland.foundRecipes.Add(findableRecipeInteractable.pickedUpItem.name);
+        voxeland.foundRecipes.Add(findableRecipeInteractable.registeredID);
     }
 
     ////////////
@@ -843,7 +854,9 @@ public class SaveState
         {
             var metadata = RodSerializer.DeserializeRodFormat(file, (stream) =>
             {
-                var meta = MessagePackSerializer.Deserialize<SaveMetadata>(stream.binaryReader.ReadToEnd());
+                stream.binaryReader.ReadByte();
+                var meta = ReadSaveHeader(stream.binaryReader);
+                stream.binaryReader.ReadToEnd();
                 meta.fileName = file;
                 meta.absolutePath = file;
                 return meta;
@@ -1597,7 +1610,7 @@ public class SaveState
     {
         foreach (var foundRecipeName in voxeland.foundRecipes)
         {
-            if (PedestalInteraction.findables.TryGetValue(foundRecipeName, out var interactable))
+            if (PedestalInteraction.registry.TryGetValue(foundRecipeName, out var interactable))
             {
                 interactable.TogglePickableState(false);
             }
@@ -1614,7 +1627,7 @@ public class SaveState
 
     public static SaveState LoadFileData(SaveMetadata saveMetadata, string replayLocation = null)
     {
-        return default;
+        return LoadFileDataFromAbsolutePath(saveMetadata.absolutePath);
     }
 
     /// <summary>
@@ -1641,7 +1654,8 @@ public class SaveState
 
             try
             {
-                var meta = MessagePackSerializer.Deserialize<SaveMetadata>(stream.binaryReader.ReadToEnd());
+                stream.binaryReader.ReadByte();
+                var meta = ReadSaveHeader(stream.binaryReader);
 
                 if (meta.worldName == null)
                 {
@@ -1726,10 +1740,19 @@ public class SaveState
             {
                 try
                 {
-                    if (stream.binaryReader.ReadByte() == 0)
+                    byte format = stream.binaryReader.ReadByte();
+                    if (format == 0)
                     {
                         //half compressed qol
                         return MessagePackSerializer.Deserialize<SaveState>(new DeflateStream(stream.binaryReader.BaseStream, CompressionMode.Decompress), SaveState.normalOptions);
+                    }
+                    else if (format == 1)
+                    {
+                        var meta = ReadSaveHeader(stream.binaryReader);
+                        SaveState loaded = MessagePackSerializer.Deserialize<SaveState>(stream.binaryReader.ReadToEnd());
+                        loaded.metadata = meta;
+                        meta.absolutePath = path;
+                        return loaded;
                     }
                     else if (stream.binaryReader.ReadByte() == 0)
                     {

@@ -394,4 +394,9 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
     public void RegisterAudioPoint(AudioPoint point) {
         MachineManager.instance.curAudioPointTree.Add(point);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ConnectionType.Enum ConnectionTo(ConnectionType.Enum connection) {
+        return connection == ConnectionType.Enum.Input ? ConnectionType.Enum.Output : ConnectionType.Enum.Input;
+    }
 }

@@ -668,4 +668,23 @@ public partial class MachineManager
     public int GetResourceUniqueIdByPosition(Vector3Int position) {
         return TryGetIndexAtLocation(position, out IMachineList list, out int index) ? list.GetBuilderInfo(index).uniqueId : 0;
     }
+
+    public Dictionary<uint, IMachineDefinition> machineDefinitionRefLookup = new();
+    public NeighborConnection[] machineConnectionsLookup = new NeighborConnection[16];
+    public Dictionary<uint, Vector3Int> eventListeners = new();
+    public int visualLayers;
+    public Transform transform;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddMachine<T, V>(MachineDefinition<T, V> def, FunctionContainerForMachineInstance<T> funcs) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        def.funcContainer = funcs;
+        def.myMachineList.myType = def.GetInstanceType();
+        typeBasedLists[(int) def.GetInstanceType()] = def.myMachineList;
+        machineDefinitionRefLookup[def.MACHINE_ID] = def;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RegisterVisuals(int layers, int hideLayers) {
+        visualLayers = (visualLayers | layers) & ~hideLayers;
+    }
 }

@@ -20,4 +20,12 @@ public interface IMachineDefinition
 
 	// Token: 0x060039A4 RID: 14756
 	GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData);
+
+	uint MACHINE_ID { get; }
+
+	void UpdateNeighborsList(ref IUntypedMachineInstance instance, GenericMachineInstanceRef myRef);
+
+	FunctionContainerForMachineInstance<U> GetFuncContainer<U>() where U : struct, IMachineInstance<U>;
+
+	MachineInstanceRef<U> AddInstance<U>(U instance) where U : struct, IMachineInstance<U>;
 }

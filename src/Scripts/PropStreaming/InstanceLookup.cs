@@ -1,8 +1,13 @@
+using MessagePack;
+
 namespace PropStreaming
 {
+	[MessagePackObject]
 	public struct InstanceLookup
 	{
+		[IgnoreMember]
 		public UnityEngine.MonoBehaviour backingStore;
+		[Key(0)]
 		public int index;
 	}
 }

@@ -14,6 +14,8 @@ using UnityEngine;
     public Vector3 position;
     public Vector3 velocity;
     public MachineManager mmRef;
+    public uint machineId;
+    public IMachineDefinition myDefinition;
     
     public delegate void ReadFrom<T>(ref DebugMachineInstance me, ref T target) where T : struct, IMachineInstance<T>;
 

@@ -97,4 +97,14 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public SetMyGridInfoDel SetMyGridInfo;
     public int numInventories;
     public SetGameObjReferenceDel SetGameObjReference;
+
+    public delegate void BindRecipeInventoriesDel(ref T me);
+    public delegate SchematicsRecipeData GetNextRecipeDel(ref T me);
+    public delegate ResourceInfo GetNextBurnDel(ref T me);
+    public delegate int GotAnyResourcePickerDel(ref T me);
+
+    public BindRecipeInventoriesDel BindRecipeInventories;
+    public GetNextRecipeDel GetNextRecipeDelegate;
+    public GetNextBurnDel GetNextBurnDelegate;
+    public GotAnyResourcePickerDel[] gotAnyResourcePickerDel;
 }

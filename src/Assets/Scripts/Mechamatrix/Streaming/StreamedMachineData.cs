@@ -304,4 +304,21 @@ public struct StreamedMachineData<MachineType, MachineDef>
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsTouchingOutput() => numEntries > 0;
+
+    public int layers;
+    public int hideLayers;
+    public Vector3 translation;
+    public Quaternion rotation;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateStates() {
+        if (updateState != null) {
+            updateState(ref myInstRef.Get(), ref this, 0f);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateTransforms(Vector3 position, Quaternion newRotation) {
+        commonData.worldMatrix = Matrix4x4.TRS(position, newRotation, Vector3.one);
+    }
 }

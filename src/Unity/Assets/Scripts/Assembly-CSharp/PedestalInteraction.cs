@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Serialization;
 
@@ -46,5 +47,40 @@ public partial class PedestalInteraction : MonoBehaviour, IInteractable
 	[NonSerialized]
 	public string registeredID;
 
-	public static Dictionary<string, PedestalInteraction> registry;
+	public static Dictionary<string, PedestalInteraction> registry = new Dictionary<string, PedestalInteraction>();
+
+	public GenericMachineInstanceRef myMachineRef { [MethodImpl(MethodImplOptions.NoInlining)] get { return default; } }
+	public string interactButtonPromptOverride { [MethodImpl(MethodImplOptions.NoInlining)] get { return null; } }
+	public bool interactable { [MethodImpl(MethodImplOptions.NoInlining)] get { return !interacted; } }
+	public bool showHudPrompt { [MethodImpl(MethodImplOptions.NoInlining)] get { return !interacted; } }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Awake()
+	{
+		registeredID ??= gameObject.name;
+		registry[registeredID] = this;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Interact()
+	{
+		if (interacted)
+		{
+			return;
+		}
+
+		SaveState.instance.MarkFindableRecipeClaimed(this);
+		TogglePickableState(false);
+		interactSound.Play();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void TogglePickableState(bool state)
+	{
+		interacted = !state;
+		if (uninteractedIndication != null)
+		{
+			uninteractedIndication.SetActive(state);
+		}
+	}
 }

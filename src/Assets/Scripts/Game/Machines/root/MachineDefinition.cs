@@ -16,10 +16,14 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	public UpdateStateFunction<T, V> updateStates;
 	[NonSerialized]
 	public UpdateTransformFunction<T, V> updateXfms;
-	[NonSerialized]
-	public uint MACHINE_ID;
+	public uint MACHINE_ID { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 	public VisualInfo visualInfo;
 	public int INTERNAL_NumInternalInventories;
+	[NonSerialized]
+	public Vector3 spacing = Vector3.one;
+	public List<GameObject> visualsPrefabData;
+	[NonSerialized]
+	public StreamedMachineData<T, V>[] streamedVisDataArray = new StreamedMachineData<T, V>[16];
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override IMachineList GetMachineList() {
@@ -113,7 +117,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		T copiedInst = (T)inst;
 		copiedInst.SetMyGridInfo(inst.GetMyGridInfo());
 		
-		debugInstance.SetFrom(ref copiedInst);
+		debugInstance.Set(ref copiedInst);
 		debugInstance.machineId = MACHINE_ID;
 		debugInstance.myDefinition = this;
 	}
@@ -132,7 +136,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		Quaternion rotQuat = Quaternion.identity;
 		return new StreamedHologramData() {
 			prefab = visualInfo.hologramPrefab,
-			position = rotQuat * Vector3.Scale(size - new Vector3(xOffset, yOffset, zOffset), spacing) + Vector3.Scale(visualInfo.positionOffset, spacing),
+			position = rotQuat * Vector3.Scale(dimensions - offsetFromBottomCenter, spacing) + Vector3.Scale(visualInfo.positionOffset, spacing),
 			rotation = rotQuat,
 			scale = visualInfo.scale,
 			perfHandler = MachineManager.instance.transform,
@@ -246,8 +250,8 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		GenericMachineInstanceRef ret = instRef.AsGeneric();
 		
 		// Update our generic instance to be properly configured
-		ref IUntypedMachineInstance newInstance = ref ret.GetGenericInstance();
-		IMachineDefinition _def = newInstance.GetDefAsInterface();
+		IUntypedMachineInstance newInstance = ret.GetReadonlyUntyped();
+		IMachineDefinition _def = this;
 		_def.UpdateNeighborsList(ref newInstance, ret);
 
 		return newInstance;
@@ -394,7 +398,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void Register(MachineManager machineManager) {
-		MACHINE_ID = (uint)machineManager.GetTotalMachineCount();
+		MACHINE_ID = (uint)GetInstanceType();
 
 		myMachineList = GenerateMachineList();
 
@@ -402,7 +406,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 		var createResourceContainerImplementation = CreateResourceContainerImplementation();
 		machineManager.AddMachine(this, createResourceContainerImplementation);
-		funcContainer = MachineManager.instance.machineDefinitionRefLookup[MACHINE_ID].GetFuncContainer();
+		funcContainer = MachineManager.instance.machineDefinitionRefLookup[MACHINE_ID].GetFuncContainer<T>();
 		for (int i = 0; i < visualInfo.gotAnyResourceCategoryCount; i++) {
 			// While the funcContainer is derived from MachineManager, it's only a reference
 			// Therefore, modifications to it's contents will automatically be reflected in the original copy
@@ -410,6 +414,143 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		}
 
 		myMachineList.CreateNewMachineList();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void BindDefaultRecipeInventories(ref T me) {
+		ref Inventory[] inventories = ref me.GetInventories();
+		if (inventories != null && inventories.Length >= INTERNAL_NumInternalInventories) {
+			return;
+		}
+
+		inventories = new Inventory[INTERNAL_NumInternalInventories];
+		for (int i = 0; i < inventories.Length; i++) {
+			inventories[i].InitData();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public SchematicsRecipeData GetNextBasicRecipe(ref T me) {
+		Inventory[] inventories = me.GetInventories();
+		if (inventories == null) {
+			return null;
+		}
+
+		foreach (SchematicsRecipeData recipe in GameDefines.instance.schematicsRecipeEntries) {
+			if (!recipe.IsAvailable()) {
+				continue;
+			}
+
+			bool hasAll = true;
+			for (int i = 0; i < recipe.ingTypes.Length && hasAll; i++) {
+				int count = 0;
+				for (int j = 0; j < inventories.Length; j++) {
+					if (inventories[j].isInputInventory) {
+						count += inventories[j].GetResourceCount(recipe.ingTypes[i].uniqueId);
+					}
+				}
+				hasAll = count >= recipe.ingQuantities[i];
+			}
+
+			if (hasAll) {
+				return recipe;
+			}
+		}
+
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ResourceInfo GetNextBurnInfo(ref T me) {
+		Inventory[] inventories = me.GetInventories();
+		if (inventories == null) {
+			return null;
+		}
+
+		for (int i = 0; i < inventories.Length; i++) {
+			foreach (ResourceInfo info in inventories[i].GetAllResourceTypes()) {
+				if (info.fuelAmount > 0f) {
+					return info;
+				}
+			}
+		}
+
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateNeighborsList(ref IUntypedMachineInstance instance, GenericMachineInstanceRef myRef) {
+		UpdateNeighborsList(ref GetInstance(myRef.index), myRef.Cast<T>());
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public FunctionContainerForMachineInstance<U> GetFuncContainer<U>() where U : struct, IMachineInstance<U> {
+		return (FunctionContainerForMachineInstance<U>)(object)funcContainer;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public MachineInstanceRef<U> AddInstance<U>(U instance) where U : struct, IMachineInstance<U> {
+		return MachineManager.instance.Add<T, V>((T)(object)instance).Cast<U>();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ITypedStreamedMachineInstance<T, V> CreateStreamingInstance(int index, ref StreamedMachineData<T, V>[] dataArray) {
+		if (index >= dataArray.Length) {
+			Array.Resize(ref dataArray, Math.Max(index + 1, dataArray.Length * 2));
+		}
+
+		return DefaultStreamedMachineInstance<T, V>.Generate(index, ref dataArray, (V)this);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void InitVisualsForMachine(ref T inst, ref ITypedStreamedMachineInstance<T, V> streamedInstance, Transform parent, out MachineVisuals<T, V> machineVisuals) {
+		machineVisuals = UnityEngine.Object.Instantiate(visualsPrefabData[0], parent).GetComponent<MachineVisuals<T, V>>();
+		if (machineVisuals != null) {
+			streamedInstance.InitForMachineVisuals(machineVisuals, ref inst);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateMatricesForMachine(ref T inst, ref StreamedAnimStateForMachines animState, bool isBuildAnimation = false) {
+		inst.GetGridInfo().InitMatricesFromCurrentCoords();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateGlobalMatrix(ref T inst, ref Matrix4x4 worldMatrix) {
+		ref GridInfo gridInfo = ref inst.GetGridInfo();
+		worldMatrix = Matrix4x4.TRS(WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin), VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex), Vector3.one);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void InitAnimState(in MachineInstanceRef<T> instRef, ref StreamedAnimStateForMachines animState) {
+		MachineInstanceRef<T> myRef = instRef;
+		MachineVisuals<T, V>.InitAnimStateForMachine(ref animState, ref myRef);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual bool OverrideBuildAnimations(ref T inst) {
+		return false;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual float OverrideDelayBeforeBuildAnims(ref T inst) {
+		return 0f;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual float OverrideBuildAnimationDuration(ref T inst) {
+		return buildDuration;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void InitializeAudioArray(ref StreamedMachineData<T, V> streamedData) {
+		int count = audioSources == null ? 0 : audioSources.Length;
+		streamedData.audioInstances = new MachineAudioInstance[count];
+		for (int i = 0; i < count; i++) {
+			streamedData.audioInstances[i].audioSource = audioSources[i];
+			streamedData.audioInstances[i].timer = 9999999f;
+		}
+		streamedData.audioRangeSqr = audioRange * audioRange;
 	}
 }
 
@@ -427,16 +568,65 @@ public static class MACHINE_INSTANCE_HELPER_EXTENSIONS {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static MachineInstanceRef<T> CreateRef<T>(this T instance) where T : struct, IMachineInstance<T> {
-		var def = MachineManager.instance.machineDefinitionRefLookup[instance.MACHINE_ID];
+		var def = MachineManager.instance.machineDefinitionRefLookup[(uint)instance.GetCommonInfo().typeIndex];
 		var instRef = def.AddInstance(instance);
 		return instRef;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static GenericMachineInstanceRef CreateGenericRef<T>(this T instance) where T : struct, IMachineInstance<T> {
-		var def = MachineManager.instance.machineDefinitionRefLookup[instance.MACHINE_ID];
-		var genericRef = def.AddInstanceToInstanceList(instance);
-		return new GenericMachineInstanceRef(genericRef.myDefinition, genericRef.Index, genericRef.CommonInfo.instanceId);
+		var def = MachineManager.instance.machineDefinitionRefLookup[(uint)instance.GetCommonInfo().typeIndex];
+		var genericRef = def.AddInstance(instance);
+		return new GenericMachineInstanceRef(genericRef.index, genericRef.typeIndex, genericRef.instanceId);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void SetEventListenerEnableStateBool<T>(ref this T me, bool enabled) where T : struct, IMachineInstance<T> {
+		if (enabled) {
+			me.RegisterGeneriEventListeners();
+		} else {
+			me.DeregisterGeneriEventListeners();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void RegisterGeneriEventListeners<T>(ref this T me) where T : struct, IMachineInstance<T> {
+		MachineManager.instance.eventListeners[me.GetCommonInfo().instanceId] = me.GetGridInfo().gridMin;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void DeregisterGeneriEventListeners<T>(ref this T me) where T : struct, IMachineInstance<T> {
+		MachineManager.instance.eventListeners.Remove(me.GetCommonInfo().instanceId);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static uint GetConnectedNeighborIdByIndex<T>(ref this T me, ConnectionType.Enum connection) where T : struct, IMachineInstance<T> {
+		return NeighborConnection.Of(me.GetCommonInfo().instanceId).Get(connection);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void SetConnectedNeighborIdByIndex<T>(ref this T me, ConnectionType.Enum connection, uint neighborId) where T : struct, IMachineInstance<T> {
+		NeighborConnection.Of(me.GetCommonInfo().instanceId).Set(connection, neighborId);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void UpdateNeighborPorts<T>(ref this T me, MachineInstanceRef<T> myRef) where T : struct, IMachineInstance<T> {
+		ref GridInfo gridInfo = ref me.GetGridInfo();
+		Vector3 forward = Quaternion.Euler(0f, 90f * gridInfo.rotationIndex, 0f) * Vector3.forward;
+		foreach (ConnectionType.Enum connection in Enum.GetValues(typeof(ConnectionType.Enum))) {
+			Vector3 dir = connection == ConnectionType.Enum.Output ? forward : -forward;
+			Vector3Int cell = Vector3Int.FloorToInt(gridInfo.worldGridPosition + Vector3.Scale(dir, (Vector3)gridInfo.size * 0.5f) + dir * 0.5f);
+			uint neighborId = 0;
+			if (WorldGrid.inst.occupiedCells.TryGetValue(cell, out var occupant)) {
+				IMachineList list = MachineManager.instance.GetMachineList((MachineTypeEnum)occupant.machineId);
+				neighborId = list != null && list.IsValidIndex(occupant.instanceNum) ? list.GetInstanceIdAtIndex(occupant.instanceNum) : 0;
+			}
+
+			me.SetConnectedNeighborIdByIndex(connection, neighborId);
+			if (neighborId != 0) {
+				NeighborConnection.Of(neighborId).Set(myRef.ConnectionTo(connection), myRef.instanceId);
+			}
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
