@@ -687,4 +687,10 @@ public partial class MachineManager
     public void RegisterVisuals(int layers, int hideLayers) {
         visualLayers = (visualLayers | layers) & ~hideLayers;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef clientBuildInstance(uint machineId, Vector3 quat, Quaternion rotation, Vector3 worldGridPosition, Vector3 gridMin, NetworkedPlayer builder, int variationIndex) {
+        int rotationIndex = Mathf.RoundToInt(rotation.eulerAngles.y / 90f) % 4;
+        return machineDefinitionRefLookup[machineId].BuildGenericHelper(rotationIndex, Vector3Int.RoundToInt(gridMin), machineId, variationIndex: variationIndex);
+    }
 }

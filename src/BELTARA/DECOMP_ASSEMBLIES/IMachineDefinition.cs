@@ -28,4 +28,8 @@ public interface IMachineDefinition
 	FunctionContainerForMachineInstance<U> GetFuncContainer<U>() where U : struct, IMachineInstance<U>;
 
 	MachineInstanceRef<U> AddInstance<U>(U instance) where U : struct, IMachineInstance<U>;
+
+	ref VisualInfo GetVisualInfo();
+
+	GenericMachineInstanceRef BuildGenericHelper(int rotation, Vector3Int gridMinInt, uint machineId, bool forceBuild = false, bool ignoreVoxels = false, int variationIndex = -1);
 }

@@ -484,6 +484,11 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ref VisualInfo GetVisualInfo() {
+		return ref visualInfo;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public FunctionContainerForMachineInstance<U> GetFuncContainer<U>() where U : struct, IMachineInstance<U> {
 		return (FunctionContainerForMachineInstance<U>)(object)funcContainer;
 	}

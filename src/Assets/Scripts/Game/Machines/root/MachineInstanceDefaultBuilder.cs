@@ -9,6 +9,9 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	public bool hasInstance;
 	public bool revalidateConditions;
 	public bool multiplayerClientHasData;
+	public bool validPlacement;
+	public int curBind = Rewired.Player.noButton;
+	public Rewired.Player curPlayer => Rewired.ReInput.players.GetPlayer(0);
 
 	public SimpleBuildInfo newBuildInfo;
 	public override ref GridInfo curGridPlacement {
@@ -20,17 +23,17 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnShow() {
-		newBuildInfo.machineDef = (IMachineDefinition)definition;
-		newBuildInfo.variationIndex = curVariationIndex;
+		newBuildInfo.machineDef = (IMachineDefinition)curBuilderInfo;
+		newBuildInfo.variationIndex = currentVariationIndex;
 
-		UpdateBasedOnScroll(curRotationInfo.canRotate? OffsetForRotation(curGridPlacement.rotationIndex) : 0);
+		UpdateBasedOnScroll(canRotate? OffsetForRotation(curGridPlacement.rotationIndex) : 0);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnReset() {
 		StopHolograms();
 		if (hasInstance) {
-			newBuildInfo.machineDef.CreateNewInstance().Deconstruct();
+			newBuildInfo.machineDef.CreateGenericInstance().Deconstruct();
 			hasInstance = false;
 		}
 
@@ -40,15 +43,15 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool OnBuildPress() {
-		if (!buildConditions.validPlacement)
+		if (!validPlacement)
 			return true;
 
 		PreBuild();
 
 		revalidateConditions = true;
 
-		bool foundContainer = BuildingTerrainSystem.instance.TryGetTerrainContainer(curGridPlacement.worldGridPosition, out TerrainContainer container, checkNeighbors: visualInfo.checkNeighborContainers,
-																					checkYAxisContainers: visualInfo.checkYAxisContainers);
+		bool foundContainer = BuildingTerrainSystem.instance.TryGetTerrainContainer(curGridPlacement.worldGridPosition, out TerrainContainer container, checkNeighbors: newBuildInfo.machineDef.GetVisualInfo().checkNeighborContainers,
+																					checkYAxisContainers: newBuildInfo.machineDef.GetVisualInfo().checkYAxisContainers);
 
 		WorldGrid.inst.SetCollidersInGrid(ref curGridPlacement);
 		if (foundContainer)
@@ -56,9 +59,9 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 
 		Vector3 quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(curGridPlacement.gridMin).RotateAroundPivot(curGridPlacement.worldGridPosition, VectorUtils.AngleTimesQuaternion(curGridPlacement.rotationIndex));
 		GenericMachineInstanceRef ret;
-		if (isMultiplayer)
+		if (MachineManager.isClient)
 			ret = MachineManager.instance.clientBuildInstance(newBuildInfo.machineDef.MACHINE_ID, quat, VectorUtils.AngleTimesQuaternion(curGridPlacement.rotationIndex), curGridPlacement.worldGridPosition, (Vector3)curGridPlacement.gridMin,
-															NetworkClient.localPlayer.GetComponent<CharacterAggregator>(), newBuildInfo.variationIndex);
+															NetworkClient.localPlayer.GetComponent<NetworkedPlayer>(), newBuildInfo.variationIndex);
 		else if (!Build(newBuildInfo, removeResources: true, out ret, forceBuild: false))
 			return true;
 
@@ -89,13 +92,13 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	// - Multiplayer but no data has been given from the server
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void UpdateIfNotHolding() {
-		if ((!isMultiplayer || multiplayerClientHasData == false) && curBind != Rewired.Player.noButton && curPlayer.GetButtonDown(curBind)) {
+		if ((!MachineManager.isClient || multiplayerClientHasData == false) && curBind != Rewired.Player.noButton && curPlayer.GetButtonDown(curBind)) {
 			ResetAfterBuild();
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public override void PostUpdate(bool checkCanBuild) {
+	public virtual void PostUpdate(bool checkCanBuild) {
 		if (revalidateConditions || newBuildInfo.machineDef is null) {
 			UpdateConditions(checkCanBuild, curGridPlacement.xOff * 0.5f, curGridPlacement.zOff * 0.5f);
 		}
@@ -103,37 +106,35 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool CheckBuildIsValid(ref GridInfo gridInfo) {
-		return curResourcesManager.machineDef.CheckAllRecipesForHasRequiredCoroutine(null, null, ref gridInfo, WorldGrid.inst.CheckCanBuild(ref gridInfo, isTesting: true)) != null;
+		return HasSufficientResources() && WorldGrid.inst.CheckCanBuild(ref gridInfo, isTesting: true);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override BuildMachineAction GenerateNetworkData() {
-		return new BuildMachineAction {
-			position = pos,
-			rotation = newInst.quat,
-			buildGridPos = VectorUtils.V3ToV3Int(newInst.worldGridPosition),
-			startGridPos = gridMin,
-
-			buildingMachineId = newBuildInfo.machineDef.MACHINE_ID,
-			rotationAmount = newInst.rotation,
-			validPlacement = validPlacement,
-			variantIndex = curVariationIndex,
-		};
+		return new SimpleBuildAction { info = new SimpleBuildInfo {
+			worldPos = curGridPlacement.worldGridPosition,
+			rotation = VectorUtils.AngleTimesQuaternion(curGridPlacement.rotationIndex),
+			posGrid = VectorUtils.V3ToV3Int(curGridPlacement.worldGridPosition),
+			xMin = curGridPlacement.xMin, yMin = curGridPlacement.yMin, zMin = curGridPlacement.zMin,
+			xSize = curGridPlacement.size.x, ySize = curGridPlacement.size.y, zSize = curGridPlacement.size.z,
+			gridInfo = curGridPlacement, machineDef = newBuildInfo.machineDef,
+			machineId = newBuildInfo.machineDef.MACHINE_ID,
+			rotationAmount = curGridPlacement.rotationIndex,
+			variationIndex = currentVariationIndex,
+		} };
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void PreBuild() {
-		Character curCharacter = curPlayer.controllers.GetFirstControllerWithTag<CustomController>().character;
-		curCharacter.itemDropIK.StopProceduralGrab(curCharacter.transform);
-		curCharacter.animator.ResetTrigger("Mine");
+		Player curCharacter = Player.instance;
+		curCharacter.ik.SetEffector(curCharacter.transform, PlayerIK.Effector.RightHand, 0f, 0f);
+		curCharacter.GetComponentInChildren<Animator>()?.ResetTrigger("Mine");
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void PostBuild() {
-		CameraManager.inst.PlayBuildPlacedVfx();
-		MachineBuilder.inst.audioSource.PlayOneShot(MachineBuilder.inst.machinePlacedSound, 0.75f);
-
-		curResourcesManager = MachineBuilder.inst.curResourcesManager;
+		CameraManager.instance.PlayBuildPlacedVfx();
+		Player.instance.audio.buildSmall.Play();
 
 		if (multiplayerClientHasData) {
 			NetworkManager.singleton.waitingForKeyResponse = false;
@@ -146,32 +147,29 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild) {
-		if (curDef.MACHINE_ID != buildInfo.machineId) {
+		if (newBuildInfo.machineDef.MACHINE_ID != buildInfo.machineId) {
 			return false;
 		}
 
-		newInst.worldGridPosition = buildInfo.posGrid;
-		newInst.rotation = buildInfo.rotationAmount;
-		newInst.quat = buildInfo.rotation;
+		curGridPlacement.worldGridPosition = buildInfo.posGrid;
+		curGridPlacement.rotationIndex = buildInfo.rotationAmount;
 
-		newInst.xMin = buildInfo.xMin;
-		newInst.yMin = buildInfo.yMin;
-		newInst.zMin = buildInfo.zMin;
+		curGridPlacement.gridMin = new Vector3Int(buildInfo.xMin, buildInfo.yMin, buildInfo.zMin);
 
-		newInst.size = buildInfo.xSize * Vector3.right + buildInfo.ySize * Vector3.up + buildInfo.zSize * Vector3.forward;
+		curGridPlacement.size = buildInfo.xSize * Vector3Int.right + buildInfo.ySize * Vector3Int.up + buildInfo.zSize * Vector3Int.forward;
 
 		UpdateSpaceLists();
 
-		if (!curResourcesManager.machineDef.CheckAllRecipesForHasRequiredCoroutine(null, null, ref newInst, false)) {
+		if (!HasSufficientResources()) {
 			Debug.LogWarning("Client - Not enough items!");
-			if (isMultiplayer) {
+			if (MachineManager.isClient) {
 				NetworkManager.singleton.waitingForKeyResponse = false;
 				NetworkManager.singleton.hasKeyResponse = false;
 			}
 			return false;
 		}
 
-		Build(new SimpleBuildInfo(newInst, curDef), removeResources: false, out _, forceBuild);
+		Build(newBuildInfo, removeResources: false, out _, forceBuild);
 		return true;
 	}
 
@@ -195,21 +193,21 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 			gridInfo.RotateCoordinatesDiscreteCW();
 		}
 		gridInfo.InitMatricesFromCurrentCoords();
-		gridInfo.unityMachineAABB = WorldGridInfo.InitUnityMachineAABB(ref gridInfo);
+		gridInfo.unityMachineAABB = new Bounds(gridInfo.worldGridPosition, gridInfo.size);
 
 		if (!WorldGrid.inst.CheckCanBuild(ref gridInfo, true, ignoreVoxels) && forceBuild == false) {
 			return default;
 		}
 
-		newInst.SetGridInfo(gridInfo);
+		newInst.SetMyGridInfo(gridInfo);
 		
 		machineDef.InitInstance(ref newInst);
 		
 		// Updating the internal values of the instance
-		newInst.SetRotation(rotation);
-		newInst.SetGridInfo(gridInfo);
+		newInst.GetGridInfo().rotationIndex = rotation;
+		newInst.SetMyGridInfo(gridInfo);
 		
-		ref VisualInfo newInstVisualInfo = ref newInst.GetVisualInfo();
+		ref VisualInfo newInstVisualInfo = ref machineDef.visualInfo;
 		newInstVisualInfo.quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin).RotateAroundPivot(gridInfo.worldGridPosition, VectorUtils.AngleTimesQuaternion(rotation));
 
 		initFunc(ref newInst);
@@ -220,7 +218,7 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 		var instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(newInst);
 
 		// Make sure build is called first in case mods need this function for init due to not knowing what subclass we're using
-		machineDef.OnBuild(instRef, saveData: null);
+		machineDef.OnBuild(instRef, saveData: default);
 
 		// Build the grid and collider info from the coordinates
 		WorldGrid.inst.SetCollidersInGrid(ref gridInfo, machineId, gridInfo.baseInstanceNum);
@@ -248,21 +246,21 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 			gridInfo.RotateCoordinatesDiscreteCW();
 		}
 		gridInfo.InitMatricesFromCurrentCoords();
-		gridInfo.unityMachineAABB = WorldGridInfo.InitUnityMachineAABB(ref gridInfo);
+		gridInfo.unityMachineAABB = new Bounds(gridInfo.worldGridPosition, gridInfo.size);
 
 		if (!WorldGrid.inst.CheckCanBuild(ref gridInfo, true, ignoreVoxels) && forceBuild == false) {
 			return default;
 		}
 
-		newInst.SetGridInfo(gridInfo);
+		newInst.SetMyGridInfo(gridInfo);
 		
 		machineDef.InitInstance(ref newInst);
 
 		// Updating the internal values of the instance
-		newInst.SetRotation(rotation);
-		newInst.SetGridInfo(gridInfo);
+		newInst.GetGridInfo().rotationIndex = rotation;
+		newInst.SetMyGridInfo(gridInfo);
 
-		ref VisualInfo newInstVisualInfo = ref newInst.GetVisualInfo();
+		ref VisualInfo newInstVisualInfo = ref machineDef.visualInfo;
 		newInstVisualInfo.quat = WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin).RotateAroundPivot(gridInfo.worldGridPosition, VectorUtils.AngleTimesQuaternion(rotation));
 
 		initFunc(ref newInst);
@@ -271,10 +269,10 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 		// We need to do this rather than before/during adding the instance since OnBuild might rely on some data
 		// Mods might also rely on this, but after building rather than in the OnBuild
 		var instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(newInst);
-		instRef.GetVisualsRef() = visuals;
+		visuals.machineInstanceReference = instRef.index;
 
 		// Make sure build is called first in case mods need this function for init due to not knowing what subclass we're using
-		machineDef.OnBuild(instRef, saveData: null);
+		machineDef.OnBuild(instRef, saveData: default);
 			
 		// Build the grid and collider info from the coordinates
 		WorldGrid.inst.SetCollidersInGrid(ref gridInfo, machineId, gridInfo.baseInstanceNum);
@@ -347,6 +345,7 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void UpdateConditions(bool checkCanBuild, float xOffset, float zOffset) {
 		revalidateConditions = false;
+		validPlacement = checkCanBuild;
 		if (myHolo != null) {
 			myHolo.position = curGridPlacement.worldGridPosition + new Vector3(xOffset, 0f, zOffset);
 			UpdatePlaceableInstanceVisibility(checkCanBuild, curBuilderInfo, ref myHolo);

@@ -1,0 +1,27 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class CameraManager : MonoBehaviour {
+	public static CameraManager _instance;
+
+	public static CameraManager instance {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get {
+			if (_instance == null) {
+				_instance = new GameObject("CameraManager").AddComponent<CameraManager>();
+			}
+			return _instance;
+		}
+	}
+
+	public Vector3 buildPlacedShakeAmount = new Vector3(0.05f, 0.05f, 0f);
+	public float buildPlacedShakeDuration = 0.2f;
+	public int buildPlacedShakeCount = 2;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void PlayBuildPlacedVfx() {
+		if (CameraShake.instance != null) {
+			CameraShake.instance.Shake(buildPlacedShakeAmount, buildPlacedShakeDuration, buildPlacedShakeCount);
+		}
+	}
+}
