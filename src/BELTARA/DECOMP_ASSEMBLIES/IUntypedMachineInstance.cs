@@ -28,12 +28,4 @@ public interface IUntypedMachineInstance
 	{
 		return false;
 	}
-
-	void Deconstruct()
-	{
-		if (MachineManager.instance.TryGetIndexAtLocation(GetMyGridInfo().gridMin, out IMachineList list, out int index))
-		{
-			MachineManager.instance.Destroy(new GenericMachineInstanceRef(index, list.myType, list.GetInstanceIdAtIndex(index)));
-		}
-	}
 }

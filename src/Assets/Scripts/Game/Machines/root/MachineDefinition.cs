@@ -635,6 +635,13 @@ public static class MACHINE_INSTANCE_HELPER_EXTENSIONS {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void Deconstruct(this IUntypedMachineInstance me) {
+		if (MachineManager.instance.TryGetIndexAtLocation(me.GetMyGridInfo().gridMin, out IMachineList list, out int index)) {
+			MachineManager.instance.Destroy(new GenericMachineInstanceRef(index, list.myType, list.GetInstanceIdAtIndex(index)));
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static Type GetDefType<T, V>(this IMachineInstance<T, V> instance) where T : struct, IMachineInstance<T, V>, IMachineInstance<T> where V : MachineDefinition<T, V> {
 		return typeof(V);
 	}
