@@ -11,4 +11,19 @@ public static class ListExtensions
         list.Add(item);
         return true;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool TryGetFirst<T>(this List<T> list, out T item, System.Func<T, bool> predicate)
+    {
+        int index = list.FindIndex(x => predicate(x));
+        item = index >= 0 ? list[index] : default;
+        return index >= 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static T TryGetFirst<T>(this List<T> list, System.Func<T, bool> predicate)
+    {
+        list.TryGetFirst(out T item, predicate);
+        return item;
+    }
 }

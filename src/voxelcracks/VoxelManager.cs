@@ -154,11 +154,11 @@ public class VoxelManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void Dig(Vector3Int coord, Inventory? output, BuilderInfo digger, VoxelMaterial material)
+    public bool Dig(Vector3Int coord, Inventory? output, BuilderInfo digger, VoxelMaterial material)
     {
         if (!TryGetChunkAndIndex(coord, out int chunkIndex, out int index) || chunkData[chunkIndex].voxels[index] == 0)
         {
-            return;
+            return false;
         }
         chunkData[chunkIndex].voxels[index] = 0;
         if (output.HasValue && material != null)
@@ -166,5 +166,6 @@ public class VoxelManager : MonoBehaviour
             Inventory inv = output.Value;
             inv.AddResources(material);
         }
+        return true;
     }
 }

@@ -110,4 +110,14 @@ public class PlayerInventory : InventoryWrapper
     {
         resInv.Clear(refresh);
     }
+
+    public bool RemoveResource(int resId, int count)
+    {
+        if (!myInv.HasResources(resId, count))
+        {
+            return false;
+        }
+        myInv.TryRemoveResources(resId, count);
+        return true;
+    }
 }

@@ -693,4 +693,32 @@ public partial class MachineManager
         int rotationIndex = Mathf.RoundToInt(rotation.eulerAngles.y / 90f) % 4;
         return machineDefinitionRefLookup[machineId].BuildGenericHelper(rotationIndex, Vector3Int.RoundToInt(gridMin), machineId, variationIndex: variationIndex);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceInfo FindBestFuelSource(CommonMachineInfo machineInfo, string machineName) {
+        ResourceInfo best = null;
+        foreach (ResourceStack stack in inventory.GetAllResourcesInInv()) {
+            ResourceInfo res = stack.info;
+            if (res != null && res.fuelAmount > 0f && (best == null || res.fuelAmount > best.fuelAmount)) {
+                best = res;
+            }
+        }
+        return best;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RemoveDeconMachine(uint instanceId) {
+        if (GetGenericRefFromId(instanceId, out GenericMachineInstanceRef miRef)) {
+            Destroy(miRef);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public T GetVisualsInstanceAs<T>(uint instanceId) where T : Component {
+        if (!GetGenericRefFromId(instanceId, out GenericMachineInstanceRef miRef)) {
+            return null;
+        }
+        GameObject obj = GetCommonInfo(miRef).refGameObj;
+        return obj != null ? obj.GetComponent<T>() : null;
+    }
 }

@@ -345,4 +345,17 @@ public struct FMODAudioSource
         }
         return eventInstance;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DetachFromVisuals()
+    {
+        hasTransform = false;
+        worldPosition = null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DeferredReleaseWhenFinished()
+    {
+        Destroy(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+    }
 }

@@ -92,7 +92,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return powerInfo.curEfficiency;
+			return powerInfo.powerSatisfaction;
 		}
 	}
 
@@ -197,7 +197,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
             return;
         }
 
-        float powerEfficiency = powerInfo.curEfficiency;
+        float powerEfficiency = powerInfo.powerSatisfaction;
 
 		if (explosiveCooldown > 0.0f)
         {
@@ -236,7 +236,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
             if (isOn)
             {
                 curDigRate *= curEfficiency * myEfficiency * miningSpeedMultiplier;
-                progress += (powerInfo.curPowerWatts / powerInfo.maxPower) * curDigRate * dt;
+                progress += (powerInfo.currentConsumptionKw / powerInfo.maxConsumptionKw) * curDigRate * dt;
                 Dig();
             }
 
@@ -391,7 +391,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
     {
 		ref Inventory fuelInv = ref GetFuelInventory();
 
-		lastFuel = fuelInv.slots.Count;
+		lastFuel = fuelInv.numSlots;
 
 		int neededFuel = Mathf.CeilToInt((myDef.fuelConsumptionRate - fuelLeft) / currentFuelInfo.fuelAmount); //From first principles... We need to add at-least the difference.
 
@@ -408,10 +408,10 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
 			bool moreFuelNeeded = true;
 
-			for (int slotNum = 0; slotNum < fuelInv.slots.Count; slotNum++)
+			for (int slotNum = 0; slotNum < fuelInv.numSlots; slotNum++)
             {
-				ResourceInfo curInvInfo = fuelInv.GetResourceInfoAt(slotNum);
-                if (possibleFuel.IsNone() || (curInvInfo.uniqueId == possibleFuel.uniqueId && fuelInv.slots[slotNum].countInSlot == 0))
+				ResourceInfo curInvInfo = fuelInv.myStacks[slotNum].info;
+                if (possibleFuel.IsNone() || (curInvInfo.uniqueId == possibleFuel.uniqueId && fuelInv.myStacks[slotNum].count == 0))
                     possibleFuel = curInvInfo;
                 else if (curInvInfo.uniqueId != possibleFuel.uniqueId) //Fuel has been exhausted we need to find more
                 {
@@ -420,10 +420,10 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
                     break;
                 }
 
-				ref InventorySlot curSlot = ref fuelInv.slots[slotNum];
+				ref ResourceStack curSlot = ref fuelInv.myStacks[slotNum];
 
-                int toRemove = Mathf.Min(neededFuel, curSlot.countInSlot);
-                curSlot.countInSlot -= toRemove;
+                int toRemove = Mathf.Min(neededFuel, curSlot.count);
+                curSlot.count -= toRemove;
                 neededFuel -= toRemove;
                 if (neededFuel <= 0)
                 {
@@ -432,7 +432,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
                     break;
                 }
 			}
-			if (fuelInv.slots.Count == 0)
+			if (fuelInv.numSlots == 0)
 				moreFuelNeeded = true;
 
 			neededFuel *= -1; //go back to fuel cal
@@ -446,9 +446,9 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
                     return 0.0f;
 				}
 
-				if (commonInfo.localPlayerInventoryRef)
+				if (Player.instance.inventory != null)
 				{
-					ref var inv = ref commonInfo.localPlayerInventoryRef.Value.value;
+					PlayerInventory inv = Player.instance.inventory;
 					var needed = fuelInv.ResourceCapacity() / 2;
 					needed -= (needed % 50);
 
@@ -457,7 +457,8 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 						needed = 50;
 					}
 
-					((DrillDefinition.FuelContainer)funcStruct.resourceContainerFuncs).RequestResource(_myDef, ref inv, bestItem.uniqueId, needed);
+					if (inv.RemoveResource(bestItem.uniqueId, needed))
+						ResourceContainer.AddResourcesToInventory(ref fuelInv, bestItem.uniqueId, out needed, needed);
 
 					if (needed > 0)
 					{
@@ -474,7 +475,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				if (neededResourcesFromPlayerInventory > possibleFuel.maxStackCount)
 				{
 					int remainder = neededResourcesFromPlayerInventory % possibleFuel.maxStackCount;
-					PlayerInventory inv = commonInfo.localPlayerInventoryRef.Value.value;
+					PlayerInventory inv = Player.instance.inventory;
 					bool addItemsToInventory = inv.RemoveResource(possibleFuel.uniqueId, neededResourcesFromPlayerInventory - remainder);
 
 					if (addItemsToInventory)
@@ -485,7 +486,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 						{
 							float drilledFuelLeft = ((neededResourcesFromPlayerInventory - remainder) * possibleFuel.fuelAmount) + remainder;
 							fuelLeft = drilledFuelLeft;
-							lastFuel = fuelInv.slots.Count;
+							lastFuel = fuelInv.numSlots;
 							RefreshHasFuel();
                             fuelLeft = Mathf.Min(fuelLeft, myDef.fuelConsumptionRate);
                             neededFuel = (int) ((myDef.fuelConsumptionRate - fuelLeft) / possibleFuel.fuelAmount); //Extra amount allotted for going down a level, in fuel cal amount
@@ -508,7 +509,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				}
 				else
 				{
-					PlayerInventory inv = commonInfo.localPlayerInventoryRef.Value.value;
+					PlayerInventory inv = Player.instance.inventory;
 					bool addItemsToInventory = inv.RemoveResource(possibleFuel.uniqueId, neededResourcesFromPlayerInventory);
 
 					if (addItemsToInventory)
@@ -518,7 +519,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 						if (addItemsToInventory)
 						{
 							fuelLeft = neededResourcesFromPlayerInventory * possibleFuel.fuelAmount; ;
-							lastFuel = fuelInv.slots.Count;
+							lastFuel = fuelInv.numSlots;
 							RefreshHasFuel();
                             fuelLeft = Mathf.Min(fuelLeft, myDef.fuelConsumptionRate);
                             neededFuel = (int)((myDef.fuelConsumptionRate - fuelLeft) / possibleFuel.fuelAmount); //Extra amount allotted for going down a level, in fuel cal amount
@@ -564,9 +565,9 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public UnityEngine.Vector3Int GetForwardCenterPos()
     { //Eventually we should cache this but  we're making this a struct so no can't do. Eventually we'll make a container class for some things
-        Int3 grid = gridInfo.gridPosition.gridCoordinate;
-        Vector3 vec = new Vector3(grid.x, grid.y + 0.5f, grid.z) + new Vector3(0.5f, 0.0f, 0.5f) + new Vector3(gridInfo.relForward.x, gridInfo.relForward.y, gridInfo.relForward.z)*0.5f;
-        Vector3Int intpos = GridManager.WorldToGridPosition(vec);
+        Vector3Int grid = gridInfo.gridMin;
+        Vector3 vec = new Vector3(grid.x, grid.y + 0.5f, grid.z) + new Vector3(0.5f, 0.0f, 0.5f) + VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex) * Vector3.forward*0.5f;
+        Vector3Int intpos = Vector3Int.FloorToInt(vec);
         return new Vector3Int(intpos.x, intpos.z, intpos.y);
     }
 
@@ -589,7 +590,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
     {
         coordIndex++;
         coordIndex %= (digDimensions.x * digDimensions.y * digDimensions.z);
-        currentCoordinate = gridInfo.relTransform.TransformPoint(GetCoordAt(coordIndex) - gridInfo.localPosition);
+        currentCoordinate = gridInfo.gridMin + Vector3Int.RoundToInt(VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex) * (Vector3)GetCoordAt(coordIndex));
     }
 
 
@@ -615,13 +616,13 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				//A metric we need compare to be able to say the drill layer needs to be retarded. negative means that the minigrid is more depleted and needs to be updated.
 				int triedVoxelSum = 0;
 				for (int i = 0; i < triedVoxels.Count; i++)
-					triedVoxelSum += (int) triedVoxels[i];
+					triedVoxelSum += triedVoxels[i].uniqueId;
 
 				triedVoxels.Clear();
 
                 //Set the flag that we're turning off that notes a chunk wasn't being found any further.
                 //If this macine has no ore beneath it and is automated, we set this flag such that the ontick function will turn the machine back on if it lands on new ore
-                if (commonInfo.groundOre.IsNone() || (digDimensions.z == 1 && triedVoxelSum == (int) VoxelMaterial.Host)) //If there's no change in the dig dimensions when we shut down, shut down for good. Otherwise, update the length.
+                if (commonInfo.groundOre.IsNone() || (digDimensions.z == 1 && triedVoxelSum == VoxelMaterial.Host.uniqueId)) //If there's no change in the dig dimensions when we shut down, shut down for good. Otherwise, update the length.
                 {
                     isOn = false;
                     commonInfo.status = MachineStatus.Automated;
@@ -656,12 +657,12 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
                     if (!triedCoordinates.Contains(currentCoordinate) && curInfo.uniqueId == TargetOre().uniqueId)
                          return true;
                     GetNextCoord();
-                    funcStruct.resourceContainerFuncs.RefreshStatus(ref commonInfo);
+                    funcStruct.refreshInventoryState?.Invoke(ref this);
                     return isOn;
                 }
 
                 GetNextCoord();
-                funcStruct.resourceContainerFuncs.RefreshStatus(ref commonInfo);
+                funcStruct.refreshInventoryState?.Invoke(ref this);
             }
         }
 

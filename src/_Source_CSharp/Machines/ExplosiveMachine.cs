@@ -63,7 +63,7 @@ public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveD
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return powerInfo.curEfficiency;
+			return powerInfo.powerSatisfaction;
 		}
 	}
 
@@ -79,7 +79,7 @@ public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveD
 	{
 		if (detonated)
 		{
-			MachineManager.instance.RemoveDeconMachine(gridInfo.uniId);
+			MachineManager.instance.RemoveDeconMachine(commonInfo.instanceId);
 			return;
 		}
 
@@ -165,7 +165,9 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType() { return MachineTypeEnum.Explosive; }
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public override FunctionContainerForMachineInstance<ExplosiveInstance> CreateResourceContainerImplementation() { return new ExplosiveMachineImplementation(); }
+	public List<ResourceStack> GetCost() { return recipe != null ? recipe.ingredients : new List<ResourceStack>(); }
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override FunctionContainerForMachineInstance<ExplosiveInstance> CreateResourceContainerImplementation() { return new FunctionContainerForMachineInstance<ExplosiveInstance> { getAllResourcesOnDeconstruct = ExplosiveInstance.GetAllResourcesOnDeconstruct }; }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref ExplosiveInstance newInstance)
@@ -179,18 +181,18 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void TriggerDetonationFx(ref ExplosiveInstance inst)
 	{
-		var visualInst = MachineManager.instance.GetVisualsInstanceAs<ExplosiveVisuals>(inst.gridInfo.uniId);
+		var visualInst = MachineManager.instance.GetVisualsInstanceAs<ExplosiveVisuals>(inst.commonInfo.instanceId);
 
-		var rockBurstAudioRef = visualInst.rockBurst.audioEvent;
-		if (rockBurstAudioRef != null)
+		var rockBurstAudioRef = visualInst.rockBurst;
+		if (!rockBurstAudioRef.IsNull)
 		{
 			rockBurstAudioRef.Play();
 			rockBurstAudioRef.DetachFromVisuals();
 			rockBurstAudioRef.DeferredReleaseWhenFinished();
 		}
 
-		var explosionAudioRef = visualInst.explosion.audioEvent;
-		if (explosionAudioRef != null)
+		var explosionAudioRef = visualInst.explosion;
+		if (!explosionAudioRef.IsNull)
 		{
 			explosionAudioRef.Play();
 			explosionAudioRef.DetachFromVisuals();
@@ -201,13 +203,11 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void UpdateTransforms(ref ExplosiveInstance inst, ref StreamedMachineData<ExplosiveInstance, ExplosiveDefinition> streamedData)
 	{
-		StreamingChunkData streamingChunk = streamedData.streamingChunk; //Caching for speed
-
 		//Update the visual instances transforms
-		ref Matrix4x4 visualXfm = ref streamedData.transforms[0];
+		ref Matrix4x4 visualXfm = ref streamedData.commonData.worldMatrix;
 		visualXfm.SetTRS(
-			streamingChunk.GetLocalPos(inst.gridInfo.localPosition) - streamingChunk.GetLocalPos(inst.gridInfo.localPosition),
-            Quaternion.FromToRotation(Vector3.up, streamingChunk.GetLocalPos(inst.gridInfo.relTransform.GetTransformedDir(inst.visualOrientation))) * Quaternion.Inverse(inst.gridInfo.localRotation),
+			WorldGrid.inst.WorldGridPosToUnityWorldPos(inst.gridInfo.gridMin) + inst.visualPositionOffset,
+            Quaternion.FromToRotation(Vector3.up, VectorUtils.AngleTimesQuaternion(inst.gridInfo.rotationIndex) * inst.visualOrientation),
 			Vector3.one);
 	}
 
@@ -217,17 +217,17 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CacheUpdateDelegates()
 	{
-		instanceUpdateDelegate = new MachineUpdateDelegate(UpdateInstance);
-		staticDataUpdateDelegate = new StreamedMachineUpdateDelegate(UpdateStreamedData);
+		base.CacheUpdateDelegates();
+		updateXfms = new UpdateTransformFunction<ExplosiveInstance, ExplosiveDefinition>(UpdateTransforms);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitStreamingDataFunctions(ref StreamedMachineData<ExplosiveInstance, ExplosiveDefinition> streamedData, ref ExplosiveInstance inst)
 	{
-		streamedData.updateTransformsJob = UpdateTransforms;
+		streamedData.updateXfms = UpdateTransforms;
 		//Override the function that controls the position of child transforms
 
-		streamedData.transforms[0] = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
+		streamedData.commonData.worldMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1.0f, 1.0f, 1.0f));
 	}
 	#endregion //updating
 
@@ -257,18 +257,18 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SaveStateData(ref ExplosiveInstance inst, ref SaveState.BuildableSaveData saveData)
 	{
-		ref SaveState.ExplosiveSaveData expSaveData = ref saveData.expData;
-        ref ExtraEplosiveSaveData extraEspSaveData = ref expSaveData.otherData;
+        ExtraEplosiveSaveData extraEspSaveData = new ExtraEplosiveSaveData();
 		extraEspSaveData.visualPositionOffset = inst.visualPositionOffset;
 		extraEspSaveData.visualOrientation = inst.visualOrientation;
 		extraEspSaveData.blastDirection = inst.blastDirection;
+		saveData.extraData = extraEspSaveData;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void LoadStateData(ref ExplosiveInstance inst, in SaveState.BuildableSaveData saveData)
 	{
-        ref readonly var expSaveData = ref saveData.expData;
-        ref readonly ExtraEplosiveSaveData extraEspSaveData = ref expSaveData.otherData;
+        if (!(saveData.extraData is ExtraEplosiveSaveData extraEspSaveData))
+            return;
 		inst.visualPositionOffset = extraEspSaveData.visualPositionOffset;
 		inst.visualOrientation = extraEspSaveData.visualOrientation;
 		inst.blastDirection = extraEspSaveData.blastDirection;

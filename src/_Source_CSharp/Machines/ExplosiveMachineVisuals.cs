@@ -19,7 +19,7 @@ public class ExplosiveVisuals : MachineVisuals<ExplosiveInstance, ExplosiveDefin
 	{
 		base.CopyAudio(ref audioSources);
 
-		rockBurst.CopyAudioFrom(audioSources[1].audioEvent);
-		explosion.CopyAudioFrom(audioSources[2].audioEvent);
+		rockBurst = audioSources[1].fmod;
+		explosion = audioSources[2].fmod;
 	}
 }

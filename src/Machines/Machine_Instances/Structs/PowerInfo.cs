@@ -16,11 +16,17 @@ using System.Runtime.CompilerServices;
     public float energyCapMultiplier;
     public bool hasOnSiteSupply;
     public float curStored;
+    public bool powerSink;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ResetAfterMachineUpdate()
     {
         hasUpdated = false;
         isActive = false;
+    }
+
+    public MachinePowerState curPowerStatus {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => hasConnection && powerSatisfaction > 0f ? MachinePowerState.Powered : MachinePowerState.Unpowered;
     }
 }

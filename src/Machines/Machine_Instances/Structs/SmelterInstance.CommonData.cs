@@ -140,4 +140,9 @@ using UnityEngine;
             list.Add(new ResourceStack(recipe.ingTypes[i], recipe.ingQuantities[i]));
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public DrillStatus GetDrillStatus(VoxelMaterial material) {
+        return (protectionStatus & ProtectionStatus.Protected) != 0 ? DrillStatus.ProtectedArea : DrillStatus.Running;
+    }
 }

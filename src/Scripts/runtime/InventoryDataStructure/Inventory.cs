@@ -1024,4 +1024,46 @@ public struct Inventory {
         }
         return (customSlotOverrides[index] == 0, customSlotOverrides[index]);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool DoesInvHaveThese(List<ResourceStack> stacks) {
+        for (int i = 0; i < stacks.Count; i++) {
+            if (!HasResources(stacks[i].id, stacks[i].count)) return false;
+        }
+        return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public List<ResourceStack> GetAllResourcesInInv() {
+        List<ResourceStack> ret = new List<ResourceStack>();
+        for (int i = 0; myStacks != null && i < myStacks.Length; i++) {
+            if (myStacks[i].id != 0 && myStacks[i].count > 0) ret.Add(myStacks[i]);
+        }
+        return ret;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool HasFuel() {
+        List<ResourceStack> stacks = GetAllResourcesInInv();
+        for (int i = 0; i < stacks.Count; i++) {
+            if (stacks[i].info != null && stacks[i].info.fuelAmount > 0f) return true;
+        }
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetSlotForThisIDThatHasRoom(int resId) {
+        for (int i = 0; myStacks != null && i < myStacks.Length; i++) {
+            if (myStacks[i].id == resId && myStacks[i].count > 0 && AvailableSpaceForAdd(resId, i) > 0) return i;
+        }
+        for (int i = 0; myStacks != null && i < myStacks.Length; i++) {
+            if (myStacks[i].count == 0) return i;
+        }
+        return -1;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int ResourceCapacity() {
+        return numSlots * maxStackSize;
+    }
 }

@@ -27,13 +27,13 @@ public struct ResourceStack {
 	public int lockedSize;
 	public int reservedSize;
 
-	public ResourceStack(int id, int count) {
+	public ResourceStack(int id, int count) : this() {
 		this.id = id;
 		this.count = count;
 		this.maxStack = 0;
 	}
 
-	public ResourceStack(ResourceInfo info, int count) {
+	public ResourceStack(ResourceInfo info, int count) : this() {
 		this.id = info == null ? 0 : info.uniqueId;
 		this.count = count;
 		this.maxStack = info == null ? 0 : info.maxStackCount;
@@ -41,7 +41,7 @@ public struct ResourceStack {
 
 	public ResourceInfo info {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return id == 0 ? null : SaveState.GetResInfoFromId(id); }
 	}
 
 	public int availableSpace {

@@ -59,6 +59,11 @@ public class SchematicsRecipeData : UniqueIdScriptableObject {
 		get { return outputTypes[0].uniqueId; }
 	}
 
+	public float BaseCraftSpeed {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		get { return duration > 0f ? 100f / duration : 100f; }
+	}
+
 	public int amountObtained {
     [MethodImpl(MethodImplOptions.NoInlining)]
 		get { return outputQuantities[0]; }

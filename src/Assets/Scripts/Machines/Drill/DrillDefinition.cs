@@ -14,6 +14,13 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     public float timeBetweenExplosions;
     public int blastFuelStackLimit;
     public Vector3Int digDimensions;
+    public float efficiency = 1f;
+    public float outputCapacity;
+    public float digTime = 1f;
+    public float drillExtendTime = 1f;
+    public float drillRetractTime = 1f;
+    public bool isAutomatic;
+    public float base_drill_length = 1f;
     [Header("Blast Drill")]
     [Tooltip("Upgrade settings for Charge<>Chunk values.\nNOTE these correspond to the Upgrade Value researched, so first element = index 0 = NO UPGRADE.")]
     public ChargeUpgrades[] chargeUpgrades;

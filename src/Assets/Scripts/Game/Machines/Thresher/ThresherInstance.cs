@@ -54,7 +54,7 @@ public struct ThresherInstance :
     }
     public int numInventories {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        get => commonInfo.totalNumInventories;
+        get => commonInfo.inventories.Length;
     }
     public float curEfficiency {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
@@ -107,17 +107,17 @@ public struct ThresherInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public ref Inventory GetOutputInventory()
     {
-        return ref commonInfo.GetInventoryByIndex(gridInfo, 0);
+        return ref commonInfo.inventories[0];
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public ref Inventory GetInputInventory()
     {
-        return ref commonInfo.GetInventoryByIndex(gridInfo, 1);
+        return ref commonInfo.inventories[1];
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public ref Inventory GetFuelInventory()
     {
-        return ref commonInfo.GetInventoryByIndex(gridInfo, 2);
+        return ref commonInfo.inventories[2];
     }
     #endregion
 
@@ -128,6 +128,13 @@ public struct ThresherInstance :
         if (isCrafting) {
             UpdateCrafting(dt);
         }
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+    public bool RemoveResources(int resId, int count, out int removed)
+    {
+        removed = GetInputInventory().TryRemoveResources(resId, count);
+        return removed == count;
     }
 
     #endregion
@@ -194,11 +201,11 @@ public struct ThresherInstance :
 
             if (flag) {
                 progress = 0f;
-                if (curSchematic.outputStack.amount > 0 && TakePlantsToThresh()) {
-                    AddResources(curSchematic.outputStack.resourceID, out int _, curSchematic.outputStack.amount);
-                    if(curSchematic.outputStack.resourceID == 24) {
+                if (curSchematic.amountObtained > 0 && TakePlantsToThresh()) {
+                    AddResources(curSchematic.resultingItem, out int _, curSchematic.amountObtained);
+                    if(curSchematic.resultingItem == 24) {
                         // sugar cane gives more accelerant
-                        AddResources(19, out _, (Mathf.Max(curSchematic.outputStack.amount / 2, 1))); // bonus accelerant output
+                        AddResources(19, out _, (Mathf.Max(curSchematic.amountObtained / 2, 1))); // bonus accelerant output
                     }
                 } else {
                     ClearCrafting();
@@ -222,20 +229,20 @@ public struct ThresherInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public bool HasPlantsToThresh()
     {
-        return GetInputInventory().DoesInvHaveThese(curSchematic.craftCost);
+        return GetInputInventory().DoesInvHaveThese(curSchematic.ingredients);
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public bool TakePlantsToThresh()
     {
-        foreach (ResourceStack resourceStack in curSchematic.craftCost)
+        foreach (ResourceStack resourceStack in curSchematic.ingredients)
         {
     #if UNITY_EDITOR
-            if (float.IsNaN(resourceStack.amount))
+            if (float.IsNaN(resourceStack.count))
             {
                 Debug.LogError(('<' + myDef.name + "> ThresherInstance.TakePlantsToThresh() tried to remove resource with NaN amount!"));
             }
     #endif
-            if (!RemoveResources(resourceStack.resourceID, resourceStack.amount, out int num)) {
+            if (!RemoveResources(resourceStack.id, resourceStack.count, out int num)) {
                 return false;
             }
         }
@@ -250,9 +257,9 @@ public struct ThresherInstance :
         hasFuel = GetFuelInventory().HasFuel();
         List<ResourceStack> fuelResources = GetFuelInventory().GetAllResourcesInInv();
         if (hasFuel && fuelResources.TryGetFirst(out ResourceStack stack, x =>
-            x.resourceID == fuelResources[0].resourceID)) {
-            currentFuelInfo = GetFuelInventory().GetAllResourcesInInv().TryGetFirst<ResourceStack>(x => x.resourceID == stack.resourceID).resourceDef;
-            fuelLeft = Mathf.Max(50 * (stack.amount * currentFuelInfo.fuelValueMultiplier), fuelLeft);
+            x.id == fuelResources[0].id)) {
+            currentFuelInfo = GetFuelInventory().GetAllResourcesInInv().TryGetFirst<ResourceStack>(x => x.id == stack.id).info;
+            fuelLeft = Mathf.Max(50 * (stack.count * currentFuelInfo.fuelAmount), fuelLeft);
         }
     }
 
@@ -270,22 +277,22 @@ public struct ThresherInstance :
         allResourcesInInv.AddRange(allResourcesInInv3);
         ResourceStack item = new ResourceStack
         {
-            resourceID = me.myDef.itemDefinitionID,
-            amount = 1
+            id = me.myDef.uniqueId,
+            count = 1
         };
         allResourcesInInv.Add(item);
         for (int i = 0; i < allResourcesInInv.Count; i++)
         {
             bool flag = false;
             ResourceStack resourceStack = allResourcesInInv[i];
-            if (resourceStack.amount > 0)
+            if (resourceStack.count > 0)
             {
                 for (int j = 0; j < list.Count; j++)
                 {
-                    if (list[j].resourceID == resourceStack.resourceID)
+                    if (list[j].id == resourceStack.id)
                     {
                         ResourceStack mergedStack = list[j];
-                        mergedStack.amount += resourceStack.amount;
+                        mergedStack.count += resourceStack.count;
                         list[j] = mergedStack;
                         flag = true;
                     }
@@ -339,11 +346,11 @@ public struct ThresherInstance :
     public static bool AddResources(ref ThresherInstance me, int resId, out int remainder, int count = 1)
     {
         Inventory inventory = me.GetFuelInventory();
-        if (MathUtils.IsObjectInLayerMask(LayerMask.NameToLayer("SimplePhysics"), ResourceList.modelResources[inventory.outerInventory[0].resourceID].assetLayer.value))
+        if (!(SaveState.GetResInfoFromId(resId)?.fuelAmount > 0f))
         {
             inventory = me.GetInputInventory();
         }
-        bool result = inventory.AddResource(resId, out remainder, count);
+        bool result = inventory.AddResources(resId, out remainder, count);
         me.RefreshHasFuel();
         return result;
     }

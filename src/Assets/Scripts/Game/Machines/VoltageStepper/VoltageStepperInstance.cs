@@ -58,7 +58,7 @@ public struct VoltageStepperInstance :
     }
     public int numInventories {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        get => commonInfo.totalNumInventories;
+        get => commonInfo.inventories.Length;
     }
     public float curEfficiency {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
@@ -70,7 +70,7 @@ public struct VoltageStepperInstance :
         commonInfo.SetGameObjReference(obj);
     }
 
-    public bool isOn => script_Button_Toggle.toggleState;
+    public bool isOn => commonInfo.showAsOn;
     public bool isSteppingVoltage {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         get => isOn;
