@@ -15,17 +15,17 @@ public class MassTransitBuildInfo : SimpleBuildInfo {
     public bool canSplit;
     public int Quantity;
 
-    public override BuilderInfo.BuilderType builderType {get{ return BuilderInfo.BuilderType.MassTransit;}}
+    public override BuilderInfo.BuilderType builderType {get{ return BuilderInfo.BuilderType.MassTransitBuilder;}}
     public override NetworkBuildInfo Clone() {
         MassTransitBuildInfo ret = new MassTransitBuildInfo();
-        ret.location = location;
+        ret.worldPos = worldPos;
         ret.rotation = rotation;
-        ret.overrideDefId = overrideDefId;
+        ret.machineId = machineId;
         ret.cableStartPoint = cableStartPoint;
         return ret;
     }
 
     public override string ToString() {
-        return "Mass Transit Build Info: " + location + ", " + rotation;
+        return "Mass Transit Build Info: " + worldPos + ", " + rotation;
     }
 }

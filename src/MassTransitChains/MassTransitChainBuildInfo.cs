@@ -12,7 +12,7 @@ public class MassTransitChainBuildInfo : NetworkBuildInfo {
     public List<uint> cableIds;
     public List<uint> machineIds;
 
-    public override BuilderInfo.BuilderType builderType {get{ return BuilderInfo.BuilderType.MassTransitChain;}}
+    public override BuilderInfo.BuilderType builderType {get{ return BuilderInfo.BuilderType.MassTransitBuilder;}}
     public override NetworkBuildInfo Clone() {
         MassTransitChainBuildInfo ret = new MassTransitChainBuildInfo();
         ret.startCableConnection = startCableConnection;

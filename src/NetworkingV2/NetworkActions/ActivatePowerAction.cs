@@ -1,7 +1,6 @@
 using System;
 using Mirror;
 using UnityEngine;
-using RFLib.Utility;
 using UnityEngine.Events;
 
 [Serializable]
@@ -32,7 +31,7 @@ public class ActivatePowerInfo : NetworkActionInfo
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void ProcessOnClient()
     {
-        if (Networking.IsHost)
+        if (NetworkServer.active)
         {
             throw new Exception($"Error, the host is processing ProcessOnClient()! Something has gone very wrong! offending message:{ToString()}");
         }
