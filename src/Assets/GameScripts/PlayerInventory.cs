@@ -124,4 +124,14 @@ public class PlayerInventory : InventoryWrapper
     {
         AddResources(res.resId, 1);
     }
+
+    public bool RemoveResource(int resId, int count)
+    {
+        if (!myInv.HasResources(resId, count))
+        {
+            return false;
+        }
+        myInv.TryRemoveResources(resId, count);
+        return true;
+    }
 }

@@ -674,4 +674,57 @@ public partial class MachineManager
     public static Quaternion OctopusRotationCache(Quaternion rotation) {
         return Quaternion.Euler(0f, Mathf.Round(rotation.eulerAngles.y / 90f) * 90f, 0f);
     }
+
+    public Dictionary<uint, IMachineDefinition> machineDefinitionRefLookup = new();
+    public NeighborConnection[] machineConnectionsLookup = new NeighborConnection[16];
+    public Dictionary<uint, Vector3Int> eventListeners = new();
+    public int visualLayers;
+    public Transform transform;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddMachine<T, V>(MachineDefinition<T, V> def, FunctionContainerForMachineInstance<T> funcs) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
+        def.funcContainer = funcs;
+        def.myMachineList.myType = def.GetInstanceType();
+        typeBasedLists[(int) def.GetInstanceType()] = def.myMachineList;
+        machineDefinitionRefLookup[def.MACHINE_ID] = def;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RegisterVisuals(int layers, int hideLayers) {
+        visualLayers = (visualLayers | layers) & ~hideLayers;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef clientBuildInstance(uint machineId, Vector3 quat, Quaternion rotation, Vector3 worldGridPosition, Vector3 gridMin, NetworkedPlayer builder, int variationIndex) {
+        int rotationIndex = Mathf.RoundToInt(rotation.eulerAngles.y / 90f) % 4;
+        return machineDefinitionRefLookup[machineId].BuildGenericHelper(rotationIndex, Vector3Int.RoundToInt(gridMin), machineId, variationIndex: variationIndex);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceInfo FindBestFuelSource(CommonMachineInfo machineInfo, string machineName) {
+        ResourceInfo best = null;
+        foreach (ResourceStack stack in inventory.GetAllResourcesInInv()) {
+            ResourceInfo res = stack.info;
+            if (res != null && res.fuelAmount > 0f && (best == null || res.fuelAmount > best.fuelAmount)) {
+                best = res;
+            }
+        }
+        return best;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RemoveDeconMachine(uint instanceId) {
+        if (GetGenericRefFromId(instanceId, out GenericMachineInstanceRef miRef)) {
+            Destroy(miRef);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public T GetVisualsInstanceAs<T>(uint instanceId) where T : Component {
+        if (!GetGenericRefFromId(instanceId, out GenericMachineInstanceRef miRef)) {
+            return null;
+        }
+        GameObject obj = GetCommonInfo(miRef).refGameObj;
+        return obj != null ? obj.GetComponent<T>() : null;
+    }
 }

@@ -372,4 +372,17 @@ public struct FMODAudioSource
         Stop();
         Play();
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DetachFromVisuals()
+    {
+        hasTransform = false;
+        worldPosition = null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DeferredReleaseWhenFinished()
+    {
+        Destroy(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+    }
 }

@@ -20,4 +20,16 @@ public interface IMachineDefinition
 
 	// Token: 0x060039A4 RID: 14756
 	GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData);
+
+	uint MACHINE_ID { get; }
+
+	void UpdateNeighborsList(ref IUntypedMachineInstance instance, GenericMachineInstanceRef myRef);
+
+	FunctionContainerForMachineInstance<U> GetFuncContainer<U>() where U : struct, IMachineInstance<U>;
+
+	MachineInstanceRef<U> AddInstance<U>(U instance) where U : struct, IMachineInstance<U>;
+
+	ref VisualInfo GetVisualInfo();
+
+	GenericMachineInstanceRef BuildGenericHelper(int rotation, Vector3Int gridMinInt, uint machineId, bool forceBuild = false, bool ignoreVoxels = false, int variationIndex = -1);
 }

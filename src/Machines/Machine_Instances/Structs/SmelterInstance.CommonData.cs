@@ -153,4 +153,8 @@ using UnityEngine;
         status = MachineStatus.None;
         showAsOn = false;
     }
+
+    public DrillStatus GetDrillStatus(VoxelMaterial material) {
+        return (protectionStatus & ProtectionStatus.Protected) != 0 ? DrillStatus.ProtectedArea : DrillStatus.Running;
+    }
 }

@@ -103,4 +103,13 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public delegate void TakeInputStacksDel(ref T me, ref List<ResourceStack> stacks, bool checkValidity, bool allGood);
     public TakeInputStacksDel takeInputStacksFunc;
     public RefreshInventoryStateDel refreshOutputStateFunc;
+    public delegate void BindRecipeInventoriesDel(ref T me);
+    public delegate SchematicsRecipeData GetNextRecipeDel(ref T me);
+    public delegate ResourceInfo GetNextBurnDel(ref T me);
+    public delegate int GotAnyResourcePickerDel(ref T me);
+
+    public BindRecipeInventoriesDel BindRecipeInventories;
+    public GetNextRecipeDel GetNextRecipeDelegate;
+    public GetNextBurnDel GetNextBurnDelegate;
+    public GotAnyResourcePickerDel[] gotAnyResourcePickerDel;
 }
