@@ -7,17 +7,13 @@ using System.Runtime.CompilerServices;
 using FMOD.Studio;
 using UnityEngine.Rendering;
 using System.Collections.Generic;
-using UnityEngine.UIElements;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Cryptography;
 using System.Linq;
-using MapMagic;
 using Mirror;
-using Rewired.ControllerExtensions;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Users;
-using UnityEngine.InputSystem.Utilities;
 
 public partial class FlowManager : MonoBehaviour
 {
