@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using UnityEngine.Playables;
 using UnityEngine.Rendering.PostProcessing;
 
 [CreateAssetMenu(fileName = "New Cutscene", menuName = "Quest System/Cutscene")]

@@ -3,7 +3,6 @@ using Rewired;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.Rendering;
 public class Interaction : MonoBehaviour, IInteractable
 {

@@ -130,6 +130,11 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        readonly System.Collections.Generic.Dictionary<int, bool> m_Bools = new System.Collections.Generic.Dictionary<int, bool>();
+
+        public void SetBool(string name, bool value) => m_Bools[StringToHash(name)] = value;
+        public void SetTrigger(int id) => m_Bools[id] = true;
+
         public static int StringToHash(string name)
         {
             unchecked
@@ -206,6 +211,7 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
+        public float planeDistance { get; set; } = 100f;
     }
 
     public sealed class CanvasGroup : Behaviour
