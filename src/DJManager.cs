@@ -70,7 +70,7 @@ public class DJManager : MonoBehaviour
     {
         currentState = State.SILENT;
         
-        if (audioWithParams != null)
+        if (!audioWithParams.IsNull)
         {
             audioWithParams.OneShotDucking();
             audioWithParams.TriggerOnStop(RevertToBiomePlaylist);

@@ -97,7 +97,7 @@ public class TransitBatchVisuals : MonoBehaviour {
                 ReleaseAudio();
                 return;
             }
-            if(travelingAudio == null) {
+            if(travelingAudio.IsNull) {
                 travelingAudio = Object.Instantiate(Resources.Load<GameObject>("Audio/TransitBatchChainSpatialAudioSource"), transform).GetComponent<FMODAudioSource>();
             }
             travelingAudio.Play();
@@ -115,7 +115,7 @@ public class TransitBatchVisuals : MonoBehaviour {
                 ReleaseAudio();
                 return;
             }
-            if (travelingAudio == null)
+            if (travelingAudio.IsNull)
             {
                 travelingAudio = Object.Instantiate(Resources.Load<GameObject>("Audio/TransitBatchChainSpatialAudioSource"), transform).GetComponent<FMODAudioSource>();
             }
@@ -132,11 +132,11 @@ public class TransitBatchVisuals : MonoBehaviour {
 
     public void ReleaseAudio()
     {
-        if (travelingAudio != null)
+        if (!travelingAudio.IsNull)
         {
             travelingAudio.ReleaseFromMachine();
             FMODAudioManager.ReturnSequencedSourceToPool(travelingAudio);
-            travelingAudio = null;
+            travelingAudio = default;
         }
     }
 }

@@ -24,6 +24,7 @@ public struct FMODAudioSource
     public FMOD.Studio.EventDescription eventDescription;
     public bool eventIs3D;
     public bool _isPlaying;
+    [NonSerialized] public Action onStop;
 
     public bool IsPlaying
     {
@@ -344,5 +345,100 @@ public struct FMODAudioSource
             eventDescription.createInstance(out eventInstance);
         }
         return eventInstance;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CopyAudioFrom(FMODAudioSource other)
+    {
+        eventReference = other.eventReference;
+        eventDescription = other.eventDescription;
+        eventIs3D = other.eventIs3D;
+        randomizePitch = other.randomizePitch;
+        pitchRandomRange = other.pitchRandomRange;
+        playDelay = other.playDelay;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ToggleSourcePlayback(bool play, bool randomStart = false)
+    {
+        if (play && !IsPlaying)
+        {
+            if (randomStart)
+            {
+                PlayAtRandomStart();
+            }
+            else
+            {
+                Play();
+            }
+        }
+        else if (!play && IsPlaying)
+        {
+            Stop(STOP_MODE.ALLOWFADEOUT);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CustomSetupParameters()
+    {
+        hasTransform = worldPosition != null;
+        Update3DParameters();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetMachinePitch(int machineIndex, int pitchSteps)
+    {
+        if (randomizePitch)
+        {
+            Pitch = 1f + pitchRandomRange * ((float)(machineIndex % pitchSteps) / pitchSteps - 0.5f);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetParamAsPercent(string paramName, float percent)
+    {
+        if (eventDescription.getParameterDescriptionByName(paramName, out var param) == FMOD.RESULT.OK)
+        {
+            eventInstance.setParameterByID(param.id, Mathf.Clamp01(percent));
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReleaseFromMachine()
+    {
+        Destroy(STOP_MODE.ALLOWFADEOUT);
+        worldPosition = null;
+        hasTransform = false;
+        hasPosition = false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OneShotDucking()
+    {
+        SetParamAsPercent("OneShotDucking", 1f);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void TriggerOnStop(Action callback)
+    {
+        onStop = callback;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SkipOneShot()
+    {
+        SetParamAsPercent("OneShotDucking", 0f);
+        var callback = onStop;
+        onStop = null;
+        callback?.Invoke();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PauseAndRestart()
+    {
+        eventInstance.stop(STOP_MODE.ALLOWFADEOUT);
+        eventInstance.setTimelinePosition(0);
+        eventInstance.start();
+        _isPlaying = eventInstance.isValid();
     }
 }

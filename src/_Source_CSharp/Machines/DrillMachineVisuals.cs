@@ -73,7 +73,7 @@ public class DrillVisuals : MachineVisuals<DrillInstance, DrillDefinition>
 	{
 		base.CopyAudio(ref audioSources);
 
-		miningOre.CopyAudioFrom(audioSources[0].audioEvent);
+		miningOre.CopyAudioFrom(audioSources[0].fmod);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

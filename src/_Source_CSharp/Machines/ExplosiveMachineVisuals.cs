@@ -19,8 +19,8 @@ public class ExplosiveVisuals : MachineVisuals<ExplosiveInstance, ExplosiveDefin
 	{
 		base.CopyAudio(ref audioSources);
 
-		rockBurst.CopyAudioFrom(audioSources[1].audioEvent);
-		explosion.CopyAudioFrom(audioSources[2].audioEvent);
+		rockBurst.CopyAudioFrom(audioSources[1].fmod);
+		explosion.CopyAudioFrom(audioSources[2].fmod);
 	}
 
 	public bool isUiOpen;

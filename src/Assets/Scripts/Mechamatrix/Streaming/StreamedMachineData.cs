@@ -190,15 +190,15 @@ public struct StreamedMachineData<MachineType, MachineDef>
             for (var i = 0; i < audioInstances.Length; ++i) {
                 if (i == 0) {
                     ref var idleRef = ref audioInstances[0];
-                    idleRef.audioSource.CoreSource.ToggleSourcePlayback(
+                    idleRef.audioSource.fmod.ToggleSourcePlayback(
                         commonData.GetIsOn() && idleRef.audioSource.enabledInEditor && audioInRange, true);
                 } else {
                     ref var aud = ref audioInstances[i];
-                    if (aud.audioSource.timedRepeatSound) {
+                    if (aud.audioSource.isOneShot) {
                         aud.playing = commonData.GetIsOn() && aud.audioSource.enabledInEditor && 
                                       audioInRange;
                     } else {
-                        aud.audioSource.CoreSource.ToggleSourcePlayback(
+                        aud.audioSource.fmod.ToggleSourcePlayback(
                             commonData.GetIsOn() &&
                             aud.audioSource.enabledInEditor &&
                             audioInRange, true);
@@ -218,8 +218,8 @@ public struct StreamedMachineData<MachineType, MachineDef>
                 ++count;
             }
 
-            if (!aud.audioSource.timedRepeatSound) {
-                aud.audioSource.CoreSource.ToggleSourcePlayback(
+            if (!aud.audioSource.isOneShot) {
+                aud.audioSource.fmod.ToggleSourcePlayback(
                     commonData.GetIsOn() && aud.audioSource.enabledInEditor && audioInRange);
             }
         }
@@ -257,7 +257,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
         }
 
         if (audioInstances.Length > 0) {
-            audioInstances[0].audioSource.CoreSource.ToggleSourcePlayback(false);
+            audioInstances[0].audioSource.fmod.ToggleSourcePlayback(false);
         }
 
         for (var i = 0; i < audioInstances.Length; ++i) {
@@ -276,8 +276,8 @@ public struct StreamedMachineData<MachineType, MachineDef>
 
         for (var i = 0; i < audioInstances.Length; ++i) {
             ref var aud = ref audioInstances[i];
-            if (i == 0 || !aud.audioSource.timedRepeatSound) {
-                if (aud.audioSource.CoreSource.source.isPlaying) {
+            if (i == 0 || !aud.audioSource.isOneShot) {
+                if (aud.audioSource.fmod.IsPlaying) {
                     return true;
                 }
             } else {

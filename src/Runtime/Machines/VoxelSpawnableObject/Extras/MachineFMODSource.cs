@@ -6,4 +6,6 @@ public struct MachineFMODSource
 {
     public FMODAudioSource fmod;
     public bool isOneShot;
+    public bool enabledInEditor;
+    public Vector2 repeatDelay;
 }

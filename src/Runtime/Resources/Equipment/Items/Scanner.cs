@@ -153,15 +153,15 @@ public class Scanner : Equipment
         {
             if (wasScanningTarget == false)
             {
-                scannerActive.Play(scannerActive.transform.position);
-                scannerProgress.Play(scannerProgress.transform.position);
+                scannerActive.Play();
+                scannerProgress.Play();
 
-                scannerProgress.sound.sounds[0].sound.getParameterDescriptionByName("Increment", out FMOD.Studio.PARAMETER_DESCRIPTION paramDesc);
+                scannerProgress.eventDescription.getParameterDescriptionByName("Increment", out FMOD.Studio.PARAMETER_DESCRIPTION paramDesc);
                 scannerIncrementId = paramDesc.id;
 
                 wasScanningTarget = true;
             }
-            scannerProgress.sound.value.setParameterByID(scannerIncrementId, lookup.curLookupDuration / scanData.scanTime);
+            scannerProgress.eventInstance.setParameterByID(scannerIncrementId, lookup.curLookupDuration / scanData.scanTime);
 
             mask.alpha = Mathf.MoveTowards(mask.alpha, 1f, 3 * Time.deltaTime);
 
@@ -173,8 +173,8 @@ public class Scanner : Equipment
                 // Force complete the prop streaming part of it if applicable - this pops it instantly in.
                 ClientGame.main.game.streaming.ForceCompleteLookup(lookup);
 
-                scannerActive.sound.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                scannerProgress.sound.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                scannerActive.Stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+                scannerProgress.Stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 
                 // Take note of the scan
                 GameAnalytics.NewDesignEvent("gameplay::instance_scan", scanData.GetId());

@@ -29,4 +29,9 @@ public static class VectorUtils {
 	public static Vector3 RotateAroundPivot(this Vector3 point, Vector3 pivot, Quaternion rotation) {
 		return rotation * (point - pivot) + pivot;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static float RandomInRange(this Vector2 range) {
+		return Random.Range(range.x, range.y);
+	}
 }
