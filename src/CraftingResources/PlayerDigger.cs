@@ -150,7 +150,7 @@ public class PlayerDigger : MonoBehaviour
         BiomeDefinition b = VoxelandManager.instance.voxeland.biomes[0];
 
         // Ask for saves during the half tick timeframe
-        VoxelandManager.instance.localMiscManager.RequestSave3(overallMin.x, overallMin.z, overallMax.x, overallMax.z);
+        VoxelandManager.instance.localMiscManager.RequestSave(overallMin.x, overallMin.z, overallMax.x, overallMax.z);
 
         bool[] cannotFill = VoxelandManager.instance.localMiscManager.cannotFill;
         byte defaultFillVal = 2;
