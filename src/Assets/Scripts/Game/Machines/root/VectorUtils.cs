@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -33,5 +34,31 @@ public static class VectorUtils {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static float RandomInRange(this Vector2 range) {
 		return Random.Range(range.x, range.y);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Vector3Int RoundVector3IntFloor(this Vector3 v) {
+		return new Vector3Int(Mathf.FloorToInt(v.x), Mathf.FloorToInt(v.y), Mathf.FloorToInt(v.z));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Vector3[] ToVector3Arr(this HashSet<Vector3Int> coords) {
+		var result = new Vector3[coords.Count];
+		int i = 0;
+		foreach (var coord in coords) {
+			result[i++] = coord;
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static HashSet<Vector3Int> GetVoxelsForRenderer(this Mesh mesh, float radius) {
+		var voxels = new HashSet<Vector3Int>();
+		foreach (var vertex in mesh.vertices) {
+			if (vertex.magnitude <= radius) {
+				voxels.Add(vertex.RoundVector3IntFloor());
+			}
+		}
+		return voxels;
 	}
 }
