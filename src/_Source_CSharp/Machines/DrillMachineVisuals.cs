@@ -32,10 +32,10 @@ public class DrillVisuals : MachineVisuals<DrillInstance, DrillDefinition>
 	{
 		StreamedMachineData<DrillInstance, DrillDefinition> streamData = preRenderData;
 
-		if (!streamData.backingData.HasAny() || streamData.totalObjects == 0)
+		if (!streamData.myInstRef.IsValid())
 			return false;
 
-		ref DrillInstance inst = ref streamData.backingData.GetInstanceReference(existingUniId);
+		ref DrillInstance inst = ref streamData.myInstRef.Get();
 
 		newStatus = inst.commonInfo.status;
 
@@ -63,9 +63,9 @@ public class DrillVisuals : MachineVisuals<DrillInstance, DrillDefinition>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void StaticUpdateStretchValue(ref StreamedMachineData<DrillInstance, DrillDefinition> streamedData, ref DrillInstance inst)
 	{ 
-		var drillVisuals = streamedData.drillVisuals;
+		var drillVisuals = (DrillVisuals)streamedData.machineVisuals;
 		drillVisuals.stretchXfm.localScale = new Vector3(drillVisuals.baseScale, inst.stretchAmount, drillVisuals.baseScale);
-		drillVisuals.offsetXfm.localPosition = drillVisuals.baseOffset + new Vector3(0, streamedData.definition.base_drill_length * inst.stretchAmount, 0);
+		drillVisuals.offsetXfm.localPosition = drillVisuals.baseOffset + new Vector3(0, streamedData.type.base_drill_length * inst.stretchAmount, 0);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
