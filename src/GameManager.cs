@@ -75,4 +75,10 @@ public class GameManager : MonoBehaviour
     {
         return Vector3Int.FloorToInt(worldPos);
     }
+
+    public void ShowInfoOnGridItem(int index, GenericMachineInstanceRef machine = default, int inventoryIndex = 0)
+    {
+        Inventory inv = machine.IsValid() ? machine.GetInventory(inventoryIndex) : Player.instance.inventory.myInv;
+        Player.instance.toolbar._hoveredResource = index >= 0 && index < inv.numSlots ? SaveState.GetResInfoFromId(inv.myStacks[index].id) : null;
+    }
 }

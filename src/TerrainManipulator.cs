@@ -71,7 +71,7 @@ public class TerrainManipulator : Equipment {
         public float speedMultiplier;
     }
 
-    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6 }
+    public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6, ChangeSize = 7 }
 
     public override void OnUpdate() {
         prevIsUsing = isUsing;

@@ -75,11 +75,24 @@ public abstract class TerrainManipulatorMode {
 
     public virtual void Setup() { }
 
+    public TerrainManipulator parentObj;
+    public bool rightActionCancelable;
+    public bool shouldEnableRightAction;
+
     [System.Serializable]
     public class LockPlaneConfiguration {
         public Vector3 normal;
         public bool exists;
         public Vector3 up;
+        public bool changeOnLockSize;
+
+        public Vector3 GetPlaneUp(Vector3 planeNormal) {
+            return Vector3.ProjectOnPlane(up, planeNormal).normalized;
+        }
+
+        public bool HasLockedPlane(Vector4 lockedPlane) {
+            return exists && new Vector3(lockedPlane.x, lockedPlane.y, lockedPlane.z) != Vector3.zero;
+        }
     }
 
     [System.Serializable]

@@ -123,8 +123,8 @@ public struct TransitBatchInstance {
             if(capacity <= 0) {
                 visuals.RefreshOverlayMode(false);
             } else {
-                if(GameState.main.resources.GetDefinitionById(currentLoad[0].typeId, out ResourceDefinition resDef)) {
-                    visuals.RefreshOverlayMode(resDef.displayedContent, resDef.info);
+                if(GameData.instance.resourceDict.TryGetValue(currentLoad[0].typeId, out ResourceInfo resDef)) {
+                    visuals.RefreshOverlayMode(true, resDef);
                 }
             }
         }
@@ -148,19 +148,19 @@ public struct TransitBatchInstance {
 
     public void SetAsStalled(MachineInstanceRef<TransitCableInstance> cableRef, ref TransitCableInstance curCable, int newIndex) {
         // If stalled on the edge of the cable but still downstream
-        if(cableRef.index == sourceDepot.id) {
+        if(cableRef.index == sourceDepot.index) {
             // Currently, the 'normal upper handle' set as if outside is used for all a-depot connections
             curDistance = 0.2f;
-            currentStationType = targetDepot.Get().definition.machineTypeEnum;
+            currentStationType = targetDepot.Get().commonInfo.typeIndex;
             isMovingUpstream = false;
         } else { // Else: stalled on the edge without reaching B-node
             curDistance = 0.2f;
-            currentStationType = sourceDepot.Get().definition.machineTypeEnum;
+            currentStationType = sourceDepot.Get().commonInfo.typeIndex;
             isMovingUpstream = true;
         }
         index = newIndex;
         TransitCableInstance cable = cableRef.Get();
-        Vector3 newPos = cable.GetPointAtApprox(true, out Quaternion newRot, curDistance);
+        Vector3 newPos = cable.GetPos(curDistance, true, out Quaternion newRot);
         visuals.transform.position = newPos;
         visuals.transform.rotation = newRot;
         curSpeed = 0f;
@@ -170,7 +170,7 @@ public struct TransitBatchInstance {
     }
 
     public void TransferBackToDepot(MachineInstanceRef<TransitDepotInstance> depotRef, int newBatchIndex, int newCableIndex) {
-        currentStationType = depotRef.Get().definition.machineTypeEnum;
+        currentStationType = depotRef.Get().commonInfo.typeIndex;
         index = newBatchIndex;
         curDistance = 0;
         cableIndex = newCableIndex;

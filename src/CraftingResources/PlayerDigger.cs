@@ -15,6 +15,17 @@ public class PlayerDigger : MonoBehaviour
         public List<Vector3Int> coordsModified;
         public HashSet<PropStreaming.InstanceLookup> propsModified;
         public bool hitProtectedVoxel;
+        public ItemInstance instance;
+        public Vector3 pos;
+        public bool eject;
+        public bool yeet;
+        public bool banked;
+        public int itemType;
+        public int itemState;
+        public bool sendUpdate;
+        public int itemID;
+        public float durability;
+        public int powerGrid;
 
         public void Init()
         {
@@ -1008,4 +1019,25 @@ public class PlayerDigger : MonoBehaviour
         return digResultInfo.resourceCounts.Count > 0;
     }
 
+    public int minSize = 1;
+    public int maxSize = 16;
+    public int brushSize = 1;
+
+    public bool TryManipulateTerrain(MOLEActionInfo info, out DigResultInfo digResultInfo)
+    {
+        digResultInfo = default;
+        DigOrFillRange(info.intMin, info.intMax, VoxelActionType.Add, info.digPower, info.miningTier, false, info.canMineOre, false, ref digResultInfo);
+        return !digResultInfo.hitProtectedVoxel;
+    }
+
+    public bool TryCutTerrain(MOLEActionInfo info, out DigResultInfo digResultInfo, int tick)
+    {
+        digResultInfo = default;
+        return DigRange(info.intMin, info.intMax, info.digPower, info.miningTier, info.canMineOre, true, ref digResultInfo);
+    }
+
+    public void ChangeBrushSize(MOLEActionInfo info)
+    {
+        brushSize = Mathf.Clamp(info.currentSize, minSize, maxSize);
+    }
 }

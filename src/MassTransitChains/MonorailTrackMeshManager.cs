@@ -26,7 +26,7 @@ public class MonorailTrackMeshManager {
     }
 
     public MonorailTrackMesh GetMesh(ref TransitCableInstance inst){
-        uint id = inst.uniqueId;
+        uint id = inst.commonInfo.instanceId;
         MonorailTrackMesh ret = null;
 
         if(meshes.ContainsKey(id)){
@@ -54,7 +54,7 @@ public class MonorailTrackMeshManager {
             }
             GameObject tempColliderObj = Object.Instantiate(Resources.Load<GameObject>("TransitCableColliderPrefab"), ret.gameObject.transform, false);
             if (GridMap.main.TryGetGenericMachineMatchingObject(tempColliderObj.GetInstanceID(), out ret.instanceRef)) {
-                ref TransitCableInstance nInst = ref ret.instanceRef.GetInstanceRef<TransitCableInstance>();
+                ref TransitCableInstance nInst = ref ret.instanceRef.GetTyped<TransitCableInstance>();
                 nInst.debug_displayText = "UNINITIALIZED TRACK MESH";
             }
             tempColliderObj.SetActive(false);

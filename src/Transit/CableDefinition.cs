@@ -333,4 +333,6 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     public bool isLastAttached;
 
     public bool IsSingleHangerVisual() => isSingleHanger;
+
+    public GameObject railVisualsPrefab;
 }

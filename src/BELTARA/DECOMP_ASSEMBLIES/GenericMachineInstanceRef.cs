@@ -190,4 +190,28 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
             return machine != null ? machine.outputIndicesLookup : noIndicesLookup;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SendMachineUpdateEvent() {
+        InventoryGridUI machineUI = Player.instance != null ? Player.instance.base_UI : null;
+        if (machineUI != null && machineUI.curMachine == this) {
+            machineUI.RefreshWithDefaultSettings();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsStockInfo(int resourceId) {
+        if (!IsValid() || resourceId == 0) {
+            return false;
+        }
+        Inventory[] inventories = GetInventoriesList();
+        for (int i = 0; inventories != null && i < inventories.Length; i++) {
+            for (int j = 0; j < inventories[i].numSlots; j++) {
+                if (inventories[i].myStacks[j].id == resourceId && inventories[i].myStacks[j].lockedSize > 0) {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
 }

@@ -348,7 +348,7 @@ public class InventoryUI
 				bool xOut = maxXOut != -1;
 				bool blocked = slotBlocked;
 				SetSlot(j, slotInfo, resId, grayedOut: false, xOut && blocked);
-				slots[j].visibility.slot.armor = (float)maxXOut / 100f;
+				slots[j].armor = (float)maxXOut / 100f;
 			}
 		}
 		if (limitToCapacity)
@@ -530,8 +530,8 @@ public class InventoryUI
 		{
 			InventoryResourceSlotUI inventoryResourceSlotUI = slots[n];
 			inventoryResourceSlotUI.count = "";
-			inventoryResourceSlotUI.visibility.slot.slotInfo = SaveState.GetResInfoFromId(0);
-			inventoryResourceSlotUI.visibility.slot.count = 0;
+			inventoryResourceSlotUI._resourceType = SaveState.GetResInfoFromId(0);
+			inventoryResourceSlotUI._resourceQuantity = 0;
 			inventoryResourceSlotUI.spriteRenderer.sortingLayerName = "UI";
 			inventoryResourceSlotUI.spriteImage.color = Color.white;
 		}
@@ -543,9 +543,9 @@ public class InventoryUI
 	{
 		if (index >= 0 && index < slots.Count)
 		{
-			slots[index].visibility.slot.slotInfo = info;
-			slots[index].visibility.slot.count = count;
-			slots[index].visibility.slot.SetEquipped(gridComponent.IsEquipped(index));
+			slots[index]._resourceType = info;
+			slots[index]._resourceQuantity = count;
+			slots[index].isEquipped = gridComponent.IsEquipped(index);
 			if (grayedOut || _grayOutAll)
 			{
 				slots[index].spriteImage.color = UIPalette.main.lockedResourceSlotColor;
@@ -554,7 +554,7 @@ public class InventoryUI
 			{
 				slots[index].spriteImage.color = Color.white;
 			}
-			slots[index].visibility.slot.cross.sprite = ((!xOut) ? null : TerminalManager.IL.GetXSpr());
+			slots[index].cross.sprite = ((!xOut) ? null : TerminalManager.IL.GetXSpr());
 		}
 	}
 
@@ -565,8 +565,8 @@ public class InventoryUI
 		{
 			InventoryResourceSlotUI inventoryResourceSlotUI = slots[i];
 			inventoryResourceSlotUI.count = "";
-			inventoryResourceSlotUI.visibility.slot.slotInfo = SaveState.GetResInfoFromId(0);
-			inventoryResourceSlotUI.visibility.slot.count = 0;
+			inventoryResourceSlotUI._resourceType = SaveState.GetResInfoFromId(0);
+			inventoryResourceSlotUI._resourceQuantity = 0;
 			inventoryResourceSlotUI.spriteRenderer.sortingLayerName = "UI";
 			inventoryResourceSlotUI.spriteImage.color = Color.white;
 		}
@@ -682,7 +682,7 @@ public class InventoryUI
 	{
 		for (int i = 0; i < slots.Count; i++)
 		{
-			ResourceInfo slotInfo = slots[i].visibility.slot.slotInfo;
+			ResourceInfo slotInfo = slots[i]._resourceType;
 			int id = slotInfo.uniqueId;
 			if (!GetCachedFilterResult(id))
 			{
@@ -701,7 +701,7 @@ public class InventoryUI
 		{
 			result = "Unstock";
 		}
-		else if (slots != null && index < slots.Count && slots[index] != null && slots[index].visibility.slot.isEquipped)
+		else if (slots != null && index < slots.Count && slots[index] != null && slots[index].isEquipped)
 		{
 			result = "Equipped";
 		}

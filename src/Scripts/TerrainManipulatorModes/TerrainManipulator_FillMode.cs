@@ -23,7 +23,7 @@ public class TerrainManipulator_FillMode : TerrainManipulatorMode
     public float startUsingTime;
     public bool isUsing = false;
 
-    public override TerrainManipulator.Mode type => TerrainManipulator.Mode.BuildSolid;
+    public override TerrainManipulator.Mode type => TerrainManipulator.Mode.Fill;
     public Shape currentShape => _currentShape;
     public override int numTargetVoxels => _numTargetVoxels;
 
@@ -46,6 +46,7 @@ public class TerrainManipulator_FillMode : TerrainManipulatorMode
 
     public override void OnUse(bool notFirstFrame, TerrainManipulator parentObj)
     {
+        this.parentObj = parentObj;
         if (!notFirstFrame)
         {
             startUsingTime = Time.time;

@@ -66,8 +66,17 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
         SetLockPlane(centerPosition, selectedLockPlaneConfigurationIndex);
     }
 
+    public void SetLockPlane(Vector3 centerPosition, int configurationIndex)
+    {
+        selectedLockPlaneConfigurationIndex = configurationIndex;
+        Vector3 normal = lockPlaneConfigurations[configurationIndex].normal.normalized;
+        lockedPlane = new Vector4(normal.x, normal.y, normal.z, -Vector3.Dot(normal, centerPosition));
+        planarMask = new Vector3(1 - Mathf.Abs(normal.x), 1 - Mathf.Abs(normal.y), 1 - Mathf.Abs(normal.z));
+    }
+
     public override void OnUse(bool notFirstFrame, TerrainManipulator parentObj)
     {
+        this.parentObj = parentObj;
         lockOutActionUI = false;
 
         if (!hasLockedPlane)

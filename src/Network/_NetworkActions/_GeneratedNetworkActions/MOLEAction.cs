@@ -51,10 +51,10 @@ public class MOLEAction : NetworkAction
 			NetworkItemStateUpdateMessage networkItemStateUpdateMessage = new NetworkItemStateUpdateMessage(new ItemStateUpdateInfo(digResultInfo.itemID, digResultInfo.durability, digResultInfo.powerGrid), false);
 			if (itemInstance != null)
 			{
-				NetworkServer.SendToNearClients(itemInstance.gameObject, digResultInfo.instance.Instance.digInfo.netMsgID, networkItemStateUpdateMessage);
+				NetworkServer.SendToNearClients(itemInstance.gameObject, Channels.Reliable, networkItemStateUpdateMessage);
 				return;
 			}
-			NetworkServer.SendToClientOfPlayer(sender.identity, digResultInfo.instance.Instance.digInfo.netMsgID, networkItemStateUpdateMessage);
+			NetworkServer.SendToClientOfPlayer(sender.identity, Channels.Reliable, networkItemStateUpdateMessage);
 		}
 	}
 }

@@ -32,14 +32,14 @@ public class MOLEActionInfo : NetworkActionInfo
 
         switch (this.type)
         {
-            case TerrainManipulator.Mode.Bump: // left
-                madeChanges |= GameData.Manipulator.TryManipulateTerrain(this, out digResultInfo);
+            case TerrainManipulator.Mode.Add: // left
+                madeChanges |= PlayerDigger.instance.TryManipulateTerrain(this, out digResultInfo);
                 break;
-            case TerrainManipulator.Mode.Cut: // right
-                madeChanges |= GameData.Manipulator.TryCutTerrain(this, out digResultInfo, tick);
+            case TerrainManipulator.Mode.Subtract: // right
+                madeChanges |= PlayerDigger.instance.TryCutTerrain(this, out digResultInfo, tick);
                 break;
             case TerrainManipulator.Mode.ChangeSize: // right+shift
-                GameData.Manipulator.ChangeBrushSize(this);
+                PlayerDigger.instance.ChangeBrushSize(this);
                 break;
         }
     }
@@ -48,7 +48,7 @@ public class MOLEActionInfo : NetworkActionInfo
     public bool ValidateMOLEShape()
     {
         if (this.type == TerrainManipulator.Mode.ChangeSize) return false;
-        if ((this.currentSize < GameData.Manipulator.minSize || this.currentSize > GameData.Manipulator.maxSize)) {
+        if ((this.currentSize < PlayerDigger.instance.minSize || this.currentSize > PlayerDigger.instance.maxSize)) {
             return false;
         }
 
@@ -59,7 +59,7 @@ public class MOLEActionInfo : NetworkActionInfo
                 {
                     // get intMin, intMax for sphere center and brush size
                     // get bounding boxes from total coordinates in box from (-originPt) to (originPt)
-                    int originPt = GameData.Manipulator.maxSize;
+                    int originPt = PlayerDigger.instance.maxSize;
 
                     this.centerPt = new Vector3Int((int)this.centerPt.x, (int)this.centerPt.y, (int)this.centerPt.z) - new Vector3Int(originPt, originPt, originPt);
 
@@ -81,7 +81,7 @@ public class MOLEActionInfo : NetworkActionInfo
                 }
             case Shape.Cylinder:
                 {
-                    int originPt = GameData.Manipulator.maxSize;
+                    int originPt = PlayerDigger.instance.maxSize;
 
                     this.centerPt = new Vector3Int((int)this.centerPt.x, (int)this.centerPt.y, (int)this.centerPt.z) - new Vector3Int(originPt, originPt, originPt);
 

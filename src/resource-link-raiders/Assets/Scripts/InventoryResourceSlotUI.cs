@@ -150,4 +150,28 @@ public class InventoryResourceSlotUI : MouseInteraction
 		showSlot = show;
 		gameObject.SetActive( show );
 	}
+
+	public SpriteRenderer spriteRenderer;
+	public Image spriteImage;
+	public Canvas canvas;
+	public Image cross;
+	public float armor;
+	public bool isEquipped;
+
+	public string count {
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		get => resourceCountTexts.Count > 0 ? resourceCountTexts[0].text : "";
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		set {
+			for ( int i = 0; i < resourceCountTexts.Count; i++ ) {
+				resourceCountTexts[i].text = value;
+			}
+		}
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetSpriteRendererColors( int spriteIndex, Vector3[] colors = null ) {
+		Vector3 rgb = colors != null && colors.Length > 0 ? colors[0] : Vector3.one;
+		spriteRenderer.color = new Color( rgb.x, rgb.y, rgb.z );
+	}
 }

@@ -122,6 +122,8 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void HandleClickSlot( int index, bool isLeftClick ) {
 		InventoryGridUI_HandleClickSlot( isLeftClick, index, this, ui );
+		if ( ( isLeftClick ? leftClickCallbacks : rightClickCallbacks ).TryGetValue( index + 100, out System.Action callback ) )
+			callback?.Invoke();
 	}
 
 	public int lastHoverIndex = -1;
@@ -172,5 +174,49 @@ public partial class InventoryGridUI : BaseResourceGridUI
 			playerUI.RefreshWithDefaultSettings();
 		if ( otherUI != null && otherUI.lastHoverIndex >= 0 )
 			otherUI.RefreshWithDefaultSettings();
+	}
+
+	public Dictionary<int, System.Action> leftClickCallbacks = new Dictionary<int, System.Action>();
+	public Dictionary<int, System.Action> rightClickCallbacks = new Dictionary<int, System.Action>();
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetSlotCallback( int index, System.Action leftClick, System.Action rightClick ) {
+		leftClickCallbacks[index] = leftClick;
+		rightClickCallbacks[index] = rightClick;
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SelectSlot( int index ) {
+		lastClickedIndex = index - 100;
+		Set( GetCoords( index - 100 ) );
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void AddToActiveSlots( int index ) {
+		InventoryResourceSlotUI slot = ui.GetSlot( index );
+		if ( slot != null && !ui.activeSlots.Contains( slot ) )
+			ui.activeSlots.Add( slot );
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void ClearActiveSlots() {
+		ui.activeSlots.Clear();
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void UpdateActiveTab() {
+		List<InventoryResourceSlotUI> shown = ui.inventorySlots;
+		for ( int i = 0; i < ui.slots.Count; i++ ) {
+			ui.slots[i].SetShow( shown.Contains( ui.slots[i] ) );
+		}
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public bool IsEquipped( int index ) {
+		ref Inventory inv = ref ui.inventory;
+		if ( inv.isEmpty || index < 0 || index >= inv.numSlots )
+			return false;
+		Equipment equipment = Player.instance.equipment.GetEquipment( SaveState.GetResInfoFromId( inv.myStacks[index].id ) );
+		return equipment != null && equipment.equippedToToolbar;
 	}
 }

@@ -42,4 +42,28 @@ public class ServerInventory : InventoryWrapper
     {
         return myInv.WriteToSave();
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddToBank(int itemType, int itemState, int count, int slotIndex)
+    {
+        AddResources(itemType, count);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ServerSortInventory(uint machineID, int inventoryIndex)
+    {
+        if (machineID == 0)
+        {
+            SortAndConsolidate();
+            SyncSlots();
+            return true;
+        }
+        if (!MachineManager.instance.GetRefFromId(machineID, out IMachineInstanceRef machine))
+        {
+            return false;
+        }
+        machine.GetInventory(inventoryIndex).SortAndConsolidate();
+        machine.RefreshInventoryState();
+        return true;
+    }
 }

@@ -38,7 +38,7 @@ public class RailRunner : Equipment
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return ClientGame.main.gamePluginSystem.player.v.magnitude < 0.1f ? _slowCheatHookSpeed : _hookSpeed;
+            return Player.instance.fpcontroller.horizontalSpeed < 0.1f ? _slowCheatHookSpeed : _hookSpeed;
         }
     }
 
@@ -56,7 +56,7 @@ public class RailRunner : Equipment
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return ClientGame.main.game.inv.playerInv.toolbarInv.HasItem(this._info.resource.GetId());
+            return Player.instance.inventory.HasAnyOfResource(this._info);
         }
     }
     #region EQUIPMENT_OVERRIDES
@@ -74,7 +74,7 @@ public class RailRunner : Equipment
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool TryConnect(Vector3 attachPoint, Vector3 attachDirection, MachineInstanceRef<TransitCableInstance> cableRef)
     {
-        return ClientGame.main.playerMech.railRunning.currentRailRun.TryConnectRailRun(attachPoint, attachDirection, cableRef);
+        return GameState.instance.zipGrinderState.TryConnectRailRun(attachPoint, attachDirection, cableRef);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -114,19 +114,19 @@ public struct RailRunnerState
             return;
         }
 
-        if (!_depotRef.TryGet(out var depot))
+        if (!_depotRef.Verify())
         {
             return;
         }
 
-        TransitDepotInstance depot2 = ClientGame.main.game.world.powerSystem.FindBySegmentingId<TransitDepotInstance>(_depotRef.creatorId);
+        TransitDepotInstance depot2 = _depotRef.Get();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Disconnect()
     {
         this = default;
-        ClientGame.main.playerMech.railRunning.movementRailRunning = false;
+        Player.instance.fpcontroller.DeactivateRailRunner();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

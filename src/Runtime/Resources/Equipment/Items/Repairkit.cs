@@ -29,10 +29,10 @@ public class RepairKit : Equipment
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void ConsumeOne() {
-        InventorySlot curSlot = ClientGame.main.game.inv.playerInv.toolbarInv.multiTool.selectSlot;
+        int curSlot = Player.instance.equipment.numRepairKits;
 
-        if(curSlot.count <= 0) {
-            ClientGame.main.game.inv.playerInv.toolbarInv.multiTool.SetSelectResource(null, 0, 100f, true);
+        if(curSlot <= 0 && !Player.instance.toolbar.hidingShortcut) {
+            Player.instance.toolbar.TogglePutAway();
         }
     }
     #endregion

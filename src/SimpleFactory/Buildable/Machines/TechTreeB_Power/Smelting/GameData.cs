@@ -45,4 +45,11 @@ public class GameData : MonoBehaviour
     {
         return Player.instance != null && slotIndex >= 0 && slotIndex < Player.instance.inventory.myInv.numSlots;
     }
+
+    public static ItemInstance DropItemInstance(ItemInstance instance, Vector3 pos, bool eject, bool yeet)
+    {
+        ItemInstance dropped = Instantiate(instance, pos, Quaternion.identity);
+        dropped.gameObject.SetActive(true);
+        return dropped;
+    }
 }
