@@ -384,4 +384,6 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     public bool isLastAttached;
 
     public bool IsSingleHangerVisual() => isSingleHanger;
+
+    public GameObject railVisualsPrefab;
 }

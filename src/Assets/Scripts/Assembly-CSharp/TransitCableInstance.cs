@@ -163,4 +163,6 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
             attachedBackNeighborList.Clear();
         }
     }
+
+    public string debug_displayText;
 }
