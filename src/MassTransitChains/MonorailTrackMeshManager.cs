@@ -54,10 +54,6 @@ public class MonorailTrackMeshManager {
             }
             GameObject tempColliderObj = Object.Instantiate(Resources.Load<GameObject>("TransitCableColliderPrefab"), ret.gameObject.transform, false);
             if (WorldGrid.inst.TryGetGenericMachineMatchingObject(tempColliderObj.GetInstanceID(), out ret.instanceRef)) {
-                ref TransitCableInstance nInst = ref ret.instanceRef.GetInstanceRef<TransitCableInstance>();
-                nInst.debug_displayText = "UNINITIALIZED TRACK MESH";
-
-            if (GridMap.main.TryGetGenericMachineMatchingObject(tempColliderObj.GetInstanceID(), out ret.instanceRef)) {
                 ref TransitCableInstance nInst = ref ret.instanceRef.GetTyped<TransitCableInstance>();
                 nInst.debug_displayText = "UNINITIALIZED TRACK MESH";
             }
