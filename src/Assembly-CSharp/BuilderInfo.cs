@@ -316,4 +316,32 @@ public abstract class BuilderInfo : ResourceInfo {
 	public List<string> supportedVariations;
 	public int supportedIndex = ALL_VARIATIONS;
 	public bool isIncoming;
+
+	public enum PlaceableFaces {
+		Top,
+		Bottom,
+		Left,
+		Right,
+		Front,
+		Back
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public Vector3 GetTileOffset(Vector3Int pos, VoxelManager vm)
+	{
+		Vector3Int tile = pos;
+		while (vm.floorMap.Contains(tile) || vm.HasAnyVoxelNominal(tile))
+			tile += Vector3Int.up;
+		return tile - pos;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public InteriorPlacementValidator.InteriorStatus CheckForPlacementIssues(Vector3 position, Vector3Int dims, Quaternion rotation, GridManager gm, VoxelManager vm)
+	{
+		if (!gm.CheckCanBuild(position, dims, rotation, true))
+			return InteriorPlacementValidator.InteriorStatus.IllegalOverlappingFloors;
+		if (GetTileOffset(GridManager.WorldToVoxelPosition(position), vm) != Vector3.zero)
+			return InteriorPlacementValidator.InteriorStatus.Obstructed;
+		return InteriorPlacementValidator.InteriorStatus.Valid;
+	}
 }

@@ -361,6 +361,19 @@ public partial class PlayerCrafting : MonoBehaviour
         }
         return true;
     }
+
+    public ResourceInfo lastItemEquipped;
+
+    public void CheckForUnlocks()
+    {
+        foreach (ResourceInfo res in inventory.GetAllResourceTypes())
+        {
+            if (!isDiscovered(res))
+            {
+                Discover(res);
+            }
+        }
+    }
 }
 
 [Serializable]

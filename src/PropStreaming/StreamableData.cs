@@ -90,4 +90,26 @@ public class StreamableData : MonoBehaviour
     {
         Destroy(GetComponent<StreamableData>());
     }
+
+    [System.Serializable]
+    public class MetaData
+    {
+        public bool denySdfQuery;
+        public bool denyFrobbableQuery;
+        public bool onMineDestroyHideUnhide;
+        public float size;
+        public int prefabId;
+        public bool DoStripping;
+        public int mpServerNetId;
+        public int mpPropNetLookupIndex;
+        public int resourceQuantity;
+    }
+
+    public MetaData _metaData = new MetaData();
+    public Vector3 _position;
+    public Quaternion _rotation = Quaternion.identity;
+
+    public MetaData metaData => _metaData;
+
+    public Matrix4x4 packedTransform => Matrix4x4.TRS(_position, _rotation, Vector3.one);
 }

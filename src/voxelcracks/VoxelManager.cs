@@ -167,4 +167,6 @@ public class VoxelManager : MonoBehaviour
             inv.AddResources(material);
         }
     }
+
+    public HashSet<Vector3Int> floorMap = new HashSet<Vector3Int>();
 }

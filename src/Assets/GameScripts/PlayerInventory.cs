@@ -124,4 +124,6 @@ public class PlayerInventory : InventoryWrapper
     {
         AddResources(res.resId, 1);
     }
+
+    public readonly Dictionary<int, bool> _initialItemFill = new Dictionary<int, bool>();
 }

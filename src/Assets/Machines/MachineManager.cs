@@ -619,6 +619,7 @@ public partial class MachineManager
     }
 
     public Inventory inventory;
+    public int _inventoryEnabledState = 1;
     public FactoryManager.SimUpdateList constructionZones = new FactoryManager.SimUpdateList();
     public FactoryManager.SimUpdateList deconstructZones = new FactoryManager.SimUpdateList();
 

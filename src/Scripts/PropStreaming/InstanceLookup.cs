@@ -1,8 +1,29 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
 namespace PropStreaming
 {
 	public struct InstanceLookup
 	{
 		public UnityEngine.MonoBehaviour backingStore;
 		public int index;
+		public ULongData.RenderingCondition renderingCondition;
+		public ULongData emissiveCondition;
+		public Matrix4x4 packedTransform;
+		public int prefabId;
+		public int stripping;
+		public StreamID streamID;
+		public int simID;
+		public double lastHitInSeconds;
+		public int cachedAsset;
+		public int repId;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Free()
+		{
+			backingStore = null;
+			renderingCondition = null;
+			emissiveCondition = null;
+		}
 	}
 }

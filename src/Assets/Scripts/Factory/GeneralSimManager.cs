@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Mirror;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -33,6 +35,38 @@ public class GeneralSimManager : MonoBehaviour
         for (int tick = fromTick; tick < toTick; ++tick)
         {
             simManager.machineManager.ProcessClientActionsForTick(tick, simManager._actionsToProcess);
+        }
+    }
+
+    public readonly List<StreamableInstance> simIDsToInstancesLocal = new List<StreamableInstance>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int AddSimID()
+    {
+        simIDsToInstancesLocal.Add(null);
+        return simIDsToInstancesLocal.Count - 1;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RemoveSimID(StreamableInstance instance)
+    {
+        int simID = simIDsToInstancesLocal.IndexOf(instance);
+        if (simID >= 0)
+        {
+            simIDsToInstancesLocal[simID] = null;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SendMessageToClientFromServer(int connectionId, NetworkActionInfo info)
+    {
+        if (connectionId < 0)
+        {
+            NetworkServer.SendToReady(new GameActionInfoMessage(info), 0);
+        }
+        else if (NetworkServer.connections.TryGetValue(connectionId, out NetworkConnectionToClient connection))
+        {
+            connection.Send(new GameActionInfoMessage(info), 0);
         }
     }
 }

@@ -74,6 +74,8 @@ public class Frobbable : MonoBehaviour, IInteractable
         currentDirection = direction;
     }
 
+    public StreamID StreamID => GetComponent<StreamableInstance>().serverStreamID;
+
     public GenericMachineInstanceRef myMachineRef
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -118,14 +120,14 @@ public class Frobbable : MonoBehaviour, IInteractable
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Interact()
     {
-        var settings = OrangeBuildManager.instance.globalFrobbableData;
+        var settings = BuildingManager.instance.globalFrobbableData;
         var inventory = MachineManager.instance.inventory;
 
         if (streamData.metaData.onMineDestroyHideUnhide)
         {
             ULongData.RenderingCondition renderCondition = ULongData.ZeroRenderingCondition;
             ULongData emissiveCondition = ULongData.ZeroRenderingCondition;
-            if (lookup != null)
+            if (lookup.backingStore != null)
             {
                 renderCondition = lookup.renderingCondition;
                 emissiveCondition = lookup.emissiveCondition;
@@ -144,8 +146,8 @@ public class Frobbable : MonoBehaviour, IInteractable
             if (WorldInfo.isSinglePlayer || WorldInfo.isServer)
             {
                 var streamID = streamable.serverStreamID;
-                var simID = sim.AddSimID(PropStreaming.frobbableEmissiveIdentityIndex);
-                var instance = new PropStreaming.FrobbableInstance();
+                var simID = sim.AddSimID();
+                var instance = new PropStreaming.InstanceLookup();
                 instance.index = streamable.mapIndex;
                 instance.packedTransform = streamData.packedTransform;
                 instance.prefabId = streamData.metaData.prefabId;
@@ -156,15 +158,15 @@ public class Frobbable : MonoBehaviour, IInteractable
                 instance.simID = simID;
                 sim.RemoveSimID(streamable);
 
-                PropStreaming.remoteClientRemovedProps[streamable.mapIndex] = instance;
+                StreamableRemovalServerInfo.remoteClientRemovedProps[streamable.mapIndex] = instance;
                 if (WorldInfo.isDedicatedServer)
                 {
                     StreamableRemovalServerInfo.serverRemovedPropIndices.Add(streamable.mapIndex);
-                    PropStreaming.clientFoundFrobbableProps[streamable.mapIndex] = instance;
+                    StreamableRemovalServerInfo.clientFoundFrobbableProps[streamable.mapIndex] = instance;
                     GeneralSimManager.instance.SendMessageToClientFromServer(-1, instance.CreatePackMessage());
                 }
 
-                PropStreaming.RunRemoveCachedPropEventLocal(instance, false, false);
+                SaveState.instance.MarkPropDestroyed(instance);
 
                 if (WorldInfo.isSinglePlayer)
                 {
@@ -173,7 +175,7 @@ public class Frobbable : MonoBehaviour, IInteractable
                     frobable.rotation = streamData._rotation;
                     frobable.position = streamData._position;
                     
-                    PropStreaming.localClientFrobedProps[streamable.mapIndex] = streamable;
+                    StreamableRemovalServerInfo.localClientFrobedProps[streamable.mapIndex] = streamable;
 
                     frobable.lookup = streamable.streamLookup;
                     frobable.frobbableIndex = streamable.mapIndex;
@@ -200,7 +202,7 @@ public class Frobbable : MonoBehaviour, IInteractable
             }
             else
             {
-                var instance = streamable.streamLookup ?? new PropStreaming.FrobbableInstance
+                var instance = streamable.streamLookup ?? new PropStreaming.InstanceLookup
                 {
                     index = streamable.mapIndex,
                     packedTransform = streamData.packedTransform,
@@ -210,12 +212,12 @@ public class Frobbable : MonoBehaviour, IInteractable
                 };
                 instance.renderingCondition = renderCondition;
                 instance.emissiveCondition = emissiveCondition;
-                GameManager.instance.StartCoroutine(PropStreaming.RunRemoveLocalCachedProp(instance,
+                GameManager.instance.StartCoroutine(StreamableRemovalServerInfo.RunRemoveLocalCachedProp(instance,
                     delegate // Callback
                     {
-                        var message = new ClientPackets.MineableDestructionRequestToHost(instance.index, instance.cachedAsset, instance.stripping, streamable.streamLookup.repId);
-                        NetworkClient.Send(message, QuantumChannels.DefaultReliableSequenced);
-                        PropStreaming.clientFoundFrobbableProps[streamable.mapIndex] = instance;
+                        var message = new ClientPackets.MineableDestructionRequestToHost(instance.index, instance.cachedAsset, instance.stripping, instance.repId);
+                        NetworkClient.Send(message, Channels.Reliable);
+                        StreamableRemovalServerInfo.clientFoundFrobbableProps[streamable.mapIndex] = instance;
                     }, 
                     delegate // onLocalRemove
                     {
@@ -223,7 +225,7 @@ public class Frobbable : MonoBehaviour, IInteractable
                         GeneralSimManager.instance.RemoveSimID(streamable);
 
                         BiomeSampler.EditingChunk(streamData._position, streamData._position, false);
-                        PropStreaming.localClientFrobedProps[streamable.mapIndex] = streamable;
+                        StreamableRemovalServerInfo.localClientFrobedProps[streamable.mapIndex] = streamable;
                     }));
 
             }
@@ -232,20 +234,20 @@ public class Frobbable : MonoBehaviour, IInteractable
 
         if (MachineManager.instance._inventoryEnabledState == 0)
         {
-            if(OrangeBuildManager.instance.buildingDebug && WorldInfo.isServer)
+            if(BuildingManager.instance.buildingDebug && WorldInfo.isServer)
             {
-                PropStreaming.RemoveStreamableWithDirection(streamData);
+                SaveState.instance.MarkPropDestroyed(lookup);
             }
 
             return;
         }
 
         var gotYet = false;
-        if(ProductionController.IsRecipeUnlocked(settings))
+        if(Player.instance.crafting.isDiscovered(settings))
         {
-            if (!MachineManager.instance.buildingDebug)
+            if (!BuildingManager.instance.buildingDebug)
             {
-                if (inventory.CheckSlotsForMaxCount(settings, -1, settings.nameId, settings.mpServerNetId, false, true))
+                if (inventory.CanAddResources(settings.uniqueId))
                 {
                     var result = inventory.TryExtractItem(settings);
                     if (result is ExtractResult.Success success)
@@ -256,15 +258,15 @@ public class Frobbable : MonoBehaviour, IInteractable
                         mpData.serverLinkedInventoryId = streamData.metaData.mpServerNetId;
                         mpData.index = streamData.metaData.mpPropNetLookupIndex;
                         mpData.prefabType = streamData.metaData.prefabId;
-                        inventory.SetItem(newIdx, 0, 1, mpData, false, true);
+                        inventory.SetItem(newIdx, settings.uniqueId, 1, mpData, false, true);
                         inventory.SetRandomData(newIdx, UnityEngine.Random.Range(0, uint.MaxValue));
-                        MachineManager.instance.playerInventoryController._initialItemFill[newIdx] = true;
+                        Player.instance.inventory._initialItemFill[newIdx] = true;
 
                         InventoryHud.instance.needsSlotRebuild = true;
                         InventoryHud.instance.needsSortSlot = true;
 
-                        PlayerCrafting.instance.lastItemEquipped = null;
-                        PlayerCrafting.instance.CheckForUnlocks();
+                        Player.instance.crafting.lastItemEquipped = null;
+                        Player.instance.crafting.CheckForUnlocks();
 
                         gotYet = true;
                     }
@@ -297,7 +299,7 @@ public class Frobbable : MonoBehaviour, IInteractable
             var sign = Math.Sign(streamData.metaData.resourceQuantity);
             flyingObject.currentResourceQuantity = uint.MaxValue * 0.25f * sign;
             flyingObject.frobForce = 1f;
-            flyingObject.oreType = settings.nameId;
+            flyingObject.oreType = settings.uniqueId;
             flyingObject.CreateFlyingObject();
         }
 

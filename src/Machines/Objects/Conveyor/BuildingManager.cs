@@ -26,4 +26,7 @@ public class BuildingManager : MonoBehaviour
     SaveState.BuildableSaveData saveData = new SaveState.BuildableSaveData { buildType = buildType, gridMin = gridMin, _gridYaw = gridYaw };
     return ((BuilderInfo)SaveState.GetResInfoFromId(buildType)).BuildGenericInstanceFromSave(saveData);
   }
+
+  public GlobalFrobbableData globalFrobbableData;
+  public bool buildingDebug;
 }

@@ -1178,4 +1178,43 @@ public struct Inventory {
         }
         return pushedAny;
     }
+
+    [NonSerialized] public Dictionary<int, InventoryItemData.MultiplayerData> itemData;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ExtractResult TryExtractItem(ResourceInfo info) {
+        int slot = GetFirstSlotWithResource(info.uniqueId, out int count);
+        if (slot < 0 || count >= myStacks[slot].maxStack) {
+            slot = myStacks == null ? -1 : Array.FindIndex(myStacks, s => s.isEmpty);
+        }
+        return slot < 0 ? null : new ExtractResult.Success { success = new ExtractResult.SuccessData { resultIndex = slot } };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetSizeData(float scale, float width, float length, float height, float rotation, ref InventoryItemData.MultiplayerData data) {
+        data.scale = scale;
+        data.width = width;
+        data.length = length;
+        data.height = height;
+        data.rotation = rotation;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool SetItem(int index, int resId, int count, InventoryItemData.MultiplayerData data, bool autoEquip, bool refreshUI) {
+        bool added = AddResourcesToSlot(resId, index, out _, count, autoEquip);
+        itemData ??= new Dictionary<int, InventoryItemData.MultiplayerData>();
+        itemData[index] = data;
+        if (refreshUI) {
+            myWrapper?.RefreshUI();
+        }
+        return added;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetRandomData(int index, float randomData) {
+        if (itemData != null && itemData.TryGetValue(index, out var data)) {
+            data.randomData = randomData;
+            itemData[index] = data;
+        }
+    }
 }

@@ -158,4 +158,9 @@ public class PowerState {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ResolvePowerRedundancyForTick(int tick) {}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RecalculateIndicatorFlags() {
+		flagConduitsStateAsModified = true;
+	}
 }

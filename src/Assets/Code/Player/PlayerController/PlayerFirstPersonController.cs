@@ -364,8 +364,8 @@ public partial class PlayerFirstPersonController : MonoBehaviour {
 
     public float encumbranceSlowDownMultiplier {
         get {
-            float totalEncumbrance = state.inventory.EquippedEncumbrance + state.inventory.playerBackPack.totalEncumbrance;
-            float maxEncumbrance = state.inventory.EquippedSlots + state.inventory.backPackSlots;
+            float totalEncumbrance = Player.instance.inventory.GetNumEncumberedSlots();
+            float maxEncumbrance = Player.instance.inventory.myInv.numSlots;
             float encumbrancePercentage = totalEncumbrance / maxEncumbrance;
 
             float multiplier = 1f - encumbranceCurve.Evaluate(encumbrancePercentage) * maxEncumbrancePercentage;

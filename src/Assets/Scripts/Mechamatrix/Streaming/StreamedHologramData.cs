@@ -76,4 +76,16 @@ public class StreamedHologramData : MonoBehaviour {
         to = null;
         spawnedInstance = null;
     }
+
+    public bool visible;
+    public Vector3Int dimensions;
+    public Vector3 offset;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetVisible(bool visible) {
+        this.visible = visible;
+        if (go != null) {
+            go.SetActive(visible);
+        }
+    }
 }

@@ -100,7 +100,7 @@ public class ExplosiveBuilder : ProceduralBuilder
 	public override void OnUpdate()
 	{
 		//Switch from placement and rotating build
-		bool snapPerspective = InputManager.gameInput.GetButtonDown(MachineManager.instance.setRotationPerspectiveButtonName);
+		bool snapPerspective = InputHandler.instance.TogglePerspective;
 		if (snapPerspective)
 		{
 			if (currentPerspective == PlayerBuilder.Perspective.Placement)

@@ -16,6 +16,7 @@ public class FloorBuilder : ProceduralBuilder
 	public float myCurrentYawRotation = 0;
 	public PlayerBuilder.Perspective myCurrentPerspective = PlayerBuilder.Perspective.Placement;
 	public bool useEndPoint = false;
+	public bool curHologramIsValid;
 
 	public override int currentNumUnits { [MethodImplAttribute(MethodImplOptions.NoInlining)] get { return numActiveHolograms; } }
 
@@ -53,7 +54,7 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnUpdate()
 	{
-		if (InputManager.gameInput.GetButtonDown(MachineManager.instance.setRotationPerspectiveButtonName))
+		if (InputHandler.instance.TogglePerspective)
 		{
 			myCurrentPerspective++;
 			if ((int) myCurrentPerspective == 2)
@@ -61,18 +62,18 @@ public class FloorBuilder : ProceduralBuilder
 
 			UpdateStartPoint(startPoint);
 		}
-		if (InputManager.gameInput.GetButtonDown(MachineManager.instance.hologramModeRotateLeft) || InputManager.gameInput.GetButtonDown(MachineManager.instance.hologramModeRotateRight))
+		if (InputHandler.instance.RotateLeftPressed || InputHandler.instance.RotateRightPressed)
 		{
 			if (myCurrentPerspective == PlayerBuilder.Perspective.Placement)
 			{
-				bool rotateRight = InputManager.gameInput.GetButtonDown(MachineManager.instance.hologramModeRotateRight);
+				bool rotateRight = InputHandler.instance.RotateRightPressed;
 				floorBuildInfo.rotation += rotateRight ? 90 : -90;
 				UpdateEndPoint(endPoint);
 			}
 			else
 			{
 				float dir = Vector3.Angle(floorBuildInfo.startCorner, endPoint) > 0 ? 1 : -1;
-				float rotateRight = InputManager.gameInput.GetButtonDown(MachineManager.instance.setRotationPerspectiveButtonName) ? 45 : 90;
+				float rotateRight = InputHandler.instance.TogglePerspective ? 45 : 90;
 				myCurrentYawRotation += rotateRight * dir;
 				myCurrentYawRotation %= 360.0f;
 				UpdateEndPoint(endPoint);
@@ -120,9 +121,9 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void UpdatePlaceableInstanceVisibility(bool shouldShow, BuilderInfo info, ref StreamedHologramData curHolo)
 	{
-		GridManager gm = curHolo.machineManager.gridManager;
+		GridManager gm = BuildingManager.instance.gm;
 
-		shouldShow &= InputManager.controlsMode == InputManager.ControlsMode.Interior;
+		shouldShow &= Player.instance.builder.InAContructionMode;
 
 		InteriorPlacementValidator.InteriorStatus status;
 
@@ -183,8 +184,8 @@ public class FloorBuilder : ProceduralBuilder
 		CreateFloorTilemapData(ref vm.floorMap, buildInfo.GetAxisBoundsPoints(0), buildInfo.GetAxisBoundsPoints(1), buildInfo.GetAxisBoundsPoints(2));
 
 		// We should always alert the player their connectivity is down when they place down floors, or build walls/wall pillars, basically anything that creates a face and not "empty space".
-		if (MachineManager.instance.deconstructorSim != null)
-			MachineManager.instance.deconstructorSim.RecalculateIndicatorFlags();
+		if (MachineManager.instance.powerState != null)
+			MachineManager.instance.powerState.RecalculateIndicatorFlags();
 
 		return true;
 	}
@@ -242,8 +243,8 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool CheckCanBuildFloor(ref GridInfo gridInfo, GridManager gm, VoxelManager vm)
 	{
-		Vector3Int pos = GridManager.WorldToVoxelPosition(gridInfo.gridPosition.GetIntCoordinateTransformed(gridInfo.relTransform));
-		return gridInfo.fType.GetTileOffset(pos, vm) == Vector3.zero;
+		Vector3Int pos = GridManager.WorldToVoxelPosition(gridInfo.worldGridPosition);
+		return Player.instance.builder.CurrentBuilderInfo.GetTileOffset(pos, vm) == Vector3.zero;
 	}
 
 	#region HologramUI
@@ -279,7 +280,8 @@ public class FloorBuilder : ProceduralBuilder
 
 		for (int i = floorHolograms.Count; i < count; i++)
 		{
-			floorHolograms.Add(new StreamedHologramData(hologramManager));
+			floorHolograms.Add(new GameObject(nameof(StreamedHologramData)).AddComponent<StreamedHologramData>());
+			floorHolograms[i].transform.SetParent(hologramManager.transform, false);
 		}
 
 		numActiveHolograms = count;
@@ -308,12 +310,12 @@ public class FloorBuilder : ProceduralBuilder
         for (int iter = 0; iter < numActiveHolograms; iter++)
 		{
 			StreamedHologramData curHolo = floorHolograms[iter];
-            if (curHolo.vis == false)
+            if (curHolo.visible == false)
 				curHolo.SetVisible(true);
 
 			RefreshDisplayPositions(ref curHolo);
 
-			slotTileGroup.RefreshMesh();
+			curHolo.UpdateMachineDataVisuals();
 		}
 	}
 	#endregion //HologramUI
@@ -355,4 +357,46 @@ public class FloorBuilder : ProceduralBuilder
 	}
 
     #endregion
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void CreateFloorTilemapData(ref HashSet<Vector3Int> floorMap, Vector2Int xBounds, Vector2Int yBounds, Vector2Int zBounds)
+	{
+		if (floorMap == null)
+			floorMap = new HashSet<Vector3Int>();
+
+		for (int x = xBounds.x; x <= xBounds.y; x++)
+			for (int y = yBounds.x; y <= yBounds.y; y++)
+				for (int z = zBounds.x; z <= zBounds.y; z++)
+					floorMap.Add(new Vector3Int(x, y, z));
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void OnRotationRefresh()
+	{
+		floorBuildInfo.startCorner = GridManager.WorldToVoxelPosition(startPoint);
+		Vector3 rotatedEnd = startPoint + Quaternion.Euler(0, myCurrentYawRotation + floorBuildInfo.rotation, 0) * (endPoint - startPoint);
+		floorBuildInfo.endCorner = useEndPoint ? GridManager.WorldToVoxelPosition(rotatedEnd) : floorBuildInfo.startCorner;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RefreshDisplayPositions(ref StreamedHologramData curHolo)
+	{
+		Vector3 pos = GetPos(floorHolograms.IndexOf(curHolo));
+		curHolo.offset = curBuilderInfo.GetTileOffset(GridManager.WorldToVoxelPosition(pos), VoxelManager.instance);
+		curHolo.dimensions = curGridPlacement.size;
+		curHolo.SetTransform(pos + curHolo.offset, Quaternion.Euler(0, myCurrentYawRotation, 0));
+		curHolo.transform.localPosition = curHolo.position;
+		curHolo.transform.localRotation = curHolo.rotation;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void UpdateFaceVisibility(BuilderInfo.PlaceableFaces face, bool visible, bool illegalOverlap)
+	{
+		for (int i = 0; i < numActiveHolograms; i++)
+		{
+			Transform holoTransform = floorHolograms[i].to;
+			if (holoTransform != null && (int)face < holoTransform.childCount)
+				holoTransform.GetChild((int)face).gameObject.SetActive(visible || illegalOverlap);
+		}
+	}
 }

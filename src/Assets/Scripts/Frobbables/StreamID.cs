@@ -1,0 +1,4 @@
+public struct StreamID
+{
+    public uint id;
+}

@@ -1,0 +1,10 @@
+public class ULongData
+{
+    public ulong value;
+
+    public static readonly RenderingCondition ZeroRenderingCondition = new RenderingCondition();
+
+    public class RenderingCondition : ULongData
+    {
+    }
+}
