@@ -53,7 +53,7 @@ public class MonorailTrackMesh : MonoBehaviour {
 
     public void InitColliderAction(GameObject colliderObj) {
         if(GridMap.main.TryGetGenericMachineMatchingObject(colliderObj.GetInstanceID(), out instanceRef)) {
-            ref TransitCableInstance inst = ref instanceRef.GetInstanceRef<TransitCableInstance>();
+            ref TransitCableInstance inst = ref instanceRef.GetTyped<TransitCableInstance>();
             Init(ref inst);
         }
     }
@@ -83,10 +83,10 @@ public class MonorailTrackMesh : MonoBehaviour {
             previewRailStub.enabled = true;
         }
         if(curvySpline != null) {
-            curvySpline.SetControlPoint(0, inst.renderEndPoint1);
-            curvySpline.SetControlPoint(1, inst.renderJunctionPoint1);
-            curvySpline.SetControlPoint(2, inst.renderJunctionPoint2);
-            curvySpline.SetControlPoint(3, inst.renderEndPoint2);
+            curvySpline.SetControlPoint(0, inst.attachPointA);
+            curvySpline.SetControlPoint(1, inst.controlPointA);
+            curvySpline.SetControlPoint(2, inst.controlPointB);
+            curvySpline.SetControlPoint(3, inst.attachPointB);
         }
     }
 }

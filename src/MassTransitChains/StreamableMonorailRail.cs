@@ -40,17 +40,17 @@ public partial class StreamableMonorailRail : MonoBehaviour {
 
     public void MatchToInstance(ref TransitCableInstance cachedInstance) {
         Vector3 startPtEstimate = cachedInstance.ContainsGridSpaceMask(in GridMap.DIR_UP_ADJACENT_MASK) ? 
-        cachedInstance.renderEndPoint1 + GridMap.PosFromGridVec(GridMap.DIR_UP_ADJACENT_INDEX, 0.5f) :
-        cachedInstance.renderEndPoint1 + GridMap.PosFromGridVec(GridMap.DIR_DOWN_FROM_UP_ADJACENT_INDEX, 0.5f);
+        cachedInstance.attachPointA + GridMap.PosFromGridVec(GridMap.DIR_UP_ADJACENT_INDEX, 0.5f) :
+        cachedInstance.attachPointA + GridMap.PosFromGridVec(GridMap.DIR_DOWN_FROM_UP_ADJACENT_INDEX, 0.5f);
 
         Vector3 control1Estimate = startPtEstimate + cachedInstance.attachNormal * 0.75f;
 
         // for complex 4-points
         Vector3 endPtEstimate = cachedInstance.ContainsGridSpaceMask(in GridMap.DIR_UP_ADJACENT_MASK) ?
-        cachedInstance.GetGridSpaceEndLength() + GridMap.PosFromGridVec(GridMap.DIR_UP_ADJACENT_INDEX, 0.5f) :
-        cachedInstance.GetGridSpaceEndLength() + GridMap.PosFromGridVec(GridMap.DIR_DOWN_FROM_UP_ADJACENT_INDEX, 0.5f);
+        cachedInstance.attachPointB + GridMap.PosFromGridVec(GridMap.DIR_UP_ADJACENT_INDEX, 0.5f) :
+        cachedInstance.attachPointB + GridMap.PosFromGridVec(GridMap.DIR_DOWN_FROM_UP_ADJACENT_INDEX, 0.5f);
 
-        Vector3 control2Estimate = endPtEstimate + GridMap.forwardForRotation[cachedInstance.rotation] * 0.75f;
+        Vector3 control2Estimate = endPtEstimate + GridMap.forwardForRotation[cachedInstance.gridInfo.rotationIndex] * 0.75f;
 
         RefreshWires(startPtEstimate, control1Estimate, control2Estimate, endPtEstimate, true, false);
     }

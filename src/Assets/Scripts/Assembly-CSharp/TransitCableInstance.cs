@@ -134,4 +134,6 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     }
 
     void IMachineInstance<TransitCableInstance>.CopyFrom(in TransitCableInstance src) {}
+
+    public Vector3 attachNormal => (controlPointA - attachPointA).normalized;
 }
