@@ -203,4 +203,6 @@ public class VoxelManager : MonoBehaviour
         occludable.currentlyVisible = true;
         occludable.ApplyDisableState();
     }
+
+    public HashSet<Vector3Int> floorMap = new HashSet<Vector3Int>();
 }

@@ -134,4 +134,6 @@ public class PlayerInventory : InventoryWrapper
         myInv.TryRemoveResources(resId, count);
         return true;
     }
+
+    public readonly Dictionary<int, bool> _initialItemFill = new Dictionary<int, bool>();
 }

@@ -1,5 +1,8 @@
 using MessagePack;
 
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
 namespace PropStreaming
 {
 	[MessagePackObject]
@@ -9,5 +12,23 @@ namespace PropStreaming
 		public UnityEngine.MonoBehaviour backingStore;
 		[Key(0)]
 		public int index;
+		public ULongData.RenderingCondition renderingCondition;
+		public ULongData emissiveCondition;
+		public Matrix4x4 packedTransform;
+		public int prefabId;
+		public int stripping;
+		public StreamID streamID;
+		public int simID;
+		public double lastHitInSeconds;
+		public int cachedAsset;
+		public int repId;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Free()
+		{
+			backingStore = null;
+			renderingCondition = null;
+			emissiveCondition = null;
+		}
 	}
 }

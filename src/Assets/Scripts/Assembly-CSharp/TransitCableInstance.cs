@@ -165,4 +165,6 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     }
 
     public string debug_displayText;
+
+    public Vector3 attachNormal => (controlPointA - attachPointA).normalized;
 }
