@@ -184,4 +184,39 @@ public partial class SpawnGroup : ScriptableObject
     }
 
     public PlacementOption[] placementOptions;
+
+    public int version;
+    public const int MIN_VERSION = 0;
+
+    public void UpdateParentageReferences()
+    {
+        foreach (PlacementOption option in placementOptions)
+            option.parentGroup = this;
+    }
+
+    public void VisitAllDefinitions(Action<PlacementDefinition> visitor)
+    {
+        foreach (PlacementOption option in placementOptions)
+        {
+            if (option.placementDefinition != null)
+                visitor(option.placementDefinition);
+        }
+    }
+
+    public bool MeetsMinVersion()
+    {
+        return version >= MIN_VERSION;
+    }
+
+    public List<string> GetValidPlacementNames(string name)
+    {
+        List<string> names = new List<string>();
+        foreach (PlacementOption option in placementOptions)
+        {
+            if (option.name == name)
+                break;
+            names.Add(option.name);
+        }
+        return names;
+    }
 }

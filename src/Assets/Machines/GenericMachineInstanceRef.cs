@@ -226,7 +226,7 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
             case ResourceSpawnType.DIRECT_TO_MOO_PORTAL: {
                 foreach (Inventory inv in spawnInventories) {
                     MachineStorageTransmission.BufferResourceStacks(
-                        inv.GetResourceStacks(), MachineStorageTransmission.TransmissionDestination.MOO_PORTAL
+                        inv.myStacks, MachineStorageTransmission.TransmissionDestination.MOO_PORTAL
                     );
                 }
                 break;

@@ -22,4 +22,24 @@ public interface IMachineInstance<T> : IUntypedMachineInstance where T : struct,
 	bool OverrideMachLimit => false;
 
 	int OverridenLimit => int.MaxValue;
+
+	int FindInDebugMachineList(int index)
+	{
+		return index >= 0 && index < MachineManager.instance.debugActiveMachines.Count ? index : -1;
+	}
+
+	Vector3 ScreenPos(MachineInstanceRef<T> machine)
+	{
+		Camera cam = Camera.main;
+		return cam == null ? machine.GetCommonInfo().bottomCenter : cam.WorldToScreenPoint(machine.GetCommonInfo().bottomCenter);
+	}
+
+	void GetSpawnInfo(MachineInstanceRef<T> machine, out ResourceSpawnType spawnType, out Vector3 spawnPosition, out Quaternion spawnRotation, out Inventory[] spawnInventories)
+	{
+		ref CommonMachineInfo info = ref machine.GetCommonInfo();
+		spawnType = ResourceSpawnType.DEFAULT;
+		spawnPosition = info.bottomCenter;
+		spawnRotation = Quaternion.Euler(0f, 90f * machine.gridInfo.rotationIndex, 0f);
+		spawnInventories = info.inventories ?? new Inventory[0];
+	}
 }

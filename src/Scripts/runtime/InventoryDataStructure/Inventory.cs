@@ -1178,4 +1178,10 @@ public struct Inventory {
         }
         return pushedAny;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetSlotOfType(int resId, out int slot) {
+        slot = GetFirstSlotWithResource(resId, out _);
+        return slot >= 0;
+    }
 }

@@ -1363,4 +1363,13 @@ public partial class TechTreeState
 		return arr;
 	}
     #endregion
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddMSToUpstreamSet(int index, MachineTypeEnum type, HashSet<GPUInstancer.GPUInstancerPrefabPrototype> upstreamSet) {
+        IMachineList list = MachineManager.instance.typeBasedLists[(int) type];
+        if (list == null || index < 0) {
+            return;
+        }
+        upstreamSet.UnionWith(list.GPUIPrototypes);
+    }
 }

@@ -1,0 +1,4 @@
+public enum BaseResourceEnum {
+    NONE,
+    FLUROCA_CORE_ID
+}
