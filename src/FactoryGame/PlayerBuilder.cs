@@ -8,7 +8,7 @@ public partial class PlayerBuilder : MonoBehaviour
 {
     public enum ConstructionMode { Construction, Deconstruction };
 
-    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone, Placement, Rotation }
+    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone, Placement, Rotation, NORTH, EAST, SOUTH, WEST }
 
     public LayerMask defaultMask => _defaultMask;
 
@@ -513,4 +513,13 @@ public partial class PlayerBuilder : MonoBehaviour
     public GameObject hoverMachineGO;
 
     public readonly ResourceVisualPerPlayer resourceVisualPerPlayer = new ResourceVisualPerPlayer();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void TryStartBuilderHover()
+    {
+        if (Player.instance != null && Player.instance.builder != null)
+        {
+            Player.instance.builder.RefreshBuildMode();
+        }
+    }
 }

@@ -345,4 +345,17 @@ public struct FMODAudioSource
         }
         return eventInstance;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ToggleSourcePlayback(bool shouldPlay, bool allowFadeout = false)
+    {
+        if (shouldPlay && !IsPlaying)
+        {
+            Play();
+        }
+        else if (!shouldPlay && IsPlaying)
+        {
+            Stop(allowFadeout ? STOP_MODE.ALLOWFADEOUT : STOP_MODE.IMMEDIATE);
+        }
+    }
 }

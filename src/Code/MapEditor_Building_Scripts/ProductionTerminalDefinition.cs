@@ -285,6 +285,53 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 		{
 			throw null;
 		}
+
+		public ResourceEnum resourceId
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get => resType == null ? ResourceEnum.None : ResourceEnum.IntToResourceEnum(resType.uniqueId);
+		}
+
+		public int requiredCount
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get => quantity - curCount;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void Initialize(ResourceEnum res, int current, int required)
+		{
+			SetResourceInfo(res);
+			SetResourceCounts(current, required);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void SetResourceInfo(ResourceEnum res)
+		{
+			resType = res == ResourceEnum.None ? null : SaveState.GetResInfoFromId((int)res);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void SetResourceCounts(int current, int required)
+		{
+			curCount = current;
+			quantity = current + required;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void addCount(int count)
+		{
+			curCount += count;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void ConsumeCurCount(ResourceStack stack)
+		{
+			if (stack.count > 0 && resourceId == ResourceEnum.IntToResourceEnum(stack.id))
+			{
+				curCount += Math.Min(stack.count, requiredCount);
+			}
+		}
 	}
 
 	[Serializable]

@@ -30,4 +30,14 @@ public class GatedDoorConfiguration : UniqueIdScriptableObject
 	public bool playerReceivesUpgradeOnMeet;
 
 	public UpgradeData upgradeData;
+
+	public List<ResourceStack> outerBoxIngredIDs = new List<ResourceStack>();
+
+	public List<ResourceStack> ingredNetworkResourceIDs = new List<ResourceStack>();
+
+	public List<ResourceStack> ingredNetworkEliteResourceIDs = new List<ResourceStack>();
+
+	public List<ResourceStack> ingredIDs = new List<ResourceStack>();
+
+	public List<ResourceStack> eliteIngredIDs = new List<ResourceStack>();
 }

@@ -105,4 +105,11 @@ using UnityEngine;
     public bool ShouldCheckBoundIntersect(Vector3Int up) {
         return size.x * up.x != 0 || size.y * up.y != 0 || size.z * up.z != 0;
     }
+
+    public bool isDiscovered;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkAsDiscovered() {
+        isDiscovered = true;
+    }
 }

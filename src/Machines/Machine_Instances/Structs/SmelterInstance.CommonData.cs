@@ -151,4 +151,13 @@ using UnityEngine;
         status = MachineStatus.None;
         showAsOn = false;
     }
+
+    public bool isSiteAlwaysConnectedSupply;
+    public int overworldEntry;
+    public int lockedInventoryMask;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ToggleInventoryLock(int inventoryIndex) {
+        lockedInventoryMask ^= 1 << inventoryIndex;
+    }
 }

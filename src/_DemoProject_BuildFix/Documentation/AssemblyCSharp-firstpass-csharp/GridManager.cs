@@ -135,4 +135,15 @@ public class GridManager : MonoBehaviour
     {
         return Vector3Int.FloorToInt(position);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetAtPosition(Vector3Int position, MachineTypeEnum type, out int index)
+    {
+        if (MachineManager.instance.TryGetIndexAtLocation(position, out IMachineList list, out index) && list.myType == type)
+        {
+            return true;
+        }
+        index = -1;
+        return false;
+    }
 }

@@ -13,7 +13,7 @@ public class BeaconDefinition : MachineDefinition<BeaconInstance, BeaconDefiniti
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnBuild(MachineInstanceRef<BeaconInstance> instRef, in SaveState.BuildableSaveData saveData) {
-        BaseOverworldBuildable.OnBeaconBuild(instRef.cachedInstance.commonInfo.overworldEntry);
+        BaseOverworldBuildable.OnBeaconBuild(instRef.Get().commonInfo.overworldEntry);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

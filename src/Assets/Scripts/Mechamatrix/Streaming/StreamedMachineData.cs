@@ -190,7 +190,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
             for (var i = 0; i < audioInstances.Length; ++i) {
                 if (i == 0) {
                     ref var idleRef = ref audioInstances[0];
-                    idleRef.audioSource.CoreSource.ToggleSourcePlayback(
+                    idleRef.audioSource.fmod.ToggleSourcePlayback(
                         commonData.GetIsOn() && idleRef.audioSource.enabledInEditor && audioInRange, true);
                 } else {
                     ref var aud = ref audioInstances[i];
@@ -198,7 +198,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
                         aud.playing = commonData.GetIsOn() && aud.audioSource.enabledInEditor && 
                                       audioInRange;
                     } else {
-                        aud.audioSource.CoreSource.ToggleSourcePlayback(
+                        aud.audioSource.fmod.ToggleSourcePlayback(
                             commonData.GetIsOn() &&
                             aud.audioSource.enabledInEditor &&
                             audioInRange, true);
@@ -219,7 +219,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
             }
 
             if (!aud.audioSource.timedRepeatSound) {
-                aud.audioSource.CoreSource.ToggleSourcePlayback(
+                aud.audioSource.fmod.ToggleSourcePlayback(
                     commonData.GetIsOn() && aud.audioSource.enabledInEditor && audioInRange);
             }
         }
@@ -257,7 +257,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
         }
 
         if (audioInstances.Length > 0) {
-            audioInstances[0].audioSource.CoreSource.ToggleSourcePlayback(false);
+            audioInstances[0].audioSource.fmod.ToggleSourcePlayback(false);
         }
 
         for (var i = 0; i < audioInstances.Length; ++i) {
@@ -277,7 +277,7 @@ public struct StreamedMachineData<MachineType, MachineDef>
         for (var i = 0; i < audioInstances.Length; ++i) {
             ref var aud = ref audioInstances[i];
             if (i == 0 || !aud.audioSource.timedRepeatSound) {
-                if (aud.audioSource.CoreSource.source.isPlaying) {
+                if (aud.audioSource.fmod.IsPlaying) {
                     return true;
                 }
             } else {

@@ -411,6 +411,68 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 		myMachineList.CreateNewMachineList();
 	}
+
+	[NonSerialized]
+	public StreamedMachineData<T, V>[] streamedVisDataArray = new StreamedMachineData<T, V>[0];
+	public List<MachineVisuals<T, V>> visualsPrefabData = new List<MachineVisuals<T, V>>();
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual ITypedStreamedMachineInstance<T, V> CreateStreamingInstance(int index, ref StreamedMachineData<T, V>[] dataArray) {
+		if (dataArray.Length <= index) {
+			Array.Resize(ref dataArray, index + 1);
+		}
+		return dataArray[index].streamedInstance;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void InitVisualsForMachine(ref T inst, ref ITypedStreamedMachineInstance<T, V> streamedInstance, Transform parent, out MachineVisuals<T, V> machineVisuals) {
+		int variation = Mathf.Clamp(inst.GetCommonInfoRef(ref inst).variationIndex, 0, visualsPrefabData.Count - 1);
+		machineVisuals = UnityEngine.Object.Instantiate(visualsPrefabData[variation], parent);
+		machineVisuals.myDef = (V) this;
+		streamedInstance.InitForMachineVisuals(machineVisuals, ref inst);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void InitAnimState(in MachineInstanceRef<T> instRef, ref StreamedAnimStateForMachines animState) {
+		MachineInstanceRef<T> localRef = instRef;
+		MachineVisuals<T, V>.InitAnimStateForMachine(ref animState, ref localRef);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void UpdateMatricesForMachine(ref T inst, ref StreamedAnimStateForMachines animState, bool isBuildAnimation = false) {
+		inst.GetGridInfoRef(ref inst).InitMatricesFromCurrentCoords();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void UpdateGlobalMatrix(ref T inst, ref Matrix4x4 worldMatrix) {
+		ref GridInfo gridInfo = ref inst.GetGridInfoRef(ref inst);
+		worldMatrix = Matrix4x4.TRS(gridInfo.worldGridPosition, Quaternion.Euler(0f, 90f * gridInfo.rotationIndex, 0f), Vector3.one);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual bool OverrideBuildAnimations(ref T inst) {
+		return false;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual float OverrideDelayBeforeBuildAnims(ref T inst) {
+		return 0f;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual float OverrideBuildAnimationDuration(ref T inst) {
+		return 0f;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void InitializeAudioArray(ref StreamedMachineData<T, V> streamedData) {
+		int count = audioSources == null ? 0 : audioSources.Length;
+		streamedData.audioInstances = new MachineAudioInstance[count];
+		for (int i = 0; i < count; i++) {
+			streamedData.audioInstances[i].audioSource = audioSources[i];
+			streamedData.audioInstances[i].timer = 9999999f;
+		}
+	}
 }
 
 public static class MACHINE_INSTANCE_HELPER_EXTENSIONS {

@@ -144,7 +144,7 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void RefreshResourceRequirements()
     {
-        SetResourceRequirements(ref resourcesRequired, ref targetEnergyRequirement, ref GetInputInventory(), myConfig, commonInfo.isOperational);
+        SetResourceRequirements(ref resourcesRequired, ref targetEnergyRequirement, ref GetInputInventory(), myConfig, commonInfo.isActive);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -179,11 +179,11 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
                 List<ResourceStack> resList = secondaryIngredItem[j];
                 for (int i = 0; i < resList.Count; i++)
                 {
-                    ResourceEnum resType = ResourceEnum.IntToResourceEnum(resList[i].resId);
-                    int target = inv.FindTypeIndex(resType, 0);
+                    ResourceEnum resType = ResourceEnum.IntToResourceEnum(resList[i].id);
+                    int target = inv.GetFirstSlotWithResource((int)resType, out _);
                     if (target != -1)
                     {
-                        resourcesRequired[i].addCount(Math.Min(inv.resources[target].count, resList[i].count));
+                        resourcesRequired[i].addCount(Math.Min(inv.myStacks[target].count, resList[i].count));
                     }
                     else
                     {
@@ -231,11 +231,11 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     public void ProcessUpgrade(int startingState, bool consumeResources = true)
     {
         // State transition with resources
-        if (commonInfo.inventories[0].resources != null)
+        if (commonInfo.inventories[0].myStacks != null)
         {
-            for (int i = 0; i < commonInfo.inventories[0].resources.Length; i++)
+            for (int i = 0; i < commonInfo.inventories[0].myStacks.Length; i++)
             {
-                resourcesRequired[i].ConsumeCurCount(commonInfo.inventories[0].resources[i]);
+                resourcesRequired[i].ConsumeCurCount(commonInfo.inventories[0].myStacks[i]);
             }
         }
         if (CheckForRequiredResources())
@@ -256,7 +256,7 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
             {
                 continue; // Skip if we dont need additional
             }
-            else if (validationType == AddResourceValidationType.ExactMatchRequired)
+            else if (validationType == AddResourceValidationType.Exact)
             {
                 // skip to next iteration if this is not a match
                 if (me.resourcesRequired[slotNum].resourceId != ResourceEnum.IntToResourceEnum(resId))

@@ -86,7 +86,7 @@ public class ResearchCoreUnitPool
         {
             foreach (var obj in activeObjs)
             {
-                if (obj.myModels != XYWinder.zero)
+                if (obj.myModels != Vector2Int.zero)
                 {
                     obj.SetBuilderDeactivated();
                     inactiveObjs.Add(obj);

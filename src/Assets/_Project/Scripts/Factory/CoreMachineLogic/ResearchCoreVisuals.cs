@@ -21,4 +21,20 @@ public class ResearchCoreVisuals : MachineVisuals<ResearchCoreInstance, Research
     {
         _canBuildHere = val;
     }
+
+    [NonSerialized]
+    public Vector2Int myModels;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void SetBuilderDeactivated()
+    {
+        myModels = Vector2Int.zero;
+        gameObject.SetActive(false);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void SetBuilderDestroy()
+    {
+        myModels = Vector2Int.zero;
+    }
 }

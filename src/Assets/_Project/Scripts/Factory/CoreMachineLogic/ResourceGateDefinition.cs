@@ -30,7 +30,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
 
             peekResourcesToTake = (ref ResourceGateInstance machine) =>
             {
-                return TakeAll(ref machine);
+                return CreateResourceContainerImplementation().takeAll(ref machine);
             },
         };
     }

@@ -82,7 +82,23 @@ public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDe
 
     public void RefreshSnapPoints()
     {
-        CreateOrUpdateSnapPoints(_myDef.snapData, commonInfo._mySnapPtRef, ref snapPtState);
+        CreateOrUpdateSnapPoints(_myDef.snapData, commonInfo.myTransform, ref snapPtState);
+    }
+
+    public void CreateOrUpdateSnapPoints(System.Collections.Generic.List<SnapPointData> snapData, Transform snapPtRoot, ref byte state)
+    {
+        state = 0;
+        if (snapData == null)
+        {
+            return;
+        }
+        for (int i = 0; i < snapData.Count; i++)
+        {
+            if (MachineManager.instance.TryGetIndexAtLocation(gridInfo.gridMin + snapData[i].worldOffset, out var list, out _) && list.myType == MachineTypeEnum.Stairs)
+            {
+                state |= (byte)(1 << i);
+            }
+        }
     }
 
     public void RefreshSnapPointsForDiagonalNeighboringStairs()
@@ -91,32 +107,32 @@ public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDe
         var grid = GameManager.instance.grid;
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out var curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
             
         neigDir = gridInfo.gridMin + new Vector3Int(-1, 0, 1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
             
         neigDir = gridInfo.gridMin + new Vector3Int(-1, 0, -1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
             
         neigDir = gridInfo.gridMin + new Vector3Int(1, 0, -1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
     }
