@@ -33,7 +33,7 @@ public class MonorailRailPool : MonoBehaviour {
     }
 
     public StreamableMonorailRail GetMonorailRailInstance(){
-        GameObject ret = monorailRailPool.RequestObject();
+        GameObject ret = monorailRailPool.GetObject();
         StreamableMonorailRail retComp = ret.GetComponent<StreamableMonorailRail>();
         return retComp;
     }

@@ -27,6 +27,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
         public List<int> ids;
         public int associatedResId;
         public Sprite sprite;
+        public int quality;
 
         public static SeekInfo tempSeekInfo = new SeekInfo(SeekType.Voxels, -1, new List<int>());
 
@@ -1006,5 +1007,18 @@ public partial class PlayerOmniseeker : MonoBehaviour
     public void StepValueDown()
     {
         currentStepIndex = Mathf.Clamp(currentStepIndex - 1, 0, info.stepValues.Length - 1);
+    }
+
+    public bool targetFreqFound
+    {
+        get
+        {
+            foreach (SeekInfo seekInfo in discoverableFreqs)
+            {
+                if (seekInfo.frequency == targetFrequency)
+                    return true;
+            }
+            return false;
+        }
     }
 }

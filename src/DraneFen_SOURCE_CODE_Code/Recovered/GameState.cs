@@ -179,4 +179,11 @@ public class GameState
 		Player.instance.inventory.myInv.SetFixedMaxStackSize(globalMaxItemStackSize.intVal);
 		Player.instance.inventory.RefreshUI();
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static bool GetSingletonObjectIfAvailable<T>(out T obj) where T : UnityEngine.Object
+	{
+		obj = UnityEngine.Object.FindObjectOfType<T>();
+		return obj != null;
+	}
 }

@@ -131,6 +131,14 @@ public class AudioManager : MonoBehaviour
         }
     }
 
+    public static void OnMenuOpen()
+    {
+        if (instance != null && instance.audioDefines != null && instance.audioDefines.mainMenu_ClickOption != null)
+        {
+            instance.PlayOneShot(instance.audioDefines.mainMenu_ClickOption.eventReference);
+        }
+    }
+
     public static FMOD.Studio.PARAMETER_ID GetParameterIDFromPath(string path)
     {
         FMODUnity.RuntimeManager.StudioSystem.getParameterDescriptionByName(path, out FMOD.Studio.PARAMETER_DESCRIPTION description);

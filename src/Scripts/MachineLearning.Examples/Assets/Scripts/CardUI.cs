@@ -29,6 +29,15 @@ public abstract class CardUI<V> : MouseInteraction, ISelectable
         else
             Hide();
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void SetHidden(bool hidden)
+    {
+        if (hidden)
+            Hide();
+        else
+            Show();
+    }
 }
 
 public class CardUIPool<T, V> where T : CardUI<V>
@@ -37,6 +46,19 @@ public class CardUIPool<T, V> where T : CardUI<V>
     public List<T> activeCards = new();
     public RectTransform cardContainer;
     public T cardPrefab;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public CardUIPool(T prefab, RectTransform container)
+    {
+        cardPrefab = prefab;
+        cardContainer = container;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GetFromPool(out T card, V info)
+    {
+        card = MakeNewCard(info);
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public T MakeNewCard(V card, RectTransform container = null)

@@ -47,7 +47,7 @@ public class OmniseekerUI : MonoBehaviour
 
     public void Start()
     {
-        otherKnownResourcesPool = new(otherKnownResourcesContainer, otherKnownResourcePrefab);
+        otherKnownResourcesPool = new(otherKnownResourcePrefab, otherKnownResourcesContainer);
     }
 
     #region Open and Close
@@ -62,7 +62,7 @@ public class OmniseekerUI : MonoBehaviour
         isOpen = true;
 
         SetFrequenceSelectMode(true);
-        targetResourceCG.gameObject.SetActive(PlayerManager.Instance.localPlayer.PlayerOmniseeker.targetFreqFound);
+        targetResourceCG.gameObject.SetActive(Player.instance.omniseeker.targetFreqFound);
     }
 
     public void Close()
@@ -85,7 +85,7 @@ public class OmniseekerUI : MonoBehaviour
         frequencySelectCG.gameObject.SetActive(isEnabled);
         signalStrenthCG.gameObject.SetActive(!isEnabled);
 
-        foreach (CardUI card in otherKnownResourcesPool.activeCards)
+        foreach (var card in otherKnownResourcesPool.activeCards)
             card.SetHidden(isEnabled);
         
         RefreshResourceIndicators();
@@ -94,13 +94,13 @@ public class OmniseekerUI : MonoBehaviour
     public void RefreshResourceIndicators()
     {
         SetMinMax(
-            PlayerManager.Instance.localPlayer.PlayerOmniseeker.startingRange.x,
-            PlayerManager.Instance.localPlayer.PlayerOmniseeker.startingRange.y,
-            PlayerManager.Instance.localPlayer.PlayerOmniseeker.subdivisionsPerSignalLoss);
+            Player.instance.omniseeker.info.minFreq,
+            Player.instance.omniseeker.info.maxFreq,
+            Player.instance.omniseeker.currentStepValue);
 
         OtherKnownResourcesInSystemData oksd = ResourceDatabase.Instance.GetResourceZoneData(WarpController.systemIndexCheck);
         targetFreq.text = oksd.oreFrequency.ToString();
-        targetResource.sprite = Collect.GetResource(oksd.sampleOreID).IconSprite();
+        targetResource.sprite = SaveState.GetResInfoFromId(oksd.sampleOreID)?.sprite;
     }
 
     public void PlaceOtherKnownResource(PlayerOmniseeker.SeekInfo seekInfo)

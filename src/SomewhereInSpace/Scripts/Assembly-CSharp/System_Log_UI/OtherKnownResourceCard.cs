@@ -9,7 +9,7 @@ public class OtherKnownResourceCard : CardUI<PlayerOmniseeker.SeekInfo>
     public override void Set(PlayerOmniseeker.SeekInfo info)
     {
         SetPosition(100 * (1 - info.quality * 0.01f));
-        SetSprite(Collect.GetResource(info.oreID).IconSprite());
+        SetSprite(SaveState.GetResInfoFromId(info.associatedResId).sprite);
     }
 
     public void SetPosition(float offsetX)

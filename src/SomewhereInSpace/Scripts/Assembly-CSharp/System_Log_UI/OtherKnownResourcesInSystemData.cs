@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class OtherKnownResourcesInSystemData
+{
+    public int oreFrequency;
+    public int sampleOreID;
+}

@@ -1,0 +1,4 @@
+public static class WarpController
+{
+    public static int systemIndexCheck;
+}
