@@ -206,4 +206,11 @@ public class GameState
 	public UIMenu keyValueInfoMenu;
 
 	public CarouselUI carouselUI;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static bool GetSingletonObjectIfAvailable<T>(out T obj) where T : UnityEngine.Object
+	{
+		obj = UnityEngine.Object.FindObjectOfType<T>();
+		return obj != null;
+	}
 }

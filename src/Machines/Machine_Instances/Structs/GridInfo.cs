@@ -130,4 +130,11 @@ using UnityEngine;
         Vector3 outward = new Vector3(relativeAnchor.x, 0f, relativeAnchor.z).normalized;
         return worldGridPosition + relativeAnchor + outward * (radius + Mathf.Max(dims.x, dims.y) * 0.5f);
     }
+
+    public bool isDiscovered;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkAsDiscovered() {
+        isDiscovered = true;
+    }
 }

@@ -157,4 +157,13 @@ using UnityEngine;
     public DrillStatus GetDrillStatus(VoxelMaterial material) {
         return (protectionStatus & ProtectionStatus.Protected) != 0 ? DrillStatus.ProtectedArea : DrillStatus.Running;
     }
+
+    public bool isSiteAlwaysConnectedSupply;
+    public int overworldEntry;
+    public int lockedInventoryMask;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ToggleInventoryLock(int inventoryIndex) {
+        lockedInventoryMask ^= 1 << inventoryIndex;
+    }
 }

@@ -1271,4 +1271,10 @@ public struct Inventory {
             itemData[index] = data;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetSlotOfType(int resId, out int slot) {
+        slot = GetFirstSlotWithResource(resId, out _);
+        return slot >= 0;
+    }
 }

@@ -172,4 +172,15 @@ public class GridManager : MonoBehaviour
         Vector3 delta = pos - origin;
         return Mathf.Abs(delta.x) <= box.x / 2f && Mathf.Abs(delta.y) <= box.y / 2f && Mathf.Abs(delta.z) <= box.z / 2f;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool GetAtPosition(Vector3Int position, MachineTypeEnum type, out int index)
+    {
+        if (MachineManager.instance.TryGetIndexAtLocation(position, out IMachineList list, out index) && list.myType == type)
+        {
+            return true;
+        }
+        index = -1;
+        return false;
+    }
 }
