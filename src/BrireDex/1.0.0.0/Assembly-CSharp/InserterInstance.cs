@@ -362,4 +362,6 @@ public struct InserterInstance : IMachineInstance<InserterInstance, InserterDefi
 	{
 		throw null;
 	}
+
+	public const int NUM_STACKS_INSERT = 1;
 }

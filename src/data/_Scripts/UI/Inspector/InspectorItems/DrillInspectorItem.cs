@@ -16,20 +16,20 @@ public class DrillInspectorItem : InspectorItem
 
     public void SetInspector(DrillInstance drill)
     {
-        output.SetResourceRow(drill.pipCount, drill.curOutput, "");
-        fuel.SetResourceRow(drill.pipCount, drill.curFuel, "");
+        output.SetResourceRow(drill.progress, drill.GetOutputInventory().GetFirstResource(), "");
+        fuel.SetResourceRow(drill.progress, drill.GetFuelInventory().GetFirstResource(), "");
 
         statsSeparator.SetActive(true);
-        cycleCost.SetResourceRow(1, drill.myDef.fuelCost, "Cycle Cost");
-        cycleTime.SetResourceRow(1, ResourceStack.CreateEmptyStack(), $"Cycle Time: {drill.CCTimeEX}s");
-        lastCycle.SetResourceRow(1, ResourceStack.CreateEmptyStack(), $"Last Cycle: {drill.LastCycleNormalized.ToString("F2")}%");
+        cycleCost.SetResourceRow(1, new ResourceStack(drill.currentFuelInfo, drill.currentFuelInfo == null || drill.currentFuelInfo.fuelAmount <= 0f ? 0 : (int)(drill.myDef.fuelConsumptionRate / drill.currentFuelInfo.fuelAmount)), "Cycle Cost");
+        cycleTime.SetResourceRow(1, ResourceStack.CreateEmptyStack(), $"Cycle Time: {drill.myDef.digPower / drill.digRate}s");
+        lastCycle.SetResourceRow(1, ResourceStack.CreateEmptyStack(), $"Last Cycle: {(drill.progress / drill.myDef.digPower * 100f).ToString("F2")}%");
 
         machineStats.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "");
     }
 
     public void SetBlastDrillInspector(DrillInstance drill)
     {
-        output.SetResourceRow(1, ResourceStack.CreateSimpleStack(drill._miningFuelResID, 0), MachineLangUtils.GetWaterTileStrings().EX1_2);
+        output.SetResourceRow(1, ResourceStack.CreateSimpleStack(drill.currentFuelInfo, 0), MachineLangUtils.GetWaterTileStrings().EX1_2);
         fuel.SetResourceRow(1, ResourceStack.CreateSimpleStack(0, 0), MachineLangUtils.GetWaterTileStrings().EX2_3);
 
         statsSeparator.SetActive(false);
@@ -37,8 +37,8 @@ public class DrillInspectorItem : InspectorItem
         cycleTime.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "", useNumbers: false);
         lastCycle.SetResourceRow(1, ResourceStack.CreateEmptyStack(), "", useNumbers: false);
 
-        bool hasHardPower = drill.waterTile._def.hardInputPowerRequirement > 0;
-        float powerReq = hasHardPower ? drill.waterTile._def.hardInputPowerRequirement : drill.waterTile._def.powerRequirement;
-        machineStats.SetProductivityRating((int)drill.underwater.ProductionPotentialMachineReal, powerReq, powerReq == 0 ? "" : ((hasHardPower ? " (Hard)" : " Power")));
+        bool hasHardPower = drill.myDef.kWPowerConsumption > 0;
+        float powerReq = hasHardPower ? drill.myDef.kWPowerConsumption : drill.powerInfo.maxConsumptionKw;
+        machineStats.SetProductivityRating((int)(drill.powerInfo.powerSatisfaction * powerReq), powerReq, powerReq == 0 ? "" : ((hasHardPower ? " (Hard)" : " Power")));
     }
 }

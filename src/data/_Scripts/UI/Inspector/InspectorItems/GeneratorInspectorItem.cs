@@ -10,13 +10,13 @@ public class GeneratorInspectorItem : InspectorItem
     public TextMeshProUGUI[] values;
     public void Set(PowerGeneratorInstance generator)
     {
-        ResourceStack fuelRes = generator.curFuel;
-        string resTarget = generator.myDef.generatorSettings.resourceDefinition;
-        float per = generator.myDef.generatorSettings.percentPerRes;
-        float maxAmtUse = generator.myDef.generatorSettings.maxUse;
-        bool hasMod = generator.myDef.generatorSettings.hasModifier;
-        float modAdder = generator.myDef.generatorSettings.modifierAdder;
-        bool modApply = generator.curFuel.HasResource && generator.curFuel.resource.def.name == generator.myDef.generatorSettings.resourceApplicable;
+        ResourceStack fuelRes = generator.GetFuelInventory().GetFirstResource();
+        string resTarget = generator.currentFuelInfo?.displayName;
+        float per = generator.myDef.powerDuration;
+        float maxAmtUse = generator.myDef.fuelConsumptionRate;
+        bool hasMod = generator.powerRatio > 0f;
+        float modAdder = generator.powerRatio * 100f;
+        bool modApply = fuelRes.count > 0 && fuelRes.id == generator.fuelType;
 
         labels[0].text = MachineLangUtils.GetGeneratorStrings(generator.myDef).EX1_2;
         labels[1].text = MachineLangUtils.GetGeneratorStrings(generator.myDef).EX2_4;
@@ -33,6 +33,6 @@ public class GeneratorInspectorItem : InspectorItem
             values[2].text = MachineLangUtils.GetGeneratorStrings(generator.myDef).EX3_2;
         }
         labels[3].text = MachineLangUtils.GetGeneratorStrings(generator.myDef).EX4_6;
-        values[3].text = $"{generator.LastTimeUsed}";
+        values[3].text = $"{generator.curPowerDuration}";
     }
 }

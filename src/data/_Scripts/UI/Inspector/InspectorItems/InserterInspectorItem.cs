@@ -12,20 +12,20 @@ public class InserterInspectorItem : InspectorItem
     public TextMeshProUGUI[] values;
     public void Set(InserterInstance inserter)
     {
-        if (inserter == null)
+        if (inserter._myDef == null)
         {
             transporting.SetSlot(0);
             return;
 
         }
-        transporting.SetSlot(inserter.transInventory.resourceStack);
+        transporting.SetSlot(new ResourceStack(inserter.currentHeldResType, inserter.currentHeldStackCount));
         labels[0].text = MachineLangUtils.GetInserterStrings(inserter.myDef).EX1_2;
         labels[1].text = MachineLangUtils.GetInserterStrings(inserter.myDef).EX2_4;
         labels[2].text = $"{InserterInstance.NUM_STACKS_INSERT}";
-        labels[3].text = $"{InserterInstance.NUM_STACKS_INSERT * inserter.stackAmtMult}";
-        labels[4].text = $"{inserter.myDef.fuelConsumption}";
-        labels[5].text = $"{inserter.fuelConsumption}";
-        machineStats.SetSatisfactionRating(inserter.satisfaction, inserter.myDef.powerUsage);
+        labels[3].text = $"{InserterInstance.NUM_STACKS_INSERT * inserter.maxStackSize}";
+        labels[4].text = $"{inserter.myDef.fuelConsumptionRate}";
+        labels[5].text = $"{inserter.fuelLeft}";
+        machineStats.SetSatisfactionRating(inserter.powerInfo.powerSatisfaction, inserter.myDef.kWPowerConsumption);
 
     }
 }

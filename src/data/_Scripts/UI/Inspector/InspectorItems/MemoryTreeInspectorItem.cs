@@ -21,16 +21,16 @@ public class MemoryTreeInspectorItem : InspectorItem
 
         for (int i = 0; i < queued.Length; i++)
         {
-            var resStack = queued.Length < i ? queued[i].resourceStack : ResourceStack.CreateEmptyStack();
-            if (!resStack.IsEmpty)
+            var resStack = queued.Length < i ? new ResourceStack(queued[i].curResourceId, queued[i].resourceQuantity) : ResourceStack.CreateEmptyStack();
+            if (!resStack.isEmpty)
             {
-                int item = resStack.item;
-                int batchSize = resStack.batchSize;
-                int curCount = resCount.PutOrAdd(item, batchSize);
+                int item = resStack.id;
+                int batchSize = resStack.count;
+                int curCount = resCount[item] = resCount.GetValueOrDefault(item) + batchSize;
             }
             else
             {
-                resCount.Put(-1, 0);
+                resCount[-1] = 0;
             }
         }
         foreach (var result in resList)
@@ -39,21 +39,21 @@ public class MemoryTreeInspectorItem : InspectorItem
 
         }
 
-        var remaining = (tree.itemCapacity * tree.growthMultiplier) - tree.itemCountRemaining;
-        int growthPer = tree.itemCountRemaining / tree.itemCapacity;
+        var remaining = (tree.myDef.maxCores * tree.curEfficiency) - tree.pendingCoreCount;
+        int growthPer = tree.pendingCoreCount / tree.myDef.maxCores;
 
         if (remaining == 0)
         {
-            machineStats.SetProductivityRating(tree.itemCount, tree.itemCapacity, $" ({growthPer}x)");
+            machineStats.SetProductivityRating(tree.pendingCoreCount, tree.myDef.maxCores, $" ({growthPer}x)");
 
         }
         else
         {
-            int prodPerStack = (int)(tree.itemCapacity / tree.timeOut);
-            int growthIncrease = (int)(tree.maxGrowthStacks / tree.timeOutStack);
-            machineStats.SetProductivityRating(tree.itemCount, tree.itemCapacity, $" ({growthPer}x) Producing {prodPerStack}/s {(growthPer >= tree.maxGrowthStacks ? "" : $"and Growing {growthIncrease}x/s")}");
+            int prodPerStack = (int)(tree.myDef.maxCores / tree.myDef.coreBuildInterval);
+            int growthIncrease = (int)(tree.myDef.maxCores / tree.myDef.coreBuildInterval);
+            machineStats.SetProductivityRating(tree.pendingCoreCount, tree.myDef.maxCores, $" ({growthPer}x) Producing {prodPerStack}/s {(growthPer >= tree.myDef.maxCores ? "" : $"and Growing {growthIncrease}x/s")}");
         }
-        machineStats.SetSatisfactionRating(tree.satisfaction, tree.def.powerUsage);
+        machineStats.SetSatisfactionRating(tree.powerInfo.powerSatisfaction, tree.myDef.kWPowerConsumption);
 
 
 

@@ -27,19 +27,19 @@ public class MonorailDepotInspector : InspectorItem
         resList.Clear();
         resCount.Clear();
 
-        for (int i = 0; i < inv.Capacity; i++)
+        for (int i = 0; i < inv.numSlots; i++)
         {
-            var resStack = inv.Get(i);
-            if (!resStack.IsEmpty)
+            var resStack = inv.myStacks[i];
+            if (!resStack.isEmpty)
             {
-                int item = resStack.item;
-                int batchSize = resStack.batchSize;
-                int curCount = resCount.PutOrAdd(item, batchSize);
+                int item = resStack.id;
+                int batchSize = resStack.count;
+                int curCount = resCount[item] = resCount.GetValueOrDefault(item) + batchSize;
                 if (!resList.Contains(item)) resList.Add(item);
             }
             else
             {
-                resCount.Put(-1, 0);
+                resCount[-1] = 0;
             }
         }
         resList = resList.OrderByDescending(x => resCount[x]).ToList();
@@ -64,25 +64,25 @@ public class MonorailDepotInspector : InspectorItem
 
     public void Set(Inventory toSend, Inventory received, TransitDepotInstance depot)
     {
-        if (depot != null)
+        if (depot.myBatches != null)
         {
-            errorObject.enabled = depot.HasBadMonorailDestination;
-            values[0].text = $"{depot.totalTrainsDestination}";
-            values[1].text = $"{depot.timePerCart:N0}s";
-            values[2].text = $"{depot.timePerCartOut:N0}s";
-            values[3].text = $"{depot.CartsSpreadTotal:P1}";
+            errorObject.enabled = !depot.hasPair;
+            values[0].text = $"{depot.curBatchArraySize}";
+            values[1].text = $"{depot.packingDurationForCurType:N0}s";
+            values[2].text = $"{depot.unpackingDurationForCurType:N0}s";
+            values[3].text = $"{depot.totalNumPacked / depot.maxCapacity:P1}";
 
-            bool singleFillBot = (depot.state == TransitDepotInstance.DepotState.LOADING_CART_OUT || depot.state == TransitDepotInstance.DepotState.DROPPING_CART_OUT);
-            SetTopInventory(depot.storageInventory, depot.topInvDisplay);
-            SetTopInventory(depot.recieveInventory, depot.botInvDisplay);
-            int len = toSend.Capacity;
+            bool singleFillBot = (depot.liftStateRight == TransitDepotInstance.LiftState.AddingCartsBottom || depot.liftStateRight == TransitDepotInstance.LiftState.RemovingCartsBottom);
+            SetTopInventory(toSend, this.toSend);
+            SetTopInventory(received, this.received);
+            int len = toSend.numSlots;
 
             for (int i = 0; i < len; i++)
             {
-                var oneT = toSend.Get(i);
-                if (oneT.IsEmpty)
+                var oneT = toSend.myStacks[i];
+                if (oneT.isEmpty)
                 {
-                    var allD = depot.storageInventory.GetAll();
+                    var allD = toSend.GetTopResources(toSend.numSlots);
                     if (allD.Count > 0)
                     {
                         var oneSend = allD[i % allD.Count];
@@ -98,15 +98,15 @@ public class MonorailDepotInspector : InspectorItem
                 }
             }
 
-            len = received.Capacity;
+            len = received.numSlots;
             for (int i = 0; i < len; i++)
             {
-                var oneT = received.Get(i);
-                meters[i].SetActive(singleFillBot && oneT.TotalStacked > 0);
-                meterFills[i].fillAmount = ame(oneT.TotalStacked, (depot.RES_BATCH_AMT_PER_SEND * depot.BATCHES_PER_CART));
-                if (oneT.IsEmpty)
+                var oneT = received.myStacks[i];
+                meters[i].SetActive(singleFillBot && oneT.count > 0);
+                meterFills[i].fillAmount = ame(oneT.count, TransitDepotInstance.maxStackSizeOfSlot(i, received));
+                if (oneT.isEmpty)
                 {
-                    var allD = depot.recieveInventory.GetAll();
+                    var allD = received.GetTopResources(received.numSlots);
                     if (allD.Count > 0)
                     {
                         this.received[i].SetSlot(allD[i % allD.Count]);

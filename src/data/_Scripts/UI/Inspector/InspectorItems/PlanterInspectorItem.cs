@@ -51,7 +51,7 @@ public class PlanterInspectorItem : InspectorItem
     public MachineStats machineStats;
     public void UpdateSlots(ref PlanterInstance curPlanter)
     {
-        if (curPlanter == null)
+        if (curPlanter.plantSlots == null)
         {
             for (int i = 0; i < planterSlots.Count; i++)
             {
@@ -68,21 +68,21 @@ public class PlanterInspectorItem : InspectorItem
         {
             var curSlot = planterSlots[i];
             var curTimeLeftText = timeLeftSlots[i];
-            var invenSlot = curPlanter.planterInventory.Get(i);
-            if (invenSlot.IsEmpty)
+            var invenSlot = i < curPlanter.plantSlots.Length ? curPlanter.plantSlots[i] : default;
+            if (invenSlot.state == PlanterInstance.PlantState.Empty)
             {
                 curSlot.ClearSlot();
             }
             else
             {
-                var plant = AppState_Game.main.plantMan.Get(invenSlot.item);
-                var plantSprite = plant.def.sprite;
-                TimeSpan timeLeft = TimeSpan.FromSeconds(curPlanter.secondsLeftAll[i]);
-                curTimeLeftText.text = $"{timeLeft.ToStringSeconds()}";
-                curSlot.SetSlot(plantSprite, curPlanter.percentFullAll[i]);
+                var plant = SaveState.GetResInfoFromId(invenSlot.plantId);
+                var plantSprite = plant.sprite;
+                TimeSpan timeLeft = TimeSpan.FromSeconds(invenSlot.totalGrowthDuration - invenSlot.growthProgress);
+                curTimeLeftText.text = $"{timeLeft.TotalSeconds:0}s";
+                curSlot.SetSlot(plantSprite, invenSlot.progress);
 
             }
         }
-        machineStats.SetSatisfactionRating(curPlanter.satisfaction, curPlanter.def.powerUsage);
+        machineStats.SetSatisfactionRating(curPlanter.adjustedPowerSatisfaction, curPlanter.adjustedMaxPowerConsumption);
     }
 }

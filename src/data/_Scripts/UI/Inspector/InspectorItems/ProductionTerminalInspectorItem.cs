@@ -17,13 +17,13 @@ public class ProductionTerminalInspectorItem : InspectorItem
     discoveredGroup.alpha = discovered ? 1 : 0;
     if (discovered && rewards != null)
     {
-      var AppState = AppState_Game.main;
+      var AppState = GameDefines.instance;
       for (int i = 0; i < coreSlots.Length; i++)
       {
         var coreSlot = coreSlots[i];
         var reward = rewards[i];
-        var itemDef = AppState.resourceMan.Get(reward.resId);
-        coreSlot.UpdateValuesFromResource(itemDef.def, reward.costAmt);
+        var itemDef = AppState.resources.Find(res => res is ResearchCoreDefinition core && core.coreType == reward.coreType);
+        coreSlot.UpdateValuesFromResource(itemDef, reward.quantity);
       }
     }
   }

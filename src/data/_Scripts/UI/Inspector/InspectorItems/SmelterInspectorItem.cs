@@ -11,10 +11,10 @@ public class SmelterInspectorItem : InspectorItem
     public ResourceRow fuel;
     public void Set(SmelterInstance smelter)
     {
-        ResourceStack fuelRes = smelter.crafter.GetFuel();
-        Resource fuelResDef = fuelRes.HasResource ? fuelRes.Resource : null;
-        input.SetResourceRow(smelter.crafter.CurrentCraftProgress, smelter.crafter.CurrentRecipe.input, MachineLangUtils.GetSmelterStrings(smelter.myDef).EX1_2, SmNumFormat.Vals);
-        output.SetResourceRow(smelter.crafter.curProcessed, ResourceStack.CreateSimpleStack(smelter.crafter.CurrentRecipe.output, smelter.aoeOutput), MachineLangUtils.GetSmelterStrings(smelter.myDef).EX2_4);
-        fuel.SetResourceRow(smelter.fuelSatisfied, fuelRes, $"{MachineLangUtils.GetSmelterStrings(smelter.myDef).EX3_6}: {smelter.crafter.maxFuelPerCraft}/use", SmNumFormat.FuelDiv);
+        ResourceStack fuelRes = smelter.GetFuelInventory().GetFirstResource();
+        ResourceInfo fuelResDef = fuelRes.count > 0 ? SaveState.GetResInfoFromId(fuelRes.id) : null;
+        input.SetResourceRow(smelter.progress, new ResourceStack(smelter.targetRecipe?.ingTypes[0], smelter.targetRecipe?.ingQuantities[0] ?? 0), MachineLangUtils.GetSmelterStrings(smelter.myDef).EX1_2, true);
+        output.SetResourceRow(smelter.GetOutputInventory().GetTotalResourceCount(), ResourceStack.CreateSimpleStack(smelter.targetRecipe?.outputTypes[0], smelter.targetRecipe?.outputQuantities[0] ?? 0), MachineLangUtils.GetSmelterStrings(smelter.myDef).EX2_4);
+        fuel.SetResourceRow(smelter.fuelLeft, fuelRes, $"{MachineLangUtils.GetSmelterStrings(smelter.myDef).EX3_6}: {smelter.myDef.fuelConsumptionRate}/use", true);
     }
 }

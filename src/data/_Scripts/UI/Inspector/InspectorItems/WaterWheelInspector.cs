@@ -13,9 +13,9 @@ public class WaterWheelInspector : InspectorItem
         labels[1].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL1_2;
         labels[2].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL2_1;
         labels[3].text = MachineLangUtils.GetWaterWheelStrings(wheel.myDef).VAL2_2;
-        values[0].text = $"{wheel.emissionStrength:N0}";
-        values[1].text = $"{wheel.GetPowerGenerationFactor_WaterTiles(false)}";
-        values[2].text = $"{wheel.GetFutureEmissionsSeconds(5f):N0}";
-        values[3].text = $"{wheel.GetPowerGenerationFactor_WaterTiles(true)}";
+        values[0].text = $"{wheel.myDef.torqueProduction:N0}";
+        values[1].text = $"{wheel.curEfficiency}";
+        values[2].text = $"{wheel.myDef.torqueProduction * wheel.curEfficiency * 5f:N0}";
+        values[3].text = $"{wheel.curEfficiency}";
     }
 }
