@@ -75,4 +75,9 @@ public class GameManager : MonoBehaviour
     {
         return Vector3Int.FloorToInt(worldPos);
     }
+
+    public static bool IsTrueAndCheckNetworkAuthority(Mirror.NetworkBehaviour playerState)
+    {
+        return playerState == null || !Mirror.NetworkClient.active || playerState.hasAuthority;
+    }
 }

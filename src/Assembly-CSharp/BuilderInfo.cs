@@ -316,4 +316,8 @@ public abstract class BuilderInfo : ResourceInfo {
 	public List<string> supportedVariations;
 	public int supportedIndex = ALL_VARIATIONS;
 	public bool isIncoming;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void SetSnapPointState(in GenericMachineInstanceRef machineRef, int snapIndex, bool isSnapped) {
+	}
 }

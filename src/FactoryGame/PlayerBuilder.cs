@@ -8,7 +8,7 @@ public partial class PlayerBuilder : MonoBehaviour
 {
     public enum ConstructionMode { Construction, Deconstruction };
 
-    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone, Placement, Rotation }
+    public enum Perspective { FirstPerson, ThirdPerson, OverheadDrone, Placement, Rotation, SOUTH, EAST, WEST, NORTH }
 
     public LayerMask defaultMask => _defaultMask;
 

@@ -493,4 +493,9 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public virtual GPUI_Manager.MachineGpuiUpdateType DetermineUpdateMode() {
         return GPUI_Manager.MachineGpuiUpdateType.None;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void RunVisualUpdates(GPUI_Manager.MachineGpuiUpdateType updateMode, GPUI_Manager.MachineGpuiUpdateType clearMode, float dt) {
+        UpdateAllVisuals(dt);
+    }
 }

@@ -674,4 +674,9 @@ public partial class MachineManager
     public static Quaternion OctopusRotationCache(Quaternion rotation) {
         return Quaternion.Euler(0f, Mathf.Round(rotation.eulerAngles.y / 90f) * 90f, 0f);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public BuilderInfo GetDefinition(MachineTypeEnum type) {
+        return (BuilderInfo) GetMachineList(type)?.GetSourceDef();
+    }
 }

@@ -290,4 +290,12 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     public virtual bool HasGridAlignedMode() { return !allowSnapping; }
 
     public virtual bool GetValidInserterPosition(Vector3Int coord) { return !WorldGrid.inst.occupiedCells.ContainsKey(coord); }
+
+    public void DrawHologramVisPackageOrStructPkg(StreamedHologramData curHolo, bool shouldShow, ref bool isInteractable) {
+        if (curHolo == null)
+            return;
+        curHolo.SetVisible(shouldShow && curHolo.visible);
+        curHolo.SyncHologramTransform();
+        isInteractable |= curHolo.visible && curHolo.go != null;
+    }
 }

@@ -76,4 +76,18 @@ public class StreamedHologramData : MonoBehaviour {
         to = null;
         spawnedInstance = null;
     }
+
+    public bool visible;
+    public MaterialType materialType;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetVisible(bool isVisible) {
+        visible = isVisible;
+        if (isVisible && go == null) {
+            GetNewHologramPreview();
+        }
+        if (go != null) {
+            go.SetActive(isVisible);
+        }
+    }
 }

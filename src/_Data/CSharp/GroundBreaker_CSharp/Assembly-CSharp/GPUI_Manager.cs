@@ -128,4 +128,35 @@ public partial class GPUI_Manager
     public int placeholderConvResGpuiId;
     public static readonly Matrix4x4 ZERO_MATRIX;
     public static readonly Matrix4x4 IDENTITY_MATRIX;
+
+    public readonly Dictionary<ushort, int> colliderItemLastTick = new Dictionary<ushort, int>();
+    public readonly Dictionary<int, bool> colliderEnabledByIndex = new Dictionary<int, bool>();
+    public readonly Dictionary<int, float> colliderOverrideByIndex = new Dictionary<int, float>();
+
+    public bool TryMarkColliderItemForTick(int tick, ushort item)
+    {
+        if (colliderItemLastTick.TryGetValue(item, out int lastTick) && lastTick == tick)
+        {
+            return false;
+        }
+        colliderItemLastTick[item] = tick;
+        return true;
+    }
+
+    public void EnableColliderAtIndex(int index, bool isEnabled)
+    {
+        colliderEnabledByIndex[index] = isEnabled;
+    }
+
+    public void ChangeColliderOverride(int index, bool hasOverride, float overrideDistance)
+    {
+        if (hasOverride)
+        {
+            colliderOverrideByIndex[index] = overrideDistance;
+        }
+        else
+        {
+            colliderOverrideByIndex.Remove(index);
+        }
+    }
 }

@@ -175,4 +175,39 @@ public class WorldGrid {
 	public float GetGridCellSizeForGridDimension() {
 		return (WorldGridPosToUnityWorldPos(Vector3Int.one) - WorldGridPosToUnityWorldPos(Vector3Int.zero)).x;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool GetAtPosition(Vector3Int coord, MachineTypeEnum type, out int index) {
+		GenericMachineInstanceRef machineRef = GetMachineInstanceRefAt(coord);
+		index = machineRef.index;
+		return machineRef.IsValid() && machineRef.typeIndex == type;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool CheckRegionSphere(in Vector3Int pos, int rotation, GridInfo gridInfo, Vector3Int offset, float radius) {
+		gridInfo.InitWithSizeAndGridMin(gridInfo.size, pos + offset);
+		for (int i = 0; i < rotation; ++i) {
+			gridInfo.RotateCoordinatesDiscreteCW();
+		}
+		if (radius > 0f && gridInfo.outerRadius > radius) {
+			return false;
+		}
+		return CheckCanBuild(ref gridInfo, true);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public float CheckMaxLocalPitch(Vector3Int gridPos, Vector3 size) {
+		int depth = Mathf.Max(1, Mathf.RoundToInt(size.z));
+		GetSurfaceInfo(gridPos, out GameSurface back);
+		GetSurfaceInfo(gridPos + new Vector3Int(0, 0, depth), out GameSurface front);
+		return Mathf.Atan2(front.coord.y - back.coord.y, depth) * Mathf.Rad2Deg;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public float CheckMaxLocalRoll(Vector3Int gridPos, Vector3 size) {
+		int width = Mathf.Max(1, Mathf.RoundToInt(size.x));
+		GetSurfaceInfo(gridPos, out GameSurface left);
+		GetSurfaceInfo(gridPos + new Vector3Int(width, 0, 0), out GameSurface right);
+		return Mathf.Atan2(right.coord.y - left.coord.y, width) * Mathf.Rad2Deg;
+	}
 }

@@ -17,4 +17,24 @@ public class BuildData
             visualOffsetSize = visualOffsetSize
         };
     }
+
+    public bool CanBuildMachine(bool removeResources, bool forceBuild, string extraString)
+    {
+        if (forceBuild)
+            return true;
+        var info = MachineManager.instance.GetDefinition(machineType);
+        if (info == null || Player.instance.inventory.GetResourceCount(info.uniqueId) < 1)
+        {
+            Debug.Log($"Cannot build {machineType} {extraString}");
+            return false;
+        }
+        if (removeResources)
+            Player.instance.inventory.TryRemoveResources(info.uniqueId, 1);
+        return true;
+    }
+
+    public GridInfo EmptyPlaceholderGridInfo()
+    {
+        return new GridInfo(Vector3Int.zero);
+    }
 }

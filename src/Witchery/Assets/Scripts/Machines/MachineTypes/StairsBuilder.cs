@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,11 +46,11 @@ public class StairsBuilder : ProceduralBuilder
     {
         SetHologramCount(0);
         canBuildHere = false;
-        if (lastSnapMachine != null)
+        if (lastSnapMachine.IsValid())
         {
-            lastSnapMachine.functionContainer.SetSnapPointState(lastSnapMachine, lastSnapIndex, false);
+            lastSnapMachine.builderInfo.SetSnapPointState(lastSnapMachine, lastSnapIndex, false);
         }
-        lastSnapMachine = null;
+        lastSnapMachine = GenericMachineInstanceRef.INVALID_REFERENCE;
     }
 
     public void SetHologramCount(int count)
@@ -58,12 +59,12 @@ public class StairsBuilder : ProceduralBuilder
         {
             for (int i = numActiveHolograms; i < count; ++i)
             {
-                var curStream = stairHolograms[i];
                 var curPkg = GetVisualPackageForClone(i);
-                curPkg.SetActive(true);
-                var myHolo = GameManager.gm.GetHologramFromVis(curPkg);
-                myHolo.shaderToUse = BuildPlacementConstants.I.buildCandidateHologramMaterial;
-                curStream.myPackage = myHolo;
+                var curStream = stairHolograms[i];
+                curPkg.SetVisible(true);
+                var myHolo = curStream;
+                myHolo.materialType = StreamedHologramData.MaterialType.Preview;
+                stairHolograms[i] = myHolo;
             }
         }
         else if (count < numActiveHolograms)
@@ -71,8 +72,8 @@ public class StairsBuilder : ProceduralBuilder
             for (int i = count; i < numActiveHolograms; ++i)
             {
                 var curStream = stairHolograms[i];
-                var curPkg = curStream.myPackage as VisualPackage;
-                curPkg.SetActive(false);
+                var curPkg = curStream;
+                curPkg.SetVisible(false);
             }
         }
 
@@ -81,8 +82,9 @@ public class StairsBuilder : ProceduralBuilder
 
     public override void CreateNewInstance(BuilderInfo newType)
     {
-        stairsBuildInfo = newType as StairsBuildInfo;
-        UpdateFloatingSnapOffsetFromSize(stairsBuildInfo.entries[0].visualOffsetSize);
+        curBuilderInfo = newType;
+        stairsBuildInfo = new StairsBuildInfo { entries = { new BuildData { machineType = newType.GetInstanceType() } } };
+        Player.instance.builder._snapBoximensions = stairsBuildInfo.entries[0].visualOffsetSize;
     }
 
     public void RefreshHolograms()
@@ -90,17 +92,17 @@ public class StairsBuilder : ProceduralBuilder
         var camTraPos = Player.instance.cam.transform.position;
         for (int i = 0; i < currentNumUnits; ++i)
         {
-            var curHolo = stairHolograms[i];
+            var curHolo = GetVisualPackageForClone(i);
             var myPos = GetPos(i);
-            if (curHolo.myPackage is VisualPackage visPack)
+            if (curHolo.to != null)
             {
-                visPack.filter.sharedMesh.GetAllInstanceMatrices_RelativeToTarget(rawMeshTraRefs.mainTra, visPack.trans, camTraPos);
-                visPack.position = myPos;
+                curHolo.rotation = Quaternion.Euler(0f, stairsBuildInfo.entries[0].buildRot * 90f, 0f);
+                curHolo.SetTransform(myPos, curHolo.rotation);
             }
-            else if (curHolo.myPackage is InstancedHologramPackage hologram)
+            else
             {
-                hologram.position = myPos;
-                hologram.SetTransformMatrix();
+                curHolo.position = myPos;
+                curHolo.SyncHologramTransform();
             }
         }
     }
@@ -125,7 +127,9 @@ public class StairsBuilder : ProceduralBuilder
     public override BuildMachineAction GenerateNetworkData()
     {
         var newBuildableData = new NetworkBuildableData(stairsBuildInfo.startCorner, myCurrentYawRotation);
-        var retval = new BuildMachineAction(stairsBuildInfo as NetworkBuildInfo, stairsBuildInfo.entries, newBuildableData);
+        var retval = new StairsBuildAction { info = (StairsBuildInfo) stairsBuildInfo.Clone() };
+        retval.info.startCorner = newBuildableData.startCorner;
+        retval.info.rotation = newBuildableData.yawRotation;
         return retval;
     }
 
@@ -139,7 +143,7 @@ public class StairsBuilder : ProceduralBuilder
     {
         foreach (var entry in buildInfo.entries)
         {
-            string extraString = entry.data.ToString();
+            string extraString = entry.machineType.ToString();
             if (!entry.CanBuildMachine(removeResources, forceBuild, extraString))
             {
                 
@@ -175,20 +179,17 @@ public class StairsBuilder : ProceduralBuilder
             for (int i = startSpotId; placeForward ? (i <= endSpotId) : (i >= endSpotId); i+=iterAppend)
             {
                 var gridInfo = new GridInfo(
-                    false,
                     new Vector3Int((int)(sBuildInfo.startCorner.x + sBuildInfo.dragDiff.x),
                         (int)(sBuildInfo.startCorner.y + i*heightDir),
-                        (int)(sBuildInfo.startCorner.z + sBuildInfo.dragDiff.z)),
-                    buildInfo.entries[0].buildRot,
-                    sBuildInfo.entries[0].machineType,
-                    true,
-                    false);
-                var startRef = gridInfo.SpawnMachine(sBuildInfo.entries[0], BuilderInfo.GetIsMultiblock(sBuildInfo.tabId));
-                if (localLog)
-                    logObjs.Add(startRef.go.GetComponent<StairsVisuals>());
+                        (int)(sBuildInfo.startCorner.z + sBuildInfo.dragDiff.z)));
+                gridInfo.rotationIndex = buildInfo.entries[0].buildRot;
+                var machineDef = MachineManager.instance.GetDefinition(sBuildInfo.entries[0].machineType);
+                var startRef = machineDef.BuildGenericHelper(gridInfo.rotationIndex, gridInfo.gridMin, (uint) machineDef.uniqueId, forceBuild);
+                if (localLog && startRef.IsValid())
+                    logObjs.Add(startRef.GetCommonInfo().refGameObj?.GetComponent<StairsVisuals>());
             }
 
-            GameManager.gm._instance.OnNewMachineBuild?.Invoke();
+            PlayerQuestSystem.instance?.OnBuildMachine(MachineManager.instance.GetDefinition(sBuildInfo.entries[0].machineType), sBuildInfo.entries[0].machineType, sBuildInfo.startCorner);
             sBuilder.PostBuild();
         }
 
@@ -214,29 +215,29 @@ public class StairsBuilder : ProceduralBuilder
 
     public void PostBuild()
     {
-        var recomputeInfo = GameManager.gm.GetRecomputeChunkMeshesAABB();
-        recomputeInfo.ComputeForMultibuilderType(stairsBuildInfo);
+        var recomputeInfo = MachineManager.instance;
+        recomputeInfo.FlagAllStaticMeshesForRebuild();
 
         UnityDebugDrawer.ClearQueuedCommands();
-        GameManager.gm._instance.CheckForMachineMerge();
+        MachineManager.instance.UpdateAll(true, false);
     }
 
     public override bool OnCancel()
     {
-        Cancel();
+        OnReset();
 
         return true;
     }
 
     public override void OnUpdate()
     {
-        if (placeholderRbalVisualSource != null)
+        if (myHolo != null)
         {
-            var baseVal = placeholderRbalVisualSource.rbalVisuals;
-            var pkg = baseVal.GetVisPackageAtIndex(0);
-            var vis = pkg.trans.GetComponent<HighlightVisuals>();
-            vis.shouldHighlight = true;
-            baseVal.UpdateVisibility(true);
+            var baseVal = myHolo;
+            var pkg = GetVisualPackageForClone(0);
+            var vis = pkg.go != null ? pkg.go.GetComponent<Highlightable>() : null;
+            if (vis != null) vis.isHighlighted = true;
+            baseVal.SetVisible(true);
         }
         
         if (!useEndPoint)
@@ -246,11 +247,12 @@ public class StairsBuilder : ProceduralBuilder
 
         var point = GameManager.instance.WorldToGrid(endPoint);
         UpdateEndPoint(point);
-        chunksModified.Clear();
+        MachineManager.instance.modifiedGridChunks.Clear();
         
         bool tempInteractable = false;
         var firstEntry = stairsBuildInfo.entries[0];
-        DrawInstancedPackagesFromRawMeshTraReferences(ref firstEntry, ref useReferenceTransformStack, ref tempInteractable, childPackagesToDraw, childRefTrackers);
+        canBuildHere = firstEntry.CanBuildMachine(false, false, string.Empty) && CheckCanBuildStairs(stairsBuildInfo.startCorner, curBuilderInfo, WorldGrid.inst);
+        for (int i = 0; i < numActiveHolograms; ++i) DrawHologramVisPackageOrStructPkg(stairHolograms[i], true, ref tempInteractable);
     }
 
     public void Reassemble()
@@ -265,9 +267,9 @@ public class StairsBuilder : ProceduralBuilder
         useEndPoint = true;
     }
 
-    public bool CheckCanBuildStairs(in Vector3Int pos, BuilderInfo info, GridManager gm)
+    public bool CheckCanBuildStairs(in Vector3Int pos, BuilderInfo info, WorldGrid gm)
     {
-        if ((info as StairsBuildInfo) == null)
+        if ((info as StairsDefinition) == null)
         {
             Debug.LogError("DID NOT WORK");
             return false;
@@ -276,14 +278,14 @@ public class StairsBuilder : ProceduralBuilder
         if (!gm.CheckRegionSphere(pos, entry.buildRot, entry.EmptyPlaceholderGridInfo(), entry.gridOffset, -1f))
             return false;
         
-        return RefreshSpawnSnapPoints(pos, entry.buildRot, GridHelpers.GetStructureGridLayer(BuilderInfo.rotatedBlockType), entry.machineType, OnSnap, true);
+        return RefreshSpawnSnapPoints(pos, entry.buildRot, GridHelpers.GetStructureGridLayer(entry.machineType), entry.machineType, OnSnap, true);
 
         unsafe void OnSnap(int snapMachineIndex, GenericMachineInstanceRef snapMachine, int snapIndex, SnapPointData snapPtRef)
         {
-            int snapPtRot = snapMachine.baseData->commonInfo.dynamicCornerPositions.xRot;
+            int snapPtRot = snapMachine.GetGridInfo().rotationIndex;
             int rot = stairsBuildInfo.entries[0].buildRot;
             int idealDiff;
-            if (rot != snapMachine.baseData->commonInfo.dynamicCornerPositions.xRot)
+            if (rot != snapMachine.GetGridInfo().rotationIndex)
             {
                 int rawDiff = ((rot - snapPtRot) % 4 + 4) % 4;
                 idealDiff = (rawDiff == 2) ? 2 : 0;
@@ -295,7 +297,7 @@ public class StairsBuilder : ProceduralBuilder
             myCurrentYawRotation = (BlockInfo.RotAngleToRotEnum(snapPtRot) + idealDiff) % 4;
             stairsBuildInfo.entries[0].buildRot = myCurrentYawRotation;
             
-            snapMachine.functionContainer.SetSnapPointState(snapMachine, snapIndex, true);
+            snapMachine.builderInfo.SetSnapPointState(snapMachine, snapIndex, true);
 
             lastSnapMachine = snapMachine;
             lastSnapIndex = snapIndex;
@@ -305,7 +307,7 @@ public class StairsBuilder : ProceduralBuilder
     public override void SetGridDimensions(Transform dimensionsBox)
     {
         var dims = dimensionsBox.localScale;
-        gridDimensions = new Vector3Int((int) dims.x * 2, (int) (dims.y * 2 + 1), (int) dims.z * 2);
+        myNewGridInfo.size = new Vector3Int((int) dims.x * 2, (int) (dims.y * 2 + 1), (int) dims.z * 2);
     }
 
     public void UpdateStartPoint(Vector3 placementPosition)
@@ -313,7 +315,7 @@ public class StairsBuilder : ProceduralBuilder
         if (useEndPoint)
             return;
         
-        if(!PlaceCornerSet())
+        if(!lastSnapMachine.IsValid())
         {
             placementPosition.x += 2f * GridConstants.halfPointOffset;
             placementPosition.y -= 1f;
@@ -324,7 +326,7 @@ public class StairsBuilder : ProceduralBuilder
 
     public override bool CheckBuildIsValid(ref GridInfo gridInfo)
     {
-        return CheckCanBuildStairs(gridInfo.startCorner, entryBuildInfo, GameManager.instance.grid);
+        return CheckCanBuildStairs(gridInfo.gridMin, curBuilderInfo, WorldGrid.inst);
     }
 
     public Vector3 GetPos(int index)
@@ -409,5 +411,43 @@ public class StairsBuilder : ProceduralBuilder
         stairsBuildInfo.entries[0].buildRot = myCurrentYawRotation;
         
         myCurrentYawRotation = (myCurrentYawRotation + 2) % 4;
+    }
+
+    public StreamedHologramData GetVisualPackageForClone(int index)
+    {
+        while (stairHolograms.Count <= index)
+        {
+            var holo = new GameObject("StairsHologram").AddComponent<StreamedHologramData>();
+            holo.prefab = curBuilderInfo != null ? curBuilderInfo.GenerateUnbuiltHologramData()?.prefab : null;
+            holo.perfHandler = transform;
+            stairHolograms.Add(holo);
+        }
+        return stairHolograms[index];
+    }
+
+    public bool RefreshSpawnSnapPoints(Vector3Int pos, int rot, BuilderInfo.SnapObjectType layer, MachineTypeEnum machineType, Action<int, GenericMachineInstanceRef, int, SnapPointData> onSnap, bool allowWithoutSnap)
+    {
+        foreach (var dir in WorldGrid.gridDirections)
+        {
+            var snapMachine = WorldGrid.inst.GetMachineInstanceRefAt(pos + dir);
+            if (!snapMachine.IsValid() || (GridHelpers.GetStructureGridLayer(snapMachine.typeIndex) & layer) == 0 || !(snapMachine.builderInfo is StairsDefinition snapDef) || snapDef.snapData == null)
+                continue;
+            for (int i = 0; i < snapDef.snapData.Count; ++i)
+            {
+                if (snapMachine.GetGridInfo().gridMin + snapDef.snapData[i].worldOffset == pos)
+                {
+                    onSnap(snapMachine.index, snapMachine, i, snapDef.snapData[i]);
+                    return true;
+                }
+            }
+        }
+        return allowWithoutSnap;
+    }
+
+    public int SetPlayerPerspective(Vector3Int playerOffset)
+    {
+        int playerYaw = Mathf.Abs(playerOffset.x) > Mathf.Abs(playerOffset.z) ? (playerOffset.x > 0 ? 1 : 3) : (playerOffset.z > 0 ? 0 : 2);
+        myCurrentPerspective = playerYaw == 0 ? PlayerBuilder.Perspective.EAST : playerYaw == 2 ? PlayerBuilder.Perspective.WEST : playerYaw == 3 ? PlayerBuilder.Perspective.NORTH : PlayerBuilder.Perspective.SOUTH;
+        return ((playerYaw - myCurrentYawRotation) % 4 + 4) % 4 * 90;
     }
 }

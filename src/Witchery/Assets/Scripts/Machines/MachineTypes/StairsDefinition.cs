@@ -27,9 +27,9 @@ public class StairsDefinition : MachineDefinition<StairsInstance, StairsDefiniti
     {
         amount *= 3;
         base.RotateBy(ref inst, amount);
-        foreach (var rot in inst.commonInfo.dynamicCornerPositions.allCoordRot)
+        ref var rot = ref inst.gridInfo;
         {
-            rot.xRot = (int) Mathf.Repeat(rot.xRot + amount, 4);
+            rot.rotationIndex = (int) Mathf.Repeat(rot.rotationIndex, 4);
         }
     }
 
@@ -37,6 +37,15 @@ public class StairsDefinition : MachineDefinition<StairsInstance, StairsDefiniti
         in SaveState.BuildableSaveData saveData)
     {
         instRef.Get().RefreshSnapPoints();
+    }
+
+    public override void SetSnapPointState(in GenericMachineInstanceRef machineRef, int snapIndex, bool isSnapped)
+    {
+        ref var inst = ref GetInstance(machineRef.index);
+        if (isSnapped)
+            inst.snapPtState |= (byte)(1 << snapIndex);
+        else
+            inst.snapPtState &= (byte)~(1 << snapIndex);
     }
     
     

@@ -82,41 +82,56 @@ public partial struct StairsInstance : IMachineInstance<StairsInstance, StairsDe
 
     public void RefreshSnapPoints()
     {
-        CreateOrUpdateSnapPoints(_myDef.snapData, commonInfo._mySnapPtRef, ref snapPtState);
+        CreateOrUpdateSnapPoints(_myDef.snapData, ref snapPtState);
+    }
+
+    public void CreateOrUpdateSnapPoints(System.Collections.Generic.List<SnapPointData> snapData, ref byte state)
+    {
+        state = 0;
+        if (snapData == null)
+            return;
+        for (int i = 0; i < snapData.Count && i < 8; ++i)
+        {
+            var machineRef = WorldGrid.inst.GetMachineInstanceRefAt(gridInfo.gridMin + snapData[i].worldOffset);
+            if (machineRef.IsValid() && machineRef.typeIndex is MachineTypeEnum.Stairs or MachineTypeEnum.Floor)
+            {
+                state |= (byte)(1 << i);
+            }
+        }
     }
 
     public void RefreshSnapPointsForDiagonalNeighboringStairs()
     {
         var neigDir = gridInfo.gridMin + new Vector3Int(1, 0, 1);
-        var grid = GameManager.instance.grid;
+        var grid = WorldGrid.inst;
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out var curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
             
         neigDir = gridInfo.gridMin + new Vector3Int(-1, 0, 1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
             
         neigDir = gridInfo.gridMin + new Vector3Int(-1, 0, -1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
             
         neigDir = gridInfo.gridMin + new Vector3Int(1, 0, -1);
         if (grid.GetAtPosition(neigDir, MachineTypeEnum.Stairs, out curIndex))
         {
-            var definition = GameManager.instance.machine._stairsMachine;
-            ref var instance = ref definition.instances[curIndex];
+            var definition = MachineManager.instance.GetMachineList<StairsInstance, StairsDefinition>(MachineTypeEnum.Stairs);
+            ref var instance = ref definition.myInstances[curIndex];
             instance.RefreshSnapPoints();
         }
     }

@@ -7,10 +7,20 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
 {
     public override bool needsSnapRaycasts => true;
 
+    public class VoxelPosCheck
+    {
+        public Vector3Int pos;
+        public bool needsClearing;
+    }
+
+    public readonly List<VoxelPosCheck> voxelPosCheckList = new List<VoxelPosCheck>();
+    public Dictionary<Vector3Int, int> free = new Dictionary<Vector3Int, int>();
+    public float graspTimer;
+
     public override void OnUpdate()
     {
         base.OnUpdate();
-        if (placeholderRbalVisualSource != null)
+        if (myHolo != null)
         {
             HashSet<string> layerFilters = new HashSet<string>
             {
@@ -20,7 +30,7 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
 
             var player = Player.instance;
 
-            if (SimpleRay.Raycast(player.myInteract.interactCamTra, out var hitData, 3f, layerFilters, false, in rayFilter))
+            if (Physics.Raycast(new Ray(player.cam.transform.position, player.cam.transform.forward), out var hitData, 3f, LayerMask.GetMask(new List<string>(layerFilters).ToArray())))
             {
                 var objPickup = hitData.collider.gameObject.GetComponentInParent<ObjectPickup>();
                 if (objPickup != null && !objPickup.isTaken)
@@ -30,32 +40,32 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
                     {
                         UnityDebugDrawer.ClearQueuedCommands();
                         var prefab = ResourceStaticData._i.structurePrefabData[objPickup.prefabIndex];
-                        var scale = GameManager.gm.structure.UnpackMBounds(prefab.mSize);
+                        var scale = prefab.mSize;
                         var origin = objPickup.trans.position;
                         if (prefab.rotationSettings.conformOnHillWithAvg)
                         {
-                            origin = SimpleRay.Raycast(
+                            origin = Physics.Raycast(
                                     new Ray(origin, Vector3.down),
                                     out var newHitData,
-                                    10f, GridHelpers.GetMapLayers(), true, rayFilter) ? newHitData.point :
-                                SimpleRay.Raycast(
+                                    10f, GridHelpers.GetMapLayers()) ? newHitData.point :
+                                Physics.Raycast(
                                     new Ray(objPickup.trans.position, Vector3.up),
                                     out newHitData,
-                                    10f, GridHelpers.GetMapLayers(), true, rayFilter) ? newHitData.point :
+                                    10f, GridHelpers.GetMapLayers()) ? newHitData.point :
                                 objPickup.trans.position;
                         }
                         
-                        var mainGridPos = GameManager.instance.grid.WorldToGrid(origin);
+                        var mainGridPos = GameManager.instance.WorldToGrid(origin);
                         var outerGridPos = GridHelpers.RoundGridPositionInProperDirection(mainGridPos, scale * GridConstants.oneSixthVerticalBuildOffsetHalf, true);
-                        var chk = GameManager.gm.chunk.GetChunkObject(chkIndex);
-                        var quat = GameManager.gm.structure.definition.instances[objPickup.instanceId].commonInfo._transform.rotation;
+                        var chk = GameManager.instance.grid.chunkDatas[chkIndex];
+                        var quat = MachineManager.instance.GetMachineList<StructureInstance, StructureDefinition>(MachineTypeEnum.Structure).myInstances[objPickup.instanceId].commonInfo.transform.rotation;
                         if (prefab != null && prefab.rotationSettings.shouldRotate)
                         {
                             float pitch = 0f;
                             float roll = 0f;
 
-                            float calcPitch = prefab.rotationSettings.pitchSurfaceMatches ? GameManager.instance.grid.CheckMaxLocalPitch(outerGridPos, scale) : 0f;
-                            float calcRoll = prefab.rotationSettings.rollSurfaceMatches ? GameManager.instance.grid.CheckMaxLocalRoll(outerGridPos, scale) : 0f;
+                            float calcPitch = prefab.rotationSettings.pitchSurfaceMatches ? WorldGrid.inst.CheckMaxLocalPitch(outerGridPos, scale) : 0f;
+                            float calcRoll = prefab.rotationSettings.rollSurfaceMatches ? WorldGrid.inst.CheckMaxLocalRoll(outerGridPos, scale) : 0f;
 
                             
                             if (Mathf.Abs(calcPitch) >= prefab.rotationSettings.minPitchAngleTrigger)
@@ -71,18 +81,18 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
 
                         if (prefab.rotationSettings.conformOnHillWithAvg)
                         {
-                            placeholderRbalVisualSource.position = origin.RoundVector3ToIncrements(GridConstants.halfPointOffset) - new Vector3(0, mainGridPos.y - outerGridPos.y, 0);
+                            myHolo.position = origin.RoundVector3ToIncrements(GridConstants.halfPointOffset) - new Vector3(0, mainGridPos.y - outerGridPos.y, 0);
                         }
                         else
                         {
-                            placeholderRbalVisualSource.position = outerGridPos.SimpleGridToWorldPositionNoHalfPointOffset();
+                            myHolo.position = outerGridPos.SimpleGridToWorldPositionNoHalfPointOffset();
                         }
-                        placeholderRbalVisualSource.rotation = quat;
+                        myHolo.rotation = quat;
 
-                        GridHelpers.GenerateGridCenteredOnPoint(placeholderRbalVisualSource.position, scale * GridConstants.oneSixthVerticalBuild - Vector3.one * 0.01f, out var newRot, out var newCenter, out free, quat);
+                        GridHelpers.GenerateGridCenteredOnPoint(myHolo.position, scale * GridConstants.oneSixthVerticalBuild - Vector3.one * 0.01f, out var newRot, out var newCenter, out free, quat);
                         Vector3Int minGridAlignedPosition = newCenter.WorldToGridPositionNoHalfPointOffset();
 
-                        GridHelpers.GetOriginalRBALBoundsValues(0, placeholderRbalVisualSource.rbalVisuals, out var origSize, out var origCenter);
+                        GridHelpers.GetOriginalRBALBoundsValues(0, myHolo, out var origSize, out var origCenter);
 
                         origCenter += GridHelpers.GetGridPositionOffsetFromCenterRoundingInProperDirection(origSize);
                         var gridSize = (origSize * 2f);
@@ -94,11 +104,11 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
                         var newBounds = new BoundsInt(minGridAlignedPosition, gridSize.WorldToGridPositionNoHalfPointOffset());
                         foreach (var pos in voxelPosCheckList)
                         {
-                            pos.needsClearing = free.GetAtGridPosition(pos.pos - newBounds.min) == 0;
+                            pos.needsClearing = free.GetValueOrDefault(pos.pos - newBounds.min) == 0;
                         }
                         
                         
-                        Debug.Log("freq " + minGridAlignedPosition + " " + gridSize + " " + origSize + " " + origCenter + " " + scale + " " + placeholderRbalVisualSource.rbalVisuals.GetMargin());
+                        Debug.Log("freq " + minGridAlignedPosition + " " + gridSize + " " + origSize + " " + origCenter + " " + scale + " " + myHolo.scale);
                     
                         graspTimer = -1f;
                     }
@@ -115,18 +125,18 @@ public class StructureBuilder : MachineInstanceDefaultBuilder
     public override bool CheckBuildIsValid(ref GridInfo gridInfo)
     {
         StructureInstance fakeInst = default;
-        fakeInst.gridInfo.dimensions = gridInfo.dimensions;
+        fakeInst.gridInfo.size = gridInfo.size;
         fakeInst.gridInfo.rotationIndex = gridInfo.rotationIndex;
-        fakeInst.gridInfo.startCorner = gridInfo.startCorner;
+        fakeInst.gridInfo.gridMin = gridInfo.gridMin;
         fakeInst.UpdateAndBindRotationInfoFromQuaternion(Quaternion.Euler(0f, (gridInfo.rotationIndex * 90f) % 360f, 0f));
-        var retval = fakeInst.CanSnapToSnapPoints(GridHelpers.GetStructureGridLayer(gridInfo.machineType));
+        var retval = fakeInst.CanSnapToSnapPoints(GridHelpers.GetStructureGridLayer(curBuilderInfo.GetInstanceType()));
         
         return CheckBuildHasLEqualVoxelOverlapAndNoAABBGridOverlap(ref gridInfo, 0);
     }
 
     public bool CheckBuildHasLEqualVoxelOverlapAndNoAABBGridOverlap(ref GridInfo gridInfo, int thresholdVoxelCount)
     {
-        bool retval = gridInfo.CheckNoGridOverlapInsideDimensionsWithVoxelOverlapThreshold(thresholdVoxelCount);
+        bool retval = WorldGrid.inst.CheckCanBuild(ref gridInfo, true, thresholdVoxelCount > 0);
         return retval;
     }
 

@@ -12,6 +12,8 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
     }
     
     public bool isPowerConduit;
+    public ProceduralRBALVisuals structMesh;
+    public bool shouldUseColliderMasks = true;
     
     public override MachineTypeEnum GetInstanceType()
     {
@@ -21,7 +23,7 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
     public override MachineInstanceList<StructureInstance, StructureDefinition> GenerateMachineList()
     {
         var retval = new StructureMachineList();
-        retval.sharedInfo = this;
+        retval.myDef = this;
         retval.Init(this);
         return retval;
     }
@@ -36,20 +38,20 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
         
         if(amount < 0)
             amount += 360;
-        var newYaw = (inst.commonInfo._transform.rotation.eulerAngles.y + amount) % 360f;
+        var newYaw = (inst.commonInfo.transform.rotation.eulerAngles.y + amount) % 360f;
         var newRotation = Quaternion.Euler(0f, newYaw, 0f);
 
-        BlockInfo.ReportIllegalBuildableSwitch("Structure", GridHelpers.RotationQuaternionToSize(inst.commonInfo._transform.rotation, in inst.gridInfo.dimensions), 
-            GridHelpers.RotationQuaternionToSize(newRotation, in inst.gridInfo.dimensions));
-        inst.commonInfo._transform.rotation = newRotation;
-        inst.UpdateAndBindRotationInfoFromQuaternion(inst.commonInfo._transform.rotation);
+        BlockInfo.ReportIllegalBuildableSwitch("Structure", GridHelpers.RotationQuaternionToSize(inst.commonInfo.transform.rotation, in inst.gridInfo.size), 
+            GridHelpers.RotationQuaternionToSize(newRotation, in inst.gridInfo.size));
+        inst.commonInfo.transform.rotation = newRotation;
+        inst.UpdateAndBindRotationInfoFromQuaternion(inst.commonInfo.transform.rotation);
     }
     
     public override string GetInteractString()
     {
         var retval = base.GetInteractString();
-        var curSave = GameManager.gm.structure.GetInstanceSaveData(Time.timeAsDouble);
-        if (curSave != null && curSave.curHealth <= 0f)
+        var curSave = Player.instance.interaction.targetMachineRef;
+        if (curSave.IsValid() && curSave.GetCommonInfo().isDamaged)
         {
             retval = "Auto-Repair " + retval;
         }
@@ -58,16 +60,16 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
 
     public override bool ShowInteractHudPrompt()
     {
-        if (GameManager.gm.structure == null) return true;
-        var curSave = GameManager.gm.structure.GetInstanceSaveData(Time.timeAsDouble);
-        if (curSave != null && curSave.curHealth <= 0f)
+        if (Player.instance.interaction == null) return true;
+        var curSave = Player.instance.interaction.targetMachineRef;
+        if (curSave.IsValid() && curSave.GetCommonInfo().isDamaged)
         {
-            return GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.myInteract.cachedPS);
+            return GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.networkedPlayer);
         }
 
-        if (openRange[0].IsPointWithinBounds_InclusiveLL(Player.instance.myInteract.curObjectDistSqr))
+        if (curSave.IsValid() && (curSave.GetGridInfo().worldGridPosition - Player.instance.transform.position).sqrMagnitude <= Player.instance.interaction.interactionRange * Player.instance.interaction.interactionRange)
         {
-            return GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.myInteract.cachedPS);
+            return GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.networkedPlayer);
         }
 
         return false;
@@ -75,28 +77,28 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
     
     public override void SaveStateData(ref StructureInstance inst, ref SaveState.BuildableSaveData saveData)
     {
-        saveData.customData = new ExtraStructureSaveData()
+        saveData.extraData = new ExtraStructureSaveData()
         {
-            variationIndex = (int) inst.commonInfo.cachedVisuals.variationIndex
+            variationIndex = (int) inst.commonInfo.variationIndex
         };
     }
 
     public override void LoadStateData(ref StructureInstance inst, in SaveState.BuildableSaveData saveData)
     {
-        var customSaveData = ((ExtraStructureSaveData) saveData.customData);
+        var customSaveData = ((ExtraStructureSaveData) saveData.extraData);
         if (customSaveData != null)
         {
-            inst.commonInfo.cachedVisuals.variationIndex = customSaveData.variationIndex;
+            inst.commonInfo.variationIndex = customSaveData.variationIndex;
         }
     }
 
     public override GenericMachineInstanceRef BuildGenericInstanceFromSave(in SaveState.BuildableSaveData saveData)
     {
         var retval = base.BuildGenericInstanceFromSave(in saveData);
-        MachineManager.instance.GetAdditionalOccupiedCells(saveData.buildData.machineType, out var b, saveData.gridInfo.startCorner, saveData.gridInfo.rotation);
-        if (saveData.structureData != null && saveData.structureData.health <= 0f)
+        var b = retval.IsValid() ? MachineManager.instance.GetGridInfo(retval) : GridInfo.NullGridInfo();
+        if (retval.IsValid() && saveData.damaged)
         {
-            MachineManager.instance._structureMachineList.TemporarilyDisableAsBuildability(retval);
+            ((StructureMachineList) myMachineList).TemporarilyDisableAsBuildability(retval);
 
 #if enable_debug
         Debug.LogWarning($"A0 whilst loading data {retval.listIndex} {retval.myIndex} {retval.funcContainer.GetCurrentInstanceRef().voxelOverlapRemovalCounter}");

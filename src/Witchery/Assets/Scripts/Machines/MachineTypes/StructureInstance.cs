@@ -82,6 +82,34 @@ public struct StructureInstance : IMachineInstance<StructureInstance, StructureD
         _myDef = src._myDef;
     }
 
+    public void UpdateAndBindRotationInfoFromQuaternion(Quaternion rotation)
+    {
+        int newRotationIndex = (Mathf.RoundToInt(rotation.eulerAngles.y / 90f) % 4 + 4) % 4;
+        while (gridInfo.rotationIndex != newRotationIndex)
+        {
+            gridInfo.RotateCoordinatesDiscreteCW();
+        }
+        gridInfo.InitMatricesFromCurrentCoords();
+    }
+
+    public bool CanSnapToSnapPoints(BuilderInfo.SnapObjectType layer)
+    {
+        foreach (var dir in WorldGrid.gridDirections)
+        {
+            var neighbor = WorldGrid.inst.GetMachineInstanceRefAt(dir.x + dir.y + dir.z > 0 ? gridInfo.gridMax + dir : gridInfo.gridMin + dir);
+            if (neighbor.IsValid() && (GridHelpers.GetStructureGridLayer(neighbor.typeIndex) & layer) != 0)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public void FindAndSetAnim(ref StreamedMachineData<StructureInstance, StructureDefinition> visData)
+    {
+        MachineVisuals<StructureInstance, StructureDefinition>.InitAnimStateForMachine(ref visData.animState, ref visData.myInstRef);
+    }
+
     void IMachineInstance<StructureInstance>.CopyFrom(in StructureInstance src)
     {
         CopyFrom(in src);

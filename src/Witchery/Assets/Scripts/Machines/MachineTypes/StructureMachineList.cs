@@ -2,11 +2,13 @@ using System;
 using System.Runtime.CompilerServices;
 using Mirror;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 [System.Serializable]
 public class StructureMachineList : MachineInstanceList<StructureInstance, StructureDefinition>
 {
     public bool[] networkStates;
+    public StreamedMachineData<StructureInstance, StructureDefinition>[] chunkStreamData = new StreamedMachineData<StructureInstance, StructureDefinition>[16];
 
     public override void Init(StructureDefinition machineDef) {
         base.Init(machineDef);
@@ -27,8 +29,8 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
 
     public unsafe void ComputeVariationColliderMasks(BuilderInfo machineDef)
     {
-        var refInst = machineDef.entries[0].CreateInstanceIfNotSpecific(machineDef.entries[0].identifier.i);
-        var structMeshDef = ((StructureDefinition) refInst.baseData->myDefOrNull(this.sharedInfo)).structMesh;
+        var refInst = LastRef();
+        var structMeshDef = ((StructureDefinition) refInst.builderInfo).structMesh;
         int colliderMaskLenWasNegOne = 0;
         if (GridHelpers.GetGenericPrefabInfo(refInst, in structMeshDef, out var genericInfo))
         {
@@ -36,8 +38,8 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
             {
                 return;
             }
-            var partScene = genericInfo.objRef.scene;
-            var defMasks = machineDef.GetGenericPrefabMask(in partScene);
+            var partScene = SceneManager.GetActiveScene();
+            var defMasks = (machineDef as StructureDefinition)?.structMesh?.variationColliderMasks;
             var defMasksLen = defMasks != null ? defMasks.Length : -1;
             colliderMaskLenWasNegOne = defMasksLen;
             var colliderMasksLen = genericInfo.visualsMasks.packages.Count;
@@ -45,7 +47,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
             for (int i = 0; i < colliderMasksLen; ++i)
             {
                 var curPkg = genericInfo.visualsMasks.packages[i];
-                if (!machineDef.shouldPlaceUnderground && curPkg.isUnderGround)
+                if (!machineDef.sinkInTerrain && curPkg.isUnderGround)
                 {
                     arr[i] = null;
                     continue;
@@ -63,7 +65,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
             }
             genericInfo.Destroy();
 
-            if (this.sharedInfo is StructureDefinition def)
+            if (this.myDef is StructureDefinition def)
             {
                 def.structMesh.variationColliderMasks = arr;
             }
@@ -71,14 +73,14 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
 
         if (colliderMaskLenWasNegOne < 0)
         {
-            MachineManager.instance._structureMachineList.sharedInfo.shouldUseColliderMasks = false;
+            this.myDef.shouldUseColliderMasks = false;
         }
     }
 
     public unsafe void ComputeVariationLightMasks(BuilderInfo machineDef)
     {
-        var refInst = machineDef.entries[0].CreateInstanceIfNotSpecific(machineDef.entries[0].identifier.i);
-        var structMeshDef = ((StructureDefinition) refInst.baseData->myDefOrNull(this.sharedInfo)).structMesh;
+        var refInst = LastRef();
+        var structMeshDef = ((StructureDefinition) refInst.builderInfo).structMesh;
         if (GridHelpers.GetGenericPrefabInfo(refInst, in structMeshDef, out var genericInfo))
         {
             if (genericInfo.lightsPrefab == null)
@@ -88,7 +90,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
             var lightMasksLen = genericInfo.lightsPrefab.lights.Length;
             var arr = new ProceduralRBALVisuals.VisualPkg[lightMasksLen];
             int myMin = 0;
-            var partScene = genericInfo.objRef.scene;
+            var partScene = SceneManager.GetActiveScene();
             for (int i = 0; i < lightMasksLen; ++i)
             {
                 var curPkg = genericInfo.lightsPrefab.lights[i];
@@ -107,7 +109,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
                 arr = newArr;
             }
             
-            if (this.sharedInfo is StructureDefinition def)
+            if (this.myDef is StructureDefinition def)
             {
                 def.structMesh.variationLightMasks = arr;
             }
@@ -119,21 +121,23 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
     {
         base.RunVisualUpdates(updateMode, clearMode, dt);
         var machineDef = MachineManager.instance.GetDefinition(MachineTypeEnum.Structure);
-        chunkStreamData.IterateElementsMT(machineDef, machineDef.anyObjectUpdates[(int) updateMode], dt);
+        for (int i = 0; machineDef != null && onGPUIUpdate != null && i < curCount && i < chunkStreamData.Length; ++i) if (instanceIds[i] != 0) onGPUIUpdate(ref myInstances[i], ref chunkStreamData[i], GPUI_Manager.instance, dt, updateMode);
     }
 
     public override void UpdateAll(bool shouldElapseTime, bool isRefresh)
     {
         base.UpdateAll(shouldElapseTime, isRefresh);
-        for (int i = 0; i < activeInstances.Count; ++i)
+        if (chunkStreamData.Length < myInstances.Length)
+            Array.Resize(ref chunkStreamData, myInstances.Length);
+        for (int i = 0; i < curCount; ++i)
         {
-            ref var curInst = ref activeInstances.GetElementAtIndex(i);
+            ref var curInst = ref myInstances[i];
             
             if (isRefresh)
             {
                 var curVisDataIndex = i;
                 ref var visData = ref chunkStreamData[curVisDataIndex];
-                visData.UpdateStreamedProxyMatrix(ref curInst);
+                visData.myInstRef = new MachineInstanceRef<StructureInstance>(curInst);
                 curInst.FindAndSetAnim(ref visData);
             }
         }
@@ -157,18 +161,17 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
     {
         base.SetGpuiUpdateFunction();
         
-        overrideUpdateVisuals = (int) GPUI_Manager.MachineGpuiUpdateType.Active;
-        overrideUpdateRemainderVisuals = _stepClosestTryClearInactive;
+        onGPUIUpdate = UpdateColliderVisuals;
     }
 
     public override void UpdateMachineColliderChanges()
     {
         base.UpdateMachineColliderChanges();
         
-        var machineDef = sharedInfo as MachineDefinition<StructureInstance, StructureDefinition>;
+        var machineDef = myDef;
         for (int i = 0; i < networkStates.Length; ++i)
         {
-            if (machineDef.structMesh.GetOrFindColliderForIndex(gpui, i, out var state))
+            if (machineDef.structMesh != null && machineDef.structMesh.GetOrFindColliderForIndex(GPUI_Manager.instance, i, out var state))
             {
                 networkStates[i] = state.isEnabled;
                 state.isEnabled = networkStates[i];
@@ -179,17 +182,17 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
     public void
         UpdateColliderVisuals(ref StructureInstance curInst, ref StreamedMachineData<StructureInstance, StructureDefinition> visData, GPUI_Manager gpuiMan, float dt, GPUI_Manager.MachineGpuiUpdateType updateMode)
     {
-        var curTick = gpuiMan.tick;
-        PerformBaseVisualUpdatesForInstance(ref curInst);
-        var allColliderStates = curInst.commonInfo.cachedVisuals._cachedColliderStates;
+        var curTick = MachineManager.instance.curTick;
+        MachineDefinition<StructureInstance, StructureDefinition>.BaseUpdateTransforms(ref curInst, ref visData);
+        var allColliderStates = myDef.structMesh != null ? myDef.structMesh.variationColliderMasks : Array.Empty<ProceduralRBALVisuals.VisualPkg>();
         for (int i = 0; i < allColliderStates.Length; ++i)
         {
-            if (GPUI_Manager.items[curTick].Contains((UInt16) gpuiMan.mapObjsToItemStartIndex[i]))
+            if (gpuiMan != null && gpuiMan.TryMarkColliderItemForTick(curTick, (UInt16) i))
             {
                 ref var colliderStatesCurIndex = ref allColliderStates[i];
                 if (colliderStatesCurIndex.updateInfo.bSetMask)
                 {
-                    ref var cachedColliderStates = ref curInst.commonInfo.cachedVisuals._cachedColliderStates;
+                    ref var cachedColliderStates = ref allColliderStates;
                     ref var cachedState = ref cachedColliderStates[i];
                     ref var curState = ref colliderStatesCurIndex;
                     cachedState.isEnabled = curState.isEnabled;
@@ -210,5 +213,11 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
                 }
             }
         }
+    }
+
+    public void TemporarilyDisableAsBuildability(GenericMachineInstanceRef instRef)
+    {
+        ref var commonInfo = ref GetCommonInfo(instRef.index);
+        commonInfo.isDamaged = true;
     }
 }

@@ -12,6 +12,6 @@ public class TeleporterPadDefinition : MachineDefinition<TeleporterPadInstance, 
     }
     public override void InitInstance(ref TeleporterPadInstance newInstance)
     {
-        newInstance.commonInfo.variationInfo.numActiveAtOnce = 1;
+        newInstance.commonInfo.variationIndex = 0;
     }
 }

@@ -1,0 +1,3 @@
+public class StairsVisuals : MachineVisuals<StairsInstance, StairsDefinition>
+{
+}
