@@ -81,4 +81,9 @@ public class GameManager : MonoBehaviour
         Inventory inv = machine.IsValid() ? machine.GetInventory(inventoryIndex) : Player.instance.inventory.myInv;
         Player.instance.toolbar._hoveredResource = index >= 0 && index < inv.numSlots ? SaveState.GetResInfoFromId(inv.myStacks[index].id) : null;
     }
+
+    public static bool IsTrueAndCheckNetworkAuthority(Mirror.NetworkBehaviour playerState)
+    {
+        return playerState == null || !Mirror.NetworkClient.active || playerState.hasAuthority;
+    }
 }

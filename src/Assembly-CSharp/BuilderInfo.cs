@@ -344,4 +344,8 @@ public abstract class BuilderInfo : ResourceInfo {
 			return InteriorPlacementValidator.InteriorStatus.Obstructed;
 		return InteriorPlacementValidator.InteriorStatus.Valid;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void SetSnapPointState(in GenericMachineInstanceRef machineRef, int snapIndex, bool isSnapped) {
+	}
 }

@@ -728,4 +728,9 @@ public partial class MachineManager
         GameObject obj = GetCommonInfo(miRef).refGameObj;
         return obj != null ? obj.GetComponent<T>() : null;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public BuilderInfo GetDefinition(MachineTypeEnum type) {
+        return (BuilderInfo) GetMachineList(type)?.GetSourceDef();
+    }
 }

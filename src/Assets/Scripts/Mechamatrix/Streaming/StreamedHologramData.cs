@@ -81,11 +81,16 @@ public class StreamedHologramData : MonoBehaviour {
     public Vector3Int dimensions;
     public Vector3 offset;
 
+    public MaterialType materialType;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void SetVisible(bool visible) {
-        this.visible = visible;
+    public void SetVisible(bool isVisible) {
+        visible = isVisible;
+        if (isVisible && go == null) {
+            GetNewHologramPreview();
+        }
         if (go != null) {
-            go.SetActive(visible);
+            go.SetActive(isVisible);
         }
     }
 }
