@@ -25,10 +25,10 @@ public class SyncAudioSource : MonoBehaviour
         {
             clipRef += ".clip2";
         }
-        if (audioParams == null)
+        if (audioParams.IsNull)
         {
             audioParams = SyncedAudioManager.instance.PlayAttached(clipRef, audioSource, allowDistancePausing);
-            if (audioParams == null)
+            if (audioParams.IsNull)
             {
                 Object.Destroy(gameObject);
                 return;
@@ -58,13 +58,13 @@ public class SyncAudioSource : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDestroy()
     {
-        if (audioParams != null)
+        if (!audioParams.IsNull)
         {
             if (allowDistancePausing)
                 audioParams.volumeHandledByDistancePausing = true;
-            audioParams.volume = 0;
-            if(audioParams.gameObject != null)
-                Destroy(audioParams.gameObject);
+            audioParams.Volume = 0;
+            if(audioParams.eventInstance.isValid())
+                audioParams.Destroy();
         }
     }
 }

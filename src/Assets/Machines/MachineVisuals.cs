@@ -12,6 +12,7 @@ public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInst
     public static readonly int AnimationComponentListCount = Enum.GetValues(typeof(AnimType)).Length;
     public static readonly MaterialPropertyBlock MainPropBlock = new MaterialPropertyBlock();
     public static readonly int outlineOnPropID = Shader.PropertyToID("_OutlineOn");
+    public static readonly int materialPropStateID = Shader.PropertyToID("_MaterialPropState");
 
     public V myDef;
     public List<MachineAnimComponent>[] animComponents = new List<MachineAnimComponent>[AnimationComponentListCount];
@@ -21,6 +22,13 @@ public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInst
 
     [NonSerialized]
     public int machineInstanceReference;
+
+    [NonSerialized]
+    public ITypedStreamedMachineInstance<T, V> streamedInstance;
+    public OverlaysBehaviour overlaysBehaviour;
+    public List<MachineAnimComponent> componentsList = new List<MachineAnimComponent>();
+    public bool outlineEnabled;
+    public Renderer[] renderers = Array.Empty<Renderer>();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void InitAnimStateForMachine(ref StreamedAnimStateForMachines animState, ref MachineInstanceRef<T> instRef) {
@@ -69,5 +77,35 @@ public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInst
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void HandleCleanup() {
         preRenderData.ReleaseAudio();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Init(ref T inst) {
+        myDef = inst.myDef;
+        componentsList.Clear();
+        componentsList.AddRange(GetComponentsInChildren<MachineAnimComponent>());
+        renderers = GetComponentsInChildren<Renderer>();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetOverlayPropertyStateForCurrentStatus() {
+        if (overlaysBehaviour == OverlaysBehaviour.DisableSummaryOverlays || streamedInstance == null) {
+            return 0;
+        }
+        ref var data = ref streamedInstance.GetStreamedDataRef();
+        if (data.myInstRef.index < 0) {
+            return 0;
+        }
+        ref var inst = ref data.myInstRef.Get();
+        return Mathf.Clamp((int)inst.GetPowerInfoRef(ref inst).status - 1, 0, 2);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetMaterialProps(int basePropertyIndex, float w) {
+        MainPropBlock.SetVector(materialPropStateID, new Vector4(basePropertyIndex, 0f, 0f, w));
+        MainPropBlock.SetFloat(outlineOnPropID, outlineEnabled ? 1f : 0f);
+        for (var i = 0; i < renderers.Length; ++i) {
+            renderers[i].SetPropertyBlock(MainPropBlock);
+        }
     }
 }

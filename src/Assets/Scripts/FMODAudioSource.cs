@@ -24,6 +24,7 @@ public struct FMODAudioSource
     public FMOD.Studio.EventDescription eventDescription;
     public bool eventIs3D;
     public bool _isPlaying;
+    [NonSerialized] public bool volumeHandledByDistancePausing;
 
     public bool IsPlaying
     {

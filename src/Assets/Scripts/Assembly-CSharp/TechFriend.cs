@@ -1,3 +1,4 @@
 public class TechFriend
 {
+    public PlatformUser user;
 }

@@ -21,6 +21,7 @@ using UnityEngine;
     public bool snapped;
     public List<AxlePortConnection> axlePortConnections;
     public int axleCount;
+    public bool isUnbuilt;
 
     public int xMin {
         [MethodImpl(MethodImplOptions.NoInlining)]

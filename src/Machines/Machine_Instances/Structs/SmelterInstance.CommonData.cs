@@ -58,6 +58,11 @@ using UnityEngine;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Build() {
+        isActive = true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public GenericMachineInstanceRef CreateGenericRef() => default;
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 
-using TLC.Input;
 
 public class NotificationMenuIconUI : MonoBehaviour
 {

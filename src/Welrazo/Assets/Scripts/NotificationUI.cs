@@ -20,7 +20,7 @@ public class NotificationUI : MonoBehaviour
     #region Initialization Methods
     public void InitMenuIcons()
     {
-        CarouselMenu[] menus = UIMenu.hud.carousels;
+        CarouselMenu[] menus = GameState.instance.carouselUI.carouselMenus.ConvertAll(m => m.myMenu).ToArray();
         int nDisplayed = 0;
 
         for (int i = 0; i < menus.Length; i++)

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using NaughtyAttributes;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.Assertions;
 using UnityEngine.Serialization;
 

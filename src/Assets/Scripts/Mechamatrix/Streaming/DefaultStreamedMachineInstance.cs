@@ -56,7 +56,7 @@ public class DefaultStreamedMachineInstance<T, V> : ITypedStreamedMachineInstanc
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static DefaultStreamedMachineInstance<T, V> GenerateUnbuilt(V typeData, StreamedHologramData hologramData = null) {
-        var unbuiltVis = Object.Instantiate(typeData.visualsPrefab,
+        var unbuiltVis = Object.Instantiate(typeData.visualsPrefabData[0],
                           StreamingManager_Ingame.Instance.visualsParent.transform)
                       .GetComponent<MachineVisuals<T, V>>();
 
@@ -75,6 +75,7 @@ public class DefaultStreamedMachineInstance<T, V> : ITypedStreamedMachineInstanc
         shimInst.GetCommonInfoRef(ref shimInst).Build();
         shimInst.GetGridInfoRef(ref shimInst).isUnbuilt = true;
         unbuiltVis.Init(ref shimInst);
+        typeData.myOriginalInstanceReference = shimInst;
         var q = typeData.GenerateStreamingData(-1, hologramData);
         FastMove.FromTo(ref q, out res.unbuiltData);
         res.unbuiltData.streamedInstance = res;

@@ -15,4 +15,13 @@ public class MachineAnimComponent : MonoBehaviour {
             animTime += dt * speed;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RenderOutline() {
+        var outlineBlock = new MaterialPropertyBlock();
+        outlineBlock.SetFloat("_OutlineOn", 1f);
+        foreach (var r in GetComponentsInChildren<Renderer>()) {
+            r.SetPropertyBlock(outlineBlock);
+        }
+    }
 }

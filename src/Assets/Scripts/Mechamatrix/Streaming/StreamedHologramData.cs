@@ -26,6 +26,7 @@ public class StreamedHologramData : MonoBehaviour {
     public Transform to;
     public Component spawnedInstance;
     public VisualsFlags visFlags;
+    public bool updateProps;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void GetNewHologramPreview() {

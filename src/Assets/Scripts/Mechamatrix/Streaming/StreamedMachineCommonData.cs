@@ -7,6 +7,12 @@ public struct StreamedMachineCommonData {
     public int basePropertyIndex;
     public bool isHigh;
     public MachineIsOnState isOnState;
+    public IStreamedMachineInstance streamedInstance;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsVisible() {
+        return streamedInstance != null;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetIsOn() {

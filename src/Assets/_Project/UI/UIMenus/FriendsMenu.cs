@@ -85,6 +85,17 @@ public class FriendsMenu : MonoBehaviour
         
     }
 
+    public void OnRecievedFriendsData(PlatformManager.FriendEntry[] entries, object context)
+    {
+        List<TechFriend> friends = new List<TechFriend>();
+        foreach (PlatformManager.FriendEntry entry in entries)
+        {
+            friends.Add(new TechFriend { user = entry.user });
+        }
+        timeSinceRefresh = 0f;
+        UpdateFriendsList(friends);
+    }
+
     public void UpdateFriendsList(List<TechFriend> friends)
     {
         

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Unity.Collections;
 using Unity.Mathematics;
 using UnityEngine;
 
@@ -24,6 +23,8 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	public List<GameObject> visualsPrefabData;
 	[NonSerialized]
 	public StreamedMachineData<T, V>[] streamedVisDataArray = new StreamedMachineData<T, V>[16];
+	[NonSerialized]
+	public T myOriginalInstanceReference;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override IMachineList GetMachineList() {
@@ -505,6 +506,21 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		}
 
 		return DefaultStreamedMachineInstance<T, V>.Generate(index, ref dataArray, (V)this);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public StreamedMachineData<T, V> GenerateStreamingData(int index, StreamedHologramData hologramData = null) {
+		return new StreamedMachineData<T, V>() {
+			myIndex = index,
+			type = (V)this,
+			hologramData = hologramData,
+			hasMachineVisuals = visualsPrefabData != null && visualsPrefabData.Count > 0,
+		};
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual MachineBasedLogisticsObject GetLogisticsObject(ref T inst, IStreamedMachineInstance streamedInstance) {
+		return builderPrefab;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

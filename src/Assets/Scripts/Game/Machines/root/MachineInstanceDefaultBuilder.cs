@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Mirror;
-using Unity.Collections;
 using UnityEngine;
 
 public class MachineInstanceDefaultBuilder : ProceduralBuilder {
