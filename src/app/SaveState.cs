@@ -1364,6 +1364,12 @@ public class SaveState
 
         TechTreeState.instance.WriteSaveState(techTree);
 
+        buildings = new List<BuildableSaveData>();
+        foreach (var machineList in MachineManager.instance.typeBasedLists)
+        {
+            machineList?.SaveAll(this);
+        }
+
         quickAccessIndex = QuickAccessArea.instance._selectedIndex;
         startTick = (int)(Time.unscaledTime - timeLevelStarted);
 
@@ -1647,6 +1653,10 @@ public class SaveState
                 building.machineRef = machineRef;
                 buildings[i] = building;
             } catch(Exception) { }
+        }
+        foreach (var machineList in MachineManager.instance.typeBasedLists)
+        {
+            machineList?.LoadAll(this);
         }
         if (emergencyFixList != null && BuildingManager.populateFixQueued == true)
         {

@@ -146,6 +146,46 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SaveAll(SaveState saveData) {
+        if (saveData.buildings == null) {
+            saveData.buildings = new List<SaveState.BuildableSaveData>();
+        }
+
+        int buildType = SaveState.GetIdForResInfo(myDef);
+        for (int i = 0; i < curCount; i++) {
+            if (instanceIds[i] == 0) {
+                continue;
+            }
+
+            ref T inst = ref myInstances[i];
+            ref GridInfo gridInfo = ref GetGridInfo(i);
+            SaveState.BuildableSaveData buildingData = new SaveState.BuildableSaveData {
+                buildType = buildType,
+                gridMin = gridInfo.gridMin,
+                gridDim = gridInfo.size,
+                uid = instanceIds[i],
+                _gridYaw = gridInfo.rotationIndex,
+                damaged = GetCommonInfo(i).isDamaged,
+            };
+            myDef.SaveStateData(ref inst, ref buildingData);
+            saveData.buildings.Add(buildingData);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void LoadAll(SaveState saveData) {
+        if (saveData.buildings == null) {
+            return;
+        }
+
+        foreach (SaveState.BuildableSaveData buildingData in saveData.buildings) {
+            GenericMachineInstanceRef machineRef = buildingData.machineRef;
+            if (machineRef.typeIndex != myType || !VerifyIndex(machineRef.index, machineRef.instanceId)) {
+                continue;
+            }
+
+            GetCommonInfo(machineRef.index).isDamaged = buildingData.damaged;
+            myDef.LoadStateData(ref myInstances[machineRef.index], buildingData);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

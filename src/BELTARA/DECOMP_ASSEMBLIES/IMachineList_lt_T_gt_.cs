@@ -29,6 +29,8 @@ public interface IMachineList
 	// Token: 0x060039D0 RID: 14800
 	void SaveAll(SaveState saveData);
 
+	void LoadAll(SaveState saveData);
+
 	// Token: 0x060039D1 RID: 14801
 	bool VerifyIndex(int index, uint instanceID);
 

@@ -1,21 +1,25 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using MessagePack;
 using TMPro;
 using UnityEngine;
 using Voxeland5;
 
 [Serializable]
+[MessagePackObject(true)]
 public class AppliedChunkDataChanges
 {
 
     [Serializable]
+    [MessagePackObject(true)]
     public class VoxelFillData
     {
         public const uint MASK = 32767;
 
         public List<uint> ranges;
 
+        [IgnoreMember]
         public List<Vector2Int> DEBUG_Values;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -213,6 +217,7 @@ public class AppliedChunkDataChanges
 }
 
 [Serializable]
+[MessagePackObject(true)]
 public class AppliedVoxelChanges
 {
     public int originalTick;
@@ -314,6 +319,7 @@ public class AppliedVoxelChanges
 }
 
 [Serializable]
+[MessagePackObject(true)]
 public struct ModifiedCoordData
 {
     public int integrity;
