@@ -700,11 +700,11 @@ public class PlayerDigger : MonoBehaviour
             existingMatId = partialDig.voxType.indexNumForDigDestroyEffects;
         } else
         {
-            curIntegrity = GetStartIntegrity(b.voxels[existingMatId - 1], vecCoord);
+            curIntegrity = GetStartIntegrity(b.materials[existingMatId - 1], vecCoord);
             originalIntegrity = curIntegrity;
         }
 
-        VoxelMaterial existingMatType = b.voxels[existingMatId - 1];
+        VoxelMaterial existingMatType = b.materials[existingMatId - 1];
         List<ResourceInfo> materialResources = existingMatType.resourcesForDigDestroyEffects;
 
         if (isDigging)
@@ -816,8 +816,8 @@ public class PlayerDigger : MonoBehaviour
             }
 
             // Replace with ground material
-            VoxelMaterial fillMat = ((VoxelClearer.instance.needsVoxelMaterial && fillVoxMatId == 0) ? playerFillMaterial : b.voxels[fillVoxMatId - 1]);
-            mat.Data[vx, vy, vz] = fillMat.indexNumForDigDestroyEffects; //can't replace with vertex swap stuff because those aren't applied in the Procedural Flatten drag
+            VoxelMaterial fillMat = ((VoxelClearer.instance.needsVoxelMaterial && fillVoxMatId == 0) ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
+            mat.Data[vx, vy, vz] = (byte)fillMat.indexNumForDigDestroyEffects; //can't replace with vertex swap stuff because those aren't applied in the Procedural Flatten drag
 
             // Consume resources
             partialDigs.Remove(vecCoord);

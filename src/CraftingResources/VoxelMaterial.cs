@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "VoxelMaterial_", menuName = "Voxel Terrain/Voxel Material")]
@@ -7,4 +8,8 @@ public class VoxelMaterial : ResourceInfo
     public static VoxelMaterial Host;
 
     public int indexNumForDigDestroyEffects;
+    public List<ResourceInfo> resourcesForDigDestroyEffects = new List<ResourceInfo>();
+    public bool canBeDugChunkLike = true;
+    public int miningTierReq;
+    public bool facilityModule;
 }

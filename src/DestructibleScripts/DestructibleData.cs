@@ -96,7 +96,7 @@ public class DestructibleData : ScriptableObject
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnBreak(in PropStreaming.InstanceLookup lookup, in float radius, in float force, in Vector3 center, in bool showImpactFX)
     {
-        PropStreaming.AssertCanAccess(lookup);
+        PropStreaming.InstanceLookup.AssertCanAccess(lookup);
         DestructibleController destructibleController = (DestructibleController)lookup.backingStore;
 
         //Check for NaN values
@@ -136,7 +136,7 @@ public class DestructibleData : ScriptableObject
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Interact(PropStreaming.InstanceLookup lookup)
     {
-        PropStreaming.AssertCanAccess(lookup);
+        PropStreaming.InstanceLookup.AssertCanAccess(lookup);
 
         lookup.backingStore.StartCoroutine(DelayedPickup(lookup));
     }
@@ -151,7 +151,7 @@ public class DestructibleData : ScriptableObject
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Pickup(PropStreaming.InstanceLookup lookup)
     {
-        PropStreaming.AssertCanAccess(lookup);
+        PropStreaming.InstanceLookup.AssertCanAccess(lookup);
         DestructibleController destructibleController = (DestructibleController)lookup.backingStore;
 
         BreakLevel breakLevel = destructibleController.breakLevels[lookup.index];

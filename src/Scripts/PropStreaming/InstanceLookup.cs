@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using MessagePack;
 
 namespace PropStreaming
@@ -9,5 +10,13 @@ namespace PropStreaming
 		public UnityEngine.MonoBehaviour backingStore;
 		[Key(0)]
 		public int index;
+		[IgnoreMember]
+		public SpawnData spawnData;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void AssertCanAccess(in InstanceLookup lookup)
+		{
+			UnityEngine.Debug.Assert(lookup.backingStore != null, "Prop instance has no backing store");
+		}
 	}
 }

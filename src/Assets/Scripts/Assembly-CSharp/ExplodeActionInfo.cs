@@ -8,7 +8,10 @@ public class ExplodeActionInfo : NetworkActionInfo
     public enum Shape : int
     {
         Invalid,
-        Line
+        Line,
+        Cuboid,
+        Cylinder,
+        Sphere
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,7 +40,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     public override void CreateNewInstance(BuilderInfo newType)
     {
         base.CreateNewInstance(newType);
-        cableDef = (HighVoltageCableDefinition)newType.buildablePrefab;
+        cableDef = (HighVoltageCableDefinition)newType;
 
         ResetCableBuilder();
         prevCableHologram = hologram as HighVoltageCableHologramData;

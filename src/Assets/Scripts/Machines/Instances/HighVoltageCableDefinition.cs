@@ -9,6 +9,9 @@ using UnityEngine.Serialization;
 public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInstance, HighVoltageCableDefinition>
 {
     public float maxAngleBetweenConnections = 45;
+    [NonSerialized]
+    public bool registered;
+    public static int[] c_hologramMaterialToMaterialInstanceIdx;
     
     [Serializable]
     public class ExtraHVCSaveData
@@ -112,9 +115,9 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         ExtraHVCSaveData extraData = (ExtraHVCSaveData) saveData.extraData;
         
         if(extraData.startConn.originSet)
-            instRef.instData.startConn                = extraData.startConn.AsHvcPortConnection();
+            instRef.Get().startConn                = extraData.startConn.AsHvcPortConnection();
         if(extraData.endConn  .originSet)
-            instRef.instData.endConn                  = extraData.endConn  .AsHvcPortConnection();
+            instRef.Get().endConn                  = extraData.endConn  .AsHvcPortConnection();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -145,7 +148,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
             bool isLooping     = visFlags.HasFlagFast(VisibilityState.Normal);
             bool nowVisualMode = visFlags.HasFlagFast(VisibilityState.Transitional);
 
-            var center        = streamedData.myDef.visualData.wireCenterPos;
+            var center        = streamedData.type.visualData.wireCenterPos;
             var localPos      = streamedData.visData.Value.visWorldTRSMatrix.MultiplyPoint3x4(center);
 
             if (!isLooping)
@@ -196,7 +199,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     {
         base.CacheUpdateDelegates();
         
-        onTransformUpdate = (ref HighVoltageCableInstance inst, ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData) =>
+        updateXfms = (ref HighVoltageCableInstance inst, ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData) =>
         {
             UpdateStreamedVisuals(ref inst, ref streamedData, 0);
         };

@@ -1,0 +1,10 @@
+using System.Runtime.CompilerServices;
+
+public static class VisibilityStateExtensions
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool HasFlagFast(this VisibilityState value, VisibilityState flag)
+    {
+        return (value & flag) == flag;
+    }
+}
