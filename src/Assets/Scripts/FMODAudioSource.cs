@@ -25,6 +25,7 @@ public struct FMODAudioSource
     public bool eventIs3D;
     public bool _isPlaying;
     [NonSerialized] public Action onStop;
+    [NonSerialized] public bool volumeHandledByDistancePausing;
 
     public bool IsPlaying
     {

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using MessagePack;
 
 using System.Runtime.CompilerServices;
@@ -29,6 +30,14 @@ namespace PropStreaming
 			backingStore = null;
 			renderingCondition = null;
 			emissiveCondition = null;
+		}
+		[IgnoreMember]
+		public SpawnData spawnData;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void AssertCanAccess(in InstanceLookup lookup)
+		{
+			UnityEngine.Debug.Assert(lookup.backingStore != null, "Prop instance has no backing store");
 		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using NaughtyAttributes;
-using Unity.Collections;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Assertions;
@@ -41,7 +40,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     public override void CreateNewInstance(BuilderInfo newType)
     {
         base.CreateNewInstance(newType);
-        cableDef = (HighVoltageCableDefinition)newType.buildablePrefab;
+        cableDef = (HighVoltageCableDefinition)newType;
 
         ResetCableBuilder();
         prevCableHologram = hologram as HighVoltageCableHologramData;
