@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour
     public PlayerDigger playerDigger;
     public PlayerQuestSystem PlayerQuestSystem;
     public Player ReferencedPlayer;
-    public QuestManager questManager;
+    public PlayerQuestSystem questManager;
     public bool isConstructing;
     public GridManager grid;
 

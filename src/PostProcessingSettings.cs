@@ -7,16 +7,16 @@ public class PostProcessingSettings : MonoBehaviour
         
     public void Start()
     {
-        Settings.instance.OnBloomChanged += OnBloomChanged;
-        Settings.instance.OnAmbientOcclusionChanged += OnAmbientOcclusionChanged;
+        GameSettings.instance.OnBloomChanged += OnBloomChanged;
+        GameSettings.instance.OnAmbientOcclusionChanged += OnAmbientOcclusionChanged;
     }
 
     public void OnDestroy()
     {
-        if (!General.IsNull(Settings.instance))
+        if (!General.IsNull(GameSettings.instance))
         {
-            Settings.instance.OnBloomChanged -= OnBloomChanged;
-            Settings.instance.OnAmbientOcclusionChanged -= OnAmbientOcclusionChanged;
+            GameSettings.instance.OnBloomChanged -= OnBloomChanged;
+            GameSettings.instance.OnAmbientOcclusionChanged -= OnAmbientOcclusionChanged;
         }
     }
     
@@ -24,7 +24,7 @@ public class PostProcessingSettings : MonoBehaviour
     {
         Bloom bloom;
         
-        float strength = Settings.instance.GetValue<float>("bloom");
+        float strength = GameSettings.instance.GetValue<float>("bloom");
         
         if (postProcessingVolume.profile.TryGetSettings(out bloom))
         {
@@ -36,7 +36,7 @@ public class PostProcessingSettings : MonoBehaviour
     {
         AmbientOcclusion ambientOcclusion;
         
-        float strength = Settings.instance.GetValue<float>("ambientOcclusion");
+        float strength = GameSettings.instance.GetValue<float>("ambientOcclusion");
         
         if (postProcessingVolume.profile.TryGetSettings(out ambientOcclusion))
         {

@@ -107,6 +107,7 @@ public abstract class BuilderInfo : ResourceInfo {
 	public int machineTier;
 
 	public int gridClearance;
+	public int units = 1;
 
 	[SerializeField] public float _amountPerUnitPrice;
 

@@ -24,7 +24,7 @@ public class TeleporterOptionUI : MonoBehaviour
 	public void Set(BiomeDefinition biome, Vector3 location, bool selected = false)
 	{
 		biomeIcon.sprite = biome.mapSpritePlanet;
-		biomeNameText.text = biome.displayName;
+		biomeNameText.text = biome.biomeName;
 		string text = Mathf.Round(location.x).ToString();
 		string text2 = Mathf.Round(location.z).ToString();
 		locationText.text = "<mspace=12>" + text + "</mspace>, <mspace=12>" + text2 + "</mspace>";

@@ -7,4 +7,5 @@ public class VoxelMaterial : ResourceInfo
     public static VoxelMaterial Host;
 
     public int indexNumForDigDestroyEffects;
+    public bool hasBreakdownElement;
 }

@@ -19,6 +19,6 @@ public class DisableWhenNoMenuOpen : MonoBehaviour
         yield return null;
         yield return null;
         yield return null;
-        targetBehaviour.enabled = UIManager.instance.anyMenuOpen;
+        targetBehaviour.enabled = UIMenuManager.isInMenu;
     }
 }

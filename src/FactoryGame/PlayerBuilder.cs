@@ -513,4 +513,15 @@ public partial class PlayerBuilder : MonoBehaviour
     public GameObject hoverMachineGO;
 
     public readonly ResourceVisualPerPlayer resourceVisualPerPlayer = new ResourceVisualPerPlayer();
+
+    public List<MachineData> machineData = new List<MachineData>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void TryStartBuilderHover()
+    {
+        if (Player.instance != null && Player.instance.builder != null && Player.instance.builder._currentBuilder != null)
+        {
+            Player.instance.builder._currentBuilder.OnShow();
+        }
+    }
 }

@@ -54,15 +54,15 @@ public class PlacementInfoCard
         }
         else
         {
-            title = $"{FirstPrefab(placementDefinition.prefabs)} w{op.geometry}";
+            title = $"{FirstPrefab(placementDefinition.prefabOptions)} w{op.geometry}";
         }
 
-        variants = CountNonNullPrefabs(placementDefinition.prefabs);
+        variants = CountNonNullPrefabs(placementDefinition.prefabOptions);
 
         spawnObj = true;
-        spawnIgnoreProtected = placementDefinition.ignoreProtectedRegions;
-        spawnVoxels = !placementDefinition.skipVoxelActions;
+        spawnIgnoreProtected = placementDefinition.ignoreNoSpawnZones;
+        spawnVoxels = placementDefinition.spawnOnVoxels;
         voxMatFilters = false;
-        numVoxMats = CountNonNull(placementDefinition.heightRequirements);
+        numVoxMats = CountNonNull(placementDefinition.voxelMaterials);
     }
 }

@@ -1516,4 +1516,20 @@ public class PlayerQuestSystem : MonoBehaviour
             }
         }
     }
+
+    public float questTimerTotalRealTimeSeconds
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Time.realtimeSinceStartup;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public QuestProgressionCondition.QuestStatus GetQuestStatusFromData(QuestData qData)
+    {
+        if (IsQuestCompleted(qData))
+        {
+            return QuestProgressionCondition.QuestStatus.Completed;
+        }
+        return IsQuestActive(qData) ? QuestProgressionCondition.QuestStatus.Active : QuestProgressionCondition.QuestStatus.Unstarted;
+    }
 }

@@ -184,4 +184,16 @@ public partial class SpawnGroup : ScriptableObject
     }
 
     public PlacementOption[] placementOptions;
+
+    public List<string> GetValidPlacementNames(string optionName)
+    {
+        List<string> names = new List<string>();
+        foreach (PlacementOption option in placementOptions)
+        {
+            if (option.name == optionName)
+                break;
+            names.Add(option.name);
+        }
+        return names;
+    }
 }

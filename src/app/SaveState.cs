@@ -655,7 +655,7 @@ public class SaveState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkFindableRecipeClaimed(PedestalInteraction findableRecipeInteractable)
     {
-        voxeland.foundRecipes.Add(findableRecipeInteractable.pickedUpItem.name);
+        voxeland.foundRecipes.Add(findableRecipeInteractable.registeredID);
     }
 
     ////////////
@@ -1606,7 +1606,7 @@ public class SaveState
     {
         foreach (var foundRecipeName in voxeland.foundRecipes)
         {
-            if (PedestalInteraction.findables.TryGetValue(foundRecipeName, out var interactable))
+            if (PedestalInteraction.registry.TryGetValue(foundRecipeName, out var interactable))
             {
                 interactable.TogglePickableState(false);
             }

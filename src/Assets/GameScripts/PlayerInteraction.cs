@@ -269,9 +269,9 @@ public partial class PlayerInteraction : MonoBehaviour
         }
 
         // Then buildable conveyor miners (special case)
-        foreach (ConveyorMiner miner in _manager.conveyorMiner.GetAllConveyorMiners())
+        foreach (ConveyorMiner miner in ConveyorMiner.GetAllConveyorMiners())
         {
-            if (!miner.gridObj.conveyorMineInstanceRef.controller.isCollecting)
+            if (!miner.gridObj.isCollecting)
                 continue;
 
             if (_takeResourcesBounds.Intersects(miner.gridObj.collisionBounds))

@@ -145,10 +145,10 @@ public partial class PlayerOmniseeker : MonoBehaviour
     public float leftJoystickStartTime;
     public Direction_4Way lastRightStickDirection;
 
-    public OmniseekerUI hud { get { return _manager.uiManager.omniseekerUI; } }
+    public OmniseekerUI hud { get { return FindObjectOfType<OmniseekerUI>(); } }
     
-    public Vector3 camPos { get { return _manager.camControl.mainCam.transform.position; } }
-    public Vector3 camFwd { get { return _manager.camControl.mainCam.transform.forward; } }
+    public Vector3 camPos { get { return Player.instance.cam.transform.position; } }
+    public Vector3 camFwd { get { return Player.instance.cam.transform.forward; } }
 
     public bool isOn = false;
     public void TurnOff()
@@ -192,18 +192,18 @@ public partial class PlayerOmniseeker : MonoBehaviour
     {
         discoverableBuildables.Clear();
         discoverableProps.Clear();
-        List<MachineData> machines = _manager.buildMachine.machineInfo.machineData;
+        List<MachineData> machines = Player.instance.builder.machineData;
         for (int i = 0; i < machines.Count; i++)
         {
             MachineData machine = machines[i];
-            if ((machine.machineLayer == _manager.omniseeker.info.heatAndMechanicalMachineAssetId
-               || machine.machineLayer == _manager.omniseeker.info.electricMachineAssetId)
+            if ((machine.machineLayer == info.heatAndMechanicalMachineAssetId
+               || machine.machineLayer == info.electricMachineAssetId)
                && machine.machineState == MachineData.MachineBuiltState.IsNotBuilt
                && machine.machinesNet.machinesOfType.Count > 0)
             {
                 discoverableBuildables.Add(new SeekInfo(PlayerOmniseeker.SeekType.Buildables, machine.assetId, new List<int>() { machine.assetId }));
             }
-            else if (machine.machineLayer == _manager.omniseeker.info.electricAndFibrousPartsAssetId
+            else if (machine.machineLayer == info.electricAndFibrousPartsAssetId
                && machine.machineState == MachineData.MachineBuiltState.IsNotBuilt
                && machine.machinesNet.machinesOfType.Count > 0)
             {
@@ -215,7 +215,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
                 }
             }
         }
-        PropManager propManager = _manager.propSpawn.propManager;
+        PropManager propManager = PropManager.instance;
         for (int i = 0; i < propManager.prefabEntries.Count; i++)
         {
             PropManager.PrefabEntry prefabEntry = propManager.prefabEntries[i];
@@ -434,14 +434,14 @@ public partial class PlayerOmniseeker : MonoBehaviour
         string text = "";
 
         if (GetChunksInRadius(1).Count * currentStepValue != 0 
-            && PlayerOmniseeker.GetClosestSeekablePropIdOrBuildableId(_manager.player, _manager.omniseeker, out _, out _, out _) > -1)
+            && PlayerOmniseeker.GetClosestSeekablePropIdOrBuildableId(Player.instance, Player.instance.omniseeker, out _, out _, out _) > -1)
         {
             text = "Extract!";
             mode = PlayerInteraction.TakeResourceMode.MachineMultiCollect;
         }
 
-        _manager.ui.UpdateActionPromptText(PlayerInteraction.TOK_GATHER, text);
-        _manager.ui.UpdateTakeResourceModeText(mode);
+        HUD.instance?.UpdateActionPromptText(PlayerInteraction.TOK_GATHER, text);
+        HUD.instance?.UpdateTakeResourceModeText(mode);
     }
 
     public void Seek()
@@ -515,8 +515,8 @@ public partial class PlayerOmniseeker : MonoBehaviour
             HashSet<Vector3> discPropCoordLookupList = cachedChunkData[cacheLookup[chunkId]].GetDiscoverableCoords(targetSeekInfo.seekType, targetSeekInfo.associatedResId);
             foreach (Vector3Int coord in chunksToDiscoverIn[chunkId])
             {
-                int discMatAtCoord = _manager.voxel.GetShapeMaterial(coord + new Vector3(0.5f, 0.5f, 0.5f));
-                bool hasBreakdownElements = _manager.voxel.materialManager.mats[discMatAtCoord].hasBreakdownElement;
+                int discMatAtCoord = VoxelManager.instance.GetShapeMaterial(coord + new Vector3(0.5f, 0.5f, 0.5f));
+                bool hasBreakdownElements = VoxelManager.instance.voxelMaterials[discMatAtCoord].hasBreakdownElement;
                 if (hasBreakdownElements)
                     discPropCoordLookupList.Add(coord);
             }
@@ -720,7 +720,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
         ChunkToProcess chunk = GetClosestChunk();
         int cacheIndex = GetCachedChunkDataIndex(chunk.chunkIndex);
 
-        Voxeland.VoxelProject vp = _manager.voxel.GetVoxelProjectByIndex(chunk.chunkIndex);
+        Voxeland.VoxelProject vp = VoxelManager.instance.GetVoxelProjectByIndex(chunk.chunkIndex);
         if (matData != null)
             Destroy(matData.unmanagedMemory);
         matData = vp.GetMatData();
@@ -771,14 +771,14 @@ public partial class PlayerOmniseeker : MonoBehaviour
                 for (int s = coordMin.z; s < coordMax.z; s++)
                 {
                     Vector3Int v31 = new Vector3Int(dd, w, s);
-                    int matAtCoord = _manager.voxel.GetShapeMaterial(centerPoint + v31);
+                    int matAtCoord = VoxelManager.instance.GetShapeMaterial(centerPoint + v31);
 
-                    if (matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.DIRT_MAT_ID].matId ||
-                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.STONE_MAT_ID].matId ||
-                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.LODE_MAT_ID].matId ||
-                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.WEIRD_MAT_ID].matId ||
-                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.WET_MAT_ID].matId ||
-                        matAtCoord == _manager.game.matRepository.mats[GameMaterialManager.MYSTERY_GLOW_MAT_ID].matId)
+                    if (matAtCoord == GameMaterialManager.DIRT_MAT_ID ||
+                        matAtCoord == GameMaterialManager.STONE_MAT_ID ||
+                        matAtCoord == GameMaterialManager.LODE_MAT_ID ||
+                        matAtCoord == GameMaterialManager.WEIRD_MAT_ID ||
+                        matAtCoord == GameMaterialManager.WET_MAT_ID ||
+                        matAtCoord == GameMaterialManager.MYSTERY_GLOW_MAT_ID)
                     {
                         cachedChunkData[cacheIndex].GetDiscoverableCoords(targetSeekInfo.seekType, targetSeekInfo.associatedResId).Add(v31);
                     }
@@ -799,21 +799,19 @@ public partial class PlayerOmniseeker : MonoBehaviour
                         continue;
                     }
 
-                    Transform trans = null;
+                    int machineAssetId = -1;
                     if (targetSeekInfo.seekType == SeekType.Buildables)
-                        if (_manager.machineInstances.instanceRefLookup.ContainsKey(v31))
-                            trans = _manager.machineInstances.instanceRefLookup[v31].machineInstance.transform;
+                        if (MachineManager.instance.TryGetIndexAtLocation(v31, out _, out _))
+                            machineAssetId = MachineManager.instance.GetResourceUniqueIdByPosition(v31);
                         else
                             continue;
 
                     OreSeekable ore = null;
                     if (targetSeekInfo.seekType == SeekType.Props)
-                        ore = _manager.propSpawn.propManager.GetSpawnFromCoord(v31);
+                        ore = PropManager.instance.GetSpawnFromCoord(v31);
 
-                    if (ore == null && trans == null)
+                    if (ore == null && machineAssetId == -1)
                         continue;
-
-                    int machineAssetId = trans != null ? trans.GetComponent<InteractableMachine>().machine.GetAssetId() : -1;
 
                     int resource = ore != null ? ore.assetId : machineAssetId;
 
@@ -1006,5 +1004,41 @@ public partial class PlayerOmniseeker : MonoBehaviour
     public void StepValueDown()
     {
         currentStepIndex = Mathf.Clamp(currentStepIndex - 1, 0, info.stepValues.Length - 1);
+    }
+
+    public const int CHUNK_SIZE = 30;
+    public const int CHUNKS_PER_AXIS = 1024;
+
+    public Vector3Int GetChunkCenter(int chunkId)
+    {
+        int cx = chunkId % CHUNKS_PER_AXIS;
+        int cz = chunkId / CHUNKS_PER_AXIS % CHUNKS_PER_AXIS;
+        int cy = chunkId / (CHUNKS_PER_AXIS * CHUNKS_PER_AXIS);
+        return new Vector3Int(cx, cy, cz) * CHUNK_SIZE + Vector3Int.one * (CHUNK_SIZE / 2);
+    }
+
+    public static int GetClosestSeekablePropIdOrBuildableId(Player player, PlayerOmniseeker omniseeker, out Vector3Int closestCoord, out SeekType closestType, out float closestSqrDistance)
+    {
+        int closestId = -1;
+        closestCoord = Vector3Int.zero;
+        closestType = SeekType.Props;
+        closestSqrDistance = omniseeker.maxRangeSquared;
+        HashSet<int> chunks = omniseeker.GetChunksInRadius(1);
+        foreach (SeekInfo seekInfo in omniseeker.seekableProps.Concat(omniseeker.seekableBuildables))
+        {
+            HashSet<Vector3Int> coords = seekInfo.seekType == SeekType.Props ? omniseeker.SeekProps(seekInfo, chunks) : omniseeker.SeekBuildables(seekInfo, chunks);
+            foreach (Vector3Int coord in coords)
+            {
+                float sqrDistance = (player.transform.position - coord).sqrMagnitude;
+                if (sqrDistance <= closestSqrDistance)
+                {
+                    closestId = seekInfo.associatedResId;
+                    closestCoord = coord;
+                    closestType = seekInfo.seekType;
+                    closestSqrDistance = sqrDistance;
+                }
+            }
+        }
+        return closestId;
     }
 }

@@ -56,4 +56,37 @@ public class ResourceInventory
         }
         Sync(slot.resID);
     }
+
+    public bool hideHotbarInventory;
+    public List<ResourceStack> resources = new List<ResourceStack>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceInventory GetHotbarInventory()
+    {
+        return this;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RemoveFlagFromAllHelperSteel()
+    {
+        for (int i = 0; owner.myInv.myStacks != null && i < owner.myInv.myStacks.Length; i++)
+        {
+            owner.myInv.myStacks[i].lockedSize = 0;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int AddItemIgnoreBlackList(int resId, int count)
+    {
+        int before = owner.GetResourceCount(resId);
+        owner.AddResources(resId, count);
+        Sync(resId);
+        return owner.GetResourceCount(resId) - before;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public InventoryData GetInventoryData()
+    {
+        return new InventoryData { items = new List<ResourceStack>(owner.myInv.myStacks ?? new ResourceStack[0]) };
+    }
 }

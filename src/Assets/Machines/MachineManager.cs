@@ -669,4 +669,26 @@ public partial class MachineManager
     public int GetResourceUniqueIdByPosition(Vector3Int position) {
         return TryGetIndexAtLocation(position, out IMachineList list, out int index) ? list.GetBuilderInfo(index).uniqueId : 0;
     }
+
+    public Dictionary<uint, InstanceSwapInfo> instanceSwapInfos = new Dictionary<uint, InstanceSwapInfo>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGetMachineAtCoord(Vector3Int position, out GenericMachineInstanceRef machineRef) {
+        if (TryGetIndexAtLocation(position, out IMachineList list, out int index)) {
+            ref CommonMachineInfo info = ref list.GetCommonInfo(index);
+            machineRef = new GenericMachineInstanceRef(index, list.myType, info.instanceId);
+            return true;
+        }
+        machineRef = default;
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public InstanceSwapInfo GetInstanceSwapInfo(uint id) {
+        if (!instanceSwapInfos.TryGetValue(id, out InstanceSwapInfo info)) {
+            info = new InstanceSwapInfo { id = id };
+            instanceSwapInfos[id] = info;
+        }
+        return info;
+    }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 using Mirror;
 using FMODUnity;
 using static BuilderInfo;
-using static NetMessages;
 
 /// <summary>
 /// Base for client-side & server-side objects which are built or placed using the builder arm visuals, or are related to that 
@@ -24,6 +23,8 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     public Func<Vector3Int, bool> _CheckSingleCoordSpecialDelegate;
 
     public int currentVariationIndex;
+
+    public bool gridAlignDisabled;
 
     public const bool showExtraSnapFeedback = false;
 
@@ -71,8 +72,8 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
 
     //target (where the gun aims at)
     public Vector3 currentAimTarget => myVisuals.currentAimTarget;
-    public Quaternion currentRotation => currentGridInfoPos.orientation;
-    public int currentYawRotation => currentGridInfoPos.yawRotation;//this is a byte, contains orientation rotation rounded clockwise
+    public Quaternion currentRotation => curGridPlacement.orientation;
+    public int currentYawRotation => curGridPlacement.yawRotation;//this is a byte, contains orientation rotation rounded clockwise
     public PlayerBuilder.Perspective currentPerspective { get => myVisuals.currentPerspective; set => myVisuals.currentPerspective = value; }
     public virtual bool allowSnapping => myVisuals.allowSnapping;
     public virtual bool canRotate => myVisuals.canRotate;
@@ -253,7 +254,7 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
         bool inBuildableRegion = RegionManager.main.GetBuildableRegionIndex(minInt) != -1;
 
         //Check if player isn't about to build an object above ground
-        if (inBuildableRegion && p._serverRecognizedInventory.HasResourceAmount(ResourceTypeEnum.SinkingMaterial, MachineInfoGeneral.CalculateDepthToTerrain(minInt) * 2)) {
+        if (inBuildableRegion && p.inventory.HasResources(ResourceTypeEnum.SinkingMaterial, MachineInfoGeneral.CalculateDepthToTerrain(minInt) * 2)) {
             sinkableToGround = true;
         }
 
@@ -278,4 +279,13 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
     public virtual BuildMachineAction GenerateNetworkData() { return null; }
 
     public virtual bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild) { return false; }
+
+    public int GetMaxValidVariantCount() {
+        int count = 0;
+        for (int i = 0; i < curBuilderInfo.numVariations; i++) {
+            if (TechTreeState.instance.IsVariantAvailable(curBuilderInfo, i))
+                count++;
+        }
+        return count;
+    }
 }

@@ -190,4 +190,10 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
             return machine != null ? machine.outputIndicesLookup : noIndicesLookup;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef GetNextMachine() {
+        MachineManager.instance.TryGetMachineAtCoord(GetGridInfo().gridMin + Vector3Int.down, out GenericMachineInstanceRef next);
+        return next;
+    }
 }

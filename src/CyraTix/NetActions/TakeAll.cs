@@ -88,9 +88,9 @@ public class TakeAllAction : NetworkAction
                 }
             }
         }
-        if (HoldingInventory.Instance != null)
+        if (Player.instance.inventory.resInv != null)
         {
-            InventoryData inventoryData = HoldingInventory.Instance.GetInventoryData();
+            InventoryData inventoryData = Player.instance.inventory.resInv.GetInventoryData();
             for (int l = 0; l < inventoryData.items.Count; l++)
             {
                 ResourceStack resourceStack3 = inventoryData.items[l];

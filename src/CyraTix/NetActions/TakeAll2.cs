@@ -29,21 +29,21 @@ public class TakeAllInfo : NetworkActionInfo
                 MachineInventory component = NetworkMap.machines[key].GetComponent<MachineInventory>();
                 MachineEntity component2 = NetworkMap.machines[key].GetComponent<MachineEntity>();
 
-                if (component != null && component2 && (!(component2.type == MachineEntity.MachineType.Container) || ((Container)component2).IsOpenToAll || !HoldingInventory.Instance.hideHotbarInventory))
+                if (component != null && component2 && (!(component2.type == MachineEntity.MachineType.Container) || ((Container)component2).IsOpenToAll || !Player.instance.inventory.resInv.hideHotbarInventory))
                 {
-                    ResourceInventory resourceInventory = HoldingInventory.Instance;
-                    int storageMax = resourceInventory.GetStorageMax();
-                    bool flag = HoldingInventory.Instance.hideHotbarInventory;
+                    ResourceInventory resourceInventory = Player.instance.inventory.resInv;
+                    int storageMax = resourceInventory.owner.myInv.maxStackSize;
+                    bool flag = Player.instance.inventory.resInv.hideHotbarInventory;
                     if (flag)
                     {
-                        resourceInventory = HoldingInventory.Instance.GetHotbarInventory();
-                        storageMax = resourceInventory.GetStorageMax();
+                        resourceInventory = Player.instance.inventory.resInv.GetHotbarInventory();
+                        storageMax = resourceInventory.owner.myInv.maxStackSize;
                     }
                     int inventoryCount = component.GetInventoryCount();
                     for (int j = 0; j < inventoryCount; j++)
                     {
                         ResourceStack resourceStack = component.GetResourceStack(j);
-                        int num = resourceStack.info != null ? resourceStack.info.GetStorageMax() : storageMax;
+                        int num = resourceStack.info != null ? resourceStack.info.maxStackCount : storageMax;
                         if (resourceStack.count >= num)
                         {
                             if (flag)
@@ -75,15 +75,21 @@ public class TakeAllInfo : NetworkActionInfo
             while (enumerator.MoveNext())
             {
                 ResourceStack resource = enumerator.Current;
-                ResourceStack.AddResourceToList(HoldingInventory.resources, resource);
+                ResourceStack.AddResourceToList(Player.instance.inventory.resInv.resources, resource);
             }
         }
-        return HoldingInventory.resources;
+        return Player.instance.inventory.resInv.resources;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
         return "TakeAll {machineIDs: " + this.machineIDs.Length + "}";
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void PrepareReceive()
+    {
+        this.TakeAll();
     }
 }

@@ -17,8 +17,8 @@ public partial class TempConveyorAction : NetworkAction
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ProcessOnHost(NetworkConnectionToClient sender)
     {
-        NetworkedPlayer networkedPlayer = NetworkDataStore.GetPlayer(sender);
-        if (networkedPlayer == null || networkedPlayer.id != this.info.ownerID)
+        NetworkedPlayer networkedPlayer = NetworkMapSharedClient.Instance.GetPlayerForConnection(sender);
+        if (networkedPlayer == null || networkedPlayer.NetworkID != this.info.ownerID)
         {
             NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, (networkedPlayer == null) ? "player doesn't exist" : "owner doesn't match", 1);
         }
@@ -27,5 +27,18 @@ public partial class TempConveyorAction : NetworkAction
             this.Process(networkedPlayer, false);
         }
         return true;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Process(NetworkedPlayer player, bool isClient)
+    {
+        BuildValidityCheckAction buildValidityCheckAction = default(BuildValidityCheckAction);
+        buildValidityCheckAction.options = new string[]
+        {
+            "CanAfford",
+            "NoOverlap"
+        };
+        buildValidityCheckAction.actionInfo = this.info;
+        BuildValidityChecker.Instance.CheckValidity(buildValidityCheckAction, (bool isValid) => this.info.canBuildHere = isValid);
     }
 }

@@ -15,7 +15,7 @@ public class TempConveyorInfo : NetworkActionInfo
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ProcessOnClient()
     {
-        if ((!NetworkConnector.IsHost || NetworkConnector.isClient) && NetworkDataStore.GetPlayer(this.ownerID) != null)
+        if ((!NetworkConnector.IsHost || NetworkConnector.isClient) && NetworkMapSharedClient.Instance.TryGetPlayerForId(this.ownerID, out _))
         {
             List<NetworkInventorySlot> list = new List<NetworkInventorySlot>();
             DidBuildConveyor didBuildConveyor = default(DidBuildConveyor);

@@ -19,15 +19,15 @@ public class UnlockDatabankEntryInfo : NetworkActionInfo
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool UnlockDatabankEntry(DatabankEntryData entry)
     {
-        bool flag = Databank.Instance.CollectEntry(entry.sourceChunkID);
+        bool flag = GameState.instance.discoveredDatabankEntries.Add(entry);
         if (flag)
         {
-            if ((entry.nuggetsRewarded > 0 || entry.moneyRewarded > 0) && !HubDataManager.Instance.DidHaveDatabankEntry(entry.sourceChunkID))
+            if ((entry.nuggetsRewarded > 0 || entry.moneyRewarded > 0) && !(GameState.instance.saveState?.discoveredDatabankEntries?.Contains(entry.uniqueId) ?? false))
             {
-                HoldingInventory.Instance.AddItemIgnoreBlackList(1, entry.nuggetsRewarded);
+                Player.instance.inventory.resInv.AddItemIgnoreBlackList(1, entry.nuggetsRewarded);
                 int moneyValue = entry.moneyRewarded + DataConfig.GetMoneyValue(1, entry.nuggetsRewarded);
-                AudioEngine.instance.PlayOneShotSound("event:/ui_sounds/databank_credits_reward", Vector3.zero);
-                UINotificationManager.Instance.SendReward(DataConfig.GetResourceIcon(1), StringMods.FormatStringNumber(StringMods.recycle, moneyValue, 12));
+                FMODUnity.RuntimeManager.PlayOneShot(new FMODUnity.EventReference { Path = "event:/ui_sounds/databank_credits_reward" }, Vector3.zero);
+                ToastMessageWindow.instance.Popup(SaveState.GetResInfoFromId(1).displayName, StringMods.FormatStringNumber(StringMods.recycle, moneyValue, 12));
             }
             return true;
         }

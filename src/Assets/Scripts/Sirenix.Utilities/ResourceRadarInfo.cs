@@ -41,4 +41,10 @@ public class ResourceRadarInfo : EquippableResourceInfo
     public override void OnDeselect() { }
     
     public override void OnUpdate(bool isSelected) { }
+
+    public int heatAndMechanicalMachineAssetId;
+
+    public int electricMachineAssetId;
+
+    public int electricAndFibrousPartsAssetId;
 }

@@ -130,4 +130,14 @@ using UnityEngine;
         Vector3 outward = new Vector3(relativeAnchor.x, 0f, relativeAnchor.z).normalized;
         return worldGridPosition + relativeAnchor + outward * (radius + Mathf.Max(dims.x, dims.y) * 0.5f);
     }
+
+    public int yawRotation {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => rotationIndex * 90;
+    }
+
+    public Quaternion orientation {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Quaternion.Euler(0f, yawRotation, 0f);
+    }
 }

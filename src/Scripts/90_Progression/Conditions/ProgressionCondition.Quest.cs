@@ -7,4 +7,11 @@ public abstract partial class ProgressionCondition
     {
         return false;
     }
+
+    // ---------------------------------------------------------------------------------------------------
+    public void ProcessQuestMarker(string tag)
+    {
+        if (PlayerQuestSystem.instance.HasQuestMarkerBeenTriggered(tag))
+            OnPostConditionEvaluate(true);
+    }
 }

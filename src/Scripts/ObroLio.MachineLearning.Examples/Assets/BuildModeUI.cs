@@ -7,8 +7,12 @@ public class BuildModeUI : MonoBehaviour
     [SerializeField] private CanvasGroup singlePlaceText;
     [SerializeField] private CanvasGroup multiPlaceText;
 
+    public static BuildModeUI _instance;
+    public int currentStructure;
+
     public void Awake()
     {
+        _instance = this;
         HideAll();
     }
 

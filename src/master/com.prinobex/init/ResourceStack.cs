@@ -27,13 +27,13 @@ public struct ResourceStack {
 	public int lockedSize;
 	public int reservedSize;
 
-	public ResourceStack(int id, int count) {
+	public ResourceStack(int id, int count) : this() {
 		this.id = id;
 		this.count = count;
 		this.maxStack = 0;
 	}
 
-	public ResourceStack(ResourceInfo info, int count) {
+	public ResourceStack(ResourceInfo info, int count) : this() {
 		this.id = info == null ? 0 : info.uniqueId;
 		this.count = count;
 		this.maxStack = info == null ? 0 : info.maxStackCount;
@@ -117,5 +117,18 @@ public struct ResourceStack {
 			}
 			return ret;
 		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void AddResourceToList(List<ResourceStack> list, ResourceStack resource) {
+		for (int i = 0; i < list.Count; i++) {
+			if (list[i].id == resource.id) {
+				ResourceStack stack = list[i];
+				stack.count += resource.count;
+				list[i] = stack;
+				return;
+			}
+		}
+		list.Add(resource);
 	}
 }

@@ -88,7 +88,7 @@ public class NetworkedThirdPerson : NetworkBehaviour
         {
             Vector3[] _voxelDifferences = _playerVoxels.ToVector3Arr();
 
-            switch (BuildModeUI._instance.currentStructure)
+            switch (BuildModeUI._instance?.currentStructure)
             {
                 default:
                     VoxelPool.GetVoxelsAroundWorld(otherTransform.position, playerVoxelRadius);// get voxel before putting

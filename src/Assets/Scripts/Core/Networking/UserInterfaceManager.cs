@@ -19,6 +19,7 @@ public class UserInterfaceManager : MonoBehaviour
     }
 
     public int uiMode = PLAY_MODE;
+    public InventoryManager inventoryManager = new InventoryManager();
 
     public void SetUIMode(int mode)
     {

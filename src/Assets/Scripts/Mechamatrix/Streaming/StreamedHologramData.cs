@@ -76,4 +76,12 @@ public class StreamedHologramData : MonoBehaviour {
         to = null;
         spawnedInstance = null;
     }
+
+    public enum SpawnState {
+        Spawned,
+        WaitingForDespawnGPUI
+    }
+
+    public SpawnState state;
+    public bool visible;
 }

@@ -8,6 +8,28 @@ public class FloorVisuals : MachineVisuals<FloorInstance, FloorDefinition>
 {
     public bool needRefreshSnapPoints;
 
+    public struct VisData
+    {
+        public int dataIdx;
+        public int stateIdx;
+    }
+
+    public struct VisDataList
+    {
+        public bool isCreated;
+        public System.Collections.Generic.List<VisData> dataList;
+        public FloorInstance[] unsafePtr;
+    }
+
+    public struct VisState
+    {
+        public bool usrShowPower;
+    }
+
+    public VisDataList visDataList;
+    public Collider[] colliders = new Collider[0];
+    public VisState[] states = new VisState[0];
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshSnapPoints()
     {

@@ -8,6 +8,7 @@ using UnityEngine;
 public class BiomeDefinition : ScriptableObject
 {
     public string biomeName;
+    public Sprite mapSpritePlanet;
     [Space(10)]
     [ReorderableList]
     public List<VoxelMaterial> materials;

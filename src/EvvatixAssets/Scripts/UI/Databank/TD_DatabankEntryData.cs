@@ -29,4 +29,7 @@ public class DatabankEntryData : UniqueIdScriptableObject
 		public DatabankEntryState state;
 		public bool redacted;
 	}
+
+	public int nuggetsRewarded;
+	public int moneyRewarded;
 }

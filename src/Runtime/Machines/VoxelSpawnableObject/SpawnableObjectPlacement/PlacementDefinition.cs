@@ -55,4 +55,11 @@ public class PlacementDefinition : ScriptableObject
     public Vector2 normalDisplaceRange;
     [Foldout("Transformation Options"), Tooltip("Temporarily multiply the object's size by this amount when testing whether it fits"), Min(0.0001f)]
     public float collisionFudgeMultiplier = 1.0f;
+
+    public OutProtections outProtections;
+
+    public OutProtections GetOutProtections()
+    {
+        return outProtections;
+    }
 }

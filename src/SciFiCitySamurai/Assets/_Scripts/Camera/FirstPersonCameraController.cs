@@ -144,7 +144,7 @@ public class FirstPersonCameraController : MonoBehaviour
         UpdateRotation();
         UpdateFOVKick();
         camRig.UpdatePos();
-        if (GlobalReferences.instance.interactionHandler.mapMenu.gameObject.activeInHierarchy)
+        if (Player.instance.mapCam.gameObject.activeInHierarchy)
         {
             mapCamRig.UpdatePos();
         }
@@ -166,7 +166,7 @@ public class FirstPersonCameraController : MonoBehaviour
 
         targetEulerRotation = camEulerRotation;
         targetEulerRotation = new Vector3(Mathf.Lerp(eulerMinValues.x, eulerMaxValues.x, (targetEulerRotation.x)), Mathf.Lerp(eulerMinValues.y, eulerMaxValues.y, (targetEulerRotation.y + 1) * 0.5f), 0f);
-        if (GlobalReferences.instance.interactionHandler.mapMenu.gameObject.activeInHierarchy)
+        if (Player.instance.mapCam.gameObject.activeInHierarchy)
         {
             mapCamRig.FixedUpdatePos();
         }

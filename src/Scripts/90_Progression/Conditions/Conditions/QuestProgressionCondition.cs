@@ -67,12 +67,12 @@ public class OnQuestNotCompletedTimer : QuestProgressionCondition
     {
         // Every QuestProgressionCondition condition needs to track the state of the main quest of that condition to handle
         // unlocked/locked. Refresh the lock state because of the main quest.
-        ChangeLockBecauseOfQuest(QuestManager.Instance.GetQuestStatusFromData(quest));
+        ChangeLockBecauseOfQuest(PlayerQuestSystem.instance.GetQuestStatusFromData(quest));
 
         if (lockedBecauseOfQuest)
             return false;
 
-        return !quest.Progressable.HasStarted && timerDuration < QuestManager.Instance.questTimerTotalRealTimeSeconds;
+        return !quest.Progressable.HasStarted && timerDuration < PlayerQuestSystem.instance.questTimerTotalRealTimeSeconds;
     }
 
     public override bool showProgressBar => true;
@@ -80,10 +80,10 @@ public class OnQuestNotCompletedTimer : QuestProgressionCondition
     // ---------------------------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        ChangeLockBecauseOfQuest(QuestManager.Instance.GetQuestStatusFromData(quest));
+        ChangeLockBecauseOfQuest(PlayerQuestSystem.instance.GetQuestStatusFromData(quest));
         if (lockedBecauseOfQuest) return 0.0f;
 
-        return Mathf.InverseLerp(0, timerDuration, QuestManager.Instance.questTimerTotalRealTimeSeconds);
+        return Mathf.InverseLerp(0, timerDuration, PlayerQuestSystem.instance.questTimerTotalRealTimeSeconds);
     }
 }
 
@@ -101,12 +101,12 @@ public class OnQuestAfterCompletedTimer : QuestProgressionCondition
     {
         // Every QuestProgressionCondition condition needs to track the state of the main quest of that condition to handle
         // unlocked/locked. Refresh the lock state because of the main quest.
-        ChangeLockBecauseOfQuest(QuestManager.Instance.GetQuestStatusFromData(quest));
+        ChangeLockBecauseOfQuest(PlayerQuestSystem.instance.GetQuestStatusFromData(quest));
 
         if (lockedBecauseOfQuest)
             return false;
 
-        return (quest.Progressable.IsCompleted && timerDuration < QuestManager.Instance.questTimerTotalRealTimeSeconds);
+        return (quest.Progressable.IsCompleted && timerDuration < PlayerQuestSystem.instance.questTimerTotalRealTimeSeconds);
     }
 
     public override bool showProgressBar => true;
@@ -114,10 +114,10 @@ public class OnQuestAfterCompletedTimer : QuestProgressionCondition
     // ---------------------------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        ChangeLockBecauseOfQuest(QuestManager.Instance.GetQuestStatusFromData(quest));
+        ChangeLockBecauseOfQuest(PlayerQuestSystem.instance.GetQuestStatusFromData(quest));
         if (lockedBecauseOfQuest) return 0.0f;
 
-        return Mathf.InverseLerp(0, timerDuration, QuestManager.Instance.questTimerTotalRealTimeSeconds);
+        return Mathf.InverseLerp(0, timerDuration, PlayerQuestSystem.instance.questTimerTotalRealTimeSeconds);
     }
 }
 

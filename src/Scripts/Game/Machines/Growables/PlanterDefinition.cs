@@ -53,6 +53,7 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 			refreshInventoryState    = null,
 
 			takeAll = (ref PlanterInstance me) => me.TakeAll(true),
+			numInventories = 1,
 
 			// Take resources
 			refreshOutputStateFunc = (ref PlanterInstance me) => me.RefreshInventoryState(),
@@ -93,6 +94,9 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 	public override void InitInstance(ref PlanterInstance newInstance)
 	{
 		newInstance._myDef = this;
+		newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+		for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+			newInstance.commonInfo.inventories[index].InitData();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -34,7 +34,7 @@ public partial class PedestalInteraction : MonoBehaviour, IInteractable
 	public AudioSource humLoopOld;
 
 	[SerializeField]
-	public SyncAudioSource humLoop;
+	public FMODAudioSource humLoop;
 
 	[SerializeField]
 	public FMODAudioSource interactSound;
@@ -47,4 +47,40 @@ public partial class PedestalInteraction : MonoBehaviour, IInteractable
 	public string registeredID;
 
 	public static Dictionary<string, PedestalInteraction> registry;
+
+	public GenericMachineInstanceRef myMachineRef => default(GenericMachineInstanceRef);
+
+	public string interactButtonPromptOverride => null;
+
+	public bool interactable => !interacted;
+
+	public bool showHudPrompt => !interacted;
+
+	public void Awake()
+	{
+		registeredID = transform.position.ToString();
+		if (registry == null)
+		{
+			registry = new Dictionary<string, PedestalInteraction>();
+		}
+		registry[registeredID] = this;
+	}
+
+	public void Interact()
+	{
+		if (interacted)
+		{
+			return;
+		}
+		interactSound.Play();
+		humLoop.Stop();
+		SaveState.instance?.MarkFindableRecipeClaimed(this);
+		PlayerQuestSystem.instance?.OnInteractWithResearchPedestal();
+		TogglePickableState(false);
+	}
+
+	public void TogglePickableState(bool state)
+	{
+		interacted = !state;
+	}
 }

@@ -168,7 +168,7 @@ public class QuestData : UniqueIdScriptableObject
 
     public bool ShowProgressBar()
 	{
-        List<ProgressionCondition> activeConditions = QuestManager.instance.activeQuests.Find(x => x.quest == this).reachedMilestone ? endConditions : startConditions;
+        List<ProgressionCondition> activeConditions = PlayerQuestSystem.instance.IsQuestActive(this) ? endConditions : startConditions;
 
 		foreach (ProgressionCondition condition in activeConditions)
 		{

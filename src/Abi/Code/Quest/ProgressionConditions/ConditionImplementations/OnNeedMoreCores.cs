@@ -9,7 +9,7 @@ public class OnNeedMoreCores : ProgressionCondition
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
 
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)
@@ -25,7 +25,7 @@ public class OnNeedMoreCores : ProgressionCondition
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        if (CoreManager.IL.localCoreData.consumedCoreCount > 0)
+        if (PlayerQuestSystem.instance.needsMoreCores)
             return 1;
 
         return 0;

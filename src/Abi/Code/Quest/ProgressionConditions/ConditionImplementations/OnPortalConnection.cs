@@ -9,7 +9,7 @@ public class OnPortalConnection : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)

@@ -12,7 +12,7 @@ public class OnScannedSpecificObject : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)
@@ -32,7 +32,7 @@ public class OnScannedSpecificObject : ProgressionCondition
 
         if ( c != null ) {
             // Unscanned OR scanned.
-            if ( (progress.completed && c.isScanned) || (!progress.completed && c.isUnscanned) )
+            if ( (previouslyCompleted && c.isScanned) || (!previouslyCompleted && c.isUnscanned) )
                 return 1;
         }
 

@@ -12,7 +12,7 @@ public class OnSkyhookDistanceTraveled : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)
@@ -28,6 +28,6 @@ public class OnSkyhookDistanceTraveled : ProgressionCondition
     public override int progressMax => (int)distanceAmount;
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return (float)PlayerStateManager.IL.TutorialLogData.SkyhookDistanceTravelled;
+        return (float)PlayerQuestSystem.instance.skyhookDistanceTravelled;
     }
 }

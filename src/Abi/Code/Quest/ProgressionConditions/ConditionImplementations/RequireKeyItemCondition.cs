@@ -12,7 +12,7 @@ public class RequireKeyItemCondition : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         if (Progress(otherConditions) > 0)
@@ -28,7 +28,7 @@ public class RequireKeyItemCondition : ProgressionCondition
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        if (MapDataCore.IL.keyItemDataLocks.Contains(keyItem))
+        if (GameState.instance.curKeyItems.Contains(keyItem.uniqueId))
             return 1;
 
         return 0;

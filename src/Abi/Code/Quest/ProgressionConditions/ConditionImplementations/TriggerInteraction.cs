@@ -12,7 +12,7 @@ public class TriggerInteraction : ProgressionCondition
 
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        if (progress.completed)
+        if (previouslyCompleted)
             return true;
 
         ProcessQuestMarker(_questMarker);

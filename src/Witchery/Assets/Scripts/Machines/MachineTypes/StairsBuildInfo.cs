@@ -35,4 +35,13 @@ public class StairsBuildInfo : MultiBuildInfo
     {
         return GridHelpers.EvaluateNumVoxelsInside(new BoundsInt(startCorner, dragDiff));
     }
+
+    public Stair[] stairs = new Stair[0];
+
+    [System.Serializable]
+    public struct Stair
+    {
+        public GameObject machine;
+        public int upgrade;
+    }
 }

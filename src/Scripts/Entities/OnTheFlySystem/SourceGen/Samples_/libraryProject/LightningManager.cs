@@ -93,4 +93,11 @@ public partial class LightningManager {
         }
     }
     #endregion
+
+    public static LightningManager _instance;
+
+    public void Init() {
+        allBounds = new List<LightningBounds>();
+        _instance = this;
+    }
 }

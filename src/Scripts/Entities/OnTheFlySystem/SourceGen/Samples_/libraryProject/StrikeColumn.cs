@@ -27,7 +27,7 @@ public class StrikeColumn
     }
 
     public Vector3Int CalculateLightningDamage(int strikeRadius, int strikeRange) {
-        if ( !GameController.isGamePlayLoad )
+        if ( FlowManager.instance.currentScreen != FlowManager.ScreenType.Game )
             return Vector3Int.zero;
 
         GroundBounds gBounds = GroundBounds.instance;
@@ -61,8 +61,8 @@ public class StrikeColumn
         // Miss case
 
         Vector3Int posn = center;
-        posn.x = RandomUtils.NextInt( posn.x - strikeRange, posn.x + strikeRange );
-        posn.z = RandomUtils.NextInt( posn.z - strikeRange, posn.z + strikeRange );
+        posn.x = UnityEngine.Random.Range( posn.x - strikeRange, posn.x + strikeRange );
+        posn.z = UnityEngine.Random.Range( posn.z - strikeRange, posn.z + strikeRange );
         if ( gBounds.myFower.TryGetTopmostCoordFromBelow( posn, bottommostCoordHeight, out Vector3Int topCoord ) ) {
             posn = topCoord;
         }
@@ -147,7 +147,7 @@ public class StrikeColumn
         } 
 
         List < GenericMachineInstanceRef > hitMachines = new List<GenericMachineInstanceRef>();
-        MachineController mController = MachineController.instance;
+        MachineManager mController = MachineManager.instance;
         var removal = new HashSet<GenericMachineInstanceRef>();
         for ( int i = -radius; i <= radius; i++ ) {
             for ( int j = -radius; j <= radius; j++ ) {
@@ -160,13 +160,13 @@ public class StrikeColumn
                     }
                     continue;
                 }
-                for ( int y = (int)hitMachines[0].GetOrigin().y - (hitMachines[0].GetSize().y - 1); y <= (int)hitMachines[0].GetOrigin().y + (hitMachines[0].GetSize().y - 1); y++ ) {
+                for ( int y = (int)hitMachines[0].GetGridInfo().worldGridPosition.y - (hitMachines[0].GetGridInfo().size.y - 1); y <= (int)hitMachines[0].GetGridInfo().worldGridPosition.y + (hitMachines[0].GetGridInfo().size.y - 1); y++ ) {
                     if ( mController.TryGetMachineAtCoord( new Vector3Int( center.x + i, y, center.z + j ), out GenericMachineInstanceRef inst ) ) {
-                        var swappedInst = mController.GetInstanceSwapInfo(inst.GetInstanceSwapInfo().id);
+                        var swappedInst = mController.GetInstanceSwapInfo(inst.instanceId);
                         bool removeAt = false;
 
                         foreach ( var h in hitMachines ) {
-                            var swappedH = mController.GetInstanceSwapInfo(h.GetInstanceSwapInfo().id);
+                            var swappedH = mController.GetInstanceSwapInfo(h.instanceId);
                             if ( swappedInst.Equals( swappedH ) ) {
                                 break;
                             }

@@ -1,0 +1,4 @@
+public class PortalMachineInstance : MachineInstance
+{
+    public bool isConnected;
+}

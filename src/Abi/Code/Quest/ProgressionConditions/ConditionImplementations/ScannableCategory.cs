@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ScannableCategory : ScriptableObject
+{
+    public bool isScanned;
+
+    public bool isUnscanned => !isScanned;
+}

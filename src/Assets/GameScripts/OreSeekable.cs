@@ -1,0 +1,4 @@
+public class OreSeekable
+{
+    public int assetId;
+}

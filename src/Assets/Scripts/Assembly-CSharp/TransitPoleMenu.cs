@@ -1,0 +1,26 @@
+using Rewired;
+
+public class TransitPoleMenu : UIMenu
+{
+	public bool searching;
+
+	public override void ProcessInput()
+	{
+		if (ReInput.players.GetPlayer(0).GetButtonDown(21) || ReInput.players.GetPlayer(0).GetButtonDown(5))
+		{
+			if (searching)
+			{
+				searching = false;
+			}
+			else
+			{
+				TransitionOut(true);
+			}
+		}
+	}
+
+	public override void SoftRefresh()
+	{
+		searching = false;
+	}
+}

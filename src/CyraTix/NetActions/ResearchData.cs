@@ -1,0 +1,11 @@
+public class ResearchData
+{
+    public enum UnlockType
+    {
+        Tech,
+        ProductionTerminalUpgrade
+    }
+
+    public int unlockId;
+    public UnlockType unlock;
+}

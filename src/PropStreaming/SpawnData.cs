@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PropStreaming
+{
+    public struct SpawnData
+    {
+        public Vector3 position;
+    }
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public struct OutProtections
+{
+    public float geometry;
+}
