@@ -65,7 +65,7 @@ public class OverlayModeManager : MonoBehaviour
     {
         float timer = 0;
 
-        UserInterfaceManager._instance.inventoryManager.ForceAddAllSlots();
+        InventoryManager.main.ForceAddAllSlots();
         
         while (timer < overlayModeActivationDuration)
         {
@@ -95,6 +95,6 @@ public class OverlayModeManager : MonoBehaviour
 
         overlayModeIntensity = 0;
 
-        UserInterfaceManager._instance.inventoryManager.ForceRemoveAllSlots();
+        InventoryManager.main.ForceRemoveAllSlots();
     }
 }

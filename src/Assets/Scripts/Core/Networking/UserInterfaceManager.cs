@@ -19,7 +19,6 @@ public class UserInterfaceManager : MonoBehaviour
     }
 
     public int uiMode = PLAY_MODE;
-    public InventoryManager inventoryManager = new InventoryManager();
 
     public void SetUIMode(int mode)
     {
