@@ -236,4 +236,10 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
         }
         return false;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GenericMachineInstanceRef GetNextMachine() {
+        MachineManager.instance.TryGetMachineAtCoord(GetGridInfo().gridMin + Vector3Int.down, out GenericMachineInstanceRef next);
+        return next;
+    }
 }

@@ -138,4 +138,14 @@ using UnityEngine;
     public void MarkAsDiscovered() {
         isDiscovered = true;
     }
+
+    public int yawRotation {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => rotationIndex * 90;
+    }
+
+    public Quaternion orientation {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Quaternion.Euler(0f, yawRotation, 0f);
+    }
 }

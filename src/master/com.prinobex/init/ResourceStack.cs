@@ -118,4 +118,17 @@ public struct ResourceStack {
 			return ret;
 		}
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void AddResourceToList(List<ResourceStack> list, ResourceStack resource) {
+		for (int i = 0; i < list.Count; i++) {
+			if (list[i].id == resource.id) {
+				ResourceStack stack = list[i];
+				stack.count += resource.count;
+				list[i] = stack;
+				return;
+			}
+		}
+		list.Add(resource);
+	}
 }

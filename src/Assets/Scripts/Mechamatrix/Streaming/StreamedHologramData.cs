@@ -94,4 +94,11 @@ public class StreamedHologramData : MonoBehaviour {
             go.SetActive(isVisible);
         }
     }
+
+    public enum SpawnState {
+        Spawned,
+        WaitingForDespawnGPUI
+    }
+
+    public SpawnState state;
 }

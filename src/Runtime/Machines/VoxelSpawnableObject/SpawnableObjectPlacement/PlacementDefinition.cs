@@ -57,4 +57,11 @@ public class PlacementDefinition : ScriptableObject
     public float collisionFudgeMultiplier = 1.0f;
     [System.NonSerialized]
     public bool useThrowExtent;
+
+    public OutProtections outProtections;
+
+    public OutProtections GetOutProtections()
+    {
+        return outProtections;
+    }
 }

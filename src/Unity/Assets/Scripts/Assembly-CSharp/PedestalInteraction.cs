@@ -70,6 +70,7 @@ public partial class PedestalInteraction : MonoBehaviour, IInteractable
 		}
 
 		SaveState.instance.MarkFindableRecipeClaimed(this);
+		PlayerQuestSystem.instance?.OnInteractWithResearchPedestal();
 		TogglePickableState(false);
 		interactSound.Play();
 	}

@@ -1,9 +1,0 @@
-using UnityEngine;
-
-namespace PropStreaming
-{
-	public struct SpawnData
-	{
-		public Vector3 position;
-	}
-}
