@@ -525,12 +525,4 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public List<MachineData> machineData = new List<MachineData>();
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public static void TryStartBuilderHover()
-    {
-        if (Player.instance != null && Player.instance.builder != null && Player.instance.builder._currentBuilder != null)
-        {
-            Player.instance.builder._currentBuilder.OnShow();
-        }
-    }
 }

@@ -220,15 +220,4 @@ public partial class SpawnGroup : ScriptableObject
         return names;
     }
 
-    public List<string> GetValidPlacementNames(string optionName)
-    {
-        List<string> names = new List<string>();
-        foreach (PlacementOption option in placementOptions)
-        {
-            if (option.name == optionName)
-                break;
-            names.Add(option.name);
-        }
-        return names;
-    }
 }

@@ -212,38 +212,4 @@ public class VoxelManager : MonoBehaviour
         return new Voxeland5.Voxeland.VoxelProject();
     }
 
-    public List<IVoxelChunkOccludable> occludables = new List<IVoxelChunkOccludable>();
-    public Dictionary<int, int> _occludableColumns;
-
-    public Dictionary<int, int> occludableColumns
-    {
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        get
-        {
-            if (_occludableColumns == null)
-            {
-                _occludableColumns = new Dictionary<int, int>();
-                for (int i = 0; i < horizontalWorldSizeInChunks * worldSizeInChunks.y; i++)
-                {
-                    _occludableColumns[i] = i % horizontalWorldSizeInChunks;
-                }
-            }
-            return _occludableColumns;
-        }
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public void AddOccludable(IVoxelChunkOccludable occludable)
-    {
-        if (!occludables.Contains(occludable))
-        {
-            occludables.Add(occludable);
-        }
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public void ManageOccludedChunks(DeactivateStaticObjects occludable)
-    {
-        occludable.ApplyDisableState();
-    }
 }

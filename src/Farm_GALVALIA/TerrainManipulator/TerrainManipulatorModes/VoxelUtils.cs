@@ -35,26 +35,6 @@ public static class VoxelUtils
         return p.x + dimensions.x * (p.y + dimensions.y * p.z);
     }
 
-    public static HashSet<Vector3Int> GetVoxelsForRenderer(this Mesh mesh, float radius)
-    {
-        HashSet<Vector3Int> voxels = new HashSet<Vector3Int>();
-        foreach (Vector3 vertex in mesh.vertices)
-        {
-            if (vertex.magnitude <= radius)
-                voxels.Add(Vector3Int.FloorToInt(vertex));
-        }
-        return voxels;
-    }
-
-    public static Vector3[] ToVector3Arr(this HashSet<Vector3Int> voxels)
-    {
-        Vector3[] ret = new Vector3[voxels.Count];
-        int i = 0;
-        foreach (Vector3Int voxel in voxels)
-            ret[i++] = voxel;
-        return ret;
-    }
-
     public static Unity.Mathematics.float2 XZ(this Vector3 pos)
     {
         return new Unity.Mathematics.float2(pos.x, pos.z);
