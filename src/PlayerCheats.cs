@@ -173,7 +173,7 @@ public class PlayerCheats : MonoBehaviour
         SetFreeCameraMode(newMode);
         if (tryTeleport)
         {
-            NetworkedManagerBase<PlayerManager, PlayerState>.instance.MoveRemotePlayersToHost();
+            NetworkMapSharedClient.Instance.MoveRemotePlayersToHost();
         }
     }
 

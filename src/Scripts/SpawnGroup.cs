@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using NaughtyAttributes;
 using global::System;
 using UnityEngine;
-using Unity.Collections;
-using Unity.Jobs;
 using UnityEngine.Profiling;
 using UnityEngine.Rendering;
 using static UnityEngine.Mathf;

@@ -1,4 +1,4 @@
-// Stand-in for FluffyUnderware Curvy: the spline and generator components that fields hold; no mesh is built.
+// Stand-in for FluffyUnderware Curvy: the spline and generator components that fields hold, and the pool of generators a mesh module keeps; no mesh is built.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,7 +34,10 @@ namespace FluffyUnderware.Curvy.Generator
 
 namespace FluffyUnderware.Curvy.Generator.Modules
 {
-    public class CreateMesh : MonoBehaviour { }
+    public class CreateMesh : MonoBehaviour
+    {
+        public FluffyUnderware.DevTools.ComponentPool<FluffyUnderware.Curvy.Generator.CurvyGenerator> PoolMesh { get; } = new FluffyUnderware.DevTools.ComponentPool<FluffyUnderware.Curvy.Generator.CurvyGenerator>();
+    }
 
     public class CreateGameObject : MonoBehaviour { }
 }
@@ -42,4 +45,33 @@ namespace FluffyUnderware.Curvy.Generator.Modules
 namespace FluffyUnderware.DevTools
 {
     public class PrefabPool : MonoBehaviour { }
+
+    public class ComponentPool<T> where T : Component
+    {
+        public Pool<T> Pool { get; } = new Pool<T>();
+    }
+
+    public class Pool<T> where T : Component
+    {
+        readonly Stack<T> m_Free = new Stack<T>();
+
+        public List<T> AllItems { get; } = new List<T>();
+
+        public void Allocate(out object item)
+        {
+            if (m_Free.Count > 0)
+            {
+                item = m_Free.Pop();
+                return;
+            }
+            T created = new GameObject(typeof(T).Name).AddComponent<T>();
+            AllItems.Add(created);
+            item = created;
+        }
+
+        public void Release(object item)
+        {
+            if (item is T t && AllItems.Contains(t) && !m_Free.Contains(t)) m_Free.Push(t);
+        }
+    }
 }

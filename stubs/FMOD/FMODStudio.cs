@@ -174,5 +174,13 @@ namespace FMOD.Studio
             m_Parameters[name] = value;
             return RESULT.OK;
         }
+
+        public RESULT getParameterDescriptionByName(string name, out PARAMETER_DESCRIPTION parameter)
+        {
+            parameter = m_Parameters != null
+                ? new PARAMETER_DESCRIPTION { name = name, id = new PARAMETER_ID { data2 = (uint)name.GetHashCode() } }
+                : default;
+            return m_Parameters == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
     }
 }

@@ -41,6 +41,16 @@ namespace UnityEngine.Rendering.PostProcessing
         public FloatParameter intensity = new FloatParameter();
     }
 
+    public sealed class Bloom : PostProcessEffectSettings
+    {
+        public FloatParameter intensity = new FloatParameter();
+    }
+
+    public sealed class AmbientOcclusion : PostProcessEffectSettings
+    {
+        public FloatParameter intensity = new FloatParameter();
+    }
+
     public sealed class PostProcessProfile : ScriptableObject
     {
         public readonly System.Collections.Generic.List<PostProcessEffectSettings> settings = new System.Collections.Generic.List<PostProcessEffectSettings>();
@@ -50,6 +60,12 @@ namespace UnityEngine.Rendering.PostProcessing
             foreach (var s in settings)
                 if (s is T t) return t;
             return null;
+        }
+
+        public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
+        {
+            outSetting = GetSetting<T>();
+            return outSetting != null;
         }
     }
 
@@ -65,6 +81,8 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class FloatParameter
     {
         public float value;
+
+        public void Override(float x) => value = x;
     }
     public sealed class ColorParameter { }
     public sealed class TextureParameter { }

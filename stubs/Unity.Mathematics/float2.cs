@@ -1,4 +1,4 @@
-// Stand-in for Unity.Mathematics.float2: a pair of floats (dither amount and radius here).
+// Stand-in for Unity.Mathematics.float2: a pair of floats (dither amount and radius, ground positions here), made from a Vector2 as the library allows.
 namespace Unity.Mathematics
 {
     public struct float2
@@ -11,5 +11,7 @@ namespace Unity.Mathematics
             this.x = x;
             this.y = y;
         }
+
+        public static implicit operator float2(UnityEngine.Vector2 v) => new float2(v.x, v.y);
     }
 }

@@ -15,6 +15,7 @@ namespace Voxeland5
         public int sizeZ;
         public Matrix3<byte> mat;
         public VoxelChunkInfo[] chunks = new VoxelChunkInfo[0];
+        public ChunkPreBake[] matSamples2dList = new ChunkPreBake[0];
 
         bool m_FrameManagerPaused;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Mirror;
 using UnityEngine;
-using UnityEngine.Scripting;
 
 [Serializable]
 public class TakeAllAction : NetworkAction

@@ -92,11 +92,11 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> AllGameObjects() => s_GameObjects.Where(g => !g.m_Destroyed).ToArray();
 
-        internal static IEnumerable<Object> AllObjectsOfType(Type type)
+        internal static IEnumerable<Object> AllObjectsOfType(Type type, bool includeInactive = false)
         {
             foreach (var go in AllGameObjects())
             {
-                if (!go.activeInHierarchy) continue;
+                if (!includeInactive && !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
                 foreach (var c in go.m_Components.ToArray())
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;

@@ -110,10 +110,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
             var list = new List<T>();
-            foreach (var o in EngineLoop.AllObjectsOfType(typeof(T))) list.Add((T)o);
+            foreach (var o in EngineLoop.AllObjectsOfType(typeof(T), includeInactive)) list.Add((T)o);
             return list.ToArray();
         }
 

@@ -11,6 +11,11 @@ namespace UnityEngine.Assertions
 
     public static class Assert
     {
+        public static void IsTrue(bool condition, string message = null)
+        {
+            if (!condition) throw new AssertionException("Value was False", message);
+        }
+
         public static void IsNotNull<T>(T value, string message = null) where T : class
         {
             if (value == null || (value is Object o && o == null)) throw new AssertionException("Value was Null", message);

@@ -13,10 +13,16 @@ namespace UnityEngine
         public Material[] sharedMaterials { get => m_Materials; set => m_Materials = value; }
         public Material[] materials { get => m_Materials; set => m_Materials = value; }
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        public string sortingLayerName { get; set; } = "Default";
         public void SetPropertyBlock(MaterialPropertyBlock properties) => m_PropertyBlock = properties;
     }
 
     public class MeshRenderer : Renderer { }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Color color { get; set; } = Color.white;
+    }
 
     public class SkinnedMeshRenderer : Renderer
     {
@@ -32,6 +38,8 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[0];
+
+        public Gradient colorGradient { get; set; } = new Gradient();
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -134,6 +142,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => m_Bools[StringToHash(name)] = value;
         public void SetTrigger(int id) => m_Bools[id] = true;
+        public void ResetTrigger(string name) => m_Bools[StringToHash(name)] = false;
 
         public static int StringToHash(string name)
         {

@@ -8,5 +8,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to) { }
 
         public static void DrawLineList(Vector3[] points) { }
+
+        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 }

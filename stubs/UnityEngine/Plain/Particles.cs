@@ -28,7 +28,7 @@ namespace UnityEngine
         public struct ShapeModule { }
 
         public void Play() { }
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { }
+        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { }
 
         public struct MinMaxCurve { }
 

@@ -167,4 +167,16 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public string debug_displayText;
 
     public Vector3 attachNormal => (controlPointA - attachPointA).normalized;
+
+    public bool ContainsGridSpaceMask(in int mask) {
+        if (occupiedSpaces == null) {
+            return false;
+        }
+        for (int i = 0; i < WorldGrid.gridDirections.Length; i++) {
+            if ((mask & (1 << i)) != 0 && !occupiedSpaces.Contains(gridInfo.gridMin + WorldGrid.gridDirections[i])) {
+                return false;
+            }
+        }
+        return true;
+    }
 }

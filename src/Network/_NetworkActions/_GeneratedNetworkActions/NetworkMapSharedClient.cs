@@ -65,4 +65,17 @@ public class NetworkMapSharedClient : MonoBehaviour
 		player = null;
 		return false;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void MoveRemotePlayersToHost()
+	{
+		Vector3 hostPosition = Player.instance.transform.position;
+		foreach (var player in players.Values)
+		{
+			if (player != null && player != Player.instance.networkedPlayer)
+			{
+				player.transform.position = hostPosition;
+			}
+		}
+	}
 }

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Unity.Collections;
 using UnityEngine;
 using UnityEngine.Profiling;
 
