@@ -1088,7 +1088,8 @@ public struct Inventory {
                 return true;
             }
         }
-        }
+        return false;
+    }
 
     public bool DoesInvHaveThese(List<ResourceStack> stacks) {
         for (int i = 0; i < stacks.Count; i++) {
