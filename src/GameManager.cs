@@ -15,7 +15,6 @@ public class GameManager : MonoBehaviour
     public PlayerDigger playerDigger;
     public PlayerQuestSystem PlayerQuestSystem;
     public Player ReferencedPlayer;
-    public QuestManager questManager;
     public bool isConstructing;
     public GridManager grid;
 

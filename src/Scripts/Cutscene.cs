@@ -16,7 +16,7 @@ public class Cutscene : ScriptableObject
 
         PostProcessVolume postProcess = null;
 
-        if (QuestManager.UniversalData.questCamera.TryGetComponent(out Camera camera))
+        if (Player.instance.cam.TryGetComponent(out Camera camera))
         {
             camera.TryGetComponent(out postProcess);
         }
@@ -56,7 +56,7 @@ public class Cutscene : ScriptableObject
 
                         var selStructSplit = selStruct.Split(':');
 
-                        var resolvedCut = resolvedCuts[i];
+                        var resolvedCut = resolvedCuts[i] = new SelectorCut();
 
                         resolvedCut.chance = int.Parse(selStructSplit[0]);
 
@@ -74,8 +74,8 @@ public class Cutscene : ScriptableObject
                     if (splitOne == "start")
                     {
                         var endingLerpPoint = new GameObject("LerpPoint");
-                        endingLerpPoint.transform.position = QuestManager.UniversalData.questCamera.transform.position;
-                        endingLerpPoint.transform.rotation = QuestManager.UniversalData.questCamera.transform.rotation;
+                        endingLerpPoint.transform.position = Player.instance.cam.transform.position;
+                        endingLerpPoint.transform.rotation = Player.instance.cam.transform.rotation;
 
                         focusPoints.Add(endingLerpPoint);
                     }
@@ -85,14 +85,14 @@ public class Cutscene : ScriptableObject
                         {
                             GameObject focusObj;
 
-                            if (QuestManager.instance.playerQuestTargetSystemRef)
+                            if (PlayerQuestSystem.instance)
                             {
-                                focusObj = QuestManager.instance.playerQuestTargetSystemRef.gameObject;
+                                focusObj = PlayerQuestSystem.instance.gameObject;
                             }
                             else
                             {
                                 focusObj = new GameObject("PlayerPositionDummy");
-                                focusObj.transform.position = PlayerController.movementController.headTransform.position;
+                                focusObj.transform.position = Player.instance.fpcontroller.cam.transform.position;
                             }
                             
                             focusPoints.Add(focusObj);
@@ -114,7 +114,7 @@ public class Cutscene : ScriptableObject
 
                     if (splitOne == "start")
                     {
-                        QuestSpawnManager.SpawnObjectFromProperties("Particular Body", GameManager.instance.questManager.player.transform);
+                        QuestSpawnManager.SpawnObjectFromProperties("Particular Body", Player.instance.transform);
                         
                         chair.gameObject.SetActive(true);
                         chair.GetComponent<Animator>().enabled = true;
@@ -122,7 +122,7 @@ public class Cutscene : ScriptableObject
                         if (General.GetRandomNumber(0, 1) == 0)
                         {
                             if (quest.rootQuest.TryGetComponent(out MultiSoundDistributionSystem multiSoundSystem))
-                                GameManager.instance.questManager.player.TriggerMultiSoundSystem(multiSoundSystem);
+                                Player.instance.TriggerMultiSoundSystem(multiSoundSystem);
                         }
                     }
                     else
@@ -198,15 +198,15 @@ public class Cutscene : ScriptableObject
                     {
                         if (forceFocus)
                         {
-                            PlayerController.movementController.standardLookPoint.transform.position = flareEffect.transform.position;
+                            Player.instance.fpcontroller.lookAtTarget.transform.position = flareEffect.transform.position;
                         }
                         else
                         {
                             if (Vector3.Dot(
-                                Vector3.Normalize(flareEffect.transform.position - PlayerController.movementController.headTransform.position), 
-                                PlayerController.movementController.headTransform.forward) > 0)
+                                Vector3.Normalize(flareEffect.transform.position - Player.instance.fpcontroller.cam.transform.position), 
+                                Player.instance.fpcontroller.cam.transform.forward) > 0)
                             {
-                                PlayerController.movementController.standardLookPoint.transform.position = flareEffect.transform.position;
+                                Player.instance.fpcontroller.lookAtTarget.transform.position = flareEffect.transform.position;
                             }
                         }
 
@@ -225,15 +225,15 @@ public class Cutscene : ScriptableObject
                     {
                         if (forceFocus)
                         {
-                            PlayerController.movementController.standardLookPoint.transform.position = endFlarePoint.transform.position;
+                            Player.instance.fpcontroller.lookAtTarget.transform.position = endFlarePoint.transform.position;
                         }
                         else
                         {
                             if (Vector3.Dot(
-                                Vector3.Normalize(flareEffect2.transform.position - PlayerController.movementController.headTransform.position),
-                                PlayerController.movementController.headTransform.forward) > 0)
+                                Vector3.Normalize(flareEffect2.transform.position - Player.instance.fpcontroller.cam.transform.position),
+                                Player.instance.fpcontroller.cam.transform.forward) > 0)
                             {
-                                PlayerController.movementController.standardLookPoint.transform.position = endFlarePoint.transform.position;
+                                Player.instance.fpcontroller.lookAtTarget.transform.position = endFlarePoint.transform.position;
                             }
                         }
 
@@ -258,9 +258,9 @@ public class Cutscene : ScriptableObject
                     if (type == 1)
                     {
                         yield return
-                            FunctionUtility.CameraShake(intensity, QuestManager.UniversalData.questCamera);
+                            FunctionUtility.CameraShake(intensity, Player.instance.cam);
 
-                        if (QuestManager.UniversalData.questCamera.TryGetComponent(out LensDistortion thisLens))
+                        if (Player.instance.cam.TryGetComponent(out LensDistortion thisLens))
                             thisLens.intensity.value += lensDist;
                     }
 
@@ -277,9 +277,9 @@ public class Cutscene : ScriptableObject
                     if (type == 1)
                     {
                         yield return
-                            FunctionUtility.CameraSnapShake(intensity, QuestManager.UniversalData.questCamera);
+                            FunctionUtility.CameraSnapShake(intensity, Player.instance.cam);
 
-                        if (QuestManager.UniversalData.questCamera.TryGetComponent(out LensDistortion thisLens))
+                        if (Player.instance.cam.TryGetComponent(out LensDistortion thisLens))
                             thisLens.intensity.value += lensDist;
                     }
                     break;
@@ -294,14 +294,14 @@ public class Cutscene : ScriptableObject
                         var lastFocusPoint = focusPoints[focusPoints.Count - 1];
 
                         var lookAtTarget = new GameObject("EmptyCamObject");
-                        lookAtTarget.transform.position = QuestManager.UniversalData.questCamera.transform.position;
-                        lookAtTarget.transform.rotation = QuestManager.UniversalData.questCamera.transform.rotation;
+                        lookAtTarget.transform.position = Player.instance.cam.transform.position;
+                        lookAtTarget.transform.rotation = Player.instance.cam.transform.rotation;
 
                         var cameraPosition = lastFocusPoint.transform.position;
 
                         var onTarget = false;
 
-                        var playerPosition = PlayerController.movementController.headTransform.position;
+                        var playerPosition = Player.instance.fpcontroller.cam.transform.position;
 
                         var time = 0f;
 
@@ -317,21 +317,21 @@ public class Cutscene : ScriptableObject
 
                                     if (forceFocus)
                                     {
-                                        PlayerController.movementController.standardLookPoint.transform.position = lastFocusPoint.transform.position;
+                                        Player.instance.fpcontroller.lookAtTarget.transform.position = lastFocusPoint.transform.position;
                                     }
                                     else
                                     {
-                                        if (Vector3.Dot(Vector3.Normalize(lastFocusPoint.transform.position - playerPosition),PlayerController.movementController.headTransform.forward) > 0)
+                                        if (Vector3.Dot(Vector3.Normalize(lastFocusPoint.transform.position - playerPosition),Player.instance.fpcontroller.cam.transform.forward) > 0)
                                         {
-                                            PlayerController.movementController.standardLookPoint.transform.position = lastFocusPoint.transform.position;
+                                            Player.instance.fpcontroller.lookAtTarget.transform.position = lastFocusPoint.transform.position;
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    if (Vector3.Dot(Vector3.Normalize(lastFocusPoint.transform.position - playerPosition),PlayerController.movementController.headTransform.forward) > 0)
+                                    if (Vector3.Dot(Vector3.Normalize(lastFocusPoint.transform.position - playerPosition),Player.instance.fpcontroller.cam.transform.forward) > 0)
                                     {
-                                        PlayerController.movementController.standardLookPoint.transform.position = lastFocusPoint.transform.position;
+                                        Player.instance.fpcontroller.lookAtTarget.transform.position = lastFocusPoint.transform.position;
                                     }
                                 }
                             }
@@ -348,17 +348,17 @@ public class Cutscene : ScriptableObject
 
                             clipIncrease += clipIncrease * Time.deltaTime * 1.4f;
 
-                            QuestManager.UniversalData.questCamera.transform.rotation = Quaternion.Lerp(
-                                QuestManager.UniversalData.questCamera.transform.rotation,
-                                Quaternion.LookRotation(lookAtTarget.transform.position - QuestManager.UniversalData.questCamera.transform.position, Vector3.up), 
+                            Player.instance.cam.transform.rotation = Quaternion.Lerp(
+                                Player.instance.cam.transform.rotation,
+                                Quaternion.LookRotation(lookAtTarget.transform.position - Player.instance.cam.transform.position, Vector3.up), 
                                 Time.deltaTime * 2);
 
-                            QuestManager.UniversalData.questCamera.transform.position = Vector3.Lerp(
-                                QuestManager.UniversalData.questCamera.transform.position,
+                            Player.instance.cam.transform.position = Vector3.Lerp(
+                                Player.instance.cam.transform.position,
                                 cameraPosition,
                                 Time.deltaTime / 2);
 
-                            if ((QuestManager.UniversalData.questCamera.transform.position - cameraPosition).magnitude < 1)
+                            if ((Player.instance.cam.transform.position - cameraPosition).magnitude < 1)
                             {
                                 if (time >= 1)
                                 {
@@ -385,14 +385,14 @@ public class Cutscene : ScriptableObject
                     {
                         if (focusPoints[0] != null)
                         {
-                            var cameraTransform = QuestManager.UniversalData.questCamera.transform;
+                            var cameraTransform = Player.instance.cam.transform;
 
                             cameraTransform.position = focusPoints[0].transform.position;
                             cameraTransform.rotation = focusPoints[0].transform.rotation;
 
                             if (focusPoints.Count > 1)
                             {
-                                PlayerController.movementController.standardLookPoint.transform.position = focusPoints[1].transform.position;
+                                Player.instance.fpcontroller.lookAtTarget.transform.position = focusPoints[1].transform.position;
 
                                 var lookAtTarget = new GameObject("EmptyCamObject");
                                 lookAtTarget.transform.position = cameraTransform.position;
@@ -412,7 +412,7 @@ public class Cutscene : ScriptableObject
 
                                     cameraTransform.rotation = Quaternion.LookRotation(lookAtTarget.transform.position - cameraTransform.transform.position, Vector3.up);
 
-                                    lensSlide *= MathUtility.timeDelta;
+                                    lensSlide *= Time.deltaTime;
 
                                     if (lensDistortion)
                                         lensDistortion.intensity.value -= biggestSlide * 0.001f;
@@ -450,7 +450,7 @@ public class Cutscene : ScriptableObject
 
                         while (time <= 1)
                         {
-                            PlayerController.movementController.lookPitch += 9 + intensityVar * MathUtility.timeDelta;
+                            Player.instance.fpcontroller.camController._camEulerRotation.x += 9 + intensityVar * Time.deltaTime;
                             time += Time.deltaTime / 0.8f;
 
                             yield return null;
@@ -473,7 +473,7 @@ public class Cutscene : ScriptableObject
 
                 case "STARTQUESTACT":
                 {
-                    QuestManager.StartQuestAct(QuestManager.instance.quest.root, int.Parse(commandSplit[1]));
+                    PlayerQuestSystem.instance.StartQuest(PlayerQuestSystem.instance.IdToQuestData(int.Parse(commandSplit[1])));
                     break;
                 }
             }

@@ -298,4 +298,10 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
         curHolo.SyncHologramTransform();
         isInteractable |= curHolo.visible && curHolo.go != null;
     }
+
+    public static void BuildBasic<T>(T definition, GridInfo gridInfo, out Vector3Int size, out GridInfo spawn) where T : BuilderInfo {
+        spawn = gridInfo;
+        definition.InitGridInfo(ref spawn);
+        size = spawn.size;
+    }
 }

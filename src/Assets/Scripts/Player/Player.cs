@@ -122,4 +122,14 @@ public class Player : MonoBehaviour
             return _instance;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void TriggerMultiSoundSystem(MultiSoundDistributionSystem soundSystem)
+    {
+        AudioSource[] sources = soundSystem.GetComponentsInChildren<AudioSource>();
+        if (sources.Length > 0)
+        {
+            sources[UnityEngine.Random.Range(0, sources.Length)].Play();
+        }
+    }
 }

@@ -138,4 +138,12 @@ using UnityEngine;
     public void MarkAsDiscovered() {
         isDiscovered = true;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GridInfo ModifyGridPositionWithSceneConversion(Vector3 scenePosition) {
+        GridInfo moved = this;
+        moved.InitWithSizeAndGridMin(size, scenePosition);
+        moved.InitMatricesFromCurrentCoords();
+        return moved;
+    }
 }

@@ -125,7 +125,7 @@ public partial class PlayerFirstPersonController : MonoBehaviour {
     public Camera cam;
 
     [SerializeField]
-    Transform lookAtTarget;
+    public Transform lookAtTarget;
     [SerializeField]
     Transform cameraTarget;
     public Vector3 originalCameraPosition;

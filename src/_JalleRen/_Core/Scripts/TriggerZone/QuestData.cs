@@ -1,5 +1,6 @@
 using FMODUnity;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -120,6 +121,7 @@ public class QuestData : UniqueIdScriptableObject
     [Header("Cutscene")]
     public Cutscene startCutscene;
     public Cutscene endCutscene;
+    public ScriptObjSystem rootQuest;
 
     [Header("Databank")]
     public DatabankEntryData startDatabankEntry;
@@ -203,4 +205,26 @@ public class QuestData : UniqueIdScriptableObject
     public Action onComplete;
 
     public static Dictionary<string, QuestState> QuestStateDictionary = new Dictionary<string, QuestState>();
+
+    public static IEnumerator RunSelectedCut(SelectorCut[] cuts, QuestData quest)
+    {
+        int totalChance = 0;
+        foreach (SelectorCut cut in cuts)
+        {
+            totalChance += cut.chance;
+        }
+
+        int roll = UnityEngine.Random.Range(0, totalChance);
+        foreach (SelectorCut cut in cuts)
+        {
+            if (roll < cut.chance)
+            {
+                Cutscene selected = ScriptableObject.CreateInstance<Cutscene>();
+                selected.script = cut.commands;
+                yield return selected.Run(quest);
+                yield break;
+            }
+            roll -= cut.chance;
+        }
+    }
 }

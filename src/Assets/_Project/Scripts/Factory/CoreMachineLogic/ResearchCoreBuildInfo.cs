@@ -31,4 +31,15 @@ public class ResearchCoreBuildInfo : MultiBuildInfo
         Vector3Int span = endCorner - startCorner;
         return Mathf.Max(Mathf.Abs(span.x), Mathf.Abs(span.y), Mathf.Abs(span.z)) + 1;
     }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void SetRotation(Quaternion newRotation, ref GridInfo gridInfo)
+    {
+        rotation = Mathf.RoundToInt(newRotation.eulerAngles.y / 90f) & 3;
+        while (gridInfo.rotationIndex != rotation)
+        {
+            gridInfo.RotateCoordinatesDiscreteCW();
+        }
+        gridInfo.InitMatricesFromCurrentCoords();
+    }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ResearchCoreBuilder : ProceduralBuilder
 {
-    public ResearchCoreBuildInfo coreBuildInfo;
+    public ResearchCoreBuildInfo coreBuildInfo = new ResearchCoreBuildInfo();
 
     // Placeability
     /// <summary>
@@ -35,6 +35,9 @@ public class ResearchCoreBuilder : ProceduralBuilder
     public PlayerBuilder.Perspective myCurrentPerspective;
     [System.NonSerialized]
     public bool useEndPoint;
+    [System.NonSerialized]
+    public float currentTransitionTimespan = -1f;
+    public float transformSwitchDelay;
 
     public ResearchCoreUnitPool coreUnitPool
     {
@@ -48,7 +51,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
         get => coreUnitPool.GetUnitPrefab();
     }
 
-    public ResearchCoreDefinition currentType { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get => coreEffInst[coreBuildInfo.currentIndex]; }
+    public ResearchCoreDefinition currentType { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get => (ResearchCoreDefinition)curBuilderInfo; }
 
     public override int currentNumUnits { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get => coreUnits.Count; }
 
@@ -69,7 +72,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
 
         // Reset anchor location for next build
         useEndPoint = false;
-        startPoint = placementPositionAdjusted;
+        startPoint = currentAimTarget;
         UpdateStartPoint(startPoint);
     }
 
@@ -81,7 +84,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
             return false;
         }
 
-        endPoint = currentlyHeldHologram.renderer.transform.position;
+        endPoint = myHolo.transform.position;
 
         if (!useEndPoint)
         {
@@ -89,7 +92,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
             return false;
         }
 
-        if (!CheckBuildIsValid()) { return false; }
+        if (!CheckBuildIsValid(ref curGridPlacement)) { return false; }
 
         currentTransitionTimespan = transformSwitchDelay;
         SetPosition();
@@ -115,7 +118,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
         coreBuildInfo.endCorner = Vector3Int.RoundToInt(endPoint);
 
         // Rotation is not reliable for more complex spawning, so we need to save and rebuild from individual corners. 
-        return base.GenerateNetworkData();
+        return new ResearchCoreBuildAction { info = (ResearchCoreBuildInfo)coreBuildInfo.Clone() };
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -128,7 +131,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
             endPoint = coreBuildInfo.endCorner;
             UpdateStartPoint(startPoint);
             PreBuild();
-            myModels = returnedGridInfo;
+            curGridPlacement = myNewGridInfo;
             return true;
         }
         else { return false; }
@@ -137,29 +140,30 @@ public class ResearchCoreBuilder : ProceduralBuilder
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static bool Build(ResearchCoreBuildInfo buildInfo, bool removeResources, bool forceBuild, List<ResearchCoreVisuals> logObjs = null)
     {
-        var pbInst = buildInfo.pb;
-        if (forceBuild || (pbInst.CheckCanBuildResearchCore(buildInfo.serialGridRef.ToGridInfo(), pbInst.gm)))
+        var pbInst = Player.instance.builder._researchCoreBuilderBuilder;
+        if (forceBuild || (pbInst.CheckCanBuildResearchCore(new GridInfo(buildInfo.startCorner), BuildingManager.instance.gm)))
         {
-            ProceduralBuilder.BuildBasic<ResearchCoreDefinition>(pbInst.coreEffInst[buildInfo.currentIndex], buildInfo.serialGridRef.ToGridInfo(), out var targetSize, out var targetSpawn);
+            ProceduralBuilder.BuildBasic<ResearchCoreDefinition>(pbInst.currentType, new GridInfo(buildInfo.startCorner), out var targetSize, out var targetSpawn);
             Vector3 line = buildInfo.endCorner - buildInfo.startCorner;
             ResearchCoreInstance inst = new ResearchCoreInstance
             {
                 gridInfo = targetSpawn,
-                coreType = buildInfo.currentType.coreType,
-                _myDef = buildInfo.currentType,
+                coreType = pbInst.currentType.coreType,
+                _myDef = pbInst.currentType,
             };
             int lineDiv = Mathf.FloorToInt(line.magnitude / (inst.myDef.spacingBetweenInstances + 1e-4f)) + 1;
 
             for (int i = 0; i < lineDiv; i++)
             {
                 inst.SetMyGridInfo(targetSpawn);
-                inst.GetGridInfoRef(ref inst).linkUp = targetSpawn.ModifyGridPositionWithSceneConversion(line * ((float)i / lineDiv)).linkUp;
+                inst.SetMyGridInfo(targetSpawn.ModifyGridPositionWithSceneConversion(buildInfo.startCorner + line * ((float)i / Mathf.Max(1, lineDiv - 1))));
                 pbInst.coreUnits.Add(inst);
+                inst.myDef.BuildGenericHelper(inst.gridInfo.rotationIndex, inst.gridInfo.gridMin, inst.myDef.MACHINE_ID, forceBuild);
             }
             if (removeResources)
             {
                 buildInfo.SetRotation(pbInst.cachedRotation, ref targetSpawn);
-                if (buildInfo.CompleteGridRemovalCheck())
+                if (pbInst.HasSufficientResources())
                 {
                     for (int i = 0; i < pbInst.coreUnits.Count; i++)
                     {
@@ -168,7 +172,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
                 }
                 else { return false; }
             }
-            pbInst.returnedGridInfo = targetSpawn;
+            pbInst.myNewGridInfo = targetSpawn;
             return true;
         }
         else
@@ -227,12 +231,12 @@ public class ResearchCoreBuilder : ProceduralBuilder
 
         if (useEndPoint)
         {
-            endPoint = currentlyHeldHologram.renderer.transform.position;
+            endPoint = myHolo.transform.position;
             UpdateEndPoint(endPoint);
         }
         else
         {
-            startPoint = placementPositionAdjusted;
+            startPoint = currentAimTarget;
             UpdateStartPoint(startPoint);
         }
     }
@@ -248,17 +252,17 @@ public class ResearchCoreBuilder : ProceduralBuilder
             {
                 var inst = coreUnits[i];
                 inst._myDef = currentType;
-                var gridUp = inst.GetGridInfoRef(ref inst).linkUp;
+                var gridUp = inst.GetGridInfoRef(ref inst).gridMin;
 
-                if (gm.networks.TryGetValue(inst.GetGridInfoRef(ref inst).networkPlaced, out Network home))
+                if (WorldGrid.inst.occupiedCells.TryGetValue(inst.GetGridInfoRef(ref inst).gridMin, out var home))
                 {
-                    home.objects.Add(inst, gridUp);
-                    coreUnitVisuals[i].OnInitialize(home);
+                    coreUnits[i] = inst;
+                    coreUnitVisuals[i].machineInstanceReference = home.instanceNum;
                 }
             }
-            GridInfo info = returnedGridInfo;
-            info.PlaceBasicModel(ref info, 0, 0, true);
-            rootObj.Initialize(returnedGridInfo.linkUp.pos.GetVector3(), false);
+            GridInfo info = myNewGridInfo;
+            currentType.InitGridInfo(ref info, 0, true);
+            rootObj.transform.position = myNewGridInfo.worldGridPosition;
             SetPosition();
             ResetTransform(true);
         }
@@ -269,19 +273,16 @@ public class ResearchCoreBuilder : ProceduralBuilder
     {
         // No grid construction should occur beneath other structures
         canBuildHere = true;
-        GridPos mainPoint = new GridPos(coreBuildInfo.startCorner);
-        GridInfo validation = gridInfo.ModifyGridPositionWithSceneConversion(mainPoint.pos);
-        if (validation.numUpLinks > 0)
+        Vector3Int mainPoint = coreBuildInfo.startCorner;
+        GridInfo validation = gridInfo.ModifyGridPositionWithSceneConversion(mainPoint);
+        if (WorldGrid.inst.CheckCanBuild(ref validation, true))
         {
-            GridPos truePt = validation.linkUp.pos;
-            gm.networks.TryGetValue(validation.parentNetwork.uuid, out var link);
-            if (!link.TryGetCheckBlockages(truePt) || !link.TryGetCheckBlockages(mainPoint))
+            Vector3Int truePt = coreBuildInfo.endCorner;
+            var link = WorldGrid.inst;
+            if (link.occupiedCells.ContainsKey(truePt) || link.occupiedCells.ContainsKey(mainPoint))
             {
-                mainPoint = gridInfo.parentNetwork.AStar(gridInfo.linkUp.pos, link.AStarAlg(truePt, gridInfo.linkUp.pos.GetVector3()).pos).pos;
-                link.AddBlockage(mainPoint);
-                link.AddBlockage(truePt);
-                validation = gridInfo.ModifyGridPositionWithSceneConversion(mainPoint);
-                canBuildHere = gridInfo.linkUp.pos == truePt;
+                validation = gridInfo.ModifyGridPositionWithSceneConversion(truePt);
+                canBuildHere = link.CheckCanBuild(ref validation, true);
                 if (coreUnits.Count == 0)
                 {
                     AddNewInstance();
@@ -290,13 +291,13 @@ public class ResearchCoreBuilder : ProceduralBuilder
             }
             else
             {
-                gm.networks.TryGetValue(validation.linkUp.pos.netID, out var downLink);
-                return downLink.TryReservePlacement(validation.linkUp.pos);
+                validation = gridInfo.ModifyGridPositionWithSceneConversion(truePt);
+                return link.CheckCanBuild(ref validation, true);
             }
         }
         else
         {
-            coreBuildInfo.currentTransformOffset = mainPoint;
+            coreBuildInfo.posGrid = mainPoint;
             return false;
         }
     }
@@ -357,9 +358,27 @@ public class ResearchCoreBuilder : ProceduralBuilder
             return false;
         }
 
-        return base.CheckBuildIsValid(ref gridInfo);
+        return WorldGrid.inst.CheckCanBuild(ref gridInfo, true);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public Vector3 GetPos(int index) => coreUnits[index].GetMyGridInfo().linkUp.pos.GetVector3();
+    public Vector3 GetPos(int index) => coreUnits[index].GetMyGridInfo().worldGridPosition;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void SetPosition()
+    {
+        myNewGridInfo = myNewGridInfo.ModifyGridPositionWithSceneConversion(coreBuildInfo.startCorner);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void InvalidPlacement()
+    {
+        canBuildHere = false;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void ResetTransform(bool endTransition)
+    {
+        currentTransitionTimespan = endTransition ? -1f : transformSwitchDelay;
+    }
 }

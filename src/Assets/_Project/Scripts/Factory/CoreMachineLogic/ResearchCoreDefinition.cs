@@ -21,6 +21,7 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
     public int numProvided;
     public int activationSurge;
     public bool consumeSpecificCore;
+    public float spacingBetweenInstances = 1f;
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override MachineTypeEnum GetInstanceType()
@@ -38,5 +39,7 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
     public override void InitInstance(ref ResearchCoreInstance newInstance)
     {
         newInstance.maxNumProvided = numProvided;
+        newInstance.coreType = coreType;
+        newInstance._myDef = this;
     }
 }

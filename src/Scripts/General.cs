@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public static class General
+{
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int GetRandomNumber(int min, int max)
+    {
+        return Random.Range(min, max + 1);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ScriptObjSystem : MonoBehaviour
+{
+    public Transform questTarget;
+    public AudioScriptObject audioScriptObject;
+}

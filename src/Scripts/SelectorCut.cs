@@ -1,0 +1,5 @@
+public class SelectorCut
+{
+    public int chance;
+    public string[] commands;
+}
