@@ -308,4 +308,10 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
         }
         return count;
     }
+
+    public static void BuildBasic<T>(T definition, GridInfo gridInfo, out Vector3Int size, out GridInfo spawn) where T : BuilderInfo {
+        spawn = gridInfo;
+        definition.InitGridInfo(ref spawn);
+        size = spawn.size;
+    }
 }

@@ -148,4 +148,12 @@ using UnityEngine;
         [MethodImpl(MethodImplOptions.NoInlining)]
         get => Quaternion.Euler(0f, yawRotation, 0f);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GridInfo ModifyGridPositionWithSceneConversion(Vector3 scenePosition) {
+        GridInfo moved = this;
+        moved.InitWithSizeAndGridMin(size, scenePosition);
+        moved.InitMatricesFromCurrentCoords();
+        return moved;
+    }
 }
