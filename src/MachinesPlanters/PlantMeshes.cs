@@ -167,6 +167,7 @@ public enum MachineTypeEnum
     END_CRAWLERS,
     EXCAVATOR,
     CHUNK_LOADER,
+    CeilingTile,
 
     NUMBER_OF_TYPES,
     INVALID_TYPE,

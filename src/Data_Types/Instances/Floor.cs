@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Unity.Burst;
-using Unity.Collections;
-using Unity.Jobs;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Profiling;
@@ -86,10 +83,10 @@ public struct FloorInstance : IMachineInstance<FloorInstance, FloorDefinition>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleConnectionChange(in GenericMachineInstanceRef obj, bool isConnecting)
     {
-        hasPowerSource = commonInfo.connInfo.HasConnection(FgType.Power);
+        hasPowerSource = powerInfo.hasConnection;
         Profiler.BeginSample("FloorMarkDirty");
-        WorldManager.instance.MarkRefreshPowerTintDirty(gridInfo.originCoord);
-        WorldManager.instance.onPowerNetworkChange(gridInfo.originCoord);
+        WorldManager.instance.MarkRefreshPowerTintDirty(gridInfo.gridMin);
+        WorldManager.instance.onPowerNetworkChange?.Invoke(gridInfo.gridMin);
         Profiler.EndSample();
     }
 
@@ -102,10 +99,10 @@ public struct FloorInstance : IMachineInstance<FloorInstance, FloorDefinition>
         snapPtState = 0;
         for (int i = 0; i < myDef.snapData.Count; i++)
         {
-            var curCoord = gridInfo.originCoord + myDef.snapData[i].worldOffset;
-            if (WorldManager.instance.GetMachineIdFromCoords(curCoord, out var floorCeilingRef))
+            var curCoord = gridInfo.gridMin + myDef.snapData[i].worldOffset;
+            if (MachineManager.instance.TryGetIndexAtLocation(curCoord, out var floorCeilingRef, out _))
             {
-                if (floorCeilingRef.machineType is MachineTypeEnum.Floor or MachineTypeEnum.CeilingTile)
+                if (floorCeilingRef.myType is MachineTypeEnum.Floor or MachineTypeEnum.CeilingTile)
                 {
                     snapPtState |= (byte)(1 << i);
                 }
@@ -141,25 +138,26 @@ public class FloorMachineList : MachineInstanceList<FloorInstance, FloorDefiniti
     public bool[] networkStates;
     public readonly Vector4 _OnValue  = new Vector4(1, 1, 1, 1);
     public readonly Vector4 _OffValue = new Vector4(1, 1, 1, 0);
+    public StreamedMachineData<FloorInstance, FloorDefinition>[] visDataList = new StreamedMachineData<FloorInstance, FloorDefinition>[16];
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void RunVisualUpdates(GPUI_Manager.MachineGpuiUpdateType updateMode, GPUI_Manager.MachineGpuiUpdateType clearMode, float dt)
     {
-        FloorVisuals floorVisuals = _gpuiManager.floorVisuals;
-        UpdateAll();
-        if (needsVisualsUpdated)
+        FloorVisuals floorVisuals = GPUI_Manager.instance?.floorVisuals;
+        UpdateAll(false, false);
+        if (floorVisuals != null && updateMode != GPUI_Manager.MachineGpuiUpdateType.None)
         {
-            visDataCompactedUpdateMode = updateMode;
+            if (visDataList.Length < myInstances.Length) Array.Resize(ref visDataList, myInstances.Length);
+            if (floorVisuals.genericData.Length < myInstances.Length) Array.Resize(ref floorVisuals.genericData, myInstances.Length);
 
-            visDataList          .CompactedCopy(tempVisDataList,          dataCapacity, updateMode != GPUI_Manager.MachineGpuiUpdateType.None);
-            streamedDataList     .CompactedCopy(tempStreamedDataList,     dataCapacity);
-            structuralVisDataList.CompactedCopy(tempStructuralVisDataList, dataCapacity);
+            for (int i = 0; onGPUIUpdate != null && i < curCount; ++i)
+            {
+                if (instanceIds[i] == 0) continue;
+                visDataList[i].myIndex = i;
+                onGPUIUpdate(ref myInstances[i], ref visDataList[i], GPUI_Manager.instance, dt, updateMode);
+            }
 
-            tempStructuralVisDataList.Copy(floorVisuals.structuralVisData);
-
-            floorVisuals._transformPropertiesBlock.gpuiBuffer = floorVisuals.transformData;
-            floorVisuals._genericPropertiesBlock.gpuiBuffer   = floorVisuals.genericData;
-            floorVisuals._PowerPropertiesBlock.gpuiBuffer     = floorVisuals.powerData;
+            floorVisuals._genericPropertiesBlock.variationPropsVarBuffer = floorVisuals.genericData;
 
             floorVisuals.RefreshSnapPoints();
         }
@@ -170,10 +168,11 @@ public class FloorMachineList : MachineInstanceList<FloorInstance, FloorDefiniti
     public override void UpdateAll(bool shouldElapseTime, bool isRefresh)
     {
         base.UpdateAll(shouldElapseTime, isRefresh);
-        for (var addedNetworkStatesI = 0; addedNetworkStatesI < addedMaxMachineId + 1; addedNetworkStatesI++)
+        if (networkStates == null || networkStates.Length < myInstances.Length) Array.Resize(ref networkStates, myInstances.Length);
+        for (var addedNetworkStatesI = 0; addedNetworkStatesI < curCount; addedNetworkStatesI++)
         {
-            var i = addedNetworkStatesI + tempInstDataList.nestedList.Length - addedMaxMachineId - 1;
-            networkStates[i]  = WorldManager.GetHasPowerSource(tempInstDataList.unsafePtr[i].commonInfo.coreOrTopLeft);
+            var i = addedNetworkStatesI;
+            networkStates[i]  = instanceIds[i] != 0 && GetPowerInfo(i).hasConnection;
         }
     }
 
@@ -204,13 +203,13 @@ public class FloorMachineList : MachineInstanceList<FloorInstance, FloorDefiniti
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateFloorGpuiEntry(ref FloorInstance curInst, ref StreamedMachineData<FloorInstance, FloorDefinition> visData, GPUI_Manager gpuiMan, float dt, GPUI_Manager.MachineGpuiUpdateType updateMode)
     {
-        FloorVisuals floorVisuals = _gpuiManager.floorVisuals;
+        FloorVisuals floorVisuals = gpuiMan.floorVisuals;
         Vector4 gpuiEntry = _OffValue;
         if (curInst.hasPowerSource)
         {
             gpuiEntry = _OnValue;
         }
-        floorVisuals.genericData[visData.gpuiArrIdx] = gpuiEntry;
-        floorVisuals._genericPropertiesBlock.gpuiBuffer = floorVisuals.genericData;
+        floorVisuals.genericData[visData.myIndex] = gpuiEntry;
+        floorVisuals._genericPropertiesBlock.variationPropsVarBuffer = floorVisuals.genericData;
     }
 }

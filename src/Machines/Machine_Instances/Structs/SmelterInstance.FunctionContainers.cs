@@ -17,8 +17,14 @@ public struct FunctionContainerForMachineInstance<T> where T : struct, IMachineI
     public GetCurEfficiencyDel getCurEfficiency;
     public SetPowerSupplyDataDel setPowerSupplyData;
     public GetCurrentPowerSupplyOutputDel getCurrentPowerSupplyOutput;
+    public GetCommonInfoDel getCommonInfoFunc;
+    public GetGridInfoDel getGridInfoFunc;
+    public GetPowerInfoDel getPowerInfoFunc;
 
     public delegate void RefreshInventoryStateDel(ref T me);
+    public delegate ref CommonMachineInfo GetCommonInfoDel(ref T me);
+    public delegate ref GridInfo GetGridInfoDel(ref T me);
+    public delegate ref PowerInfo GetPowerInfoDel(ref T me);
 
     public delegate bool AddResourcesDel(ref T me, int resId, out int remainder, int count = 1);
     public delegate bool CanGiveAnyResourceDel(ref T me);

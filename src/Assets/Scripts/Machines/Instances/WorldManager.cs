@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -50,5 +51,17 @@ public class WorldManager : MonoBehaviour
             return hit;
         }
         return default;
+    }
+
+    public Action<Vector3Int> onPowerNetworkChange;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkRefreshPowerTintDirty(Vector3Int coord)
+    {
+        FloorVisuals floorVisuals = GPUI_Manager.instance?.floorVisuals;
+        if (floorVisuals != null)
+        {
+            floorVisuals.MarkRefreshSnapPoints();
+        }
     }
 }

@@ -34,4 +34,8 @@ public class FloorVisuals : MachineVisuals<FloorInstance, FloorDefinition>
         base.HandleCleanup();
         RefreshSnapPoints();
     }
+
+    public bool showPowerStatus;
+    public Vector4[] genericData = new Vector4[0];
+    public GPUI_Manager.DataForGPUI _genericPropertiesBlock = new GPUI_Manager.DataForGPUI();
 }

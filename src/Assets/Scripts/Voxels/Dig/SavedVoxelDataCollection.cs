@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using NaughtyAttributes;
-using Unity.Collections.LowLevel.Unsafe;
 using UnityEngine;
 using Voxeland5;
 using System.IO;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DormeLin.HotPot.Gameplay.Data;
 using UnityEngine;
 
 public class Pickaxe : Equipment
@@ -30,7 +29,7 @@ public class Pickaxe : Equipment
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return ((Tool)info.resource).strength;
+            return ((PickaxeInfo)info).digPower;
         }
     }
 
@@ -39,7 +38,7 @@ public class Pickaxe : Equipment
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return ((Tool)info.resource).miningTier;
+            return ((PickaxeInfo)info).machineTier;
         }
     }
 
@@ -67,11 +66,11 @@ public class Pickaxe : Equipment
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void OnSwing()
     {
-        EditVoxels editVoxels = ClientGame.main.game.world.voxelWorld.GetComponent<EditVoxels>();
+        PlayerDigger editVoxels = PlayerDigger.instance;
 
-        Vector3 voxCoord = ClientGame.main.gamePluginSystem.player.cam.transform.position;
+        Vector3 voxCoord = Player.instance.cam.transform.position;
 
-        if(Physics.Raycast(voxCoord, ClientGame.main.gamePluginSystem.player.cam.transform.forward, out RaycastHit hit, maxRange, ClientGame.main.game.world.voxelWorld.env.solidLayers))
+        if(Physics.Raycast(voxCoord, Player.instance.cam.transform.forward, out RaycastHit hit, maxRange, Player.instance.interaction.defaultMask))
         {
 
             effectsXfm.position = hit.point;
@@ -86,7 +85,7 @@ public class Pickaxe : Equipment
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool HitWater(Vector3Int coord) {
-        return ClientGame.main.game.world.voxelWorld.ComponentIdCheck(coord) == 134 || ClientGame.main.game.world.voxelWorld.ComponentIdCheck(coord - Vector3Int.up) == 134;
+        return VoxelManager.instance.GetVoxel(coord) == 134 || VoxelManager.instance.GetVoxel(coord - Vector3Int.up) == 134;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

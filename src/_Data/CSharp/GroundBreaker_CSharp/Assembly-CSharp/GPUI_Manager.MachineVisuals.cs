@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class GPUI_Manager
 {
+    public FloorVisuals floorVisuals;
+
     public void DoPowerGeneratorUpdateStreamedVisuals(ref PowerGeneratorInstance inst, PowerGeneratorMachineList.PowerGeneratorMachineListVisualData visData, float dt, MachineGpuiUpdateType updateMode)
     {
         if (updateMode == MachineGpuiUpdateType.None)
