@@ -145,7 +145,8 @@ public class FloorMachineList : MachineInstanceList<FloorInstance, FloorDefiniti
     {
         FloorVisuals floorVisuals = GPUI_Manager.instance?.floorVisuals;
         UpdateAll(false, false);
-        if (floorVisuals != null && updateMode != GPUI_Manager.MachineGpuiUpdateType.None)
+        bool needsVisualsUpdated = floorVisuals != null && (updateMode != GPUI_Manager.MachineGpuiUpdateType.None || WorldManager.instance.powerTintDirtyCoords.Count > 0);
+        if (needsVisualsUpdated)
         {
             if (visDataList.Length < myInstances.Length) Array.Resize(ref visDataList, myInstances.Length);
             if (floorVisuals.genericData.Length < myInstances.Length) Array.Resize(ref floorVisuals.genericData, myInstances.Length);
@@ -159,6 +160,7 @@ public class FloorMachineList : MachineInstanceList<FloorInstance, FloorDefiniti
 
             floorVisuals._genericPropertiesBlock.variationPropsVarBuffer = floorVisuals.genericData;
 
+            WorldManager.instance.powerTintDirtyCoords.Clear();
             floorVisuals.RefreshSnapPoints();
         }
         base.RunVisualUpdates(updateMode, clearMode, dt);

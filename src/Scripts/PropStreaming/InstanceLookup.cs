@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using MessagePack;
 
@@ -33,6 +34,13 @@ namespace PropStreaming
 		}
 		[IgnoreMember]
 		public SpawnData spawnData;
+		public int size;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsInstanceDiscovered(HashSet<InstanceLookup> discoveredInstances)
+		{
+			return discoveredInstances.Contains(this);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void AssertCanAccess(in InstanceLookup lookup)

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using FMOD;
 using FMODUnity;
-using RFLib.Time;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using RFLib.Extensions;
-using RFLib.Numbers;
 using System.Runtime.CompilerServices;
 
 [System.Serializable]
@@ -35,7 +33,7 @@ public class ScanInfo : NetworkActionInfo
 		{
 			FragmentDistribution.CopyTerrainForRewards();
 			int num = instance.scanSettings.artifactRewardGeneration.totalRewards;
-			List<IVoxel> artifactLocations = instance.scanSettings.artifactRewardGeneration.GetArtifactLocations(this.lookup.position);
+			List<IVoxel> artifactLocations = instance.scanSettings.artifactRewardGeneration.GetArtifactLocations(this.lookup.spawnData.position);
 
 			int num2 = num - artifactLocations.Count;
 			foreach (IVoxel voxel in artifactLocations)
@@ -55,7 +53,7 @@ public class ScanInfo : NetworkActionInfo
 			int num3 = instance.scanSettings.fragmentDistribution[this.lookup.size];
 			for (int j = 0; j < num3; j++)
 			{
-				rewards.Add(FragmentReward.ArtifactNear(instigatingPlayer, this.lookup.position, instance.scanSettings.toleranceRadius));
+				rewards.Add(FragmentReward.ArtifactNear(instigatingPlayer, this.lookup.spawnData.position, instance.scanSettings.toleranceRadius));
 			}
 			instance.scannableInstances.Add(this.lookup);
 		}
@@ -65,6 +63,6 @@ public class ScanInfo : NetworkActionInfo
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override string ToString()
 	{
-		return string.Format("{0} at {1}", this.lookup.id, this.lookup.position);
+		return string.Format("{0} at {1}", this.lookup.index, this.lookup.spawnData.position);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -54,14 +55,11 @@ public class WorldManager : MonoBehaviour
     }
 
     public Action<Vector3Int> onPowerNetworkChange;
+    public HashSet<Vector3Int> powerTintDirtyCoords = new HashSet<Vector3Int>();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkRefreshPowerTintDirty(Vector3Int coord)
     {
-        FloorVisuals floorVisuals = GPUI_Manager.instance?.floorVisuals;
-        if (floorVisuals != null)
-        {
-            floorVisuals.MarkRefreshSnapPoints();
-        }
+        powerTintDirtyCoords.Add(coord);
     }
 }

@@ -12,10 +12,10 @@ public class Scanner : Equipment
     public bool isUsing = false;
     public bool tempIsUsing = false;
     public ScannableData targetScannable = null;
-    public PropStreaming.InstanceLookup targetLookup = null;
+    public PropStreaming.InstanceLookup targetLookup = default;
 
     public ScannableData prevTargetScannable = null;
-    public PropStreaming.InstanceLookup prevTargetLookup = null;
+    public PropStreaming.InstanceLookup prevTargetLookup = default;
 
     [Header("In World HUD")]
     [SerializeField] public TextMeshProUGUI progressText;
@@ -89,7 +89,7 @@ public class Scanner : Equipment
             return;
         }
 
-        if (ClientGame.main.playerCrafting.isCrafting == true)
+        if (Player.instance.crafting.isCrafting == true)
         {
             StopUsing();
             return;
@@ -100,14 +100,14 @@ public class Scanner : Equipment
             if (isUsing)
             {
                 ScannableData tempScanData = null;
-                PropStreaming.InstanceLookup tempLookup = null;
+                PropStreaming.InstanceLookup tempLookup = default;
 
                 prevTargetScannable = targetScannable;
                 prevTargetLookup = targetLookup;
                 if (CheckForScannable(out tempScanData, out tempLookup))
                 {
                     StopUsing();
-                    WorldSettings.current.speed = 1f;
+                    Time.timeScale = 1f;
                     Scan(tempLookup, tempScanData, true);
                 }
                 else
@@ -127,7 +127,7 @@ public class Scanner : Equipment
             }
             else
             {
-                Timer.main.SetGameSpeed(1f);
+                Time.timeScale = 1f;
                 if (prevIsUsing)
                 {
                     StopUsing();
@@ -143,13 +143,13 @@ public class Scanner : Equipment
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Scan(PropStreaming.InstanceLookup lookup, ScannableData scanData, bool isScanning)
     {
-        if (lookup == null)
+        if (scanData == null)
         {
             Debug.LogError("Lookup is null, (no scannable data found)");
             return;
         }
 
-        if (lookup.complete == false)
+        if (scanData.IsAlreadyScanned(lookup, out float scanProgress) == false)
         {
             if (wasScanningTarget == false)
             {
@@ -161,28 +161,28 @@ public class Scanner : Equipment
 
                 wasScanningTarget = true;
             }
-            scannerProgress.eventInstance.setParameterByID(scannerIncrementId, lookup.curLookupDuration / scanData.scanTime);
+            scannerProgress.eventInstance.setParameterByID(scannerIncrementId, scanProgress / scanData.scanDuration);
 
             mask.alpha = Mathf.MoveTowards(mask.alpha, 1f, 3 * Time.deltaTime);
 
             // Speed up game time. Should be multiplicative with any other time shifts on top of it.
-            Timer.main.SetGameSpeed(8f);
+            Time.timeScale = 8f;
 
-            if (lookup.curLookupDuration >= scanData.scanTime)
+            if (scanProgress >= scanData.scanDuration)
             {
                 // Force complete the prop streaming part of it if applicable - this pops it instantly in.
-                ClientGame.main.game.streaming.ForceCompleteLookup(lookup);
+                scanData.CompleteScan(lookup);
 
                 scannerActive.Stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 scannerProgress.Stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
 
                 // Take note of the scan
-                GameAnalytics.NewDesignEvent("gameplay::instance_scan", scanData.GetId());
+                GameAnalytics.NewDesignEvent("gameplay::instance_scan", scanData.GetInstanceID());
 
-                ClientGame.main.gamePluginSystem._scanningCmd.scannables = new Scannable[1];
-                ClientGame.main.gamePluginSystem._scanningCmd.scannables[0] = scanData;
-                ClientGame.main.gamePluginSystem._scanningCmd.scanHash = lookup.hash;
-                ClientGame.main.gamePluginSystem._scanningCmd.Execute();
+                ScanAction scanAction = new ScanAction { info = new ScanInfo { lookup = lookup } };
+                scanAction.info.instigatingPlayerNetworkID = Player.instance.networkedPlayer != null ? Player.instance.networkedPlayer.NetworkID : string.Empty;
+                if (scanAction.ProcessOnHost(null))
+                    scanAction.GetInfo().ProcessOnClient();
                 
                 wasScanningTarget = false;
             }
@@ -194,39 +194,40 @@ public class Scanner : Equipment
     public bool CheckForScannable(out ScannableData scanData, out PropStreaming.InstanceLookup lookup)
     {
         RaycastHit hit;
-        Vector3 position = ClientGame.main.gamePluginSystem.player.cam.transform.position;
-        Vector3 forward = ClientGame.main.gamePluginSystem.player.cam.transform.forward;
+        Vector3 position = Player.instance.cam.transform.position;
+        Vector3 forward = Player.instance.cam.transform.forward;
 
         scanData = null;
-        lookup = null;
+        lookup = default;
 
-        if (Physics.Raycast(position, forward, out hit, _range, ClientGame.main.game.world.voxelWorld.env.propLayer)) {
-            if(hit.point.y - GameplayMainManager.main.tangent.transform.position.y > ClientGame.main.game.world.voxelWorld.waterHeight
-                && hit.point.y - GameplayMainManager.main.tangent.transform.position.y < ClientGame.main.game.world.voxelWorld.waterHeight + ClientGame.main.game.world.voxelWorld.sizeY
+        if (Physics.Raycast(position, forward, out hit, _range, Player.instance.interaction.defaultMask)) {
+            if(hit.point.y - VoxelManager.instance.transform.position.y > VoxelManager.instance.waterHeight
+                && hit.point.y - VoxelManager.instance.transform.position.y < VoxelManager.instance.waterHeight + VoxelManager.instance.worldSizeInChunks.y * VoxelManager.VoxelChunkSize
             ) {
-                if(ClientGame.main.game.world.voxelWorld.GetSingleVoxelData(hit.point - forward * ClientGame.main.game.world.voxelWorld.voxelSize / 2f) != 0) {
+                if(VoxelManager.instance.GetShapeMaterial(hit.point - forward * VoxelManager.instance.voxelSize / 2f) != 0) {
                     return false;
                 }
             }
 
-            PropStreaming.DormantChunk ch;
+            Frobbable ch;
             PropStreaming.InstanceLookup l;
 
-            PropStreaming.InstanceLookup.GetFromTransform(hit.collider.transform, out ch, out l);
+            ch = hit.collider.GetComponentInParent<Frobbable>();
 
-            if(ch == null || l == null) {
+            if(ch == null || ch.streamData == null) {
                 return false;
             }
 
-            if (ch.physxProps.ContainsKey(l.index)) {
-                SpawnableData d = ch.physxProps[l.index].spawnData;
+            l = ch.lookup;
+            if (ch.streamData.isScannable) {
+                StreamableData d = ch.streamData;
 
-                if(d.resource is Resource) {
-                    Resource r = (Resource)d.resource;
+                if(d.scannableData is ScannableData) {
+                    ScannableData r = (ScannableData)d.scannableData;
 
-                    if(r.scannable)
+                    if(r)
                     {
-                        scanData = r.scannable;
+                        scanData = r;
                         lookup = l;
                         return true;
                     }
@@ -250,7 +251,7 @@ public class Scanner : Equipment
     {
         if (targetScannable != null)
         {
-            Timer.main.SetGameSpeed(1f);
+            Time.timeScale = 1f;
         }
 
         prevTargetScannable = targetScannable;
@@ -261,7 +262,7 @@ public class Scanner : Equipment
         tempIsUsing = false;
 
         targetScannable = null;
-        targetLookup = null;
+        targetLookup = default;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

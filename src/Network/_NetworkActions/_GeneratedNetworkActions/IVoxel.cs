@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IVoxel
+{
+	Vector3 center { get; }
+}
