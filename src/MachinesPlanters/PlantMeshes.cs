@@ -168,6 +168,7 @@ public enum MachineTypeEnum
     EXCAVATOR,
     CHUNK_LOADER,
     AxleCoupler,
+    CeilingTile,
 
     NUMBER_OF_TYPES,
     INVALID_TYPE,

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -50,5 +52,14 @@ public class WorldManager : MonoBehaviour
             return hit;
         }
         return default;
+    }
+
+    public Action<Vector3Int> onPowerNetworkChange;
+    public HashSet<Vector3Int> powerTintDirtyCoords = new HashSet<Vector3Int>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MarkRefreshPowerTintDirty(Vector3Int coord)
+    {
+        powerTintDirtyCoords.Add(coord);
     }
 }
