@@ -218,6 +218,9 @@ public class PlayerCheats : MonoBehaviour
     public struct PackedCheatData
     {
     }
+
+    [NonSerialized] public List<int> adjustLootDropRatesA = new List<int>();
+    [NonSerialized] public List<int> adjustLootDropRatesB = new List<int>();
 }
 
 public static class PlayerCheatExtensions

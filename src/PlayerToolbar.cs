@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UI;
 using UnityEngine.EventSystems;
 using System.Linq;
 using GameAnalyticsSDK;
@@ -160,7 +159,7 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 		if (info == null) return true;
 		if (info is EquippableResourceInfo) {
-			if (Player.instance != null && Player.instance.hasToolbarLock && Player.instance.toolbarUnlockInfo.id == info.uniqueId)
+			if (Player.instance != null && Player.instance.hasToolbarLock && Player.instance.toolbarUnlockInfo.uniqueId == info.uniqueId)
 				return false; 
 			return true;
 		}
@@ -197,9 +196,9 @@ public partial class PlayerToolbar : MonoBehaviour {
 	}
 
 	public void RefreshSelectedInfo () {
-		if (ui != null && ui.isUp && ui.mode == ToolbarUI.Mode.Select) {
+		if (ui != null && ui.toolbarHover && !hotbarEditMode) {
 			if (ui.hovered != null) {
-				_hoveredResource = ui.hovered.info;
+				_hoveredResource = ui.hovered.setResource;
 			}
 		}
 	}
@@ -209,18 +208,18 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 	public void RefreshToolbars () {
 		toolbars.Clear();
-		for (int i = 0; i < _numToolbars; i++) toolbars.Add(new List<ResourceInfo>());
+		for (int i = 0; i < _numToolbars; i++) toolbars.Add(new List<ResourceInfo>(new ResourceInfo[_toolbarCapacity]));
 	}
 
 	public bool _hidingShortcut;
 	public bool hidingShortcut {
 		get {
-			return false;
+			return _hidingShortcut;
 		}
 	}
 
 	public void ProcessInput () {
-		if (Player.HasOtherPlayerAuthority()) return;
+		if (!GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.networkedPlayer)) return;
 
 		if (ReInput.controllers.GetLastActiveController() != null && ReInput.controllers.GetLastActiveController().type == ControllerType.Keyboard) {
 			if (Input.mouseScrollDelta.y != 0f) _primaryToolbarSelected = true;
@@ -256,37 +255,53 @@ public partial class PlayerToolbar : MonoBehaviour {
 		if (_hoveredResource != null && InputHandler.instance.input.GetButtonDown("Hide Shortcut")) {
 			if (InputHandler.instance.input.GetAxis("Ctrl") > 0f) {
 				if (_hoveredResource is MasterItemResourceInfo) {
-					if (DevConsole.instance.adjustLootDropRatesA.Contains(_hoveredResource.uniqueId)) DevConsole.instance.adjustLootDropRatesA.RemoveValueAll(_hoveredResource.uniqueId);
+					if (Player.instance.cheats.adjustLootDropRatesA.Contains(_hoveredResource.uniqueId)) Player.instance.cheats.adjustLootDropRatesA.RemoveAll(id => id == _hoveredResource.uniqueId);
 					else {
-						DevConsole.instance.adjustLootDropRatesA.Add(_hoveredResource.uniqueId);
-						DevConsole.instance.adjustLootDropRatesB.RemoveValueAll(_hoveredResource.uniqueId);
+						Player.instance.cheats.adjustLootDropRatesA.Add(_hoveredResource.uniqueId);
+						Player.instance.cheats.adjustLootDropRatesB.RemoveAll(id => id == _hoveredResource.uniqueId);
 					}
 
 
 				} else {
-					if (ResourceDisplay.main.blacklistedInfos.Contains(_hoveredResource.shortcutIndex)) ResourceDisplay.main.blacklistedInfos.Remove(_hoveredResource.shortcutIndex);
-					else ResourceDisplay.main.blacklistedInfos.Add(_hoveredResource.shortcutIndex);
+					if (ui.blacklistedInfos.Contains(_hoveredResource.uniqueId)) ui.blacklistedInfos.Remove(_hoveredResource.uniqueId);
+					else ui.blacklistedInfos.Add(_hoveredResource.uniqueId);
 
-					ResourceDisplay.main.Refresh();
+					ui.Refresh();
 				}
 			} else {
 				if (_hoveredResource is MasterItemResourceInfo) {
-					if (DevConsole.instance.adjustLootDropRatesB.Contains(_hoveredResource.uniqueId)) DevConsole.instance.adjustLootDropRatesB.RemoveValueAll(_hoveredResource.uniqueId);
+					if (Player.instance.cheats.adjustLootDropRatesB.Contains(_hoveredResource.uniqueId)) Player.instance.cheats.adjustLootDropRatesB.RemoveAll(id => id == _hoveredResource.uniqueId);
 					else {
-						DevConsole.instance.adjustLootDropRatesB.Add(_hoveredResource.uniqueId);
-						DevConsole.instance.adjustLootDropRatesA.RemoveValueAll(_hoveredResource.uniqueId);
+						Player.instance.cheats.adjustLootDropRatesB.Add(_hoveredResource.uniqueId);
+						Player.instance.cheats.adjustLootDropRatesA.RemoveAll(id => id == _hoveredResource.uniqueId);
 					}
 				}
 			}
 		}
 	}
 
+	public void ProcessToolbarMovement () {
+		if (!GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.networkedPlayer)) return;
+
+		for (int i = 0; i < _toolbarCapacity; i++) {
+			if (InputHandler.instance.IsHotbarPressed(i, true)) {
+				_primaryToolbarSelected = true;
+				Select(i);
+			} else if (InputHandler.instance.IsHotbarPressed(i, false)) {
+				_primaryToolbarSelected = false;
+				Select(i);
+			}
+		}
+
+		if (InputHandler.instance.CycleToolbarUpPressed) SelectHotBarSlot(WrapWithinRange(activeToolbarIndex - 1, 0, _numToolbars - 1, true));
+		if (InputHandler.instance.CycleToolbarDownPressed) SelectHotBarSlot(WrapWithinRange(activeToolbarIndex + 1, 0, _numToolbars - 1, true));
+	}
+
 	public bool CanScrollToolbar () {
-		if (CraftingMenu.main.open) return false;
-		Crate crate = Crate.GetClosestCrateInRange(Player.instance);
-		if (InventoryManager.main.opened) return false;
-		if (crate) return false;
-		if (Player.inPost) return false;
+		if (UIMenuManager.isInMenu) return false;
+		GenericMachineInstanceRef crate = Player.instance.interaction.targetMachineRef;
+		if (crate.IsValid()) return false;
+		if (PlayerState.instance != null && PlayerState.instance.isInPod) return false;
 
 		if (ReInput.controllers.GetLastActiveController() != null && ReInput.controllers.GetLastActiveController().type == ControllerType.Keyboard) {
 			if (Input.mouseScrollDelta.y != 0f) return false;
@@ -313,9 +328,18 @@ public partial class PlayerToolbar : MonoBehaviour {
 	public void Select (int index, bool showArrow = false, int toolbar = -1) {
 		if (toolbar != -1) SelectHotBarSlot(toolbar);
 		_selectedIndex = WrapWithinRange(index, 0, _toolbarCapacity - 1, true);
+		WorldInteractionController.hotbarIndex = _selectedIndex;
+		WorldInteractionController.primaryHotbarActive = _primaryToolbarSelected;
+		if (ui != null) ui.UpdateSelection(showArrow);
 
 		clearedRow = false;
 		toggledLock = false;
+	}
+
+	public int WrapWithinRange (int value, int min, int max, bool wrap = false) {
+		if (!wrap) return Mathf.Clamp(value, min, max);
+		int range = max - min + 1;
+		return min + ((value - min) % range + range) % range;
 	}
 
 	public void SelectHotBarSlot (int index) {
@@ -363,8 +387,8 @@ public partial class PlayerToolbar : MonoBehaviour {
 		var resourceInfo = SaveState.GetResInfoFromId(resId);
 		selectedToolbar[index] = resourceInfo;
 		// If we are assigning a universal/derivative resInfo, make it the selectedInfoVariation
-		var resInfoOriginal = SaveState.GetResInfoFromId(resourceInfo.Info().originalVariant.Info().id);
-		int originalIdx = resInfoOriginal.outits.FindIndex(a => a.res.Info().id == selectedToolbar[index].Info().id);
+		var resInfoOriginal = GameDefines.instance.resources.Find(r => Array.IndexOf(r.produces, resourceInfo) >= 0) ?? resourceInfo;
+		int originalIdx = Array.FindIndex(resInfoOriginal.produces, a => a.uniqueId == selectedToolbar[index].uniqueId);
 		if (originalIdx != -1)
 			toolbarVariationAssignments[isPrimary ? _selectedToolbar : _secondaryToolbar][index] = originalIdx;
 	}
@@ -374,8 +398,8 @@ public partial class PlayerToolbar : MonoBehaviour {
 	}
 
 	public void SetToolbarKey (int index, int toolbarIndex, ResourceInfo info, bool overrideLock = true) {
-		if (Player.HasAuthority() && (overrideLock || (!ForceLockToolbarChecker.ForcedLockWithPlayerRestriction() && (toolbarIndex == _selectedToolbar ? !_primaryLocked : !_secondaryLocked)))) {
-			foreach (var i in toolbars.SelectMany(j => j.Where(k => k is EquippableResourceInfo && !(k is BlueprintResourceInfo) && k.uniqueId == info.uniqueId))) {
+		if (GameManager.IsTrueAndCheckNetworkAuthority(Player.instance.networkedPlayer) && (overrideLock || (!ForceLockToolbarChecker.ForcedLockWithPlayerRestriction() && (toolbarIndex == _selectedToolbar ? !_primaryLocked : !_secondaryLocked)))) {
+			foreach (EquippableResourceInfo i in toolbars.SelectMany(j => j.Where(k => k is EquippableResourceInfo && !(k is BuilderInfo) && k.uniqueId == info.uniqueId))) {
 				i.equipped = false;
 			}
 			if (info.uniqueId == 0) toolbars[toolbarIndex][index] = null;
@@ -394,20 +418,20 @@ public partial class PlayerToolbar : MonoBehaviour {
 	}
 
 	public ResourceInfo GetResource (int index) {
-		return toolbars[_primaryToolbarSelected ? _selectedToolbar : _secondaryToolbar][index];
+		return toolbars[activeToolbarIndex][index];
 	}
 
 
 	public void TryEquipResource (ResourceInfo info) {
-		if (!Player.instance.ignoreInventoryLimit && (Player.instance.tutorialMode || (Player.inPost && Player.instance.hp + 1 > Player.instance.GetMaxHp()))) return;
+		if (!Player.instance.cheats.infiniteCrafting && (GameManager.tutorialMode || (PlayerState.instance != null && PlayerState.instance.isInPod && Player.instance.health + 1 > Player.instance.GetMaxHp()))) return;
 
-		if (info is CraftableResourceInfo && info.Info().autoQueue != -1) {
+		if (info is BuilderInfo && info.buildable) {
 			int slot = GetFirstNullIndex();
 			if (slot != -1) SetToolbarKey(slot, info);
 			return;
 		}
 
-		if (info is EquippableResourceInfo && info.Info().autoQueue != -1) {
+		if (info is EquippableResourceInfo && info.equippable) {
 			int index = GetInfoSetIndex(info);
 			if (index == -1) {
 				int slot = GetFirstNullIndex();
@@ -418,26 +442,26 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 		if (Player.instance.health <= 0f) return;
 
-		if (((EquippableResourceInfo)info).Info().offerManager == LootSpawner.Reward.Source.None) {
-			if (!InventoryManager.main.storage.AllContainers().Any(inv => inv.open) && !CraftingMenu.main.open) {
-				if (UnlockWorkbenchProgress.me.attachedWorkbench != null || CraftAtWorkbench.VerifyCraftRest(info as CraftableResourceInfo)) {
-					if (InventoryManager.main.UpdateOrder(info, true) > 0) Player.instance.OnEquipResource(info.uniqueId);
-				} else Player.instance.SendNotify("craftRestriction");
+		if (info.IsPlayerCraftable()) {
+			if (!UIMenuManager.isInMenu) {
+				if (Player.instance.crafting.CanCraftResourceWithCurrentTech(info)) {
+					if (Player.instance.crafting.RecursiveCraft(info, 1)) Player.instance.OnEquipResource(info.uniqueId);
+				} else GameApplication.instance.ShowNotification(UINotifications.DeviceWarning, "craftRestriction");
 			}
-		} else if (info is BlueprintResourceInfo) {
-			HandheldSingleton.instance.ToggleInventory(true);
+		} else if (info is BuilderInfo) {
+			Player.instance.full_UI.gameObject.SetActive(true);
 		}
 	}
 
 	public bool HasResourceEquipped (ResourceInfo info) {
-		var tier1Check = info as Tier1ModifiedResourceInfo;
+		var tier1Check = info.produces;
 		foreach (var set in toolbars) {
 			foreach (var item in set) {
 				if (item == null) continue;
 				if (item.uniqueId == info.uniqueId) return true;
-				if (tier1Check != null && item.uniqueId == tier1Check.originalVariant.id) return true;
-				var tier1CheckItem = item as Tier1ModifiedResourceInfo;
-				if (tier1CheckItem != null && tier1CheckItem.universal == info.universal) return true;
+				if (tier1Check != null && Array.IndexOf(tier1Check, item) >= 0) return true;
+				var tier1CheckItem = item.produces;
+				if (tier1CheckItem != null && Array.IndexOf(tier1CheckItem, info) >= 0) return true;
 			}
 		}
 		return false;
@@ -501,14 +525,21 @@ public partial class PlayerToolbar : MonoBehaviour {
 
 	public SaveState.ToolbarSettingsData SaveToolbarData () {
 		return new SaveState.ToolbarSettingsData {
-			selectedToolbarLoad = _selectedToolbar,
-			selectedIndex = _selectedIndex,
-			primaryToolbarSelected = _primaryToolbarSelected
+			selectedToolbar = _selectedToolbar,
+			selectedToolbarSlot = _selectedIndex,
+			primaryToolbarSelected = _primaryToolbarSelected,
+			secondaryToolbar = _secondaryToolbar,
+			primaryToolbarLocked = _primaryLocked,
+			secondaryToolbarLocked = _secondaryLocked,
+			toolbars = toolbars.Select((set, i) => new SaveState.ToolbarSaveInfo {
+				assignments = set.Select(res => res == null ? ResourceInfo.NONE : res.uniqueId).ToList(),
+				assignmentsVariations = new List<int>(toolbarVariationAssignments[i])
+			}).ToList()
 		};
 	}
 
 	public bool IsDifferent (SaveState.ToolbarSettingsData saveData) {
-		return IsDifferentSelection(saveData.selectedIndex) || IsDifferentToolbar(saveData.selectedToolbarLoad);
+		return IsDifferentSelection(saveData.selectedToolbarSlot) || IsDifferentToolbar(saveData.selectedToolbar);
 	}
 
 	public bool IsDifferentSelection (int saveSelectedIndex) {
@@ -520,9 +551,22 @@ public partial class PlayerToolbar : MonoBehaviour {
 	}
 
 	public void LoadToolbarData (SaveState.ToolbarSettingsData saveData) {
-		_selectedToolbar = saveData.selectedToolbarLoad;
-		_selectedIndex = saveData.selectedIndex;
+		_selectedToolbar = saveData.selectedToolbar;
+		_selectedIndex = saveData.selectedToolbarSlot;
 		_primaryToolbarSelected = saveData.primaryToolbarSelected;
+		_secondaryToolbar = saveData.secondaryToolbar;
+		_primaryLocked = saveData.primaryToolbarLocked;
+		_secondaryLocked = saveData.secondaryToolbarLocked;
+		if (saveData.toolbars == null) return;
+		Init();
+		for (int i = 0; i < saveData.toolbars.Count && i < _numToolbars; i++) {
+			for (int j = 0; j < saveData.toolbars[i].assignments.Count && j < _toolbarCapacity; j++) {
+				int resId = saveData.toolbars[i].assignments[j];
+				toolbars[i][j] = resId == ResourceInfo.NONE ? null : SaveState.GetResInfoFromId(resId);
+				if (saveData.toolbars[i].assignmentsVariations != null && j < saveData.toolbars[i].assignmentsVariations.Count) toolbarVariationAssignments[i][j] = saveData.toolbars[i].assignmentsVariations[j];
+			}
+		}
+		MarkForRefresh();
 	}
 
 	#region Input

@@ -38,7 +38,7 @@ public class TransitBatchVisuals : MonoBehaviour {
     }
 
     public void Update() {
-        if(gameObject.activeInHierarchy && GameState.main.manager.cameraController.moveRadius < 100f) {
+        if(gameObject.activeInHierarchy && Player.instance.mapCam.currentZoom < 100f) {
             car1.localPosition = Vector3.Lerp(car1.localPosition, new Vector3(0, 0, car1IsVisible ? 0 : 5), 5f * Time.deltaTime);
             car2.localPosition = Vector3.Lerp(car2.localPosition, new Vector3(0, 0, car2IsVisible ? 0 : -5), 5f * Time.deltaTime);
             car3.localPosition = Vector3.Lerp(car3.localPosition, new Vector3(0, 0, car3IsVisible ? 0 : -5), 5f * Time.deltaTime);
@@ -53,9 +53,9 @@ public class TransitBatchVisuals : MonoBehaviour {
             parentCable = batch.currentCable;
             debugCable = cableInst;
 
-            Vector3 newPos = cableInst.GetPointAtApprox(batch.isMovingUpstream, out Quaternion newRot, batch.curDistance);
+            Vector3 newPos = cableInst.GetNonDirectionalPosAlongCable(batch.curDistance, isOnLeft, batch.isMovingUpstream, out Quaternion newRot);
 
-            if((transform.position - newPos).sqrMagnitude > 0.95f && (Time.timeSinceLevelLoad > GameState.main.lastLoadInTime + 5f)) {
+            if((transform.position - newPos).sqrMagnitude > 0.95f && (Time.unscaledTime > SaveState.instance.timeLevelStarted + 5f)) {
                 gameObject.SetActive(false);
                 gameObject.SetActive(true);
             }
@@ -87,10 +87,10 @@ public class TransitBatchVisuals : MonoBehaviour {
 
     public void UpdateAudio()
     {
-        TransitCableInstance cableInstance = debugCable != null ? debugCable : parentCable.Get();
-        bool _shouldMakeSound = parentCable.IsValid() && cableInstance.activeWagons > 0 && ((parentDepot.IsValid() && parentDepot.Get().IsActiveOnMap()) || (debugDepot.IsActiveOnMap()));
+        TransitCableInstance cableInstance = debugCable.myDef != null ? debugCable : parentCable.Get();
+        bool _shouldMakeSound = parentCable.IsValid() && cableInstance.isMoving && ((parentDepot.IsValid() && parentDepot.Get().IsActiveOnMap()) || (debugDepot.IsActiveOnMap()));
         
-        if (parentCable.IsValid() && cableInstance.activeWagons > 0 && prevAccelerating)
+        if (parentCable.IsValid() && cableInstance.isMoving && prevAccelerating)
         {   // transiting with acceleration
             if (!_shouldMakeSound)
             {
@@ -103,7 +103,7 @@ public class TransitBatchVisuals : MonoBehaviour {
             travelingAudio.Play();
             travelingAudio.CustomSetupParameters();
             travelingAudio.SetMachinePitch(parentCable.index, 4000);
-            travelingAudio.SetParamAsPercent("Speed", (debugBatch.curSpeed - 1f) / (debugCable.type.speed - 2f));
+            travelingAudio.SetParamAsPercent("Speed", (debugBatch.curSpeed - 1f) / (debugDepot.batchMovementSpeed - 2f));
             travelingAudio.SetParamAsPercent("Capacity", (float)debugBatch.capacity / debugBatch.maxCapacity);
             prevAccelerating = Mathf.Abs(debugBatch.curSpeed) - Mathf.Abs(prevSpeed) > 0;
             prevSpeed = debugBatch.curSpeed;
@@ -123,7 +123,7 @@ public class TransitBatchVisuals : MonoBehaviour {
             travelingAudio.CustomSetupParameters();
             travelingAudio.SetMachinePitch(parentCable.index, 4000);
             // Speed for deceleration
-            travelingAudio.SetParamAsPercent("Speed", (debugBatch.curSpeed - 1f)*2f / (debugCable.type.speed - 2f) );
+            travelingAudio.SetParamAsPercent("Speed", (debugBatch.curSpeed - 1f)*2f / (debugDepot.batchMovementSpeed - 2f) );
             travelingAudio.SetParamAsPercent("Capacity", (float)debugBatch.capacity / debugBatch.maxCapacity);
             prevAccelerating = (!debugBatch.isActive) || (parentCable.IsValid() && Mathf.Abs(debugBatch.curSpeed) - Mathf.Abs(prevSpeed) < 0);
             prevSpeed = debugBatch.curSpeed;

@@ -621,6 +621,7 @@ public class SaveState
     [MessagePackObject(true)]
     public class ToolbarSettingsData
     {
+        public const int MAX_CAPACITY = 10;
         public int selectedToolbar;
         public int secondaryToolbar;
         public int selectedToolbarSlot;

@@ -4,6 +4,10 @@ using UnityEngine;
 namespace GPUInstancer
 {
     public class GPUInstancerPrefab : MonoBehaviour { }
-    public class GPUInstancerPrefabPrototype : ScriptableObject { }
+    public class GPUInstancerPrefabPrototype : ScriptableObject
+    {
+        public bool isShadowCaster;
+        public bool isRaytracingAccelStruct;
+    }
     public class GPUInstancerPrefabManager : MonoBehaviour { }
 }

@@ -1,5 +1,11 @@
-// Stand-in for Unity.Mathematics: the math class that files import statically; no member of it is called yet.
+// Stand-in for Unity.Mathematics: the math class of scalar helpers (clamp) that files import statically.
 namespace Unity.Mathematics
 {
-    public static partial class math { }
+    public static partial class math
+    {
+        public static float clamp(float x, float a, float b)
+        {
+            return x < a ? a : (x > b ? b : x);
+        }
+    }
 }

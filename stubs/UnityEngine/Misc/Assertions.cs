@@ -16,6 +16,11 @@ namespace UnityEngine.Assertions
             if (value == null || (value is Object o && o == null)) throw new AssertionException("Value was Null", message);
         }
 
+        public static void IsTrue(bool condition, string message = null)
+        {
+            if (!condition) throw new AssertionException("Value was False", message);
+        }
+
         public static void AreEqual<T>(T expected, T actual, string message = null)
         {
             if (!EqualityComparer<T>.Default.Equals(expected, actual))

@@ -511,4 +511,28 @@ public class ToolbarUI : MonoBehaviour
 	public ButtonPromptUI swapWithBufferPrompt;
 	[SerializeField]
 	public ButtonPromptUI lockUnlockPrompt;
+
+	public ToolbarSlotUI hovered
+	{
+		get
+		{
+			foreach (ToolbarSlotUI toolbarSlotUI in this.toolbarSlots)
+			{
+				if (toolbarSlotUI._isMouseOver)
+				{
+					return toolbarSlotUI;
+				}
+			}
+			foreach (ToolbarSlotUI toolbarSlotUI2 in this.secondarySlots)
+			{
+				if (toolbarSlotUI2._isMouseOver)
+				{
+					return toolbarSlotUI2;
+				}
+			}
+			return null;
+		}
+	}
+
+	public HashSet<int> blacklistedInfos = new HashSet<int>();
 }

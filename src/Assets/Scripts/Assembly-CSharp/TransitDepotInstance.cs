@@ -1632,4 +1632,26 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	{
 		CopyFrom(src);
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void VisualsDestroyed()
+	{
+		if (myBatches == null)
+		{
+			return;
+		}
+		for (int i = 0; i < myBatches.Length; i++)
+		{
+			if (myBatches[i].assignedVisuals == null)
+			{
+				myBatches[i].assignedVisualsInitialized = false;
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool IsActiveOnMap()
+	{
+		return commonInfo.isActive;
+	}
 }

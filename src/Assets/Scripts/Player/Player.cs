@@ -122,4 +122,29 @@ public class Player : MonoBehaviour
             return _instance;
         }
     }
+
+    public bool hasToolbarLock;
+    public ResourceInfo toolbarUnlockInfo;
+
+    public const float MAX_HP = 100f;
+    public float health = MAX_HP;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public float GetMaxHp()
+    {
+        return MAX_HP;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnEquipResource(int resId)
+    {
+        ResourceInfo info = SaveState.GetResInfoFromId(resId);
+        crafting.lastItemEquipped = info;
+        if (info is EquippableResourceInfo equippable)
+        {
+            equippable.equipped = true;
+            equippable.owner = this;
+            equippable.OnEquip();
+        }
+    }
 }

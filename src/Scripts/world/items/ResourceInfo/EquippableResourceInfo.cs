@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class EquippableResourceInfo : ResourceInfo
@@ -125,4 +126,21 @@ public abstract class EquippableResourceInfo : ResourceInfo
     public abstract void OnUpdate(bool isSelected);
 
     public Player owner;
+
+    [System.NonSerialized] public bool equipped;
+    [System.NonSerialized] public GameObject previewInstance;
+
+    public static Dictionary<string, object> GetGAToolProgressDict()
+    {
+        Dictionary<string, object> progress = new Dictionary<string, object>();
+        if (Player.instance == null || Player.instance.equipment == null || Player.instance.equipment.equipmentLookup == null)
+        {
+            return progress;
+        }
+        foreach (ResourceInfo tool in Player.instance.equipment.equipmentLookup.Keys)
+        {
+            progress[tool.name] = Player.instance.equipment.TotalResourceCount(tool);
+        }
+        return progress;
+    }
 }

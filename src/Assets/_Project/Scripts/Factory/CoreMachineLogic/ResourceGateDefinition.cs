@@ -68,10 +68,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     public override void LoadStateData(ref ResourceGateInstance inst, in SaveState.BuildableSaveData saveData)
     {
         // If we have networked grid info, load that information first.
-        if (saveData.networkGridSave != null)
-        {
-            GridManager.Instance.GetNetwork(saveData.networkGridSave).TryAddPlacement(new NetworkGrid.NetworkGridPlacementSaveInfo(inst.gridInfo, inst), CommonMachineInfo.CheckInvalidOrientations); // Ignore invalid orientations.
-        }
+        base.LoadStateData(ref inst, in saveData);
 
         // Deserialize give info
         var extraLoadData = saveData.ConvertExtraData<ExtraResourceGateSaveData>();
