@@ -45,7 +45,7 @@ public class PlayerDigger : MonoBehaviour
 
     public static int GetStartIntegrity(VoxelMaterial material, Vector3Int coord)
     {
-        var guid = ResourceHelper.instance.manualVoxeland.biomes[0].voxels[material.indexNumForDigDestroyEffects - 1].voxelGuid;
+        var guid = VoxelandManager.instance.biomes[0].materials[material.indexNumForDigDestroyEffects - 1].guid;
         return ProceduralWeather.VoxelPlantEffects.GetVoxelIntegrity(material.indexNumForDigDestroyEffects, guid, coord);
     }
 
@@ -113,7 +113,7 @@ public class PlayerDigger : MonoBehaviour
         digResultInfo.Init();
 
         Voxeland v = VoxelandManager.instance.voxeland;
-        BiomeDefinition b = VoxelandManager.instance.voxeland.biomes[0];
+        BiomeDefinition b = VoxelandManager.instance.biomes[0];
 
         for (int vx = overallMin.x; vx <= overallMax.x; vx++)
             for (int vy = overallMin.y; vy <= overallMax.y; vy++)
@@ -158,7 +158,7 @@ public class PlayerDigger : MonoBehaviour
         }
 
         Voxeland v = VoxelandManager.instance.voxeland;
-        BiomeDefinition b = VoxelandManager.instance.voxeland.biomes[0];
+        BiomeDefinition b = VoxelandManager.instance.biomes[0];
 
         // Ask for saves during the half tick timeframe
         VoxelandManager.instance.localMiscManager.RequestSave(overallMin.x, overallMin.z, overallMax.x, overallMax.z);
@@ -171,7 +171,7 @@ public class PlayerDigger : MonoBehaviour
         bool didDigChange = false;
 
         ChunkPreBake[] chunkPreBakes =
-            VoxelandManager.instance.voxeland.matSamples2dList;
+            VoxelandManager.instance.matSamples2dList;
         // Don't forget to pause and unpause! We did decide to continue using
         // the storing into our own dictionary, because we needed to handle cached resources.
         v.PauseFrameManager(true);
@@ -449,7 +449,7 @@ public class PlayerDigger : MonoBehaviour
         overallMax.y += (int)magnitude;
 
         Voxeland v = VoxelandManager.instance.voxeland;
-        BiomeDefinition b = VoxelandManager.instance.voxeland.biomes[0];
+        BiomeDefinition b = VoxelandManager.instance.biomes[0];
         float radSquared = ((float)diameter / 2) * ((float)diameter / 2);
 
          //Ask for saves during the half tick timeframe
@@ -864,9 +864,11 @@ public class PlayerDigger : MonoBehaviour
     {
         HashSet<PropStreaming.InstanceLookup> toDestroy;
         if (GetDestructiblesInArea(min, max, digPower, out toDestroy, shouldInstaBreak)) {
-            foreach (var prop in toDestroy)
+            var toDestroyList = toDestroy.ToArray();
+            for (int i = 0; i < toDestroyList.Length; i++)
             {
-                var holder = prop.actualObject.GetComponent<ResourceHolder>();
+                ref var prop = ref toDestroyList[i];
+                var holder = prop.backingStore.GetComponent<ResourceHolder>();
                 if (holder != null)
                 {
                     holder.Destroy(shouldInstaBreak);
@@ -884,7 +886,7 @@ public class PlayerDigger : MonoBehaviour
 
     public bool GetDestructiblesInArea(Vector3Int min, Vector3Int max, int digPower, out HashSet<PropStreaming.InstanceLookup> props, bool shouldInstaBreak = false)
     {
-        props = PropStreaming.instance.GetInstancesInRange(min, max);
+        props = PropStreaming.PropInstanceVoxelLookup.instance.GetInstancesInRange(min, max);
         return props.Count != 0;
     }
 
@@ -923,7 +925,7 @@ public class PlayerDigger : MonoBehaviour
         digResultInfo.Init();
 
         Voxeland v = VoxelandManager.instance.voxeland;
-        BiomeDefinition b = VoxelandManager.instance.voxeland.biomes[0];
+        BiomeDefinition b = VoxelandManager.instance.biomes[0];
         List<float> voxAboveProgress = new List<float>();
         List<float> voxForwardsProgress = new List<float>();
         List<Vector3Int> orderedLineCoords = new List<Vector3Int>();

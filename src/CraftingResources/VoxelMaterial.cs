@@ -12,4 +12,5 @@ public class VoxelMaterial : ResourceInfo
     public bool canBeDugChunkLike = true;
     public int miningTierReq;
     public bool facilityModule;
+    public int crackHealth = 1;
 }

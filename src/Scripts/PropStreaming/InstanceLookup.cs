@@ -39,5 +39,15 @@ namespace PropStreaming
 		{
 			UnityEngine.Debug.Assert(lookup.backingStore != null, "Prop instance has no backing store");
 		}
+		[IgnoreMember]
+		public Container containerType;
+		[IgnoreMember]
+		public int instanceData;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AfterBlast()
+		{
+			PropGridPainter.UnregisterPropInDefaultPrefab(this, false);
+		}
 	}
 }

@@ -134,6 +134,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => m_Bools[StringToHash(name)] = value;
         public void SetTrigger(int id) => m_Bools[id] = true;
+        public void ResetTrigger(string name) => m_Bools[StringToHash(name)] = false;
 
         public static int StringToHash(string name)
         {

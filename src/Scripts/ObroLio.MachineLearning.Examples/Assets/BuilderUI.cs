@@ -61,6 +61,18 @@ public class BuilderUI : MonoBehaviour
         public Vector3 offset;
 
         public Dictionary<Vector3Int, int> coordToRotation = new();
+        public List<Transform> markers = new();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List<Transform> GetArrayOf_Local_Rotated(int minCount, int count, out int writeCount)
+        {
+            while (markers.Count < Mathf.Max(minCount, count))
+            {
+                markers.Add(new GameObject("CubeMarker").transform);
+            }
+            writeCount = count;
+            return markers;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearForFrame()
@@ -668,6 +680,15 @@ public class BuilderUI : MonoBehaviour
             lineRenderer.colorGradient = g;
             lineRenderer.material = m;
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Transform GetNewSpecialMarker(ref CubeMarkerPool pool)
+    {
+        var marker = new GameObject("SpecialMarker").transform;
+        marker.SetParent(transform, false);
+        pool.markers.Add(marker);
+        return marker;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,4 +8,6 @@ public interface IDefinitionWithAxlePorts
     int GetTorqueProduction();
     int GetNumAvailablePorts();
     IEnumerable<Vector3Int> GetAxlePortSetCoordinates(GridInfo gridInfo);
+    bool IsPortAvailable(int portIndex, GridInfo gridInfo);
+    Vector3 GetAxlePortLocalPosition(int portIndex, GridInfo gridInfo);
 }

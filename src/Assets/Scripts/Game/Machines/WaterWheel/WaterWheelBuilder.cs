@@ -5,31 +5,32 @@ using UnityEngine;
 
 public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
     public Vector3 lastAimTarget = new Vector3(0,0,0);
-    public ProceduralBuilder.AutoOrientationDirection prevAutoOrientation = ProceduralBuilder.AutoOrientationDirection.IN_Z;
+    public ProceduralBuilder.AutoOrientationDirection prevAutoOrientation = ProceduralBuilder.AutoOrientationDirection.Forward;
     public bool prevHadAutoOrienation = false;
     public readonly HashSet<GenericMachineInstanceRef> _nearbyMachinesSet = new HashSet<GenericMachineInstanceRef>();
     public List<AxlePortConnection> _nearbyPortsList = new List<AxlePortConnection>();
     public Dictionary<Vector3Int, AxlePortConnection> _nearbyPortsLookup = new Dictionary<Vector3Int, AxlePortConnection>();
+    public bool hasAutoOrientationOnCurrent;
+    public ProceduralBuilder.AutoOrientationDirection currentAutoOrientation;
 
     public WaterWheelDefinition myDef {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get => (WaterWheelDefinition)_myDef_ifAny;
+        get => (WaterWheelDefinition)curBuilderInfo;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnUpdate() {
-        this.prevAutoOrientation = currentAutoOrientation.direction;
+        this.prevAutoOrientation = currentAutoOrientation;
         var prevHadAutoOrienation = this.prevHadAutoOrienation;
         this.prevHadAutoOrienation = hasAutoOrientationOnCurrent;
         if(!prevHadAutoOrienation || !this.hasAutoOrientationOnCurrent) {
             // do nothing.
         } else {
-            var query = LocalGridRef.GridSystem.QuerySinglePosition(lastAimTarget);
-            if(!query.hasResult) {
+            var query = WorldGrid.inst.GetMachineInstanceRefAt(Vector3Int.FloorToInt(lastAimTarget));
+            if(!query.IsValid()) {
                 this.hasAutoOrientationOnCurrent = false;
-                this.currentAutoOrientation = AutoOrientationPair.New(
-                    this.prevAutoOrientation);
-                ResetOrientation();
+                this.currentAutoOrientation = this.prevAutoOrientation;
+                UpdateBasedOnScroll(OffsetForRotation(-curGridPlacement.rotationIndex));
             }
         }
     }
@@ -42,12 +43,12 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
                 return false;
             }
             #endif
-            var query = LocalGridRef.GridSystem.QuerySinglePosition(lastAimTarget);
-            if(!query.hasResult) {
+            var query = WorldGrid.inst.GetMachineInstanceRefAt(Vector3Int.FloorToInt(lastAimTarget));
+            if(!query.IsValid()) {
                 return false;
             }
-            var machine = query.machine;
-            if(machine.machineTypeEnum == MachineTypeEnum.WaterWheel) {
+            var machine = query;
+            if(machine.typeIndex == MachineTypeEnum.WaterWheel) {
                 return false;
             }
             return true;
@@ -56,7 +57,7 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
     public override bool useSpecialCoords {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get {
-            var proceduralIndex = proceduralBuilderIndex;
+            var proceduralIndex = currentVariationIndex;
             #if UNITY_EDITOR
             if(!hasAutoOrientationOnCurrent) {
                 return false;
@@ -65,12 +66,12 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
                 return false;
             }
             #endif
-            var query = LocalGridRef.GridSystem.QuerySinglePosition(lastAimTarget);
-            if(!query.hasResult) {
+            var query = WorldGrid.inst.GetMachineInstanceRefAt(Vector3Int.FloorToInt(lastAimTarget));
+            if(!query.IsValid()) {
                 return false;
             }
-            var machine = query.machine;
-            if(machine.machineTypeEnum != MachineTypeEnum.WaterWheel) {
+            var machine = query;
+            if(machine.typeIndex != MachineTypeEnum.WaterWheel) {
                 return false;
             }
             return true;
@@ -82,48 +83,48 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
         BuilderUI builderUi, ref BuilderUI.CubeMarkerPool specialCubePool,
         Vector3Int gridObjPos, Vector3Int objDimensions, HashSet<Vector3Int> invalidCoords)
     {
-        lastAimTarget = placementPosition;
-        var query = LocalGridRef.GridSystem.QuerySinglePosition(lastAimTarget);
-        if(!query.hasResult) {
+        lastAimTarget = curGridPlacement.worldGridPosition;
+        var query = WorldGrid.inst.GetMachineInstanceRefAt(Vector3Int.FloorToInt(lastAimTarget));
+        if(!query.IsValid()) {
             return;
         }
-        var machine = query.machine;
-        if(machine.machineTypeEnum != MachineTypeEnum.WaterWheel) {
+        var machine = query;
+        if(machine.typeIndex != MachineTypeEnum.WaterWheel) {
             return;
         }
-        var machinePos = query.gridInfo.position;
-        nearbyMachines = LocalGridRef.GridSystem.GetAllPotentialMachinesWithinRange(gridObjPos, machinePos, out distanceBetweenBuildingMachines, myDef.maxAxleExtensionAmount);
+        var machinePos = query.GetGridInfo().worldGridPosition;
+        var nearbyMachines = WorldGrid.inst.GetSurroundingMachinesByDefType(WorldGrid.inst.FindClosestSpaceAtPos(gridObjPos), myDef, myDef.maxAxleExtensionAmount);
 
         // Find out if they have an empty AxlePort
         _nearbyPortsList.Clear();
         foreach (var m in nearbyMachines)
         {
-            ref var cmachine = ref m.GetCommonMachineInfo();
-            var definitionAsAxlePort = cmachine.definition as IDefinitionWithAxlePorts;
+            ref var cmachine = ref m.GetGridInfo();
+            var definitionAsAxlePort = m.builderInfo as IDefinitionWithAxlePorts;
             if (definitionAsAxlePort != null)
             {
                 int ogNumAvailablePorts = definitionAsAxlePort.GetNumAvailablePorts();
                 for (int i = 0; i < ogNumAvailablePorts; i++){
-                    if (definitionAsAxlePort.IsPortAvailable(i)){
+                    if (definitionAsAxlePort.IsPortAvailable(i, cmachine)){
                         _nearbyPortsList.Add(
                             new AxlePortConnection 
                             { 
                                 portIndex = i, 
-                                connectionPosition = cmachine.machineRootPosition + definitionAsAxlePort.GetAxlePortLocalPosition(i, m)
+                                connectionPosition = cmachine.worldGridPosition + definitionAsAxlePort.GetAxlePortLocalPosition(i, cmachine)
                             }
                         );
                     }
                 }
             }
         }
-        int numRequiredMarkers = Mathf.CeilToInt(Vector3.Distance(placementPosition, machinePos));
+        int numRequiredMarkers = Mathf.CeilToInt(Vector3.Distance(curGridPlacement.worldGridPosition, machinePos));
         // Create local array with a contiguous memory for cache coherency
         int writeCount = 0;
         var allMarkers = specialCubePool.GetArrayOf_Local_Rotated(
             myDef.numSpecialMarkersRequired,
             numRequiredMarkers, out writeCount);
-        Vector3 modelSize = myDef.modelSize;
-        var start = myDef.GetAxlePortLocalPosition(0)+placementPosition;
+        Vector3 modelSize = myDef.dimensions;
+        var start = myDef.GetAxlePortLocalPosition(0, curGridPlacement)+curGridPlacement.worldGridPosition;
         foreach(var port in _nearbyPortsList) {
             var end = port.connectionPosition;
             var fwd = Vector3.Normalize(end-start);
@@ -145,13 +146,12 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
                 var x = Vector3.MoveTowards(start, end, (float)j * modelSize.z * 0.99f);
                 var oldPos = l.transform.localPosition;
                 var newPos = new Vector3Int((int)x.x, gridObjPos.y + (int)(modelSize.y * 0.5f), (int)x.z);
-                bool isValidForPlacement = IsCoordValidForPlacement(newPos, objDimensions);
+                bool isValidForPlacement = !CheckSingleCoordInvalid(VoxelManager.instance, newPos, objDimensions);
                 var newQuat = Quaternion.LookRotation(fwd * isign, Vector3.up);
-                UpdateCoordInvalidityPainting(
-                    builderUi, specialCubePool,
-                    objDimensions,
-                    invalidCoords,
-                    oldPos, isValidForPlacement, false);
+                invalidCoords.Remove(Vector3Int.FloorToInt(oldPos));
+                if (!isValidForPlacement) {
+                    invalidCoords.Add(newPos);
+                }
                 l.transform.localPosition = newPos;
                 l.transform.localRotation = newQuat;
             }
@@ -163,11 +163,11 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
     public void AlignPlacementToWater(ref Vector3 placement)
     {
         GenericMachineInstanceRef machineInstanceRef = default;
-        var gridInfo = new GridInfo(placement);
+        var gridInfo = new GridInfo(Vector3Int.FloorToInt(placement));
         if(!AlignPosition(ref placement, ref gridInfo, ref machineInstanceRef, false) && myDef.snapToWater)
         {
             RaycastHit raycastHit;
-            if(myDef.snapToWater && myDef.GetIsAligned(gridInfo) && MachineAlignmentUtils.GetClosestWater(new Vector3(placement.x, -myDef.distanceBelowWater, placement.z), 5, 1000f, LayerHelper.GetMask(LayerHelper.Type.Water), out raycastHit))
+            if(myDef.snapToWater && WaterWheelDefinition.IsAlignedWithAxlePort(ref gridInfo, myDef, out _, out _) && MachineAlignmentUtils.GetClosestWater(new Vector3(placement.x, -myDef.distanceBelowWater, placement.z), 5, 1000f, LayerMask.GetMask("Water"), out raycastHit))
             {
                 placement.y = raycastHit.point.y - myDef.distanceBelowWater;
             }
@@ -177,7 +177,7 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool TryAlignAxlePort(ref Vector3 placementPosition)
     {
-        var gridInfo = new GridInfo(placementPosition);
+        var gridInfo = new GridInfo(Vector3Int.FloorToInt(placementPosition));
         GenericMachineInstanceRef targetMachine = default;
         return AlignPosition(ref placementPosition, ref gridInfo, ref targetMachine);
     }
@@ -192,8 +192,8 @@ public class WaterWheelBuilder : MachineInstanceDefaultBuilder {
         if(port.portIndex < 0) {
             return false;
         }
-        placementPosition = port.connectionPosition - myDef.GetAxlePortLocalPosition(0);
-        gridInfo = new GridInfo(placementPosition);
+        placementPosition = port.connectionPosition - myDef.GetAxlePortLocalPosition(0, curGridPlacement);
+        gridInfo = new GridInfo(Vector3Int.FloorToInt(placementPosition));
         return true;
     }
 

@@ -10,6 +10,9 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
     [Min(1)]
     public int maxAxleExtensionAmount;
     public int torqueProduction;
+    public int numSpecialMarkersRequired;
+    public bool snapToWater;
+    public float distanceBelowWater;
     #endregion
     #region IDefinitionWithAxlePorts
     public IDefinitionWithAxlePorts AxleNetworkDefinition {
@@ -35,6 +38,26 @@ public class WaterWheelDefinition : MachineDefinition<WaterWheelInstance, WaterW
         var reach = axis * ((gridInfo.gridMax - gridInfo.gridMin) / 2 + Vector3Int.one);
         yield return center - reach;
         yield return center + reach;
+    }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool IsPortAvailable(int portIndex, GridInfo gridInfo) {
+        int i = 0;
+        foreach(var coord in GetAxlePortSetCoordinates(gridInfo)) {
+            if(i++ == portIndex) {
+                return !PreviewMachine.Instance.axleNetworkManager.ports.TryGetValue(coord, out var connectors) || connectors.Count < 2;
+            }
+        }
+        return false;
+    }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public Vector3 GetAxlePortLocalPosition(int portIndex, GridInfo gridInfo) {
+        int i = 0;
+        foreach(var coord in GetAxlePortSetCoordinates(gridInfo)) {
+            if(i++ == portIndex) {
+                return (Vector3)coord - gridInfo.worldGridPosition;
+            }
+        }
+        return Vector3.zero;
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool TryAddAxlePort(AxleConnector.Connector connector, int portIndex, int length, Vector3Int coord) {

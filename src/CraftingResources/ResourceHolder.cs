@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ResourceHolder : MonoBehaviour
+{
+    public void Destroy(bool instaBreak)
+    {
+        Destroy(gameObject);
+    }
+}
