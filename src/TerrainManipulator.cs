@@ -73,6 +73,43 @@ public class TerrainManipulator : Equipment {
 
     public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6, ChangeSize = 7 }
 
+    public DigTargetsDrawer drawer => GetComponent<DigTargetsDrawer>() ?? gameObject.AddComponent<DigTargetsDrawer>();
+
+    public class ActionUI {
+        public static ActionUI _actionUI;
+        public static ActionUI _cancelUI;
+
+        public TerrainManipulatorMode mode;
+        public Player owner;
+        public float startTime;
+        public float endTime;
+        public bool isUsing;
+        public bool isEnabled;
+        public bool isHighlighted;
+
+        public static ActionUI GetActionUI() {
+            return _actionUI ??= new ActionUI();
+        }
+
+        public static ActionUI GetCancelUI() {
+            return _cancelUI ??= new ActionUI();
+        }
+
+        public void Refresh(TerrainManipulatorMode mode, Player owner, float startTime, bool isEnabled, bool isHighlighted) {
+            Refresh(mode, owner, startTime, startTime, false, isEnabled, isHighlighted);
+        }
+
+        public void Refresh(TerrainManipulatorMode mode, Player owner, float startTime, float endTime, bool isUsing, bool isEnabled, bool isHighlighted) {
+            this.mode = mode;
+            this.owner = owner;
+            this.startTime = startTime;
+            this.endTime = endTime;
+            this.isUsing = isUsing;
+            this.isEnabled = isEnabled;
+            this.isHighlighted = isHighlighted;
+        }
+    }
+
     public override void OnUpdate() {
         prevIsUsing = isUsing;
         if (isUsing) {

@@ -55,22 +55,22 @@ public class TerrainManipulator_FillMode : TerrainManipulatorMode
 
         // modify terrain
 
-        Vector3 pos = parentObj.owner.localPlayerReferences.rayPointMarker.transform.position;
-        int speed = (int)((statModifier.toolSpeedModifier.value - 5) / 2);
+        Vector3 pos = parentObj.lastAimHit.point;
+        int speed = (int)((gearSpeedMultiplier - 5) / 2);
         Vector3Int intMin = new Vector3Int((int)(pos.x - speed), (int)(pos.y - speed), (int)(pos.z - speed));
         Vector3Int intMax = new Vector3Int((int)(pos.x + speed), (int)(pos.y + speed), (int)(pos.z + speed));
-        TerrainData.EditVoxels(intMin, intMax, (int)(161 - statModifier.miningSpeedModifier * 23)); 
+        TerrainData.EditVoxels(intMin, intMax, (int)(161 - logarithmicReductionBase * 23)); 
     }
 
     public override void Refresh(bool isUsing, bool isOn)
     {
         aimBeam.gameObject.SetActive(isOn);
-        gridAlignedAimTarget.gameObject.SetActive(Game.Settings.gameSettings.gridSnap && isOn);
+        gridAlignedAimTarget.gameObject.SetActive(Settings.instance.GetValue<bool>("gridSnap") && isOn);
 
         float startTime = startUsingTime;
         float endTime = startUsingTime + currentSize;
-        rightActionCancelable = parentObj.owner.isLocalPlayer;
-        TerrainManipulator.ActionUI.GetActionUI().Refresh(this, parentObj.owner, startTime, endTime, isUsing, shouldEnableRightAction, false);
-        TerrainManipulator.ActionUI.GetCancelUI().Refresh(this, parentObj.owner, startTime, parentObj.owner.isLocalPlayer, false);
+        rightActionCancelable = Player.instance.networkedPlayer.isLocalPlayer;
+        TerrainManipulator.ActionUI.GetActionUI().Refresh(this, Player.instance, startTime, endTime, isUsing, shouldEnableRightAction, false);
+        TerrainManipulator.ActionUI.GetCancelUI().Refresh(this, Player.instance, startTime, Player.instance.networkedPlayer.isLocalPlayer, false);
     }
 }

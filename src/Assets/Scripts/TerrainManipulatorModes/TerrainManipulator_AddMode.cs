@@ -44,7 +44,7 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
     public Shape currentShape => _currentShape;
     public override int numTargetVoxels => _numTargetVoxels;
 
-    public int currentSize => 4 + 4 * (int)(statModifier.toolSpeedModifier.value);
+    public int currentSize => 4 + 4 * (int)(gearSpeedMultiplier);
 
     public override void OnStopUsing()
     {
@@ -83,8 +83,8 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
         {
 
             RaycastHit hit;
-            Ray ray = parentObj.aimController.GetCameraRay(false);
-            if (!Physics.Raycast(ray, out hit, statModifier.miningRange + 2, 1 << 16))
+            Ray ray = new Ray(Player.instance.cam.transform.position, Player.instance.cam.transform.forward);
+            if (!Physics.Raycast(ray, out hit, this.range + 2, 1 << 16))
             {
                 Refresh(false, true);
                 return;
@@ -104,21 +104,21 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
         }
 
 
-        parentObj.drawer.SetDigTargetsColor(parentObj.owner.localPlayerClientValues.blockSelectionColor);
+        parentObj.drawer.SetDigTargetsColor(Settings.instance.gridBuildHighlighted);
         // modify terrain
 
-        Vector3 pos = parentObj.owner.localPlayerReferences.rayPointMarker.transform.position;
+        Vector3 pos = parentObj.lastAimHit.point;
         Vector3 centerPt = GetMinMax(pos, out Vector3Int intMin, out Vector3Int intMax);
 
         List<TerrainCell> voxels = new List<TerrainCell>();
 
-        float range = statModifier.miningRange;
+        float range = this.range;
         for (int z = -(int)range; z <= range; z++)
             for (int y = -(int)range; y <= range; y++)
                 for (int x = -(int)range; x <= range; x++)
                 {
                     Vector3Int index = intMin + new Vector3Int(x, y, z);
-                    float height = MathUtils.RoundedLength(centerPt, index);
+                    float height = Mathf.Round(Vector3.Distance(centerPt, index));
                     if (height > range) continue;
                     TerrainData.GetCellAtCoord(index - Vector3Int.one, out TerrainCell cell);
                     if (cell == null)
@@ -128,7 +128,7 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
                 }
 
         TerrainData.LocalPushVoxelsUp(voxels);
-        parentObj.owner.terrainModifier.CmdPushVoxelsUp(voxels, statModifier);
+        Player.instance.networkedPlayer.CmdPushVoxelsUp(voxels);
     }
 
     public void ResetActionUI()
@@ -146,7 +146,7 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
 
     public Vector3 GetMinMax(Vector3 centerPt, out Vector3Int intMin, out Vector3Int intMax)
     {
-        int speed = (int)Mathf.Clamp((statModifier.toolSpeedModifier.value - 5), 0, 89/2);
+        int speed = (int)Mathf.Clamp((gearSpeedMultiplier - 5), 0, 89/2);
         intMin = new Vector3Int((int)(centerPt.x - speed - 0.8f), (int)(centerPt.y - speed - 0.8f), (int)(centerPt.z - speed - 0.8f));
         intMax = new Vector3Int((int)(centerPt.x + speed + 0.2f), (int)(centerPt.y + speed + 0.2f), (int)(centerPt.z + speed + 0.2f));
         return new Vector3(intMin.x, intMin.y, intMin.z) + Vector3.one * 0.5f;
@@ -155,24 +155,24 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
     public override void Refresh(bool isUsing, bool isOn)
     {
         aimBeam.gameObject.SetActive(isOn);
-        gridAlignedAimTarget.gameObject.SetActive(Game.Settings.gameSettings.gridSnap && isOn);
+        gridAlignedAimTarget.gameObject.SetActive(Settings.instance.GetValue<bool>("gridSnap") && isOn);
         gridLockPlane.gameObject.SetActive(isOn);
-        gridLockPlane.transform.localScale = Vector3.one * (10 + 2 * (statModifier.toolSpeedModifier.value - 5));
+        gridLockPlane.transform.localScale = Vector3.one * (10 + 2 * (gearSpeedMultiplier - 5));
         gridLockPlane.transform.forward = planeNormal;
 
         if (selectedLockPlaneConfiguration.changeOnLockSize) gridLockPlane.transform.localScale = Vector3.one * 6f;
 
         if (lockOutActionUI)
         {
-            TerrainManipulator.ActionUI.GetActionUI().Refresh(this, parentObj.owner, 0, false, false);
-            TerrainManipulator.ActionUI.GetCancelUI().Refresh(this, parentObj.owner, 0, false, false);
+            TerrainManipulator.ActionUI.GetActionUI().Refresh(this, Player.instance, 0, false, false);
+            TerrainManipulator.ActionUI.GetCancelUI().Refresh(this, Player.instance, 0, false, false);
             return;
         }
 
         float startTime = startUsingTime;
         float endTime = startUsingTime + currentSize / 4;
-        rightActionCancelable = parentObj.owner.isLocalPlayer;
-        TerrainManipulator.ActionUI.GetActionUI().Refresh(this, parentObj.owner, startTime, endTime, isUsing, shouldEnableRightAction, false);
-        TerrainManipulator.ActionUI.GetCancelUI().Refresh(this, parentObj.owner, startTime, parentObj.owner.isLocalPlayer, false);
+        rightActionCancelable = Player.instance.networkedPlayer.isLocalPlayer;
+        TerrainManipulator.ActionUI.GetActionUI().Refresh(this, Player.instance, startTime, endTime, isUsing, shouldEnableRightAction, false);
+        TerrainManipulator.ActionUI.GetCancelUI().Refresh(this, Player.instance, startTime, Player.instance.networkedPlayer.isLocalPlayer, false);
     }
 }

@@ -307,4 +307,11 @@ public class NetworkedPlayer : NetworkBehaviour
     {
         return new UINotifications.PlayerID(NetworkID);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    [Command]
+    public void CmdPushVoxelsUp(List<TerrainCell> voxels)
+    {
+        TerrainData.LocalPushVoxelsUp(voxels);
+    }
 }

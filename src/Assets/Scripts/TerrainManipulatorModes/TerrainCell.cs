@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TerrainCell
+{
+    public Vector3Int coord;
+    public byte fillAmount;
+}
