@@ -39,7 +39,7 @@ public class PlayerDigger : MonoBehaviour
     public VoxelMaterial playerFillMaterial;
 
     // We track previously dug voxels hits so that you can use a weaker pickaxe in combination with the  pickaxe
-    public Dictionary<Vector3Int, PartiallyDugVoxel> partialDigs;
+    public Dictionary<Vector3Int, PartiallyDugVoxel> partialDigs = new Dictionary<Vector3Int, PartiallyDugVoxel>();
 
     public static PlayerDigger instance => GameManager.instance ? GameManager.instance.playerDigger : null;
 
@@ -702,6 +702,11 @@ public class PlayerDigger : MonoBehaviour
         int existingMatId = mat.Data[vx, vy, vz];
         int curIntegrity;
         int originalIntegrity;
+
+        if (isDigging && existingMatId == 0)
+        {
+            return false;
+        }
 
         if (partialDigs.ContainsKey(vecCoord))
         {
