@@ -13,4 +13,5 @@ public class VoxelMaterial : ResourceInfo
     public int miningTierReq;
     public bool facilityModule;
     public bool hasBreakdownElement;
+    public int crackHealth = 1;
 }
