@@ -522,4 +522,6 @@ public partial class PlayerBuilder : MonoBehaviour
             Player.instance.builder.RefreshBuildMode();
         }
     }
+
+    public HandHandler handHandler = new HandHandler();
 }

@@ -56,6 +56,13 @@ public class HvcBuildInfo : SimpleBuildInfo
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateMachineData()
+    {
+        machineInst.startConn = startConnection.AsHvcPortConnection();
+        machineInst.endConn   = endConnection.AsHvcPortConnection();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public override string ToString()
     {
         return $"startConnection: {startConnection}\tendConnection: {endConnection}";

@@ -14,6 +14,12 @@ namespace UnityEngine.Rendering
         public static void SetShaderMode(BuiltinShaderType type, BuiltinShaderMode mode) => s_Modes[type] = mode;
         public static void SetCustomShader(BuiltinShaderType type, Shader shader) => s_Shaders[type] = shader;
     }
+
+    public class VolumeParameter<T>
+    {
+        public T value;
+        public bool overrideState;
+    }
 }
 
 namespace UnityEngine.Experimental.Rendering

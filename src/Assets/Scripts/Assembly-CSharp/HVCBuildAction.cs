@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 public class HVCBuildAction : BuildMachineAction
 {
     public HvcBuildInfo info;
+    public NetworkedPlayer player;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override NetworkActionInfo GetInfo()

@@ -22,4 +22,24 @@ public class HighVoltageCablePool : MonoBehaviour
 	public ObjectPool highVoltageCablePool;
 	public int poolStartSize;
 	public readonly System.Collections.Generic.Dictionary<uint, HighVoltageCableHologramData> flaggedHolograms;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
+	public StreamableHighVoltageCable Request()
+	{
+		return highVoltageCablePool.GetObject().GetComponent<StreamableHighVoltageCable>();
+	}
+
+	public bool TryRecycle(StreamableHighVoltageCable cable)
+	{
+		if (cable == null)
+		{
+			return false;
+		}
+		highVoltageCablePool.ReturnObject(cable.gameObject);
+		return true;
+	}
 }

@@ -34,6 +34,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     public List<PortDebugState> DEBUG_portStates = new List<PortDebugState>();
 
     public HighVoltageCableHologramData prevCableHologram;
+    public StreamedHologramData invalidHologram;
     public bool hasInit;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -43,7 +44,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
         cableDef = (HighVoltageCableDefinition)newType;
 
         ResetCableBuilder();
-        prevCableHologram = hologram as HighVoltageCableHologramData;
+        prevCableHologram = myHolo as HighVoltageCableHologramData;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -65,18 +66,18 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool OnBuildPress()
     {
-        bool validPlacement = builderUi.curGridRotationInt >= 0;
+        bool validPlacement = curGridPlacement.rotationIndex >= 0;
         if (!validPlacement)
             return false;
         
         var myInfo = newBuildInfo;
         if (isPlacingStart)
         {
-            myInfo.SetStartConnection(GetNearbyPortCoordOverlap(), builderUi.curGridRotationInt);
+            myInfo.SetStartConnection(GetNearbyPortCoordOverlap(), curGridPlacement.rotationIndex);
         }
         else
         {
-            myInfo.SetEndConnection  (GetNearbyPortCoordOverlap(), builderUi.curGridRotationInt);
+            myInfo.SetEndConnection  (GetNearbyPortCoordOverlap(), curGridPlacement.rotationIndex);
         }
         Debug.Log($"{(isPlacingStart ? "Start" : "End")} port coord: {GetNearbyPortCoordOverlap()}");
 
@@ -152,12 +153,12 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override BuildMachineAction GenerateNetworkData()
     {
-        BuildMachineAction buildMachineData = new BuildMachineAction();
+        HVCBuildAction buildMachineData = new HVCBuildAction();
         newBuildInfo.containingChunkRef = ChunkRef.NullChunk;
-        buildMachineData.buildInfo = newBuildInfo;
-        buildMachineData.machineDef = cableDef;
-        buildMachineData.player = NetworkMapSharedCore.localPlayerRef;
-        buildMachineData.gridInfo = new GridInfo() { rotationIndex = 0, originCoord = default };
+        buildMachineData.info = newBuildInfo;
+        buildMachineData.info.machineDef = cableDef;
+        buildMachineData.player = Player.instance.networkedPlayer;
+        buildMachineData.info.gridInfo = new GridInfo() { rotationIndex = 0, gridMin = default };
         
         return buildMachineData;
     }
@@ -172,15 +173,21 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     public static bool Build(HvcBuildInfo buildInfo, bool removeResources, bool forceBuild, HighVoltageCableVisuals logObj=null)
     {
         Debug.Log($"Builiding HOLOGRAM BOI");
-        bool success = WorldManager.instance.CallBuildIfInsertable(
-            VertIndexUtils.GridInsertionValidity.LimitedInsertion,
-            machineInst: ref buildInfo, 
-            subBuildData: buildInfo.machineInst, 
+        bool success = MachineInstanceDefaultBuilder.Build(
+            buildInfo, 
             removeResources: removeResources, 
-            forceBuild: forceBuild,
-            logObj
+            out GenericMachineInstanceRef builtRef,
+            forceBuild: forceBuild
         );
-        WorldManager.instance.chunkEvictionSource.eventSet = true;
+        if (success)
+        {
+            ref var builtInst = ref MachineManager.instance.Get<HighVoltageCableInstance>(builtRef);
+            builtInst.startConn = buildInfo.startConnection.AsHvcPortConnection();
+            builtInst.endConn   = buildInfo.endConnection.AsHvcPortConnection();
+        }
+        Vector3 startPos = buildInfo.startConnection.connection.GetWorldPos();
+        Vector3 endPos   = buildInfo.endConnection.connection.GetWorldPos();
+        MachineManager.instance.modifiedGridChunks.UnionWith(FactorySimManager.GetChunksInRange((startPos + endPos) * 0.5f, Vector3.Distance(startPos, endPos) * 0.5f));
         return success;
     }
     
@@ -188,7 +195,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void PreBuild()
     {
-        MachineManager.QueueStructChange(cableDef.myMachineType, MachineInstanceList<HighVoltageCableInstance, HighVoltageCableDefinition>.ListChanges.GridInfoAdded, newBuildInfo.machineInst);
+        MachineManager.instance.Add<HighVoltageCableInstance, HighVoltageCableDefinition>(newBuildInfo.machineInst);
     }
                 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -214,14 +221,20 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateForRotation()
+    {
+        curGridPlacement.InitMatricesFromCurrentCoords();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public override void SetGridDimensions(Transform dimensionsBox)
     {
-        HighVoltageCableHologramData newHologram = (HighVoltageCableHologramData)hologram;
+        HighVoltageCableHologramData newHologram = (HighVoltageCableHologramData)myHolo;
         
         if (isPlacingStart)
         {
             newHologram.SetAttachPointA(newBuildInfo.startConnection.connection.GetWorldPos());
-            newHologram.SetAttachPointB(cameraController.transform.position+cameraController.transform.forward);
+            newHologram.SetAttachPointB(Player.instance.cam.transform.position+Player.instance.cam.transform.forward);
         }
         else
         {
@@ -234,13 +247,13 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUpdate()
     {
-        HighVoltageCableHologramData newHologram = (HighVoltageCableHologramData)hologram;
+        HighVoltageCableHologramData newHologram = (HighVoltageCableHologramData)myHolo;
         
         RaycastHit hit = WorldManager.instance.GenerateChunkPreview(10);
         if (isPlacingStart)
         {
-            myDimensions = GetGridCursorDimensions();
-            gridOffset = GetGridCursorCenter();
+            curGridPlacement.size = GetGridCursorDimensions();
+            curGridPlacement.worldGridPosition = GetGridCursorCenter();
         }
         else
         {
@@ -250,7 +263,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
         newBuildInfo.UpdateMachineData();
         UpdatePreBuiltState(newBuildInfo, isPlacingStart, CheckBuildIsValid(ref newBuildInfo.machineInst.gridInfo));
         
-        prevCableHologram = hologram as HighVoltageCableHologramData;
+        prevCableHologram = myHolo as HighVoltageCableHologramData;
 
         if (Input.GetKeyDown(KeyCode.Q))
         {
@@ -274,7 +287,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdatePreBuiltState(HvcBuildInfo buildInfo, bool isPlacingStart, bool validBuild)
     {
-        HighVoltageCableHologramData greenTempHologram = (HighVoltageCableHologramData)hologram;
+        HighVoltageCableHologramData greenTempHologram = (HighVoltageCableHologramData)myHolo;
         HighVoltageCableHologramData redTempHologram = (HighVoltageCableHologramData)invalidHologram;
 
         hasInit = true;
@@ -284,14 +297,14 @@ public class HighVoltageCableBuilder : ProceduralBuilder
             greenTempHologram.AbandonHologramPreview();
             redTempHologram.syncPositionEveryFrame = true;
             redTempHologram.gameObject.SetActive(true);
-            SetHologram(redTempHologram);
+            Player.instance.builder.SetBuildableInstance(redTempHologram);
         }
         else
         {
             redTempHologram.AbandonHologramPreview();
             greenTempHologram.syncPositionEveryFrame = true;
             greenTempHologram.gameObject.SetActive(true);
-            SetHologram(greenTempHologram);
+            Player.instance.builder.SetBuildableInstance(greenTempHologram);
         }
     }
 
@@ -300,6 +313,6 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     {
         if (isPlacingStart)
             return true;
-        return newBuildInfo.startConnection.connection.portCoord != newBuildInfo.endConnection.connection.portCoord && !WorldManager.instance.HasAnyMachineAtCoord(newBuildInfo.startConnection.connection.portCoord, out _);
+        return newBuildInfo.startConnection.connection.portCoord != newBuildInfo.endConnection.connection.portCoord && !WorldGrid.inst.occupiedCells.TryGetValue(newBuildInfo.startConnection.connection.portCoord, out _);
     }
 }

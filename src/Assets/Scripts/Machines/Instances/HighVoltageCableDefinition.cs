@@ -9,6 +9,8 @@ using UnityEngine.Serialization;
 public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInstance, HighVoltageCableDefinition>
 {
     public float maxAngleBetweenConnections = 45;
+    public Vector3 wireCenterPos;
+    public int handedUsageIdx;
     [NonSerialized]
     public bool registered;
     public static int[] c_hologramMaterialToMaterialInstanceIdx;
@@ -43,7 +45,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         data.enabled = false;
         
         data.cableDef                          = this;
-        data.cablePrefab                       = (HighVoltageCableVisuals)machinePrefab;
+        data.cablePrefab                       = visualsPrefabData[0].GetComponent<HighVoltageCableVisuals>();
 
         data.visFlags                          = StreamedHologramData.VisualsFlags.None;
 
@@ -113,6 +115,8 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     public override void OnBuild(MachineInstanceRef<HighVoltageCableInstance> instRef, in SaveState.BuildableSaveData saveData)
     {
         ExtraHVCSaveData extraData = (ExtraHVCSaveData) saveData.extraData;
+        if (extraData == null)
+            return;
         
         if(extraData.startConn.originSet)
             instRef.Get().startConn                = extraData.startConn.AsHvcPortConnection();
@@ -130,7 +134,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
                                              ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData,
                                              float dt)
     {
-        streamedData.visData.Value.UnpackChanges();
+        streamedData.animState.GetStreamedVisStateRef<HvcVisStateData>();
 
         UpdateTransforms(ref inst, ref streamedData);
     }
@@ -141,15 +145,15 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     {
         if (!GPUI_Optimizer.noSound)
         {
-            var visState  = streamedData.visData.Value.visState;
+            var visState  = streamedData.animState.GetStreamedVisStateRef<HvcVisStateData>().visState;
             var visFlags  = (VisibilityState)visState;
             
 
             bool isLooping     = visFlags.HasFlagFast(VisibilityState.Normal);
             bool nowVisualMode = visFlags.HasFlagFast(VisibilityState.Transitional);
 
-            var center        = streamedData.type.visualData.wireCenterPos;
-            var localPos      = streamedData.visData.Value.visWorldTRSMatrix.MultiplyPoint3x4(center);
+            var center        = streamedData.type.wireCenterPos;
+            var localPos      = streamedData.commonData.worldMatrix.MultiplyPoint3x4(center);
 
             if (!isLooping)
             {
@@ -157,7 +161,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
                     (nowVisualMode, 0, ref streamedData, localPos, HvcAudioSrcs.Idle);
             }
 
-            var localPositionEndPt = streamedData.visData.Value.localPosEndPt;
+            var localPositionEndPt = streamedData.animState.GetStreamedVisStateRef<HvcVisStateData>().endPtPos;
 
             PlayExportWireSoundSimple(isLooping,
                 HvcAudioSrcs.EndPtIdle,
@@ -171,6 +175,30 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void PlayVisualStateChange(bool play, int srcOffset,
+                                             ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData,
+                                             Vector3 position, HvcAudioSrcs src)
+    {
+        int index = (int)src + srcOffset;
+        if (!play || streamedData.audioInstances == null || index >= streamedData.audioInstances.Length)
+            return;
+        ref var aud = ref streamedData.audioInstances[index];
+        aud.audioSource.fmod.PlayAtPosition(position);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void PlayExportWireSoundSimple(bool isLooping, HvcAudioSrcs src,
+                                                 ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData,
+                                                 Vector3 position)
+    {
+        if (streamedData.audioInstances == null || (int)src >= streamedData.audioInstances.Length)
+            return;
+        ref var aud = ref streamedData.audioInstances[(int)src];
+        aud.audioSource.fmod.SetPosition(position);
+        aud.audioSource.fmod.ToggleSourcePlayback(isLooping && streamedData.audioInRange);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool SetCustomAudioUpdateFunction(out UpdateAudioStateFunction<HighVoltageCableInstance, HighVoltageCableDefinition> func)
     {
         func = UpdateAudioState;
@@ -181,6 +209,12 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     public struct HvcVisStateData
     {
         public Vector3 endPtPos;
+        public byte visState;
+        public int startRenderPortConnection;
+        public int endRenderPortConnection;
+        public Material headBody;
+        public VisibilityState visibleSplitter;
+        public VisibilityState visibleEndpoint;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -188,7 +222,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     {
         base.InitStreamingDataFunctions(ref streamedData, ref inst);
         
-        streamedData.visData.Value = new HvcVisStateData()
+        streamedData.animState.GetStreamedVisStateRef<HvcVisStateData>() = new HvcVisStateData()
         {
             endPtPos = inst.commonInfo.bottomCenter + inst.endConn.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConn.portDirSubPosInInt * 0.5f,
         };
@@ -269,24 +303,24 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         ref HighVoltageCableInstance inst,
         ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData)
     {
-        ref var dataPtr   = ref streamedData.visData.Value;
-        ref var renderPtr = ref streamedData.renderer;
+        ref var dataPtr   = ref streamedData.animState.GetStreamedVisStateRef<HvcVisStateData>();
+        var renderPtr = streamedData.machineVisuals as HighVoltageCableVisuals;
         
         dataPtr.visState.AndFlag      ((byte)~VisibilityState.AllEventMask);
-        dataPtr.localPosEndPt         =  inst.commonInfo.bottomCenter + inst.endConn.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConn.portDirSubPosInInt * 0.5f;
+        dataPtr.endPtPos              =  inst.commonInfo.bottomCenter + inst.endConn.startPortDir.DirectionRotatedByZAxisQuaternion() * inst.endConn.portDirSubPosInInt * 0.5f;
         
         if (renderPtr != null)
-        renderPtr.cableStartRenderPortConnection = dataPtr.startRenderPortConnection;
+        renderPtr.startConnIndex = dataPtr.startRenderPortConnection;
         if (renderPtr != null)
-        renderPtr.cableEndRenderPortConnection   = dataPtr.endRenderPortConnection;
+        renderPtr.endConnIndex = dataPtr.endRenderPortConnection;
         
-        streamedData.PackChanges();
+        streamedData.UpdateStates();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStreamIn(ref StreamedMachineData<HighVoltageCableInstance, HighVoltageCableDefinition> streamedData, ref HighVoltageCableInstance inst)
     {
-        ref var dataPtr   = ref streamedData.visData.Value;
+        ref var dataPtr   = ref streamedData.animState.GetStreamedVisStateRef<HvcVisStateData>();
         
         dataPtr.visState = (byte)VisibilityState.Destructible;
         dataPtr.headBody = WorldManager.instance.headBodyMat[(int)WorldManager.HeadBody.Body];
@@ -296,7 +330,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
         
         base.OnStreamIn(ref streamedData, ref inst);
         
-        streamedData.needUpdate = true;
+        streamedData.UpdateStates();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,4 +7,10 @@ public static class VisibilityStateExtensions
     {
         return (value & flag) == flag;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void AndFlag(ref this byte value, byte mask)
+    {
+        value &= mask;
+    }
 }

@@ -15,4 +15,12 @@ public struct StreamedAnimStateForMachines {
     public void SetStreamedVisState<T>(ref T state) where T : struct {
         streamedVisState = state;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public ref T GetStreamedVisStateRef<T>() where T : struct {
+        if (!(streamedVisState is T)) {
+            streamedVisState = default(T);
+        }
+        return ref Unsafe.Unbox<T>(streamedVisState);
+    }
 }

@@ -94,4 +94,11 @@ public class StreamedHologramData : MonoBehaviour {
             go.SetActive(isVisible);
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetupHoloBasedOnInfoBegin(GameObject root, MaterialType type) {
+        materialType = type;
+        go = root;
+        to = root.transform;
+    }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Unity.Collections;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Assertions;
@@ -18,11 +17,21 @@ public class HighVoltageCableHologramData : StreamedHologramData
     public Vector3                            endSplitterPos;
     public Matrix4x4                          endSplitterTRSMatrix;
 
+    public Vector3                            outStartPos;
+    public Vector3                            outEndPos;
+    public Vector3                            outStartDir;
+    public Vector3                            outEndDir;
+    public Vector3                            controlB;
+    public bool                               syncPositionEveryFrame;
+    public bool                               isDeleted;
+    public Material                           updatedCableOverride;
+    public HologramAttributeArrays            attributeArrays = new HologramAttributeArrays();
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshWires(Vector3 startPt, Vector3 controlA, bool hasStartSplitter, MaterialType matType=StreamedHologramData.MaterialType.Deconstruct)
     {
         Vector3 outPos, outControl;
-        cableDef.maxAngleBetweenConnections.ClosestPointDir(controlA, -controlA, startPt, -controlA*LocalPower, out outPos, out outControl);
+        cableDef.maxAngleBetweenConnections.ClosestPointDir(controlA, -controlA, startPt, -controlA*StreamableHighVoltageCable.BEZIER_CONSTANT_SMALL, out outPos, out outControl);
         RefreshWires(startPt, outPos, outControl, this.controlB, hasStartSplitter, false, matType);
     }
 
@@ -72,7 +81,7 @@ public class HighVoltageCableHologramData : StreamedHologramData
             return;
         }
 
-        currentCableInstance.attachPositions.length = hasStartSplitter ? 2 : 1;
+        Array.Resize(ref currentCableInstance.attachPositions, hasStartSplitter ? 2 : 1);
         if(hasStartSplitter)
         {
             var synthOpknt = currentCableInstance.attachPositions[0].knot;
@@ -103,7 +112,7 @@ public class HighVoltageCableHologramData : StreamedHologramData
 
         currentCableInstance.matOverride.value               = updatedCableOverride;
         currentCableInstance.matOverride.overrideState       = true;
-        currentCableInstance.cableMaterial.value             = intendedCableMaterials[(int)materialType];
+        currentCableInstance.cableMaterial.value             = cablePrefab.defaultCableMaterials[(int)materialType];
         currentCableInstance.cableMaterial.overrideState     = true;
         updatedCableOverride.SetFloat(FlatWsBufId._WorldSpace_ID, 0f);
 
@@ -128,7 +137,7 @@ public class HighVoltageCableHologramData : StreamedHologramData
         rootParent.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
         endPosition.ClosestPointDir(startPosition, Vector3.zero, startPosition, Vector3.zero, out Vector3 outStart, out Vector3 outControlA, out Vector3 outEndPos, out Vector3 controlBEnd);
         Vector3 outControl;
-        cableDef.maxAngleBetweenConnections.ClosestPointDir(outControlA, -outControlA, outStart, -outControlA*LocalPower, out outEndPos, out outControl);
+        cableDef.maxAngleBetweenConnections.ClosestPointDir(outControlA, -outControlA, outStart, -outControlA*StreamableHighVoltageCable.BEZIER_CONSTANT_SMALL, out outEndPos, out outControl);
 
         Vector3 outPos;
         controlB.ClosestPointDir(outEndPos, outControl, endPosition, -outControl, out outStart, out outControlA, out outPos, out controlBEnd);
@@ -163,16 +172,16 @@ public class HighVoltageCableHologramData : StreamedHologramData
     {
         if (cableDef.handedUsageIdx > 0)
         {
-            var changes = de_controllerManager.handHandler.machineUsageChanges;
+            var changes = Player.instance.builder.handHandler.machineUsageChanges;
             bool placedUsages = false;
             for (var index = 0; index < changes.Count; index++)
             {
                 var change = changes[index];
-                change.blueprint.RemoveHologramPreviewUsages(change.usageIndex, currentCableInstance.attachPositions.length);
+                change.blueprint.RemoveHologramPreviewUsages(change.usageIndex, currentCableInstance.attachPositions.Length);
                 placedUsages = true;
             }
             if (placedUsages) 
-                de_controllerManager.handHandler.usageText.InitializeUsagesText(de_controllerManager.handHandler.machineUsageChanges, false);
+                Player.instance.builder.handHandler.usageText.InitializeUsagesText(Player.instance.builder.handHandler.machineUsageChanges, false);
         }
         UpdateSplinePositions();
         attributeArrays.PerInstanceAdditionalDataArray[0].x = (isDeleted ? MaterialType.Deconstruct : MaterialType.Preview).GetMaterialInstanceIdx();
@@ -184,11 +193,11 @@ public class HighVoltageCableHologramData : StreamedHologramData
         switch (immediatelyRecycle)
         {
             case true:
-                SetActive(false);
+                SetVisible(false);
                 break;
             case false:
                 gameObject.SetActive(true);
-                SetActive(true);
+                SetVisible(true);
                 break;
         }
 
@@ -197,19 +206,28 @@ public class HighVoltageCableHologramData : StreamedHologramData
     public void RecycleCableInstance()
     {
         hasCableInstance = false;
-        currentCableInstance.attachPositions.length = 0;
-        if(!cablePrefab.cablePool.TryRecycle(currentCableInstance))
+        Array.Resize(ref currentCableInstance.attachPositions, 0);
+        if(!HighVoltageCablePool.instance.TryRecycle(currentCableInstance))
             Destroy(currentCableInstance.gameObject);
-        var poolInfo = cablePrefab.wireInfoPool.GetInfo(currentCableInstance);
+        var poolInfo = HvcMeshManager.instance.GetInfo(currentCableInstance);
         if(poolInfo != null)
-            cablePrefab.wireInfoPool.Recycle(currentCableInstance, poolInfo);
+            HvcMeshManager.instance.Recycle(currentCableInstance, poolInfo);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ActivateCableInstance()
     {
         hasCableInstance = true;
-        currentCableInstance = cablePrefab.cablePool.Request();
+        currentCableInstance = HighVoltageCablePool.instance.Request();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateSplinePositions()
+    {
+        startSplitter.SetPositionAndRotation(outStartPos, Quaternion.LookRotation(outStartDir));
+        endSplitter.SetPositionAndRotation(outEndPos, Quaternion.LookRotation(outEndDir));
+        if (hasCableInstance && currentCableInstance != null)
+            currentCableInstance.VisualUpdate();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -61,4 +61,24 @@ public static class VectorUtils {
 		}
 		return voxels;
 	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ClosestPointDir(this float maxAngle, Vector3 dir, Vector3 referenceDir, Vector3 point, Vector3 offset, out Vector3 outPos, out Vector3 outDir) {
+		Quaternion limited = Quaternion.RotateTowards(Quaternion.LookRotation(referenceDir), Quaternion.LookRotation(dir), maxAngle);
+		outDir = limited * Vector3.forward * dir.magnitude;
+		outPos = point + offset;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ClosestPointDir(this Vector3 point, Vector3 originA, Vector3 dirA, Vector3 originB, Vector3 dirB, out Vector3 closestA, out Vector3 outDirA, out Vector3 closestB, out Vector3 outDirB) {
+		closestA = dirA.sqrMagnitude > 0f ? originA + dirA * (Vector3.Dot(point - originA, dirA) / dirA.sqrMagnitude) : originA;
+		closestB = dirB.sqrMagnitude > 0f ? originB + dirB * (Vector3.Dot(point - originB, dirB) / dirB.sqrMagnitude) : originB;
+		outDirA = dirA;
+		outDirB = dirB;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void ClosestRotationTo(this Quaternion rotation, Quaternion target, float maxAngle, out Quaternion result) {
+		result = Quaternion.RotateTowards(target, rotation, maxAngle);
+	}
 }

@@ -1,0 +1,4 @@
+public static class GPUI_Optimizer
+{
+    public static bool noSound;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class HandHandler
+{
+    public List<MachineUsageChange> machineUsageChanges = new List<MachineUsageChange>();
+    public MachineUsagesText        usageText           = new MachineUsagesText();
+}

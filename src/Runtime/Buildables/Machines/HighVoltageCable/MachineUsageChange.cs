@@ -1,0 +1,5 @@
+public class MachineUsageChange
+{
+    public MachineUsageBlueprint blueprint;
+    public int                   usageIndex;
+}
