@@ -525,4 +525,6 @@ public partial class PlayerBuilder : MonoBehaviour
 
     public List<MachineData> machineData = new List<MachineData>();
 
+
+    public HandHandler handHandler = new HandHandler();
 }

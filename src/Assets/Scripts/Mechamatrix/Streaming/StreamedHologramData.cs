@@ -101,4 +101,11 @@ public class StreamedHologramData : MonoBehaviour {
     }
 
     public SpawnState state;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetupHoloBasedOnInfoBegin(GameObject root, MaterialType type) {
+        materialType = type;
+        go = root;
+        to = root.transform;
+    }
 }
