@@ -8,4 +8,9 @@ public static class General
     {
         return Random.Range(min, max + 1);
     }
+
+    public static bool IsNull(object obj)
+    {
+        return obj == null || (obj is UnityEngine.Object unityObject && unityObject == null);
+    }
 }
