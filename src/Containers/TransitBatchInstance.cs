@@ -9,8 +9,8 @@ public struct TransitBatchInstance {
     public int index;
     public int cableIndex;
 
-    public MachineInstanceRef<TransitDepotInstance> targetDepot;
-    public MachineInstanceRef<TransitDepotInstance> sourceDepot;
+    public GenericMachineInstanceRef targetDepot;
+    public GenericMachineInstanceRef sourceDepot;
 
     public MachineInstanceRef<TransitCableInstance> currentCable;
     public float curDistance;
@@ -151,11 +151,11 @@ public struct TransitBatchInstance {
         if(cableRef.index == sourceDepot.index) {
             // Currently, the 'normal upper handle' set as if outside is used for all a-depot connections
             curDistance = 0.2f;
-            currentStationType = targetDepot.Get().commonInfo.typeIndex;
+            currentStationType = targetDepot.GetTyped<TransitDepotInstance>().commonInfo.typeIndex;
             isMovingUpstream = false;
         } else { // Else: stalled on the edge without reaching B-node
             curDistance = 0.2f;
-            currentStationType = sourceDepot.Get().commonInfo.typeIndex;
+            currentStationType = sourceDepot.GetTyped<TransitDepotInstance>().commonInfo.typeIndex;
             isMovingUpstream = true;
         }
         index = newIndex;
@@ -286,7 +286,8 @@ public struct TransitBatchInstance {
             inputInventory.InitData();
         }
         isLargeCable = largeCable;
-        MachineManager.instance.GetRefFromId(owner.commonInfo.instanceId, out sourceDepot);
+        MachineManager.instance.GetRefFromId(owner.commonInfo.instanceId, out MachineInstanceRef<TransitDepotInstance> depotRef);
+        sourceDepot = depotRef;
     }
 
     public void InitializeFromDef() {

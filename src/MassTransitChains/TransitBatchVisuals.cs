@@ -33,7 +33,7 @@ public class TransitBatchVisuals : MonoBehaviour {
 
     public void Init(ref TransitBatchInstance batchInstance) {
         index = batchInstance.index;
-        parentDepot = batchInstance.sourceDepot;
+        parentDepot = batchInstance.sourceDepot.Cast<TransitDepotInstance>();
         debugBatch = batchInstance;
     }
 

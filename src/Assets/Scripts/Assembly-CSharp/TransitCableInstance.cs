@@ -11,8 +11,8 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public TransitCableDefinition _myDef;
     public CableEndPoint[] endPoints;
     public List<Vector3Int> occupiedSpaces;
-    public MachineInstanceRef<TransitDepotInstance> primaryDepot;
-    public MachineInstanceRef<TransitDepotInstance> secondaryDepot;
+    public GenericMachineInstanceRef primaryDepot;
+    public GenericMachineInstanceRef secondaryDepot;
     public Vector3 attachPointA;
     public Vector3 controlPointA;
     public Vector3 controlAIn;
@@ -117,7 +117,7 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public int GetNoTilesCanLift() => Mathf.CeilToInt(distance);
 
     public void FlipDepotRelationToCable() {
-        MachineInstanceRef<TransitDepotInstance> prevPrimary = primaryDepot;
+        GenericMachineInstanceRef prevPrimary = primaryDepot;
         primaryDepot = secondaryDepot;
         secondaryDepot = prevPrimary;
     }
@@ -125,10 +125,10 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public MachineInstanceRef<TransitDepotInstance> FindConnectedDepot(uint excludingInstanceId, out float depotDistance) {
         depotDistance = distance;
         if (primaryDepot.IsValid() && primaryDepot.instanceId != excludingInstanceId) {
-            return primaryDepot;
+            return primaryDepot.Cast<TransitDepotInstance>();
         }
         if (secondaryDepot.IsValid() && secondaryDepot.instanceId != excludingInstanceId) {
-            return secondaryDepot;
+            return secondaryDepot.Cast<TransitDepotInstance>();
         }
         return new MachineInstanceRef<TransitDepotInstance>();
     }

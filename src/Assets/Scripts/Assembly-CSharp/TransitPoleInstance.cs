@@ -218,7 +218,7 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MachineInstanceRef<TransitDepotInstance> GetSecondaryDepot()
 	{
-		return frontCable.Get().primaryDepot;
+		return frontCable.Get().primaryDepot.Cast<TransitDepotInstance>();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
