@@ -6,7 +6,7 @@ using Xunit;
 public class StartupTests
 {
     [Fact]
-    public void StartupSceneRunsThroughTheMenuLoadToFinishInit()
+    public void StartupSceneRunsThroughFlowManagerToTheMainMenu()
     {
         EngineLoop.Reset();
         StartApp.isInitialized = false;
@@ -21,6 +21,7 @@ public class StartupTests
             Assert.False(startup.throbber.gameObject.activeSelf);
 
             for (int frame = 0; frame < 60 * 20 && !StartApp.isInitialized; frame++) EngineLoop.RunFrame();
+            for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
         }
         finally
         {
@@ -34,5 +35,8 @@ public class StartupTests
         Assert.True(text.IndexOf("[MainGameManager]") < text.IndexOf("[StartApp] init finished"));
         Assert.False(GameObject.Find("StartupScene/GamePreviewDisclaimer"));
         Assert.True(GameObject.Find("StartupScene/Throbber"));
+        Assert.NotNull(FlowManager.instance);
+        Assert.Contains("[Scene] loaded " + FlowManager.MAIN_MENU_SCENE_NAME + " (additive)", text);
+        Assert.DoesNotContain("Exception", text);
     }
 }
