@@ -92,7 +92,17 @@ namespace UnityEngine
             {
                 var top = m_Stack.Peek();
                 bool more;
-                more = top.MoveNext();
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                    Stop();
+                    m_Owner.m_Coroutines.Remove(this);
+                    return;
+                }
                 if (m_Done) return;
                 if (!more)
                 {
