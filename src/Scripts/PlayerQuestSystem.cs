@@ -647,6 +647,7 @@ public class PlayerQuestSystem : MonoBehaviour
         machineBuiltThisFrame = true;
         builtMachines.Add(info);
         lastBuiltMachines[machineType] = position;
+        NetworkGameServer.s_OnSynchronizedMachinePlaced.Invoke(SynchronizedMachinePlaceResult.SUCCESS_HOST, new ServerSynchronizedMachinePlaceData { machineId = info.uniqueId });
         if (TutorialManager.instance != null)
         {
             bool num = TutorialManager.instance.TryTriggerTutorialPopup("FirstAssembler", machineType == MachineTypeEnum.Assembler);

@@ -18,6 +18,8 @@ namespace Voxeland5
         public ChunkPreBake[] matSamples2dList = new ChunkPreBake[0];
 
         bool m_FrameManagerPaused;
+        public bool highTextureQuality;
+        public int anisotropicFilteringLevel;
 
         public static int GetChunkIndexByPosition(Vector3Int position) => GetChunkIndexByPositionForInt(position);
 
@@ -36,6 +38,10 @@ namespace Voxeland5
         public void PartialRebuild() { }
 
         public void PauseFrameManager(bool paused) => m_FrameManagerPaused = paused;
+
+        public void ChangeMaterialsTextureQuality(bool high) => highTextureQuality = high;
+
+        public void ChangeMaterialsAnisotropicFiltering(int level) => anisotropicFilteringLevel = level;
 
         public sealed class VoxelProject
         {

@@ -5,6 +5,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public class UnityEvent
     {
@@ -27,6 +28,16 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             foreach (var l in m_Listeners.ToArray()) l(arg0);
+        }
+    }
+
+    public class UnityEvent<T0, T1>
+    {
+        readonly List<UnityAction<T0, T1>> m_Listeners = new List<UnityAction<T0, T1>>();
+        public void AddListener(UnityAction<T0, T1> call) => m_Listeners.Add(call);
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (var l in m_Listeners.ToArray()) l(arg0, arg1);
         }
     }
 }

@@ -19,7 +19,7 @@ public class OnNumberOfPlayerBuiltTargetMachinesExist : ProgressionCondition
         {
             if (result != SynchronizedMachinePlaceResult.SUCCESS_HOST) return;
 
-            if (serverSynchronizedMachinePlaceData.machineId != machine.builderId) return;
+            if (serverSynchronizedMachinePlaceData.machineId != machine.uniqueId) return;
 
             progress += 1;
         });

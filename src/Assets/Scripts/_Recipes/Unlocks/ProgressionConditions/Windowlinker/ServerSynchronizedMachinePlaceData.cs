@@ -1,0 +1,4 @@
+public struct ServerSynchronizedMachinePlaceData
+{
+    public int machineId;
+}

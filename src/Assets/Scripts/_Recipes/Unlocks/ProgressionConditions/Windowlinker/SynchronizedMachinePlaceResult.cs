@@ -1,0 +1,4 @@
+public enum SynchronizedMachinePlaceResult
+{
+    SUCCESS_HOST
+}
