@@ -15,7 +15,7 @@ public class MachineUsageInfoUI : MonoBehaviour
 	{
 		if (entry.HasValue)
 		{
-			machineInfoUI.SetupSingle(entry.machine);
+			machineInfoUI.SetSlot(entry.machine);
 			powerUseInfo.text = PowerNetwork.FormatPower(entry.power);
 		}
 	}

@@ -40,4 +40,19 @@ public class GatedDoorConfiguration : UniqueIdScriptableObject
 	public List<ResourceStack> ingredIDs = new List<ResourceStack>();
 
 	public List<ResourceStack> eliteIngredIDs = new List<ResourceStack>();
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public int GetCurrentCountSingles(int resId)
+	{
+		MachineInstanceList<ResourceGateInstance, ResourceGateDefinition> gates = MachineManager.instance.GetMachineList<ResourceGateInstance, ResourceGateDefinition>(MachineTypeEnum.ResourceGate);
+		int count = 0;
+		for (int i = 0; i < gates.curCount; i++)
+		{
+			if (gates.IsValidIndex(i) && gates.myInstances[i].myConfig == this)
+			{
+				count += gates.myInstances[i].GetInputInventory().GetResourceCount(resId);
+			}
+		}
+		return count;
+	}
 }

@@ -12,4 +12,15 @@ public class PowerNetwork {
 	public float splitterMovePct;
 	public float splitterScalePct;
 	public float splitterRingRot;
+
+	public struct UsageBreakdownEntry {
+		public int machine;
+		public float power;
+
+		public bool HasValue => machine != 0;
+	}
+
+	public static string FormatPower(float power) {
+		return (power * kwPerUnit).ToString("G5", System.Globalization.CultureInfo.InvariantCulture) + " kW";
+	}
 }

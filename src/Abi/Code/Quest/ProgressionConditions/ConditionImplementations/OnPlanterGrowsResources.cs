@@ -40,7 +40,7 @@ public class OnPlanterGrowsResources : ProgressionCondition
                 IPlantContainer pc = (IPlantContainer)curNode.Value;
                 lpdata = pc.plantData;
 
-                if (lpdata.plantIndex == targetPlant.refGuid) {
+                if (lpdata.plantIndex == targetPlant.uniqueId) {
                     if (pc.amountProducedSinceLastScatter >= amount)
                         return pc.amountProducedSinceLastScatter;
                 }

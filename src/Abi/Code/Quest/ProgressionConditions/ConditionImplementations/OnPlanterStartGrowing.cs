@@ -35,7 +35,7 @@ public class OnPlanterStartGrowing : ProgressionCondition
                 IPlantContainer pc = (IPlantContainer)curNode.Value;
                 lpdata = pc.plantData;
 
-                if (lpdata.plantIndex == targetPlant.refGuid)
+                if (lpdata.plantIndex == targetPlant.uniqueId)
                     return 1;
             }
 

@@ -31,7 +31,7 @@ public class OnResourceFilledIntoResourceGate : ProgressionCondition
     }
 
     public int GetCurrentCount() { 
-        return doorConfig.GetCurrentCountSingles( resType.refGuid );
+        return doorConfig.GetCurrentCountSingles( resType.uniqueId );
     }
 
     public override bool showProgressBar => true;

@@ -28,4 +28,9 @@ public class TerminalManager : MonoBehaviour
     {
         return xSpr;
     }
+
+    public void LogDatabankData(DatabankEntryData entry)
+    {
+        DatabankEntryData.EntryStateDictionary[entry.guid] = new DatabankEntryData.EntryState { state = DatabankEntryState.Unlocked, redacted = entry.redacted };
+    }
 }

@@ -13,7 +13,7 @@ public class OnNumberOfActiveQuests : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        return QuestManager.Instance.GetActiveQuestCount() == amount;
+        return PlayerQuestSystem.instance.GetNumActiveQuests() == amount;
     }
 
     public override bool showProgressBar => false;
@@ -21,6 +21,6 @@ public class OnNumberOfActiveQuests : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return QuestManager.Instance.GetActiveQuestCount() == amount ? 1.0f : 0.0f;
+        return PlayerQuestSystem.instance.GetNumActiveQuests() == amount ? 1.0f : 0.0f;
     }
 }

@@ -1,0 +1,6 @@
+public interface IPlantContainer
+{
+    LocalPlantData plantData { get; }
+
+    int amountProducedSinceLastScatter { get; }
+}

@@ -1,0 +1,4 @@
+public struct LocalPlantData
+{
+    public int plantIndex;
+}
