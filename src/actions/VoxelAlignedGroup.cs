@@ -36,17 +36,17 @@ public class VoxelModificationSet
         int[] mapping = new int[usedMaterials.Count + 1];
         for (int i = 0; i < usedMaterials.Count; ++i)
         {
-            mapping[i + 1] = b.GetLookupIndex(usedMaterials[i]);
+            mapping[i + 1] = b.GetIndexForMaterial(usedMaterials[i]);
         }
         return mapping;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)] public byte[] GetReverseLookupMap(BiomeDefinition b)
     {
-        byte[] reverseMapping = new byte[b.baseVoxelMats.Length + 1];
+        byte[] reverseMapping = new byte[b.materials.Count + 1];
         for (int i = 0; i < usedMaterials.Count; ++i)
         {
-            int id = b.GetLookupIndex(usedMaterials[i]);
+            int id = b.GetIndexForMaterial(usedMaterials[i]);
             reverseMapping[id] = (byte)(i + 1);
         }
         return reverseMapping;

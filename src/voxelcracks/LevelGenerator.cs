@@ -19,6 +19,7 @@ public class LevelGenerator : MonoBehaviour
     }
 
     public LevelWorkspace workspace;
+    public VoxelActionList voxelActions = new VoxelActionList();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()

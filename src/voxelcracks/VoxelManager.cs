@@ -22,6 +22,12 @@ public class VoxelManager : MonoBehaviour
             chunkZ = (chunkIndex - chunkY * manager.horizontalWorldSizeInChunks) / manager.worldSizeInChunks.x;
             chunkX = chunkIndex % manager.worldSizeInChunks.x;
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Vector3Int RoundInt3(Vector3 position)
+        {
+            return Vector3Int.RoundToInt(position);
+        }
     }
 
     public static VoxelManager _instance;
@@ -140,6 +146,35 @@ public class VoxelManager : MonoBehaviour
     {
         int value = GetVoxel(coord);
         return value > 0 && value < voxelMaterials.Count ? voxelMaterials[value] : VoxelMaterial.Air;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelMaterial GetMaterialFromVal(int value)
+    {
+        return value > 0 && value < voxelMaterials.Count ? voxelMaterials[value] : VoxelMaterial.Air;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int CompareHierarchyOrder(Transform a, Transform b)
+    {
+        List<Transform> pathA = new List<Transform>();
+        for (Transform t = a; t != null; t = t.parent)
+        {
+            pathA.Insert(0, t);
+        }
+        List<Transform> pathB = new List<Transform>();
+        for (Transform t = b; t != null; t = t.parent)
+        {
+            pathB.Insert(0, t);
+        }
+        for (int i = 0; i < Mathf.Min(pathA.Count, pathB.Count); i++)
+        {
+            if (pathA[i] != pathB[i])
+            {
+                return pathA[i].GetSiblingIndex().CompareTo(pathB[i].GetSiblingIndex());
+            }
+        }
+        return pathA.Count.CompareTo(pathB.Count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

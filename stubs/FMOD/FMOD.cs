@@ -18,4 +18,13 @@ namespace FMOD
     {
         public VECTOR position;
     }
+
+    public struct Sound
+    {
+        public RESULT getSubSound(int index, out Sound subsound)
+        {
+            subsound = default;
+            return RESULT.ERR_INVALID_HANDLE;
+        }
+    }
 }

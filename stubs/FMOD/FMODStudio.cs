@@ -1,4 +1,5 @@
 // Stand-in for the FMOD Studio API (FMOD.Studio): event instances and the studio system keep what is set on them; nothing sounds.
+using System;
 using System.Collections.Generic;
 
 namespace FMOD.Studio
@@ -33,6 +34,13 @@ namespace FMOD.Studio
         SCHEDULE_DELAY
     }
 
+    public enum EVENT_CALLBACK_TYPE
+    {
+        SOUND_PLAYED
+    }
+
+    public delegate RESULT EVENT_CALLBACK(EVENT_CALLBACK_TYPE type, IntPtr _event, IntPtr parameters);
+
     public struct EventInstance
     {
         sealed class State
@@ -44,11 +52,33 @@ namespace FMOD.Studio
             public ATTRIBUTES_3D attributes;
             public readonly Dictionary<EVENT_PROPERTY, float> properties = new Dictionary<EVENT_PROPERTY, float>();
             public readonly Dictionary<PARAMETER_ID, float> parameters = new Dictionary<PARAMETER_ID, float>();
+            public EventDescription description;
+            public EVENT_CALLBACK callback;
+            public EVENT_CALLBACK_TYPE callbackMask;
         }
 
         State m_State;
 
-        internal static EventInstance Create() => new EventInstance { m_State = new State() };
+        public EventInstance(IntPtr ptr)
+        {
+            m_State = null;
+        }
+
+        internal static EventInstance Create(EventDescription description = default) => new EventInstance { m_State = new State { description = description } };
+
+        public RESULT getDescription(out EventDescription description)
+        {
+            description = m_State?.description ?? default;
+            return m_State == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT setCallback(EVENT_CALLBACK callback, EVENT_CALLBACK_TYPE callbackmask)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.callback = callback;
+            m_State.callbackMask = callbackmask;
+            return RESULT.OK;
+        }
 
         public bool isValid() => m_State != null;
 
@@ -133,6 +163,8 @@ namespace FMOD.Studio
     {
         string m_Path;
 
+        internal static EventDescription Create(string path) => new EventDescription { m_Path = path ?? "" };
+
         public bool isValid() => m_Path != null;
 
         public RESULT getLength(out int length)
@@ -157,7 +189,7 @@ namespace FMOD.Studio
 
         public RESULT createInstance(out EventInstance instance)
         {
-            instance = isValid() ? EventInstance.Create() : default;
+            instance = isValid() ? EventInstance.Create(this) : default;
             return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
     }

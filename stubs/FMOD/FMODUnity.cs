@@ -18,6 +18,8 @@ namespace FMODUnity
 
         public static FMOD.Studio.EventInstance CreateInstance(EventReference eventReference) => FMOD.Studio.EventInstance.Create();
 
+        public static FMOD.Studio.EventDescription GetEventDescription(EventReference eventReference) => FMOD.Studio.EventDescription.Create(eventReference.Path);
+
         public static void PlayOneShot(EventReference eventReference, Vector3 position = default)
         {
             var instance = CreateInstance(eventReference);

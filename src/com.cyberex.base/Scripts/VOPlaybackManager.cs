@@ -49,7 +49,7 @@ public partial class VOPlaybackManager : MonoBehaviour {
         EventInstance eventInstance;
 
         switch (speaker) {
-            case NarrativeEntryData.Speaker.Default:
+            case NarrativeEntryData.Speaker.None:
                 eventDescription = RuntimeManager.GetEventDescription (defaultSpeakerEvent);
                 break;
 
@@ -57,11 +57,11 @@ public partial class VOPlaybackManager : MonoBehaviour {
                 eventDescription = RuntimeManager.GetEventDescription (systemEvent);
                 break;
 
-            case NarrativeEntryData.Speaker.S015ParksAI:
+            case NarrativeEntryData.Speaker.Sparks:
                 eventDescription = RuntimeManager.GetEventDescription (sparksEvent);
                 break;
 
-            case NarrativeEntryData.Speaker.S015ParksRadio:
+            case NarrativeEntryData.Speaker.SparksRadio:
                 eventDescription = RuntimeManager.GetEventDescription (sparksRadioEvent);
                 break;
 
@@ -77,19 +77,19 @@ public partial class VOPlaybackManager : MonoBehaviour {
                 eventDescription = RuntimeManager.GetEventDescription (unknownSpeakerEvent);
                 break;
 
-            case NarrativeEntryData.Speaker.TapWireA:
+            case NarrativeEntryData.Speaker.TapwireA:
                 eventDescription = RuntimeManager.GetEventDescription (tapwireAEvent);
                 break;
 
-            case NarrativeEntryData.Speaker.TapWireB:
+            case NarrativeEntryData.Speaker.TapwireB:
                 eventDescription = RuntimeManager.GetEventDescription (tapwireBEvent);
                 break;
 
-            case NarrativeEntryData.Speaker.Environment:
+            case NarrativeEntryData.Speaker.EnvironmentalObject:
                 eventDescription = RuntimeManager.GetEventDescription (environmentSpeakerEvent);
                 break;
 
-            case NarrativeEntryData.Speaker.Cutscene_2:
+            case NarrativeEntryData.Speaker.Cutscene2:
                 eventDescription = RuntimeManager.GetEventDescription (cutscene2Event);
                 break;
 
@@ -111,7 +111,7 @@ public partial class VOPlaybackManager : MonoBehaviour {
         if (speaker == NarrativeEntryData.Speaker.Paladin) {
             dialogueReferences.Add (paladinTapwirePlaybackEvent);
         }
-        else if (speaker == NarrativeEntryData.Speaker.S015ParksAI) {
+        else if (speaker == NarrativeEntryData.Speaker.Sparks) {
             dialogueReferences.Add (sparksTapwirePlaybackEvent);
         }
         
@@ -130,6 +130,12 @@ public partial class VOPlaybackManager : MonoBehaviour {
         length = FindEventLength (eventInstance);
 
         return eventInstance;
+    }
+
+    public float FindEventLength (EventInstance eventInstance) {
+        eventInstance.getDescription (out EventDescription description);
+        description.getLength (out int lengthMs);
+        return lengthMs / 1000f;
     }
 
     [MonoPInvokeCallback (typeof (EVENT_CALLBACK))]

@@ -18,13 +18,13 @@ public class TeleporterPadVisuals : MachineVisuals<TeleporterPadInstance, Telepo
     {
         base.UpdateVisuals(ref machineInstance, dt);
         
-        if (!needPowerEffectIsPlaying && machineInstance.powerInfo.currentPowerRequestAvailable < machineInstance.myDef.powerConsumptionRate)
+        if (!needPowerEffectIsPlaying && machineInstance.powerInfo.currentConsumptionKw < machineInstance.myDef.kWPowerConsumption)
         {
             needPowerEffect.Play();
             needPowerEffectIsPlaying = true;
         }
         
-        if (needPowerEffectIsPlaying && machineInstance.powerInfo.currentPowerRequestAvailable >= machineInstance.myDef.powerConsumptionRate)
+        if (needPowerEffectIsPlaying && machineInstance.powerInfo.currentConsumptionKw >= machineInstance.myDef.kWPowerConsumption)
         {
             needPowerEffect.Stop();
             needPowerEffectIsPlaying = false;
