@@ -8,12 +8,15 @@ namespace Voxeland5
         const int DefaultChunkSize = 30;
         const int ChunksPerAxis = 1024;
 
+        public const float VOXEL_SIZE = 1f;
+
         public int chunkSize = DefaultChunkSize;
         public int chunkSizePow2 => chunkSize * chunkSize;
         public int sizeX;
         public int sizeY;
         public int sizeZ;
         public Matrix3<byte> mat;
+        public Material material;
         public VoxelChunkInfo[] chunks = new VoxelChunkInfo[0];
         public ChunkPreBake[] matSamples2dList = new ChunkPreBake[0];
 

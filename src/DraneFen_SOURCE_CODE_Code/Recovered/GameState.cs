@@ -10,6 +10,8 @@ public class GameState
 {
 	public int levelSeed;
 
+	public GameVersion version;
+
 	public bool isHost;
 
 	public List<List<PlayerSpawnInfo>> tierToSpawnLocations;

@@ -10,5 +10,7 @@ namespace UnityEngine
         public static void DrawLineList(Vector3[] points) { }
 
         public static void DrawCube(Vector3 center, Vector3 size) { }
+
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

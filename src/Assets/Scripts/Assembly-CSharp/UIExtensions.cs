@@ -27,4 +27,13 @@ public static class UIExtensions
 	{
 		return new Vector2Int((int)position.x, (int)position.y);
 	}
+
+	public static T MakeSureReferenceIsSet<T>(this Component component, ref T reference) where T : Component
+	{
+		if (reference == null)
+		{
+			reference = component.GetComponent<T>();
+		}
+		return reference;
+	}
 }

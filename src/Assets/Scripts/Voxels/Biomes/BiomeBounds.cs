@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.Profiling;
-using CSGMath;
 using Voxeland5;
 using Debug = UnityEngine.Debug;
 

@@ -9,6 +9,8 @@ public class VoxelSurveyor : MonoBehaviour
 
     public SavedVoxelDataCollection voxelData;
 
+    public LevelData preloadedLevelData = new LevelData();
+
     public static VoxelSurveyor instance
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -36,7 +36,7 @@ public class ProductionTerminalResourceInfo : MonoBehaviour
 
   public void Set(ResourceInfo res, int amountReceived, int amountNeeded)
   {
-    resImage.sprite = res.icon;
+    resImage.sprite = res.sprite;
     resourceCount.text = $"({amountReceived}/{amountNeeded})";
     resourcePercentText.text = $"{(int)((float)amountReceived / (float)amountNeeded * 100f)}%";
     resourceFill.fillAmount = (float)amountReceived / (float)amountNeeded;
