@@ -96,6 +96,10 @@ public class UpgradeInfo : UniqueIdScriptableObject
     public int value;
     public int value2;
 
+    public ResourceInfo upgradeResource;
+    public int level;
+    public int cost;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Enable()
     {

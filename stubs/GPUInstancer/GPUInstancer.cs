@@ -9,5 +9,19 @@ namespace GPUInstancer
         public bool isShadowCaster;
         public bool isRaytracingAccelStruct;
     }
-    public class GPUInstancerPrefabManager : MonoBehaviour { }
+    public class GPUInstancerPrefabManager : MonoBehaviour
+    {
+        public bool useLOD;
+        public bool cameraFade;
+        public bool radialBufferData;
+
+        public void UpdateAllRenderers() { }
+    }
+    public static class GPUInstancerAPI
+    {
+        public static void DestroyRadialBuffersWithPrefabManager(GPUInstancerPrefabManager manager)
+        {
+            manager.radialBufferData = false;
+        }
+    }
 }

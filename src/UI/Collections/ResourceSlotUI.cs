@@ -166,7 +166,7 @@ public class ResourceSlotUI : MouseInteraction
     public void Set(UpgradeInfo upgrade) 
     {
         ResourceInfo upgradeInfo = upgrade.upgradeResource;
-        ResourceStack stack = new ResourceStack(upgradeInfo);
+        ResourceStack stack = new ResourceStack(upgradeInfo, 0);
         
         upgradeInfo.rawSprite = upgrade.level >= upgradeInfo.baseResource.GetChildElements().Count ? upgradeInfo.rawSprite : upgradeInfo.baseResource.GetChildElements()[upgrade.level].rawSprite;
         stack.count = upgrade.cost;

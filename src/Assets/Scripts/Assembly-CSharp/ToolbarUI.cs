@@ -337,6 +337,16 @@ public class ToolbarUI : MonoBehaviour
 		int selectedIndex = this.selectedIndex;
 		if (selectedIndex >= 0)
 		{
+			if (this.selectedToolbar != this.lastSelectedToolbar)
+			{
+				this.totalNavigationsVertical++;
+			}
+			else if (selectedIndex != this.lastSelectedIndex)
+			{
+				this.totalNavigationsHorizontal++;
+			}
+			this.lastSelectedToolbar = this.selectedToolbar;
+			this.lastSelectedIndex = selectedIndex;
 			if (this.selectedToolbar == 0)
 			{
 				foreach (ToolbarSlotUI toolbarSlotUI in this.toolbarSlots)
@@ -344,6 +354,7 @@ public class ToolbarUI : MonoBehaviour
 					if (toolbarSlotUI.slotIndex == selectedIndex)
 					{
 						toolbarSlotUI.Highlight(showArrow);
+						this.totalSelectedInfo = toolbarSlotUI.setResource;
 					}
 					else
 					{
@@ -357,6 +368,7 @@ public class ToolbarUI : MonoBehaviour
 				if (toolbarSlotUI2.slotIndex == selectedIndex)
 				{
 					toolbarSlotUI2.Highlight(showArrow);
+					this.totalSelectedInfo = toolbarSlotUI2.setResource;
 				}
 				else
 				{
@@ -535,4 +547,10 @@ public class ToolbarUI : MonoBehaviour
 	}
 
 	public HashSet<int> blacklistedInfos = new HashSet<int>();
+
+	public int totalNavigationsVertical;
+	public int totalNavigationsHorizontal;
+	public ResourceInfo totalSelectedInfo;
+	public int lastSelectedToolbar;
+	public int lastSelectedIndex = -1;
 }

@@ -89,6 +89,7 @@ public class ResourceInfo : UniqueIdScriptableObject
 	public bool saveRecipe;
 
 	public ResourceInfo associatedResource;
+	public ResourceInfo baseResource;
 	public bool displayInTerminal_resource;
 
 	public List<IngredientInfo> _ingredients = new List<IngredientInfo>();
@@ -301,6 +302,11 @@ public class ResourceInfo : UniqueIdScriptableObject
 	public List<IngredientInfo> GetIngredients()
 	{
 		return _ingredients;
+	}
+
+	public List<ResourceInfo> GetChildElements()
+	{
+		return GameDefines.instance.resources.FindAll(info => info.baseResource == this);
 	}
 
 	/// <summary>

@@ -11,4 +11,9 @@ public class GenericWorldState
     {
         return Vector3Int.FloorToInt(pos);
     }
+
+    public static bool IsLevelPositionInWater(Vector3 pos)
+    {
+        return pos.y < SeaLevelDepthController.instance.seaLevel;
+    }
 }

@@ -56,6 +56,10 @@ public enum SettingsOptions
     FramerateLimiter,
     LookinputSmoothing,
     MultiPlaceEnabled,
+    ControlMenuToggle,
+    ChangeMenu,
+    Matchmaking,
+    TimedRace,
     Exit,
     Count
 }

@@ -66,7 +66,7 @@ public class CompassUI : MonoBehaviour
 
         foreach (CompassWaypoint waypoint in waypoints)
         {
-            waypoint.hasDuration = playerWaypoints.ContainsKey(Player.NetworkView.netId) == false || playerWaypoints[Player.NetworkView.netId] != waypoint;
+            waypoint.hasDuration = playerWaypoints.ContainsKey(Player.instance.networkedPlayer.netId) == false || playerWaypoints[Player.instance.networkedPlayer.netId] != waypoint;
             waypoint.duration -= waypoint.hasDuration ? timeToAdd : 0;
 
             if (waypoint.hasDuration == false || timeToAdd == 0)
@@ -75,7 +75,7 @@ public class CompassUI : MonoBehaviour
             }
             else if (waypoint.duration <= 0)
             {
-                var playerPosition = Player.GM.transform.position;
+                var playerPosition = Player.instance.transform.position;
                 var angleToWaypoint = Mathf.Acos(waypoint.position.magnitude == 0 ? 0 : Vector3.Dot(Player.instance.transform.forward, (playerPosition - waypoint.position).normalized)) * Mathf.Rad2Deg;
                 var degreeCalc = (Mathf.Max(((playerPosition - waypoint.position).sqrMagnitude - 64f), 0f) / ((angleToWaypoint * 4)));
 

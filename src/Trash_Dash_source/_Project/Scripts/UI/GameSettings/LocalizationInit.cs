@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LocalizationInit : MonoBehaviour
+{
+    public bool HasBeenCompleted;
+
+    public void Awake()
+    {
+        HasBeenCompleted = true;
+    }
+}
