@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -20,6 +21,7 @@ public class SettingsManager : MonoBehaviour
     public UnityEvent OnTerrainTextureQualityChanged = new UnityEvent();
     public UnityEvent OnAnisotropicTextureSettingChanged = new UnityEvent();
     public UnityEvent OnVoxelMeshQualityChanged = new UnityEvent();
+    public event Action PlayerNameChanged;
 
     public int terrainTextureQuality;
     public int anisotropicFilteringLevel;
