@@ -17,13 +17,13 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     public CommonMachineInfo commonInfo;
 
     public ConveyorDefinition _myDef;
-    public ConveyorDefinition myDef { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; [MethodImpl(MethodImplOptions.AggressiveInlining)] set => throw null; }
-    public FunctionContainerForMachineInstance<ConveyorInstance> funcStruct { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
-    [MethodImpl(MethodImplOptions.AggressiveInlining)] public ref CommonMachineInfo GetCommonInfoRef(ref ConveyorInstance inst) => throw null;
-    [MethodImpl(MethodImplOptions.AggressiveInlining)] public ref GridInfo GetGridInfoRef(ref ConveyorInstance inst) => throw null;
-    [MethodImpl(MethodImplOptions.AggressiveInlining)] public ref PowerInfo GetPowerInfoRef(ref ConveyorInstance inst) => throw null;
-    [MethodImpl(MethodImplOptions.AggressiveInlining)] public GridInfo GetMyGridInfo() => throw null;
-    [MethodImpl(MethodImplOptions.AggressiveInlining)] public void SetMyGridInfo(GridInfo newGridInfo) => throw null;
+    public ConveyorDefinition myDef { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => _myDef; [MethodImpl(MethodImplOptions.AggressiveInlining)] set => _myDef = value; }
+    public FunctionContainerForMachineInstance<ConveyorInstance> funcStruct { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => _myDef.funcContainer; }
+    [MethodImpl(MethodImplOptions.AggressiveInlining)] public ref CommonMachineInfo GetCommonInfoRef(ref ConveyorInstance inst) => ref inst.commonInfo;
+    [MethodImpl(MethodImplOptions.AggressiveInlining)] public ref GridInfo GetGridInfoRef(ref ConveyorInstance inst) => ref inst.gridInfo;
+    [MethodImpl(MethodImplOptions.AggressiveInlining)] public ref PowerInfo GetPowerInfoRef(ref ConveyorInstance inst) => ref inst.powerInfo;
+    [MethodImpl(MethodImplOptions.AggressiveInlining)] public GridInfo GetMyGridInfo() => gridInfo;
+    [MethodImpl(MethodImplOptions.AggressiveInlining)] public void SetMyGridInfo(GridInfo newGridInfo) => gridInfo = newGridInfo;
 
 
     public float beltSpeed; // u/s
@@ -31,14 +31,14 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     public float myLength;
     public Vector3Int outputPosition;
 
-    public int numInventories { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
+    public int numInventories { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => 0; }
     public int curResCount;
     public float displayedResPos;
     public int displayedResType;
     public ResTransportData[] curResPositions;
 
-    public float curEfficiency { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
-    [MethodImpl(MethodImplOptions.AggressiveInlining)] public void SetGameObjReference(GameObject obj) => throw null;
+    public float curEfficiency { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => 1f; }
+    [MethodImpl(MethodImplOptions.AggressiveInlining)] public void SetGameObjReference(GameObject obj) => commonInfo.SetGameObjReference(obj);
 
 
     public bool isRamp;
@@ -49,7 +49,7 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     public bool buildBackwards;
 
     // Hub data
-    public bool isHub { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
+    public bool isHub { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => beltShape == BeltShape.Hub; }
     
     public int numHubConns;
     public ConveyorConnection[] hubConns;
@@ -80,38 +80,143 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SimUpdate(float dt)
     {
-        throw null;
+        curResPositions ??= new ResTransportData[MACHINE_CAPACITY];
+        curResCount = Mathf.Min(curResCount, curResPositions.Length);
+        if (myLength <= 0f)
+            myLength = 1f;
+        if (beltSpeed <= 0f && _myDef != null)
+            beltSpeed = _myDef.beltSpeed;
+        if (changedShape)
+            RefreshShape();
+
+        float maxPos = myLength;
+        for (int i = 0; i < curResCount; i++)
+        {
+            ref var res = ref curResPositions[i];
+            res.pos = Mathf.Max(res.pos, Mathf.Min(res.pos + beltSpeed * dt, maxPos));
+            maxPos = res.pos - ConveyorMachineList.MIN_RESOURCE_SEPARATION;
+        }
+
+        if (curResCount > 0 && curResPositions[0].pos >= myLength)
+        {
+            var outRef = mainOutputRef;
+            int hubIndex = -1;
+            if (isHub)
+            {
+                hubIndex = GetValidHubOutputIndex(nextGiveIndex);
+                outRef = hubIndex < 0 ? ConveyorConnection.INVALID_REFERENCE : hubConns[hubIndex];
+            }
+            else if (!canUseOutputRef || !mainOutputRef.IsValid())
+            {
+                RefreshShape(true);
+                outRef = mainOutputRef;
+            }
+
+            int resId = curResPositions[0].resId;
+            bool handedOff = false;
+            if (outRef.IsValid() && !outRef.machineRef.Equals(GetGenericRef()))
+            {
+                if (outRef.IsConveyor())
+                    handedOff = AddResources(ref outRef.Get<ConveyorInstance>(), resId, out _, 1);
+                else if (outRef.IsPort())
+                    handedOff = outRef.TryHandleOutgoingIntoIntakePort(resId, curResPositions[0].pos - myLength);
+            }
+            if (handedOff)
+            {
+                RemoveResAt(0);
+                if (hubIndex >= 0)
+                    nextGiveIndex = hubIndex + 1;
+            }
+        }
+
+        displayedResType = curResCount > 0 ? curResPositions[0].resId : 0;
+        displayedResPos = curResCount > 0 ? curResPositions[0].pos : -1f;
     }
 
 
     #region Static Functions
 
-    public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref ConveyorInstance me) => throw null;
+    public static List<ResourceStack> GetAllResourcesOnDeconstruct(ref ConveyorInstance me) => PeekResourcesToTake(ref me);
     
-    public static  List<ResourceStack> PeekResourcesToTake(ref ConveyorInstance me) => throw null;
-    public List<ResourceStack> TakeAll(bool shouldTake, bool includeRootObj) => throw null;
-    public static  List<ResourceStack> TakeAll(ref ConveyorInstance me) => throw null;
+    public static  List<ResourceStack> PeekResourcesToTake(ref ConveyorInstance me)
+    {
+        var ret = new List<ResourceStack>();
+        for (int i = 0; i < me.curResCount; i++)
+            ResourceStack.AddResourceToList(ret, ResourceStack.CreateSimpleStack(me.curResPositions[i].resId, Mathf.Max(me.curResPositions[i].amount, 1)));
+        return ret;
+    }
+
+    public List<ResourceStack> TakeAll(bool shouldTake, bool includeRootObj)
+    {
+        var ret = shouldTake ? TakeAll(ref this) : PeekResourcesToTake(ref this);
+        if (includeRootObj && _myDef != null)
+            ResourceStack.AddResourceToList(ret, ResourceStack.CreateSimpleStack(_myDef, 1));
+        return ret;
+    }
+
+    public static  List<ResourceStack> TakeAll(ref ConveyorInstance me)
+    {
+        var ret = PeekResourcesToTake(ref me);
+        if (me.curResPositions != null)
+            Array.Clear(me.curResPositions, 0, me.curResPositions.Length);
+        me.curResCount = 0;
+        return ret;
+    }
 
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool TakeAvailableRes(ref ConveyorInstance me, out ResourceStack stack, int filterType, int maxCount) => throw null;
+    public static bool TakeAvailableRes(ref ConveyorInstance me, out ResourceStack stack, int filterType, int maxCount)
+    {
+        stack = default;
+        int i = 0;
+        while (i < me.curResCount && stack.count < maxCount)
+        {
+            int resId = me.curResPositions[i].resId;
+            if ((filterType > -1 && resId != filterType) || (stack.count > 0 && resId != stack.id))
+            {
+                i++;
+                continue;
+            }
+            stack = ResourceStack.CreateSimpleStack(resId, stack.count + 1);
+            me.RemoveResAt(i);
+        }
+        return stack.count > 0;
+    }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool TakeAvailableRes(out ResourceStack stack, int filterType, int maxCount) => throw null;
+    public bool TakeAvailableRes(out ResourceStack stack, int filterType, int maxCount) => TakeAvailableRes(ref this, out stack, filterType, maxCount);
 
     
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool AddResources(ref ConveyorInstance me, int resId, out int remainder, int count = 1) => throw null;
-    public bool AddResources(int resId, out int remainder, int count) => throw null;
+    public static bool AddResources(ref ConveyorInstance me, int resId, out int remainder, int count = 1)
+    {
+        remainder = count;
+        while (remainder > 0 && me.curResCount < MACHINE_CAPACITY &&
+               (me.curResCount == 0 || me.curResPositions[me.curResCount - 1].pos >= ConveyorMachineList.MIN_RESOURCE_SEPARATION))
+        {
+            me.AddResAt(new ResTransportData { resId = resId, amount = 1, pos = 0f }, me.curResCount);
+            remainder--;
+        }
+        return remainder < count;
+    }
+    public bool AddResources(int resId, out int remainder, int count) => AddResources(ref this, resId, out remainder, count);
     
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool CanAcceptResourceFromInserter(ref ConveyorInstance me, int resId) => throw null;
+    public static bool CanAcceptResourceFromInserter(ref ConveyorInstance me, int resId) => me.FindInserterDropSpot(resId, out _, out _);
 
     #endregion
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool FindInserterDropSpot(int resId, out float beltPos, out int index)
     {
-        throw null;
+        beltPos = (myLength > 0f ? myLength : 1f) * 0.5f;
+        index = 0;
+        if (curResCount >= MACHINE_CAPACITY)
+            return false;
+        while (index < curResCount && curResPositions[index].pos > beltPos)
+            index++;
+        bool aheadFree = index == 0 || curResPositions[index - 1].pos - beltPos >= ConveyorMachineList.MIN_RESOURCE_SEPARATION;
+        bool behindFree = index >= curResCount || beltPos - curResPositions[index].pos >= ConveyorMachineList.MIN_RESOURCE_SEPARATION;
+        return aheadFree && behindFree;
     }
 
 
@@ -119,78 +224,235 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void CopyFrom(in ConveyorInstance src)
     {
-        throw null;
+        gridInfo = src.gridInfo;
+        powerInfo = src.powerInfo;
+        commonInfo = src.commonInfo;
+        _myDef = src._myDef;
+        beltSpeed = src.beltSpeed;
+        beltShape = src.beltShape;
+        myLength = src.myLength;
+        outputPosition = src.outputPosition;
+        curResCount = src.curResCount;
+        displayedResPos = src.displayedResPos;
+        displayedResType = src.displayedResType;
+        curResPositions = src.curResPositions == null ? null : (ResTransportData[])src.curResPositions.Clone();
+        isRamp = src.isRamp;
+        changedShape = src.changedShape;
+        beltIndex = src.beltIndex;
+        numBelts = src.numBelts;
+        buildBackwards = src.buildBackwards;
+        numHubConns = src.numHubConns;
+        hubConns = src.hubConns == null ? null : (ConveyorConnection[])src.hubConns.Clone();
+        hubStates = src.hubStates == null ? null : (HubConnType[])src.hubStates.Clone();
+        nextTakeIndex = src.nextTakeIndex;
+        nextGiveIndex = src.nextGiveIndex;
+        mainOutputRef = src.mainOutputRef;
+        mainInputRef = src.mainInputRef;
+        canUseOutputRef = src.canUseOutputRef;
+        canUseInputRef = src.canUseInputRef;
+        bezStart = src.bezStart;
+        bezStartHandle = src.bezStartHandle;
+        bezEnd = src.bezEnd;
+        bezEndHandle = src.bezEndHandle;
+        streamedState = src.streamedState;
+        connections = src.connections == null ? null : new List<ConveyorConnection>(src.connections);
     }
 
     void IMachineInstance<ConveyorInstance>.CopyFrom(in ConveyorInstance src)
     {
-        throw null;
+        CopyFrom(in src);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddHubConn(in ConveyorConnection newConn, bool isOutput)
     {
-        throw null;
+        AddHubConn(in newConn, isOutput ? HubConnType.Output : HubConnType.Input);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddHubConn(in ConveyorConnection newConn, HubConnType connType)
     {
-        throw null;
+        hubConns ??= new ConveyorConnection[MACHINE_CAPACITY];
+        hubStates ??= new HubConnType[hubConns.Length];
+        for (int i = 0; i < numHubConns; i++)
+        {
+            if (hubConns[i].Equals(newConn.machineRef))
+            {
+                hubStates[i] = connType;
+                return;
+            }
+        }
+        if (numHubConns >= hubConns.Length)
+        {
+            Array.Resize(ref hubConns, numHubConns * 2);
+            Array.Resize(ref hubStates, numHubConns * 2);
+        }
+        hubConns[numHubConns] = newConn;
+        hubStates[numHubConns] = connType;
+        numHubConns++;
+        changedShape = true;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RefreshShape(bool force = false)
     {
-        throw null;
+        if (!force && !changedShape)
+            return;
+        changedShape = false;
+        RefreshOrientation();
+        if (isHub || MachineManager.instance == null)
+            return;
+
+        var myRef = GetGenericRef();
+        if (!mainOutputRef.IsValid() && MachineManager.instance.TryGetMachineAtCoord(outputPosition, out var outRef) && outRef != myRef)
+        {
+            if (outRef.IsConveyor())
+            {
+                ref var other = ref outRef.GetTyped<ConveyorInstance>();
+                other.RefreshOrientation();
+                if (other.outputPosition != gridInfo.gridMin)
+                {
+                    mainOutputRef.Set(outRef);
+                    canUseOutputRef = true;
+                    other.HandleConnectionChange(myRef, true);
+                }
+            }
+            else if (outRef.IsPort())
+            {
+                mainOutputRef.Set(outRef);
+                canUseOutputRef = true;
+            }
+        }
+
+        if (!mainInputRef.IsValid() && MachineManager.instance.TryGetMachineAtCoord(GetInputPosition(), out var inRef) && inRef != myRef && inRef.IsConveyor())
+        {
+            ref var other = ref inRef.GetTyped<ConveyorInstance>();
+            other.RefreshOrientation();
+            if (other.outputPosition == gridInfo.gridMin)
+            {
+                mainInputRef.Set(inRef);
+                canUseInputRef = true;
+                other.HandleConnectionChange(myRef, true);
+            }
+        }
+
+        if (mainInputRef.IsValid() && mainInputRef.IsConveyor())
+            SetBeltShape(GetShapeForConnection(mainInputRef.machineRef.GetGridInfo().gridMin, GetInputPosition()));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool CanUseAsHubOutput(ref ConveyorInstance inst)
     {
-        throw null;
+        if (inst.isHub)
+            return false;
+        inst.RefreshOrientation();
+        return inst.GetInputPosition() == gridInfo.gridMin;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public BeltShape GetShapeForConnection(in Vector3Int connectionPos, in Vector3Int myInputPos)
     {
-        throw null;
+        if (isHub || beltShape == BeltShape.Up || beltShape == BeltShape.Down)
+            return beltShape;
+        if (connectionPos == myInputPos)
+            return BeltShape.Straight;
+        var forward = Quaternion.Euler(0f, 90f * gridInfo.rotationIndex, 0f) * Vector3.forward;
+        var diff = connectionPos - gridInfo.gridMin;
+        float cross = forward.x * diff.z - forward.z * diff.x;
+        return cross > 0f ? BeltShape.Clockwise : BeltShape.Counterclockwise;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void HandleConnectionChange(in GenericMachineInstanceRef obj, bool isConnecting)
     {
-        throw null;
+        var otherRef = obj;
+        if (isConnecting)
+        {
+            if (otherRef.IsConveyor())
+            {
+                ref var other = ref otherRef.GetTyped<ConveyorInstance>();
+                if (other.outputPosition == gridInfo.gridMin)
+                {
+                    mainInputRef.Set(otherRef);
+                    canUseInputRef = true;
+                }
+                else if (outputPosition == other.gridInfo.gridMin)
+                {
+                    mainOutputRef.Set(otherRef);
+                    canUseOutputRef = true;
+                }
+            }
+            AddConnectionAndUpdate(new ConveyorConnection(otherRef));
+            return;
+        }
+
+        connections?.RemoveAll(c => c.Equals(otherRef));
+        if (mainInputRef.Equals(otherRef))
+        {
+            mainInputRef = ConveyorConnection.INVALID_REFERENCE;
+            canUseInputRef = false;
+        }
+        if (mainOutputRef.Equals(otherRef))
+        {
+            mainOutputRef = ConveyorConnection.INVALID_REFERENCE;
+            canUseOutputRef = false;
+        }
+        changedShape = true;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void PropagateShapeChanges()
     {
-        throw null;
+        if (mainOutputRef.IsValid() && mainOutputRef.IsConveyor())
+            mainOutputRef.Get<ConveyorInstance>().changedShape = true;
+        if (mainInputRef.IsValid() && mainInputRef.IsConveyor())
+            mainInputRef.Get<ConveyorInstance>().changedShape = true;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void SetBeltShape(BeltShape newShape)
     {
-        throw null;
+        if (beltShape == newShape)
+            return;
+        ChangeShape(ref this, newShape);
+        RefreshOrientation();
+        PropagateShapeChanges();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RefreshOrientation()
     {
-        throw null;
+        var forward = Vector3Int.RoundToInt(Quaternion.Euler(0f, 90f * gridInfo.rotationIndex, 0f) * Vector3.forward);
+        var side = new Vector3Int(-forward.z, 0, forward.x);
+        var rise = beltShape == BeltShape.Up ? Vector3Int.up : (beltShape == BeltShape.Down ? Vector3Int.down : Vector3Int.zero);
+        outputPosition = gridInfo.gridMin + forward + rise;
+
+        var center = (Vector3)gridInfo.gridMin + new Vector3(0.5f, BASE_HEIGHT_OFFSET, 0.5f);
+        var startDir = beltShape == BeltShape.Clockwise ? (Vector3)side : (beltShape == BeltShape.Counterclockwise ? -(Vector3)side : -(Vector3)forward);
+        bezStart = center + startDir * 0.5f;
+        bezEnd = center + (Vector3)forward * 0.5f + (Vector3)rise;
+        bezStartHandle = bezStart - startDir * CURVE_HANDLE_OFFSET;
+        bezEndHandle = bezEnd - (Vector3)forward * CURVE_HANDLE_OFFSET;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public Vector3Int GetInputPosition()
     {
-        throw null;
+        return gridInfo.gridMin - Vector3Int.RoundToInt(Quaternion.Euler(0f, 90f * gridInfo.rotationIndex, 0f) * Vector3.forward);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void GetHubConnectionCounts(out int numInputs, out int numOutputs)
     {
-        throw null;
+        numInputs = 0;
+        numOutputs = 0;
+        for (int i = 0; i < numHubConns; i++)
+        {
+            if (hubStates[i] == HubConnType.Input)
+                numInputs++;
+            else if (hubStates[i] == HubConnType.Output)
+                numOutputs++;
+        }
     }
 
     public enum HubConnType
@@ -203,25 +465,45 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void UpdateHubConnState(in GenericMachineInstanceRef conveyorRef, HubConnType newStateVal)
     {
-        throw null;
+        for (int i = 0; i < numHubConns; i++)
+        {
+            if (hubConns[i].Equals(conveyorRef))
+            {
+                hubStates[i] = newStateVal;
+                return;
+            }
+        }
+        AddHubConn(new ConveyorConnection(conveyorRef), newStateVal);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void UpdateHubConnState(in GenericMachineInstanceRef conveyorRef, bool isInputForMe)
     {
-        throw null;
+        UpdateHubConnState(in conveyorRef, isInputForMe ? HubConnType.Input : HubConnType.Output);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int GetValidHubOutputIndex(int startingIndex)
     {
-        throw null;
+        for (int i = 0; i < numHubConns; i++)
+        {
+            int index = ((startingIndex + i) % numHubConns + numHubConns) % numHubConns;
+            if (hubStates[index] == HubConnType.Output && hubConns[index].IsValid())
+                return index;
+        }
+        return -1;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int GetValidHubInputIndex(int startingIndex)
     {
-        throw null;
+        for (int i = 0; i < numHubConns; i++)
+        {
+            int index = ((startingIndex + i) % numHubConns + numHubConns) % numHubConns;
+            if (hubStates[index] == HubConnType.Input && hubConns[index].IsValid())
+                return index;
+        }
+        return -1;
     }
 
 
@@ -229,20 +511,21 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public ResVisualData RecordPosition(int index)
     {
-        throw null;
+        RunBezier(myLength > 0f ? curResPositions[index].pos / myLength : 0f, out var pos, out var rot);
+        return new ResVisualData { pos = pos, rot = rot };
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public float GetSpacingAfter()
     {
-        throw null;
+        return curResCount > 0 ? curResPositions[curResCount - 1].pos : myLength;
     }
 
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public float GetSpacingBefore()
     {
-        throw null;
+        return curResCount > 0 ? myLength - curResPositions[0].pos : myLength;
     }
 
     // 3D Bezier curve functions
@@ -254,7 +537,11 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RunBezier(float ratio, out Vector3 pos, out Quaternion rot)
     {
-        throw null;
+        float t = Mathf.Clamp01(ratio);
+        float u = 1f - t;
+        pos = u * u * u * bezStart + 3f * u * u * t * bezStartHandle + 3f * u * t * t * bezEndHandle + t * t * t * bezEnd;
+        var tangent = 3f * u * u * (bezStartHandle - bezStart) + 6f * u * t * (bezEndHandle - bezStartHandle) + 3f * t * t * (bezEnd - bezEndHandle);
+        rot = tangent.sqrMagnitude > 0f ? Quaternion.LookRotation(tangent) : Quaternion.identity;
     }
 
 
@@ -274,13 +561,24 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void RemoveResAt(int index)
     {
-        throw null;
+        if (index < 0 || index >= curResCount)
+            return;
+        for (int i = index; i < curResCount - 1; i++)
+            curResPositions[i] = curResPositions[i + 1];
+        curResCount--;
+        curResPositions[curResCount] = default;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddResAt(ResTransportData r, int index)
     {
-        throw null;
+        curResPositions ??= new ResTransportData[MACHINE_CAPACITY];
+        if (curResCount >= curResPositions.Length || index < 0 || index > curResCount)
+            return;
+        for (int i = curResCount; i > index; i--)
+            curResPositions[i] = curResPositions[i - 1];
+        curResPositions[index] = r;
+        curResCount++;
     }
 
     [Serializable]
@@ -309,41 +607,63 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
 
         [NonSerialized] public BeltData _endConnectionOtherData;
 
-        public BeltData startConnectionOtherData { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
-        public BeltData endConnectionOtherData { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => throw null; }
+        public BeltData startConnectionOtherData { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => _startConnectionOtherData; }
+        public BeltData endConnectionOtherData { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => _endConnectionOtherData; }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public virtual void SetStartConnection(BeltData newConnection)
         {
-            throw null;
+            _startConnectionOtherData = newConnection;
+            hasStartConnection = newConnection != null;
         }
 
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public virtual void SetEndConnection(BeltData newConnection)
         {
-            throw null;
+            _endConnectionOtherData = newConnection;
+            hasEndConnection = newConnection != null;
         }
 
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public virtual void DisconnectStart()
         {
-            throw null;
+            var other = _startConnectionOtherData;
+            SetStartConnection(null);
+            if (other != null && other._endConnectionOtherData == this)
+                other.SetEndConnection(null);
         }
 
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public virtual void DisconnectEnd()
         {
-            throw null;
+            var other = _endConnectionOtherData;
+            SetEndConnection(null);
+            if (other != null && other._startConnectionOtherData == this)
+                other.SetStartConnection(null);
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool ConnectStart(BeltData otherData) => throw null;
+        public bool ConnectStart(BeltData otherData)
+        {
+            if (otherData == null || !canConnectStart || !otherData.canConnectEnd)
+                return false;
+            SetStartConnection(otherData);
+            otherData.SetEndConnection(this);
+            return true;
+        }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool ConnectEnd(BeltData otherData) => throw null;
+        public bool ConnectEnd(BeltData otherData)
+        {
+            if (otherData == null || !canConnectEnd || !otherData.canConnectStart)
+                return false;
+            SetEndConnection(otherData);
+            otherData.SetStartConnection(this);
+            return true;
+        }
     }
 
     public const float LENGTH_SCALE = 0.25f;
