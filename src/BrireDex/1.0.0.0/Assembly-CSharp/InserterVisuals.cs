@@ -47,6 +47,13 @@ public class InserterVisuals : MachineVisuals<InserterInstance, InserterDefiniti
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CopyAudio(ref MachineFMODSource[] audioSources)
 	{
-		throw null;
+		base.CopyAudio(ref audioSources);
+		if (audioSources.Length <= (int)InserterDefinition.InserterAudioSrcs.Rotate)
+		{
+			return;
+		}
+		extendArmSound.CopyAudioFrom(audioSources[(int)InserterDefinition.InserterAudioSrcs.ArmExtend].fmod);
+		retractArmSound.CopyAudioFrom(audioSources[(int)InserterDefinition.InserterAudioSrcs.ArmRetract].fmod);
+		rotateArmSound.CopyAudioFrom(audioSources[(int)InserterDefinition.InserterAudioSrcs.Rotate].fmod);
 	}
 }
