@@ -26,7 +26,7 @@ public class GameLogic : MonoBehaviour
         }
 
         instance = this;
-        gridManager = GridManager.instance;
+        gridManager = BuildingManager.instance.gm;
     }
 
     public void OnDisable()
@@ -36,7 +36,7 @@ public class GameLogic : MonoBehaviour
 
     public void ResetGameState()
     {
-        gameState = new GameState(instance.gameDefines);
+        gameState = new GameState();
         gameState.version = new GameVersion();
     }
 }

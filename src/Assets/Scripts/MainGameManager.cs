@@ -9,7 +9,7 @@ public static class MainGameManager
         {
             var flowManager = new GameObject("FlowManager");
             Object.DontDestroyOnLoad(flowManager);
-            flowManager.AddComponent<FlowManager>();
+            flowManager.AddComponent<FlowManager>().curLevel = Resources.Load<LevelDefinition>("Levels/Generic");
         }
     }
 }

@@ -93,6 +93,8 @@ public class GameState
 
 	public HashSet<int> _cacheCheckedRespawnPTs;
 
+	public GameVersion version;
+
 	public static GameState instance;
 
 	public static bool isQuitting;
