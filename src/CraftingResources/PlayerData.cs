@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerData : MonoBehaviour
 {
-    [SerializeField] public PlayerInventory _inventory;
+    [SerializeField] public PlayerInventory _inventory = new PlayerInventory();
 
     public PlayerInventory inventory
     {

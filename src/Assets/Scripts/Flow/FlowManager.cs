@@ -211,7 +211,7 @@ public partial class FlowManager : MonoBehaviour
             SceneManager.SetActiveScene(SceneManager.GetSceneByName(curLevel.sceneName));
 
             // Needs to happen after starting terrain scene is there
-            RenderSettings.sun = GameObject.Find("Main Directional Light").GetComponent<Light>();
+            RenderSettings.sun = (GameObject.Find("Main Directional Light") ?? new GameObject("Main Directional Light", typeof(Light))).GetComponent<Light>();
             yield return null;
 
             if (curLevel.useVoxelData) 

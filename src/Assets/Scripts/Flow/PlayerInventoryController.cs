@@ -24,7 +24,7 @@ public class PlayerInventoryController : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void InitializeStartingItems()
     {
-        if (!needsInitialization)
+        if (!needsInitialization || Player.instance == null)
         {
             return;
         }

@@ -102,8 +102,22 @@ public class Player : MonoBehaviour
     {
         if (_instance == null)
         {
-            new GameObject("Player").AddComponent<Player>();
+            var playerObject = new GameObject("Player");
+            var player = playerObject.AddComponent<Player>();
+            player.crafting = playerObject.AddComponent<PlayerCrafting>();
+            player.equipment = playerObject.AddComponent<PlayerEquipment>();
+            player.builder = playerObject.AddComponent<PlayerBuilder>();
+            player.toolbar = playerObject.AddComponent<PlayerToolbar>();
+            player.omniseeker = playerObject.AddComponent<PlayerOmniseeker>();
+            player.audio = playerObject.AddComponent<PlayerAudio>();
+            player.grid = BuildingManager.instance.gm;
+            player.cam = new GameObject("Main Camera").AddComponent<Camera>();
+            player.cam.transform.SetParent(playerObject.transform);
+            player.drawOverCam = new GameObject("Draw Over Camera").AddComponent<Camera>();
+            player.drawOverCam.transform.SetParent(player.cam.transform);
+            player.Init();
         }
+        PlayerInventoryController.instance.InitializeStartingItems();
         yield return null;
     }
 
