@@ -12,7 +12,10 @@ using UnityEngine.Profiling;
 [System.Serializable]
 public partial class MachineManager
 {
-    public static MachineManager instance;
+    public static MachineManager _instance;
+    public static MachineManager instance {
+        [MethodImpl(MethodImplOptions.NoInlining)] get => _instance ??= new MachineManager();
+    }
     public HologramPreview buildingHologram;
     public int _lastActionQueued;
     public int lastActionQueued {

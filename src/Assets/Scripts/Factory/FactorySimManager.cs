@@ -41,6 +41,10 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
         [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
+            if (_instance == null)
+            {
+                _instance = new GameObject("FactorySimManager").AddComponent<FactorySimManager>();
+            }
             return _instance;
         }
     }
