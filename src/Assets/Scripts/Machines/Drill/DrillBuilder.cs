@@ -11,91 +11,182 @@ public class DrillBuilder : ProceduralBuilder
 
     public override void OnShow()
     {
-        throw null;
+        if (newBuildInfo == null)
+            newBuildInfo = new SimpleBuildInfo();
+        newBuildInfo.machineDef = (IMachineDefinition)curBuilderInfo;
+        newBuildInfo.machineId = newBuildInfo.machineDef.MACHINE_ID;
+        newBuildInfo.variationIndex = currentVariationIndex;
     }
 
     public override void OnReset()
     {
-        throw null;
+        newBuildInfo = new SimpleBuildInfo();
+        _cachedCoordToRemove?.Clear();
+        currentAutoOrientationCoords?.Clear();
     }
 
     public override bool OnBuildPress()
     {
-        throw null;
+        if (!CheckBuildIsValid(ref curGridPlacement))
+            return true;
+
+        PreBuild();
+        if (!Build(newBuildInfo, removeResources: true, forceBuild: false))
+            return true;
+
+        PostBuild();
+        return false;
     }
 
 
     public override void OnRotate()
     {
-        throw null;
+        curGridPlacement.RotateCoordinatesDiscreteCW();
+        curGridPlacement.InitMatricesFromCurrentCoords();
     }
 
 
 
-    public override bool useSpecialCoords { get; }
+    public override bool useSpecialCoords { get { return true; } }
 
     public override bool CheckSingleCoordSpecial(Vector3Int coord, Vector3 objDimensions, HashSet<Vector3Int> invalidCoords)
     {
-        throw null;
+        ResourceInfo ore = VoxelManager.instance.QueryOre(coord);
+        bool hasNoOre = ore == null || ore.IsNone();
+        if (hasNoOre)
+            invalidCoords.Add(coord);
+        return hasNoOre;
     }
 
     public override void FilterSpecialCoords(HashSet<Vector3Int> specialCoords, in Vector3Int objDimensions)
     {
-        throw null;
+        if (_cachedCoordToRemove == null)
+            _cachedCoordToRemove = new HashSet<Vector3Int>();
+        _cachedCoordToRemove.Clear();
+
+        foreach (Vector3Int coord in specialCoords)
+        {
+            ResourceInfo ore = VoxelManager.instance.QueryOre(coord);
+            if (ore != null && !ore.IsNone())
+                _cachedCoordToRemove.Add(coord);
+        }
+
+        specialCoords.ExceptWith(_cachedCoordToRemove);
     }
 
 
     
-    public override bool useAutoOrientationCoords { get; }
+    public override bool useAutoOrientationCoords { get { return isAutoOrientationAllowed; } }
 
     public override AutoOrientationDirection FindBestDirectionAt(Vector3Int coord)
     {
-        throw null;
+        if (_orderedDirectionsToTest == null)
+            return base.FindBestDirectionAt(coord);
+
+        foreach (AutoOrientationDirection direction in _orderedDirectionsToTest)
+        {
+            Vector3Int offset;
+            switch (direction)
+            {
+                case AutoOrientationDirection.Left: offset = new Vector3Int(-1, 0, 0); break;
+                case AutoOrientationDirection.Right: offset = new Vector3Int(1, 0, 0); break;
+                case AutoOrientationDirection.Forward: offset = new Vector3Int(0, 0, -1); break;
+                case AutoOrientationDirection.Back: offset = new Vector3Int(0, 0, 1); break;
+                default: continue;
+            }
+
+            ResourceInfo ore = VoxelManager.instance.QueryOre(coord + offset);
+            if (ore != null && !ore.IsNone())
+                return direction;
+        }
+
+        return AutoOrientationDirection.None;
     }
 
     public override void FilterAutoOrientationCoords(ref Dictionary<Vector3Int, AutoOrientationDirection> autoOrientationDirections)
     {
-        throw null;
+        if (!isAutoOrientationAllowed)
+        {
+            autoOrientationDirections.Clear();
+            return;
+        }
+
+        base.FilterAutoOrientationCoords(ref autoOrientationDirections);
     }
 
 
     public override BuildMachineAction GenerateNetworkData()
     {
-        throw null;
+        PreBuild();
+        return new SimpleBuildAction { info = newBuildInfo };
     }
 
     public void PreBuild()
     {
-        throw null;
+        if (newBuildInfo == null)
+            OnShow();
+
+        ref GridInfo gridInfo = ref curGridPlacement;
+        newBuildInfo.gridInfo = gridInfo;
+        newBuildInfo.worldPos = gridInfo.worldGridPosition;
+        newBuildInfo.rotation = VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex);
+        newBuildInfo.posGrid = VectorUtils.V3ToV3Int(gridInfo.worldGridPosition);
+        newBuildInfo.rotationAmount = gridInfo.rotationIndex;
+        newBuildInfo.xMin = gridInfo.xMin;
+        newBuildInfo.yMin = gridInfo.yMin;
+        newBuildInfo.zMin = gridInfo.zMin;
+        newBuildInfo.xSize = gridInfo.size.x;
+        newBuildInfo.ySize = gridInfo.size.y;
+        newBuildInfo.zSize = gridInfo.size.z;
     }
     public void PostBuild()
     {
-        throw null;
+        recentlyBuilt = true;
+        OnReset();
+        OnShow();
     }
 
     
 
     public override bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild)
     {
-        throw null;
+        if (!(buildInfo is SimpleBuildInfo simpleBuildInfo))
+            return false;
+
+        return Build(simpleBuildInfo, removeResources: false, forceBuild);
     }
 
 
-    public static bool Build(SimpleBuildInfo buildInfo, bool removeResources, bool forceBuild, DrillVisuals logObj = null) => throw null;
+    public static bool Build(SimpleBuildInfo buildInfo, bool removeResources, bool forceBuild, DrillVisuals logObj = null)
+    {
+        ref GridInfo gridInfo = ref buildInfo.gridInfo;
+        GenericMachineInstanceRef generatedInstance = buildInfo.machineDef.BuildGenericHelper(gridInfo.rotationIndex, new Vector3Int(gridInfo.xMin, gridInfo.yMin, gridInfo.zMin), buildInfo.machineId, forceBuild);
+        if (!generatedInstance.IsValid())
+            return false;
+
+        if (removeResources)
+            Player.instance.inventory.TryRemoveResources(generatedInstance.builderInfo, 1);
+        if (logObj != null)
+            logObj.machineInstanceReference = generatedInstance.index;
+        return true;
+    }
     #region Unused Functions
 
     public override void SetGridDimensions(Transform dimensionsBox)
     {
-        throw null;
+        base.SetGridDimensions(dimensionsBox);
+        curGridPlacement.InitGridInfoWithCoords(initMatrices: true, ignoreVoxels: false);
     }
 
     public override void OnUpdate()
     {
-        throw null;
+        bool canBuild = CheckBuildIsValid(ref curGridPlacement);
+        if (myHolo != null)
+            UpdatePlaceableInstanceVisibility(canBuild, curBuilderInfo, ref myHolo);
     }
     public override bool CheckBuildIsValid(ref GridInfo gridInfo)
     {
-        throw null;
+        return HasSufficientResources() && WorldGrid.inst.CheckCanBuild(ref gridInfo, isTesting: true);
     }
     #endregion
 }

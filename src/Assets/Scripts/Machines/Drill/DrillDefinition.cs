@@ -38,13 +38,13 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override bool ShouldTieIdleAudioWithIsOnState()
     {
-        throw null;
+        return true;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override MachineTypeEnum GetInstanceType()
     {
-        throw null;
+        return MachineTypeEnum.Drill;
     }
 
 
@@ -54,19 +54,45 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override FunctionContainerForMachineInstance<DrillInstance> CreateResourceContainerImplementation()
     {
-        throw null;
+        return new FunctionContainerForMachineInstance<DrillInstance>
+        {
+            addResources = DrillInstance.AddResources,
+            validateAddResources = DrillInstance.ValidateAddResources,
+            canGiveAnyResource = (ref DrillInstance me) => !me.GetOutputInventory().IsEmpty(),
+            canGiveResources = (ref DrillInstance me, int resId, int count) => me.GetOutputInventory().HasResources(resId, count),
+            takeAvailableRes = (ref DrillInstance me, out ResourceStack stack, int filterType, int maxCount) => me.GetOutputInventory().TakeAvailableRes(out stack, filterType, maxCount),
+            refreshInventoryState = (ref DrillInstance me) => me.RefreshHasFuel(),
+            getAllResourcesOnDeconstruct = (ref DrillInstance me) => me.commonInfo.GetResourcesOnDeconstruct()
+        };
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void InitInstance(ref DrillInstance newInstance)
     {
-        throw null;
+        base.InitInstance(ref newInstance);
+        newInstance.myDef = this;
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        if (usesExplosives && blastFuelStackLimit > 0)
+            newInstance.commonInfo.inventories[DrillInstance.fuelInventorySlot].maxStackSize = blastFuelStackLimit;
+        for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+            newInstance.commonInfo.inventories[index].InitData();
+        newInstance.powerInfo.maxConsumptionKw = kWPowerConsumption;
+        newInstance.digRate = digRate;
+        newInstance.digPower = digPower;
+        newInstance.digDimensions = Vector3Int.Max(digDimensions, Vector3Int.one);
+        newInstance.triedCoordinates = new System.Collections.Generic.List<Vector3Int>();
+        newInstance.triedVoxels = new System.Collections.Generic.List<VoxelMaterial>();
+        newInstance.hasFuel = !usesFuel && !usesExplosives;
+        newInstance.isOn = true;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void OnBuild(MachineInstanceRef<DrillInstance> instRef, in SaveState.BuildableSaveData saveData)
     {
-        throw null;
+        base.OnBuild(instRef, in saveData);
+        ref DrillInstance inst = ref instRef.Get();
+        inst.currentCoordinate = inst.gridInfo.gridMin + Vector3Int.RoundToInt(VectorUtils.AngleTimesQuaternion(inst.gridInfo.rotationIndex) * (Vector3)inst.GetCoordAt(inst.coordIndex));
+        inst.commonInfo.groundOre = inst.TargetOre();
     }
 
 
@@ -92,7 +118,10 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void RotateBy(ref DrillInstance inst, int amount)
     {
-        throw null;
+        base.RotateBy(ref inst, amount);
+        inst.coordIndex = 0;
+        inst.triedCoordinates?.Clear();
+        inst.currentCoordinate = inst.gridInfo.gridMin + Vector3Int.RoundToInt(VectorUtils.AngleTimesQuaternion(inst.gridInfo.rotationIndex) * (Vector3)inst.GetCoordAt(inst.coordIndex));
     }
 
     [Serializable]
@@ -113,19 +142,54 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool UpdateAudioState(ref DrillInstance inst, ref StreamedMachineData<DrillInstance, DrillDefinition> streamedData)
     {
-        throw null;
+        if (streamedData.audioInstances == null || streamedData.stateInfo == null || streamedData.stateInfo.Length == 0)
+            return false;
+
+        ref byte lastStatus = ref streamedData.stateInfo[0];
+        MachineStatus status = inst.commonInfo.status;
+        if ((byte)status == lastStatus)
+            return true;
+
+        lastStatus = (byte)status;
+        if (inst.myDef.usesExplosives)
+        {
+            if (status == MachineStatus.BlastedExplosive && blastSound < streamedData.audioInstances.Length)
+                streamedData.SetOneShotAudioOn(blastSound);
+            return true;
+        }
+
+        if ((int)DrillAudioSrcs.MiningOre < streamedData.audioInstances.Length)
+        {
+            ref var mining = ref streamedData.audioInstances[(int)DrillAudioSrcs.MiningOre];
+            mining.audioSource.fmod.ToggleSourcePlayback(inst.isOn && status == MachineStatus.Mining && streamedData.audioInRange);
+        }
+        return true;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static MachineStatus GetUpdatedStatus(in DrillInstance inst, out ResourceInfo targetResource)
     {
-        throw null;
+        targetResource = inst.TargetOre();
+        if (inst.powerInfo.curPowerStatus != MachinePowerState.Powered)
+            return MachineStatus.OutOfPower;
+        if (inst.queuedBlast)
+            return MachineStatus.BlastedExplosive;
+        if (inst.explosiveCooldown > 0.0f)
+            return MachineStatus.BlastedOre;
+        if (!inst.hasFuel)
+            return MachineStatus.OutOfFuel;
+        if (targetResource == null || targetResource.IsNone())
+            return MachineStatus.DepletedOfOre;
+        if (inst.GetOutputInventory().IsFull())
+            return MachineStatus.OutputFull;
+        return inst.isOn ? MachineStatus.Mining : MachineStatus.Automated;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override bool SetCustomAudioUpdateFunction(out UpdateAudioStateFunction<DrillInstance, DrillDefinition> func)
     {
-        throw null;
+        func = UpdateAudioState;
+        return true;
     }
 
 
@@ -134,27 +198,49 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void UpdateStreamedVisuals(ref DrillInstance inst, ref StreamedMachineData<DrillInstance, DrillDefinition> streamedData, float dt)
     {
-        throw null;
+        if (streamedData.machineVisuals == null)
+            return;
+
+        var visState = streamedData.animState.GetStreamedVisState<DrillVisStateData>();
+        UpdateAnims(ref streamedData, ref inst, ref visState, dt);
+        streamedData.animState.SetStreamedVisState(ref visState);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void UpdateAnims(ref StreamedMachineData<DrillInstance, DrillDefinition> streamedData,
         ref DrillInstance inst, ref DrillVisStateData state, float dt = 0f)
     {
-        throw null;
+        state.prevMachineStatus = state.newStatus;
+        state.newStatus = inst.commonInfo.status;
+        state.animTime = state.prevMachineStatus == state.newStatus ? state.animTime + dt : 0f;
+
+        if (!(streamedData.machineVisuals is DrillVisuals))
+            return;
+
+        streamedData.ToggleOnOff(inst.isOn && (state.newStatus == MachineStatus.Mining || state.newStatus == MachineStatus.Extending));
+        DrillVisuals.StaticUpdateStretchValue(ref streamedData, ref inst);
     }
 
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void CacheUpdateDelegates()
     {
-        throw null;
+        base.CacheUpdateDelegates();
+        updateStates += UpdateStreamedVisuals;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void InitStreamingDataFunctions(ref StreamedMachineData<DrillInstance, DrillDefinition> streamedData, ref DrillInstance inst)
     {
-        throw null;
+        base.InitStreamingDataFunctions(ref streamedData, ref inst);
+
+        var visState = new DrillVisStateData
+        {
+            prevMachineStatus = inst.commonInfo.status,
+            newStatus = inst.commonInfo.status
+        };
+        UpdateAnims(ref streamedData, ref inst, ref visState);
+        streamedData.animState.SetStreamedVisState(ref visState);
     }
 
 
@@ -162,13 +248,29 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void SaveStateData(ref DrillInstance inst, ref SaveState.BuildableSaveData saveData)
     {
-        throw null;
+        base.SaveStateData(ref inst, ref saveData);
+        saveData.extraData = new ExtraDrillSaveData
+        {
+            fuelType = inst.currentFuelInfo != null ? inst.currentFuelInfo.uniqueId : -1,
+            fuelLeft = inst.fuelLeft,
+            explosiveCooldown = inst.explosiveCooldown,
+            stretchAmount = inst.stretchAmount,
+            progress = inst.progress
+        };
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override void LoadStateData(ref DrillInstance inst, in SaveState.BuildableSaveData saveData)
     {
-        throw null;
+        base.LoadStateData(ref inst, in saveData);
+        if (!(saveData.extraData is ExtraDrillSaveData extra))
+            return;
+
+        inst.currentFuelInfo = extra.fuelType != -1 ? SaveState.GetResInfoFromId(extra.fuelType) : null;
+        inst.fuelLeft = extra.fuelLeft;
+        inst.explosiveCooldown = extra.explosiveCooldown;
+        inst.stretchAmount = extra.stretchAmount;
+        inst.progress = extra.progress;
     }
 
 
