@@ -3,56 +3,69 @@ using System;
 [Serializable]
 public struct PowerGeneratorInstance : IMachineInstance<PowerGeneratorInstance, PowerGeneratorDefinition>, IMachineInstance<PowerGeneratorInstance>, IUntypedMachineInstance
 {
-	public PowerGeneratorDefinition myDef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { throw null; } }
+	public PowerGeneratorDefinition myDef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return _myDef; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { _myDef = value; } }
 
-	public FunctionContainerForMachineInstance<PowerGeneratorInstance> funcStruct { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public FunctionContainerForMachineInstance<PowerGeneratorInstance> funcStruct { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return _myDef.funcContainer; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref CommonMachineInfo GetCommonInfoRef(ref PowerGeneratorInstance inst)
 	{
-		throw null;
+		return ref inst.commonInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref GridInfo GetGridInfoRef(ref PowerGeneratorInstance inst)
 	{
-		throw null;
+		return ref inst.gridInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref PowerInfo GetPowerInfoRef(ref PowerGeneratorInstance inst)
 	{
-		throw null;
+		return ref inst.powerInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public GridInfo GetMyGridInfo()
 	{
-		throw null;
+		return gridInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetMyGridInfo(GridInfo newGridInfo)
 	{
-		throw null;
+		gridInfo = newGridInfo;
 	}
 
-	public int numInventories { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public int numInventories { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return 1; } }
 
-	public float curEfficiency { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public float curEfficiency { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return powerRatio; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetGameObjReference(UnityEngine.GameObject obj)
 	{
-		throw null;
+		commonInfo.SetGameObjReference(obj);
 	}
 
-	public bool isWaterWheelDriven { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public bool isWaterWheelDriven { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return !isCrankDriven && powerInfo.powerOrientation == PowerOrientationEnum.AxleBased; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void CopyFrom(in PowerGeneratorInstance src)
 	{
-		throw null;
+		gridInfo = src.gridInfo;
+		powerInfo = src.powerInfo;
+		commonInfo = src.commonInfo;
+		_myDef = src._myDef;
+		currentFuelInfo = src.currentFuelInfo;
+		hasFuel = src.hasFuel;
+		isCrankDriven = src.isCrankDriven;
+		fuelLeft = src.fuelLeft;
+		maxPowerDuration = src.maxPowerDuration;
+		curPowerDuration = src.curPowerDuration;
+		axleConnector = src.axleConnector;
+		powerRatio = src.powerRatio;
+		fuelType = src.fuelType;
+		fuelAmount = src.fuelAmount;
 	}
 
 	public GridInfo gridInfo;
@@ -65,25 +78,63 @@ public struct PowerGeneratorInstance : IMachineInstance<PowerGeneratorInstance, 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref Inventory GetFuelInventory()
 	{
-		throw null;
+		return ref commonInfo.inventories[0];
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SimUpdate(float dt)
 	{
-		throw null;
+		if (isCrankDriven)
+		{
+			if (commonInfo.shouldUpdateAnimatorNextUpdate)
+			{
+				commonInfo.shouldUpdateAnimatorNextUpdate = false;
+				curPowerDuration = maxPowerDuration;
+			}
+			curPowerDuration = UnityEngine.Mathf.Max(0f, curPowerDuration - dt);
+			RefreshHasFuel();
+			commonInfo.status = hasFuel ? MachineStatus.Working : MachineStatus.NeedCranking;
+		}
+		else if (_myDef.usesFuel)
+		{
+			ConsumeFuel(dt);
+			commonInfo.status = hasFuel ? MachineStatus.Working : MachineStatus.OutOfFuel;
+		}
+		else
+		{
+			hasFuel = true;
+			commonInfo.status = MachineStatus.Working;
+		}
+
+		powerRatio = !hasFuel ? 0f : maxPowerDuration > 0f ? UnityEngine.Mathf.Clamp01(curPowerDuration / maxPowerDuration) : 1f;
+		powerInfo.isActive = hasFuel;
+		powerInfo.maxSupply = hasFuel ? _myDef.kWPowerConsumption : 0f;
+		commonInfo.showAsOn = hasFuel;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public float ConsumeFuel(float deltaTime)
 	{
-		throw null;
+		float rate = _myDef.fuelConsumptionRate > 0f ? _myDef.fuelConsumptionRate : 1f;
+		float burned = rate * deltaTime;
+		if (fuelLeft < burned && commonInfo.inventories != null && GetFuelInventory().TakeAvailableRes(out ResourceStack stack, -1, 1))
+		{
+			fuelType = stack.id;
+			currentFuelInfo = GameDefines.instance.resources[stack.id];
+			fuelLeft += currentFuelInfo.fuelAmount;
+		}
+
+		burned = UnityEngine.Mathf.Min(burned, fuelLeft);
+		fuelLeft -= burned;
+		curPowerDuration = fuelLeft / rate;
+		RefreshHasFuel();
+		return burned;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void RefreshHasFuel()
 	{
-		throw null;
+		hasFuel = isCrankDriven ? curPowerDuration > 0f : fuelLeft > 0f || InvContainsAtLeast(1);
 	}
 
 	public ResourceInfo currentFuelInfo;
@@ -105,19 +156,26 @@ public struct PowerGeneratorInstance : IMachineInstance<PowerGeneratorInstance, 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public static bool AddResources(ref PowerGeneratorInstance me, int resId, out int remainder, int count = 1)
 	{
-		throw null;
+		return me.AddResources(resId, out remainder, count);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public bool AddResources(int resId, out int remainder, int count)
 	{
-		throw null;
+		if (!ValidateAddResources(resId, 0, out _, AddResourceValidationType.None))
+		{
+			remainder = count;
+			return false;
+		}
+		bool added = commonInfo.inventories[0].AddResources(resId, out remainder, count);
+		RefreshInventoryState();
+		return added;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	void IMachineInstance<PowerGeneratorInstance>.CopyFrom(in PowerGeneratorInstance src)
 	{
-		throw null;
+		CopyFrom(in src);
 	}
 
 	public int fuelType;
