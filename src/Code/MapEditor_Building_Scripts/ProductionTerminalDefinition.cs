@@ -4,58 +4,71 @@ using System.Collections.Generic;
 [Serializable]
 public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalInstance, ProductionTerminalDefinition>, IMachineInstance<ProductionTerminalInstance>, IUntypedMachineInstance
 {
-	public ProductionTerminalDefinition myDef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { throw null; } }
+	public ProductionTerminalDefinition myDef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return _myDef; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { _myDef = value; } }
 
-	public FunctionContainerForMachineInstance<ProductionTerminalInstance> funcStruct { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public FunctionContainerForMachineInstance<ProductionTerminalInstance> funcStruct { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return _myDef.funcContainer; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref CommonMachineInfo GetCommonInfoRef(ref ProductionTerminalInstance inst)
 	{
-		throw null;
+		return ref inst.commonInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref GridInfo GetGridInfoRef(ref ProductionTerminalInstance inst)
 	{
-		throw null;
+		return ref inst.gridInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref PowerInfo GetPowerInfoRef(ref ProductionTerminalInstance inst)
 	{
-		throw null;
+		return ref inst.powerInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public GridInfo GetMyGridInfo()
 	{
-		throw null;
+		return gridInfo;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetMyGridInfo(GridInfo newGridInfo)
 	{
-		throw null;
+		gridInfo = newGridInfo;
 	}
 
-	public int numInventories { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public int numInventories { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return 1; } }
 
-	public float curEfficiency { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public float curEfficiency { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return targetEnergyRequirement > 0f ? UnityEngine.Mathf.Clamp01(curEnergyAvailable / targetEnergyRequirement) : 1f; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetGameObjReference(UnityEngine.GameObject obj)
 	{
-		throw null;
+		commonInfo.SetGameObjReference(obj);
 	}
 
-	public bool beenDiscovered { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public bool beenDiscovered { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return interactionState > 0; } }
 
-	public bool atMaxUpgradeLevel { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public bool atMaxUpgradeLevel { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return myConfig == null || myConfig.tiers == null || interactionState - 1 >= myConfig.tiers.Count; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void CopyFrom(in ProductionTerminalInstance src)
 	{
-		throw null;
+		gridInfo = src.gridInfo;
+		powerInfo = src.powerInfo;
+		commonInfo = src.commonInfo;
+		_myDef = src._myDef;
+		_currentConfig = src._currentConfig;
+		myConfig = src.myConfig;
+		interactionState = src.interactionState;
+		manufacturingResearchLevel = src.manufacturingResearchLevel;
+		mostEnergyAvailable = src.mostEnergyAvailable;
+		curEnergyAvailable = src.curEnergyAvailable;
+		primary = src.primary;
+		resourcesRequired = src.resourcesRequired != null ? (ProductionTerminalDefinition.ResourceRequirementData[])src.resourcesRequired.Clone() : null;
+		targetEnergyRequirement = src.targetEnergyRequirement;
+		hvcModules = src.hvcModules;
 	}
 
 	public GridInfo gridInfo;
@@ -73,13 +86,21 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public ref Inventory GetInputInventory()
 	{
-		throw null;
+		return ref commonInfo.inventories[0];
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SimUpdate(float dt)
 	{
-		throw null;
+		if (!beenDiscovered)
+		{
+			return;
+		}
+
+		float capacity = _myDef.energyCapacity > 0f ? _myDef.energyCapacity : targetEnergyRequirement;
+		curEnergyAvailable = UnityEngine.Mathf.Clamp(curEnergyAvailable + _myDef.energyChargeRate * powerInfo.powerSatisfaction * dt, 0f, capacity);
+		mostEnergyAvailable = UnityEngine.Mathf.Max(mostEnergyAvailable, curEnergyAvailable);
+		commonInfo.showAsOn = curEnergyAvailable >= targetEnergyRequirement;
 	}
 
 	public int interactionState;
@@ -101,7 +122,7 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public static uint GetProductionTerminalByConfig(ProdTerminalConfig config)
 	{
-		throw null;
+		return config != null && config.primary.IsValid() ? config.primary.instanceId : 0;
 	}
 
 	public static HashSet<int> _connectedPowerNetworks;
@@ -109,109 +130,294 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void PopulateUniqueHVNetworks()
 	{
-		throw null;
+		if (_connectedPowerNetworks == null)
+		{
+			_connectedPowerNetworks = new HashSet<int>();
+		}
+		_connectedPowerNetworks.Clear();
+		if (hvcModules == null)
+		{
+			return;
+		}
+		for (int i = 0; i < hvcModules.Count; i++)
+		{
+			if (hvcModules[i].IsValid())
+			{
+				_connectedPowerNetworks.Add(hvcModules[i].GetPowerInfo().powerNetwork);
+			}
+		}
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public int GetConnectedPowerNetwork()
 	{
-		throw null;
+		PopulateUniqueHVNetworks();
+		foreach (int network in _connectedPowerNetworks)
+		{
+			return network;
+		}
+		return powerInfo.powerNetwork;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetConfig(ProdTerminalConfig config)
 	{
-		throw null;
+		myConfig = config;
+		SetConfigList(config != null ? config.tiers : null);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SetConfigList(List<GatedDoorConfiguration> configs)
 	{
-		throw null;
+		int tierIndex = UnityEngine.Mathf.Max(0, interactionState - 1);
+		_currentConfig = configs != null && tierIndex < configs.Count ? configs[tierIndex] : null;
+		RefreshResourceRequirements();
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void RegisterWithPrimary(in MachineInstanceRef<ProductionTerminalInstance> newPrimary)
 	{
-		throw null;
+		primary = newPrimary;
+		if (!newPrimary.IsValid())
+		{
+			return;
+		}
+		ref ProductionTerminalInstance primaryInst = ref newPrimary.Get();
+		if (primaryInst.hvcModules == null)
+		{
+			primaryInst.hvcModules = new List<MachineInstanceRef<ProductionTerminalInstance>>();
+		}
+		MachineInstanceRef<ProductionTerminalInstance> myRef = new MachineInstanceRef<ProductionTerminalInstance>(this);
+		if (!primaryInst.hvcModules.Contains(myRef))
+		{
+			primaryInst.hvcModules.Add(myRef);
+		}
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void MarkAsPrimary()
 	{
-		throw null;
+		primary = new MachineInstanceRef<ProductionTerminalInstance>(this);
+		if (hvcModules == null)
+		{
+			hvcModules = new List<MachineInstanceRef<ProductionTerminalInstance>>();
+		}
+		if (myConfig != null)
+		{
+			myConfig.primary = primary;
+		}
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void MarkAsDiscovered()
 	{
-		throw null;
+		if (beenDiscovered)
+		{
+			return;
+		}
+		interactionState = 1;
+		gridInfo.MarkAsDiscovered();
+		if (myConfig != null && TechTreeState.instance != null)
+		{
+			if (myConfig.discoveryGrantedUnlocks != null)
+			{
+				for (int i = 0; i < myConfig.discoveryGrantedUnlocks.Count; i++)
+				{
+					TechTreeState.instance.UnlockTech(myConfig.discoveryGrantedUnlocks[i].uniqueId, false);
+				}
+			}
+			if (myConfig.discoveryGrantedTier > TechTreeState.instance.curTier)
+			{
+				TechTreeState.instance.curTier = myConfig.discoveryGrantedTier;
+			}
+		}
+		SetConfigList(myConfig != null ? myConfig.tiers : null);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void SanitizeInventoryToMatchRequirements()
 	{
-		throw null;
+		ref Inventory inv = ref GetInputInventory();
+		if (inv.myStacks == null)
+		{
+			return;
+		}
+		for (int slot = 0; slot < inv.myStacks.Length; slot++)
+		{
+			ResourceStack stack = inv.myStacks[slot];
+			if (stack.count <= 0)
+			{
+				continue;
+			}
+			int wanted = 0;
+			for (int i = 0; resourcesRequired != null && i < resourcesRequired.Length; i++)
+			{
+				if (resourcesRequired[i].resourceId == ResourceEnum.IntToResourceEnum(stack.id))
+				{
+					wanted += resourcesRequired[i].quantity;
+				}
+			}
+			int excess = stack.count - wanted;
+			if (excess <= 0)
+			{
+				continue;
+			}
+			inv.RemoveResourcesFromSlot(slot, out _, excess, true);
+			if (Player.instance != null && Player.instance.inventory != null)
+			{
+				Player.instance.inventory.AddResources(stack.id, excess);
+			}
+		}
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void RefreshResourceRequirements()
 	{
-		throw null;
+		targetEnergyRequirement = 0f;
+		if (_currentConfig == null || !beenDiscovered || _currentConfig.reqTypes == null)
+		{
+			resourcesRequired = Array.Empty<ProductionTerminalDefinition.ResourceRequirementData>();
+			return;
+		}
+		int numTypes = _currentConfig.reqTypes.Length;
+		if (resourcesRequired == null || resourcesRequired.Length != numTypes)
+		{
+			resourcesRequired = new ProductionTerminalDefinition.ResourceRequirementData[numTypes];
+		}
+		for (int i = 0; i < numTypes; i++)
+		{
+			ResourceInfo resType = _currentConfig.reqTypes[i];
+			int quantity = _currentConfig.reqQuantities != null && i < _currentConfig.reqQuantities.Length ? _currentConfig.reqQuantities[i] : 0;
+			int held = resType != null && commonInfo.inventories != null ? GetInputInventory().GetResourceCount(resType.uniqueId) : 0;
+			resourcesRequired[i].resType = resType;
+			resourcesRequired[i].quantity = quantity;
+			resourcesRequired[i].curCount = Math.Min(held, quantity);
+		}
+		targetEnergyRequirement = _currentConfig.energyReqInMJ;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public bool CheckForRequiredResources()
 	{
-		throw null;
+		if (resourcesRequired == null)
+		{
+			return true;
+		}
+		bool result = true;
+		for (int i = 0; i < resourcesRequired.Length; i++)
+		{
+			result &= resourcesRequired[i].requiredCount <= 0;
+		}
+		return result;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void GetCurCount(int index, out int resId, out int curCount, out int requiredCount)
 	{
-		throw null;
+		if (resourcesRequired == null || index < 0 || index >= resourcesRequired.Length || resourcesRequired[index].resourceId == ResourceEnum.None)
+		{
+			resId = 0; curCount = -1; requiredCount = -1; return;
+		}
+		resId = (int)resourcesRequired[index].resourceId;
+		curCount = resourcesRequired[index].curCount;
+		requiredCount = resourcesRequired[index].requiredCount;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void ProcessUpgrade(bool consumeResources = true)
 	{
-		throw null;
+		ProcessUpgrade(interactionState, consumeResources);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void ProcessUpgrade(int startingState, bool consumeResources = true)
 	{
-		throw null;
+		if (interactionState != startingState || !beenDiscovered || atMaxUpgradeLevel)
+		{
+			return;
+		}
+		RefreshResourceRequirements();
+		if (consumeResources)
+		{
+			if (!CheckForRequiredResources() || curEnergyAvailable < targetEnergyRequirement)
+			{
+				return;
+			}
+			ref Inventory inv = ref GetInputInventory();
+			for (int i = 0; i < resourcesRequired.Length; i++)
+			{
+				if (resourcesRequired[i].resourceId != ResourceEnum.None)
+				{
+					inv.TryRemoveResources((int)resourcesRequired[i].resourceId, resourcesRequired[i].quantity);
+				}
+			}
+			curEnergyAvailable -= targetEnergyRequirement;
+		}
+		if (_currentConfig != null && _currentConfig.grantedTechs != null && TechTreeState.instance != null)
+		{
+			for (int i = 0; i < _currentConfig.grantedTechs.Count; i++)
+			{
+				TechTreeState.instance.UnlockTech(_currentConfig.grantedTechs[i].uniqueId, false);
+			}
+			if (_currentConfig.unlockedTier > TechTreeState.instance.curTier)
+			{
+				TechTreeState.instance.curTier = _currentConfig.unlockedTier;
+			}
+		}
+		manufacturingResearchLevel = interactionState;
+		interactionState++;
+		SetConfigList(myConfig != null ? myConfig.tiers : null);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public static bool ValidateAddResources(ref ProductionTerminalInstance me, int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType)
 	{
-		throw null;
+		slotNum = 0;
+		if (inventoryIndex > me.numInventories - 1 || me.resourcesRequired == null)
+		{
+			return false;
+		}
+		for (; slotNum < me.resourcesRequired.Length; slotNum++)
+		{
+			if (me.resourcesRequired[slotNum].requiredCount > 0 && me.resourcesRequired[slotNum].resourceId == ResourceEnum.IntToResourceEnum(resId))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public bool ValidateAddResources(int resId, int inventoryIndex, out int slotNum, AddResourceValidationType validationType)
 	{
-		throw null;
+		return ValidateAddResources(ref this, resId, inventoryIndex, out slotNum, validationType);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public static bool AddResources(ref ProductionTerminalInstance me, int resId, out int remainder, int count = 1)
 	{
-		throw null;
+		remainder = count;
+		if (!ValidateAddResources(ref me, resId, 0, out int slotNum, AddResourceValidationType.Exact))
+		{
+			return false;
+		}
+		int toAdd = Math.Min(count, me.resourcesRequired[slotNum].requiredCount);
+		me.GetInputInventory().AddResources(resId, out int notAdded, toAdd);
+		remainder = count - toAdd + notAdded;
+		me.RefreshResourceRequirements();
+		return remainder < count;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public bool AddResources(int resId, out int remainder, int count)
 	{
-		throw null;
+		return AddResources(ref this, resId, out remainder, count);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	void IMachineInstance<ProductionTerminalInstance>.CopyFrom(in ProductionTerminalInstance src)
 	{
-		throw null;
+		CopyFrom(in src);
 	}
 
 	public bool hasValidRecipe
@@ -239,19 +445,32 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override FunctionContainerForMachineInstance<ProductionTerminalInstance> CreateResourceContainerImplementation()
 	{
-		throw null;
+		return new FunctionContainerForMachineInstance<ProductionTerminalInstance>
+		{
+			addResources = ProductionTerminalInstance.AddResources,
+			validateAddResources = ProductionTerminalInstance.ValidateAddResources,
+			refreshInventoryState = (ref ProductionTerminalInstance me) => me.RefreshResourceRequirements()
+		};
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		throw null;
+		return MachineTypeEnum.ProductionTerminal;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref ProductionTerminalInstance newInstance)
 	{
-		throw null;
+		base.InitInstance(ref newInstance);
+		newInstance._myDef = this;
+		newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+		for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
+		{
+			newInstance.commonInfo.inventories[i].InitData();
+		}
+		newInstance.hvcModules = new List<MachineInstanceRef<ProductionTerminalInstance>>();
+		newInstance.primary = MachineInstanceRef<ProductionTerminalInstance>.INVALID_REFERENCE;
 	}
 
 	[Serializable]
@@ -265,13 +484,28 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void SaveStateData(ref ProductionTerminalInstance inst, ref SaveState.BuildableSaveData saveData)
 	{
-		throw null;
+		base.SaveStateData(ref inst, ref saveData);
+		saveData.extraData = new ExtraProductionTerminalSaveData
+		{
+			state = inst.interactionState,
+			energy = inst.curEnergyAvailable,
+			configId = inst.myConfig != null ? inst.myConfig.uniqueId : -1
+		};
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void LoadStateData(ref ProductionTerminalInstance inst, in SaveState.BuildableSaveData saveData)
 	{
-		throw null;
+		base.LoadStateData(ref inst, in saveData);
+		if (!(saveData.extraData is ExtraProductionTerminalSaveData extra))
+		{
+			return;
+		}
+		inst.interactionState = extra.state;
+		inst.curEnergyAvailable = extra.energy;
+		inst.mostEnergyAvailable = extra.energy;
+		ProdTerminalConfig config = extra.configId != -1 && GameDefines.instance.prodTerminalConfigs != null ? GameDefines.instance.prodTerminalConfigs.Find(c => c.uniqueId == extra.configId) : null;
+		inst.SetConfig(config);
 	}
 
 	[Serializable]
@@ -285,7 +519,7 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override string ToString()
 		{
-			throw null;
+			return (resType == null ? "None" : resType.displayName) + ": " + curCount + "/" + quantity;
 		}
 
 		public ResourceEnum resourceId
@@ -360,21 +594,64 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void CopyFrom(in ProductionTerminalDefinition.StationBonuses src)
 		{
-			throw null;
+			coreRewards = src.coreRewards != null ? new List<ProductionTerminalDefinition.CoreRewardData>(src.coreRewards) : null;
+			unlockRewards = src.unlockRewards != null ? new List<Unlock>(src.unlockRewards) : null;
+			tierUnlock = src.tierUnlock;
 		}
 
-		public static ProductionTerminalDefinition.StationBonuses Empty { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+		public static ProductionTerminalDefinition.StationBonuses Empty { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return new ProductionTerminalDefinition.StationBonuses { coreRewards = new List<ProductionTerminalDefinition.CoreRewardData>(), unlockRewards = new List<Unlock>(), tierUnlock = TechTreeState.ResearchTier.NONE }; } }
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
-			throw null;
+			coreRewards?.Clear();
+			unlockRewards?.Clear();
+			tierUnlock = TechTreeState.ResearchTier.NONE;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Combine(in ProductionTerminalDefinition.StationBonuses other)
 		{
-			throw null;
+			if (other.coreRewards != null)
+			{
+				if (coreRewards == null)
+				{
+					coreRewards = new List<ProductionTerminalDefinition.CoreRewardData>();
+				}
+				for (int i = 0; i < other.coreRewards.Count; i++)
+				{
+					ProductionTerminalDefinition.CoreRewardData reward = other.coreRewards[i];
+					int existing = coreRewards.FindIndex(r => r.coreType == reward.coreType);
+					if (existing < 0)
+					{
+						coreRewards.Add(reward);
+					}
+					else
+					{
+						ProductionTerminalDefinition.CoreRewardData combined = coreRewards[existing];
+						combined.quantity += reward.quantity;
+						coreRewards[existing] = combined;
+					}
+				}
+			}
+			if (other.unlockRewards != null)
+			{
+				if (unlockRewards == null)
+				{
+					unlockRewards = new List<Unlock>();
+				}
+				for (int i = 0; i < other.unlockRewards.Count; i++)
+				{
+					if (!unlockRewards.Contains(other.unlockRewards[i]))
+					{
+						unlockRewards.Add(other.unlockRewards[i]);
+					}
+				}
+			}
+			if (other.tierUnlock > tierUnlock)
+			{
+				tierUnlock = other.tierUnlock;
+			}
 		}
 	}
 }
