@@ -4,18 +4,26 @@ using UnityEngine;
 
 public class ProductionTerminalCallbacks : MonoBehaviour, IInteractable
 {
-	public GenericMachineInstanceRef myMachineRef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public GenericMachineInstanceRef myMachineRef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return instRef.AsGeneric(); } }
 
-	public string interactButtonPromptOverride { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public string interactButtonPromptOverride { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return prodTerminalConfig != null ? prodTerminalConfig.displayName : null; } }
 
-	public bool interactable { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public bool interactable { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return _hasInit && instRef.IsValid(); } }
 
-	public bool showHudPrompt { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+	public bool showHudPrompt { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return interactable; } }
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void Interact()
 	{
-		throw null;
+		if (!interactable)
+		{
+			return;
+		}
+		instRef.Get().MarkAsDiscovered();
+		foreach (UIMenu menu in UIMenuManager.menus)
+		{
+			menu.TryOpen(myMachineRef);
+		}
 	}
 
 	public ProdTerminalConfig prodTerminalConfig;
@@ -26,7 +34,8 @@ public class ProductionTerminalCallbacks : MonoBehaviour, IInteractable
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void Start()
 	{
-		throw null;
+		_prevUpgradeLevel = -1;
+		Init();
 	}
 
 	public bool _hasInit;
@@ -34,7 +43,33 @@ public class ProductionTerminalCallbacks : MonoBehaviour, IInteractable
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void Update()
 	{
-		throw null;
+		if (!_hasInit)
+		{
+			Init();
+			return;
+		}
+		if (!instRef.IsValid())
+		{
+			return;
+		}
+		cachedInstance = instRef.Get();
+		int upgradeLevel = cachedInstance.interactionState;
+		if (upgradeLevel == _prevUpgradeLevel)
+		{
+			return;
+		}
+		_prevUpgradeLevel = upgradeLevel;
+		for (int i = 0; unlockLevelToggleObjects != null && i < unlockLevelToggleObjects.Count; i++)
+		{
+			GameObject[] group = unlockLevelToggleObjects[i].group;
+			for (int j = 0; group != null && j < group.Length; j++)
+			{
+				if (group[j] != null)
+				{
+					group[j].SetActive(i == upgradeLevel);
+				}
+			}
+		}
 	}
 
 	public MachineInstanceRef<ProductionTerminalInstance> instRef;
@@ -44,7 +79,17 @@ public class ProductionTerminalCallbacks : MonoBehaviour, IInteractable
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public void Init()
 	{
-		throw null;
+		uint terminalId = ProductionTerminalInstance.GetProductionTerminalByConfig(prodTerminalConfig);
+		if (terminalId == 0 || MachineManager.instance == null || !MachineManager.instance.GetRefFromId(terminalId, out instRef))
+		{
+			return;
+		}
+		_hasInit = true;
+		cachedInstance = instRef.Get();
+		for (int i = 0; receivers != null && i < receivers.Count; i++)
+		{
+			receivers[i]._myMachineRef = instRef.AsGeneric();
+		}
 	}
 
 	[SerializeField]
@@ -55,6 +100,6 @@ public class ProductionTerminalCallbacks : MonoBehaviour, IInteractable
 	{
 		public GameObject[] group;
 
-		public GameObject this[int index] { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { throw null; } }
+		public GameObject this[int index] { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return group[index]; } }
 	}
 }
