@@ -13,30 +13,74 @@ public class RepairableElevatorDefinition : MachineDefinition<RepairableElevator
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		throw null;
+		return MachineTypeEnum.RepairableElevator;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override FunctionContainerForMachineInstance<RepairableElevatorInstance> CreateResourceContainerImplementation()
 	{
-		throw null;
+		return new FunctionContainerForMachineInstance<RepairableElevatorInstance>
+		{
+			addResources = RepairableElevatorInstance.AddResources,
+			validateAddResources = RepairableElevatorInstance.ValidateAddResources,
+			refreshInventoryState = (ref RepairableElevatorInstance me) => me.RefreshResourceRequirements()
+		};
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref RepairableElevatorInstance newInstance)
 	{
-		throw null;
+		base.InitInstance(ref newInstance);
+		newInstance._myDef = this;
+		newInstance.commonInfo.inventories = new Inventory[Math.Max(1, newInstance.numInventories)];
+		for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
+		{
+			newInstance.commonInfo.inventories[i].InitData();
+		}
+		newInstance.interactionState = 0;
+		newInstance.RefreshResourceRequirements();
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void SaveStateData(ref RepairableElevatorInstance inst, ref SaveState.BuildableSaveData saveData)
 	{
-		throw null;
+		base.SaveStateData(ref inst, ref saveData);
+		int[] configIds = null;
+		if (inst.myConfigs != null)
+		{
+			configIds = new int[inst.myConfigs.Length];
+			for (int i = 0; i < configIds.Length; i++)
+			{
+				configIds[i] = inst.myConfigs[i] != null ? inst.myConfigs[i].uniqueId : -1;
+			}
+		}
+		saveData.extraData = new ExtraRepairableElevatorSaveData
+		{
+			interactionState = inst.interactionState,
+			mostEnergyAvailable = inst.mostEnergyAvailable,
+			configIds = configIds
+		};
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void LoadStateData(ref RepairableElevatorInstance inst, in SaveState.BuildableSaveData saveData)
 	{
-		throw null;
+		base.LoadStateData(ref inst, in saveData);
+		if (!(saveData.extraData is ExtraRepairableElevatorSaveData extra))
+		{
+			return;
+		}
+		inst.interactionState = extra.interactionState;
+		inst.mostEnergyAvailable = extra.mostEnergyAvailable;
+		if (extra.configIds != null && extra.configIds.Length > 0 && GameDefines.instance.gatedDoorConfigurations != null)
+		{
+			GatedDoorConfiguration[] configs = new GatedDoorConfiguration[extra.configIds.Length];
+			for (int i = 0; i < configs.Length; i++)
+			{
+				int configId = extra.configIds[i];
+				configs[i] = GameDefines.instance.gatedDoorConfigurations.Find(c => c.uniqueId == configId);
+			}
+			inst.SetConfigList(configs);
+		}
 	}
 }
