@@ -59,7 +59,7 @@ public class MassTransitBuilder : ProceduralBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return highlightedObjBase.Count > 0;
 		}
 	}
 
@@ -68,7 +68,7 @@ public class MassTransitBuilder : ProceduralBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return currentPlacementType != MachineTypeEnum.TransitCable;
 		}
 	}
 
@@ -77,7 +77,7 @@ public class MassTransitBuilder : ProceduralBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return currentPlacementType == MachineTypeEnum.TransitCable && newBuildInfo != null ? Mathf.Max(1, newBuildInfo.Quantity) : base.currentNumUnits;
 		}
 	}
 
@@ -86,205 +86,430 @@ public class MassTransitBuilder : ProceduralBuilder
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return currentPlacementType == MachineTypeEnum.TransitPole;
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnShow()
 	{
-		throw null;
+		hasInit = true;
+		SetToDef(curBuilderInfo, !hasCachedChain);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CleanupInstance(ref StreamedHologramData oldHolo)
 	{
-		throw null;
+		base.CleanupInstance(ref oldHolo);
+		if (oldHolo == null)
+		{
+			return;
+		}
+		List<int> toRemove = new List<int>();
+		foreach (KeyValuePair<int, StreamedHologramData> pair in hologramsByType)
+		{
+			if (pair.Value == oldHolo)
+			{
+				toRemove.Add(pair.Key);
+			}
+		}
+		for (int i = 0; i < toRemove.Count; i++)
+		{
+			hologramsByType.Remove(toRemove[i]);
+		}
+		oldHolo = null;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void CreateNewInstance(BuilderInfo newType)
 	{
-		throw null;
+		base.CreateNewInstance(newType);
+		SetToDef(newType);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetToDef(BuilderInfo curDef, bool asOriginal = true)
 	{
-		throw null;
+		curBuilderInfo = curDef;
+		if (curDef is TransitCableDefinition newCableDef)
+		{
+			cableDef = newCableDef;
+			currentPlacementType = MachineTypeEnum.TransitCable;
+		}
+		else if (curDef is TransitPoleDefinition newPoleDef)
+		{
+			poleDef = newPoleDef;
+			currentPlacementType = MachineTypeEnum.TransitPole;
+		}
+		else if (curDef is TransitDepotDefinition newDepotDef)
+		{
+			depotDef = newDepotDef;
+			currentDepotType = newDepotDef;
+			currentPlacementType = MachineTypeEnum.TransitDepot;
+		}
+		if (asOriginal)
+		{
+			originalPlacementType = currentPlacementType;
+		}
+		if (newBuildInfo == null)
+		{
+			newBuildInfo = new MassTransitBuildInfo();
+		}
+		newBuildInfo.machineDef = curDef as IMachineDefinition;
+		newBuildInfo.machineId = newBuildInfo.machineDef != null ? newBuildInfo.machineDef.MACHINE_ID : 0;
+		newBuildInfo.variationIndex = currentVariationIndex;
+		newBuildInfo.overrideHeight = curPoleHeight;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnReset()
 	{
-		throw null;
+		CancelCable();
+		highlightedObjBase.Clear();
+		hasCachedChain = false;
+		waitingForHost = false;
+		newBuildInfo = new MassTransitBuildInfo();
+		RevertToOriginalDef();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override BuildMachineAction GenerateNetworkData()
 	{
-		throw null;
+		return new MassTransitBuildAction { info = newBuildInfo };
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild)
 	{
-		throw null;
+		waitingForHost = false;
+		return buildInfo is MassTransitBuildInfo massTransitBuildInfo && BuildObjectWithCables(massTransitBuildInfo, forceBuild);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void WaitForHostResponse()
 	{
-		throw null;
+		waitingForHost = true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MachineInstanceDefaultBuilder.UpdateInstanceFunc<TransitPoleInstance> InitPoleInstance(MassTransitBuildInfo buildInfo)
 	{
-		throw null;
+		return (ref TransitPoleInstance inst) => inst.SetHeight(buildInfo.overrideHeight);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MachineInstanceDefaultBuilder.UpdateInstanceFunc<TransitDepotInstance> InitDepotInstance(MassTransitBuildInfo buildInfo)
 	{
-		throw null;
+		return (ref TransitDepotInstance inst) => inst.commonInfo.variationIndex = buildInfo.variationIndex;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static MachineInstanceRef<TransitCableInstance> BuildCableHelper(TransitCableDefinition machineDef, CableEndPoint startPt, CableEndPoint endPt, uint machineId)
 	{
-		throw null;
+		if (machineDef == null || !startPt.IsValid() || !endPt.IsValid())
+		{
+			return MachineInstanceRef<TransitCableInstance>.INVALID_REFERENCE;
+		}
+		TransitCableInstance inst = new TransitCableInstance();
+		machineDef.InitInstance(ref inst);
+		inst.endPoints = new CableEndPoint[] { startPt, endPt };
+		inst.isFrontAttachedA = startPt.isFrontConnection;
+		inst.isFrontAttachedB = endPt.isFrontConnection;
+		inst.ResetAttachPointsFromCurrentEndPoints();
+		inst.RecalculateDistance();
+		MachineInstanceRef<TransitCableInstance> instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(inst);
+		machineDef.OnBuild(instRef, saveData: default);
+		return instRef;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void SetCableConnectionFromId(ref CableEndPoint lastConn, uint instanceId, bool isFrontConnection)
 	{
-		throw null;
+		if (MachineManager.instance.GetGenericRefFromId(instanceId, out GenericMachineInstanceRef foundRef))
+		{
+			lastConn.TrySet(in foundRef, isFrontConnection);
+		}
+		else
+		{
+			lastConn.Clear();
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool ValidateCableDirection(ref bool isFront, in TransitPoleInstance poleRef)
 	{
-		throw null;
+		bool frontTaken = poleRef.isFrontSameAsUpstream ? poleRef.upstreamCable.IsValid() : poleRef.downstreamCable.IsValid();
+		bool backTaken = poleRef.isFrontSameAsUpstream ? poleRef.downstreamCable.IsValid() : poleRef.upstreamCable.IsValid();
+		if (isFront ? !frontTaken : !backTaken)
+		{
+			return true;
+		}
+		if (isFront ? !backTaken : !frontTaken)
+		{
+			isFront = !isFront;
+			return true;
+		}
+		return false;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool BuildObjectWithCables(MassTransitBuildInfo buildInfo, bool forceBuild)
 	{
-		throw null;
+		ref GridInfo gridInfo = ref buildInfo.gridInfo;
+		Vector3Int gridMin = new Vector3Int(gridInfo.xMin, gridInfo.yMin, gridInfo.zMin);
+		GenericMachineInstanceRef built;
+		if (buildInfo.machineDef is TransitPoleDefinition buildPoleDef)
+		{
+			built = MachineInstanceDefaultBuilder.BuildHelper(buildPoleDef, gridInfo.rotationIndex, gridMin, buildInfo.machineId, InitPoleInstance(buildInfo), forceBuild, variationIndex: buildInfo.variationIndex).AsGeneric();
+		}
+		else if (buildInfo.machineDef is TransitDepotDefinition buildDepotDef)
+		{
+			built = MachineInstanceDefaultBuilder.BuildHelper(buildDepotDef, gridInfo.rotationIndex, gridMin, buildInfo.machineId, InitDepotInstance(buildInfo), forceBuild, variationIndex: buildInfo.variationIndex).AsGeneric();
+		}
+		else
+		{
+			return false;
+		}
+		if (!built.IsValid())
+		{
+			return false;
+		}
+		CableEndPoint newConn = default;
+		newConn.TrySet(in built);
+		if (buildInfo.useCableChain && cableDef != null && startCableConn.IsValid())
+		{
+			MachineInstanceRef<TransitCableInstance> cable = BuildCableHelper(cableDef, startCableConn, newConn, cableDef.MACHINE_ID);
+			if (cable.IsValid())
+			{
+				if (buildInfo.cableIds == null)
+				{
+					buildInfo.cableIds = new List<uint>();
+				}
+				buildInfo.cableIds.Add(cable.instanceId);
+			}
+		}
+		startCableConn = newConn;
+		return true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasPoleInInventory()
 	{
-		throw null;
+		return poleDef != null && Player.instance.inventory.HasResources(poleDef, 1);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasCableInInventory()
 	{
-		throw null;
+		return cableDef != null && Player.instance.inventory.HasResources(cableDef, currentPlacementType == MachineTypeEnum.TransitCable ? currentNumUnits : 1);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasDepotInInventory()
 	{
-		throw null;
+		return currentDepotType != null && Player.instance.inventory.HasResources(currentDepotType, 1);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool OnBuildPress()
 	{
-		throw null;
+		if (waitingForHost || !CheckBuildIsValid(ref curGridPlacement))
+		{
+			return true;
+		}
+		uint nextCable = PreBuild();
+		if (MachineManager.isClient)
+		{
+			WaitForHostResponse();
+			return false;
+		}
+		if (!BuildObjectWithCables(newBuildInfo, forceBuild: false))
+		{
+			return true;
+		}
+		Player.instance.inventory.TryRemoveResources(curBuilderInfo, 1);
+		PostBuild(nextCable);
+		return false;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void FilterSpecialCoords(HashSet<Vector3Int> specialCoords, in Vector3Int objDimensions)
 	{
-		throw null;
+		specialCoords.ExceptWith(highlightedObjBase);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool OnCancel()
 	{
-		throw null;
+		if (!startCableConn.IsValid() && !grabbedCable.IsValid())
+		{
+			return false;
+		}
+		CancelCable();
+		return true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnSwapVariationPress()
 	{
-		throw null;
+		ChangeVariant(1);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SetVariationIndex(int variationIndex)
 	{
-		throw null;
+		base.SetVariationIndex(variationIndex);
+		curPoleHeight = Mathf.Clamp(variationIndex, 0, NUM_POLE_VARIATIONS - 1);
+		if (newBuildInfo != null)
+		{
+			newBuildInfo.variationIndex = variationIndex;
+			newBuildInfo.overrideHeight = curPoleHeight;
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void CancelCable()
 	{
-		throw null;
+		startCableConn.Clear();
+		highlightedCableConn.Clear();
+		grabbedCable = MachineInstanceRef<TransitCableInstance>.INVALID_REFERENCE;
+		hasCachedChain = false;
+		if (prevRailHologram != null)
+		{
+			prevRailHologram.AbandonHologramPreview();
+			prevRailHologram = null;
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public uint PreBuild()
 	{
-		throw null;
+		ref GridInfo gridInfo = ref curGridPlacement;
+		newBuildInfo.gridInfo = gridInfo;
+		newBuildInfo.worldPos = gridInfo.worldGridPosition;
+		newBuildInfo.posGrid = VectorUtils.V3ToV3Int(gridInfo.worldGridPosition);
+		newBuildInfo.rotation = VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex);
+		newBuildInfo.rotationAmount = gridInfo.rotationIndex;
+		newBuildInfo.xMin = gridInfo.xMin;
+		newBuildInfo.yMin = gridInfo.yMin;
+		newBuildInfo.zMin = gridInfo.zMin;
+		newBuildInfo.xSize = gridInfo.size.x;
+		newBuildInfo.ySize = gridInfo.size.y;
+		newBuildInfo.zSize = gridInfo.size.z;
+		newBuildInfo.overrideHeight = curPoleHeight;
+		newBuildInfo.useCableChain = startCableConn.IsValid();
+		newBuildInfo.cableStartPoint = startCableConn.GetAttachPoint();
+		newBuildInfo.nextCableChainPoint = cachedChainMachineAttachVoxel;
+		lastPos = gridInfo.gridMin;
+		lastDim = gridInfo.size;
+		lastRotation = gridInfo.rotationIndex;
+		return startCableConn.GetSelectedInstanceId();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void PostBuild(uint nextCable, bool forceNoChain = false)
 	{
-		throw null;
+		recentlyBuilt = true;
+		hasCachedChain = !forceNoChain && startCableConn.IsValid();
+		if (hasCachedChain)
+		{
+			cachedChainMachinePos = lastPos;
+			cachedChainMachineAttachVoxel = startCableConn.GetAttachPoint();
+			cachedChainWireEndpoint = startCableConn.GetCablePt();
+		}
+		else
+		{
+			startCableConn.Clear();
+		}
+		newBuildInfo = new MassTransitBuildInfo();
+		SetToDef(curBuilderInfo, false);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void RevertToOriginalDef()
 	{
-		throw null;
+		switch (originalPlacementType)
+		{
+			case MachineTypeEnum.TransitCable:
+				if (cableDef != null) SetToDef(cableDef);
+				break;
+			case MachineTypeEnum.TransitPole:
+				if (poleDef != null) SetToDef(poleDef);
+				break;
+			case MachineTypeEnum.TransitDepot:
+				if (depotDef != null) SetToDef(depotDef);
+				break;
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SetGridDimensions(Transform dimensionsBox)
 	{
-		throw null;
+		dimensionsBox.localScale = new Vector3(curGridPlacement.size.x, curGridPlacement.size.y, curGridPlacement.size.z);
+		curGridPlacement.InitGridInfoWithCoords(initMatrices: true, ignoreVoxels: false);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnUpdate()
 	{
-		throw null;
+		switch (currentPlacementType)
+		{
+			case MachineTypeEnum.TransitCable:
+				OnUpdateCable();
+				break;
+			case MachineTypeEnum.TransitDepot:
+				OnUpdateDepot();
+				break;
+			case MachineTypeEnum.TransitPole:
+				OnUpdatePole();
+				break;
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void OnUpdateCable()
 	{
-		throw null;
+		if (!startCableConn.IsValid() || prevRailHologram == null)
+		{
+			return;
+		}
+		Vector3 startPt = startCableConn.GetCablePt();
+		Vector3 endPt = curGridPlacement.worldGridPosition;
+		prevRailHologram.RefreshWires(startPt, startCableConn.GetControlPoint(), endPt, endPt, HasCableInInventory());
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void OnUpdateDepot()
 	{
-		throw null;
+		bool canBuild = HasDepotInInventory() && CheckBuildIsValid(ref curGridPlacement);
+		if (myHolo != null)
+		{
+			UpdatePlaceableInstanceVisibility(canBuild, curBuilderInfo, ref myHolo);
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void OnUpdatePole()
 	{
-		throw null;
+		bool canBuild = HasPoleInInventory() && CheckBuildIsValid(ref curGridPlacement);
+		if (myHolo != null)
+		{
+			UpdatePlaceableInstanceVisibility(canBuild, curBuilderInfo, ref myHolo);
+		}
+		OnUpdateCable();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool CheckBuildIsValid(ref GridInfo gridInfo)
 	{
-		throw null;
+		return !waitingForHost && HasSufficientResources() && WorldGrid.inst.CheckCanBuild(ref gridInfo, isTesting: true);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MassTransitBuilder()
 	{
-		throw null;
+		hologramsByType = new Dictionary<int, StreamedHologramData>();
+		highlightedObjBase = new HashSet<Vector3Int>();
+		grabbedCable = MachineInstanceRef<TransitCableInstance>.INVALID_REFERENCE;
 	}
 }
