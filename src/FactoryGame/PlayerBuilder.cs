@@ -258,7 +258,7 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasTargetDeconstructables()
     {
-        return default;
+        return targetDeconstructables != null && targetDeconstructables.Count > 0;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -329,7 +329,7 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshRotationQuaternion()
     {
-
+        _currentRotation = Quaternion.Euler(0f, _yawRotation, 0f);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -341,13 +341,20 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ExitEraseMode()
     {
-
+        _constructionMode = ConstructionMode.Construction;
+        _usingEraserBox = false;
+        _beginUsingEraserBox = false;
+        targetDeconstructables?.Clear();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetBuildableInstance(StreamedHologramData newHolo)
     {
-
+        _currentBuildableHologram = newHolo;
+        if (_currentBuilder != null)
+        {
+            _currentBuilder.myHolo = newHolo;
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -362,7 +369,11 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ResetCurrentBuilder()
     {
-
+        if (_currentBuilder != null)
+        {
+            _currentBuilder.OnReset();
+        }
+        _currentBuilder = null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -390,7 +401,12 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshBuildMode()
     {
-
+        _currentBuilder = _lastBuilderInfo != null ? GetBuilderForType(_lastBuilderInfo.builderType) : null;
+        if (_currentBuilder != null)
+        {
+            _currentBuilder.curBuilderInfo = _lastBuilderInfo;
+            _currentBuildMode = _lastBuilderInfo.buildModes;
+        }
     }
 
     public struct SnapPointHitData
@@ -443,13 +459,23 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnBuild()
     {
-
+        if (InAContructionMode && _currentBuilder != null)
+        {
+            _currentBuilder.OnBuildPress();
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ToggleBuildMode()
     {
-
+        if (InEraseMode)
+        {
+            ExitEraseMode();
+        }
+        else
+        {
+            _constructionMode = ConstructionMode.Deconstruction;
+        }
     }
 
     public ThirdPersonCameraController overheadController => _overheadController;
