@@ -976,6 +976,13 @@ public class SaveState
     public static int currentSlot;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetSlotTimestamp(int slot)
+    {
+        var saves = PopulateMetaData(GetMatchingReplays(Application.persistentDataPath)).Where(x => !x.invalid && x.slot == slot).ToList();
+        return saves.Count > 0 ? saves[0].time : null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public static List<SaveMetadata> GetAllSaves(string world = null)
     {
         HardUpdateCachedSaveData();

@@ -23,6 +23,12 @@ public static class UIExtensions
 		return screenPoint.x >= min.x && screenPoint.x <= max.x && screenPoint.y >= min.y && screenPoint.y <= max.y;
 	}
 
+	public static Vector3 SetAxis(this Vector3 vector, float value, FaceAxis axis)
+	{
+		vector[(int)axis] = value;
+		return vector;
+	}
+
 	public static Vector2Int TruncateVector2IntPos(this Vector3 position)
 	{
 		return new Vector2Int((int)position.x, (int)position.y);

@@ -59,13 +59,13 @@ public class SlotUI : MouseInteraction
         
         this.slot = slot;
         
-        xfm.localPosition = xfm.localPosition.SetAxis( defaultXPos, MathAxis.Z );
+        xfm.localPosition = xfm.localPosition.SetAxis( defaultXPos, FaceAxis.Z );
 
         ToggleMKBController( isMKB );
         
-        SetupCallbacks(onClickCallback, mouseEnterCallback, mouseExitCallback, rightClickCB);
+        SetCallbacks(mouseEnterCallback, mouseExitCallback, onClickCallback, rightClickCB);
         
-        var data = SaveManager.Instance.GetSlotTimestamp( slot + 1 );
+        var data = SaveState.GetSlotTimestamp( slot + 1 );
         
         SetData( data );
     }

@@ -45,7 +45,7 @@ public class MainMenuUI : MonoBehaviour
 
 	[Space(10)]
 	[SerializeField] public CanvasGroup settingsGroup;
-	[SerializeField] public SettingsMenu settingsMenu;
+	[SerializeField] public SettingsManager settingsMenu;
 
 	[Space(10)]
 	[SerializeField] public CreditsMenu creditsMenu;
