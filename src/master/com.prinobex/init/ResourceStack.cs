@@ -10,12 +10,12 @@ public class SerializedResourceStack {
 	[SerializeField] public int index;
 	public ResourceInfo info {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return _info; }
 	}
 
 	public int count {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return _count; }
 	}
 }
 
@@ -46,32 +46,56 @@ public struct ResourceStack {
 
 	public int availableSpace {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return Math.Max(maxStack - count, 0); }
 	}
 
 	public bool isFull {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return maxStack > 0 && count >= maxStack; }
 	}
 
 	public bool isUnassigned {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return id == 0; }
 	}
 
 	public bool isEmpty {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return default; }
+		get { return id == 0 || count <= 0; }
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public int GetTransferAmount(SlotTransferMode mode) { return default; }
+	public int GetTransferAmount(SlotTransferMode mode) {
+		switch (mode) {
+			case SlotTransferMode.Single:
+				return Math.Min(count, 1);
+			case SlotTransferMode.Half:
+				return (count + 1) / 2;
+			case SlotTransferMode.All:
+				return count;
+			default:
+				return 0;
+		}
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void InitForStack(int newId, int newCount, bool shouldResize) {}
+	public void InitForStack(int newId, int newCount, bool shouldResize) {
+		id = newId;
+		count = newCount;
+		if (shouldResize) {
+			ResourceInfo newInfo = info;
+			maxStack = newInfo == null ? 0 : newInfo.maxStackCount;
+		}
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void InitAsEmpty(bool shouldResize) {}
+	public void InitAsEmpty(bool shouldResize) {
+		id = 0;
+		count = 0;
+		if (shouldResize) {
+			maxStack = 0;
+		}
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Recreate(int resId) {
@@ -82,26 +106,37 @@ public struct ResourceStack {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ResourceStack CreateSimpleStack(int resId, int stackCount) {
 		ResourceStack resourceStack = default;
+		resourceStack.InitForStack(resId, stackCount, false);
 		return resourceStack;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ResourceStack CreateSimpleStack(ResourceInfo resType, int stackCount) {
-		ResourceStack resourceStack = default;
+		ResourceStack resourceStack = new ResourceStack(resType, stackCount);
 		return resourceStack;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ResourceStack CreateEmptyStack() {
 		ResourceStack resourceStack = default;
+		resourceStack.InitAsEmpty(true);
 		return resourceStack;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<ResourceStack> MakeResourceStacks(Dictionary<ResourceInfo, int> resourceCounts) { return default; }
+	public static List<ResourceStack> MakeResourceStacks(Dictionary<ResourceInfo, int> resourceCounts) {
+		List<ResourceStack> ret = new List<ResourceStack>();
+		foreach (KeyValuePair<ResourceInfo, int> pair in resourceCounts) {
+			ret.Add(CreateSimpleStack(pair.Key, pair.Value));
+		}
+		return ret;
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public override string ToString() { return default; }
+	public override string ToString() {
+		ResourceInfo resInfo = info;
+		return (resInfo == null ? "Empty" : resInfo.displayName) + " x" + count;
+	}
 
 	public List<int> UsedAsIngredients {
 		[MethodImpl(MethodImplOptions.NoInlining)]
