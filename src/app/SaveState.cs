@@ -1224,7 +1224,7 @@ public class SaveState
                 return res.machine;
             }
         }
-        return resDictionary[resourceIndex];
+        return resDictionary.GetValueOrDefault(resourceIndex);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
