@@ -47,4 +47,36 @@ public class GameJobTests
         Assert.Equal(0, smelter.GetInputInventory().GetResourceCount(ore.uniqueId));
         Assert.Equal(2, smelter.GetOutputInventory().GetResourceCount(ingot.uniqueId));
     }
+
+    [Fact]
+    public void InventoryTransfersResourcesBetweenThePlayerAndAnAssembler()
+    {
+        EngineLoop.Reset();
+        var plate = Res(3, "Iron Plate");
+        var player = new GameObject("Player").AddComponent<Player>();
+        player.data = player.gameObject.AddComponent<PlayerData>();
+        player.data._inventory = new PlayerInventory();
+        MachineManager.instance = new MachineManager();
+        MachineManager.instance.RegisterAll();
+        var def = ScriptableObject.CreateInstance<AssemblerDefinition>();
+        var assembler = new AssemblerInstance();
+        def.InitInstance(ref assembler);
+        var machine = MachineManager.instance.Add<AssemblerInstance, AssemblerDefinition>(assembler);
+
+        Assert.True(player.inventory.AddResources(plate.uniqueId, 10));
+        Assert.Equal(10, player.inventory.GetResourceCount(plate));
+        int slot = player.inventory.myInv.GetFirstSlotWithResource(plate.uniqueId, out _);
+        int moved = Inventory.TransferResourcesWithPlayer(machine, true, 0, slot, SlotTransferMode.Half, player.inventory.myInv.myStacks[slot]);
+
+        Assert.Equal(5, moved);
+        Assert.Equal(5, player.inventory.GetResourceCount(plate));
+        Assert.Equal(5, machine.GetInventory(0).GetResourceCount(plate));
+
+        moved = Inventory.TransferResourcesWithPlayer(machine, false, 0, 0, SlotTransferMode.All, machine.GetInventory(0).myStacks[0]);
+        Assert.Equal(5, moved);
+        Assert.Equal(10, player.inventory.GetResourceCount(plate));
+        Assert.True(machine.GetInventory(0).IsEmpty());
+        Assert.Equal(2, player.inventory.TryRemoveResources(plate, 2));
+        Assert.Equal(8, player.inventory.resInv.resourceInventoryStacks[plate.uniqueId].count);
+    }
 }

@@ -27,7 +27,7 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         return new List<BatchSaveData>(TransitManager.loadedBatches);
     }
 
-    public override MachineTypeEnum GetInstanceType() => default;
+    public override MachineTypeEnum GetInstanceType() => MachineTypeEnum.TransitDepot;
 
     public override MachineInstanceList<TransitDepotInstance, TransitDepotDefinition> GenerateMachineList() => default;
 

@@ -31,7 +31,7 @@ public class TransitPoleDefinition : MachineDefinition<TransitPoleInstance, Tran
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		return MachineTypeEnum.TransitDepot;
+		return MachineTypeEnum.TransitPole;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,7 +9,7 @@ public class LightStickDefinition : MachineDefinition<LightStickInstance, LightS
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		throw null;
+		return MachineTypeEnum.LightSticks;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

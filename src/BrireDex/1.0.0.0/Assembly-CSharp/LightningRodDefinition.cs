@@ -5,7 +5,7 @@ public class LightningRodDefinition : MachineDefinition<LightningRodInstance, Li
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		throw null;
+		return MachineTypeEnum.LightningRod;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

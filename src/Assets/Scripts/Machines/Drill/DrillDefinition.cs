@@ -44,7 +44,7 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override MachineTypeEnum GetInstanceType()
     {
-        throw null;
+        return MachineTypeEnum.Drill;
     }
 
 
