@@ -75,6 +75,7 @@ public partial class PlayerCrafting : MonoBehaviour
 
     public void FixedUpdate()
     {
+        if (craftingQueue != null && craftingQueue.init) craftingQueue.UpdateQueue(Time.fixedDeltaTime);
     }
 
     public int ApplyRemaps(int id)

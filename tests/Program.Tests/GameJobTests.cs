@@ -13,25 +13,43 @@ public class GameJobTests
         return res;
     }
 
+    static SchematicsRecipeData Recipe(int id, CraftingMethod method, ResourceInfo input, int inCount, ResourceInfo output, int outCount)
+    {
+        var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
+        recipe.uniqueId = id;
+        recipe.craftingMethod = method;
+        recipe.duration = 1f;
+        recipe.ingTypes = new[] { input };
+        recipe.ingQuantities = new[] { inCount };
+        recipe.outputTypes = new[] { output };
+        recipe.outputQuantities = new[] { outCount };
+        return recipe;
+    }
+
+    static void Defines(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
+    {
+        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
+        GameDefines.instance.resources = new List<ResourceInfo>(resources);
+        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData>(recipes);
+        GameDefines.instance.buildableResources = new List<BuilderInfo>();
+        SaveState.resDictionary = null;
+    }
+
+    static Player NewPlayer()
+    {
+        var player = new GameObject("Player").AddComponent<Player>();
+        player.data = player.gameObject.AddComponent<PlayerData>();
+        player.data._inventory = new PlayerInventory();
+        return player;
+    }
+
     [Fact]
     public void BuildingASmelterRegistersItAndTicksOreIntoIngots()
     {
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
         var ingot = Res(2, "Iron Ingot");
-        var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
-        recipe.uniqueId = 10;
-        recipe.craftingMethod = CraftingMethod.Smelter;
-        recipe.duration = 1f;
-        recipe.ingTypes = new[] { ore };
-        recipe.ingQuantities = new[] { 1 };
-        recipe.outputTypes = new[] { ingot };
-        recipe.outputQuantities = new[] { 1 };
-        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
-        GameDefines.instance.resources = new List<ResourceInfo> { ore, ingot };
-        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData> { recipe };
-        GameDefines.instance.buildableResources = new List<BuilderInfo>();
-        SaveState.resDictionary = null;
+        Defines(new[] { ore, ingot }, Recipe(10, CraftingMethod.Smelter, ore, 1, ingot, 1));
 
         MachineManager.instance = new MachineManager();
         var def = ScriptableObject.CreateInstance<SmelterDefinition>();
@@ -53,9 +71,7 @@ public class GameJobTests
     {
         EngineLoop.Reset();
         var plate = Res(3, "Iron Plate");
-        var player = new GameObject("Player").AddComponent<Player>();
-        player.data = player.gameObject.AddComponent<PlayerData>();
-        player.data._inventory = new PlayerInventory();
+        var player = NewPlayer();
         MachineManager.instance = new MachineManager();
         MachineManager.instance.RegisterAll();
         var def = ScriptableObject.CreateInstance<AssemblerDefinition>();
@@ -78,5 +94,33 @@ public class GameJobTests
         Assert.True(machine.GetInventory(0).IsEmpty());
         Assert.Equal(2, player.inventory.TryRemoveResources(plate, 2));
         Assert.Equal(8, player.inventory.resInv.resourceInventoryStacks[plate.uniqueId].count);
+    }
+
+    [Fact]
+    public void CraftingTakesTheIngredientsAndDeliversTheProductAfterItsTime()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var plate = Res(3, "Iron Plate");
+        var recipe = Recipe(11, CraftingMethod.Assembler, ore, 2, plate, 1);
+        Defines(new[] { ore, plate }, recipe);
+        var player = NewPlayer();
+        player.crafting = player.gameObject.AddComponent<PlayerCrafting>();
+        player.crafting.Init(player.inventory, true);
+        player.crafting.craftingQueue = new CraftingQueue();
+        player.crafting.craftingQueue.Init(player.crafting, player.inventory);
+        player.inventory.AddResources(ore.uniqueId, 5);
+
+        player.crafting.InitDictionaryState();
+        Assert.Equal(2, player.crafting.PretendTakeResources(ore.uniqueId, recipe.ingQuantities[0]));
+        Assert.True(player.crafting.craftingQueue.TryStartCraft(new QueuedCraftable(null, plate, 1, -1, 0, false)));
+        Assert.Equal(3, player.inventory.GetResourceCount(ore));
+
+        for (int step = 0; step < 40; step++) player.crafting.FixedUpdate();
+        Assert.True(player.crafting.isCrafting);
+        Assert.Equal(0, player.inventory.GetResourceCount(plate));
+        for (int step = 0; step < 20; step++) player.crafting.FixedUpdate();
+        Assert.Equal(1, player.inventory.GetResourceCount(plate));
+        Assert.True(player.crafting.craftingQueue.isEmpty);
     }
 }

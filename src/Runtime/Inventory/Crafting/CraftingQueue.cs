@@ -298,7 +298,7 @@ public class CraftingQueue
 
             if (productCount.quantity > productCount.resourcesUsedCount)
             {
-                int givenReturns = Math.Min(productCount.resourcesUsedCount - stored, expectedReturns[productCount.resType]);
+                int givenReturns = Math.Min(productCount.resourcesUsedCount - stored, expectedReturns.GetValueOrDefault(productCount.resType));
 
                 CompleteCrafting(productCount.resType, productCount.quantity - productCount.resourcesUsedCount + givenReturns);
             }
