@@ -123,4 +123,42 @@ public class GameJobTests
         Assert.Equal(1, player.inventory.GetResourceCount(plate));
         Assert.True(player.crafting.craftingQueue.isEmpty);
     }
+
+    [Fact]
+    public void ResearchingATechMakesItActiveAndItsRecipesKnown()
+    {
+        EngineLoop.Reset();
+        var ore = Res(0, "Iron Ore");
+        var plate = Res(1, "Iron Plate");
+        var recipe = Recipe(0, CraftingMethod.Assembler, ore, 2, plate, 1);
+        var basics = ScriptableObject.CreateInstance<Unlock>();
+        basics.requiredTier = TechTreeState.ResearchTier.Tier0;
+        var plating = ScriptableObject.CreateInstance<Unlock>();
+        plating.uniqueId = 1;
+        plating.numScansNeeded = 2;
+        plating.requiredTier = TechTreeState.ResearchTier.Tier1;
+        plating.dependency1 = basics;
+        recipe.unlock = plating;
+        Defines(new[] { ore, plate }, recipe);
+        GameDefines.instance.unlocks = new List<Unlock> { basics, plating };
+        GameDefines.instance.upgrades = new List<UpgradeInfo>();
+        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition>();
+        GameDefines.instance.techTierSprites = new List<Sprite>();
+        GameDefines.instance.researchCoreSprites = new List<Sprite>();
+        GameDefines.instance.schematicsCategories = new List<SchematicsHeader>();
+        new GameState();
+        var tech = new TechTreeState();
+        tech.Init();
+        Assert.True(tech.IsUnlockDiscovered(basics.uniqueId));
+        Assert.False(tech.IsRecipeKnown(recipe));
+
+        Assert.True(tech.UnlockTech(basics.uniqueId, false));
+        tech.MarkResearchTiersAvailable(TechTreeState.ResearchTier.Tier1);
+        Assert.True(tech.IsRecipeKnown(recipe));
+        Assert.False(tech.ProcessScan(plating.uniqueId));
+        Assert.True(tech.ProcessScan(plating.uniqueId));
+        Assert.True(tech.IsUnlockActive(plating.uniqueId));
+        Assert.Contains(recipe, tech.knownRecipes);
+        Assert.False(tech.UnlockTech(plating.uniqueId, false));
+    }
 }
