@@ -160,6 +160,7 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
+        instance = this;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -260,6 +261,7 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void LateUpdate()
     {
+        EvaluateQuests();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -303,6 +305,16 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void EvaluateQuests()
     {
+        foreach (int questId in new List<int>(activeQuestIds))
+        {
+            QuestData quest = IdToQuestData(questId);
+            if (quest != null && quest.EvaluateEndCondition())
+            {
+                activeQuestIds.Remove(questId);
+                CompleteQuest(questId);
+                CompleteQuest(quest);
+            }
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -323,6 +335,9 @@ public class PlayerQuestSystem : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void StartQuest(QuestData quest)
     {
+        unstartedQuestData.Remove(quest.uniqueId);
+        activeQuestIds.Add(quest.uniqueId);
+        _questsToIds[quest.uniqueId] = quest;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

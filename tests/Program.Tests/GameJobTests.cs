@@ -161,4 +161,34 @@ public class GameJobTests
         Assert.Contains(recipe, tech.knownRecipes);
         Assert.False(tech.UnlockTech(plating.uniqueId, false));
     }
+
+    [Fact]
+    public void QuestProgressesOnItsConditionAndCompletesInTheFrame()
+    {
+        EngineLoop.Reset();
+        var quests = new GameObject("Quests").AddComponent<PlayerQuestSystem>();
+        EngineLoop.RunFrame();
+        var quest = ScriptableObject.CreateInstance<QuestData>();
+        quest.uniqueId = 7;
+        quest._startConditions = new List<ProgressionCondition>();
+        quest._endConditions = new List<ProgressionCondition> { new OnSkyhookDistanceTraveled { distanceAmount = 100f } };
+        quest.Init();
+        PlayerQuestSystem.instance.StartQuest(quest);
+        Assert.True(quests.IsQuestActive(quest));
+
+        EngineLoop.RunFrame();
+        Assert.True(quests.IsQuestActive(quest));
+        Assert.Equal(0f, quest.EvaluateProgress());
+
+        quests.OnSkyHookDistanceTravelled(40f);
+        Assert.Equal(40f, quest.EvaluateProgress());
+        EngineLoop.RunFrame();
+        Assert.True(quests.IsQuestActive(quest));
+        quests.OnSkyHookDistanceTravelled(60f);
+        EngineLoop.RunFrame();
+
+        Assert.False(quests.IsQuestActive(quest));
+        Assert.True(quests.IsQuestCompleted(quest));
+        Assert.Equal(QuestProgressionCondition.QuestStatus.Completed, quests.GetQuestStatusFromData(quest));
+    }
 }
