@@ -905,7 +905,12 @@ public class SaveState
         {
             w.Write(true);
 
-            w.Write(MessagePackSerializer.Serialize(saveState.metadata));
+            w.Write7BitEncodedInt(saveState.metadata.ToString().Length);
+            var meta = MessagePackSerializer.Serialize(saveState.metadata);
+            w.Write7BitEncodedInt(meta.Length);
+            w.Write(meta);
+            w.Write((byte)0);
+            w.Write((byte)0);
 
             w.Write(MessagePackSerializer.Serialize(saveState));
         });

@@ -191,4 +191,30 @@ public class GameJobTests
         Assert.True(quests.IsQuestCompleted(quest));
         Assert.Equal(QuestProgressionCondition.QuestStatus.Completed, quests.GetQuestStatusFromData(quest));
     }
+
+    [Fact]
+    public void SaveAndLoadRoundTripThePlayerInventoryThroughASaveFile()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var plate = Res(3, "Iron Plate");
+        Defines(new[] { ore, plate });
+        var inventory = new PlayerInventory();
+        inventory.AddResources(ore, 70);
+        inventory.AddResources(plate, 3);
+        var state = new SaveState { metadata = new SaveState.SaveMetadata { worldName = "Test" }, playerSaves = new List<SaveState.PlayerSaveInfo>() };
+        var playerSave = state.CreateNewPlayerSave("host");
+        inventory.WriteToSave(ref playerSave);
+        string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".dat");
+        SaveState.BlockingSave(path, state);
+        var loaded = SaveState.LoadFileDataFromAbsolutePath(path);
+        System.IO.File.Delete(path);
+        var restored = new PlayerInventory();
+        restored.ReadFromSave(loaded.playerSaves[0]);
+
+        Assert.Equal("Test", loaded.metadata.worldName);
+        Assert.Equal(70, restored.GetResourceCount(ore));
+        Assert.Equal(3, restored.GetResourceCount(plate));
+        Assert.Equal(inventory.myInv.numSlots, restored.myInv.numSlots);
+    }
 }
