@@ -1,3 +1,4 @@
+using Mirror;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,20 @@ public class GameJobTests
         player.data = player.gameObject.AddComponent<PlayerData>();
         player.data._inventory = new PlayerInventory();
         return player;
+    }
+
+    static TechTreeState NewTechTree(params Unlock[] unlocks)
+    {
+        GameDefines.instance.unlocks = new List<Unlock>(unlocks);
+        GameDefines.instance.upgrades = new List<UpgradeInfo>();
+        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition>();
+        GameDefines.instance.techTierSprites = new List<Sprite>();
+        GameDefines.instance.researchCoreSprites = new List<Sprite>();
+        GameDefines.instance.schematicsCategories = new List<SchematicsHeader>();
+        new GameState();
+        var tech = new TechTreeState();
+        tech.Init();
+        return tech;
     }
 
     [Fact]
@@ -140,15 +155,7 @@ public class GameJobTests
         plating.dependency1 = basics;
         recipe.unlock = plating;
         Defines(new[] { ore, plate }, recipe);
-        GameDefines.instance.unlocks = new List<Unlock> { basics, plating };
-        GameDefines.instance.upgrades = new List<UpgradeInfo>();
-        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition>();
-        GameDefines.instance.techTierSprites = new List<Sprite>();
-        GameDefines.instance.researchCoreSprites = new List<Sprite>();
-        GameDefines.instance.schematicsCategories = new List<SchematicsHeader>();
-        new GameState();
-        var tech = new TechTreeState();
-        tech.Init();
+        var tech = NewTechTree(basics, plating);
         Assert.True(tech.IsUnlockDiscovered(basics.uniqueId));
         Assert.False(tech.IsRecipeKnown(recipe));
 
@@ -216,5 +223,25 @@ public class GameJobTests
         Assert.Equal(70, restored.GetResourceCount(ore));
         Assert.Equal(3, restored.GetResourceCount(plate));
         Assert.Equal(inventory.myInv.numSlots, restored.myInv.numSlots);
+    }
+
+    [Fact]
+    public void MultiplayerUnlockTechActionSentByAClientIsAppliedOnTheHost()
+    {
+        EngineLoop.Reset();
+        Defines(new ResourceInfo[0]);
+        var conveyors = ScriptableObject.CreateInstance<Unlock>();
+        MachineManager.instance = new MachineManager();
+        MachineManager.instance.techTreeState = NewTechTree(conveyors);
+        var sent = new UnlockTechAction { info = new UnlockTechInfo { unlockID = conveyors.uniqueId } };
+        sent.actionType = NetworkAction.NetworkActionType.ActivateTech;
+
+        var received = NetworkAction.ParseNetworkAction(NetworkAction.SerializeMessagePackToString(sent));
+        Assert.IsType<UnlockTechAction>(received);
+        Assert.Equal(conveyors.uniqueId, ((UnlockTechInfo)received.GetInfo()).unlockID);
+        Assert.True(received.ProcessOnHost(NetworkServer.localConnection));
+
+        Assert.True(MachineManager.instance.techTreeState.IsUnlockActive(conveyors.uniqueId));
+        Assert.False(received.ProcessOnHost(NetworkServer.localConnection));
     }
 }
