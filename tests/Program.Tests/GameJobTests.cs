@@ -66,7 +66,7 @@ public class GameJobTests
         var ingot = Res(2, "Iron Ingot");
         Defines(new[] { ore, ingot }, Recipe(10, CraftingMethod.Smelter, ore, 1, ingot, 1));
 
-        MachineManager.instance = new MachineManager();
+        MachineManager._instance = new MachineManager();
         var def = ScriptableObject.CreateInstance<SmelterDefinition>();
         def.craftingEfficiency = 1f;
         def.Register(MachineManager.instance);
@@ -87,7 +87,7 @@ public class GameJobTests
         EngineLoop.Reset();
         var plate = Res(3, "Iron Plate");
         var player = NewPlayer();
-        MachineManager.instance = new MachineManager();
+        MachineManager._instance = new MachineManager();
         MachineManager.instance.RegisterAll();
         var def = ScriptableObject.CreateInstance<AssemblerDefinition>();
         var assembler = new AssemblerInstance();
@@ -231,7 +231,7 @@ public class GameJobTests
         EngineLoop.Reset();
         Defines(new ResourceInfo[0]);
         var conveyors = ScriptableObject.CreateInstance<Unlock>();
-        MachineManager.instance = new MachineManager();
+        MachineManager._instance = new MachineManager();
         MachineManager.instance.techTreeState = NewTechTree(conveyors);
         var sent = new UnlockTechAction { info = new UnlockTechInfo { unlockID = conveyors.uniqueId } };
         sent.actionType = NetworkAction.NetworkActionType.ActivateTech;
