@@ -121,6 +121,7 @@ public partial class TechTreeGrid : MonoBehaviour
 	}
 
 	public List<int> _categoryMapping;
+	public List<Unlock> _techUnlocks = new List<Unlock>();
 	public List<int> _visibleCategories; // : The Main idea here is to ensure that, when selcting one of the edges, there are less than 4 categories visible to avoid
 										 // issues with the Contents clicking being overriden by the external Categories inner contents 
 
@@ -212,7 +213,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		for (int containerIt = 0; containerIt < this.categoryContainers.Length; ++containerIt)
 		{
 			if (HasUnlockedCategory((this._categoryMapping[containerIt] == 0) ? // Core Category has a single Unlock Category 
-				                    Unlock.TechCategory.Core : (Unlock.TechCategory)containerIt))
+				                    Unlock.TechCategory.CoreTech : (Unlock.TechCategory)containerIt))
 			{
 				this.categoryContainers[containerIt].gameObject.SetActive(true);
 				this._visibleCategories.Add(containerIt);
@@ -226,7 +227,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		{
 			if (this.categoryContainers[containerIt].gameObject.activeInHierarchy)
 			{
-				this.tierUiList.Add(this.categoryContainers[containerIt].container.GetComponent<TechTreeTierUI>());
+				this.tierUiList.Add(this.categoryContainers[containerIt].nodesXfm.GetComponent<TechTreeTierUI>());
 			}
 		}
 
@@ -264,7 +265,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			int centeredActiveCategory = -1;
 			for (int i = 0; i < _visibleCategories.Count; ++i)
 			{
-				if (this._visibleCategories[i] == (int)Unlock.TechCategory.Neutral)
+				if (this._visibleCategories[i] == (int)Unlock.TechCategory.Terraforming)
 				{
 					centeredActiveCategory = i;
 					break;
@@ -289,9 +290,9 @@ public partial class TechTreeGrid : MonoBehaviour
 		else // This logic assumes that there are only up to 2 Visible Categories, which shouldn't happen as there should be 5 Replaced & Active / Visible Categories as soon as the research centers are unlocked, no matter their broken tiers
 		{
 			Debug.Log("No Category for you! Please un-break your files!\n");
-			this._curCategory = Unlock.TechCategory.Neutral;
-			this._prevCategory = Unlock.TechCategory.Director;
-			this._nextCategory = Unlock.TechCategory.Industry;
+			this._curCategory = Unlock.TechCategory.Terraforming;
+			this._prevCategory = Unlock.TechCategory.Construction;
+			this._nextCategory = Unlock.TechCategory.Synthesis;
 		}
 	}
 
@@ -309,19 +310,19 @@ public partial class TechTreeGrid : MonoBehaviour
 		else // Error state, no Categories visible. Default to these ones. Higher likelyhood of being visible than the others.
 		{
 			Debug.LogWarning("No Category found, are you sure everything's fine? \n");
-			prev  = Unlock.TechCategory.Neutral; // : Core is guaranteed o be Unlocked, therefore it should be returned as default. 
-			next  = Unlock.TechCategory.Neutral; // : Core is guaranteed o be Unlocked, therefore it should be returned as default. 
+			prev  = Unlock.TechCategory.Terraforming; // : Core is guaranteed o be Unlocked, therefore it should be returned as default. 
+			next  = Unlock.TechCategory.Terraforming; // : Core is guaranteed o be Unlocked, therefore it should be returned as default. 
 		}
 	}
 
 	public bool HasUnlockedCategory(Unlock.TechCategory category)
     {
-		for (int i=0; i<Unlock.Unlocks.Length; i++)
+		for (int i=0; i<GameDefines.instance.unlocks.Count; i++)
         { 
-			Unlock unlock = Unlock.Unlocks[i];
+			Unlock unlock = GameDefines.instance.unlocks[i];
 			if (category == unlock.category)
             {
-				if (unlock.cabal != Unlock.Cabal.ResearchCenterRequired)
+				if (TechTreeState.instance.HasTier(unlock.requiredTier))
 					return true;
             }
         }
@@ -333,25 +334,25 @@ public partial class TechTreeGrid : MonoBehaviour
 		if(category >= 0)
         {
 			this.InitForCategory(category);
-			this.categoryContainers[this._categoryMapping[_visibleCategories.FindIndex(x => x == (int)category)]].Init(category, isPrimary);
+			this.categoryContainers[this._categoryMapping[_visibleCategories.FindIndex(x => x == (int)category)]].Init(category, this);
 		}
     }
 
 	public void InitForCategory(Unlock.TechCategory category)
 	{
-		Transform tierTransform = this.categoryContainers[ this._categoryMapping[this._visibleCategories.FindIndex(x => x == (int)category)] ].container;
+		Transform tierTransform = this.categoryContainers[ this._categoryMapping[this._visibleCategories.FindIndex(x => x == (int)category)] ].nodesXfm;
 		int numTiers = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)category)].numTiers;
 		TechTreeTierUI[] tiers = tierTransform.transform.GetComponentsInChildren<TechTreeTierUI>();
-		int numUnlocks = Unlock.Unlocks.Length;
+		int numUnlocks = GameDefines.instance.unlocks.Count;
 		for (int i = 0; i < numUnlocks; i++)
 		{
-			Unlock unlock = Unlock.Unlocks[i];
-			if (unlock.category == category && unlock.cabal != Unlock.Cabal.ResearchCenterRequired)
+			Unlock unlock = GameDefines.instance.unlocks[i];
+			if (unlock.category == category && TechTreeState.instance.HasTier(unlock.requiredTier))
 			{
-				int tier = unlock.startingTier;
+				int tier = unlock.requiredTier.ToIndex();
 				if (tier < numTiers)
 				{
-					tiers[tier].InstantiateElement(this, this.elementPrefab, unlock.Id);
+					tiers[tier].InstantiateElement(this, this.elementPrefab, unlock.uniqueId);
 				}
 			}
 		}
@@ -398,7 +399,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		this._lastSelection = -1;
 		if (Unlock.QueuedUnlockID != -1)
 		{
-			this._curCategory = Unlock.Unlocks[Unlock.QueuedUnlockID].category;// : Fixes weird scrolling on re-select
+			this._curCategory = GameDefines.instance.unlocks[Unlock.QueuedUnlockID].category;// : Fixes weird scrolling on re-select
 			Unlock.QueuedUnlockID = -1;
 		}
 
@@ -450,15 +451,38 @@ public partial class TechTreeGrid : MonoBehaviour
 	public void HandleCategoryChange(bool goRight)
 	{
 		Unlock.TechCategory newCategory = goRight ? this.nextCategory : this.prevCategory;
-		this.RemovePreviousSelection(false);
+		this.HandleSelectionChange(-1);
 		this.DeselectCursor();
 		this.ResetScrollView();
 		this.HandleCategoryChange(newCategory);
-		DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_Scroll_LeftRight");
+		FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Scroll_LeftRight");
 		if (this._parentUi)
         {
-			this._parentUi.RefreshTierViews(goRight);
+			this._parentUi.RefreshState();
         }
+	}
+
+	public void HandleCategoryChange(Unlock.TechCategory newCategory)
+	{
+		this._curCategory = newCategory;
+		this.GetNeighboringCategories(this.curCategory, out this._prevCategory, out this._nextCategory);
+		this.InitForCategoryHelper(this.curCategory, isPrimary: true);
+		this.InitForCategoryHelper(this.prevCategory, isPrimary: false);
+		this.InitForCategoryHelper(this.nextCategory, isPrimary: false);
+		this.categoryContainers[this._categoryMapping[this._visibleCategories.FindIndex(x => x == (int)newCategory)]].transform.SetAsLastSibling();
+	}
+
+	public void SetEntry(Unlock unlock, int tier, Vector2Int treeCoord)
+	{
+		TechTreeTierUI tierUi = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)unlock.category)];
+		for (int i = 0; i < tierUi.numElementsInTier(tier); i++)
+		{
+			TechTreeNode node = tierUi.GetNode(tier, i);
+			if (node.myUnlock == unlock)
+			{
+				node.gridCoordinate = treeCoord;
+			}
+		}
 	}
 
 	public bool NavigateCursorHorizontal(bool moveRight)
@@ -490,7 +514,7 @@ public partial class TechTreeGrid : MonoBehaviour
 				this.SelectNodeInCategoryTier(this._lastSelectedTier - 1, num2 == 0, true);
 				if (this._lastSelection != this._lastCursor)
 				{
-					SFXManager.Instance.PlayData2DOneShotWithName("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
+					FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
 				}
 			}
 		}
@@ -519,8 +543,8 @@ public partial class TechTreeGrid : MonoBehaviour
 	{
 		int num = this._lastSelectedTier - 1;
 		int num2 = moveUp ? Mathf.Clamp(num + 1, 0, 3) : Mathf.Clamp(num - 1, 0, 3);
-		bool flag;
-		Vector2Int vector2Int;
+		bool flag = false;
+		Vector2Int vector2Int = default;
 		if (num == -1 || !this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].HasAnyElements(num2) || (flag = this.TryGetNextTierWithEntries(moveUp, out vector2Int)))
 		{
 			int num3 = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].numElementsInTier(num);
@@ -561,13 +585,13 @@ public partial class TechTreeGrid : MonoBehaviour
 			}
 			if (this._lastSelection != this._lastCursor)
 			{
-				SFXManager.Instance.PlayData2DOneShotWithName("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
+				FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
 			}
 			return this._lastCursor == 0 && this._isNavigatingQuickBar;
 		}
 		if (flag)
 		{
-			SFXManager.Instance.PlayData2DOneShotWithName("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
+			FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
 			if (vector2Int.y == vector2Int.x)
 			{
 				int num5 = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].numElementsInTier(vector2Int.x - 1);
@@ -611,7 +635,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			}
 			if (this._lastSelection != this._lastCursor)
 			{
-				SFXManager.Instance.PlayData2DOneShotWithName("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
+				FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
 			}
 			return this._lastCursor == 0 && this._isNavigatingQuickBar;
 		}
@@ -624,16 +648,16 @@ public partial class TechTreeGrid : MonoBehaviour
 		{
 			return;
 		}
-		PlayerId playerId;
-		if (!MonoBehaviourSingleton<InputManager>.Instance)
+		int playerId;
+		if (!InputHandler.instance)
 		{
-			playerId = PlayerId.playerOne;
+			playerId = 0;
 		}
 		else
 		{
-			playerId = MonoBehaviourSingleton<InputManager>.Instance.RewiredPlayerId;
+			playerId = InputHandler.instance.input.id;
 		}
-		Player player = ReInput.players.GetPlayer(playerId);
+		Rewired.Player player = ReInput.players.GetPlayer(playerId);
 		if (player == null)
 		{
 			return;
@@ -689,11 +713,11 @@ public partial class TechTreeGrid : MonoBehaviour
 				{
 					TechTreeQuickScrollButton.selectedButton.SelectButton(true);
 				}
-				else if (this._curCategory != Unlock.TechCategory.Core)
+				else if (this._curCategory != Unlock.TechCategory.CoreTech)
 				{
-					for (int qbutIt = 0; qbutIt < this._parentUi.qbutList.Count; ++qbutIt) // Changed to a more robust check through all Quick Buttons for availability
+					for (int qbutIt = 0; qbutIt < this._parentUi.cachedQuickScrollButtons.Count; ++qbutIt) // Changed to a more robust check through all Quick Buttons for availability
 					{
-						TechTreeQuickScrollButton availableCategory = this._parentUi.qbutList[qbutIt];
+						TechTreeQuickScrollButton availableCategory = this._parentUi.cachedQuickScrollButtons[qbutIt];
 
 						if (availableCategory.DoesIncludeResearchTier(TechTreeState.ResearchTier.Tier1))
 						{
@@ -735,32 +759,32 @@ public partial class TechTreeGrid : MonoBehaviour
 			Unlock node = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
 			if (node != null)
 			{
-				bool isDeactivated = TechTreeState.instance.IsUnlockDeactivated(node.Id);
+				bool isDeactivated = !TechTreeState.instance.IsUnlockActive(node.uniqueId);
 				List<SchematicsRecipeData> unlockedSchematicUnlocks =
-					node.Action == Unlock.UnlockAction.AddSchematics ? 
-					TechTreeState.instance.todo_nextBuildLayer.UnlockedResource : 
+					node.GetUnlockState().unlockedRecipes.Count > 0 ? 
+					node.GetUnlockState().unlockedRecipes : 
 					null;
 
-				bool flag = currentTechStatus == TechTreeState.Status.Normal && isDeactivated && TechTreeState.instance.CanActivateUnlock(node) && TechTreeState.instance.CanAffordUnlock(node) && !TechTreeState.instance.IsUnlockPurchased(node.Id) &&
-					(unlockedSchematicUnlocks == null || this._parentUi._sidebar.DoesRecipeExists(unlockedSchematicUnlocks[0]));
+				bool flag = currentTechStatus == TechTreeState.Status.Normal && isDeactivated && TechTreeState.instance.CanResearchTech(node) && !TechTreeState.instance.IsUnlockActive(node.uniqueId) &&
+					(unlockedSchematicUnlocks == null || this._parentUi.sidebarUI.DoesRecipeExists(unlockedSchematicUnlocks[0]));
 
-				bool flag2 = currentTechStatus == TechTreeState.Status.Normal && !isDeactivated && TechTreeState.instance.CanDeactivateUnlock(node);
+				bool flag2 = currentTechStatus == TechTreeState.Status.Normal && !isDeactivated && TechTreeState.instance.IsUnlockActive(node.uniqueId);
 				if (currentTechStatus == TechTreeState.Status.Normal && (flag || flag2) && this._parentUi != null)
 				{
-					this._parentUi.OnUnlockPurchaseAction(node.Id);
+					this._parentUi.OnUnlockPurchaseAction(node.uniqueId);
 					return;
 				}
 			}
 		}
 		if (currentTechStatus == TechTreeState.Status.Normal && 
-			TechTreeState.instance.GetTechTreeConfig().CanRespec(this.curCategory, 
+			TechTreeState.instance.CanRespec(this.curCategory, 
 			                                                     TechTreeState.ResearchTier.Tier1) && 
 			this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].CopperButtonActive())
 		{
-			TechTreeState.PersistentData.InitiateRespec(this.curCategory, TechTreeState.ResearchTier.Tier1, false);
-			TechTreeState.instance.Save_PersistentData();
+			TechTreeState.instance.InitiateRespec(this.curCategory, TechTreeState.ResearchTier.Tier1, false);
+			TechTreeState.instance.RefreshDataPostTechChange();
 			this.RefreshActivateDeactivateButtons();
-			DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_Node_Force_Restart");
+			FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Node_Force_Restart");
 		}
 	}
 
@@ -772,7 +796,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		float value = 0f;
 		if (prodTerminalConfig != null)
 		{
-			this._tierScrollPositions.TryGetValue((int)prodTerminalConfig.tierToTriggerElevatorUnlock, out value);
+			this._tierScrollPositions.TryGetValue((int)prodTerminalConfig.discoveryGrantedTier, out value);
 		}
 		float num4;
 		if (value == 0f)
@@ -781,7 +805,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		}
 		else
 		{
-			int num5 = prodTerminalConfig.isSingular ? 2 : 3;
+			int num5 = prodTerminalConfig.tiers.Count == 1 ? 2 : 3;
 			num4 = value / ((float)(this.numTiers - num5) - 0.001f);
 		}
 		float scrollTarget2 = num3 - num / (float)(this.numTiers - 1);
@@ -801,7 +825,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			this.GetNeighboringCategories(this.curCategory, out this._prevCategory, out this._nextCategory);
 			this.InitForCategoryHelper(this.prevCategory, isPrimary: false);
 			this.InitForCategoryHelper(this.nextCategory, isPrimary: false);
-			this._parentUi.RefreshPurchaseButtonDisplay(null);
+			this.RefreshActivateDeactivateButtons();
 			this.ResetScrollView();
 		}
 	}
@@ -849,11 +873,11 @@ public partial class TechTreeGrid : MonoBehaviour
 			Unlock node = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
 			if (node != null)
 			{
-				if (TechTreeState.instance.CanPurchaseUnlock(node))
+				if (TechTreeState.instance.CanResearchTech(node))
 				{
 					flag = true;
 				}
-				if (TechTreeState.instance.CanDeactivateUnlock(node))
+				if (TechTreeState.instance.IsUnlockActive(node.uniqueId))
 				{
 					flag2 = true;
 				}
@@ -868,9 +892,9 @@ public partial class TechTreeGrid : MonoBehaviour
 		if (this._lastCursor > 0 && this._lastSelection >= 0)
 		{
 			Unlock unlock = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
-			if (unlock != null && TechTreeState.instance.TryStartPurchaseUnlock(unlock))
+			if (unlock != null && TechTreeState.instance.TryResearchTech(unlock))
 			{
-				this._parentUi._responseManager.HandlePurchase(unlock.Id);
+				this._parentUi.RefreshState();
 			}
 		}
 	}
@@ -880,10 +904,10 @@ public partial class TechTreeGrid : MonoBehaviour
 		if (this._lastCursor > 0 && this._lastSelection >= 0)
 		{
 			Unlock unlock = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection).myUnlock;
-			if (unlock != null && TechTreeState.instance.TryCancelPurchaseUnlock(unlock))
+			if (unlock != null && TechTreeState.instance.TryDeactivateTech(unlock.uniqueId))
 			{
 				this._parentUi.RefreshState();
-				DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_Node_Cancel");
+				FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Node_Cancel");
 			}
 		}
 	}

@@ -35,27 +35,27 @@ public class TechTreeNode : MouseInteraction
 	{
 		this._myGrid = grid;
 		this._unlockId = newUnlockId;
-		this._myUnlock = Unlock.Unlocks[newUnlockId];
+		this._myUnlock = GameDefines.instance.unlocks[newUnlockId];
 		this.RefreshState();
 	}
 
 	public void RefreshState()
 	{
-		bool flag = TechTreeState.instance.GetVisibilityForUnlockWithId(this._unlockId) != TechTreeState.instance.guaranteedTooltip;
+		bool flag = TechTreeState.instance.IsUnlockActiveOrDiscovered(this._unlockId);
 
-		this.nodeNameText.text = flag ? Unlock.Unlocks[this._unlockId].GetTitle() : "???";
+		this.nodeNameText.text = flag ? GameDefines.instance.unlocks[this._unlockId].displayName : "???";
 
-		bool flag2 = TechTreeState.instance.IsUnlockPurchased(this._unlockId);
-		bool isUnlockActivating = TechTreeState.instance.IsUnlockActivating(this._unlockId);
-		bool flag3 = TechTreeState.instance.IsUnlockDeactivated(this._unlockId);
-		bool flag4 = TechTreeState.instance.CanPurchaseUnlock(this.myUnlock);
-		bool flag5 = TechTreeState.instance.CanActivateUnlock(this.myUnlock);
-		bool flag6 = TechTreeState.instance.IsUnlockPartiallyAffordable(this.myUnlock);
-		bool flag7 = this.myUnlock.cost > 0;
+		bool flag2 = TechTreeState.instance.IsUnlockActive(this._unlockId);
+		bool isUnlockActivating = this.activating;
+		bool flag3 = !TechTreeState.instance.IsUnlockActive(this._unlockId);
+		bool flag4 = TechTreeState.instance.CanResearchTech(this.myUnlock);
+		bool flag5 = TechTreeState.instance.CanResearchTech(this.myUnlock);
+		bool flag6 = this.myUnlock.GetUnlockState().scansCompleted > 0 && !TechTreeState.instance.HasScannedAllFragments(this.myUnlock);
+		bool flag7 = this.myUnlock.numScansNeeded > 0;
 		Color activeTextColor = this.activeTextColor;
 		Color activeDetailColor = this.activeDetailColor;
 		Sprite sprite = this.activeBackgroundSprite;
-		bool flag8 = TechTreeState.instance.IsUnlockBlocked(this._myUnlock.Id);
+		bool flag8 = TechTreeState.instance.HasInactiveDependencies(this._myUnlock.uniqueId);
 		if (flag6 && !flag4 && !isUnlockActivating)
 		{
 			activeTextColor = this.partialScanTextColor;
@@ -81,7 +81,7 @@ public class TechTreeNode : MouseInteraction
 			activeDetailColor = this.blockedDetailColor;
 			sprite = this.blockedBackgroundSprite;
 		}
-		else if (this.myUnlock.IsBeingUnlocked())
+		else if (TechTreeState.instance.IsUnlockDiscovered(this._unlockId))
 		{
 			sprite = this.activeBackgroundSprite;
 		}
@@ -93,11 +93,11 @@ public class TechTreeNode : MouseInteraction
 		}
 
 		Unlock myUnlock = this.myUnlock;
-		this.icon.sprite = ((myUnlock != null) ? TechTreeState.instance.GetSpriteForUnlockWithId(myUnlock.Id) : null);
+		this.icon.sprite = ((myUnlock != null) ? myUnlock.sprite : null);
 
 		if (this.icon.sprite == null)
 		{
-			this.icon.sprite = this._myGrid._parentUi._xfm.unlockIconPlaceholder;
+			this.icon.sprite = this.iconSprite;
 			this.icon.type = Image.Type.Sliced;
 			if (this.icon.sprite != null && this.icon.sprite.packed)
 			{
@@ -120,23 +120,23 @@ public class TechTreeNode : MouseInteraction
 
 		TechTreeState.Status currentTechStatus = TechTreeState.instance.GetCurrentTechStatus();
 		bool isReplacingThisUnlock = TechTreeState.instance.IsUnlockReplacer(this._unlockId);
-		if (!flag2 && !isUnlockActivating || !this.myUnlock.ShouldShowScanning())
+		if (!flag2 && !isUnlockActivating || this.myUnlock.numScansNeeded <= 0)
 		{
 			this.scansCanvas.DisableAndInactivate();
 		}
 		else
 		{
 			this.scansCanvas.alpha = 1f;
-			int value = TechTreeState.instance.GetScannedAmmountForUnlock(this.myUnlock.Id);
-			int cap = Mathf.Min(this.myUnlock.cost, TechTreeState.instance.GetCollectionsCapForUnlock(this.myUnlock.Id));
+			int value = this.myUnlock.GetUnlockState().scansCompleted;
+			int cap = Mathf.Min(this.myUnlock.numScansNeeded, this.myUnlock.GetUnlockState().scansRequired);
 			this.scansCanvas.gameObject.SetActive(true);
 			this.scansNeeded.color = this.activeTextColor;
 			this.scansNeeded.text = string.Format("[ {0} / {1} ]", value, cap); 
 		}
 
-		if (this.myUnlock.cost <= 0 || !TechTreeState.ShouldShowCoreCost(this.myUnlock.Id) || currentTechStatus != TechTreeState.Status.Normal) // : Transitional status is inside here, which hides the cost throughout the transition.
+		if (this.myUnlock.numScansNeeded <= 0 || this.myUnlock.coresNeeded.Count == 0 || currentTechStatus != TechTreeState.Status.Normal) // : Transitional status is inside here, which hides the cost throughout the transition.
 		{
-			if (isReplacingThisUnlock && TechTreeState.instance.GetUnlockThisUnlockIsReplacing(this._myUnlock.Id) == -1)
+			if (isReplacingThisUnlock && TechTreeState.instance.GetUnlockThisUnlockIsReplacing(this._myUnlock.uniqueId) == -1)
 			{
 				if (currentTechStatus == TechTreeState.Status.Replacing)
                 {
@@ -155,15 +155,15 @@ public class TechTreeNode : MouseInteraction
 		else
 		{
 			this.coreCostCG.alpha = 1f;
-			this.coreSquare.SetCoreData(this.myUnlock.GetCostInCoreType(), this.activeTextColor);
+			this.coreSquare.UpdateValuesFromResource(GameDefines.instance.coreTypes[(int)this.myUnlock.coresNeeded[0].type], this.myUnlock.coresNeeded[0].number);
 		}
 
-		if (this.myUnlock.cost > 0)
+		if (this.myUnlock.numScansNeeded > 0)
 		{
 			this.energyCost.color = this.activeTextColor;
-			uint num = (uint)WorldPower.UnitsForAmount((float)this.myUnlock.energy, false);
-			long num2 = TechTreeState.instance.GetAvailablePower();
-			this.energyCost.text = ((num == 0U) ? "FREE" : ("[ " + Terminal.FixToDecimalStringByMode((long)((ulong)num), 4) + " ]"));
+			uint num = (uint)this.myUnlock.GetActivationEnergy();
+			long num2 = (long)GameState.playerPower;
+			this.energyCost.text = ((num == 0U) ? "FREE" : ("[ " + ((long)((ulong)num)).ToString() + " ]"));
 			if(num >= 0xAF08E0L /*Powerfactor Largest Value available*/)
             {
 				this.energyCost.text = string.Format("{0}E ", System.Math.Round(num / 1000000.0f, 1));
@@ -187,13 +187,13 @@ public class TechTreeNode : MouseInteraction
 		}
 		else
 		{
-			if (this.myUnlock.energy > 0)
+			if (this.myUnlock.GetActivationEnergy() > 0)
 			{
 				this.energyCost.color = this.activeTextColor;
-				uint num3 = (uint)WorldPower.UnitsForAmount((float)this.myUnlock.energy, false);
-				this.energyCost.text = ((num3 == 0U) ? "FREE" : ("[ " + Terminal.FixToDecimalStringByMode((long)((ulong)num3), 4) + "W ]"));
-				long num4 = TechTreeState.instance.GetAvailablePower();
-				if (flag5 && !flag2 && (double)(this.myUnlock.timeToActivateUnlock + 3f) > TechTreeState.instance.GetTimeSincePurchaseStart(this.unlockId) && num4 < (long)((ulong)num3))
+				uint num3 = (uint)this.myUnlock.GetActivationEnergy();
+				this.energyCost.text = ((num3 == 0U) ? "FREE" : ("[ " + ((long)((ulong)num3)).ToString() + "W ]"));
+				long num4 = (long)GameState.playerPower;
+				if (flag5 && !flag2 && (double)(this.activateTime + 3f) > (Time.time - this.mouseDownAt) && num4 < (long)((ulong)num3))
 				{
 					this.needEnergyErrorCG.alpha = 1f;
 					this.needEnergyErrorText.color = this.blockedDetailColor;
@@ -213,7 +213,7 @@ public class TechTreeNode : MouseInteraction
 		}
 
 		TechTreeState.UnlockNodeStatus status = TechTreeState.UnlockNodeStatus.Active;
-		if (!this.myUnlock.PreventStatusDetail())
+		if (!this.myUnlock.isCoreTech)
 		{
 			status = TechTreeState.instance.GetUnlockNodeStatusWithId(this._unlockId);
 		}
@@ -242,9 +242,9 @@ public class TechTreeNode : MouseInteraction
 	public void ConfirmSelectionForSidebar()
 	{
 		this.selectionHighlight.alpha = 1f;
-		if (this._myGrid != null && this._myGrid._parentUi != null && this._myGrid._parentUi._sidebar != null)
+		if (this._myGrid != null && this._myGrid._parentUi != null && this._myGrid._parentUi.sidebarUI != null)
 		{
-			this._myGrid._parentUi._sidebar.SetUnlock(this._myUnlock);
+			this._myGrid._parentUi.sidebarUI.SetUnlock(this._myUnlock);
 		}
 	}
   
@@ -252,10 +252,10 @@ public class TechTreeNode : MouseInteraction
 	{
 		this.selectionHighlight.alpha = 0f;
 
-		if (this._myGrid != null && this._myGrid._parentUi != null && this._myGrid._parentUi._sidebar != null)
-			if (this._myGrid._parentUi._sidebar.CurrentUnlock == this._myUnlock)
+		if (this._myGrid != null && this._myGrid._parentUi != null && this._myGrid._parentUi.sidebarUI != null)
+			if (this._myGrid._parentUi.sidebarUI.CurrentUnlock == this._myUnlock)
 			{
-				this._myGrid._parentUi._sidebar.SetUnlock(null);
+				this._myGrid._parentUi.sidebarUI.SetUnlock(null);
 			}
 	}
 
@@ -267,7 +267,7 @@ public class TechTreeNode : MouseInteraction
 
 	public void MouseEnter()
 	{
-		DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_Node_Highlight_Enter");
+		FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Node_Highlight_Enter");
 		if (this._myGrid != null && this._myGrid._parentUi != null)
 		{
 			this._myGrid._parentUi.SetCursorImage(true);
@@ -305,16 +305,16 @@ public class TechTreeNode : MouseInteraction
 
 	public void TryStartActivateDeactivate()
 	{
-		if (TechTreeState.instance.CanAnyActivateDeactivateTimeStart() && TechTreeState.instance.PlayerCanStartAnyActivateDeactivate_Overworld())
+		if (NetworkConnector.IsHost)
 		{
-			bool isUnlockDeactivated = TechTreeState.instance.IsUnlockDeactivated(this._unlockId);
-			if (!TechTreeState.instance.IsUnlockPurchased(this._unlockId) && TechTreeState.instance.CanActivateUnlock(this.myUnlock))
+			bool isUnlockDeactivated = !TechTreeState.instance.IsUnlockActive(this._unlockId);
+			if (!TechTreeState.instance.IsUnlockActive(this._unlockId) && TechTreeState.instance.CanResearchTech(this.myUnlock))
 			{
 				this.activating = true;
 				this.activateFill.color = this.activateFillColor;
 				return;
 			}
-			if (TechTreeState.instance.IsUnlockPurchased(this._unlockId) && TechTreeState.instance.CanDeactivateUnlock(this.myUnlock))
+			if (TechTreeState.instance.IsUnlockActive(this._unlockId) && TechTreeState.instance.IsUnlockActive(this._unlockId))
 			{
 				this.activating = true;
 				this.activateFill.color = this.deactivateFillColor;
@@ -464,4 +464,6 @@ public class TechTreeNode : MouseInteraction
 	public float mouseDownAt;
 
 	public bool activating;
+
+	public Vector2Int gridCoordinate;
 }

@@ -63,12 +63,12 @@ public class TechTreeQuickScrollButton : MouseInteraction
 
 	public bool DoesIncludeResearchTier(TechTreeState.ResearchTier researchTier)
 	{
-		return this.ptConfig == null || this.ptConfig.includesResearchTier(researchTier);
+		return this.ptConfig == null || this.ptConfig.tiers.Exists(tier => tier.unlockedTier == researchTier);
 	}
 
     public bool CanSelect()
     {
-        return TechTreeState.instance.CanQuickAccessPTTechsToNavigate(ptConfig);
+        return ptConfig == null || TechTreeState.instance.HasTier(ptConfig.discoveryGrantedTier);
     }
 
     public void SelectButton(bool scrollToTier)
@@ -82,9 +82,9 @@ public class TechTreeQuickScrollButton : MouseInteraction
         }
         if (ptConfig != null)
         {
-            foreach (UnlockBundleConfig unlockBundleConfig in ptConfig.UnlockBundles)
+            foreach (GatedDoorConfiguration unlockBundleConfig in ptConfig.tiers)
             {
-                if (unlockBundleConfig.tierToEnableButton <= TechTreeState.instance.relaysActivated)
+                if (TechTreeState.instance.HasTier(unlockBundleConfig.unlockedTier))
                 {
                     unlockBundleConfig.PreviouslyActivatedQuickBarButton = true;
                 }
@@ -102,10 +102,10 @@ public class TechTreeQuickScrollButton : MouseInteraction
         if (scrollToTier)
         {
             this.techTreeUI.ScrollGridToTier(
-                this.ptConfig == null ? TechTreeState.ResearchTier.Tier5_1 : this.ptConfig.tierToTriggerElevatorUnlock,
-                this.ptConfig != null && this.ptConfig.isSingular, true);
+                this.ptConfig == null ? TechTreeState.ResearchTier.Tier5 : this.ptConfig.discoveryGrantedTier,
+                this.ptConfig != null && this.ptConfig.tiers.Count == 1, true);
         }
-        SFXManager.Instance.PlayData2DOneShotWithName("event:/SFX_UI/Tech_Tree/Tech_PT_Select");
+        FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_PT_Select");
     }
 
     public void DeselectButton()
@@ -113,8 +113,8 @@ public class TechTreeQuickScrollButton : MouseInteraction
         if (Unlock.QueuedUnlockID != -1)
             Unlock.QueuedUnlockID = -1;
 
-        this.techTreeUI.grid._prevCategory = Unlock.TechCategory.Director;
-        this.techTreeUI.grid._nextCategory = Unlock.TechCategory.Industry;
+        this.techTreeUI.gridUI._prevCategory = Unlock.TechCategory.Construction;
+        this.techTreeUI.gridUI._nextCategory = Unlock.TechCategory.Synthesis;
 
         if (this.ptConfig != null)
         {
@@ -154,7 +154,7 @@ public class TechTreeQuickScrollButton : MouseInteraction
                 this.productionTerminalName.color = this.unknownTextColor;
             }
             base.transform.localScale = Vector3.one * 1.1f;
-            DynamicSFXManager.Play2DOneShotSFX("event:/SFX_UI/Tech_Tree/Tech_PT_Highlight_Enter");
+            FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_PT_Highlight_Enter");
 		}
 	}
 
@@ -187,7 +187,7 @@ public class TechTreeQuickScrollButton : MouseInteraction
 	{
         if (!this.CanSelect())
         {
-            SFXManager.Instance.PlayData2DOneShotWithName("event:/SFX_UI/Tech_Tree/Tech_Hold_Error");
+            FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Hold_Error");
         }
         else
         {

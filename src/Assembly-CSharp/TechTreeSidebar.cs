@@ -28,17 +28,17 @@ public class TechTreeSidebar : MonoBehaviour
 		}
 		this._myCanvasGroup.EnableAndActivate();
 
-		this.unlockName.text = unlock.GetTitle();
-		this.unlockDescription.text = unlock.GetDescription();
+		this.unlockName.text = unlock.displayName;
+		this.unlockDescription.text = unlock.description;
 		
 		AnimatedUnlockSprite component = this.unlockImage.GetComponent<AnimatedUnlockSprite>();
 
         bool currentlyAnimated = false;
 		if (component != null)
 		{
-			currentlyAnimated = component.TrySetAnimatedSprite(unlock.Id);
+			currentlyAnimated = component.TrySetAnimatedSprite(unlock.uniqueId);
 		}
-		Sprite sprite = TechTreeState.instance.GetSpriteForUnlockWithId(unlock.Id);
+		Sprite sprite = unlock.sprite;
 		if (sprite != null)
 		{
 			this.unlockImage.sprite = sprite;
@@ -61,12 +61,12 @@ public class TechTreeSidebar : MonoBehaviour
 
 		//set energy wattage of the selected unlock
         powerRequired.fontMaterial.SetFloat(ShaderUtilities.ID_ScaleRatioA, 0.75f);
-        powerRequired.text = CurrentUnlock.energy.ToString() + "w";
+        powerRequired.text = CurrentUnlock.GetActivationEnergy().ToString() + "w";
         var wattsMaterial = powerRequired.fontMaterial;
         wattsMaterial.SetFloat(ShaderUtilities.ID_FaceDilate, 0.5f);
         wattsMaterial.SetFloat(ShaderUtilities.ID_ScaleRatioA,1f);
         powerRequired.fontMaterial = wattsMaterial;
-        if (CurrentUnlock.energy <= 0)
+        if (CurrentUnlock.GetActivationEnergy() <= 0)
 		{
 			//for currentUnlock watts to effect display
 			powerRequired.transform.parent.parent.gameObject.SetActive(false);
@@ -76,9 +76,9 @@ public class TechTreeSidebar : MonoBehaviour
 			powerRequired.transform.parent.parent.gameObject.SetActive(true);
 		}
 
-		if (this.CurrentUnlock.RequiresScanning() && !TechTreeState.instance.IsUnlockPurchased(unlock.Id))
+		if (this.CurrentUnlock.numScansNeeded > 0 && !TechTreeState.instance.IsUnlockActive(unlock.uniqueId))
 		{
-			this.unlockCoreReq.SetCoreCount(TechTreeState.instance.GetBalanceForCabal(this.CurrentUnlock.cabal));
+			this.unlockCoreReq.UpdateValuesFromResource(GameDefines.instance.coreTypes[(int)this.CurrentUnlock.associatedResourceType], TechTreeState.instance.NumCoresAvailable(this.CurrentUnlock.associatedResourceType));
 			this.unlockCoreReq.gameObject.SetActive(true);
 			return;
 		}
@@ -87,24 +87,7 @@ public class TechTreeSidebar : MonoBehaviour
 
 	public bool DoesRecipeExists(SchematicsRecipeData schematicsRecipeData)
 	{
-		RecipeController recipeController = ObjectComponents.GetComponent_New<RecipeController>(ObjectGroup.MainGrid, TechTreeState.instance.GetTerminalLinkIdForRecipeData(schematicsRecipeData));
-		if (!(recipeController != null))
-		{
-			return false;
-		}
-		bool result = false;
-		using (HashSet<SchematicsRecipe>.Enumerator enumerator = recipeController.RecipeCollection.RecipeList.GetEnumerator())
-		{
-			while (enumerator.MoveNext())
-			{
-				if (enumerator.Current.directMatchMap.ContainsKey(schematicsRecipeData.Id))
-				{
-					result = true;
-					break;
-				}
-			}
-		}
-		return result;
+		return TechTreeState.instance.IsRecipeKnown(schematicsRecipeData);
 	}
 
     [Tooltip("Main canvas group for the entire panel to be shown when selecting any Unlock in the tech tree")]

@@ -26,6 +26,8 @@ namespace FMODUnity
             instance.set3DAttributes(position.To3DAttributes());
             instance.start();
         }
+
+        public static void PlayOneShot(string path, Vector3 position = default) => PlayOneShot(new EventReference { Path = path }, position);
     }
 
     public class StudioEventEmitter : MonoBehaviour

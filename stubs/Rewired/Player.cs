@@ -40,6 +40,7 @@ namespace Rewired
         public float GetAxis(int actionId) => GetAxis(actionId.ToString());
 
         public float GetAxisRaw(string actionName) => GetAxis(actionName);
+        public float GetAxisRaw(int actionId) => GetAxis(actionId);
 
         public sealed class ControllerHelper
         {

@@ -10,6 +10,7 @@ namespace TMPro
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
         public void SetText(string sourceText) => text = sourceText;
+        public Material fontMaterial { get; set; } = new Material((Shader)null);
         public bool autoSizeTextContainer { get; set; }
         public float alpha
         {

@@ -19,6 +19,9 @@ public class GatedDoorConfiguration : UniqueIdScriptableObject
 	[System.NonSerialized]
 	public int repairLevel;
 
+	[System.NonSerialized]
+	public bool PreviouslyActivatedQuickBarButton;
+
 	[QuestMarker]
 	public string completionQuestMarker;
 

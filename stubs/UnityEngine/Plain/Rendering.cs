@@ -214,6 +214,7 @@ namespace UnityEngine
         public Texture2D texture { get; set; }
         public Rect rect { get; set; }
         public Rect textureRect => rect;
+        public bool packed { get; set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }

@@ -94,6 +94,7 @@ namespace UnityEngine.UI
     {
         public float value { get; set; }
         public float size { get; set; }
+        public int numberOfSteps { get; set; }
     }
 
     public class ScrollRect : UIBehaviour

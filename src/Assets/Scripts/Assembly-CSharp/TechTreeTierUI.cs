@@ -101,4 +101,66 @@ public class TechTreeTierUI : MonoBehaviour
 	public bool wasDiscovered;
 
 	public Sprite unlockedTechHeroBackground;
+
+	public List<TechTreeNode> nodes = new List<TechTreeNode>();
+
+	public bool copperButtonActive;
+
+	public int numTiers
+	{
+		get
+		{
+			return base.GetComponentsInChildren<TechTreeTierUI>().Length;
+		}
+	}
+
+	public void InstantiateElement(TechTreeGrid grid, TechTreeNode prefab, int unlockId)
+	{
+		TechTreeNode node = Object.Instantiate<TechTreeNode>(prefab, this.xfm);
+		node.Init(grid, unlockId);
+		this.nodes.Add(node);
+	}
+
+	public int numElementsInTier(int tier)
+	{
+		if (tier < 0 || tier >= this.numTiers)
+		{
+			return 0;
+		}
+		return base.GetComponentsInChildren<TechTreeTierUI>()[tier].nodes.Count;
+	}
+
+	public bool HasAnyElements(int tier)
+	{
+		return this.numElementsInTier(tier) > 0;
+	}
+
+	public TechTreeNode GetNode(int tier, int index)
+	{
+		if (index < 0 || index >= this.numElementsInTier(tier))
+		{
+			return null;
+		}
+		return base.GetComponentsInChildren<TechTreeTierUI>()[tier].nodes[index];
+	}
+
+	public GameObject GetGameObjectForSelect(int tier, bool isFirst)
+	{
+		int num = this.numElementsInTier(tier);
+		if (num == 0)
+		{
+			return null;
+		}
+		return this.GetNode(tier, isFirst ? 0 : (num - 1)).gameObject;
+	}
+
+	public void SetCopperButtonActive(bool active, bool playSound)
+	{
+		this.copperButtonActive = active;
+	}
+
+	public bool CopperButtonActive()
+	{
+		return this.copperButtonActive;
+	}
 }

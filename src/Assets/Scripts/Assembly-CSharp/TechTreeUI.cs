@@ -127,6 +127,62 @@ public class TechTreeUI : CarouselMenu
 
 	public Dictionary<int, TechTreePTGroup> _ptsToUIGroup;
 
+	public bool _isScrollable;
+
+	public TechTreeMinimap minimapInsideView;
+
+	public bool _isCursorOverNode;
+
+	public void SetCursorImage(bool overNode)
+	{
+		_isCursorOverNode = overNode;
+	}
+
+	public void RefreshState()
+	{
+		gridUI.RefreshActivateDeactivateButtons();
+		sidebarUI.SetUnlock(sidebarUI.CurrentUnlock);
+		SoftRefresh();
+	}
+
+	public void OnUnlockPurchaseAction(int unlockId)
+	{
+		if (TechTreeState.instance.IsUnlockActive(unlockId))
+		{
+			TechTreeState.instance.TryDeactivateTech(unlockId);
+		}
+		else
+		{
+			TechTreeState.instance.TryResearchTech(unlockId);
+		}
+		RefreshState();
+	}
+
+	public void SelectQuickScrollBar()
+	{
+		foreach (TechTreeQuickScrollButton button in cachedQuickScrollButtons)
+		{
+			if (button.CanSelect())
+			{
+				button.SelectButton(true);
+				gridUI._isNavigatingQuickBar = true;
+				gridUI._cursorToReturnToFromQuickBar = gridUI._lastCursor;
+				return;
+			}
+		}
+	}
+
+	public void UpdateProductionTerminalNameDisplay(TechTreeQuickScrollButton button)
+	{
+		categoryTitle.text = button.isMysteryPt ? TechTreeQuickScrollButton.MYSTERY_PT_STRING : button.ptConfig.displayName;
+	}
+
+	public void ScrollGridToTier(TechTreeState.ResearchTier tier, bool isSingular, bool center)
+	{
+		int num = isSingular ? 2 : 3;
+		gridUI.StartCoroutine(gridUI.AutoScrollToTarget(tier.ToIndex() / ((float)(gridUI.numTiers - num) - 0.001f), center));
+	}
+
 	public override void ProcessInput()
 	{
 		if (ReInput.players.GetPlayer(0).GetButtonDown(RewiredConsts.Action.UI_Cancel))

@@ -17,14 +17,13 @@ public class RecommendedTech : MonoBehaviour
     {
         this.gameObject.SetActive(true);
         if(u != null && 
-            u.type == Unlock.TechTreeUnlockType.Schematic && 
-            Unlock.GetSchematicUnlockCount(u) == 1 &&
-                !(Mathf.Round((Unlock.GetFirstSchematic(u).unlockLevel * 2) - SkillTree.GetLevel(Unlock.GetFirstSchematic(u).skillRequired)) != 0))
+            u.GetUnlockState().unlockedRecipes.Count == 1 &&
+                !(Mathf.Round((u.GetUnlockState().unlockedRecipes[0].craftTierRequired * 2) - TechTreeState.instance.GetMaxDiscoveredTier().ToIndex()) != 0))
         {
-            int recipePageNum = (int)(Mathf.Floor(((float)Unlock.GetFirstSchematic(u).filter + 5)/6));
-            int inventoryPageNum = (int)(Mathf.Floor(((float)Unlock.GetFirstSchematic(u).filter + 5)/15));
+            int recipePageNum = (int)(Mathf.Floor(((float)u.GetUnlockState().unlockedRecipes[0].category + 5)/6));
+            int inventoryPageNum = (int)(Mathf.Floor(((float)u.GetUnlockState().unlockedRecipes[0].category + 5)/15));
 
-            int buttonsPressed = ( Unlock.GetFirstSchematic(u).filter + 5 ) - (6*recipePageNum + 15*inventoryPageNum);
+            int buttonsPressed = ( u.GetUnlockState().unlockedRecipes[0].category + 5 ) - (6*recipePageNum + 15*inventoryPageNum);
 
             Debug.LogWarning( "| buttons pressed: " + buttonsPressed +  " | Inventory Page:" + inventoryPageNum + " | Recipe Page: " + recipePageNum);
         }

@@ -28,12 +28,14 @@ public class TechTreeCategoryButton : MouseInteraction
 
     public bool hovered;
 
+    public Sprite colors;
+
     public void InitButton(TechTreeGrid gridUI, Unlock.TechCategory category, bool grayOut)
     {
         _myCategory = category;
-        colors = _myCategory.colors;
+        colors = GameDefines.instance.techCategorySprites[(int)_myCategory];
         
-        string name = category.name;
+        string name = category.ToString();
 
         foreach ( var categoryName in categoryNames )
         {
@@ -58,7 +60,7 @@ public class TechTreeCategoryButton : MouseInteraction
         UpdateNotificationState();
     }
 
-    public bool selectedCategory => myGrid.focusedCategory != null && myCategory.name == myGrid.focusedCategory.myCategory.name;
+    public bool selectedCategory => myCategory == myGrid.curCategory;
     
     public void SetHoverState(bool hover)
     {

@@ -13,13 +13,16 @@ public class TechTreeCategoryContainer : MonoBehaviour
 
     public TechTreeGrid _myGrid;
     
-    public List<int> categoryMapping => _myGrid.categoryMapping;
+    public List<int> categoryMapping => _myGrid._categoryMapping;
+
+    public Unlock.TechCategory myCategory;
 
     public TechTreeDependencyLine dependencyLinePrefab;
     public List<TechTreeDependencyLine> allDepLines;
 
     public void Init(Unlock.TechCategory category, TechTreeGrid grid)
     {
+        myCategory = category;
         for (int i = 0; i < Unlock.GetCatTierCount(category); i++)
         {
             var techTier = Unlock.GetCategoryTechTree( category )[ i ];
@@ -67,7 +70,7 @@ public class TechTreeCategoryContainer : MonoBehaviour
         {
             TechTreeNode node = allNodes[node_index];
 
-            foreach ( var prereqID in node.unlock.prerequisites )
+            foreach ( var prereqID in node.myUnlock.GetUnlockState().dependencies )
             {
                 TechTreeNode prereqNode = allNodes[	categoryMapping[prereqID] ];
 
@@ -88,7 +91,7 @@ public class TechTreeCategoryContainer : MonoBehaviour
         if ( !shouldBeFocused )
             return;
         
-        RefreshState( SkillTree.activeResearchUnlock );
+        RefreshState( _myGrid._parentUi.sidebarUI.CurrentUnlock );
     }
 
     public void RefreshState( Unlock selectedUnlock )

@@ -83,6 +83,21 @@ public partial class TechTreeState
         }
     }
 
+    public enum Status
+    {
+        Normal,
+        Replacing
+    };
+
+    public enum UnlockNodeStatus
+    {
+        Inactive,
+        Active,
+        Blocked,
+        Activating,
+        Deactivating
+    };
+
 	public static TechTreeState instance;
 
 	public static float[] coreEffiencyMultipliers = { 0.1f, 0.2f, 0.35f, 0.65f, 1.0f, 2.0f, 3.0f, 4.0f };
@@ -798,6 +813,76 @@ public partial class TechTreeState
 		ref var unlockState = ref unlockStates[unlockId];
         return unlockState.isDiscovered || unlockState.isActive;
 	}
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Status GetCurrentTechStatus()
+    {
+        return Status.Normal;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool IsUnlockReplacer(int unlockId)
+    {
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetUnlockThisUnlockIsReplacing(int unlockId)
+    {
+        return -1;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public UnlockNodeStatus GetUnlockNodeStatusWithId(int unlockId)
+    {
+        if (IsUnlockActive(unlockId))
+            return UnlockNodeStatus.Active;
+
+        if (HasInactiveDependencies(unlockId))
+            return UnlockNodeStatus.Blocked;
+
+        return UnlockNodeStatus.Inactive;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetTextForUnlockNodeStatus(UnlockNodeStatus status)
+    {
+        return status.ToString().ToUpper();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanRespec(Unlock.TechCategory category, ResearchTier tier)
+    {
+        if (category >= Unlock.TechCategory.NUM_CATEGORIES)
+            return false;
+
+        var unlockIds = categoryMapping[(int)category];
+        for (int iter = 0; iter < unlockIds.Count; ++iter)
+        {
+            ref var unlockState = ref unlockStates[unlockIds[iter]];
+            if (unlockState.isActive && unlockState.tier == tier)
+                return true;
+        }
+
+        return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitiateRespec(Unlock.TechCategory category, ResearchTier tier, bool refresh)
+    {
+        if (category >= Unlock.TechCategory.NUM_CATEGORIES)
+            return;
+
+        var unlockIds = categoryMapping[(int)category];
+        for (int iter = 0; iter < unlockIds.Count; ++iter)
+        {
+            if (unlockStates[unlockIds[iter]].tier == tier)
+                DeactivateTechWithoutRefresh(unlockIds[iter]);
+        }
+
+        if (refresh)
+            RefreshDataPostTechChange();
+    }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool HasInactiveDependencies(Unlock u)

@@ -72,6 +72,38 @@ public class Unlock : UniqueIdScriptableObject
 
 	public bool isDebugTech;
 
+	public static int QueuedUnlockID = -1;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<List<Unlock>> GetCategoryTechTree(TechCategory category)
+	{
+		var result = new List<List<Unlock>>();
+		var allUnlocks = GameDefines.instance.unlocks;
+		for (int iter = 0; iter < allUnlocks.Count; ++iter)
+		{
+			var other = allUnlocks[iter];
+			if (other == null || other.category != category)
+				continue;
+
+			int tier = other.requiredTier.ToIndex();
+			if (tier < 0)
+				continue;
+
+			while (result.Count <= tier)
+				result.Add(new List<Unlock>());
+
+			result[tier].Add(other);
+		}
+
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static int GetCatTierCount(TechCategory category)
+	{
+		return GetCategoryTechTree(category).Count;
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool CanResearch()
 	{
