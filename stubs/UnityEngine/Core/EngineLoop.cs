@@ -1,5 +1,5 @@
 // The engine stand-in's own entry, not a Unity API: it keeps the live objects, calls the MonoBehaviour
-// messages when the engine would, and runs one frame per RunFrame call. The host and the tests call it.
+// messages when the engine would (FixedUpdate at the fixed time step), and runs one frame per RunFrame call. The host and the tests call it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,7 @@ namespace UnityEngine
         static readonly List<Invocation> s_Invocations = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<Action> s_EndOfFrame = new List<Action>();
+        static float s_FixedTime;
 
         class Invocation
         {
@@ -52,6 +53,8 @@ namespace UnityEngine
             Time.BeginFrame();
             Input.BeginFrame();
             foreach (var b in LiveBehaviours()) CallStart(b);
+            for (s_FixedTime += Time.deltaTime; s_FixedTime >= Time.fixedDeltaTime; s_FixedTime -= Time.fixedDeltaTime)
+                foreach (var b in LiveBehaviours()) if (b.isActiveAndEnabled && b.m_Started) Send(b, "FixedUpdate");
             foreach (var b in LiveBehaviours()) if (b.isActiveAndEnabled && b.m_Started) Send(b, "Update");
             RunInvocations();
             foreach (var b in LiveBehaviours())
@@ -73,6 +76,7 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_Invocations.Clear();
             s_EndOfFrame.Clear();
+            s_FixedTime = 0f;
             Time.Reset();
             PlayerPrefs.DeleteAll();
             SceneManagement.SceneManager.Reset();
