@@ -131,10 +131,10 @@ public class GameJobTests
         Assert.True(player.crafting.craftingQueue.TryStartCraft(new QueuedCraftable(null, plate, 1, -1, 0, false)));
         Assert.Equal(3, player.inventory.GetResourceCount(ore));
 
-        for (int step = 0; step < 40; step++) player.crafting.FixedUpdate();
+        for (int frame = 0; frame < 45; frame++) EngineLoop.RunFrame();
         Assert.True(player.crafting.isCrafting);
         Assert.Equal(0, player.inventory.GetResourceCount(plate));
-        for (int step = 0; step < 20; step++) player.crafting.FixedUpdate();
+        for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
         Assert.Equal(1, player.inventory.GetResourceCount(plate));
         Assert.True(player.crafting.craftingQueue.isEmpty);
     }
