@@ -15,7 +15,14 @@ public class InputHandler : MonoBehaviour
         [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
-            return UnityEngine.Object.FindObjectOfType(typeof(InputHandler)) as InputHandler;
+            InputHandler handler = UnityEngine.Object.FindObjectOfType(typeof(InputHandler)) as InputHandler;
+            if (handler == null)
+            {
+                handler = new GameObject("InputHandler").AddComponent<InputHandler>();
+                handler.input = ReInput.players.GetPlayer(0);
+                handler.controlMapper = handler.gameObject.AddComponent<Rewired.UI.ControlMapper.ControlMapper>();
+            }
+            return handler;
         }
     }
 
@@ -1324,7 +1331,7 @@ public class InputHandler : MonoBehaviour
                 {
                     this.SetInputDetectMode(InputDetectMode.Controller);
                 }
-                this.ActiveControllerChanged();
+                this.ActiveControllerChanged?.Invoke();
             }
             this.rewiredMouseSensitivity = this.mouseSensitivity01;
             this.rewiredControllerSensitivity = this.controllerSensitivity01;
@@ -1387,7 +1394,7 @@ public class InputHandler : MonoBehaviour
                 wasMKB = false;
                 SetInputDetectMode(InputDetectMode.Controller);
             }
-            ActiveControllerChanged();
+            ActiveControllerChanged?.Invoke();
         }
     }
 

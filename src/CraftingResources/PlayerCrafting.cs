@@ -394,7 +394,7 @@ public class InventoryStartingData
             first.count = startingResource._count;
             inv.myInv.myStacks[startingResource.index] = first;
             inv.OnAddedResource(resourceId);
-            if (GameManager.instance.cheats.infiniteCrafting && !GameManager.instance.cheats.disableResourceBlocking)
+            if (Player.instance.cheats.infiniteCrafting && !Player.instance.cheats.disableResourceBlocking)
             {
                 PlayerQuestSystem.instance.OnCraftResource(resourceId, startingResource._count);
                 TechTreeState.instance.MarkResourceAsKnown(SaveState.GetResInfoFromId(resourceId), true);
@@ -411,7 +411,7 @@ public class InventoryStartingData
         foreach (var startingResource in startingResources)
         {
             inv.AddResourcesToSlot(startingResource._info.uniqueId, startingResource.index, out _, startingResource._count);
-            if (GameManager.instance.cheats.infiniteCrafting && isPlayer)
+            if (Player.instance.cheats.infiniteCrafting && isPlayer)
             {
                 PlayerQuestSystem.instance.OnCraftResource(startingResource._info.uniqueId, startingResource._count);
                 TechTreeState.instance.MarkResourceAsKnown(startingResource._info, true);

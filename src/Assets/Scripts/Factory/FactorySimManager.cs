@@ -97,6 +97,11 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
             snapCubePool = new SnapPointPool(transform);
             snapCubePool.InitializePool();
         }
+
+        if (machineManagers.Length == 0)
+        {
+            machineManagers = new MachineManager[AFTER_PROCESSING_BUFFER_TICKS + 2];
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -110,8 +115,10 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
     {
         var tickRate = (WorldInfo.isDedicatedServer || isMultiplayerClient) ? GameSetup.MULTIPLAYER_TICKS_PER_SECOND : GameSetup.SIM_TICKS_PER_SECOND;
         var dt = 1f / (float)tickRate;
+        _timeToProcess += Mathf.Min(Time.deltaTime, MAX_SIM_STEP_SIZE);
         while (_timeToProcess >= dt)
         {
+            _targetTick++;
             if (machineStateIndex < _targetTick)
             {
                 if (NetworkServer.active)

@@ -253,13 +253,14 @@ public partial class FlowManager : MonoBehaviour
                 if(FactorySimManager.instance != null)
                 {
                     Destroy(FactorySimManager.instance.gameObject);
+                    yield return null;
                 }
 
                 yield return InitializeInventoryAndPrebuiltMachines(false);
             }
 
             NetworkManagerNfrGameBased.PerformBuildBasedAction(BuildVersionSetting.BuildEnabledState.StartSimWorldOnStart, delegate { },
-                delegate { FactorySimManager.instance.enabled = true; });
+                delegate { FactorySimManager.instance.enabled = true; CreateStartingCachedStates(); });
             isQuitting = false;
         }
         else if (targetScreen == ScreenType.MainMenu)
@@ -452,6 +453,8 @@ public partial class FlowManager : MonoBehaviour
     {
         sessionGUID = System.Guid.NewGuid().ToString();
         PLAYER_GENERATED_WORLD_COUNT++;
+        new GameObject("GameLogic").AddComponent<GameLogic>().ResetGameState();
+        MachineManager.instance.techTreeState.Init();
 
         instance._saveToLoad = null;
         instance._joinAsClient = false;

@@ -226,6 +226,7 @@ public partial class TechTreeState
         knownRecipes = new List<SchematicsRecipeData>();
         knownRecipesArray = new bool[dataObj.schematicsRecipeEntries.Count];
         newlyDiscoveredRecipes = new List<SchematicsRecipeData>();
+        coreTechIndices = new List<int>();
 
         tierList = new List<ResearchTier>();
         tierToTerminalNameDict ??= new ();
@@ -280,9 +281,9 @@ public partial class TechTreeState
         destState.coreTechIndices = new List<int>(coreTechIndices);
         destState._newlyDiscoveredResources.Clear();
 		destState._newlyDiscoveredResources.AddRange(_newlyDiscoveredResources);
-		destState.newlyDiscoveredRecipes.Clear();
+		destState.newlyDiscoveredRecipes = new List<SchematicsRecipeData>();
 		destState.newlyDiscoveredRecipes.AddRange(newlyDiscoveredRecipes);
-        destState.unlockedTechs.Clear();
+        destState.unlockedTechs = new HashSet<Unlock>();
         foreach (var unlock in unlockedTechs)
 	    {
             destState.unlockedTechs.Add(unlock);
