@@ -277,6 +277,7 @@ public partial class FlowManager : MonoBehaviour
             {
                 yield return null;
             }
+            MainMenuUI.instance.enabled = true;
         }
 
         tk2dCamera.Instance.EnableViewportClipping(true);

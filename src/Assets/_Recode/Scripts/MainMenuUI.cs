@@ -14,6 +14,40 @@ using FMOD.Studio;
 
 public class MainMenuUI : MonoBehaviour
 {
+	public static MainMenuUI _instance;
+
+	public static MainMenuUI instance
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new GameObject("MainMenuUI").AddComponent<MainMenuUI>();
+				_instance.menuSelections = new MainMenuItem[(int)MainMenuOptions.ExitGame + 1];
+				for (int i = 0; i < _instance.menuSelections.Length; i++)
+				{
+					var item = new GameObject(((MainMenuOptions)i).ToString()).AddComponent<MainMenuItem>();
+					item.transform.SetParent(_instance.transform);
+					item.selectionGroup = new GameObject("Selection").AddComponent<CanvasGroup>();
+					item.selectionGroup.transform.SetParent(item.transform);
+					item.grayedOutSelectionGroup = new GameObject("GrayedOut").AddComponent<CanvasGroup>();
+					item.grayedOutSelectionGroup.transform.SetParent(item.transform);
+					item.itemText = item.gameObject.AddComponent<TextMeshProUGUI>();
+					item.itemText.text = ((MainMenuOptions)i).ToString();
+					item.selectedColor = Color.white;
+					item.unselectedColor = Color.gray;
+					item.grayedOutColor = new Color(0.25f, 0.25f, 0.25f, 1f);
+					_instance.menuSelections[i] = item;
+				}
+				_instance.confirmQuitSubmenu = new GameObject("ConfirmQuitPopup").AddComponent<ConfirmQuitPopup>();
+				_instance.confirmQuitSubmenu.transform.SetParent(_instance.transform);
+				_instance.confirmQuitSubmenu.myCanvasGroup = _instance.confirmQuitSubmenu.gameObject.AddComponent<CanvasGroup>();
+			}
+			return _instance;
+		}
+	}
+
 	#region Inspector Assigned
 
 	public enum MainMenuOptions
@@ -115,12 +149,12 @@ public class MainMenuUI : MonoBehaviour
     public bool confirmQuitHasFocus
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get { return default(bool); }
+        get { return confirmQuitSubmenu != null && confirmQuitSubmenu._isOpen; }
     }
     public bool subMenuOpen
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get { return default(bool); }
+        get { return slotsHasFocus || settingsHasFocus || friendsHasFocus || creditsHasFocus || confirmQuitHasFocus; }
     }
 
     public bool slotsHasFocus;
@@ -148,7 +182,45 @@ public class MainMenuUI : MonoBehaviour
 	#region Monobehaviors
 	public void Start()
 	{
-
+		allSaves = SaveState.GetSlotTimestamp(SaveState.currentSlot) != null ? SaveState.GetAllSaves() : new List<SaveState.SaveMetadata>();
+		mostRecentSave = allSaves.Count > 0 ? SaveState.GetMostRecentSave() : null;
+		if (confirmQuitSubmenu != null)
+		{
+			confirmQuitSubmenu.Hide();
+		}
+		RefreshHiddenButtonState();
+		for (int i = 0; i < menuSelections.Length; i++)
+		{
+			int index = i;
+			menuSelections[i].Init(indicesToSkip.Contains(i), delegate
+			{
+				if (!indicesToSkip.Contains(index) && !subMenuOpen)
+				{
+					menuSelectionIndex = (MainMenuOptions)index;
+					UpdateMenuSelection();
+				}
+			}, null, delegate
+			{
+				if (!indicesToSkip.Contains(index) && !subMenuOpen)
+				{
+					menuSelectionIndex = (MainMenuOptions)index;
+					UpdateMenuSelection();
+					ConfirmMenuSelection();
+				}
+			});
+		}
+		if (menuSelectionIndex == MainMenuOptions.NONE || indicesToSkip.Contains((int)menuSelectionIndex))
+		{
+			menuSelectionIndex = MainMenuOptions.NONE;
+			for (int i = 0; i < menuSelections.Length && menuSelectionIndex == MainMenuOptions.NONE; i++)
+			{
+				if (!indicesToSkip.Contains(i))
+				{
+					menuSelectionIndex = (MainMenuOptions)i;
+				}
+			}
+		}
+		UpdateMenuSelection();
 	}
 
     public void OnDestroy()
@@ -158,12 +230,40 @@ public class MainMenuUI : MonoBehaviour
 
 	public void RefreshHiddenButtonState()
 	{
-		
+		indicesToSkip = new HashSet<int>();
+		if (mostRecentSave == null)
+		{
+			indicesToSkip.Add((int)MainMenuOptions.Continue);
+		}
+		if (allSaves == null || allSaves.Count == 0)
+		{
+			indicesToSkip.Add((int)MainMenuOptions.LoadGame);
+		}
+		if (!FlowManager.instance.showMultiplayerMenus)
+		{
+			indicesToSkip.Add((int)MainMenuOptions.JoinMultiplayer);
+		}
+		if (friendsMenu == null || !FlowManager.instance.showMultiplayerMenus)
+		{
+			indicesToSkip.Add((int)MainMenuOptions.FriendsList);
+		}
+		if (settingsMenu == null)
+		{
+			indicesToSkip.Add((int)MainMenuOptions.Settings);
+		}
+		if (creditsMenu == null)
+		{
+			indicesToSkip.Add((int)MainMenuOptions.Credits);
+		}
 	}
 
 	public void Update()
 	{
-
+		if (loading || _isLeavingMenu)
+		{
+			return;
+		}
+		UpdateInput();
 	}
 
 	public void LateUpdate()
@@ -173,12 +273,60 @@ public class MainMenuUI : MonoBehaviour
 
 	public void UpdateInput()
 	{
-
+		var rewiredPlayer = Rewired.ReInput.players.GetPlayer(0);
+		bool submit = rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_Submit) || Input.GetKeyDown(KeyCode.Return);
+		bool cancel = rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_Cancel) || Input.GetKeyDown(KeyCode.Escape);
+		if (subMenuOpen)
+		{
+			if (confirmQuitHasFocus && submit)
+			{
+				Exit();
+			}
+			else if (cancel)
+			{
+				CloseSubMenu();
+			}
+			return;
+		}
+		UpdateJoystick();
+		if (submit)
+		{
+			ConfirmMenuSelection();
+		}
 	}
 
 	public void UpdateJoystick()
 	{
-
+		float vertical = Rewired.ReInput.players.GetPlayer(0).GetAxis(RewiredConsts.Action.UI_Vertical_Primary);
+		if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W))
+		{
+			vertical = 1f;
+		}
+		else if (Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S))
+		{
+			vertical = -1f;
+		}
+		if (Mathf.Abs(vertical) < 0.5f)
+		{
+			joystickPushed = false;
+			return;
+		}
+		if (joystickPushed && Time.time - joystickStartTime < (joystickUseShortWait ? 0.1f : 0.45f))
+		{
+			return;
+		}
+		joystickUseShortWait = joystickPushed;
+		joystickPushed = true;
+		joystickStartTime = Time.time;
+		int step = vertical > 0f ? -1 : 1;
+		int index = (int)menuSelectionIndex;
+		do
+		{
+			index = (index + step + menuSelections.Length) % menuSelections.Length;
+		}
+		while (indicesToSkip.Contains(index) && index != (int)menuSelectionIndex);
+		menuSelectionIndex = (MainMenuOptions)index;
+		UpdateMenuSelection();
 	}
 
 	public void UpdateButtons()
@@ -188,7 +336,9 @@ public class MainMenuUI : MonoBehaviour
 
 	public void SetLeavingMenu()
 	{
-
+		_isLeavingMenu = true;
+		loading = true;
+		Destroy(gameObject);
 	}
 
 	public void CloseSavesMenu()
@@ -198,7 +348,10 @@ public class MainMenuUI : MonoBehaviour
 
 	public void CloseSubMenu()
 	{
-
+		if (confirmQuitHasFocus)
+		{
+			confirmQuitSubmenu.Hide();
+		}
 	}
 
 	public void OnControlMapperClosed()
@@ -232,7 +385,13 @@ public class MainMenuUI : MonoBehaviour
 
 	public void LoadSave(SaveState.SaveMetadata saveMeta, string replay = null)
 	{
-
+		var save = SaveState.LoadFileData(saveMeta, replay);
+		if (save == null)
+		{
+			Debug.LogError("[MainMenuUI] could not load " + saveMeta.absolutePath);
+			return;
+		}
+		LoadSave(save);
 	}
 
 	public void LoadReplay(SaveState.SaveMetadata saveMeta, string replayToLoad)
@@ -241,12 +400,16 @@ public class MainMenuUI : MonoBehaviour
 
 	public void LoadSave(SaveState save)
 	{
-
+		Debug.Log("[MainMenuUI] loading " + save.metadata?.worldName);
+		FlowManager.LoadSaveGame(save);
+		SetLeavingMenu();
 	}
 
 	public void StartNewGame()
 	{
-
+		Debug.Log("[MainMenuUI] new game");
+		FlowManager.StartNewGame();
+		SetLeavingMenu();
 	}
 
 	public void JoinMultiplayerAsClient()
@@ -258,12 +421,46 @@ public class MainMenuUI : MonoBehaviour
 
 	public void ConfirmMenuSelection()
 	{
-
+		if (loading || _isLeavingMenu || indicesToSkip.Contains((int)menuSelectionIndex))
+		{
+			return;
+		}
+		switch (menuSelectionIndex)
+		{
+			case MainMenuOptions.Continue:
+				LoadMostRecentSave();
+				break;
+			case MainMenuOptions.NewGame:
+				StartNewGame();
+				break;
+			case MainMenuOptions.LoadGame:
+				OpenSavesList();
+				break;
+			case MainMenuOptions.JoinMultiplayer:
+				JoinMultiplayerAsClient();
+				break;
+			case MainMenuOptions.FriendsList:
+				OpenFriendsList();
+				break;
+			case MainMenuOptions.Settings:
+				OpenSettingsList();
+				break;
+			case MainMenuOptions.Credits:
+				OpenCredits();
+				break;
+			case MainMenuOptions.ExitGame:
+				OpenConfirmQuit();
+				break;
+		}
 	}
 
 	public void UpdateMenuSelection()
 	{
-
+		for (int i = 0; i < menuSelections.Length; i++)
+		{
+			menuSelections[i].Select(i == (int)menuSelectionIndex);
+		}
+		Debug.Log("[MainMenuUI] " + menuSelectionIndex + " selected");
 	}
 
 	#region Popup Warning Message
@@ -306,7 +503,10 @@ public class MainMenuUI : MonoBehaviour
 
 	public void LoadMostRecentSave()
 	{
-
+		if (mostRecentSave != null)
+		{
+			LoadSave(mostRecentSave);
+		}
 	}
 
 	#endregion
@@ -350,7 +550,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void OpenConfirmQuit()
 	{
-
+		confirmQuitSubmenu.Open();
+		Debug.Log("[MainMenuUI] quit the game?");
 	}
 
 	public void OpenConfirmDeleteSave(SaveState.SaveMetadata md)
@@ -392,7 +593,7 @@ public class MainMenuUI : MonoBehaviour
 	#region Exit Game
 	public void Exit()
 	{
-
+		Application.Quit();
 	}
 	#endregion
 
