@@ -278,6 +278,7 @@ public partial class FlowManager : MonoBehaviour
             {
                 yield return null;
             }
+            MainMenuUI.instance.enabled = true;
         }
 
         tk2dCamera.Instance.EnableViewportClipping(true);
