@@ -9,18 +9,19 @@ public class LightStickDefinition : MachineDefinition<LightStickInstance, LightS
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		throw null;
+		return MachineTypeEnum.LightSticks;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref LightStickInstance newInstance)
 	{
-		throw null;
+		base.InitInstance(ref newInstance);
+		newInstance.myDef = this;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnBuild(MachineInstanceRef<LightStickInstance> instRef, in SaveState.BuildableSaveData saveData)
 	{
-		throw null;
+		base.OnBuild(instRef, in saveData);
 	}
 }

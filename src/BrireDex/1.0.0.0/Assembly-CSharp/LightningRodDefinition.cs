@@ -5,12 +5,13 @@ public class LightningRodDefinition : MachineDefinition<LightningRodInstance, Li
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineTypeEnum GetInstanceType()
 	{
-		throw null;
+		return MachineTypeEnum.LightningRod;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref LightningRodInstance newInstance)
 	{
-		throw null;
+		base.InitInstance(ref newInstance);
+		newInstance.myDef = this;
 	}
 }

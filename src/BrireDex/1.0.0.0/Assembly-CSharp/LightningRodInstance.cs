@@ -18,12 +18,12 @@ public struct LightningRodInstance : IMachineInstance<LightningRodInstance, Ligh
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return _myDef;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		set
 		{
-			throw null;
+			_myDef = value;
 		}
 	}
 
@@ -32,38 +32,38 @@ public struct LightningRodInstance : IMachineInstance<LightningRodInstance, Ligh
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return _myDef.funcContainer;
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref CommonMachineInfo GetCommonInfoRef(ref LightningRodInstance inst)
 	{
-		throw null;
+		return ref inst.commonInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref GridInfo GetGridInfoRef(ref LightningRodInstance inst)
 	{
-		throw null;
+		return ref inst.gridInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref PowerInfo GetPowerInfoRef(ref LightningRodInstance inst)
 	{
-		throw null;
+		return ref inst.powerInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public GridInfo GetMyGridInfo()
 	{
-		throw null;
+		return gridInfo;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetMyGridInfo(GridInfo newGridInfo)
 	{
-		throw null;
+		gridInfo = newGridInfo;
 	}
 
 	public int numInventories
@@ -71,7 +71,7 @@ public struct LightningRodInstance : IMachineInstance<LightningRodInstance, Ligh
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return 0;
 		}
 	}
 
@@ -80,31 +80,33 @@ public struct LightningRodInstance : IMachineInstance<LightningRodInstance, Ligh
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			throw null;
+			return 1f;
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetGameObjReference(GameObject obj)
 	{
-		throw null;
+		commonInfo.SetGameObjReference(obj);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SimUpdate(float dt)
 	{
-		throw null;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void CopyFrom(in LightningRodInstance src)
 	{
-		throw null;
+		gridInfo = src.gridInfo;
+		powerInfo = src.powerInfo;
+		commonInfo = src.commonInfo;
+		_myDef = src._myDef;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void IMachineInstance<LightningRodInstance>.CopyFrom(in LightningRodInstance src)
 	{
-		throw null;
+		CopyFrom(in src);
 	}
 }

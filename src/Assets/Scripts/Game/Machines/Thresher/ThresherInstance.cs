@@ -22,7 +22,7 @@ public struct ThresherInstance :
 
     public FunctionContainerForMachineInstance<ThresherInstance> funcStruct {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        get => default;
+        get => myDef.funcContainer;
     }
 
     #region InstanceInterface

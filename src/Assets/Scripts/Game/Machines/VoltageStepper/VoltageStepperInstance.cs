@@ -26,7 +26,7 @@ public struct VoltageStepperInstance :
 
     public FunctionContainerForMachineInstance<VoltageStepperInstance> funcStruct {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        get => default;
+        get => myDef.funcContainer;
     }
 
     #region InstanceInterface

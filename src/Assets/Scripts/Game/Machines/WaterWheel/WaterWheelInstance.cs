@@ -27,7 +27,7 @@ public struct WaterWheelInstance :
 
     public FunctionContainerForMachineInstance<WaterWheelInstance> funcStruct {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        get => default;
+        get => myDef.funcContainer;
     }
 
     #region InstanceInterface

@@ -20,7 +20,16 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 		return true;
 	}
 
-	public override FunctionContainerForMachineInstance<BlastSmelterInstance> CreateResourceContainerImplementation() => default;
+	public override FunctionContainerForMachineInstance<BlastSmelterInstance> CreateResourceContainerImplementation()
+	{
+		return new FunctionContainerForMachineInstance<BlastSmelterInstance>
+		{
+			addResources = BlastSmelterInstance.AddResources,
+			validateAddResources = BlastSmelterInstance.ValidateAddResources,
+			refreshInventoryState = BlastSmelterInstance.RefreshInventoryState,
+			getAllResourcesOnDeconstruct = BlastSmelterInstance.GetAllResourcesOnDeconstruct
+		};
+	}
 
 	public override MachineTypeEnum GetInstanceType()
 	{
@@ -152,7 +161,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 	public int lastOutputAmount;
 	public bool craftingEnabled;
 
-	public FunctionContainerForMachineInstance<BlastSmelterInstance> funcStruct => default;
+	public FunctionContainerForMachineInstance<BlastSmelterInstance> funcStruct => _myDef.funcContainer;
 
 	public ref CommonMachineInfo GetCommonInfoRef(ref BlastSmelterInstance inst) => ref inst.commonInfo;
 	public ref GridInfo GetGridInfoRef(ref BlastSmelterInstance inst) => ref inst.gridInfo;

@@ -16,7 +16,7 @@ public struct BeaconInstance : IMachineInstance<BeaconInstance, BeaconDefinition
         set { _myDef = value; }
     }
 
-    public FunctionContainerForMachineInstance<BeaconInstance> funcStruct => default;
+    public FunctionContainerForMachineInstance<BeaconInstance> funcStruct => myDef.funcContainer;
     public ref CommonMachineInfo GetCommonInfoRef(ref BeaconInstance inst) => ref inst.commonInfo;
     public ref GridInfo GetGridInfoRef(ref BeaconInstance inst) => ref inst.gridInfo;
     public ref PowerInfo GetPowerInfoRef(ref BeaconInstance inst) => ref inst.powerInfo;
