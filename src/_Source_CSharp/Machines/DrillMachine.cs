@@ -393,13 +393,14 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
 		lastFuel = fuelInv.numSlots;
 
-		int neededFuel = Mathf.CeilToInt((myDef.fuelConsumptionRate - fuelLeft) / currentFuelInfo.fuelAmount); //From first principles... We need to add at-least the difference.
-
         if (fuelInv.IsEmpty())
         {
 			RefreshHasFuel();
 			return fuelLeft;
 		}
+
+		currentFuelInfo ??= fuelInv.GetAllResourcesInInv()[0].info;
+		int neededFuel = Mathf.CeilToInt((myDef.fuelConsumptionRate - fuelLeft) / currentFuelInfo.fuelAmount); //From first principles... We need to add at-least the difference.
 
         ResourceInfo possibleFuel = currentFuelInfo;
 

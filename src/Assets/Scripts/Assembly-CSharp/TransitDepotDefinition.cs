@@ -27,11 +27,30 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         return new List<BatchSaveData>(TransitManager.loadedBatches);
     }
 
-    public override MachineTypeEnum GetInstanceType() => default;
+    public override MachineTypeEnum GetInstanceType() => MachineTypeEnum.TransitDepot;
 
-    public override MachineInstanceList<TransitDepotInstance, TransitDepotDefinition> GenerateMachineList() => default;
+    public override MachineInstanceList<TransitDepotInstance, TransitDepotDefinition> GenerateMachineList() => new MachineInstanceList<TransitDepotInstance, TransitDepotDefinition>(this);
 
-    public static bool UpdateAudioState(ref TransitDepotInstance inst, ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData) => default;
+    public static bool UpdateAudioState(ref TransitDepotInstance inst, ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData)
+    {
+        if (streamedData.audioInstances == null)
+        {
+            return false;
+        }
+        bool[] playing = new bool[]
+        {
+            inst.packingTimeLeftForCurType > 0f,
+            inst.lastActionWasPack && inst.transitionTimeLeft > 0f,
+            !inst.lastActionWasPack && inst.transitionTimeLeft > 0f,
+            inst.unpackingTimeLeftForCurType > 0f,
+            inst.liftStateLeft == TransitDepotInstance.LiftState.Lowering || inst.liftStateLeft == TransitDepotInstance.LiftState.Raising || inst.liftStateRight == TransitDepotInstance.LiftState.Lowering || inst.liftStateRight == TransitDepotInstance.LiftState.Raising
+        };
+        for (int i = 0; i < playing.Length && i < streamedData.audioInstances.Length; i++)
+        {
+            streamedData.audioInstances[i].audioSource.fmod.ToggleSourcePlayback(playing[i] && streamedData.audioInRange);
+        }
+        return true;
+    }
 
     public static void UpdateStreamedVisuals(ref TransitDepotInstance inst, ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData, float dt) {}
 
@@ -45,9 +64,34 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
 
     public override void InitStreamingDataFunctions(ref StreamedMachineData<TransitDepotInstance, TransitDepotDefinition> streamedData, ref TransitDepotInstance inst) {}
 
-    public override FunctionContainerForMachineInstance<TransitDepotInstance> CreateResourceContainerImplementation() => default;
+    public override FunctionContainerForMachineInstance<TransitDepotInstance> CreateResourceContainerImplementation()
+    {
+        return new FunctionContainerForMachineInstance<TransitDepotInstance>
+        {
+            addResources = TransitDepotInstance.AddResources,
+            validateAddResources = TransitDepotInstance.ValidateAddResources,
+            takeAll = TransitDepotInstance.TakeAll,
+            getAllResourcesOnDeconstruct = TransitDepotInstance.TakeAll
+        };
+    }
 
-    public override void InitInstance(ref TransitDepotInstance newInstance) {}
+    public override void InitInstance(ref TransitDepotInstance newInstance)
+    {
+        base.InitInstance(ref newInstance);
+        newInstance.myDef = this;
+        newInstance.batchTransitionTime = batchTransitionTime;
+        newInstance.initialPackingTime = initialPackingTime;
+        newInstance.packingTimeExponent = packingTimeExponent;
+        newInstance.batchMovementSpeed = batchMovementSpeed;
+        newInstance.baseMaxCapacity = maxBatchCapacity;
+        newInstance.batchPrefab = visuals?.batchPrefab;
+        newInstance.queuedBatches = new Queue<int>();
+        newInstance.queuedUnpackingTypeDurations = new Queue<float>();
+        newInstance.queuedPackingTypeDurations = new Queue<float>();
+        newInstance.packedTypes = new HashSet<int>();
+        newInstance.lockedSlotAmountsForPacking = new List<TransitDepotInstance.SlotNumAmount>();
+        newInstance.curBatchUnpackIndex = -1;
+    }
 
     public override void SaveStateData(ref TransitDepotInstance inst, ref SaveState.BuildableSaveData saveData) {}
 

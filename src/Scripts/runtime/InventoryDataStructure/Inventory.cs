@@ -160,7 +160,7 @@ public struct Inventory {
     public void SortAndConsolidate() {
         if (myStacks == null) return;
 
-        Array.Sort(myStacks);
+        Array.Sort(myStacks, (a, b) => a.isEmpty != b.isEmpty ? a.isEmpty.CompareTo(b.isEmpty) : a.id.CompareTo(b.id));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -61,6 +61,9 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 	public override void InitInstance(ref PowerGeneratorInstance newInstance)
 	{
 		newInstance._myDef = this;
+		newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+		for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+			newInstance.commonInfo.inventories[index].InitData();
 		newInstance.UpdatePredictedPowerOutput();
 	}
 
