@@ -6,5 +6,5 @@ public class TransitCableVisuals : MachineVisuals<TransitCableInstance, TransitC
     public bool wasVisible;
     public CableInfo visuals;
 
-    public override StreamedHologramData GenerateHologramData(ref StreamedMachineData<TransitCableInstance, TransitCableDefinition> visData) => default;
+    public override StreamedHologramData GenerateHologramData(ref StreamedMachineData<TransitCableInstance, TransitCableDefinition> visData) => new MonorailHologramData { railDef = visData.type, railPrefab = this };
 }

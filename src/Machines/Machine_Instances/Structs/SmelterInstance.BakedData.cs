@@ -11,10 +11,10 @@ public struct BakedSnapBoxData
     public List<SnapBoxEdge> rampRemovedEdges;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public bool IsRamp(int variationIndex) => false;
+    public bool IsRamp(int variationIndex) => GetRampRemovedEdge(variationIndex) != SnapBoxEdge.None;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public SnapBoxEdge GetRampRemovedEdge(int variationIndex) => default;
+    public SnapBoxEdge GetRampRemovedEdge(int variationIndex) => rampRemovedEdges != null && variationIndex >= 0 && variationIndex < rampRemovedEdges.Count ? rampRemovedEdges[variationIndex] : rampRemovedEdge;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Vector3 GetRampNormal(int variationIndex) => default;
@@ -57,10 +57,18 @@ public struct BakedFaceData
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Vector3 GetDirectionVector(FacePlaneSliceDirection direction) => default;
+    public Vector3 GetDirectionVector(FacePlaneSliceDirection direction) {
+        switch (direction) {
+            case FacePlaneSliceDirection.Up: return upDir;
+            case FacePlaneSliceDirection.Right: return rightDir;
+            case FacePlaneSliceDirection.Down: return downDir;
+            case FacePlaneSliceDirection.Left: return leftDir;
+            default: return Vector3.zero;
+        }
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public Vector3 GetDirectionVector(FacePlaneSliceDirection direction, Quaternion rotation) => default;
+    public Vector3 GetDirectionVector(FacePlaneSliceDirection direction, Quaternion rotation) => rotation * GetDirectionVector(direction);
 }
 
 public class BakedMachineData : ScriptableObject
@@ -115,6 +123,14 @@ public class BakedMachineData : ScriptableObject
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetFace(Vector3 normal, out BakedFaceData bestFace) {
         bestFace = default;
-        return false;
+        float bestDot = float.MinValue;
+        for (int i = 0; faceData != null && i < faceData.Length; i++) {
+            float dot = Vector3.Dot(faceData[i].normal, normal);
+            if (dot > bestDot) {
+                bestDot = dot;
+                bestFace = faceData[i];
+            }
+        }
+        return bestDot > float.MinValue;
     }
 }

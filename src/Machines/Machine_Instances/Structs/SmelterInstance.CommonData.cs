@@ -33,23 +33,23 @@ using UnityEngine;
 
     public bool canRotate {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => false;
+        get => (protectionStatus & ProtectionStatus.Protected) == 0;
     }
     public bool canErase {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => false;
+        get => (protectionStatus & ProtectionStatus.Protected) == 0;
     }
     public bool canModifyInventory {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => false;
+        get => (protectionStatus & ProtectionStatus.RestrictedInventory) == 0;
     }
     public bool canModifyRecipe {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => false;
+        get => (protectionStatus & ProtectionStatus.FixedRecipeSettings) == 0;
     }
     public bool canMassCollect {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => false;
+        get => (protectionStatus & ProtectionStatus.NoMassCollect) == 0;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -63,7 +63,7 @@ using UnityEngine;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public GenericMachineInstanceRef CreateGenericRef() => default;
+    public GenericMachineInstanceRef CreateGenericRef() => new GenericMachineInstanceRef(index, typeIndex, instanceId);
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool CopyBasicInfoFrom<V>(
