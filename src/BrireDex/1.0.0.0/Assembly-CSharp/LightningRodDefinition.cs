@@ -11,6 +11,7 @@ public class LightningRodDefinition : MachineDefinition<LightningRodInstance, Li
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref LightningRodInstance newInstance)
 	{
-		throw null;
+		base.InitInstance(ref newInstance);
+		newInstance.myDef = this;
 	}
 }
