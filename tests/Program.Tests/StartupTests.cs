@@ -39,4 +39,26 @@ public class StartupTests
         Assert.Contains("[Scene] loaded " + FlowManager.MAIN_MENU_SCENE_NAME + " (additive)", text);
         Assert.DoesNotContain("Exception", text);
     }
+
+    [Fact]
+    public void MainMenuNewGameGivesTheStartingItemsAndTicksTheMachines()
+    {
+        EngineLoop.Reset();
+        StartApp.isInitialized = false;
+        EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
+        Host.CreateStartupScene();
+        for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+
+        InputQueue.Press("Return");
+        for (int frame = 0; frame < 60 * 5 && Player.instance == null; frame++) EngineLoop.RunFrame();
+        for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
+
+        Assert.NotNull(Player.instance);
+        Assert.Equal(20, Player.instance.inventory.myInv.GetResourceCount(1));
+        Assert.Equal(10, Player.instance.inventory.myInv.GetResourceCount(3));
+        int tick = MachineManager.instance.curTick;
+        for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+        Assert.True(MachineManager.instance.curTick > tick);
+    }
 }
