@@ -14,7 +14,14 @@ public partial class MachineManager
 {
     public static MachineManager _instance;
     public static MachineManager instance {
-        [MethodImpl(MethodImplOptions.NoInlining)] get => _instance ??= new MachineManager();
+        [MethodImpl(MethodImplOptions.NoInlining)] get {
+            if (_instance == null) {
+                _instance = new MachineManager();
+                _instance.Init();
+                _instance.RegisterAll();
+            }
+            return _instance;
+        }
     }
     public HologramPreview buildingHologram;
     public int _lastActionQueued;
