@@ -2184,7 +2184,7 @@ public class SaveState
 
 
 
-        var a_dataObject = JsonUtility.FromJson<SaveState>(saveString);
+        var a_dataObject = MessagePackSerializer.Deserialize<SaveState>(MessagePackSerializer.ConvertFromJson(saveString));
         return a_dataObject;
     }
 

@@ -226,6 +226,34 @@ public class GameJobTests
     }
 
     [Fact]
+    public void SmelterInventorySurvivesSaveAllASaveFileAndLoadAll()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        Defines(new[] { ore });
+        MachineManager._instance = new MachineManager();
+        var def = ScriptableObject.CreateInstance<SmelterDefinition>();
+        def.visualInfo.hasAnyStorageUIs = true;
+        def.Register(MachineManager.instance);
+        var machineRef = def.BuildGenericHelper(0, new Vector3Int(4, 0, 4), def.MACHINE_ID, forceBuild: true);
+        Assert.True(machineRef.Cast<SmelterInstance>().Get().AddResources(ore.uniqueId, out _, 5));
+        var state = new SaveState { metadata = new SaveState.SaveMetadata { worldName = "Test" } };
+        def.GetMachineList().SaveAll(state);
+        string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".dat");
+        SaveState.BlockingSave(path, state);
+        var loaded = SaveState.LoadFileDataFromAbsolutePath(path);
+        System.IO.File.Delete(path);
+        machineRef.Cast<SmelterInstance>().Get().GetInputInventory().TryRemoveResources(ore.uniqueId, 5);
+        var building = loaded.buildings[0];
+        building.machineRef = machineRef;
+        loaded.buildings[0] = building;
+        def.GetMachineList().LoadAll(loaded);
+
+        Assert.Equal(5, machineRef.Cast<SmelterInstance>().Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+        SaveState.resDictionary = null;
+    }
+
+    [Fact]
     public void MultiplayerUnlockTechActionSentByAClientIsAppliedOnTheHost()
     {
         EngineLoop.Reset();

@@ -52,6 +52,7 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void SaveStateData(ref SmelterInstance inst, ref SaveState.BuildableSaveData saveData)
     {
+        base.SaveStateData(ref inst, ref saveData);
         SmelterDefinition.ExtraSmelterSaveData extraSmelterSaveData = new SmelterDefinition.ExtraSmelterSaveData();
         extraSmelterSaveData.targetResType = inst.targetRecipe != null ? inst.targetRecipe.ingTypes[0].uniqueId : -1;
         extraSmelterSaveData.targetRecipeId = inst.targetRecipe != null ? inst.targetRecipe.outputTypes[0].uniqueId : -1;
