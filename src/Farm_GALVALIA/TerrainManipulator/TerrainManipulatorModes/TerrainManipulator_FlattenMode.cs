@@ -14,7 +14,12 @@ public class TerrainManipulator_FlattenMode : TerrainManipulatorMode
 
     public override void OnUse(bool notFirstFrame, TerrainManipulator parentObj)
     {
+        this.parentObj = parentObj;
         isUsing = true;
+        if (PlayerDigger.instance == null)
+            return;
+        PlayerDigger.DigResultInfo digResultInfo = default;
+        PlayerDigger.instance.FlattenAction(parentObj.lastAimHit.point, range * 2 + 1, range * 2 + 1, true, ref digResultInfo, TerrainManipulator.MOLE_DIG_STRENGTH);
     }
 
     public override void OnStopUsing()

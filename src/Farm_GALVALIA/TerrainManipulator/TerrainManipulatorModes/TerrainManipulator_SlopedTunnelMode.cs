@@ -14,7 +14,15 @@ public class TerrainManipulator_SlopedTunnelMode : TerrainManipulatorMode
 
     public override void OnUse(bool notFirstFrame, TerrainManipulator parentObj)
     {
+        this.parentObj = parentObj;
         isUsing = true;
+        if (PlayerDigger.instance == null)
+            return;
+        PlayerDigger.DigResultInfo digResultInfo = default;
+        Vector3 forward = Player.instance.cam.transform.forward;
+        Vector3 step = new Vector3(forward.x, 0, forward.z).normalized + Vector3.up * Mathf.Sign(forward.y);
+        for (int i = 0; i <= range; i++)
+            PlayerDigger.instance.DigArea(parentObj.lastAimHit.point + step * i, range * 2 + 1, true, TerrainManipulator.MOLE_DIG_STRENGTH, -1, true, ref digResultInfo);
     }
 
     public override void OnStopUsing()

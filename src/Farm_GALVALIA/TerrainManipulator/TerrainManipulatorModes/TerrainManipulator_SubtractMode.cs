@@ -14,7 +14,12 @@ public class TerrainManipulator_SubtractMode : TerrainManipulatorMode
 
     public override void OnUse(bool notFirstFrame, TerrainManipulator parentObj)
     {
+        this.parentObj = parentObj;
         isUsing = true;
+        if (PlayerDigger.instance == null)
+            return;
+        PlayerDigger.DigResultInfo digResultInfo = default;
+        PlayerDigger.instance.DigArea(parentObj.lastAimHit.point, range * 2 + 1, true, TerrainManipulator.MOLE_DIG_STRENGTH, -1, true, ref digResultInfo);
     }
 
     public override void OnStopUsing()
