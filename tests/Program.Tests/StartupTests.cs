@@ -9,6 +9,8 @@ public class StartupTests
     public void StartupSceneRunsThroughFlowManagerToTheMainMenu()
     {
         EngineLoop.Reset();
+        GameDefines._instance = null;
+        SaveState.resDictionary = null;
         StartApp.isInitialized = false;
         var log = new StringWriter();
         var stdout = Console.Out;
@@ -44,6 +46,8 @@ public class StartupTests
     public void MainMenuNewGameGivesTheStartingItemsAndTicksTheMachines()
     {
         EngineLoop.Reset();
+        GameDefines._instance = null;
+        SaveState.resDictionary = null;
         StartApp.isInitialized = false;
         EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
         Host.CreateStartupScene();
