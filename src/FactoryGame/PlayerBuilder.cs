@@ -204,55 +204,107 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void GridAlignedUpdatePlacement()
     {
-
+        if (!_hasRaycastHit)
+        {
+            return;
+        }
+        AlignToGrid();
+        if (_targetSnapAgainstMachineRef.IsValid())
+        {
+            SnapPlacement();
+        }
+        else
+        {
+            AlignToGround(_currentAimTarget);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void AlignToGrid()
     {
-
+        Vector3 halfSize = (Vector3)gridPlacementInfo.size * 0.5f;
+        gridPlacementInfo.InitWithSizeAndGridMin(gridPlacementInfo.size, new Vector3(_currentAimTarget.x - halfSize.x, _currentAimTarget.y, _currentAimTarget.z - halfSize.z));
+        gridPlacementInfo.InitMatricesFromCurrentCoords();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool AlignToGround(Vector3 origin)
     {
-        return default;
+        if (!Physics.Raycast(origin, Vector3.down, out RaycastHit hit, _buildAimRange, buildableMask))
+        {
+            return false;
+        }
+        gridPlacementInfo.InitWithSizeAndGridMin(gridPlacementInfo.size, new Vector3(gridPlacementInfo.xMin, hit.point.y, gridPlacementInfo.zMin));
+        gridPlacementInfo.hit = hit;
+        return true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SnapPlacement()
     {
-
+        SnapToTarget(ref gridPlacementInfo, ref _targetSnapAgainstMachineRef.GetGridInfo(), in _targetSnapAgainstMachineRef, _currentAimNormal);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SnapToVolume(ref GridInfo curGridInfo, Vector3Int minInt, Vector3Int maxInt, Vector3 snapDirection, Vector3 hitPos)
     {
-
+        Vector3Int dir = Vector3Int.RoundToInt(snapDirection);
+        Vector3Int pos = Vector3Int.RoundToInt(hitPos - (Vector3)curGridInfo.size * 0.5f);
+        pos.x = dir.x > 0 ? maxInt.x + 1 : dir.x < 0 ? minInt.x - curGridInfo.size.x : pos.x;
+        pos.y = dir.y > 0 ? maxInt.y + 1 : dir.y < 0 ? minInt.y - curGridInfo.size.y : pos.y;
+        pos.z = dir.z > 0 ? maxInt.z + 1 : dir.z < 0 ? minInt.z - curGridInfo.size.z : pos.z;
+        curGridInfo.InitWithSizeAndGridMin(curGridInfo.size, pos);
+        curGridInfo.snapped = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SnapToTarget(ref GridInfo curGridInfo, ref GridInfo hitGridInfo, in GenericMachineInstanceRef hitMachineRef, Vector3 snapDirection, bool tryAlignWithTarget = true)
     {
-
+        Vector3 hitCenter = ((Vector3)hitGridInfo.gridMin + (Vector3)hitGridInfo.gridMax + Vector3.one) * 0.5f;
+        SnapToVolume(ref curGridInfo, hitGridInfo.gridMin, hitGridInfo.gridMax, snapDirection, tryAlignWithTarget ? hitCenter : _currentAimTarget);
+        Vector3Int snapPosition = curGridInfo.gridMin;
+        ApplyCustomSnappingOffset(ref curGridInfo, ref hitGridInfo, in hitMachineRef, ref snapPosition);
+        curGridInfo.InitWithSizeAndGridMin(curGridInfo.size, snapPosition);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int FindValidSnapAlongDirection(Vector3Int startPos, Vector3Int direction, int maxOffset, ref GridInfo curGridInfo)
     {
-        return default;
+        for (int i = 0; i <= maxOffset; i++)
+        {
+            curGridInfo.InitWithSizeAndGridMin(curGridInfo.size, startPos + direction * i);
+            if (WorldGrid.inst.CheckCanBuild(ref curGridInfo, true))
+            {
+                return i;
+            }
+        }
+        return -1;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ApplyCustomSnappingOffset(ref GridInfo curGridInfo, ref GridInfo hitGridInfo, in GenericMachineInstanceRef hitMachineRef, ref Vector3Int snapPosition)
     {
-
+        if (hitMachineRef.IsValid() && snapPosition.y > hitGridInfo.yMin && snapPosition.y <= hitGridInfo.yMax)
+        {
+            snapPosition.y = hitGridInfo.yMin;
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int NumDamagedInEraseBox()
     {
-        return default;
+        int count = 0;
+        if (targetDeconstructables != null)
+        {
+            foreach (GenericMachineInstanceRef machineRef in targetDeconstructables)
+            {
+                if (machineRef.GetCommonInfo().isDamaged)
+                {
+                    count++;
+                }
+            }
+        }
+        return count;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -264,8 +316,20 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasTargetDeconstructable(out bool isProtected)
     {
-        isProtected = default;
-        return default;
+        isProtected = false;
+        if (targetDeconstructables == null)
+        {
+            return false;
+        }
+        foreach (GenericMachineInstanceRef machineRef in targetDeconstructables)
+        {
+            if (machineRef.GetCommonInfo().canErase)
+            {
+                return true;
+            }
+            isProtected = true;
+        }
+        return false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -421,15 +485,14 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool TestFloorSnapPointsHelper(in RaycastHit hitA, in SnapPointData sp, in GenericMachineInstanceRef instRef)
     {
-        return default;
+        return instRef.IsValid() && Vector3.Distance(hitA.point, WorldGrid.inst.WorldGridPosToUnityWorldPos(instRef.GetGridInfo().ThisMatrixTimesOffset(sp.worldOffset))) <= WorldGrid.inst.GetGridCellSizeForGridDimension();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     [ObsoleteAttribute]
     public bool GetNearestSnapHitForResearchCores(out RaycastHit nearestHit, HashSet<string> filters, Func<RaycastHit, bool> validateFunction, float minDistance = 0.0f)
     {
-        nearestHit = default;
-        return default;
+        return Physics.Raycast(_cameraOrigin, _cameraDirection, out nearestHit, _buildAimRange, _snapMask) && nearestHit.distance >= minDistance && (validateFunction == null || validateFunction(nearestHit));
     }
 
     [Header("Debug")]
@@ -446,14 +509,18 @@ public partial class PlayerBuilder : MonoBehaviour
     public bool GetNearestSnapHitForFloor(out SnapPointHitData nearestHit, float minDistance)
     {
         nearestHit = default;
-        return default;
+        if (!Physics.Raycast(_cameraOrigin, _cameraDirection, out RaycastHit hit, _buildAimRange, _snapMask) || hit.distance < minDistance)
+        {
+            return false;
+        }
+        nearestHit = new SnapPointHitData { distance = hit.distance, point = hit.point, normal = hit.normal, instRef = WorldGrid.inst.GetMachineInstanceRefAt(Vector3Int.FloorToInt(hit.point - hit.normal * 0.5f)) };
+        return TestFloorSnapPointsHelper(hit, nearestHit.snapData, nearestHit.instRef);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetNearestSnapHitForStairs(out SnapPointHitData nearestHit, SnapPointData.SnapLayers filter, float minDistance = 0.0f)
     {
-        nearestHit = default;
-        return default;
+        return GetNearestSnapHitForFloor(out nearestHit, minDistance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
