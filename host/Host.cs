@@ -1,7 +1,8 @@
 // The start. Unity is the host of these scripts and no registry serves it, so this short program does the engine's
 // part: it runs the [RuntimeInitializeOnLoadMethod] methods, creates what the startup scene holds (the StartupScene
 // object with its throbber and disclaimer children), runs frames at 60 a second, hands each typed line to the input
-// stand-in for the next frame (a key name, a mouse button or a Rewired action), and prints the log.
+// stand-in for the next frame (a key name, a mouse button or a Rewired action), and prints the log, with the factory
+// simulation's tick every 5 seconds while a game runs.
 // Usage: dotnet run --project host [-- --frames N]   (stops after N frames, when input ends, or when the game quits)
 using System;
 using System.Collections.Concurrent;
@@ -42,6 +43,8 @@ public static class Host
                 InputQueue.Press(line);
             }
             EngineLoop.RunFrame();
+            if (frame % 300 == 0 && FactorySimManager._instance != null && FactorySimManager._instance.enabled)
+                Console.WriteLine("[Host] frame " + frame + ": the factory simulation is at tick " + MachineManager.instance.curTick);
             if (Application.quitRequested) break;
             if (frames == 0 && typed.IsCompleted) break;
             var wait = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);

@@ -163,6 +163,7 @@ public partial class FlowManager : MonoBehaviour
         InputUser.PerformPairingWithDevice(Mouse.current);
         MachineManager.ClearFramesSinceLoad();
         SingleActionProcessor.ClearStatics();
+        if (FactorySimManager._instance != null) FactorySimManager._instance.enabled = false;
 
 
         AirDynamics.ObjectIsInAir.Clear();
