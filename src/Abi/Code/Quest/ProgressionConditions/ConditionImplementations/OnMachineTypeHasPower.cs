@@ -26,21 +26,18 @@ public class OnMachineTypeHasPower : ProgressionCondition {
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        var list = MachineManager.instance.GetMachineList<PowerGeneratorInstance, PowerGeneratorDefinition>(MachineTypeEnum.PowerGenerator);
 
-        while (curNode != null)
+        for (int i = 0; i < list.curCount; i++)
         {
-            if (!(curNode.Value is PowerGeneratorInstance)) {
-                curNode = curNode.Next;
+            if (!list.IsValidIndex(i)) {
                 continue;
             }
 
-            PowerGeneratorInstance pginstance = (PowerGeneratorInstance)curNode.Value;
+            PowerGeneratorInstance pginstance = list.myInstances[i];
 
-            if (pginstance.machineType == machineType && pginstance.powerIsOn)
+            if (list.myType == machineType && pginstance.commonInfo.showAsOn)
                 return 1;
-
-            curNode = curNode.Next;
         }
 
         return 0;

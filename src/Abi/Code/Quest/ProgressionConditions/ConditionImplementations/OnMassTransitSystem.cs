@@ -25,19 +25,16 @@ public class OnMassTransitSystem : ProgressionCondition
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
         // Check logic
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
-        while (curNode != null) {
-            TransitDepotInstance activeInstance = curNode.Value as TransitDepotInstance;
-
-            if (activeInstance == null) {
-                curNode = curNode.Next;
+        var list = MachineManager.instance.GetMachineList<TransitDepotInstance, TransitDepotDefinition>(MachineTypeEnum.TransitDepot);
+        for (int i = 0; i < list.curCount; i++) {
+            if (!list.IsValidIndex(i)) {
                 continue;
             }
 
-            if (activeInstance.IsConnectedToMassTransit())
-                return 1;
+            TransitDepotInstance activeInstance = list.myInstances[i];
 
-            curNode = curNode.Next;
+            if (activeInstance.hasPair)
+                return 1;
         }
 
         return 0;

@@ -34,26 +34,27 @@ public class OnNumberOfAxleMachinesConnected : ProgressionCondition
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        var generators = MachineManager.instance.GetMachineList<PowerGeneratorInstance, PowerGeneratorDefinition>(MachineTypeEnum.PowerGenerator);
+        var waterwheels = MachineManager.instance.GetMachineList<WaterWheelInstance, WaterWheelDefinition>(MachineTypeEnum.WaterWheel);
 
         int max_axles_generators = 0;
         int max_axles_waterwheels = 0;
         int max_axles_both = 0;
 
-        while (curNode != null) {
-
-            if (curNode.Value is PowerGeneratorInstance) {
-                PowerGeneratorInstance g = (PowerGeneratorInstance)curNode.Value;
-                if (g.IsConnectedToPowerAxle())
+        for (int i = 0; i < generators.curCount; i++) {
+            if (generators.IsValidIndex(i)) {
+                PowerGeneratorInstance g = generators.myInstances[i];
+                if (g.axleConnector?.connectionGroup.numberOfWaterWheels > 1)
                     max_axles_generators += 1;
+            }
+        }
 
-            } else if (curNode.Value is WaterWheelInstance) {
-                WaterWheelInstance w = (WaterWheelInstance)curNode.Value;
-                if (w.IsConnectedToPowerAxle())
+        for (int i = 0; i < waterwheels.curCount; i++) {
+            if (waterwheels.IsValidIndex(i)) {
+                WaterWheelInstance w = waterwheels.myInstances[i];
+                if (w.axleConnector?.connectionGroup.numberOfWaterWheels > 1)
                     max_axles_waterwheels += 1;
             }
-
-            curNode = curNode.Next;
         }
 
         max_axles_both = max_axles_generators + max_axles_waterwheels;

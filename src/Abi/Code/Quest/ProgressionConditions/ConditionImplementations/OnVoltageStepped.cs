@@ -27,19 +27,17 @@ public class OnVoltageStepped : ProgressionCondition
         bool voltageBeingStepped = false;
 
         // Check logic
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
-        while (curNode != null) {
-            VoltageStepperInstance activeInstance = curNode.Value as VoltageStepperInstance;
-            if (activeInstance == null) {
-                curNode = curNode.Next;
+        var list = MachineManager.instance.GetMachineList<VoltageStepperInstance, VoltageStepperDefinition>(MachineTypeEnum.VoltageStepper);
+        for (int i = 0; i < list.curCount; i++) {
+            if (!list.IsValidIndex(i)) {
                 continue;
             }
 
-            voltageBeingStepped = activeInstance.isVoltageStepped;
+            VoltageStepperInstance activeInstance = list.myInstances[i];
+
+            voltageBeingStepped = activeInstance.isSteppingVoltage;
             if (voltageBeingStepped)
                 break;
-
-            curNode = curNode.Next;
         }
 
         if (voltageBeingStepped)

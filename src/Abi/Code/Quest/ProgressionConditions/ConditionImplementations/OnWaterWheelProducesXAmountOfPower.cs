@@ -29,17 +29,15 @@ public class OnWaterWheelProducesXAmountOfPower : ProgressionCondition
     public override int progressMax => (int)(amount*10);
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        var list = MachineManager.instance.GetMachineList<WaterWheelInstance, WaterWheelDefinition>(MachineTypeEnum.WaterWheel);
 
-        while (curNode != null) {
-            if (curNode.Value is WaterWheelInstance)
+        for (int i = 0; i < list.curCount; i++) {
+            if (list.IsValidIndex(i))
             {
-                WaterWheelInstance wheel = (WaterWheelInstance)curNode.Value;
-                if (wheel.wheelOperational && wheel.totalPowerProduction >= (amount - 0.01f))
+                WaterWheelInstance wheel = list.myInstances[i];
+                if (wheel.powerInfo.hasConnection && wheel.myDef.torqueProduction * wheel.curEfficiency >= (amount - 0.01f))
                     return (float)((amount - 0.01f) * 10);
             }
-
-            curNode = curNode.Next;
         }
 
         return 0;
