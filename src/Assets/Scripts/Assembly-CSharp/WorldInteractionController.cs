@@ -15,6 +15,8 @@ public class WorldInteractionController : MonoBehaviour
 
 	public UIMenu carouselMenu;
 
+	public WaypointManager waypointManager = new WaypointManager();
+
 	public void Awake()
 	{
 		localController = this;

@@ -45,6 +45,8 @@ public class CompassUI : MonoBehaviour
     public float timeToAdd;
     public string updateNamesMatching;
 
+    public static bool adding;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
@@ -124,6 +126,21 @@ public class CompassUI : MonoBehaviour
         }
 
         waypoints.Remove(waypoint);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void RemoveWaypoint(int waypointId, bool destroy)
+    {
+        foreach (CompassUI compass in FindObjectsOfType<CompassUI>())
+        {
+            CompassWaypoint waypoint = compass.waypoints.Find(w => w.waypointId == waypointId);
+            if (waypoint == null)
+                continue;
+
+            compass.RemoveWaypoint(waypoint);
+            if (destroy)
+                Destroy(waypoint.gameObject);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

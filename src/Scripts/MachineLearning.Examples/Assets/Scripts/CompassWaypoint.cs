@@ -16,6 +16,11 @@ public class CompassWaypoint : MonoBehaviour
     public float timeElapsed;
 
     public Vector3 position;
+    public int waypointId
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => GetInstanceID();
+    }
     public Vector3 direction
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,12 @@
+using UnityEngine.EventSystems;
+
+public static class CursorManager
+{
+	public static bool overUI
+	{
+		get
+		{
+			return EventSystem.current != null && EventSystem.current.IsPointerOverGameObject();
+		}
+	}
+}
