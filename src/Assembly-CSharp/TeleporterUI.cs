@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Rewired;
 using TMPro;
-using Techtonica;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
@@ -58,6 +57,12 @@ public class TeleporterUI : UIMenu
 	public List<MachineInstanceRef<TeleporterPadInstance>> lastActiveList;
 
 	public List<TeleporterLocationDisplayData> cachedTeleportData;
+
+	public bool inputButtonPressed;
+
+	public bool inputButtonRelease;
+
+	public bool inputControllerTeleport;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void ProcessInput()
@@ -133,7 +138,7 @@ public class TeleporterUI : UIMenu
 		scrollbar.value = 0.5f;
 		teleporterListCG.alpha = 1f;
 		lastActiveList = GameDefines.GetAllActiveTeleporters();
-		lastActiveList.Sort((MachineInstanceRef<TeleporterPadInstance> a, MachineInstanceRef<TeleporterPadInstance> b) => Hex.Dist(a.idx, currentTeleporter.idx) - Hex.Dist(b.idx, currentTeleporter.idx));
+		lastActiveList.Sort((MachineInstanceRef<TeleporterPadInstance> a, MachineInstanceRef<TeleporterPadInstance> b) => Hex.Dist(a.index, currentTeleporter.index) - Hex.Dist(b.index, currentTeleporter.index));
 		RefreshTeleportersList();
 		transform.localScale = Vector3.one;
 		float num = 500000000f;
@@ -159,7 +164,7 @@ public class TeleporterUI : UIMenu
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void TeleportTo(MachineInstanceRef<TeleporterPadInstance> t, Vector3 teleporterPosn)
 	{
-		TeleporterOptionUI component = GameDefines.machineUIManager.teleporterUsedSound.GetComponent<TeleporterOptionUI>();
+		TeleporterOptionUI component = MachineUIManager.instance.teleporterUsedSound.GetComponent<TeleporterOptionUI>();
 		component.biomeIcon.sprite = teleporterEntries[selectedIndex].biomeIcon.sprite;
 		component.biomeNameText.text = teleporterEntries[selectedIndex].biomeNameText.text;
 		component.locationText.text = teleporterEntries[selectedIndex].locationText.text;
@@ -200,5 +205,18 @@ public class TeleporterUI : UIMenu
 			}
 			Scroll(axis);
 		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Scroll(int axis)
+	{
+		if (teleporterEntries.Count == 0)
+		{
+			return;
+		}
+		teleporterEntries[selectedIndex].selectedCG.alpha = 0f;
+		selectedIndex = Mathf.Clamp(selectedIndex - axis, 0, teleporterEntries.Count - 1);
+		teleporterEntries[selectedIndex].selectedCG.alpha = 1f;
+		scrollbar.value = (teleporterEntries.Count > 1) ? (1f - (float)selectedIndex / (float)(teleporterEntries.Count - 1)) : 0f;
 	}
 }

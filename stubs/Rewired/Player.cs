@@ -42,6 +42,8 @@ namespace Rewired
         public float GetAxisRaw(string actionName) => GetAxis(actionName);
         public float GetAxisRaw(int actionId) => GetAxis(actionId);
 
+        public Vector2 GetAxisRawTwoD(int xAxisActionId, int yAxisActionId) => new Vector2(GetAxisRaw(xAxisActionId), GetAxisRaw(yAxisActionId));
+
         public sealed class ControllerHelper
         {
             public readonly MapHelper maps = new MapHelper();

@@ -195,6 +195,21 @@ public readonly struct MachineInstanceRef<T> : IMachineInstanceRef, IResourceCon
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGet(out T inst) {
+        if (IsValid() && Verify()) {
+            inst = Get();
+            return true;
+        }
+        inst = default;
+        return false;
+    }
+
+    public Transform transform {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => GetCommonInfo().transform;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Destroy() {
         MachineManager.instance.Destroy(this);
     }

@@ -92,6 +92,7 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
+        public RectTransform handleRect { get; set; }
         public float value { get; set; }
         public float size { get; set; }
         public int numberOfSteps { get; set; }
@@ -106,4 +107,9 @@ namespace UnityEngine.UI
     }
 
     public class GraphicRaycaster : UIBehaviour { }
+
+    public static class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+    }
 }

@@ -944,4 +944,19 @@ public class GameDefines : ScriptableObject
     {
         return inst.GetCommonInfoRef(ref inst).typeIndex.ToString();
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<MachineInstanceRef<TeleporterPadInstance>> GetAllActiveTeleporters()
+    {
+        List<MachineInstanceRef<TeleporterPadInstance>> result = new List<MachineInstanceRef<TeleporterPadInstance>>();
+        var list = MachineManager.instance.GetMachineList<TeleporterPadInstance, TeleporterPadDefinition>(MachineTypeEnum.TeleporterPad);
+        for (int i = 0; i < list.curCount; i++)
+        {
+            if (list.IsValidIndex(i) && list.myInstances[i].commonInfo.isActive)
+            {
+                result.Add(new MachineInstanceRef<TeleporterPadInstance>(i, list.instanceIds[i], MachineTypeEnum.TeleporterPad));
+            }
+        }
+        return result;
+    }
 }

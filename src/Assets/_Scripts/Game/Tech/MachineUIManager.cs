@@ -7,6 +7,8 @@ public class MachineUIManager : MonoBehaviour
 
 	public bool refreshRequested;
 
+	public GameObject teleporterUsedSound;
+
 	public static MachineUIManager instance
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -20,6 +20,18 @@ public class CameraManager : MonoBehaviour {
 	public Vector3 pressShakeAmount = new Vector3(0.02f, 0.02f, 0f);
 	public float pressShakeDuration = 0.1f;
 
+	public BuildCamera _buildCamera;
+
+	public BuildCamera buildCamera {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get {
+			if (_buildCamera == null) {
+				_buildCamera = gameObject.AddComponent<BuildCamera>();
+			}
+			return _buildCamera;
+		}
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void PlayBuildPlacedVfx() {
 		if (CameraShake.instance != null) {

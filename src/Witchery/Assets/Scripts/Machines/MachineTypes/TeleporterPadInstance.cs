@@ -62,6 +62,11 @@ public struct TeleporterPadInstance : IMachineInstance<TeleporterPadInstance, Te
         get;
     }
 
+    public Vector3Int mCenter
+    {
+        get => new Vector3Int((gridInfo.xMin + gridInfo.xMax) / 2, (gridInfo.yMin + gridInfo.yMax) / 2, (gridInfo.zMin + gridInfo.zMax) / 2);
+    }
+
     public void SetGameObjReference(GameObject obj)
     {
         commonInfo.myTransform = obj.transform;
