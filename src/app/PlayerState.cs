@@ -28,6 +28,21 @@ public class PlayerState : NetworkBehaviour
         return Vector3Int.FloorToInt(instance.lastPos);
     }
 
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int MatchingTaskRequirementCount(ResourceInfo info)
+    {
+        int count = 0;
+        for (int i = 0; i < PlayerQuestSystem.instance.GetNumActiveQuests(); i++)
+        {
+            foreach (ProgressionCondition condition in PlayerQuestSystem.instance.NthActiveQuest(i).endConditions)
+            {
+                if (condition is OnResourceFilledIntoResourceGate gate && gate.resType == info)
+                    count++;
+            }
+        }
+        return count;
+    }
+
     public class AuthorityInventory
     {
         public static AuthorityInventory Instance = new AuthorityInventory();

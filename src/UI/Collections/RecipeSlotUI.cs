@@ -79,6 +79,10 @@ public class RecipeSlotUI : MouseInteraction
             _recipePageUI.SetCurrentRecipe(GetData<SchematicsRecipeData>());
         }
     }
+    public ResourceInfo ReturnSecondaryInfo()
+    {
+        return recipeData != null && recipeData.outputTypes.Length > 1 ? recipeData.outputTypes[1] : null;
+    }
     public void Set(SchematicsRecipeData recipe, ResourceInfo info, int quantity, bool craftableIn = true) 
     {
         recipeData = recipe;

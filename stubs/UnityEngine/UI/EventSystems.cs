@@ -21,11 +21,14 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
+        public PointerEventData(EventSystem eventSystem) { }
         public enum InputButton { Left, Right, Middle }
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
         public GameObject pointerEnter { get; set; }
     }
+
+    public struct RaycastResult { }
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }

@@ -105,5 +105,8 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get; set; }
     }
 
-    public class GraphicRaycaster : UIBehaviour { }
+    public class GraphicRaycaster : UIBehaviour
+    {
+        public void Raycast(PointerEventData eventData, System.Collections.Generic.List<RaycastResult> resultAppendList) { }
+    }
 }

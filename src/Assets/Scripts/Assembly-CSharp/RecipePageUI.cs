@@ -240,6 +240,55 @@ public partial class RecipePageUI : MonoBehaviour
 
 	public float _targetScroll;
 
+	public RecipeSlotUI _selectedRecipeUI;
+
+	public ExtraInfoUI _extraInfo;
+
+	[NonSerialized]
+	public SchematicsRecipeData currentRecipeSO;
+
+	[NonSerialized]
+	public ResourceInfo _hoveredInfo;
+
+	public ResourceInfo selectedInfo => _hoveredInfo != null ? _hoveredInfo : _selectedRecipeUI._resourceType;
+
+	public void SetHoveredRecipe(ResourceInfo info)
+	{
+		_hoveredInfo = info;
+	}
+
+	public void SetCurrentRecipe(SchematicsRecipeData recipe)
+	{
+		currentRecipeSO = recipe;
+		RecipeSlotUI slot = _slotsPool.Find(s => s.recipeData == recipe);
+		if (slot != null)
+			_selectedRecipeUI = slot;
+		SoftRefresh();
+	}
+
+	public bool SelectedRecipeUses(ResourceInfo info)
+	{
+		return currentRecipeSO != null && Array.IndexOf(currentRecipeSO.ingTypes, info) >= 0;
+	}
+
+	public void ResetBoth()
+	{
+		_hoveredInfo = null;
+		highlightCursor.alpha = 0;
+	}
+
+	public void SoftRefresh()
+	{
+		foreach (RecipeSlotUI slot in _slotsPool)
+			slot.SetSelected(currentRecipeSO != null && slot.recipeData == currentRecipeSO);
+	}
+
+	public void Refresh()
+	{
+		_needRebuildList = true;
+		SoftRefresh();
+	}
+
 	public void FilterHighlightOn(TabFilterUI.FilterUnit filterUnit)
 	{
 		filterUnit.ToggleHighlight(true);

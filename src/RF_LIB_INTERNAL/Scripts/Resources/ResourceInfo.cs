@@ -57,6 +57,7 @@ public class ResourceInfo : UniqueIdScriptableObject
 	[Header("Fuel settings")]
 	public float fuelAmount;
 	public ResourceClassification classification;
+	public ResourceCategory category;
 
 	[Header("Plant settings")]
 	public PlantResourceType plantType;

@@ -26,6 +26,7 @@ public struct ResourceStack {
 	public int maxStack;
 	public int lockedSize;
 	public int reservedSize;
+	public int index;
 
 	public ResourceStack(int id, int count) : this() {
 		this.id = id;

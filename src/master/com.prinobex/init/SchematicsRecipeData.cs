@@ -35,6 +35,22 @@ public class SchematicsRecipeData : UniqueIdScriptableObject {
 	public bool IsAvailable() { return TechTreeState.instance.IsRecipeKnown(this); }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+	public bool IsRecipeCraftable() {
+		if (!IsAvailable())
+			return false;
+		for (int i = 0; i < ingTypes.Length; i++) {
+			if (Player.instance.inventory.GetResourceCount(ingTypes[i]) < ingQuantities[i])
+				return false;
+		}
+		return true;
+	}
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+	public List<ResourceStack> GetFilteredResourceOutputs(params ResourceCategory[] excludedCategories) {
+		return resourceOutputs.Where(stack => !excludedCategories.Contains(stack.info.category)).ToList();
+	}
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
 	public int GenerateIngredientListKey() {
 		int key = 0;
 		for (int i = 0; i < ingTypes.Length; i++) {

@@ -203,9 +203,9 @@ public class InventoryAndCraftingUI : CarouselMenu
         bpAssignTo.gameObject.SetActive(_isOverInventory && hasKeyboardControl);
 
         bool recipeHasInfo = recipePage._selectedRecipeUI._resourceType != null;
-        bool canCurrentlyCraft = recipeHasInfo && recipePage.selectedRecipeSO.IsRecipeCraftable();
+        bool canCurrentlyCraft = recipeHasInfo && recipePage.currentRecipeSO.IsRecipeCraftable();
 
-        int taskReqResourceCount = recipeHasInfo ? PlayerState.MatchingTaskRequirementCount(recipePage.selectedRecipeSO.GetFilteredResourceOutputs(ResourceCategory.Produce, ResourceCategory.KeySchematic)[0].info) : 0;
+        int taskReqResourceCount = recipeHasInfo ? PlayerState.MatchingTaskRequirementCount(recipePage.currentRecipeSO.GetFilteredResourceOutputs(ResourceCategory.Produce, ResourceCategory.KeySchematic)[0].info) : 0;
         bool isDemandedResource  = taskReqResourceCount > 0;
         bool willBenefit         = isDemandedResource && canCurrentlyCraft;
         bpCraftingHover.gameObject.SetActive(isRecipeCoord && ((_isOverInventory && recipeHasInfo && !canCurrentlyCraft && !isDemandedResource)
@@ -213,13 +213,13 @@ public class InventoryAndCraftingUI : CarouselMenu
         ButtonPromptUI craftingPrompt = bpCraftingHover.GetComponent<ButtonPromptUI>();
         if (_isOverCrafting && recipeHasInfo)
         {
-            if (!canCurrentlyCraft) craftingPrompt.label.text = $"Need {taskReqResourceCount} materials";
-            else if (isDemandedResource && willBenefit) craftingPrompt.label.text = "Craft Item";
-            else                    craftingPrompt.label.text = "Craft Item";
+            if (!canCurrentlyCraft) craftingPrompt.promptText.text = $"Need {taskReqResourceCount} materials";
+            else if (isDemandedResource && willBenefit) craftingPrompt.promptText.text = "Craft Item";
+            else                    craftingPrompt.promptText.text = "Craft Item";
         }
         else if (_isOverInventory
-              && recipePage.SelectedRecipeUses(selectedInfo) && selectedInfo != null) { craftingPrompt.label.text = "See Recipe"; }
-        else                                    craftingPrompt.label.text = "Craft Item";
+              && recipePage.SelectedRecipeUses(selectedInfo) && selectedInfo != null) { craftingPrompt.promptText.text = "See Recipe"; }
+        else                                    craftingPrompt.promptText.text = "Craft Item";
 
 
         Inv_SlotUI active = inventoryPage.activeSlot;
@@ -227,7 +227,7 @@ public class InventoryAndCraftingUI : CarouselMenu
         
         bpCraftingHover.gameObject.SetActive(pulledUpCoords.x == 0);
         bpAssignTo.gameObject.SetActive(pulledUpCoords.x == 1);
-        bpSwapWith.gameObject.SetActive(pulledUpCoords.x == 1 && inventoryPage._hotbarIndex < InventorySystem.toolbarData.stacks.Count && inventoryPage._hotbarIndex != infoStack.index
+        bpSwapWith.gameObject.SetActive(pulledUpCoords.x == 1 && inventoryPage._hotbarIndex < InventorySystem.toolbarData.items.Count && inventoryPage._hotbarIndex != infoStack.index
                                        && infoStack.count > 0 && (!_isHoldingAnything || !hotbarEdit));
     }
     public override void ProcessInput()

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public abstract class CarouselMenu : UIMenu
 {
@@ -36,6 +38,12 @@ public abstract class CarouselMenu : UIMenu
 
     public GameState gs;
 
+    public Dictionary<Vector2Int, GameObject> _controllerIndeces = new();
+    public Vector2Int _controllerCoordinates;
+
+    public bool usingController => InControlManager.instance.usingController;
+    public UIMenu menu => UIMenuManager.menuOnTop;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void RegisterMenu()
     {
@@ -62,6 +70,13 @@ public abstract class CarouselMenu : UIMenu
     {
         if(gs.carouselUI.isOpen == true)
             Close(true);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetSelectableObject()
+    {
+        if (_controllerIndeces.TryGetValue(_controllerCoordinates, out GameObject selectable))
+            EventSystem.current.SetSelectedGameObject(selectable);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

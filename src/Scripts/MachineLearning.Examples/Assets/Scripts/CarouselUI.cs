@@ -201,6 +201,14 @@ public class CarouselUI : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ReturnCarousel()
+    {
+        CarouselUI carouselUI = GameState.instance.carouselUI;
+        if (carouselUI.isOpen)
+            carouselUI.CloseCarouselMenu();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void ProcessInput()
     {
         MouseInteraction.CheckMouseIntersect(leftArrow, menuIndex != 0, () => TryDecrementCarouselMenu());

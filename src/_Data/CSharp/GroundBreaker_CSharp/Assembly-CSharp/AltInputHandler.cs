@@ -12,7 +12,7 @@ public class AltInputHandler : MonoBehaviour
         public Vector2 mostRecentOutput;
     }
 
-    public PlayerInput playerInput;
+    public UnityEngine.InputSystem.PlayerInput playerInput;
     public CameraMovementInputs lookInput;
     [NonSerialized]
     public GroundbreakerMovementActions inputActions;

@@ -1,0 +1,6 @@
+public enum ResourceCategory
+{
+	None,
+	Produce,
+	KeySchematic
+}

@@ -1,0 +1,4 @@
+public static class ControlRebindingDevice
+{
+    public static int refreshControl;
+}
