@@ -23,6 +23,22 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 
 	public ECommand currentButtonRelease;
 
+	public StorageUser ghostInventory;
+
+	public ResourceMask _resMask = new ResourceMask();
+
+	public InventoryInputController _inputController = new InventoryInputController();
+
+	public InventoryToolsController _toolsController = new InventoryToolsController();
+
+	public PlayerInputState playerInputState;
+
+	[SerializeField]
+	public InteractionButtons interactionButtons = new InteractionButtons();
+
+	[SerializeField]
+	public Color caredSlotColor;
+
 	public ref T scopeInst
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -56,7 +72,30 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void Close()
+	public void UpdateInteractionButtons()
+	{
+		interactionButtons.showTransfer = interactionButtons.enableTransfer && playerInputState != PlayerInputState.None;
+		interactionButtons.showDropOff = interactionButtons.enableDropOff && playerInputState == PlayerInputState.PlayerInventory;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RefreshUpgradeRequirements()
+	{
+		if (_inventoryRef.IsValid())
+		{
+			_inventoryRef.RefreshInventoryState();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ToggleCursor(CursorMode mode)
+	{
+		Cursor.visible = mode == CursorMode.ENABLE_CURSOR;
+		Cursor.lockState = mode == CursorMode.ENABLE_CURSOR ? CursorLockMode.None : CursorLockMode.Locked;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public virtual void Close()
 	{
 		if (!_isOpen)
 		{

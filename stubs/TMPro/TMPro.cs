@@ -10,6 +10,13 @@ namespace TMPro
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
         public void SetText(string sourceText) => text = sourceText;
+        public void SetText(int line, string sourceText)
+        {
+            var lines = new System.Collections.Generic.List<string>((text ?? "").Split('\n'));
+            while (lines.Count <= line) lines.Add("");
+            lines[line] = sourceText;
+            text = string.Join("\n", lines);
+        }
         public Material fontMaterial { get; set; } = new Material((Shader)null);
         public bool autoSizeTextContainer { get; set; }
         public float alpha

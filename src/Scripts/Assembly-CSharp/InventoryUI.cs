@@ -53,6 +53,50 @@ public class InventoryUI
 
 	public bool sortInventory;
 
+	public FilterFunction customInventoryFilter;
+
+	public InventorySortingPriority sortingPriority;
+
+	public StorageUser storage;
+
+	public bool isSelected;
+
+	public Vector2Int selectedCoords;
+
+	public int width
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return storage != null ? storage.width : tableDimensions.x;
+		}
+	}
+
+	public int height
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return storage != null ? storage.height : tableDimensions.y;
+		}
+	}
+
+	public InventoryResourceSlotUI[,] itemSlots
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			int w = Mathf.Max(1, width);
+			InventoryResourceSlotUI[,] result = new InventoryResourceSlotUI[w, Mathf.Max(1, height)];
+			int count = Mathf.Min(slots.Count, w * result.GetLength(1));
+			for (int i = 0; i < count; i++)
+			{
+				result[i % w, i / w] = slots[i];
+			}
+			return result;
+		}
+	}
+
 	public bool grayOutAll
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -839,5 +883,40 @@ public class InventoryUI
 	public void MouseOverCallback(int slotIndex, bool isEntering)
 	{
 		gridComponent.lastHoverIndex = isEntering ? slotIndex + 100 : -1;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Open(StorageUser newStorage)
+	{
+		storage = newStorage;
+		SetInventory(in newStorage.inventory, newStorage.machineRef, newStorage.inventoryIndex, false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void OpenWrapper(StorageUser newStorage)
+	{
+		storage = newStorage;
+		SetAsPlayerInventory(false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void OnOpen()
+	{
+		isSelected = false;
+		selectedCoords = default(Vector2Int);
+		_cachedFilterResults.Clear();
+		if (customInventoryFilter != null)
+		{
+			_curFilterFunction = customInventoryFilter;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Close()
+	{
+		storage = null;
+		isSelected = false;
+		_hasLiveReference = false;
+		_machineRef = default;
 	}
 }

@@ -23,6 +23,8 @@ public class InventoryResourceSlotUI : MouseInteraction
 	[SerializeField] List<CanvasGroup> selectedMasks;
 	[SerializeField] List<TextMeshProUGUI> resourceCountTexts;
 	public TextMeshProUGUI topText;
+	public Color caredColor;
+	public Color unCaredColor;
 
 	public int curResourceId {
 		[MethodImpl( MethodImplOptions.NoInlining )]

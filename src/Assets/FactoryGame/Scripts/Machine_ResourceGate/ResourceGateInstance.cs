@@ -126,6 +126,47 @@ public struct ResourceGateInstance :
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref Inventory GetInputInventory() => ref this.commonInfo.inventories[0];
 
+    public StorageUser input
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return new StorageUser(this.commonInfo.CreateGenericRef(), 0);
+        }
+    }
+
+    public System.Collections.Generic.Dictionary<ResourceInfo, int> upgradeCostDict
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            System.Collections.Generic.Dictionary<ResourceInfo, int> costs = new System.Collections.Generic.Dictionary<ResourceInfo, int>();
+            if (this.resourcesRequired != null)
+            {
+                for (int index = 0; index < this.resourcesRequired.Length; ++index)
+                {
+                    if (this.resourcesRequired[index].resType != null)
+                        costs[this.resourcesRequired[index].resType] = this.resourcesRequired[index].requiredCount;
+                }
+            }
+            return costs;
+        }
+    }
+
+    public string[] upgradeCostStrings
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (this.resourcesRequired == null)
+                return new string[0];
+            string[] costs = new string[this.resourcesRequired.Length];
+            for (int index = 0; index < costs.Length; ++index)
+                costs[index] = this.resourcesRequired[index].ToString();
+            return costs;
+        }
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetConfig(GatedDoorConfiguration config)
     {

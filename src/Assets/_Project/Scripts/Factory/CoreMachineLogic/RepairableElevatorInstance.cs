@@ -90,6 +90,8 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     public float targetEnergyRequirement;
     public ProductionTerminalDefinition.ResourceRequirementData[] resourcesRequired;
     public float curEnergyAvailable, mostEnergyAvailable;
+    public static RepairableElevatorInstance DEFAULT_STATE;
+    public float power { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get => targetEnergyRequirement; }
 
     // Interface
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -130,6 +132,44 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     public ref Inventory GetInputInventory()
     {
         return ref commonInfo.inventories[0];
+    }
+
+    public StorageUser input
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get => new StorageUser(commonInfo.CreateGenericRef(), 0);
+    }
+
+    public Dictionary<ResourceInfo, int> upgradeCostDict
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            Dictionary<ResourceInfo, int> costs = new Dictionary<ResourceInfo, int>();
+            if (resourcesRequired != null)
+            {
+                for (int i = 0; i < resourcesRequired.Length; i++)
+                {
+                    if (resourcesRequired[i].resType != null)
+                        costs[resourcesRequired[i].resType] = resourcesRequired[i].requiredCount;
+                }
+            }
+            return costs;
+        }
+    }
+
+    public string[] upgradeCostStrings
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            if (resourcesRequired == null)
+                return new string[0];
+            string[] costs = new string[resourcesRequired.Length];
+            for (int i = 0; i < costs.Length; i++)
+                costs[i] = resourcesRequired[i].ToString();
+            return costs;
+        }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

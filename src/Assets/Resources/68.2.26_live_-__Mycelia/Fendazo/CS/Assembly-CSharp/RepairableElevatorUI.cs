@@ -113,7 +113,7 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
 
   public override MachineTypeEnum GetMachineEnumType()
   {
-    return MachineTypeEnum.Elevator;
+    return MachineTypeEnum.RepairableElevator;
   }
 
   public override void Init()
@@ -197,7 +197,7 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
 
   public override void Open(in MachineInstanceRef<RepairableElevatorInstance> elevatorRef)
   {
-    ghostInventory = elevatorRef.Get().ghostInventory;
+    ghostInventory = elevatorRef.Get().input;
     _inventoryRef = elevatorRef;
 
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);

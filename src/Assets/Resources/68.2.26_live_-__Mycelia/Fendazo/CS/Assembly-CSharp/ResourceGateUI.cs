@@ -195,7 +195,7 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
 
   public override void Open(in MachineInstanceRef<ResourceGateInstance> resourceGate)
   {
-    ghostInventory = resourceGate.Get().ghostInventory;
+    ghostInventory = resourceGate.Get().input;
     _inventoryRef = resourceGate;
     
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);

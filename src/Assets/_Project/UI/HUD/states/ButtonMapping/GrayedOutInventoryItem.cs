@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 [System.Serializable]
@@ -8,5 +9,11 @@ public class GrayedOutInventoryItem
     public void Set(bool overrideResource = false, ResourceInfo grayedOutResource = null)
     {
         
+    }
+
+    public void UpdateGrayedOut(Dictionary<ResourceInfo, int> costs)
+    {
+        bool stillNeeded = intendedResource != null && costs.TryGetValue(intendedResource, out int count) && count > 0;
+        Set(stillNeeded, intendedResource);
     }
 }

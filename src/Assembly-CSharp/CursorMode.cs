@@ -1,0 +1,4 @@
+public enum CursorMode
+{
+	ENABLE_CURSOR
+}

@@ -1,0 +1,13 @@
+using System;
+
+[Serializable]
+public class InteractionButtons
+{
+	public bool enableTransfer = true;
+
+	public bool enableDropOff = true;
+
+	public bool showTransfer;
+
+	public bool showDropOff;
+}

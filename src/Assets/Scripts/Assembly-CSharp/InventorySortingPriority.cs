@@ -1,0 +1,5 @@
+public enum InventorySortingPriority
+{
+	None,
+	LastHovered
+}

@@ -1,0 +1,6 @@
+public enum PlayerInputState
+{
+	None,
+	PlayerInventory,
+	MachineInventory
+}
