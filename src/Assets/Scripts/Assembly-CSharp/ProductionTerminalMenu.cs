@@ -191,7 +191,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
     {
       playerInventoryUI.Refresh();
       inputInventoryUI.Refresh();
-      RefreshRequiredResources();
+      RefreshUpgradeRequirements();
     }
 
     UpdateInteractionButtons();
@@ -249,7 +249,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
 
   public override void Open(in MachineInstanceRef<ProductionTerminalInstance> prodTerminal)
   {
-    ghostInventory = prodTerminal.Get().ghostInventory;
+    ghostInventory = prodTerminal.Get().input;
     _inventoryRef = prodTerminal;
 
     _inventoryRef.Get().SetActive(true);
