@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayerData : MonoBehaviour
@@ -13,4 +14,6 @@ public class PlayerData : MonoBehaviour
     }
 
     public bool autoHideStatus;
+
+    public HashSet<int> lastViewedTasks = new HashSet<int>();
 }

@@ -78,6 +78,16 @@ public abstract class UIMenu : MonoBehaviour
 		}
 	}
 
+	public virtual void Refresh(bool hardRefresh = true)
+	{
+		if (hardRefresh)
+		{
+			this.HardRefresh();
+			return;
+		}
+		this.SoftRefresh();
+	}
+
 	public virtual void OnOpen()
 	{
 		this.HardRefresh();

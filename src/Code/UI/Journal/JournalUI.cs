@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ISIS;
 using UnityEngine;
 
 public class JournalUI : CarouselMenu
@@ -56,6 +55,27 @@ public class JournalUI : CarouselMenu
     public ISelectable selectedCard;
     public const string STORED_CATEGORY = "STORED";
     public const string DEBUG_CATEGORY = "DEBUG";
+    public int currentTask;
+    public int maxCompletedTaskCount;
+    public int defaultMaxCompletedTaskCount;
+    public float entryCardSpacing;
+    public float categoryCardSpacing;
+
+    public string CurrentVersion
+    {
+        get
+        {
+            return Application.version;
+        }
+    }
+
+    public PlayerQuestSystem currentInfoData
+    {
+        get
+        {
+            return PlayerQuestSystem.instance;
+        }
+    }
 
     public int newEntryCount
     {
@@ -122,8 +142,8 @@ public class JournalUI : CarouselMenu
 
     public override void SoftRefresh()
     {
-        this.entryPool.ReleaseAll();
-        this.categoryPool.ReleaseAll();
+        this.entryPool.HardClearCards();
+        this.categoryPool.HardClearCards();
         this.currentlyDrawnCards.Clear();
         this.offsetY = 0f;
         List<TaskEntryInfo> list = new List<TaskEntryInfo>(this.allTasks["STORED"]);
@@ -232,8 +252,8 @@ public class JournalUI : CarouselMenu
 
     public override void HardRefresh()
     {
-        this.entryPool.ReleaseAll();
-        this.categoryPool.ReleaseAll();
+        this.entryPool.HardClearCards();
+        this.categoryPool.HardClearCards();
         this.currentlyDrawnCards.Clear();
         this.orderedCardList.Clear();
         this.selectedCard = null;
@@ -394,7 +414,7 @@ public class JournalUI : CarouselMenu
         this.hoveredEntryCard = null;
         this.selectedEntryCard = null;
         QuestLogUI.joystickMoveBlock = false;
-        this.entryPool.ReleaseAll();
+        this.entryPool.HardClearCards();
         this.detailPanel.Close();
         base.Close(false);
     }
@@ -466,6 +486,16 @@ public class JournalUI : CarouselMenu
         this.TryRemoveNewFlag(selectedEntry);
         this.TryCloseMenu();
         this.detailPanel.Open();
+    }
+
+    public void LeftClickSelectTask(JournalTaskEntryCard card)
+    {
+        this.SetEntrySelected(card.currentInfo);
+    }
+
+    public void RightClickSelectTask(JournalTaskEntryCard card)
+    {
+        this.TogglePinnedTask(card.currentInfo);
     }
 
     public void SetEntryHovered(TaskEntryInfo hoveredEntry)
@@ -635,12 +665,17 @@ public class JournalUI : CarouselMenu
         public bool pinned;
         public bool stored;
         public DateTime questStartDateTime;
+        public Vector2 offsetInList;
+        public bool expanded;
+        public bool priority;
+        public bool hover;
+        public string lastModifiedInVersion;
 
         public int id
         {
             get
             {
-                return this.questData.questID;
+                return this.questData.uniqueId;
             }
         }
 
@@ -672,5 +707,8 @@ public class JournalUI : CarouselMenu
     public class TaskCategoryInfo
     {
         public string label;
+        public int numOfTasks;
+        public bool expanded;
+        public Vector2 offsetInList;
     }
 }

@@ -13,6 +13,7 @@ public abstract partial class ProgressionCondition
     public bool dormant;
     public bool previouslyCompleted;
     public float progress;
+    public Vector3Int location = Vector3Int.one * int.MaxValue;
 
     [HideInInspector] public string _name;
     [HideInInspector] public bool _showProgressBar;

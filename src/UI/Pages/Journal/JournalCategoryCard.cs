@@ -37,9 +37,9 @@ public partial class JournalCategoryCard : CardUI<JournalUI.TaskCategoryInfo>
             hoveredCG.alpha     = 0f;
         }
 
-        gameObject.name = info.category.ToString().Replace('_', ' ');
+        gameObject.name = info.label.ToString().Replace('_', ' ');
 
-        categoryLabel.text = $"{info.category.ToString().Replace('_', ' ')} {info.numOfTasks}";
+        categoryLabel.text = $"{info.label.ToString().Replace('_', ' ')} {info.numOfTasks}";
 
         float buttonTargetOffset = info.expanded ? 90f : 0f;
 
@@ -66,22 +66,22 @@ public partial class JournalCategoryCard : CardUI<JournalUI.TaskCategoryInfo>
     }
     public void MouseClickExpand()
     {
-        List<JournalTaskEntryCard> allTaskEntryCards = menu.allTasks;
+        List<JournalTaskEntryCard> allTaskEntryCards = menu.entryPool.activeCards;
 
         // Flips the open and closed state of this category.
         currentInfo.expanded = !currentInfo.expanded;
         currentInfo.offsetInList.x = 0f;
 
         // For all the entries under a category - 
-        var visibleCards = allTaskEntryCards.FindAll(c => c._shown);
+        var visibleCards = allTaskEntryCards.FindAll(c => c.shown);
         // Sort for animation.
-        visibleCards = visibleCards.FindAll(c => c.currentInfo.category == currentInfo.category)
+        visibleCards = visibleCards.FindAll(c => c.currentInfo.category == currentInfo.label)
                                    .OrderBy(o => o.currentInfo.offsetInList.y).ToList();
         int i = 1;
         float tF = 1f - (((float)menu.defaultMaxCompletedTaskCount - menu.maxCompletedTaskCount) * 0.85f)/ menu.defaultMaxCompletedTaskCount;
         foreach(JournalTaskEntryCard taskCard in visibleCards) 
         {
-            if (taskCard.currentInfo.category == currentInfo.category)
+            if (taskCard.currentInfo.category == currentInfo.label)
             {
                 taskCard.currentInfo.expanded = currentInfo.expanded;
                 taskCard.rect.anchoredPosition.SetY(taskCard.currentInfo.offsetInList.y);
@@ -89,7 +89,7 @@ public partial class JournalCategoryCard : CardUI<JournalUI.TaskCategoryInfo>
             }
         }
 
-        var visibleCatCards = menu.allCategories.FindAll(c => c.shown).OrderBy(o => o.xfm.anchoredPosition.y).ToList();
+        var visibleCatCards = menu.categoryPool.activeCards.FindAll(c => c.shown).OrderBy(o => o.xfm.anchoredPosition.y).ToList();
 
         float offset=0f;
         foreach (JournalCategoryCard card in visibleCatCards)
@@ -99,11 +99,23 @@ public partial class JournalCategoryCard : CardUI<JournalUI.TaskCategoryInfo>
 
             // EntryCard of tasks that need to happen within this category, at the correct spacing (opened or closed)
             foreach(JournalTaskEntryCard taskCard in allTaskEntryCards) // using greater than because they are sorted in a certain order on the page.
-                if (taskCard.currentInfo.category == card.currentInfo.category && taskCard.rect.anchoredPosition.y > offset)
+                if (taskCard.currentInfo.category == card.currentInfo.label && taskCard.rect.anchoredPosition.y > offset)
                     taskCard.currentInfo.offsetInList.x = offset + (menu.entryCardSpacing + taskCard.rect.sizeDelta.y);
 
             offset += menu.categoryCardSpacing + 225f + (visibleCardsUnder(card) * (menu.entryCardSpacing + 270f));
         }
+    }
+
+    public int visibleCardsUnder(JournalCategoryCard card)
+    {
+        return menu.entryPool.activeCards.FindAll(c => c.shown && c.currentInfo.category == card.currentInfo.label).Count;
+    }
+
+    public override ISelectable.CardType myCardType => ISelectable.CardType.Category;
+
+    public override void Expand(bool expand)
+    {
+        currentInfo.expanded = expand;
     }
 
     public void MouseHover() { hoveredCG.alpha = 1; }

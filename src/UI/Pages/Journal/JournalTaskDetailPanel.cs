@@ -12,13 +12,26 @@ public class JournalTaskDetailPanel : CardUI<JournalUI.TaskEntryInfo>
     [SerializeField] public CanvasGroup beaconsCG;
     [SerializeField] public Image questImage;
 
+    public JournalUI.TaskEntryInfo currentInfo;
+
+    public void Open()
+    {
+        Set(currentInfo);
+        Show();
+    }
+
+    public void Close()
+    {
+        Hide();
+    }
+
     public override void Set(JournalUI.TaskEntryInfo info)
     {
-        title.text       = info.quest?.title ?? "";
-        description.text = info.quest?.description ?? "";
+        title.text       = info.questData?.title ?? "";
+        description.text = info.questData?.displayText ?? "";
 
         pinnedStatusCG.alpha = info.pinned ? 1 : 0;
 
-        time.text        = info.quest is null ? "" : info.quest.requirements[0].location == Vector3Int.one*int.MaxValue ? "" : info.quest.validTimeRemaining();
+        time.text        = info.questData is null ? "" : info.questData.endConditions[0].location == Vector3Int.one*int.MaxValue ? "" : info.questData.validTimeRemaining();
     }
 }

@@ -19,6 +19,7 @@ public class MouseInteraction : MonoBehaviour,
     public UnityEvent<bool> onClick = new UnityEvent<bool>();
     public bool _isMouseOver;
     public object data;
+    public string tooltip;
 
     public void SetCallbacks(System.Action mouseEnterCB = null,
                                 System.Action mouseExitCB = null,
@@ -121,6 +122,11 @@ public class MouseInteraction : MonoBehaviour,
     public void OnPointerUp(PointerEventData eventData)
     {
         mouseUpCallback?.Invoke();
+    }
+
+    public void SetTooltip(string text)
+    {
+        tooltip = text;
     }
 
     public T GetData<T>() where T : class

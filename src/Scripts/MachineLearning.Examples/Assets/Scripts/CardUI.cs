@@ -7,6 +7,21 @@ public abstract class CardUI<V> : MouseInteraction, ISelectable
 {
     [SerializeField] protected CanvasGroup canvasGroup;
 
+    public bool shown;
+    public int lastMovedFrame = -1;
+
+    public UIMenu _parentPage
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => GetComponentInParent<UIMenu>();
+    }
+
+    public virtual ISelectable.CardType myCardType
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => ISelectable.CardType.Entry;
+    }
+
     public abstract void Set(V info);
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -37,6 +52,29 @@ public abstract class CardUI<V> : MouseInteraction, ISelectable
             Hide();
         else
             Show();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual RectTransform GetRect()
+    {
+        return transform as RectTransform;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual float GetHeight()
+    {
+        return GetRect().rect.height;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Expand(bool expand)
+    {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MoveThisFrame()
+    {
+        lastMovedFrame = Time.frameCount;
     }
 }
 
@@ -83,6 +121,30 @@ public class CardUIPool<T, V> where T : CardUI<V>
         newCard.Set(card);
         activeCards.Add(newCard); 
         return newCard;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public T Request()
+    {
+        T newCard;
+        if (inactiveCards.Count > 0)
+        {
+            newCard = inactiveCards.Pop();
+            newCard.transform.SetParent(cardContainer);
+        }
+        else
+        {
+            newCard = Object.Instantiate(cardPrefab, cardContainer);
+        }
+        activeCards.Add(newCard);
+        return newCard;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Release(T card)
+    {
+        activeCards.Remove(card);
+        ClearCard(card);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

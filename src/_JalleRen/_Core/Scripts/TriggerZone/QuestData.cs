@@ -193,6 +193,11 @@ public class QuestData : UniqueIdScriptableObject
         mainEndCondition.ProgressFraction(endConditions, out amount, out target);
 	}
 
+    public string validTimeRemaining()
+    {
+        return string.Empty;
+    }
+
     public override string ToString() { return name; }
 
     public string GetDisplayText()

@@ -81,7 +81,7 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
         taskTitle.color = c_text;
 
         progressPercent.color = c_text;
-        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.ReturnCompletionProgress()*100)}%";
+        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.EvaluateProgress()*100)}%";
 
         time.color            = c_text;
         time.text             = currentInfo.completed ? "" : currentInfo.questData.validTimeRemaining(); 
@@ -91,7 +91,7 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
     }
     public void SetOffset (float offsetY)
     {
-        Rect rect = menu.viewportXfm.rect;
+        Rect rect = menu.scrollView.rect;
         bool offScreen = xfm.anchoredPosition.y > rect.yMin
                       && xfm.anchoredPosition.y < rect.yMax - xfm.sizeDelta.y;
         if (offScreen)
@@ -118,6 +118,11 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
     {
         selectedCG.alpha = selected ? 1 : 0;
     }    
+
+    public override void Expand(bool expand)
+    {
+        currentInfo.expanded = expand;
+    }
 
     public void MouseLeftClick() 
     {
@@ -149,7 +154,7 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
             newGroup.alpha = 0f;
 
             PlayerData playerData = Database.Get<PlayerData>();
-            playerData.lastViewedTasks = menu.currentInfoData.recentTasks;
+            playerData.lastViewedTasks = menu.currentInfoData.activeQuestIds;
         }
     }
 }

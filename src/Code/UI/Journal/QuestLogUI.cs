@@ -1,0 +1,4 @@
+public static class QuestLogUI
+{
+    public static bool joystickMoveBlock;
+}
