@@ -4,8 +4,6 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 
-using TLC.Input;
-
 public class SystemLogMessageCard : CardUI<SystemMessageInfo>
 {
     public RectTransform xfm;
@@ -25,6 +23,9 @@ public class SystemLogMessageCard : CardUI<SystemMessageInfo>
 
     public SystemMessageInfo info;
     public bool isHighlighting;
+    public float timeActivated;
+
+    public SystemLogUI systemLog => GetComponentInParent<SystemLogUI>();
 
     public Coroutine fadeCoroutine;
 
@@ -39,13 +40,13 @@ public class SystemLogMessageCard : CardUI<SystemMessageInfo>
         isHighlighting = false;
 
 
-        if (!systemLog.settings.overrideStyle)
+        if (!systemLog.overrideStyle)
         {
             Refresh();
             return;
         }
 
-        SystemLogUI.MessageCardUISettings settings = systemLog.settings.uiSettings[(int)info.style];
+        SystemLogUI.MessageCardUISettings settings = systemLog.uiSettings[(int)info.type];
         SetUISettings(settings);
     }
 
@@ -56,8 +57,8 @@ public class SystemLogMessageCard : CardUI<SystemMessageInfo>
 
     public void Refresh()
     {
-        SystemLogUI.MessageCardStyle style = info.style;
-        SystemLogUI.MessageCardUISettings settings = systemLog.settings.uiSettings[(int)style];
+        SystemMessageInfo.MessageType style = info.type;
+        SystemLogUI.MessageCardUISettings settings = systemLog.uiSettings[(int)style];
 
         SetUISettings(settings);
     }

@@ -75,6 +75,18 @@ public class Unlock : UniqueIdScriptableObject
 	public static int QueuedUnlockID = -1;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static Unlock GetUnlock(int unlockID)
+	{
+		var allUnlocks = GameDefines.instance.unlocks;
+		for (int iter = 0; iter < allUnlocks.Count; ++iter)
+		{
+			if (allUnlocks[iter] != null && allUnlocks[iter].uniqueId == unlockID)
+				return allUnlocks[iter];
+		}
+		return null;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static List<List<Unlock>> GetCategoryTechTree(TechCategory category)
 	{
 		var result = new List<List<Unlock>>();

@@ -27,6 +27,7 @@ public class SystemLogUI : MonoBehaviour
     [SerializeField] public int maxMessagesOnScreen;
     [Space(10)]
     [SerializeField] public MessageCardUISettings[] uiSettings;
+    [SerializeField] public bool overrideStyle;
 
     [System.Serializable]
     public struct MessageCardUISettings
@@ -39,6 +40,7 @@ public class SystemLogUI : MonoBehaviour
         public Color textUrgentColor;
         public Color barColor;
         public Sprite icon;
+        public Sprite[] icons;
     }
 
     public Dictionary<SystemMessageInfo.MessageType, MessageCardUISettings> uiSettingsLookup;
@@ -72,7 +74,7 @@ public class SystemLogUI : MonoBehaviour
 
     public void InitSystemLogMessages()
     {
-        systemLogMessagePool = new(systemLogMessageContainer, systemLogMessagePrefab);
+        systemLogMessagePool = new(systemLogMessagePrefab, systemLogMessageContainer);
         queuedMessages = new Queue<SystemMessageInfo>();
         activeCardLookup = new();
     }
@@ -149,7 +151,7 @@ public class SystemLogUI : MonoBehaviour
     {
         SystemLogMessageCard card = activeCards[index];
         
-        activeCardLookup[card.type].Remove(card.info.ID);
+        activeCardLookup[card.info.type].Remove(card.info.ID);
         activeCards.Remove(card);
 
         systemLogMessagePool.Release(card);
@@ -208,9 +210,9 @@ public class SystemLogUI : MonoBehaviour
         for (int i = 0; i < activeCards.Count; i++)
         {
             localPosition.y = i * spacing;
-            localPosition.x = (activeCards[i].rawUI.sizeDelta.x - activeCards[0].rawUI.sizeDelta.x) * 0.5f;
+            localPosition.x = (activeCards[i].xfm.sizeDelta.x - activeCards[0].xfm.sizeDelta.x) * 0.5f;
 
-            activeCards[i].rt.localPosition = localPosition;
+            activeCards[i].xfm.localPosition = localPosition;
         }
     }
 

@@ -8,6 +8,7 @@ public class SystemMessageInfo
     public string message;
     public float timeLastChanged;
     public string senderDisplayName;
+    public int threatLevel;
 
     public enum MessageType
     {
