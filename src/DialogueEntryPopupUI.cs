@@ -81,10 +81,10 @@ public class DialogueEntryPopupUI : MonoBehaviour
             xMovement = Mathf.Lerp(0, topLevelRect.rect.width, canvasGroup.alpha);
             topLevelRect.anchoredPosition = originalPosn - new Vector2(xMovement, 0);
 
-            if (_showingMessage && wasPaused != PauseUIManager.isPaused)
+            if (_showingMessage && wasPaused != Player.instance.isPaused)
             {
                 print("Here");
-                wasPaused = PauseUIManager.isPaused;
+                wasPaused = Player.instance.isPaused;
                 
                 // pause the audio whenever the game is paused; resume when unpaused 
                 voInstance.setPaused(wasPaused);
@@ -183,7 +183,7 @@ public class DialogueEntryPopupUI : MonoBehaviour
 
             if (!entry.isAlternateText)
             {
-                entry = entry.alternateText;
+                entry = entry.alt;
             }
 
             return ValidateEntry(entry);
@@ -192,7 +192,7 @@ public class DialogueEntryPopupUI : MonoBehaviour
 
     private void TryAddLogEntry(NarrativeEntryData entry)
     {
-        if (entry.canBeLogEntry)
+        if (entry.addToLogAfterFirstPlayback)
         {
             var yManager = SaveDataManager.sdm.activeSave.shipManager;
             var panel = (ComputerPanelUI)yManager.consoles[yManager.logsModule];
@@ -295,8 +295,8 @@ public class DialogueEntryPopupUI : MonoBehaviour
 
     IEnumerator AnimCoroutine()
     {
-        messageText.text = _currentEntryBeingShown.text;
-        speakerNameText.text = _currentEntryBeingShown.speakerName.ToUpper();
+        messageText.text = _currentEntryBeingShown.shortText;
+        speakerNameText.text = _currentEntryBeingShown.speaker.ToString().ToUpper();
 
         if (queuedEntries.Count > 0)
         {
@@ -316,7 +316,7 @@ public class DialogueEntryPopupUI : MonoBehaviour
         voInstance.setParameterByName("Reverb Enabled?", (_currentEntryBeingShown.receivesReverb) ? 1 : 0);
 
         print($"Text sent to VO: {messageText.text}");
-        voInstance.setParameterByName("Aud or Log", (_currentEntryBeingShown.canBeLogEntry) ? 1 : 0); 
+        voInstance.setParameterByName("Aud or Log", (_currentEntryBeingShown.addToLogAfterFirstPlayback) ? 1 : 0); 
 
         voInstance.setVolume(PreferencesAndModifiers.pam.voiceVolume);
 

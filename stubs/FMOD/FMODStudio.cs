@@ -55,6 +55,9 @@ namespace FMOD.Studio
             public EventDescription description;
             public EVENT_CALLBACK callback;
             public EVENT_CALLBACK_TYPE callbackMask;
+            public bool paused;
+            public readonly Dictionary<int, float> reverbLevels = new Dictionary<int, float>();
+            public readonly Dictionary<string, float> parametersByName = new Dictionary<string, float>();
         }
 
         State m_State;
@@ -148,6 +151,27 @@ namespace FMOD.Studio
         {
             if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
             m_State.properties[index] = value;
+            return RESULT.OK;
+        }
+
+        public RESULT setPaused(bool paused)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.paused = paused;
+            return RESULT.OK;
+        }
+
+        public RESULT setReverbLevel(int index, float level)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.reverbLevels[index] = level;
+            return RESULT.OK;
+        }
+
+        public RESULT setParameterByName(string name, float value)
+        {
+            if (m_State == null) return RESULT.ERR_INVALID_HANDLE;
+            m_State.parametersByName[name] = value;
             return RESULT.OK;
         }
 

@@ -45,6 +45,18 @@ public class NarrativeEntryData : UniqueIdScriptableObject
 	[Space(10f)]
 	public bool redacted;
 
+	public bool repeatable;
+
+	public NarrativeEntryData.Condition[] conditions = new NarrativeEntryData.Condition[0];
+
+	public NarrativeEntryData.ScannerState scannerState;
+
+	public bool isAlternateText;
+
+	public Sprite portrait;
+
+	public bool receivesReverb;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void PostId()
 	{
@@ -59,6 +71,21 @@ public class NarrativeEntryData : UniqueIdScriptableObject
 	public string GetPingBadEvent()
 	{
 		return shortTextVOKey;
+	}
+
+	[System.Serializable]
+	public class Condition
+	{
+		public bool conditional;
+
+		public string flag;
+
+		public int compareValue;
+	}
+
+	public enum ScannerState
+	{
+		NoScan
 	}
 
 	public enum Speaker

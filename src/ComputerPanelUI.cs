@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComputerPanelUI : MonoBehaviour
+{
+    public LevelLogsList levelLogsList = new LevelLogsList();
+}

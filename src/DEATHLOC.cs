@@ -1,0 +1,4 @@
+public static class DEATHLOC
+{
+    public static bool doubleLogged;
+}
