@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public abstract class UIMenu : MonoBehaviour
@@ -245,6 +246,34 @@ public abstract class UIMenu : MonoBehaviour
 		this.canvasGroup.interactable = value;
 	}
 
+	public void ClearGridState()
+	{
+		if (EventSystem.current != null)
+		{
+			EventSystem.current.SetSelectedGameObject(null);
+		}
+	}
+
+	public void RefreshCursor(bool visible)
+	{
+		Cursor.visible = visible;
+	}
+
+	public void ChangeCursorState(bool locked, bool confined, bool interactable, bool visible)
+	{
+		Cursor.lockState = (locked ? CursorLockMode.Locked : (confined ? CursorLockMode.Confined : CursorLockMode.None));
+		Cursor.visible = visible;
+		if (this.canvasGroup != null)
+		{
+			this.SetInteractable(interactable);
+		}
+	}
+
+	public void RefreshMenu()
+	{
+		this.SoftRefresh();
+	}
+
 	public void ToggleMouseOrControllerGroups(bool useController)
 	{
 		if (this.controllerCGs != null && this.controllerCGs.Count > 0)
@@ -293,4 +322,7 @@ public abstract class UIMenu : MonoBehaviour
 	public Coroutine transitionInCoroutine;
 	[NonSerialized]
 	public Coroutine transitionOutCoroutine;
+	public RectTransform containerForGroupsAndButtons;
+	[NonSerialized]
+	public bool CanProcessInput;
 }

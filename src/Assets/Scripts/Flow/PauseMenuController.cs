@@ -17,4 +17,19 @@ public class PauseMenuController : BasePanelController
             return _instance;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void TriggerPausedState(bool paused)
+    {
+        FlowManager.showingPauseMenu = paused;
+        Player.instance.isPaused = paused;
+        if (paused)
+        {
+            OpenPanel();
+        }
+        else
+        {
+            ClosePanel();
+        }
+    }
 }

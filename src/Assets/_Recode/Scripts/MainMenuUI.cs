@@ -341,6 +341,15 @@ public class MainMenuUI : MonoBehaviour
 		Destroy(gameObject);
 	}
 
+	public void Open(bool leaveGame)
+	{
+		if (leaveGame)
+		{
+			FlowManager.LoadMainMenu();
+		}
+		enabled = true;
+	}
+
 	public void CloseSavesMenu()
 	{
 
