@@ -22,7 +22,10 @@ public class PauseMenuController : BasePanelController
     public void TriggerPausedState(bool paused)
     {
         FlowManager.showingPauseMenu = paused;
-        Player.instance.isPaused = paused;
+        if (Player.instance != null)
+        {
+            Player.instance.isPaused = paused;
+        }
         if (paused)
         {
             OpenPanel();
