@@ -17,4 +17,22 @@ public class PauseMenuController : BasePanelController
             return _instance;
         }
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void TriggerPausedState(bool paused)
+    {
+        FlowManager.showingPauseMenu = paused;
+        if (Player.instance != null)
+        {
+            Player.instance.isPaused = paused;
+        }
+        if (paused)
+        {
+            OpenPanel();
+        }
+        else
+        {
+            ClosePanel();
+        }
+    }
 }
