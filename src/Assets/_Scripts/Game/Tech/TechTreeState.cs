@@ -1017,6 +1017,8 @@ public partial class TechTreeState
 
 		if (canResearch)
 		{
+			ResearchNetworkManager.IL.isResearching = true;
+			ResearchNetworkManager.IL.researchingUnlock = u;
 			researched = MarkTechAsActive(u, true);
 			if (researched)
 			{

@@ -1,0 +1,7 @@
+public class ResearchNetworkManager
+{
+    public static ResearchNetworkManager IL = new ResearchNetworkManager();
+
+    public bool isResearching;
+    public Unlock researchingUnlock;
+}
