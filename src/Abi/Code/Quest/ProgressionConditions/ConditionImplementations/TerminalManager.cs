@@ -33,4 +33,9 @@ public class TerminalManager : MonoBehaviour
     {
         DatabankEntryData.EntryStateDictionary[entry.guid] = new DatabankEntryData.EntryState { state = DatabankEntryState.Unlocked, redacted = entry.redacted };
     }
+
+    public void LogSignalData(NarrativeEntryData entry)
+    {
+        MapDataCore.IL.signalData.Add(entry);
+    }
 }

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+public class MapDataCore
+{
+    public static MapDataCore IL = new MapDataCore();
+
+    public HashSet<NarrativeEntryData> signalData = new HashSet<NarrativeEntryData>();
+}
