@@ -33,6 +33,7 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
     public bool hasReversedEndPts;
     public TransitCableVisuals[] cablesPool;
     public bool isMoving;
+    public float massTransitCurrentDistanceTraveled;
     public const float BEZIER_CONSTANT_BIG = 2f;
     public const float BEZIER_CONSTANT_SMALL = 0.2f;
     public TransitCableDefinition myDef {get => _myDef; set => _myDef = value;}

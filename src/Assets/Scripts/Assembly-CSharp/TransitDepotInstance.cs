@@ -603,6 +603,8 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			else if (myBatches[i].movementState == 7)
 			{
 				myBatches[i].SetBatchPosition(myBatches[i].batchPosition - dt * batchMovementSpeed);
+				if (cableConn.IsValid())
+					cableConn.Get().massTransitCurrentDistanceTraveled += dt * batchMovementSpeed;
 				if (myBatches[i].batchPosition <= 0f)
 				{
 					if (isPrimaryDepot && GetFirstBatchIndex() == i)

@@ -4,6 +4,7 @@ using UnityEngine;
 public class GenericWorldState
 {
     public LinkedList<MachineInstance> MachineList = new LinkedList<MachineInstance>();
+    public MassTransitManager MassTransitManager = new MassTransitManager();
     public bool doesContainBlocks;
     public bool canEraseThisFrame;
 

@@ -30,20 +30,16 @@ public class OnTransitCableDistance : ProgressionCondition
     {
         float totalDistance = TerminalManager.IL.LocalWorldModel.MassTransitManager.TotalDistanceTraveled;
 
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
-        while (curNode != null)
+        var list = MachineManager.instance.GetMachineList<TransitCableInstance, TransitCableDefinition>(MachineTypeEnum.TransitCable);
+        for (int i = 0; i < list.curCount; i++)
         {
-            TransitCableInstance activeInstance = curNode.Value as TransitCableInstance;
-            if (activeInstance == null) {
-                curNode = curNode.Next;
+            if (!list.IsValidIndex(i)) {
                 continue;
             }
 
-            TransitCable tcData = (TransitCable)(curNode.Value.data);
+            TransitCableInstance activeInstance = list.myInstances[i];
 
-            totalDistance += tcData.massTransitCurrentDistanceTraveled;
-
-            curNode = curNode.Next;
+            totalDistance += activeInstance.massTransitCurrentDistanceTraveled;
         }
         
 

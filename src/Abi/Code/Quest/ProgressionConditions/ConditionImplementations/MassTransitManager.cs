@@ -1,0 +1,4 @@
+public class MassTransitManager
+{
+    public float TotalDistanceTraveled;
+}
