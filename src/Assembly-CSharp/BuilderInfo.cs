@@ -7,6 +7,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 public abstract class BuilderInfo : ResourceInfo {
+	public static Dictionary<int, BuilderInfo> builders = new Dictionary<int, BuilderInfo>();
 	[NonSerialized] public int indexAmongMyType;
 	[NonSerialized] public bool updatedMaterialProps;
 	[NonSerialized] public Matrix4x4[] runtimeWorldMatrices; // allows using GraphicsInstanceBatch without needing to create a BuilderInfo for each variant
@@ -81,6 +82,8 @@ public abstract class BuilderInfo : ResourceInfo {
 	[Header("Snap Settings")]
 	public FaceSnapDataProfile faceSnapDataProfile;
 	public List<FaceSnapDataProfile> faceSnapVariations;
+	public bool useBuildSnapVoxelType;
+	public Vector3Int[] voxelsOccupied;
 	public bool alignToTerrain;
 	[SerializeField] public Vector3 offsetFromBottomCenter;
 	public int snapRotationCheckOffset;

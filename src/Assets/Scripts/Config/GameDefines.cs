@@ -862,6 +862,7 @@ public class GameDefines : ScriptableObject
         for(int i = 0; i < buildableResources.Count; i++)
         {
             BuilderInfo binfo = buildableResources[i];
+            BuilderInfo.builders[binfo.uniqueId] = binfo;
             if (binfo.isIncoming) continue;
 
             if(!_craftMachinesByType.TryGetValue(binfo.craftingMethod, out var list))

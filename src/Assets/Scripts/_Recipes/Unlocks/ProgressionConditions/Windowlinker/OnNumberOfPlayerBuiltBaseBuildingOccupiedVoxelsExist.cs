@@ -25,8 +25,8 @@ public class OnNumberOfPlayerBuiltBaseBuildingOccupiedVoxelsExist : ProgressionC
             int multyplyBy = 1;
 
             var builder = BuilderInfo.builders[(int)serverSynchronizedMachinePlaceData.machineId];
-            if (builder.snapGrid == null) return;
-            if (builder.snapObjectType != objectType) return;
+            if (builder.faceSnapDataProfile == null) return;
+            if (builder.objectType != objectType) return;
 
             if (builder.useBuildSnapVoxelType)
             {
