@@ -106,4 +106,18 @@ public partial class EndScreen : MonoBehaviour
         EventSystemManager.instance.inputModule.gameObject.SetActive(true);
     }
 
+    public void SetPosition(float fraction)
+    {
+        float t = slideInCurve.Evaluate(fraction);
+        bgXFM.anchoredPosition   = originalBGPosn + new Vector2(bgXMovement * t, 0);
+        mainXFM.anchoredPosition = originalMainPosn + new Vector2(mainXMovement * t, 0);
+    }
+
+    public void SetFade(float fraction)
+    {
+        float alpha           = fadeCurve.Evaluate(fraction);
+        bgCanvasGroup.alpha   = alpha;
+        mainCanvasGroup.alpha = alpha;
+    }
+
 }
