@@ -16,4 +16,6 @@ public class PlayerData : MonoBehaviour
     public bool autoHideStatus;
 
     public HashSet<int> lastViewedTasks = new HashSet<int>();
+
+    public HashSet<ResourceInfo> knownShortcutRecipes = new HashSet<ResourceInfo>();
 }

@@ -29,6 +29,16 @@ public class PlayerState : NetworkBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<int> unlockedActionIndices()
+    {
+        int capacity = Player.instance != null && Player.instance.toolbar != null ? Player.instance.toolbar.toolbarCapacity : SaveState.ToolbarSettingsData.MAX_CAPACITY;
+        List<int> indices = new List<int>();
+        for (int i = 0; i < capacity; i++)
+            indices.Add(i);
+        return indices;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public static int MatchingTaskRequirementCount(ResourceInfo info)
     {
         int count = 0;
