@@ -10,6 +10,8 @@ public class TerrainManipulator : Equipment {
 
     public Mode _currentMode;
     public Mode currentMode { get { return _currentMode; } }
+    public string clearBitSize;
+    public bool targetingMode;
 
     [SerializeField] public Animator gunAnimator;
     [Space(10)]
@@ -31,6 +33,7 @@ public class TerrainManipulator : Equipment {
     public int _coolantRemaining;
     public int _coolantType;
     public int coolantType { get { return _coolantType; } }
+    public bool limitCoolant;
 
     public float cooldownTimer;
     public int _heatUsed;

@@ -35,6 +35,8 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
+        Image m_Image;
+        public Image image { get => m_Image != null ? m_Image : m_Image = GetComponent<Image>(); set => m_Image = value; }
         public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 

@@ -284,6 +284,46 @@ public abstract class UIMenu : MonoBehaviour
 		this.SoftRefresh();
 	}
 
+	public void Close()
+	{
+		this.OnClose(true);
+		this.TransitionOut(false, false);
+	}
+
+	public void ResetInput()
+	{
+		this.ClearGridState();
+	}
+
+	public void BlipUI(int amt)
+	{
+		TLC.Audio.Click1.Create(this);
+	}
+
+	public TLC.Game game
+	{
+		get
+		{
+			return TLC.Game.instance;
+		}
+	}
+
+	public TLC.Input.CGInputManager cginputManager
+	{
+		get
+		{
+			return TLC.Input.CGInputManager.instance;
+		}
+	}
+
+	public SystemLogUI systemLog
+	{
+		get
+		{
+			return UnityEngine.Object.FindObjectOfType<SystemLogUI>();
+		}
+	}
+
 	public void ToggleMouseOrControllerGroups(bool useController)
 	{
 		if (this.controllerCGs != null && this.controllerCGs.Count > 0)
@@ -335,4 +375,7 @@ public abstract class UIMenu : MonoBehaviour
 	public RectTransform containerForGroupsAndButtons;
 	[NonSerialized]
 	public bool CanProcessInput;
+	public Transform baseXfm;
+	[NonSerialized]
+	public bool freezesGameTime;
 }

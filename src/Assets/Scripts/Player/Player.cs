@@ -47,6 +47,8 @@ public class Player : MonoBehaviour
 
     public PlayerInventory inventory => data.inventory;
 
+    public TerrainManipulator manipulator => GetComponentInChildren<TerrainManipulator>(true);
+
     public NetworkedPlayer networkedPlayer;
 
     public static Player instance

@@ -66,7 +66,7 @@ public class MoleUI : UIMenu
 
         Refresh();
 
-        oldManipulatorMode = game.player.manipulator.mode;
+        oldManipulatorMode = game.player.manipulator._currentMode;
         oldBitSize = game.player.manipulator.clearBitSize;
 
         oldTargetingMode = game.player.manipulator.targetingMode;
@@ -80,7 +80,7 @@ public class MoleUI : UIMenu
 
     public void RestoreOldSettings()
     {
-        game.player.manipulator.mode = oldManipulatorMode;
+        game.player.manipulator._currentMode = oldManipulatorMode;
         game.player.manipulator.clearBitSize = oldBitSize;
         game.player.manipulator.targetingMode = oldTargetingMode;
         game.player.manipulator.limitCoolant = oldCoolantMode;
@@ -88,7 +88,7 @@ public class MoleUI : UIMenu
 
     public void SetMode(TerrainManipulator.Mode mode)
     {
-        game.player.manipulator.mode = mode;
+        game.player.manipulator._currentMode = mode;
     }
 
 
@@ -247,7 +247,7 @@ public class MoleUI : UIMenu
         if (mole.state != Mole.State.OFFLINE)
         {
             AddRow("Manipulation Mode");
-            AddButton("Manipulation Mode", "[" + (game.player.manipulator.mode == TerrainManipulator.Mode.ADD ? "Add" : "Clear") + "]", delegate { SetMode(game.player.manipulator.mode == TerrainManipulator.Mode.ADD ? TerrainManipulator.Mode.CLEAR : TerrainManipulator.Mode.ADD); RefreshMenu(); });
+            AddButton("Manipulation Mode", "[" + (game.player.manipulator._currentMode == TerrainManipulator.Mode.Add ? "Add" : "Clear") + "]", delegate { SetMode(game.player.manipulator._currentMode == TerrainManipulator.Mode.Add ? TerrainManipulator.Mode.Subtract : TerrainManipulator.Mode.Add); RefreshMenu(); });
 
             AddRow("Clear Bitsize");
             {

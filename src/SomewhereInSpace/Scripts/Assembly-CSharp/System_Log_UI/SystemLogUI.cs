@@ -52,6 +52,7 @@ public class SystemLogUI : MonoBehaviour
     public bool showingMessage;
     public bool showingLog;
     public float timeLastMessageShown;
+    public event System.Action OnSystemLogChanged;
 
     public void Start()
     {
@@ -214,6 +215,8 @@ public class SystemLogUI : MonoBehaviour
 
             activeCards[i].xfm.localPosition = localPosition;
         }
+
+        OnSystemLogChanged?.Invoke();
     }
 
     #region Animate
