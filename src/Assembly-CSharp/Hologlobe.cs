@@ -5,6 +5,8 @@ public class Hologlobe : MonoBehaviour
 {
 	public static Hologlobe _instance;
 
+	public int currentState;
+
 	public static Hologlobe instance
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -31,6 +31,8 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 
 	public InventoryToolsController _toolsController = new InventoryToolsController();
 
+	public EventTracker eventTracker = new EventTracker();
+
 	public PlayerInputState playerInputState;
 
 	[SerializeField]
@@ -49,6 +51,12 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 	}
 
 	public abstract MachineTypeEnum GetMachineEnumType();
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public string Get(MachineTypeEnum machineType)
+	{
+		return machineType.ToString();
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void Init()

@@ -131,10 +131,10 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 		switch (currentButtonRelease)
 		{
 		case ECommand.SimpleAction:
-			inventoryController.HandleStackButton(isAlt: false);
+			_inputController.HandleStackButton(isAlt: false);
 			break;
 		case ECommand.CancelAction:
-			inventoryController.HandleStackButton(isAlt: true);
+			_inputController.HandleStackButton(isAlt: true);
 			break;
 		}
 	}
@@ -156,11 +156,11 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	public override void Init()
 	{
 		GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(GameDefines.GetItemId(ResourceInfo.Iron));
-		for (int i = 0; i < scopeInst.definition.outputCount; i++)
+		for (int i = 0; i < scopeInst.myDef.outputCount; i++)
 		{
 			inputInventoryUI.inventory[i].SetupEmptyWithText("Hood", resourceInfo.icon, null);
 		}
-		for (int j = scopeInst.definition.outputCount; j < inputInventoryUI.inventory.Length; j++)
+		for (int j = scopeInst.myDef.outputCount; j < inputInventoryUI.inventory.Length; j++)
 		{
 			inputInventoryUI.inventory[j].SetupEmptyWithText("", null, null);
 		}
@@ -186,13 +186,13 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	{
 		if (scopeInst.Exists())
 		{
-			machineTypeText.text = Get(scopeInst.definition.machineTypeEnum);
-			List<int> selectedItemIds = GameDefines.GetSelectedItemIds(scopeInst.mInventory.mFilters);
+			machineTypeText.text = Get(scopeInst.myDef.GetInstanceType());
+			List<int> selectedItemIds = GameDefines.GetSelectedItemIds(scopeInst.GetInputInventory().myStacks);
 			int num = 0;
 			int num2 = 0;
 			while (num2 < inputInventoryUI.inventory.Length)
 			{
-				if (num2 >= 9 - scopeInst.definition.outputCount)
+				if (num2 >= 9 - scopeInst.myDef.outputCount)
 				{
 					num++;
 					inputInventoryUI.inventory[num2].SetupEmpty(ThresherFilter);
@@ -221,9 +221,9 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool ThresherFilter(int resId)
 	{
-		if (!scopeInst.mInventory.IsEmpty())
+		if (!scopeInst.GetInputInventory().IsEmpty())
 		{
-			return scopeInst.mInventory.mFilters[0].id == resId;
+			return scopeInst.GetInputInventory().myStacks[0].id == resId;
 		}
 		return true;
 	}
@@ -244,6 +244,6 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Set()
 	{
-		machineTypeText.text = Get(scopeInst.definition.machineTypeEnum);
+		machineTypeText.text = Get(scopeInst.myDef.GetInstanceType());
 	}
 }

@@ -63,6 +63,22 @@ public class InventoryUI
 
 	public Vector2Int selectedCoords;
 
+	public bool controllable;
+
+	public int selectionIndex
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return GetIndex(selectedCoords);
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		set
+		{
+			selectedCoords = GetCoordinates(value);
+		}
+	}
+
 	public int width
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -176,6 +192,12 @@ public class InventoryUI
 		{
 			Refresh();
 		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Init(Player player)
+	{
+		SetAsPlayerInventory();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -711,6 +733,13 @@ public class InventoryUI
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetAndExecuteSortCommand(string command)
+	{
+		sortInventory = !string.IsNullOrEmpty(command);
+		Refresh();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool GetCachedFilterResult(int resId)
 	{
 		if (!_cachedFilterResults.TryGetValue(resId, out var value))
@@ -897,6 +926,12 @@ public class InventoryUI
 	{
 		storage = newStorage;
 		SetAsPlayerInventory(false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void onLostFocus()
+	{
+		isSelected = false;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

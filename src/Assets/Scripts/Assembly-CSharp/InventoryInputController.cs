@@ -39,6 +39,20 @@ public class InventoryInputController
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void HandleStackButton(bool isAlt)
+	{
+		SlotTransferMode mode = isAlt ? SlotTransferMode.Half : SlotTransferMode.All;
+		if (state == PlayerInputState.PlayerInventory)
+		{
+			InventoryUIController.OnClick(playerUI.GetIndex(playerUI.selectedCoords), mode);
+		}
+		else if (state == PlayerInputState.MachineInventory && machineRef.IsValid())
+		{
+			InventoryUIController.OnClick(machineRef, machineUI.invIndex, machineUI.GetIndex(machineUI.selectedCoords), mode);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ProcessInput()
 	{
 		if (state == PlayerInputState.PlayerInventory && playerUI.storage != null)

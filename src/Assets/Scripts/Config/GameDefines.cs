@@ -600,6 +600,46 @@ public class GameDefines : ScriptableObject
         return instance.schematicsRecipeEntries[instance.schematicsRecipeEntries.Count - 1].uniqueId;
     }
 
+    public class ResourceData
+    {
+        public Sprite icon;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static ResourceData GetResourceInfo(int resId)
+    {
+        ResourceInfo info = SaveState.GetResInfoFromId(resId);
+        return new ResourceData
+        {
+            icon = info != null ? info.rawSprite : null
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static int GetItemId(string resourceName)
+    {
+        ResourceInfo info = instance.resources.Find(res => res.rawName == resourceName);
+        return info != null ? info.uniqueId : 0;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<int> GetSelectedItemIds(ResourceStack[] stacks)
+    {
+        List<int> ids = new List<int>(stacks.Length);
+        for (int i = 0; i < stacks.Length; i++)
+        {
+            ids.Add(stacks[i].id);
+        }
+        return ids;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetVanillaDisplayName(int resId)
+    {
+        ResourceInfo info = SaveState.GetResInfoFromId(resId);
+        return info != null ? info.rawName : "";
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static List<ResourceInfo> GetAvailableOres()
     {

@@ -26,6 +26,8 @@ public class IngredientInfo
 [CreateAssetMenu(fileName = "ResourceInfo_", menuName = "Resources/Resource Info")]
 public class ResourceInfo : UniqueIdScriptableObject
 {
+	public const string Iron = "Iron";
+
 	[System.NonSerialized] public GameObject model3D;
 	
 	public GameObject rawConveyorResourcePrefab;

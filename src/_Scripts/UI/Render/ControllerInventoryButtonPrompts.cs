@@ -16,4 +16,13 @@ public class ControllerInventoryButtonPrompts : MonoBehaviour {
 
     [SerializeField]
     public ButtonPromptUI exitMenuPrompt;
+
+    public bool Matches(EventTracker tracker, bool invertOrder, bool updateContent) {
+        bool matches = tracker.prompts == this && tracker.invertOrder == invertOrder;
+        if (updateContent) {
+            tracker.prompts = this;
+            tracker.invertOrder = invertOrder;
+        }
+        return matches;
+    }
 }

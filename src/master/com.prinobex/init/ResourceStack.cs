@@ -21,6 +21,8 @@ public class SerializedResourceStack {
 
 [Serializable]
 public struct ResourceStack {
+	public static readonly ResourceStack EMPTY;
+
 	public int count;
 	public int id;
 	public int maxStack;

@@ -45,6 +45,11 @@ public class InventoryResourceSlotUI : MouseInteraction
 		[MethodImpl( MethodImplOptions.NoInlining )]
 		get { return _resourceQuantity; }
 	}
+
+	public ResourceStack itemStack {
+		[MethodImpl( MethodImplOptions.NoInlining )]
+		get => IsEmpty() ? ResourceStack.EMPTY : new ResourceStack( _curResourceId, _resourceQuantity );
+	}
 	
 	[SerializeField] public RectTransform _rect;
 	
@@ -138,6 +143,35 @@ public class InventoryResourceSlotUI : MouseInteraction
 
 		RefreshCG( coloredMask, false );
 	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public bool IsEmpty() => _curResourceId <= 0;
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetupEmpty( InventoryUI.FilterFunction filter ) {
+		Clear();
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetupSingle( int resId, InventoryUI.FilterFunction filter ) {
+		if ( resId == 0 ) {
+			Clear();
+			return;
+		}
+		Set( SaveState.GetResInfoFromId( resId ), -1, filter != null && !filter( resId ) );
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetupEmptyWithText( string text, Sprite icon, InventoryUI.FilterFunction filter ) {
+		Clear();
+		topText.text = text;
+		for ( int i = 0; i < resourceIcons.Count; i++ ) {
+			resourceIcons[i].sprite = icon;
+		}
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public string GetFacilitatorInfoText() => IsEmpty() ? "" : _resourceType.displayName;
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public static void RefreshCG( CanvasGroup cg, bool isVisible ) {

@@ -18,6 +18,12 @@ public partial class InventoryGridUI : BaseResourceGridUI
 
 	[SerializeField] public int transferTargetInventory;
 
+	public int selectionIndex = -1;
+
+	public bool controllable;
+
+	public InventoryResourceSlotUI[] inventory { [MethodImpl( MethodImplOptions.NoInlining )] get => ui.slots.ToArray(); }
+
 	public override int inventoryIndex { [MethodImpl( MethodImplOptions.NoInlining )] get => _inventoryIndex; }
 	
 	public override Vector2Int tableDimensions { [MethodImpl( MethodImplOptions.NoInlining )] get => ui.tableDimensions; }
@@ -68,6 +74,12 @@ public partial class InventoryGridUI : BaseResourceGridUI
 
 	
 	[MethodImpl( MethodImplOptions.NoInlining )] public void SortCommand() => ui.SortIndicesWithFilter();
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void onLostFocus() {
+		ui.backdropIsFocused = false;
+		ui.onLostFocus();
+	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public override void Init( JoystickNavContainer container) {

@@ -67,6 +67,28 @@ public struct ThresherInstance :
     }
 
     public bool isOn => isCrafting;
+
+    public MachineInstanceRef<ThresherInstance> selfRef {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        get => new MachineInstanceRef<ThresherInstance>(commonInfo.index, commonInfo.instanceId, commonInfo.typeIndex);
+    }
+    public int idx {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        get => commonInfo.index;
+    }
+    public bool hasPower {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        get => usesFuel ? hasFuel : powerInfo.curPowerStatus == MachinePowerState.Powered;
+    }
+    public float currentProgress {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        get => progress / 100f;
+    }
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+    public bool Exists()
+    {
+        return commonInfo.isActive;
+    }
     #endregion
 
     public GridInfo gridInfo;

@@ -17,6 +17,8 @@ public class ThresherDefinition : MachineDefinition<ThresherInstance, ThresherDe
     public bool usesFuel;
     public float fuelConsumptionRate;
 
+    public int outputCount => invSizeOutput.x * invSizeOutput.y;
+
     public override bool ShouldTieIdleAudioWithIsOnState()
     {
         return usesFuel;

@@ -1,0 +1,6 @@
+public class EventTracker
+{
+	public ControllerInventoryButtonPrompts prompts;
+
+	public bool invertOrder;
+}
