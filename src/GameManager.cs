@@ -17,6 +17,7 @@ public class GameManager : MonoBehaviour
     public Player ReferencedPlayer;
     public PlayerQuestSystem questManager;
     public bool isConstructing;
+    public bool advanceMode;
     public GridManager grid;
 
     public static Dictionary<InstanceLookup, ScannableFragment> scanLookup = new Dictionary<InstanceLookup, ScannableFragment>();
@@ -47,6 +48,54 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
         action?.Invoke();
+    }
+
+    public void ActionAfterNextMonoUpdate(Action action)
+    {
+        StartCoroutine(RunActionAfterNextMonoUpdate(action));
+    }
+
+    private IEnumerator RunActionAfterNextMonoUpdate(Action action)
+    {
+        yield return null;
+        action?.Invoke();
+    }
+
+    public void ActionAfter1Frame(UnityEngine.Object owner, UnityEngine.Object grid, UnityEngine.Object container, UnityEngine.Object parent, Action action, bool doAction = true)
+    {
+        if (doAction)
+        {
+            StartCoroutine(RunActionAfter1Frame(new[] { owner, grid, container, parent }, action));
+        }
+    }
+
+    private IEnumerator RunActionAfter1Frame(UnityEngine.Object[] owners, Action action)
+    {
+        bool[] wasAlive = Array.ConvertAll(owners, owner => owner != null);
+        yield return null;
+        for (int i = 0; i < owners.Length; i++)
+        {
+            if (wasAlive[i] && owners[i] == null)
+            {
+                yield break;
+            }
+        }
+        action?.Invoke();
+    }
+
+    public bool IsInAdvanceMode()
+    {
+        return advanceMode;
+    }
+
+    public static UniqueIdScriptableObject GetUniqueObject(int uniqueId)
+    {
+        ResourceInfo resource = SaveState.GetResInfoFromId(uniqueId);
+        if (resource != null)
+        {
+            return resource;
+        }
+        return GameDefines.instance.schematicsRecipeEntries.Find(recipe => recipe.uniqueId == uniqueId);
     }
 
     public static string ConvertBigNumbersToString(double amount)

@@ -107,6 +107,10 @@ public abstract class BuilderInfo : ResourceInfo {
 	[Header("Power")]
 	public bool isPowered;
 	public int kWPowerConsumption;
+	public EPowerType power {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get => isPowered ? EPowerType.Consumer : EPowerType.None;
+	}
 	public int machineTier;
 
 	public int gridClearance;

@@ -40,7 +40,7 @@ public class PickerResourceGrid : BaseResourceGridUI
 			{
 				return _tableDimensions;
 			}
-			GameManager.main.ActionAfterNextMonoUpdate(delegate
+			GameManager.instance.ActionAfterNextMonoUpdate(delegate
 			{
 			});
 			return default(Vector2Int);
@@ -50,10 +50,10 @@ public class PickerResourceGrid : BaseResourceGridUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override int GetNumActiveSlots()
 	{
-		if (targetContainer.jNav.arrangeAsGrid)
+		if (_containerRef.jNav.arrangeAsGrid)
 		{
-			targetContainer.jNav.arrangeStyle = (int)UIPalette.main.gridStyle;
-			targetContainer.jNav.arrangeAs = true;
+			_containerRef.jNav.arrangeStyle = (int)UIPalette.main.gridStyle;
+			_containerRef.jNav.arrangeAs = true;
 		}
 		return _targetNumSlots;
 	}
@@ -75,7 +75,7 @@ public class PickerResourceGrid : BaseResourceGridUI
 	{
 		if (slots.Count > index)
 		{
-			return slots[index]._curRect;
+			return slots[index].rect;
 		}
 		return null;
 	}
@@ -83,7 +83,7 @@ public class PickerResourceGrid : BaseResourceGridUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void Init(JoystickNavContainer container)
 	{
-		targetContainer = container;
+		_containerRef = container;
 		container.jNav.arrangeStyle = (int)UIPalette.main.gridStyle;
 		container.jNav.arrangeAsGrid = UIPalette.main.stylesThatUseGrid.Contains(UIPalette.main.gridStyle);
 		container.jNav.arrangeAs = true;
@@ -104,18 +104,18 @@ public class PickerResourceGrid : BaseResourceGridUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SnapToSelection(int resourceId)
 	{
-		int slotIndex = slots.FindLastIndex((ResourceSlotUI x) => x.visibility.slot.rInfo.id == resourceId);
+		int slotIndex = slots.FindLastIndex((ResourceSlotUI x) => x.visibility.slot.rInfo.uniqueId == resourceId);
 		if (slotIndex != -1)
 		{
 			if (usesRecipes)
 			{
-				SchematicsMenu.main.unitedViewpoint = targetContainer.jNav.viewportRect;
-				UIPage.main.SnapTo(slots[slotIndex]._curRect, this, (BaseRecipeFitler)SchematicsMenu.main);
+				SchematicsMenu.main.unitedViewpoint = _containerRef.jNav.viewportRect;
+				UIPage.main.SnapTo(slots[slotIndex].rect, this, (BaseRecipeFitler)SchematicsMenu.main);
 			}
 			else
 			{
-				ItemSelectionMenu.main.unitedViewpoint = targetContainer.jNav.viewportRect;
-				UIPage.main.SnapTo(slots[slotIndex]._curRect, this);
+				ItemSelectionMenu.main.unitedViewpoint = _containerRef.jNav.viewportRect;
+				UIPage.main.SnapTo(slots[slotIndex].rect, this);
 			}
 		}
 	}
@@ -151,9 +151,9 @@ public class PickerResourceGrid : BaseResourceGridUI
 	{
 		gridComponent.SetSlotCallback(index + 100, delegate
 		{
-			GameManager.main.ShowInfoOnGridItem(index);
+			GameManager.instance.ShowInfoOnGridItem(index);
 		});
-		if (GameManager.main.IsInAdvanceMode())
+		if (GameManager.instance.IsInAdvanceMode())
 		{
 			gridComponent.SetSlotCallback(index + 100, delegate
 			{
@@ -202,20 +202,20 @@ public class PickerResourceGrid : BaseResourceGridUI
 		for (int i = slots.Count; i < count; i++)
 		{
 			ResourceSlotUI nextSlot = (ResourceSlotUI)RectTransformPool.Get(slotPrefab, this);
-			nextSlot.rt.SetParent(gridParent);
+			nextSlot.rect.SetParent(xfmForSlots);
 			Vector3 localPosition = new Vector3(i % 4, -(i / 4), 0f);
-			nextSlot.rt.anchoredPosition3D = localPosition;
+			nextSlot.rect.anchoredPosition3D = localPosition;
 			slots.Add(nextSlot);
 			int slotIndex = i;
 			Debug.Log($"Setting index {slotIndex}");
 			SetSlotCallback(slotIndex);
-			gridComponent.AddToActiveSlots(slotIndex, null, nextSlot.rt);
+			gridComponent.AddToActiveSlots(slotIndex, null, nextSlot.rect);
 		}
 		for (int i = slots.Count; i > count; i--)
 		{
 			ResourceSlotUI toRemove = slots[i - 1];
 			slots.Remove(toRemove);
-			GameManager.main.ActionAfterDelay(this, toRemove, 0.25f, delegate
+			GameManager.instance.ActionAfterDelay(0.25f, delegate
 			{
 				PoolMonitor.ReturnToPool(toRemove, this);
 			});

@@ -4,7 +4,7 @@ using UnityEngine;
 public static class RectTransformPool
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static T Get<T>(T prefab, BaseResourceGridUI grid, bool autoScale, Vector3 position, bool worldPositionStays) where T : Component
+	public static T Get<T>(T prefab, BaseResourceGridUI grid, bool autoScale = true, Vector3 position = default, bool worldPositionStays = false) where T : Component
 	{
 		Transform parent = grid.xfmForSlots != null ? grid.xfmForSlots : grid.transform;
 		T item = PoolMonitor.TakeFromPool<T>(grid);

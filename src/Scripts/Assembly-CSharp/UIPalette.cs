@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -10,6 +11,10 @@ public class UIPalette : MonoBehaviour
 	public Vector3[] lockedSlotColors;
 
 	public Color lockedResourceSlotColor = Color.gray;
+
+	public GridStyle gridStyle = GridStyle.Grid;
+
+	public List<GridStyle> stylesThatUseGrid = new List<GridStyle> { GridStyle.Grid };
 
 	public static UIPalette main
 	{

@@ -11,6 +11,7 @@ public class ResourceSlotUI : MouseInteraction
 {
     public ResourceStack resourceStack;
     public SchematicsRecipeData recipeData;
+    public SlotVisibility visibility;
 
     [SerializeField] public Image fullHighlightImg;
     [Space(10)]

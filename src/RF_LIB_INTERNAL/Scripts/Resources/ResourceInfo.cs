@@ -426,6 +426,12 @@ public class ResourceInfo : UniqueIdScriptableObject
 		return _empty;
 	}
 
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public static ResourceInfo GetResourceInfo(Sprite sprite)
+	{
+		return GameDefines.instance.resources.Find(resource => resource.rawSprite == sprite);
+	}
+
 	public bool IsPlant()
 	{
 		return this is PlantInfo;

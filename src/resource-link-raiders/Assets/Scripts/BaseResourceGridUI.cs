@@ -32,6 +32,10 @@ public abstract class BaseResourceGridUI : MonoBehaviour
 
 	public int prevTopRowIndex = -1;
 
+	public GridComponent gridComponent = new GridComponent();
+	public RectTransform overrideGridXfm;
+	public BaseResourceGridUI pseudo;
+
 	public bool isActive { [MethodImpl( MethodImplOptions.NoInlining )] get => _isActive; }
 	public int leftNavIndex	{ [MethodImpl( MethodImplOptions.NoInlining )] get => _leftNavIndex; }
 	public int rightNavIndex { [MethodImpl( MethodImplOptions.NoInlining )] get => _rightNavIndex; }
@@ -68,6 +72,22 @@ public abstract class BaseResourceGridUI : MonoBehaviour
 
 		RefreshWithDefaultSettings();
 		
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void Refresh() {
+		gridComponent.ClearActiveSlots();
+		gridComponent.SetActiveSlots();
+		gridComponent.UpdateActiveTab();
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )] public virtual InventoryUI GetInventoryUI() => null;
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void _UpdateSlotXOut( int index, bool xOut ) {
+		InventoryUI inventoryUI = GetInventoryUI();
+		if ( inventoryUI != null && index >= 0 && index < inventoryUI.slots.Count )
+			inventoryUI.slots[index].cross.sprite = xOut ? TerminalManager.IL.GetXSpr() : null;
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]

@@ -60,6 +60,29 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	}
 	
 	[MethodImpl( MethodImplOptions.NoInlining )] public InventoryResourceSlotUI GetSlot( int index ) => ui.GetSlot( index );
+
+	[MethodImpl( MethodImplOptions.NoInlining )] public override InventoryUI GetInventoryUI() => ui;
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void ClearSlot( int index ) {
+		InventoryResourceSlotUI slot = ui.GetSlot( index );
+		if ( slot == null )
+			return;
+		slot.count = "";
+		slot._resourceType = SaveState.GetResInfoFromId( 0 );
+		slot._resourceQuantity = 0;
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void ResetPseudoElementsIfPossible( List<int> indices ) {
+		if ( pseudo == null )
+			return;
+		for ( int i = 0; i < indices.Count; i++ ) {
+			int index = indices[i];
+			if ( index >= 0 && index < pseudo.GetNumActiveSlots() )
+				pseudo.PositionSlotObjectAtIndex( pseudo.GetXfmForSlot( index ), index );
+		}
+	}
 	
 	[MethodImpl( MethodImplOptions.NoInlining )] public int GetAdjustedIndex( int index ) => ui.GetAdjustedIndex( index );
 	

@@ -54,6 +54,23 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 		[MethodImpl(MethodImplOptions.NoInlining)] get => commonInfo.curEfficiency;
 	}
 
+	public List<ResourceInfo> accessibleResources
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			List<ResourceInfo> resources = new List<ResourceInfo>();
+			if (plantSlots != null)
+			{
+				for (int i = 0; i < plantSlots.Length; ++i)
+				{
+					resources.Add(plantSlots[i].state == PlantState.Empty ? ResourceInfo.Empty() : SaveState.GetResInfoFromId(plantSlots[i].plantId));
+				}
+			}
+			return resources;
+		}
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetGameObjReference(GameObject obj)
 	{

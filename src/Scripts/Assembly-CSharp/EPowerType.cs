@@ -1,0 +1,5 @@
+public enum EPowerType
+{
+	None,
+	Consumer
+}

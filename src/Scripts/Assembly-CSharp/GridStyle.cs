@@ -1,0 +1,5 @@
+public enum GridStyle
+{
+	List,
+	Grid
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MenuHeader : MonoBehaviour
+{
+	public int version;
+}

@@ -1,0 +1,8 @@
+public enum ePointerType
+{
+	LeftClick,
+	SelectClick,
+	RightClick,
+	SubmitClick,
+	ReturnButton
+}

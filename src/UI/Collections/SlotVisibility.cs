@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct SlotVisibility
+{
+    public VisibleSlot slot;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct VisibleSlot
+{
+    public ResourceInfo rInfo;
+}
