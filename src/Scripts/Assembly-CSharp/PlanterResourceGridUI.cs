@@ -35,7 +35,7 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 			{
 				return _tableDimensions;
 			}
-			GameManager.main.ActionAfterNextMonoUpdate(delegate
+			GameManager.instance.ActionAfterNextMonoUpdate(delegate
 			{
 			});
 			return default(Vector2Int);
@@ -45,10 +45,10 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override int GetNumActiveSlots()
 	{
-		if (targetContainer.jNav.arrangeAsGrid)
+		if (_containerRef.jNav.arrangeAsGrid)
 		{
-			targetContainer.jNav.arrangeStyle = (int)UIPalette.main.gridStyle;
-			targetContainer.jNav.arrangeAs = true;
+			_containerRef.jNav.arrangeStyle = (int)UIPalette.main.gridStyle;
+			_containerRef.jNav.arrangeAs = true;
 		}
 		return slots.Count;
 	}
@@ -70,7 +70,7 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	{
 		if (slots.Count > index)
 		{
-			return slots[index]._curRect;
+			return slots[index].rect;
 		}
 		return null;
 	}
@@ -78,7 +78,7 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void Init(JoystickNavContainer container)
 	{
-		targetContainer = container;
+		_containerRef = container;
 		container.jNav.arrangeStyle = (int)UIPalette.main.gridStyle;
 		container.jNav.arrangeAsGrid = UIPalette.main.stylesThatUseGrid.Contains(UIPalette.main.gridStyle);
 		container.jNav.arrangeAs = true;
@@ -91,16 +91,16 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetForPlanter(MachineInstanceRef<PlanterInstance> planterRef)
 	{
-		currentResourceHighlight = ResourceInfo.NULL;
+		currentResourceHighlight = ResourceInfo.Empty();
 		curPlanterRef = planterRef;
-		if (planterRef.hashCode != 0)
+		if (planterRef.instanceId != 0)
 		{
-			ref PlanterInstance reference = ref planterRef.GetCachedInstance();
-			ResourceInfo resInfo = ((reference.accessibleResources.Count != 0) ? reference.accessibleResources[0] : ResourceInfo.NULL);
-			int id = ((IndustryMachineInstance)reference).machineInfo.id;
-			if (reference.accessibleResources.Count != 0 && reference.accessibleResources[0] == ResourceInfo.NULL)
+			ref PlanterInstance reference = ref planterRef.Get();
+			ResourceInfo resInfo = ((reference.accessibleResources.Count != 0) ? reference.accessibleResources[0] : ResourceInfo.Empty());
+			int id = ((IndustryMachineInstance)reference).machineInfo.uniqueId;
+			if (reference.accessibleResources.Count != 0 && reference.accessibleResources[0] == ResourceInfo.Empty())
 			{
-				resInfo = ResourceInfo.GetResourceInfo(reference.GetTileMachineInfo().power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
+				resInfo = ResourceInfo.GetResourceInfo(reference.myDef.power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
 				LockedSlotDescription description = null;
 				if (!LockedSlotDescription.TryGetOneWithName("None", out description))
 				{
@@ -108,13 +108,22 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 					cachedSaveData.SetTutorial("None");
 					description = cachedSaveData.CreateLockedSlotDescription("None");
 				}
-				description.barrierResources.Add(new LockedResourceDescription(ResourceInfo.GetResourceInfo(685), 999999.0));
+				description.barrierResources.Add(new LockedResourceDescription(SaveState.GetResInfoFromId(685), 999999.0));
 			}
 			else if (reference.accessibleResources.Count == 0)
 			{
-				resInfo = ResourceInfo.GetResourceInfo(reference.GetTileMachineInfo().power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
+				resInfo = ResourceInfo.GetResourceInfo(reference.myDef.power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
 			}
 			SetSlot(0, resInfo);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SetSlot(int index, ResourceInfo resInfo)
+	{
+		if (index >= 0 && index < slots.Count)
+		{
+			slots[index].visibility.slot.rInfo = resInfo;
 		}
 	}
 
@@ -123,17 +132,17 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	{
 		for (int i = 0; i < slots.Count; i++)
 		{
-			if (slots[i].visibility.slot.rInfo.id != resourceId)
+			if (slots[i].visibility.slot.rInfo.uniqueId != resourceId)
 			{
 				continue;
 			}
 			if (rClickCallback != null)
 			{
-				UIPage.main.SnapTo(slots[i]._curRect, this, (BaseRecipeFitler)PlanterPage.main);
+				UIPage.main.SnapTo(slots[i].rect, this, (BaseRecipeFitler)PlanterPage.main);
 			}
 			else
 			{
-				UIPage.main.SnapTo(slots[i]._curRect, this);
+				UIPage.main.SnapTo(slots[i].rect, this);
 			}
 			if (i == 6 && UIPageMappingDreamland.main.sequenceMenuHeader.version == 2)
 			{
@@ -148,14 +157,14 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	{
 		for (int i = 0; i < slots.Count; i++)
 		{
-			if (curPlanterRef.hashCode != 0)
+			if (curPlanterRef.instanceId != 0)
 			{
-				ref PlanterInstance reference = ref curPlanterRef.GetCachedInstance();
-				int id = ((IndustryMachineInstance)reference).machineInfo.id;
-				ResourceInfo resInfo = ((reference.accessibleResources.Count > i) ? reference.accessibleResources[i] : ResourceInfo.NULL);
-				if (reference.accessibleResources.Count > i && reference.accessibleResources[i] == ResourceInfo.NULL)
+				ref PlanterInstance reference = ref curPlanterRef.Get();
+				int id = ((IndustryMachineInstance)reference).machineInfo.uniqueId;
+				ResourceInfo resInfo = ((reference.accessibleResources.Count > i) ? reference.accessibleResources[i] : ResourceInfo.Empty());
+				if (reference.accessibleResources.Count > i && reference.accessibleResources[i] == ResourceInfo.Empty())
 				{
-					resInfo = ResourceInfo.GetResourceInfo(reference.GetTileMachineInfo().power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
+					resInfo = ResourceInfo.GetResourceInfo(reference.myDef.power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
 					LockedSlotDescription description = null;
 					if (!LockedSlotDescription.TryGetOneWithName("None", out description))
 					{
@@ -163,11 +172,11 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 						cachedSaveData.SetTutorial("None");
 						description = cachedSaveData.CreateLockedSlotDescription("None");
 					}
-					description.barrierResources.Add(new LockedResourceDescription(ResourceInfo.GetResourceInfo(685), 999999.0));
+					description.barrierResources.Add(new LockedResourceDescription(SaveState.GetResInfoFromId(685), 999999.0));
 				}
 				else if (reference.accessibleResources.Count == 0)
 				{
-					resInfo = ResourceInfo.GetResourceInfo(reference.GetTileMachineInfo().power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
+					resInfo = ResourceInfo.GetResourceInfo(reference.myDef.power == EPowerType.None ? StringResourceMapping.main.uimgNoProducts[id] : UiMapping.main.nullImage);
 				}
 				SetSlot(i, resInfo);
 			}
@@ -199,9 +208,9 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 	{
 		gridComponent.SetSlotCallback(index + 100, delegate
 		{
-			GameManager.main.ShowInfoOnGridItem(index);
+			GameManager.instance.ShowInfoOnGridItem(index);
 		}, PlanterPage.OnHoldPage);
-		if (GameManager.main.IsInAdvanceMode())
+		if (GameManager.instance.IsInAdvanceMode())
 		{
 			gridComponent.SetSlotCallback(index + 100, delegate
 			{
@@ -249,19 +258,19 @@ public class PlanterResourceGridUI : BaseResourceGridUI
 		for (int i = slots.Count; i < count; i++)
 		{
 			PlanterSlotUI newSlot = (PlanterSlotUI)RectTransformPool.Get(slotPrefab, this);
-			newSlot.rt.SetParent(gridParent);
+			newSlot.rect.SetParent(xfmForSlots);
 			Vector3 anchoredPosition = new Vector3((float)(i % 4) * 52f, (float)(-(i / 4)) * 52f, 0f);
-			newSlot.rt.anchoredPosition = anchoredPosition;
+			newSlot.rect.anchoredPosition = anchoredPosition;
 			slots.Add(newSlot);
 			int slotIndex = i;
 			SetSlotCallback(slotIndex);
-			gridComponent.AddToActiveSlots(slotIndex, null, newSlot.rt);
+			gridComponent.AddToActiveSlots(slotIndex, null, newSlot.rect);
 		}
 		for (int i = slots.Count; i > count; i--)
 		{
 			PlanterSlotUI toRemove = slots[i - 1];
 			slots.Remove(toRemove);
-			GameManager.main.ActionAfterDelay(this, toRemove, 0.25f, delegate
+			GameManager.instance.ActionAfterDelay(0.25f, delegate
 			{
 				PoolMonitor.ReturnToPool(toRemove, this);
 			});
