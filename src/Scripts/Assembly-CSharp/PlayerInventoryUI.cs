@@ -47,7 +47,7 @@ public class PlayerInventoryUI : MonoBehaviour
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return ((InventoryGridUI)playerInventoryGridUI).inventoryToShow;
+			return ((InventoryGridUI)playerInventoryGridUI).ui;
 		}
 	}
 
@@ -75,14 +75,14 @@ public class PlayerInventoryUI : MonoBehaviour
 				((InventoryGridUI)playerInventoryGridUI).ClearSlot(i);
 			}
 		}
-		GameManager.main.ActionAfter1Frame(this, playerInventoryGridUI, playerInventoryGridUI.targetContainer, playerInventoryGridUI.targetContainer.parent, delegate
+		GameManager.instance.ActionAfter1Frame(this, playerInventoryGridUI, playerInventoryGridUI._containerRef, playerInventoryGridUI._containerRef.parent, delegate
 		{
-			playerInventoryGridUI.RefreshInventoryUI();
+			playerInventoryGridUI.RefreshWithDefaultSettings();
 		}, shouldCycle);
 		OnePointUpdateTick.Run(delegate
 		{
 			ResourceSlotUI resourceSlotUI = (ResourceSlotUI)RectTransformPool.Get(UIPage.main.prefabPerish, playerInventoryGridUI);
-			resourceSlotUI.rt.SetParent(GameManager.main.transform);
+			resourceSlotUI.rect.SetParent(GameManager.instance.transform);
 		});
 	}
 
@@ -97,8 +97,8 @@ public class PlayerInventoryUI : MonoBehaviour
 			});
 			InventoryUIPseudoGridContainer.materialInfoActive.root.elementInfo = null;
 			InventoryUIPseudoGridContainer.materialInfoActive.ResetButtons(false);
-			playerInventoryGridUI.myContainer.RefreshActiveElementsList();
-			playerInventoryGridUI.pseudo.myContainer.RefreshActiveElementsList();
+			playerInventoryGridUI._containerRef.RefreshActiveElementsList();
+			playerInventoryGridUI.pseudo._containerRef.RefreshActiveElementsList();
 			UIPageMappingDreamland.main.pickerMenuHeader.gameObject.SetActive(false);
 			UIPage.main.ActionAfterSnapping(InventoryUIPseudoGridContainer.uiPageMappingInfoActive, (BasePseudoButton)InventoryUIPseudoGridContainer.materialInfoActive, true);
 			UIPageMappingDreamland.main.EnablePickerDropdown(false);
@@ -111,7 +111,7 @@ public class PlayerInventoryUI : MonoBehaviour
 			componentsInChildren[i].ProgressToNextUILevel(new OnTapCallback(-1));
 		}
 		UIPage.main.UnsetItemPicker();
-		GameManager.main.ActionAfter1Frame(this, playerInventoryGridUI, playerInventoryGridUI.targetContainer, playerInventoryGridUI.targetContainer.parent, delegate
+		GameManager.instance.ActionAfter1Frame(this, playerInventoryGridUI, playerInventoryGridUI._containerRef, playerInventoryGridUI._containerRef.parent, delegate
 		{
 			playerInventoryGridUI.GetInventoryUI().ShouldXOutStack(out var index);
 			playerInventoryGridUI._UpdateSlotXOut(index, xOut: false);
