@@ -49,6 +49,10 @@ public class Player : MonoBehaviour
 
     public NetworkedPlayer networkedPlayer;
 
+    public Headlamp headlamp;
+
+    public PlayerPersonalVehicleController serverPlayerPersonalVehicleController = new PlayerPersonalVehicleController();
+
     public static Player instance
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -153,6 +157,8 @@ public class Player : MonoBehaviour
     public const float MAX_HP = 100f;
     public float health = MAX_HP;
 
+    public bool isDead => health <= 0f;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float GetMaxHp()
     {
@@ -168,7 +174,21 @@ public class Player : MonoBehaviour
         {
             equippable.equipped = true;
             equippable.owner = this;
+            equippable.equippableItem = new EquippableItem { owner = this };
             equippable.OnEquip();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ServerEquipmentToggle_RPC(uint playerNetId, bool turnOn)
+    {
+        if (turnOn)
+        {
+            headlamp.TurnOn();
+        }
+        else
+        {
+            headlamp.TurnOff();
         }
     }
 }

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public class HeadlampInfo : EquippableResourceInfo
 {
+    public int stepIndex;
+
     public override void OnHold() { }
 
     public override void OnPress()
@@ -13,7 +15,7 @@ public class HeadlampInfo : EquippableResourceInfo
         
         if (owner.isDead) return;
 
-        equippableItem.owner.ServerEquipmentToggle_RPC(equippableItem.owner.netId, stepIndex == 0);
+        equippableItem.owner.ServerEquipmentToggle_RPC(equippableItem.owner.networkedPlayer.netId, stepIndex == 0);
     }
 
     public override void OnEquip() { }

@@ -126,6 +126,7 @@ public abstract class EquippableResourceInfo : ResourceInfo
     public abstract void OnUpdate(bool isSelected);
 
     public Player owner;
+    [System.NonSerialized] public EquippableItem equippableItem;
 
     [System.NonSerialized] public bool equipped;
     [System.NonSerialized] public GameObject previewInstance;

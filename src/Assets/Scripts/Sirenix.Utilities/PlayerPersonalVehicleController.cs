@@ -1,0 +1,6 @@
+public class PlayerPersonalVehicleController
+{
+    public bool allUIActive;
+
+    public void SetAllUIActive(bool active) { allUIActive = active; }
+}

@@ -1,0 +1,4 @@
+public class EquippableItem
+{
+    public Player owner;
+}
