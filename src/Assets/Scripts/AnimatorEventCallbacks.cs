@@ -1,6 +1,4 @@
 using UnityEngine;
-using QUARIMEX;
-using QUARIMEX.Procedural;
 
 public class AnimatorEventCallbacks : MonoBehaviour
 {
@@ -34,6 +32,6 @@ public class AnimatorEventCallbacks : MonoBehaviour
     }
 
     public void PlayFootstep() {
-        NetMessages.PlayerConstructionStep(Player.instance, Player.instance.vehicle.gameObject);
+        NetMessages.PlayerConstructionStep(Player.instance, Player.instance.equipment.vehicle.gameObject);
     }
 }
