@@ -5,5 +5,6 @@ namespace PropStreaming
     public struct SpawnData
     {
         public Vector3 position;
+        public GameObject prefab;
     }
 }

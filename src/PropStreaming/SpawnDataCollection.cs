@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace PropStreaming
@@ -5,5 +6,6 @@ namespace PropStreaming
 	public class SpawnDataCollection : ScriptableObject
 	{
 		public string displayName;
+		public List<SpawnData> data = new List<SpawnData>();
 	}
 }

@@ -1,0 +1,6 @@
+public enum MpColliderType
+{
+    Box,
+    Sphere,
+    Capsule
+}
