@@ -463,6 +463,50 @@ namespace MachineAnimations
 		{
 			public int startFrame;
 			public int numFrames;
+			public int clipNumFrames;
+			public float frameRate;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void GetFrameNumbersAtTime(float time, int numLoops, out float betweenUnloopedFramePosition, out int unloopedFrameA, out int unloopedFrameB, out float betweenLoopedFramePosition, out int loopedFrameA, out int loopedFrameB)
+			{
+				int lastFrame = Mathf.Max(clipNumFrames - 1, 0);
+				float unloopedPosition = Mathf.Clamp(time * frameRate, 0f, lastFrame);
+				unloopedFrameA = Mathf.FloorToInt(unloopedPosition);
+				unloopedFrameB = Mathf.Min(unloopedFrameA + 1, lastFrame);
+				betweenUnloopedFramePosition = unloopedPosition - unloopedFrameA;
+
+				int loopedLastFrame = lastFrame + numFrames * Mathf.Max(numLoops, 0);
+				float loopedPosition = Mathf.Clamp(time * frameRate, 0f, loopedLastFrame);
+				int loopedFrame = Mathf.FloorToInt(loopedPosition);
+				loopedFrameA = GetClipFrame(loopedFrame, numLoops, lastFrame);
+				loopedFrameB = GetClipFrame(Mathf.Min(loopedFrame + 1, loopedLastFrame), numLoops, lastFrame);
+				betweenLoopedFramePosition = loopedPosition - loopedFrame;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public int GetClipFrame(int loopedFrame, int numLoops, int lastFrame)
+			{
+				int loopsEnd = startFrame + numFrames * (Mathf.Max(numLoops, 0) + 1);
+				if (numFrames <= 0 || loopedFrame < startFrame)
+					return Mathf.Clamp(loopedFrame, 0, lastFrame);
+				if (loopedFrame < loopsEnd)
+					return Mathf.Clamp(startFrame + (loopedFrame - startFrame) % numFrames, 0, lastFrame);
+				return Mathf.Clamp(loopedFrame - numFrames * numLoops, 0, lastFrame);
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public int GetClosestNumLoops(float wantedDuration, float frameRate)
+			{
+				if (numFrames <= 0)
+					return 0;
+				return Mathf.Max(0, Mathf.RoundToInt((wantedDuration * frameRate - (clipNumFrames - 1)) / numFrames));
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public float GetLoopedDuration(float frameRate, int numLoops)
+			{
+				return (float)(clipNumFrames - 1 + numFrames * numLoops) / frameRate;
+			}
 		}
 	}
 }
