@@ -241,6 +241,21 @@ public class VoxelManager : MonoBehaviour
 
     public HashSet<Vector3Int> floorMap = new HashSet<Vector3Int>();
 
+    public Dictionary<Vector3Int, VoxelSurfaceColorFactor> surfaceColorFactors = new Dictionary<Vector3Int, VoxelSurfaceColorFactor>();
+    public VoxelDataMap layerDataMap;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGetSurfaceColorFactor(Vector3Int coord, out VoxelSurfaceColorFactor factor)
+    {
+        return surfaceColorFactors.TryGetValue(coord, out factor);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelDataMap GetLayerDataMapDefinition()
+    {
+        return layerDataMap;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Voxeland5.Voxeland.VoxelProject GetVoxelProjectByIndex(int chunkIndex)
     {

@@ -51,6 +51,8 @@ public class Player : MonoBehaviour
 
     public Headlamp headlamp;
 
+    public Vector3Int voxelPos => Vector3Int.FloorToInt(transform.position);
+
     public PlayerPersonalVehicleController serverPlayerPersonalVehicleController = new PlayerPersonalVehicleController();
 
     public static Player instance

@@ -50,13 +50,13 @@ public class HCD : Equipment
 
         VoxelSurfaceColorFactor factor = new VoxelSurfaceColorFactor();
 
-        if(ClientGame.main.game.world.TryGetSurfaceColorFactor(ClientGame.main.gamePluginSystem.player.voxelPos, out factor)) {
-            LightingManager.AmbientColor ambientColor = ClientGame.main.game.lighting.GetCurColor();
+        if(VoxelManager.instance.TryGetSurfaceColorFactor(Player.instance.voxelPos, out factor)) {
+            LightingManager.AmbientColor ambientColor = LightingManager.main.GetCurColor();
 
             Color lightMult = Color.white;
 
             ColorToColorCurve curve = null;
-            VoxelDataMap map = ClientGame.main.game.world.voxelWorld.GetLayerDataMapDefinition();
+            VoxelDataMap map = VoxelManager.instance.GetLayerDataMapDefinition();
 
             switch(LightingManager.main.lightingType) {
                 case LightingManager.LightingType.Realistic: {

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PointLight : MonoBehaviour
+{
+    public Light light;
+    public Light shadowLight;
+    public bool on;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VoxelDataMap : ScriptableObject
+{
+    public ColorToColorCurve voxelLightingEffectCurveRealistic;
+    public ColorToColorCurve voxelLightingEffectCurveNeon;
+}

@@ -1,0 +1,6 @@
+public struct VoxelSurfaceColorFactor
+{
+    public float colorIntensity;
+    public float effectiveColorIntensity;
+    public float effectiveHeightFactor;
+}
