@@ -14,4 +14,7 @@ public class VoxelMaterial : ResourceInfo
     public bool facilityModule;
     public bool hasBreakdownElement;
     public int crackHealth = 1;
+    public int typeID;
+    public int durabilityPoints;
+    public VoxelActionType actionType;
 }

@@ -5,6 +5,8 @@ using UnityEngine;
 public class VoxelManager : MonoBehaviour
 {
     public const int VoxelChunkSize = 32;
+    public const int DURABILITY_POINT_PER_CHARGE_LEVEL = 20;
+    public const int CARVED_TYPE_START = 200;
 
     public struct ChunkData
     {

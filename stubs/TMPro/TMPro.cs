@@ -43,4 +43,8 @@ namespace TMPro
             }
         }
     }
+
+    public class TMP_FontAsset : ScriptableObject
+    {
+    }
 }

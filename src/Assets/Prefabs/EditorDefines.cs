@@ -12,7 +12,6 @@ using GPUInstancer;
 
 using UnityEngine.UI;
 using GameAnalyticsSDK;
-using RedefineUtility;
 using Rewired;
 
 [CreateAssetMenu(fileName = "EditorDefines", menuName = "Defines/Editor Defines", order = 1)]
@@ -136,7 +135,7 @@ public class EditorDefines : ScriptableObject
     {
         switch (portType)
         {
-            case PortType.HighVoltageCable:
+            case PortType.HighVoltage:
                 return portHvcVisualsPrefab;
             case PortType.Axle:
                 return portAxleVisualsPrefab;

@@ -254,4 +254,8 @@ namespace UnityEngine
 
         public void RecalculateNormals() { }
     }
+
+    public sealed class ShaderVariantCollection : Object
+    {
+    }
 }

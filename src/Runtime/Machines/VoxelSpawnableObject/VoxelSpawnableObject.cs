@@ -16,5 +16,7 @@ public enum VoxelActionType
     Join,
     Detach,
     Destruction,
-    Overwrite
+    Overwrite,
+    Extraction,
+    ResourceDeposit
 }
