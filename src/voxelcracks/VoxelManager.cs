@@ -151,6 +151,12 @@ public class VoxelManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelSimType GetSimType(VoxelMaterial material)
+    {
+        return material.crackHealth > 0 ? VoxelSimType.Destructible : VoxelSimType.Indestructible;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public VoxelMaterial GetMaterialFromVal(int value)
     {
         return value > 0 && value < voxelMaterials.Count ? voxelMaterials[value] : VoxelMaterial.Air;

@@ -5,6 +5,7 @@ namespace UnityEngine.Rendering
 {
     public enum BuiltinShaderType { DepthNormals }
     public enum BuiltinShaderMode { UseCustom }
+    public enum ShaderPropertyType { Vector }
 
     public static class GraphicsSettings
     {

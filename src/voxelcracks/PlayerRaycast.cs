@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class PlayerRaycast
+{
+    public static Transform cameraTransform => Player.instance.cam.transform;
+}

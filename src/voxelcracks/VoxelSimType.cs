@@ -1,0 +1,5 @@
+public enum VoxelSimType
+{
+    Indestructible,
+    Destructible
+}
