@@ -4,17 +4,17 @@ public class MonorailDepotMachineList : MachineInstanceList<TransitDepotInstance
     public override void RunVisualUpdates(GPUI_Manager.MachineGpuiUpdateType updateMode, GPUI_Manager.MachineGpuiUpdateType clearMode, float dt){
         { //Transfsorm and color updates
             var transformMat = updateMode == GPUI_Manager.MachineGpuiUpdateType.None ? Matrix4x4.zero : (
-                updateMode == GPUI_Manager.MachineGpuiUpdateType.All ? Matrix4x4.identity : definition.renderGPUIMatrix
+                updateMode == GPUI_Manager.MachineGpuiUpdateType.All ? Matrix4x4.identity : myDef.renderGPUIMatrix
             );
-            var cleanTransformMat = definition.renderGPUIMatrix;
+            var cleanTransformMat = myDef.renderGPUIMatrix;
 
             var colorVec = updateMode == GPUI_Manager.MachineGpuiUpdateType.None ? Vector4.zero : (
-                updateMode == GPUI_Manager.MachineGpuiUpdateType.All ? definition.machineColorVec : definition.machineGreyVec
+                updateMode == GPUI_Manager.MachineGpuiUpdateType.All ? myDef.machineColorVec : myDef.machineGreyVec
             );
-            var cleanColorVec = definition.machineColorVec;
+            var cleanColorVec = myDef.machineColorVec;
 
             lock (instanceReferences) {
-                for(uint i=0;i<instancesUsedCount;++i) {
+                for(uint i=0;i<curCount;++i) {
                     var localIdx = machineIDToListIndex[i];
                     if(localIdx < _transformUpdateFlags.Length) {
                         if(localIdx < clearedInstanceFlags.Length && clearedInstanceFlags[(int)localIdx]) {

@@ -16,6 +16,11 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public bool shouldUpdateInstances { get; set; }
     public int preBuiltCount;
     public Stack<int> freeIndices = new Stack<int>();
+    public List<GenericMachineInstanceRef> instanceReferences = new List<GenericMachineInstanceRef>();
+    public uint[] machineIDToListIndex = new uint[16];
+    public Matrix4x4[] _transformUpdateFlags = new Matrix4x4[16];
+    public Vector4[] _colorUpdateFlags = new Vector4[16];
+    public bool[] clearedInstanceFlags = new bool[16];
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public MachineInstanceList() {
@@ -61,9 +66,15 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
             if (curCount == myInstances.Length) {
                 Array.Resize(ref myInstances, Math.Max(16, curCount * 2));
                 Array.Resize(ref instanceIds, myInstances.Length);
+                Array.Resize(ref machineIDToListIndex, myInstances.Length);
+                Array.Resize(ref _transformUpdateFlags, myInstances.Length);
+                Array.Resize(ref _colorUpdateFlags, myInstances.Length);
+                Array.Resize(ref clearedInstanceFlags, myInstances.Length);
             }
             index = curCount++;
         }
+        machineIDToListIndex[index] = (uint)index;
+        clearedInstanceFlags[index] = false;
 
         myInstances[index] = newObj;
         instanceIds[index] = newID;
@@ -86,6 +97,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
         myInstances[index] = default;
         instanceIds[index] = 0;
+        clearedInstanceFlags[index] = true;
         freeIndices.Push(index);
         liveMachineCount--;
         MarkCountChange(true);

@@ -242,4 +242,8 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
         MachineManager.instance.TryGetMachineAtCoord(GetGridInfo().gridMin + Vector3Int.down, out GenericMachineInstanceRef next);
         return next;
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ClearRenderingDescComponents() {
+    }
 }

@@ -19,6 +19,9 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
     public InventoryDef[] myInventories;
     public DepotVisuals visuals;
     public ConveyorOffsets[] conveyorOffsetsInput;
+    public Matrix4x4 renderGPUIMatrix = Matrix4x4.identity;
+    public Vector4 machineColorVec;
+    public Vector4 machineGreyVec;
 
     public static int batchIDCounter;
 

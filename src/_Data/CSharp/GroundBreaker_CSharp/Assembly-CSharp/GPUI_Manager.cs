@@ -17,7 +17,8 @@ public partial class GPUI_Manager
         AllMaps = 5,
         AllMeshes = 0x1A,
         NoMaps = -6,
-        NoMeshes = -27
+        NoMeshes = -27,
+        All = 0x1F
     }
 
     public enum ClearBufferType
