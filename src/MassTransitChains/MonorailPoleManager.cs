@@ -18,14 +18,14 @@ public class MonorailPoleMachineList : MachineInstanceList<TransitPoleInstance, 
                     MachineInstanceRef<TransitPoleInstance> refForAction = machineRefs[i];
                     ColliderEntryInfo poleCollInfo = new ColliderEntryInfo() {
                         shape = ColliderShape.CYLINDER,
-                        localMatrix = Matrix4x4.TRS(refForAction.Get().area.WorldPos(in basePos) - GetWorldspaceBaseOrigin(), Quaternion.identity, new Vector3(1f, refForAction.Get().height, 1f))
+                        localMatrix = Matrix4x4.TRS(refForAction.Get().area.WorldPos(in basePos) - GetWorldspaceBaseOrigin(), Quaternion.identity, new Vector3(1f, refForAction.Get().myHeight, 1f))
                     };
                     poleCollInfo.localMatrix = poleCollInfo.localMatrix * refForAction.Get().area.containingGridSpace.GetToWorldMatrix();
                     _tempCollUpdateFlags[i] = -1;
                     if (refForAction.Get().hasCollider) {
                         // Find if there was an oldIndex (if the key exists in the dictionary already) and if so, update value
                         uint oldIndex;
-                        if (machineIDToColliderListIndex.TryGetValue(refForAction.uniqueID, out oldIndex)) {
+                        if (machineIDToColliderListIndex.TryGetValue(refForAction.instanceId, out oldIndex)) {
                             if (oldIndex < _colliderUpdateFlags.Length) {
                                 _colliderUpdateFlags[oldIndex] = poleCollInfo;
                             }
@@ -38,7 +38,7 @@ public class MonorailPoleMachineList : MachineInstanceList<TransitPoleInstance, 
                             }
                             int instanceCollId = _freeInstanceCollIds[_freeInstanceCollIds.Count - 1];
                             _freeInstanceCollIds.RemoveAt(_freeInstanceCollIds.Count - 1);
-                            machineIDToColliderListIndex[refForAction.uniqueID] = (uint)instanceCollId;
+                            machineIDToColliderListIndex[refForAction.instanceId] = (uint)instanceCollId;
                             _colliderUpdateFlags[instanceCollId] = poleCollInfo;
 
                             if ((instanceCollId + 1) > instancesUsedCollCount) {

@@ -10,4 +10,8 @@ public class GridSpace {
     public GridSpace Add(Vector3 offset) {
         return new GridSpace(coord + Vector3Int.RoundToInt(offset));
     }
+
+    public Matrix4x4 GetToWorldMatrix() {
+        return Matrix4x4.TRS(WorldGrid.inst.WorldGridPosToUnityWorldPos(coord), Quaternion.identity, Vector3.one);
+    }
 }

@@ -21,6 +21,11 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public Matrix4x4[] _transformUpdateFlags = new Matrix4x4[16];
     public Vector4[] _colorUpdateFlags = new Vector4[16];
     public bool[] clearedInstanceFlags = new bool[16];
+    public MachineInstanceRef<T>[] machineRefs = new MachineInstanceRef<T>[16];
+    public ColliderEntryInfo[] _colliderUpdateFlags = new ColliderEntryInfo[0];
+    public Dictionary<uint, uint> machineIDToColliderListIndex = new Dictionary<uint, uint>();
+    public List<int> _freeInstanceCollIds = new List<int>();
+    public uint instancesUsedCollCount;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public MachineInstanceList() {
@@ -70,6 +75,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
                 Array.Resize(ref _transformUpdateFlags, myInstances.Length);
                 Array.Resize(ref _colorUpdateFlags, myInstances.Length);
                 Array.Resize(ref clearedInstanceFlags, myInstances.Length);
+                Array.Resize(ref machineRefs, myInstances.Length);
             }
             index = curCount++;
         }
@@ -86,7 +92,8 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         commonInfo.typeIndex = myType;
         liveMachineCount++;
         MarkCountChange();
-        return new MachineInstanceRef<T>(index, newID, myType);
+        machineRefs[index] = new MachineInstanceRef<T>(index, newID, myType);
+        return machineRefs[index];
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -394,6 +401,21 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void UpdateMachineColliderChanges() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetWorldspaceBaseOrigin() {
+        return WorldGrid.inst.WorldGridPosToUnityWorldPos(Vector3Int.zero);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GrowFlagArray<TFlag>(ref TFlag[] flags, int growBy) {
+        Array.Resize(ref flags, flags.Length + growBy);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GrowColliderListIndexCache(ref Dictionary<uint, uint> cache, int growBy) {
+        cache.EnsureCapacity(cache.Count + growBy);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

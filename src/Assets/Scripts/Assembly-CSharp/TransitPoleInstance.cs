@@ -21,6 +21,10 @@ public partial struct TransitPoleInstance : IMachineInstance<TransitPoleInstance
 
 	public int myHeight;
 
+	public Area area;
+
+	public bool hasCollider;
+
 	public TransitPoleDefinition myDef
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]	get

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct ColliderEntryInfo {
+    public ColliderShape shape;
+    public Matrix4x4 localMatrix;
+}
