@@ -57,6 +57,16 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         freeIndices.Clear();
     }
 
+    public IEnumerable<T> elements {
+        get {
+            for (int i = 0; i < curCount; i++) {
+                if (instanceIds[i] != 0) {
+                    yield return myInstances[i];
+                }
+            }
+        }
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T Get(int index) {
         return ref myInstances[index];

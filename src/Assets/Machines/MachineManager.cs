@@ -24,6 +24,17 @@ public partial class MachineManager
         }
     }
     public HologramPreview buildingHologram;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool InBlueprintMaxSpace(Vector3Int place, bool inclusive) {
+        Vector3Int max = VoxelManager.instance.worldSizeInChunks * VoxelManager.VoxelChunkSize;
+        for (int axis = 0; axis < 3; axis++) {
+            if (place[axis] < 0 || (inclusive ? place[axis] > max[axis] : place[axis] >= max[axis])) {
+                return false;
+            }
+        }
+        return true;
+    }
     public int _lastActionQueued;
     public int lastActionQueued {
         [MethodImpl(MethodImplOptions.NoInlining)] get => _lastActionQueued;

@@ -16,6 +16,8 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 
 	public float coreBuildInterval;
 
+	public int[] techTreeNodeKeys;
+
 	public float networkBatchInterval;
 
 	public int maxCores;

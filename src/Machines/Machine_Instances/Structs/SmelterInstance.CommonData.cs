@@ -25,6 +25,7 @@ using UnityEngine;
     public int containingNetworkRef;
     public int stableVectorIndex;
     public Transform myTransform;
+    public MachineCommonFlags flags;
 
     public Transform transform {
         [MethodImpl(MethodImplOptions.NoInlining)]

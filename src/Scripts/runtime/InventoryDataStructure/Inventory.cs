@@ -460,6 +460,20 @@ public struct Inventory {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public ResourceStack GetItem(int index) {
+        return myStacks[index];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void AddOrRemoveResourcesFromStack(int index, int delta) {
+        if (delta < 0) {
+            RemoveResourcesFromSlot(index, -delta);
+        } else {
+            AddForInventory(delta, myStacks[index].id, index);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public ResourceStack RemoveResourcesFromSlot(int index, int count) {
         RemoveResourcesFromSlot(out var stack, index, out _, count);
         return stack;

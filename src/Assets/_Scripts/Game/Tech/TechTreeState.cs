@@ -1458,4 +1458,39 @@ public partial class TechTreeState
         }
         upstreamSet.UnionWith(list.GPUIPrototypes);
     }
+
+    public Dictionary<Vector3Int, MemoryTreeInstance.PendingCore> buildableCores = new Dictionary<Vector3Int, MemoryTreeInstance.PendingCore>();
+    public Queue<(uint, int)> researchCoreQueue = new Queue<(uint, int)>();
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int GetNumCoresOnBench(bool includeQueued, bool tunable = false)
+    {
+        int count = includeQueued ? researchCoreQueue.Count : 0;
+        foreach (MemoryTreeInstance.PendingCore core in buildableCores.Values)
+        {
+            if ((core.type == ResearchCoreDefinition.CoreType.Tunable) == tunable)
+            {
+                count++;
+            }
+        }
+        return count;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public uint NextRandomId()
+    {
+        return (uint)UnityEngine.Random.Range(1, int.MaxValue);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InitiateCoreConstruction(ResearchCoreDefinition.CoreType type, Vector3Int place, NetworkInstanceId machineId, int coreType)
+    {
+        buildableCores[place] = new MemoryTreeInstance.PendingCore
+        {
+            place = place,
+            machineId = machineId.Value,
+            type = type,
+            coreType = coreType
+        };
+    }
 }

@@ -87,6 +87,12 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public ref Inventory GetInputInventory()
+	{
+		return ref commonInfo.inventories[0];
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SimUpdate(float dt)
 	{
 		if (!canBuild)

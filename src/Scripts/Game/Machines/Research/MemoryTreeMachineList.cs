@@ -33,7 +33,7 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 			return;
 		}
 
-		TechTreeState tree = SingletonManager.technologyState;
+		TechTreeState tree = TechTreeState.instance;
 		int remainingCoresWeCanResearchForNow = NetworkMapSharedPassiveClient.GetResearchCap() - tree.GetNumCoresOnBench(false);
 		foreach (MemoryTreeInstance inst in elements)
 		{
@@ -42,9 +42,9 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 			var core = inst.GetInputInventory().GetItem(0);
 			if (core.count > 0)
 			{
-				ResearchCore info = ResearchCoreDefinition.GetItemInfo(core.itemType);
+				ResearchCoreDefinition info = ResearchCoreDefinition.GetItemInfo(core.id);
 
-				if (tree.GetNumCoresOnBench(false, info.type == ResearchCoreDefinition.CoreType.Tunable) >= ResearchCoreDefinition.standardCoreVolume)
+				if (tree.GetNumCoresOnBench(false, info.coreType == ResearchCoreDefinition.CoreType.Tunable) >= ResearchCoreDefinition.standardCoreVolume)
 				{
 					continue;
 				}
@@ -58,9 +58,9 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 				}
 
 				uint nextRandomId = tree.NextRandomId();
-				tree.researchCoreQueue.Enqueue((nextRandomId, ResearchCoreDefinition.GetCoreSubTreeBias(core.itemType)));
+				tree.researchCoreQueue.Enqueue((nextRandomId, ResearchCoreDefinition.GetCoreSubTreeBias(core.id)));
 
-				if (!TryBuildTechCoreSync(info.type, inst.gridInfo.pos, nextRandomId, inst.myDef.techTreeNodeKeys))
+				if (!TryBuildTechCoreSync(info.coreType, inst.gridInfo.gridMin, nextRandomId, inst.myDef.techTreeNodeKeys))
 				{
 					core.count = 0;
 				}
@@ -78,7 +78,7 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 
 		if (!TimeMaster.networkMode)
 		{
-			TechTreeState tree = SingletonManager.technologyState;
+			TechTreeState tree = TechTreeState.instance;
 
 			for (int i = 0; i < cores.Length; ++i)
 			{
@@ -86,9 +86,9 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 
 				if (core.memoryTreeId != 0)
 				{
-					if (SingletonManager.machineMan.GetMachineReference(core.memoryTreeId, out GenericMachineInstanceRef memTreeRef))
+					if (MachineManager.instance.GetGenericRefFromId(core.memoryTreeId, out GenericMachineInstanceRef memTreeRef))
 					{
-						ref MemoryTreeInstance inst = ref memTreeRef.Get<MemoryTreeInstance>(out _);
+						ref MemoryTreeInstance inst = ref memTreeRef.GetTyped<MemoryTreeInstance>();
 						if (inst.commonInfo.flags.HasFlag(MachineCommonFlags.UnderPreview)) { continue; }
 
 						ref Inventory inv = ref inst.GetInputInventory();
@@ -105,7 +105,7 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 		}
 		else
 		{
-			TechTreeState tree = SingletonManager.technologyState;
+			TechTreeState tree = TechTreeState.instance;
 
 			for (int i = 0; i < cores.Length; ++i)
 			{
@@ -113,9 +113,9 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 
 				if (core.memoryTreeId != 0)
 				{
-					if (SingletonManager.machineMan.GetMachineReference(core.memoryTreeId, out GenericMachineInstanceRef memTreeRef))
+					if (MachineManager.instance.GetGenericRefFromId(core.memoryTreeId, out GenericMachineInstanceRef memTreeRef))
 					{
-						ref MemoryTreeInstance inst = ref memTreeRef.Get<MemoryTreeInstance>(out _);
+						ref MemoryTreeInstance inst = ref memTreeRef.GetTyped<MemoryTreeInstance>();
 						if (inst.commonInfo.flags.HasFlag(MachineCommonFlags.UnderPreview)) { continue; }
 
 						ref Inventory inv = ref inst.GetInputInventory();
@@ -125,5 +125,17 @@ public class MemoryTreeMachineList : MachineInstanceList<MemoryTreeInstance, Mem
 				}
 			}
 		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool TryBuildTechCoreSync(ResearchCoreDefinition.CoreType type, Vector3Int place, uint machineId, int[] techTreeNodeKeys)
+	{
+		TechTreeState tree = TechTreeState.instance;
+		if (tree.buildableCores.ContainsKey(place) || !MachineManager.InBlueprintMaxSpace(place, true))
+		{
+			return false;
+		}
+		tree.InitiateCoreConstruction(type, place, new NetworkInstanceId(machineId), (int)type);
+		return true;
 	}
 }

@@ -16,12 +16,28 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
         PowerOutput,
         Threshing,
         Data,
+        Tunable,
     }
     public CoreType coreType;
     public int numProvided;
     public int activationSurge;
     public bool consumeSpecificCore;
     public float spacingBetweenInstances = 1f;
+
+    public const int standardCoreVolume = 8;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public static ResearchCoreDefinition GetItemInfo(int resId)
+    {
+        return SaveState.GetResInfoFromId(resId) as ResearchCoreDefinition;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public static int GetCoreSubTreeBias(int resId)
+    {
+        ResearchCoreDefinition info = GetItemInfo(resId);
+        return info != null ? (int)info.coreType : -1;
+    }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override MachineTypeEnum GetInstanceType()

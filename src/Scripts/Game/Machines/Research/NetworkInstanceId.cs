@@ -1,0 +1,9 @@
+public struct NetworkInstanceId
+{
+	public uint Value;
+
+	public NetworkInstanceId(uint value)
+	{
+		Value = value;
+	}
+}

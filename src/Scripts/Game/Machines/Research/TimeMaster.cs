@@ -1,0 +1,4 @@
+public static class TimeMaster
+{
+	public static bool networkMode;
+}
