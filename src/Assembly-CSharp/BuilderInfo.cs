@@ -9,6 +9,9 @@ using Object = UnityEngine.Object;
 public abstract class BuilderInfo : ResourceInfo {
 	[NonSerialized] public int indexAmongMyType;
 	[NonSerialized] public bool updatedMaterialProps;
+	[NonSerialized] public bool deconstructing;
+	[NonSerialized] public bool deleting;
+	[NonSerialized] public object instance;
 	[NonSerialized] public Matrix4x4[] runtimeWorldMatrices; // allows using GraphicsInstanceBatch without needing to create a BuilderInfo for each variant
 	public BakedMachineData bakedData;
 	

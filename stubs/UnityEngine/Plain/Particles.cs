@@ -28,6 +28,7 @@ namespace UnityEngine
         public struct ShapeModule { }
 
         public void Play() { }
+        public void Emit(int count) { }
         public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) { }
 
         public struct MinMaxCurve { }

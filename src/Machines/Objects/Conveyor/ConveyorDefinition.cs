@@ -13,6 +13,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
   public InstanceSplitterData instanceSplitterData;
   public static ResTransportData castResult;
   public PoolableBuildEffect breakEffect;
+  public bool PowersOtherMachines;
   public readonly StreamedBeltHolograms streamedData = new StreamedBeltHolograms();
 
   public class StreamedBeltHolograms

@@ -30,6 +30,9 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     public BeltShape beltShape;
     public float myLength;
     public Vector3Int outputPosition;
+    public bool useScrollBelt;
+    public Vector3 scrollDirectionVisualRef;
+    public ConveyorVisuals assignedVisuals;
 
     public int numInventories { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => 0; }
     public int curResCount;

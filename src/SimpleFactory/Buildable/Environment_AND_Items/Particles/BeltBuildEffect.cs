@@ -132,13 +132,13 @@ public class BeltBuildEffect : BuildEffect
 
         triggeredScreenshake = false;
 
-        if (instRef.GetDef() != null)
+        if (instRef.builderInfo != null)
         {
-            if(instRef.GetDef() is ConveyorDefinition def)
+            if(instRef.builderInfo is ConveyorDefinition def)
             {
                 if (def.PowersOtherMachines && info.deconstructing)
                 {
-                    ref ConveyorInstance inst = ref instRef.GetInstance();
+                    ref ConveyorInstance inst = ref instRef.Get();
 
                     inst.assignedVisuals.Localpower(false);
                 }

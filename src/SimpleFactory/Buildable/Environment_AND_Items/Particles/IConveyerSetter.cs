@@ -1,0 +1,4 @@
+public interface IConveyerSetter<T> where T : struct
+{
+    ref T conveyorInstance { get; }
+}
