@@ -10,6 +10,9 @@ public abstract class BuilderInfo : ResourceInfo {
 	public static Dictionary<int, BuilderInfo> builders = new Dictionary<int, BuilderInfo>();
 	[NonSerialized] public int indexAmongMyType;
 	[NonSerialized] public bool updatedMaterialProps;
+	[NonSerialized] public bool deconstructing;
+	[NonSerialized] public bool deleting;
+	[NonSerialized] public object instance;
 	[NonSerialized] public Matrix4x4[] runtimeWorldMatrices; // allows using GraphicsInstanceBatch without needing to create a BuilderInfo for each variant
 	public BakedMachineData bakedData;
 	

@@ -5,6 +5,8 @@ using UnityEngine;
 public class VoxelManager : MonoBehaviour
 {
     public const int VoxelChunkSize = 32;
+    public const int DURABILITY_POINT_PER_CHARGE_LEVEL = 20;
+    public const int CARVED_TYPE_START = 200;
 
     public struct ChunkData
     {
@@ -149,6 +151,12 @@ public class VoxelManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelSimType GetSimType(VoxelMaterial material)
+    {
+        return material.crackHealth > 0 ? VoxelSimType.Destructible : VoxelSimType.Indestructible;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public VoxelMaterial GetMaterialFromVal(int value)
     {
         return value > 0 && value < voxelMaterials.Count ? voxelMaterials[value] : VoxelMaterial.Air;
@@ -240,6 +248,21 @@ public class VoxelManager : MonoBehaviour
     }
 
     public HashSet<Vector3Int> floorMap = new HashSet<Vector3Int>();
+
+    public Dictionary<Vector3Int, VoxelSurfaceColorFactor> surfaceColorFactors = new Dictionary<Vector3Int, VoxelSurfaceColorFactor>();
+    public VoxelDataMap layerDataMap;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool TryGetSurfaceColorFactor(Vector3Int coord, out VoxelSurfaceColorFactor factor)
+    {
+        return surfaceColorFactors.TryGetValue(coord, out factor);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public VoxelDataMap GetLayerDataMapDefinition()
+    {
+        return layerDataMap;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Voxeland5.Voxeland.VoxelProject GetVoxelProjectByIndex(int chunkIndex)

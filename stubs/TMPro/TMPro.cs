@@ -50,4 +50,8 @@ namespace TMPro
             }
         }
     }
+
+    public class TMP_FontAsset : ScriptableObject
+    {
+    }
 }

@@ -16,6 +16,16 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     public bool shouldUpdateInstances { get; set; }
     public int preBuiltCount;
     public Stack<int> freeIndices = new Stack<int>();
+    public List<GenericMachineInstanceRef> instanceReferences = new List<GenericMachineInstanceRef>();
+    public uint[] machineIDToListIndex = new uint[16];
+    public Matrix4x4[] _transformUpdateFlags = new Matrix4x4[16];
+    public Vector4[] _colorUpdateFlags = new Vector4[16];
+    public bool[] clearedInstanceFlags = new bool[16];
+    public MachineInstanceRef<T>[] machineRefs = new MachineInstanceRef<T>[16];
+    public ColliderEntryInfo[] _colliderUpdateFlags = new ColliderEntryInfo[0];
+    public Dictionary<uint, uint> machineIDToColliderListIndex = new Dictionary<uint, uint>();
+    public List<int> _freeInstanceCollIds = new List<int>();
+    public uint instancesUsedCollCount;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public MachineInstanceList() {
@@ -47,6 +57,16 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         freeIndices.Clear();
     }
 
+    public IEnumerable<T> elements {
+        get {
+            for (int i = 0; i < curCount; i++) {
+                if (instanceIds[i] != 0) {
+                    yield return myInstances[i];
+                }
+            }
+        }
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public ref T Get(int index) {
         return ref myInstances[index];
@@ -61,9 +81,16 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
             if (curCount == myInstances.Length) {
                 Array.Resize(ref myInstances, Math.Max(16, curCount * 2));
                 Array.Resize(ref instanceIds, myInstances.Length);
+                Array.Resize(ref machineIDToListIndex, myInstances.Length);
+                Array.Resize(ref _transformUpdateFlags, myInstances.Length);
+                Array.Resize(ref _colorUpdateFlags, myInstances.Length);
+                Array.Resize(ref clearedInstanceFlags, myInstances.Length);
+                Array.Resize(ref machineRefs, myInstances.Length);
             }
             index = curCount++;
         }
+        machineIDToListIndex[index] = (uint)index;
+        clearedInstanceFlags[index] = false;
 
         myInstances[index] = newObj;
         instanceIds[index] = newID;
@@ -75,7 +102,8 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         commonInfo.typeIndex = myType;
         liveMachineCount++;
         MarkCountChange();
-        return new MachineInstanceRef<T>(index, newID, myType);
+        machineRefs[index] = new MachineInstanceRef<T>(index, newID, myType);
+        return machineRefs[index];
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -86,6 +114,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
         myInstances[index] = default;
         instanceIds[index] = 0;
+        clearedInstanceFlags[index] = true;
         freeIndices.Push(index);
         liveMachineCount--;
         MarkCountChange(true);
@@ -382,6 +411,21 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void UpdateMachineColliderChanges() {
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Vector3 GetWorldspaceBaseOrigin() {
+        return WorldGrid.inst.WorldGridPosToUnityWorldPos(Vector3Int.zero);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GrowFlagArray<TFlag>(ref TFlag[] flags, int growBy) {
+        Array.Resize(ref flags, flags.Length + growBy);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void GrowColliderListIndexCache(ref Dictionary<uint, uint> cache, int growBy) {
+        cache.EnsureCapacity(cache.Count + growBy);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,6 +51,12 @@ public class Player : MonoBehaviour
 
     public NetworkedPlayer networkedPlayer;
 
+    public Headlamp headlamp;
+
+    public Vector3Int voxelPos => Vector3Int.FloorToInt(transform.position);
+
+    public PlayerPersonalVehicleController serverPlayerPersonalVehicleController = new PlayerPersonalVehicleController();
+
     public static Player instance
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -155,6 +161,8 @@ public class Player : MonoBehaviour
     public const float MAX_HP = 100f;
     public float health = MAX_HP;
 
+    public bool isDead => health <= 0f;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float GetMaxHp()
     {
@@ -170,7 +178,21 @@ public class Player : MonoBehaviour
         {
             equippable.equipped = true;
             equippable.owner = this;
+            equippable.equippableItem = new EquippableItem { owner = this };
             equippable.OnEquip();
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ServerEquipmentToggle_RPC(uint playerNetId, bool turnOn)
+    {
+        if (turnOn)
+        {
+            headlamp.TurnOn();
+        }
+        else
+        {
+            headlamp.TurnOff();
         }
     }
 }
