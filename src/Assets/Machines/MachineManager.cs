@@ -24,6 +24,7 @@ public partial class MachineManager
         }
     }
     public HologramPreview buildingHologram;
+    public Color defaultOutputSlotColor;
     public int _lastActionQueued;
     public int lastActionQueued {
         [MethodImpl(MethodImplOptions.NoInlining)] get => _lastActionQueued;

@@ -13,7 +13,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
 
   [Space(10)]
   public InventoryUI playerInventoryUI;
-  public InventoryGridUI outputInventoryUI;
+  public InventoryUI outputInventoryUI;
 
   [Space(10)]
   [SerializeField]
@@ -147,7 +147,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
     outputInventoryUI.Refresh();
     UpdateInteractionButtons();
 
-    ResourceStocker.NotifyChangedInventoryAPI(_ghostAPI);
+    ResourceStocker.NotifyChangedInventoryAPI(ghostInventory);
     ResourceStocker.NotifyChangedInventoryAPI(_inventoryRef.Get().outputInventory);
 
     ghostInventory.RefreshReservedItems();
@@ -164,7 +164,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
 
   public bool PlanterFilter(int resId)
   {
-    return _resMask.HasResource(resId) && ResourceInfo.GetResourceInfo(resId).isLootableSeed;
+    return _resMask.HasResource(resId) && SaveState.GetResInfoFromId(resId).IsSeed();
   }
 
   public void ProcessButtonPresses()

@@ -27,6 +27,7 @@ public struct ResourceStack {
 	public int lockedSize;
 	public int reservedSize;
 	public int index;
+	public PlanterUI.PlanterInventoryIndices inventoryAPI;
 
 	public ResourceStack(int id, int count) : this() {
 		this.id = id;

@@ -78,6 +78,16 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 		return ref gridInfo.graphToUpdate.GetInventory(commonInfo.index, 0);
 	}
 
+	public StorageUser outputInventory
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)] get => new StorageUser(commonInfo.CreateGenericRef(), 0);
+	}
+
+	public StorageUser ghostInventory
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)] get => new StorageUser(commonInfo.CreateGenericRef(), 0);
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SimUpdate(float dt)
 	{

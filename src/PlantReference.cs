@@ -1,0 +1,12 @@
+public struct PlantReference
+{
+	public Plant instance;
+
+	public bool Valid
+	{
+		get
+		{
+			return instance != null;
+		}
+	}
+}
