@@ -759,6 +759,11 @@ public partial class MachineManager
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpgradeProcessor(ResourceProcessor processor) {
+        processor.upgradeStage++;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public InstanceSwapInfo GetInstanceSwapInfo(uint id) {
         if (!instanceSwapInfos.TryGetValue(id, out InstanceSwapInfo info)) {
             info = new InstanceSwapInfo { id = id };

@@ -119,6 +119,74 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 
 	public List<MachineInstanceRef<ProductionTerminalInstance>> hvcModules;
 
+	public ResourceProcessor processor;
+
+	public bool active;
+
+	public StorageUser input
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			return new StorageUser(commonInfo.CreateGenericRef(), 0);
+		}
+	}
+
+	public Dictionary<ResourceInfo, int> upgradeCostDict
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			Dictionary<ResourceInfo, int> costs = new Dictionary<ResourceInfo, int>();
+			for (int i = 0; resourcesRequired != null && i < resourcesRequired.Length; i++)
+			{
+				if (resourcesRequired[i].resType != null)
+				{
+					costs[resourcesRequired[i].resType] = resourcesRequired[i].requiredCount;
+				}
+			}
+			return costs;
+		}
+	}
+
+	public string[] upgradeCostStrings
+	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		get
+		{
+			if (resourcesRequired == null)
+			{
+				return new string[0];
+			}
+			string[] costs = new string[resourcesRequired.Length];
+			for (int i = 0; i < costs.Length; i++)
+			{
+				costs[i] = resourcesRequired[i].ToString();
+			}
+			return costs;
+		}
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public void SetActive(bool isActive)
+	{
+		active = isActive;
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public bool CanUpgrade()
+	{
+		return beenDiscovered && !atMaxUpgradeLevel && CheckForRequiredResources() && curEnergyAvailable >= targetEnergyRequirement;
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public bool ApplyUpgrade()
+	{
+		int startingState = interactionState;
+		ProcessUpgrade(startingState);
+		return interactionState != startingState;
+	}
+
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public static uint GetProductionTerminalByConfig(ProdTerminalConfig config)
 	{
@@ -441,6 +509,8 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 	public float energyChargeRate;
 
 	public MachineInstanceRef<ProductionTerminalInstance> primary;
+
+	public string popup_titleLocKey;
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override FunctionContainerForMachineInstance<ProductionTerminalInstance> CreateResourceContainerImplementation()

@@ -8,6 +8,10 @@ public class ResourceProcessor : IndustryMachine
 
 	public Inventory[] inventories = new Inventory[0];
 
+	public Processable processable;
+
+	public int upgradeStage;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public ref Inventory GetInventoryForInvIndex(int invIndex)
 	{

@@ -426,6 +426,12 @@ public class ResourceInfo : UniqueIdScriptableObject
 		return _empty;
 	}
 
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public static string GetCustomLocalizedResourceString(ResourceInfo info)
+	{
+		return info == null ? "" : info.displayName;
+	}
+
 	public bool IsPlant()
 	{
 		return this is PlantInfo;

@@ -1,0 +1,15 @@
+using System.Runtime.CompilerServices;
+
+namespace Discord
+{
+	public class ActiveDiscordManager
+	{
+		public static ActiveDiscordManager instance = new ActiveDiscordManager();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool DisplayOpenActivityInvite(long applicationId, string launchId)
+		{
+			return false;
+		}
+	}
+}

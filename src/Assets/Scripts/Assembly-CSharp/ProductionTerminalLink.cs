@@ -1,0 +1,6 @@
+public static class ProductionTerminalLink
+{
+	public static long applicationId;
+
+	public static string launchId;
+}

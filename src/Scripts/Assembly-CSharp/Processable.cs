@@ -1,0 +1,4 @@
+public class Processable
+{
+	public ResourceInfo resourceInfo;
+}
