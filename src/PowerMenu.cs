@@ -170,7 +170,7 @@ public class PowerMenu : CarouselMenu
 				MachineUsageInfoUI target = powerUsageInfos[val.Value];
 				target.SoftRefetch();
 				target.healthBar.healthBar.fillAmount = Mathf.MoveTowards(target.healthBar.healthBar.fillAmount, target.healthBar.GetTargetFillAmount(), Healthbar.fillRate * 4);
-				target.powerAmount.text = target.powerInfo.powerAmount.ToString("G5", System.Globalization.CultureInfo.InvariantCulture) + " " + TextUnit;
+				target.powerUseInfo.text = target.powerInfo.power.ToString("G5", System.Globalization.CultureInfo.InvariantCulture) + " " + TextUnit;
 			}
 			
 			for (int i = (int)MachineUsageInfoType._COUNT; i < powerUsageInfos.Length; i++)
@@ -208,7 +208,7 @@ public class PowerMenu : CarouselMenu
 
 	public override void Close(bool closeCarousel = false)
 	{
-		if (open)
+		if (isOpen)
 		{
 			For.Instance.playerHUD.powerMeter.Hide();
 			noNetworkMessage.gameObject.SetActive(false);

@@ -10,6 +10,14 @@ public class MachineUsageInfoUI : MonoBehaviour
 	[SerializeField]
 	public TextMeshProUGUI powerUseInfo;
 
+	[SerializeField]
+	public Healthbar healthBar;
+
+	[SerializeField]
+	public CanvasGroup containerGroup;
+
+	public PowerNetwork.UsageBreakdownEntry powerInfo;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Set(PowerNetwork.UsageBreakdownEntry entry)
 	{
@@ -18,5 +26,11 @@ public class MachineUsageInfoUI : MonoBehaviour
 			machineInfoUI.SetSlot(entry.machine);
 			powerUseInfo.text = PowerNetwork.FormatPower(entry.power);
 		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SoftRefetch()
+	{
+		Set(powerInfo);
 	}
 }

@@ -3,6 +3,11 @@ using UnityEngine;
 
 public static class General
 {
+    public enum LocCategory
+    {
+        ItemMenu
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int GetRandomNumber(int min, int max)
     {

@@ -93,6 +93,7 @@ public class SaveState
     public static volatile bool isSaving = false;
     public static bool saveNotify = false;
     public static bool isSuspending = false;
+    public static bool testMode = false;
     public static int curSaveFormatVersion = 5;
     public static string BUILD_VERSION_INFO;
 

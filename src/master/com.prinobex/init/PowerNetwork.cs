@@ -5,6 +5,8 @@ using System.Collections.Generic;
 public class PowerNetwork {
 	public const float kwPerUnit = 1f;
 
+	public static List<PowerNetwork> networks = new List<PowerNetwork>();
+
 	public int id;
 	public HashSet<GenericMachineInstanceRef> machines = new HashSet<GenericMachineInstanceRef>();
 	public float maxSplitterScale;
@@ -12,6 +14,9 @@ public class PowerNetwork {
 	public float splitterMovePct;
 	public float splitterScalePct;
 	public float splitterRingRot;
+	public float storedPower;
+	public float batteryCapacity;
+	public float outputPower;
 
 	public struct UsageBreakdownEntry {
 		public int machine;

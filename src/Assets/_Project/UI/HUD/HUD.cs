@@ -96,6 +96,8 @@ public class HUD : MonoBehaviour
 
     [NonSerialized] public NotificationUI notificationBar;
 
+    [SerializeField] public PowerMeter powerMeter;
+
     public float avgFrameTime;
 
     public CanvasGroup buttonMappingCanvasGroup { get { return _buttonMappingCanvasGroup; } }

@@ -41,6 +41,8 @@ public abstract class CarouselMenu : UIMenu
     public Dictionary<Vector2Int, GameObject> _controllerIndeces = new();
     public Vector2Int _controllerCoordinates;
 
+    public Component currentMenu;
+
     public bool usingController => InControlManager.instance.usingController;
     public UIMenu menu => UIMenuManager.menuOnTop;
 
@@ -77,6 +79,12 @@ public abstract class CarouselMenu : UIMenu
     {
         if (_controllerIndeces.TryGetValue(_controllerCoordinates, out GameObject selectable))
             EventSystem.current.SetSelectedGameObject(selectable);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void StepAhead(RectTransform target)
+    {
+        EventSystem.current.SetSelectedGameObject(target.gameObject);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,4 @@
+public enum MachineUsageInfoType
+{
+	_COUNT
+}
