@@ -35,6 +35,7 @@ public partial class MachineManager
         }
         return true;
     }
+    public Color defaultOutputSlotColor;
     public int _lastActionQueued;
     public int lastActionQueued {
         [MethodImpl(MethodImplOptions.NoInlining)] get => _lastActionQueued;
@@ -766,6 +767,11 @@ public partial class MachineManager
         }
         machineRef = default;
         return false;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpgradeProcessor(ResourceProcessor processor) {
+        processor.upgradeStage++;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

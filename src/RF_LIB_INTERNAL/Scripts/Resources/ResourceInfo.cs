@@ -434,6 +434,12 @@ public class ResourceInfo : UniqueIdScriptableObject
 		return GameDefines.instance.resources.Find(resource => resource.rawSprite == sprite);
 	}
 
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public static string GetCustomLocalizedResourceString(ResourceInfo info)
+	{
+		return info == null ? "" : info.displayName;
+	}
+
 	public bool IsPlant()
 	{
 		return this is PlantInfo;
