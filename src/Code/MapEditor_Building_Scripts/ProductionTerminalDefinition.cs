@@ -135,36 +135,13 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 	public Dictionary<ResourceInfo, int> upgradeCostDict
 	{
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		get
-		{
-			Dictionary<ResourceInfo, int> costs = new Dictionary<ResourceInfo, int>();
-			for (int i = 0; resourcesRequired != null && i < resourcesRequired.Length; i++)
-			{
-				if (resourcesRequired[i].resType != null)
-				{
-					costs[resourcesRequired[i].resType] = resourcesRequired[i].requiredCount;
-				}
-			}
-			return costs;
-		}
+		get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(resourcesRequired);
 	}
 
 	public string[] upgradeCostStrings
 	{
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		get
-		{
-			if (resourcesRequired == null)
-			{
-				return new string[0];
-			}
-			string[] costs = new string[resourcesRequired.Length];
-			for (int i = 0; i < costs.Length; i++)
-			{
-				costs[i] = resourcesRequired[i].ToString();
-			}
-			return costs;
-		}
+		get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(resourcesRequired);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -596,6 +573,35 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get => resType == null ? ResourceEnum.None : ResourceEnum.IntToResourceEnum(resType.uniqueId);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static Dictionary<ResourceInfo, int> GetCostDict(ResourceRequirementData[] requirements)
+		{
+			Dictionary<ResourceInfo, int> costs = new Dictionary<ResourceInfo, int>();
+			for (int i = 0; requirements != null && i < requirements.Length; i++)
+			{
+				if (requirements[i].resType != null)
+				{
+					costs[requirements[i].resType] = requirements[i].requiredCount;
+				}
+			}
+			return costs;
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static string[] GetCostStrings(ResourceRequirementData[] requirements)
+		{
+			if (requirements == null)
+			{
+				return new string[0];
+			}
+			string[] costs = new string[requirements.Length];
+			for (int i = 0; i < costs.Length; i++)
+			{
+				costs[i] = requirements[i].ToString();
+			}
+			return costs;
 		}
 
 		public int requiredCount

@@ -138,33 +138,13 @@ public struct ResourceGateInstance :
     public System.Collections.Generic.Dictionary<ResourceInfo, int> upgradeCostDict
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get
-        {
-            System.Collections.Generic.Dictionary<ResourceInfo, int> costs = new System.Collections.Generic.Dictionary<ResourceInfo, int>();
-            if (this.resourcesRequired != null)
-            {
-                for (int index = 0; index < this.resourcesRequired.Length; ++index)
-                {
-                    if (this.resourcesRequired[index].resType != null)
-                        costs[this.resourcesRequired[index].resType] = this.resourcesRequired[index].requiredCount;
-                }
-            }
-            return costs;
-        }
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(resourcesRequired);
     }
 
     public string[] upgradeCostStrings
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get
-        {
-            if (this.resourcesRequired == null)
-                return new string[0];
-            string[] costs = new string[this.resourcesRequired.Length];
-            for (int index = 0; index < costs.Length; ++index)
-                costs[index] = this.resourcesRequired[index].ToString();
-            return costs;
-        }
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(resourcesRequired);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

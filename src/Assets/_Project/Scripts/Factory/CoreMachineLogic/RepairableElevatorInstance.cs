@@ -143,33 +143,13 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     public Dictionary<ResourceInfo, int> upgradeCostDict
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get
-        {
-            Dictionary<ResourceInfo, int> costs = new Dictionary<ResourceInfo, int>();
-            if (resourcesRequired != null)
-            {
-                for (int i = 0; i < resourcesRequired.Length; i++)
-                {
-                    if (resourcesRequired[i].resType != null)
-                        costs[resourcesRequired[i].resType] = resourcesRequired[i].requiredCount;
-                }
-            }
-            return costs;
-        }
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(resourcesRequired);
     }
 
     public string[] upgradeCostStrings
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        get
-        {
-            if (resourcesRequired == null)
-                return new string[0];
-            string[] costs = new string[resourcesRequired.Length];
-            for (int i = 0; i < costs.Length; i++)
-                costs[i] = resourcesRequired[i].ToString();
-            return costs;
-        }
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(resourcesRequired);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
