@@ -44,8 +44,6 @@ namespace FluffyUnderware.Curvy.Generator.Modules
 
 namespace FluffyUnderware.DevTools
 {
-    public class PrefabPool : MonoBehaviour { }
-
     public class ComponentPool<T> where T : Component
     {
         public Pool<T> Pool { get; } = new Pool<T>();

@@ -17,11 +17,6 @@ namespace Mirror
 
         public static float localTimeInFixedUpdate => Time.time;
 
-        public static void RegisterHandler<T>(Action<T> handler) where T : struct, NetworkMessage
-        {
-            s_Handlers[typeof(T)] = handler;
-        }
-
         internal static void Receive<T>(T message) where T : struct, NetworkMessage
         {
             if (active && s_Handlers.TryGetValue(typeof(T), out var h)) ((Action<T>)h)(message);

@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace NaughtyAttributes
 {
-    public enum EConditionOperator { And, Or }
-
     public class ReadOnlyAttribute : PropertyAttribute { }
     public class AllowNestingAttribute : PropertyAttribute { }
     public class ExpandableAttribute : PropertyAttribute { }
@@ -15,15 +13,11 @@ namespace NaughtyAttributes
     public class ShowIfAttribute : PropertyAttribute
     {
         public ShowIfAttribute(string condition) { }
-        public ShowIfAttribute(EConditionOperator conditionOperator, params string[] conditions) { }
-        public ShowIfAttribute(string enumName, object enumValue) { }
     }
 
     public class HideIfAttribute : PropertyAttribute
     {
         public HideIfAttribute(string condition) { }
-        public HideIfAttribute(EConditionOperator conditionOperator, params string[] conditions) { }
-        public HideIfAttribute(string enumName, object enumValue) { }
     }
 
     public class FoldoutAttribute : PropertyAttribute { public FoldoutAttribute(string name) { } }
@@ -34,6 +28,5 @@ namespace NaughtyAttributes
     public class ButtonAttribute : Attribute
     {
         public ButtonAttribute() { }
-        public ButtonAttribute(string text) { }
     }
 }

@@ -20,13 +20,11 @@ namespace Rewired
         }
 
         public bool GetButton(string actionName) => InputQueue.IsDown(actionName);
-        public bool GetButton(int actionId) => GetButton(actionId.ToString());
 
         public bool GetButtonDown(string actionName) => InputQueue.HeldFrames(actionName) == 1;
         public bool GetButtonDown(int actionId) => GetButtonDown(actionId.ToString());
 
         public bool GetButtonUp(string actionName) => InputQueue.WasDown(actionName) && !InputQueue.IsDown(actionName);
-        public bool GetButtonUp(int actionId) => GetButtonUp(actionId.ToString());
 
         public bool GetButtonShortTimeUp(string actionName) => GetButtonUp(actionName);
 
@@ -39,7 +37,6 @@ namespace Rewired
         public float GetAxis(string actionName) => InputQueue.IsDown(actionName) ? 1f : 0f;
         public float GetAxis(int actionId) => GetAxis(actionId.ToString());
 
-        public float GetAxisRaw(string actionName) => GetAxis(actionName);
         public float GetAxisRaw(int actionId) => GetAxis(actionId);
 
         public Vector2 GetAxisRawTwoD(int xAxisActionId, int yAxisActionId) => new Vector2(GetAxisRaw(xAxisActionId), GetAxisRaw(yAxisActionId));
@@ -53,13 +50,6 @@ namespace Rewired
             public Mouse Mouse => ReInput.controllers.Mouse;
 
             public void SetLastActiveController(Controller controller) => ReInput.controllers.SetLastActiveController(controller);
-
-            public T GetFirstControllerWithTag<T>() where T : Controller
-            {
-                foreach (var c in Controllers)
-                    if (c is T t) return t;
-                return null;
-            }
 
             public sealed class MapHelper
             {

@@ -12,7 +12,6 @@ namespace Rewired
         public static readonly ControllerHelper controllers = new ControllerHelper();
         public static readonly MappingHelper mapping = new MappingHelper();
 
-        public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
 
         public sealed class PlayerHelper
@@ -49,17 +48,6 @@ namespace Rewired
             internal ControllerHelper()
             {
                 Controllers = new List<Controller> { Keyboard, Mouse }.AsReadOnly();
-            }
-
-            public int joystickCount
-            {
-                get
-                {
-                    int count = 0;
-                    foreach (var c in Controllers)
-                        if (c.type == ControllerType.Joystick) count++;
-                    return count;
-                }
             }
 
             public Controller GetLastActiveController() => m_LastActive;

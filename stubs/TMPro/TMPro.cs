@@ -19,11 +19,6 @@ namespace TMPro
         }
         public Material fontMaterial { get; set; } = new Material((Shader)null);
         public bool autoSizeTextContainer { get; set; }
-        public float alpha
-        {
-            get => color.a;
-            set { var c = color; c.a = value; color = c; }
-        }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -32,13 +27,10 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         string m_Text = "";
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public int characterLimit { get; set; }
         public OnValidateInput onValidateInput { get; set; }
         public string text
         {

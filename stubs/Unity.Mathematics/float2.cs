@@ -11,7 +11,5 @@ namespace Unity.Mathematics
             this.x = x;
             this.y = y;
         }
-
-        public static implicit operator float2(UnityEngine.Vector2 v) => new float2(v.x, v.y);
     }
 }

@@ -18,7 +18,6 @@ namespace Voxeland5
         public Matrix3<byte> mat;
         public Material material;
         public VoxelChunkInfo[] chunks = new VoxelChunkInfo[0];
-        public ChunkPreBake[] matSamples2dList = new ChunkPreBake[0];
 
         bool m_FrameManagerPaused;
         public bool highTextureQuality;

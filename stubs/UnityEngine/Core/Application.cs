@@ -11,7 +11,6 @@ namespace UnityEngine
         public static bool isPlayer => true;
         public static bool isBatchMode => true;
         public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static string version => "1.0";
 
         public static string persistentDataPath
@@ -36,13 +35,5 @@ namespace UnityEngine
 
         /// <summary>Not a Unity API: set when the program asked to quit, so that the host can stop.</summary>
         public static bool quitRequested { get; internal set; }
-    }
-
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
 }

@@ -13,18 +13,9 @@ namespace UnityEngine
 
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         static readonly List<(Object obj, float time)> s_PendingDestroy = new List<(Object, float)>();
-        static readonly List<Invocation> s_Invocations = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<Action> s_EndOfFrame = new List<Action>();
         static float s_FixedTime;
-
-        class Invocation
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float time;
-            public float repeat;
-        }
 
         /// <summary>Runs every [RuntimeInitializeOnLoadMethod] of the assembly whose load type is in the given set, in the engine's order.</summary>
         public static void RunInitializeOnLoadMethods(Assembly assembly, params RuntimeInitializeLoadType[] loadTypes)
@@ -56,7 +47,6 @@ namespace UnityEngine
             for (s_FixedTime += Time.deltaTime; s_FixedTime >= Time.fixedDeltaTime; s_FixedTime -= Time.fixedDeltaTime)
                 foreach (var b in LiveBehaviours()) if (b.isActiveAndEnabled && b.m_Started) Send(b, "FixedUpdate");
             foreach (var b in LiveBehaviours()) if (b.isActiveAndEnabled && b.m_Started) Send(b, "Update");
-            RunInvocations();
             foreach (var b in LiveBehaviours())
                 foreach (var c in b.m_Coroutines.ToArray()) if (b.gameObject.activeInHierarchy) c.Step(Phase.Update);
             SceneManagement.SceneManager.Advance();
@@ -74,7 +64,6 @@ namespace UnityEngine
             foreach (var go in s_GameObjects.ToArray()) DestroyNow(go);
             s_GameObjects.Clear();
             s_PendingDestroy.Clear();
-            s_Invocations.Clear();
             s_EndOfFrame.Clear();
             s_FixedTime = 0f;
             Time.Reset();
@@ -229,32 +218,10 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();
-                CancelInvoke(mb, null);
                 if (active && mb.enabled && mb.m_Awoken) Send(mb, "OnDisable");
                 if (mb.m_Awoken) Send(mb, "OnDestroy");
             }
             c.OnDestroyNow();
-        }
-
-        internal static void ScheduleInvoke(MonoBehaviour target, string method, float time, float repeat) =>
-            s_Invocations.Add(new Invocation { target = target, method = method, time = Time.time + time, repeat = repeat });
-
-        internal static void CancelInvoke(MonoBehaviour target, string method) =>
-            s_Invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            s_Invocations.Any(i => i.target == target && i.method == method);
-
-        static void RunInvocations()
-        {
-            foreach (var i in s_Invocations.ToArray())
-            {
-                if (i.target == null) { s_Invocations.Remove(i); continue; }
-                if (i.time > Time.time || !i.target.isActiveAndEnabled) continue;
-                if (i.repeat > 0) i.time += i.repeat;
-                else s_Invocations.Remove(i);
-                Send(i.target, i.method);
-            }
         }
     }
 }

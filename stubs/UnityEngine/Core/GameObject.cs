@@ -27,7 +27,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public SceneManagement.Scene scene => transform.root.gameObject.m_Scene;
         public bool activeSelf => m_ActiveSelf;
 
         public bool activeInHierarchy
@@ -39,8 +38,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -159,13 +156,6 @@ namespace UnityEngine
             }
             foreach (var go in EngineLoop.AllGameObjects())
                 if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var go in EngineLoop.AllGameObjects())
-                if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
 

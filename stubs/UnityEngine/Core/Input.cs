@@ -50,13 +50,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => InputQueue.IsDown(key.ToString());
         public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButtonDown(int button) => InputQueue.IsDown("Mouse" + button);
-        public static bool GetMouseButton(int button) => InputQueue.IsDown("Mouse" + button);
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool anyKeyDown => InputQueue.s_Down.Count > 0;
         public static bool anyKey => InputQueue.s_Down.Count > 0;
         public static Vector3 mousePosition => Vector3.zero;
         public static Vector2 mouseScrollDelta => Vector2.zero;
         public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
     }
 }

@@ -12,14 +12,11 @@ namespace UnityEngine.SceneManagement
         internal string m_Name;
         internal int m_BuildIndex;
 
-        public int handle => m_Handle;
         public string name => m_Name;
         public int buildIndex => m_BuildIndex;
         public bool IsValid() => m_Handle != 0;
         public bool isLoaded { get { var h = m_Handle; return h != 0 && SceneManager.s_Loaded.Exists(s => s.m_Handle == h); } }
 
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
         public override bool Equals(object o) => o is Scene s && s.m_Handle == m_Handle;
         public override int GetHashCode() => m_Handle;
     }
@@ -30,8 +27,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<(AsyncOperation op, Scene scene, LoadSceneMode mode)> s_Pending = new List<(AsyncOperation, Scene, LoadSceneMode)>();
         static Scene s_Active;
         static int s_NextHandle = 1;
-
-        public static int sceneCount => s_Loaded.Count;
 
         public static Scene GetActiveScene()
         {
@@ -52,9 +47,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByName(string name) => s_Loaded.Find(s => s.m_Name == name);
         public static Scene GetSceneByBuildIndex(int index) => s_Loaded.Find(s => s.m_BuildIndex == index);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Complete(NewScene(sceneName, -1), mode);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Complete(NewScene("Scene" + sceneBuildIndex, sceneBuildIndex), mode);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NewScene(sceneName, -1), mode);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NewScene("Scene" + sceneBuildIndex, sceneBuildIndex), mode);
@@ -120,7 +112,6 @@ namespace UnityEngine
         public bool isDone { get; private set; }
         public float progress => m_Progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event System.Action<AsyncOperation> completed;
 
         internal void Finish()

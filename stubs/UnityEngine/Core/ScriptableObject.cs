@@ -23,8 +23,6 @@ namespace UnityEngine
         /// <summary>The folder that data shipped under src/Resources/ is read from.</summary>
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         public static Object Load(string path, Type type)
@@ -49,7 +47,6 @@ namespace UnityEngine
         public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
     public static class JsonUtility
@@ -65,8 +62,6 @@ namespace UnityEngine
             Newtonsoft.Json.JsonConvert.SerializeObject(obj, prettyPrint ? Newtonsoft.Json.Formatting.Indented : Newtonsoft.Json.Formatting.None, s_Settings);
 
         public static T FromJson<T>(string json) => Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, s_Settings);
-
-        public static object FromJson(string json, Type type) => Newtonsoft.Json.JsonConvert.DeserializeObject(json, type, s_Settings);
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             Newtonsoft.Json.JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);

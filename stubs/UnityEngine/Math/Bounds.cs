@@ -68,7 +68,6 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(center, extents);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         // A negative size extends the box below its position.
         [IgnoreDataMember] public Vector3Int min => Vector3Int.Min(position, position + size);
-        [IgnoreDataMember] public Vector3Int max => Vector3Int.Max(position, position + size);
 
         public static bool operator ==(BoundsInt lhs, BoundsInt rhs) => lhs.position == rhs.position && lhs.size == rhs.size;
         public static bool operator !=(BoundsInt lhs, BoundsInt rhs) => !(lhs == rhs);

@@ -24,17 +24,6 @@ namespace UnityEngine
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
 
         [IgnoreDataMember]
-        public Vector2 size
-        {
-            get => new Vector2(width, height);
-            set
-            {
-                width = value.x;
-                height = value.y;
-            }
-        }
-
-        [IgnoreDataMember]
         public float xMin
         {
             get => x;
@@ -80,7 +69,6 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y, width, height);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -11,8 +11,6 @@ namespace UnityEngine
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Material[] sharedMaterials { get => m_Materials; set => m_Materials = value; }
-        public Material[] materials { get => m_Materials; set => m_Materials = value; }
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public string sortingLayerName { get; set; } = "Default";
         public void SetPropertyBlock(MaterialPropertyBlock properties) => m_PropertyBlock = properties;
     }
@@ -32,7 +30,6 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }
 
     public sealed class LineRenderer : Renderer
@@ -128,7 +125,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
         public bool mute { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying { get; private set; }
@@ -158,7 +154,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
 
     public sealed class BoxCollider : Collider
@@ -189,8 +184,6 @@ namespace UnityEngine
 
     public sealed class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
         public void AddTorque(Vector3 torque) { }
         public void AddForce(Vector3 force) { }
     }
@@ -201,13 +194,11 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public struct LayerMask
     {
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
         public static int GetMask(params string[] layerNames) => 0;
@@ -232,7 +223,5 @@ namespace UnityEngine
 
     public sealed class TextMesh : Component
     {
-        public string text { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 }

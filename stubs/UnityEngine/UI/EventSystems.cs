@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
         public enum InputButton { Left, Right, Middle }
         public InputButton button { get; set; }
         public Vector2 position { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 
     public struct RaycastResult { }
