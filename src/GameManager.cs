@@ -15,7 +15,6 @@ public class GameManager : MonoBehaviour
     public PlayerDigger playerDigger;
     public PlayerQuestSystem PlayerQuestSystem;
     public Player ReferencedPlayer;
-    public PlayerQuestSystem questManager;
     public bool isConstructing;
     public bool advanceMode;
     public GridManager grid;

@@ -17,8 +17,6 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 
 	public bool _isOpen;
 
-	public int controllingInventoryIndex;
-
 	public ECommand currentButtonPressed;
 
 	public ECommand currentButtonRelease;

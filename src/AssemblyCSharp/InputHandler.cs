@@ -1770,33 +1770,4 @@ public class InputHandler : MonoBehaviour
         public ItemIntentData rotateAroundX;
         public ItemIntentData rotateAroundY;
     }
-
-    public enum ButtonType
-    {
-        Cancel,
-        Jump,
-        MoveLeft,
-        MoveRight,
-        MoveUp,
-        MoveDown,
-        VerticalCamera
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public bool GetButtonDown(ButtonType button)
-    {
-        return input.GetButtonDown(button.ToString());
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public bool GetButton(ButtonType button)
-    {
-        return input.GetButton(button.ToString());
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    public float GetAxis(string axisName)
-    {
-        return input.GetAxis(axisName);
-    }
 }

@@ -2258,7 +2258,4 @@ public class SaveState
     {
         NotLoaded,
     }
-
-    public static int loadedSlot;
-    public static string loadedTimestamp;
 }

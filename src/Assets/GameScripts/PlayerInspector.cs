@@ -28,7 +28,6 @@ public class PlayerInspector : MonoBehaviour
     public DestructibleData _destructibleHit;
     public ScannableData _scannableHit;
     public Frobbable frobbable;
-    public PlayerInventory playerInventory = new PlayerInventory();
 
     public void LateUpdate()
     {

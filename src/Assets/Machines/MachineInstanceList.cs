@@ -68,11 +68,6 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ref T Get(int index) {
-        return ref myInstances[index];
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual MachineInstanceRef<T> Add(ref T newObj, uint newID) {
         int index;
         if (freeIndices.Count > 0) {

@@ -24,8 +24,6 @@ public abstract partial class ProceduralBuilder : MonoBehaviour
 
     public int currentVariationIndex;
 
-    public bool gridAlignDisabled;
-
     public const bool showExtraSnapFeedback = false;
 
     /// <summary>

@@ -99,7 +99,5 @@ public class ProductionTerminalCallbacks : MonoBehaviour, IInteractable
 	public class GameObjectArray
 	{
 		public GameObject[] group;
-
-		public GameObject this[int index] { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return group[index]; } }
 	}
 }

@@ -160,24 +160,4 @@ public class Interaction : MonoBehaviour, IInteractable
 				break;
 		}
 	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void MarkInteractionRemoved()
-	{
-		SaveState.instance.voxeland.interactedObjects[registeredID] = SaveState.InteractionState.Removed;
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void MarkInteractionToggled()
-	{
-		var interacted = SaveState.instance.voxeland.interactedObjects;
-		if (interacted.TryGetValue(registeredID, out SaveState.InteractionState state) && state == SaveState.InteractionState.Toggled)
-		{
-			interacted.Remove(registeredID);
-		}
-		else
-		{
-			interacted[registeredID] = SaveState.InteractionState.Toggled;
-		}
-	}
 }

@@ -57,24 +57,4 @@ public class SaveDescriptionUI : MouseInteraction
 	public Action xButtonCallback;
 	public bool hasSetup;
 	public bool useController;
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void Select()
-	{
-		fileName.color = labelHighlightColor;
-		playtimeText.color = detailHighlightColor;
-		saveDateText.color = detailHighlightColor;
-		labelBackground.color = labelHighlightBackgroundColor;
-		detailBackground.color = detailHighlightBackgroundColor;
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void Deselect()
-	{
-		fileName.color = labelColor;
-		playtimeText.color = detailColor;
-		saveDateText.color = detailColor;
-		labelBackground.color = labelBackgroundColor;
-		detailBackground.color = detailBackgroundColor;
-	}
 }

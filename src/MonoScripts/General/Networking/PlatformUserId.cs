@@ -5,11 +5,6 @@ public struct PlatformUserId : IEquatable<PlatformUserId>
 {
     public ulong id;
 
-    public PlatformUserId(ulong id)
-    {
-        this.id = id;
-    }
-
     public bool Equals(PlatformUserId other)
     {
         return id == other.id;

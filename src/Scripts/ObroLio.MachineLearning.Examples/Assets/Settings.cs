@@ -12,9 +12,6 @@ public class Settings
 
     public Dictionary<string, object> values = new Dictionary<string, object>();
 
-    public event Action OnBloomChanged;
-    public event Action OnAmbientOcclusionChanged;
-
     public T GetValue<T>(string key)
     {
         return values.TryGetValue(key, out object value) ? (T)Convert.ChangeType(value, typeof(T)) : default;

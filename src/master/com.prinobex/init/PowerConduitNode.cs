@@ -2,6 +2,4 @@ using System;
 
 [Serializable]
 public struct PowerConduitNode {
-	public GenericMachineInstanceRef machineRef;
-	public int networkId;
 }

@@ -8,7 +8,6 @@ public class PowerNetwork {
 	public static List<PowerNetwork> networks = new List<PowerNetwork>();
 
 	public int id;
-	public HashSet<GenericMachineInstanceRef> machines = new HashSet<GenericMachineInstanceRef>();
 	public float maxSplitterScale;
 	public int queryArea;
 	public float splitterMovePct;

@@ -300,8 +300,6 @@ public class NetworkedPlayer : NetworkBehaviour
 
     public ServerInventory Inventory => serverInventory;
 
-    public NetworkConnectionToClient ConnectionToClient => connection as NetworkConnectionToClient;
-
     [MethodImpl(MethodImplOptions.NoInlining)]
     public UINotifications.PlayerID GetPlayerUINotificationId()
     {

@@ -579,11 +579,7 @@ public static class MACHINE_INSTANCE_HELPER_EXTENSIONS {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ref CommonMachineInfo GetCommonInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetCommonInfoRef(ref me);
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref Inventory GetInventory<T>(ref this T me, int inventoryNum) where T : struct, IMachineInstance<T> => ref me.GetCommonInfoRef(ref me).inventories[inventoryNum];
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ref GridInfo GetGridInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetGridInfoRef(ref me);
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static ref PowerInfo GetPowerInfo<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetPowerInfoRef(ref me);
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ref Inventory[] GetInventories<T>(ref this T me) where T : struct, IMachineInstance<T> => ref me.GetCommonInfoRef(ref me).inventories;
 

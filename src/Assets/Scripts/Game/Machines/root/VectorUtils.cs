@@ -4,7 +4,6 @@ using UnityEngine;
 
 public static class VectorUtils {
 	public static readonly Vector3Int FORWARD = new Vector3Int(0, 0, 1);
-	public static readonly Vector3Int BACKWARD = new Vector3Int(0, 0, -1);
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static Quaternion AngleTimesQuaternion(int rotationIndex) {

@@ -177,13 +177,6 @@ public class WorldGrid {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public bool GetAtPosition(Vector3Int coord, MachineTypeEnum type, out int index) {
-		GenericMachineInstanceRef machineRef = GetMachineInstanceRefAt(coord);
-		index = machineRef.index;
-		return machineRef.IsValid() && machineRef.typeIndex == type;
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool CheckRegionSphere(in Vector3Int pos, int rotation, GridInfo gridInfo, Vector3Int offset, float radius) {
 		gridInfo.InitWithSizeAndGridMin(gridInfo.size, pos + offset);
 		for (int i = 0; i < rotation; ++i) {

@@ -1,7 +1,0 @@
-public enum CharacterSlot
-{
-    Head,
-    Body,
-    Legs,
-    NUM
-}

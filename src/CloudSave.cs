@@ -1,9 +1,0 @@
-using Steamworks;
-
-public static class CloudSave
-{
-	public static bool CloudSaveUsable()
-	{
-		return SteamClient.SteamId.Value != 0;
-	}
-}

@@ -1,7 +1,0 @@
-public enum MenuSounds
-{
-	Click,
-	Confirm,
-	Back,
-	Pause
-}

@@ -1,4 +1,0 @@
-public static class SoundtrackManager
-{
-	public static long lastUsedTimestamp;
-}
