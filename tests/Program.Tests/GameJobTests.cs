@@ -170,6 +170,32 @@ public class GameJobTests
     }
 
     [Fact]
+    public void QuestConditionsSeeTheResearchStartedAndTheSignalLogged()
+    {
+        EngineLoop.Reset();
+        Defines(new ResourceInfo[0]);
+        var basics = ScriptableObject.CreateInstance<Unlock>();
+        var plating = ScriptableObject.CreateInstance<Unlock>();
+        plating.uniqueId = 1;
+        plating.numScansNeeded = 1;
+        plating.dependency1 = basics;
+        var tech = NewTechTree(basics, plating);
+        var conditions = new List<ProgressionCondition>();
+        var startPlating = new OnStartResearch { targetUnlock = plating };
+        var startBasics = new OnStartResearch { targetUnlock = basics };
+        Assert.True(tech.UnlockTech(basics.uniqueId, false));
+        Assert.False(startPlating.Evaluate(conditions));
+
+        Assert.True(tech.ProcessScan(plating.uniqueId));
+        Assert.True(startPlating.Evaluate(conditions));
+        Assert.False(startBasics.Evaluate(conditions));
+
+        var entry = ScriptableObject.CreateInstance<NarrativeEntryData>();
+        Assert.True(new TriggerSignal { signalEntry = entry }.Evaluate(conditions));
+        Assert.Contains(entry, MapDataCore.IL.signalData);
+    }
+
+    [Fact]
     public void QuestProgressesOnItsConditionAndCompletesInTheFrame()
     {
         EngineLoop.Reset();
