@@ -1,3 +1,4 @@
+// Stand-in for the Discord activity service: not signed in, so an activity invite is never shown.
 using System.Runtime.CompilerServices;
 
 namespace Discord
