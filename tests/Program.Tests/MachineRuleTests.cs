@@ -1,0 +1,236 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MachineRuleTests
+{
+    static ResourceInfo Res(int id, string name)
+    {
+        var res = ScriptableObject.CreateInstance<ResourceInfo>();
+        res.uniqueId = id;
+        res.rawName = name;
+        res.maxStackCount = 64;
+        return res;
+    }
+
+    // Fresh defines and machine manager; as in the shipped GameDefines, a resource's place in the list is its uniqueId (0 is "None").
+    static void Defines(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
+    {
+        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
+        GameDefines.instance.resources = new List<ResourceInfo> { Res(0, "None") };
+        GameDefines.instance.resources.AddRange(resources);
+        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData>(recipes);
+        GameDefines.instance.buildableResources = new List<BuilderInfo>();
+        SaveState.resDictionary = null;
+        MachineManager._instance = new MachineManager();
+    }
+
+    // Adds a machine on one grid cell. Built through BuildGenericHelper a machine has no size (so
+    // nothing finds it at a cell), and conveyors and inserters get no definition before MachineManager.Add reads it.
+    static MachineInstanceRef<T> Place<T, V>(V def, Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var inst = new T();
+        inst.myDef = def;
+        def.InitInstance(ref inst);
+        inst.SetMyGridInfo(new GridInfo(cell));
+        return MachineManager.instance.Add<T, V>(inst);
+    }
+
+    static void Tick(int ticks)
+    {
+        for (int tick = 0; tick < ticks; tick++) MachineManager.instance.UpdateAll();
+    }
+
+    [Fact]
+    public void RemovingAMachineFreesItsSlotForTheNextBuildButNeverItsId()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        Defines(new[] { ore });
+        var def = ScriptableObject.CreateInstance<SmelterDefinition>();
+        def.Register(MachineManager.instance);
+        var first = def.BuildGenericHelper(0, new Vector3Int(0, 0, 0), def.MACHINE_ID);
+        var second = def.BuildGenericHelper(0, new Vector3Int(4, 0, 0), def.MACHINE_ID);
+        Assert.NotEqual(first.instanceId, second.instanceId);
+        Assert.Equal(2, MachineManager.instance.GetTotalMachineCount());
+
+        first.Cast<SmelterInstance>().Get().GetInputInventory().AddResources(ore.uniqueId, 3);
+        var returned = first.Cast<SmelterInstance>().GetAllResourcesOnDeconstruct();
+        Assert.Equal(3, returned.Where(stack => stack.id == ore.uniqueId).Sum(stack => stack.count));
+
+        MachineManager.instance.Destroy(first);
+        Assert.Equal(1, def.GetMachineList().liveMachineCount);
+        Assert.False(MachineManager.instance.VerifyRef(first));
+        Assert.False(MachineManager.instance.GetRefFromId(first.instanceId, out _));
+
+        var third = def.BuildGenericHelper(0, new Vector3Int(8, 0, 0), def.MACHINE_ID);
+        Assert.Equal(first.index, third.index);
+        Assert.True(third.instanceId > second.instanceId);
+        Assert.False(MachineManager.instance.VerifyRef(first));
+        Assert.Equal(0, third.Cast<SmelterInstance>().Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+
+        MachineManager.instance.Destroy(first);
+        Assert.True(MachineManager.instance.VerifyRef(third));
+        Assert.True(MachineManager.instance.GetRefFromId(third.instanceId, out _));
+        Assert.Equal(2, MachineManager.instance.GetTotalMachineCount());
+    }
+
+    [Fact]
+    public void ConveyorsCarryItemsSpacedApartOntoTheNextBeltAndIntoAnAssembler()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        Defines(new[] { ore });
+        var beltDef = ScriptableObject.CreateInstance<ConveyorDefinition>();
+        beltDef.beltSpeed = 2f;
+        beltDef.Register(MachineManager.instance);
+        var assemblerDef = ScriptableObject.CreateInstance<AssemblerDefinition>();
+        assemblerDef.Register(MachineManager.instance);
+        var first = Place<ConveyorInstance, ConveyorDefinition>(beltDef, new Vector3Int(0, 0, 0));
+        var second = Place<ConveyorInstance, ConveyorDefinition>(beltDef, new Vector3Int(0, 0, 1));
+        var assembler = Place<AssemblerInstance, AssemblerDefinition>(assemblerDef, new Vector3Int(0, 0, 2));
+
+        Assert.True(ConveyorInstance.AddResources(ref first.Get(), ore.uniqueId, out int remainder, 3));
+        Assert.Equal(2, remainder);
+        Tick(24);
+        Assert.Equal(1, first.Get().curResCount);
+        Assert.Equal(0, second.Get().curResCount);
+        Tick(24);
+        Assert.Equal(0, first.Get().curResCount);
+        Assert.Equal(1, second.Get().curResCount);
+        Assert.Equal(0, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+
+        for (int tick = 0; tick < 256; tick++)
+        {
+            if (remainder > 0 && ConveyorInstance.AddResources(ref first.Get(), ore.uniqueId, out _, 1)) remainder--;
+            MachineManager.instance.UpdateAll();
+        }
+        Assert.Equal(0, remainder);
+        Assert.Equal(0, first.Get().curResCount + second.Get().curResCount);
+        Assert.Equal(3, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+    }
+
+    [Fact]
+    public void InserterMovesOneItemASwingFromOutputToInputAndHoldsItWhileTheTargetIsFull()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var ingot = Res(2, "Iron Ingot");
+        Defines(new[] { ore, ingot });
+        var smelterDef = ScriptableObject.CreateInstance<SmelterDefinition>();
+        smelterDef.Register(MachineManager.instance);
+        var inserterDef = ScriptableObject.CreateInstance<InserterDefinition>();
+        inserterDef.cyclesPerMinute = 60f;
+        inserterDef.armLength = 1;
+        inserterDef.Register(MachineManager.instance);
+        var assemblerDef = ScriptableObject.CreateInstance<AssemblerDefinition>();
+        assemblerDef.Register(MachineManager.instance);
+        var smelter = Place<SmelterInstance, SmelterDefinition>(smelterDef, new Vector3Int(0, 0, 0));
+        var inserter = Place<InserterInstance, InserterDefinition>(inserterDef, new Vector3Int(0, 0, 1));
+        var assembler = Place<AssemblerInstance, AssemblerDefinition>(assemblerDef, new Vector3Int(0, 0, 2));
+        smelter.Get().GetInputInventory().AddResources(ore.uniqueId, 3);
+        smelter.Get().GetOutputInventory().AddResources(ingot.uniqueId, 3);
+
+        Tick(120);
+        Assert.Equal(2, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(1, assembler.Get().GetInputInventory().GetResourceCount(ingot.uniqueId));
+        Tick(136);
+        Assert.Equal(0, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(3, assembler.Get().GetInputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(3, smelter.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+
+        assembler.Get().GetInputInventory().AddResources(ingot.uniqueId, out int left, 10000);
+        Assert.True(left > 0);
+        int full = assembler.Get().GetInputInventory().GetResourceCount(ingot.uniqueId);
+        smelter.Get().GetOutputInventory().AddResources(ingot.uniqueId, 2);
+        Tick(256);
+        Assert.Equal(1, inserter.Get().currentHeldStackCount);
+        Assert.Equal(1, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(full, assembler.Get().GetInputInventory().GetResourceCount(ingot.uniqueId));
+
+        assembler.Get().GetInputInventory().TryRemoveResources(ingot.uniqueId, 64);
+        Tick(256);
+        Assert.Equal(0, inserter.Get().currentHeldStackCount);
+        Assert.Equal(0, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(full - 64 + 2, assembler.Get().GetInputInventory().GetResourceCount(ingot.uniqueId));
+    }
+
+    [Fact]
+    public void MachinesWithoutFullPowerMakeNoProgressAndAPoweredAssemblerCraftsOverTheRecipeTime()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var plate = Res(2, "Iron Plate");
+        var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
+        recipe.uniqueId = 5;
+        recipe.craftingMethod = CraftingMethod.Assembler;
+        recipe.duration = 1f;
+        recipe.ingTypes = new[] { ore };
+        recipe.ingQuantities = new[] { 2 };
+        recipe.outputTypes = new[] { plate };
+        recipe.outputQuantities = new[] { 1 };
+        Defines(new[] { ore, plate }, recipe);
+        var drillDef = ScriptableObject.CreateInstance<DrillDefinition>();
+        drillDef.Register(MachineManager.instance);
+        var drill = Place<DrillInstance, DrillDefinition>(drillDef, new Vector3Int(8, 0, 8));
+        var assemblerDef = ScriptableObject.CreateInstance<AssemblerDefinition>();
+        assemblerDef.outputEfficiency = 1;
+        assemblerDef.Register(MachineManager.instance);
+        var assembler = assemblerDef.BuildGenericHelper(0, new Vector3Int(0, 0, 0), assemblerDef.MACHINE_ID).Cast<AssemblerInstance>();
+        assembler.Get().targetRecipe = recipe;
+        Assert.True(assembler.Get().AddResources(ore.uniqueId, out _, 5));
+
+        assembler.PowerSatisfaction = 0.5f;
+        Tick(128);
+        Assert.Equal(MachineStatus.OutOfPower, assembler.Get().powerInfo.status);
+        Assert.Equal(5, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+        Assert.Equal(0, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
+        Assert.Equal(MachineStatus.OutOfPower, drill.Get().commonInfo.status);
+        Assert.True(drill.Get().GetOutputInventory().IsEmpty());
+
+        assembler.PowerSatisfaction = 1f;
+        // Nothing in the program sets this; left at 0 a craft takes no time at all.
+        assembler.GetCommonInfo().curEfficiency = 1f;
+        Tick(32);
+        Assert.True(assembler.Get().isCrafting);
+        Assert.Equal(3, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+        Assert.Equal(0, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
+        Tick(40);
+        Assert.Equal(1, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
+        Tick(128);
+        Assert.Equal(2, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
+        Assert.Equal(1, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+        Assert.Equal(MachineStatus.OutOfIngredients, assembler.Get().powerInfo.status);
+    }
+
+    [Fact]
+    public void AGeneratorSuppliesPowerOnlyWhileItsFuelLasts()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var coal = Res(2, "Coal");
+        coal.fuelAmount = 2f;
+        Defines(new[] { ore, coal });
+        var def = ScriptableObject.CreateInstance<PowerGeneratorDefinition>();
+        def.usesFuel = true;
+        def.fuelConsumptionRate = 1f;
+        def.kWPowerConsumption = 100;
+        def.Register(MachineManager.instance);
+        var generator = def.BuildGenericHelper(0, new Vector3Int(0, 0, 0), def.MACHINE_ID).Cast<PowerGeneratorInstance>();
+
+        Tick(1);
+        Assert.Equal(0f, generator.Get().powerInfo.maxSupply);
+        Assert.Equal(MachineStatus.OutOfFuel, generator.Get().commonInfo.status);
+        Assert.False(generator.Get().AddResources(ore.uniqueId, out _, 1));
+        Assert.True(generator.Get().AddResources(coal.uniqueId, out _, 1));
+
+        Tick(64);
+        Assert.Equal(100f, generator.Get().powerInfo.maxSupply);
+        Assert.Equal(MachineStatus.Working, generator.Get().commonInfo.status);
+        Assert.Equal(0, generator.Get().GetFuelInventory().GetResourceCount(coal.uniqueId));
+        Tick(96);
+        Assert.Equal(0f, generator.Get().powerInfo.maxSupply);
+        Assert.Equal(MachineStatus.OutOfFuel, generator.Get().commonInfo.status);
+    }
+}
