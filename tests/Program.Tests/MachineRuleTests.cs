@@ -26,15 +26,10 @@ public class MachineRuleTests
         MachineManager._instance = new MachineManager();
     }
 
-    // Adds a machine on one grid cell. Built through BuildGenericHelper a machine has no size (so
-    // nothing finds it at a cell), and conveyors and inserters get no definition before MachineManager.Add reads it.
     static MachineInstanceRef<T> Place<T, V>(V def, Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
     {
-        var inst = new T();
-        inst.myDef = def;
-        def.InitInstance(ref inst);
-        inst.SetMyGridInfo(new GridInfo(cell));
-        return MachineManager.instance.Add<T, V>(inst);
+        def.dimensions = Vector3Int.one;
+        return def.BuildGenericHelper(0, cell, def.MACHINE_ID, forceBuild: true).Cast<T>();
     }
 
     static void Tick(int ticks)

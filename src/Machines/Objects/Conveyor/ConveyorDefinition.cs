@@ -120,6 +120,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
   public override void InitInstance(ref ConveyorInstance newInstance)
   {
+    newInstance.myDef = this;
     newInstance.mainOutputRef.dontOutputToBelts = true;
   }
 

@@ -146,11 +146,13 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitGridInfo(ref GridInfo gridInfo, int variationIndex = -1, bool initMatrices = true) {
+		gridInfo.size = dimensions;
 		gridInfo.InitGridInfoWithCoords(initMatrices: initMatrices, ignoreVoxels: false, canBlockDefinition: true);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void InitInstance(ref T newInstance) {
+		newInstance.myDef = (V)this;
 		ref var gridInfo = ref newInstance.GetGridInfo();
 		gridInfo.rotationIndex = 0;
 
