@@ -315,6 +315,18 @@ public class PlayerQuestSystem : MonoBehaviour
                 CompleteQuest(quest);
             }
         }
+        readyToStart.Clear();
+        foreach (QuestData quest in DataMapping.instance.allQuests)
+        {
+            if (quest._startConditions != null && quest._startConditions.Count > 0 && GetQuestStatusFromData(quest) == QuestProgressionCondition.QuestStatus.Unstarted && quest.EvaluateStartCondition())
+            {
+                readyToStart.Add(quest);
+            }
+        }
+        foreach (QuestData quest in readyToStart)
+        {
+            StartQuest(quest);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -338,11 +350,13 @@ public class PlayerQuestSystem : MonoBehaviour
         unstartedQuestData.Remove(quest.uniqueId);
         activeQuestIds.Add(quest.uniqueId);
         _questsToIds[quest.uniqueId] = quest;
+        quest.Progressable.HasStarted = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CompleteQuest(QuestData quest)
     {
+        quest.Progressable.IsCompleted = true;
         if (quest.onComplete != null)
         {
             quest.onComplete();

@@ -130,7 +130,8 @@ public class ProgressionAndSaveRuleTests
             new OnReachingTier { tier = TechTreeState.ResearchTier.Tier0 },
             new OnSkyhookDistanceTraveled { distanceAmount = 100f },
             new OnReachingTier { tier = TechTreeState.ResearchTier.Tier1 });
-        quest.onComplete = () => quests.StartQuest(next);
+        next._startConditions.Add(new OnFinishQuest { quest = quest });
+        DataMapping.instance.allQuests.Add(next);
         quests.StartQuest(quest);
 
         tech.MarkResearchTiersAvailable(TechTreeState.ResearchTier.Tier1);
