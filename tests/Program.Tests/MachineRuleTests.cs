@@ -151,12 +151,8 @@ public class MachineRuleTests
         Assert.Equal(full - 64 + 2, assembler.Get().GetInputInventory().GetResourceCount(ingot.uniqueId));
     }
 
-    [Fact]
-    public void MachinesWithoutFullPowerMakeNoProgressAndAPoweredAssemblerCraftsOverTheRecipeTime()
+    static SchematicsRecipeData PlateRecipe(ResourceInfo ore, ResourceInfo plate)
     {
-        EngineLoop.Reset();
-        var ore = Res(1, "Iron Ore");
-        var plate = Res(2, "Iron Plate");
         var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
         recipe.uniqueId = 5;
         recipe.craftingMethod = CraftingMethod.Assembler;
@@ -165,29 +161,44 @@ public class MachineRuleTests
         recipe.ingQuantities = new[] { 2 };
         recipe.outputTypes = new[] { plate };
         recipe.outputQuantities = new[] { 1 };
+        return recipe;
+    }
+
+    [Fact]
+    public void MachinesWithoutFullPowerMakeNoProgressAndAPoweredAssemblerCraftsOverTheRecipeTime()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var plate = Res(2, "Iron Plate");
+        var recipe = PlateRecipe(ore, plate);
         Defines(new[] { ore, plate }, recipe);
         var drillDef = ScriptableObject.CreateInstance<DrillDefinition>();
         drillDef.Register(MachineManager.instance);
         var drill = Place<DrillInstance, DrillDefinition>(drillDef, new Vector3Int(8, 0, 8));
+        var generatorDef = ScriptableObject.CreateInstance<PowerGeneratorDefinition>();
+        generatorDef.kWPowerConsumption = 6;
+        generatorDef.Register(MachineManager.instance);
         var assemblerDef = ScriptableObject.CreateInstance<AssemblerDefinition>();
         assemblerDef.outputEfficiency = 1;
         assemblerDef.Register(MachineManager.instance);
-        var assembler = assemblerDef.BuildGenericHelper(0, new Vector3Int(0, 0, 0), assemblerDef.MACHINE_ID).Cast<AssemblerInstance>();
+        var assembler = Place<AssemblerInstance, AssemblerDefinition>(assemblerDef, new Vector3Int(0, 0, 0));
+        Place<PowerGeneratorInstance, PowerGeneratorDefinition>(generatorDef, new Vector3Int(1, 0, 0));
         assembler.Get().targetRecipe = recipe;
         Assert.True(assembler.Get().AddResources(ore.uniqueId, out _, 5));
 
-        assembler.PowerSatisfaction = 0.5f;
+        // One 6 kW generator for the assembler's 12 kW: half satisfied.
         Tick(128);
+        Assert.Equal(0.5f, assembler.Get().powerInfo.powerSatisfaction);
         Assert.Equal(MachineStatus.OutOfPower, assembler.Get().powerInfo.status);
         Assert.Equal(5, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
         Assert.Equal(0, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
         Assert.Equal(MachineStatus.OutOfPower, drill.Get().commonInfo.status);
         Assert.True(drill.Get().GetOutputInventory().IsEmpty());
 
-        assembler.PowerSatisfaction = 1f;
-        // Nothing in the program sets this; left at 0 a craft takes no time at all.
-        assembler.GetCommonInfo().curEfficiency = 1f;
+        // A second generator against the assembler joins the network; power settles one tick later.
+        Place<PowerGeneratorInstance, PowerGeneratorDefinition>(generatorDef, new Vector3Int(0, 0, 1));
         Tick(32);
+        Assert.Equal(1f, assembler.Get().powerInfo.powerSatisfaction);
         Assert.True(assembler.Get().isCrafting);
         Assert.Equal(3, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
         Assert.Equal(0, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
@@ -197,6 +208,62 @@ public class MachineRuleTests
         Assert.Equal(2, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
         Assert.Equal(1, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
         Assert.Equal(MachineStatus.OutOfIngredients, assembler.Get().powerInfo.status);
+    }
+
+    [Fact]
+    public void AnAssemblerCraftsOnlyWhileAFloorConnectsItToAFuelledGenerator()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var plate = Res(2, "Iron Plate");
+        var coal = Res(3, "Coal");
+        coal.fuelAmount = 2f;
+        var recipe = PlateRecipe(ore, plate);
+        Defines(new[] { ore, plate, coal }, recipe);
+        var generatorDef = ScriptableObject.CreateInstance<PowerGeneratorDefinition>();
+        generatorDef.usesFuel = true;
+        generatorDef.fuelConsumptionRate = 1f;
+        generatorDef.kWPowerConsumption = 100;
+        generatorDef.Register(MachineManager.instance);
+        var assemblerDef = ScriptableObject.CreateInstance<AssemblerDefinition>();
+        assemblerDef.outputEfficiency = 1;
+        assemblerDef.Register(MachineManager.instance);
+        var floorDef = ScriptableObject.CreateInstance<FloorDefinition>();
+        floorDef.Register(MachineManager.instance);
+        var assembler = Place<AssemblerInstance, AssemblerDefinition>(assemblerDef, new Vector3Int(0, 0, 0));
+        var generator = Place<PowerGeneratorInstance, PowerGeneratorDefinition>(generatorDef, new Vector3Int(2, 0, 0));
+        assembler.Get().targetRecipe = recipe;
+        Assert.True(assembler.Get().AddResources(ore.uniqueId, out _, 6));
+        Assert.True(generator.Get().AddResources(coal.uniqueId, out _, 1));
+
+        // A gap between them: the generator burns, the assembler has no connection.
+        Tick(16);
+        Assert.Equal(MachineStatus.Working, generator.Get().commonInfo.status);
+        Assert.False(assembler.Get().powerInfo.hasConnection);
+        Assert.Equal(MachineStatus.OutOfPower, assembler.Get().powerInfo.status);
+        Assert.Equal(6, assembler.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+
+        // A floor in the gap carries the power across.
+        var floor = Place<FloorInstance, FloorDefinition>(floorDef, new Vector3Int(1, 0, 0));
+        Tick(72);
+        Assert.True(assembler.Get().powerInfo.hasConnection);
+        Assert.True(floor.Get().hasPowerSource);
+        Assert.Equal(assembler.Get().powerInfo.powerNetwork, generator.Get().powerInfo.powerNetwork);
+        Assert.Equal(1, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
+        Assert.True(assembler.Get().isCrafting);
+
+        // The coal burns out mid-craft: still connected, no longer supplied, the craft waits.
+        Tick(128);
+        Assert.Equal(MachineStatus.OutOfFuel, generator.Get().commonInfo.status);
+        Assert.True(assembler.Get().powerInfo.hasConnection);
+        Assert.Equal(0f, assembler.Get().powerInfo.powerSatisfaction);
+        Assert.Equal(MachineStatus.OutOfPower, assembler.Get().powerInfo.status);
+        Assert.True(assembler.Get().isCrafting);
+        Assert.Equal(1, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
+
+        Assert.True(generator.Get().AddResources(coal.uniqueId, out _, 1));
+        Tick(64);
+        Assert.Equal(2, assembler.Get().GetOutputInventory().GetResourceCount(plate.uniqueId));
     }
 
     [Fact]

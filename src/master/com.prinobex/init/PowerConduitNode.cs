@@ -2,4 +2,6 @@ using System;
 
 [Serializable]
 public struct PowerConduitNode {
+	public GenericMachineInstanceRef machineRef;
+	public int powerNetwork;
 }

@@ -16,6 +16,7 @@ public class PowerNetwork {
 	public float storedPower;
 	public float batteryCapacity;
 	public float outputPower;
+	public List<int> conduits = new List<int>();
 
 	public struct UsageBreakdownEntry {
 		public int machine;
