@@ -2,69 +2,17 @@ using Mirror;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class GameJobTests
 {
-    static ResourceInfo Res(int id, string name)
-    {
-        var res = ScriptableObject.CreateInstance<ResourceInfo>();
-        res.uniqueId = id;
-        res.rawName = name;
-        res.maxStackCount = 64;
-        return res;
-    }
-
-    static SchematicsRecipeData Recipe(int id, CraftingMethod method, ResourceInfo input, int inCount, ResourceInfo output, int outCount)
-    {
-        var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
-        recipe.uniqueId = id;
-        recipe.craftingMethod = method;
-        recipe.duration = 1f;
-        recipe.ingTypes = new[] { input };
-        recipe.ingQuantities = new[] { inCount };
-        recipe.outputTypes = new[] { output };
-        recipe.outputQuantities = new[] { outCount };
-        return recipe;
-    }
-
-    static void Defines(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
-    {
-        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
-        GameDefines.instance.resources = new List<ResourceInfo>(resources);
-        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData>(recipes);
-        GameDefines.instance.buildableResources = new List<BuilderInfo>();
-        SaveState.resDictionary = null;
-    }
-
-    static Player NewPlayer()
-    {
-        var player = new GameObject("Player").AddComponent<Player>();
-        player.data = player.gameObject.AddComponent<PlayerData>();
-        player.data._inventory = new PlayerInventory();
-        return player;
-    }
-
-    static TechTreeState NewTechTree(params Unlock[] unlocks)
-    {
-        GameDefines.instance.unlocks = new List<Unlock>(unlocks);
-        GameDefines.instance.upgrades = new List<UpgradeInfo>();
-        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition>();
-        GameDefines.instance.techTierSprites = new List<Sprite>();
-        GameDefines.instance.researchCoreSprites = new List<Sprite>();
-        GameDefines.instance.schematicsCategories = new List<SchematicsHeader>();
-        new GameState();
-        var tech = new TechTreeState();
-        tech.Init();
-        return tech;
-    }
-
     [Fact]
     public void BuildingASmelterRegistersItAndTicksOreIntoIngots()
     {
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
         var ingot = Res(2, "Iron Ingot");
-        Defines(new[] { ore, ingot }, Recipe(10, CraftingMethod.Smelter, ore, 1, ingot, 1));
+        Defines(new[] { ore, ingot }, Recipe(10, CraftingMethod.Smelter, new[] { ore }, new[] { 1 }, ingot, 1));
 
         MachineManager._instance = new MachineManager();
         var def = ScriptableObject.CreateInstance<SmelterDefinition>();
@@ -117,7 +65,7 @@ public class GameJobTests
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
         var plate = Res(3, "Iron Plate");
-        var recipe = Recipe(11, CraftingMethod.Assembler, ore, 2, plate, 1);
+        var recipe = Recipe(11, CraftingMethod.Assembler, new[] { ore }, new[] { 2 }, plate, 1);
         Defines(new[] { ore, plate }, recipe);
         var player = NewPlayer();
         player.crafting = player.gameObject.AddComponent<PlayerCrafting>();
@@ -145,7 +93,7 @@ public class GameJobTests
         EngineLoop.Reset();
         var ore = Res(0, "Iron Ore");
         var plate = Res(1, "Iron Plate");
-        var recipe = Recipe(0, CraftingMethod.Assembler, ore, 2, plate, 1);
+        var recipe = Recipe(0, CraftingMethod.Assembler, new[] { ore }, new[] { 2 }, plate, 1);
         var basics = ScriptableObject.CreateInstance<Unlock>();
         basics.requiredTier = TechTreeState.ResearchTier.Tier0;
         var plating = ScriptableObject.CreateInstance<Unlock>();
@@ -155,7 +103,7 @@ public class GameJobTests
         plating.dependency1 = basics;
         recipe.unlock = plating;
         Defines(new[] { ore, plate }, recipe);
-        var tech = NewTechTree(basics, plating);
+        var tech = NewTechTree(new List<UpgradeInfo>(), basics, plating);
         Assert.True(tech.IsUnlockDiscovered(basics.uniqueId));
         Assert.False(tech.IsRecipeKnown(recipe));
 
@@ -179,7 +127,7 @@ public class GameJobTests
         plating.uniqueId = 1;
         plating.numScansNeeded = 1;
         plating.dependency1 = basics;
-        var tech = NewTechTree(basics, plating);
+        var tech = NewTechTree(new List<UpgradeInfo>(), basics, plating);
         var conditions = new List<ProgressionCondition>();
         var startPlating = new OnStartResearch { targetUnlock = plating };
         var startBasics = new OnStartResearch { targetUnlock = basics };
@@ -286,7 +234,7 @@ public class GameJobTests
         Defines(new ResourceInfo[0]);
         var conveyors = ScriptableObject.CreateInstance<Unlock>();
         MachineManager._instance = new MachineManager();
-        MachineManager.instance.techTreeState = NewTechTree(conveyors);
+        MachineManager.instance.techTreeState = NewTechTree(new List<UpgradeInfo>(), conveyors);
         var sent = new UnlockTechAction { info = new UnlockTechInfo { unlockID = conveyors.uniqueId } };
         sent.actionType = NetworkAction.NetworkActionType.ActivateTech;
 

@@ -1,39 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class InventoryAndCraftingRuleTests
 {
-    static ResourceInfo Res(int id, string name)
+    static void DefinesWithRecipes(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
     {
-        var res = ScriptableObject.CreateInstance<ResourceInfo>();
-        res.uniqueId = id;
-        res.rawName = name;
-        res.maxStackCount = 64;
-        return res;
-    }
-
-    static SchematicsRecipeData Recipe(int id, ResourceInfo[] inputs, int[] inCounts, ResourceInfo output, int outCount)
-    {
-        var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
-        recipe.uniqueId = id;
-        recipe.craftingMethod = CraftingMethod.Assembler;
-        recipe.duration = 1f;
-        recipe.ingTypes = inputs;
-        recipe.ingQuantities = inCounts;
-        recipe.outputTypes = new[] { output };
-        recipe.outputQuantities = new[] { outCount };
-        return recipe;
-    }
-
-    static void Defines(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
-    {
-        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
-        GameDefines.instance.resources = new List<ResourceInfo>(resources);
-        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData>(recipes);
-        GameDefines.instance.buildableResources = new List<BuilderInfo>();
+        Defines(resources, recipes);
         GameDefines.instance.InitRecipeData();
-        SaveState.resDictionary = null;
     }
 
     static Inventory NewInventory(int slots)
@@ -43,11 +18,9 @@ public class InventoryAndCraftingRuleTests
         return inv;
     }
 
-    static Player NewPlayer()
+    static Player NewCraftingPlayer()
     {
-        var player = new GameObject("Player").AddComponent<Player>();
-        player.data = player.gameObject.AddComponent<PlayerData>();
-        player.data._inventory = new PlayerInventory();
+        var player = NewPlayer();
         player.crafting = player.gameObject.AddComponent<PlayerCrafting>();
         player.crafting.Init(player.inventory, true);
         player.crafting.discoveredRecipes = new List<ResourceInfo>();
@@ -120,7 +93,7 @@ public class InventoryAndCraftingRuleTests
         var ore = Res(1, "Iron Ore");
         var plate = Res(3, "Iron Plate");
         var gear = Res(4, "Gear");
-        var player = NewPlayer();
+        var player = NewCraftingPlayer();
         MachineManager._instance = new MachineManager();
         MachineManager.instance.RegisterAll();
         var def = ScriptableObject.CreateInstance<AssemblerDefinition>();
@@ -155,19 +128,19 @@ public class InventoryAndCraftingRuleTests
         var frame = Res(4, "Frame");
         var loopA = Res(5, "Loop A");
         var loopB = Res(6, "Loop B");
-        Defines(new[] { ore, plate, gear, frame, loopA, loopB },
-            Recipe(10, new[] { ore }, new[] { 2 }, plate, 1),
-            Recipe(11, new[] { plate }, new[] { 2 }, gear, 1),
-            Recipe(12, new[] { gear, plate }, new[] { 1, 1 }, frame, 1),
-            Recipe(13, new[] { loopB }, new[] { 1 }, loopA, 1),
-            Recipe(14, new[] { ore, loopA }, new[] { 1, 1 }, loopB, 1));
+        DefinesWithRecipes(new[] { ore, plate, gear, frame, loopA, loopB },
+            Recipe(10, CraftingMethod.Assembler, new[] { ore }, new[] { 2 }, plate, 1),
+            Recipe(11, CraftingMethod.Assembler, new[] { plate }, new[] { 2 }, gear, 1),
+            Recipe(12, CraftingMethod.Assembler, new[] { gear, plate }, new[] { 1, 1 }, frame, 1),
+            Recipe(13, CraftingMethod.Assembler, new[] { loopB }, new[] { 1 }, loopA, 1),
+            Recipe(14, CraftingMethod.Assembler, new[] { ore, loopA }, new[] { 1, 1 }, loopB, 1));
 
         Assert.False(PlayerCrafting.CheckForCycleInRecursiveCraft(ore));
         Assert.False(PlayerCrafting.CheckForCycleInRecursiveCraft(frame));
         Assert.True(PlayerCrafting.CheckForCycleInRecursiveCraft(loopA));
         Assert.True(PlayerCrafting.CheckForCycleInRecursiveCraft(loopB));
 
-        var crafting = NewPlayer().crafting;
+        var crafting = NewCraftingPlayer().crafting;
         crafting.Discover(gear);
         crafting.Discover(plate);
         crafting.Discover(loopB);
@@ -184,13 +157,13 @@ public class InventoryAndCraftingRuleTests
         var plate = Res(2, "Plate");
         var rod = Res(3, "Rod");
         var frame = Res(4, "Frame");
-        var frameRecipe = Recipe(12, new[] { plate, rod }, new[] { 2, 3 }, frame, 1);
+        var frameRecipe = Recipe(12, CraftingMethod.Assembler, new[] { plate, rod }, new[] { 2, 3 }, frame, 1);
         frameRecipe.required = true;
-        Defines(new[] { ore, plate, rod, frame },
-            Recipe(10, new[] { ore }, new[] { 2 }, plate, 1),
-            Recipe(11, new[] { plate }, new[] { 1 }, rod, 2),
+        DefinesWithRecipes(new[] { ore, plate, rod, frame },
+            Recipe(10, CraftingMethod.Assembler, new[] { ore }, new[] { 2 }, plate, 1),
+            Recipe(11, CraftingMethod.Assembler, new[] { plate }, new[] { 1 }, rod, 2),
             frameRecipe);
-        var player = NewPlayer();
+        var player = NewCraftingPlayer();
         var crafting = player.crafting;
         player.inventory.AddResources(plate.uniqueId, 5);
         player.inventory.AddResources(rod.uniqueId, 10);
@@ -219,8 +192,8 @@ public class InventoryAndCraftingRuleTests
         EngineLoop.Reset();
         var plate = Res(2, "Plate");
         var gear = Res(3, "Gear");
-        Defines(new[] { plate, gear });
-        var player = NewPlayer();
+        DefinesWithRecipes(new[] { plate, gear });
+        var player = NewCraftingPlayer();
         var queue = player.crafting.craftingQueue;
         player.inventory.AddResources(gear.uniqueId, 255 * player.inventory.myInv.numSlots);
         var craftable = new QueuedCraftable();

@@ -2,27 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class MachineRuleTests
 {
-    static ResourceInfo Res(int id, string name)
-    {
-        var res = ScriptableObject.CreateInstance<ResourceInfo>();
-        res.uniqueId = id;
-        res.rawName = name;
-        res.maxStackCount = 64;
-        return res;
-    }
-
     // Fresh defines and machine manager; as in the shipped GameDefines, a resource's place in the list is its uniqueId (0 is "None").
-    static void Defines(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
+    static void Machines(ResourceInfo[] resources, params SchematicsRecipeData[] recipes)
     {
-        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
-        GameDefines.instance.resources = new List<ResourceInfo> { Res(0, "None") };
-        GameDefines.instance.resources.AddRange(resources);
-        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData>(recipes);
-        GameDefines.instance.buildableResources = new List<BuilderInfo>();
-        SaveState.resDictionary = null;
+        var all = new List<ResourceInfo> { Res(0, "None") };
+        all.AddRange(resources);
+        Defines(all.ToArray(), recipes);
         MachineManager._instance = new MachineManager();
     }
 
@@ -42,7 +31,7 @@ public class MachineRuleTests
     {
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
-        Defines(new[] { ore });
+        Machines(new[] { ore });
         var def = ScriptableObject.CreateInstance<SmelterDefinition>();
         def.Register(MachineManager.instance);
         var first = def.BuildGenericHelper(0, new Vector3Int(0, 0, 0), def.MACHINE_ID);
@@ -76,7 +65,7 @@ public class MachineRuleTests
     {
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
-        Defines(new[] { ore });
+        Machines(new[] { ore });
         var beltDef = ScriptableObject.CreateInstance<ConveyorDefinition>();
         beltDef.beltSpeed = 2f;
         beltDef.Register(MachineManager.instance);
@@ -112,7 +101,7 @@ public class MachineRuleTests
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
         var ingot = Res(2, "Iron Ingot");
-        Defines(new[] { ore, ingot });
+        Machines(new[] { ore, ingot });
         var smelterDef = ScriptableObject.CreateInstance<SmelterDefinition>();
         smelterDef.Register(MachineManager.instance);
         var inserterDef = ScriptableObject.CreateInstance<InserterDefinition>();
@@ -153,15 +142,7 @@ public class MachineRuleTests
 
     static SchematicsRecipeData PlateRecipe(ResourceInfo ore, ResourceInfo plate)
     {
-        var recipe = ScriptableObject.CreateInstance<SchematicsRecipeData>();
-        recipe.uniqueId = 5;
-        recipe.craftingMethod = CraftingMethod.Assembler;
-        recipe.duration = 1f;
-        recipe.ingTypes = new[] { ore };
-        recipe.ingQuantities = new[] { 2 };
-        recipe.outputTypes = new[] { plate };
-        recipe.outputQuantities = new[] { 1 };
-        return recipe;
+        return Recipe(5, CraftingMethod.Assembler, new[] { ore }, new[] { 2 }, plate, 1);
     }
 
     [Fact]
@@ -171,7 +152,7 @@ public class MachineRuleTests
         var ore = Res(1, "Iron Ore");
         var plate = Res(2, "Iron Plate");
         var recipe = PlateRecipe(ore, plate);
-        Defines(new[] { ore, plate }, recipe);
+        Machines(new[] { ore, plate }, recipe);
         var drillDef = ScriptableObject.CreateInstance<DrillDefinition>();
         drillDef.Register(MachineManager.instance);
         var drill = Place<DrillInstance, DrillDefinition>(drillDef, new Vector3Int(8, 0, 8));
@@ -219,7 +200,7 @@ public class MachineRuleTests
         var coal = Res(3, "Coal");
         coal.fuelAmount = 2f;
         var recipe = PlateRecipe(ore, plate);
-        Defines(new[] { ore, plate, coal }, recipe);
+        Machines(new[] { ore, plate, coal }, recipe);
         var generatorDef = ScriptableObject.CreateInstance<PowerGeneratorDefinition>();
         generatorDef.usesFuel = true;
         generatorDef.fuelConsumptionRate = 1f;
@@ -273,7 +254,7 @@ public class MachineRuleTests
         var ore = Res(1, "Iron Ore");
         var coal = Res(2, "Coal");
         coal.fuelAmount = 2f;
-        Defines(new[] { ore, coal });
+        Machines(new[] { ore, coal });
         var def = ScriptableObject.CreateInstance<PowerGeneratorDefinition>();
         def.usesFuel = true;
         def.fuelConsumptionRate = 1f;

@@ -2,18 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class ProgressionAndSaveRuleTests
 {
-    static void Defines()
-    {
-        GameDefines._instance = ScriptableObject.CreateInstance<GameDefines>();
-        GameDefines.instance.resources = new List<ResourceInfo>();
-        GameDefines.instance.schematicsRecipeEntries = new List<SchematicsRecipeData>();
-        GameDefines.instance.buildableResources = new List<BuilderInfo>();
-        SaveState.resDictionary = null;
-    }
-
     static Unlock Tech(int id, TechTreeState.ResearchTier tier, int scans, params Unlock[] dependencies)
     {
         var unlock = ScriptableObject.CreateInstance<Unlock>();
@@ -22,20 +14,6 @@ public class ProgressionAndSaveRuleTests
         unlock.numScansNeeded = scans;
         unlock.dependencies = new List<Unlock>(dependencies);
         return unlock;
-    }
-
-    static TechTreeState NewTechTree(List<UpgradeInfo> upgrades, params Unlock[] unlocks)
-    {
-        GameDefines.instance.unlocks = new List<Unlock>(unlocks);
-        GameDefines.instance.upgrades = upgrades;
-        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition>();
-        GameDefines.instance.techTierSprites = new List<Sprite>();
-        GameDefines.instance.researchCoreSprites = new List<Sprite>();
-        GameDefines.instance.schematicsCategories = new List<SchematicsHeader>();
-        new GameState();
-        var tech = new TechTreeState();
-        tech.Init();
-        return tech;
     }
 
     static QuestData Quest(int id, params ProgressionCondition[] endConditions)
@@ -59,7 +37,7 @@ public class ProgressionAndSaveRuleTests
     public void ResearchNeedsItsTierEveryDependencyAndAllItsScans()
     {
         EngineLoop.Reset();
-        Defines();
+        Defines(new ResourceInfo[0]);
         var basics = Tech(0, TechTreeState.ResearchTier.Tier0, 0);
         var power = Tech(1, TechTreeState.ResearchTier.Tier0, 0);
         var wiring = Tech(2, TechTreeState.ResearchTier.Tier0, 0);
@@ -97,7 +75,7 @@ public class ProgressionAndSaveRuleTests
     public void DeactivatingATechTurnsItOffOnceAndReactivatingKeepsItsScansAndUpgradeApplied()
     {
         EngineLoop.Reset();
-        Defines();
+        Defines(new ResourceInfo[0]);
         var blueprints = Tech(0, TechTreeState.ResearchTier.Tier0, 2);
         var upgrade = ScriptableObject.CreateInstance<UpgradeInfo>();
         upgrade.upgradeType = UpgradeType.Blueprints_MaxValue;
@@ -122,7 +100,7 @@ public class ProgressionAndSaveRuleTests
     public void AQuestCompletesOnlyWhenAllItsEndConditionsHoldAndHandsOnToTheNext()
     {
         EngineLoop.Reset();
-        Defines();
+        Defines(new ResourceInfo[0]);
         var tech = NewTechTree(new List<UpgradeInfo>());
         var quests = NewQuestSystem();
         var next = Quest(8, new AlwaysFalse());
@@ -156,7 +134,7 @@ public class ProgressionAndSaveRuleTests
     public void AQuestsCoreRewardsAreCollectedAfterTheRewardDelay()
     {
         EngineLoop.Reset();
-        Defines();
+        Defines(new ResourceInfo[0]);
         NewTechTree(new List<UpgradeInfo>());
         var quests = NewQuestSystem();
         LocalizationSettings.instance.baseFTUTextSpeed = 0.05f;
@@ -183,7 +161,7 @@ public class ProgressionAndSaveRuleTests
     public void MachineConditionsSeeAnyMatchingMachineAndStayMetOnceMet()
     {
         EngineLoop.Reset();
-        Defines();
+        Defines(new ResourceInfo[0]);
         MachineManager._instance = new MachineManager();
         MachineManager.instance.RegisterAll();
         var conditions = new List<ProgressionCondition>();
@@ -219,7 +197,7 @@ public class ProgressionAndSaveRuleTests
     public void AMissingEmptyOrCorruptSaveFileLoadsAsNothing()
     {
         EngineLoop.Reset();
-        Defines();
+        Defines(new ResourceInfo[0]);
         string path = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".dat");
         Assert.Null(SaveState.LoadFileDataFromAbsolutePath(path));
         Assert.Null(SaveState.LoadFileData("/" + Path.GetFileName(path)));
