@@ -150,7 +150,7 @@ public class SaveState
     }
 
     public static Dictionary<int, ResourceInfo> resDictionary;
-    public static List<TransitDepotDefinition.BatchSaveData> pendingTransitBatches;
+    public static List<TransitDepotDefinition.BatchSaveData> pendingTransitBatches = new List<TransitDepotDefinition.BatchSaveData>();
 
     public static int currentPlayTime
     {
@@ -585,7 +585,7 @@ public class SaveState
         [Key(9)]
         public List<int> usedResearchCores;
 
-        [Key(10)]
+        [IgnoreMember]
         public TechTreeState.UnlockState[] unlockStates;
 
         [Key(11)]
@@ -597,10 +597,10 @@ public class SaveState
         [Key(13)]
         public bool[] knownRecipesArray;
 
-        [Key(14)]
+        [IgnoreMember]
         public List<SchematicsRecipeData> newlyDiscoveredRecipes;
 
-        [Key(15)]
+        [IgnoreMember]
         public HashSet<SchematicsSubHeader>[] knownRecipeHeaders;
 
         [Key(16)]

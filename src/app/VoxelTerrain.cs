@@ -4,7 +4,20 @@ using UnityEngine;
 
 public class VoxelTerrain : MonoBehaviour
 {
-    public static VoxelTerrain instance;
+    private static VoxelTerrain _instance;
+
+    public static VoxelTerrain instance
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject(nameof(VoxelTerrain)).AddComponent<VoxelTerrain>();
+            }
+            return _instance;
+        }
+    }
 
     public static Dictionary<int, ResourceInfo> voxelMaterialDictionary = new Dictionary<int, ResourceInfo>();
 
@@ -13,7 +26,7 @@ public class VoxelTerrain : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
     {
-        instance = this;
+        _instance = this;
         RefreshRTL();
     }
 

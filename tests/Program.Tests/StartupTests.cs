@@ -65,4 +65,61 @@ public class StartupTests
         for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
         Assert.True(MachineManager.instance.curTick > tick);
     }
+
+    [Fact]
+    public void MainMenuLoadOfASavedGameBringsBackItsTechTree()
+    {
+        EngineLoop.Reset();
+        GameDefines._instance = null;
+        SaveState.resDictionary = null;
+        StartApp.isInitialized = false;
+        EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
+        Host.CreateStartupScene();
+        for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+        InputQueue.Press("Return");
+        for (int frame = 0; frame < 60 * 5 && Player.instance == null; frame++) EngineLoop.RunFrame();
+        for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
+
+        var copperOre = SaveState.GetResInfoFromId(2);
+        TechTreeState.instance.freeCores = 7;
+        TechTreeState.instance.MarkResourceAsKnown(copperOre, true);
+        string path = Path.GetTempFileName();
+        string replayPath = null;
+        try
+        {
+            SaveState.instance.SaveToFile(path, false);
+            replayPath = Application.persistentDataPath + SaveState.instance.metadata.mpActionsFile;
+            SaveState saved = null;
+            for (int frame = 0; frame < 60 * 5 && saved == null; frame++)
+            {
+                EngineLoop.RunFrame();
+                saved = SaveState.LoadFileDataFromAbsolutePath(path);
+            }
+            Assert.NotNull(saved);
+            TechTreeState.instance.freeCores = 0;
+
+            FlowManager.QuitToMainMenu();
+            for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            MainMenuUI.instance.LoadSave(new SaveState.SaveMetadata { absolutePath = path });
+            for (int frame = 0; frame < 60 * 5 && FactorySimManager._instance == null; frame++) EngineLoop.RunFrame();
+            for (int frame = 0; frame < 60 * 2; frame++) EngineLoop.RunFrame();
+
+            Assert.Equal(path, SaveState.instance.metadata.absolutePath);
+            Assert.Equal(7, TechTreeState.instance.freeCores);
+            Assert.True(TechTreeState.instance.IsResourceKnown(copperOre));
+            int tick = MachineManager.instance.curTick;
+            for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+            Assert.True(MachineManager.instance.curTick > tick);
+        }
+        finally
+        {
+            File.Delete(path);
+            if (replayPath != null)
+            {
+                File.Delete(replayPath);
+                File.Delete(Path.ChangeExtension(replayPath, ".lrvoxelandsave"));
+            }
+        }
+    }
 }

@@ -14,15 +14,25 @@ namespace PropStreaming
 		public UnityEngine.MonoBehaviour backingStore;
 		[Key(0)]
 		public int index;
+		[IgnoreMember]
 		public ULongData.RenderingCondition renderingCondition;
+		[IgnoreMember]
 		public ULongData emissiveCondition;
+		[IgnoreMember]
 		public Matrix4x4 packedTransform;
+		[IgnoreMember]
 		public int prefabId;
+		[IgnoreMember]
 		public int stripping;
+		[IgnoreMember]
 		public StreamID streamID;
+		[IgnoreMember]
 		public int simID;
+		[IgnoreMember]
 		public double lastHitInSeconds;
+		[IgnoreMember]
 		public int cachedAsset;
+		[IgnoreMember]
 		public int repId;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -34,6 +44,7 @@ namespace PropStreaming
 		}
 		[IgnoreMember]
 		public SpawnData spawnData;
+		[IgnoreMember]
 		public int size;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

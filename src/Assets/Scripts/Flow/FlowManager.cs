@@ -182,6 +182,7 @@ public partial class FlowManager : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         if (targetScreen == ScreenType.Game)
         {
+            SaveState.current = _saveToLoad;
             var voxelFactory = SceneManager.GetSceneByBuildIndex((int)OrangeBuildIndex.VoxelFactorySceneMain);
             if(!voxelFactory.IsValid())
             {
@@ -257,7 +258,17 @@ public partial class FlowManager : MonoBehaviour
                     yield return null;
                 }
 
-                yield return InitializeInventoryAndPrebuiltMachines(false);
+                yield return InitializeInventoryAndPrebuiltMachines(_saveToLoad != null);
+            }
+
+            if (_saveToLoad != null)
+            {
+                _saveToLoad.GenerateBuildingsOnLoad();
+                _saveToLoad.OnLoad();
+                _saveToLoad.GenerateTransitBatchesOnLoad();
+                _saveToLoad.UpdateScannableStatesOnLoad();
+                _saveToLoad.UpdateDetectionStatesOnLoad();
+                _saveToLoad.ToggleFindableRecipesOnLoad();
             }
 
             NetworkManagerNfrGameBased.PerformBuildBasedAction(BuildVersionSetting.BuildEnabledState.StartSimWorldOnStart, delegate { },
@@ -445,6 +456,9 @@ public partial class FlowManager : MonoBehaviour
         sessionGUID = System.Guid.NewGuid().ToString();
 
         MachineIDManager.ResetID();
+        new GameObject("GameLogic").AddComponent<GameLogic>().ResetGameState();
+        MachineManager.instance.techTreeState.Init();
+        MachineManager.instance.techTreeState.ReadSaveState(loadingState.techTree);
         instance._saveToLoad = loadingState;
         instance._joinAsClient = asClient;
         instance.StartCoroutine(instance.LoadScreenCoroutine(ScreenType.Game, callback));

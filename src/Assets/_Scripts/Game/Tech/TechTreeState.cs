@@ -346,8 +346,8 @@ public partial class TechTreeState
 		freeCoresThreshing = saveState.freeCoresThreshing;
 		totalResearchCores = saveState.totalResearchCores;
 		usedResearchCores = saveState.usedResearchCores;
-		unlockStates = saveState.unlockStates;
-        newlyDiscoveredRecipes = saveState.newlyDiscoveredRecipes;
+		unlockStates = saveState.unlockStates ?? unlockStates;
+        newlyDiscoveredRecipes = saveState.newlyDiscoveredRecipes ?? newlyDiscoveredRecipes;
 
         if (unlockStates.Length * 2 == saveState.unlockStateInts.Length)
         {
@@ -360,7 +360,7 @@ public partial class TechTreeState
 
         knownResourcesArray = saveState.knownResourcesArray;
 		knownRecipesArray = saveState.knownRecipesArray;
-		knownRecipeHeaders = saveState.knownRecipeHeaders;
+		knownRecipeHeaders = saveState.knownRecipeHeaders ?? knownRecipeHeaders;
         coreTechIndices = saveState.coreTechIndices;
 
         RefreshKnownResources();
