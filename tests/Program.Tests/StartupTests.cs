@@ -11,6 +11,7 @@ public class StartupTests
         EngineLoop.Reset();
         GameDefines._instance = null;
         SaveState.resDictionary = null;
+        MachineManager._instance = null;
         StartApp.isInitialized = false;
         var log = new StringWriter();
         var stdout = Console.Out;
@@ -48,6 +49,7 @@ public class StartupTests
         EngineLoop.Reset();
         GameDefines._instance = null;
         SaveState.resDictionary = null;
+        MachineManager._instance = null;
         StartApp.isInitialized = false;
         EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
         Host.CreateStartupScene();
@@ -72,6 +74,7 @@ public class StartupTests
         EngineLoop.Reset();
         GameDefines._instance = null;
         SaveState.resDictionary = null;
+        MachineManager._instance = null;
         StartApp.isInitialized = false;
         EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
         Host.CreateStartupScene();
@@ -91,9 +94,8 @@ public class StartupTests
             SaveState.instance.SaveToFile(path, false);
             replayPath = Application.persistentDataPath + SaveState.instance.metadata.mpActionsFile;
             SaveState saved = null;
-            for (int frame = 0; frame < 60 * 5 && saved == null; frame++)
+            for (var deadline = DateTime.Now.AddSeconds(10); saved == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20))
             {
-                EngineLoop.RunFrame();
                 saved = SaveState.LoadFileDataFromAbsolutePath(path);
             }
             Assert.NotNull(saved);

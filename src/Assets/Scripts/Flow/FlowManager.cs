@@ -164,6 +164,7 @@ public partial class FlowManager : MonoBehaviour
         MachineManager.ClearFramesSinceLoad();
         SingleActionProcessor.ClearStatics();
         if (FactorySimManager._instance != null) FactorySimManager._instance.enabled = false;
+        MachineManager._instance = null;
 
 
         AirDynamics.ObjectIsInAir.Clear();
