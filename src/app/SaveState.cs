@@ -585,7 +585,7 @@ public class SaveState
         [Key(9)]
         public List<int> usedResearchCores;
 
-        [IgnoreMember]
+        [Key(10)]
         public TechTreeState.UnlockState[] unlockStates;
 
         [Key(11)]

@@ -194,6 +194,32 @@ public class ProgressionAndSaveRuleTests
     }
 
     [Fact]
+    public void ResearchedTechsAndScansComeBackFromASaveFile()
+    {
+        EngineLoop.Reset();
+        Defines(new ResourceInfo[0]);
+        var basics = Tech(0, TechTreeState.ResearchTier.Tier0, 0);
+        var plating = Tech(1, TechTreeState.ResearchTier.Tier0, 3, basics);
+        var tech = NewTechTree(new List<UpgradeInfo>(), basics, plating);
+        Assert.True(tech.UnlockTech(basics.uniqueId, false));
+        Assert.False(tech.ProcessScan(plating.uniqueId));
+        var state = new SaveState { metadata = new SaveState.SaveMetadata { worldName = "Tech" }, playerSaves = new List<SaveState.PlayerSaveInfo>(), techTree = new SaveState.TechTreeSaveInfo() };
+        tech.WriteSaveState(state.techTree);
+        string path = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".dat");
+        SaveState.BlockingSave(path, state);
+        var loaded = SaveState.LoadFileDataFromAbsolutePath(path);
+        File.Delete(path);
+
+        var restored = NewTechTree(new List<UpgradeInfo>(), basics, plating);
+        Assert.False(restored.IsUnlockActive(basics.uniqueId));
+        restored.ReadSaveState(loaded.techTree);
+        Assert.True(restored.IsUnlockActive(basics.uniqueId));
+        Assert.False(restored.IsUnlockActive(plating.uniqueId));
+        Assert.False(restored.ProcessScan(plating.uniqueId));
+        Assert.True(restored.ProcessScan(plating.uniqueId));
+    }
+
+    [Fact]
     public void AMissingEmptyOrCorruptSaveFileLoadsAsNothing()
     {
         EngineLoop.Reset();

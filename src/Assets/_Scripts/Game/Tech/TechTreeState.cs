@@ -51,24 +51,39 @@ public partial class TechTreeState
     };
 
     [Serializable]
+    [MessagePack.MessagePackObject]
     public struct UnlockState
     {
+        [MessagePack.Key(0)]
         public int scansCompleted;
+        [MessagePack.Key(1)]
         public VariationIndex variationScansCompleted;
+        [MessagePack.Key(2)]
         public int scansRequired;
+        [MessagePack.Key(3)]
         public bool exists;
+        [MessagePack.Key(4)]
         public bool isDiscovered;
+        [MessagePack.Key(5)]
         public bool isActive;
+        [MessagePack.Key(6)]
         public bool everActive;
+        [MessagePack.Key(7)]
         public int[] dependencies;
+        [MessagePack.Key(8)]
         public int[] requirementFor;
+        [MessagePack.Key(9)]
         public TechTreeState.ResearchTier tier;
 
+        [MessagePack.IgnoreMember]
         public Unlock unlockRef;
 
         // Make these full members rather than reference for better cache coherency
+        [MessagePack.IgnoreMember]
         public List<ResourceInfo> unlockedResources;
+        [MessagePack.IgnoreMember]
         public List<SchematicsRecipeData> unlockedRecipes;
+        [MessagePack.IgnoreMember]
         public List<UpgradeInfo> unlockedUpgrades;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -346,7 +361,12 @@ public partial class TechTreeState
 		freeCoresThreshing = saveState.freeCoresThreshing;
 		totalResearchCores = saveState.totalResearchCores;
 		usedResearchCores = saveState.usedResearchCores;
-		unlockStates = saveState.unlockStates ?? unlockStates;
+		for (int iter = 0; saveState.unlockStates != null && iter < Math.Min(unlockStates.Length, saveState.unlockStates.Length); ++iter)
+		{
+			unlockStates[iter].isDiscovered = saveState.unlockStates[iter].isDiscovered;
+			unlockStates[iter].isActive = saveState.unlockStates[iter].isActive;
+			unlockStates[iter].everActive = saveState.unlockStates[iter].everActive;
+		}
         newlyDiscoveredRecipes = saveState.newlyDiscoveredRecipes ?? newlyDiscoveredRecipes;
 
         if (unlockStates.Length * 2 == saveState.unlockStateInts.Length)
