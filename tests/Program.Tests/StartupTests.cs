@@ -43,8 +43,7 @@ public class StartupTests
         Assert.DoesNotContain("Exception", text);
     }
 
-    [Fact]
-    public void MainMenuNewGameGivesTheStartingItemsAndTicksTheMachines()
+    static void StartNewGameFromTheMainMenu()
     {
         EngineLoop.Reset();
         GameDefines._instance = null;
@@ -59,6 +58,12 @@ public class StartupTests
         InputQueue.Press("Return");
         for (int frame = 0; frame < 60 * 5 && Player.instance == null; frame++) EngineLoop.RunFrame();
         for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void MainMenuNewGameGivesTheStartingItemsAndTicksTheMachines()
+    {
+        StartNewGameFromTheMainMenu();
 
         Assert.NotNull(Player.instance);
         Assert.Equal(20, Player.instance.inventory.myInv.GetResourceCount(1));
@@ -71,18 +76,7 @@ public class StartupTests
     [Fact]
     public void MainMenuLoadOfASavedGameBringsBackItsTechTree()
     {
-        EngineLoop.Reset();
-        GameDefines._instance = null;
-        SaveState.resDictionary = null;
-        MachineManager._instance = null;
-        StartApp.isInitialized = false;
-        EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
-        Host.CreateStartupScene();
-        for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
-        for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
-        InputQueue.Press("Return");
-        for (int frame = 0; frame < 60 * 5 && Player.instance == null; frame++) EngineLoop.RunFrame();
-        for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
+        StartNewGameFromTheMainMenu();
 
         var copperOre = SaveState.GetResInfoFromId(2);
         TechTreeState.instance.freeCores = 7;
