@@ -473,15 +473,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool AddResources(int index, int resId, out int remainder, int count = 1) {
-        remainder = count;
-        Inventory[] inventories = GetCommonInfo(index).inventories;
-        if (inventories == null) {
-            return false;
-        }
-        for (int i = 0; i < inventories.Length && remainder > 0; i++) {
-            inventories[i].AddResources(resId, out remainder, remainder);
-        }
-        return remainder < count;
+        return GetCommonInfo(index).AddResources(resId, out remainder, count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -18,6 +18,21 @@ public class SimpleBuildInfo : NetworkBuildInfo {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SetPlacement(in GridInfo placement) {
+        gridInfo = placement;
+        worldPos = placement.worldGridPosition;
+        rotation = VectorUtils.AngleTimesQuaternion(placement.rotationIndex);
+        posGrid = VectorUtils.V3ToV3Int(placement.worldGridPosition);
+        rotationAmount = placement.rotationIndex;
+        xMin = placement.xMin;
+        yMin = placement.yMin;
+        zMin = placement.zMin;
+        xSize = placement.size.x;
+        ySize = placement.size.y;
+        zSize = placement.size.z;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void SimpleDataClone(SimpleBuildInfo result) {
         result.gridInfo = gridInfo;
         result.machineDef = machineDef;

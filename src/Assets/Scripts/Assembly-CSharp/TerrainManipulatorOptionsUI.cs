@@ -40,14 +40,12 @@ public class TerrainManipulatorOptionsUI : UIMenu
 
 	public override void ProcessInput()
 	{
-		Rewired.Player player = ReInput.players.GetPlayer(0);
-		Vector2 stick = new Vector2(player.GetAxis(RewiredConsts.Action.UI_Horizontal_Primary), player.GetAxis(RewiredConsts.Action.UI_Vertical_Primary));
-		if (stick.magnitude < joystickThreshold || validMenuOptions.Count == 0)
+		int stickSelection = RadialMenuButtonUI.GetStickSelection(joystickThreshold, validMenuOptions.Count);
+		if (stickSelection < 0)
 		{
 			return;
 		}
-		float angle = Mathf.Repeat(Mathf.Atan2(stick.x, stick.y) * Mathf.Rad2Deg, 360f);
-		selectedIndex = Mathf.FloorToInt(angle / (360f / validMenuOptions.Count)) % validMenuOptions.Count;
+		selectedIndex = stickSelection;
 		SoftRefresh();
 	}
 

@@ -28,14 +28,12 @@ public class TerrainManipulatorSizeUI : UIMenu
 
 	public override void ProcessInput()
 	{
-		Rewired.Player player = ReInput.players.GetPlayer(0);
-		Vector2 stick = new Vector2(player.GetAxis(RewiredConsts.Action.UI_Horizontal_Primary), player.GetAxis(RewiredConsts.Action.UI_Vertical_Primary));
-		if (stick.magnitude < joystickThreshold || validOptions.Count == 0)
+		int stickSelection = RadialMenuButtonUI.GetStickSelection(joystickThreshold, validOptions.Count);
+		if (stickSelection < 0)
 		{
 			return;
 		}
-		float angle = Mathf.Repeat(Mathf.Atan2(stick.x, stick.y) * Mathf.Rad2Deg, 360f);
-		selectedIndex = Mathf.FloorToInt(angle / (360f / validOptions.Count)) % validOptions.Count;
+		selectedIndex = stickSelection;
 		SoftRefresh();
 	}
 

@@ -384,25 +384,14 @@ public class MassTransitBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public uint PreBuild()
 	{
-		ref GridInfo gridInfo = ref curGridPlacement;
-		newBuildInfo.gridInfo = gridInfo;
-		newBuildInfo.worldPos = gridInfo.worldGridPosition;
-		newBuildInfo.posGrid = VectorUtils.V3ToV3Int(gridInfo.worldGridPosition);
-		newBuildInfo.rotation = VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex);
-		newBuildInfo.rotationAmount = gridInfo.rotationIndex;
-		newBuildInfo.xMin = gridInfo.xMin;
-		newBuildInfo.yMin = gridInfo.yMin;
-		newBuildInfo.zMin = gridInfo.zMin;
-		newBuildInfo.xSize = gridInfo.size.x;
-		newBuildInfo.ySize = gridInfo.size.y;
-		newBuildInfo.zSize = gridInfo.size.z;
+		newBuildInfo.SetPlacement(curGridPlacement);
 		newBuildInfo.overrideHeight = curPoleHeight;
 		newBuildInfo.useCableChain = startCableConn.IsValid();
 		newBuildInfo.cableStartPoint = startCableConn.GetAttachPoint();
 		newBuildInfo.nextCableChainPoint = cachedChainMachineAttachVoxel;
-		lastPos = gridInfo.gridMin;
-		lastDim = gridInfo.size;
-		lastRotation = gridInfo.rotationIndex;
+		lastPos = curGridPlacement.gridMin;
+		lastDim = curGridPlacement.size;
+		lastRotation = curGridPlacement.rotationIndex;
 		return startCableConn.GetSelectedInstanceId();
 	}
 

@@ -126,18 +126,7 @@ public class DrillBuilder : ProceduralBuilder
         if (newBuildInfo == null)
             OnShow();
 
-        ref GridInfo gridInfo = ref curGridPlacement;
-        newBuildInfo.gridInfo = gridInfo;
-        newBuildInfo.worldPos = gridInfo.worldGridPosition;
-        newBuildInfo.rotation = VectorUtils.AngleTimesQuaternion(gridInfo.rotationIndex);
-        newBuildInfo.posGrid = VectorUtils.V3ToV3Int(gridInfo.worldGridPosition);
-        newBuildInfo.rotationAmount = gridInfo.rotationIndex;
-        newBuildInfo.xMin = gridInfo.xMin;
-        newBuildInfo.yMin = gridInfo.yMin;
-        newBuildInfo.zMin = gridInfo.zMin;
-        newBuildInfo.xSize = gridInfo.size.x;
-        newBuildInfo.ySize = gridInfo.size.y;
-        newBuildInfo.zSize = gridInfo.size.z;
+        newBuildInfo.SetPlacement(curGridPlacement);
     }
     public void PostBuild()
     {

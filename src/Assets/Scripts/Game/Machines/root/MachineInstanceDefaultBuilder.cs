@@ -110,17 +110,13 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override BuildMachineAction GenerateNetworkData() {
-		return new SimpleBuildAction { info = new SimpleBuildInfo {
-			worldPos = curGridPlacement.worldGridPosition,
-			rotation = VectorUtils.AngleTimesQuaternion(curGridPlacement.rotationIndex),
-			posGrid = VectorUtils.V3ToV3Int(curGridPlacement.worldGridPosition),
-			xMin = curGridPlacement.xMin, yMin = curGridPlacement.yMin, zMin = curGridPlacement.zMin,
-			xSize = curGridPlacement.size.x, ySize = curGridPlacement.size.y, zSize = curGridPlacement.size.z,
-			gridInfo = curGridPlacement, machineDef = newBuildInfo.machineDef,
+		var info = new SimpleBuildInfo {
+			machineDef = newBuildInfo.machineDef,
 			machineId = newBuildInfo.machineDef.MACHINE_ID,
-			rotationAmount = curGridPlacement.rotationIndex,
 			variationIndex = currentVariationIndex,
-		} };
+		};
+		info.SetPlacement(curGridPlacement);
+		return new SimpleBuildAction { info = info };
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
