@@ -43,7 +43,7 @@ public class StartupTests
         Assert.DoesNotContain("Exception", text);
     }
 
-    static void StartNewGameFromTheMainMenu()
+    internal static void StartNewGameFromTheMainMenu()
     {
         EngineLoop.Reset();
         GameDefines._instance = null;
