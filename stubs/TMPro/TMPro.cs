@@ -31,6 +31,8 @@ namespace TMPro
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         string m_Text = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public class SubmitEvent : UnityEvent<string> { }
+        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
         public OnValidateInput onValidateInput { get; set; }
         public string text
         {

@@ -4,10 +4,11 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [System.Serializable]
-public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRef>, IEquatable<GenericMachineInstanceRef> {
+public struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRef>, IEquatable<GenericMachineInstanceRef> {
     public readonly int _index;
     public readonly uint _instanceId;
     public readonly MachineTypeEnum _typeIndex;
+    public bool previouslyCompletedCondition;
 
     public const int INVALID_ID = -1;
 
@@ -38,6 +39,7 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
         _index = newIndex;
         _typeIndex = newTypeIndex;
         _instanceId = newInstanceId;
+        previouslyCompletedCondition = false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -45,6 +47,7 @@ public readonly struct GenericMachineInstanceRef : IEquatable<IMachineInstanceRe
         _index = instance.index;
         _typeIndex = instance.typeIndex;
         _instanceId = instance.instanceId;
+        previouslyCompletedCondition = false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -489,6 +489,8 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 
 	public string popup_titleLocKey;
 
+	public int maxUnlockLevel => tierChanges != null ? tierChanges.Count : -1;
+
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override FunctionContainerForMachineInstance<ProductionTerminalInstance> CreateResourceContainerImplementation()
 	{

@@ -56,6 +56,7 @@ public class OnMachineResourceDesposit : ProgressionCondition
                         break;
                     }
                     refData.previouslyCompletedCondition = true;
+                    s_activeMachines[type][i] = refData;
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 using NaughtyAttributes;
@@ -23,31 +24,31 @@ public class OnReachingUnlockLevel : ProgressionCondition
 
         bool hasReachedUnlockLevel = false;
 
-        ProductionTerminalInstance activeInstance = null;
+        ProductionTerminalInstance activeInstance = default;
         bool earlyOut;
         FindFirstProductionTerminalInstance(ref activeInstance, out earlyOut);
 
-        if (earlyOut || activeInstance == null)
+        if (earlyOut || activeInstance.myDef == null)
         {
             return false;
         }
 
-        hasReachedUnlockLevel = activeInstance.unlockLevel == productionTerminal.maxUnlockLevel;
+        hasReachedUnlockLevel = activeInstance.manufacturingResearchLevel == productionTerminal.maxUnlockLevel;
         if (!hasReachedUnlockLevel)
         {
-            hasReachedUnlockLevel = unlockLevel <= activeInstance.unlockLevel;
+            hasReachedUnlockLevel = unlockLevel <= activeInstance.manufacturingResearchLevel;
         }
 
         return hasReachedUnlockLevel;
 
         void FindFirstProductionTerminalInstance(ref ProductionTerminalInstance firstInstance, out bool notFound)
         {
-            firstInstance = null;
+            firstInstance = default;
             notFound = false;
 
             // Find all gameobjects of the same type as the unlock requirement
             ProductionTerminalInstance[] terminals =
-                GameObject.FindObjectsOfType<ProductionTerminalInstance>();
+                MachineManager.instance.GetMachineList<ProductionTerminalInstance, ProductionTerminalDefinition>(MachineTypeEnum.ProductionTerminal).elements.ToArray();
             if (terminals.Length == 0)
             {
                 return;
@@ -56,7 +57,7 @@ public class OnReachingUnlockLevel : ProgressionCondition
             int foundTerminalInstanceIndex = -1;
             for (int i = 0; i < terminals.Length; i++)
             {
-                if (terminals[i].definition.MatchesType(productionTerminal))
+                if (terminals[i].myDef == productionTerminal)
                 {
                     foundTerminalInstanceIndex = i;
                     break;
@@ -84,15 +85,15 @@ public class OnReachingUnlockLevel : ProgressionCondition
 
         // Find all gameobjects of the same type as the unlock requirement
         ProductionTerminalInstance[] terminals =
-            GameObject.FindObjectsOfType<ProductionTerminalInstance>();
+            MachineManager.instance.GetMachineList<ProductionTerminalInstance, ProductionTerminalDefinition>(MachineTypeEnum.ProductionTerminal).elements.ToArray();
 
         for (int i = 0; i < terminals.Length && !hasReachedUnlockLevel; ++i)
         {
-            if (terminals[i].definition.MatchesType(productionTerminal))
+            if (terminals[i].myDef == productionTerminal)
             {
                 // The unlock level is maxed out. As such we lower the value by 1 to make it consistent, as otherwise
                 // the scrolling level is responsible for +1 to these values
-                int terminalUnlockLevel = terminals[i].unlockLevel;
+                int terminalUnlockLevel = terminals[i].manufacturingResearchLevel;
                 if (terminalUnlockLevel == productionTerminal.maxUnlockLevel)
                 {
                     terminalUnlockLevel--;
@@ -125,7 +126,7 @@ public class OnDialoguePlaybackEnded : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------------------------
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
-        return NarrativeData.instance.HasEntryPlayedAndFinished(entry);
+        return PlayerQuestSystem.instance.HasDialoguePlayed(entry);
     }
 
     public override bool showProgressBar => false;
@@ -133,6 +134,6 @@ public class OnDialoguePlaybackEnded : ProgressionCondition
     // ---------------------------------------------------------------------------------------------------------------------
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return NarrativeData.instance.HasEntryPlayedAndFinished(entry) ? 1.0f : 0.0f;
+        return PlayerQuestSystem.instance.HasDialoguePlayed(entry) ? 1.0f : 0.0f;
     }
 }

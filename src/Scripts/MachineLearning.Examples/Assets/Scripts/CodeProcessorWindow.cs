@@ -18,38 +18,16 @@ public class CodeProcessorWindow : MonoBehaviour
             OnSubmit();
         });
 
-        if (PlayerPrefsGeneralized.GetInt(Constants.FIRST_TIME_PLAYING_TAG
-            , GameStateInit.CONTEXT_FIRST_LOAD, Constants.PLAYER_SAVE_CONTEXT_STRING) > 0)
-        {
-            SetCodeEntryWindow(false);
-        }
-
-        if (PlayerPrefsGeneralized.GetString(CodeProcessorWindow.MEOWMEOWTIME, "0"
-            , Constants.PLAYER_SAVE_CONTEXT_STRING) == "1")
-        {
-            Singleton.Get<DLCDef>().MeowmeowContent.ExecuteEnableProcess(null);
-            EchoGlitchManager.MeowMeowTimeIntoBodinaiseTime();
-        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleCodeSubmission(string input)
     {
         var role = input.ToLower().Trim();
-        if (role == NameHash.i.cheatActivationFlag_m)
-        {
-            ((ModHandlerMenu)GameState.s.modHandlerMenu).SetAllDevMode(true);
-        }
-        else if (role == NameHash.i.cheatActivationFlag_u)
-        {
-            ((ModHandlerMenu)GameState.s.modHandlerMenu).SetAllDevMode(false);
-        }
-        else if (role == "meow")
+        if (role == "meow")
         {
             Debug.Log("Meow meow meow meow");
-            Singleton.Get<DLCDef>().MeowmeowContent.ExecuteEnableProcess(null);
             PlayerPrefsGeneralized.SetString(CodeProcessorWindow.MEOWMEOWTIME, "1", Constants.PLAYER_SAVE_CONTEXT_STRING);
-            EchoGlitchManager.MeowMeowTimeIntoBodinaiseTime();
         }
     }
 
@@ -70,13 +48,5 @@ public class CodeProcessorWindow : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Update()
     {
-        GameState gs = GameState.s;
-        if (gs.carouselUI.isOpen == true || GameState.IndependentDelegatesUsed() > 0)
-        {
-            if (codeInput.isFocused == true)
-            {
-                IndependentCursorManager.RemoveTMPro(Player.instance.name, codeInput);
-            }
-        }
     }
 }
