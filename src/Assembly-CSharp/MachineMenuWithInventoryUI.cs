@@ -48,6 +48,15 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 		}
 	}
 
+	public virtual int selectedIndex
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return -1;
+		}
+	}
+
 	public abstract MachineTypeEnum GetMachineEnumType();
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -75,6 +75,13 @@ public class MachineVisuals<T, V> : MonoBehaviour where T : struct, IMachineInst
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static ref MachineFMODSource AssignMachineFMODSource(ref MachineFMODSource[] audioSources, ref FMODAudioSource source) {
+        Array.Resize(ref audioSources, audioSources == null ? 1 : audioSources.Length + 1);
+        audioSources[audioSources.Length - 1].fmod = source;
+        return ref audioSources[audioSources.Length - 1];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void HandleCleanup() {
         preRenderData.ReleaseAudio();
     }

@@ -92,7 +92,7 @@ public class TransitDepotVisuals : MachineVisuals<TransitDepotInstance, TransitD
         })
         {
             FMODAudioSource source = audioSource;
-            ((FMODAudioSource)AssignMachineFMODSource(ref audioSources, ref source)).enabled = true;
+            AssignMachineFMODSource(ref audioSources, ref source).enabledInEditor = true;
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Cookie;
-using RFLib.NymphECS.Input;
-using RFLib.Utility;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
