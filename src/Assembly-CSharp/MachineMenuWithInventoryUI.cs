@@ -17,6 +17,8 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 
 	public bool _isOpen;
 
+	public int controllingInventoryIndex = -1;
+
 	public ECommand currentButtonPressed;
 
 	public ECommand currentButtonRelease;

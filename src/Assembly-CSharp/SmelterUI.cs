@@ -188,10 +188,10 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		switch (currentButtonRelease)
 		{
 		case ECommand.SimpleAction:
-			inventoryController.HandleStackButton(isAlt: false);
+			_inputController.HandleStackButton(isAlt: false);
 			break;
 		case ECommand.CancelAction:
-			inventoryController.HandleStackButton(isAlt: true);
+			_inputController.HandleStackButton(isAlt: true);
 			break;
 		}
 	}
@@ -201,30 +201,30 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	{
 		base.Init();
 		int num = 0;
-		for (int i = 0; i < scopeInst.definition.outputCount; i++)
+		for (int i = 0; i < scopeInst.myDef.outputCount; i++)
 		{
-			outputInventoryUI.inventory[num].SetupEmpty(null);
+			outputInventoryUI.slots[num].SetupEmpty(null);
 			num++;
 		}
-		for (int j = 0; j < 9 - scopeInst.definition.outputCount - scopeInst.definition.inputCount; j++)
+		for (int j = 0; j < 9 - scopeInst.myDef.outputCount - scopeInst.myDef.inputCount; j++)
 		{
-			outputInventoryUI.inventory[num].SetupEmpty(null);
+			outputInventoryUI.slots[num].SetupEmpty(null);
 			num++;
 		}
 		num = 0;
-		for (int k = 0; k < scopeInst.definition.inputCount; k++)
+		for (int k = 0; k < scopeInst.myDef.inputCount; k++)
 		{
-			inputInventoryUI.inventory[num].SetupEmpty(null);
-			inputGrayedOut[num].Set(scopeInst.GetInput(k));
+			inputInventoryUI.slots[num].SetupEmpty(null);
+			inputGrayedOut[num].Set(true, scopeInst.GetInputInventory().myStacks[k].info);
 			num++;
 		}
-		for (int l = 0; l < 9 - scopeInst.definition.inputCount; l++)
+		for (int l = 0; l < 9 - scopeInst.myDef.inputCount; l++)
 		{
-			inputInventoryUI.inventory[num].SetupEmpty(null);
+			inputInventoryUI.slots[num].SetupEmpty(null);
 			num++;
 		}
-		fuelInventoryUI.inventory[0].SetupEmpty(null);
-		fuelGrayedOut.Set(scopeInst.fuelReceptacle);
+		fuelInventoryUI.slots[0].SetupEmpty(null);
+		fuelGrayedOut.Set(true, scopeInst.GetFuelInventory().myStacks[0].info);
 		playerInventoryUI.Init(Player.instance);
 		outputInventoryUI.selectionIndex = 0;
 		inputInventoryUI.selectionIndex = 0;
@@ -252,72 +252,72 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	{
 		if (scopeInst.Exists())
 		{
-			machineTypeText.text = Get(scopeInst.definition.machineTypeEnum);
+			machineTypeText.text = Get(scopeInst.myDef.GetInstanceType());
 			if (hardRefresh)
 			{
-				GameDefines.SetRecipeInfoText(inputInventoryUI.inventory[0], scopeInst.definition);
-				GameDefines.SetRecipeInfoText(fuelInventoryUI.inventory[0], scopeInst.fuelReceptacle);
+				GameDefines.SetRecipeInfoText(inputInventoryUI.slots[0], scopeInst.myDef);
+				GameDefines.SetRecipeInfoText(fuelInventoryUI.slots[0], scopeInst.GetFuelInventory().myStacks[0].info);
 			}
-			List<int> selectedItemIds = GameDefines.GetSelectedItemIds(scopeInst.GetInputs());
+			List<int> selectedItemIds = GameDefines.GetSelectedItemIds(scopeInst.GetInputInventory().myStacks);
 			int num = 0;
 			int num2 = 0;
-			while (num2 < inputInventoryUI.inventory.Length)
+			while (num2 < inputInventoryUI.slots.Count)
 			{
-				if (num2 >= scopeInst.definition.inputCount)
+				if (num2 >= scopeInst.myDef.inputCount)
 				{
 					num++;
-					inputInventoryUI.inventory[num2].SetupEmpty(SmelterFilter);
+					inputInventoryUI.slots[num2].SetupEmpty(SmelterFilter);
 				}
 				else if (hardRefresh)
 				{
-					inputInventoryUI.inventory[num2].SetupSingle(selectedItemIds[num2], SmelterFilter);
+					inputInventoryUI.slots[num2].SetupSingle(selectedItemIds[num2], SmelterFilter);
 				}
-				else if (inputInventoryUI.inventory[num2].IsEmpty())
+				else if (inputInventoryUI.slots[num2].IsEmpty())
 				{
 					num++;
 				}
 				else
 				{
-					inputInventoryUI.inventory[num2].SetupEmpty(SmelterFilter);
+					inputInventoryUI.slots[num2].SetupEmpty(SmelterFilter);
 				}
 				num2++;
 			}
-			for (int i = 0; i < scopeInst.definition.inputCount; i++)
+			for (int i = 0; i < scopeInst.myDef.inputCount; i++)
 			{
 				GrayedOutInventoryItem grayedOutInventoryItem = inputGrayedOut[i];
 				GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(selectedItemIds[i]);
-				grayedOutInventoryItem.icon.sprite = resourceInfo.icon;
-				grayedOutInventoryItem.SetSimple(resourceInfo.displayName);
+				grayedOutInventoryItem.slot.icon.sprite = resourceInfo.icon;
+				grayedOutInventoryItem.slot.SetSimple(resourceInfo.displayName);
 			}
-			List<int> selectedItemIds2 = GameDefines.GetSelectedItemIds(scopeInst.GetOutputs());
+			List<int> selectedItemIds2 = GameDefines.GetSelectedItemIds(scopeInst.GetOutputInventory().myStacks);
 			int num3 = 0;
 			int num4 = 0;
-			while (num4 < outputInventoryUI.inventory.Length)
+			while (num4 < outputInventoryUI.slots.Count)
 			{
-				if (num4 >= scopeInst.definition.outputCount)
+				if (num4 >= scopeInst.myDef.outputCount)
 				{
 					num3++;
-					outputInventoryUI.inventory[num4].SetupEmpty(SmelterFilter);
+					outputInventoryUI.slots[num4].SetupEmpty(SmelterFilter);
 				}
 				else if (hardRefresh)
 				{
-					outputInventoryUI.inventory[num4].SetupSingle(selectedItemIds2[num4], SmelterFilter);
+					outputInventoryUI.slots[num4].SetupSingle(selectedItemIds2[num4], SmelterFilter);
 				}
-				else if (outputInventoryUI.inventory[num4].IsEmpty())
+				else if (outputInventoryUI.slots[num4].IsEmpty())
 				{
 					num3++;
 				}
 				else
 				{
-					outputInventoryUI.inventory[num4].SetupEmpty(SmelterFilter);
+					outputInventoryUI.slots[num4].SetupEmpty(SmelterFilter);
 				}
 				num4++;
 			}
-			for (int j = 0; j < scopeInst.definition.outputCount; j++)
+			for (int j = 0; j < scopeInst.myDef.outputCount; j++)
 			{
 				GameDefines.ResourceData resourceInfo2 = GameDefines.GetResourceInfo(selectedItemIds2[j]);
-				outputGrayedOut.icon.sprite = resourceInfo2.icon;
-				outputGrayedOut.SetSimple(resourceInfo2.displayName);
+				outputGrayedOut.slot.icon.sprite = resourceInfo2.icon;
+				outputGrayedOut.slot.SetSimple(resourceInfo2.displayName);
 			}
 		}
 		else
@@ -329,12 +329,12 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool SmelterFilter(int resId)
 	{
-		bool num = scopeInst.GetInput(0).id == resId;
-		bool flag = scopeInst.fuelReceptacle.isFilled && scopeInst.fuelReceptacle.meta.id == resId;
+		bool num = scopeInst.GetInputInventory().myStacks[0].id == resId;
+		bool flag = !scopeInst.GetFuelInventory().myStacks[0].isEmpty && scopeInst.GetFuelInventory().myStacks[0].id == resId;
 		bool flag2 = false;
-		for (int i = 1; i < scopeInst.definition.inputCount; i++)
+		for (int i = 1; i < scopeInst.myDef.inputCount; i++)
 		{
-			if (scopeInst.GetInput(i).id == resId)
+			if (scopeInst.GetInputInventory().myStacks[i].id == resId)
 			{
 				flag2 = true;
 			}
@@ -360,12 +360,12 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		if (scopeInst.selfRef.TryGet(out var inst))
 		{
 			machineNumberText.text = $"#{inst.idx}";
-			GameDefines.SetRecipeInfoText(inputInventoryUI.inventory[0], inst.definition);
-			GameDefines.SetRecipeInfoText(fuelInventoryUI.inventory[0], inst.fuelReceptacle);
-			GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(inst.fuelReceptacle.meta.id);
-			fuelInventoryUI.inventory[0].icon.sprite = resourceInfo.icon;
-			fuelInventoryUI.inventory[0].SetSimple(resourceInfo.displayName);
-			bool num = !inst.IsOutputFull() && !inst.definition.metalFunction;
+			GameDefines.SetRecipeInfoText(inputInventoryUI.slots[0], inst.myDef);
+			GameDefines.SetRecipeInfoText(fuelInventoryUI.slots[0], inst.GetFuelInventory().myStacks[0].info);
+			GameDefines.ResourceData resourceInfo = GameDefines.GetResourceInfo(inst.GetFuelInventory().myStacks[0].id);
+			fuelInventoryUI.slots[0].icon.sprite = resourceInfo.icon;
+			fuelInventoryUI.slots[0].SetSimple(resourceInfo.displayName);
+			bool num = inst.CanMachineProduceResources() && inst.myDef.usesFuel;
 			fuelMask.alpha = ((!num) ? 1f : 0f);
 			fuelInventoryUI.controllable = num;
 			if (Hologlobe.instance.currentState != 0 || EventSystem.current.currentSelectedGameObject != null)

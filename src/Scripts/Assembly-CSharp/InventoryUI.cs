@@ -79,6 +79,24 @@ public class InventoryUI
 		}
 	}
 
+	public InventoryResourceSlotUI selectedSlot
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return selectionIndex >= 0 && selectionIndex < slots.Count ? slots[selectionIndex] : null;
+		}
+	}
+
+	public ResourceStack selectedStack
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return selectedSlot != null ? selectedSlot.itemStack : ResourceStack.EMPTY;
+		}
+	}
+
 	public int width
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -926,6 +944,12 @@ public class InventoryUI
 	{
 		storage = newStorage;
 		SetAsPlayerInventory(false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void onGainedFocus()
+	{
+		isSelected = true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

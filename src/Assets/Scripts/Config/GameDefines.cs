@@ -603,6 +603,7 @@ public class GameDefines : ScriptableObject
     public class ResourceData
     {
         public Sprite icon;
+        public string displayName;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -611,8 +612,15 @@ public class GameDefines : ScriptableObject
         ResourceInfo info = SaveState.GetResInfoFromId(resId);
         return new ResourceData
         {
-            icon = info != null ? info.rawSprite : null
+            icon = info != null ? info.rawSprite : null,
+            displayName = info != null ? info.displayName : ""
         };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetRecipeInfoText(InventoryResourceSlotUI slot, ResourceInfo info)
+    {
+        slot.topText.text = info != null ? info.displayName : "";
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

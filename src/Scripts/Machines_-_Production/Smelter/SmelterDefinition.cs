@@ -10,6 +10,10 @@ public class SmelterDefinition : MachineDefinition<SmelterInstance, SmelterDefin
     public bool usesFuel;
     public float fuelConsumptionRate;
 
+    public int inputCount => invSizeInput.x * invSizeInput.y;
+
+    public int outputCount => invSizeOutput.x * invSizeOutput.y;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ShouldTieIdleAudioWithIsOnState()
     {

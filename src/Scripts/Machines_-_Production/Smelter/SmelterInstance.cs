@@ -35,6 +35,33 @@ public struct SmelterInstance :
             this._myDef = value;
         }
     }
+    public MachineInstanceRef<SmelterInstance> selfRef
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => new MachineInstanceRef<SmelterInstance>(commonInfo.index, commonInfo.instanceId, commonInfo.typeIndex);
+    }
+    public int idx
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => commonInfo.index;
+    }
+    public bool hasPower
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => myDef.usesFuel ? hasFuel : powerInfo.curPowerStatus == MachinePowerState.Powered;
+    }
+    public float currentProgress
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => Mathf.Clamp01(progress);
+    }
+    public float currentFuelProgress
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get => currentFuelInfo != null && currentFuelInfo.fuelAmount > 0f ? Mathf.Clamp01(fuelLeft / currentFuelInfo.fuelAmount) : 0f;
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool Exists() => commonInfo.isActive;
     public FunctionContainerForMachineInstance<SmelterInstance> funcStruct
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

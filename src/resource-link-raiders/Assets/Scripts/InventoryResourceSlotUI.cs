@@ -170,6 +170,13 @@ public class InventoryResourceSlotUI : MouseInteraction
 		}
 	}
 
+	public Image icon { [MethodImpl( MethodImplOptions.NoInlining )] get => resourceIcons[0]; }
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void SetSimple( string text ) {
+		topText.text = text;
+	}
+
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public string GetFacilitatorInfoText() => IsEmpty() ? "" : _resourceType.displayName;
 
