@@ -115,11 +115,11 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		get
 		{
 			GenericMachineInstanceRef genericMachineInstanceRef = accessedDepotRef;
-			if (!genericMachineInstanceRef.exists)
+			if (!genericMachineInstanceRef.IsValid())
 			{
 				return false;
 			}
-			return genericMachineInstanceRef.instType.IsOneOf(MachineTypeEnum.TransitDepot, MachineTypeEnum.TransitPole);
+			return genericMachineInstanceRef.typeIndex == MachineTypeEnum.TransitDepot || genericMachineInstanceRef.typeIndex == MachineTypeEnum.TransitPole;
 		}
 	}
 
@@ -166,7 +166,7 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return (InventoryGridUI)outputInventoryUI;
+			return outputInventoryUI.gridComponent;
 		}
 	}
 
@@ -175,7 +175,7 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return (InventoryGridUI)inputInventoryUI;
+			return inputInventoryUI.gridComponent;
 		}
 	}
 
@@ -213,21 +213,20 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		if (hardRefresh)
 		{
 			playerInventoryUI.Init(Player.instance);
-			inputInventoryUI.Init(scopeInst.mInventory.mStorage, GameDefines.GetSelectedItemIds(scopeInst.mInventory.mFilters), acceptAny: false);
-			outputInventoryUI.Init(scopeInst.mOutputInventory.mStorage, GameDefines.GetSelectedItemIds(scopeInst.mOutputInventory.mFilters), acceptAny: true);
-			machineTypeText.text = scopeInst.definition.machineName;
+			inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), scopeInst.selfRef, 0);
+			outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), scopeInst.selfRef, 1);
+			machineTypeText.text = scopeInst.myDef.displayName;
 			SetPlayerName(scopeInst);
 		}
-		status.SetState(scopeInst.batches, scopeInst.localHexes.First().provider);
-		unpackingSlots[0].SetandRefresh(scopeInst.formula);
-		nameInputField.interactor.canInteract = canInteractWithInventories;
+		status.SetActive(scopeInst.hasPair);
+		nameInputField.Input.interactable = canInteractWithInventories;
 		controllerButtonPrompts.Matches(base.eventTracker, invertOrder: false, updateContent: true);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetPlayerName(TransitDepotInstance inst)
 	{
-		nameInputField.Init(canInteractWithInventories, inst.customName, delegate(string val)
+		nameInputField.Init(canInteractWithInventories, inst.playerSetName, delegate(string val)
 		{
 			SetDepotName(val);
 		});
@@ -251,7 +250,7 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SoftRefresh()
 	{
-		if (!accessedDepotRef.exists)
+		if (!accessedDepotRef.IsValid())
 		{
 			SwapDepotFocus(scopeInst.selfRef);
 			return;
@@ -278,44 +277,44 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 			Close();
 			return;
 		}
-		machineTypeText.text = DisplayNameOr(scopeInst.definition.machineName);
+		machineTypeText.text = scopeInst.myDef.displayName;
 		SetPlayerName(scopeInst);
 		_isMenuSwap = true;
 		playerInventoryUI.Init(Player.instance);
-		inputInventoryUI.Init(scopeInst.mInventory, GameDefines.GetSelectedItemIds(scopeInst.mInventory.mFilters), acceptAny: false);
-		outputInventoryUI.Init(scopeInst.mOutputInventory, null, acceptAny: true);
+		inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), scopeInst.selfRef, 0);
+		outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), scopeInst.selfRef, 1);
 		_isMenuSwap = false;
-		SetOrClearBatchLoadSlots(scopeInst, scopeInst.wagons.front(), ref arrivingSlots);
-		CircularSubArray<TransitBatchInstance> batches = scopeInst.batches;
-		TransitBatchInstance value = null;
-		if (!batches.empty)
+		SetOrClearBatchLoadSlots(scopeInst, scopeInst.closestIncomingBatchIndex, ref arrivingSlots);
+		TransitBatchInstance[] batches = scopeInst.myBatches;
+		TransitBatchInstance value = default;
+		if (batches.Length != 0)
 		{
 			foreach (TransitBatchInstance item in batches)
 			{
-				if (!item.hasRoute)
+				if (item.isActive && !item.targetDepot.IsValid())
 				{
 					value = item;
 					break;
 				}
 			}
 		}
-		if (value != null)
+		if (value.isActive)
 		{
-			unpackingSlots[0].SetData(isVisible: true, value.meta.type, value.sent);
+			unpackingSlots[0].SetData(isVisible: true, value.currentLoad[0].typeId, value.currentLoad[0].count);
 		}
 		else
 		{
 			ClearSlots(ref unpackingSlots);
 		}
-		if (scopeInst.sendingBatch.mPacked != null)
+		if (scopeInst.packingBatch.isActive)
 		{
-			SetOrClearBatchLoadSlots(scopeInst, ref scopeInst.sendingBatch, ref packingSlots);
+			SetOrClearBatchLoadSlots(scopeInst, ref scopeInst.packingBatch, ref packingSlots);
 		}
 		else
 		{
 			ClearSlots(ref packingSlots);
 		}
-		status.SetState(scopeInst.batches, scopeInst.localHexes.First().provider);
+		status.SetActive(scopeInst.hasPair);
 		nextStationBPs = new GameObject[2] { grabDropStackBP.gameObject, grabDrop1BP.gameObject };
 	}
 
@@ -335,7 +334,9 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		}
 		base.Open(in newMachine);
 		accessedDepotRef = newMachine;
-		OpenInventories();
+		playerInventoryUI.Init(Player.instance);
+		inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), scopeInst.selfRef, 0);
+		outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), scopeInst.selfRef, 1);
 		inputInventoryUI.selectionIndex = 0;
 		inputInventoryUI.controllable = canInteractWithInventories;
 		outputInventoryUI.selectionIndex = 0;
@@ -343,7 +344,7 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		playerInventoryUI.selectionIndex = 0;
 		playerInventoryUI.onSelected.AddListener(delegate
 		{
-			mkbButtonPrompts.SetGroup(0, scopeInst.definition.machineTypeEnum);
+			mkbButtonPrompts.UpdatePrompts();
 		});
 	}
 
@@ -357,9 +358,9 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetOrClearBatchLoadSlots(in TransitDepotInstance inst, int batchIndex, ref TransitSystemResourceSlotUI[] slots, int numRemaining = -1, int numProcessed = 0)
 	{
-		if (batchIndex != -1 && inst.batches.Count > batchIndex)
+		if (batchIndex != -1 && inst.myBatches.Length > batchIndex)
 		{
-			SetOrClearBatchLoadSlots(inst, ref inst.batches[batchIndex], ref slots, numRemaining, numProcessed);
+			SetOrClearBatchLoadSlots(inst, ref inst.myBatches[batchIndex], ref slots, numRemaining, numProcessed);
 		}
 		else
 		{
@@ -379,13 +380,13 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SetOrClearBatchLoadSlots(in TransitDepotInstance inst, ref TransitBatchInstance batch, ref TransitSystemResourceSlotUI[] slots, int numRemaining = -1, int numProcessed = 0)
 	{
-		if (batch.hasData)
+		if (batch.isActive)
 		{
 			int num = 0;
 			while (num < slots.Length)
 			{
-				int loadType = ((num < batch.inventory.mStorage.Length) ? batch.inventory.mStorage[num] : 0);
-				slots[num].SetData(isVisible: true, loadType, (batch.mPacked == null) ? numProcessed : inst.inventoryCapacity, (batch.routeIndex >= 0) ? (numRemaining - numProcessed) : inst.inventoryCapacity);
+				int loadType = ((num < batch.currentLoad.Length) ? batch.currentLoad[num].typeId : 0);
+				slots[num].SetData(isVisible: true, loadType, (batch.capacity < batch.maxCapacity) ? numProcessed : inst.baseMaxCapacity, (batch.cableIndex >= 0) ? (numRemaining - numProcessed) : inst.baseMaxCapacity);
 				num++;
 			}
 		}
@@ -402,13 +403,9 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		{
 			selectedInfoText.text = "";
 		}
-		else if (Player.instance.navigation.Total.enabled)
-		{
-			selectedInfoText.text = selectedSlot.GetInfoText();
-		}
 		else
 		{
-			selectedInfoText.text = selectedSlot.GetWiringInfoText();
+			selectedInfoText.text = selectedSlot.GetFacilitatorInfoText();
 		}
 	}
 
@@ -441,10 +438,10 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 		switch (currentButtonRelease)
 		{
 		case ECommand.SimpleAction:
-			inventoryController.HandleStackButton(isAlt: false);
+			_inputController.HandleStackButton(isAlt: false);
 			break;
 		case ECommand.CancelAction:
-			inventoryController.HandleStackButton(isAlt: true);
+			_inputController.HandleStackButton(isAlt: true);
 			break;
 		}
 	}
@@ -454,14 +451,13 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	{
 		inputInventoryUI.controllable = false;
 		outputInventoryUI.controllable = false;
-		mkbButtonPrompts.SetGroup(0, scopeInst.definition.machineTypeEnum);
+		mkbButtonPrompts.UpdatePrompts();
 		RunOnClose();
 		accessedDepotRef = newDepotFocus;
 		HardRefresh();
 		inputInventoryUI.onLostFocus();
 		outputInventoryUI.onLostFocus();
 		playerInventoryUI.onLostFocus();
-		RefreshMachineScreenLocation();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -469,12 +465,8 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	{
 		if (scopeInst.Exists())
 		{
-			TransitDepotInstance transitDepotInstance = scopeInst.selfRef.instance;
-			transitDepotInstance.customName = setName;
-			uint teamId = MachineManager.inst.GetTeamId(transitDepotInstance.selfRef);
-			UpdateNameMessage updateNameMessage = new UpdateNameMessage();
-			updateNameMessage.Init(scopeInst.idx, setName, teamId);
-			SendMessage(updateNameMessage);
+			ref TransitDepotInstance transitDepotInstance = ref scopeInst;
+			transitDepotInstance.playerSetName = setName;
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace TMPro
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         string m_Text = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public OnChangeEvent onEndEdit { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
         public string text
         {

@@ -63,6 +63,9 @@ public class InventoryUI
 
 	public Vector2Int selectedCoords;
 
+	[NonSerialized]
+	public UnityEngine.Events.UnityEvent onSelected = new UnityEngine.Events.UnityEvent();
+
 	public bool controllable;
 
 	public int selectionIndex
@@ -950,6 +953,7 @@ public class InventoryUI
 	public void onGainedFocus()
 	{
 		isSelected = true;
+		onSelected.Invoke();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

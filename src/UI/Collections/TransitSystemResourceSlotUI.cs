@@ -28,6 +28,18 @@ public class TransitSystemResourceSlotUI : ResourceSlotUI
         fillImageRect.offsetMax = new Vector2(fillImageRect.offsetMax.x, 0f - (fillAmount * 112f));
     }
 
+    public void SetData(bool isVisible, int resId, int count, int total = 0)
+    {
+        SetVisible(isVisible);
+        if (!isVisible || resId <= 0)
+        {
+            Clear();
+            return;
+        }
+        Set(new ResourceStack(resId, count));
+        SetFill(total > 0 ? Mathf.Clamp01((float)count / total) : 0f);
+    }
+
     public override void Clear() 
     {
         Set(-1);

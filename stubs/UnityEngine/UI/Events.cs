@@ -23,6 +23,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_Listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_Listeners.Add(call);
+        public void RemoveAllListeners() => m_Listeners.Clear();
         public void Invoke(T0 arg0)
         {
             foreach (var l in m_Listeners.ToArray()) l(arg0);

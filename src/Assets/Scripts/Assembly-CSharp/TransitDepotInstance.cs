@@ -143,6 +143,21 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 
 	public bool hasPair;
 
+	public MachineInstanceRef<TransitDepotInstance> selfRef
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get => new MachineInstanceRef<TransitDepotInstance>(commonInfo.index, commonInfo.instanceId, commonInfo.typeIndex);
+	}
+
+	public int idx
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get => commonInfo.index;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public bool Exists() => commonInfo.isActive;
+
 	public int closestIncomingBatchIndex;
 
 	public string playerSetName;

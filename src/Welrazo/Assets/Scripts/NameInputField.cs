@@ -45,6 +45,14 @@ public class NameInputField : MonoBehaviour
         }
     }
 
+    public void Init(bool canEdit, string name, UnityEngine.Events.UnityAction<string> onEndEdit)
+    {
+        inputField.interactable = canEdit;
+        Name = name;
+        inputField.onEndEdit.RemoveAllListeners();
+        inputField.onEndEdit.AddListener(onEndEdit);
+    }
+
     public void ResetFocus()
     {
         wasFocused = false;
