@@ -33,6 +33,7 @@ namespace TMPro
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public class SubmitEvent : UnityEvent<string> { }
         public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onEndEdit { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
         public string text
         {
