@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -149,7 +150,7 @@ public class KnowledgePanelUI : MonoBehaviour
 
     public void SetCategorySection(KnowledgePanelEntryData data)
     {
-        if (data.category == null || string.IsNullOrWhiteSpace(data.category.name))     // if display section text is empty - hide the section
+        if (data.category == null || string.IsNullOrWhiteSpace(data.category))     // if display section text is empty - hide the section
         {
             categorySection.alpha = 0;
             return;
@@ -157,14 +158,14 @@ public class KnowledgePanelUI : MonoBehaviour
 
         categorySection.alpha = 1;
         
-        categoryField.text = data.category.name;
+        categoryField.text = data.category;
         
         SetAlternatingBgColor(categoryImage);
     }
     
     public void SetTechTreeSection(KnowledgePanelEntryData data)
     {
-        if (data.unlockedBy == null || string.IsNullOrWhiteSpace(data.unlockedBy.name))     // if display section text is empty - hide the section
+        if (data.techTree == null || string.IsNullOrWhiteSpace(data.techTree))     // if display section text is empty - hide the section
         {
             techTreeSection.alpha = 0;
             return;
@@ -172,14 +173,14 @@ public class KnowledgePanelUI : MonoBehaviour
 
         techTreeSection.alpha = 1;
         
-        techTreeField.text = data.unlockedBy.name;
+        techTreeField.text = data.techTree;
         
         SetAlternatingBgColor(techTreeImage);
     }
     
     public void SetFuelSection(KnowledgePanelEntryData data)
     {
-        if (data.fuelType.Length == 0)     // if display section text is empty - hide the section
+        if (string.IsNullOrWhiteSpace(data.fuel))     // if display section text is empty - hide the section
         {
             fuelSection.alpha = 0;
             return;
@@ -189,7 +190,7 @@ public class KnowledgePanelUI : MonoBehaviour
 
         fuelField.text = "";
         
-        foreach (var fuel in data.fuelType)
+        foreach (var fuel in new[] { data.fuel })
         {
             if (fuelField.text.Contains($"{fuel}")) continue;
 
@@ -202,7 +203,7 @@ public class KnowledgePanelUI : MonoBehaviour
     
     public void SetBiomeSection(KnowledgePanelEntryData data)
     {
-        if (data.biomes == null || string.IsNullOrWhiteSpace(data.biomes.name))     // if display section text is empty - hide the section
+        if (data.biome == null || string.IsNullOrWhiteSpace(data.biome))     // if display section text is empty - hide the section
         {
             biomeSection.alpha = 0;
             return;
@@ -210,7 +211,7 @@ public class KnowledgePanelUI : MonoBehaviour
 
         biomeSection.alpha = 1;
         
-        biomeField.text = data.biomes.name;
+        biomeField.text = data.biome;
         
         SetAlternatingBgColor(biomeImage);
     }
@@ -236,7 +237,7 @@ public class KnowledgePanelUI : MonoBehaviour
     
     public void SetHarvestableSection(KnowledgePanelEntryData data)
     {
-        if (data.harvestable == null || string.IsNullOrWhiteSpace(data.harvestable.name))     // if display section text is empty - hide the section
+        if (data.harvestable == null || string.IsNullOrWhiteSpace(data.harvestable))     // if display section text is empty - hide the section
         {
             harvestableSection.alpha = 0;
             return;
@@ -244,14 +245,14 @@ public class KnowledgePanelUI : MonoBehaviour
 
         harvestableSection.alpha = 1;
         
-        harvestableField.text = data.harvestable.name;
+        harvestableField.text = data.harvestable;
         
         SetAlternatingBgColor(harvestableImage);
     }
     
     public void SetYieldSection(KnowledgePanelEntryData data)
     {
-        if (data.yield == null || string.IsNullOrWhiteSpace(data.yield.name))     // if display section text is empty - hide the section
+        if (data.yield == null || string.IsNullOrWhiteSpace(data.yield))     // if display section text is empty - hide the section
         {
             yieldSection.alpha = 0;
             return;
@@ -259,7 +260,7 @@ public class KnowledgePanelUI : MonoBehaviour
 
         yieldSection.alpha = 1;
         
-        yieldField.text = data.yield.name;
+        yieldField.text = data.yield;
         
         SetAlternatingBgColor(yieldImage);
     }
@@ -268,7 +269,7 @@ public class KnowledgePanelUI : MonoBehaviour
     {
         // if there is only one statistic for a panel, don't show the statistics title
 
-        var nStats = data.statistics.Count;
+        var nStats = new[] { data.statistic1Label, data.statistic2Label, data.statistic3Label, data.statistic4Label }.Count(s => !string.IsNullOrWhiteSpace(s));
 
         if (nStats > 1)
         {
@@ -281,32 +282,32 @@ public class KnowledgePanelUI : MonoBehaviour
             statisticLabelSection.alpha = 0;
         }
         
-        SetStatisticSectionHelper($"{data.statistics.ElementAtOrDefault(0).Value}", 
-            $"{data.statistics.ElementAtOrDefault(0).Key}", 
+        SetStatisticSectionHelper(data.statistic1Field, 
+            data.statistic1Label, 
             statistic1Section, 
             statistic1Field, 
             statistic1Label, 
             statistic1Xfm
         );
         
-        SetStatisticSectionHelper($"{data.statistics.ElementAtOrDefault(1).Value}", 
-            $"{data.statistics.ElementAtOrDefault(1).Key}", 
+        SetStatisticSectionHelper(data.statistic2Field, 
+            data.statistic2Label, 
             statistic2Section, 
             statistic2Field, 
             statistic2Label, 
             statistic2Xfm
         );
         
-        SetStatisticSectionHelper($"{data.statistics.ElementAtOrDefault(2).Value}", 
-            $"{data.statistics.ElementAtOrDefault(2).Key}", 
+        SetStatisticSectionHelper(data.statistic3Field, 
+            data.statistic3Label, 
             statistic3Section, 
             statistic3Field, 
             statistic3Label, 
             statistic3Xfm
         );
         
-        SetStatisticSectionHelper($"{data.statistics.ElementAtOrDefault(3).Value}", 
-            $"{data.statistics.ElementAtOrDefault(3).Key}", 
+        SetStatisticSectionHelper(data.statistic4Field, 
+            data.statistic4Label, 
             statistic4Section, 
             statistic4Field, 
             statistic4Label, 
@@ -347,7 +348,7 @@ public class KnowledgePanelUI : MonoBehaviour
     
     public void SetStatistic1Section(KnowledgePanelEntryData data)
     {
-        var stat = data.statistics.ElementAtOrDefault(0);
+        var stat = new KeyValuePair<string, object>(data.statistic1Label, data.statistic1Field);
         
         if (string.IsNullOrWhiteSpace($"{stat.Key}") || string.IsNullOrWhiteSpace(stat.Value.ToString()))    // if display statistic text is empty - hide the section
         {
@@ -381,7 +382,7 @@ public class KnowledgePanelUI : MonoBehaviour
     
     public void SetStatistic2Section(KnowledgePanelEntryData data)
     {
-        var stat = data.statistics.ElementAtOrDefault(1);
+        var stat = new KeyValuePair<string, object>(data.statistic2Label, data.statistic2Field);
         
         if (string.IsNullOrWhiteSpace($"{stat.Key}") || string.IsNullOrWhiteSpace(stat.Value.ToString()))    // if display statistic text is empty - hide the section
         {
@@ -415,7 +416,7 @@ public class KnowledgePanelUI : MonoBehaviour
     
     public void SetStatistic3Section(KnowledgePanelEntryData data)
     {
-        var stat = data.statistics.ElementAtOrDefault(2);
+        var stat = new KeyValuePair<string, object>(data.statistic3Label, data.statistic3Field);
         
         if (string.IsNullOrWhiteSpace($"{stat.Key}") || string.IsNullOrWhiteSpace(stat.Value.ToString()))    // if display statistic text is empty - hide the section
         {
@@ -449,7 +450,7 @@ public class KnowledgePanelUI : MonoBehaviour
     
     public void SetStatistic4Section(KnowledgePanelEntryData data)
     {
-        var stat = data.statistics.ElementAtOrDefault(3);
+        var stat = new KeyValuePair<string, object>(data.statistic4Label, data.statistic4Field);
         
         if (string.IsNullOrWhiteSpace($"{stat.Key}") || string.IsNullOrWhiteSpace(stat.Value.ToString()))    // if display statistic text is empty - hide the section
         {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PanelBGUI : MonoBehaviour
+{
+    public Color darkUIColor;
+    public Color lightUIColor;
+}
