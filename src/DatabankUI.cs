@@ -15,6 +15,7 @@ public class DatabankUI : CarouselMenu
     private Stack<DatabankEntryCard> inactiveCards = new Stack<DatabankEntryCard>();
     private List<DatabankEntryCard> activeCards = new List<DatabankEntryCard>();
     private HashSet<DatabankEntryData> createdCards = new HashSet<DatabankEntryData>();
+    private List<DatabankEntryData> myEntries = new List<DatabankEntryData>();
 
     public Dictionary<DatabankCategoryData, List<DatabankEntryData>> discoveredEntries;
     // similar to discoveredEntries but sorted normally
@@ -39,6 +40,7 @@ public class DatabankUI : CarouselMenu
     [Header("Info Panel")]
     [SerializeField] CanvasGroup infoPanelMask;
     [SerializeField] TextMeshProUGUI categoryTitle;
+    [SerializeField] TextMeshProUGUI itemNumberText;
     [SerializeField] RectTransform entryContainer;
     [SerializeField] RectTransform entryViewport;
     [SerializeField] Scrollbar entryScrollbar;
@@ -102,7 +104,7 @@ public class DatabankUI : CarouselMenu
     {
         if (ReInput.controllers.GetLastActiveController() is Mouse) return;
 
-        if (imOpen)
+        if (isOpen)
         {
             ProcessJoystick();
             ProcessButtons();
@@ -127,11 +129,11 @@ public class DatabankUI : CarouselMenu
         base.OnOpen();
         DatabankManager.databankinator.needsRefresh = true;
 
-        cardContainer.gameObject.SetActive(true);
-        RefreshCarousel();
+        entryContainer.gameObject.SetActive(true);
+        Refresh();
 
-        GlobalCanvasManager.gcm.mouse.isCursorVisible = true;
-        myUI.SetActive(true);
+        RefreshCursor(true);
+        gameObject.SetActive(true);
         VirtualMouse.currentState = VirtualMouse.VirtualMouseState.UI;
         SetCategory((DatabankManager.databankinator.discoveredCategories.Count > 0) ? DatabankManager.databankinator.discoveredCategories[0] : null);
     }
@@ -189,18 +191,18 @@ public class DatabankUI : CarouselMenu
 
     public static int GetCategoryDepth(DatabankCategoryData cat)
     {
-        if (cat.parentCategories.Count == 0)
+        if (cat.parent == null)
         {
             return 0;
         }
 
-        if (cat.parentCategories.Count == 1)
+        if (cat.parent != null)
         {
-            return GetCategoryDepth(cat.parentCategories[0]) + 1;
+            return GetCategoryDepth(cat.parent) + 1;
         }
 
         int maxDepth = 0;
-        foreach (var par in cat.parentCategories)
+        foreach (var par in new[] { cat.parent })
         {
             maxDepth = Mathf.Max(maxDepth, GetCategoryDepth(par));
         }
@@ -210,17 +212,17 @@ public class DatabankUI : CarouselMenu
 
     public static DatabankCategoryData GetTopMostCategory(DatabankCategoryData cat)
     {
-        if (cat.parentCategories.Count == 0) return cat;
+        if (cat.parent == null) return cat;
 
         CONFIRM_ONLY_ONE_PARENT_SECTION:
         {
-            if (cat.parentCategories.Count > 1)
+            if (false)
             {
                 Debug.LogWarning($"Category {cat.name}'s parent references are not set correctly");
             }
         }
         
-        return GetTopMostCategory(cat.parentCategories[0]);
+        return GetTopMostCategory(cat.parent);
     }
 
     public static DatabankCategoryData GetCommonCategoryParent(DatabankCategoryData cat1, DatabankCategoryData cat2)
@@ -230,36 +232,36 @@ public class DatabankUI : CarouselMenu
         if (diff > 0)
         {
             while (diff-- > 0)
-                cat1 = cat1.parentCategories[0];
+                cat1 = cat1.parent;
         }
         else if (diff < 0)
         {
             while (diff++ < 0)
-                cat2 = cat2.parentCategories[0];
+                cat2 = cat2.parent;
         }
 
         while (cat1 != cat2)
         {
-            if (cat1.parentCategories.Count == 0 || cat2.parentCategories.Count == 0)
+            if (cat1.parent == null || cat2.parent == null)
             {
                 return null;
             }
 
             CONFIRM_ONLY_ONE_PARENT_REFERENCE_SECTION:
             {
-                if (cat1.parentCategories.Count > 1)
+                if (false)
                 {
                     Debug.LogWarning($"Category {cat1.name}'s parent references are not set correctly");
                 }
 
-                if (cat2.parentCategories.Count > 1)
+                if (false)
                 {
                     Debug.LogWarning($"Category {cat2.name}'s parent references are not set correctly");
                 }
             }
             
-            cat1 = cat1.parentCategories[0];
-            cat2 = cat2.parentCategories[0];
+            cat1 = cat1.parent;
+            cat2 = cat2.parent;
         }
 
         return cat1;
@@ -317,6 +319,23 @@ public class DatabankUI : CarouselMenu
         return shouldCollapseCache[testCat];
     }
 
+    public void CalculateCategoryCollapse(DatabankCategoryData cat, Dictionary<DatabankCategoryData, bool> shouldCollapseCache)
+    {
+        if (cat.parent == null)
+        {
+            shouldCollapseCache[cat] = false;
+            return;
+        }
+
+        CalculateCategoryCollapse(cat.parent, shouldCollapseCache);
+        shouldCollapseCache[cat] = shouldCollapseCache[cat.parent] || (collapsedCategories.TryGetValue(cat.parent, out var collapsed) && collapsed);
+    }
+
+    public bool CategoryContainsEntries(DatabankCategoryData cat)
+    {
+        return discoveredEntries.TryGetValue(cat, out var entries) && entries.Count > 0;
+    }
+
     public void DrawCategory(DatabankCategoryData data, bool isParent, int catDepth, ref float offsetY)
     {
         var card = MakeNewDatabankCategory(data);
@@ -334,7 +353,7 @@ public class DatabankUI : CarouselMenu
         ));
             
         card.interactable = !isParent && CategoryContainsEntries(data);
-        if (collapsedCategories[card.data]) card.SetCollapsedSprite();
+        if (collapsedCategories[(DatabankCategoryData)card.data]) card.SetCollapsedSprite();
         else card.SetExpandedSprite();
         
         offsetY -= categoryHeight;
@@ -346,7 +365,7 @@ public class DatabankUI : CarouselMenu
     {
         if (VirtualMouse.currentState == VirtualMouse.VirtualMouseState.UI)
         {
-            return cat.toggledCollapseState;
+            return cat.collapseChildren;
         }
 
         return selectedCategory == cat;
@@ -369,12 +388,17 @@ public class DatabankUI : CarouselMenu
         card.Set(entry);
         card.interactable = false;
         RectTransform    xfm = card.GetComponent<RectTransform>();
-        card.tr.SetParent(entryContainer, false);
-        card.tr.localPosition = new Vector3(0,
+        card.transform.SetParent(entryContainer, false);
+        card.transform.localPosition = new Vector3(0,
             card.cardHeight - offsetY, 0);
         offsetY -= card.cardHeight;
 
         return card;
+    }
+
+    public void DrawThisEntry(DatabankEntryData entry, float offsetY)
+    {
+        activeCards.Add(MakeNewDatabankEntry(entry));
     }
 
     public DatabankCategoryCard MakeNewDatabankCategory(DatabankCategoryData category)
@@ -386,8 +410,8 @@ public class DatabankUI : CarouselMenu
         card.Set(category);
         RectTransform xfm = card.GetComponent<RectTransform>();
 
-        card.tr.SetParent(categoryContainer, false);
-        card.tr.localPosition = new Vector3(0, offsetY, 0);
+        card.transform.SetParent(categoryContainer, false);
+        card.transform.localPosition = new Vector3(0, offsetY, 0);
         offsetY -= categoryHeight;
 
         TryRemoveNewFlag(category);
@@ -411,7 +435,7 @@ public class DatabankUI : CarouselMenu
     {
         for (int i = 0; i < activeCategories.Count; i++)
         {
-            Debug.Log($"{activeCategories[i].data.name} : {i}");
+            Debug.Log($"{((DatabankCategoryData)activeCategories[i].data).name} : {i}");
             activeCategories[i].transform.SetParent(transform.parent);
             activeCategories[i].ResetAllParameters();
             inactiveCategories.Push(activeCategories[i]);
@@ -534,8 +558,8 @@ public class DatabankUI : CarouselMenu
                 if (leftStickDirection == Direction_4Way.Down)
                 {
                     if (leftJoystickStartTime < float.Epsilon ||
-                        (leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= gameplaySettings.shortWait) ||
-                        (!leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= gameplaySettings.longWait))
+                        (leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= JoystickHelper.shortWait) ||
+                        (!leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= JoystickHelper.longWait))
                     {
                         leftJoystickUseShortWait = true;
                         leftJoystickStartTime = Time.time;
@@ -544,15 +568,14 @@ public class DatabankUI : CarouselMenu
                         {
                             ++_selectedCatIndex;
                             SetCategory(orderedCatList[_selectedCatIndex]);
-                            GameplayFunctions.PlayUISound(toggleUISound, 0.8f);
                         }
                     }
                 }
                 else
                 {
                     if (leftJoystickStartTime < float.Epsilon ||
-                        (leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= gameplaySettings.shortWait) ||
-                        (!leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= gameplaySettings.longWait))
+                        (leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= JoystickHelper.shortWait) ||
+                        (!leftJoystickUseShortWait && Time.time - leftJoystickStartTime >= JoystickHelper.longWait))
                     {
                         leftJoystickUseShortWait = true;
                         leftJoystickStartTime = Time.time;
@@ -561,7 +584,6 @@ public class DatabankUI : CarouselMenu
                         {
                             --_selectedCatIndex;
                             SetCategory(orderedCatList[_selectedCatIndex]);
-                            GameplayFunctions.PlayUISound(toggleUISound, 0.8f);
                         }
                     }
                 }
@@ -574,7 +596,7 @@ public class DatabankUI : CarouselMenu
                 if (rightStickDirection == Direction_4Way.Down)
                 {
                     if (rightJoystickStartTime < float.Epsilon ||
-                        Time.time - rightJoystickStartTime >= gameplaySettings.shortWait)
+                        Time.time - rightJoystickStartTime >= JoystickHelper.shortWait)
                     {
                         rightJoystickStartTime = Time.time;
 
@@ -582,14 +604,13 @@ public class DatabankUI : CarouselMenu
                         {
                             ++_selectedCatIndex;
                             SetCategory(orderedCatList[_selectedCatIndex]);
-                            GameplayFunctions.PlayUISound(toggleUISound, 0.8f);
                         }
                     }
                 }
                 else
                 {
                     if (rightJoystickStartTime < float.Epsilon ||
-                        Time.time - rightJoystickStartTime >= gameplaySettings.shortWait)
+                        Time.time - rightJoystickStartTime >= JoystickHelper.shortWait)
                     {
                         rightJoystickStartTime = Time.time;
 
@@ -597,7 +618,6 @@ public class DatabankUI : CarouselMenu
                         {
                             --_selectedCatIndex;
                             SetCategory(orderedCatList[_selectedCatIndex]);
-                            GameplayFunctions.PlayUISound(toggleUISound, 0.8f);
                         }
                     }
                 }
@@ -614,14 +634,8 @@ public class DatabankUI : CarouselMenu
         {
             if (selectedCategory.nextCategory != null)
             {
-                JournalManager.jm.SaveChecklistData();
-                currentCarouselIndex = categories.IndexOf(selectedCategory.nextCategory);
-                RefreshCarousel();
+                SetCategory(selectedCategory.nextCategory);
                 print("next");
-            }
-            else
-            {
-                GameplayFunctions.PlayUISound(GameplayFunctions.FailWhaleSound, 0.8f);
             }
         }
 
@@ -630,14 +644,8 @@ public class DatabankUI : CarouselMenu
         {
             if (selectedCategory.prevCategory != null)
             {
-                JournalManager.jm.SaveChecklistData();
-                currentCarouselIndex = categories.IndexOf(selectedCategory.prevCategory);
-                RefreshCarousel();
+                SetCategory(selectedCategory.prevCategory);
                 print("prev");
-            }
-            else
-            {
-                GameplayFunctions.PlayUISound(GameplayFunctions.FailWhaleSound, 0.8f);
             }
         }
     }
@@ -732,12 +740,12 @@ public class DatabankUI : CarouselMenu
             case VirtualMouse.VirtualMouseState.KBM:
             case VirtualMouse.VirtualMouseState.UI:
                 myKnowledgePanel.gameObject.SetActive(true);
-                myKnowledgePanel.Set(DatabankManager.databankinator.sortedDiscoveredEntries[entryIndex]);
+                myKnowledgePanel.Set(DatabankManager.databankinator.sortedDiscoveredEntries[entryIndex].knowledgePanel);
             break;
 
             default:
                 myKnowledgePanel.gameObject.SetActive(true);
-                myKnowledgePanel.Set(DatabankManager.databankinator.sortedDiscoveredEntries[entryIndex]);
+                myKnowledgePanel.Set(DatabankManager.databankinator.sortedDiscoveredEntries[entryIndex].knowledgePanel);
                 break;
         }
     }
@@ -755,15 +763,12 @@ public class DatabankUI : CarouselMenu
 
     public void TryCloseMenu()
     {
-        if (ReInput.players.GetPlayer(0).GetButtonDown("Back") && pc.canInteract)
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Back"))
         {
-            GlobalCanvasManager.gcm.mouse.isCursorVisible = false;
-            GameplayFunctions.PlayUISound(GameplayFunctions.backUISound);
-            myCanvasGroup.interactable = false;
-            myCanvasGroup.blocksRaycasts = false;
+            RefreshCursor(false);
+            canvasGroup.interactable = false;
+            canvasGroup.blocksRaycasts = false;
             Close();
-
-            pc.FreezeControls(false);
         }
     }
 }

@@ -42,4 +42,32 @@ public class DatabankCategoryCard : MouseInteraction {
     public CanvasGroup newGroup;
 
     public DatabankCategoryData _myCategory;
+
+    public bool interactable;
+
+    public void Set(DatabankCategoryData category) {
+        _myCategory = category;
+        data = category;
+        categoryName.text = category.name;
+    }
+
+    public void SetParent(bool isParent, Vector3 position) {
+        background.color = isParent ? parentColor : childColor;
+        xfm.localPosition = position;
+    }
+
+    public void SetCollapsedSprite() {
+        expandCollapseButtonText.text = " \u25bc";
+    }
+
+    public void SetExpandedSprite() {
+        expandCollapseButtonText.text = " \u25b2";
+    }
+
+    public void ResetAllParameters() {
+        _myCategory = null;
+        data = null;
+        interactable = false;
+        gameObject.SetActive(false);
+    }
 }

@@ -35,4 +35,25 @@ public class DatabankEntryCard : MouseInteraction {
     public DatabankEntryData _targetEntry;
 
     public bool selected;
+
+    [SerializeField]
+    public float cardHeight;
+
+    public bool interactable;
+
+    public void Set(DatabankEntryData entry) {
+        _targetEntry = entry;
+        data = entry;
+        entryTitleText.text = entry.title;
+        entryURL.text = entry.link;
+        entryDescText.text = entry.longDescription;
+    }
+
+    public void ResetAllParameters() {
+        _targetEntry = null;
+        data = null;
+        selected = false;
+        interactable = false;
+        gameObject.SetActive(false);
+    }
 }

@@ -7,6 +7,9 @@ public class DatabankCategoryData : UniqueIdScriptableObject
     [NonSerialized] public string title;
     public string titleHash;
     public DatabankCategoryData parent;
+    public DatabankCategoryData nextCategory;
+    public DatabankCategoryData prevCategory;
+    public int orderNumber;
     
     
     [NaughtyAttributes.ReadOnly]

@@ -32,4 +32,5 @@ public class DatabankEntryData : UniqueIdScriptableObject
 
 	public int nuggetsRewarded;
 	public int moneyRewarded;
+	public int orderNumber;
 }

@@ -1,0 +1,10 @@
+public static class VirtualMouse
+{
+    public enum VirtualMouseState
+    {
+        KBM,
+        UI
+    }
+
+    public static VirtualMouseState currentState;
+}
