@@ -12,6 +12,8 @@ public class DataMapping : MonoBehaviour
             if (_instance == null)
             {
                 _instance = new GameObject("DataMapping").AddComponent<DataMapping>();
+                _instance.allQuests = TutorialDefines.instance.questData;
+                _instance.allQuests.ForEach(quest => quest.Init());
             }
             return _instance;
         }

@@ -110,6 +110,7 @@ public partial class MachineManager
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RegisterAll() {
+        foreach (BuilderInfo info in GameDefines.instance.buildableResources) ((IMachineDefinition)info).Register(this);
         Register<AssemblerInstance, AssemblerDefinition>(new AssemblerDefinition());
         Register<BeaconInstance, BeaconDefinition>(new BeaconDefinition());
         Register<ChestInstance, ChestDefinition>(new ChestDefinition());

@@ -38,5 +38,7 @@ public class GameLogic : MonoBehaviour
     {
         gameState = new GameState();
         gameState.version = new GameVersion();
+        gameDefines = GameDefines.instance;
+        gameDefines.InitRuntimeData();
     }
 }

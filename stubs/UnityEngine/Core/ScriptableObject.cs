@@ -23,6 +23,40 @@ namespace UnityEngine
         /// <summary>The folder that data shipped under src/Resources/ is read from.</summary>
         static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
+        /// <summary>An entry names its class in "$type" (as an asset reference names its script), and "$ref" points at the
+        /// entry with that "$id", in the same file or in one loaded before (as an asset reference names its asset).</summary>
+        static readonly Newtonsoft.Json.JsonSerializerSettings s_Settings = new Newtonsoft.Json.JsonSerializerSettings
+        {
+            TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Auto,
+            SerializationBinder = new ScriptBinder(),
+            ReferenceResolverProvider = () => s_Assets
+        };
+
+        static readonly AssetReferences s_Assets = new AssetReferences();
+
+        class AssetReferences : Newtonsoft.Json.Serialization.IReferenceResolver
+        {
+            readonly System.Collections.Generic.Dictionary<string, object> m_ById = new System.Collections.Generic.Dictionary<string, object>();
+            public object ResolveReference(object context, string reference) => m_ById.TryGetValue(reference, out var value) ? value : null;
+            public string GetReference(object context, object value) => null;
+            public bool IsReferenced(object context, object value) => false;
+            public void AddReference(object context, string reference, object value) => m_ById[reference] = value;
+        }
+
+        class ScriptBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (assemblyName != null) return base.BindToType(assemblyName, typeName);
+                foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    var type = assembly.GetType(typeName);
+                    if (type != null) return type;
+                }
+                throw new Newtonsoft.Json.JsonSerializationException("No class " + typeName);
+            }
+        }
+
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
         public static Object Load(string path, Type type)
@@ -34,7 +68,7 @@ namespace UnityEngine
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 var so = ScriptableObject.CreateInstance(type);
-                JsonUtility.FromJsonOverwrite(text, so);
+                Newtonsoft.Json.JsonConvert.PopulateObject(text, so, s_Settings);
                 so.name = Path.GetFileNameWithoutExtension(file[0]);
                 return so;
             }
