@@ -439,7 +439,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IMachineList CloneToAsTarget(bool keepVisualsData) {
-        MachineInstanceList<T, V> newList = new MachineInstanceList<T, V>();
+        MachineInstanceList<T, V> newList = myDef.GenerateMachineList();
         CopyTo(newList, keepVisualsData);
         return newList;
     }

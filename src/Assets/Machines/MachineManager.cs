@@ -709,7 +709,7 @@ public partial class MachineManager
     public void AddMachine<T, V>(MachineDefinition<T, V> def, FunctionContainerForMachineInstance<T> funcs) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
         def.funcContainer = funcs;
         def.myMachineList.myType = def.GetInstanceType();
-        def.myMachineList.myDef = (V)def;
+        def.myMachineList.Init((V)def);
         typeBasedLists[(int) def.GetInstanceType()] = def.myMachineList;
         machineDefinitionRefLookup[def.MACHINE_ID] = def;
     }
