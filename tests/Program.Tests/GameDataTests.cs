@@ -51,5 +51,9 @@ public class GameDataTests
         Assert.Equal(MachineTypeEnum.Smelter, smelter.typeIndex);
         Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
         Assert.Equal(new Vector3Int(2, 2, 2), smelter.GetGridInfo().size);
+        var drill = BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(12, 0, 8), 0);
+        Assert.Equal(MachineTypeEnum.Drill, drill.typeIndex);
+        Assert.False(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(9, 0, 9), 0).IsValid());
+        Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
     }
 }
