@@ -47,13 +47,13 @@ public class GameDataTests
         Assert.IsType<ScannerInfo>(inventory.myInv.myStacks[4].info);
         Assert.IsType<PickaxeInfo>(inventory.myInv.myStacks[5].info);
 
-        var smelter = BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(8, 0, 8), 0);
+        var smelter = BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(150, 0, 150), 0);
         Assert.Equal(MachineTypeEnum.Smelter, smelter.typeIndex);
         Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
         Assert.Equal(new Vector3Int(2, 2, 2), smelter.GetGridInfo().size);
-        var drill = BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(12, 0, 8), 0);
+        var drill = BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(154, 0, 150), 0);
         Assert.Equal(MachineTypeEnum.Drill, drill.typeIndex);
-        Assert.False(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(9, 0, 9), 0).IsValid());
+        Assert.False(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(151, 0, 151), 0).IsValid());
         Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
     }
 }
