@@ -218,6 +218,17 @@ namespace FMOD.Studio
         }
     }
 
+    public struct VCA
+    {
+        float m_Volume;
+
+        public RESULT setVolume(float volume)
+        {
+            m_Volume = volume;
+            return RESULT.OK;
+        }
+    }
+
     public struct System
     {
         Dictionary<string, float> m_Parameters;

@@ -16,6 +16,8 @@ namespace FMODUnity
     {
         public static FMOD.Studio.System StudioSystem { get; } = FMOD.Studio.System.Create();
 
+        public static FMOD.Studio.VCA GetVCA(string path) => new FMOD.Studio.VCA();
+
         public static FMOD.Studio.EventInstance CreateInstance(EventReference eventReference) => FMOD.Studio.EventInstance.Create();
 
         public static FMOD.Studio.EventDescription GetEventDescription(EventReference eventReference) => FMOD.Studio.EventDescription.Create(eventReference.Path);

@@ -4,5 +4,6 @@ namespace Steamworks
     public static class SteamClient
     {
         public static SteamId SteamId => default;
+        public static bool IsValid => false;
     }
 }

@@ -7,5 +7,9 @@ namespace Voxeland5
     {
         public Vector3Int Min;
         public Vector3Int centerPt;
+        public bool hasMesh;
+
+        public void UpdateUVs(Voxeland.TypesSet typesSet) { }
+        public void R_DiscardUvs() { }
     }
 }

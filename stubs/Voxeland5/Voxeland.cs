@@ -18,6 +18,9 @@ namespace Voxeland5
         public Matrix3<byte> mat;
         public Material material;
         public VoxelChunkInfo[] chunks = new VoxelChunkInfo[0];
+        public static int meshLOD;
+        public bool isRebuilding;
+        public TypesSet typesSet = new TypesSet();
 
         bool m_FrameManagerPaused;
         public bool highTextureQuality;
@@ -39,11 +42,19 @@ namespace Voxeland5
 
         public void PartialRebuild() { }
 
+        public void ClearAllChunkSectors() { }
+
+        public void R_MarkDirtyForRebuild(BoundsInt bounds, VoxelandComponentTypes types) { }
+
         public void PauseFrameManager(bool paused) => m_FrameManagerPaused = paused;
 
         public void ChangeMaterialsTextureQuality(bool high) => highTextureQuality = high;
 
         public void ChangeMaterialsAnisotropicFiltering(int level) => anisotropicFilteringLevel = level;
+
+        public sealed class TypesSet
+        {
+        }
 
         public sealed class VoxelProject
         {

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static bool isBatchMode => true;
         public static int targetFrameRate { get; set; } = -1;
         public static string version => "1.0";
+        public static SystemLanguage systemLanguage => SystemLanguage.English;
 
         public static string persistentDataPath
         {
@@ -36,4 +37,6 @@ namespace UnityEngine
         /// <summary>Not a Unity API: set when the program asked to quit, so that the host can stop.</summary>
         public static bool quitRequested { get; internal set; }
     }
+
+    public enum SystemLanguage { English, French, German, Italian, Spanish, SpanishLatin, Portuguese, Unknown }
 }

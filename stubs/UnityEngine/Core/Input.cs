@@ -54,5 +54,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => Vector3.zero;
         public static Vector2 mouseScrollDelta => Vector2.zero;
         public static float GetAxis(string axisName) => 0f;
+        public static bool GetButtonDown(string buttonName) => InputQueue.IsDown(buttonName);
     }
 }

@@ -98,9 +98,9 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T FindObjectOfType<T>() where T : Object
+        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object
         {
-            foreach (var o in EngineLoop.AllObjectsOfType(typeof(T))) return (T)o;
+            foreach (var o in EngineLoop.AllObjectsOfType(typeof(T), includeInactive)) return (T)o;
             return null;
         }
 

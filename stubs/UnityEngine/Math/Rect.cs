@@ -24,6 +24,9 @@ namespace UnityEngine
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
 
         [IgnoreDataMember]
+        public Vector2 size => new Vector2(width, height);
+
+        [IgnoreDataMember]
         public float xMin
         {
             get => x;

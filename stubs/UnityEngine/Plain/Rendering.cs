@@ -37,6 +37,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 
         public void SetFloat(int id, float value) => m_Props.Set(id, value);
+        public void SetInt(int id, int value) => m_Props.Set(id, value);
         public void SetColor(string name, Color value) => m_Props.Set(Shader.PropertyToID(name), value);
         public Color GetColor(string name) => m_Props.Get<Color>(Shader.PropertyToID(name));
         public void SetTexture(string name, Texture value) => m_Props.Set(Shader.PropertyToID(name), value);
@@ -112,8 +113,35 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1920;
-        public static int height => 1080;
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+        public static Resolution[] resolutions => new[] { new Resolution { width = 1920, height = 1080 } };
+        public static DisplayInfo mainWindowDisplayInfo => new DisplayInfo { width = 1920, height = 1080 };
+        public static Vector2Int mainWindowPosition { get; private set; }
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreenMode = fullscreenMode;
+        }
+
+        public static void MoveMainWindowTo(in DisplayInfo display, Vector2Int position) => mainWindowPosition = position;
+    }
+
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+    }
+
+    public struct DisplayInfo
+    {
+        public int width;
+        public int height;
     }
 
     public static class RenderSettings

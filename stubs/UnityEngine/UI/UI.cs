@@ -67,11 +67,30 @@ namespace UnityEngine.UI
         public RectTransform handleRect { get; set; }
         public float value { get; set; }
         public int numberOfSteps { get; set; }
+        public float size { get; set; }
     }
 
     public class ScrollRect : UIBehaviour
     {
         public float verticalNormalizedPosition { get; set; } = 1f;
+        public Vector2 normalizedPosition { get; set; }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : UIBehaviour
+    {
+        public float spacing { get; set; }
+        public bool childControlWidth { get; set; }
+        public bool childControlHeight { get; set; }
+        public bool childForceExpandWidth { get; set; }
+        public bool childForceExpandHeight { get; set; }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
     }
 
     public class GraphicRaycaster : UIBehaviour

@@ -48,12 +48,12 @@ public class SettingsTab : MonoBehaviour
             return _optionSelected;
         }
     }
-    public SettingsOptions optionSelected => options[optionSelectedInt].options[optionSelectedInt];
+    public SettingsOptions optionSelected => options[optionSelectedInt].setting;
     
     
     public void Init( Action clickCB )
     {
-        mouseInteraction.SetupCallbacks( clickCB, null, clickCB );
+        mouseInteraction.SetCallbacks( clickCB, null, clickCB );
     }
     
     public void Set( bool isSelected )
@@ -61,25 +61,13 @@ public class SettingsTab : MonoBehaviour
         if ( isSelected )
         {
             if ( options.Length > 0 )
-                options[_optionSelected].options[_optionSelected].Select(true, _contentXfm);
-            
-            MainMenu.Instance.currentSelectable = mouseInteraction.selectable;
+                options[_optionSelected].UI.SetSelected(true);
         }
         
         _mainCG.alpha = isSelected ? 1 : 0.75f;
             
         selectedCG.alpha = isSelected ? 1 : 0;
         unselectedCG.alpha = isSelected ? 0 : 1;
-        
-        mouseInteraction.selectable.Select();
-        mouseInteraction.selectable.selectedCarat.gameObject.SetActive(isSelected);
-
-        if ( options.Length > 0 )
-        {
-            Color c = options[_optionSelected].options[_optionSelected].assComboSelector.highlightColor;
-            c.a = isSelected ? 1 : 0.5f;
-            options[_optionSelected].options[_optionSelected].assComboSelector.highlightColor = c;
-        }
         
         SetFirstSelected();
 
@@ -94,10 +82,9 @@ public class SettingsTab : MonoBehaviour
             },
             _undoWeGoLeftFn: () => 
             {
-                options[_optionSelected].options[_optionSelected].Select(false, _contentXfm);
-                options[_optionSelected].options[_optionSelected].CheckValueChanges();
+                options[_optionSelected].UI.SetSelected(false);
                 AkSoundEngine.PostEvent(AK.EVENTS.UI_SELECT, gameObject);
-                options[_optionSelected].Set(false);
+                options[_optionSelected].UI.SetSelected(false);
             }
         );
 
@@ -109,11 +96,11 @@ public class SettingsTab : MonoBehaviour
                     return;
             
                 int prevSelected = _optionSelected--;
-                options[prevSelected].options[prevSelected].Select(false, _contentXfm);
+                options[prevSelected].UI.SetSelected(false);
                 _optionSelected = Mathf.Clamp(_optionSelected, 0, options.Length-1);
-                options[_optionSelected].options[_optionSelected].Select(true, _contentXfm);
+                options[_optionSelected].UI.SetSelected(true);
                 SetSelectedCarat(_optionSelected);
-                UpdateScrollViewPosition(options[_optionSelected].options[_optionSelected].rectXfm);
+                UpdateScrollViewPosition(options[_optionSelected].UI.xfm);
             },
             _undoWeGoUpFn: () => 
             {
@@ -121,32 +108,32 @@ public class SettingsTab : MonoBehaviour
                     return;
             
                 int prevSelected = _optionSelected;
-                options[prevSelected].options[prevSelected].Select(false, _contentXfm);
+                options[prevSelected].UI.SetSelected(false);
                 _optionSelected++;
                 _optionSelected = Mathf.Clamp(_optionSelected, 0, options.Length-1);
-                options[_optionSelected].options[_optionSelected].Select(true, _contentXfm);
+                options[_optionSelected].UI.SetSelected(true);
                 SetSelectedCarat(_optionSelected);
-                UpdateScrollViewPosition(options[_optionSelected].options[_optionSelected].rectXfm);
+                UpdateScrollViewPosition(options[_optionSelected].UI.xfm);
             }
         );
+    }
+
+    public void UpdateSelection(int diff)
+    {
+        if ( diff < 0 )
+            MainMenu.Instance.weGoDownFn?.Invoke();
+        else if ( diff > 0 )
+            MainMenu.Instance.undoWeGoUpFn?.Invoke();
     }
 
     public void RefreshLayout( SettingsMenu.GameSetting[] settings )
     {
         options = settings;
         
-        LayoutAnimator copyAnimator = _mainCG.GetComponent<LayoutAnimator>();
         GameObject copyObject = new GameObject();
         copyObject.transform.SetParent(_contentXfm, false);
         copyObject.name = _contentXfm.name;
-        LayoutAnimator layoutAnimator = copyObject.AddComponent<LayoutAnimator>();
-        layoutAnimator.dependentLayouts = copyAnimator.dependentLayouts;
-        copyAnimator.dependentLayouts = null;
-        layoutAnimator.myLayout = layoutAnimator.transform.gameObject;
-        layoutAnimator.animSpeed = copyAnimator.animSpeed;
-        layoutAnimator.collapseOnAwake = copyAnimator.collapseOnAwake;
         RectTransform copyXfm = copyObject.GetComponent<RectTransform>();
-        Destroy( copyAnimator );
         
         VerticalLayoutGroup copyLayoutGroup = copyObject.AddComponent<VerticalLayoutGroup>();
         copyLayoutGroup.spacing = _mainCG.GetComponent<RectTransform>().GetComponent<VerticalLayoutGroup>().spacing;
@@ -162,7 +149,7 @@ public class SettingsTab : MonoBehaviour
         for ( int i = 0; i < settings.Length; i++ )
         {
             var setting = settings[i];
-            var assCombo = setting.options[0].assComboSelector;
+            var assCombo = setting.UI;
             var prefabCombo = Instantiate(assCombo, copyXfm);
             RectTransform assDescXfm = null;
             
@@ -177,37 +164,22 @@ public class SettingsTab : MonoBehaviour
             
             int longestChoiceIndex = 0;
 
-            if ( setting.options.Length > 1 )
+            if ( assCombo.IsDropdown && assCombo.dropdown.listEntries.Count > 1 )
             {
-                for (int j = 0; j < setting.options.Length; j++)
+                for (int j = 0; j < assCombo.dropdown.listEntries.Count; j++)
                 {
-                    if (setting.options[j].description.Length > setting.options[longestChoiceIndex].description.Length)
+                    if (assCombo.dropdown.listEntries[j].Length > assCombo.dropdown.listEntries[longestChoiceIndex].Length)
                         longestChoiceIndex = j;
                 }
 
-                SelectableOptionComboSlider.GameSetting gameSetting = new SelectableOptionComboSlider.GameSetting();
-                gameSetting.options = setting.options;
                 var choice = Instantiate(assCombo, copyXfm);
 
-                TextMeshProUGUI choiceText = choice.descriptionText;
-                choiceText.text = setting.options[longestChoiceIndex].description;
-                choice.setupSettings( gameSetting, i, Mathf.CeilToInt(stepOffset*choice.numOptions), stepSize, isMK );
+                TextMeshProUGUI choiceText = choice.label;
+                choiceText.text = assCombo.dropdown.listEntries[longestChoiceIndex];
 
-                Sprite upSprite = assCombo.upButton.image.sprite;
-                Sprite downSprite = assCombo.downButton.image.sprite;
-                Sprite leftSprite = assCombo.leftButton.image.sprite;
-                Sprite rightSprite = assCombo.rightButton.image.sprite;
-                Color comboDecalColor = assCombo.comboDecalColor;
-
-                void LocalInitComboUI(SelectableOptionComboSlider combo)
+                void LocalInitComboUI(GameSettingUI combo)
                 {
-                    combo.upButton.image.sprite = upSprite;
-                    combo.downButton.image.sprite = downSprite;
-                    combo.leftButton.image.sprite = leftSprite;
-                    combo.rightButton.image.sprite = rightSprite;
-                    combo.comboDecal.color = comboDecalColor;
                     combo.transform.position = assCombo.transform.position;
-                    combo.SetValueSilent();
                 }
 
                 LocalInitComboUI(choice);
@@ -226,7 +198,7 @@ public class SettingsTab : MonoBehaviour
             return;
         
         const float clamp = 1;
-        float scrollHeight = (scrollViewport.rect.size.y/options[_optionSelected].options[_optionSelected].rectXfm.rect.height)-1;
+        float scrollHeight = (scrollViewport.rect.size.y/options[_optionSelected].UI.xfm.rect.height)-1;
         scrollHeight = Mathf.Floor(scrollHeight);
         scrollbar.numberOfSteps = Mathf.RoundToInt(scrollHeight) + 1;
         scrollbar.size = ((1f / clamp) / ((1f / scrollHeight)));
@@ -239,13 +211,13 @@ public class SettingsTab : MonoBehaviour
         
         for ( int i = 0; i < options.Length; i++ )
         {
-            options[i].RefreshLayout();
+            options[i].UI.RefreshText();
         }
     }
 
     public void SetFirstSelected()
     {
-        options[_optionSelected].options[_optionSelected].Select(true, _contentXfm);
+        options[_optionSelected].UI.SetSelected(true);
     
         SetSelectedCarat(0);
     }
@@ -262,10 +234,10 @@ public class SettingsTab : MonoBehaviour
             if ( i == index )
                 continue;
             
-            options[i].Set(false);
+            options[i].UI.SetSelected(false);
         }
         
-        options[index].Set(true);
+        options[index].UI.SetSelected(true);
     }
 
     public void UpdateScrollViewPosition(RectTransform selectedRect)
@@ -306,6 +278,5 @@ public class SettingsTab : MonoBehaviour
 
     public void OnMenuClose()
     {
-        options[_optionSelected].options[_optionSelected].lockSettingsSliders[_optionSelected] = false;
     }
 }

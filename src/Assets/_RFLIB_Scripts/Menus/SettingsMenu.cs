@@ -57,6 +57,7 @@ public partial class SettingsMenu : MonoBehaviour {
         public SettingsCategory category;
         public ScreenType targetScreenType = ScreenType.Game;
         public GameSettingUI UI;
+        public string title;
 
         public bool enabledForPlatform => (PlatformMain.platform.ID & targetPlatforms) != 0;
 
@@ -209,9 +210,9 @@ public partial class SettingsMenu : MonoBehaviour {
             new Dictionary<SettingsOptions, int>() {
                 {SettingsOptions.TextureQuality, DONT_SYNC},
                 {SettingsOptions.VoxelMeshQuality, DONT_SYNC},
-                {SettingsOptions.Lights, DONT_SYNC},
+                {SettingsOptions.LightQuality, DONT_SYNC},
                 {SettingsOptions.TerrainTextureQuality, 2},
-                {SettingsOptions.FrameRateLimiter, int.MaxValue},
+                {SettingsOptions.FramerateLimiter, int.MaxValue},
                 {SettingsOptions.PixelLighting, 1},
             }
         },
@@ -220,9 +221,9 @@ public partial class SettingsMenu : MonoBehaviour {
             new Dictionary<SettingsOptions, int>() {
                 {SettingsOptions.TextureQuality, EVERY_V_BLANK},
                 {SettingsOptions.VoxelMeshQuality, EVERY_V_BLANK},
-                {SettingsOptions.Lights, EVERY_V_BLANK},
+                {SettingsOptions.LightQuality, EVERY_V_BLANK},
                 {SettingsOptions.TerrainTextureQuality, 1},
-                {SettingsOptions.FrameRateLimiter, int.MaxValue},
+                {SettingsOptions.FramerateLimiter, int.MaxValue},
                 {SettingsOptions.PixelLighting, 2},
             }
         }
@@ -339,7 +340,7 @@ public partial class SettingsMenu : MonoBehaviour {
     public SettingsOptions curSelection {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get {
-            return curTab.settingsOptions[curTab.curSelIndex];
+            return curTab.optionSelected;
         }
     }
 
@@ -360,7 +361,7 @@ public partial class SettingsMenu : MonoBehaviour {
     public int numCaratsInCurTab {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get {
-            return curTab.settingsOptions.Count;
+            return curTab.numOptions;
         }
     }
 
@@ -405,6 +406,51 @@ public partial class SettingsMenu : MonoBehaviour {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetStringFromDataOrDefault(string key, string defaultValue, object data = null, bool setNotFoundText = true) {
+        var term = LocalizationCatalog.GetTerm(key);
+        return term == key ? defaultValue : term;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public string GetDefaultFrameRateByPlatform() {
+        return PlatformMain.platform.ID switch {
+            Platform.PlatformEnum.Steam or Platform.PlatformEnum.Windows or Platform.PlatformEnum.Linux or Platform.PlatformEnum.Mac => FR_UNLIMITED,
+            _ => frameRateLimiterOptions[1],
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void MapDelegatesOnElements() {
+        foreach (var gs in settingCategories.SelectMany(gsc => gsc.settings)) {
+            gs.UI.setting = gs.setting;
+            gs.UI.Register(gs.setting, OnToggleChange);
+            gs.UI.Register(gs.setting, OnSliderChanged);
+            gs.UI.Register(gs.setting, OnDropdownChanged);
+            if (gs.UI.toggle) gs.UI.toggle.OnToggle += gs.UI.OnToggleChange;
+            if (gs.UI.slider) gs.UI.slider.OnChange += gs.UI.OnSliderChange;
+            if (gs.UI.dropdown) gs.UI.dropdown.OnSelection += gs.UI.OnDropDownChange;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RefreshFullscreenOptions() {
+        Screen.fullScreenMode = GetCurrentFullScreenSetting();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void DebouncedStart(Action action, int frames) {
+        StartCoroutine(InvokeAfterFrames(action, frames));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IEnumerator InvokeAfterFrames(Action action, int frames) {
+        do {
+            yield return null;
+        } while (--frames > 0);
+        action();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start() {
         this.MapDelegatesOnElements();
         RefreshFullscreenOptions();
@@ -420,11 +466,10 @@ public partial class SettingsMenu : MonoBehaviour {
     public void SetDropdownOptions(SettingsOptions settingsOptions, IList<string> options, string namePrefix) {
 
 
-        SettingsDropdown generalPurposeDropdown =
+        GameSettingUI generalPurposeDropdown =
             controllerCGs.GetComponentFromElement(settingsOptions, new EnumComparerSettingsOption());
-        generalPurposeDropdown.Initialize(
-            settingsOptions: settingsOptions,
-            options: options,
+        generalPurposeDropdown.dropdown.InitList(
+            list: options,
             namePrefix: namePrefix
         );
     }
@@ -464,7 +509,7 @@ public partial class SettingsMenu : MonoBehaviour {
             joystickUseShortWait = false;
         }
         if (Input.GetButtonDown("Select")
-            && curSelection != SettingsOptions.ExitToMenu
+            && curSelection != SettingsOptions.Exit
             && curSelection != SettingsOptions.VerifyControlsAndExit) {
             Select();
         }
@@ -474,7 +519,7 @@ public partial class SettingsMenu : MonoBehaviour {
     public void UpdateControllerBasedCanvasGroups() {
 
         foreach (CanvasGroup fMouseCG in controllerCGs) {
-            if (controllerCGs.RFIndexOf(fMouseCG) != (int) curSelection) {
+            if (controllerCGs.IndexOf(fMouseCG) != (int) curSelection) {
                 fMouseCG.SetCGVisibility(false, false);
             } else {
                 fMouseCG.SetCGVisibility(true, recursive: false);
@@ -489,25 +534,25 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool GetBoolSettingValue(SettingsOptions settingOption) {
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         return settings.boolSettings[settingOption].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int GetIntSettingValue(SettingsOptions settingOption) {
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         return settings.intSettings[settingOption].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static float GetFloatSettingValue(SettingsOptions settingOption) {
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         return settings.floatSettings[settingOption].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetStringSettingValue(SettingsOptions settingOption) {
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         return settings.stringSettings[settingOption].value;
     }
 
@@ -545,7 +590,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnToggleChange(SettingsOptions option, bool value) {
         var setting = settingsLookup[option];
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         settings.boolSettings[option].value = value;
         if (setting.category == SettingsCategory.Gameplay) {
             settings.boolSettings[option].PersistPrefs();
@@ -560,7 +605,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnSliderChanged(SettingsOptions option, float value) {
         var setting = settingsLookup[option];
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         settings.floatSettings[option].value = value;
         if (setting.category == SettingsCategory.Gameplay) {
             settings.floatSettings[option].PersistPrefs();
@@ -574,7 +619,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDropdownChanged(SettingsOptions option, string value) {
         var setting = settingsLookup[option];
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
         settings.stringSettings[option].value = value;
         if (setting.category == SettingsCategory.Gameplay) {
             settings.stringSettings[option].PersistPrefs();
@@ -631,16 +676,14 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Open() {
-        CutScenePlayer.isPaused = true;
         Cursor.visible = true;
         onlyUpdateLocalization = false;
         Cursor.lockState = CursorLockMode.None;
 
         foreach (var elem in tabs) {
-            elem.RefreshUI();
+            elem.RefreshText();
         }
 
-        GameObject.FindObjectOfType<UIFlash>().MakeFlashVisible(UIFlash.tintColor);
         var rectXfms = GetComponentsInChildren<RectTransform>();
         for (var i = 0; i < rectXfms.Length; i++) {
             AdjustRectForScreenSize(rectXfms[i]);
@@ -657,20 +700,16 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Close() {
 
-        var scttf = FindObjectOfType<SelectedCategoryTabToggleFunction>(true);
-        scttf.gameObject.RFReplaceMonobehaviourButKeepPosition<SelectedCategoryTabToggleFunction>();
-
         exitSelectionCG.SetCGVisibility(false, null, 0);
         hasFocus = false;
         if (FlowManager.instance) {
-            if (FlowManager.instance.curScreen != FlowManager.ScreenType.PauseScreen) {
-                CutScenePlayer.isPaused = false;
+            if (!FlowManager.showingPauseMenu) {
                 Cursor.visible = false;
                 Cursor.lockState = CursorLockMode.Confined;
             }
         }
 
-        Settings.Instance().PersistToPrefs();
+        Settings.instance.PersistToPrefs();
 
     }
 
@@ -694,7 +733,7 @@ public partial class SettingsMenu : MonoBehaviour {
             position: new Vector3Int(int.MinValue, int.MinValue, int.MinValue),
             size: new Vector3Int(int.MaxValue, int.MaxValue, int.MaxValue));
 
-        var array = voxeland.GetLocalCubeBoundsInChunksOverlappingLocalBounds(boundsInLocal);
+        var array = voxeland.chunks;
 
         var min = new Vector3Int(int.MinValue, int.MinValue, int.MinValue);
 
@@ -704,24 +743,20 @@ public partial class SettingsMenu : MonoBehaviour {
         for (var j = 0; j < array.Length; j++) {
             var item = array[j];
 
-            if (!voxeland.chunks.ContainsKey(item)) {
-                Debug.LogWarning("Voxeland: Attempting to access invalid chunk bounds at block coordinates "+PrintUtils.Vec3ToString(item.min), voxeland);
-                continue;
-            }
-            if (!voxeland.chunks[item].hasMesh) {
+            if (!item.hasMesh) {
                 continue;
             }
 
-            var min2 = new Vector3Int(Mathf.Max(item.min.x, min.x), Mathf.Max(item.min.y, min.y), Mathf.Max(item.min.z, min.z));
-            var max2 = new Vector3Int(Mathf.Min(item.max.x, max.x), Mathf.Min(item.max.y, max.y), Mathf.Min(item.max.z, max.z));
+            var min2 = new Vector3Int(Mathf.Max(item.Min.x, min.x), Mathf.Max(item.Min.y, min.y), Mathf.Max(item.Min.z, min.z));
+            var max2 = new Vector3Int(Mathf.Min(item.Min.x + voxeland.chunkSize, max.x), Mathf.Min(item.Min.y + voxeland.chunkSize, max.y), Mathf.Min(item.Min.z + voxeland.chunkSize, max.z));
             var intRect2 = new BoundsInt(min2, max2 - min2);
 
             if (intRect2.Equals(new BoundsInt(int.MinValue, int.MinValue, int.MinValue, 0, 0, 0))) {
                 continue;
             }
 
-            voxeland.chunks[item].UpdateUVs(voxeland.typesSet);
-            voxeland.chunks[item].R_DiscardUvs();
+            item.UpdateUVs(voxeland.typesSet);
+            item.R_DiscardUvs();
         }
 
 
@@ -730,7 +765,7 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Select() {
-        curTab.Select();
+        curTab.Set(true);
         UpdateControllerBasedCanvasGroups();
 
 
@@ -743,7 +778,7 @@ public partial class SettingsMenu : MonoBehaviour {
     public void RefreshSelectionHighlight() {
 
         foreach (var elem in tabs) {
-            elem.RefreshUI();
+            elem.RefreshText();
         }
     }
 
@@ -851,7 +886,7 @@ public partial class SettingsMenu : MonoBehaviour {
                     break;
                 case Platform.PlatformEnum.NintendoSwitch: {
 
-                    var resolutionStr = GetStringSettingValue(SettingsOptions.Resolution);
+                    var resolutionStr = GetStringSettingValue(SettingsOptions.Resolutions);
 
                     if (Instance().GetResolutionFromString(resolutionStr, out var width, out var height)) {
                         IEnumerable<(double w, double h)> sensibleResolutions = new (double w, double h)[] {
@@ -877,7 +912,7 @@ public partial class SettingsMenu : MonoBehaviour {
 
                 default: {
 
-                    var resolutionStr = GetStringSettingValue(SettingsOptions.Resolution);
+                    var resolutionStr = GetStringSettingValue(SettingsOptions.Resolutions);
 
                     // If the resolution is valid
                     if (Instance().GetResolutionFromString(resolutionStr, out var width, out var height)) {
@@ -1027,7 +1062,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void LoadAndInitSettings() {
 
-        var settings = Settings.Instance();
+        var settings = Settings.instance;
 
         foreach (var setting in settings.boolSettings.Values) {
             setting.LoadAndInit();
@@ -1063,12 +1098,12 @@ public partial class SettingsMenu : MonoBehaviour {
 
 
 
-        var screenResolutionEntry = GetStringSettingValue(SettingsOptions.Resolution);
+        var screenResolutionEntry = GetStringSettingValue(SettingsOptions.Resolutions);
         bool validResolution = Instance().GetResolutionFromString(screenResolutionEntry, out var width2, out var height2);
 
         var resolutionToSet = validResolution ? screenResolutionEntry : GetResolutionString(Screen.width, Screen.height);
 
-        settings.stringSettings[SettingsOptions.Resolution].value =
+        settings.stringSettings[SettingsOptions.Resolutions].value =
             resolutionToSet;
 
 #if UNITY_STANDALONE
@@ -1088,7 +1123,7 @@ public partial class SettingsMenu : MonoBehaviour {
                 : defaultTextureQualitySetting;
 
 
-        if (!int.TryParse(settings.stringSettings[SettingsOptions.FrameRateLimiter].value, out var value)) {
+        if (!int.TryParse(settings.stringSettings[SettingsOptions.FramerateLimiter].value, out var value)) {
             value = -1;
         }
         Application.targetFrameRate = value;
@@ -1100,12 +1135,10 @@ public partial class SettingsMenu : MonoBehaviour {
                 .Select(gs => new KeyValuePair<SettingsOptions, GameSetting>(gs.setting, gs))
                 .ToDictionary(p => p.Key, p => p.Value);
 
-        QualitySettings.vSyncCount = GetIntSettingValue(SettingsOptions.Vsync);
+        QualitySettings.vSyncCount = GetIntSettingValue(SettingsOptions.VSync);
         instance.StartCoroutine(instance.SetTextureQualitySetting(textureQualityOptionToValueMapping[GetStringSettingValue(SettingsOptions.TextureQuality)]));
 
         MonoBehaviour instance2 = instance;
-
-        instance2.StartCoroutineAfterNumFrames(FireworksManagerDerived.instance.InitWithQuality, 3);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1133,11 +1166,11 @@ public partial class SettingsMenu : MonoBehaviour {
         
         Settings.ResetDefaults();
 
-        Settings.Instance().floatSettings[MasterVolume].value = 70;
-        Settings.Instance().floatSettings[AmbienceVolume].value = 50;
-        Settings.Instance().floatSettings[MusicVolume].value = 65;
-        Settings.Instance().floatSettings[SfxAllVolume].value = 80;
-        Settings.Instance().floatSettings[VOVolume].value = 100;
+        Settings.instance.floatSettings[Volume_Master].value = 70;
+        Settings.instance.floatSettings[Volume_Ambience].value = 50;
+        Settings.instance.floatSettings[Volume_Music].value = 65;
+        Settings.instance.floatSettings[Volume_Sfx].value = 80;
+        Settings.instance.floatSettings[Volume_VO].value = 100;
 
 
         LoadAndInitSettings();
@@ -1151,7 +1184,7 @@ public partial class SettingsMenu : MonoBehaviour {
         instance.OnVOVolumeChanged();
 
 #if !UNITY_PS4 && !UNITY_EDITOR
-        RumbleChecker.setVibration(GetBoolSettingValue(CoreMotionKey));
+        RumbleChecker.setVibration(GetBoolSettingValue(CoreMotion));
 #endif
     }
 
@@ -1168,7 +1201,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void InitSettingsUI() {
         foreach (var tab in tabs) {
-            tab.InitUI();
+            tab.Init(() => SetTabIndex(tabs.IndexOf(tab)));
         }
 
         foreach (var gameSettingCategory in settingCategories) {
@@ -1178,7 +1211,7 @@ public partial class SettingsMenu : MonoBehaviour {
         }
 
         InitFrameRateOptions();
-        SetDropdownOptions(SettingsOptions.FrameRateLimiter, frameRateLimiterOptions, "SettingsMenu/ControllerContentCG (3)/Content (2)/Dropdown_Frame_Rate (TMP)/");
+        SetDropdownOptions(SettingsOptions.FramerateLimiter, frameRateLimiterOptions, "SettingsMenu/ControllerContentCG (3)/Content (2)/Dropdown_Frame_Rate (TMP)/");
     }
 
 
@@ -1187,16 +1220,16 @@ public partial class SettingsMenu : MonoBehaviour {
 
         foreach (var fTab in tabs) {
 
-            foreach (SettingsOptions fSettingOption in fTab.settingsOptions) {
-                if (fSettingOption == SettingsOptions.ExitToMenu) {
+            foreach (SettingsOptions fSettingOption in fTab.options.Select(o => o.setting)) {
+                if (fSettingOption == SettingsOptions.Exit) {
                     var component =
                         controllerCGs.GetComponentFromElement(fSettingOption, new EnumComparerSettingsOption());
 
-                    if (FlowManager.instance.IsAnyGameActive()) {
-                        component.text.text = GetStringFromDataOrDefault("SettingsMenu_Exit_To_Menu", "Exit to Menu", null,
+                    if (FlowManager.instance.currentScreen == FlowManager.ScreenType.Game) {
+                        component.label.text = GetStringFromDataOrDefault("SettingsMenu_Exit_To_Menu", "Exit to Menu", null,
                             setNotFoundText: false);
                     } else {
-                        component.text.text = GetStringFromDataOrDefault("SettingsMenu_Exit_To_Desktop", "Exit to Desktop", null,
+                        component.label.text = GetStringFromDataOrDefault("SettingsMenu_Exit_To_Desktop", "Exit to Desktop", null,
                             setNotFoundText: false);
                     }
 
@@ -1204,7 +1237,7 @@ public partial class SettingsMenu : MonoBehaviour {
                     var component =
                         controllerCGs.GetComponentFromElement(fSettingOption, new EnumComparerSettingsOption());
                     if (component != null) {
-                        component.nameText.text = SettingsLocalizations.LocKeys[(int) fSettingOption];
+                        component.label.text = SettingsLocalizations.LocKeys[(int) fSettingOption];
                     }
                 }
             }
@@ -1215,21 +1248,21 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetTabIndex(int index) {
 
-        curTab.CloseITabs(); // Safety
+        curTab.Set(false); // Safety
 
         selectedTabIndex = index;
 
-        curTab.Select();
+        curTab.Set(true);
 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void HideAllDropdownLists() {
         
-        var allDropdowns = GameObject.FindObjectsOfType<SettingsDropdown>(true);
+        var allDropdowns = GameObject.FindObjectsOfType<DropdownUI>(true);
 
         for (var i = 0; i < allDropdowns.Length; i++) {
-            allDropdowns[i].dropdown.ClearDrop();
+            allDropdowns[i].Hide();
         }
     }
 
@@ -1253,12 +1286,12 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsDropdownOpen() {
 
-        var dropdowns = GetComponentsInChildren<SettingsDropdown>(true);
+        var dropdowns = GetComponentsInChildren<DropdownUI>(true);
         var count = dropdowns.Length;
         for (var i = 0; i < count; i++) {
             var val = dropdowns[i];
 
-            if (val.dropdown.IsOpen) {
+            if (val.ShowingOptions) {
                 return true;
             }
         }
@@ -1313,15 +1346,13 @@ public partial class SettingsMenu : MonoBehaviour {
 
         var index = Languages.GetIndexFromSelectedLanguage(language);
 
-        Settings.Instance().language = index;
+        Settings.instance.language = index;
 
-        Settings.Instance().stringSettings[SettingsOptions.Language].value = language;
+        Settings.instance.stringSettings[SettingsOptions.Language].value = language;
 
         instance.RefreshLocsText();
 
         instance.onlyUpdateLocalization = true;
-
-        TutorialSystem.instance.RefreshTutorial();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1441,39 +1472,39 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnYInversionSettingChanged() {
-        OnToggleChange(YInversionOptions, Settings.Instance().boolSettings[YInversionOptions].value);
+        OnToggleChange(YInversion, Settings.instance.boolSettings[YInversion].value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnSprintSettingChanged() {
-        OnToggleChange(SprintOptions, Settings.Instance().boolSettings[SprintOptions].value);
+        OnToggleChange(Sprint, Settings.instance.boolSettings[Sprint].value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnMultiPlaceSettingChanged() {
-        OnToggleChange(MultiPlaceOption, Settings.Instance().boolSettings[MultiPlaceOption].value);
+        OnToggleChange(MultiPlaceEnabled, Settings.instance.boolSettings[MultiPlaceEnabled].value);
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnLookinputSettingChanged() {
-        OnToggleChange(LookInputSmoothingOption, Settings.Instance().boolSettings[LookInputSmoothingOption].value);
+        OnToggleChange(LookinputSmoothing, Settings.instance.boolSettings[LookinputSmoothing].value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnAutosaveSettingChanged() {
-        OnToggleChange(AutosaveOption, Settings.Instance().boolSettings[AutosaveOption].value);
+        OnToggleChange(Autosave, Settings.instance.boolSettings[Autosave].value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnMPModeChanged() {
         OnDropdownChanged(
-            MpMode,
-            ChatSystem.GetStringFromIndex(Settings.Instance().intSettings[MpMode].value)
+            MPMode,
+            mpModeOptions[Settings.instance.intSettings[MPMode].value]
         );
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnMasterVolumeSettingChanged() {
-        var masterVolume = Settings.Instance().floatSettings[MasterVolume].value;
+        var masterVolume = Settings.instance.floatSettings[Volume_Master].value;
         masterVca.setVolume(masterVolume / 100);
 
     }
@@ -1481,7 +1512,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnMusicVolumeSettingChanged() {
 
-        var musicVolume = Settings.Instance().floatSettings[MusicVolume].value;
+        var musicVolume = Settings.instance.floatSettings[Volume_Music].value;
         musicVca.setVolume(musicVolume / 100);
 
     }
@@ -1489,7 +1520,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnSfxVolumeSettingChanged() {
 
-        var sfxVolume = Settings.Instance().floatSettings[SfxAllVolume].value;
+        var sfxVolume = Settings.instance.floatSettings[Volume_Sfx].value;
         allSfxVca.setVolume(sfxVolume / 100f);
     }
 
@@ -1497,39 +1528,39 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnVOVolumeChanged() {
 
-        var value = Settings.Instance().floatSettings[VOVolume].value;
+        var value = Settings.instance.floatSettings[Volume_VO].value;
         voMasterVca.setVolume(value / 100f);
 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnMachineSfxVolumeSettingChanged() {
-        var machineSfxVolume = Settings.Instance().floatSettings[SfxMachineVolume].value;
+        var machineSfxVolume = Settings.instance.floatSettings[Volume_MachineSfx].value;
         machineSfxVca.setVolume(machineSfxVolume / 100f * 1.75f);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnUISfxVolumeSettingChanged() {
-        var uiSfxVolume = Settings.Instance().floatSettings[SfxUiVolume].value;
+        var uiSfxVolume = Settings.instance.floatSettings[Volume_UISfx].value;
         uiSfxVca.setVolume((uiSfxVolume / 100f));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnPlayerSfxVolumeSettingChanged() {
-        var playerSfxVolume = Settings.Instance().floatSettings[SfxPlayerVolume].value;
+        var playerSfxVolume = Settings.instance.floatSettings[Volume_PlayerSfx].value;
         playerSfxVca.setVolume(playerSfxVolume / 100f);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnToolSfxVolumeSettingChanged() {
-        var toolSfxVolume = Settings.Instance().floatSettings[SfxToolVolume].value;
+        var toolSfxVolume = Settings.instance.floatSettings[Volume_ToolSfx].value;
         toolSfxVca.setVolume(toolSfxVolume / 100f);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnAmbienceVolumeSettingChanged() {
 
-        var ambienceVolume = Settings.Instance().floatSettings[AmbienceVolume].value;
+        var ambienceVolume = Settings.instance.floatSettings[Volume_Ambience].value;
         ambienceVca.setVolume(ambienceVolume / 100);
     }
 
@@ -1549,45 +1580,45 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnScreenShakeChanged() {
 
-        screenShakeIntensity = Settings.Instance().floatSettings[ScreenShake].value;
+        screenShakeIntensity = Settings.instance.floatSettings[Screen_Shake].value;
 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnFOVChanged() {
 
-        fov = (int) Settings.Instance().floatSettings[FOV].value;
+        fov = (int) Settings.instance.floatSettings[Fov].value;
 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnFirstPersonFOVChanged() {
 
-        firstPersonFov = (int) Settings.Instance().floatSettings[FirstPersonFOV].value;
+        firstPersonFov = (int) Settings.instance.floatSettings[FirstPersonFov].value;
 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnHudOptionChanged() {
 
-        hudEnabled = Settings.Instance().boolSettings[HudActive].value;
+        hudEnabled = Settings.instance.boolSettings[SettingsOptions.HUD].value;
 
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnShadowSettingChanged() {
-        QualitySettings.shadows = (ShadowQuality) Settings.Instance().intSettings[ShadowSetting].value + 1;
+        QualitySettings.shadows = (ShadowQuality) Settings.instance.intSettings[Shadows].value + 1;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnTerrainDetilingSettingChanged() {
-        QualitySettings.terrainDetailDensityScale = Settings.Instance().floatSettings[TerrainDetailing].value;
+        QualitySettings.terrainDetailDensityScale = Settings.instance.floatSettings[TerrainDetiling].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnCoreMotionSettingsChanged() {
 
-        var selection = Settings.Instance().boolSettings[CoreMotionKey].value;
+        var selection = Settings.instance.boolSettings[CoreMotion].value;
 
         #if !UNITY_PS4 && !UNITY_EDITOR
         RumbleChecker.setVibration(selection);
@@ -1596,17 +1627,17 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnAnisotropicTextureSettingChanged() {
-        QualitySettings.anisotropicFiltering = (AnisotropicFiltering) Settings.Instance().intSettings[AnisotropicSetting].value;
+        QualitySettings.anisotropicFiltering = (AnisotropicFiltering) Settings.instance.intSettings[AnisotropicTextures].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnVsyncSettingChanged() {
 
-        var vSyncValue = vsyncOptionToValueMapping[Settings.Instance().stringSettings[Vsync].value];
+        var vSyncValue = vsyncOptionToValueMapping[Settings.instance.stringSettings[VSync].value];
 
         try {
             QualitySettings.vSyncCount = vSyncValue;
-            Settings.Instance().intSettings[Vsync].value = vSyncValue;
+            Settings.instance.intSettings[VSync].value = vSyncValue;
         } catch {
 
             Debug.Log("Error when setting property Vsync");
@@ -1625,7 +1656,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnFramerateLimiterSettingChanged() {
 
-        var selection = Settings.Instance().intSettings[FrameRateLimiter].value;
+        var selection = Settings.instance.intSettings[FramerateLimiter].value;
 
         if (frameRateLimiterOptions == null || selection < 0 || selection >= frameRateLimiterOptions.Count) {
             return;
@@ -1645,14 +1676,14 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnTextureQualitySettingChanged() {
         
-        StartCoroutine(SetTextureQualitySetting(textureQualityOptionToValueMapping[(string) Settings.Instance().stringSettings[TextureQuality].value]));
+        StartCoroutine(SetTextureQualitySetting(textureQualityOptionToValueMapping[(string) Settings.instance.stringSettings[TextureQuality].value]));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IEnumerator SetTextureQualitySetting(int setting) {
         yield return null;
 
-        Settings.Instance().textureQuality = setting;
+        Settings.instance.textureQuality = setting;
 
         QualitySettings.globalTextureMipmapLimit = setting;
 
@@ -1672,7 +1703,7 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnLightQualitySettingsChanged() {
-        var selection = SettingsMenu.GetIntSettingValue(SettingsOptions.Lights);
+        var selection = SettingsMenu.GetIntSettingValue(SettingsOptions.LightQuality);
         QualitySettings.pixelLightCount = selection switch {
             0 => lightOptionToValueMapping[lightQualityOptions[0]],
             1 => lightOptionToValueMapping[lightQualityOptions[1]],
@@ -1683,7 +1714,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnVoxelMeshQualitySettingsChanged() {
 
-        Voxeland5.Voxeland.meshLOD = (int) Settings.Instance().floatSettings[VoxelMeshQuality].value;
+        Voxeland5.Voxeland.meshLOD = (int) Settings.instance.floatSettings[VoxelMeshQuality].value;
         var regions = FindObjectsOfType<Voxeland5.Voxeland>(includeInactive: true);
         var count = regions.Length;
         for (var i = 0; i < count; i++) {
@@ -1691,7 +1722,7 @@ public partial class SettingsMenu : MonoBehaviour {
             var voxeland = regions[i];
 
             voxeland.ClearAllChunkSectors();
-            voxeland.meshMaterial.SetInt(VoxelandAccess.ID_LOD, Voxeland5.Voxeland.meshLOD);
+            voxeland.material.SetInt(VoxelandAccess.ID_LOD, Voxeland5.Voxeland.meshLOD);
 
             voxeland.R_MarkDirtyForRebuild(new BoundsInt(position: new Vector3Int(int.MinValue, int.MinValue, int.MinValue), size: new Vector3Int(int.MaxValue, int.MaxValue, int.MaxValue)), VoxelandComponentTypes.Mesh);
         }
@@ -1708,7 +1739,7 @@ public partial class SettingsMenu : MonoBehaviour {
 
         FullScreenMode fullScreenMode = GetStringSettingValue(SettingsOptions.Fullscreen) == "Exclusive" ? FullScreenMode.ExclusiveFullScreen : FullScreenMode.FullScreenWindow;
 
-        var screenResolutionEntry = GetStringSettingValue(SettingsOptions.Resolution);
+        var screenResolutionEntry = GetStringSettingValue(SettingsOptions.Resolutions);
 
         if (!Instance().GetResolutionFromString(screenResolutionEntry, out var width, out var height)) {
             Debug.Log("Failing to use Width and Height parsed in the settings menu!");
@@ -1719,8 +1750,6 @@ public partial class SettingsMenu : MonoBehaviour {
         
         Debug.Log($"The relation is: {arearRelation}");
         
-        Canvas_Resolutions.resolution = new Vector2(-1, -1);
-
         #if UNITY_GAMECORE || UNITY_WEBGL
         SetResolution(width, height, FullScreenMode.FullScreenWindow);
         #elif UNITY_PS4 || UNITY_PS5 || UNITY_SWITCH
@@ -1733,7 +1762,7 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnLanguageChanged() {
-        SetLanguage(Settings.Instance().stringSettings[Language].value);
+        SetLanguage(Settings.instance.stringSettings[Language].value);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1746,12 +1775,12 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnScreenSizeXChanged() {
-        screenSizeX = Settings.Instance().floatSettings[SettingsOptions.ScreenX].value;
+        screenSizeX = Settings.instance.floatSettings[SettingsOptions.ScreenSizeX].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnScreenSizeYChanged() {
-        screenSizeY = Settings.Instance().floatSettings[SettingsOptions.ScreenY].value;
+        screenSizeY = Settings.instance.floatSettings[SettingsOptions.ScreenSizeY].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1770,17 +1799,17 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnInputModeChanged() {
-        var value = Settings.Instance().intSettings[InputModeOptions].value;
-        OnDropdownChanged(InputModeOptions, inputModeOptions[value]);
+        var value = Settings.instance.intSettings[InputMode].value;
+        OnDropdownChanged(InputMode, inputModeOptions[value]);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnSmartSnapOptionChanged() {
-        smartSnapEnabled = Settings.Instance().boolSettings[SmartSnapMode].value;
+        smartSnapEnabled = Settings.instance.boolSettings[SmartSnapEnabled].value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnBeltRideOptionChanged() {
-        beltRidingEnabled = Settings.Instance().boolSettings[BeltRideOption].value;
+        beltRidingEnabled = Settings.instance.boolSettings[BeltRidingEnabled].value;
     }
 }

@@ -61,5 +61,7 @@ public enum SettingsOptions
     Matchmaking,
     TimedRace,
     Exit,
+    PixelLighting,
+    VerifyControlsAndExit,
     Count
 }

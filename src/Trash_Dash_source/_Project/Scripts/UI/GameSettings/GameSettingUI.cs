@@ -32,6 +32,8 @@ public class GameSettingUI : MonoBehaviour
 
     public SettingsOptions setting;
     public string playerPrefsKey;
+    public bool dirtyable;
+    public bool dirty;
 
     public bool IsSlider {get {return settingType == SettingType.Slider;}}
     public bool IsToggle {get {return settingType == SettingType.Toggle;}}
@@ -116,6 +118,14 @@ public class GameSettingUI : MonoBehaviour
         {
           slider.Set(PlayerPrefs.GetFloat(playerPrefsKey));
         }
+    }
+
+    public void ResetSetting()
+    {
+        if (IsToggle) toggle.Set(false);
+        if (IsSlider) slider.Set(0);
+        if (IsDropdown) dropdown.Set(dropdown.listEntries[0]);
+        dirty = dirtyable;
     }
 
     public void RefreshText()

@@ -1,0 +1,4 @@
+public interface IMappableTab
+{
+    void OpenITab();
+}

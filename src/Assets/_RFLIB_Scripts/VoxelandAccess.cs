@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class VoxelandAccess
+{
+    public static readonly int ID_LOD = Shader.PropertyToID("_LOD");
+}
