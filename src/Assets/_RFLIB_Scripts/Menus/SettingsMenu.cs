@@ -452,6 +452,13 @@ public partial class SettingsMenu : MonoBehaviour {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start() {
+        if (PlayerPrefs.GetInt(SettingsVersionNumberKey) != CURRENT_VERSION) {
+            ApplyDefaultSettings();
+            Settings.instance.PersistToPrefs();
+            PlayerPrefs.SetInt(SettingsVersionNumberKey, CURRENT_VERSION);
+        } else {
+            LoadAndInitSettings();
+        }
         this.MapDelegatesOnElements();
         RefreshFullscreenOptions();
         this.DebouncedStart(ApplyPlatformOverrides, 0);
