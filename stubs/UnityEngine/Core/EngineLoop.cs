@@ -58,7 +58,7 @@ namespace UnityEngine
             ProcessDestroys();
         }
 
-        /// <summary>Destroys every object and forgets pending work, as a fresh start of the player would.</summary>
+        /// <summary>Destroys every object and forgets pending work, as a fresh start of the player would (PlayerPrefs read back from their file).</summary>
         public static void Reset()
         {
             foreach (var go in s_GameObjects.ToArray()) DestroyNow(go);
@@ -67,7 +67,7 @@ namespace UnityEngine
             s_EndOfFrame.Clear();
             s_FixedTime = 0f;
             Time.Reset();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Load();
             SceneManagement.SceneManager.Reset();
         }
 

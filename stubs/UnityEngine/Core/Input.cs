@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input: reads the keys and buttons that the host or a test queued for the next frame
-// through InputQueue, the stand-in's own entry (not a Unity API).
+// through InputQueue, the stand-in's own entry (not a Unity API); a key also gives the Rewired actions that the keyboard map gives it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,7 +19,7 @@ namespace UnityEngine
             s_Previous.Clear();
             foreach (var d in s_Down) s_Previous.Add(d);
             s_Down.Clear();
-            foreach (var n in s_Next) s_Down.Add(n);
+            foreach (var n in s_Next) foreach (var a in Rewired.KeyboardMap.Expand(n)) s_Down.Add(a);
             s_Next.Clear();
             var held = new Dictionary<string, int>(System.StringComparer.OrdinalIgnoreCase);
             foreach (var d in s_Down) held[d] = s_HeldFrames.TryGetValue(d, out var n) ? n + 1 : 1;
