@@ -46,13 +46,13 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
 
     public AssemblerInventoryIndices currentInventoryIndex {
         get {
-            if (machineInstance.hasValue == false) {
+            if (_inventoryRef.IsValid() == false) {
                 return AssemblerInventoryIndices.NONE;
             }
 
-            int targetIndex = MenuManager.Instance.carouselMenu.currentIndex;
-            int receptacleCount = machineInstance.value.receptaclesCount;
-            int playerCarePackageCount = machineInstance.value.worldInventory.slotCountPublic;
+            int targetIndex = controllingInventoryIndex;
+            int receptacleCount = scopeInst.numInventories;
+            int playerCarePackageCount = Player.instance.inventory.myInv.numSlots;
 
             //Clamped to the last value;
             targetIndex = Mathf.Clamp(targetIndex, 0, receptacleCount + playerCarePackageCount + 1);
@@ -98,7 +98,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
 
     public override int selectedIndex {
         get {
-            return activeFooter.scrollIndex;
+            return pickerGrid.cursorIndex;
         }
     }
 
@@ -154,35 +154,37 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
 
     public int prevSelectedIndex;
 
+    public List<int> resIdsCached = new List<int>();
+
     public SchematicsRecipeData selectedPickerRecipe {
         get {
-            int index = activeFooter.scrollIndex;
+            int index = pickerGrid.cursorIndex;
             if (index >= resIdsCached.Count || index < 0) {
                 return null;
             }
-            List<SchematicsRecipeData> recipes = SchematicsManager.Instance.allRecipes.dataList;
+            List<SchematicsRecipeData> recipes = GameDefines.instance.schematicsRecipeEntries;
             SchematicsRecipeData selection = recipes[resIdsCached[index]];
             return selection;
         }
     }
     public ResourceStack selectedStack {
         get {
-            int index = activeFooter.scrollIndex;
-            if (index >= stacksCached.Count || index < 0) {
-                return null;
+            int index = pickerGrid.cursorIndex;
+            if (index >= inputInventoryUI.slots.Count || index < 0) {
+                return ResourceStack.EMPTY;
             }
-            ResourceStack selection = stacksCached[index];
+            ResourceStack selection = inputInventoryUI.slots[index].itemStack;
             return selection;
         }
     }
 
     public InventoryResourceSlotUI selectedSlot {
         get {
-            int index = activeFooter.scrollIndex;
-            if (index >= invUICached.Count || index < 0) {
+            int index = pickerGrid.cursorIndex;
+            if (index >= inputInventoryUI.slots.Count || index < 0) {
                 return null;
             }
-            InventoryResourceSlotUI selection = invUICached[index];
+            InventoryResourceSlotUI selection = inputInventoryUI.slots[index];
             return selection;
         }
     }
@@ -196,51 +198,39 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     }
 
     public bool CanCraftWithThisAssembler(SchematicsRecipeData recipe) {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return false;
         }
         if (recipe == null) {
             return false;
         }
-        if (machineInstance.value.tierLevel == 0 && recipe.craftableInAssembler1) {
+        if (scopeInst.myDef.machineTier == 0 && recipe.craftingMethod == CraftingMethod.Assembler && recipe.craftTierRequired <= 0) {
             return true;
-        }else if (machineInstance.value.tierLevel == 1 && recipe.craftableInAssembler2) {
+        }else if (scopeInst.myDef.machineTier == 1 && recipe.craftingMethod == CraftingMethod.Assembler && recipe.craftTierRequired <= 1) {
             return true;
-        }else if (machineInstance.value.tierLevel == 2 && recipe.craftableInAssembler3) {
+        }else if (scopeInst.myDef.machineTier == 2 && recipe.craftingMethod == CraftingMethod.Assembler && recipe.craftTierRequired <= 2) {
             return true;
         }
         return false;
     }
 
     public void ProcessPickerInput() {
-        if (selectedSlot != null) {
-            InputManager.buttonHelpWithExitUI.SetButtonHelp_MapMultiple(selectedSlot.GetCurrentButtonMaps());
+        if (selectedPickerRecipe != null) {
+            UpdatePickerSelectionInfo(selectedPickerRecipe);
         }
     }
 
     public void PickerSelectCallback(UniqueIdScriptableObject selectedInfo) {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
         UpdatePickerSelectionInfo(selectedInfo);
-
-        IUIState prevState = GetSelected();
-        bool changedDown = JoystickNavigationHandler.NavigationInProgress;
-        bool changedUp = false;
-
-        if (prevState is ResourceSlotUI resSlot) {
-            resSlot.canSelect = true;
-            changedUp = true;
-        }
-
-        if (changedDown || changedUp)
-            SetOpenUI<AssemblerUI>();
     }
 
     public void RefreshAfterPicking() 
     {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
@@ -248,37 +238,29 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
             SetStatus();
         }
         else {
-            activeFooter.scrollIndex = MenuManager.Instance.carouselMenu.currentIndex;
+            pickerGrid.cursorIndex = controllingInventoryIndex;
 
-            for (int i = 0; i < slots.Count; i++) {
-                slots[i].mentorTarget = resIdsCached[i];
+            for (int i = 0; i < slots.Count && i < resIdsCached.Count; i++) {
+                slots[i].Set(GameDefines.instance.schematicsRecipeEntries[resIdsCached[i]]);
 
-                bool buttonHelpChanged = selectedIndex == slots[i].scrollIndex;
+                bool buttonHelpChanged = selectedIndex == i;
 
-                slots[i].UpdateUI(buttonHelpChanged);
+                slots[i].SetSelected(buttonHelpChanged);
             }
         }
-
-        MenuManager.Instance.EnterGame(OpenMode.AssemblerUi);
 
         ButtonPromptChange();
         void ButtonPromptChange() {
             ProcessStatusInput();
-
-            if (InputManager.Horizontal.GetActiveController().isKBM == false) {
-
-                JoystickNavigationHandler.navContainer = statusMenuGroup.GetComponent<RectTransform>();
-                JoystickNavigationHandler.RelativeNav(Direction_4Way.Down);
-            }
         }
     }
 
     public void UpdateProgressBars() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
-        float progressFrac = machineInstance.value.activeTaskAmountCached / machineInstance.value.activeTaskMaxAmountCached;
+        float progressFrac = scopeInst.progress;
         progressBarFill.fillAmount = progressFrac;
 
         int progress = Mathf.RoundToInt(progressFrac * 100);
@@ -286,154 +268,114 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     }
 
     public void ProcessStatusInput() {
-        AssemblerInstance assembler = machineInstance.value;
+        AssemblerInstance assembler = scopeInst;
 
-        ResourceStack stack = assembler.GetRecipe()?.products[0];
+        SchematicsRecipeData schematicsRecipe = assembler.targetRecipe;
 
-        if (assembler.GetRecipe() == null) {
-            SchematicsRecipeData schematicsRecipe = assembler.schematicsTaskInfo.recipe;
-
-            if (schematicsRecipe == null) {
-                statusMenu_SelectedInfoText.text = "No Schematic";
-                curSelectedRecipe.ForceClear();
-            } else {
-                curSelectedRecipe.SetResource(
-                    new RecipeData() {
-                        id = schematicsRecipe.id,
-                        type = RecipeData.Type.Assembler,
-                        subtype = -1
-                    },
-                    false
-                );
-                statusMenu_SelectedInfoText.text = schematicsRecipe.resourceInfo.displayName + "\n" + schematicsRecipe.resourceInfo.description;
-            }
+        if (schematicsRecipe == null) {
+            statusMenu_SelectedInfoText.text = "No Schematic";
+            curSelectedRecipe.Clear();
         } else {
-            curSelectedRecipe.SetResource(assembler.GetRecipe(), false);
+            ResourceStack stack = schematicsRecipe.resourceOutputs[0];
+            curSelectedRecipe.SetSlot(stack);
             statusMenu_SelectedInfoText.text = stack.info.displayName + "\n" + stack.info.description;
         }
         buttonPrompts.enabled = true;
-
-        if (InputManager.freeze == false) {
-            InputManager.buttonHelpWithExitUI.SetButtonHelp_MapMultiple(InputManager.Horizontal.GetActiveController().isKBM ? mkbButtonPrompts.buttonsMap : buttonPrompts.buttonsMap);
-        }
-
-        if (JoystickNavigationHandler.NavigationInProgress == false) {
-            JoystickNavigationHandler.RelativeNav(Direction_4Way.Down);
-            SoundManager.PlayClick();
-        }
     }
 
     public void TrySwitchToPickerMode() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
         assemblerMenuMode = AssemblerMenuMode.Picker;
 
         int index = 0;
-        IUIState prevState = GetSelected();
 
-        if (prevState is ResourceSlotUI resSlot) {
-            resSlot.canSelect = true;
-        }
-
-        if (machineInstance.value.schematicsTaskInfo.recipe == null) {
+        if (scopeInst.targetRecipe == null) {
             index = 0;
         }
         else {
-            RecipeData recipeData = machineInstance.value.schematicsTaskInfo.recipe.products[0].info.id.GetRecipeData(RecipeData.Type.Default, -1);
+            SchematicsRecipeData recipeData = scopeInst.targetRecipe;
 
             if (recipeData == null) {
                 index = 0;
             }
             else {
-                int windowIndex = SchematicsManager.Instance.allRecipes.dataList.FindIndex(info => info.id == recipeData.info.id);
+                int windowIndex = GameDefines.instance.schematicsRecipeEntries.FindIndex(info => info.uniqueId == recipeData.uniqueId);
                 index = (resIdsCached.IndexOf(windowIndex));
             }
         }
 
-        activeFooter.scrollIndex = index;
+        pickerGrid.cursorIndex = index;
 
-        for (int i = 0; i < slots.Count; i++) {
-            slots[i].mentorTarget = resIdsCached[slots[i].scrollIndex];
+        for (int i = 0; i < slots.Count && i < resIdsCached.Count; i++) {
+            slots[i].Set(GameDefines.instance.schematicsRecipeEntries[resIdsCached[i]]);
 
-            bool buttonHelpChanged = selectedIndex == slots[i].scrollIndex;
+            bool buttonHelpChanged = selectedIndex == i;
 
-            slots[i].UpdateUI(buttonHelpChanged);
+            slots[i].SetSelected(buttonHelpChanged);
         }
-
-        ValidatePickerCategories();
-
-        MenuManager.Instance.EnterGame(OpenMode.AssemblerUi);
 
         ButtonPromptChange();
         void ButtonPromptChange() {
             buttonPrompts.enabled = false;
-            InputManager.buttonHelpWithExitUI.SetButtonHelp_MapMultiple(new List<ActionElementMap>() {
-                InputManager.Select.GetActiveController().isKBM ? InputManager.LeftClick : InputManager.Select.GetActionElementMaps()[0],
-                InputManager.Back.GetActionElementMaps()[0]
-            });
-
-            if (InputManager.Horizontal.GetActiveController().isKBM == false) {
-                SetPickerJoystickNavigation();
-            }
         }
     }
 
     public void Reset() {
         foreach (ResourceSlotUI slot in slots) {
-            slot.mentorTarget = (int) ResourceInfo.ResourceID.NULL;
+            slot.Clear();
         }
-        activeFooter.scrollIndex = 0;
+        pickerGrid.cursorIndex = 0;
     }
 
     public void Refresh(bool hardRefresh = false) {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
-        for (int i = 0; i < slots.Count; i++) {
-            slots[i].mentorTarget = resIdsCached[i];
-            slots[i].UpdateUI();
+        for (int i = 0; i < slots.Count && i < resIdsCached.Count; i++) {
+            slots[i].Set(GameDefines.instance.schematicsRecipeEntries[resIdsCached[i]]);
         }
 
         if (assemblerMenuMode == AssemblerMenuMode.Status) {
             ProcessStatusInput();
         }
-        else if (hardRefresh == true || prevSelectedIndex != activeFooter.scrollIndex) {
-            prevSelectedIndex = activeFooter.scrollIndex;
+        else if (hardRefresh == true || prevSelectedIndex != pickerGrid.cursorIndex) {
+            prevSelectedIndex = pickerGrid.cursorIndex;
             ProcessPickerInput();
         }
     }
 
     public bool AssemblerRecipeFilter(int recipeId) {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return false;
         }
 
-        SchematicsRecipeData recipe = SchematicsManager.Instance.allRecipes.dataList[recipeId];
+        SchematicsRecipeData recipe = GameDefines.instance.schematicsRecipeEntries[recipeId];
         bool result = CanCraftWithThisAssembler(recipe);
 
         return result;
     }
 
     public bool AssemblerFilter(int resId) {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return false;
         }
 
-        SchematicsRecipeData recipe = SchematicsManager.Instance.allRecipes.dataList[resId];
+        SchematicsRecipeData recipe = GameDefines.instance.schematicsRecipeEntries[resId];
         bool result = recipe != null && CanCraftWithThisAssembler(recipe);
 
         return result;
     }
 
     public void Clear() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
         foreach (ResourceSlotUI slot in slots) {
-            slot.mentorTarget = (int) ResourceInfo.ResourceID.NULL;
+            slot.Clear();
         }
 
         Refresh();
@@ -444,55 +386,46 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
             return;
             
         SchematicsRecipeData info = selectedInfo as SchematicsRecipeData;
-        this.itemNameText.text = info.resourceInfo.displayName;
-        this.itemDescriptionText.text = info.resourceInfo.description;
-        this.itemImage.sprite = info.resourceInfo.sprite;
+        this.itemNameText.text = info.outputTypes[0].displayName;
+        this.itemDescriptionText.text = info.outputTypes[0].description;
+        this.itemImage.sprite = info.outputTypes[0].sprite;
 
-        float power = 0;
         foreach (GrayedOutInventoryItem item in grayedOutIngredients) {
-            item.resourceId = (ResourceInfo.ResourceID) info.products[0].info.id;
+            item.intendedResource = info.outputTypes[0];
 
-            if (item.resourceId == (ResourceInfo.ResourceID) ResourceInfo.ResourceID.NULL)
-                item.gameObject.SetActive(false);
+            if (item.intendedResource == null)
+                item.slot.gameObject.SetActive(false);
             else
-                item.gameObject.SetActive(true);
-
-            if ((int) item.resourceId > 1000) {
-                power = info.power;
-                item.gameObject.SetActive(false);
-            }
+                item.slot.gameObject.SetActive(true);
         }
 
-        this.ingredientUI1.ResetIcon_0_100();
-        this.ingredientUI2.ResetIcon_0_100();
-        this.ingredientUI3.ResetIcon_0_100();
-        this.ingredientUI4.ResetIcon_0_100();
+        this.ingredientUI1.Set(null, 0);
+        this.ingredientUI2.Set(null, 0);
+        this.ingredientUI3.Set(null, 0);
+        this.ingredientUI4.Set(null, 0);
 
         if (info != null) {
-            for (int i = 0; i < info.resourcesNeeded.Count; i++) {
+            for (int i = 0; i < info.ingTypes.Length; i++) {
                 switch (i) {
                     case 0:
-                        this.ingredientUI1.SetStack(info.resourcesNeeded[i], false);
+                        this.ingredientUI1.Set(info.ingTypes[i], info.ingQuantities[i]);
                         break;
                     case 1:
-                        this.ingredientUI2.SetStack(info.resourcesNeeded[i], false);
+                        this.ingredientUI2.Set(info.ingTypes[i], info.ingQuantities[i]);
                         break;
                     case 2:
-                        this.ingredientUI3.SetStack(info.resourcesNeeded[i], false);
+                        this.ingredientUI3.Set(info.ingTypes[i], info.ingQuantities[i]);
                         break;
                     case 3:
-                        this.ingredientUI4.SetStack(info.resourcesNeeded[i], false);
+                        this.ingredientUI4.Set(info.ingTypes[i], info.ingQuantities[i]);
                         break;
                     default:
                         break;
                 }
             }
 
-            if (power > 0)
-                this.ingredientUI4.SetStack(new ResourceStack(ResourceInfo.ResourceID.OmnibusTokenId, (int) power), false);
-
         }
-        if (machineInstance.hasValue) {
+        if (_inventoryRef.IsValid()) {
             bool canCraftHere = CanCraftWithThisAssembler(info);
 
             if (canCraftHere) {
@@ -508,56 +441,41 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     #region Setting Menu Modes
 
     public void SetPicker() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
-        if (activeFooter.gameObject.activeInHierarchy == false) {
+        if (pickerGrid.gameObject.activeInHierarchy == false) {
             return;
         }
 
-        inventoryUI.ForceCloseAllTooltipsAndLocks();
-
-        prevSelectedIndex = MenuManager.Instance.carouselMenu.currentIndex;
+        prevSelectedIndex = controllingInventoryIndex;
 
         assemblerMenuMode = AssemblerMenuMode.Picker;
         
         arrowCG.gameObject.SetActive(true);
 
-        MenuManager.Instance.EnterGame(OpenMode.AssemblerUi);
-
-        pickerGrid.FillResources();
-        ValidatePickerCategories();
+        pickerGrid.RefreshWithDefaultSettings(true);
 
         ButtonPromptChange();
         void ButtonPromptChange() {
             buttonPrompts.enabled = false;
-            InputManager.buttonHelpWithExitUI.SetButtonHelp_MapMultiple(new List<ActionElementMap>() {
-                InputManager.Select.GetActiveController().isKBM ? InputManager.LeftClick : InputManager.Select.GetActionElementMaps()[0],
-                InputManager.Back.GetActionElementMaps()[0]
-            });
-
-            if (InputManager.Horizontal.GetActiveController().isKBM == false) {
-                SetPickerJoystickNavigation();
-            }
         }
     }
 
     public void SetStatus() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
-        if (activeFooter.gameObject.activeInHierarchy == false) {
+        if (pickerGrid.gameObject.activeInHierarchy == false) {
             return;
         }
-        inventoryUI.ForceCloseAllTooltipsAndLocks();
 
         assemblerMenuMode = AssemblerMenuMode.Status;
         arrowCG.gameObject.SetActive(false);
 
         buttonPrompts.enabled = true;
-        MenuManager.Instance.Open(OpenMode.AssemblerUi);
 
         ButtonPromptChange();
         void ButtonPromptChange() {
@@ -566,16 +484,17 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     }
 
     public override void Init() {
-        pickerGrid.resourceUIPool.CustomFill(inventoryCategories.dataList[0].items.dataList);
-
-        JoystickNavigationHandler.cachedNavigations.Clear();
-        int slotLength = slots.Count;
-        for (int i = 0; i < slotLength; i++) {
-            slots[i].Init(this);
-            slots[i].statIconContainer.SetActive(false);
+        resIdsCached.Clear();
+        for (int i = 0; i < GameDefines.instance.schematicsRecipeEntries.Count; i++) {
+            if (AssemblerRecipeFilter(i)) {
+                resIdsCached.Add(i);
+            }
         }
 
-        pickerGrid.slots.SortAsList((a, b) => a.scrollIndex.CompareTo(b.scrollIndex));
+        int slotLength = slots.Count;
+        for (int i = 0; i < slotLength; i++) {
+            slots[i].SetVisible(i < resIdsCached.Count);
+        }
     }
 
     #endregion
@@ -583,50 +502,40 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     #region Opening and Closing
 
     public override void Open(in MachineInstanceRef<AssemblerInstance> assembler) {
-        machineInstance = assembler;
-        inputJustEnabled = true;
+        _inventoryRef = assembler;
+        _isOpen = true;
 
         prevInventoryUI = currentInventoryIndex;
         assemblerMenuMode = AssemblerMenuMode.Status;
         
-        playerInventoryUI.Init(assembler.value.worldInventory, activeFooter.scrollIndex + assembler.value.receptaclesCount);
-        inputInventoryUI.Init(assembler.value.receptacleInventory, activeFooter.scrollIndex);
-       
-        ResourceInfo.ResourceID info = prevInventoryUI == AssemblerInventoryIndices.Input ? ResourceInfo.ResourceID.Tag_MachineInput2 : ResourceInfo.ResourceID.Tag_MachineInput;
-        Game.LogReceptaclesAndPlayerPieces(info);
-
-        GrayedOutInventoryItem.resArrayCache = machineInstance.value.worldInventory.GetCachedArrayPrivate(true);
-        GrayedOutInventoryItem.FlagRefreshAllActiveInstances();
+        playerInventoryUI.Init(Player.instance);
+        inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), assembler, 0);
 
         foreach (GrayedOutInventoryItem item in grayedOutIngredients) {
-            item.UpdateUI(true);
+            item.Set();
         }
 
-        onlyCraftableIn.isOn = false;
+        onlyCraftableIn.canvasGroup.alpha = 0f;
 
         Init();
         Refresh(true);
     }
     
     public void AssignRecipe(SchematicsRecipeData recipe) {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
         if (recipe == null) {
             return;
         }
-        NetworkResourceTaskList resourceTaskList = machineInstance.value.gridInfo.resourceTaskList;
-        if (resourceTaskList.Count > 0) {
-            resourceTaskList.ClearFromServer();
-        }
-        machineInstance.value.schematicsTaskInfo.recipe = SchematicsManager.Instance.GetRecipeDataBy(recipe);
+        scopeInst.targetRecipe = GameDefines.instance.GetSchematicsRecipeDataById(recipe.uniqueId);
     }
 
     public SchematicsRecipeData GetCurrentTargetRecipe() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return null;
         }
-        return SchematicsManager.Instance.allRecipes.dataList[resIdsCached[machineInstance.value.schematicsTaskInfo.recipe.id]];
+        return scopeInst.targetRecipe;
     }
 
     public bool TryCloseMachine() {
@@ -634,17 +543,14 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         if (assemblerMenuMode == AssemblerMenuMode.Picker) {
             assemblerMenuMode = AssemblerMenuMode.Status;
 
-            playerInventoryUI.Init(machineInstance.value.worldInventory, activeFooter.scrollIndex + machineInstance.value.receptaclesCount);
-            inputInventoryUI.Init(machineInstance.value.receptacleInventory, activeFooter.scrollIndex);
-            inventoryUI.ForceCloseAllTooltipsAndLocks();
+            playerInventoryUI.Init(Player.instance);
+            inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), _inventoryRef, 0);
 
-            MenuManager.Instance.Open(OpenMode.AssemblerUi);
             ProcessStatusInput();
 
-            MenuManager.Instance.EnterGameIntoAssemblerMenu(OpenMode.AssemblerUi);
             closed = false;
         }else {
-            MenuManager.Instance.Close();
+            Close();
             closed = true;
         }
         return closed;
@@ -653,7 +559,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     #endregion
 
     public override void ProcessInput() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
         if (assemblerMenuMode == AssemblerMenuMode.Picker) {
@@ -666,22 +572,21 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     }
     
     public override void OnOpen() {
-        if (machineInstance.hasValue == false) {
+        if (_inventoryRef.IsValid() == false) {
             return;
         }
 
-        MenuManager.Instance.EnterGame();
+        Refresh(true);
     }
 
     public override void OnClose(bool closeCarouselUI = true) {
-        machineInstance = default;
+        _inventoryRef = default;
         base.OnClose(closeCarouselUI);
     }
 
     public void Button_TryCloseMenu() {
-        if (inputJustEnabled == false) {
-            Game.ToggleMachineMenus(null);
-            MenuManager.Instance.Close();
+        if (_isOpen) {
+            Close();
         }
     }
 }
