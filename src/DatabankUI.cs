@@ -8,6 +8,12 @@ using UnityEngine.UI;
 
 public class DatabankUI : CarouselMenu
 {
+    public static DatabankUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
     [SerializeField] KnowledgePanelUI myKnowledgePanel;
 
     [SerializeField] DatabankLogsList myLogsPanel;

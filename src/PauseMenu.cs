@@ -127,7 +127,6 @@ public class PauseMenu : UIMenu
     public bool pauseJustOpened;
 	public System.Collections.Generic.HashSet<int> indecesToskip;
 	public bool logging;
-	public List<InputWaitComponent> heldInputComponents;
 	public InputHandler inputHandler => InputHandler.instance;
 	
 	public override void Start()
@@ -138,10 +137,6 @@ public class PauseMenu : UIMenu
 		ReInput.ControllerDisconnectedEvent += args => HandleControllerChanged();
 		
 		indecesToskip = new HashSet<int>();
-		
-		if (General.Platform != Platforms.Steam) indecesToskip.Add(7);
-		
-		if (!CloudSave.CloudSaveUsable()) indecesToskip.Add(2);
 		
 		RefreshHiddenButtons();
 	}
@@ -200,12 +195,12 @@ public class PauseMenu : UIMenu
 	
 	public void UpdateSaves(bool force = false)
 	{
-		Debug.Log("Updating saves. Metadata play time: " + (uint)General.GetMetadataPlayTime(MetadataSource.FileSystem) + ", last save time: " + lastSaveUpdateTime);
+		Debug.Log("Updating saves. Metadata play time: " + (uint)SaveState.GetMostRecentSave().playTime + ", last save time: " + lastSaveUpdateTime);
 		
-		if (lastSaveUpdateTime >= (uint)General.GetMetadataPlayTime(MetadataSource.FileSystem))
+		if (lastSaveUpdateTime >= (uint)SaveState.GetMostRecentSave().playTime)
 			return;
 		
-		lastSaveUpdateTime = (uint)General.GetMetadataPlayTime(MetadataSource.FileSystem);
+		lastSaveUpdateTime = (uint)SaveState.GetMostRecentSave().playTime;
 		
 		RectTransform rect = saveEntries[saveFileSelectionIndex].transform as RectTransform;
 		if (force)
@@ -276,7 +271,7 @@ public class PauseMenu : UIMenu
 	public void UpdateJoystick()
 	{
 		// Bypassing the FMOD TimelineDelay so the joystick is usable in menus while the game is "paused"
-		long deltaTime = System.DateTime.Now.Ticks - SoundtrackManager.lastUsedTimestamp;
+		long deltaTime = (long)(Time.realtimeSinceStartup * System.TimeSpan.TicksPerSecond);
 		System.TimeSpan ts = new System.TimeSpan(deltaTime);
 
 		float joyY = ReInput.players.GetPlayer(0).GetAxisRaw("Menu Move Vertical");
@@ -293,11 +288,6 @@ public class PauseMenu : UIMenu
 		}
 		else if ((float)ts.TotalSeconds > joystickStartTime + joystickLongWait && !joystickUseShortWait)
 		{
-			if (joyY < 0)
-				SoundManager.instance.PlayMenuSound(MenuSounds.Click, true);
-			else
-				SoundManager.instance.PlayMenuSound(MenuSounds.Confirm, true);
-			
 			joystickUseShortWait = true;
 			joystickStartTime = (float)ts.TotalSeconds - joystickShortWait;
 			
@@ -308,11 +298,6 @@ public class PauseMenu : UIMenu
 		}
 		else if (joystickUseShortWait && (float)ts.TotalSeconds > joystickStartTime + joystickShortWait)
 		{
-			if (joyY < 0)
-				SoundManager.instance.PlayMenuSound(MenuSounds.Click, true);
-			else
-				SoundManager.instance.PlayMenuSound(MenuSounds.Confirm, true);
-			
 			joystickStartTime = (float)ts.TotalSeconds - joystickShortWait;
 			
 			if (Mathf.Sign(joyY) < 0)
@@ -391,9 +376,7 @@ public class PauseMenu : UIMenu
 		SelectSaveColumn();
 		pauseJustOpened = true;
 		settingsMenu.InitSettingsUI();
-		StartCoroutine(InputSystemUIInputModule.EnableNavigation());
 		_isOpen = true;
-		SoundManager.instance.PlayMenuSound(MenuSounds.Pause);
 	}
 
 	public void Close()
@@ -483,7 +466,6 @@ public class PauseMenu : UIMenu
 
 	public void OnControlMapperClosed()
 	{
-		StartCoroutine(InputSystemUIInputModule.EnableNavigation());
 		_controlRemappingJustClosed = false;
 		Update();
 	}
@@ -574,14 +556,14 @@ public class PauseMenu : UIMenu
 		if(logging) Debug.Log("In pause menu OPEN input");
 
 		inputHandler.UpdateControllers();
-		bool menu_back = inputHandler.GetButtonDown(InputHandler.ButtonType.Cancel);
-		bool menu_accept = inputHandler.GetButtonDown(InputHandler.ButtonType.Jump);
-		var hor = inputHandler.GetAxis("Horizontal");
-		var vert = inputHandler.GetAxis("Vertical");
-		bool menu_left = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveLeft);
-		bool menu_right = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveRight);
-		bool menu_up = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveUp);
-		bool menu_down = inputHandler.GetButtonDown(InputHandler.ButtonType.MoveDown);
+		bool menu_back = inputHandler.UICancel;
+		bool menu_accept = inputHandler.UISubmit;
+		var hor = inputHandler.UIPrimaryAxes.x;
+		var vert = inputHandler.UIPrimaryAxes.y;
+		bool menu_left = inputHandler.UIPrimaryAxes.x < -0.5f;
+		bool menu_right = inputHandler.UIPrimaryAxes.x > 0.5f;
+		bool menu_up = inputHandler.UIPrimaryAxes.y > 0.5f;
+		bool menu_down = inputHandler.UIPrimaryAxes.y < -0.5f;
 		Cursor.visible = false;
 
 		if (menu_back)
@@ -596,7 +578,6 @@ public class PauseMenu : UIMenu
 			    menuSelection == PauseMenu.PauseMenuOptions.SaveGame)
 			{
 				menuSelectionIndex = 0;
-				SoundManager.instance.PlayMenuSound(MenuSounds.Back);
 				UpdateMenuSelection();
 				menu_accept = false;
 				menu_back = false;
@@ -665,14 +646,9 @@ public class PauseMenu : UIMenu
 	{
 		if (savesGroup.alpha == 1 && saveEntries != null)
 		{
-			if (allSaves != null && allSaves.Count > 0 && heldInputComponents.Any(component => component.inputWaitType == InputWaitComponent.InputWaitType.Cancel && component.isActiveAndEnabled))
+			if (allSaves != null && allSaves.Count > 0)
 			{
 				inSaveColumn = true;
-				if (heldInputComponents.Any(component => component.inputWaitType == InputWaitComponent.InputWaitType.Cancel) == false)
-				{
-					saveFileSelectionIndex = 0;
-					(saveEntries[saveFileSelectionIndex].transform as RectTransform).localPosition = new Vector3(-576.34f, 133.88f - (float)saveFileSelectionIndex * ((saveEntries[saveFileSelectionIndex].transform as RectTransform).rect.height + 10f), 0f);
-				}
 				saveEntries[saveFileSelectionIndex].Select();
 			}
 			else
@@ -710,11 +686,6 @@ public class PauseMenu : UIMenu
 		if (Player.instance == null || Player.instance.fpcontroller == null)
 		{
 			Close();
-		}
-		if (Settings.raceForRyne)
-		{
-			Close();
-			return;
 		}
 		if (loading)
 		{
@@ -766,37 +737,9 @@ public class PauseMenu : UIMenu
 			UpdateButtons();
 			if (saveEntries.Count > 0)
 			{
-				if (allSaves.Count > 0 && allSaves.Count > saveFileSelectionIndex)
-				{
-					UIManager.instance.chapterTitleDisplay.lastToggleTime = Time.time;
-
-					if (allSaves[saveFileSelectionIndex].IsEmpty)
-					{
-						UIManager.instance.chapterTitleDisplay.Hide();
-					}
-				}
-				else if (allSaves.Count <= 0)
+				if (allSaves.Count <= 0)
 				{
 					saveEntriesScrollbar.gameObject.SetActive(false);
-				}
-				if (allSaves[saveFileSelectionIndex].mostRecent) 
-				{
-					UIManager.instance.chapterTitleDisplay.ShowMostRecent();
-				}
-				else
-				{
-					UIManager.instance.chapterTitleDisplay.Hide();
-				}
-			}
-			else if (mostRecentSave != null)
-			{
-				if (mostRecentSave.mostRecent)
-				{
-					UIManager.instance.chapterTitleDisplay.ShowMostRecent();
-				}
-				else
-				{
-					UIManager.instance.chapterTitleDisplay.Hide();
 				}
 			}
 			if (allSaves.Count > 0 && allSaves.Count > saveFileSelectionIndex)
@@ -806,7 +749,7 @@ public class PauseMenu : UIMenu
 				Controller lastActiveController = ReInput.controllers.GetLastActiveController();
 				bool usingMouse = lastActiveController != null && lastActiveController.type == ControllerType.Mouse;
 				
-				if (inputHandler.GetAxis("Horizontal") < 0 && usingMouse)
+				if (inputHandler.UIPrimaryAxes.x < 0 && usingMouse)
 				{
 					EventSystem.current.SetSelectedGameObject(null);
 
@@ -814,10 +757,9 @@ public class PauseMenu : UIMenu
 				}
 				
 				else if (saveFileSelectionIndex < allSaves.Count - 1 &&
-				         ((inputHandler.GetButton(InputHandler.ButtonType.VerticalCamera) == false &&
-				           inputHandler.GetAxis("Vertical") < -0.05f && 
+				         ((inputHandler.UIPrimaryAxes.y < -0.05f && 
 				           usingMouse) ||
-				          inputHandler.GetButtonDown(InputHandler.ButtonType.MoveDown)))
+				          inputHandler.UIPrimaryAxes.y < -0.5f))
 				{
 					if (Cursor.visible == false)
 					{
@@ -830,8 +772,8 @@ public class PauseMenu : UIMenu
 					saveEntries[saveFileSelectionIndex].Select();
 				}
 				else if (saveFileSelectionIndex != 0 &&
-					(inputHandler.GetAxis("Vertical") > 0.05f && usingMouse ||
-					inputHandler.GetButtonDown(InputHandler.ButtonType.MoveUp)))
+					(inputHandler.UIPrimaryAxes.y > 0.05f && usingMouse ||
+					inputHandler.UIPrimaryAxes.y > 0.5f))
 				{
 					if (Cursor.visible == false)
 					{

@@ -68,7 +68,7 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public virtual void Init()
+	public override void Init()
 	{
 	}
 
@@ -80,6 +80,15 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 		Init();
 		TransitionIn();
 		OnOpen();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void TryOpen(GenericMachineInstanceRef machineRef)
+	{
+		if (machineRef.typeIndex == GetMachineEnumType())
+		{
+			Open(machineRef.Cast<T>());
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,6 +10,13 @@ using UnityEngine.UI;
 
 public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 {
+	public static SmelterUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	public enum SmelterInventoryIndices
 	{
 		NONE = -2,

@@ -8,6 +8,13 @@ using UnityEngine.UI;
 
 public class TeleporterUI : UIMenu
 {
+	public static TeleporterUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	public class TeleporterLocationDisplayData
 	{
 		public MachineInstanceRef<TeleporterPadInstance> teleporterRef;

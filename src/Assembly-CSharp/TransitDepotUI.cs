@@ -7,6 +7,13 @@ using UnityEngine.EventSystems;
 
 public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 {
+	public static TransitDepotUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	public enum TransitDepotInventoryIndices
 	{
 		NONE = -2,

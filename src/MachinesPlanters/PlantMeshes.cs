@@ -172,4 +172,9 @@ public enum MachineTypeEnum
 
     NUMBER_OF_TYPES,
     INVALID_TYPE,
+    ArtificerStation,
+    Macroscope,
+    WorkAnnex,
+    WorkAnnexCollectibles,
+    InfoTablet,
 }

@@ -94,6 +94,8 @@ public class SaveState
     public static bool saveNotify = false;
     public static bool isSuspending = false;
     public static bool testMode = false;
+    public static int loadedSlot;
+    public static string loadedTimestamp;
     public static int curSaveFormatVersion = 5;
     public static string BUILD_VERSION_INFO;
 

@@ -38,6 +38,7 @@ namespace Rewired
         public float GetAxis(int actionId) => GetAxis(actionId.ToString());
 
         public float GetAxisRaw(int actionId) => GetAxis(actionId);
+        public float GetAxisRaw(string actionName) => GetAxis(actionName);
 
         public Vector2 GetAxisRawTwoD(int xAxisActionId, int yAxisActionId) => new Vector2(GetAxisRaw(xAxisActionId), GetAxisRaw(yAxisActionId));
 

@@ -12,6 +12,7 @@ namespace Rewired
         public static readonly ControllerHelper controllers = new ControllerHelper();
         public static readonly MappingHelper mapping = new MappingHelper();
 
+        public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
 
         public sealed class PlayerHelper
@@ -49,6 +50,8 @@ namespace Rewired
             {
                 Controllers = new List<Controller> { Keyboard, Mouse }.AsReadOnly();
             }
+
+            public int joystickCount => 0;
 
             public Controller GetLastActiveController() => m_LastActive;
 

@@ -9,6 +9,7 @@ namespace TMPro
     {
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
+        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
         public void SetText(string sourceText) => text = sourceText;
         public void SetText(int line, string sourceText)
         {

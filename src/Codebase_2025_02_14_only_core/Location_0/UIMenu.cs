@@ -8,7 +8,6 @@ using Mirror;
 using Techtonica;
 using UnityEngine.InputSystem;
 using Techtonica.UI;
-using Techtonica.UI.Defense;
 using Rewired;
 
 public partial class UIManager : MonoBehaviour
@@ -18,10 +17,6 @@ public partial class UIManager : MonoBehaviour
     {
         _instance = this;
         _hud = GameObject.FindObjectOfType<HUD>();
-        
-        // register defense hud
-        var defenseHudDisplay = GameObject.FindObjectOfType<DefenseHUDDisplay>();
-        RegisterNonMenuCanvas(defenseHudDisplay.GetComponent<Canvas>(), defenseHudDisplay.GetComponent<RectTransform>(), true);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,9 +48,7 @@ public partial class UIManager : MonoBehaviour
             machineMenu.Init();
         }
 
-#pragma warning disable CS0436 // Type conflicts with imported type
-        inputHandler = ReInput.players.GetPlayer(RewiredConsts.Player.One).GetInputHandler();
-#pragma warning restore CS0436 // Type conflicts with imported type
+        inputHandler = InputHandler.instance;
 
         if (toolbarUI)
             toolbarUI.Init();
@@ -72,20 +65,20 @@ public partial class UIManager : MonoBehaviour
         bool isAnyMenuOpen = anyMenuOpen;
         if (wasAnyMenuOpen != isAnyMenuOpen)
         {
-            if (mouseCursor)
+            if (mouseCursor != null)
             {
                 if (isAnyMenuOpen)
-                    mouseCursor.PushOverrideImmediate(this, showCursor:true, Cursor.lockState);
+                    Cursor.visible = true;
                 else
-                    mouseCursor.ClearOverrideImmediate(this);
+                    Cursor.visible = false;
             }
 
             if (toolbarUI)
             {
                 if (isAnyMenuOpen)
-                    toolbarUI.PushOverrideImmediate(this, visible:true, display:false);
+                    toolbarUI.ToggleVisible(false);
                 else
-                    toolbarUI.ClearOverrideImmediate(this);
+                    toolbarUI.ToggleVisible(true);
             }
         }
         
@@ -106,56 +99,22 @@ public partial class UIManager : MonoBehaviour
     private static void _ResetStaticMenuRefs()
     {
         _instance = null;
-        TeleporterMenuUI.instance = null;
         CompassUI.instance = null;
         TeleporterUI.instance = null;
         AssemblerUI.instance = null;
-        DrillUI.instance = null;
-        SapTapUI.instance = null;
-        DefenseHUD.instance = null;
         SmelterUI.instance = null;
-        ResearchLabUI.instance = null;
-        ResearchUI.instance = null;
-        RFLib.UI.Defense.MaintenancePanelMenuUI.instance = null;
-        RFLib.UI.Defense.DefenseControlPanelUI.instance = null;
         DatabankUI.instance = null;
-        CraftingUI.instance = null;
-        CraftingHUD.instance = null;
-        CraftMenuButton.instance = null;
-        IngredientCountDisplayController.instance = null;
-        MouseCursorBuffer.instance = null;
-        WelcomeCanvas.instance = null;
-        OptionsMenu.instance = null;
         WaypointManagementMenu.instance = null;
         ProductionTerminalMenu.instance = null;
         InventoryAndCraftingUI.instance = null;
         PlayerInventoryUI.instance = null;
         RecipePickerUI.instance = null;
-        VariantsUI.instance = null;
-        EditShortcutMenuUI.instance = null;
-        ResearchNodeUI.recentlyClicked = null;
-        RotateActionVisualizer.instance = null;
-        ActionVisualizer.instance = null;
-        PouchInventoryUI.instance = null;
-        FabricatorUI.instance = null;
-        PouchAndForgeForgePanelUI.instance = null;
-        ForgeScaleDisplayUI.instance = null;
-        ContainerUI.instance = null;
         MeterUI.instance = null;
-        MeterMegastructureUI.instance = null;
         PlanterUI.instance = null;
-        AgricultainerUI.instance = null;
         JournalUI.instance = null;
-        FuelInventoryUI.instance = null;
         TransitDepotUI.instance = null;
-        RedirectorUI.instance = null;
         TechTreeUI.instance = null;
         CarouselUI.instance = null;
-        NarrativeTrigger._narrativeQueue = null;
-        NarrativeTrigger._narrativeWaitingPeriod = 0;
-        NarrativeTrigger.latestNarrativeOpened = null;
-        HotbarRow.instance = null;
-        GraffitiWorksheetUI.instance = null;
     }
 #endregion Reset Static Reference
 
@@ -181,7 +140,7 @@ public partial class UIManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void RegisterMachineMenu<T>(MachineMenuUI<T> menu, MachineTypeEnum type) where T : struct, IMachineInstance<T>
+    public void RegisterMachineMenu<T>(MachineMenuWithInventoryUI<T> menu, MachineTypeEnum type) where T : struct, IMachineInstance<T>
     {
         machineMenus[(int)type] = menu;
     }
@@ -208,48 +167,17 @@ public partial class UIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void HandleMachineErase(uint machineInstanceId)
     {
-        bool wasOpen = assemblerMenu && assemblerMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
+        bool wasOpen = assemblerMenu && assemblerMenu._inventoryRef.instanceId == machineInstanceId;
         if (wasOpen)
-            assemblerMenu.Hide();
+            assemblerMenu.Close();
 
-        wasOpen = smelterMenu && smelterMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
+        wasOpen = smelterMenu && smelterMenu._inventoryRef.instanceId == machineInstanceId;
         if (wasOpen)
-            smelterMenu.Hide();
-
-        wasOpen = drillMenu && drillMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
-        if (wasOpen)
-            drillMenu.Hide();
-
-        wasOpen = sapTapMenu && sapTapMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
-        if (wasOpen)
-            sapTapMenu.Hide();
+            smelterMenu.Close();
         
-        wasOpen = fabricatorMenu && fabricatorMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
+        wasOpen = planterUI && planterUI._inventoryRef.instanceId == machineInstanceId;
         if (wasOpen)
-            fabricatorMenu.Hide();
-
-        if (researchLabMenu && researchLabMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId)
-        {
-            researchLabMenu.Hide();
-            if (researchMenu)
-                researchMenu.Hide();
-        }
-        
-        wasOpen = meterMenu && meterMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
-        if (wasOpen)
-            meterMenu.Hide();
-        
-        wasOpen = planterUI && planterUI.machineRef.unsafeMameReference.instanceId == machineInstanceId;
-        if (wasOpen)
-            planterUI.Hide();
-        
-        wasOpen = agricultainerUI && agricultainerUI.machineRef.unsafeMameReference.instanceId == machineInstanceId;
-        if (wasOpen)
-            agricultainerUI.Hide();
-        
-        wasOpen = defenseHUDMenu && defenseHUDMenu.machineRef.unsafeMameReference.instanceId == machineInstanceId;
-        if (wasOpen)
-            defenseHUDMenu.Hide();
+            planterUI.Close();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -269,11 +197,11 @@ public partial class UIManager : MonoBehaviour
     {
         foreach (var canvas in canvasesToDisableWhenNoMenusOpen)
         {
-            bool isCanvasActive = canvasUtil.IsCanvasActive(canvas);
+            bool isCanvasActive = canvas.enabled;
             if (isCanvasActive && !anyMenuOpen)
-                canvasUtil.DisableCanvas(canvas);
+                canvas.enabled = false;
             else if (!isCanvasActive && anyMenuOpen)
-                canvasUtil.EnableCanvas(canvas);
+                canvas.enabled = true;
         }
 
         foreach (var mb in _monoBehavioursToDisableWhenNoMenusOpen)
@@ -288,21 +216,8 @@ public partial class UIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OpenMachineMenu(GenericMachineInstanceRef machineRef)
     {
-        var machineType = machineRef.machineType;
-        var info = machineRef.machineInfo as MachineInfo;
-        if (info && info.HasPlantInventory())
-        {
-            // has to go before Agricultainer because it derives from Planter
-            bool hasBananaSilo = machineType == MachineTypeEnum.Agricultainer;
-            if (hasBananaSilo)
-                machineMenus[(int)machineType].ShowMachineInventory(machineRef, this.agricultainerUI);
-            else
-                machineMenus[(int)machineType].ShowMachineInventory(machineRef, this.planterUI);
-        }
-        else
-        {
-            machineMenus[(int)machineType].ShowMachineInventory(machineRef);
-        }
+        var machineType = machineRef.typeIndex;
+        machineMenus[(int)machineType].TryOpen(machineRef);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -314,15 +229,15 @@ public partial class UIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ProcessJoystickInput()
     {
-        float vert = ReInput.players.GetPlayer(RewiredConsts.Player.One).GetAxis(RewiredConsts.Action.UITabNav);
+        float vert = ReInput.players.GetPlayer(0).GetAxis("UITabNav");
         for (int i = 0; i < carouselMenus.Count; i++)
         {
-            if (carouselMenus[i].IsOpen())
+            if (carouselMenus[i].isOpen)
             {
                 if (vert > 0f)
-                    carouselUI.CycleHeader(true);
+                    carouselUI.TryIncrementCarouselMenu();
                 else if (vert < 0f)
-                    carouselUI.CycleHeader(false);
+                    carouselUI.TryDecrementCarouselMenu();
             }
         }
     }
@@ -335,10 +250,8 @@ public partial class UIManager : MonoBehaviour
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)
         {
-            freezeGameTime |= uiMenus[i].FreezeGameTime();
+            freezeGameTime |= uiMenus[i].isOpen && uiMenus[i].freezesGameTime;
         }
-
-        TechtonicaTime.IsPaused = freezeGameTime;        
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -358,7 +271,9 @@ public partial class UIManager : MonoBehaviour
             return;
         }
         
-        menu.OpenMenu();
+        menu.TransitionIn();
+        if (!activeMenus.Contains(menu))
+            activeMenus.Add(menu);
         UpdateFocusedMenu();
         if (clearOthers)
         {
@@ -383,10 +298,11 @@ public partial class UIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloseMenu(UIMenu menu, bool closeCarousel = true)
     {
-        if (menu && menu.IsOpen())
+        if (menu && menu.isOpen)
         {
-            menu.CloseMenu();
+            menu.Close();
         }
+        activeMenus.Remove(menu);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -400,20 +316,18 @@ public partial class UIManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnUpdatePlayerInventory()
     {
-        carouselUI.ClipText();
+        carouselUI.Refresh();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnScreenSizeChanged()
     {
-        carouselUI.ClipText();
+        carouselUI.Refresh();
     }
 
     public static UIManager _instance;
     public MouseCursorBuffer mouseCursor;
     [System.NonSerialized][Space(10)] public PauseMenu pauseMenu;
-    public ChapterTitleDisplay chapterTitleDisplay;
-    [System.NonSerialized] public EditShortcutMenuUI editShortcutMenu;
     [System.NonSerialized] public CompassUI compassUI;
     [SerializeField] public WaypointManager waypointManager;
     [System.NonSerialized] public InspectorUI inspectorUI;
@@ -430,7 +344,6 @@ public partial class UIManager : MonoBehaviour
     public Image fadeOverlay;
     public TextMeshProUGUI fadeOverlayMessage;
     [System.NonSerialized] public ToolbarUI toolbarUI;
-    [System.NonSerialized] public VariantsUI variantsUI;
     [System.NonSerialized] public MouseUICanvas cursorUI;
 
     [Space(10)] public List<UIMenu> uiMenus;
@@ -472,16 +385,15 @@ public partial class UIManager : MonoBehaviour
     #region InlinedGetters
     public static UIManager instance { [MethodImpl(MethodImplOptions.NoInlining)] get => _instance; }
     public InventoryAndCraftingUI inventoryCraftingMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.ArtificerStation] as InventoryAndCraftingUI; }
-    public InventoryNavigator inventoryAndStorageMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.DepotWide] as InventoryNavigator; }
-    public AssemblerUI assemblerMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TechAssembler] as AssemblerUI; }
+    public AssemblerUI assemblerMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Assembler] as AssemblerUI; }
     public PlanterUI planterUI { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Planter] as PlanterUI; }
+    public SmelterUI smelterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Smelter] as SmelterUI; }
 
     public MapMenuUI mapMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Macroscope] as MapMenuUI; }
-    public PowerMenu powerMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.BiofuelGenerator] as PowerMenu; }
-    public TeleporterUI teleporterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TabControl] as TeleporterUI; }
+    public PowerMenu powerMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.PowerGenerator] as PowerMenu; }
+    public TeleporterUI teleporterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TeleporterPad] as TeleporterUI; }
     public DatabankUI narrativeDatabase { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.WorkAnnex] as DatabankUI; }
     public ProductionTerminalMenu productionTerminalMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.ProductionTerminal] as ProductionTerminalMenu; }
-    public LogUI logMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.BeaconPylon] as LogUI; }
     public JournalUI journalMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] as JournalUI; }
     public TransitDepotUI transitDepotMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TransitDepot] as TransitDepotUI; }
     public TechTreeUI techTreeMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.InfoTablet] as TechTreeUI; }
@@ -495,12 +407,6 @@ public partial class UIManager : MonoBehaviour
     public bool inventoryCraftingMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(inventoryCraftingMenu); }
     public bool assemblerMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(assemblerMenu); }
     public bool smelterMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(smelterMenu); }
-    public bool drillMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(drillMenu); }
-    public bool sapTapMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(sapTapMenu); }
-    public bool researchLabMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(researchLabMenu); }
-    public bool researchMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(researchMenu); }
-    public bool craftingMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(craftingMenu); }
-    public bool editShortcutMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(editShortcutMenu); }
-    public bool anyMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => uiMenus.Exists(menu => menu.IsOpen()); }
+    public bool anyMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => uiMenus.Exists(menu => menu.isOpen); }
     #endregion InlinedGetters
 }

@@ -5,6 +5,13 @@ using UnityEngine.UI;
 
 public class PlayerInventoryUI : MonoBehaviour
 {
+	public static PlayerInventoryUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	[Header("Player Inventory")]
 	public RectTransform playerInventoryXfm;
 

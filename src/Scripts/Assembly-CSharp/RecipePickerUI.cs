@@ -4,6 +4,13 @@ using UnityEngine.UI;
 
 public class RecipePickerUI : MonoBehaviour
 {
+	public static RecipePickerUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	[SerializeField]
 	public Canvas myCanvas;
 

@@ -69,6 +69,11 @@ namespace UnityEngine.UI
         public int numberOfSteps { get; set; }
     }
 
+    public class RectMask2D : UIBehaviour
+    {
+        public Vector4 padding { get; set; }
+    }
+
     public class ScrollRect : UIBehaviour
     {
         public float verticalNormalizedPosition { get; set; } = 1f;

@@ -8,6 +8,12 @@ using Unity.Mathematics;
 
 public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
 {
+    public static PlanterUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
   [SerializeField]
   public List<PlanterSlotUI> plantSlots;
 

@@ -13,6 +13,12 @@ using DG.Tweening;
 
 public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTerminalInstance>
 {
+    public static ProductionTerminalMenu instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
   public const string TERMINAL_TITLE_LOC_HASH = "E7BCCA83AC80068DC02FF85D1256D4C3F5F6F87922EB6ED96C478CB39E7294BB";
   public const string RESOURCE_LOC_HASH = "E1E940A77042125E28DD900095741F2EBCFEA0E59B67B3A66A698A12D1792159";
   public const string ENERGY_RESOURCE_LOC_HASH = "452C7B6D5F63EC51D5705ACB55121FEAA21A97FE341895272DEFFA02BD94BDEF";

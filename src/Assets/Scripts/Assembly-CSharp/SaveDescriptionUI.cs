@@ -57,4 +57,16 @@ public class SaveDescriptionUI : MouseInteraction
 	public Action xButtonCallback;
 	public bool hasSetup;
 	public bool useController;
+
+	public void Select()
+	{
+		labelBackground.color = labelHighlightBackgroundColor;
+		detailBackground.color = detailHighlightBackgroundColor;
+	}
+
+	public void Deselect()
+	{
+		labelBackground.color = labelBackgroundColor;
+		detailBackground.color = detailBackgroundColor;
+	}
 }

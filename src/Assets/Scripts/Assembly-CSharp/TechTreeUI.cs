@@ -6,6 +6,13 @@ using UnityEngine.UI;
 
 public class TechTreeUI : CarouselMenu
 {
+	public static TechTreeUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	public const int TOTAL_PTS_TO_SHOW = 6;
 
 	[SerializeField]

@@ -71,6 +71,15 @@ public abstract class UIMenu : MonoBehaviour
 		UIMenuManager.RegisterUIMenu(this);
 	}
 
+	public virtual void Init()
+	{
+	}
+
+	public virtual bool StaysOpenWhenClosingOthers()
+	{
+		return false;
+	}
+
 	public virtual void HardRefresh()
 	{
 		if (this.topLevelRect != null)
@@ -355,6 +364,8 @@ public abstract class UIMenu : MonoBehaviour
 	public UnityEngine.UI.ScrollRect[] myScrollRects;
 	[SerializeField]
 	public bool showToolbar = true;
+	[SerializeField]
+	public bool showCursor = true;
 	[SerializeField]
 	public bool _isCarouselMenu;
 	[SerializeField]

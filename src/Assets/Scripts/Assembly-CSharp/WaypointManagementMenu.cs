@@ -4,6 +4,13 @@ using Rewired;
 
 public class WaypointManagementMenu : UIMenu
 {
+	public static WaypointManagementMenu instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	public override void Start()
 	{
 		base.Start();

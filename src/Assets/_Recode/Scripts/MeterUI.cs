@@ -5,6 +5,13 @@ using UnityEngine.UI;
 
 public class MeterUI : MonoBehaviour
 {
+	public static MeterUI instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+
 	#region Inspector Assigned
 
 	[SerializeField] public Image fillBar;

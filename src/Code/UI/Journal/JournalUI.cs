@@ -4,6 +4,12 @@ using UnityEngine;
 
 public class JournalUI : CarouselMenu
 {
+    public static JournalUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
     public Dictionary<string, List<JournalUI.TaskEntryInfo>> allTasks;
 
     [SerializeField]

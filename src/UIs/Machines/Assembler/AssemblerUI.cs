@@ -7,6 +7,12 @@ using UnityEngine.UI;
 using Rewired;
 
 public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
+    public static AssemblerUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
 
     [Header("General")]
     [SerializeField]

@@ -15,6 +15,12 @@ using NaughtyAttributes;
 /// </summary>
 public class InventoryAndCraftingUI : CarouselMenu
 {
+    public static InventoryAndCraftingUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
     [SerializeField] public InventoryPageUI _inventoryPage;
     [SerializeField] public RecipePageUI _recipePage;
 

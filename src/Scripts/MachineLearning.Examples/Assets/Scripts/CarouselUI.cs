@@ -7,6 +7,12 @@ using UnityEngine.UI;
 
 public class CarouselUI : MonoBehaviour
 {
+    public static CarouselUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
     [Serializable]
     public class CarouselMenuInfo
     {

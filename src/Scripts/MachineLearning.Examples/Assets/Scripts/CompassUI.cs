@@ -7,6 +7,12 @@ using UnityEngine.UI;
 
 public class CompassUI : MonoBehaviour
 {
+    public static CompassUI instance;
+
+    public void Awake() {
+        instance = this;
+    }
+
     [Header("Compass Properties")]
     public float degreesToDistance;
     public float waypointFadeoffDistance;
