@@ -70,6 +70,11 @@ namespace UnityEngine.UI
         public float size { get; set; }
     }
 
+    public class RectMask2D : UIBehaviour
+    {
+        public Vector4 padding { get; set; }
+    }
+
     public class ScrollRect : UIBehaviour
     {
         public float verticalNormalizedPosition { get; set; } = 1f;
