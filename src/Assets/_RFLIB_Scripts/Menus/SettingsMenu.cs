@@ -702,6 +702,89 @@ public partial class SettingsMenu : MonoBehaviour {
 
         firstFrameOpen = true;
 
+        Debug.Log("[SettingsMenu] " + string.Join("; ", settingCategories.Select(c => c.category + ": " + string.Join(", ", c.settings.Select(gs => gs.setting + " " + SettingValue(gs))))));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string SettingValue(GameSetting gs) {
+        var settings = Settings.instance;
+        return gs.UI.IsToggle ? settings.boolSettings[gs.setting].value.ToString()
+            : gs.UI.IsSlider ? settings.floatSettings[gs.setting].value.ToString()
+            : settings.stringSettings[gs.setting].value;
+    }
+
+    /// <summary>The settings screen's view that the scene held: a tab for each category, its settings' widgets, the frame rate dropdown among the controller groups.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static SettingsMenu CreateView(Transform parent) {
+        var menu = new GameObject("SettingsMenu").AddComponent<SettingsMenu>();
+        menu.transform.SetParent(parent);
+        menu.tabs = new List<SettingsTab>();
+        menu.controllerCGs = new List<CanvasGroup>();
+        menu.mouseSpecificGOs = new List<GameObject>();
+        menu.exitSelectionCG = menu.gameObject.AddComponent<CanvasGroup>();
+        menu.settingCategories = new[] {
+            CreateCategoryView(menu, SettingsCategory.Gameplay, SettingsOptions.Sprint, SettingsOptions.Fov),
+            CreateCategoryView(menu, SettingsCategory.Audio, SettingsOptions.Volume_Master, SettingsOptions.Volume_Music),
+            CreateCategoryView(menu, SettingsCategory.Video, SettingsOptions.VSync, SettingsOptions.FramerateLimiter),
+        };
+        return menu;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static GameSettingCategory CreateCategoryView(SettingsMenu menu, SettingsCategory category, params SettingsOptions[] options) {
+        var tab = new GameObject(category + "Tab").AddComponent<SettingsTab>();
+        tab.transform.SetParent(menu.transform);
+        tab.tabTitle = category.ToString();
+        tab._tabText = tab.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+        tab._mainCG = tab.gameObject.AddComponent<CanvasGroup>();
+        tab.selectedCG = new GameObject("Selected").AddComponent<CanvasGroup>();
+        tab.unselectedCG = new GameObject("Unselected").AddComponent<CanvasGroup>();
+        tab.hoverCG = new GameObject("Hover").AddComponent<CanvasGroup>();
+        tab.mouseInteraction = tab.gameObject.AddComponent<MouseInteraction>();
+        var settings = new GameSetting[options.Length];
+        for (var i = 0; i < options.Length; i++) {
+            var ui = new GameObject(options[i].ToString()).AddComponent<GameSettingUI>();
+            var cg = ui.gameObject.AddComponent<CanvasGroup>();
+            ui.transform.SetParent(tab.transform);
+            ui.setting = options[i];
+            ui.xfm = ui.gameObject.AddComponent<RectTransform>();
+            ui.selectionCG = cg;
+            ui.label = new GameObject("Label").AddComponent<TMPro.TextMeshProUGUI>();
+            ui.label.transform.SetParent(ui.transform);
+            ui.label.text = options[i].ToString();
+            if (options[i] == SettingsOptions.Sprint || options[i] == SettingsOptions.VSync) {
+                ui.settingType = GameSettingUI.SettingType.Toggle;
+                ui.toggle = ui.gameObject.AddComponent<ToggleUI>();
+                ui.toggle.active = new GameObject("Active");
+                ui.toggle.active.transform.SetParent(ui.transform);
+                ui.toggle.toggle = ui.gameObject.AddComponent<Button>();
+                ui.toggle.toggle.onClick.AddListener(ui.toggle.Toggle);
+            } else if (options[i] == SettingsOptions.FramerateLimiter) {
+                ui.settingType = GameSettingUI.SettingType.Dropdown;
+                ui.dropdown = new GameObject("Dropdown").AddComponent<DropdownUI>();
+                ui.dropdown.transform.SetParent(ui.transform);
+                ui.dropdown.listParent = new GameObject("List").AddComponent<RectTransform>();
+                ui.dropdown.listCanvasGroup = ui.dropdown.gameObject.AddComponent<CanvasGroup>();
+                ui.dropdown.listOptionPrefab = new GameObject("Option").AddComponent<DropdownOptionUI>();
+                ui.dropdown.listOptionPrefab.text = ui.dropdown.listOptionPrefab.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+                ui.dropdown.listOptionPrefab.rXfm = ui.dropdown.listOptionPrefab.gameObject.AddComponent<RectTransform>();
+                ui.dropdown.listOptionPrefab.gameObject.SetActive(false);
+                ui.dropdown.listOptionPrefab.transform.SetParent(ui.transform);
+                ui.dropdown.listParent.gameObject.transform.SetParent(ui.dropdown.transform);
+                new GameObject("Value").AddComponent<TMPro.TextMeshProUGUI>().transform.SetParent(ui.dropdown.transform);
+            } else {
+                ui.settingType = GameSettingUI.SettingType.Slider;
+                ui.slider = ui.gameObject.AddComponent<SliderUI>();
+                ui.slider.slider = ui.gameObject.AddComponent<Slider>();
+                ui.slider.slider.maxValue = 100f;
+                ui.slider.slider.onValueChanged.AddListener(ui.slider.OnValueChange);
+            }
+            menu.controllerCGs.Add(cg);
+            settings[i] = new GameSetting { setting = options[i], category = category, UI = ui, title = options[i].ToString() };
+        }
+        tab.options = settings;
+        menu.tabs.Add(tab);
+        return new GameSettingCategory { category = category, settings = settings };
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

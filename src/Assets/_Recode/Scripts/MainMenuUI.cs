@@ -43,6 +43,12 @@ public class MainMenuUI : MonoBehaviour
 				_instance.confirmQuitSubmenu = new GameObject("ConfirmQuitPopup").AddComponent<ConfirmQuitPopup>();
 				_instance.confirmQuitSubmenu.transform.SetParent(_instance.transform);
 				_instance.confirmQuitSubmenu.myCanvasGroup = _instance.confirmQuitSubmenu.gameObject.AddComponent<CanvasGroup>();
+				_instance.settingsMenu = SettingsMenu.CreateView(_instance.transform);
+				_instance.settingsGroup = _instance.settingsMenu.gameObject.AddComponent<CanvasGroup>();
+				_instance.settingsGroup.alpha = 0f;
+				_instance.settingsMenu.InitSettingsUI();
+				_instance.creditsMenu = CreditsMenu.CreateView(_instance.transform);
+				_instance.friendsMenu = FriendsMenu.CreateView(_instance.transform);
 			}
 			return _instance;
 		}
@@ -79,7 +85,7 @@ public class MainMenuUI : MonoBehaviour
 
 	[Space(10)]
 	[SerializeField] public CanvasGroup settingsGroup;
-	[SerializeField] public SettingsManager settingsMenu;
+	[SerializeField] public SettingsMenu settingsMenu;
 
 	[Space(10)]
 	[SerializeField] public CreditsMenu creditsMenu;
@@ -361,6 +367,22 @@ public class MainMenuUI : MonoBehaviour
 		{
 			confirmQuitSubmenu.Hide();
 		}
+		if (settingsHasFocus)
+		{
+			settingsMenu.Close();
+			settingsGroup.alpha = 0f;
+			settingsHasFocus = false;
+		}
+		if (creditsHasFocus)
+		{
+			creditsMenu.Close();
+			creditsHasFocus = false;
+		}
+		if (friendsHasFocus)
+		{
+			friendsMenu.Close();
+			friendsHasFocus = false;
+		}
 	}
 
 	public void OnControlMapperClosed()
@@ -539,17 +561,21 @@ public class MainMenuUI : MonoBehaviour
 
 	public void OpenCredits()
 	{
-
+		creditsHasFocus = true;
+		creditsMenu.Open();
 	}
 
 	public void OpenSettingsList()
 	{
-
+		settingsHasFocus = true;
+		settingsGroup.alpha = 1f;
+		settingsMenu.Open();
 	}
 
 	public void OpenFriendsList()
 	{
-
+		friendsHasFocus = true;
+		friendsMenu.Open(true);
 	}
 
 	public void OpenDiscord()

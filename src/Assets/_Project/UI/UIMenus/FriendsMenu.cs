@@ -53,11 +53,17 @@ public class FriendsMenu : MonoBehaviour
     public void Open(bool mainMenu)
     {
         AudioManager.OnMenuOpen();
+        onMainMenu = mainMenu;
+        hasFocus = true;
+        firstFrameOpen = true;
+        _canvasGroup.ToggleCanvasGroup(true);
+        RefreshFriendsList();
     }
 
     public void Close()
     {
-        
+        hasFocus = false;
+        _canvasGroup.ToggleCanvasGroup(false);
     }
 
     public void ToggleMouseOrControllerGroups(bool useController)
@@ -82,7 +88,8 @@ public class FriendsMenu : MonoBehaviour
 
     public void RefreshFriendsList()
     {
-        
+        PlatformFriends platformFriends = PlatformManager.instance.platformFriends;
+        platformFriends.GetRichPresenceForFriends(platformFriends.GetFriendsListFormated(platformFriends.CurrentFilterOptions), this, OnRecievedFriendsData);
     }
 
     public void OnRecievedFriendsData(PlatformManager.FriendEntry[] entries, object context)
@@ -98,7 +105,17 @@ public class FriendsMenu : MonoBehaviour
 
     public void UpdateFriendsList(List<TechFriend> friends)
     {
-        
+        foreach (TechFriendEntry entry in activeEntries)
+        {
+            entry.gameObject.SetActive(false);
+            inactiveEntries.Enqueue(entry);
+        }
+        activeEntries.Clear();
+        foreach (TechFriend friend in friends)
+        {
+            MakeNewTechFriendEntry(friend);
+        }
+        Debug.Log("[FriendsMenu] " + friends.Count + " friends" + (friends.Count > 0 ? ": " + string.Join(", ", activeEntries.ConvertAll(e => e.title.text)) : ""));
     }
 
     public void UpdateLobbyData(PlatformLobby lobby)
@@ -108,7 +125,12 @@ public class FriendsMenu : MonoBehaviour
 
     public void MakeNewTechFriendEntry(TechFriend friend)
     {
-        
+        TechFriendEntry entry = inactiveEntries.Count > 0 ? inactiveEntries.Dequeue() : Instantiate(friendEntryPrefab, friendsListParent);
+        entry.gameObject.SetActive(true);
+        entry.friend = friend;
+        entry.onMainMenu = onMainMenu;
+        entry.title.text = friend.user.Name;
+        activeEntries.Add(entry);
     }
 
     public void RefreshScrollRects(bool isEnabled)
@@ -121,5 +143,21 @@ public class FriendsMenu : MonoBehaviour
     public void Update()
     {
         
+    }
+
+    /// <summary>The friends screen's view that the scene held: its canvas group, the parent of its entries and the entry prefab.</summary>
+    public static FriendsMenu CreateView(Transform parent)
+    {
+        FriendsMenu menu = new GameObject("FriendsMenu").AddComponent<FriendsMenu>();
+        menu.transform.SetParent(parent);
+        menu._canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        menu._canvasGroup.ToggleCanvasGroup(false);
+        menu.friendsListParent = new GameObject("Friends").AddComponent<RectTransform>();
+        menu.friendsListParent.gameObject.transform.SetParent(menu.transform);
+        menu.friendEntryPrefab = new GameObject("FriendEntry").AddComponent<TechFriendEntry>();
+        menu.friendEntryPrefab.title = menu.friendEntryPrefab.gameObject.AddComponent<TextMeshProUGUI>();
+        menu.friendEntryPrefab.gameObject.SetActive(false);
+        menu.friendEntryPrefab.transform.SetParent(menu.transform);
+        return menu;
     }
 }
