@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+
+public class ScreenJobTests
+{
+    static void Frames(int count)
+    {
+        for (int frame = 0; frame < count; frame++) EngineLoop.RunFrame();
+    }
+
+    static void Press(string name, int frames = 3)
+    {
+        InputQueue.Press(name);
+        Frames(frames);
+    }
+
+    static string Logged(Action action)
+    {
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(stdout); }
+        return log.ToString();
+    }
+
+    static void BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions option)
+    {
+        Press("F1");
+        for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        Frames(30);
+        var menu = MainMenuUI.instance;
+        for (int i = 0; i < menu.menuSelections.Length && menu.menuSelectionIndex != option; i++) Press("DownArrow");
+        Assert.Equal(option, menu.menuSelectionIndex);
+    }
+
+    [Fact]
+    public void MainMenuSettingsCreditsAndFriendsOpenAndASettingIsKeptAfterARestart()
+    {
+        PlayerPrefs.DeleteAll();
+        StartupTests.StartNewGameFromTheMainMenu();
+        BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions.FriendsList);
+        var menu = MainMenuUI.instance;
+
+        var text = Logged(() => Press("Return"));
+        Assert.True(menu.friendsMenu.hasFocus);
+        Assert.Empty(menu.friendsMenu.activeEntries);
+        Assert.Contains("[FriendsMenu] 0 friends", text);
+        Press("Escape");
+        Assert.False(menu.friendsMenu.hasFocus);
+
+        Press("DownArrow");
+        text = Logged(() => Press("Return"));
+        Assert.True(menu.settingsMenu.hasFocus);
+        Assert.Contains("Sprint False", text);
+        menu.settingsMenu.settingsLookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
+        Press("Return");
+        Assert.False(menu.creditsMenu.hasFocus);
+        Press("Escape");
+        Assert.False(menu.settingsMenu.hasFocus);
+
+        Press("DownArrow");
+        text = Logged(() => Press("Return"));
+        Assert.True(menu.creditsMenu.hasFocus);
+        Assert.Contains("[CreditsMenu] Libraries", text);
+        Press("Escape");
+        Assert.False(menu.creditsMenu.hasFocus);
+        Assert.False(Application.quitRequested);
+
+        Settings.ResetDefaults();
+        StartupTests.StartNewGameFromTheMainMenu();
+        Assert.True(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
+        BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions.Settings);
+        Assert.Contains("Sprint True", Logged(() => Press("Return")));
+    }
+}
