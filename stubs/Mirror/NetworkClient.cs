@@ -22,11 +22,17 @@ namespace Mirror
             if (active && s_Handlers.TryGetValue(typeof(T), out var h)) ((Action<T>)h)(message);
         }
 
+        public static void RegisterHandler<T>(Action<T> handler, bool requireAuthentication = true) where T : struct, NetworkMessage
+        {
+            s_Handlers[typeof(T)] = handler;
+        }
+
         internal static void ConnectLocal()
         {
             active = NetworkServer.active;
             connection.isReady = active;
             NetworkServer.localConnection.isReady = active;
+            NetworkServer.localConnection.isAuthenticated = active;
         }
 
         public static void Send<T>(T message, int channelId = Channels.Reliable) where T : struct, NetworkMessage

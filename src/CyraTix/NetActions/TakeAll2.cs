@@ -24,45 +24,37 @@ public class TakeAllInfo : NetworkActionInfo
         List<ResourceStack> list = new List<ResourceStack>();
         foreach (uint key in this.machineIDs)
         {
-            if (key != 0U)
+            if (key != 0U && MachineManager.instance.GetRefFromId(key, out IMachineInstanceRef machine))
             {
-                MachineInventory component = NetworkMap.machines[key].GetComponent<MachineInventory>();
-                MachineEntity component2 = NetworkMap.machines[key].GetComponent<MachineEntity>();
-
-                if (component != null && component2 && (!(component2.type == MachineEntity.MachineType.Container) || ((Container)component2).IsOpenToAll || !Player.instance.inventory.resInv.hideHotbarInventory))
+                if (machine.CanModifyInventory())
                 {
                     ResourceInventory resourceInventory = Player.instance.inventory.resInv;
-                    int storageMax = resourceInventory.owner.myInv.maxStackSize;
                     bool flag = Player.instance.inventory.resInv.hideHotbarInventory;
                     if (flag)
                     {
                         resourceInventory = Player.instance.inventory.resInv.GetHotbarInventory();
-                        storageMax = resourceInventory.owner.myInv.maxStackSize;
                     }
-                    int inventoryCount = component.GetInventoryCount();
-                    for (int j = 0; j < inventoryCount; j++)
+                    Inventory[] inventories = machine.GetInventoriesList();
+                    for (int i = 0; inventories != null && i < inventories.Length; i++)
                     {
-                        ResourceStack resourceStack = component.GetResourceStack(j);
-                        int num = resourceStack.info != null ? resourceStack.info.maxStackCount : storageMax;
-                        if (resourceStack.count >= num)
+                        ref Inventory component = ref inventories[i];
+                        int inventoryCount = component.myStacks != null ? component.myStacks.Length : 0;
+                        for (int j = 0; j < inventoryCount; j++)
                         {
+                            ResourceStack resourceStack = component.myStacks[j];
+                            if (resourceStack.isEmpty)
+                            {
+                                continue;
+                            }
                             if (flag)
                             {
                                 resourceInventory.RemoveFlagFromAllHelperSteel();
                             }
-                            int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, num);
-                            component.RemoveResource(amount, j);
-                        }
-                        else
-                        {
-                            if (flag)
-                            {
-                                resourceInventory.RemoveFlagFromAllHelperSteel();
-                            }
-                            int amount2 = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, resourceStack.count);
-                            component.RemoveResource(amount2, j);
+                            int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, resourceStack.count);
+                            component.RemoveResourcesFromSlot(j, amount);
                         }
                     }
+                    machine.RefreshInventoryState();
                 }
                 else
                 {

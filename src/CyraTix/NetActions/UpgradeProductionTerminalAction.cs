@@ -17,10 +17,6 @@ public class UpgradeProductionTerminalAction : NetworkAction
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ProcessOnHost(NetworkConnectionToClient sender)
     {
-        if (!NetworkMap.machines.TryGetValue(this.info.machineId, out GameObject gameObject))
-        {
-            return false;
-        }
         if (!MachineManager.instance.GetRefFromId(this.info.machineId, out MachineInstanceRef<ProductionTerminalInstance> component))
         {
             return false;

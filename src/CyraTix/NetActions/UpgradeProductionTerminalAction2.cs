@@ -14,10 +14,6 @@ public class UpgradeProductionTerminalInfo : NetworkActionInfo
     {
         if (!NetworkConnector.isHost)
         {
-            if (!NetworkMap.machines.TryGetValue(this.machineId, out GameObject gameObject))
-            {
-                return;
-            }
             if (!MachineManager.instance.GetRefFromId(this.machineId, out MachineInstanceRef<ProductionTerminalInstance> component))
             {
                 return;

@@ -26,7 +26,7 @@ public partial class FactorySimManager : MonoBehaviour, IVoxelChunkOccludable
     public int _lastSyncTick = 0;  // Latest tick we have confirmed on clients
     public float _lastSyncRequestTime = 0f;  // How long ago (in floating point seconds) we last asked clients to sync tick
     public bool isMultiplayerClient;
-    public Queue<NetworkActionInfo> _actionsToProcess;  // List of client actions we will process (clients only)
+    public Queue<NetworkActionInfo> _actionsToProcess = new Queue<NetworkActionInfo>();  // List of client actions we will process (clients only)
     public int _nextActionTick = 0;  // Tick number we will take an action by
     public int _lastActionQueued = 0;  // Last tick number that has been sent to server
     public double _lastRealtime;  // Timestamp for multiplayer server to know how long client took to process ticks

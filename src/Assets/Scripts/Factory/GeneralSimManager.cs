@@ -24,9 +24,60 @@ public class GeneralSimManager : MonoBehaviour
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+        NetworkServer.RegisterHandler<GameActionMessage>(OnActionFromClient);
+        NetworkClient.RegisterHandler<GameActionInfoMessage>(OnActionInfoFromServer);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Update()
     {
         framesSinceProgram++;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SendMessageToServerFromClient(NetworkAction action)
+    {
+        action.actionID = System.Guid.NewGuid().ToString();
+        Player.instance.networkedPlayer.AddPendingAction(action);
+        NetworkClient.Send(new GameActionMessage(NetworkAction.SerializeMessagePackToString(action)), 0);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnActionFromClient(NetworkConnection connection, GameActionMessage message)
+    {
+        NetworkAction action = NetworkAction.ParseNetworkAction(message.action);
+        if (!NetworkActionManager.FilterNetworkAction(action))
+        {
+            return;
+        }
+        var sender = (NetworkConnectionToClient)connection;
+        action.SerializeForHost(sender);
+        NetworkActionInfo info = action.GetInfo();
+        info.actionID = action.actionID;
+        info.actionType = action.actionType;
+        info.tick = FactorySimManager.instance.targetTick;
+        NetworkActionManager.recentActionTimes.Add(Time.unscaledTime);
+        if (action.ProcessOnHost(sender))
+        {
+            SendMessageToClientFromServer(-1, info);
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnActionInfoFromServer(GameActionInfoMessage message)
+    {
+        NetworkActionInfo info = message.actionInfo;
+        if (Player.instance != null && Player.instance.networkedPlayer != null)
+        {
+            Player.instance.networkedPlayer.ClearPendingAction(info.actionID, true);
+        }
+        if (!NetworkServer.active)
+        {
+            var sim = FactorySimManager.instance;
+            sim.machineManager.QueueUpActions(new Queue<NetworkActionInfo>(new[] { info }), sim._actionsToProcess, ref sim._nextActionTick);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

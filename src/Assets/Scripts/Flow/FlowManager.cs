@@ -183,6 +183,21 @@ public partial class FlowManager : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         if (targetScreen == ScreenType.Game)
         {
+            if (NetworkConnector.instance == null)
+            {
+                var connector = new GameObject("NetworkConnector").AddComponent<NetworkConnector>();
+                connector.lobbyConnector = connector.gameObject.AddComponent<LocalLobbyConnector>();
+            }
+            if (_joinAsClient)
+            {
+                NetworkConnector.ConnectAsClient();
+                if (!NetworkClient.active)
+                {
+                    NetworkConnector.Disconnect(false);
+                    LoadMainMenu();
+                    yield break;
+                }
+            }
             SaveState.current = _saveToLoad;
             var voxelFactory = SceneManager.GetSceneByBuildIndex((int)OrangeBuildIndex.VoxelFactorySceneMain);
             if(!voxelFactory.IsValid())
@@ -225,6 +240,26 @@ public partial class FlowManager : MonoBehaviour
             // Spawn player (but not input)
             yield return Player.SpawnPlayer();
             var spawnPlayerPosition = Player.instance.transform.position;
+            if (!_joinAsClient)
+            {
+                NetworkConnector.ConnectAsHost();
+            }
+            if (Player.instance.networkedPlayer == null)
+            {
+                var networkedPlayer = new GameObject("NetworkedPlayer", typeof(NetworkIdentity)).AddComponent<NetworkedPlayer>();
+                networkedPlayer.connection = NetworkServer.localConnection;
+                networkedPlayer.NetworkID = networkedPlayer.netId.ToString();
+                NetworkServer.localConnection.identity = networkedPlayer.netIdentity;
+                networkedPlayer.OnStartServer();
+                networkedPlayer.OnStartClient();
+                networkedPlayer.serverInventory.myInv.CopyFrom(ref Player.instance.inventory.myInv);
+                networkedPlayer.OnStartLocalPlayer();
+                Player.instance.networkedPlayer = networkedPlayer;
+            }
+            if (PlayerQuestSystem.instance == null)
+            {
+                GameManager.instance.PlayerQuestSystem = new GameObject("PlayerQuestSystem").AddComponent<PlayerQuestSystem>();
+            }
 
             if (curLevel.useVoxelData)
             {

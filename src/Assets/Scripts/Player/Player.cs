@@ -124,6 +124,12 @@ public class Player : MonoBehaviour
             player.drawOverCam = new GameObject("Draw Over Camera").AddComponent<Camera>();
             player.drawOverCam.transform.SetParent(player.cam.transform);
             player.Init();
+            player.crafting.Init(player.inventory, true);
+            player.crafting.craftingQueue = new CraftingQueue();
+            player.crafting.craftingQueue.Init(player.crafting, player.inventory);
+            GameManager.instance.ReferencedPlayer = player;
+            GameManager.instance.cheats = player.cheats;
+            GameManager.instance.grid = player.grid;
         }
         PlayerInventoryController.instance.InitializeStartingItems();
         yield return null;

@@ -423,7 +423,9 @@ public class MainMenuUI : MonoBehaviour
 
 	public void JoinMultiplayerAsClient()
 	{
-
+		Debug.Log("[MainMenuUI] join multiplayer");
+		FlowManager.JoinGameAsClient();
+		SetLeavingMenu();
 	}
 
 	#endregion
