@@ -6,6 +6,12 @@ using Xunit;
 
 public class NetworkHostTests
 {
+    static void Send(NetworkAction action)
+    {
+        GeneralSimManager.instance.SendMessageToServerFromClient(action);
+        EngineLoop.RunFrame();
+    }
+
     [Fact]
     public void ActionsSentByThePlayerAreProcessedOnTheHost()
     {
@@ -13,13 +19,36 @@ public class NetworkHostTests
 
         Assert.True(NetworkServer.active);
         Assert.True(NetworkClient.active);
+        Assert.NotNull(PlayerQuestSystem.instance);
         var networked = Player.instance.networkedPlayer;
         Assert.NotNull(networked);
-        Assert.NotNull(PlayerQuestSystem.instance);
-        var inv = Player.instance.inventory;
-        int first = inv.myInv.myStacks[0].id;
+        var inv = Player.instance.inventory.myInv;
+        int last = inv.myStacks.Length - 1;
+        (inv.myStacks[0], inv.myStacks[last]) = (inv.myStacks[last], inv.myStacks[0]);
 
-        GeneralSimManager.instance.SendMessageToServerFromClient(new SortInventoryAction { actionType = NetworkAction.NetworkActionType.Sort, info = new SortInventoryInfo() });
+        Send(new SortInventoryAction { actionType = NetworkAction.NetworkActionType.Sort, info = new SortInventoryInfo() });
+        Assert.Equal(1, inv.myStacks[0].id);
         Assert.Empty(networked.pendingActions);
+
+        Send(new SortInventoryAction { actionType = NetworkAction.NetworkActionType.Sort, info = new SortInventoryInfo { machineID = 9999 } });
+        Assert.Single(networked.pendingActions);
+        networked.pendingActions.Clear();
+
+        Send(new ModifyMouseBufferAction { actionType = NetworkAction.NetworkActionType.MouseBuffer, info = new EmptyNetworkInfo(), isPickup = true, resID = 3, quantity = 5, inventorySlot = 1 });
+        Assert.Equal(3, networked.mouseBuffer.resID);
+        Assert.Equal(5, networked.mouseBuffer.quantity);
+
+        var def = ScriptableObject.CreateInstance<SmelterDefinition>();
+        def.Register(MachineManager.instance);
+        var smelter = def.BuildGenericHelper(0, new Vector3Int(4, 0, 4), def.MACHINE_ID, forceBuild: true).Cast<SmelterInstance>();
+        Assert.True(smelter.Get().AddResources(2, out _, 4));
+        int copper = Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(2));
+        Send(new TakeAllAction { actionType = NetworkAction.NetworkActionType.TakeAll, info = new TakeAllInfo { machineIDs = new[] { smelter.instanceId, 0u } } });
+        Assert.Equal(copper + 4, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(2)));
+        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(2));
+
+        Player.instance.crafting.InitDictionaryState();
+        Send(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = 3, amount = 2 });
+        Assert.False(Player.instance.crafting.craftingQueue.isEmpty);
     }
 }

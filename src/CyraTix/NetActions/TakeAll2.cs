@@ -26,40 +26,37 @@ public class TakeAllInfo : NetworkActionInfo
         {
             if (key != 0U && MachineManager.instance.GetRefFromId(key, out IMachineInstanceRef machine))
             {
-                if (machine.CanModifyInventory())
+                ResourceInventory resourceInventory = Player.instance.inventory.resInv;
+                bool flag = Player.instance.inventory.resInv.hideHotbarInventory;
+                if (flag)
                 {
-                    ResourceInventory resourceInventory = Player.instance.inventory.resInv;
-                    bool flag = Player.instance.inventory.resInv.hideHotbarInventory;
-                    if (flag)
+                    resourceInventory = Player.instance.inventory.resInv.GetHotbarInventory();
+                }
+                Inventory[] inventories = machine.GetInventoriesList();
+                for (int i = 0; inventories != null && i < inventories.Length; i++)
+                {
+                    ref Inventory component = ref inventories[i];
+                    int inventoryCount = component.myStacks != null ? component.myStacks.Length : 0;
+                    for (int j = 0; j < inventoryCount; j++)
                     {
-                        resourceInventory = Player.instance.inventory.resInv.GetHotbarInventory();
-                    }
-                    Inventory[] inventories = machine.GetInventoriesList();
-                    for (int i = 0; inventories != null && i < inventories.Length; i++)
-                    {
-                        ref Inventory component = ref inventories[i];
-                        int inventoryCount = component.myStacks != null ? component.myStacks.Length : 0;
-                        for (int j = 0; j < inventoryCount; j++)
+                        ResourceStack resourceStack = component.myStacks[j];
+                        if (resourceStack.isEmpty)
                         {
-                            ResourceStack resourceStack = component.myStacks[j];
-                            if (resourceStack.isEmpty)
-                            {
-                                continue;
-                            }
-                            if (flag)
-                            {
-                                resourceInventory.RemoveFlagFromAllHelperSteel();
-                            }
-                            int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, resourceStack.count);
-                            component.RemoveResourcesFromSlot(j, amount);
+                            continue;
                         }
+                        if (flag)
+                        {
+                            resourceInventory.RemoveFlagFromAllHelperSteel();
+                        }
+                        int amount = resourceInventory.AddItemIgnoreBlackList(resourceStack.id, resourceStack.count);
+                        component.RemoveResourcesFromSlot(j, amount);
                     }
-                    machine.RefreshInventoryState();
                 }
-                else
-                {
-                    Debug.LogError(string.Format("TakeAllAction::TakeAll GetComponent<MachineInventory>() is null machineID: {0}", key));
-                }
+                machine.RefreshInventoryState();
+            }
+            else if (key != 0U)
+            {
+                Debug.LogError(string.Format("TakeAllAction::TakeAll no machine for machineID: {0}", key));
             }
         }
         using (List<ResourceStack>.Enumerator enumerator = list.GetEnumerator())
