@@ -51,4 +51,43 @@ public class NetworkHostTests
         Send(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = 3, amount = 2 });
         Assert.False(Player.instance.crafting.craftingQueue.isEmpty);
     }
+
+    [Fact]
+    public void JoinMultiplayerStartsAClientThatNeverConnectsAndGoesBackToTheMainMenu()
+    {
+        EngineLoop.Reset();
+        NetworkManager.Shutdown();
+        GameDefines._instance = null;
+        SaveState.resDictionary = null;
+        MachineManager._instance = null;
+        StartApp.isInitialized = false;
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
+            Host.CreateStartupScene();
+            for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+
+            InputQueue.Press("DownArrow");
+            for (int frame = 0; frame < 10; frame++) EngineLoop.RunFrame();
+            InputQueue.Press("Return");
+            for (int frame = 0; frame < 60 * 3; frame++) EngineLoop.RunFrame();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+
+        var text = log.ToString();
+        Assert.Contains("[MainMenuUI] JoinMultiplayer selected", text);
+        Assert.Contains("Going to start localhost client", text);
+        Assert.False(NetworkClient.active);
+        Assert.False(NetworkConnector.isClient);
+        Assert.True(Player.instance == null);
+        Assert.True(text.LastIndexOf("[Scene] loaded " + FlowManager.MAIN_MENU_SCENE_NAME) > text.IndexOf("Going to start localhost client"));
+        Assert.DoesNotContain("Exception", text);
+    }
 }
