@@ -130,8 +130,33 @@ public class Player : MonoBehaviour
             GameManager.instance.ReferencedPlayer = player;
             GameManager.instance.cheats = player.cheats;
             GameManager.instance.grid = player.grid;
+            GameManager.instance.playerDigger = playerObject.AddComponent<PlayerDigger>();
         }
         PlayerInventoryController.instance.InitializeStartingItems();
+        foreach (ResourceInfo info in _instance.inventory.myInv.GetAllResourceTypes())
+        {
+            if (!(info is EquippableResourceInfo equippable) || (_instance.equipment.equipmentLookup != null && _instance.equipment.equipmentLookup.ContainsKey(info)))
+            {
+                continue;
+            }
+            Equipment part = equippable switch
+            {
+                PickaxeInfo => _instance.equipment._pickaxe = new GameObject(info.name).AddComponent<Pickaxe>(),
+                ScannerInfo => _instance.scanner = new GameObject(info.name).AddComponent<Scanner>(),
+                TerrainManipulatorInfo => new GameObject(info.name).AddComponent<TerrainManipulator>(),
+                _ => null
+            };
+            if (part == null)
+            {
+                continue;
+            }
+            part.transform.SetParent(_instance.transform);
+            part._info = equippable;
+            part.mainObj = new GameObject("Model");
+            part.mainObj.transform.SetParent(part.transform);
+            part.mainObj.SetActive(false);
+            _instance.equipment.RegisterEquipment(part);
+        }
         yield return null;
     }
 
