@@ -43,47 +43,32 @@ public class TakeAllAction : NetworkAction
             uint num = this.info.machineIDs[i];
             if (num != 0U)
             {
-                MachineInventory component = NetworkMap.machines[num].GetComponent<MachineInventory>();
-                if (component != null)
+                if (MachineManager.instance.GetRefFromId(num, out IMachineInstanceRef machine))
                 {
                     this.change.Add(num, new MachineInventoryChange());
                     MachineInventoryChange machineInventoryChange = this.change[num];
                     machineInventoryChange.previousInventory = default(InventoryData);
                     machineInventoryChange.previousInventory.items = new List<ResourceStack>();
-                    for (int j = 0; j < component.GetInventoryCount(); j++)
-                    {
-                        ResourceStack resourceStack = component.GetResourceStack(j);
-                        if (resourceStack.info != null)
-                        {
-                            machineInventoryChange.previousInventory.items.Add(resourceStack);
-                            this.extractedResources.Add(new ResourceStack(resourceStack.info, resourceStack.count));
-                        }
-                    }
                     machineInventoryChange.newInventory = new InventoryData();
                     machineInventoryChange.newInventory.items = new List<ResourceStack>();
-                    for (int k = 0; k < component.GetInventoryCount(); k++)
+                    foreach (Inventory component in machine.GetInventoriesList())
                     {
-                        ResourceStack resourceStack2 = component.GetResourceStack(k);
-                        if (resourceStack2.info != null)
+                        for (int j = 0; component.myStacks != null && j < component.myStacks.Length; j++)
                         {
-                            machineInventoryChange.newInventory.items.Add(new ResourceStack(null, 0));
+                            ResourceStack resourceStack = component.myStacks[j];
+                            if (resourceStack.info != null)
+                            {
+                                machineInventoryChange.previousInventory.items.Add(resourceStack);
+                                this.extractedResources.Add(new ResourceStack(resourceStack.info, resourceStack.count));
+                                machineInventoryChange.newInventory.items.Add(new ResourceStack(null, 0));
+                            }
                         }
                     }
                 }
                 else
                 {
                     NetworkLogger.Log("Take All Action GetInventoryChanges failed. Inventory reference didn't exist", 2);
-                    NetworkLogger.Log(string.Format("Debug NetworkMap count {0}", NetworkMap.machines.Count), 2);
-                    foreach (uint key in NetworkMap.machines.Keys)
-                    {
-                        NetworkLogger.Log(string.Format("Debug Key Index {0}Key: {1}, Value {2} ", key, key, NetworkMap.machines[key]), 2);
-                    }
-                    Debug.LogError(string.Format("TakeAllAction::GetInventoryChanges GetComponent<MachineInventory>() is null machineID: {0} {1} {2}", new object[]
-                    {
-                        num,
-                        NetworkMap.machines.Count,
-                        NetworkMap.machines[num].gameObject.name
-                    }));
+                    Debug.LogError(string.Format("TakeAllAction::GetInventoryChanges no machine for machineID: {0}", num));
                 }
             }
         }

@@ -1,4 +1,0 @@
-public class Container : MachineEntity
-{
-    public bool IsOpenToAll;
-}
