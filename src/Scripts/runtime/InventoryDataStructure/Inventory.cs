@@ -1047,14 +1047,16 @@ public struct Inventory {
             player.mouseBuffer.quantity = 0;
         }
         player.mouseBuffer.resID = resId;
-        player.mouseBuffer.quantity += count;
+        player.mouseBuffer.quantity += TryRemoveResources(resId, count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RemoveFromMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
         NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
         if (player == null || player.mouseBuffer.resID != resId) return;
-        player.mouseBuffer.quantity = clearBuffer ? 0 : Mathf.Max(0, player.mouseBuffer.quantity - count);
+        int returned = clearBuffer ? player.mouseBuffer.quantity : Mathf.Min(count, player.mouseBuffer.quantity);
+        AddResources(resId, returned);
+        player.mouseBuffer.quantity -= returned;
         if (player.mouseBuffer.quantity == 0) {
             player.mouseBuffer.resID = ResourceInfo.NONE;
         }
