@@ -2,12 +2,9 @@ using System.Runtime.CompilerServices;
 
 public class LocalLobbyConnector : LobbyConnector
 {
-    public PlatformLobby lobby;
-
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void Awake()
     {
-        isConfigured = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -23,43 +20,39 @@ public class LocalLobbyConnector : LobbyConnector
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StartLobby()
     {
-        NetworkConnector.StartLobby();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void JoinLobby(PlatformLobby lobbyParams)
     {
-        NetworkConnector.JoinLobby(lobbyParams);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnShutdown()
     {
-        NetworkConnector.Disconnect(true);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void RequestFriendsList(FriendsMenu menu)
     {
-        NetworkConnector.instance.RequestFriendsList(menu);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool IsInLobby()
     {
-        return lobby != null;
+        return PlatformManager.instance.platformLobby.CurrentLobby != null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override PlatformLobby GetLobby()
     {
-        return lobby;
+        return PlatformManager.instance.platformLobby.CurrentLobby;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void LeaveLobby()
     {
-        lobby = null;
+        PlatformManager.instance.platformLobby.CurrentLobby = null;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -70,7 +63,6 @@ public class LocalLobbyConnector : LobbyConnector
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void InviteFriend(PlatformUserId friend)
     {
-        NetworkConnector.InvitePlayer(friend);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -91,18 +83,18 @@ public class LocalLobbyConnector : LobbyConnector
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StopSteamLobby()
     {
-        lobby = null;
+        LeaveLobby();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StopEpicLobby()
     {
-        lobby = null;
+        LeaveLobby();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void StopPlayFabLobbyAndServer()
     {
-        lobby = null;
+        LeaveLobby();
     }
 }
