@@ -7,6 +7,11 @@ public static class NetworkManagerNfrGameBased
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void QuitMultiplayerGame()
     {
+        if (NetworkConnector.isHost || NetworkConnector.isClient)
+        {
+            NetworkConnector.Disconnect(false);
+        }
+
         if (NetworkClient.active)
         {
             NetworkClient.Disconnect();

@@ -1042,6 +1042,7 @@ public partial class TechTreeState
 			researched = MarkTechAsActive(u, true);
 			if (researched)
 			{
+				RefreshDataPostTechChange();
 				MessagingManager.instance.RpcUnlockTech(u.uniqueId);
 			}
 		}
