@@ -17,6 +17,8 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 
 	public bool _isOpen;
 
+	public int controllingInventoryIndex = -1;
+
 	public ECommand currentButtonPressed;
 
 	public ECommand currentButtonRelease;
@@ -45,6 +47,15 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 		get
 		{
 			return ref _inventoryRef.Get();
+		}
+	}
+
+	public virtual int selectedIndex
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return -1;
 		}
 	}
 

@@ -63,6 +63,9 @@ public class InventoryUI
 
 	public Vector2Int selectedCoords;
 
+	[NonSerialized]
+	public UnityEngine.Events.UnityEvent onSelected = new UnityEngine.Events.UnityEvent();
+
 	public bool controllable;
 
 	public int selectionIndex
@@ -76,6 +79,24 @@ public class InventoryUI
 		set
 		{
 			selectedCoords = GetCoordinates(value);
+		}
+	}
+
+	public InventoryResourceSlotUI selectedSlot
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return selectionIndex >= 0 && selectionIndex < slots.Count ? slots[selectionIndex] : null;
+		}
+	}
+
+	public ResourceStack selectedStack
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return selectedSlot != null ? selectedSlot.itemStack : ResourceStack.EMPTY;
 		}
 	}
 
@@ -926,6 +947,13 @@ public class InventoryUI
 	{
 		storage = newStorage;
 		SetAsPlayerInventory(false);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void onGainedFocus()
+	{
+		isSelected = true;
+		onSelected.Invoke();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
