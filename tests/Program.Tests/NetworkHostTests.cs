@@ -42,18 +42,30 @@ public class NetworkHostTests
         Assert.Equal(0, networked.mouseBuffer.quantity);
         Assert.Equal(10, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3)));
 
-        var def = ScriptableObject.CreateInstance<SmelterDefinition>();
-        def.Register(MachineManager.instance);
-        var smelter = def.BuildGenericHelper(0, new Vector3Int(4, 0, 4), def.MACHINE_ID, forceBuild: true).Cast<SmelterInstance>();
-        Assert.True(smelter.Get().AddResources(2, out _, 4));
-        int copper = Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(2));
-        Send(new TakeAllAction { actionType = NetworkAction.NetworkActionType.TakeAll, info = new TakeAllInfo { machineIDs = new[] { smelter.instanceId, 0u } } });
-        Assert.Equal(copper + 4, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(2)));
-        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(2));
+        var smelter = BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(180, 0, 120), 0);
+        var second = BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(184, 0, 120), 0);
+        Assert.True(smelter.GetInventory(0).AddResources(2, 4));
+        Assert.True(second.GetInventory(0).AddResources(3, 6));
+        var copper = SaveState.GetResInfoFromId(2);
+        var coal = SaveState.GetResInfoFromId(3);
+        int copperHeld = Player.instance.inventory.GetResourceCount(copper);
+        Send(new TakeAllAction { actionType = NetworkAction.NetworkActionType.TakeAll, info = new TakeAllInfo { machineIDs = new[] { smelter.instanceId, 0u, second.instanceId } } });
+        Assert.Equal(copperHeld + 4, Player.instance.inventory.GetResourceCount(copper));
+        Assert.Equal(16, Player.instance.inventory.GetResourceCount(coal));
+        Assert.True(smelter.GetInventory(0).IsEmpty());
+        Assert.True(second.GetInventory(0).IsEmpty());
 
-        Player.instance.crafting.InitDictionaryState();
-        Send(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = 3, amount = 2 });
+        Send(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = 22, amount = 2 });
         Assert.False(Player.instance.crafting.craftingQueue.isEmpty);
+        for (int frame = 0; frame < 60 * 5; frame++) EngineLoop.RunFrame();
+        Assert.Equal(2, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(22)));
+
+        var equipment = Player.instance.equipment;
+        Assert.IsType<PickaxeInfo>(equipment.pickaxe.info);
+        Assert.IsType<ScannerInfo>(Player.instance.scanner.info);
+        Assert.IsType<TerrainManipulatorInfo>(Player.instance.manipulator.info);
+        Assert.Equal(3, equipment.equipmentLookup.Count);
+        Assert.NotNull(PlayerDigger.instance);
     }
 
     [Fact]
