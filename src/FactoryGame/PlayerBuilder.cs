@@ -159,6 +159,17 @@ public partial class PlayerBuilder : MonoBehaviour
     public void Init()
     {
         cam = Player.instance.cam;
+        _conveyorBuilder = gameObject.AddComponent<ConveyorBuilder>();
+        _drillBuilder = gameObject.AddComponent<DrillBuilder>();
+        _floorBuilder = gameObject.AddComponent<FloorBuilder>();
+        _hvcBuilder = gameObject.AddComponent<HighVoltageCableBuilder>();
+        _machineInstanceDefaultBuilder = gameObject.AddComponent<MachineInstanceDefaultBuilder>();
+        _structureBuilder = gameObject.AddComponent<StructureBuilder>();
+        MachineBasedLogisticsObject aim = gameObject.AddComponent<MachineBasedLogisticsObject>();
+        foreach (ProceduralBuilder builder in GetComponents<ProceduralBuilder>())
+        {
+            builder.myVisuals = aim;
+        }
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnEnable()
@@ -169,7 +180,30 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Update()
     {
-
+        GameData.instance.pickMode = InAContructionMode;
+        BuilderInfo selected = Player.instance.toolbar.selectedBuildableInfo;
+        if (selected != _lastBuilderInfo)
+        {
+            ResetCurrentBuilder();
+            _lastBuilderInfo = selected;
+            RefreshBuildMode();
+            if (_currentBuilder != null)
+            {
+                _currentBuilder.CreateNewInstance(selected);
+                _currentBuilder.OnShow();
+                selected.InitGridInfo(ref _currentBuilder.curGridPlacement);
+            }
+        }
+        UpdateRaycasts();
+        if (InEraseMode)
+        {
+            DeconstructionUpdate();
+        }
+        else
+        {
+            UpdatePlacement();
+        }
+        ProcessInput();
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDestroy()
@@ -180,19 +214,48 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateRaycasts()
     {
-
+        _cameraOrigin = cam.transform.position;
+        _cameraDirection = cam.transform.forward;
+        _hasRaycastHit = Physics.Raycast(_cameraOrigin, _cameraDirection, out _raycastHit, _buildAimRange, buildableMask);
+        if (_hasRaycastHit)
+        {
+            _raycastHitPos = _raycastHit.point;
+            _currentAimTarget = _raycastHit.point;
+            _currentAimNormal = _raycastHit.normal;
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CheckTargetLogisticsObject()
     {
-
+        _targetInteractionMachineRef = WorldGrid.inst.GetMachineInstanceRefAt(Vector3Int.FloorToInt(_currentAimTarget - _currentAimNormal * 0.5f));
+        _targetSnapAgainstMachineRef = InEraseMode ? default : _targetInteractionMachineRef;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdatePlacement()
     {
-
+        if (!_hasRaycastHit)
+        {
+            return;
+        }
+        CheckTargetLogisticsObject();
+        if (_currentBuilder == null)
+        {
+            return;
+        }
+        MachineBasedLogisticsObject aim = _currentBuilder.myVisuals;
+        aim.hasCastHit = _hasRaycastHit;
+        aim.currentAimHit = _raycastHit;
+        aim.currentAimOrigin = _cameraOrigin;
+        aim.currentAimDir = _cameraDirection;
+        aim.currentAimTarget = _currentAimTarget;
+        ref GridInfo placement = ref _currentBuilder.curGridPlacement;
+        gridPlacementInfo.size = placement.size;
+        GridAlignedUpdatePlacement();
+        placement.InitWithSizeAndGridMin(placement.size, gridPlacementInfo.gridMin);
+        placement.InitMatricesFromCurrentCoords();
+        _currentBuilder.OnUpdate();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -335,7 +398,17 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void DeconstructionUpdate()
     {
-
+        if (!_hasRaycastHit)
+        {
+            return;
+        }
+        CheckTargetLogisticsObject();
+        targetDeconstructables ??= new List<GenericMachineInstanceRef>();
+        targetDeconstructables.Clear();
+        if (_targetInteractionMachineRef.IsValid())
+        {
+            targetDeconstructables.Add(_targetInteractionMachineRef);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -399,7 +472,33 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void ProcessInput()
     {
-
+        InputHandler input = InputHandler.instance;
+        if (input.EraseToggle)
+        {
+            ToggleBuildMode();
+        }
+        if (input.UsePressed && InEraseMode && HasTargetDeconstructable(out _))
+        {
+            EraseMachineAction erase = new EraseMachineAction { info = new EraseMachineInfo { machineIDs = targetDeconstructables.ConvertAll(machine => machine.instanceId).ToArray() } };
+            erase.ProcessOnHost(null);
+            targetDeconstructables.Clear();
+        }
+        else if (input.UsePressed && InAContructionMode && _currentBuilder != null)
+        {
+            BuildMachineAction build = _currentBuilder.GenerateNetworkData();
+            build.resourceCostID = _lastBuilderInfo.uniqueId;
+            build.resourceCostAmount = _currentBuilder.currentNumUnits;
+            build.playerChanges = new List<NetworkInventorySlot>();
+            build.ProcessOnHost(null);
+        }
+        if (input.RotateRightPressed && _currentBuilder != null)
+        {
+            _currentBuilder.OnRotate();
+        }
+        else if ((input.RotateRightPressed || input.RotateLeftPressed) && _targetInteractionMachineRef.IsValid())
+        {
+            new RotateMachineAction { info = new RotateMachineInfo { machineID = _targetInteractionMachineRef.instanceId }, amount = input.RotateRightPressed ? 1 : 3 }.ProcessOnHost(null);
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,7 +9,7 @@ public class SimpleBuildInfo : NetworkBuildInfo {
 
     public override BuilderInfo.BuilderType builderType {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => BuilderInfo.BuilderType.MachineInstanceDefaultBuilder;
+        get => machineDef is BuilderInfo info ? info.builderType : BuilderInfo.BuilderType.MachineInstanceDefaultBuilder;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -28,6 +28,12 @@ public class EraseMachineInfo : NetworkActionInfo
         {
             if (MachineManager.instance.GetGenericRefFromId(machineIDs[i], out GenericMachineInstanceRef machine) && machine.IsValid() && machine.GetCommonInfo().canErase)
             {
+                ref GridInfo gridInfo = ref machine.GetGridInfo();
+                for (int x = gridInfo.xMin; x <= gridInfo.xMax; x++)
+                    for (int y = gridInfo.yMin; y <= gridInfo.yMax; y++)
+                        for (int z = gridInfo.zMin; z <= gridInfo.zMax; z++)
+                            WorldGrid.inst.occupiedCells.Remove(new UnityEngine.Vector3Int(x, y, z));
+                Player.instance.inventory.AddResources(machine.builderInfo.uniqueId, 1);
                 machine.Destroy();
                 erasedAny = true;
             }

@@ -32,6 +32,11 @@ public class RotateMachineAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool ProcessOnHost(NetworkConnectionToClient sender)
 	{
+		if (!MachineManager.instance.GetGenericRefFromId(this.info.machineID, out GenericMachineInstanceRef machine) || !machine.GetCommonInfo().canRotate)
+		{
+			return false;
+		}
+		machine.builderInfo.RotateBy(machine, this.amount);
 		return true;
 	}
 }

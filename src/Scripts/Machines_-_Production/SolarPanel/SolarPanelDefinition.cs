@@ -19,7 +19,7 @@ public class SolarPanelDefinition : MachineDefinition<SolarPanelInstance, SolarP
         public bool useYForward;
     }
 
-    public PowerSupplyData powerSupplyData;
+    public PowerSupplyData powerSupplyData = new PowerSupplyData();
     public ObjectPlacementOverrides objectPlacementOverrides;
 
     [MethodImpl(MethodImplOptions.NoInlining)]

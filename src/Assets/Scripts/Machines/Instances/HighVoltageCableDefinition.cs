@@ -102,13 +102,14 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void Register(MachineManager machineManager)
     {
+        base.Register(machineManager);
         registered = true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void InitInstance(ref HighVoltageCableInstance newInstance)
     {
-        
+        base.InitInstance(ref newInstance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

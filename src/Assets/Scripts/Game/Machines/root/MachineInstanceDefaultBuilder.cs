@@ -22,7 +22,9 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnShow() {
+		newBuildInfo ??= new SimpleBuildInfo();
 		newBuildInfo.machineDef = (IMachineDefinition)curBuilderInfo;
+		newBuildInfo.machineId = newBuildInfo.machineDef.MACHINE_ID;
 		newBuildInfo.variationIndex = currentVariationIndex;
 
 		UpdateBasedOnScroll(canRotate? OffsetForRotation(curGridPlacement.rotationIndex) : 0);
@@ -164,8 +166,7 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 			return false;
 		}
 
-		Build(newBuildInfo, removeResources: false, out _, forceBuild);
-		return true;
+		return Build(newBuildInfo, removeResources: false, out _, forceBuild);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -278,6 +279,8 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool Build(SimpleBuildInfo buildInfo, bool removeResources, out GenericMachineInstanceRef retRef, bool forceBuild, bool ignoreVoxels = false) {
 		retRef = BuildImmediate(buildInfo);
+		if (removeResources && retRef != default)
+			Player.instance.inventory.TryRemoveResources(retRef.builderInfo, 1);
 
 		return retRef != default;
 	}

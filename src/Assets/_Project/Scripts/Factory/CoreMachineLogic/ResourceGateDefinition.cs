@@ -38,7 +38,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void InitInstance(ref ResourceGateInstance newInstance)
     {
-
+        base.InitInstance(ref newInstance);
     }
 
     #region Data

@@ -30,6 +30,7 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
 
     public override void InitInstance(ref StructureInstance newInstance)
     {
+        base.InitInstance(ref newInstance);
     }
 
     public override void RotateBy(ref StructureInstance inst, int amount)

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BuildJobTests
+{
+    static BuilderInfo Shipped<T>() where T : BuilderInfo
+    {
+        return GameDefines.instance.buildableResources.OfType<T>().FirstOrDefault();
+    }
+
+    static void Frames(int count)
+    {
+        for (int frame = 0; frame < count; frame++) EngineLoop.RunFrame();
+    }
+
+    static void Press(string action)
+    {
+        InputQueue.Press(action);
+        Frames(2);
+    }
+
+    static void Select(BuilderInfo info)
+    {
+        Player.instance.toolbar.SetToolbarKey(0, info);
+        Press("Toolbar1");
+    }
+
+    static void Aim(Vector3 point, Vector3 normal)
+    {
+        var builder = Player.instance.builder;
+        builder._hasRaycastHit = true;
+        builder._currentAimTarget = point;
+        builder._currentAimNormal = normal;
+        if (builder.InEraseMode) builder.DeconstructionUpdate();
+        else builder.UpdatePlacement();
+    }
+
+    static int Count(BuilderInfo info) => Player.instance.inventory.GetResourceCount(info.uniqueId);
+
+    static GenericMachineInstanceRef MachineAt(Vector3Int cell) => WorldGrid.inst.GetMachineInstanceRefAt(cell);
+
+    [Fact]
+    public void ThePlayerBuildsErasesAndRotatesMachinesFromTheToolbar()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var buildables = new[] { Shipped<SmelterDefinition>(), Shipped<AssemblerDefinition>(), Shipped<ConveyorDefinition>(), Shipped<InserterDefinition>(),
+            Shipped<DrillDefinition>(), Shipped<FloorDefinition>(), Shipped<StructureDefinition>(), Shipped<HighVoltageCableDefinition>() }.Where(info => info != null).ToList();
+
+        var built = new List<(BuilderInfo info, Vector3Int cell)>();
+        int x = 2000;
+        foreach (var info in buildables)
+        {
+            Select(info);
+            Assert.Same(info, Player.instance.builder.CurrentBuilderInfo);
+            int runLength = info is ConveyorDefinition ? 3 : 1;
+            for (int i = 0; i < runLength; i++, x += 8)
+            {
+                int before = Count(info);
+                Assert.True(before > 0, info.name + " is in the starting inventory");
+                var cell = new Vector3Int(x, 0, 2000);
+                Aim(cell, Vector3.up);
+                Press("Use");
+                Assert.Equal(before - 1, Count(info));
+                Assert.Equal(info, MachineAt(cell).builderInfo);
+                built.Add((info, cell));
+            }
+        }
+
+        if (built.Count > 0)
+        {
+            var (first, firstCell) = built[0];
+            Select(first);
+            int count = Count(first);
+            Aim(firstCell, Vector3.up);
+            Press("Use");
+            Assert.Equal(count, Count(first));
+
+            Player.instance.inventory.TryRemoveResources(first.uniqueId, count);
+            var freeCell = new Vector3Int(x, 0, 2000);
+            Aim(freeCell, Vector3.up);
+            Press("Use");
+            Assert.False(MachineAt(freeCell).IsValid());
+
+            Press("Erase");
+            Assert.True(Player.instance.builder.InEraseMode);
+            var machine = MachineAt(firstCell);
+            Aim((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+            Press("Use");
+            Assert.Equal(1, Count(first));
+            Assert.False(MachineAt(firstCell).IsValid());
+            Assert.False(WorldGrid.inst.occupiedCells.ContainsKey(firstCell));
+            Press("Erase");
+            Assert.False(Player.instance.builder.InEraseMode);
+
+            var (last, lastCell) = built[built.Count - 1];
+            Press("Toolbar2");
+            Assert.Null(Player.instance.builder.CurrentBuilder);
+            machine = MachineAt(lastCell);
+            int rotation = machine.GetGridInfo().rotationIndex;
+            Aim((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+            Press("RotateRight");
+            Assert.Equal((rotation + 1) % 4, MachineAt(lastCell).GetGridInfo().rotationIndex);
+        }
+    }
+}
