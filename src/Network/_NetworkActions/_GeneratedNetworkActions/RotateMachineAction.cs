@@ -32,7 +32,7 @@ public class RotateMachineAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool ProcessOnHost(NetworkConnectionToClient sender)
 	{
-		if (!MachineManager.instance.GetGenericRefFromId(this.info.machineID, out GenericMachineInstanceRef machine) || !machine.GetCommonInfo().canRotate)
+		if (!MachineManager.instance.GetGenericRefFromId(this.info.machineID, out GenericMachineInstanceRef machine))
 		{
 			return false;
 		}
