@@ -142,9 +142,6 @@ public partial class MachineManager
         Register<MemoryTreeInstance, MemoryTreeDefinition>(new MemoryTreeDefinition());
         Register<StructureInstance, StructureDefinition>(new StructureDefinition());
         Register<BlastSmelterInstance, BlastSmelterDefinition>(new BlastSmelterDefinition());
-        foreach (BuilderInfo buildable in GameDefines.instance.buildableResources) {
-            (buildable as IMachineDefinition)?.Register(this);
-        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
