@@ -84,11 +84,12 @@ public class BuildJobTests
             Press("Erase");
             Assert.True(Player.instance.builder.InEraseMode);
             var machine = MachineAt(firstCell);
-            Aim((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+            var erased = machine.GetGridInfo();
+            Aim((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
             Press("Use");
             Assert.Equal(1, Count(first));
             Assert.False(MachineAt(firstCell).IsValid());
-            Assert.False(WorldGrid.inst.occupiedCells.ContainsKey(firstCell));
+            Assert.DoesNotContain(WorldGrid.inst.occupiedCells.Keys, cell => cell.x >= erased.xMin && cell.x <= erased.xMax && cell.y >= erased.yMin && cell.y <= erased.yMax && cell.z >= erased.zMin && cell.z <= erased.zMax);
             Press("Erase");
             Assert.False(Player.instance.builder.InEraseMode);
 
