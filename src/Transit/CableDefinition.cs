@@ -207,6 +207,7 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     }
 
     public override void InitInstance(ref TransitCableInstance newInstance) {
+        base.InitInstance(ref newInstance);
     }
 
     public override FunctionContainerForMachineInstance<TransitCableInstance> CreateResourceContainerImplementation() {

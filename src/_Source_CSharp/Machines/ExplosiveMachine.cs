@@ -172,6 +172,7 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref ExplosiveInstance newInstance)
 	{
+		base.InitInstance(ref newInstance);
         newInstance.visualPositionOffset = Vector3.zero;
 		newInstance.visualOrientation = Vector3.up;
 		newInstance.blastDirection = Vector3.up;

@@ -69,6 +69,8 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     {
         // If we have networked grid info, load that information first.
         base.LoadStateData(ref inst, in saveData);
+        if (!saveData.HasExtraData())
+            return;
 
         // Deserialize give info
         var extraLoadData = saveData.ConvertExtraData<ExtraResourceGateSaveData>();

@@ -97,7 +97,8 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 
 	public override void LoadStateData(ref BlastSmelterInstance inst, in SaveState.BuildableSaveData saveData)
 	{
-		ExtraBlastSmelterSaveData newExtraData = saveData.extraData as ExtraBlastSmelterSaveData;
+		if (!(saveData.extraData is ExtraBlastSmelterSaveData newExtraData))
+			return;
 
 		inst.targetRecipe = GameData.instance.AllRecipes.TryGetValue(newExtraData.targetRecipeId, out var targetRecipe) ? targetRecipe : null;
 		inst.currentFuelInfo = GameData.instance.resourceDict.TryGetValue(newExtraData.fuelType, out var fuelType) ? fuelType : null;

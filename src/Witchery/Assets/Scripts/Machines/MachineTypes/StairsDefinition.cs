@@ -15,7 +15,7 @@ public class StairsDefinition : MachineDefinition<StairsInstance, StairsDefiniti
 
     public override void InitInstance(ref StairsInstance newInstance)
     {
-        
+        base.InitInstance(ref newInstance);
     }
 
     public override void OnDeconstruct(ref StairsInstance erasedInstance)

@@ -12,6 +12,7 @@ public class TeleporterPadDefinition : MachineDefinition<TeleporterPadInstance, 
     }
     public override void InitInstance(ref TeleporterPadInstance newInstance)
     {
+        base.InitInstance(ref newInstance);
         newInstance.commonInfo.variationIndex = 0;
     }
 }
