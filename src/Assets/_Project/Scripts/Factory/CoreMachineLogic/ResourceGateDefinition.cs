@@ -38,7 +38,7 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void InitInstance(ref ResourceGateInstance newInstance)
     {
-
+        base.InitInstance(ref newInstance);
     }
 
     #region Data
@@ -69,6 +69,8 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     {
         // If we have networked grid info, load that information first.
         base.LoadStateData(ref inst, in saveData);
+        if (!saveData.HasExtraData())
+            return;
 
         // Deserialize give info
         var extraLoadData = saveData.ConvertExtraData<ExtraResourceGateSaveData>();
