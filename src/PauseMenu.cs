@@ -790,4 +790,46 @@ public class PauseMenu : UIMenu
 		}
 
 	}
+
+	/// <summary>The pause menu's view that the game scene held: its entries, the saves, settings and controls groups, the settings and friends menus and the quit popup.</summary>
+	public static PauseMenu CreateView(Transform parent)
+	{
+		var menu = new GameObject("PauseMenu").AddComponent<PauseMenu>();
+		menu.gameObject.SetActive(false);
+		menu.transform.SetParent(parent);
+		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		menu.menuSelections = new MainMenuItem[(int)PauseMenuOptions.ExitGame + 1];
+		for (int i = 0; i < menu.menuSelections.Length; i++)
+		{
+			var item = new GameObject(((PauseMenuOptions)i).ToString()).AddComponent<MainMenuItem>();
+			item.transform.SetParent(menu.transform);
+			item.selectionGroup = new GameObject("Selection").AddComponent<CanvasGroup>();
+			item.selectionGroup.transform.SetParent(item.transform);
+			item.grayedOutSelectionGroup = new GameObject("GrayedOut").AddComponent<CanvasGroup>();
+			item.grayedOutSelectionGroup.transform.SetParent(item.transform);
+			item.itemText = item.gameObject.AddComponent<TextMeshProUGUI>();
+			item.itemText.text = ((PauseMenuOptions)i).ToString();
+			menu.menuSelections[i] = item;
+		}
+		foreach (var name in new[] { "SavesGroup", "ControlsGroup", "SidebarGroup", "BackButton", "MouseGroup", "PauseReminder" })
+		{
+			var group = new GameObject(name).AddComponent<CanvasGroup>();
+			group.transform.SetParent(menu.transform);
+			group.alpha = 0f;
+		}
+		menu.savesGroup = menu.transform.Find("SavesGroup").GetComponent<CanvasGroup>();
+		menu.controlsGroup = menu.transform.Find("ControlsGroup").GetComponent<CanvasGroup>();
+		menu.sidebarGroup = menu.transform.Find("SidebarGroup").GetComponent<CanvasGroup>();
+		menu.backButtonCG = menu.transform.Find("BackButton").GetComponent<CanvasGroup>();
+		menu.mouseCanvasGroup = menu.transform.Find("MouseGroup").GetComponent<CanvasGroup>();
+		menu.pauseReminder = menu.transform.Find("PauseReminder").GetComponent<CanvasGroup>();
+		menu._settingsMenu = SettingsMenu.CreateView(menu.transform);
+		menu.settingsGroup = menu._settingsMenu.gameObject.AddComponent<CanvasGroup>();
+		menu.settingsGroup.alpha = 0f;
+		menu._friendsMenu = FriendsMenu.CreateView(menu.transform);
+		menu.confirmQuitSubmenu = new GameObject("ConfirmQuitPopup").AddComponent<ConfirmQuitPopup>();
+		menu.confirmQuitSubmenu.transform.SetParent(menu.transform);
+		menu.confirmQuitSubmenu.myCanvasGroup = menu.confirmQuitSubmenu.gameObject.AddComponent<CanvasGroup>();
+		return menu;
+	}
 }

@@ -68,7 +68,7 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public override void Init()
+	public virtual void Init()
 	{
 	}
 

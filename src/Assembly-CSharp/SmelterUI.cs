@@ -405,4 +405,52 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		base.OnClose(closeCarouselUI);
 		Techtonica.UI.ButtonPrompts.instance.HideButtonPrompts();
 	}
+
+	/// <summary>The smelter menu's view that the game scene held: its inventories' slots (9 each, the player's as many as the player's inventory), texts, bars and grayed-out items.</summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static SmelterUI CreateView(Transform parent)
+	{
+		var menu = new GameObject("SmelterUI").AddComponent<SmelterUI>();
+		menu.gameObject.SetActive(false);
+		menu.transform.SetParent(parent);
+		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		InventoryUI Inventory(string name, int count)
+		{
+			var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>() };
+			for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(menu.transform, name + i));
+			inventory.gridComponent = new GameObject(name + "Grid").AddComponent<InventoryGridUI>();
+			inventory.gridComponent.gameObject.SetActive(false);
+			inventory.gridComponent.transform.SetParent(menu.transform);
+			inventory.gridComponent.ui = inventory;
+			return inventory;
+		}
+		menu.inputInventoryUI = Inventory("Input", 9);
+		menu.outputInventoryUI = Inventory("Output", 9);
+		menu.fuelInventoryUI = Inventory("Fuel", 1);
+		menu.playerInventoryUI = Inventory("Player", 0);
+		TextMeshProUGUI Text(string name)
+		{
+			var text = new GameObject(name).AddComponent<TextMeshProUGUI>();
+			text.transform.SetParent(menu.transform);
+			return text;
+		}
+		menu.machineTypeText = Text("MachineType");
+		menu.machineNumberText = Text("MachineNumber");
+		menu.progressPercentText = Text("Progress");
+		menu.fuelLeftPercentText = Text("FuelLeft");
+		menu.selectedInfoText = Text("SelectedInfo");
+		menu.producingText = Text("Producing");
+		menu.progressBarFill = menu.gameObject.AddComponent<UITransformFiller>();
+		menu.fuelLeftBarFill = menu.progressBarFill;
+		menu.fuelMask = new GameObject("FuelMask").AddComponent<CanvasGroup>();
+		menu.fuelMask.transform.SetParent(menu.transform);
+		menu.fuelGrayedOut = new GrayedOutInventoryItem { slot = InventoryResourceSlotUI.CreateView(menu.transform, "FuelGrayedOut") };
+		menu.outputGrayedOut = new GrayedOutInventoryItem { slot = InventoryResourceSlotUI.CreateView(menu.transform, "OutputGrayedOut") };
+		menu.controllerButtonPrompts = new GameObject("ControllerButtonPrompts").AddComponent<ControllerInventoryButtonPrompts>();
+		menu.controllerButtonPrompts.transform.SetParent(menu.transform);
+		menu.mkbButtonPrompts = new GameObject("MKBButtonPrompts").AddComponent<MKBInventoryButtonPrompts>();
+		menu.mkbButtonPrompts.transform.SetParent(menu.transform);
+		for (int i = 0; i < 9; i++) menu.inputGrayedOut.Add(new GrayedOutInventoryItem { slot = InventoryResourceSlotUI.CreateView(menu.transform, "InputGrayedOut" + i) });
+		return menu;
+	}
 }

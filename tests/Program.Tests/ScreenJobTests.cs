@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -75,5 +76,42 @@ public class ScreenJobTests
         Assert.True(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
         BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions.Settings);
         Assert.Contains("Sprint True", Logged(() => Press("Return")));
+    }
+
+    [Fact]
+    public void InAGameEscapeOpensAndClosesThePauseMenuAndAMachineOpensItsMenu()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        Assert.NotNull(ui);
+
+        var text = Logged(() => Press("Escape"));
+        Assert.True(ui.pauseMenuOpen);
+        Assert.True(ui.pauseMenu.isOpen);
+        Assert.Contains("[UIManager] PauseMenu: Resume, SaveGame", text);
+        Press("Escape");
+        Assert.False(ui.pauseMenuOpen);
+        Assert.False(ui.pauseMenu.isOpen);
+
+        var smelter = GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First();
+        Player.instance.toolbar.SetToolbarKey(0, smelter);
+        Press("Alpha1");
+        foreach (var x in new[] { 3000, 3010 })
+        {
+            var builder = Player.instance.builder;
+            builder._hasRaycastHit = true;
+            builder._currentAimTarget = new Vector3Int(x, 0, 3000);
+            builder._currentAimNormal = Vector3.up;
+            builder.UpdatePlacement();
+            Press("Mouse0");
+        }
+        var first = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000));
+        var second = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3010, 0, 3000));
+        Assert.True(first.IsValid() && second.IsValid());
+
+        text = Logged(() => { ui.OpenMachineMenu(second); Frames(2); });
+        Assert.True(ui.smelterMenu.isOpen);
+        Assert.Equal(second.instanceId, ui.smelterMenu._inventoryRef.instanceId);
+        Assert.Contains("[UIManager] SmelterUI", text);
     }
 }

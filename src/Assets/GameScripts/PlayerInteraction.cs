@@ -86,6 +86,8 @@ public partial class PlayerInteraction : MonoBehaviour
         UpdateRaycastTarget();
         UpdateTakeResourcesBox();
         UpdateUI();
+        if (InputHandler.instance.InteractShortUp && targetMachineRef.IsValid())
+            UIManager.instance.OpenMachineMenu(targetMachineRef);
 
         hasOutlineOn = false;
 

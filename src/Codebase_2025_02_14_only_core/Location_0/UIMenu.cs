@@ -45,7 +45,7 @@ public partial class UIManager : MonoBehaviour
 
         foreach (var machineMenu in machineMenus)
         {
-            machineMenu.Init();
+            if (machineMenu) machineMenu.Init();
         }
 
         inputHandler = InputHandler.instance;
@@ -93,6 +93,19 @@ public partial class UIManager : MonoBehaviour
         
         wasAnyMenuOpen = isAnyMenuOpen;
         toggleObjectsOff = false;
+    }
+
+    /// <summary>What the game scene held for the menus: the manager, and each menu's view in the lists the scene held.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static UIManager Create()
+    {
+        var manager = new GameObject("UIManager").AddComponent<UIManager>();
+        manager.gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();
+        manager.machineMenus = new List<UIMenu>(new UIMenu[System.Enum.GetValues(typeof(MachineTypeEnum)).Length]);
+        manager.pauseMenu = PauseMenu.CreateView(manager.transform);
+        manager.uiMenus.Add(manager.pauseMenu);
+        manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
+        return manager;
     }
 
     #region Reset Static Reference
@@ -218,6 +231,7 @@ public partial class UIManager : MonoBehaviour
     {
         var machineType = machineRef.typeIndex;
         machineMenus[(int)machineType].TryOpen(machineRef);
+        OpenMenu(machineMenus[(int)machineType]);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -246,6 +260,15 @@ public partial class UIManager : MonoBehaviour
     public void ProcessInput()
     {
         ProcessJoystickInput();
+
+        if (inputHandler.Pause)
+        {
+            if (hasOpenMenu) CloseAllMenus();
+            else OpenMenu(pauseMenu);
+        }
+        else if (inputHandler.OpenInventoryCraftingMenu) OpenMenu(inventoryCraftingMenu);
+        else if (inputHandler.OpenTechTreeMenu) OpenMenu(techTreeMenu);
+        else if (inputHandler.OpenJournalMenu) OpenMenu(journalMenu);
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)
@@ -272,6 +295,7 @@ public partial class UIManager : MonoBehaviour
         }
         
         menu.TransitionIn();
+        Debug.Log("[UIManager] " + menu.name + ": " + string.Join(", ", System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(menu.GetComponentsInChildren<TMP_Text>(true), text => text.text), text => text != "")));
         if (!activeMenus.Contains(menu))
             activeMenus.Add(menu);
         UpdateFocusedMenu();

@@ -216,6 +216,7 @@ public abstract class UIMenu : MonoBehaviour
 		else
 		{
 			yield return this.TransitionOutCoroutine();
+			base.gameObject.SetActive(false);
 		}
 		if (this.myCanvas && this.myCanvas.renderMode == RenderMode.WorldSpace)
 		{

@@ -260,6 +260,10 @@ public partial class FlowManager : MonoBehaviour
             {
                 GameManager.instance.PlayerQuestSystem = new GameObject("PlayerQuestSystem").AddComponent<PlayerQuestSystem>();
             }
+            if (UIManager.instance == null)
+            {
+                UIManager.Create();
+            }
 
             if (curLevel.useVoxelData)
             {

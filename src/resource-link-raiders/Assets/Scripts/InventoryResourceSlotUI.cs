@@ -218,4 +218,22 @@ public class InventoryResourceSlotUI : MouseInteraction
 		Vector3 rgb = colors != null && colors.Length > 0 ? colors[0] : Vector3.one;
 		spriteRenderer.color = new Color( rgb.x, rgb.y, rgb.z );
 	}
+
+	/// <summary>A slot's view as the menus' prefabs held it: its masks, an icon, a count text and its top text.</summary>
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static InventoryResourceSlotUI CreateView( Transform parent, string name ) {
+		var slot = new GameObject( name ).AddComponent<InventoryResourceSlotUI>();
+		slot.transform.SetParent( parent );
+		slot.coloredMask = slot.gameObject.AddComponent<CanvasGroup>();
+		slot.grayedOutMask = new GameObject( "GrayedOut" ).AddComponent<CanvasGroup>();
+		slot.availableBackground = new GameObject( "Available" ).AddComponent<CanvasGroup>();
+		slot.selectedMasks.Add( new GameObject( "Selected" ).AddComponent<CanvasGroup>() );
+		slot.resourceIcons.Add( slot.gameObject.AddComponent<Image>() );
+		slot.resourceCountTexts.Add( new GameObject( "Count" ).AddComponent<TextMeshProUGUI>() );
+		slot.topText = new GameObject( "Name" ).AddComponent<TextMeshProUGUI>();
+		foreach ( Component part in new Component[] { slot.grayedOutMask, slot.availableBackground, slot.selectedMasks[0], slot.resourceCountTexts[0], slot.topText } )
+			part.transform.SetParent( slot.transform );
+		slot._rect = slot.gameObject.AddComponent<RectTransform>();
+		return slot;
+	}
 }
