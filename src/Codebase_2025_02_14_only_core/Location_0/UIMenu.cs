@@ -105,6 +105,18 @@ public partial class UIManager : MonoBehaviour
         manager.pauseMenu = PauseMenu.CreateView(manager.transform);
         manager.uiMenus.Add(manager.pauseMenu);
         manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
+        var carousel = CarouselUI.CreateView(manager.transform);
+        manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
+        var journal = JournalUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] = journal;
+        foreach (var menu in new CarouselMenu[] { journal })
+        {
+            manager.RegisterCarouselMenu(menu);
+            manager.uiMenus.Add(menu);
+            carousel.RegisterMenuToList(menu, menu.menuType.ToString());
+        }
+        manager.activeMenus.AddRange(manager.uiMenus);
+        manager.isFirstUpdatePostLoad = true;
         return manager;
     }
 
@@ -266,15 +278,27 @@ public partial class UIManager : MonoBehaviour
             if (hasOpenMenu) CloseAllMenus();
             else OpenMenu(pauseMenu);
         }
-        else if (inputHandler.OpenInventoryCraftingMenu) OpenMenu(inventoryCraftingMenu);
-        else if (inputHandler.OpenTechTreeMenu) OpenMenu(techTreeMenu);
-        else if (inputHandler.OpenJournalMenu) OpenMenu(journalMenu);
+        else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
+        else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
+        else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)
         {
             freezeGameTime |= uiMenus[i].isOpen && uiMenus[i].freezesGameTime;
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OpenCarouselMenu(CarouselMenu menu)
+    {
+        if (menu == null)
+        {
+            Debug.LogWarning("Tried to open null menu");
+            return;
+        }
+        menu.Open();
+        OpenMenu(menu);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

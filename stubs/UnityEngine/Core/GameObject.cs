@@ -52,6 +52,15 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform) && m_Components[0].GetType() == typeof(Transform))
+            {
+                var rect = (RectTransform)Activator.CreateInstance(type, true);
+                rect.m_GameObject = this;
+                rect.name = name;
+                transform.MoveTo(rect);
+                m_Components[0] = rect;
+                return rect;
+            }
             var c = AddComponentInternal(type);
             if (c is Transform) return c;
             FillSerializedCollections(c);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Transform and RectTransform: local and world position, rotation and scale, parent, children, siblings.
+// Stand-in for UnityEngine.Transform and RectTransform: local and world position, rotation and scale, parent, children, siblings;
+// adding a RectTransform replaces the object's Transform, as in the engine.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -24,6 +25,20 @@ namespace UnityEngine
         }
 
         internal void RemoveChild(Transform child) => m_Children.Remove(child);
+
+        /// <summary>Hands this transform's place in the hierarchy to another, as the engine does when a RectTransform replaces a Transform.</summary>
+        internal void MoveTo(Transform other)
+        {
+            other.m_LocalPosition = m_LocalPosition;
+            other.m_LocalRotation = m_LocalRotation;
+            other.m_LocalScale = m_LocalScale;
+            other.m_Parent = m_Parent;
+            if (m_Parent != null) m_Parent.m_Children[m_Parent.m_Children.IndexOf(this)] = other;
+            other.m_Children = m_Children;
+            foreach (var child in m_Children) child.m_Parent = other;
+            m_Children = new List<Transform>();
+            m_Parent = null;
+        }
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class JournalUI : CarouselMenu
@@ -371,6 +372,7 @@ public class JournalUI : CarouselMenu
             }
         }
 
+        this.selectedCard = this.orderedCardList[0];
         this.SetCardSelected();
     }
 
@@ -381,6 +383,13 @@ public class JournalUI : CarouselMenu
             return;
         }
 
+        this.allTasks = new Dictionary<string, List<TaskEntryInfo>> { { STORED_CATEGORY, new List<TaskEntryInfo>() }, { DEBUG_CATEGORY, new List<TaskEntryInfo>() } };
+        foreach (int questId in this.currentInfoData.activeQuestIds.Concat(this.currentInfoData.completedQuestIds))
+        {
+            TaskEntryInfo task = new TaskEntryInfo { questData = this.currentInfoData._questsToIds[questId], completed = this.currentInfoData.completedQuestIds.Contains(questId), lastModifiedInVersion = this.CurrentVersion };
+            if (!this.allTasks.ContainsKey(task.category)) this.allTasks[task.category] = new List<TaskEntryInfo>();
+            this.allTasks[task.category].Add(task);
+        }
         base.Refresh();
         QuestLogUI.joystickMoveBlock = true;
         this.currentTask = -1;
@@ -661,6 +670,28 @@ public class JournalUI : CarouselMenu
         {
             base.GetComponent<ActionMenu>().OnButton(InputActions.MenuCancel.ToString());
         }
+    }
+
+    /// <summary>The journal's view that the game scene held: the card prefabs, their container, the detail panel and the close button.</summary>
+    public static JournalUI CreateView(Transform parent)
+    {
+        var menu = new GameObject("JournalUI").AddComponent<JournalUI>();
+        menu.transform.SetParent(parent);
+        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        menu.myCanvas = menu.gameObject.AddComponent<Canvas>();
+        menu.myRaycaster = menu.gameObject.AddComponent<UnityEngine.UI.GraphicRaycaster>();
+        menu.menuType = CarouselMenuType.Journal;
+        menu.scrollView = new GameObject("ScrollView").AddComponent<RectTransform>();
+        menu.scrollView.gameObject.transform.SetParent(menu.transform);
+        menu.entryContainer = menu.scrollView;
+        menu.entryCardPrefab = JournalTaskEntryCard.CreateView(parent);
+        menu.entryCardPrefab.gameObject.SetActive(false);
+        menu.categoryCardPrefab = JournalCategoryCard.CreateView(parent);
+        menu.categoryCardPrefab.gameObject.SetActive(false);
+        menu.detailPanel = JournalTaskDetailPanel.CreateView(menu.transform);
+        menu.closeButton = new GameObject("CloseButton", typeof(MouseInteraction));
+        menu.closeButton.transform.SetParent(menu.transform);
+        return menu;
     }
 
     public class TaskEntryInfo

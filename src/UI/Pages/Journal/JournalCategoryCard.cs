@@ -124,4 +124,21 @@ public partial class JournalCategoryCard : CardUI<JournalUI.TaskCategoryInfo>
     {
         selectedCG.alpha = selected ? 1 : 0;
     }
+
+    /// <summary>A category card's view as the journal's prefab held it: its label, collapse button text and state groups.</summary>
+    public static JournalCategoryCard CreateView(Transform parent)
+    {
+        var card = new GameObject("CategoryCard").AddComponent<JournalCategoryCard>();
+        card.transform.SetParent(parent);
+        card.canvasGroup = card.gameObject.AddComponent<CanvasGroup>();
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.categoryLabel = new GameObject("Label").AddComponent<TextMeshProUGUI>();
+        card.expandCollapseButtonText = new GameObject("ExpandCollapse").AddComponent<TextMeshProUGUI>();
+        card.newGroup = new GameObject("New").AddComponent<CanvasGroup>();
+        card.selectedCG = new GameObject("Selected").AddComponent<CanvasGroup>();
+        card.hoveredCG = new GameObject("Hovered").AddComponent<CanvasGroup>();
+        foreach (Component part in new Component[] { card.categoryLabel, card.expandCollapseButtonText, card.newGroup, card.selectedCG, card.hoveredCG })
+            part.transform.SetParent(card.transform);
+        return card;
+    }
 }

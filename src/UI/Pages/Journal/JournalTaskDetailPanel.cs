@@ -34,4 +34,20 @@ public class JournalTaskDetailPanel : CardUI<JournalUI.TaskEntryInfo>
 
         time.text        = info.questData is null ? "" : info.questData.endConditions[0].location == Vector3Int.one*int.MaxValue ? "" : info.questData.validTimeRemaining();
     }
+
+    /// <summary>The detail panel's view as the journal held it: its title, description and time texts and status groups.</summary>
+    public static JournalTaskDetailPanel CreateView(Transform parent)
+    {
+        var panel = new GameObject("DetailPanel").AddComponent<JournalTaskDetailPanel>();
+        panel.transform.SetParent(parent);
+        panel.canvasGroup = panel.gameObject.AddComponent<CanvasGroup>();
+        panel.title = new GameObject("Title").AddComponent<TextMeshProUGUI>();
+        panel.description = new GameObject("Description").AddComponent<TextMeshProUGUI>();
+        panel.time = new GameObject("Time").AddComponent<TextMeshProUGUI>();
+        panel.pinnedStatusCG = new GameObject("Pinned").AddComponent<CanvasGroup>();
+        panel.beaconsCG = new GameObject("Beacons").AddComponent<CanvasGroup>();
+        foreach (Component part in new Component[] { panel.title, panel.description, panel.time, panel.pinnedStatusCG, panel.beaconsCG })
+            part.transform.SetParent(panel.transform);
+        return panel;
+    }
 }

@@ -56,21 +56,21 @@ public abstract class CarouselMenu : UIMenu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void Open()
     {
-        gs.carouselUI.OpenCarouselMenu(this);
+        UIManager.instance.carouselUI.OpenCarouselMenu(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void Close(bool closeCarousel = false)
     {
         if (closeCarousel == true){
-            gs.carouselUI.CloseCarouselMenu();
+            UIManager.instance.carouselUI.CloseCarouselMenu();
         }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void LateUpdate()
     {
-        if(gs.carouselUI.isOpen == true)
+        if(UIManager.instance.carouselUI.isOpen == false)
             Close(true);
     }
 

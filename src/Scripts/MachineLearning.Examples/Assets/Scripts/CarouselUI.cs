@@ -209,7 +209,7 @@ public class CarouselUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void ReturnCarousel()
     {
-        CarouselUI carouselUI = GameState.instance.carouselUI;
+        CarouselUI carouselUI = UIManager.instance.carouselUI;
         if (carouselUI.isOpen)
             carouselUI.CloseCarouselMenu();
     }
@@ -279,5 +279,33 @@ public class CarouselUI : MonoBehaviour
         {
             mkbCGs[i].alpha = useController == true ? 0f : 1f;
         }
+    }
+
+    /// <summary>The carousel header's view that the game scene held: its canvas, title, pips, arrows and quick access popup.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static CarouselUI CreateView(Transform parent)
+    {
+        var carousel = new GameObject("CarouselUI").AddComponent<CarouselUI>();
+        carousel.transform.SetParent(parent);
+        carousel._myCanvas = carousel.gameObject.AddComponent<Canvas>();
+        carousel.myRaycaster = carousel.gameObject.AddComponent<GraphicRaycaster>();
+        carousel.topLevelRect = new GameObject("TopLevel").AddComponent<RectTransform>();
+        carousel.topLevelRect.gameObject.transform.SetParent(carousel.transform);
+        carousel.currentMenuTitle = new GameObject("Title").AddComponent<TextMeshProUGUI>();
+        carousel.currentMenuTitle.transform.SetParent(carousel.transform);
+        carousel.pipsParent = new GameObject("Pips").AddComponent<RectTransform>();
+        carousel.pipsParent.gameObject.transform.SetParent(carousel.transform);
+        carousel.menuPipPrefab = CarouselMenuPip.CreateView(carousel.transform);
+        carousel.menuPipPrefab.gameObject.SetActive(false);
+        carousel.leftArrow = new GameObject("LeftArrow").AddComponent<MouseInteraction>();
+        carousel.rightArrow = new GameObject("RightArrow").AddComponent<MouseInteraction>();
+        foreach (var arrow in new[] { carousel.leftArrow, carousel.rightArrow })
+        {
+            arrow.transform.SetParent(carousel.transform);
+            arrow.gameObject.AddComponent<Button>();
+        }
+        carousel.changeQuickAccessCG = new GameObject("ChangeQuickAccess").AddComponent<CanvasGroup>();
+        carousel.changeQuickAccessCG.transform.SetParent(carousel.transform);
+        return carousel;
     }
 }

@@ -157,4 +157,27 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
             playerData.lastViewedTasks = menu.currentInfoData.activeQuestIds;
         }
     }
+
+    /// <summary>A task card's view as the journal's prefab held it: its title, progress and time texts and state groups.</summary>
+    public static JournalTaskEntryCard CreateView(Transform parent)
+    {
+        var card = new GameObject("TaskEntryCard").AddComponent<JournalTaskEntryCard>();
+        card.transform.SetParent(parent);
+        card.canvasGroup = card.gameObject.AddComponent<CanvasGroup>();
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.taskTitle = new GameObject("Title").AddComponent<TextMeshProUGUI>();
+        card.progressPercent = new GameObject("Progress").AddComponent<TextMeshProUGUI>();
+        card.time = new GameObject("Time").AddComponent<TextMeshProUGUI>();
+        card.newGroup = new GameObject("New").AddComponent<CanvasGroup>();
+        card.selectedCG = new GameObject("Selected").AddComponent<CanvasGroup>();
+        card.hoveredCG = new GameObject("Hovered").AddComponent<CanvasGroup>();
+        card.pinBox = new GameObject("PinBox").AddComponent<CanvasGroup>();
+        card.pinnedImage = new GameObject("Pinned").AddComponent<CanvasGroup>();
+        card.progressCG = new GameObject("ProgressBar").AddComponent<CanvasGroup>();
+        card.progressBG = card.progressCG.gameObject.AddComponent<Image>();
+        card.progressFill = new GameObject("Fill").AddComponent<Image>();
+        foreach (Component part in new Component[] { card.taskTitle, card.progressPercent, card.time, card.newGroup, card.selectedCG, card.hoveredCG, card.pinBox, card.pinnedImage, card.progressCG, card.progressFill })
+            part.transform.SetParent(card.transform);
+        return card;
+    }
 }
