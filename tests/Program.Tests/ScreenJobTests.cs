@@ -112,6 +112,22 @@ public class ScreenJobTests
         text = Logged(() => { ui.OpenMachineMenu(second); Frames(2); });
         Assert.True(ui.smelterMenu.isOpen);
         Assert.Equal(second.instanceId, ui.smelterMenu._inventoryRef.instanceId);
-        Assert.Contains("[UIManager] SmelterUI", text);
+        Assert.Contains("[UIManager] SmelterUI: Smelter", text);
+        Press("Escape");
+        Assert.False(ui.smelterMenu.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+
+        text = Logged(() => Press("J"));
+        Assert.True(ui.journalMenu.isOpen);
+        Assert.NotEmpty(PlayerQuestSystem.instance.activeQuestIds);
+        foreach (int questId in PlayerQuestSystem.instance.activeQuestIds)
+            Assert.Contains(PlayerQuestSystem.instance._questsToIds[questId].title, text);
+        int cards = ui.journalMenu.entryPool.activeCards.Count;
+        Press("J");
+        Assert.True(ui.journalMenu.isOpen);
+        Assert.Equal(cards, ui.journalMenu.entryPool.activeCards.Count);
+        Press("Escape");
+        Assert.False(ui.journalMenu.isOpen);
+        Assert.False(ui.pauseMenuOpen);
     }
 }
