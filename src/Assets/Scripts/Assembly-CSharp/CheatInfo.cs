@@ -24,11 +24,7 @@ public class CheatInfo : NetworkActionInfo
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool ApplyCheat()
     {
-        if (Player.instance == null || Player.instance.cheats == null || !Player.instance.cheats.enabled)
-        {
-            return false;
-        }
-        Debug.Log(string.Format("{0} cheat {1} from {2}", actionType, keyPressed, senderDisplayNameRichText));
-        return true;
+        Debug.Log(string.Format("{0}: no cheat is bound to {1}", actionType, keyPressed));
+        return false;
     }
 }

@@ -51,21 +51,21 @@ public class ModifyMouseBufferAction : NetworkAction
 
         // Now call into the common code.
         Inventory playerInv = Player.instance.inventory.myInv;
-        ModifyMouseBufferAction.ModifyMouseBuffer(isPickup, player, ref playerInv, clearBuffer, resID, quantity);
+        ModifyMouseBufferAction.ModifyMouseBuffer(isPickup, player, ref playerInv, clearBuffer, resID, quantity, inventorySlot);
 
         return true;
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
-    public static void ModifyMouseBuffer(bool adding, NetworkedPlayer player, ref Inventory playerInv, bool clearBuffer, int resID, int quantity)
+    public static void ModifyMouseBuffer(bool adding, NetworkedPlayer player, ref Inventory playerInv, bool clearBuffer, int resID, int quantity, int inventorySlot)
     {
 		// Add or remove it from the mouse buffer.
 		if (adding)
 		{
-			playerInv.AddToMouseBuffer(player.netIdentity.connectionToClient, resID, quantity, clearBuffer);
+			playerInv.AddToMouseBuffer(player.netIdentity.connectionToClient, resID, quantity, clearBuffer, inventorySlot);
 		}
 		else
 		{
-			playerInv.RemoveFromMouseBuffer(player.netIdentity.connectionToClient, resID, quantity, clearBuffer);
+			playerInv.RemoveFromMouseBuffer(player.netIdentity.connectionToClient, resID, quantity, clearBuffer, inventorySlot);
 		}
 	}
 	

@@ -1040,21 +1040,23 @@ public struct Inventory {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void AddToMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
+    public void AddToMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer, int slot) {
         NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
-        if (player == null) return;
+        if (player == null || !ContainsWithSlotValidation(resId, slot)) return;
         if (clearBuffer || player.mouseBuffer.resID != resId) {
             player.mouseBuffer.quantity = 0;
         }
         player.mouseBuffer.resID = resId;
-        player.mouseBuffer.quantity += count;
+        player.mouseBuffer.quantity += RemoveResourcesFromSlot(slot, out _, count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void RemoveFromMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
+    public void RemoveFromMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer, int slot) {
         NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
-        if (player == null || player.mouseBuffer.resID != resId) return;
-        player.mouseBuffer.quantity = clearBuffer ? 0 : Mathf.Max(0, player.mouseBuffer.quantity - count);
+        if (player == null || player.mouseBuffer.resID != resId || AvailableSpaceForAdd(resId, slot) <= 0) return;
+        count = Mathf.Min(count, player.mouseBuffer.quantity);
+        AddResourcesToSlot(resId, slot, out int remaining, count);
+        player.mouseBuffer.quantity = clearBuffer ? 0 : player.mouseBuffer.quantity - (count - remaining);
         if (player.mouseBuffer.quantity == 0) {
             player.mouseBuffer.resID = ResourceInfo.NONE;
         }

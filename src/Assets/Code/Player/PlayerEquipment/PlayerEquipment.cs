@@ -83,7 +83,13 @@ public partial class PlayerEquipment : MonoBehaviour {
             equipmentLookup = new Dictionary<ResourceInfo, Equipment>();
         }
 
+        if (!equipmentLookup.ContainsKey(e.info)) {
+            System.Array.Resize(ref hotkeySlots, hotkeySlots.Length + 1);
+            hotkeySlots[hotkeySlots.Length - 1] = new HotkeySlot { item = e.info };
+        }
         equipmentLookup[e.info] = e;
+        state.playerInput = InputHandler.instance.input;
+        initializedMultiInput = true;
     }
 
     public void LateUpdate() {
