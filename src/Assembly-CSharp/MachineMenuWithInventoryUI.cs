@@ -17,6 +17,8 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 
 	public bool _isOpen;
 
+	public int controllingInventoryIndex = -1;
+
 	public ECommand currentButtonPressed;
 
 	public ECommand currentButtonRelease;
@@ -48,6 +50,15 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 		}
 	}
 
+	public virtual int selectedIndex
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return -1;
+		}
+	}
+
 	public abstract MachineTypeEnum GetMachineEnumType();
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -57,7 +68,7 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public virtual void Init()
+	public override void Init()
 	{
 	}
 
@@ -69,6 +80,15 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 		Init();
 		TransitionIn();
 		OnOpen();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void TryOpen(GenericMachineInstanceRef machineRef)
+	{
+		if (machineRef.typeIndex == GetMachineEnumType())
+		{
+			Open(machineRef.Cast<T>());
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -9,6 +9,7 @@ namespace TMPro
     {
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
+        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
         public void SetText(string sourceText) => text = sourceText;
         public void SetText(int line, string sourceText)
         {
@@ -33,6 +34,7 @@ namespace TMPro
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public class SubmitEvent : UnityEvent<string> { }
         public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onEndEdit { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
         public string text
         {
