@@ -34,11 +34,11 @@ public class NetworkHostTests
         Assert.Single(networked.pendingActions);
         networked.pendingActions.Clear();
 
-        Send(new ModifyMouseBufferAction { actionType = NetworkAction.NetworkActionType.MouseBuffer, info = new EmptyNetworkInfo(), isPickup = true, resID = 3, quantity = 5, inventorySlot = 1 });
+        Send(new ModifyMouseBufferAction { actionType = NetworkAction.NetworkActionType.MouseBuffer, info = new EmptyNetworkInfo(), isPickup = true, resID = 3, quantity = 5, inventorySlot = 2 });
         Assert.Equal(3, networked.mouseBuffer.resID);
         Assert.Equal(5, networked.mouseBuffer.quantity);
         Assert.Equal(5, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3)));
-        Send(new ModifyMouseBufferAction { actionType = NetworkAction.NetworkActionType.MouseBuffer, info = new EmptyNetworkInfo(), resID = 3, quantity = 5, inventorySlot = 1 });
+        Send(new ModifyMouseBufferAction { actionType = NetworkAction.NetworkActionType.MouseBuffer, info = new EmptyNetworkInfo(), resID = 3, quantity = 5, inventorySlot = 2 });
         Assert.Equal(0, networked.mouseBuffer.quantity);
         Assert.Equal(10, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3)));
 

@@ -1,0 +1,76 @@
+using UnityEngine;
+using Xunit;
+
+public class PlayerJobTests
+{
+    static ResourceStack Slot(int index) => Player.instance.inventory.myInv.myStacks[index];
+
+    static void Click(int slot, SlotTransferMode mode)
+    {
+        InventoryUIController.OnClick(slot, mode);
+        EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void ThePlayerMovesAndSplitsStacksInTheInventoryThroughTheMouseBuffer()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        int last = Player.instance.inventory.myInv.myStacks.Length - 1;
+        Assert.True(Slot(last).isEmpty);
+        Assert.Equal(20, Slot(0).count);
+        Assert.Equal(10, Slot(1).count);
+        var held = Player.instance.networkedPlayer;
+
+        Click(0, SlotTransferMode.All);
+        Assert.True(Slot(0).isEmpty);
+        Assert.Equal(20, held.mouseBuffer.quantity);
+        Click(last, SlotTransferMode.All);
+        Assert.Equal(1, Slot(last).id);
+        Assert.Equal(20, Slot(last).count);
+        Assert.Equal(0, held.mouseBuffer.quantity);
+
+        Click(1, SlotTransferMode.Half);
+        Assert.Equal(5, Slot(1).count);
+        Click(2, SlotTransferMode.All);
+        Assert.Equal(10, Slot(2).count);
+        Assert.Equal(5, held.mouseBuffer.quantity);
+        Click(0, SlotTransferMode.All);
+        Assert.Equal(2, Slot(0).id);
+        Assert.Equal(5, Slot(0).count);
+        Assert.Equal(5, Slot(1).count);
+
+        held.pendingActions.Clear();
+        Click(last - 1, SlotTransferMode.All);
+        Assert.Empty(held.pendingActions);
+        Assert.Equal(0, held.mouseBuffer.quantity);
+        Assert.Equal(20, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
+        Assert.Equal(10, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(2)));
+    }
+
+    [Fact]
+    public void EquipmentHotkeysPutTheHeldEquipmentOnAndOffTheToolbar()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var equipment = Player.instance.equipment;
+        Assert.Equal(3, equipment.hotkeySlots.Length);
+        var first = equipment.GetEquipment(equipment.hotkeySlots[0].item);
+        var third = equipment.GetEquipment(equipment.hotkeySlots[2].item);
+        Assert.False(first.equippedToToolbar);
+
+        InputQueue.Press("Hotkey1");
+        EngineLoop.RunFrame();
+        InputQueue.Press("Hotkey3");
+        EngineLoop.RunFrame();
+        Assert.True(first.equippedToToolbar);
+        Assert.True(first.mainObj.activeSelf);
+        Assert.True(third.equippedToToolbar);
+
+        InputQueue.Press("Hotkey1");
+        EngineLoop.RunFrame();
+        InputQueue.Press("Hotkey4");
+        EngineLoop.RunFrame();
+        Assert.False(first.equippedToToolbar);
+        Assert.True(third.equippedToToolbar);
+        Assert.False(equipment.GetEquipment(equipment.hotkeySlots[1].item).equippedToToolbar);
+    }
+}
