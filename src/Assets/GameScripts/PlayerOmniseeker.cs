@@ -146,7 +146,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
     public float leftJoystickStartTime;
     public Direction_4Way lastRightStickDirection;
 
-    public OmniseekerUI hud { get { return FindObjectOfType<OmniseekerUI>(); } }
+    public OmniseekerUI hud { get { return OmniseekerUI.instance; } }
     
     public Vector3 camPos { get { return Player.instance.cam.transform.position; } }
     public Vector3 camFwd { get { return Player.instance.cam.transform.forward; } }

@@ -5,6 +5,24 @@ using UnityEngine;
 
 public class OmniseekerUI : MonoBehaviour
 {
+    public static OmniseekerUI _instance;
+
+    public static OmniseekerUI instance
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new GameObject("OmniseekerUI").AddComponent<OmniseekerUI>();
+                _instance.OnOffSprite = new GameObject("OnOff").AddComponent<UnityEngine.UI.Image>();
+                _instance.OnOffSprite.transform.SetParent(_instance.transform);
+                _instance.otherKnownResourcesPool = new(_instance.otherKnownResourcePrefab, _instance.otherKnownResourcesContainer);
+            }
+            return _instance;
+        }
+    }
+
     public bool isOpen;
 
     [SerializeField] public Canvas myCanvas;
