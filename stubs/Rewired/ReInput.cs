@@ -11,6 +11,7 @@ namespace Rewired
         public static readonly PlayerHelper players = new PlayerHelper();
         public static readonly ControllerHelper controllers = new ControllerHelper();
         public static readonly MappingHelper mapping = new MappingHelper();
+        public static readonly TimeHelper time = new TimeHelper();
 
         public static event Action<ControllerStatusChangedEventArgs> ControllerConnectedEvent;
         public static event Action<ControllerStatusChangedEventArgs> ControllerDisconnectedEvent;
@@ -63,6 +64,11 @@ namespace Rewired
                 controllerType == ControllerType.Keyboard || controllerType == ControllerType.Mouse;
 
             public CustomController GetCustomController(string playerName, string controllerName) => null;
+        }
+
+        public sealed class TimeHelper
+        {
+            public float realtimeSinceStartup => UnityEngine.Time.realtimeSinceStartup;
         }
 
         public sealed class MappingHelper

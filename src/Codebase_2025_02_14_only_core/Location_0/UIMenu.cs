@@ -109,6 +109,7 @@ public partial class UIManager : MonoBehaviour
         InventoryAndCraftingUI.instance = null;
         PlayerInventoryUI.instance = null;
         RecipePickerUI.instance = null;
+        EditShortcutMenuUI.instance = null;
         MeterUI.instance = null;
         PlanterUI.instance = null;
         JournalUI.instance = null;
@@ -328,6 +329,7 @@ public partial class UIManager : MonoBehaviour
     public static UIManager _instance;
     public MouseCursorBuffer mouseCursor;
     [System.NonSerialized][Space(10)] public PauseMenu pauseMenu;
+    [System.NonSerialized] public EditShortcutMenuUI editShortcutMenu;
     [System.NonSerialized] public CompassUI compassUI;
     [SerializeField] public WaypointManager waypointManager;
     [System.NonSerialized] public InspectorUI inspectorUI;
@@ -407,6 +409,7 @@ public partial class UIManager : MonoBehaviour
     public bool inventoryCraftingMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(inventoryCraftingMenu); }
     public bool assemblerMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(assemblerMenu); }
     public bool smelterMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(smelterMenu); }
+    public bool editShortcutMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(editShortcutMenu); }
     public bool anyMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => uiMenus.Exists(menu => menu.isOpen); }
     #endregion InlinedGetters
 }

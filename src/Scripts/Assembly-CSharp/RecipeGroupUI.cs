@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using TMPro;
 using UnityEngine;
@@ -12,6 +13,8 @@ public class RecipeGroupUI : MonoBehaviour
 
 	[SerializeField]
 	public RectTransform _rect;
+
+	public List<RecipeSlotUI_ShortcutMenu> recipeSlots = new List<RecipeSlotUI_ShortcutMenu>();
 
 	public Transform gridParent
 	{
@@ -35,5 +38,28 @@ public class RecipeGroupUI : MonoBehaviour
 	public void Set(SchematicsSubHeader header)
 	{
 		title.text = header.title;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public RecipeGroupUI SetupGroup(SchematicsSubHeader header)
+	{
+		Set(header);
+		return this;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void RefreshSlotPositions(float spacing)
+	{
+		for (int i = 0; i < recipeSlots.Count; i++)
+		{
+			recipeSlots[i].transform.SetParent(gridParent);
+			recipeSlots[i].transform.localPosition = new Vector3(i * spacing, 0f, 0f);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ClearAll()
+	{
+		recipeSlots.Clear();
 	}
 }

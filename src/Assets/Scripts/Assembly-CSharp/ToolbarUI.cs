@@ -190,6 +190,26 @@ public class ToolbarSlotUI : MouseInteraction
 		this.Unhighlight(false);
 	}
 
+	public void Set(bool selected)
+	{
+		if (selected)
+		{
+			this.Highlight(false);
+			return;
+		}
+		this.Unhighlight(false);
+	}
+
+	public void Select(ResourceInfo resourceInfo)
+	{
+		if (resourceInfo != null)
+		{
+			this._setResource = resourceInfo;
+			this.Refresh();
+		}
+		this.Highlight(true);
+	}
+
 	public ResourceInfo _setResource;
 	public int _setVariationIndex;
 	[SerializeField]

@@ -769,6 +769,12 @@ public class GameDefines : ScriptableObject
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public SchematicsHeader Level0Tab(int index)
+    {
+        return schematicsHeaderEntries[index];
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public SchematicsSubHeader GetSchematicsSubHeaderById(int headerId)
     {
         for(int i = 0; i < schematicsSubHeaderEntries.Count; i++)

@@ -122,6 +122,21 @@ public class TabFilterUI
         filterUnits[selectedIndex].Select( true, selectedIndex < prevIndex);
     }
 
+    public Vector2Int GreedyToggleLeft()
+    {
+        return new Vector2Int( Mathf.Max( selectedIndex - 1, 0 ), 0 );
+    }
+
+    public Vector2Int GreedyToggleRight()
+    {
+        return new Vector2Int( Mathf.Min( selectedIndex + 1, numFilters - 1 ), 0 );
+    }
+
+    public Vector2Int GreedyToggleMax( Vector2Int coords )
+    {
+        return new Vector2Int( Mathf.Clamp( coords.x, 0, Mathf.Max( numFilters - 1, 0 ) ), coords.y );
+    }
+
     public int GetIndexForFilter( SchematicsHeader filter )
     {
         List<SortableFilterUnit> sortableFilterUnits = new List<SortableFilterUnit>();

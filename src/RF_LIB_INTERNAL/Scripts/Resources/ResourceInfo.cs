@@ -163,6 +163,22 @@ public class ResourceInfo : UniqueIdScriptableObject
 		}
 	}
 
+	public int level0index
+	{
+		get
+		{
+			return headerType.level2s.IndexOf(this);
+		}
+	}
+
+	public int level1index
+	{
+		get
+		{
+			return headerFilterType.level1s.IndexOf(headerType);
+		}
+	}
+
 	public bool isRawIngredient
 	{
 		get

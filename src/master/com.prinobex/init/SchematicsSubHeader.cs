@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -7,6 +9,11 @@ public class SchematicsSubHeader : UniqueIdScriptableObject, IComparable<Schemat
 	public SchematicsHeader filterTag;
 	public int priority;
 	public bool isCraftable;
+
+	public List<ResourceInfo> level2s {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get { return GameDefines.instance.resources.Where(info => info.headerType == this).OrderBy(info => info.sortPriority).ToList(); }
+	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public int CompareTo(SchematicsSubHeader other) { return default; }

@@ -21,14 +21,22 @@ public class RecipeSlotUI_ShortcutMenu : MonoBehaviour
     [SerializeField] public List<TextMeshProUGUI> toolbarIndexTexts;
 
     [SerializeField] public RectTransform _rect;
+    public Vector2Int coords;
+    public RecipeGroupUI targetHeader;
+    public bool selected;
     public ResourceInfo resourceType => _resourceType;
     public RectTransform rect => _rect;
 
     public void SetSelected (bool selected, bool highlighted = false)
     {
+        this.selected = selected;
         foreach (CanvasGroup mask in selectedMasks)
             mask.alpha = selected ? 1 : 0;
         highlightedMask.alpha = highlighted ? 1 : 0;
+    }
+    public void Toggle ()
+    {
+        SetSelected(!selected, highlightedMask.alpha > 0);
     }
     public void SetAsShortcut (int index = -1)
     {

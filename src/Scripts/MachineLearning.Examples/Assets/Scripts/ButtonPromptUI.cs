@@ -53,6 +53,7 @@ public class ButtonPromptUI : MonoBehaviour
     public string replacementText;
 
     public string defaultCtrlTag;
+    public RectTransform _target;
 
     public bool hasInit = false;
 
@@ -125,5 +126,29 @@ public class ButtonPromptUI : MonoBehaviour
     public void SetResourceImage(Sprite resourceSprite)
     {
         resourceImage.sprite = resourceSprite;
+    }
+
+    public void Set()
+    {
+        SetActive(true);
+        UpdatePrompt();
+    }
+
+    public void Set(string newText, Sprite buttonSprite)
+    {
+        SetPromptText(newText);
+        primaryButtonImage.sprite = buttonSprite;
+    }
+
+    public void SetActive(bool active)
+    {
+        gameObject.SetActive(active);
+        SetAlpha(active ? 1 : 0);
+    }
+
+    public void SetInactive(bool keepActive = false)
+    {
+        gameObject.SetActive(keepActive);
+        SetAlpha(0);
     }
 }

@@ -65,9 +65,11 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
     public bool                    isOpen;
     public bool                    hadFocus;
     public int                     _tempSelectedIndex;
+    public bool                    inputIsLocked;
 
     public Vector2Int              selectedCoords => _selectedCoords;
-    public Vector2Int              tableDimensions => new Vector2Int(schematicsData.Level0Tab(selectedFilterIndex).wideness, schematicsData.Level0Tab(selectedFilterIndex).headers.Count);
+    public GameDefines             schematicsData => GameDefines.instance;
+    public Vector2Int              tableDimensions => new Vector2Int(schematicsData.Level0Tab(selectedFilterIndex).wideness, schematicsData.Level0Tab(selectedFilterIndex).level1s.Count);
     public int                     selectedIndex => _selectedCoords.x * tableDimensions.y + _selectedCoords.y;
     public ResourceInfo selectedRecipe => schematicsData.Level0Tab(selectedFilterIndex).GetInfoAtCoord(selectedCoords);
 
@@ -115,9 +117,9 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
 
         RecipeSlotUI_ShortcutMenu targetSlot = activeRecipeSlots[schematicsData.Level0Tab(selectedFilterIndex).inventoryIndexAtCoord(selectedCoords)];
 
-        resourceName.text        = targetSlot.selectedResource.So().name;
-        resourceDescription.text = targetSlot.selectedResource.So().description;
-        resourceIcon.sprite      = targetSlot.recipeSlotIcon.sprite;
+        resourceName.text        = targetSlot.resourceType.name;
+        resourceDescription.text = targetSlot.resourceType.description;
+        resourceIcon.sprite      = targetSlot.resourceIcons[0].sprite;
     }
 
     public void UpdateButtonSuggestions()
@@ -158,7 +160,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         // Time out the joystick input
         if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") != 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
         {
-            bool stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == leftJoystickCurrentDirection;
+            bool stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == JoystickHelper.curDirection;
             float modifier                              = Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware"));
 
             if (stillHoldingJoystickInCurrentDirection)
@@ -208,7 +210,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") != 0)
         {
             // Set selected based on where highlight went to
-            bool stillHoldingJoystickInCurrentDirection = lastRightStickDirection == leftJoystickCurrentDirection;
+            bool stillHoldingJoystickInCurrentDirection = lastRightStickDirection == JoystickHelper.curDirection;
             float modifier                              = -Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware"));
 
             if (stillHoldingJoystickInCurrentDirection)
@@ -259,10 +261,10 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         foreach (var rr in activeRecipeGroups)
             foreach (var slot in rr.recipeSlots)
             {
-                if (slot.currentState.Is<Hovered>())
+                if (slot.highlightedMask.alpha > 0)
                 {
                     if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm")) { slot.Toggle(); break; }
-                    if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel"))  { slot.TurnOff(); break; }
+                    if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel"))  { slot.SetSelected(false); break; }
                 }
             }
     }
@@ -271,7 +273,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
 
     public ResourceInfo tempSelectedInfo
     {
-        get { return (_tempSelectedIndex >= 0 && _tempSelectedIndex < activeRecipeSlots.Count) ? activeRecipeSlots[_tempSelectedIndex].info : null; }
+        get { return (_tempSelectedIndex >= 0 && _tempSelectedIndex < activeRecipeSlots.Count) ? activeRecipeSlots[_tempSelectedIndex].resourceType : null; }
     }
 
     public void TryCreateShortcut()
@@ -283,7 +285,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
     public void ClearTempSelection()
     {
         foreach (var slot in activeRecipeSlots)
-            slot.TurnOff(true);
+            slot.SetSelected(false, true);
     }
 
     #endregion
@@ -291,12 +293,13 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
 
     public void SetRecipeSlot(RecipeSlotUI_ShortcutMenu newSlot, ResourceInfo info, RecipeGroupUI group)
     {
-        if (info.isRecipe)
+        if (!info.isRawIngredient)
         {
             newSlot.coords         = new Vector2Int(info.level0index, info.level1index);
-            newSlot.icon.sprite    = info.So().sprite;
+            newSlot.resourceIcons[0].sprite = info.sprite;
             newSlot.targetHeader   = group;
-            newSlot.info           = info;
+            newSlot._resourceType  = info;
+            group.recipeSlots.Add(newSlot);
         }
     }
 
@@ -304,9 +307,8 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
     {
         RecipeSlotUI_ShortcutMenu newSlot = inactiveRecipeSlots.Count > 0
                                           ? inactiveRecipeSlots.Pop()
-                                          : PrefabUtils.SafeInstantiate(recipeSlotPrefab, group.recipeContent).GetComponent<RecipeSlotUI_ShortcutMenu>();
+                                          : Instantiate(recipeSlotPrefab, group.gridParent).GetComponent<RecipeSlotUI_ShortcutMenu>();
 
-        Client.instance.UIRoot?.objDelegate.AddObj(newSlot.gameObject);
         SetRecipeSlot(newSlot, info, group);
         activeRecipeSlots.Add(newSlot);
 
@@ -317,10 +319,9 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
     {
         RecipeGroupUI newGroup = inactiveRecipeGroups.Count > 0
                                ? inactiveRecipeGroups.Pop().SetupGroup(header)
-                               : PrefabUtils.SafeInstantiate(recipeGroupPrefab, recipeGroupsParent).GetComponent<RecipeGroupUI>().SetupGroup(header);
+                               : Instantiate(recipeGroupPrefab, recipeGroupsParent).GetComponent<RecipeGroupUI>().SetupGroup(header);
 
         newGroup.transform.SetAsLastSibling();
-        Client.instance.UIRoot?.objDelegate.AddObj(newGroup.gameObject);
         activeRecipeGroups.Add(newGroup);
 
         return newGroup;
@@ -334,7 +335,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         if (!isOpen)
             return;
 
-        _tempSelectedIndex = shortcutMenuUI.selectedCarouselIndex;
+        _tempSelectedIndex = shortcutMenuUI.selectedIndex;
         if (hardRefresh)
             RecipeGroupHardClear();
         else
@@ -349,10 +350,17 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
                 GetNewRecipeSlot(recipeInfo, displayGroup);
             }
 
-            displayGroup.RefreshSlotPositions(recipeSlotPrefab.rectT.sizeDelta.x * 2);
+            displayGroup.RefreshSlotPositions(recipeSlotPrefab.rect.sizeDelta.x * 2);
         }
 
         Set();
+    }
+
+    public void Set()
+    {
+        int selectedSlot = schematicsData.Level0Tab(selectedFilterIndex).inventoryIndexAtCoord(selectedCoords);
+        for (int i = 0; i < activeRecipeSlots.Count; ++i)
+            activeRecipeSlots[i].SetSelected(i == selectedSlot, i == selectedSlot);
     }
 
     public void RecipeGroupHardClear()
@@ -360,12 +368,6 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         // Clear the groups
         foreach (var pp in activeRecipeGroups)
         {
-            Client.instance.UIRoot?.objDelegate.RemoveObj(pp.gameObject);
-
-            foreach (var uu in pp.recipeSlots)
-                if (uu != null)
-                    Client.instance.UIRoot?.objDelegate.RemoveObj(uu.gameObject);
-
             if (pp != null)
             {
                 pp.ClearAll();
@@ -378,12 +380,10 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         // Clear the slots
         foreach (var uu in activeRecipeSlots)
         {
-            Client.instance.UIRoot?.objDelegate.RemoveObj(uu.gameObject);
-
             if (uu != null)
             {
                 uu.transform.SetParent(inactiveSlotsParent);
-                uu.TurnOff();
+                uu.SetSelected(false);
                 inactiveRecipeSlots.Push(uu);
             }
         }
@@ -396,12 +396,10 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
         for(int i = slotsToClear.Count - 1; i >= 0; --i)
         {
 
-            Client.instance.UIRoot?.objDelegate.RemoveObj(slotsToClear[i].gameObject);
-
             if(slotsToClear[i] != null)
             {
                 slotsToClear[i].transform.SetParent(inactiveSlotsParent);
-                slotsToClear[i].TurnOff();
+                slotsToClear[i].SetSelected(false);
                 inactiveRecipeSlots.Push(slotsToClear[i]);
             }
         }

@@ -8,6 +8,8 @@ using Vector2 = UnityEngine.Vector2;
 
 public class EditShortcutMenuUI : UIMenu
 {
+    public static EditShortcutMenuUI instance;
+
     [SerializeField] public EditShortcutToolsUI     _toolsMenu;
     [SerializeField] public EditShortcutBuildingsUI _buildingsMenu;
     [SerializeField] public CanvasGroup           toolsTitleBarMask;
@@ -48,21 +50,26 @@ public class EditShortcutMenuUI : UIMenu
 
     public EditShortcutToolsUI     toolsMenu                => _toolsMenu;
     public EditShortcutBuildingsUI buildingsMenu            => _buildingsMenu;
-    public int                     selectedToolbarCapacity  => StaticData.maxFixedCarouselCapacity + PlayerSaveData.carouselCapacity;
-    public bool                    useCancelInsteadOfExit   => toolsMenu.selectedStack != null || !(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <=0);
-    public ResourceInfo            selectedInfo             => toolbarSlots[selectedIndex].info;
+    public int                     selectedToolbarCapacity  => Player.instance.toolbar.toolbarCapacity;
+    public bool                    useCancelInsteadOfExit   => !toolsMenu.selectedStack.isEmpty || !(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <=0);
+    public ResourceInfo            selectedInfo             => toolbarSlots[selectedIndex].setResource;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+        instance = this;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void Start()
     {
         base.Start();
-        if(_boundObject == null) { _boundObject = GetComponent<UIElement>(); }
         lastBuildingCoords = new Vector2Int(0, 0);
-        lastToolCoords     = new Vector2Int(0, ShortcutMenuInventoryUI.instance.shortcutSlots.Count - 1);
+        lastToolCoords     = new Vector2Int(0, toolsMenu.inventoryUI.shortcutSlots.Count - 1);
 
         // Link the toolbar
         for (int i = 0; i < toolbarSlots.Count; ++i)
-            Client.instance.toolbar.carousels[i].toolbarUI = toolbarSlots[i];
+            Player.instance.toolbar.ui.toolbarSlots[i] = toolbarSlots[i];
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -91,8 +98,7 @@ public class EditShortcutMenuUI : UIMenu
     {
         base.OnOpen();
         // Open child menus
-        GetBoundObject().isOpen = true;
-        GetBoundObject().ToggleMenuAppearance(bShowMenu: transform);
+        gameObject.SetActive(true);
 
         hitCancelThisFrame = false;
         UpdateHUD();
@@ -110,8 +116,7 @@ public class EditShortcutMenuUI : UIMenu
         base.OnClose(closeCarouselUI);
 
         // Close child menus
-        GetBoundObject().isOpen = false;
-        GetBoundObject().ToggleMenuAppearance(bShowMenu: false);
+        gameObject.SetActive(false);
 
         cancelPrompt.SetInactive();
         exitMenuPrompt.SetInactive();
@@ -129,8 +134,6 @@ public class EditShortcutMenuUI : UIMenu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ProcessInput()
     {
-        base.ProcessInput();
-
         ProcessButtons();
         ProcessJoysticks();
     }
@@ -143,15 +146,16 @@ public class EditShortcutMenuUI : UIMenu
         if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && !(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <=0))
             buildingsMenu.ClearTempSelection();
 
-        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && (toolsMenu.selectedStack != null))
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && (!toolsMenu.selectedStack.isEmpty))
         {
-            toolsMenu.selectedStack.count = toolsMenu.tempSelectedCount;
+            ResourceStack selectedStack = toolsMenu.selectedStack;
+            selectedStack.count = toolsMenu.tempSelectedCount;
             toolsMenu.inventoryUI.Set(toolsMenu.selectedIndex, true);
             lastToolCoords = toolsMenu.selectedCoords;
             toolsMenu.ClearTempSelection();
         }
 
-        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && (toolsMenu.selectedStack == null))
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && (toolsMenu.selectedStack.isEmpty))
         {
             cancelPrompt.SetInactive();
             exitMenuPrompt.SetInactive();
@@ -162,15 +166,15 @@ public class EditShortcutMenuUI : UIMenu
         {
             if (toolsHasFocus)
             {
-                toolbarSlots[selectedIndex].info = toolsMenu.selectedInfo;
-                Client.instance.toolbar.carousels[selectedIndex].info = toolsMenu.selectedInfo;
+                toolbarSlots[selectedIndex]._setResource = toolsMenu.selectedInfo;
+                Player.instance.toolbar.SetToolbarKey(selectedIndex, toolsMenu.selectedInfo);
                 toolsMenu.Set();
             }
-            else if (buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].previewImage.sprite != null)
+            else if (buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceIcons[0].sprite != null)
             {
-                toolbarSlots[selectedIndex].info = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].info;
-                Client.instance.toolbar.carousels[selectedIndex].info = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].info;
-                tryPlaceInfo = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].info;
+                toolbarSlots[selectedIndex]._setResource = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceType;
+                Player.instance.toolbar.SetToolbarKey(selectedIndex, buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceType);
+                tryPlaceInfo = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceType;
                 lastBuildingCoords = new Vector2Int(tryPlaceInfo.level0index, tryPlaceInfo.level1index);
                 buildingsMenu.ClearTempSelection();
             }
@@ -187,7 +191,7 @@ public class EditShortcutMenuUI : UIMenu
             if (slot == null || group == null)
                 continue;
 
-            if (slot.currentState.Is<Hovered>())
+            if (slot.highlightedMask.alpha > 0)
             {
                 if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm")) slot.Toggle();
             }
@@ -199,7 +203,7 @@ public class EditShortcutMenuUI : UIMenu
         // Time out the joystick input
         if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") != 0 && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
         {
-            bool  stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == leftJoystickCurrentDirection;
+            bool  stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == JoystickHelper.curDirection;
             float modifier                               = Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware"));
 
             if (stillHoldingJoystickInCurrentDirection)
@@ -316,8 +320,6 @@ public class EditShortcutMenuUI : UIMenu
 
     public override void SoftRefresh()
     {
-        base.SoftRefresh();
-
         RefreshToolbar();
         setShortcutPrompt.Set();
     }

@@ -24,6 +24,11 @@ public partial class EditShortcutToolsUI : MonoBehaviour
     [SerializeField] public CanvasGroup           inspectorContentMask;
     [SerializeField] public CanvasGroup           inspectorNoResourceMask;
 
+    [Space(10)]
+    [SerializeField] public TabFilterUI           filterUI;
+    [SerializeField] public ButtonPromptUI        acceptPrompt;
+    [SerializeField] public ButtonPromptUI        rejectPrompt;
+
     public Vector2Int              _selectedCoords;
     public Vector2Int              selectedCoords      => _selectedCoords;
     public float                   leftJoystickStartTime;       // Used when the joystick is hovering
@@ -39,9 +44,13 @@ public partial class EditShortcutToolsUI : MonoBehaviour
     public bool                    hadFocus;
     public bool                    isFirstFrameOpen;
     public int                     _tempSelectedIndex;
+    public int                     tempSelectedCount;
+    public bool                    inputIsLocked;
 
     public int                     selectedIndex       => _selectedCoords.x * tableDimensions.y + _selectedCoords.y;
-    public ResourceStack           selectedStack       => Client.instance.EntityCount(PlayerSaveData.thePlayerData, (int)inventoryUI.shortcutSlots[selectedIndex].info.collider.data) > 0 ? new ResourceStack(inventoryUI.shortcutSlots[selectedIndex].info, Client.instance.EntityCount(PlayerSaveData.thePlayerData, (int)inventoryUI.shortcutSlots[selectedIndex].info.collider.data)) : null;
+    public ResourceStack           selectedStack       => Player.instance.inventory.GetResourceCount(selectedInfo) > 0 ? new ResourceStack(selectedInfo, Player.instance.inventory.GetResourceCount(selectedInfo)) : ResourceStack.EMPTY;
+    public ResourceInfo            selectedInfo        => inventoryUI.shortcutSlots[selectedIndex].resourceType;
+    public Vector2Int              tableDimensions     => inventoryUI.tableDimensions;
 
     
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -50,17 +59,14 @@ public partial class EditShortcutToolsUI : MonoBehaviour
         ClearTempSelection();
         _selectedCoords = Vector2Int.Min(tableDimensions - new Vector2Int(1,1), Vector2Int.Max(coords, new Vector2Int(0,0)));
 
-        if (selectedStack != null)
-            selectedStack.count = Client.instance.EntityCount(PlayerSaveData.thePlayerData, (int)selectedStack.info.collider.data);
+        if (!selectedStack.isEmpty)
+            tempSelectedCount = Player.instance.inventory.GetResourceCount(selectedStack.info);
     }
 
     #region Lifecycle
 
     public void Start()
     {
-        // Refresh the HUD when cancel or submit is performed
-        EventSystemManager.instance.inputModule.cancel.inputAction.actionsPerformed += shortcutMenuUI.UpdateHUD;
-        EventSystemManager.instance.inputModule.submit.inputAction.actionsPerformed += shortcutMenuUI.UpdateHUD;
     }
 
     public void UpdateToolsMenu()
@@ -80,8 +86,8 @@ public partial class EditShortcutToolsUI : MonoBehaviour
 
     public void UpdateInpsector()
     {
-        inspectorContentMask.alpha    = inventoryUI.shortcutSlots[selectedIndex].containsResource ? 1 : 0;
-        inspectorNoResourceMask.alpha = inventoryUI.shortcutSlots[selectedIndex].containsResource ? 0 : 1;
+        inspectorContentMask.alpha    = inventoryUI.shortcutSlots[selectedIndex].hasResourceSet ? 1 : 0;
+        inspectorNoResourceMask.alpha = inventoryUI.shortcutSlots[selectedIndex].hasResourceSet ? 0 : 1;
     }
 
     public void UpdateButtonSuggestions()
@@ -98,7 +104,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
             rejectPrompt.SetInactive(true);
 
             // Target missing
-            if (selectedStack == null && shortcutMenuUI.selectedIndex < 0)
+            if (selectedStack.isEmpty && shortcutMenuUI.selectedIndex < 0)
             {
                 acceptPrompt.SetActive(true);
                 acceptPrompt.Set("Set Shortcut", ReInput.players.GetPlayer(0).GetButton("Confirm") 
@@ -106,11 +112,10 @@ public partial class EditShortcutToolsUI : MonoBehaviour
                     : StaticData.buttons.instance.buttonUnselected_Shortcut);
             }
             // Target set first time
-            else if (selectedStack != null && shortcutMenuUI.selectedIndex >= 0)
+            else if (!selectedStack.isEmpty && shortcutMenuUI.selectedIndex >= 0)
             {
                 if (selectedStack.info == null) return;
                 if (shortcutMenuUI.toolbarSlots == null) return;
-                if (Client.instance.previewManager == null) return;
 
                 rejectPrompt.SetActive(true);
                 rejectPrompt.Set("Cancel", ReInput.players.GetPlayer(0).GetButton("Cancel")
@@ -118,9 +123,9 @@ public partial class EditShortcutToolsUI : MonoBehaviour
                     : StaticData.buttons.instance.buttonUnselected_Y);
 
                 acceptPrompt.SetActive(true);
-                acceptPrompt.Set(selectedStack.info.hasTagExact("Entity") || Client.instance.previewManager.objectPreviews[(int)selectedStack.info.collider.data] != null
-                                 ? shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info == null
-                                    || selectedStack.info.id != shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info.id
+                acceptPrompt.Set(selectedStack.info.equippable || selectedStack.info.buildable
+                                 ? shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].setResource == null
+                                    || selectedStack.info.uniqueId != shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].setResource.uniqueId
                                     ? "Set Shortcut" : "Swap Shortcut"
                                  : "Cant Shortcut Yet", 
                                  ReInput.players.GetPlayer(0).GetButton("Confirm") 
@@ -135,7 +140,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
                     : StaticData.buttons.instance.buttonUnselected_Y);
             }
             // Target set second time, displaces an existing slot
-            else if (selectedStack != null && shortcutMenuUI.selectedIndex < 0)
+            else if (!selectedStack.isEmpty && shortcutMenuUI.selectedIndex < 0)
             {
                 rejectPrompt.SetActive(true);
                 rejectPrompt.Set("Cancel", ReInput.players.GetPlayer(0).GetButton("Cancel") 
@@ -172,7 +177,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
         
         if (horizontalInputDetected)
         {
-            bool   stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == leftJoystickCurrentDirection;
+            bool   stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == JoystickHelper.curDirection;
             float modifier                                = Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware"));
 
             if (stillHoldingJoystickInCurrentDirection)
@@ -219,7 +224,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
 
         if(verticalInputDetected)
         {
-            bool   stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == leftJoystickCurrentDirection;
+            bool   stillHoldingJoystickInCurrentDirection = lastLeftStickDirection == JoystickHelper.curDirection;
             float modifier                                = Mathf.Sign(ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware"));
 
             if (stillHoldingJoystickInCurrentDirection)
@@ -263,9 +268,10 @@ public partial class EditShortcutToolsUI : MonoBehaviour
 
     public void ProcessButtonPresses()
     {
-        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && selectedStack != null && !shortcutMenuUI.toolbarHasFocus)
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && !selectedStack.isEmpty && !shortcutMenuUI.toolbarHasFocus)
         {
-            selectedStack.count = tempSelectedCount;
+            ResourceStack stack = selectedStack;
+            stack.count = tempSelectedCount;
             inventoryUI.Set(selectedIndex, true);
             shortcutMenuUI.lastToolCoords = selectedCoords;
             ClearTempSelection();
@@ -274,17 +280,17 @@ public partial class EditShortcutToolsUI : MonoBehaviour
         if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm") && shortcutMenuUI.selectedIndex >= 0)
         {
             // Set the selected output based on if the input is a target already (swap) or not (set)
-            if (shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info == null)
-                shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info = selectedInfo;
-            else if (shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info != null)
+            if (shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].setResource == null)
+                shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex]._setResource = selectedInfo;
+            else if (shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].setResource != null)
             {
-                ResourceInfo swapInfo                                          = shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info;
-                shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].info = selectedInfo;
-                SetCoords(new Vector2Int(Mathf.Clamp(Mathf.FloorToInt(EquipmentToolbelt.instance.IndexInPlayerData(swapInfo.id) / 6), 0, tableDimensions.x - 1), Mathf.Clamp(EquipmentToolbelt.instance.IndexInPlayerData(swapInfo.id)%6, 0, tableDimensions.y - 1)));
+                ResourceInfo swapInfo                                          = shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].setResource;
+                shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex]._setResource = selectedInfo;
+                SetCoords(new Vector2Int(Mathf.Clamp(Mathf.FloorToInt(IndexInPlayerData(swapInfo.uniqueId) / 6), 0, tableDimensions.x - 1), Mathf.Clamp(IndexInPlayerData(swapInfo.uniqueId)%6, 0, tableDimensions.y - 1)));
                 SetCoords(filterUI.GreedyToggleMax(_selectedCoords));
             }
 
-            shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].SoftRefresh();
+            shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].Refresh();
             shortcutMenuUI.lastToolCoords = selectedCoords;
             ClearTempSelection();
         }
@@ -298,7 +304,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
         get
         {
             return (_tempSelectedIndex >= 0 && _tempSelectedIndex < inventoryUI.shortcutSlots.Count)
-                       ? inventoryUI.shortcutSlots[_tempSelectedIndex].info
+                       ? inventoryUI.shortcutSlots[_tempSelectedIndex].resourceType
                        : null;
         }
     }
@@ -312,7 +318,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
     public void ClearTempSelection()
     {
         for (int i = 0; i < inventoryUI.activeShortcutSlots.Count; ++i)
-            inventoryUI.activeShortcutSlots[i].TurnOff(i == _tempSelectedIndex);
+            inventoryUI.activeShortcutSlots[i].SetSelected(false, i == _tempSelectedIndex);
     }
     
     public void Refresh(bool hardRefresh = false)
@@ -320,15 +326,20 @@ public partial class EditShortcutToolsUI : MonoBehaviour
         if (!isOpen)
             return;
 
-        _tempSelectedIndex = shortcutMenuUI.selectedCarouselIndex;
+        _tempSelectedIndex = shortcutMenuUI.selectedIndex;
 
         Set();
     }
 
 
+    public int IndexInPlayerData(int resId)
+    {
+        return inventoryUI.shortcutSlots.FindIndex(slot => slot.curResourceId == resId);
+    }
+
     public bool EquippableFilter(int resId)
     {
-        return EquipmentToolbelt.instance.IsEquippable(resId);
+        return SaveState.GetResInfoFromId(resId).equippable;
     }
 
     #endregion
@@ -350,7 +361,7 @@ public partial class EditShortcutToolsUI : MonoBehaviour
         if (shortcutMenuUI.toolbarSlots.Count == 0)
             return;
 
-        if (Client.instance.questManager == null)
+        if (PlayerQuestSystem.instance == null)
             return;
     }
 
