@@ -387,6 +387,7 @@ public partial class UIManager : MonoBehaviour
     #region InlinedGetters
     public static UIManager instance { [MethodImpl(MethodImplOptions.NoInlining)] get => _instance; }
     public InventoryAndCraftingUI inventoryCraftingMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.ArtificerStation] as InventoryAndCraftingUI; }
+    public InventoryNavigator inventoryAndStorageMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Chest] as InventoryNavigator; }
     public AssemblerUI assemblerMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Assembler] as AssemblerUI; }
     public PlanterUI planterUI { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Planter] as PlanterUI; }
     public SmelterUI smelterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Smelter] as SmelterUI; }

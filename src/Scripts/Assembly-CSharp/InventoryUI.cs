@@ -929,6 +929,8 @@ public class InventoryUI
 
 	public bool backdropIsFocused;
 
+	public bool useCachedInventorySize;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void MouseOverCallback(int slotIndex, bool isEntering)
 	{

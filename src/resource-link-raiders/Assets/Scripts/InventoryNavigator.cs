@@ -54,20 +54,20 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 		Output,
 	}
 
-	public ResourceStack selectedStack { [MethodImpl( MethodImplOptions.NoInlining )] get => playerInventoryUI.grid.isActive ? playerInventoryUI.selectedStack : otherInventoryUI.selectedStack; }
+	public ResourceStack selectedStack { [MethodImpl( MethodImplOptions.NoInlining )] get => playerInventoryUI.gridComponent.isActive ? playerInventoryUI.selectedStack : otherInventoryUI.selectedStack; }
 
-	[MethodImpl( MethodImplOptions.NoInlining )] public override MachineTypeEnum GetMachineEnumType() => MachineTypeEnum.Storage;
+	[MethodImpl( MethodImplOptions.NoInlining )] public override MachineTypeEnum GetMachineEnumType() => MachineTypeEnum.Chest;
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void ProcessButtonPresses() {
 		
-		if ( playerInventoryUI.grid.isActive ) {
-			if ( curMachine.typeEnum == MachineTypeEnum.None )
-				playerInventoryUI.grid.HandleClickSlot( playerInventoryUI.index, true );
+		if ( playerInventoryUI.gridComponent.isActive ) {
+			if ( _inventoryRef.typeIndex == MachineTypeEnum.NONE )
+				playerInventoryUI.gridComponent.HandleClickSlot( playerInventoryUI.selectionIndex, true );
 			else
-				InventoryGridUI.HandleClickMachineBackdrop( true, curMachine );
+				InventoryGridUI.HandleClickMachineBackdrop( true, _inventoryRef );
 		} else {
-			otherInventoryUI.grid.HandleClickSlot( otherInventoryUI.index, true );
+			otherInventoryUI.gridComponent.HandleClickSlot( otherInventoryUI.selectionIndex, true );
 		}
 
 		pauseMenuUI.playerInvUI.Refresh();
@@ -76,11 +76,11 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public override void Init() {
 		playerInventoryUI.Init( null );
-		playerInventoryUI.targetNumSlots = InventoryConstants.NUM_INV_SLOTS;
-		playerInventoryUI.grid.myFilterFunc = Player.instance.IsResTypeInSpawnInfo;
+		playerInventoryUI.EnsureSlots( InventoryConstants.NUM_INV_SLOTS );
+		playerInventoryUI.gridComponent.myFilterFunc = playerInventoryUI.NoFilter;
 		
 		otherInventoryUI.Init( null );
-		otherInventoryUI.targetNumSlots = InventoryConstants.NUM_INV_SLOTS;
+		otherInventoryUI.EnsureSlots( InventoryConstants.NUM_INV_SLOTS );
 		
 		pauseMenuUI.playerInvUI = playerInventoryUI;
 		pauseMenuUI.storageInvUI = otherInventoryUI;
@@ -88,62 +88,46 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public override void Open( in MachineInstanceRef<ChestInstance> machineRef ) {
-		ChestInstance curChest = curMachine.instance as ChestInstance;
-
-		TriggerCutscene( Cutscene.CutsceneType.OpenChest );
-		TransformRef.OnSetParent += _NotifyNetworkWhenSendingChestToPlayerSpaceRoot;
-
 		Player player = Player.instance;
 		
-		playerInventoryUI.Open();
+		playerInventoryUI.OnOpen();
 
 		otherInventoryUI.useCachedInventorySize = false;
-		otherInventoryUI.targetNumSlots = InventoryConstants.NUM_INV_SLOTS;
-		otherInventoryUI.grid.myFilterFunc = Player.instance.IsResTypeInSpawnInfo;
-		otherInventoryUI.grid.depositedResources = curChest.allOpenedResources;
-		otherInventoryUI.grid.transferTargetInventory = (int)StorageInventoryIndices.Player;
+		otherInventoryUI.EnsureSlots( InventoryConstants.NUM_INV_SLOTS );
+		otherInventoryUI.gridComponent.myFilterFunc = playerInventoryUI.NoFilter;
+		otherInventoryUI.gridComponent.transferTargetInventory = (int)StorageInventoryIndices.Player;
 		
-		player.full_UI.leftNavUI = otherInventoryUI.grid.isActive ? otherInventoryUI.grid : null;
+		player.full_UI.leftNavUI = otherInventoryUI.gridComponent.isActive ? otherInventoryUI.gridComponent : null;
 		
 		
-		pauseMenuUI.base_UI.grid.transferTargetInventory = (int)StorageInventoryIndices.Output;
-		pauseMenuUI.base_UI.ui.Set( AppearanceTypeEnum.Smelter_Output );
+		Player.instance.base_UI.transferTargetInventory = (int)StorageInventoryIndices.Output;
 		GenericMachineInstanceRef backdropMachineRef = new GenericMachineInstanceRef( machineRef );
-		playerBackdrop.callback = InventoryGridUI.MakeClickBackdropFunction( () => backdropMachineRef, isLeftClick: true, isPlayerInventory: true );
-		storageBackdrop.callback = InventoryGridUI.MakeClickBackdropFunction( () => backdropMachineRef, isLeftClick: true, isPlayerInventory: false );
-		otherInventoryUI.grid.ResetToTop();
+		playerBackdrop.mouseLeftClickCallback = InventoryGridUI.MakeClickBackdropFunction( () => backdropMachineRef, isLeftClick: true, isPlayerInventory: true );
+		storageBackdrop.mouseLeftClickCallback = InventoryGridUI.MakeClickBackdropFunction( () => backdropMachineRef, isLeftClick: true, isPlayerInventory: false );
+		otherInventoryUI.gridComponent.ResetToTop();
 
-		if ( SceneUtil.Scene_IsClient() ) {
-			NetClientManager.instance.myScene.emmClient.ClientEnqueueMessage( (int)NetMsgTypeEntity.Request_Open_Chest, new NetMsgRequestOpenChest( curMachine, open: true ) );
-		} else
-			Open();
+		base.Open( machineRef );
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void Refresh( bool hardRefresh = false ) {
-		otherInventoryUI.grid.ResetToTop();
-		if ( SceneUtil.Scene_IsClient() ) {
-			Network_ClientEnqueueMessage( NetMsgTypeEntity.Request_Inventory_Status, new NetMsgRequestInventoryStatus( new GenericMachineInstanceRef(curMachine), (int)InventoryUI.StaticConstants.INV_INDEX_FOR_MACHINE ) );
-		} else
-			Set();
+		otherInventoryUI.gridComponent.ResetToTop();
+		Set();
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public void Set() {
-		ChestInstance curChest = curMachine.instance as ChestInstance;
+		ChestInstance curChest = scopeInst;
 
-		otherInventoryUI.grid.ResetToTop();
-		otherInventoryUI.grid.SetInventory( ref curChest.MainInventoryRef(), curMachine, 0 );
-		otherInventoryUI.grid.RefreshWithDefaultSettings();
+		otherInventoryUI.gridComponent.ResetToTop();
+		otherInventoryUI.gridComponent.SetInventory( ref curChest.MainInventoryRef(), _inventoryRef, 0 );
+		otherInventoryUI.gridComponent.RefreshWithDefaultSettings();
 		
 		Inventory output = curChest.OutputInventoryRef();
-		using ( output_noFilter.ScopeModification() ) {
-			output_noFilter.UpdateFromInventory( ref output );
-			pauseMenuUI.base_UI.grid.ResetToTop();
-			pauseMenuUI.base_UI.ui.SetInventory( ref output_noFilter.inv, curMachine.typeEnum, (int)InventoryUI.StaticConstants.INV_INDEX_FOR_MACHINE );
-		}
-		pauseMenuUI.base_UI.grid.RefreshWithDefaultSettings();
-		otherInventoryUI.grid.Set( otherInventoryUI.index, true );
+		Player.instance.base_UI.ResetToTop();
+		Player.instance.base_UI.ui.SetInventory( in output, _inventoryRef, (int)StorageInventoryIndices.Output );
+		Player.instance.base_UI.RefreshWithDefaultSettings();
+		otherInventoryUI.gridComponent.Set( otherInventoryUI.selectionIndex, true );
 	}
 
 
@@ -153,38 +137,38 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 		if ( !isOpen )
 			return;
 
-		if ( playerInventoryUI.grid.isActive && pauseMenuUI.base_UI.grid.isActive ) {
-			pauseMenuUI.BaseIsInFocus();
-			otherInventoryUI.grid._isActive = false;
+		if ( playerInventoryUI.gridComponent.isActive && Player.instance.base_UI.isActive ) {
+			Player.instance.base_UI.ui.onGainedFocus();
+			otherInventoryUI.gridComponent._isActive = false;
 			selectedInfoText.gameObject.SetActive( false );
 		}
 		
-		int vertNav = InputWrapper.FlipClicked_DpadY();
+		int vertNav = Mathf.RoundToInt( InputHandler.instance.UIPrimaryAxes.y );
 		if ( vertNav != 0 ) {
-			if ( otherInventoryUI.grid.isActive ) {
-				if ( pauseMenuUI.base_UI.grid.isActive ) {
-					pauseMenuUI.SetInventoryNavIndex(0);
+			if ( otherInventoryUI.gridComponent.isActive ) {
+				if ( Player.instance.base_UI.isActive ) {
+					pauseMenuUI.inventoryHasFocus = true;
 
-					otherInventoryUI.grid._isActive = false;
-					otherInventoryUI.Off();
-					pauseMenuUI.base_UI.Off();
-					pauseMenuUI.playerInvUI.grid._isActive = true;
-					pauseMenuUI.playerInvUI.On();
+					otherInventoryUI.gridComponent._isActive = false;
+					otherInventoryUI.onLostFocus();
+					Player.instance.base_UI.ui.onLostFocus();
+					pauseMenuUI.playerInvUI.gridComponent._isActive = true;
+					pauseMenuUI.playerInvUI.onGainedFocus();
 					selectedInfoText.gameObject.SetActive( true );
 				} else {
-					otherInventoryUI.StorageIsInFocus();
+					otherInventoryUI.onGainedFocus();
 				}
 			} else {
-				otherInventoryUI.grid._isActive = true;
-				playerInventoryUI.grid._isActive = false;
-				otherInventoryUI.On();
-				playerInventoryUI.Off();
+				otherInventoryUI.gridComponent._isActive = true;
+				playerInventoryUI.gridComponent._isActive = false;
+				otherInventoryUI.onGainedFocus();
+				playerInventoryUI.onLostFocus();
 				selectedInfoText.gameObject.SetActive( false );
 			}
 		}
 		
-		if ( otherInventoryUI.grid.isActive && nav.shouldNavigate ) {
-			int index = nav.selectedIndex;
+		if ( otherInventoryUI.gridComponent.isActive && otherInventoryUI.controllable ) {
+			int index = otherInventoryUI.gridComponent.selectionIndex;
 			otherInventoryUI.Set( index, true );
 		}
 		
@@ -194,9 +178,21 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
+	public void ProcessJoystick() {
+		int horizNav = Mathf.RoundToInt( InputHandler.instance.UIPrimaryAxes.x );
+		if ( horizNav == 0 )
+			return;
+
+		InventoryUI activeUI = playerInventoryUI.gridComponent.isActive ? playerInventoryUI : otherInventoryUI;
+		activeUI.selectionIndex = Mathf.Clamp( activeUI.selectionIndex + horizNav, 0, Mathf.Max( activeUI.slots.Count - 1, 0 ) );
+		activeUI.Set( activeUI.selectionIndex, true );
+		UpdateSelectedText();
+	}
+
+	[MethodImpl( MethodImplOptions.NoInlining )]
 	public override void SoftRefresh() {
 		playerInventoryUI.Refresh();
-		pauseMenuUI.base_UI.Refresh();
+		Player.instance.base_UI.Refresh();
 
 		otherInventoryUI.Refresh();
 	}
@@ -205,52 +201,37 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 	public override void OnClose( bool closeCarouselUI = true ) {
 		base.OnClose( closeCarouselUI );
 		
-		TransformRef.OnSetParent -= _NotifyNetworkWhenSendingChestToPlayerSpaceRoot;
 		playerInventoryUI.Close();
-		otherInventoryUI.grid._isActive = false;
-		otherInventoryUI.Off();
-
-		SystemSetup.instance.chestDrop.SnapToChest( null );
-		
-		var curChest = curMachine.instance as ChestInstance;
-
-		if ( SceneUtil.Scene_IsServer() ) {
-			curChest.pool.NotifyNetForChestUpdates();
-		}
+		otherInventoryUI.gridComponent._isActive = false;
+		otherInventoryUI.onLostFocus();
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public override void OnOpen() {
 		base.OnOpen();
 		
-		grabDropStackBP.gameObject.SetActive( SceneUtil.isPlayingScene );
-		grabDrop1BP.gameObject.SetActive( SceneUtil.isPlayingScene );
+		grabDropStackBP.gameObject.SetActive( FlowManager.instance.currentScreen == FlowManager.ScreenType.Game );
+		grabDrop1BP.gameObject.SetActive( FlowManager.instance.currentScreen == FlowManager.ScreenType.Game );
 		
-		playerInventoryUI.grid.RefreshWithDefaultSettings();
+		playerInventoryUI.gridComponent.RefreshWithDefaultSettings();
 
-		if ( Player.instance.isLocalPlayer ) {
-			pauseMenuUI.UpdateInfoModeUI( Player.instance.IsInfoModeOn );
-			
+		if ( Player.instance.networkedPlayer.isLocalPlayer ) {
 			for ( int i = turnOffWhenJustPlayerInventory.Count-1, iMin = 0; i >= iMin; i-- ) {
-				turnOffWhenJustPlayerInventory[i].gameObject.SetActive( SceneUtil.isPlayingScene );
+				turnOffWhenJustPlayerInventory[i].gameObject.SetActive( FlowManager.instance.currentScreen == FlowManager.ScreenType.Game );
 			}
-			playerBackdrop.gameObject.SetActive( !SceneUtil.isPlayingScene );
-			playerSortButton.gameObject.SetActive( SceneUtil.isPlayingScene );
+			playerBackdrop.gameObject.SetActive( FlowManager.instance.currentScreen != FlowManager.ScreenType.Game );
+			playerSortButton.gameObject.SetActive( FlowManager.instance.currentScreen == FlowManager.ScreenType.Game );
 		}
 
-		if ( SceneUtil.isPlayingScene ) {
-			playerInventoryUI.grid._isActive = true;
-			otherInventoryUI.grid._isActive = false;
-			playerInventoryUI.Set( Player.instance.hotbarIndex );
-			playerInventoryUI.SetActive( true, false );
-			otherInventoryUI.SetActive( false, false );
+		if ( FlowManager.instance.currentScreen == FlowManager.ScreenType.Game ) {
+			playerInventoryUI.gridComponent._isActive = true;
+			otherInventoryUI.gridComponent._isActive = false;
+			playerInventoryUI.Set( WorldInteractionController.hotbarIndex );
+			playerInventoryUI.onGainedFocus();
+			otherInventoryUI.onLostFocus();
 
-			pauseMenuUI.base_UI.grid.leftNavUI = playerInventoryUI.grid;
-			Player.instance.full_UI.leftNavUI = otherInventoryUI.grid;
-		}
-		
-		if ( SceneUtil.Scene_IsClient() ) {
-			NetClientManager.instance.myScene.emmClient.ClientEnqueueMessage( (int)NetMsgTypeEntity.Request_Open_Machine_Menu, new NetMsgRequestOpenChest( curMachine, true ) );
+			Player.instance.base_UI.leftNavUI = playerInventoryUI.gridComponent;
+			Player.instance.full_UI.leftNavUI = otherInventoryUI.gridComponent;
 		}
 	}
 	
@@ -258,12 +239,12 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 	public void UpdateSelectedText() {
 
 		ResourceInfo selectedRes;
-		if ( playerInventoryUI.grid.isActive ) {
-			selectedRes = playerInventoryUI.selectedInfo;
+		if ( playerInventoryUI.gridComponent.isActive ) {
+			selectedRes = playerInventoryUI.selectedStack.info;
 		} else
-			selectedRes = otherInventoryUI.selectedInfo;
+			selectedRes = otherInventoryUI.selectedStack.info;
 
-		if ( selectedRes == null || selectedRes.uiVoxelIndex == VoxelType._EMPTY ) {
+		if ( selectedRes == null || selectedRes.uniqueId == 0 ) {
 			resSelectedCG.alpha = 0;
 			emptySelectionCG.alpha = 1;
 		}
@@ -271,7 +252,7 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 			resSelectedCG.alpha = 1;
 			emptySelectionCG.alpha = 0;
 			
-			selectedInfoText.text = $"<b>{selectedRes.name}</b> <color=#bbb>({selectedRes.tierEnum})</color>\n<color=#bbb><i>{selectedRes.primaryFunctions.element.description}</i></color>\n<color=yellow>N/A</color>";
+			selectedInfoText.text = $"<b>{selectedRes.name}</b> <color=#bbb>({selectedRes.craftTierRequired})</color>\n<color=#bbb><i>{selectedRes.description}</i></color>\n<color=yellow>N/A</color>";
 		}	
 	}
 }

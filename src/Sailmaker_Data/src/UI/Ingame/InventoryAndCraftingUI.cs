@@ -33,6 +33,8 @@ public class InventoryAndCraftingUI : CarouselMenu
 
     [Space(10)]
     public bool inventoryHasFocus;
+    public InventoryUI playerInvUI;
+    public InventoryUI storageInvUI;
 
     public bool hotbarEdit;
 

@@ -41,6 +41,8 @@ public struct ChestInstance : IMachineInstance<ChestInstance, ChestDefinition>
     public GridInfo GetMyGridInfo() => gridInfo;
     public void SetMyGridInfo(GridInfo newGridInfo) => gridInfo = newGridInfo;
     public int numInventories => 1;
+    public ref Inventory MainInventoryRef() => ref commonInfo.inventories[0];
+    public ref Inventory OutputInventoryRef() => ref commonInfo.inventories[numInventories - 1];
     public float curEfficiency => 1;
 
     public void SetGameObjReference(GameObject obj)
