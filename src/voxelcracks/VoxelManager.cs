@@ -67,6 +67,7 @@ public class VoxelManager : MonoBehaviour
     public void Awake()
     {
         _instance = this;
+        VoxelMaterial.Air = ScriptableObject.CreateInstance<VoxelMaterial>();
         utility = new ChunkUtility { manager = this };
         chunkData = new ChunkData[horizontalWorldSizeInChunks * worldSizeInChunks.y];
         for (int i = 0; i < chunkData.Length; i++)

@@ -473,6 +473,10 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool AddResources(int index, int resId, out int remainder, int count = 1) {
+        var addResources = myDef.funcContainer.addResources;
+        if (addResources != null) {
+            return addResources(ref myInstances[index], resId, out remainder, count);
+        }
         return GetCommonInfo(index).AddResources(resId, out remainder, count);
     }
 

@@ -38,7 +38,7 @@ public class RepairableElevatorDefinition : MachineDefinition<RepairableElevator
 			newInstance.commonInfo.inventories[i].InitData();
 		}
 		newInstance.interactionState = 0;
-		newInstance.RefreshResourceRequirements();
+		newInstance.SetConfigList(GameDefines.instance.gatedDoorConfigurations.ToArray());
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

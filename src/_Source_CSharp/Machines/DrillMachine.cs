@@ -233,7 +233,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
             float curDigRate = digRate;
 
-            if (isOn)
+            if (ShouldBeOn())
             {
                 curDigRate *= curEfficiency * myEfficiency * miningSpeedMultiplier;
                 progress += (powerInfo.currentConsumptionKw / powerInfo.maxConsumptionKw) * curDigRate * dt;

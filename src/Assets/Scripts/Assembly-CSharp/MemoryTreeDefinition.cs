@@ -50,7 +50,7 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MachineInstanceList<MemoryTreeInstance, MemoryTreeDefinition> GenerateMachineList()
 	{
-		return new MachineInstanceList<MemoryTreeInstance, MemoryTreeDefinition>(this);
+		return new MemoryTreeMachineList();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

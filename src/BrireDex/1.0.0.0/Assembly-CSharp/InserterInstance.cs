@@ -570,8 +570,7 @@ public struct InserterInstance : IMachineInstance<InserterInstance, InserterDefi
 		}
 		else
 		{
-			ref Inventory inv = ref giveResourceContainer.GetInventory(givePortNumber);
-			inv.AddResources(currentHeldResType, out int remainder, currentHeldStackCount);
+			giveResourceContainer.AddResources(currentHeldResType, out int remainder, currentHeldStackCount);
 			given = currentHeldStackCount - remainder;
 			if (given > 0)
 			{

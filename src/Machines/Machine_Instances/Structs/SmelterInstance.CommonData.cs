@@ -122,9 +122,7 @@ using UnityEngine;
         if (inventories == null) {
             return false;
         }
-        for (int i = 0; i < inventories.Length && remainder > 0; i++) {
-            inventories[i].AddResources(resId, out remainder, remainder);
-        }
+        inventories[0].AddResources(resId, out remainder, remainder);
         return remainder < count;
     }
 

@@ -97,9 +97,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
     }
 
     ref var portResState = ref portInst.GetInputInventory();
-      ConveyorFuncs.HandleFromPort(machineRef, resId, portResState, offsetPos);
-
-    return true;
+    return ConveyorFuncs.HandleFromPort(machineRef, resId, portResState, offsetPos);
   }
 
   public void PropagateConnectionState(bool isIntakePort, MachineInstanceRef<ConveyorInstance> myRef)

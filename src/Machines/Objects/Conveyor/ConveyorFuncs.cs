@@ -10,12 +10,13 @@ namespace Pumpkin.Conveyors
         MachineManager.instance.RefreshInventoryState(portRef);
     }
 
-    public static void HandleFromPort(GenericMachineInstanceRef portRef, int resId, Inventory portInputs, float offsetPos)
+    public static bool HandleFromPort(GenericMachineInstanceRef portRef, int resId, Inventory portInputs, float offsetPos)
     {
       if (!portInputs.CanAddResources(resId))
-        return;
+        return false;
       portRef.GetTyped<AssemblerInstance>().GetInputInventory().AddResources(resId);
       MachineManager.instance.RefreshInventoryState(portRef);
+      return true;
     }
 
     public static void QuickAdd(this List<ResTransportData> list, ResTransportData data, float pos)

@@ -94,6 +94,7 @@ public class PlanterDefinition : MachineDefinition<PlanterInstance, PlanterDefin
 	public override void InitInstance(ref PlanterInstance newInstance)
 	{
 		newInstance._myDef = this;
+		newInstance.plantSlots = new PlanterInstance.PlantSlot[1];
 		newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
 		for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
 			newInstance.commonInfo.inventories[index].InitData();

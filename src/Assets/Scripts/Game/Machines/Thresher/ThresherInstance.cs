@@ -105,7 +105,7 @@ public struct ThresherInstance :
     public float craftingEfficiency;
     public bool isCrafting;
     public bool usesFuel;
-    public static float thresherSpeedMultiplier;
+    public static float thresherSpeedMultiplier = 1f;
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public void CopyFrom(in ThresherInstance src)
@@ -149,6 +149,8 @@ public struct ThresherInstance :
     {
         if (isCrafting) {
             UpdateCrafting(dt);
+        } else if (curSchematic != null && CanAddResources(curSchematic)) {
+            StartCrafting(curSchematic);
         }
     }
 
@@ -371,6 +373,8 @@ public struct ThresherInstance :
         if (!(SaveState.GetResInfoFromId(resId)?.fuelAmount > 0f))
         {
             inventory = me.GetInputInventory();
+            if (!me.isCrafting)
+                me.curSchematic = GameDefines.instance.schematicsRecipeEntries.Find(recipe => recipe.craftingMethod == CraftingMethod.Thresher && recipe.ingTypes[0].uniqueId == resId) ?? me.curSchematic;
         }
         bool result = inventory.AddResources(resId, out remainder, count);
         me.RefreshHasFuel();

@@ -89,7 +89,7 @@ public struct WaterWheelInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public void SimUpdate(float dt)
     {
-        
+        powerInfo.maxSupply = myDef.torqueProduction * curEfficiency * 5f;
     }
 
     void IMachineInstance<WaterWheelInstance>.CopyFrom(in WaterWheelInstance src)
