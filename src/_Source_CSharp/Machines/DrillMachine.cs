@@ -652,11 +652,11 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
                 if (voxType != VoxelMaterial.Air)
                 {
-                    triedCoordinates.Add(coord);
-                    triedVoxels.Add(voxType);
                     invalidVoxelType = commonInfo.GetDrillStatus(voxType);
                     if (!triedCoordinates.Contains(currentCoordinate) && curInfo.uniqueId == TargetOre().uniqueId)
                          return true;
+                    triedCoordinates.Add(coord);
+                    triedVoxels.Add(voxType);
                     GetNextCoord();
                     funcStruct.refreshInventoryState?.Invoke(ref this);
                     return isOn;

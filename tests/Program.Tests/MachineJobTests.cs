@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using static TestWorld;
+
+public class MachineJobTests
+{
+    static MachineInstanceRef<T> Place<T, V>(V def, Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        def.dimensions = Vector3Int.one;
+        return def.BuildGenericHelper(0, cell, def.MACHINE_ID, forceBuild: true).Cast<T>();
+    }
+
+    static void Tick(int ticks)
+    {
+        for (int tick = 0; tick < ticks; tick++) MachineManager.instance.UpdateAll();
+    }
+
+    static T Registered<T>() where T : ScriptableObject, IMachineDefinition
+    {
+        var def = ScriptableObject.CreateInstance<T>();
+        def.Register(MachineManager.instance);
+        return def;
+    }
+
+    [Fact]
+    public void OreTransferredByThePlayerPicksTheSmelterRecipe()
+    {
+        EngineLoop.Reset();
+        var ore = Res(1, "Iron Ore");
+        var ingot = Res(2, "Iron Ingot");
+        Defines(new[] { Res(0, "None"), ore, ingot }, Recipe(10, CraftingMethod.Smelter, new[] { ore }, new[] { 1 }, ingot, 1));
+        var player = NewPlayer();
+        MachineManager._instance = new MachineManager();
+        var smelterDef = Registered<SmelterDefinition>();
+        smelterDef.craftingEfficiency = 1f;
+        var smelter = Place<SmelterInstance, SmelterDefinition>(smelterDef, new Vector3Int(0, 0, 0));
+
+        player.inventory.AddResources(ore.uniqueId, 2);
+        int slot = player.inventory.myInv.GetFirstSlotWithResource(ore.uniqueId, out _);
+        Assert.Equal(2, Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.All, player.inventory.myInv.myStacks[slot]));
+        Tick(64 * 3);
+
+        Assert.Equal(2, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+    }
+
+    [Fact]
+    public void APoweredDrillMinesItsVeinAndOnBareGroundTheFactoryKeepsTicking()
+    {
+        EngineLoop.Reset();
+        var ore = ScriptableObject.CreateInstance<VoxelMaterial>();
+        ore.uniqueId = 1;
+        ore.maxStackCount = 64;
+        var ingot = Res(2, "Iron Ingot");
+        Defines(new ResourceInfo[] { Res(0, "None"), ore, ingot }, Recipe(10, CraftingMethod.Smelter, new ResourceInfo[] { ore }, new[] { 1 }, ingot, 1));
+        MachineManager._instance = new MachineManager();
+        VoxelManager._instance = null;
+        VoxelManager.instance.voxelMaterials = new List<VoxelMaterial> { null, ore };
+        var drillDef = Registered<DrillDefinition>();
+        drillDef.kWPowerConsumption = 6;
+        drillDef.digRate = 4f;
+        drillDef.digPower = 1;
+        drillDef.outputCapacity = 10f;
+        drillDef.digDimensions = new Vector3Int(1, 2, 1);
+        var generatorDef = Registered<PowerGeneratorDefinition>();
+        generatorDef.kWPowerConsumption = 12;
+        var smelterDef = Registered<SmelterDefinition>();
+        smelterDef.craftingEfficiency = 1f;
+
+        VoxelManager.instance.TryGetChunkAndIndex(new Vector3Int(8, 0, 8), out int chunk, out int index);
+        VoxelManager.instance.chunkData[chunk].voxels[index] = 1;
+        VoxelManager.instance.TryGetChunkAndIndex(new Vector3Int(8, 1, 8), out chunk, out index);
+        VoxelManager.instance.chunkData[chunk].voxels[index] = 1;
+        var onVein = Place<DrillInstance, DrillDefinition>(drillDef, new Vector3Int(8, 0, 8));
+        var onBareGround = Place<DrillInstance, DrillDefinition>(drillDef, new Vector3Int(0, 0, 8));
+        Place<PowerGeneratorInstance, PowerGeneratorDefinition>(generatorDef, new Vector3Int(7, 0, 8));
+        Place<PowerGeneratorInstance, PowerGeneratorDefinition>(generatorDef, new Vector3Int(1, 0, 8));
+        var smelter = Place<SmelterInstance, SmelterDefinition>(smelterDef, new Vector3Int(4, 0, 0));
+        smelter.AddResources(ore.uniqueId, out _, 2);
+
+        Tick(64 * 4);
+
+        Assert.Equal(2, onVein.Get().GetOutputInventory().GetResourceCount(ore.uniqueId));
+        Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(8, 1, 8)));
+        Assert.Equal(MachineStatus.DepletedOfOre, onBareGround.Get().commonInfo.status);
+        Assert.Equal(2, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+    }
+
+    [Fact]
+    public void APlanterTicksAndAThresherThreshesWhatArrivesWithFuel()
+    {
+        EngineLoop.Reset();
+        var wheat = Res(1, "Wheat");
+        var flour = Res(2, "Flour");
+        var coal = Res(3, "Coal");
+        coal.fuelAmount = 10f;
+        Defines(new[] { Res(0, "None"), wheat, flour, coal }, Recipe(12, CraftingMethod.Thresher, new[] { wheat }, new[] { 1 }, flour, 2));
+        MachineManager._instance = new MachineManager();
+        var planter = Place<PlanterInstance, PlanterDefinition>(Registered<PlanterDefinition>(), new Vector3Int(0, 0, 0));
+        var thresherDef = Registered<ThresherDefinition>();
+        thresherDef.usesFuel = true;
+        thresherDef.fuelConsumptionRate = 1f;
+        var thresher = Place<ThresherInstance, ThresherDefinition>(thresherDef, new Vector3Int(4, 0, 0));
+
+        thresher.AddResources(coal.uniqueId, out _, 1);
+        thresher.AddResources(wheat.uniqueId, out _, 2);
+        Tick(64 * 3);
+
+        Assert.Equal(PlanterInstance.PlantState.Empty, planter.Get().plantSlots[0].state);
+        Assert.Equal(0, thresher.Get().GetInputInventory().GetResourceCount(wheat.uniqueId));
+        Assert.Equal(4, thresher.Get().GetInputInventory().GetResourceCount(flour.uniqueId));
+    }
+
+    [Fact]
+    public void ABeltIntoAFullAssemblerKeepsItsItem()
+    {
+        EngineLoop.Reset();
+        var plate = Res(1, "Iron Plate");
+        Defines(new[] { Res(0, "None"), plate });
+        MachineManager._instance = new MachineManager();
+        var assembler = Place<AssemblerInstance, AssemblerDefinition>(Registered<AssemblerDefinition>(), new Vector3Int(0, 0, 0));
+        var port = new ConveyorConnection { machineRef = assembler.AsGeneric() };
+
+        Assert.True(port.TryHandleOutgoingIntoIntakePort(plate.uniqueId, 0f));
+        assembler.Get().GetInputInventory().AddResources(plate.uniqueId, out _, 100000);
+        int full = assembler.Get().GetInputInventory().GetResourceCount(plate.uniqueId);
+        Assert.False(port.TryHandleOutgoingIntoIntakePort(plate.uniqueId, 0f));
+        Assert.Equal(full, assembler.Get().GetInputInventory().GetResourceCount(plate.uniqueId));
+    }
+
+    [Fact]
+    public void AWaterWheelSuppliesPowerAndAMemoryTreeRunsInItsOwnList()
+    {
+        EngineLoop.Reset();
+        Defines(new[] { Res(0, "None") });
+        MachineManager._instance = new MachineManager();
+        var wheelDef = Registered<WaterWheelDefinition>();
+        wheelDef.torqueProduction = 2;
+        var wheel = Place<WaterWheelInstance, WaterWheelDefinition>(wheelDef, new Vector3Int(0, 0, 0));
+        Registered<MemoryTreeDefinition>();
+
+        Tick(2);
+
+        Assert.Equal(10f, wheel.Get().powerInfo.maxSupply);
+        Assert.IsType<MemoryTreeMachineList>(MachineManager.instance.GetMachineList(MachineTypeEnum.MemoryTree));
+    }
+}
