@@ -145,4 +145,24 @@ public class MachineJobTests
         Assert.Equal(10f, wheel.Get().powerInfo.maxSupply);
         Assert.IsType<MemoryTreeMachineList>(MachineManager.instance.GetMachineList(MachineTypeEnum.MemoryTree));
     }
+
+    [Fact]
+    public void ANewElevatorRefusesARepairWithoutItsItemsAndAcceptsItWithThem()
+    {
+        EngineLoop.Reset();
+        var plate = Res(1, "Iron Plate");
+        Defines(new[] { Res(0, "None"), plate });
+        var config = ScriptableObject.CreateInstance<GatedDoorConfiguration>();
+        config.ingredIDs.Add(new ResourceStack(plate.uniqueId, 2));
+        GameDefines.instance.gatedDoorConfigurations = new List<GatedDoorConfiguration> { config };
+        MachineManager._instance = new MachineManager();
+        var elevator = Place<RepairableElevatorInstance, RepairableElevatorDefinition>(Registered<RepairableElevatorDefinition>(), new Vector3Int(0, 0, 0));
+        var repair = new CompleteRepairElevatorInfo { machineId = elevator.instanceId };
+
+        Assert.False(repair.CompleteRepair());
+        elevator.GetInventory(0).AddResources(plate.uniqueId, 2);
+        elevator.RefreshInventoryState();
+        Assert.True(repair.CompleteRepair());
+        Assert.Equal(1, elevator.Get().interactionState);
+    }
 }

@@ -255,6 +255,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshInventoryState(int index) {
+        myDef.funcContainer.refreshInventoryState?.Invoke(ref myInstances[index]);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

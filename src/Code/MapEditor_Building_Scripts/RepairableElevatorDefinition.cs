@@ -38,7 +38,14 @@ public class RepairableElevatorDefinition : MachineDefinition<RepairableElevator
 			newInstance.commonInfo.inventories[i].InitData();
 		}
 		newInstance.interactionState = 0;
-		newInstance.SetConfigList(GameDefines.instance.gatedDoorConfigurations.ToArray());
+		newInstance.RefreshResourceRequirements();
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public override void OnBuild(MachineInstanceRef<RepairableElevatorInstance> instRef, in SaveState.BuildableSaveData saveData)
+	{
+		instRef.Get().SetConfigList(GameDefines.instance.gatedDoorConfigurations.ToArray());
+		base.OnBuild(instRef, in saveData);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
