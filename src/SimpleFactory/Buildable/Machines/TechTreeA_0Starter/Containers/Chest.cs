@@ -11,6 +11,9 @@ public class ChestDefinition : MachineDefinition<ChestInstance, ChestDefinition>
     public override void InitInstance(ref ChestInstance newInstance)
     {
         newInstance._myDef = this;
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+            newInstance.commonInfo.inventories[index].InitData();
     }
 }
 
