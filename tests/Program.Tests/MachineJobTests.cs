@@ -24,18 +24,24 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void OreTransferredByThePlayerPicksTheSmelterRecipe()
+    public void OreTransferredByThePlayerPicksTheSmelterRecipeAndBurnsTheFuelInTheFuelInventory()
     {
         EngineLoop.Reset();
         var ore = Res(1, "Iron Ore");
         var ingot = Res(2, "Iron Ingot");
-        Defines(new[] { Res(0, "None"), ore, ingot }, Recipe(10, CraftingMethod.Smelter, new[] { ore }, new[] { 1 }, ingot, 1));
+        var coal = Res(3, "Coal");
+        coal.fuelAmount = 10f;
+        Defines(new[] { Res(0, "None"), ore, ingot, coal }, Recipe(10, CraftingMethod.Smelter, new[] { ore }, new[] { 1 }, ingot, 1));
         var player = NewPlayer();
         MachineManager._instance = new MachineManager();
         var smelterDef = Registered<SmelterDefinition>();
         smelterDef.craftingEfficiency = 1f;
+        smelterDef.usesFuel = true;
         var smelter = Place<SmelterInstance, SmelterDefinition>(smelterDef, new Vector3Int(0, 0, 0));
 
+        player.inventory.AddResources(coal.uniqueId, 1);
+        int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(coal.uniqueId, out _);
+        Assert.Equal(1, Inventory.TransferResourcesWithPlayer(smelter, true, 1, coalSlot, SlotTransferMode.All, player.inventory.myInv.myStacks[coalSlot], 0));
         player.inventory.AddResources(ore.uniqueId, 2);
         int slot = player.inventory.myInv.GetFirstSlotWithResource(ore.uniqueId, out _);
         Assert.Equal(2, Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.All, player.inventory.myInv.myStacks[slot]));

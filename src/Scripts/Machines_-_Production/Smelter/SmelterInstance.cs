@@ -175,7 +175,7 @@ public struct SmelterInstance :
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshHasFuel()
     {
-        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(2, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(2, this.currentFuelInfo.uniqueId))
+        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId))
         {
             this.RefreshInventoryState();
             this.hasFuel = true;
@@ -187,7 +187,7 @@ public struct SmelterInstance :
             bool flag = false;
             for (int index = 0; index < 4; ++index)
             {
-                if (commonInfo.TryConsumeResourceFromInventory(2, index))
+                if (commonInfo.TryConsumeResourceFromInventory(1, index))
                 {
                     flag = true;
                     this.currentFuelInfo = SaveState.GetResInfoFromId(index);
