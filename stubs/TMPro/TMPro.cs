@@ -9,6 +9,7 @@ namespace TMPro
     {
         public virtual string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
+        public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
         public void SetText(string sourceText) => text = sourceText;
         public void SetText(int line, string sourceText)
         {
@@ -31,6 +32,9 @@ namespace TMPro
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         string m_Text = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public class SubmitEvent : UnityEvent<string> { }
+        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onEndEdit { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
         public string text
         {
