@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestWorld;
@@ -21,6 +22,50 @@ public class MachineJobTests
         var def = ScriptableObject.CreateInstance<T>();
         def.Register(MachineManager.instance);
         return def;
+    }
+
+    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var def = GameDefines.instance.buildableResources.OfType<V>().First();
+        return def.BuildGenericHelper(0, cell, def.MACHINE_ID).Cast<T>();
+    }
+
+    static void Frames(int frames)
+    {
+        for (int frame = 0; frame < frames; frame++) EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void FromTheStartOreIsSmeltedAndCarriedOnWhileADrillOnBareGroundLeavesTheFactoryTickingAndAnElevatorWantsItsItems()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var player = Player.instance;
+        var ore = SaveState.GetResInfoFromId(1);
+        var ingot = GameDefines.instance.schematicsRecipeEntries.First(r => r.craftingMethod == CraftingMethod.Smelter && r.ingTypes[0] == ore).outputTypes[0];
+        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(140, 10, 140));
+        var inserter = Build<InserterInstance, InserterDefinition>(new Vector3Int(140, 10, 142));
+        var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(140, 10, 143));
+        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(160, 10, 160));
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(162, 10, 160));
+        var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(180, 10, 180));
+        Assert.False(new CompleteRepairElevatorInfo { machineId = elevator.instanceId }.CompleteRepair());
+
+        var coal = SaveState.GetResInfoFromId(3);
+        int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(coal.uniqueId, out _);
+        Assert.Equal(6, Inventory.TransferResourcesWithPlayer(smelter, true, 1, coalSlot, SlotTransferMode.Single, player.inventory.myInv.myStacks[coalSlot], 0)
+            + Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]));
+        int slot = player.inventory.myInv.GetFirstSlotWithResource(ore.uniqueId, out _);
+        Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.Single, player.inventory.myInv.myStacks[slot])
+            + Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.Single, player.inventory.myInv.myStacks[slot])
+            + Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.Single, player.inventory.myInv.myStacks[slot]));
+        int tick = MachineManager.instance.curTick;
+        Frames(60 * 12);
+
+        Assert.True(MachineManager.instance.curTick - tick > 60 * 10);
+        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
+        Assert.Equal(3, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId) + chest.GetInventory(0).GetResourceCount(ingot.uniqueId) + inserter.Get().currentHeldStackCount);
+        Assert.True(chest.GetInventory(0).GetResourceCount(ingot.uniqueId) > 1);
+        Assert.Equal(MachineStatus.DepletedOfOre, drill.Get().commonInfo.status);
     }
 
     [Fact]
