@@ -1018,6 +1018,7 @@ public struct Inventory {
     }
 
     public System.Collections.IEnumerator InitFreshInventory() {
+        numSlots = Player.instance.inventory.myInv.numSlots;
         InitData();
         FlowManager.instance.curLevel.startingResources.InitializeInventory(ref this);
         return Enumerable.Empty<object>().GetEnumerator();
