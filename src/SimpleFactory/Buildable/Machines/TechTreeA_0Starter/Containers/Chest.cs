@@ -11,6 +11,9 @@ public class ChestDefinition : MachineDefinition<ChestInstance, ChestDefinition>
     public override void InitInstance(ref ChestInstance newInstance)
     {
         newInstance._myDef = this;
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+            newInstance.commonInfo.inventories[index].InitData();
     }
 }
 
@@ -41,6 +44,8 @@ public struct ChestInstance : IMachineInstance<ChestInstance, ChestDefinition>
     public GridInfo GetMyGridInfo() => gridInfo;
     public void SetMyGridInfo(GridInfo newGridInfo) => gridInfo = newGridInfo;
     public int numInventories => 1;
+    public ref Inventory MainInventoryRef() => ref commonInfo.inventories[0];
+    public ref Inventory OutputInventoryRef() => ref commonInfo.inventories[numInventories - 1];
     public float curEfficiency => 1;
 
     public void SetGameObjReference(GameObject obj)
