@@ -33,6 +33,7 @@ public class ScreenJobTests
         Press("F1");
         for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
         Frames(30);
+        Assert.Null(UIManager.instance);
         var menu = MainMenuUI.instance;
         for (int i = 0; i < menu.menuSelections.Length && menu.menuSelectionIndex != option; i++) Press("DownArrow");
         Assert.Equal(option, menu.menuSelectionIndex);
