@@ -160,9 +160,29 @@ public partial class PlayerBuilder : MonoBehaviour
     {
         cam = Player.instance.cam;
         _conveyorBuilder = gameObject.AddComponent<ConveyorBuilder>();
+        _conveyorBuilder.gm = BuildingManager.instance.gm;
+        if (_conveyorBuilder.gm.gridBox == null) _conveyorBuilder.gm.gridBox = new GameObject("GridBox").transform;
+        _conveyorBuilder.gridBox = new GameObject("ConveyorGridBox").transform;
+        _conveyorBuilder.gridOffset = new GameObject("ConveyorGridOffset").transform;
+        _conveyorBuilder.lineAxis = new GameObject("ConveyorLineAxis").AddComponent<LineRenderer>();
+        _conveyorBuilder.beltDatas = new ConveyorBuilder.TempBeltData[ConveyorBuilder.FULL_SIZE];
+        _conveyorBuilder.beltBuildInfo = new ConveyorBuildInfo { snapToGridVisual = true };
         _drillBuilder = gameObject.AddComponent<DrillBuilder>();
         _floorBuilder = gameObject.AddComponent<FloorBuilder>();
+        _floorBuilder.hologramManager = HologramPreviewManager.instance;
         _hvcBuilder = gameObject.AddComponent<HighVoltageCableBuilder>();
+        if (HighVoltageCablePool.instance == null) HighVoltageCablePool.instance = new GameObject("HighVoltageCablePool").AddComponent<HighVoltageCablePool>();
+        HighVoltageCablePool.instance.highVoltageCablePool ??= new ObjectPool { prefab = new GameObject("HighVoltageCable").AddComponent<StreamableHighVoltageCable>().gameObject };
+        HvcMeshManager.instance ??= new HvcMeshManager();
+        _hvcBuilder.myHolo = new GameObject("CableHologram").AddComponent<HighVoltageCableHologramData>();
+        _hvcBuilder.invalidHologram = new GameObject("InvalidCableHologram").AddComponent<HighVoltageCableHologramData>();
+        foreach (HighVoltageCableHologramData hologram in new[] { _hvcBuilder.myHolo, _hvcBuilder.invalidHologram })
+        {
+            hologram.rootParent = new GameObject("RootParent");
+            hologram.startSplitter = new GameObject("StartSplitter").transform;
+            hologram.endSplitter = new GameObject("EndSplitter").transform;
+            hologram.currentCableInstance = HighVoltageCablePool.instance.Request();
+        }
         _machineInstanceDefaultBuilder = gameObject.AddComponent<MachineInstanceDefaultBuilder>();
         _structureBuilder = gameObject.AddComponent<StructureBuilder>();
         MachineBasedLogisticsObject aim = gameObject.AddComponent<MachineBasedLogisticsObject>();
@@ -485,11 +505,19 @@ public partial class PlayerBuilder : MonoBehaviour
         }
         else if (input.UsePressed && InAContructionMode && _currentBuilder != null)
         {
+            int units = _currentBuilder.currentNumUnits;
             BuildMachineAction build = _currentBuilder.GenerateNetworkData();
-            build.resourceCostID = _lastBuilderInfo.uniqueId;
-            build.resourceCostAmount = _currentBuilder.currentNumUnits;
-            build.playerChanges = new List<NetworkInventorySlot>();
-            build.ProcessOnHost(null);
+            if (build.GetInfo() == null)
+            {
+                _currentBuilder.OnBuildPress();
+            }
+            else
+            {
+                build.resourceCostID = _lastBuilderInfo.uniqueId;
+                build.resourceCostAmount = units;
+                build.playerChanges = new List<NetworkInventorySlot>();
+                build.ProcessOnHost(null);
+            }
         }
         if (input.RotateRightPressed && _currentBuilder != null)
         {

@@ -37,6 +37,8 @@ public class BuildJobTests
         else builder.UpdatePlacement();
     }
 
+    static void AimAtCell(Vector3Int cell) => Aim((Vector3)cell + new Vector3(0.5f, 0f, 0.5f), Vector3.up);
+
     static int Count(BuilderInfo info) => Player.instance.inventory.GetResourceCount(info.uniqueId);
 
     static GenericMachineInstanceRef MachineAt(Vector3Int cell) => WorldGrid.inst.GetMachineInstanceRefAt(cell);
@@ -46,7 +48,7 @@ public class BuildJobTests
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var buildables = new[] { Shipped<SmelterDefinition>(), Shipped<AssemblerDefinition>(), Shipped<InserterDefinition>(), Shipped<DrillDefinition>(), Shipped<StructureDefinition>() }
-            .Where(info => info != null && Count(info) > 0).ToList();
+            .ToList();
 
         var built = new List<(BuilderInfo info, Vector3Int cell)>();
         int x = 2000;
@@ -65,6 +67,41 @@ public class BuildJobTests
                 built.Add((info, cell));
             }
         }
+
+        var conveyor = Shipped<ConveyorDefinition>();
+        Select(conveyor);
+        int belts = Count(conveyor);
+        var runStart = new Vector3Int(2000, 0, 2100);
+        AimAtCell(runStart);
+        Press("Use");
+        Assert.Equal(belts, Count(conveyor));
+        AimAtCell(runStart + new Vector3Int(0, 0, 3));
+        Press("Use");
+        Assert.Equal(belts - 4, Count(conveyor));
+        for (int z = 0; z < 4; z++) Assert.Equal(conveyor, MachineAt(runStart + new Vector3Int(0, 0, z)).builderInfo);
+
+        var cable = Shipped<HighVoltageCableDefinition>();
+        Select(cable);
+        int cables = Count(cable);
+        var port = new Vector3Int(2010, 0, 2100);
+        AimAtCell(port);
+        Press("Use");
+        AimAtCell(port + new Vector3Int(4, 0, 0));
+        Press("Use");
+        Assert.Equal(cables - 1, Count(cable));
+        Assert.Equal(cable, MachineAt(port).builderInfo);
+
+        var floor = Shipped<FloorDefinition>();
+        Select(floor);
+        int floors = Count(floor);
+        var tile = new Vector3Int(2020, 0, 2100);
+        AimAtCell(tile);
+        Press("Use");
+        Assert.Equal(floors - 1, Count(floor));
+        Assert.Contains(Player.instance.builder.CurrentGridPlacementInfo.gridMin, VoxelManager.instance.floorMap);
+        AimAtCell(tile);
+        Press("Use");
+        Assert.Equal(floors - 1, Count(floor));
 
         if (built.Count > 0)
         {
@@ -93,7 +130,7 @@ public class BuildJobTests
             Press("Erase");
             Assert.False(Player.instance.builder.InEraseMode);
 
-            var (last, lastCell) = built[built.Count - 1];
+            var (last, lastCell) = built[1];
             Press("Toolbar2");
             Assert.Null(Player.instance.builder.CurrentBuilder);
             machine = MachineAt(lastCell);
@@ -102,5 +139,8 @@ public class BuildJobTests
             Press("RotateRight");
             Assert.Equal((rotation + 1) % 4, MachineAt(lastCell).GetGridInfo().rotationIndex);
         }
+
+        StartupTests.StartNewGameFromTheMainMenu();
+        Assert.Empty(WorldGrid.inst.occupiedCells);
     }
 }

@@ -40,5 +40,6 @@ public class GameLogic : MonoBehaviour
         gameState.version = new GameVersion();
         gameDefines = GameDefines.instance;
         gameDefines.InitRuntimeData();
+        WorldGrid.inst.occupiedCells.Clear();
     }
 }

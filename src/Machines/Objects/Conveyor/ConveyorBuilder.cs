@@ -301,12 +301,29 @@ public partial class ConveyorBuilder : ProceduralBuilder
 
   public override void OnUpdate()
   {
+    Vector3Int aimed = tempGridInfo.gridMin;
     base.OnUpdate();
 
     timeSinceLastUpdate += Time.deltaTime;
     if (timeSinceLastUpdate > FULL_REFRESH_INTERVAL)
     {
       EmptyTempbeltData();
+    }
+
+    if (beltBuildInfo.isBuilding)
+    {
+      var chain = beltBuildInfo.chainData[beltBuildInfo.chainData.Count - 1];
+      var step = Vector3Int.RoundToInt(Quaternion.Euler(0, chain.rotation, 0) * Vector3.forward);
+      var toAim = aimed - chain.start;
+      chain.count = Mathf.Max(1, toAim.x * step.x + toAim.z * step.z + 1);
+      beltBuildInfo.chainData[beltBuildInfo.chainData.Count - 1] = chain;
+      endPoint = aimed;
+      UpdateChainData();
+    }
+    else
+    {
+      gridBox.position = aimed;
+      myState.canBuild = CheckCanBuildMachine(ref tempGridInfo);
     }
 
     if (timeSinceLastUpdate > CHAIN_REFRESH_INTERVAL)
@@ -633,6 +650,40 @@ public partial class ConveyorBuilder : ProceduralBuilder
     {
       return CheckCanBuildMachine(ref gridInfo) && CheckCanBuildConveyor(gridInfo, BuildingManager.instance.gm);
     }
+  }
+
+  public override BuildMachineAction GenerateNetworkData()
+  {
+    if (!beltBuildInfo.isBuilding)
+      return new ConveyorBuildAction();
+    var info = (ConveyorBuildInfo)beltBuildInfo.Clone();
+    info.machineId = ((IMachineDefinition)curBuilderInfo).MACHINE_ID;
+    info.quantity = curBeltCount;
+    beltBuildInfo.isBuilding = false;
+    beltBuildInfo.chainData.Clear();
+    beltBuildInfo.snapToGridVisual = true;
+    EmptyTempbeltData();
+    return new ConveyorBuildAction { info = info };
+  }
+
+  public override bool BuildFromNetworkData(NetworkBuildInfo buildInfo, bool forceBuild)
+  {
+    var info = (ConveyorBuildInfo)buildInfo;
+    var machineDef = (ConveyorDefinition)MachineManager.instance.machineDefinitionRefLookup[info.machineId];
+    var points = new List<(Vector3Int pt, int rotation)>();
+    foreach (var c in info.chainData)
+    {
+      ConveyorInstance.EnumerateChainPoints(c.start, c.shape, c.rotation, c.start, c.count, info.direction, (pt) =>
+      {
+        points.Add((pt, c.rotation));
+        return IntActionReturn.Normal;
+      });
+    }
+    if (!forceBuild && points.Exists(p => WorldGrid.inst.occupiedCells.ContainsKey(p.pt)))
+      return false;
+    foreach (var (pt, rotation) in points)
+      machineDef.BuildGenericHelper(Mathf.RoundToInt(rotation / 90f) & 3, pt, info.machineId, forceBuild);
+    return points.Count > 0;
   }
 
   public ConveyorBuilder()

@@ -42,6 +42,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     {
         base.CreateNewInstance(newType);
         cableDef = (HighVoltageCableDefinition)newType;
+        ((HighVoltageCableHologramData)myHolo).cableDef = ((HighVoltageCableHologramData)invalidHologram).cableDef = cableDef;
 
         ResetCableBuilder();
         prevCableHologram = myHolo as HighVoltageCableHologramData;
@@ -74,6 +75,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
         if (isPlacingStart)
         {
             myInfo.SetStartConnection(GetNearbyPortCoordOverlap(), curGridPlacement.rotationIndex);
+            isPlacingStart = false;
         }
         else
         {
@@ -154,12 +156,16 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     public override BuildMachineAction GenerateNetworkData()
     {
         HVCBuildAction buildMachineData = new HVCBuildAction();
+        if (isPlacingStart)
+            return buildMachineData;
         newBuildInfo.containingChunkRef = ChunkRef.NullChunk;
         buildMachineData.info = newBuildInfo;
         buildMachineData.info.machineDef = cableDef;
         buildMachineData.player = Player.instance.networkedPlayer;
-        buildMachineData.info.gridInfo = new GridInfo() { rotationIndex = 0, gridMin = default };
+        buildMachineData.info.machineId = cableDef.MACHINE_ID;
+        buildMachineData.info.gridInfo = new GridInfo() { rotationIndex = 0, gridMin = newBuildInfo.startConnection.connection.portCoord };
         
+        ResetCableBuilder();
         return buildMachineData;
     }
 
@@ -258,6 +264,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
         else
         {
             newBuildInfo.SetStartConnection(newBuildInfo.startConnection.AsHvcPortConnection());
+            newBuildInfo.SetEndConnection(GetNearbyPortCoordOverlap(), curGridPlacement.rotationIndex);
         }
 
         newBuildInfo.UpdateMachineData();
@@ -281,7 +288,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Vector3Int GetNearbyPortCoordOverlap()
     {
-        return isPlacingStart?newBuildInfo.startConnection.connection.portCoord:newBuildInfo.endConnection.connection.portCoord;
+        return curGridPlacement.gridMin;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,6 +40,7 @@ public class FloorBuilder : ProceduralBuilder
 	public override void CreateNewInstance(BuilderInfo newType)
 	{
 		base.CreateNewInstance(newType);
+		floorBuildInfo ??= new FloorBuildInfo();
 		floorBuildInfo.startCorner = Vector3Int.zero;
 		floorBuildInfo.endCorner = floorBuildInfo.startCorner;
 		useEndPoint = false;
@@ -54,6 +55,7 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnUpdate()
 	{
+		UpdateStartPoint(curGridPlacement.gridMin);
 		if (InputHandler.instance.TogglePerspective)
 		{
 			myCurrentPerspective++;
@@ -199,6 +201,11 @@ public class FloorBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void UpdateStartPoint(Vector3 placementPosition)
 	{
+		startPoint = placementPosition;
+		if (!useEndPoint)
+			endPoint = placementPosition;
+		RefreshHolograms();
+		hologramManager.lastHitTransformIsInValidState = CheckBuildIsValid(ref curGridPlacement);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
