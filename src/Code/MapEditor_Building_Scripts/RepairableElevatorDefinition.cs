@@ -42,6 +42,13 @@ public class RepairableElevatorDefinition : MachineDefinition<RepairableElevator
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public override void OnBuild(MachineInstanceRef<RepairableElevatorInstance> instRef, in SaveState.BuildableSaveData saveData)
+	{
+		instRef.Get().SetConfigList(GameDefines.instance.gatedDoorConfigurations.ToArray());
+		base.OnBuild(instRef, in saveData);
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public override void SaveStateData(ref RepairableElevatorInstance inst, ref SaveState.BuildableSaveData saveData)
 	{
 		base.SaveStateData(ref inst, ref saveData);

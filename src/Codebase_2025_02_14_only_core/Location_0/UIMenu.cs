@@ -109,6 +109,7 @@ public partial class UIManager : MonoBehaviour
         InventoryAndCraftingUI.instance = null;
         PlayerInventoryUI.instance = null;
         RecipePickerUI.instance = null;
+        EditShortcutMenuUI.instance = null;
         MeterUI.instance = null;
         PlanterUI.instance = null;
         JournalUI.instance = null;
@@ -328,6 +329,7 @@ public partial class UIManager : MonoBehaviour
     public static UIManager _instance;
     public MouseCursorBuffer mouseCursor;
     [System.NonSerialized][Space(10)] public PauseMenu pauseMenu;
+    [System.NonSerialized] public EditShortcutMenuUI editShortcutMenu;
     [System.NonSerialized] public CompassUI compassUI;
     [SerializeField] public WaypointManager waypointManager;
     [System.NonSerialized] public InspectorUI inspectorUI;
@@ -385,6 +387,7 @@ public partial class UIManager : MonoBehaviour
     #region InlinedGetters
     public static UIManager instance { [MethodImpl(MethodImplOptions.NoInlining)] get => _instance; }
     public InventoryAndCraftingUI inventoryCraftingMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.ArtificerStation] as InventoryAndCraftingUI; }
+    public InventoryNavigator inventoryAndStorageMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Chest] as InventoryNavigator; }
     public AssemblerUI assemblerMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Assembler] as AssemblerUI; }
     public PlanterUI planterUI { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Planter] as PlanterUI; }
     public SmelterUI smelterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.Smelter] as SmelterUI; }
@@ -407,6 +410,7 @@ public partial class UIManager : MonoBehaviour
     public bool inventoryCraftingMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(inventoryCraftingMenu); }
     public bool assemblerMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(assemblerMenu); }
     public bool smelterMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(smelterMenu); }
+    public bool editShortcutMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => IsMenuOpen(editShortcutMenu); }
     public bool anyMenuOpen { [MethodImpl(MethodImplOptions.NoInlining)] get => uiMenus.Exists(menu => menu.isOpen); }
     #endregion InlinedGetters
 }

@@ -964,7 +964,7 @@ public struct Inventory {
                     return totalAdded;
                 }
                 unaddedCount = remainder;
-                if (!(optionalDestinationSlotNum < 0 ? machine.GetInventory(machineInventoryIndex).AddResources(resourceStack.id, out remainder, resourceStack.count) : machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(resourceStack.id, optionalDestinationSlotNum, out remainder, resourceStack.count))) {
+                if (!(optionalDestinationSlotNum < 0 ? machine.AddResources(resourceStack.id, out remainder, resourceStack.count) : machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(resourceStack.id, optionalDestinationSlotNum, out remainder, resourceStack.count))) {
                     ResourceStack stack2 = ResourceStack.CreateSimpleStack(resourceStack.id, remainder);
                     Player.instance.inventory.RefreshUI();
                     Player.instance.inventory.myInv.AddResourcesToSlot(stack2.id, sourceSlotNum, out _, stack2.count);
@@ -1041,23 +1041,23 @@ public struct Inventory {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void AddToMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
+    public void AddToMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer, int slot) {
         NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
-        if (player == null) return;
+        if (player == null || !ContainsWithSlotValidation(resId, slot)) return;
         if (clearBuffer || player.mouseBuffer.resID != resId) {
             player.mouseBuffer.quantity = 0;
         }
         player.mouseBuffer.resID = resId;
-        player.mouseBuffer.quantity += TryRemoveResources(resId, count);
+        player.mouseBuffer.quantity += RemoveResourcesFromSlot(slot, out _, count);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void RemoveFromMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer) {
+    public void RemoveFromMouseBuffer(Mirror.NetworkConnectionToClient conn, int resId, int count, bool clearBuffer, int slot) {
         NetworkedPlayer player = NetworkMapSharedClient.Instance.GetPlayerForConnection(conn);
-        if (player == null || player.mouseBuffer.resID != resId) return;
-        int returned = clearBuffer ? player.mouseBuffer.quantity : Mathf.Min(count, player.mouseBuffer.quantity);
-        AddResources(resId, returned);
-        player.mouseBuffer.quantity -= returned;
+        if (player == null || player.mouseBuffer.resID != resId || AvailableSpaceForAdd(resId, slot) <= 0) return;
+        count = Mathf.Min(count, player.mouseBuffer.quantity);
+        AddResourcesToSlot(resId, slot, out int remaining, count);
+        player.mouseBuffer.quantity = clearBuffer ? 0 : player.mouseBuffer.quantity - (count - remaining);
         if (player.mouseBuffer.quantity == 0) {
             player.mouseBuffer.resID = ResourceInfo.NONE;
         }
