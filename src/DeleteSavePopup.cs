@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class DeleteSavePopup : MonoBehaviour
 {
-    [SerializeField] CanvasGroup myCanvasGroup;
+    [SerializeField] public CanvasGroup myCanvasGroup;
 
-    [SerializeField] TextMeshProUGUI text;
+    [SerializeField] public TextMeshProUGUI text;
 
     [SerializeField] CanvasGroup mkbCG;
     [SerializeField] CanvasGroup controllerCG;

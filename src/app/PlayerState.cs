@@ -62,6 +62,7 @@ public class PlayerState : NetworkBehaviour
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Sync()
         {
+            Instance.saveInfo = Player.instance.inventory.myInv.WriteToSave();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1073,7 +1073,7 @@ public class SaveState
     public static SaveMetadata GetMostRecentSave()
     {
         var saves = GetAllSaves();
-        var mostRecent = saves[saves.Count - 1];
+        var mostRecent = saves[0];
 
         return mostRecent;
     }
@@ -1155,7 +1155,7 @@ public class SaveState
             }
         }
 
-        return info.GetHashCode();
+        return info.uniqueId;
     } 
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1341,12 +1341,18 @@ public class SaveState
     public void PrepSave()
     {
         metadata.saveFmt = curSaveFormatVersion;
+        metadata.time = GetTimestamp();
 
         var declaredName = LocalSettings.WORLD_+UploadGames.playerId;
         LocalSettings.instance.RefreshAllSettings();
         if (metadata.worldName.Contains(declaredName) || metadata.worldName.Contains(LocalSettings.instance.playerId_cached) || metadata.worldName.Contains(LocalSettings.instance.playerId))
         {
             metadata.worldName = declaredName;
+        }
+
+        if (!GetPlayerSaveInfo(PlayerState.instance.netId.ToString(), out _))
+        {
+            CreateNewPlayerSave(PlayerState.instance.netId.ToString());
         }
 
         foreach (var playerInfo in this.playerSaves)
@@ -1487,6 +1493,8 @@ public class SaveState
                 }
             }
 
+            if (save?.inventory != null)
+                Player.instance.inventory.ReadFromSave(save);
             if (save != null)
                 ToolbarWindow.LoadToolbarData(playerState.toolbarWindow, save.toolbar);
             QuickAccessArea.instance.SelectButton(quickAccessIndex);

@@ -31,7 +31,11 @@ public class UnlockTechInfo : NetworkActionInfo
             NetworkLogger.LogAction(this.actionType, this.senderDisplayNameRichText, "Is Already Unlocked", 0);
             return false;
         }
-        MachineManager.instance.techTreeState.UnlockTech(this.unlockID, this.drawPower);
+        if (!MachineManager.instance.techTreeState.TryResearchTech(this.unlockID))
+        {
+            return false;
+        }
+        MachineManager.instance.techTreeState.RefreshDataPostTechChange();
         NetworkLogger.LogAction(this.actionType, this.senderDisplayNameRichText, "Is Approved", 0);
         return true;
     }

@@ -114,6 +114,7 @@ public class Player : MonoBehaviour
             var player = playerObject.AddComponent<Player>();
             player.crafting = playerObject.AddComponent<PlayerCrafting>();
             player.equipment = playerObject.AddComponent<PlayerEquipment>();
+            playerObject.AddComponent<PlayerState>();
             player.builder = playerObject.AddComponent<PlayerBuilder>();
             player.toolbar = playerObject.AddComponent<PlayerToolbar>();
             player.omniseeker = playerObject.AddComponent<PlayerOmniseeker>();

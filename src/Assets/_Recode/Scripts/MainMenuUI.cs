@@ -43,6 +43,10 @@ public class MainMenuUI : MonoBehaviour
 				_instance.confirmQuitSubmenu = new GameObject("ConfirmQuitPopup").AddComponent<ConfirmQuitPopup>();
 				_instance.confirmQuitSubmenu.transform.SetParent(_instance.transform);
 				_instance.confirmQuitSubmenu.myCanvasGroup = _instance.confirmQuitSubmenu.gameObject.AddComponent<CanvasGroup>();
+				_instance.deleteSavePopup = new GameObject("DeleteSavePopup").AddComponent<DeleteSavePopup>();
+				_instance.deleteSavePopup.transform.SetParent(_instance.transform);
+				_instance.deleteSavePopup.myCanvasGroup = _instance.deleteSavePopup.gameObject.AddComponent<CanvasGroup>();
+				_instance.deleteSavePopup.text = _instance.deleteSavePopup.gameObject.AddComponent<TextMeshProUGUI>();
 			}
 			return _instance;
 		}
@@ -278,13 +282,36 @@ public class MainMenuUI : MonoBehaviour
 		bool cancel = rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_Cancel) || Input.GetKeyDown(KeyCode.Escape);
 		if (subMenuOpen)
 		{
-			if (confirmQuitHasFocus && submit)
+			if (deleteSavePopup.open)
+			{
+				if (submit)
+				{
+					deleteSavePopup.DeleteSave();
+				}
+				else if (cancel)
+				{
+					deleteSavePopup.Close();
+				}
+			}
+			else if (confirmQuitHasFocus && submit)
 			{
 				Exit();
 			}
 			else if (cancel)
 			{
 				CloseSubMenu();
+			}
+			else if (slotsHasFocus)
+			{
+				UpdateJoystick();
+				if (submit)
+				{
+					ConfirmSaveSelection();
+				}
+				else if (Input.GetKeyDown(KeyCode.Delete) || rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_Shortcut_1))
+				{
+					OpenConfirmDeleteSave(allSaves[saveFileSelectionIndex]);
+				}
 			}
 			return;
 		}
@@ -319,6 +346,11 @@ public class MainMenuUI : MonoBehaviour
 		joystickPushed = true;
 		joystickStartTime = Time.time;
 		int step = vertical > 0f ? -1 : 1;
+		if (slotsHasFocus)
+		{
+			HighlightSaveFile(Mathf.Clamp(saveFileSelectionIndex + step, 0, allSaves.Count - 1));
+			return;
+		}
 		int index = (int)menuSelectionIndex;
 		do
 		{
@@ -352,7 +384,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void CloseSavesMenu()
 	{
-
+		slotsHasFocus = false;
+		ClearSaveEntries();
 	}
 
 	public void CloseSubMenu()
@@ -360,6 +393,10 @@ public class MainMenuUI : MonoBehaviour
 		if (confirmQuitHasFocus)
 		{
 			confirmQuitSubmenu.Hide();
+		}
+		if (slotsHasFocus)
+		{
+			CloseSavesMenu();
 		}
 	}
 
@@ -379,7 +416,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void HighlightSaveFile(int index)
 	{
-		
+		saveFileSelectionIndex = index;
+		Debug.Log("[MainMenuUI] save " + allSaves[index].time + " selected");
 	}
 
 	public void HighlightSlot(int index, bool justHighlight = false)
@@ -389,7 +427,7 @@ public class MainMenuUI : MonoBehaviour
 
 	public void ConfirmSaveSelection()
 	{
-
+		LoadSave(saveEntries[saveFileSelectionIndex].mySave);
 	}
 
 	public void LoadSave(SaveState.SaveMetadata saveMeta, string replay = null)
@@ -531,7 +569,9 @@ public class MainMenuUI : MonoBehaviour
 
 	public void OpenSavesList()
 	{
-
+		slotsHasFocus = true;
+		ListSavesFromSlot();
+		SelectSaveColumn();
 	}
 
 	public HashSet<int> indicesToSkip = null;
@@ -565,7 +605,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void OpenConfirmDeleteSave(SaveState.SaveMetadata md)
 	{
-
+		deleteSavePopup.Open(md, HardRefreshSaves);
+		Debug.Log("[MainMenuUI] delete the save " + md.time + "?");
 	}
 
 	public void OpenLoadReplayData(SaveState.SaveMetadata md)
@@ -579,22 +620,45 @@ public class MainMenuUI : MonoBehaviour
 
 	public void HardRefreshSaves()
 	{
-
+		ListSavesFromSlot();
+		mostRecentSave = allSaves.Count > 0 ? SaveState.GetMostRecentSave() : null;
+		RefreshHiddenButtonState();
+		SelectSaveColumn();
 	}
 
 	public void SelectSaveColumn()
 	{
-
+		if (allSaves.Count > 0)
+		{
+			HighlightSaveFile(0);
+		}
+		else
+		{
+			CloseSavesMenu();
+		}
 	}
 
 	public void ClearSaveEntries()
 	{
-
+		foreach (SaveDescriptionUI desc in saveEntries)
+		{
+			Destroy(desc.gameObject);
+		}
+		saveEntries.Clear();
 	}
 
 	public void ListSavesFromSlot(int slot = -1)
 	{
-
+		ClearSaveEntries();
+		allSaves = SaveState.GetSlotTimestamp(SaveState.currentSlot) != null ? SaveState.GetAllSaves() : new List<SaveState.SaveMetadata>();
+		foreach (var save in allSaves)
+		{
+			var entry = new GameObject(save.fileName).AddComponent<SaveDescriptionUI>();
+			entry.transform.SetParent(transform);
+			entry.mySave = save;
+			saveEntries.Add(entry);
+		}
+		Debug.Log("[MainMenuUI] " + allSaves.Count + " saves");
 	}
 
 	#endregion

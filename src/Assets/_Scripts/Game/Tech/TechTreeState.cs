@@ -999,6 +999,12 @@ public partial class TechTreeState
 			return false;
 		}
 
+		foreach (var cores in u.coresNeeded)
+		{
+			if (NumCoresAvailable(cores.type) < cores.number)
+				return false;
+		}
+
 		return true;
     }
 
@@ -1042,6 +1048,8 @@ public partial class TechTreeState
 			researched = MarkTechAsActive(u, true);
 			if (researched)
 			{
+				foreach (var cores in u.coresNeeded)
+					MarkResearchCoresUsed(cores.type, cores.number);
 				MessagingManager.instance.RpcUnlockTech(u.uniqueId);
 			}
 		}

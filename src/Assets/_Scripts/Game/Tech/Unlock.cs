@@ -40,7 +40,7 @@ public class Unlock : UniqueIdScriptableObject
 	[NonSerialized]
 	public string description;
 	public string descriptionHash;
-	public List<RequiredCores> coresNeeded;
+	public List<RequiredCores> coresNeeded = new List<RequiredCores>();
 
 	public List<Unlock> dependencies;
 	public Unlock dependency1;
