@@ -233,8 +233,12 @@ public class GameJobTests
         EngineLoop.Reset();
         Defines(new ResourceInfo[0]);
         var conveyors = ScriptableObject.CreateInstance<Unlock>();
+        conveyors.numScansNeeded = 1;
+        conveyors.requiredTier = TechTreeState.ResearchTier.Tier1;
         MachineManager._instance = new MachineManager();
         MachineManager.instance.techTreeState = NewTechTree(new List<UpgradeInfo>(), conveyors);
+        Assert.False(MachineManager.instance.techTreeState.ProcessScan(conveyors.uniqueId));
+        MachineManager.instance.techTreeState.MarkResearchTiersAvailable(TechTreeState.ResearchTier.Tier1);
         var sent = new UnlockTechAction { info = new UnlockTechInfo { unlockID = conveyors.uniqueId } };
         sent.actionType = NetworkAction.NetworkActionType.ActivateTech;
 

@@ -81,6 +81,31 @@ public class ResearchAndSaveJobTests
             WaitForTheGame();
             //INV Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(7, TechTreeState.instance.freeCores);
+
+            var newest = SaveFiles(dataPath).OrderBy(f => f).Last();
+            byte[] saved = File.ReadAllBytes(newest);
+            File.WriteAllBytes(Path.Combine(dataPath, "9999-damaged.lrvoxelandsave"), saved[..(saved.Length / 2)]);
+            FlowManager.QuitToMainMenu();
+            for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            Frames(30);
+            Press("DownArrow");
+            Press("DownArrow");
+            Press("Return");
+            Assert.Equal(3, MainMenuUI.instance.allSaves.Count);
+            Press("Return");
+            Assert.NotNull(MainMenuUI._instance);
+            Assert.True(MainMenuUI.instance.slotsHasFocus);
+
+            Press("DownArrow");
+            Press("Delete");
+            Press("Escape");
+            Assert.Equal(3, SaveFiles(dataPath).Length);
+            Press("Delete");
+            Press("Return");
+            Assert.Equal(2, MainMenuUI.instance.allSaves.Count);
+            Assert.False(File.Exists(newest));
+            Press("Escape");
+            Assert.False(MainMenuUI.instance.slotsHasFocus);
         }
         finally
         {
