@@ -1,8 +1,11 @@
+using Mirror;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 public class ResearchAndSaveJobTests
 {
@@ -112,5 +115,53 @@ public class ResearchAndSaveJobTests
             Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
             Directory.Delete(dataPath, true);
         }
+    }
+
+    static Unlock Tech(int id, ResearchCoreDefinition.CoreType coreType, int cores)
+    {
+        var unlock = ScriptableObject.CreateInstance<Unlock>();
+        unlock.uniqueId = id;
+        unlock.requiredTier = TechTreeState.ResearchTier.Tier0;
+        unlock.numScansNeeded = 1;
+        unlock.coresNeeded.Add(new Unlock.RequiredCores { type = coreType, number = cores });
+        return unlock;
+    }
+
+    static bool SendUnlockTech(Unlock unlock)
+    {
+        var action = new UnlockTechAction { info = new UnlockTechInfo { unlockID = unlock.uniqueId } };
+        action.actionType = NetworkAction.NetworkActionType.ActivateTech;
+        return NetworkAction.ParseNetworkAction(NetworkAction.SerializeMessagePackToString(action)).ProcessOnHost(NetworkServer.localConnection);
+    }
+
+    [Fact]
+    public void ResearchSpendsItsCoresFromItsPoolAndIsRefusedWithoutThemDirectlyOrByTheNetworkAction()
+    {
+        EngineLoop.Reset();
+        Defines(new ResourceInfo[0]);
+        var copper = Tech(0, ResearchCoreDefinition.CoreType.Red, 2);
+        var assembly = Tech(1, ResearchCoreDefinition.CoreType.Red, 4);
+        var plating = Tech(2, ResearchCoreDefinition.CoreType.Blue, 1);
+        MachineManager._instance = new MachineManager();
+        var tech = MachineManager.instance.techTreeState = NewTechTree(new List<UpgradeInfo>(), copper, assembly, plating);
+        var blue = ScriptableObject.CreateInstance<ResearchCoreDefinition>();
+        blue.consumeSpecificCore = true;
+        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition> { ScriptableObject.CreateInstance<ResearchCoreDefinition>(), blue };
+        GameDefines.instance.startingDataCores = 5;
+        tech.Init();
+
+        Assert.True(tech.ProcessScan(copper.uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(ResearchCoreDefinition.CoreType.Red));
+        Assert.False(tech.ProcessScan(assembly.uniqueId));
+        Assert.False(SendUnlockTech(assembly));
+        Assert.False(tech.IsUnlockActive(assembly.uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(ResearchCoreDefinition.CoreType.Red));
+
+        Assert.False(tech.ProcessScan(plating.uniqueId));
+        Assert.False(SendUnlockTech(plating));
+        tech.MarkResearchCoresAvailable(ResearchCoreDefinition.CoreType.Blue, 1);
+        Assert.True(SendUnlockTech(plating));
+        Assert.True(tech.IsUnlockActive(plating.uniqueId));
+        Assert.Equal(0, tech.NumCoresAvailable(ResearchCoreDefinition.CoreType.Blue));
     }
 }
