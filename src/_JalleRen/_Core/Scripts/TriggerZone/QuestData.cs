@@ -136,11 +136,13 @@ public class QuestData : UniqueIdScriptableObject
         foreach (ProgressionCondition condition in startConditions)
         {
             condition.quest = this;
+            condition.Init();
         }
 
         foreach (ProgressionCondition condition in endConditions)
         {
             condition.quest = this;
+            condition.Init();
         }
     }
 
