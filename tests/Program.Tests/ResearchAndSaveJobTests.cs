@@ -55,6 +55,7 @@ public class ResearchAndSaveJobTests
             Assert.Equal(20, Player.instance.inventory.GetResourceCount(ironOre));
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 7;
+            Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(3000, 0, 3000), 0).IsValid());
             SaveAndQuitToTheMainMenu(dataPath);
             Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
 
@@ -62,6 +63,8 @@ public class ResearchAndSaveJobTests
             WaitForTheGame();
             //INV Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(7, TechTreeState.instance.freeCores);
+            Assert.Equal(MachineTypeEnum.Smelter, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000)).typeIndex);
+            Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(3010, 0, 3000), 0).IsValid());
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 3;
             SaveAndQuitToTheMainMenu(dataPath);
@@ -70,6 +73,7 @@ public class ResearchAndSaveJobTests
             WaitForTheGame();
             //INV Assert.Equal(10, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(3, TechTreeState.instance.freeCores);
+            Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Drill).liveMachineCount);
             FlowManager.QuitToMainMenu();
             for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
             Frames(30);
@@ -84,6 +88,8 @@ public class ResearchAndSaveJobTests
             WaitForTheGame();
             //INV Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(7, TechTreeState.instance.freeCores);
+            Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
+            Assert.Equal(0, MachineManager.instance.GetMachineList(MachineTypeEnum.Drill).liveMachineCount);
 
             var newest = SaveFiles(dataPath).OrderBy(f => f).Last();
             byte[] saved = File.ReadAllBytes(newest);

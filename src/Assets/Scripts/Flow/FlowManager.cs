@@ -165,6 +165,7 @@ public partial class FlowManager : MonoBehaviour
         SingleActionProcessor.ClearStatics();
         if (FactorySimManager._instance != null) FactorySimManager._instance.enabled = false;
         MachineManager._instance = null;
+        WorldGrid.inst.occupiedCells.Clear();
 
 
         AirDynamics.ObjectIsInAir.Clear();
