@@ -44,6 +44,24 @@ public class ResearchAndSaveJobTests
     }
 
     [Fact]
+    public void ResearchFromTheStartSpendsTheStartingCoresInOrder()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var tech = TechTreeState.instance;
+        var unlocks = GameDefines.instance.unlocks;
+        var red = ResearchCoreDefinition.CoreType.Red;
+        Assert.Equal(5, tech.NumCoresAvailable(red));
+
+        Assert.False(tech.ProcessScan(unlocks[3].uniqueId));
+        Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
+        Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
+        Assert.Equal(0, tech.NumCoresAvailable(red));
+        Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId));
+    }
+
+    [Fact]
     public void SavedGamesAreContinuedListedLoadedAndDeletedFromTheMainMenu()
     {
         string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
