@@ -20,15 +20,11 @@ public class ResearchAndSaveJobTests
         Frames(2);
     }
 
-    static void SaveAndQuitToTheMainMenu(string dataPath)
+    static void SaveAndQuitToTheMainMenu()
     {
-        int before = SaveFiles(dataPath).Length;
+        var state = SaveState.instance;
         FlowManager.QuitToMainMenu(true);
-        for (var deadline = DateTime.Now.AddSeconds(10); DateTime.Now < deadline; System.Threading.Thread.Sleep(20))
-        {
-            var files = SaveFiles(dataPath);
-            if (files.Length > before && files.All(f => SaveState.LoadFileDataFromAbsolutePath(f) != null)) break;
-        }
+        for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
         for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
         Frames(30);
         System.Threading.Thread.Sleep(1100);
@@ -51,6 +47,7 @@ public class ResearchAndSaveJobTests
         var unlocks = GameDefines.instance.unlocks;
         var red = ResearchCoreDefinition.CoreType.Red;
         Assert.Equal(5, tech.NumCoresAvailable(red));
+        Assert.True(PlayerQuestSystem.instance.IsQuestActive(DataMapping.instance.allQuests[0]));
 
         Assert.False(tech.ProcessScan(unlocks[3].uniqueId));
         Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
@@ -74,22 +71,22 @@ public class ResearchAndSaveJobTests
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 7;
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(3000, 0, 3000), 0).IsValid());
-            SaveAndQuitToTheMainMenu(dataPath);
+            SaveAndQuitToTheMainMenu();
             Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
 
             Press("Return");
             WaitForTheGame();
-            //INV Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
+            Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(7, TechTreeState.instance.freeCores);
             Assert.Equal(MachineTypeEnum.Smelter, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000)).typeIndex);
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(3010, 0, 3000), 0).IsValid());
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 3;
-            SaveAndQuitToTheMainMenu(dataPath);
+            SaveAndQuitToTheMainMenu();
 
             Press("Return");
             WaitForTheGame();
-            //INV Assert.Equal(10, Player.instance.inventory.GetResourceCount(ironOre));
+            Assert.Equal(10, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(3, TechTreeState.instance.freeCores);
             Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Drill).liveMachineCount);
             FlowManager.QuitToMainMenu();
@@ -104,7 +101,7 @@ public class ResearchAndSaveJobTests
             Press("DownArrow");
             Press("Return");
             WaitForTheGame();
-            //INV Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
+            Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(7, TechTreeState.instance.freeCores);
             Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
             Assert.Equal(0, MachineManager.instance.GetMachineList(MachineTypeEnum.Drill).liveMachineCount);

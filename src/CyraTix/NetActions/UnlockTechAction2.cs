@@ -35,7 +35,6 @@ public class UnlockTechInfo : NetworkActionInfo
         {
             return false;
         }
-        MachineManager.instance.techTreeState.RefreshDataPostTechChange();
         NetworkLogger.LogAction(this.actionType, this.senderDisplayNameRichText, "Is Approved", 0);
         return true;
     }

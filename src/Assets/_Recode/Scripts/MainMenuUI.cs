@@ -461,7 +461,9 @@ public class MainMenuUI : MonoBehaviour
 
 	public void JoinMultiplayerAsClient()
 	{
-
+		Debug.Log("[MainMenuUI] join multiplayer");
+		FlowManager.JoinGameAsClient();
+		SetLeavingMenu();
 	}
 
 	#endregion

@@ -1050,6 +1050,7 @@ public partial class TechTreeState
 			{
 				foreach (var cores in u.coresNeeded)
 					MarkResearchCoresUsed(cores.type, cores.number);
+				RefreshDataPostTechChange();
 				MessagingManager.instance.RpcUnlockTech(u.uniqueId);
 			}
 		}
