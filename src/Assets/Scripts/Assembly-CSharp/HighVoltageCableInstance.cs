@@ -15,6 +15,7 @@ public struct HighVoltageCableInstance : IMachineInstance<HighVoltageCableInstan
 	public HvcSplitterData startSplitter;
 	public bool hasEndSplitter;
 	public HvcSplitterData endSplitter;
+	public bool previouslyCompletedCondition;
 	[System.NonSerialized]
 	public static System.Collections.Generic.List<Vector3Int> _cachedCoordList;
 	[System.NonSerialized]
@@ -101,5 +102,6 @@ public struct HighVoltageCableInstance : IMachineInstance<HighVoltageCableInstan
 		startSplitter = src.startSplitter;
 		hasEndSplitter = src.hasEndSplitter;
 		endSplitter = src.endSplitter;
+		previouslyCompletedCondition = src.previouslyCompletedCondition;
 	}
 }

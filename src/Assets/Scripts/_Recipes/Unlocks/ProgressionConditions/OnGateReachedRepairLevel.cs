@@ -26,13 +26,13 @@ public class OnGateReachedRepairLevel : ProgressionCondition
     {
         if (previouslyCompleted) return true;
 
-        if(s_activeGates.TryGetValue(doorConfig.gateID, out GenericMachineInstanceRef machine))
+        if(TryGetActiveGate(doorConfig, out GenericMachineInstanceRef machine))
         {
             if(machine.previouslyCompletedCondition) return true;
 
             machineRef = machine;
-            if(machineRef.machine.RefShouldBeVerified())
-                machineRef.machine.BuilderInfo_RefreshMachineRef();
+            if(!machineRef.Verify())
+                return false;
     
             int curr = GetCurrentCount();
             if(curr > 0 && repairLevel <= 0) //inspected
@@ -48,6 +48,17 @@ public class OnGateReachedRepairLevel : ProgressionCondition
         }
 
         return false;
+    }
+
+    public int GetCurrentCount()
+    {
+        switch(machineRef.typeIndex)
+        {
+            case MachineTypeEnum.ProductionTerminal: return machineRef.Cast<ProductionTerminalInstance>().Get().interactionState;
+            case MachineTypeEnum.RepairableElevator: return machineRef.Cast<RepairableElevatorInstance>().Get().interactionState;
+            case MachineTypeEnum.ResourceGate: return machineRef.Cast<ResourceGateInstance>().Get().interactionState;
+            default: return 0;
+        }
     }
 
     public override bool showProgressBar => true;

@@ -25,29 +25,32 @@ public class OnHvcDistance : ProgressionCondition
 
         bool pass = false;
         float totalDistance = 0;
+        MachineInstanceList<HighVoltageCableInstance, HighVoltageCableDefinition> s_activeHighVoltageCables = MachineManager.instance?.GetMachineList<HighVoltageCableInstance, HighVoltageCableDefinition>(MachineTypeEnum.HighVoltageCable);
 
         if (s_activeHighVoltageCables != null)
         {
-            for (int i = 0; i < s_activeHighVoltageCables.Count; i++)
+            for (int i = 0; i < s_activeHighVoltageCables.curCount; i++)
             {
-                HighVoltageCableInstance activeInstance = s_activeHighVoltageCables[i];
-                if (activeInstance.previouslyCompletedCondition && activeInstance.instanceRef.machine.id == _questID)
+                if (!s_activeHighVoltageCables.IsValidIndex(i)) continue;
+                HighVoltageCableInstance activeInstance = s_activeHighVoltageCables.myInstances[i];
+                bool connectedHere = activeInstance.startConn.portCoord == location || activeInstance.endConn.portCoord == location;
+                if (activeInstance.previouslyCompletedCondition && connectedHere)
                 {
                     pass = true;
                     break;
                 }
                 //checks that the required machine has a connected cable
-                if (activeInstance.instanceRef.machine.transform.position != transform.parent.position && activeInstance.instanceRef.machine.id != _questID)
+                if (activeInstance.startConn.portCoord != location && !connectedHere)
                 {
                     continue;
                 }
-                if (activeInstance.instanceRef.machine.id != _questID)
+                if (!connectedHere)
                 {
                     continue;
                 }
                 else
                 {
-                    float activeInstanceDistance = activeInstance.hvCable.FlattenedPath().Sum(x => x.distance);
+                    float activeInstanceDistance = Vector3.Distance(activeInstance.startConn.GetWorldPos(), activeInstance.endConn.GetWorldPos());
                     totalDistance += activeInstanceDistance;
                     float check = Mathf.Floor(totalDistance);
                     pass = check >= distanceAmount;
@@ -56,6 +59,7 @@ public class OnHvcDistance : ProgressionCondition
                         break;
                     }
                     activeInstance.previouslyCompletedCondition = true;
+                    s_activeHighVoltageCables.myInstances[i] = activeInstance;
                 }
             }
 

@@ -23,13 +23,13 @@ public class OnEnergyAvailableForGateMachine : ProgressionCondition
     public override bool Evaluate(List<ProgressionCondition> otherConditions)
     {
         if (previouslyCompleted) return true;
-        if(s_activeGates.TryGetValue(doorConfig.gateID, out GenericMachineInstanceRef machine))
+        if(TryGetActiveGate(doorConfig, out GenericMachineInstanceRef machine))
         {
             if(machine.previouslyCompletedCondition) return true;
 
             machineRef = machine;
-            if(machineRef.machine.RefShouldBeVerified())
-                machineRef.machine.BuilderInfo_RefreshMachineRef();
+            if(!machineRef.Verify())
+                return false;
 
             float curr = GetCurrentCount();
             if (curr > targetCount)
@@ -45,13 +45,17 @@ public class OnEnergyAvailableForGateMachine : ProgressionCondition
 
     public float GetCurrentCount()
     {
-        if(machineRef.machine.TryGetComponent(out EnergyBank bank))
+        if(machineRef.typeIndex == MachineTypeEnum.ProductionTerminal)
         {
-            return bank.currEnergyLevel;
+            return machineRef.Cast<ProductionTerminalInstance>().Get().curEnergyAvailable;
+        }
+        else if(machineRef.typeIndex == MachineTypeEnum.RepairableElevator)
+        {
+            return machineRef.Cast<RepairableElevatorInstance>().Get().curEnergyAvailable;
         }
         else
         {
-            Debug.LogError($"Quest '{_questData.value.GetShortName()}' ({_questID}) targeting energy to be available in gate '{doorConfig.name}' but door has no EnergyBank found");
+            Debug.LogError($"Quest '{quest?.name}' ({quest?.uniqueId}) targeting energy to be available in gate '{doorConfig.name}' but door has no EnergyBank found");
             return -2;
         }
     }
