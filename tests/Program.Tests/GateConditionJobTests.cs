@@ -47,4 +47,29 @@ public class GateConditionJobTests
         var otherDoor = ScriptableObject.CreateInstance<GatedDoorConfiguration>();
         Assert.False(new OnGateReachedRepairLevel { doorConfig = otherDoor }.Evaluate(none));
     }
+
+    [Fact]
+    public void CableDistanceConditionAddsTheCablesBuiltAtItsLocation()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var none = new List<ProgressionCondition>();
+        var def = MachineManager.instance.GetMachineList<HighVoltageCableInstance, HighVoltageCableDefinition>(MachineTypeEnum.HighVoltageCable).myDef;
+        var here = new Vector3Int(10, 0, 10);
+        Assert.False(new OnHvcDistance { distanceAmount = 5, location = here }.Evaluate(none));
+
+        BuildCable(def, here, new Vector3Int(16, 0, 10));
+        BuildCable(def, new Vector3Int(10, 0, 30), new Vector3Int(30, 0, 30));
+        Assert.True(new OnHvcDistance { distanceAmount = 5, location = here }.Evaluate(none));
+        Assert.False(new OnHvcDistance { distanceAmount = 5, location = new Vector3Int(50, 0, 50) }.Evaluate(none));
+        Assert.False(new OnHvcDistance { distanceAmount = 12, location = here }.Evaluate(none));
+    }
+
+    static void BuildCable(HighVoltageCableDefinition def, Vector3Int start, Vector3Int end)
+    {
+        var info = new HvcBuildInfo { machineDef = def, machineId = def.MACHINE_ID };
+        info.gridInfo.gridMin = start;
+        info.SetStartConnection(HVCPortConnection.DEBUG_InitWithGrid(start, 0));
+        info.SetEndConnection(HVCPortConnection.DEBUG_InitWithGrid(end, 0));
+        Assert.True(HighVoltageCableBuilder.Build(info, removeResources: false, forceBuild: true));
+    }
 }

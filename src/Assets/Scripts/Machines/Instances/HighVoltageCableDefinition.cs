@@ -108,7 +108,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void InitInstance(ref HighVoltageCableInstance newInstance)
     {
-        
+        base.InitInstance(ref newInstance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
