@@ -177,4 +177,5 @@ public enum MachineTypeEnum
     WorkAnnex,
     WorkAnnexCollectibles,
     InfoTablet,
+    BeaconPylon,
 }

@@ -394,6 +394,7 @@ public partial class UIManager : MonoBehaviour
     public TeleporterUI teleporterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TeleporterPad] as TeleporterUI; }
     public DatabankUI narrativeDatabase { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.WorkAnnex] as DatabankUI; }
     public ProductionTerminalMenu productionTerminalMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.ProductionTerminal] as ProductionTerminalMenu; }
+    public LogUI logMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.BeaconPylon] as LogUI; }
     public JournalUI journalMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] as JournalUI; }
     public TransitDepotUI transitDepotMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TransitDepot] as TransitDepotUI; }
     public TechTreeUI techTreeMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.InfoTablet] as TechTreeUI; }

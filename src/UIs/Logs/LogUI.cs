@@ -20,15 +20,10 @@ public class LogUI : CarouselMenu {
         public int dayRecieved;
         public NarrativeEntryData narrativeEntry;
         public DateTime entryDateTime;
-        public DateTime GAME_START_TIME {
-            get {
-                return CartridgeData.INITIAL_SPAWN_TIME;
-            }
-        }
 
         public string gameTime {
             get {
-                return entryDateTime.TimeString();
+                return entryDateTime.ToShortTimeString();
             }
         }
         public string gameTimeShortHand {
@@ -40,6 +35,12 @@ public class LogUI : CarouselMenu {
 
     public class LogCategoryInfo {
         public int day;
+    }
+
+    public class LogCatDeets {
+        public LogEntryInfo logEntryInfo;
+        public bool wasCollapsed;
+        public int requestedCategory;
     }
 
     //positions
@@ -95,12 +96,12 @@ public class LogUI : CarouselMenu {
     public LogEntryInfo selectedEntryCard { get; set; }
     public LogCategoryInfo selectedCategoryCard { get; set; }
 
+    public bool inputJustEnabled;
+
     public override void Start() {
         base.Start();
-        logEntryPool = new CardUIPool<LogEntryCard, LogUI.LogEntryInfo>(entryCardPrefab, 10, 0);
-        logEntryPool.Init(this);
-        logCategoryPool = new CardUIPool<LogCategoryCard, LogCategoryInfo>(categoryCardPrefab, 10, 0);
-        logCategoryPool.Init(this);
+        logEntryPool = new CardUIPool<LogEntryCard, LogUI.LogEntryInfo>(entryCardPrefab, entryContainer);
+        logCategoryPool = new CardUIPool<LogCategoryCard, LogCategoryInfo>(categoryCardPrefab, entryContainer);
         collapsedLogEntryCards = new Dictionary<int, bool>();
         collapsedCategoryCards = new Dictionary<int, bool>();
         newFlagCategories = new HashSet<int>();
@@ -115,16 +116,20 @@ public class LogUI : CarouselMenu {
     public override void HardRefresh() {
         // Destroy Existing Cards
         // Draw this days cards and categories, sorted by most recent __ end of day
-        logEntryPool.ClearAllCards();
-        logCategoryPool.ClearAllCards();
+        logEntryPool.HardClearCards();
+        logCategoryPool.HardClearCards();
         currentlyDrawnCards.Clear();
         offsetY = 0;
         List<int> allDays = new List<int>();
-        GameManager gameManager = GameManager.Instance;
-        Recipe lastEquippedTicketTape = gameManager.GetLastEquipped<Recipe>(Equipment.Type.TicketTape);
-        if (lastEquippedTicketTape != null) {
+        PlayerQuestSystem questSystem = PlayerQuestSystem.instance;
+        if (questSystem != null && GameDefines.instance != null && GameDefines.instance.narrativeEntries != null) {
             allLogEntries = new Dictionary<int, List<LogEntryInfo>>(); //key = day, List<LogEntryInfo> entries on that day
-            foreach (KeyValuePair<int, List<NarrativeEntryData>> narrativePair in gameManager.narrativeLog.log) {
+            Dictionary<int, List<NarrativeEntryData>> narrativeLog = new Dictionary<int, List<NarrativeEntryData>>();
+            List<NarrativeEntryData> playedEntries = GameDefines.instance.narrativeEntries.FindAll(entry => entry != null && entry.addToLogAfterFirstPlayback && questSystem.HasDialoguePlayed(entry));
+            if (playedEntries.Count > 0) {
+                narrativeLog[1] = playedEntries;
+            }
+            foreach (KeyValuePair<int, List<NarrativeEntryData>> narrativePair in narrativeLog) {
                 int day = narrativePair.Key;
                 allDays.Add(day);
                 List<NarrativeEntryData> entriesForDay = narrativePair.Value; //These are sorted already
@@ -134,19 +139,17 @@ public class LogUI : CarouselMenu {
 
                 for (int index = 0; index < entriesForDay.Count; index++) {
                     NarrativeEntryData data = entriesForDay[index];
-                    DateTime curEntryDateTime = CartridgeData.GetFilledDateTime(data.timestampString);
-                    TimeSpan timeDifference = index > 0 ? (curEntryDateTime - entriesForDay[index - 1].CachedDateTime).Duration() : TimeSpan.MaxValue;
+                    bool continuesConversation = index > 0 && entriesForDay[index - 1].next == data;
 
-                    if (timeDifference.TotalHours < 1 && lastEquippedTicketTape.id != 17) { //Lite Version of TTape
+                    if (continuesConversation) {
                         curLogEntry.entries.Add(data);
                     } else {
                         curLogEntry = new LogEntryInfo() {
                             entries = new List<NarrativeEntryData> { data },
                             narrativeEntry = data,
-                            timestamp = int.Parse(data.timestampString),
+                            timestamp = data.uniqueId,
                             useShortHand = false,
-                            dayRecieved = lastEquippedTicketTape.id != 17 ? day : (int) curEntryDateTime.Day,
-                            entryDateTime = curEntryDateTime,
+                            dayRecieved = day,
                         };
                         narViews.Add(curLogEntry);
                     }
@@ -155,20 +158,20 @@ public class LogUI : CarouselMenu {
                 allLogEntries[day] = narViews;
             }
 
-            allDays.SortAsList(new Comparison<int>((int a, int b) => b.CompareTo(a)));
+            allDays.Sort(new Comparison<int>((int a, int b) => b.CompareTo(a)));
 
             List<ISelectable> visibleCellsList = new List<ISelectable>();
 
             for (int i = 0; i < allDays.Count; i++) {
                 List<LogEntryInfo> narViews = allLogEntries[allDays[i]];
-                narViews.SortAsList((a, b) => b.id.CompareTo(a.id));
+                narViews.Sort((a, b) => b.id.CompareTo(a.id));
 
                 LogCategoryInfo logCategoryCardInfo = new LogCategoryInfo();
                 logCategoryCardInfo.day = allDays[i];
-                LogCategoryCard categoryCard = logCategoryPool.GetCard(logCategoryCardInfo);
-                categoryCard.cardRectTransform.SetParent(entryContainer, false);
-                categoryCard.cardRectTransform.anchoredPosition = Vector2.down * offsetY;
-                offsetY += categoryCard.cardRectTransform.rect.height;
+                LogCategoryCard categoryCard = logCategoryPool.MakeNewCard(logCategoryCardInfo);
+                categoryCard.rect.SetParent(entryContainer, false);
+                categoryCard.rect.anchoredPosition = Vector2.down * offsetY;
+                offsetY += categoryCard.rect.rect.height;
 
                 visibleCellsList.Add(categoryCard);
 
@@ -176,21 +179,21 @@ public class LogUI : CarouselMenu {
                 List<LogEntryCard> collapsibleEntryCards = new List<LogEntryCard>();
 
                 for (int idx = narViews.Count - 1; idx >= 0; idx--) {
-                    LogEntryCard entryCard = logEntryPool.GetCard(narViews[idx]);
+                    LogEntryCard entryCard = logEntryPool.MakeNewCard(narViews[idx]);
 
-                    entryCard.cardRectTransform.SetParent(entryContainer, false);
+                    entryCard.rect.SetParent(entryContainer, false);
 
-                    entryCard.cardRectTransform.localPosition = new Vector2(
-                        entryCard.cardRectTransform.localPosition.x,
+                    entryCard.rect.localPosition = new Vector2(
+                        entryCard.rect.localPosition.x,
                         -offsetY
                     );
 
                     if (!categoryCollapsed) {
-                        entryCard.cardRectTransform.gameObject.SetActive(true);
-                        offsetY = offsetY + entryCard.cardRectTransform.rect.height + spacing;
+                        entryCard.rect.gameObject.SetActive(true);
+                        offsetY = offsetY + entryCard.rect.rect.height + spacing;
                         visibleCellsList.Add(entryCard);
                     } else {
-                        entryCard.cardRectTransform.gameObject.SetActive(false);
+                        entryCard.rect.gameObject.SetActive(false);
                     }
                     collapsibleEntryCards.Add(entryCard);
                 }
@@ -199,9 +202,6 @@ public class LogUI : CarouselMenu {
             }
 
             orderedCardList = visibleCellsList;
-            orderedCardList.ForEach(cellUI => cellUI.SetNavigation());
-            cellParent.rectTransform = entryContainer;
-            cellParent.Setup(mainMenu);
         }
         SetCardSelected();
         inputJustEnabled = true;
@@ -214,12 +214,10 @@ public class LogUI : CarouselMenu {
     public override void OnOpen() {
         SetCardSelected();
 
-        UIActive = true;
         HardRefresh();
     }
 
     public override void Close(bool closeCarousel = false) {
-        dontDestroy = false;
         base.Close(closeCarousel);
     }
 
@@ -227,16 +225,16 @@ public class LogUI : CarouselMenu {
         float contentHeight = entryContainer.rect.height - containerHeight;
         float min = 0;
         float max = contentHeight;
-        scrollView.rect.height.Clamp(min, max);
+        Mathf.Clamp(scrollView.rect.height, min, max);
     }
 
     public void SetCardSelected() {
         LogEntryInfo oldSelected = selectedEntryCard;
 
         if (selectedCard is LogEntryCard entryCard) {
-            SetEntrySelected(entryCard.data);
+            SetEntrySelected(entryCard.currentLogEntryInfo);
         } else if (selectedCard is LogCategoryCard categoryCard) {
-            SetCategorySelected(categoryCard.data);
+            SetCategorySelected(categoryCard.currentInfo);
         }
 
         if (oldSelected != selectedEntryCard) {
@@ -245,22 +243,19 @@ public class LogUI : CarouselMenu {
     }
 
     public void SetEntrySelected(LogUI.LogEntryInfo selectedEntry) {
-        LogCategoryInfo categoryInfo = logCategoryPool.GetCardDeepIsActiveCheck(cardUI => cardUI.data.day == selectedEntry.dayRecieved);
+        LogCategoryInfo categoryInfo = logCategoryPool.activeCards.Find(cardUI => cardUI.currentInfo.day == selectedEntry.dayRecieved)?.currentInfo;
         selectedEntryCard = selectedEntry;
         selectedCategoryCard = categoryInfo;
-        cardPreview.SetEntry(selectedEntryCard);
-        cardPreview.SetCategory(selectedCategoryCard);
     }
 
     public void SetEntryHovered(LogEntryInfo hoveredEntry) {
-        LogCategoryInfo categoryInfo = logCategoryPool.GetCardDeepIsActiveCheck(cardUI => cardUI.data.day == hoveredEntry.dayRecieved);
+        LogCategoryInfo categoryInfo = logCategoryPool.activeCards.Find(cardUI => cardUI.currentInfo.day == hoveredEntry.dayRecieved)?.currentInfo;
         hoveredEntryCard = hoveredEntry;
         hoveredCategoryCard = categoryInfo;
     }
 
     public void SetCategorySelected(LogCategoryInfo selectedCategory) {
         selectedCategoryCard = selectedCategory;
-        cardPreview.SetCategory(selectedCategory);
     }
 
     public void SetCategoryHovered(LogCategoryInfo hoveredCategory) {
@@ -272,10 +267,10 @@ public class LogUI : CarouselMenu {
             return;
         }
 
-        LogCategoryInfo categoryInfo = logCategoryPool.GetCardDeepIsActiveCheck(cardUI => {
-            bool checkDay = cardUI.data.day == logEntry.dayRecieved;
+        LogCategoryInfo categoryInfo = logCategoryPool.activeCards.Find(cardUI => {
+            bool checkDay = cardUI.currentInfo.day == logEntry.dayRecieved;
             return checkDay;
-        });
+        })?.currentInfo;
 
         if (newFlagEntries.Contains(logEntry.id)) {
             newFlagEntries.Remove(logEntry.id);
@@ -296,11 +291,11 @@ public class LogUI : CarouselMenu {
     public void ToggleCollapse(LogEntryInfo card) {
         bool isCollapsed = CardCollapsed(card);
 
-        if (!collapsedCategoryCards.DoesKeyExist(hoveredCategoryCard.day.GetHashCode())) {
+        if (!collapsedCategoryCards.ContainsKey(hoveredCategoryCard.day.GetHashCode())) {
             ToggleCollapse(hoveredCategoryCard);
         }
 
-        if (collapsedLogEntryCards.DoesKeyExist(selectedEntryCard.id)) {
+        if (collapsedLogEntryCards.ContainsKey(selectedEntryCard.id)) {
             collapsedLogEntryCards[selectedEntryCard.id] = !isCollapsed;
         } else {
             collapsedLogEntryCards.Add(selectedEntryCard.id, true);
@@ -316,7 +311,7 @@ public class LogUI : CarouselMenu {
     }
 
     public bool CardCollapsed(LogEntryInfo card) {
-        if (collapsedLogEntryCards.DoesKeyExist(card.id)) {
+        if (collapsedLogEntryCards.ContainsKey(card.id)) {
             return collapsedLogEntryCards[card.id];
         }
 
@@ -336,7 +331,7 @@ public class LogUI : CarouselMenu {
     public bool CardCollapsed(LogCategoryInfo card) {
         bool isCollapsed = false;
 
-        if (collapsedCategoryCards.DoesKeyExist(card.day)) {
+        if (collapsedCategoryCards.ContainsKey(card.day)) {
             isCollapsed = collapsedCategoryCards[card.day];
         }
 
@@ -347,9 +342,9 @@ public class LogUI : CarouselMenu {
         bool isCollapsed = false;
 
         if (card is LogEntryCard entryCard) {
-            isCollapsed = CardCollapsed(entryCard.data);
+            isCollapsed = CardCollapsed(entryCard.currentLogEntryInfo);
         } else if (card is LogCategoryCard categoryCard) {
-            isCollapsed = CardCollapsed(categoryCard.data);
+            isCollapsed = CardCollapsed(categoryCard.currentInfo);
         }
 
         return isCollapsed;
@@ -361,7 +356,7 @@ public class LogUI : CarouselMenu {
                 newFlagEntries.Add(selectedEntryCard.id);
             }
 
-            LogCategoryInfo selectedCategory = logCategoryPool.GetCardDeepIsActiveCheck(cardUI => cardUI.data.day == selectedEntryCard.dayRecieved);
+            LogCategoryInfo selectedCategory = logCategoryPool.activeCards.Find(cardUI => cardUI.currentInfo.day == selectedEntryCard.dayRecieved)?.currentInfo;
 
             collapsedLogEntryCards[selectedEntryCard.id] = false;
             if (selectedCategory != null) {
@@ -380,14 +375,14 @@ public class LogUI : CarouselMenu {
         }
 
         if (selectedCategoryCard != null) {
-            List<LogEntryCard> entryCards = logEntryPool.GetAllAllocatedCardsDeepIsActiveCheck(
-                cardUI => selectedCategoryCard.day == cardUI.data.dayRecieved
+            List<LogEntryCard> entryCards = logEntryPool.activeCards.FindAll(
+                cardUI => selectedCategoryCard.day == cardUI.currentLogEntryInfo.dayRecieved
             );
 
             collapsedCategoryCards[selectedCategoryCard.day] = true;
             for (int i = 0; i < entryCards.Count; i++) {
-                int entryId = entryCards[i].data.id;
-                if (collapsedLogEntryCards.DoesKeyExist(entryId)) {
+                int entryId = entryCards[i].currentLogEntryInfo.id;
+                if (collapsedLogEntryCards.ContainsKey(entryId)) {
                     collapsedLogEntryCards[entryId] = true;
                 } else {
                     collapsedLogEntryCards.Add(entryId, true);
@@ -397,18 +392,17 @@ public class LogUI : CarouselMenu {
     }
 
     public override void ProcessInput() {
-        if ((InputManager.Close.GetButtonDown() && inputJustEnabled == false) || InputManager.Pause.GetButtonDown()) {
-            MenuManager.Instance.Close();
+        if ((InputHandler.instance.UICancel && inputJustEnabled == false) || InputHandler.instance.Pause) {
+            Close(true);
         }
 
         inputJustEnabled = false;
 
         ProcessJoystick();
-        ProcessButtons();
     }
 
     public void ProcessJoystick() {
-        float vertical = InputManager.Vertical.GetAxis();
+        float vertical = InputHandler.instance.UIPrimaryAxes.y;
 
         Direction_4Way direction = Direction_4Way.None;
 
@@ -432,7 +426,7 @@ public class LogUI : CarouselMenu {
                     direction = Direction_4Way.Down;
 
                 // first move input detected this frame
-                if (InputManager.Vertical.GetAxisDown()) {
+                if (ReInput.players.GetPlayer(0).GetButtonDown("UIPrimaryVertical")) {
                     leftJoystickUseShortWait = true;
                     firstInput = true;
 
@@ -455,39 +449,61 @@ public class LogUI : CarouselMenu {
             }
         }
 
-        if (!JoystickNavigationHandler.NavigationInProgress && direction != Direction_4Way.None) {
-            if (JoystickNavigationHandler.RelativeNav(direction)) {
+        if (direction != Direction_4Way.None) {
+            if (RelativeNav(direction)) {
                 SetCardSelected();
-                SoundManager.PlayClick();
             }
         }
     }
 
-    public void ProcessButtons() {
-        // SETUP
-        List<ActionElementMap> actionMaps = new List<ActionElementMap>();
-
-        // DEFAULT OPTIONS
-        actionMaps.Add(InputManager.Select.GetActiveController().isKBM ? InputManager.LeftClick : InputManager.Select.GetActionElementMaps()[0]);
-
-        // AFFIX CLICK IF APPLICABLE
-        if (selectedEntryCard != null || selectedCategoryCard != null) {
-            if (selectedEntryCard != null) {
-                if (CardCollapsed(selectedEntryCard) == false)
-                    actionMaps.Add(InputManager.LeftClick);
-            } else if (selectedCategoryCard != null) {
-                if (CardCollapsed(selectedCategoryCard) == false)
-                    actionMaps.Add(InputManager.LeftClick);
-            }
+    public bool RelativeNav(Direction_4Way direction) {
+        if (orderedCardList == null || orderedCardList.Count == 0) {
+            return false;
         }
 
-        // DRAW
-        InputManager.buttonHelpWithExitUI.SetButtonHelp_MapMultiple(actionMaps);
+        int nextIndex = Mathf.Clamp(selectedCardIndex + (direction == Direction_4Way.Down ? 1 : -1), 0, orderedCardList.Count - 1);
+        if (nextIndex == selectedCardIndex) {
+            return false;
+        }
+
+        RequestSelectOrUnselect(null, 0, nextIndex, false);
+        return true;
+    }
+
+    public void RequestSelectOrUnselect(object requestedInfo, int offset, int index, bool unselect) {
+        int targetIndex = index + offset;
+        if (orderedCardList == null || targetIndex < 0 || targetIndex >= orderedCardList.Count) {
+            return;
+        }
+
+        if (selectedCard != null) {
+            selectedCard.Select(false);
+        }
+
+        selectedCardIndex = targetIndex;
+        selectedCard = unselect ? null : orderedCardList[targetIndex];
+        if (selectedCard != null) {
+            selectedCard.Select(true);
+        }
+    }
+
+    public void RequestShow(LogCatDeets requestedInfo) {
+        LogEntryCard entryCard = logEntryPool.activeCards.Find(cardUI => cardUI.currentLogEntryInfo == requestedInfo.logEntryInfo);
+        if (entryCard != null) {
+            entryCard.gameObject.SetActive(true);
+        }
+    }
+
+    public void RequestHide(LogCatDeets requestedInfo) {
+        LogEntryCard entryCard = logEntryPool.activeCards.Find(cardUI => cardUI.currentLogEntryInfo == requestedInfo.logEntryInfo);
+        if (entryCard != null) {
+            entryCard.gameObject.SetActive(false);
+        }
     }
 
     public void TryCloseMenu() {
-        if (mainMenu.inputJustEnabled == false) {
-            MenuManager.Instance.Close();
+        if (inputJustEnabled == false) {
+            Close(true);
         }
     }
 }

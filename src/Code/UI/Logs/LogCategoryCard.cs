@@ -1,5 +1,5 @@
 using System;
-using ISIS;
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -49,17 +49,17 @@ public class LogCategoryCard : CardUI<LogUI.LogCategoryInfo>
     public override void Set(LogUI.LogCategoryInfo info)
     {
         this.currentInfo = info;
-        this.Refresh(true, this.menu.DoesCategoryHaveNewFlag(info.category));
+        this.Refresh(true, this.menu.newFlagCategories.Contains(info.day));
 
-        expandCollapseButton.AddCallbackFunc_Release(MouseClickExpand);
-        expandCollapseButton.AddCallbackFunc_Hover(MouseHover);
-        expandCollapseButton.AddCallbackFunc_ExitHover(ExitMouseHover);
+        expandCollapseButton.SetCallback(MouseClickExpand);
+        expandCollapseButton.SetCallback(MouseHover, MouseInteractionType.OnPointerEnter);
+        expandCollapseButton.SetCallback(ExitMouseHover, MouseInteractionType.OnPointerExit);
 
     }
 
     public void Refresh(bool hardRefresh, bool showNewFlag)
     {
-        categoryLabel.text = this.currentInfo.category;
+        categoryLabel.text = this.currentInfo.day.ToString();
         expandCollapseButtonText.text = (this.menu.CardCollapsed(this.currentInfo) ? " \u25bc" : " \u25b2");
 
         newGroup.alpha = 0f;
@@ -87,21 +87,22 @@ public class LogCategoryCard : CardUI<LogUI.LogCategoryInfo>
     public void MouseClickExpand()
     {
         menu.ToggleCollapse(this.currentInfo);
-        Refresh(false, menu.DoesCategoryHaveNewFlag(this.currentInfo.category));
+        Refresh(false, menu.newFlagCategories.Contains(this.currentInfo.day));
         bool wasCollapsed = !menu.CardCollapsed(this.currentInfo);
         Debug.Log("This category card's expanded bool is... " + menu.CardCollapsed(this.currentInfo).ToString());
-        for (int i = 0; i < this.menu.logEntryInfo.Count; i++)
+        List<LogUI.LogEntryInfo> dayEntries = this.menu.allLogEntries != null && this.menu.allLogEntries.ContainsKey(this.currentInfo.day) ? this.menu.allLogEntries[this.currentInfo.day] : new List<LogUI.LogEntryInfo>();
+        for (int i = 0; i < dayEntries.Count; i++)
         {
-            if (this.menu.logEntryInfo[i].category == this.currentInfo.category)
+            if (dayEntries[i].dayRecieved == this.currentInfo.day)
             {
-                LogUI.LogEntryInfo logEntryInfo = this.menu.logEntryInfo[i];
+                LogUI.LogEntryInfo logEntryInfo = dayEntries[i];
                 LogUI.LogCatDeets requestedInfo = new LogUI.LogCatDeets
                 {
                     logEntryInfo = logEntryInfo,
                     wasCollapsed = wasCollapsed,
-                    requestedCategory = this.currentInfo.category
+                    requestedCategory = this.currentInfo.day
                 };
-                if (this.menu.currentlyDrawnCards[this.menu.categoryPool.GetCardWithInfo(this.currentInfo)].Contains(this.menu.entryPool.GetCardWithInfo(logEntryInfo)))
+                if (this.menu.currentlyDrawnCards.TryGetValue(this, out List<LogEntryCard> drawnEntryCards) && drawnEntryCards.Exists(card => card.currentLogEntryInfo == logEntryInfo))
                 {
                     if (this.menu.CardCollapsed(this.currentInfo))
                     {
@@ -109,7 +110,7 @@ public class LogCategoryCard : CardUI<LogUI.LogCategoryInfo>
                     }
                     else
                     {
-                        Debug.Log("HIDING AND SHOWING " + this.currentInfo.label);
+                        Debug.Log("HIDING AND SHOWING " + this.currentInfo.day);
                         this.menu.RequestShow(requestedInfo);
                     }
                 }

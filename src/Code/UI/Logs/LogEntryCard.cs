@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ISIS;
 using TMPro;
 using UnityEngine;
 
@@ -93,42 +92,36 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
     {
         this.currentTranscriptCards = new List<LogEntryTranscriptCard>();
         this.currentLogEntryInfo = info;
-        this.Refresh(true, this.menu.IsEntryNew(info.entryKey));
+        this.Refresh(true, this.menu.newFlagEntries.Contains(info.id));
 
-        expandCollapseButton.AddCallbackFunc_Release(MouseClickExpand);
-        GetComponent<MouseInteraction>().AddCallbackFunc_Release(MouseClick);
-        GetComponent<MouseInteraction>().AddCallbackFunc_Hover(MouseHover);
-        GetComponent<MouseInteraction>().AddCallbackFunc_ExitHover(ExitMouseHover);
+        expandCollapseButton.SetCallback(MouseClickExpand);
+        GetComponent<MouseInteraction>().SetCallback(MouseClick);
+        GetComponent<MouseInteraction>().SetCallback(MouseHover, MouseInteractionType.OnPointerEnter);
+        GetComponent<MouseInteraction>().SetCallback(ExitMouseHover, MouseInteractionType.OnPointerExit);
     }
 
     public void Refresh(bool hardRefresh, bool showNewFlag)
     {
         LogUI menu = this.menu;
-        this.timestamp.text = this.currentLogEntryInfo.myEntry.timestamp;
-        this.playbackButton.Set(IntuitionPlayer.IsPlaying(this.currentLogEntryInfo.myEntry.audioPath) == false);
+        this.timestamp.text = this.currentLogEntryInfo.gameTime;
+        this.playbackButton.Set(IsPlaying() == false);
 
-        this.playbackButton.gameObject.SetActive(this.currentLogEntryInfo.myEntry.audioPath != null);
+        this.playbackButton.gameObject.SetActive(this.currentLogEntryInfo.narrativeEntry != null);
 
-        this.expandCollapseButtonText.text = (menu.CardCollapsed(this.currentLogEntryInfo.entryKey) ? " \u25bc" : " \u25b2");
+        this.expandCollapseButtonText.text = (menu.CardCollapsed(this.currentLogEntryInfo) ? " \u25bc" : " \u25b2");
         this.newGroup.alpha = (showNewFlag ? 1f : 0f);
 
         this.transcriptOffsetY = 0f;
-        this.transcriptCardPool.ReleaseAll();
+        this.transcriptCardPool.HardClearCards();
         this.currentTranscriptCards.Clear();
         int num = 0;
         Debug.Log("THIS LOG ENTRY HAS");
-        Debug.Log("SPEAKERS " + this.currentLogEntryInfo.myEntry.narrativeEntrydata.Length);
+        Debug.Log("SPEAKERS " + this.currentLogEntryInfo.entries.Count);
         Debug.Log("TRANSCRIPTS " + this.currentTranscriptCards.Count);
-        foreach (NarrativeEntryData entry in this.currentLogEntryInfo.myEntry.narrativeEntrydata)
+        foreach (NarrativeEntryData entry in this.currentLogEntryInfo.entries)
         {
             LogEntryTranscriptCard logEntryTranscriptCard = this.transcriptCardPool.Request();
             this.currentTranscriptCards.Add(logEntryTranscriptCard);
-            this.menu.currentlyDrawnCards[this.menu.entryPool.GetCardWithInfo(this.currentLogEntryInfo)].Add(logEntryTranscriptCard);
-
-            if (hardRefresh)
-            {
-                this.menu.cards.Add(logEntryTranscriptCard);
-            }
 
             logEntryTranscriptCard.Set(entry);
             logEntryTranscriptCard.SetOffset(this.transcriptOffsetY);
@@ -138,9 +131,9 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
         }
 
         this.speakerOffsetY = 0f;
-        this.speakerCardPool.ReleaseAll();
-        List<string> list = new List<string>();
-        foreach (NarrativeEntryData narrativeEntryData in this.currentLogEntryInfo.myEntry.narrativeEntrydata)
+        this.speakerCardPool.HardClearCards();
+        List<NarrativeEntryData.Speaker> list = new List<NarrativeEntryData.Speaker>();
+        foreach (NarrativeEntryData narrativeEntryData in this.currentLogEntryInfo.entries)
         {
             if (!list.Contains(narrativeEntryData.speaker))
             {
@@ -148,20 +141,16 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
             }
         }
 
-        using (List<string>.Enumerator enumerator = list.GetEnumerator())
+        using (List<NarrativeEntryData.Speaker>.Enumerator enumerator = list.GetEnumerator())
         {
             while (enumerator.MoveNext())
             {
-                string speaker = enumerator.Current;
-                SpeakerInfo info = new SpeakerInfo
+                NarrativeEntryData.Speaker speaker = enumerator.Current;
+                SpeakerInfo info = GameDefines.instance.speakerInfo.Find(speakerInfo => speakerInfo._speaker == speaker) ?? new SpeakerInfo
                 {
-                    name = speaker
+                    _speaker = speaker
                 };
                 LogEntrySpeakerNameCard logEntrySpeakerNameCard = this.speakerCardPool.Request();
-                if (hardRefresh)
-                {
-                    this.menu.cards.Add(logEntrySpeakerNameCard);
-                }
 
                 logEntrySpeakerNameCard.Set(info);
                 logEntrySpeakerNameCard.SetOffset(this.speakerOffsetY);
@@ -180,21 +169,33 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
             return;
         }
 
-        if (!GlobalAudioPlayer.IsPlaying(this.currentLogEntryInfo.myEntry.audioPath))
+        DialogueEntryPopupUI dialoguePopup = FindObjectOfType<DialogueEntryPopupUI>();
+        if (dialoguePopup == null)
         {
-            GlobalAudioPlayer.PlayOneShotPaused(this.currentLogEntryInfo.myEntry.audioPath);
+            return;
+        }
 
-            for (int i = 0; i < this.menu.logEntryInfo.Count; i++)
+        if (!IsPlaying())
+        {
+            dialoguePopup.StopandPlay(this.currentLogEntryInfo.narrativeEntry);
+
+            for (int i = 0; i < this.menu.logEntryPool.activeCards.Count; i++)
             {
-                this.menu.entryPool.Get(this.menu.logEntryInfo[i]).Refresh(false, true);
+                this.menu.logEntryPool.activeCards[i].Refresh(false, true);
             }
 
         }
         else
         {
-            GlobalAudioPlayer.ForceStopForPath(this.currentLogEntryInfo.myEntry.audioPath);
+            dialoguePopup.Stop();
         }
-        this.playbackButton.Set(!GlobalAudioPlayer.IsPlaying(this.currentLogEntryInfo.myEntry.audioPath));
+        this.playbackButton.Set(!IsPlaying());
+    }
+
+    public bool IsPlaying()
+    {
+        DialogueEntryPopupUI dialoguePopup = FindObjectOfType<DialogueEntryPopupUI>();
+        return dialoguePopup != null && this.currentLogEntryInfo.narrativeEntry != null && dialoguePopup.IsPlayingOrQueued(this.currentLogEntryInfo.narrativeEntry);
     }
 
     public void SetHeight()
@@ -225,7 +226,7 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
 
     public float GetTranscriptGroupHeight()
     {
-        return (float)this.currentLogEntryInfo.myEntry.narrativeEntrydata.Length * this.transcriptSpacing + -this.transcriptOffsetY;
+        return (float)this.currentLogEntryInfo.entries.Count * this.transcriptSpacing + -this.transcriptOffsetY;
     }
 
     public override void Hide()
@@ -243,49 +244,22 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
     
     public override void Select(bool selected)
     {
-        FacepunchAchievement instance = FacepunchAchievement.instance;
-
-        bool flag = this.menu.playerIsViewingNewLogs && this.currentLogEntryInfo.entryKey.Contains("speedrun");
-        if (flag)
-        {
-            instance.GiveSpecificAchievement(Ach.LOG_ARCHEOLOGIST);
-        }
-        if (GlobalFlags.debugQuestLogRoundRobin)
-        {
-            bool flag2 = selected;
-            if (flag2)
-            {
-                if (!this.menu.InDebugArchipelago && !this.menu.InDebugGameplay && !this.menu.InDebugArt&&!this.menu.InDebugTraining)
-                {
-                    AudioPlayback.globalGameObject.transform.position = base.gameObject.transform.position;
-                }
-            }
-        }
-        else
-        {
-            bool flag3 = selected;
-            if (flag3)
-            {
-                AudioPlayback.globalGameObject.transform.position = base.gameObject.transform.position;
-            }
-            hoveredCG.alpha = (selected ? 1f : 0f);
-            selectedCG.alpha = (selected ? 1f : 0f);
-        }
-
+        hoveredCG.alpha = (selected ? 1f : 0f);
+        selectedCG.alpha = (selected ? 1f : 0f);
     }
 
     public void MouseClickExpand()
     {
         this.menu.ToggleCollapse(this.currentLogEntryInfo);
-        this.Refresh(false, this.menu.IsEntryNew(this.currentLogEntryInfo.entryKey));
+        this.Refresh(false, this.menu.newFlagEntries.Contains(this.currentLogEntryInfo.id));
         bool requestedInfo_WasCollapsed = !this.menu.CardCollapsed(this.currentLogEntryInfo);
         LogUI.LogCatDeets requestedInfo = new LogUI.LogCatDeets
         {
             logEntryInfo = this.currentLogEntryInfo,
             wasCollapsed = requestedInfo_WasCollapsed,
-            requestedCategory = this.currentLogEntryInfo.category,
+            requestedCategory = this.currentLogEntryInfo.dayRecieved,
         };
-        this.menu.RequestQuestShow(requestedInfo);
+        this.menu.RequestShow(requestedInfo);
        
         this.menu.RequestSelectOrUnselect(requestedInfo, 0, this.menu.orderedCardList.IndexOf(this.menu.selectedCard), false);
       
