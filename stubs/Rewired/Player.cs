@@ -40,6 +40,7 @@ namespace Rewired
         public float GetAxisRaw(int actionId) => GetAxis(actionId);
         public float GetAxisRaw(string actionName) => GetAxis(actionName);
 
+        public Vector2 GetAxis2D(int xAxisActionId, int yAxisActionId) => new Vector2(GetAxis(xAxisActionId), GetAxis(yAxisActionId));
         public Vector2 GetAxisRawTwoD(int xAxisActionId, int yAxisActionId) => new Vector2(GetAxisRaw(xAxisActionId), GetAxisRaw(yAxisActionId));
 
         public sealed class ControllerHelper

@@ -5,7 +5,6 @@ using UnityEngine.InputSystem;
 using Rewired;
 using TMPro;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
 
 public static class BuildModeExtensions
 {
@@ -101,43 +100,47 @@ public static class BuildModeExtensions
 
 public class FlashlightInfo : EquippableResourceInfo
 {
-    public Flashlight flashlight { [MethodImpl(MethodImplOptions.NoInlining)] get => equipPrefab as Flashlight; }
+    public Flashlight flashlight { [MethodImpl(MethodImplOptions.NoInlining)] get => Player.instance != null ? Player.instance.equipment.GetEquipment<Flashlight>(this) : null; }
+
+    [System.NonSerialized] public bool initializedFlashlight;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ShouldToggle()
+    {
+        return flashlight != null;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ShouldRotate()
+    {
+        return flashlight != null && flashlight.isOn;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool ShouldReset()
+    {
+        return flashlight != null;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnHold()
     {
-        if (PlayerInventory.GetItemCount(id, 0) <= 0)
+        if (Player.instance == null || Player.instance.equipment.TotalResourceCount(this) <= 0)
         {
-            Rewired.Player rPlayer = ReInput.players.GetPlayer(RewiredConsts.Player.One);
-            if (rPlayer.GetButtonDown(RewiredConsts.Action.UseEquip))
-                AudioManager.Play("sfx_core_ui_negative", "event:/UI/sfx_core_ui_negative");
+            Rewired.Player rPlayer = ReInput.players.GetPlayer(0);
+            if (rPlayer.GetButtonDown(RewiredConsts.Action.Use))
+                RuntimeManager.PlayOneShot("event:/UI/sfx_core_ui_negative");
             return;
-        }
-        if (!TechtonicaMachineFixes.IsComputerInteracting(die: true))
-        {
-            if (ShouldRotate())
-            {
-                ActionVisualizer._OverrideHoldText($"flashlightStuff", "Rotate Flashlight <sprite name=\"Input_Move\">", this);
-            }
-
-            if (ShouldToggle())
-                ActionVisualizer._OverrideHoldText($"flashlightEquipStuff", "Toggle Flashlight <sprite name=\"useEquipButton\">", this);
         }
 
         if (ShouldRotate()) {
-            Rewired.Player rPlayer = ReInput.players.GetPlayer(RewiredConsts.Player.One);
+            Rewired.Player rPlayer = ReInput.players.GetPlayer(0);
             var v2 = rPlayer.GetAxis2D(RewiredConsts.Action.Look_Horizontal, RewiredConsts.Action.Look_Vertical);
             if (Mathf.Abs(v2.y) > 0.01f) {
                 var xAmount = -v2.y * 5;
                 var yAmount = v2.x * 5;
 
-                var fpController = PlayerMovement.instance._fpController;
-                fpController.desiredRotationX += yAmount;
-                fpController.effectiveRotationX += yAmount;
-                fpController.desiredRotationY += xAmount;
-                fpController.effectiveRotationY += xAmount;
-
-                var pitchObject = flashlight.animatorParent.transform;
+                var pitchObject = flashlight.lightObj.transform;
                 pitchObject.localEulerAngles += Vector3.right * xAmount;
             }
         }
@@ -147,57 +150,46 @@ public class FlashlightInfo : EquippableResourceInfo
     public override void OnPress()
     {
         if(ShouldToggle())
-            (equipPrefab as Flashlight).ToggleOnOff();
+            flashlight.ToggleLight();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEquip()
     {
-        flashlight.lightBeams.SetActive(false);
-        flashlight.animatorParent.SetBool("equipped", value: true);
+        flashlight.lightObj.SetActive(false);
+        flashlight.equippedToToolbar = true;
         if (!initializedFlashlight)
         {
             initializedFlashlight = true;
             // do an initial update so nothing goes down in the first frame
-            flashlight.RuntimeUpdate();
-            flashlight.Toggle(preventSfx3p: true);
+            flashlight.OnUpdate();
+            flashlight.ToggleLight();
         }
         if(flashlight.pendingTurnOn) {
             flashlight.pendingTurnOn = false;
-            flashlight.toggled = true;
-            flashlight.lightBeams.SetActive(flashlight.toggled);
-            flashlight.RuntimeUpdate();
-            flashlight.Toggle(preventSfx3p: true);
+            flashlight._isOn = true;
+            flashlight.lightObj.SetActive(flashlight._isOn);
+            flashlight.OnUpdate();
+            flashlight.ToggleLight();
         }
-        AudioManager.Play("sfx_player_flashlight_equip");
+        AudioManager.instance?.PlayOneShotpAtPos("sfx_player_flashlight_equip", flashlight.transform.position);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUnequip()
     {
         if(ShouldReset()) {
-			flashlight.pitchObject.localRotation = Quaternion.identity;
-			flashlight.yawObject.localRotation = Quaternion.identity;
+			flashlight.lightObj.transform.localRotation = Quaternion.identity;
 		}
 
-        flashlight.animatorParent.SetBool("equipped", value: false);
-        flashlight.RuntimeUpdate();
-        AudioManager.Play("sfx_player_flashlight_unequip");
+        flashlight.equippedToToolbar = false;
+        flashlight.OnUpdate();
+        AudioManager.instance?.PlayOneShotpAtPos("sfx_player_flashlight_unequip", flashlight.transform.position);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUpdate(bool isSelected)
     {
-        if (!TechtonicaMachineFixes.IsComputerInteracting(die: true))
-        {
-            if (ShouldRotate())
-            {
-                ActionVisualizer._OverrideHoldText($"flashlightStuff", "Rotate Flashlight <sprite name=\"Input_Move\">", this);
-            }
-            if (ShouldToggle()) {
-                ActionVisualizer._OverrideHoldText($"flashlightEquipStuff", "Toggle Flashlight <sprite name=\"useEquipButton\">", this);
-            }
-        }
     }
 }
 
@@ -205,7 +197,9 @@ public class HCDInfo : EquippableResourceInfo
 {
     public NarrativeEntryData.Speaker speaker = NarrativeEntryData.Speaker.Unknown;
 
-    public HCD hcd { [MethodImpl(MethodImplOptions.NoInlining)] get => equipPrefab as HCD; }
+    public HCD hcd { [MethodImpl(MethodImplOptions.NoInlining)] get => Player.instance != null ? Player.instance.equipment.GetEquipment<HCD>(this) : null; }
+
+    public bool emitterTrackGameObject;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnHold()
@@ -221,38 +215,30 @@ public class HCDInfo : EquippableResourceInfo
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEquip()
     {
-        var emitter = GetComponent<StudioEventEmitter>();
+        var emitter = hcd.GetComponent<StudioEventEmitter>();
         emitter.enabled = true;
 
         if(emitterTrackGameObject)
-            emitter.SetInitialParameter("is_vr", 0);
+            emitter.SetParameter("is_vr", 0);
         else
-            emitter.SetInitialParameter("is_vr", 1);
-
-        NarrativeTrigger.Close();
+            emitter.SetParameter("is_vr", 1);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUnequip()
     {
-        hcd.handleObject.SetID(handId, 1f);
-		hcd.backButton.transform.localPosition = new Vector3(0, 0, 0);
-		hcd.emitter.Stop();
-
-		var emitter = GetComponent<StudioEventEmitter>();
+		var emitter = hcd.GetComponent<StudioEventEmitter>();
         if (emitter)
             emitter.enabled = false;
 
-        NarrativeUI.Close();
-
-        NarrativeTrigger.Close();
+        Object.FindObjectOfType<DialogueEntryPopupUI>()?.Stop();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUpdate(bool isSelected)
     {
-        if (!isSelected && hcd.animatorParent.GetBool("isPopped")) {
-            NarrativeUI.Close();
+        if (!isSelected && hcd.isOn) {
+            Object.FindObjectOfType<DialogueEntryPopupUI>()?.Stop();
         }
     }
 }

@@ -18,6 +18,8 @@ public class Flashlight : Equipment
 
     public bool _isOn = false;
 
+    public bool pendingTurnOn;
+
     public bool isOn
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
