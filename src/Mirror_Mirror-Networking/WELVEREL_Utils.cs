@@ -67,7 +67,7 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool AllowingCheats() {
 
-        return RFLib_DotNet_2018.src.Console.AllowingCheats();
+        return GameManager.instance != null && GameManager.instance.cheats != null;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -140,7 +140,7 @@ public static class WELVEREL_Utils
     {
         string newText;
         string baseFmtString;
-        if (LeanLocalization.CurrentTranslations.TryGetValue(fmtStringHash, out baseFmtString))
+        if ((baseFmtString = I2.Loc.Loc.Get(fmtStringHash)) != null)
         {
             newText = String.Format(baseFmtString.Replace("\\n", "\n"), formatValues);
         }
@@ -474,23 +474,38 @@ public static class WELVEREL_Utils
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static Direction_6Way Opposite(this Direction_6Way me)
+    {
+        switch (me)
+        {
+            case Direction_6Way.Forward: return Direction_6Way.Back;
+            case Direction_6Way.Back: return Direction_6Way.Forward;
+            case Direction_6Way.Right: return Direction_6Way.Left;
+            case Direction_6Way.Left: return Direction_6Way.Right;
+            case Direction_6Way.Up: return Direction_6Way.Down;
+            case Direction_6Way.Down: return Direction_6Way.Up;
+        }
+        return Direction_6Way.None;
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static Direction_6Way GetDirection_6Way(this in Vector3 me)
     {
-        if (me.sqrMagnitude == 0) { return Direction_6Way.NEG_Y; }
+        if (me.sqrMagnitude == 0) { return Direction_6Way.Down; }
 
         Vector3 normMe = me.normalized;
         Vector3 absNormMe = normMe.TakeAbs();
         if (absNormMe.x >= absNormMe.y && absNormMe.x >= absNormMe.z)
         {
-            return (normMe.x >= 0 ? Direction_6Way.POS_X : Direction_6Way.NEG_X);
+            return (normMe.x >= 0 ? Direction_6Way.Right : Direction_6Way.Left);
         }
         else if (absNormMe.y >= absNormMe.x && absNormMe.y >= absNormMe.z)
         {
-            return (normMe.y >= 0 ? Direction_6Way.POS_Y : Direction_6Way.NEG_Y);
+            return (normMe.y >= 0 ? Direction_6Way.Up : Direction_6Way.Down);
         }
         else
         {
-            return (normMe.z >= 0 ? Direction_6Way.POS_Z : Direction_6Way.NEG_Z);
+            return (normMe.z >= 0 ? Direction_6Way.Forward : Direction_6Way.Back);
         }
     }
 
@@ -1165,8 +1180,8 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void AddVoxelsInBounds(this HashSet<Vector3Int> me, Vector3 min, Vector3 max)
     {
-        Vector3Int minInt = min.ToVoxel(),
-            maxInt = max.ToVoxel();
+        Vector3Int minInt = min.GetVoxel(),
+            maxInt = max.GetVoxel();
         for (int x = minInt.x; x <= maxInt.x; ++x)
             for (int y = minInt.y; y <= maxInt.y; ++y)
                 for (int z = minInt.z; z <= maxInt.z; ++z)
@@ -1178,8 +1193,8 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void AddVoxelsInLine(this HashSet<Vector3Int> me, Vector3 pointA, Vector3 pointB)
     {
-        Vector3Int minInt = pointA.ToVoxel(),
-            maxInt = pointB.ToVoxel();
+        Vector3Int minInt = pointA.GetVoxel(),
+            maxInt = pointB.GetVoxel();
         if (minInt.ToVector3().GetDirection_6Way() != maxInt.ToVector3().GetDirection_6Way().Opposite()) { return; }
 
         for (int x = minInt.x; x <= maxInt.x; ++x)
@@ -1328,7 +1343,7 @@ public static class WELVEREL_Utils
         switch (faceNormalDirection)
         {
 
-            case Direction_6Way.POS_X:
+            case Direction_6Way.Right:
                 if (Mathf.Approximately(ray.x, 0))
                 {
                     break;
@@ -1347,7 +1362,7 @@ public static class WELVEREL_Utils
                 }
                 break;
 
-            case Direction_6Way.NEG_X:
+            case Direction_6Way.Left:
                 if (Mathf.Approximately(ray.x, 0))
                 {
                     break;
@@ -1365,7 +1380,7 @@ public static class WELVEREL_Utils
                 }
                 break;
 
-            case Direction_6Way.POS_Y:
+            case Direction_6Way.Up:
                 if (Mathf.Approximately(ray.y, 0))
                 {
                     break;
@@ -1383,7 +1398,7 @@ public static class WELVEREL_Utils
                 }
                 break;
 
-            case Direction_6Way.NEG_Y:
+            case Direction_6Way.Down:
                 if (Mathf.Approximately(ray.y, 0))
                 {
                     break;
@@ -1401,7 +1416,7 @@ public static class WELVEREL_Utils
                 }
                 break;
 
-            case Direction_6Way.POS_Z:
+            case Direction_6Way.Forward:
                 if (Mathf.Approximately(ray.z, 0))
                 {
                     break;
@@ -1420,7 +1435,7 @@ public static class WELVEREL_Utils
                 }
                 break;
 
-            case Direction_6Way.NEG_Z:
+            case Direction_6Way.Back:
                 if (Mathf.Approximately(ray.z, 0))
                 {
                     break;
@@ -1483,8 +1498,7 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool TryReadVersionWithoutLeadingZero(this string me, out Version version)
     {
-        string leadingZero = (GeneralCore.gc.dataMutator.TargetDataset.packageMetaData.version.Major < 10) ? "0" : "";
-        return (Version.TryParse(leadingZero + me, out version));
+        return (Version.TryParse(me, out version));
     }
 
 
@@ -1496,49 +1510,51 @@ public static class WELVEREL_Utils
     public static Vector3 GetMin(this in GridInfo gridObj)
     {
         return new Vector3
-           ((float)(gridObj.localMinPos.x) - 0.5f,
-            (float)(gridObj.localMinPos.y) / 4.0f,
-            (float)(gridObj.localMinPos.z) - 0.5f);
+           ((float)(gridObj.gridMin.x) - 0.5f,
+            (float)(gridObj.gridMin.y) / 4.0f,
+            (float)(gridObj.gridMin.z) - 0.5f);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static Vector3 GetMax(this in GridInfo gridObj)
     {
         return new Vector3
-          ((float)(gridObj.localMaxPos.x) + 0.5f,
-            (float)(gridObj.localMaxPos.y) / 4.0f,
-            (float)(gridObj.localMaxPos.z) + 0.5f);
+          ((float)(gridObj.gridMax.x) + 0.5f,
+            (float)(gridObj.gridMax.y) / 4.0f,
+            (float)(gridObj.gridMax.z) + 0.5f);
     }
 
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void SetBottomCenter(this ref GridInfo gridObj, in Vector3 newBC)
     {
-        GridInfo retVal = new GridInfo(newBC.x - 0.5f, newBC.y, newBC.z - 0.5f, gridObj.sizeX, gridObj.sizeY, gridObj.sizeZ, gridObj.yRotation);
-        gridObj.localMinPos = retVal.localMinPos;
-        gridObj.localMaxPos = retVal.localMaxPos;
+        GridInfo retVal = gridObj;
+        retVal.InitWithSizeAndGridMin(gridObj.size, new Vector3(newBC.x - 0.5f, newBC.y, newBC.z - 0.5f));
+        gridObj.gridMin = retVal.gridMin;
+        gridObj.gridMax = retVal.gridMax;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void SetTopCenter(this ref GridInfo gridObj, in Vector3 newTC)
     {
-        GridInfo retVal = new GridInfo(newTC.x - 0.5f, newTC.y - 0.25f * (gridObj.sizeY - 1), newTC.z - 0.5f, gridObj.sizeX, gridObj.sizeY, gridObj.sizeZ, gridObj.yRotation);
-        gridObj.localMinPos = retVal.localMinPos;
-        gridObj.localMaxPos = retVal.localMaxPos;
+        GridInfo retVal = gridObj;
+        retVal.InitWithSizeAndGridMin(gridObj.size, new Vector3(newTC.x - 0.5f, newTC.y - 0.25f * (gridObj.size.y - 1), newTC.z - 0.5f));
+        gridObj.gridMin = retVal.gridMin;
+        gridObj.gridMax = retVal.gridMax;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void SetYawRotation(this ref GridInfo gridObj, in int newYaw)
     {
-        gridObj.yRotation = newYaw;
-        gridObj.RecalculateSizes();
+        gridObj.rotationIndex = newYaw / 90;
+        gridObj.InitMatricesFromCurrentCoords();
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static Vector3 GetNearestBottomCenter(this in GridInfo gridInfo, Vector3 value, bool floorY = true)
     {
         float roundedX, roundedY, roundedZ;
-        if (gridInfo.sizeX % 2 == 0)
+        if (gridInfo.size.x % 2 == 0)
         {
             roundedX = Mathf.RoundToInt(value.x - 0.5f) + 0.5f;
         }
@@ -1559,7 +1575,7 @@ public static class WELVEREL_Utils
         }
 
 
-        if (gridInfo.sizeZ % 2 == 0)
+        if (gridInfo.size.z % 2 == 0)
         {
             roundedZ = Mathf.RoundToInt(value.z - 0.5f) + 0.5f;
         }
@@ -1575,7 +1591,7 @@ public static class WELVEREL_Utils
     public static Vector3Int GetNearestMinPosFromBottomCenter(this in GridInfo gridInfo, Vector3 value)
     {
         int roundedX, roundedY, roundedZ;
-        if (gridInfo.sizeX % 2 == 0)
+        if (gridInfo.size.x % 2 == 0)
         {
             roundedX = Mathf.RoundToInt(value.x - 0.5f);
         }
@@ -1586,7 +1602,7 @@ public static class WELVEREL_Utils
 
         roundedY = Mathf.RoundToInt(value.y * 4.0f);
 
-        if (gridInfo.sizeZ % 2 == 0)
+        if (gridInfo.size.z % 2 == 0)
         {
             roundedZ = Mathf.RoundToInt(value.z - 0.5f);
         }
@@ -1662,11 +1678,11 @@ public static class WELVEREL_Utils
     {
         List<Vector3Int> retList = new List<Vector3Int>();
 
-        for (int x = gridInfo.localMinPos.x; x <= gridInfo.localMaxPos.x; ++x)
+        for (int x = gridInfo.gridMin.x; x <= gridInfo.gridMax.x; ++x)
         {
-            for (int y = gridInfo.localMinPos.y; y <= gridInfo.localMaxPos.y; ++y)
+            for (int y = gridInfo.gridMin.y; y <= gridInfo.gridMax.y; ++y)
             {
-                for (int z = gridInfo.localMinPos.z; z <= gridInfo.localMaxPos.z; ++z)
+                for (int z = gridInfo.gridMin.z; z <= gridInfo.gridMax.z; ++z)
                 {
                     retList.Add(new Vector3Int(x, y, z));
                 }
@@ -1681,11 +1697,11 @@ public static class WELVEREL_Utils
     {
         coords.Clear();
 
-        for (int x = gridInfo.localMinPos.x; x <= gridInfo.localMaxPos.x; ++x)
+        for (int x = gridInfo.gridMin.x; x <= gridInfo.gridMax.x; ++x)
         {
-            for (int y = gridInfo.localMinPos.y; y <= gridInfo.localMaxPos.y; ++y)
+            for (int y = gridInfo.gridMin.y; y <= gridInfo.gridMax.y; ++y)
             {
-                for (int z = gridInfo.localMinPos.z; z <= gridInfo.localMaxPos.z; ++z)
+                for (int z = gridInfo.gridMin.z; z <= gridInfo.gridMax.z; ++z)
                 {
                     coords.Add(new Vector3Int(x, y, z));
                 }
@@ -1700,13 +1716,13 @@ public static class WELVEREL_Utils
         coords.Clear();
 
         Vector3Int bottomCenter = new Vector3Int(
-           Mathf.RoundToInt(((float)(gridInfo.localMaxPos.x - gridInfo.localMinPos.x + 1) - 1.0f) / 2.0f) + gridInfo.localMinPos.x,
-        gridInfo.localMinPos.y, Mathf.RoundToInt(((float)(gridInfo.localMaxPos.z - gridInfo.localMinPos.z + 1) - 1.0f) / 2.0f) + gridInfo.localMinPos.z);
+           Mathf.RoundToInt(((float)(gridInfo.gridMax.x - gridInfo.gridMin.x + 1) - 1.0f) / 2.0f) + gridInfo.gridMin.x,
+        gridInfo.gridMin.y, Mathf.RoundToInt(((float)(gridInfo.gridMax.z - gridInfo.gridMin.z + 1) - 1.0f) / 2.0f) + gridInfo.gridMin.z);
 
 
-        for (int y = gridInfo.localMinPos.y; y <= gridInfo.localMaxPos.y; ++y)
+        for (int y = gridInfo.gridMin.y; y <= gridInfo.gridMax.y; ++y)
         {
-            if (y != gridInfo.localMinPos.y)
+            if (y != gridInfo.gridMin.y)
             {
                 coords.Add(new Vector3Int(bottomCenter.x, y, bottomCenter.z));
             }
@@ -1848,9 +1864,9 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void EncapsulateMachine(this ref Bounds b, GenericMachineInstanceRef machineRef)
     {
-        machineRef.machineObj.bounds.GetMinMax(out Vector3Int min, out Vector3Int max);
-        b.min = LogisticManager.GetWorldPositionFromGridPosition_int(min, 0) - (0.5f * Vector3.one);
-        b.max = LogisticManager.GetWorldPositionFromGridPosition_int(max, 0) + Vector3.up * 0.25f + (0.5f * Vector3.one);
+        Vector3Int min = machineRef.GetGridInfo().gridMin, max = machineRef.GetGridInfo().gridMax;
+        b.min = WorldGrid.inst.WorldGridPosToUnityWorldPos(min) - (0.5f * Vector3.one);
+        b.max = WorldGrid.inst.WorldGridPosToUnityWorldPos(max) + Vector3.up * 0.25f + (0.5f * Vector3.one);
     }
 
     #endregion 
@@ -1906,33 +1922,6 @@ public static class WELVEREL_Utils
         me.UnionWith(other);
     }
 
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static void CopySimpleStructArray<T>(ref Queue<T> me, in Queue<T> other)
-    {
-        SortedQueue<T> queueToCopy = other as SortedQueue<T>;
-        if (queueToCopy == null)
-        {
-            return;
-        }
-
-
-        SortedQueue<T> copyTo;
-        if (me != null)
-        {
-            copyTo = me as SortedQueue<T>;
-        }
-        else
-        {
-            copyTo = new SortedQueue<T>(queueToCopy);
-        }
-        Assert.IsNotNull(copyTo);
-        Assert.IsTrue(copyTo.Count <= queueToCopy.Count);
-        for (int i = 0; i < queueToCopy.Heap.Length; ++i)
-        {
-            copyTo.Heap[i] = queueToCopy.Heap[i];
-        }
-        copyTo.Count = queueToCopy.Count;
-    }
 
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2292,12 +2281,12 @@ public static class WELVEREL_Utils
             case 90:
                 return ProceduralBuilder.AutoOrientationDirection.Right;
             case 180:
-                return ProceduralBuilder.AutoOrientationDirection.Backwards;
+                return ProceduralBuilder.AutoOrientationDirection.Back;
             case 270:
                 return ProceduralBuilder.AutoOrientationDirection.Left;
 
             default:
-                return ProceduralBuilder.AutoOrientationDirection.Auto;
+                return ProceduralBuilder.AutoOrientationDirection.None;
         }
     }
 
@@ -2308,7 +2297,7 @@ public static class WELVEREL_Utils
         {
             case ProceduralBuilder.AutoOrientationDirection.Right:
                 return 90;
-            case ProceduralBuilder.AutoOrientationDirection.Backwards:
+            case ProceduralBuilder.AutoOrientationDirection.Back:
                 return 180;
             case ProceduralBuilder.AutoOrientationDirection.Left:
                 return 270;
@@ -2346,10 +2335,10 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static GenericMachineInstanceRef FindMachineRef(GameObject g)
     {
-        GenericMachineInstanceRef retval = WELVEREL_Utils.GetRootmostObjectOfTypeWithTag<GenericMachineInstanceRef>(g.transform);
+        GenericMachineInstanceRefComponent retval = WELVEREL_Utils.GetRootmostObjectOfTypeWithTag<GenericMachineInstanceRefComponent>(g.transform);
 
         Assert.IsNotNull(retval);
-        return retval;
+        return retval.instanceRef;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -2499,6 +2488,15 @@ public static class WELVEREL_Utils
     // returns 0 if "p" lies on the plane "a",
     // and returns -1 if "p" is on backside of plane "a"
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static Vector3 GetMostCenterPoint(this in Vector4 plane, in Vector3 center, in Vector3 halfSize)
+    {
+        return new Vector3(
+            center.x + (plane.x >= 0 ? halfSize.x : -halfSize.x),
+            center.y + (plane.y >= 0 ? halfSize.y : -halfSize.y),
+            center.z + (plane.z >= 0 ? halfSize.z : -halfSize.z));
+    }
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static int TestPlaneSide(this Vector4 plane, in Vector3 point)
     {
         float distance = Vector3.Dot(((Vector3)plane), point) + plane.w;        // calculate whether the delta vector between some corner point of the bounds and the plane
@@ -2581,7 +2579,7 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void Recycle(this GameObject obj)
     {
-        PoolManager.Instance.Recycle(obj);
+        UnityEngine.Object.Destroy(obj);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void Recycle<T>(this T com) where T : UnityEngine.Component
@@ -2592,13 +2590,13 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static T PoolInstantiateCom<T>(this T obj, Vector3 position = default(Vector3), Quaternion rotation = default(Quaternion), bool shouldExpandPool = true) where T : UnityEngine.Component
     {
-        return PoolManager.Instance.PoolInstantiateCom(obj, position, rotation, shouldExpandPool);
+        return UnityEngine.Object.Instantiate(obj, position, rotation);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static GameObject PoolInstantiate(this GameObject obj, Vector3 position = default(Vector3), Quaternion rotation = default(Quaternion), bool shouldExpandPool = true)
     {
-        return PoolManager.Instance.PoolInstantiate(obj, position, rotation, shouldExpandPool);
+        return UnityEngine.Object.Instantiate(obj, position, rotation);
     }
 
     #endregion
@@ -2680,7 +2678,7 @@ public static class WELVEREL_Utils
         int oldCullingMask = Camera.main.cullingMask;
         Camera.main.cullingMask = 0;
 
-        GL.Clear(false, true, Color.clear, 0);
+        GL.Clear(false, true, Color.clear);
 
         Camera.main.cullingMask = oldCullingMask;
 

@@ -16,6 +16,7 @@ namespace UnityEngine
         public static double unscaledTimeAsDouble => unscaledTime;
         public static double timeSinceLevelLoadAsDouble => timeSinceLevelLoad;
         public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => (float)System.Math.Floor(time / fixedDeltaTime) * fixedDeltaTime;
         public static int frameCount { get; private set; }
 
         static float s_LevelLoadTime;

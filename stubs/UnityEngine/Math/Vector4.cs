@@ -37,6 +37,7 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
+        public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
 
         public override bool Equals(object other) => other is Vector4 v && Equals(v);
         public bool Equals(Vector4 other) => x == other.x && y == other.y && z == other.z && w == other.w;

@@ -73,6 +73,8 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public RenderTexture targetTexture { get; set; }
+        public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
+        public int cullingMask { get; set; } = -1;
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public float aspect => (float)pixelWidth / pixelHeight;
@@ -130,6 +132,7 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class Animator : Behaviour

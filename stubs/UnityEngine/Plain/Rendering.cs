@@ -99,10 +99,17 @@ namespace UnityEngine
         public GraphicsFormat graphicsFormat { get; }
         public RenderTextureFormat format { get; set; }
 
+        public static RenderTexture active { get; set; }
+
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer) { format = format };
         public static void ReleaseTemporary(RenderTexture temp) { }
         public bool Create() => true;
         public void Release() { }
+    }
+
+    public static class GL
+    {
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
     }
 
     public static class Graphics

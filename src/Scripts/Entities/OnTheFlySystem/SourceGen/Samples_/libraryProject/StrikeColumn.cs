@@ -19,7 +19,7 @@ public class StrikeColumn
     public void CalculateWeight(float minDistance, float maxDistance) {
         int maximumDistance;
 
-        maximumDistance = (int)math.max(math.distance(Camera.main.transform.position.XZ(), new float2(_topmostCoord.x, _topmostCoord.z)), minDistance);
+        maximumDistance = (int)math.max(math.distance(VoxelUtils.XZ(Camera.main.transform.position), new float2(_topmostCoord.x, _topmostCoord.z)), minDistance);
 
         _strikeDistance = (int)math.min(maximumDistance, maxDistance);
 
