@@ -23,4 +23,11 @@ public class HighVoltageNetwork
 	public List<GenericMachineInstanceRef> DEBUG_machines;
 
 	public HashSet<GenericMachineInstanceRef> cachedMachineSet;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public HighVoltageNetwork(int id)
+	{
+		this.id = id;
+		machines = new HashSet<GenericMachineInstanceRef>();
+	}
 }

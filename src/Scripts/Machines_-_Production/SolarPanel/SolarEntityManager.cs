@@ -12,6 +12,7 @@ public class SolarEntityManager : MonoBehaviour
             if (_main == null)
             {
                 _main = new GameObject("SolarEntityManager").AddComponent<SolarEntityManager>();
+                JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("Levels/Generic Solar Entity").text, _main.gameObject.AddComponent<SolarEntity>());
             }
             return _main;
         }

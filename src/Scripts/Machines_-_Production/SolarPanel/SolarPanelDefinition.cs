@@ -29,10 +29,23 @@ public class SolarPanelDefinition : MachineDefinition<SolarPanelInstance, SolarP
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public override FunctionContainerForMachineInstance<SolarPanelInstance> CreateResourceContainerImplementation()
+    {
+        return new FunctionContainerForMachineInstance<SolarPanelInstance>
+        {
+            setPowerSupplyData = (ref SolarPanelInstance me, float powerSupply) => me.powerInfo.maxSupply = powerSupply,
+            getCurrentPowerSupplyOutput = (ref SolarPanelInstance me) => me.powerInfo.maxSupply
+        };
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnBuild(
         MachineInstanceRef<SolarPanelInstance> instRef,
         in SaveState.BuildableSaveData saveData)
     {
+        GameObject panel = new GameObject(name);
+        panel.transform.position = instRef.GetGridInfo().worldGridPosition;
+        instRef.Get().SetGameObjReference(panel);
         SolarEntityManager.main.updateRange = Mathf.RoundToInt((powerSupplyData.supplyRadius + (float)powerSupplyData.numBonusRadius * powerSupplyData.bonusRadiusPer) / 20f);
     }
 }

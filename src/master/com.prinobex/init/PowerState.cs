@@ -8,9 +8,9 @@ using UnityEngine;
 public class PowerState {
 
 	public PowerNetwork[] powerNetworks = new PowerNetwork[0];
-	public HighVoltageNetwork[] hvNetworks;
+	public HighVoltageNetwork[] hvNetworks = new HighVoltageNetwork[0];
 	public List<int> availablePowerNetworkSlots = new List<int>();
-	public List<int> availableHighVoltageNetworkSlots;
+	public List<int> availableHighVoltageNetworkSlots = new List<int>();
 	public PowerConduitNode[] allConduits = new PowerConduitNode[0];
 	public Queue<int> unusedPowerConduits = new Queue<int>();
 	public Dictionary<uint, int> conduitMappings = new Dictionary<uint, int>();
@@ -164,6 +164,7 @@ public class PowerState {
 			case MachineTypeEnum.WaterWheel:
 			case MachineTypeEnum.Accumulator:
 			case MachineTypeEnum.HighVoltageCable:
+			case MachineTypeEnum.VoltageStepper:
 			case MachineTypeEnum.Explosive:
 			case MachineTypeEnum.MemoryTree:
 			case MachineTypeEnum.Structure:
@@ -204,6 +205,12 @@ public class PowerState {
 		}
 
 		ClearPowerConduit(conduit);
+		for (int n = 0; n < hvNetworks.Length; n++) {
+			if (hvNetworks[n] != null && hvNetworks[n].machines.Contains(machineRef)) {
+				HandleBreakHvcConnection(machineRef, n);
+			}
+		}
+
 		flagConduitsStateAsModified = true;
 	}
 
@@ -217,6 +224,9 @@ public class PowerState {
 	public void HandleAddedPowerConduitStructures(HashSet<GenericMachineInstanceRef> newlyAddedPowerConduits) {
 		foreach (GenericMachineInstanceRef machineRef in newlyAddedPowerConduits) {
 			InitNewPowerConduit(machineRef);
+			if (machineRef.typeIndex == MachineTypeEnum.HighVoltageCable) {
+				HandleNewHvcConnection(ref MachineManager.instance.Get<HighVoltageCableInstance>(machineRef));
+			}
 		}
 
 		newlyAddedPowerConduits.Clear();
@@ -240,7 +250,23 @@ public class PowerState {
 		pn.conduits.Add(startingConduitId);
 		_toProcess.Enqueue(startingConduitId);
 		while (_toProcess.Count > 0) {
-			GridInfo gridInfo = allConduits[_toProcess.Dequeue()].machineRef.GetGridInfo();
+			GenericMachineInstanceRef machineRef = allConduits[_toProcess.Dequeue()].machineRef;
+			foreach (HighVoltageNetwork hvNetwork in hvNetworks) {
+				if (hvNetwork == null || !hvNetwork.machines.Contains(machineRef)) {
+					continue;
+				}
+
+				foreach (GenericMachineInstanceRef linked in hvNetwork.machines) {
+					int linkedConduit = LookupPowerConduit(linked);
+					if (linkedConduit >= 0 && allConduits[linkedConduit].powerNetwork < 0) {
+						allConduits[linkedConduit].powerNetwork = pn.id;
+						pn.conduits.Add(linkedConduit);
+						_toProcess.Enqueue(linkedConduit);
+					}
+				}
+			}
+
+			GridInfo gridInfo = machineRef.GetGridInfo();
 			for (int x = gridInfo.gridMin.x - 1; x <= gridInfo.gridMax.x + 1; x++) {
 				for (int y = gridInfo.gridMin.y - 1; y <= gridInfo.gridMax.y + 1; y++) {
 					for (int z = gridInfo.gridMin.z - 1; z <= gridInfo.gridMax.z + 1; z++) {
@@ -324,22 +350,66 @@ public class PowerState {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void MarkHighVoltageNetworkEmpty(int id) {}
+	public void MarkHighVoltageNetworkEmpty(int id) {
+		hvNetworks[id] = null;
+		availableHighVoltageNetworkSlots.Add(id);
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public HighVoltageNetwork CreateNewHighVoltageNetwork() {
-		HighVoltageNetwork highVoltageNetwork = default;
+		if (availableHighVoltageNetworkSlots.Count == 0) {
+			ExpandHighVoltageNetwork();
+		}
+
+		int id = availableHighVoltageNetworkSlots[availableHighVoltageNetworkSlots.Count - 1];
+		availableHighVoltageNetworkSlots.RemoveAt(availableHighVoltageNetworkSlots.Count - 1);
+		HighVoltageNetwork highVoltageNetwork = new HighVoltageNetwork(id);
+		hvNetworks[id] = highVoltageNetwork;
 		return highVoltageNetwork;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void ExpandHighVoltageNetwork() {}
+	public void ExpandHighVoltageNetwork() {
+		int oldLength = hvNetworks.Length;
+		Array.Resize(ref hvNetworks, Math.Max(4, oldLength * 2));
+		for (int i = hvNetworks.Length - 1; i >= oldLength; i--) {
+			availableHighVoltageNetworkSlots.Add(i);
+		}
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void HandleNewHvcConnection(ref HighVoltageCableInstance cableInst) {}
+	public void HandleNewHvcConnection(ref HighVoltageCableInstance cableInst) {
+		HighVoltageNetwork highVoltageNetwork = CreateNewHighVoltageNetwork();
+		highVoltageNetwork.machines.Add(cableInst.commonInfo.CreateGenericRef());
+		foreach (Vector3Int portCoord in new[] { cableInst.startConn.portCoord, cableInst.endConn.portCoord }) {
+			if (!MachineManager.instance.TryGetIndexAtLocation(portCoord, out IMachineList list, out int index) || list.myType != MachineTypeEnum.VoltageStepper) {
+				continue;
+			}
+
+			GenericMachineInstanceRef stepper = new GenericMachineInstanceRef(index, list.myType, list.GetInstanceIdAtIndex(index));
+			for (int n = 0; n < hvNetworks.Length; n++) {
+				if (hvNetworks[n] != null && n != highVoltageNetwork.id && hvNetworks[n].machines.Contains(stepper)) {
+					highVoltageNetwork.machines.UnionWith(hvNetworks[n].machines);
+					MarkHighVoltageNetworkEmpty(n);
+				}
+			}
+
+			highVoltageNetwork.machines.Add(stepper);
+		}
+
+		flagConduitsStateAsModified = true;
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void HandleBreakHvcConnection(GenericMachineInstanceRef machineRef, int prevNetwork) {}
+	public void HandleBreakHvcConnection(GenericMachineInstanceRef machineRef, int prevNetwork) {
+		HighVoltageNetwork highVoltageNetwork = hvNetworks[prevNetwork];
+		MarkHighVoltageNetworkEmpty(prevNetwork);
+		foreach (GenericMachineInstanceRef cable in highVoltageNetwork.machines) {
+			if (cable.typeIndex == MachineTypeEnum.HighVoltageCable && cable != machineRef && MachineManager.instance.VerifyRef(cable)) {
+				HandleNewHvcConnection(ref MachineManager.instance.Get<HighVoltageCableInstance>(cable));
+			}
+		}
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public int GetParentPowerNetworkForHighVoltage(int hvNetwork) { return default; }

@@ -111,9 +111,29 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 		// Tick growth and mark slots as Harvestable when finished
 		for (int i = 0; i < plantSlots.Length; ++i)
 		{
+			if (plantSlots[i].state == PlantState.Empty)
+			{
+				PlantSeedFromInventory(ref plantSlots[i]);
+			}
+
 			if (plantSlots[i].UpdateGrowth(dt))
 			{
 				// Stage changed; visuals will be updated in UpdateStreamedVisuals
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void PlantSeedFromInventory(ref PlantSlot slot)
+	{
+		ref Inventory inventory = ref commonInfo.inventories[0];
+		for (int i = 0; i < inventory.numSlots; ++i)
+		{
+			if (inventory.myStacks[i].info is SeedInfo seed && inventory.TryRemoveResources(seed.uniqueId, 1) == 1)
+			{
+				slot.InitForSeed(seed);
+				RefreshInventoryState();
+				return;
 			}
 		}
 	}

@@ -88,7 +88,7 @@ public struct VoltageStepperInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public void SimUpdate(float dt)
     {
-        
+        commonInfo.showAsOn = powerInfo.hasConnection;
     }
 
     void IMachineInstance<VoltageStepperInstance>.CopyFrom(in VoltageStepperInstance src)

@@ -15,6 +15,8 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     {
         return new FunctionContainerForMachineInstance<ResourceGateInstance>()
         {
+            addResources = ResourceGateInstance.AddResources,
+            validateAddResources = ResourceGateInstance.ValidateAddResources,
             takeAll = (ref ResourceGateInstance machine) =>
             {
                 List<ResourceStack> result = new List<ResourceStack>();
@@ -39,6 +41,18 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     public override void InitInstance(ref ResourceGateInstance newInstance)
     {
         base.InitInstance(ref newInstance);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void OnBuild(MachineInstanceRef<ResourceGateInstance> instRef, in SaveState.BuildableSaveData saveData)
+    {
+        int configId = instRef.Get().configId;
+        instRef.Get().SetConfig(GameDefines.instance.gatedDoorConfigurations.Find(c => c.uniqueId == configId));
+        GameObject gate = new GameObject(name);
+        for (int i = 0; i < 5; i++)
+            new GameObject(name + " " + i).transform.SetParent(gate.transform);
+        instRef.Get().SetGameObjReference(gate);
+        base.OnBuild(instRef, in saveData);
     }
 
     #region Data

@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PowerFarmGateJobTests
+{
+    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var def = GameDefines.instance.buildableResources.OfType<V>().First();
+        return def.BuildGenericHelper(0, cell, def.MACHINE_ID).Cast<T>();
+    }
+
+    static bool BuildCable(Vector3Int cell, Vector3Int start, Vector3Int end)
+    {
+        var def = GameDefines.instance.buildableResources.OfType<HighVoltageCableDefinition>().First();
+        var info = new HvcBuildInfo { machineDef = def, machineId = def.MACHINE_ID, gridInfo = new GridInfo { gridMin = cell } };
+        info.SetStartConnection(new HVCPortConnection { portCoord = start });
+        info.SetEndConnection(new HVCPortConnection { portCoord = end });
+        return Player.instance.builder.BuildFromNetworkData(info, true);
+    }
+
+    static int Give<T>(MachineInstanceRef<T> machine, int resId, int count) where T : struct, IMachineInstance<T>
+    {
+        var inv = Player.instance.inventory;
+        inv.AddResources(resId, count);
+        int slot = inv.myInv.GetFirstSlotWithResource(resId, out _);
+        return Inventory.TransferResourcesWithPlayer(machine, true, 0, slot, SlotTransferMode.All, inv.myInv.myStacks[slot]);
+    }
+
+    static void Frames(int frames)
+    {
+        for (int frame = 0; frame < frames; frame++) EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void FromTheStartACableCarriesPowerSolarSuppliesAPlanterFeedsAThresherAndAGateWantsItsItems()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(200, 10, 200));
+        Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(202, 10, 200));
+        var farStepper = Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(240, 10, 200));
+        var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(241, 10, 200));
+        var solar = Build<SolarPanelInstance, SolarPanelDefinition>(new Vector3Int(260, 10, 200));
+        var planter = Build<PlanterInstance, PlanterDefinition>(new Vector3Int(280, 10, 200));
+        var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(300, 10, 200));
+        Assert.Equal(2, Give(planter, 9, 2));
+        Assert.Equal(0, Give(gate, 1, 0));
+        Assert.False(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
+        for (int harvested = 0; harvested < 2; harvested++)
+        {
+            for (int tick = 0; tick < 60 * 100 && planter.Get().plantSlots[0].state != PlanterInstance.PlantState.Harvestable; tick++) MachineManager.instance.UpdateAll();
+            Assert.True(new HarvestPlantInfo { machineID = planter.instanceId, plantIndex = 0 }.Harvest());
+        }
+        int plants = planter.GetInventory(0).GetFirstSlotWithResource(8, out _);
+        Assert.Equal(2, Inventory.TransferResourcesWithPlayer(planter, false, 0, plants, SlotTransferMode.All, planter.GetInventory(0).myStacks[plants]));
+        Assert.Equal(2, Give(thresher, 8, 0));
+        Assert.Equal(10, Give(thresher, 3, 0));
+        Assert.Equal(10, Give(generator, 3, 10));
+        Frames(10);
+        Assert.False(thresher.Get().powerInfo.hasConnection);
+
+        Assert.True(BuildCable(new Vector3Int(220, 10, 220), new Vector3Int(202, 10, 200), new Vector3Int(240, 10, 200)));
+        Frames(60 * 12);
+
+        Assert.True(farStepper.Get().isSteppingVoltage);
+        Assert.True(solar.Get().powerInfo.maxSupply > 0f);
+        Assert.Equal(4, thresher.Get().GetInputInventory().GetResourceCount(10));
+        Assert.Equal(20 + 10, Give(gate, 6, 20) + Give(gate, 7, 10));
+        Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
+    }
+}
