@@ -68,4 +68,27 @@ public class PowerFarmGateJobTests
         Assert.Equal(20 + 10, Give(gate, 6, 20) + Give(gate, 7, 10));
         Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
     }
+
+    [Fact]
+    public void ErasingTheCableCutsTheLinkAndAStepperOffItsPortsStaysApart()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(200, 10, 300));
+        Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(202, 10, 300));
+        Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(240, 10, 300));
+        var linked = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(241, 10, 300));
+        Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(260, 10, 300));
+        var apart = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(261, 10, 300));
+        Assert.Equal(10, Give(generator, 3, 0));
+        Assert.True(BuildCable(new Vector3Int(220, 10, 320), new Vector3Int(202, 10, 300), new Vector3Int(240, 10, 300)));
+        Assert.True(BuildCable(new Vector3Int(230, 10, 320), new Vector3Int(202, 10, 300), new Vector3Int(259, 10, 300)));
+        Frames(10);
+        Assert.True(linked.Get().hasPower);
+        Assert.False(apart.Get().powerInfo.hasConnection);
+
+        var cable = MachineManager.instance.GetMachineList<HighVoltageCableInstance, HighVoltageCableDefinition>(MachineTypeEnum.HighVoltageCable);
+        Assert.True(new EraseMachineInfo { machineIDs = new[] { cable.myInstances[0].commonInfo.instanceId } }.EraseMachines());
+        Frames(10);
+        Assert.False(linked.Get().powerInfo.hasConnection);
+    }
 }

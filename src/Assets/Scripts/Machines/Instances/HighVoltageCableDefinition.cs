@@ -110,6 +110,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
     public override void InitInstance(ref HighVoltageCableInstance newInstance)
     {
         base.InitInstance(ref newInstance);
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
