@@ -87,11 +87,9 @@ public class StartupTests
         {
             SaveState.instance.SaveToFile(path, false);
             replayPath = Application.persistentDataPath + SaveState.instance.metadata.mpActionsFile;
-            SaveState saved = null;
-            for (var deadline = DateTime.Now.AddSeconds(10); saved == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20))
-            {
-                saved = SaveState.LoadFileDataFromAbsolutePath(path);
-            }
+            var state = SaveState.instance;
+            for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
+            var saved = SaveState.LoadFileDataFromAbsolutePath(path);
             Assert.NotNull(saved);
             TechTreeState.instance.freeCores = 0;
 
