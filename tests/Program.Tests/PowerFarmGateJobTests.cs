@@ -10,13 +10,20 @@ public class PowerFarmGateJobTests
         return def.BuildGenericHelper(0, cell, def.MACHINE_ID).Cast<T>();
     }
 
-    static bool BuildCable(Vector3Int cell, Vector3Int start, Vector3Int end)
+    static void BuildCable(Vector3Int startPort, Vector3Int endPort)
     {
-        var def = GameDefines.instance.buildableResources.OfType<HighVoltageCableDefinition>().First();
-        var info = new HvcBuildInfo { machineDef = def, machineId = def.MACHINE_ID, gridInfo = new GridInfo { gridMin = cell } };
-        info.SetStartConnection(new HVCPortConnection { portCoord = start });
-        info.SetEndConnection(new HVCPortConnection { portCoord = end });
-        return Player.instance.builder.BuildFromNetworkData(info, true);
+        Player.instance.toolbar.SetToolbarKey(0, GameDefines.instance.buildableResources.OfType<HighVoltageCableDefinition>().First());
+        InputQueue.Press("Toolbar1");
+        Frames(2);
+        foreach (Vector3Int port in new[] { startPort, endPort })
+        {
+            Player.instance.builder._hasRaycastHit = true;
+            Player.instance.builder._currentAimTarget = (Vector3)port + new Vector3(0.5f, 0f, 0.5f);
+            Player.instance.builder._currentAimNormal = Vector3.up;
+            Player.instance.builder.UpdatePlacement();
+            InputQueue.Press("Use");
+            Frames(2);
+        }
     }
 
     static int Give<T>(MachineInstanceRef<T> machine, int resId, int count) where T : struct, IMachineInstance<T>
@@ -59,7 +66,7 @@ public class PowerFarmGateJobTests
         Frames(10);
         Assert.False(thresher.Get().powerInfo.hasConnection);
 
-        Assert.True(BuildCable(new Vector3Int(220, 10, 220), new Vector3Int(202, 10, 200), new Vector3Int(240, 10, 200)));
+        BuildCable(new Vector3Int(203, 10, 200), new Vector3Int(239, 10, 200));
         Frames(60 * 12);
 
         Assert.True(farStepper.Get().isSteppingVoltage);
@@ -80,8 +87,8 @@ public class PowerFarmGateJobTests
         Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(260, 10, 300));
         var apart = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(261, 10, 300));
         Assert.Equal(10, Give(generator, 3, 0));
-        Assert.True(BuildCable(new Vector3Int(220, 10, 320), new Vector3Int(202, 10, 300), new Vector3Int(240, 10, 300)));
-        Assert.True(BuildCable(new Vector3Int(230, 10, 320), new Vector3Int(202, 10, 300), new Vector3Int(259, 10, 300)));
+        BuildCable(new Vector3Int(203, 10, 300), new Vector3Int(239, 10, 300));
+        BuildCable(new Vector3Int(203, 10, 301), new Vector3Int(258, 10, 300));
         Frames(10);
         Assert.True(linked.Get().hasPower);
         Assert.False(apart.Get().powerInfo.hasConnection);

@@ -381,20 +381,26 @@ public class PowerState {
 	public void HandleNewHvcConnection(ref HighVoltageCableInstance cableInst) {
 		HighVoltageNetwork highVoltageNetwork = CreateNewHighVoltageNetwork();
 		highVoltageNetwork.machines.Add(cableInst.commonInfo.CreateGenericRef());
+		if (_offsetSpots.Count == 0) {
+			_offsetSpots.AddRange(new[] { Vector3Int.zero, Vector3Int.left, Vector3Int.right, Vector3Int.down, Vector3Int.up, -Vector3Int.forward, Vector3Int.forward });
+		}
+
 		foreach (Vector3Int portCoord in new[] { cableInst.startConn.portCoord, cableInst.endConn.portCoord }) {
-			if (!MachineManager.instance.TryGetIndexAtLocation(portCoord, out IMachineList list, out int index) || list.myType != MachineTypeEnum.VoltageStepper) {
-				continue;
-			}
-
-			GenericMachineInstanceRef stepper = new GenericMachineInstanceRef(index, list.myType, list.GetInstanceIdAtIndex(index));
-			for (int n = 0; n < hvNetworks.Length; n++) {
-				if (hvNetworks[n] != null && n != highVoltageNetwork.id && hvNetworks[n].machines.Contains(stepper)) {
-					highVoltageNetwork.machines.UnionWith(hvNetworks[n].machines);
-					MarkHighVoltageNetworkEmpty(n);
+			foreach (Vector3Int offset in _offsetSpots) {
+				if (!MachineManager.instance.TryGetIndexAtLocation(portCoord + offset, out IMachineList list, out int index) || list.myType != MachineTypeEnum.VoltageStepper) {
+					continue;
 				}
-			}
 
-			highVoltageNetwork.machines.Add(stepper);
+				GenericMachineInstanceRef stepper = new GenericMachineInstanceRef(index, list.myType, list.GetInstanceIdAtIndex(index));
+				for (int n = 0; n < hvNetworks.Length; n++) {
+					if (hvNetworks[n] != null && n != highVoltageNetwork.id && hvNetworks[n].machines.Contains(stepper)) {
+						highVoltageNetwork.machines.UnionWith(hvNetworks[n].machines);
+						MarkHighVoltageNetworkEmpty(n);
+					}
+				}
+
+				highVoltageNetwork.machines.Add(stepper);
+			}
 		}
 
 		flagConduitsStateAsModified = true;
