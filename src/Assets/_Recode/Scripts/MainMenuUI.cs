@@ -49,6 +49,10 @@ public class MainMenuUI : MonoBehaviour
 				_instance.settingsMenu.InitSettingsUI();
 				_instance.creditsMenu = CreditsMenu.CreateView(_instance.transform);
 				_instance.friendsMenu = FriendsMenu.CreateView(_instance.transform);
+				_instance.deleteSavePopup = new GameObject("DeleteSavePopup").AddComponent<DeleteSavePopup>();
+				_instance.deleteSavePopup.transform.SetParent(_instance.transform);
+				_instance.deleteSavePopup.myCanvasGroup = _instance.deleteSavePopup.gameObject.AddComponent<CanvasGroup>();
+				_instance.deleteSavePopup.text = _instance.deleteSavePopup.gameObject.AddComponent<TextMeshProUGUI>();
 			}
 			return _instance;
 		}
@@ -284,13 +288,36 @@ public class MainMenuUI : MonoBehaviour
 		bool cancel = rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_Cancel) || Input.GetKeyDown(KeyCode.Escape);
 		if (subMenuOpen)
 		{
-			if (confirmQuitHasFocus && submit)
+			if (deleteSavePopup.open)
+			{
+				if (submit)
+				{
+					deleteSavePopup.DeleteSave();
+				}
+				else if (cancel)
+				{
+					deleteSavePopup.Close();
+				}
+			}
+			else if (confirmQuitHasFocus && submit)
 			{
 				Exit();
 			}
 			else if (cancel)
 			{
 				CloseSubMenu();
+			}
+			else if (slotsHasFocus)
+			{
+				UpdateJoystick();
+				if (submit)
+				{
+					ConfirmSaveSelection();
+				}
+				else if (Input.GetKeyDown(KeyCode.Delete) || rewiredPlayer.GetButtonDown(RewiredConsts.Action.UI_Shortcut_1))
+				{
+					OpenConfirmDeleteSave(allSaves[saveFileSelectionIndex]);
+				}
 			}
 			return;
 		}
@@ -325,6 +352,11 @@ public class MainMenuUI : MonoBehaviour
 		joystickPushed = true;
 		joystickStartTime = Time.time;
 		int step = vertical > 0f ? -1 : 1;
+		if (slotsHasFocus)
+		{
+			HighlightSaveFile(Mathf.Clamp(saveFileSelectionIndex + step, 0, allSaves.Count - 1));
+			return;
+		}
 		int index = (int)menuSelectionIndex;
 		do
 		{
@@ -358,7 +390,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void CloseSavesMenu()
 	{
-
+		slotsHasFocus = false;
+		ClearSaveEntries();
 	}
 
 	public void CloseSubMenu()
@@ -383,6 +416,10 @@ public class MainMenuUI : MonoBehaviour
 			friendsMenu.Close();
 			friendsHasFocus = false;
 		}
+		if (slotsHasFocus)
+		{
+			CloseSavesMenu();
+		}
 	}
 
 	public void OnControlMapperClosed()
@@ -401,7 +438,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void HighlightSaveFile(int index)
 	{
-		
+		saveFileSelectionIndex = index;
+		Debug.Log("[MainMenuUI] save " + allSaves[index].time + " selected");
 	}
 
 	public void HighlightSlot(int index, bool justHighlight = false)
@@ -411,7 +449,7 @@ public class MainMenuUI : MonoBehaviour
 
 	public void ConfirmSaveSelection()
 	{
-
+		LoadSave(saveEntries[saveFileSelectionIndex].mySave);
 	}
 
 	public void LoadSave(SaveState.SaveMetadata saveMeta, string replay = null)
@@ -555,7 +593,9 @@ public class MainMenuUI : MonoBehaviour
 
 	public void OpenSavesList()
 	{
-
+		slotsHasFocus = true;
+		ListSavesFromSlot();
+		SelectSaveColumn();
 	}
 
 	public HashSet<int> indicesToSkip = null;
@@ -593,7 +633,8 @@ public class MainMenuUI : MonoBehaviour
 
 	public void OpenConfirmDeleteSave(SaveState.SaveMetadata md)
 	{
-
+		deleteSavePopup.Open(md, HardRefreshSaves);
+		Debug.Log("[MainMenuUI] delete the save " + md.time + "?");
 	}
 
 	public void OpenLoadReplayData(SaveState.SaveMetadata md)
@@ -607,22 +648,45 @@ public class MainMenuUI : MonoBehaviour
 
 	public void HardRefreshSaves()
 	{
-
+		ListSavesFromSlot();
+		mostRecentSave = allSaves.Count > 0 ? SaveState.GetMostRecentSave() : null;
+		RefreshHiddenButtonState();
+		SelectSaveColumn();
 	}
 
 	public void SelectSaveColumn()
 	{
-
+		if (allSaves.Count > 0)
+		{
+			HighlightSaveFile(0);
+		}
+		else
+		{
+			CloseSavesMenu();
+		}
 	}
 
 	public void ClearSaveEntries()
 	{
-
+		foreach (SaveDescriptionUI desc in saveEntries)
+		{
+			Destroy(desc.gameObject);
+		}
+		saveEntries.Clear();
 	}
 
 	public void ListSavesFromSlot(int slot = -1)
 	{
-
+		ClearSaveEntries();
+		allSaves = SaveState.GetSlotTimestamp(SaveState.currentSlot) != null ? SaveState.GetAllSaves() : new List<SaveState.SaveMetadata>();
+		foreach (var save in allSaves)
+		{
+			var entry = new GameObject(save.fileName).AddComponent<SaveDescriptionUI>();
+			entry.transform.SetParent(transform);
+			entry.mySave = save;
+			saveEntries.Add(entry);
+		}
+		Debug.Log("[MainMenuUI] " + allSaves.Count + " saves");
 	}
 
 	#endregion

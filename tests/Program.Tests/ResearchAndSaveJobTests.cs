@@ -1,0 +1,188 @@
+using Mirror;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static TestWorld;
+
+public class ResearchAndSaveJobTests
+{
+    static void Frames(int count)
+    {
+        for (int frame = 0; frame < count; frame++) EngineLoop.RunFrame();
+    }
+
+    static void Press(string key)
+    {
+        InputQueue.Press(key);
+        Frames(2);
+    }
+
+    static void SaveAndQuitToTheMainMenu()
+    {
+        var state = SaveState.instance;
+        FlowManager.QuitToMainMenu(true);
+        for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
+        for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        Frames(30);
+        System.Threading.Thread.Sleep(1100);
+    }
+
+    static string[] SaveFiles(string dataPath) =>
+        Directory.GetFiles(dataPath, "*.lrvoxelandsave").Where(f => new FileInfo(f).Length > 0).ToArray();
+
+    static void WaitForTheGame()
+    {
+        for (int frame = 0; frame < 60 * 5 && (FactorySimManager._instance == null || !FactorySimManager._instance.enabled); frame++) EngineLoop.RunFrame();
+        Frames(60);
+    }
+
+    [Fact]
+    public void ResearchFromTheStartSpendsTheStartingCoresInOrder()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var tech = TechTreeState.instance;
+        var unlocks = GameDefines.instance.unlocks;
+        var red = ResearchCoreDefinition.CoreType.Red;
+        Assert.Equal(5, tech.NumCoresAvailable(red));
+        Assert.True(PlayerQuestSystem.instance.IsQuestActive(DataMapping.instance.allQuests[0]));
+
+        Assert.False(tech.ProcessScan(unlocks[3].uniqueId));
+        Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
+        Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
+        Assert.Equal(0, tech.NumCoresAvailable(red));
+        Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId));
+    }
+
+    [Fact]
+    public void SavedGamesAreContinuedListedLoadedAndDeletedFromTheMainMenu()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
+        try
+        {
+            StartupTests.StartNewGameFromTheMainMenu();
+            var ironOre = SaveState.GetResInfoFromId(1);
+            Assert.Equal(20, Player.instance.inventory.GetResourceCount(ironOre));
+            Player.instance.inventory.TryRemoveResources(ironOre, 5);
+            TechTreeState.instance.freeCores = 7;
+            Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(3000, 0, 3000), 0).IsValid());
+            SaveAndQuitToTheMainMenu();
+            Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
+
+            Press("Return");
+            WaitForTheGame();
+            Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
+            Assert.Equal(7, TechTreeState.instance.freeCores);
+            Assert.Equal(MachineTypeEnum.Smelter, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000)).typeIndex);
+            Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(3010, 0, 3000), 0).IsValid());
+            Player.instance.inventory.TryRemoveResources(ironOre, 5);
+            TechTreeState.instance.freeCores = 3;
+            SaveAndQuitToTheMainMenu();
+
+            Press("Return");
+            WaitForTheGame();
+            Assert.Equal(10, Player.instance.inventory.GetResourceCount(ironOre));
+            Assert.Equal(3, TechTreeState.instance.freeCores);
+            Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Drill).liveMachineCount);
+            FlowManager.QuitToMainMenu();
+            for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            Frames(30);
+
+            Press("DownArrow");
+            Press("DownArrow");
+            Assert.Equal(MainMenuUI.MainMenuOptions.LoadGame, MainMenuUI.instance.menuSelectionIndex);
+            Press("Return");
+            Assert.Equal(2, MainMenuUI.instance.allSaves.Count);
+            Press("DownArrow");
+            Press("Return");
+            WaitForTheGame();
+            Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
+            Assert.Equal(7, TechTreeState.instance.freeCores);
+            Assert.Equal(1, MachineManager.instance.GetMachineList(MachineTypeEnum.Smelter).liveMachineCount);
+            Assert.Equal(0, MachineManager.instance.GetMachineList(MachineTypeEnum.Drill).liveMachineCount);
+
+            var newest = SaveFiles(dataPath).OrderBy(f => f).Last();
+            byte[] saved = File.ReadAllBytes(newest);
+            File.WriteAllBytes(Path.Combine(dataPath, "9999-damaged.lrvoxelandsave"), saved[..(saved.Length / 2)]);
+            FlowManager.QuitToMainMenu();
+            for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            Frames(30);
+            Press("DownArrow");
+            Press("DownArrow");
+            Press("Return");
+            Assert.Equal(3, MainMenuUI.instance.allSaves.Count);
+            Press("Return");
+            Assert.NotNull(MainMenuUI._instance);
+            Assert.True(MainMenuUI.instance.slotsHasFocus);
+
+            Press("DownArrow");
+            Press("Delete");
+            Press("Escape");
+            Assert.Equal(3, SaveFiles(dataPath).Length);
+            Press("Delete");
+            Press("Return");
+            Assert.Equal(2, MainMenuUI.instance.allSaves.Count);
+            Assert.False(File.Exists(newest));
+            Press("Escape");
+            Assert.False(MainMenuUI.instance.slotsHasFocus);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            Directory.Delete(dataPath, true);
+        }
+    }
+
+    static Unlock Tech(int id, ResearchCoreDefinition.CoreType coreType, int cores)
+    {
+        var unlock = ScriptableObject.CreateInstance<Unlock>();
+        unlock.uniqueId = id;
+        unlock.requiredTier = TechTreeState.ResearchTier.Tier0;
+        unlock.numScansNeeded = 1;
+        unlock.coresNeeded.Add(new Unlock.RequiredCores { type = coreType, number = cores });
+        return unlock;
+    }
+
+    static bool SendUnlockTech(Unlock unlock)
+    {
+        var action = new UnlockTechAction { info = new UnlockTechInfo { unlockID = unlock.uniqueId } };
+        action.actionType = NetworkAction.NetworkActionType.ActivateTech;
+        return NetworkAction.ParseNetworkAction(NetworkAction.SerializeMessagePackToString(action)).ProcessOnHost(NetworkServer.localConnection);
+    }
+
+    [Fact]
+    public void ResearchSpendsItsCoresFromItsPoolAndIsRefusedWithoutThemDirectlyOrByTheNetworkAction()
+    {
+        EngineLoop.Reset();
+        Defines(new ResourceInfo[0]);
+        var copper = Tech(0, ResearchCoreDefinition.CoreType.Red, 2);
+        var assembly = Tech(1, ResearchCoreDefinition.CoreType.Red, 4);
+        var plating = Tech(2, ResearchCoreDefinition.CoreType.Blue, 1);
+        MachineManager._instance = new MachineManager();
+        var tech = MachineManager.instance.techTreeState = NewTechTree(new List<UpgradeInfo>(), copper, assembly, plating);
+        var blue = ScriptableObject.CreateInstance<ResearchCoreDefinition>();
+        blue.consumeSpecificCore = true;
+        GameDefines.instance.coreTypes = new List<ResearchCoreDefinition> { ScriptableObject.CreateInstance<ResearchCoreDefinition>(), blue };
+        GameDefines.instance.startingDataCores = 5;
+        tech.Init();
+
+        Assert.True(tech.ProcessScan(copper.uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(ResearchCoreDefinition.CoreType.Red));
+        Assert.False(tech.ProcessScan(assembly.uniqueId));
+        Assert.False(SendUnlockTech(assembly));
+        Assert.False(tech.IsUnlockActive(assembly.uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(ResearchCoreDefinition.CoreType.Red));
+
+        Assert.False(tech.ProcessScan(plating.uniqueId));
+        Assert.False(SendUnlockTech(plating));
+        tech.MarkResearchCoresAvailable(ResearchCoreDefinition.CoreType.Blue, 1);
+        Assert.True(SendUnlockTech(plating));
+        Assert.True(tech.IsUnlockActive(plating.uniqueId));
+        Assert.Equal(0, tech.NumCoresAvailable(ResearchCoreDefinition.CoreType.Blue));
+    }
+}
