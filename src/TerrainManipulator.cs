@@ -130,6 +130,22 @@ public class TerrainManipulator : Equipment {
             cooldownTimer -= cooled;
         }
     }
+    public void Use(RaycastHit hit) {
+        lastAimHit = hit;
+        hasSurfaceInfo = true;
+        GeneralSimManager.instance.SendMessageToServerFromClient(new MOLEAction {
+            actionType = NetworkAction.NetworkActionType.MOLE,
+            info = new MOLEActionInfo {
+                type = _currentMode,
+                centerPt = hit.point - hit.normal * 0.5f,
+                shape = MOLEActionInfo.Shape.Cube,
+                currentSize = PlayerDigger.instance.brushSize,
+                digPower = MOLE_DIG_STRENGTH,
+                canMineOre = true
+            }
+        });
+    }
+
     public void NextMode() {
         _currentMode = (Mode)(((int)_currentMode + 1) % System.Enum.GetValues(typeof(Mode)).Length);
     }

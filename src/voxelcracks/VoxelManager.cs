@@ -13,6 +13,13 @@ public class VoxelManager : MonoBehaviour
         public byte[] voxels;
     }
 
+    public struct TerrainBox
+    {
+        public Vector3Int min;
+        public Vector3Int max;
+        public byte material;
+    }
+
     public class ChunkUtility
     {
         public VoxelManager manager;
@@ -74,6 +81,51 @@ public class VoxelManager : MonoBehaviour
         {
             chunkData[i].voxels = new byte[VoxelChunkSize * VoxelChunkSize * VoxelChunkSize];
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void LoadLevelTerrain(LevelDefinition level)
+    {
+        voxelMaterials = new List<VoxelMaterial> { VoxelMaterial.Air };
+        voxelMaterials.AddRange(level.biome.materials);
+        VoxelandManager.instance.biomes = new List<BiomeDefinition> { level.biome };
+        Voxeland5.Voxeland voxeland = VoxelandManager.instance.voxeland;
+        voxeland.sizeX = worldSizeInChunks.x * VoxelChunkSize;
+        voxeland.sizeY = worldSizeInChunks.y * VoxelChunkSize;
+        voxeland.sizeZ = worldSizeInChunks.z * VoxelChunkSize;
+        voxeland.mat = new Voxeland5.Matrix3<byte>(voxeland.sizeX, voxeland.sizeY, voxeland.sizeZ);
+        for (int i = 0; i < chunkData.Length; i++)
+        {
+            System.Array.Clear(chunkData[i].voxels, 0, chunkData[i].voxels.Length);
+        }
+        foreach (TerrainBox box in level.terrain)
+        {
+            for (int x = box.min.x; x <= box.max.x; x++)
+                for (int y = box.min.y; y <= box.max.y; y++)
+                    for (int z = box.min.z; z <= box.max.z; z++)
+                    {
+                        if (TryGetChunkAndIndex(new Vector3Int(x, y, z), out int chunkIndex, out int index))
+                        {
+                            chunkData[chunkIndex].voxels[index] = box.material;
+                            voxeland.mat.Data[x, y, z] = box.material;
+                        }
+                    }
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void ReadFromVoxeland(Vector3Int min, Vector3Int max)
+    {
+        Voxeland5.Matrix3<byte> mat = VoxelandManager.instance.voxeland.mat;
+        for (int x = min.x; x <= max.x; x++)
+            for (int y = min.y; y <= max.y; y++)
+                for (int z = min.z; z <= max.z; z++)
+                {
+                    if (TryGetChunkAndIndex(new Vector3Int(x, y, z), out int chunkIndex, out int index))
+                    {
+                        chunkData[chunkIndex].voxels[index] = mat.Data[x, y, z];
+                    }
+                }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,6 +7,7 @@ public class LevelDefinition  : ScriptableObject
     public List<string> levelScenes;
 
     public BiomeDefinition biome;
+    public List<VoxelManager.TerrainBox> terrain;
     public InventoryStartingData startingResources;
 
     public List<Unlock> startingDiscoveredUnlock;

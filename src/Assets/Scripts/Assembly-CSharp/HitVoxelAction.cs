@@ -18,6 +18,9 @@ public class HitVoxelAction : NetworkAction
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ProcessOnHost(NetworkConnectionToClient sender)
     {
-        return this.info.HitVoxel();
+        PlayerDigger.DigResultInfo digResultInfo = default;
+        bool madeChanges = this.info.HitVoxel(ref digResultInfo);
+        MOLEAction.PostTerrainManipulationHelper(sender, this.info.tick, madeChanges, ref digResultInfo);
+        return madeChanges;
     }
 }

@@ -24,17 +24,17 @@ public class HitVoxelInfo : NetworkActionInfo
         {
             return;
         }
-        HitVoxel();
+        PlayerDigger.DigResultInfo digResultInfo = default;
+        HitVoxel(ref digResultInfo);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public bool HitVoxel()
+    public bool HitVoxel(ref PlayerDigger.DigResultInfo digResultInfo)
     {
         if (PlayerDigger.instance == null || digPower < minBreakStrength)
         {
             return false;
         }
-        PlayerDigger.DigResultInfo digResultInfo = default;
-        return PlayerDigger.instance.DigRange(coord, coord, digPower, miningTier, false, false, ref digResultInfo);
+        return PlayerDigger.instance.DigRange(coord, coord, digPower, miningTier, false, true, ref digResultInfo);
     }
 }

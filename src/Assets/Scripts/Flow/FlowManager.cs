@@ -219,6 +219,10 @@ public partial class FlowManager : MonoBehaviour
             {
                 yield return null;
             }
+            if (curLevel.useVoxelData)
+            {
+                VoxelManager.instance.LoadLevelTerrain(curLevel);
+            }
 
 
             yield return new WaitForSeconds(0.5f); // Wait for boxophobic to add slightly more wind as well

@@ -131,6 +131,10 @@ public class Player : MonoBehaviour
             GameManager.instance.cheats = player.cheats;
             GameManager.instance.grid = player.grid;
             GameManager.instance.playerDigger = playerObject.AddComponent<PlayerDigger>();
+            var interactionObject = new GameObject("Interaction");
+            interactionObject.SetActive(false);
+            interactionObject.transform.SetParent(playerObject.transform);
+            player.interaction = interactionObject.AddComponent<PlayerInteraction>();
         }
         PlayerInventoryController.instance.InitializeStartingItems();
         foreach (ResourceInfo info in _instance.inventory.myInv.GetAllResourceTypes())
@@ -152,6 +156,11 @@ public class Player : MonoBehaviour
             }
             part.transform.SetParent(_instance.transform);
             part._info = equippable;
+            equippable.owner = _instance;
+            if (part is Pickaxe pickaxe)
+            {
+                pickaxe.effectsXfm = new GameObject("Effects").transform;
+            }
             part.mainObj = new GameObject("Model");
             part.mainObj.transform.SetParent(part.transform);
             part.mainObj.SetActive(false);

@@ -13,7 +13,11 @@ public class PickaxeInfo : EquippableResourceInfo
 
     public override void OnHold() { }
 
-    public override void OnPress() { }
+    public override void OnPress()
+    {
+        isSwinging = true;
+        owner.equipment.pickaxe.OnSwing();
+    }
 
     public override void OnEquip() { }
 

@@ -6,9 +6,18 @@ using UnityEngine.UI;
 public class TerrainManipulatorInfo : EquippableResourceInfo
 {
     public TerrainManipulator terrainManipulator => owner.equipment.GetEquipment<TerrainManipulator>(this);
-    public override void OnHold() { }
+    public override void OnHold()
+    {
+        OnPress();
+    }
 
-    public override void OnPress() { }
+    public override void OnPress()
+    {
+        if (Physics.Raycast(owner.cam.transform.position, owner.cam.transform.forward, out RaycastHit hit, 100f, owner.interaction.defaultMask))
+        {
+            terrainManipulator.Use(hit);
+        }
+    }
 
     public override void OnEquip() { }
 

@@ -29,12 +29,21 @@ public class MOLEAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void PostTerrainManipulationHelper(NetworkConnectionToClient sender, int tick, bool madeChanges, ref PlayerDigger.DigResultInfo digResultInfo)
 	{
+		if (digResultInfo.coordsModified != null && digResultInfo.coordsModified.Count > 1)
+		{
+			VoxelManager.instance.ReadFromVoxeland(digResultInfo.coordsModified[0], digResultInfo.coordsModified[1]);
+		}
 		if (!madeChanges)
 		{
 			NetworkServer.SendToClientOfPlayer<NetworkActionResponseMessage>(sender.identity, 
 				new NetworkActionResponseMessage(new NetworkActionResponseInfo(NetworkMapSharedCommon.GetSerializablePlayerDisplayName(sender), tick, false))
 			);
 			return;
+		}
+		NetworkMapSharedClient.Instance.TryGetPlayerForConnection(sender, out var digger);
+		foreach (var resourceCount in digResultInfo.resourceCounts)
+		{
+			digger?.Inventory.AddToBank(resourceCount.Key.uniqueId, 0, resourceCount.Value, 0);
 		}
 		ItemInstance itemInstance = null;
 		if (digResultInfo.instance)

@@ -103,9 +103,22 @@ public partial class PlayerEquipment : MonoBehaviour {
                     hotkeySlots[i].OnClick();
             }
         }
+        ProcessInput();
     }
 
     public void ProcessInput() {
+        InputHandler input = InputHandler.instance;
+        foreach (Equipment e in equipmentLookup.Values) {
+            if (!e.isActive)
+                continue;
+
+            if (input.SwapVariation)
+                e.info.ProcessSpecialInput();
+            if (input.UsePressed)
+                e.info.OnPress();
+            else if (input.UseLongPressed)
+                e.info.OnHold();
+        }
     }
 
     public Equipment GetEquipment(ResourceInfo info) {

@@ -75,12 +75,23 @@ public class Pickaxe : Equipment
 
             effectsXfm.position = hit.point;
             effectsXfm.rotation = Quaternion.LookRotation(hit.normal);
+            OnImpact();
         }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void OnImpact()
     {
+        Vector3Int coord = Vector3Int.FloorToInt(effectsXfm.position - effectsXfm.forward * 0.5f);
+        if (HitWater(coord))
+        {
+            return;
+        }
+        GeneralSimManager.instance.SendMessageToServerFromClient(new HitVoxelAction
+        {
+            actionType = NetworkAction.NetworkActionType.HitVoxel,
+            info = new HitVoxelInfo { coord = coord, digPower = strength, miningTier = miningTier }
+        });
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EquipmentJobTests
+{
+    static int Count(int resId) => Player.instance.inventory.myInv.GetResourceCount(resId);
+
+    static void Press(string action)
+    {
+        InputQueue.Press(action);
+        EngineLoop.RunFrame();
+    }
+
+    static void Equip<T>() where T : Equipment
+    {
+        var equipment = Player.instance.equipment;
+        Press($"Hotkey{System.Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) is T) + 1}");
+    }
+
+    static void Swing(Pickaxe pickaxe, Vector3 point)
+    {
+        pickaxe.effectsXfm.position = point;
+        pickaxe.effectsXfm.rotation = Quaternion.LookRotation(Vector3.up);
+        pickaxe.OnImpact();
+        EngineLoop.RunFrame();
+    }
+
+    static void Dig(TerrainManipulator mole, Vector3 point)
+    {
+        mole.Use(new RaycastHit { point = point, normal = Vector3.up });
+        EngineLoop.RunFrame();
+    }
+
+    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var def = GameDefines.instance.buildableResources.OfType<V>().First();
+        return def.BuildGenericHelper(0, cell, def.MACHINE_ID).Cast<T>();
+    }
+
+    [Fact]
+    public void ThePickaxeAndTheMoleMineTheShippedVeinsAndADrillMinesIronOre()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var player = Player.instance;
+        var pickaxe = player.equipment.pickaxe;
+        var mole = player.equipment.GetAllEquipment<TerrainManipulator>().Single();
+
+        Equip<Pickaxe>();
+        Press("Use");
+        Assert.True(((PickaxeInfo)pickaxe.info).isSwinging);
+        Swing(pickaxe, new Vector3(5.5f, 4f, 5.5f));
+        Swing(pickaxe, new Vector3(15.5f, 4f, 5.5f));
+        Assert.Equal(21, Count(1));
+        Assert.Equal(11, Count(2));
+        Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(5, 3, 5)));
+        Swing(pickaxe, new Vector3(40.5f, 4f, 40.5f));
+        Assert.Equal(21, Count(1));
+
+        Equip<Pickaxe>();
+        Equip<TerrainManipulator>();
+        Press("SwapVariation");
+        Assert.Equal(TerrainManipulator.Mode.Subtract, mole.currentMode);
+        Press("Use");
+        Dig(mole, new Vector3(5.5f, 4f, 5.5f));
+        Dig(mole, new Vector3(15.5f, 4f, 5.5f));
+        Assert.Equal(21 + 31, Count(1));
+        Assert.Equal(11 + 31, Count(2));
+        Assert.Equal(0, VoxelandManager.instance.voxeland.mat[5, 1, 5]);
+        Dig(mole, new Vector3(40.5f, 20f, 40.5f));
+        Assert.Equal(11 + 31, Count(2));
+
+        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(8, 2, 4));
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(6, 2, 4));
+        int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(3, out _);
+        Inventory.TransferResourcesWithPlayer(drill, true, 1, coalSlot, SlotTransferMode.Single, player.inventory.myInv.myStacks[coalSlot], 0);
+        Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]);
+        for (int frame = 0; frame < 60 * 25; frame++) EngineLoop.RunFrame();
+        Assert.True(drill.Get().GetOutputInventory().GetResourceCount(1) > 1);
+    }
+}
