@@ -699,6 +699,11 @@ public class PlayerDigger : MonoBehaviour
     public bool DoVoxOperation(bool isDigging, Vector3Int vecCoord, int vx, int vy, int vz, BiomeDefinition b, ref Matrix3<byte> mat, byte fillVal, int fillVoxMatId, int digPower, int miningTier, bool trackResources, bool canMineOre, ref Dictionary<ResourceInfo, int> resourceCounts, out bool voxelIsProtected)
     {
         voxelIsProtected = false;
+        if (!VoxelandManager.instance.localMiscManager.CanModifyVoxAtPoint(vx, vy, vz, playerFillMaterial))
+        {
+            voxelIsProtected = true;
+            return false;
+        }
         int existingMatId = mat.Data[vx, vy, vz];
         int curIntegrity;
         int originalIntegrity;

@@ -68,7 +68,9 @@ public class EquipmentJobTests
         Assert.Equal(11 + 31, Count(2));
         Assert.Equal(0, VoxelandManager.instance.voxeland.mat[5, 1, 5]);
         Dig(mole, new Vector3(40.5f, 20f, 40.5f));
+        Dig(mole, new Vector3(0.5f, 2f, 0.5f));
         Assert.Equal(11 + 31, Count(2));
+        Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(1, 1, 1)));
 
         var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(8, 2, 4));
         var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(6, 2, 4));
