@@ -160,6 +160,7 @@ public class Player : MonoBehaviour
             if (part is Pickaxe pickaxe)
             {
                 pickaxe.effectsXfm = new GameObject("Effects").transform;
+                pickaxe.effectsXfm.SetParent(part.transform);
             }
             part.mainObj = new GameObject("Model");
             part.mainObj.transform.SetParent(part.transform);
