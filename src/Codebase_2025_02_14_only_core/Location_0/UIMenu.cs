@@ -105,6 +105,7 @@ public partial class UIManager : MonoBehaviour
         manager.pauseMenu = PauseMenu.CreateView(manager.transform);
         manager.uiMenus.Add(manager.pauseMenu);
         manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
+        manager.RegisterMachineMenu(AssemblerUI.CreateView(manager.transform), MachineTypeEnum.Assembler);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
@@ -243,7 +244,8 @@ public partial class UIManager : MonoBehaviour
     public void OpenMachineMenu(GenericMachineInstanceRef machineRef)
     {
         var machineType = machineRef.typeIndex;
-        machineMenus[(int)machineType].TryOpen(machineRef);
+        if (machineMenus[(int)machineType])
+            machineMenus[(int)machineType].TryOpen(machineRef);
         OpenMenu(machineMenus[(int)machineType]);
     }
 

@@ -350,7 +350,7 @@ public class InventoryUI
 			IndustryMachine parent = _machineRef.parent;
 			EnsureSlots(GetAdjustedIndex(reference.numSlots - 1) + 1);
 			limitToCapacity = parent is ResourceProcessor;
-			_tableDimensions.x = parent.inventoryTableWidth;
+			_tableDimensions.x = parent ? parent.inventoryTableWidth : 0;
 		}
 		else
 		{

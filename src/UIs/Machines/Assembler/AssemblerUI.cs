@@ -595,4 +595,56 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
             Close();
         }
     }
+
+    /// <summary>The assembler menu's view that the game scene held: its inventories, status texts, recipe slots (one a recipe) and the picker.</summary>
+    public static AssemblerUI CreateView(Transform parent) {
+        var menu = new GameObject("AssemblerUI").AddComponent<AssemblerUI>();
+        menu.gameObject.SetActive(false);
+        menu.transform.SetParent(parent);
+        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        T Part<T>(string name) where T : Component {
+            var part = new GameObject(name).AddComponent<T>();
+            part.transform.SetParent(menu.transform);
+            return part;
+        }
+        InventoryUI Inventory(string name, int count) {
+            var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>(), indexLookup = new List<int>() };
+            for (int i = 0; i < count; i++) inventory.indexLookup.Add(i);
+            for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(menu.transform, name + i));
+            inventory.gridComponent = Part<InventoryGridUI>(name + "Grid");
+            inventory.gridComponent.gameObject.SetActive(false);
+            inventory.gridComponent.ui = inventory;
+            return inventory;
+        }
+        menu.inputInventoryUI = Inventory("Input", 10);
+        menu.playerInventoryUI = Inventory("Player", 0);
+        menu.statusMenuGroup = Part<CanvasGroup>("Status");
+        menu.pickerMenuGroup = Part<CanvasGroup>("Picker");
+        menu.outputFullIndicatorCG = Part<CanvasGroup>("OutputFull");
+        menu.arrowCG = Part<CanvasGroup>("Arrow");
+        menu.pickerGrid = Part<PickerResourceGrid>("PickerGrid");
+        menu.machineTypeText = Part<TextMeshProUGUI>("MachineType");
+        menu.machineNumberText = Part<TextMeshProUGUI>("MachineNumber");
+        menu.progressPercentText = Part<TextMeshProUGUI>("Progress");
+        menu.progressBarFill = Part<Image>("ProgressFill");
+        menu.statusMenu_SelectedInfoText = Part<TextMeshProUGUI>("SelectedInfo");
+        menu.curSelectedRecipe = InventoryResourceSlotUI.CreateView(menu.transform, "CurrentRecipe");
+        menu.buttonPrompts = Part<ControllerInventoryButtonPrompts>("ControllerButtonPrompts");
+        menu.mkbButtonPrompts = Part<MKBInventoryButtonPrompts>("MKBButtonPrompts");
+        menu.onlyCraftableIn = Part<OnlyCraftableInUI>("OnlyCraftableIn");
+        menu.onlyCraftableIn.canvasGroup = menu.onlyCraftableIn.gameObject.AddComponent<CanvasGroup>();
+        menu.grayedOutIngredients = new List<GrayedOutInventoryItem>();
+        menu.slots = new List<ResourceSlotUI>();
+        for (int i = 0; i < GameDefines.instance.schematicsRecipeEntries.Count; i++) {
+            var slot = Part<ResourceSlotUI>("Recipe" + i);
+            slot.resourceIcons = new List<Image> { slot.gameObject.AddComponent<Image>() };
+            slot.hoverImage = slot.resourceIcons[0];
+            slot.reddedOutMassk = slot.gameObject.AddComponent<CanvasGroup>();
+            slot.regularMask = slot.reddedOutMassk;
+            slot.resourceCountText = new GameObject("Count").AddComponent<TextMeshProUGUI>();
+            slot.resourceCountText.transform.SetParent(slot.transform);
+            menu.slots.Add(slot);
+        }
+        return menu;
+    }
 }

@@ -231,7 +231,10 @@ public class InventoryResourceSlotUI : MouseInteraction
 		slot.resourceIcons.Add( slot.gameObject.AddComponent<Image>() );
 		slot.resourceCountTexts.Add( new GameObject( "Count" ).AddComponent<TextMeshProUGUI>() );
 		slot.topText = new GameObject( "Name" ).AddComponent<TextMeshProUGUI>();
-		foreach ( Component part in new Component[] { slot.grayedOutMask, slot.availableBackground, slot.selectedMasks[0], slot.resourceCountTexts[0], slot.topText } )
+		slot.spriteRenderer = slot.gameObject.AddComponent<SpriteRenderer>();
+		slot.spriteImage = new GameObject( "Sprite" ).AddComponent<Image>();
+		slot.cross = new GameObject( "Cross" ).AddComponent<Image>();
+		foreach ( Component part in new Component[] { slot.grayedOutMask, slot.availableBackground, slot.selectedMasks[0], slot.resourceCountTexts[0], slot.topText, slot.spriteImage, slot.cross } )
 			part.transform.SetParent( slot.transform );
 		slot._rect = slot.gameObject.AddComponent<RectTransform>();
 		return slot;
