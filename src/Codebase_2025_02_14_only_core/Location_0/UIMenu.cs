@@ -106,6 +106,8 @@ public partial class UIManager : MonoBehaviour
         manager.uiMenus.Add(manager.pauseMenu);
         manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
         manager.RegisterMachineMenu(AssemblerUI.CreateView(manager.transform), MachineTypeEnum.Assembler);
+        manager.RegisterMachineMenu(PlanterUI.CreateView(manager.transform), MachineTypeEnum.Planter);
+        manager.RegisterMachineMenu(ProductionTerminalMenu.CreateView(manager.transform), MachineTypeEnum.ProductionTerminal);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);

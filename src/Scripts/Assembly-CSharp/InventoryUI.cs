@@ -984,4 +984,17 @@ public class InventoryUI
 		_hasLiveReference = false;
 		_machineRef = default;
 	}
+
+	/// <summary>An inventory's view as the menus' prefabs held it: its slots (as many as the machine's inventory has), their index lookup and its grid.</summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static InventoryUI CreateView(Transform parent, string name, int count)
+	{
+		var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>(), indexLookup = new List<int>(Enumerable.Range(0, count)) };
+		for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(parent, name + i));
+		inventory.gridComponent = new GameObject(name + "Grid").AddComponent<InventoryGridUI>();
+		inventory.gridComponent.gameObject.SetActive(false);
+		inventory.gridComponent.transform.SetParent(parent);
+		inventory.gridComponent.ui = inventory;
+		return inventory;
+	}
 }

@@ -607,17 +607,8 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
             part.transform.SetParent(menu.transform);
             return part;
         }
-        InventoryUI Inventory(string name, int count) {
-            var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>(), indexLookup = new List<int>() };
-            for (int i = 0; i < count; i++) inventory.indexLookup.Add(i);
-            for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(menu.transform, name + i));
-            inventory.gridComponent = Part<InventoryGridUI>(name + "Grid");
-            inventory.gridComponent.gameObject.SetActive(false);
-            inventory.gridComponent.ui = inventory;
-            return inventory;
-        }
-        menu.inputInventoryUI = Inventory("Input", 10);
-        menu.playerInventoryUI = Inventory("Player", 0);
+        menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 10);
+        menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
         menu.statusMenuGroup = Part<CanvasGroup>("Status");
         menu.pickerMenuGroup = Part<CanvasGroup>("Picker");
         menu.outputFullIndicatorCG = Part<CanvasGroup>("OutputFull");
