@@ -201,6 +201,10 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 			_inputController.HandleStackButton(isAlt: true);
 			break;
 		}
+		if (InputHandler.instance.InventoryTakeAll)
+		{
+			GeneralSimManager.instance.SendMessageToServerFromClient(new TakeAllAction { actionType = NetworkAction.NetworkActionType.TakeAll, info = new TakeAllInfo { machineIDs = new[] { _inventoryRef.instanceId } } });
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -357,6 +361,7 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	public override void ProcessInput()
 	{
 		Refresh();
+		currentButtonPressed = InputHandler.instance.input.GetButtonDown(RewiredConsts.Action.Sort_Inventory) ? ECommand.Sort : ECommand.None;
 		ProcessButtonPresses();
 		ProcessJoystick();
 	}

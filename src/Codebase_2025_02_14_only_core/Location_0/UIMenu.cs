@@ -282,6 +282,7 @@ public partial class UIManager : MonoBehaviour
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
+        if (focusedMenu != null && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)

@@ -758,6 +758,7 @@ public class InventoryUI
 	{
 		sortInventory = !string.IsNullOrEmpty(command);
 		Refresh();
+		GeneralSimManager.instance.SendMessageToServerFromClient(new SortInventoryAction { actionType = NetworkAction.NetworkActionType.Sort, info = new SortInventoryInfo() });
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
