@@ -80,4 +80,37 @@ public class EquipmentJobTests
         for (int frame = 0; frame < 60 * 25; frame++) EngineLoop.RunFrame();
         Assert.True(drill.Get().GetOutputInventory().GetResourceCount(1) > 1);
     }
+
+    [Fact]
+    public void TheOmniseekerTurnsOnByItsInputAndFindsTheShippedVeins()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var seeker = Player.instance.omniseeker;
+        var cam = Player.instance.cam.transform;
+        cam.position = new Vector3(11f, 10f, 5.5f);
+        cam.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
+
+        Equip<ResourceRadar>();
+        Press("Use");
+        Assert.True(seeker.isOn);
+        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
+        var found = seeker.seekableFreqs.ToDictionary(info => info.associatedResId, info => seeker.SeekVoxels(info, seeker.chunksInRange));
+        Assert.Equal(8 * 2 * 4, found[1].Count);
+        Assert.Equal(4 * 2 * 4, found[2].Count);
+        Assert.InRange(seeker.currentTotalSeekerStrengths, found[1].Count + 1, found[1].Count + found[2].Count);
+
+        cam.rotation = Quaternion.LookRotation(Vector3.up, Vector3.forward);
+        EngineLoop.RunFrame();
+        Assert.Equal(0, seeker.currentTotalSeekerStrengths);
+        cam.position = new Vector3(300f, 10f, 300f);
+        cam.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
+        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
+        Assert.Equal(0, seeker.currentTotalSeekerStrengths);
+
+        Press("Use");
+        Assert.False(seeker.isOn);
+        cam.position = new Vector3(11f, 10f, 5.5f);
+        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
+        Assert.Equal(0, seeker.currentTotalSeekerStrengths);
+    }
 }

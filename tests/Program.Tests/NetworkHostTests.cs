@@ -64,7 +64,7 @@ public class NetworkHostTests
         Assert.IsType<PickaxeInfo>(equipment.pickaxe.info);
         Assert.IsType<ScannerInfo>(Player.instance.scanner.info);
         Assert.IsType<TerrainManipulatorInfo>(Player.instance.manipulator.info);
-        Assert.Equal(3, equipment.equipmentLookup.Count);
+        Assert.Equal(4, equipment.equipmentLookup.Count);
         Assert.NotNull(PlayerDigger.instance);
     }
 

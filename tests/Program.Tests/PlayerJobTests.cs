@@ -53,7 +53,7 @@ public class PlayerJobTests
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var equipment = Player.instance.equipment;
-        Assert.Equal(3, equipment.hotkeySlots.Length);
+        Assert.Equal(4, equipment.hotkeySlots.Length);
         var first = equipment.GetEquipment(equipment.hotkeySlots[0].item);
         var third = equipment.GetEquipment(equipment.hotkeySlots[2].item);
         Assert.False(first.equippedToToolbar);
@@ -68,7 +68,7 @@ public class PlayerJobTests
 
         InputQueue.Press("Hotkey1");
         EngineLoop.RunFrame();
-        InputQueue.Press("Hotkey4");
+        InputQueue.Press("Hotkey5");
         EngineLoop.RunFrame();
         Assert.False(first.equippedToToolbar);
         Assert.True(third.equippedToToolbar);

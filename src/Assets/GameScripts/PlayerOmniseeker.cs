@@ -178,7 +178,10 @@ public partial class PlayerOmniseeker : MonoBehaviour
     public void TurnOn()
     {
         isOn = true;
+        maxRangeSquared = info.maxRange * info.maxRange;
+        maxDotProduct = Mathf.Cos(info.coneAngle * 0.5f * Mathf.Deg2Rad);
         hud.OnOffSprite.color = hud.onColor;
+        GameDefines.instance.GetFrequencyInfo(GetFreqClosestToWaveHead(), out targetSeekInfo);
         GetSeekables();
         Seek();
     }
@@ -186,6 +189,8 @@ public partial class PlayerOmniseeker : MonoBehaviour
     #region Initialization
     public void Init()
     {
+        for (int i = cachedChunkData.Count; i < MAX_NUMBER_CACHED_CHUNKS; i++)
+            cachedChunkData.Add(new ChunkCacheSeekData { chunkIndex = -1 });
         GetDiscoverables();
     }
 
@@ -226,6 +231,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
             }
         }
         discoverableFreqs.Clear();
+        discoverableFreqs.UnionWith(GameDefines.instance.frequencyInfo);
     }
 
     public void GetSeekables()
@@ -451,6 +457,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
         Vector3 camFwdThisFrame = camFwd;
 
         chunksInRange.Clear();
+        chunksInRange.UnionWith(GetChunksInRadius(0));
 
         currentTotalSeekerStrengths = 0;
 
@@ -726,8 +733,8 @@ public partial class PlayerOmniseeker : MonoBehaviour
             Destroy(matData.unmanagedMemory);
         matData = vp.GetMatData();
 
-        Vector3Int coordMin = new Vector3Int(2000000, 2000000, 2000000);
-        Vector3Int coordMax = new Vector3Int(-20000000, -20000000, -20000000);
+        Vector3Int coordMin = Vector3Int.zero;
+        Vector3Int coordMax = Vector3Int.zero;
 
         Vector3Int centerPoint = GetChunkCenter(chunk.chunkIndex);
 
@@ -794,6 +801,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
                         if (freqAtCoord > 0 && closestStep >= (int)Mathf.Floor(FloatSizeFunction.Linear(targetFrequency, step: currentStepValue))
                             && closestStep <= (int)Mathf.Ceil(FloatSizeFunction.Linear(targetFrequency, step: currentStepValue)))
                         {
+                            cachedChunkData[cacheIndex].resourceCoordLookup.TryAdd(freqAtCoord, new HashSet<Vector3Int>());
                             cachedChunkData[cacheIndex].resourceCoordLookup[freqAtCoord].Add(v31);
                         }
 
@@ -849,8 +857,8 @@ public partial class PlayerOmniseeker : MonoBehaviour
 
     [Header("Frequency bands")]
     public int minFreq;
-    public int hiFreq;
-    public int silentFreq;
+    public int hiFreq = 50;
+    public int silentFreq = 90;
 
     public bool axisWithinThreshold;
     public List<bool> lookingForTypes = new List<bool>();
@@ -896,7 +904,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
             }
             Dictionary<int, HashSet<Vector3Int>> lookup = lookupOf(cachedChunkData[cacheIndex]);
             if (lookup != null && lookup.TryGetValue(key, out HashSet<Vector3Int> chunkCoords))
-                coords.UnionWith(chunkCoords);
+                coords.UnionWith(chunkCoords.Select(coord => coord + GetChunkCenter(chunkId)));
         }
         return coords;
     }

@@ -1,6 +1,7 @@
 using Steamworks;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using TMPro;
 using UnityEngine;
@@ -118,6 +119,7 @@ public class Player : MonoBehaviour
             player.builder = playerObject.AddComponent<PlayerBuilder>();
             player.toolbar = playerObject.AddComponent<PlayerToolbar>();
             player.omniseeker = playerObject.AddComponent<PlayerOmniseeker>();
+            player.omniseeker.info = GameDefines.instance.resources.OfType<ResourceRadarInfo>().FirstOrDefault();
             player.audio = playerObject.AddComponent<PlayerAudio>();
             player.grid = BuildingManager.instance.gm;
             player.cam = new GameObject("Main Camera").AddComponent<Camera>();
@@ -138,7 +140,7 @@ public class Player : MonoBehaviour
             player.interaction = interactionObject.AddComponent<PlayerInteraction>();
         }
         PlayerInventoryController.instance.InitializeStartingItems();
-        foreach (ResourceInfo info in _instance.inventory.myInv.GetAllResourceTypes())
+        foreach (ResourceInfo info in _instance.inventory.myInv.GetAllResourceTypes().Append(_instance.omniseeker.info))
         {
             if (!(info is EquippableResourceInfo equippable) || (_instance.equipment.equipmentLookup != null && _instance.equipment.equipmentLookup.ContainsKey(info)))
             {
@@ -149,6 +151,7 @@ public class Player : MonoBehaviour
                 PickaxeInfo => _instance.equipment._pickaxe = new GameObject(info.name).AddComponent<Pickaxe>(),
                 ScannerInfo => _instance.scanner = new GameObject(info.name).AddComponent<Scanner>(),
                 TerrainManipulatorInfo => new GameObject(info.name).AddComponent<TerrainManipulator>(),
+                ResourceRadarInfo => new GameObject(info.name).AddComponent<ResourceRadar>(),
                 _ => null
             };
             if (part == null)

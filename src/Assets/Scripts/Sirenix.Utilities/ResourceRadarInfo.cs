@@ -31,7 +31,13 @@ public class ResourceRadarInfo : EquippableResourceInfo
 
     public override void OnHold() { }
 
-    public override void OnPress() { }
+    public override void OnPress()
+    {
+        if (seeker.isOn)
+            seeker.TurnOff();
+        else
+            seeker.TurnOn();
+    }
 
     public override void OnEquip() { }
 

@@ -6,7 +6,13 @@ public class ResourceRadar : Equipment
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnUpdate()
     {
-        
+        PlayerOmniseeker seeker = ((ResourceRadarInfo)info).seeker;
+        if (!seeker.isOn || seeker.processingChunk)
+            return;
+        if (seeker.chunksToProcess.Count > 0)
+            seeker.StartCoroutine(seeker.ProcessChunk());
+        else
+            seeker.Seek();
     }
     #endregion
 }
