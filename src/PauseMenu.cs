@@ -399,6 +399,7 @@ public class PauseMenu : UIMenu
 				Close();
 				break;
 			case 1:
+				SaveState.AutoSave();
 				break;
 			case 2:
 				break;
@@ -414,7 +415,10 @@ public class PauseMenu : UIMenu
 				_friendsMenu.Open(false);;
 				break;
 			case 7:
-				confirmQuitSubmenu.Open();
+				if (confirmQuitSubmenu._isOpen)
+					FlowManager.QuitToMainMenu(true);
+				else
+					confirmQuitSubmenu.Open();
 				break;
 			case 8:
 				confirmQuitSubmenu.Open();

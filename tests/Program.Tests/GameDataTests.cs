@@ -31,7 +31,7 @@ public class GameDataTests
         Assert.Contains(defines.schematicsRecipeEntries, recipe => recipe.craftingMethod == CraftingMethod.Assembler && recipe.unlock == defines.unlocks[1]);
         Assert.Equal(ResearchCoreDefinition.CoreType.Blue, defines.coreTypes[(int)defines.unlocks[2].coresNeeded[0].type].coreType);
         Assert.Same(defines.unlocks[1], defines.unlocks[2].dependency1);
-        Assert.Equal(4, TechTreeState.instance.unlockStates.Length);
+        Assert.Equal(5, TechTreeState.instance.unlockStates.Length);
         Assert.Same(defines.unlocks[0], TechTreeState.instance.unlockStates[0].unlockRef);
 
         var quests = DataMapping.instance.allQuests;

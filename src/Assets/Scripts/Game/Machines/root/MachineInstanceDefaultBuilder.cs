@@ -166,7 +166,11 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 			return false;
 		}
 
-		return Build(newBuildInfo, removeResources: false, out _, forceBuild);
+		if (!Build(newBuildInfo, removeResources: false, out var built, forceBuild))
+			return false;
+
+		PlayerQuestSystem.instance?.OnBuildMachine(built.builderInfo, built.typeIndex, curGridPlacement.gridMin);
+		return true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
