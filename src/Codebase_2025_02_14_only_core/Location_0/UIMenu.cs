@@ -45,7 +45,7 @@ public partial class UIManager : MonoBehaviour
 
         foreach (var machineMenu in machineMenus)
         {
-            machineMenu.Init();
+            if (machineMenu) machineMenu.Init();
         }
 
         inputHandler = InputHandler.instance;
@@ -93,6 +93,31 @@ public partial class UIManager : MonoBehaviour
         
         wasAnyMenuOpen = isAnyMenuOpen;
         toggleObjectsOff = false;
+    }
+
+    /// <summary>What the game scene held for the menus: the manager, and each menu's view in the lists the scene held.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static UIManager Create()
+    {
+        var manager = new GameObject("UIManager").AddComponent<UIManager>();
+        manager.gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();
+        manager.machineMenus = new List<UIMenu>(new UIMenu[System.Enum.GetValues(typeof(MachineTypeEnum)).Length]);
+        manager.pauseMenu = PauseMenu.CreateView(manager.transform);
+        manager.uiMenus.Add(manager.pauseMenu);
+        manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
+        var carousel = CarouselUI.CreateView(manager.transform);
+        manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
+        var journal = JournalUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] = journal;
+        foreach (var menu in new CarouselMenu[] { journal })
+        {
+            manager.RegisterCarouselMenu(menu);
+            manager.uiMenus.Add(menu);
+            carousel.RegisterMenuToList(menu, menu.menuType.ToString());
+        }
+        manager.activeMenus.AddRange(manager.uiMenus);
+        manager.isFirstUpdatePostLoad = true;
+        return manager;
     }
 
     #region Reset Static Reference
@@ -219,6 +244,7 @@ public partial class UIManager : MonoBehaviour
     {
         var machineType = machineRef.typeIndex;
         machineMenus[(int)machineType].TryOpen(machineRef);
+        OpenMenu(machineMenus[(int)machineType]);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -247,12 +273,33 @@ public partial class UIManager : MonoBehaviour
     public void ProcessInput()
     {
         ProcessJoystickInput();
+
+        if (inputHandler.Pause)
+        {
+            if (hasOpenMenu) CloseAllMenus();
+            else OpenMenu(pauseMenu);
+        }
+        else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
+        else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
+        else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)
         {
             freezeGameTime |= uiMenus[i].isOpen && uiMenus[i].freezesGameTime;
         }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OpenCarouselMenu(CarouselMenu menu)
+    {
+        if (menu == null)
+        {
+            Debug.LogWarning("Tried to open null menu");
+            return;
+        }
+        menu.Open();
+        OpenMenu(menu);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -273,6 +320,7 @@ public partial class UIManager : MonoBehaviour
         }
         
         menu.TransitionIn();
+        Debug.Log("[UIManager] " + menu.name + ": " + string.Join(", ", System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(menu.GetComponentsInChildren<TMP_Text>(true), text => text.text), text => text != "")));
         if (!activeMenus.Contains(menu))
             activeMenus.Add(menu);
         UpdateFocusedMenu();
@@ -397,6 +445,7 @@ public partial class UIManager : MonoBehaviour
     public TeleporterUI teleporterMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TeleporterPad] as TeleporterUI; }
     public DatabankUI narrativeDatabase { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.WorkAnnex] as DatabankUI; }
     public ProductionTerminalMenu productionTerminalMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.ProductionTerminal] as ProductionTerminalMenu; }
+    public LogUI logMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.BeaconPylon] as LogUI; }
     public JournalUI journalMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] as JournalUI; }
     public TransitDepotUI transitDepotMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.TransitDepot] as TransitDepotUI; }
     public TechTreeUI techTreeMenu { [MethodImpl(MethodImplOptions.NoInlining)] get => machineMenus[(int)MachineTypeEnum.InfoTablet] as TechTreeUI; }

@@ -166,6 +166,7 @@ public partial class FlowManager : MonoBehaviour
         if (FactorySimManager._instance != null) FactorySimManager._instance.enabled = false;
         MachineManager._instance = null;
         WorldGrid.inst.occupiedCells.Clear();
+        if (UIManager.instance != null) Destroy(UIManager.instance.gameObject);
 
 
         AirDynamics.ObjectIsInAir.Clear();
@@ -220,6 +221,10 @@ public partial class FlowManager : MonoBehaviour
             {
                 yield return null;
             }
+            if (curLevel.useVoxelData)
+            {
+                VoxelManager.instance.LoadLevelTerrain(curLevel);
+            }
 
 
             yield return new WaitForSeconds(0.5f); // Wait for boxophobic to add slightly more wind as well
@@ -260,6 +265,10 @@ public partial class FlowManager : MonoBehaviour
             if (PlayerQuestSystem.instance == null)
             {
                 GameManager.instance.PlayerQuestSystem = new GameObject("PlayerQuestSystem").AddComponent<PlayerQuestSystem>();
+            }
+            if (UIManager.instance == null)
+            {
+                UIManager.Create();
             }
 
             if (curLevel.useVoxelData)

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Assert = Xunit.Assert;
+
+public class ScreenJobTests
+{
+    static void Frames(int count)
+    {
+        for (int frame = 0; frame < count; frame++) EngineLoop.RunFrame();
+    }
+
+    static void Press(string name, int frames = 3)
+    {
+        InputQueue.Press(name);
+        Frames(frames);
+    }
+
+    static string Logged(Action action)
+    {
+        var log = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(stdout); }
+        return log.ToString();
+    }
+
+    static void BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions option)
+    {
+        Press("F1");
+        for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        Frames(30);
+        Assert.Null(UIManager.instance);
+        var menu = MainMenuUI.instance;
+        for (int i = 0; i < menu.menuSelections.Length && menu.menuSelectionIndex != option; i++) Press("DownArrow");
+        Assert.Equal(option, menu.menuSelectionIndex);
+    }
+
+    [Fact]
+    public void MainMenuSettingsCreditsAndFriendsOpenAndASettingIsKeptAfterARestart()
+    {
+        PlayerPrefs.DeleteAll();
+        StartupTests.StartNewGameFromTheMainMenu();
+        BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions.FriendsList);
+        var menu = MainMenuUI.instance;
+
+        var text = Logged(() => Press("Return"));
+        Assert.True(menu.friendsMenu.hasFocus);
+        Assert.Empty(menu.friendsMenu.activeEntries);
+        Assert.Contains("[FriendsMenu] 0 friends", text);
+        Press("Escape");
+        Assert.False(menu.friendsMenu.hasFocus);
+
+        Press("DownArrow");
+        text = Logged(() => Press("Return"));
+        Assert.True(menu.settingsMenu.hasFocus);
+        Assert.Contains("Sprint False", text);
+        menu.settingsMenu.settingsLookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
+        Press("Return");
+        Assert.False(menu.creditsMenu.hasFocus);
+        Press("Escape");
+        Assert.False(menu.settingsMenu.hasFocus);
+
+        Press("DownArrow");
+        text = Logged(() => Press("Return"));
+        Assert.True(menu.creditsMenu.hasFocus);
+        Assert.Contains("[CreditsMenu] Libraries", text);
+        Press("Escape");
+        Assert.False(menu.creditsMenu.hasFocus);
+        Assert.False(Application.quitRequested);
+
+        Settings.ResetDefaults();
+        StartupTests.StartNewGameFromTheMainMenu();
+        Assert.True(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
+        BackToTheMainMenuAndSelect(MainMenuUI.MainMenuOptions.Settings);
+        Assert.Contains("Sprint True", Logged(() => Press("Return")));
+    }
+
+    [Fact]
+    public void InAGameEscapeOpensAndClosesThePauseMenuAndAMachineOpensItsMenu()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        Assert.NotNull(ui);
+
+        var text = Logged(() => Press("Escape"));
+        Assert.True(ui.pauseMenuOpen);
+        Assert.True(ui.pauseMenu.isOpen);
+        Assert.Contains("[UIManager] PauseMenu: Resume, SaveGame", text);
+        Press("Escape");
+        Assert.False(ui.pauseMenuOpen);
+        Assert.False(ui.pauseMenu.isOpen);
+
+        var smelter = GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First();
+        Player.instance.toolbar.SetToolbarKey(0, smelter);
+        Press("Alpha1");
+        foreach (var x in new[] { 3000, 3010 })
+        {
+            var builder = Player.instance.builder;
+            builder._hasRaycastHit = true;
+            builder._currentAimTarget = new Vector3Int(x, 0, 3000);
+            builder._currentAimNormal = Vector3.up;
+            builder.UpdatePlacement();
+            Press("Mouse0");
+        }
+        var first = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000));
+        var second = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3010, 0, 3000));
+        Assert.True(first.IsValid() && second.IsValid());
+
+        text = Logged(() => { ui.OpenMachineMenu(second); Frames(2); });
+        Assert.True(ui.smelterMenu.isOpen);
+        Assert.Equal(second.instanceId, ui.smelterMenu._inventoryRef.instanceId);
+        Assert.Contains("[UIManager] SmelterUI: Smelter", text);
+        Press("Escape");
+        Assert.False(ui.smelterMenu.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+
+        text = Logged(() => Press("J"));
+        Assert.True(ui.journalMenu.isOpen);
+        Assert.NotEmpty(PlayerQuestSystem.instance.activeQuestIds);
+        foreach (int questId in PlayerQuestSystem.instance.activeQuestIds)
+            Assert.Contains(PlayerQuestSystem.instance._questsToIds[questId].title, text);
+        int cards = ui.journalMenu.entryPool.activeCards.Count;
+        Press("J");
+        Assert.True(ui.journalMenu.isOpen);
+        Assert.Equal(cards, ui.journalMenu.entryPool.activeCards.Count);
+        Press("Escape");
+        Assert.False(ui.journalMenu.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+    }
+}
