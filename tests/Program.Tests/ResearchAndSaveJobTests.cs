@@ -40,23 +40,48 @@ public class ResearchAndSaveJobTests
     }
 
     [Fact]
-    public void ResearchFromTheStartSpendsTheStartingCoresInOrder()
+    public void ASmelterAndResearchFromTheStartFinishTheQuestsInOrderAndSpendTheStartingCores()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
         var unlocks = GameDefines.instance.unlocks;
         var red = ResearchCoreDefinition.CoreType.Red;
         Assert.Equal(5, tech.NumCoresAvailable(red));
-        Assert.True(PlayerQuestSystem.instance.IsQuestActive(DataMapping.instance.allQuests[0]));
+        var quests = PlayerQuestSystem.instance;
+        var allQuests = DataMapping.instance.allQuests;
+        Assert.True(quests.IsQuestActive(allQuests[0]));
+
+        var x = 4000;
+        foreach (var info in new BuilderInfo[] { Buildable<AssemblerDefinition>(), Buildable<SmelterDefinition>() })
+        {
+            Player.instance.toolbar.SetToolbarKey(0, info);
+            Press("Toolbar1");
+            var builder = Player.instance.builder;
+            builder._hasRaycastHit = true;
+            builder._currentAimTarget = new Vector3(x += 10, 0, 4000);
+            builder._currentAimNormal = Vector3.up;
+            builder.UpdatePlacement();
+            Press("Use");
+            Assert.Equal(info, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(x, 0, 4000)).builderInfo);
+            Assert.Equal(info is SmelterDefinition, quests.IsQuestCompleted(allQuests[0]));
+        }
+        Assert.True(quests.IsQuestActive(allQuests[1]));
 
         Assert.False(tech.ProcessScan(unlocks[3].uniqueId));
         Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
         Assert.Equal(3, tech.NumCoresAvailable(red));
+        Frames(2);
+        Assert.True(quests.IsQuestCompleted(allQuests[1]) && quests.IsQuestActive(allQuests[2]));
+        Press("J");
+        Assert.Equal(new[] { true, true, false }, UIManager.instance.journalMenu.allTasks["Tutorial"].OrderBy(t => t.id).Select(t => t.completed));
         Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
         Assert.Equal(0, tech.NumCoresAvailable(red));
+        Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
-        Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId));
+        Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId) || tech.IsUnlockActive(unlocks[4].uniqueId));
     }
+
+    static BuilderInfo Buildable<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();
 
     [Fact]
     public void SavedGamesAreContinuedListedLoadedAndDeletedFromTheMainMenu()
@@ -130,6 +155,56 @@ public class ResearchAndSaveJobTests
             Assert.False(File.Exists(newest));
             Press("Escape");
             Assert.False(MainMenuUI.instance.slotsHasFocus);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            Directory.Delete(dataPath, true);
+        }
+    }
+
+    static void Choose(PauseMenu pause, PauseMenu.PauseMenuOptions option)
+    {
+        pause.menuSelectionIndex = (int)option;
+        pause.ConfirmMenuSelection();
+        Frames(2);
+    }
+
+    [Fact]
+    public void ThePauseMenuSavesAndItsConfirmedQuitSavesAndReturnsToTheMainMenu()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
+        try
+        {
+            StartupTests.StartNewGameFromTheMainMenu();
+            var ironOre = SaveState.GetResInfoFromId(1);
+            Player.instance.inventory.TryRemoveResources(ironOre, 5);
+            var pause = UIManager.instance.pauseMenu;
+            Press("Escape");
+            Assert.True(pause.isOpen);
+            var state = SaveState.instance;
+            Choose(pause, PauseMenu.PauseMenuOptions.SaveGame);
+            for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
+            Assert.Single(SaveFiles(dataPath));
+            Assert.True(pause.isOpen);
+
+            System.Threading.Thread.Sleep(1100);
+            Player.instance.inventory.TryRemoveResources(ironOre, 5);
+            Choose(pause, PauseMenu.PauseMenuOptions.MainMenu);
+            Assert.True(pause.confirmQuitSubmenu._isOpen);
+            Assert.Single(SaveFiles(dataPath));
+            state.replaySaveName = null;
+            Choose(pause, PauseMenu.PauseMenuOptions.MainMenu);
+            for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
+            for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            Frames(30);
+            Assert.Equal(2, SaveFiles(dataPath).Length);
+            Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
+
+            Press("Return");
+            WaitForTheGame();
+            Assert.Equal(10, Player.instance.inventory.GetResourceCount(ironOre));
         }
         finally
         {
