@@ -131,4 +131,41 @@ public class ScreenJobTests
         Assert.False(ui.journalMenu.isOpen);
         Assert.False(ui.pauseMenuOpen);
     }
+
+    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var def = GameDefines.instance.buildableResources.OfType<V>().First();
+        return def.BuildGenericHelper(0, cell, def.MACHINE_ID).Cast<T>();
+    }
+
+    [Fact]
+    public void InAGameTheAssemblerAndPlanterOpenTheirMenusWithWhatTheyHoldAndAMachineWithoutAMenuOpensNone()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        var recipe = GameDefines.instance.schematicsRecipeEntries.First(r => r.craftingMethod == CraftingMethod.Assembler);
+        var assembler = Build<AssemblerInstance, AssemblerDefinition>(new Vector3Int(140, 10, 140));
+        assembler.Get().targetRecipe = recipe;
+        var planter = Build<PlanterInstance, PlanterDefinition>(new Vector3Int(150, 10, 140));
+        var seed = SaveState.GetResInfoFromId(1);
+        Assert.True(planter.GetInventory(0).AddResources(seed, 2));
+        var inserter = Build<InserterInstance, InserterDefinition>(new Vector3Int(160, 10, 140));
+
+        foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
+            (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
+            (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName) })
+        {
+            var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
+            Assert.True(menu.isOpen);
+            Assert.DoesNotContain("Exception", text);
+            Assert.StartsWith(holds, shown());
+            Press("Escape");
+            Assert.False(menu.isOpen);
+            Assert.False(ui.pauseMenuOpen);
+        }
+
+        var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
+        Assert.Contains("Tried to open null menu", warning);
+        Assert.False(ui.hasOpenMenu);
+    }
 }

@@ -107,7 +107,6 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
         manager.RegisterMachineMenu(AssemblerUI.CreateView(manager.transform), MachineTypeEnum.Assembler);
         manager.RegisterMachineMenu(PlanterUI.CreateView(manager.transform), MachineTypeEnum.Planter);
-        manager.RegisterMachineMenu(ProductionTerminalMenu.CreateView(manager.transform), MachineTypeEnum.ProductionTerminal);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
@@ -286,7 +285,7 @@ public partial class UIManager : MonoBehaviour
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
-        if (focusedMenu != null && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
+        if (focusedMenu != null && focusedMenu.isOpen && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)

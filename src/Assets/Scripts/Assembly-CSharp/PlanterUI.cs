@@ -130,7 +130,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
     
     playerInputState = _inputController.PollInputState(playerInventoryUI, outputInventoryUI);
 
-    selectedInfoText.text = _curInventoryIndex == selectedStack.inventoryAPI ? selectedStack.info.displayName : "";
+    selectedInfoText.text = _curInventoryIndex == selectedStack.inventoryAPI ? ResourceInfo.GetCustomLocalizedResourceString(selectedStack.info) : "";
 
     ProcessJoystick();
 

@@ -343,39 +343,4 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   {
     _ = ActiveDiscordManager.instance.DisplayOpenActivityInvite(ProductionTerminalLink.applicationId, ProductionTerminalLink.launchId);
   }
-
-  /// <summary>The production terminal menu's view that the game scene held: its inventories, texts, upgrade button, dropbox and celebration.</summary>
-  public static ProductionTerminalMenu CreateView(Transform parent)
-  {
-    var menu = new GameObject("ProductionTerminalMenu").AddComponent<ProductionTerminalMenu>();
-    menu.gameObject.SetActive(false);
-    menu.transform.SetParent(parent);
-    menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
-    T Part<T>(string name) where T : Component
-    {
-      var part = new GameObject(name).AddComponent<T>();
-      part.transform.SetParent(menu.transform);
-      return part;
-    }
-    menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
-    menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 4);
-    menu.inputGrayedOut = new List<GrayedOutInventoryItem>();
-    menu.panelGroup = Part<CanvasGroup>("Panel");
-    menu.machineTypeText = Part<TextMeshProUGUI>("MachineType");
-    menu.machineNumberText = Part<TextMeshProUGUI>("MachineNumber");
-    menu.upgradeResourceList = Part<TextMeshProUGUI>("UpgradeResources");
-    menu.menuTitle = Part<TextMeshProUGUI>("Title");
-    menu.energyAvailable = Part<TextMeshProUGUI>("EnergyAvailable");
-    menu.energyRequired = Part<TextMeshProUGUI>("EnergyRequired");
-    menu.rewardMessageTMPro = Part<TextMeshProUGUI>("RewardMessage");
-    menu.controllerBPs = Part<ControllerInventoryButtonPrompts>("ControllerButtonPrompts");
-    menu.mkbBPs = Part<MKBInventoryButtonPrompts>("MKBButtonPrompts");
-    menu.mouseUpgradeButton = Part<ProductionTerminalUpgradeButton>("UpgradeButton");
-    menu.mouseUpgradeButton.buttonBG = menu.mouseUpgradeButton.gameObject.AddComponent<Image>();
-    menu.resourceDropbox = Part<MouseInteraction>("Dropbox");
-    menu.dropboxHighlight = Part<CanvasGroup>("DropboxHighlight");
-    menu.celebration = Part<ProductionTerminalCelebration>("Celebration");
-    menu.popupTriggerTerminal = GameDefines.instance.buildableResources.Find(res => res is ProductionTerminalDefinition) as ProductionTerminalDefinition;
-    return menu;
-  }
 }
