@@ -246,4 +246,30 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	{
 		machineTypeText.text = Get(scopeInst.myDef.GetInstanceType());
 	}
+
+	/// <summary>The thresher menu's view that the game scene held: its input grid (9 slots), the player's inventory, texts and bar.</summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static ThresherUI CreateView(Transform parent)
+	{
+		var menu = new GameObject("ThresherUI").AddComponent<ThresherUI>();
+		menu.gameObject.SetActive(false);
+		menu.transform.SetParent(parent);
+		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		T Part<T>(string name) where T : Component
+		{
+			var part = new GameObject(name).AddComponent<T>();
+			part.transform.SetParent(menu.transform);
+			return part;
+		}
+		menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 9).gridComponent;
+		menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
+		menu.machineTypeText = Part<TextMeshProUGUI>("MachineType");
+		menu.machineNumberText = Part<TextMeshProUGUI>("MachineNumber");
+		menu.selectedInfoText = Part<TextMeshProUGUI>("SelectedInfo");
+		menu.producingText = Part<TextMeshProUGUI>("Producing");
+		menu.progressBarFill = menu.gameObject.AddComponent<UITransformFiller>();
+		menu.controllerButtonPrompts = Part<ControllerInventoryButtonPrompts>("ControllerButtonPrompts");
+		menu.mkbInventoryButtonPrompts = Part<MKBInventoryButtonPrompts>("MKBButtonPrompts");
+		return menu;
+	}
 }

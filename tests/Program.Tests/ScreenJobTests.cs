@@ -139,7 +139,7 @@ public class ScreenJobTests
     }
 
     [Fact]
-    public void InAGameTheAssemblerAndPlanterOpenTheirMenusWithWhatTheyHoldAndAMachineWithoutAMenuOpensNone()
+    public void InAGameMachinesOpenTheirMenusWithWhatTheyHoldAndAMachineWithoutAMenuOpensNone()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
@@ -149,11 +149,14 @@ public class ScreenJobTests
         var planter = Build<PlanterInstance, PlanterDefinition>(new Vector3Int(150, 10, 140));
         var seed = SaveState.GetResInfoFromId(1);
         Assert.True(planter.GetInventory(0).AddResources(seed, 2));
+        var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(170, 10, 140));
         var inserter = Build<InserterInstance, InserterDefinition>(new Vector3Int(160, 10, 140));
+        var thresherMenu = (ThresherUI)ui.machineMenus[(int)MachineTypeEnum.Thresher];
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
-            (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName) })
+            (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
+            (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);

@@ -107,6 +107,7 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterMachineMenu(SmelterUI.CreateView(manager.transform), MachineTypeEnum.Smelter);
         manager.RegisterMachineMenu(AssemblerUI.CreateView(manager.transform), MachineTypeEnum.Assembler);
         manager.RegisterMachineMenu(PlanterUI.CreateView(manager.transform), MachineTypeEnum.Planter);
+        manager.RegisterMachineMenu(ThresherUI.CreateView(manager.transform), MachineTypeEnum.Thresher);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
