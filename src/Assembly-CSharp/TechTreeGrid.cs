@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -246,15 +247,15 @@ public partial class TechTreeGrid : MonoBehaviour
 				// Buffer Sizing for Category Containers. Ensures that the Visible Categories do not exceed a total number of 5 to be rendered at once.
 				// If the current value is lower than 5, it will add empty Category Container objects (The ones already present, copies)
 				int bufferSize = 5 - this._visibleCategories.Count;
+				List<int> emptySlots = Enumerable.Range(0, this.categoryContainers.Length).Except(this._visibleCategories).ToList();
 				for (int bufferIt = 0; bufferIt < bufferSize; ++bufferIt)
 				{
 					TechTreeCategoryContainer emptyCategory = GameObject.Instantiate<TechTreeCategoryContainer>(this.categoryPrefab, this.scrollContent);
-					this.categoryContainers[this._visibleCategories[this._visibleCategories.Count - 1] + bufferIt + 1] = emptyCategory;
+					this.categoryContainers[emptySlots[bufferIt]] = emptyCategory;
 
-					this._visibleCategories.Add(this._visibleCategories[this._visibleCategories.Count - 1] + bufferIt + 1);
-					emptyCategory.GetComponent<RectTransform>().anchoredPosition = new Vector2(_categorySpacing * this._visibleCategories[this._visibleCategories.Count - 1], 0.0f);
+					emptyCategory.GetComponent<RectTransform>().anchoredPosition = new Vector2(_categorySpacing * (this._visibleCategories.Count + bufferIt), 0.0f);
 
-					this.categoryContainers[this._visibleCategories[this._visibleCategories.Count - 1]].gameObject.SetActive(false);
+					emptyCategory.gameObject.SetActive(false);
 				}
             }
 		}
@@ -286,6 +287,12 @@ public partial class TechTreeGrid : MonoBehaviour
 			this.InitForCategoryHelper(this.curCategory, isPrimary: true);
 			this.InitForCategoryHelper(this.prevCategory, isPrimary: false);
 			this.InitForCategoryHelper(this.nextCategory, isPrimary: false);
+		}
+		else if (this._visibleCategories.Count > 0)
+		{
+			this._curCategory = (Unlock.TechCategory)this._visibleCategories[0];
+			this.GetNeighboringCategories(this.curCategory, out this._prevCategory, out this._nextCategory);
+			this.InitForCategoryHelper(this.curCategory, isPrimary: true);
 		}
 		else // This logic assumes that there are only up to 2 Visible Categories, which shouldn't happen as there should be 5 Replaced & Active / Visible Categories as soon as the research centers are unlocked, no matter their broken tiers
 		{
@@ -334,13 +341,13 @@ public partial class TechTreeGrid : MonoBehaviour
 		if(category >= 0)
         {
 			this.InitForCategory(category);
-			this.categoryContainers[this._categoryMapping[_visibleCategories.FindIndex(x => x == (int)category)]].Init(category, this);
+			this.categoryContainers[this._visibleCategories[_visibleCategories.FindIndex(x => x == (int)category)]].Init(category, this);
 		}
     }
 
 	public void InitForCategory(Unlock.TechCategory category)
 	{
-		Transform tierTransform = this.categoryContainers[ this._categoryMapping[this._visibleCategories.FindIndex(x => x == (int)category)] ].nodesXfm;
+		Transform tierTransform = this.categoryContainers[ this._visibleCategories[this._visibleCategories.FindIndex(x => x == (int)category)] ].nodesXfm;
 		int numTiers = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)category)].numTiers;
 		TechTreeTierUI[] tiers = tierTransform.transform.GetComponentsInChildren<TechTreeTierUI>();
 		int numUnlocks = GameDefines.instance.unlocks.Count;
@@ -361,10 +368,12 @@ public partial class TechTreeGrid : MonoBehaviour
 	public void SelectNodeInCategoryTier(int tier, bool isFirst, bool autoScroll)
 	{
 		GameObject gameObject = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetGameObjectForSelect(tier, isFirst);
-		this._lastSelection = -1;
+		this.HandleSelectionChange(-1);
+		this._lastSelectedTier = tier + 1;
+		this.HandleCursorChange(tier + 1);
 		if (gameObject)
 		{
-			this._lastSelection = gameObject.transform.GetSiblingIndex();
+			this.HandleSelectionChange(gameObject.transform.GetSiblingIndex());
 		}
 		else if (tier >= this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].numTiers)
 		{
@@ -431,7 +440,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		TechTreeNode techTreeNode = null;
 		if (this._lastSelection != -1)
 		{
-			techTreeNode = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor, this._lastSelection);
+			techTreeNode = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection);
 			if (techTreeNode)
 			{
 				techTreeNode.RemoveAsSidebarSelection();
@@ -440,7 +449,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		this._lastSelection = newSelection;
 		if (this._lastSelection != -1)
 		{
-			techTreeNode = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor, this._lastSelection);
+			techTreeNode = this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].GetNode(this._lastCursor - 1, this._lastSelection);
 			if (techTreeNode)
 			{
 				techTreeNode.ConfirmSelectionForSidebar();
@@ -662,7 +671,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 vector = new Vector2(player.GetAxisRaw(30), player.GetAxisRaw(31));
+		Vector2 vector = new Vector2(player.GetAxisRaw(RewiredConsts.Action.UI_Horizontal_Primary), player.GetAxisRaw(RewiredConsts.Action.UI_Vertical_Primary));
 		if (vector.sqrMagnitude <= 0.0001f)
 		{
 			return;

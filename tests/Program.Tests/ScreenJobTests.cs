@@ -131,4 +131,43 @@ public class ScreenJobTests
         Assert.False(ui.journalMenu.isOpen);
         Assert.False(ui.pauseMenuOpen);
     }
+
+    [Fact]
+    public void InAGameTOpensTheTechTreeWhereATechIsResearchedByInput()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        var tech = TechTreeState.instance;
+        var unlocks = GameDefines.instance.unlocks;
+        var red = ResearchCoreDefinition.CoreType.Red;
+        Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
+
+        var text = Logged(() => Press("T"));
+        var tree = ui.techTreeMenu;
+        Assert.True(tree.isOpen);
+        Assert.Contains("Copper Smelting, ACTIVE", text);
+        Assert.Contains("Assembly, INACTIVE", text);
+        Assert.DoesNotContain("Agriculture", text);
+        Assert.Equal(Unlock.TechCategory.Synthesis, tree.gridUI.curCategory);
+        Assert.Equal(2, tree.gridUI.tierUiList[0].numElementsInTier(0));
+        Assert.Equal(unlocks[0], tree.sidebarUI.CurrentUnlock);
+
+        Press("Return");
+        Assert.False(tech.IsUnlockActive(unlocks[0].uniqueId));
+        Press("Return");
+        Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId));
+        Assert.Equal(1, tech.NumCoresAvailable(red));
+
+        Assert.False(tech.ProcessScan(unlocks[1].uniqueId));
+        Press("RightArrow");
+        Assert.Equal(unlocks[1], tree.sidebarUI.CurrentUnlock);
+        Press("Return");
+        Assert.False(tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.Equal(1, tech.NumCoresAvailable(red));
+
+        Press("Escape");
+        Assert.False(tree.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+    }
 }

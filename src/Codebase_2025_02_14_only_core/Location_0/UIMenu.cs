@@ -109,7 +109,9 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] = journal;
-        foreach (var menu in new CarouselMenu[] { journal })
+        var techTree = TechTreeUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.InfoTablet] = techTree;
+        foreach (var menu in new CarouselMenu[] { journal, techTree })
         {
             manager.RegisterCarouselMenu(menu);
             manager.uiMenus.Add(menu);
@@ -282,6 +284,7 @@ public partial class UIManager : MonoBehaviour
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
+        else if (focusedMenu && focusedMenu.CanRecieveInput) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)

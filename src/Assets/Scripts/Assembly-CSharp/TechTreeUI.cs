@@ -147,6 +147,8 @@ public class TechTreeUI : CarouselMenu
 
 	public void RefreshState()
 	{
+		foreach (TechTreeNode node in gridUI.GetComponentsInChildren<TechTreeNode>(true)) node.RefreshState();
+		gridUI.HandleSelectionChange(gridUI._lastSelection);
 		gridUI.RefreshActivateDeactivateButtons();
 		sidebarUI.SetUnlock(sidebarUI.CurrentUnlock);
 		SoftRefresh();
@@ -190,12 +192,31 @@ public class TechTreeUI : CarouselMenu
 		gridUI.StartCoroutine(gridUI.AutoScrollToTarget(tier.ToIndex() / ((float)(gridUI.numTiers - num) - 0.001f), center));
 	}
 
+	public override void Init()
+	{
+		if (_hasInit) return;
+		gridUI.Init(this, tierUiList);
+		gridUI.SelectNodeInCategoryTier(0, true, true);
+		_hasInit = true;
+	}
+
+	public override void Open()
+	{
+		base.Open();
+		RefreshState();
+	}
+
 	public override void ProcessInput()
 	{
 		if (ReInput.players.GetPlayer(0).GetButtonDown(RewiredConsts.Action.UI_Cancel))
 		{
 			Close(true);
 		}
+		else if (ReInput.players.GetPlayer(0).GetButtonDown(RewiredConsts.Action.UI_Submit))
+		{
+			gridUI.HandleConfirmSelection(true);
+		}
+		gridUI.HandleJoystickInput();
 	}
 
 	public override void SoftRefresh()
@@ -203,5 +224,78 @@ public class TechTreeUI : CarouselMenu
 		bool hasRecommendations = recTechs.Exists(recTech => recTech.gameObject.activeSelf);
 		recTechsCG.alpha = hasRecommendations ? 1f : 0f;
 		noRecsCG.alpha = hasRecommendations ? 0f : 1f;
+	}
+
+	/// <summary>The tech tree's view that the game scene held: the grid with a container per category slot (a tier UI per tier the game defines), the node and container prefabs, the sidebar and the recommendation groups.</summary>
+	public static TechTreeUI CreateView(Transform parent)
+	{
+		var menu = new GameObject("TechTreeUI").AddComponent<TechTreeUI>();
+		menu.transform.SetParent(parent);
+		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		menu.myCanvas = menu.gameObject.AddComponent<Canvas>();
+		menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
+		menu.menuType = CarouselMenuType.TechTree;
+		menu._isScrollable = true;
+		T Part<T>(string name, Transform partParent) where T : Component
+		{
+			var part = new GameObject(name).AddComponent<T>();
+			part.transform.SetParent(partParent);
+			return part;
+		}
+		menu.recTechsCG = Part<CanvasGroup>("RecommendedTechs", menu.transform);
+		menu.noRecsCG = Part<CanvasGroup>("NoRecommendations", menu.transform);
+		var sidebar = menu.sidebarUI = Part<TechTreeSidebar>("Sidebar", menu.transform);
+		sidebar._myCanvasGroup = sidebar.gameObject.AddComponent<CanvasGroup>();
+		sidebar.unlockName = Part<TextMeshProUGUI>("Name", sidebar.transform);
+		sidebar.unlockDescription = Part<TextMeshProUGUI>("Description", sidebar.transform);
+		sidebar.unlockImage = Part<Image>("Image", sidebar.transform);
+		sidebar.unlockImage.gameObject.AddComponent<AspectRatioFitter>();
+		sidebar.normalSprite = new Sprite();
+		sidebar.powerRequired = Part<TextMeshProUGUI>("Power", Part<RectTransform>("PowerValue", Part<RectTransform>("PowerGroup", sidebar.transform)));
+		sidebar.unlockCoreReq = CoreNeedCard.CreateView<CoreNeedCard>(sidebar.transform);
+		var grid = menu.gridUI = Part<TechTreeGrid>("Grid", menu.transform);
+		grid.scrollContent = Part<RectTransform>("Content", grid.transform);
+		grid.scrollbarVert = Part<Scrollbar>("Scrollbar", grid.transform);
+		grid._purchaseButtonCG = Part<CanvasGroup>("Purchase", grid.transform);
+		grid._deactivateButtonCG = Part<CanvasGroup>("Deactivate", grid.transform);
+		TechTreeCategoryContainer Container(Transform containerParent)
+		{
+			var container = Part<TechTreeCategoryContainer>("Category", containerParent);
+			container.myXfm = container.gameObject.AddComponent<RectTransform>();
+			container.myCanvas = container.gameObject.AddComponent<CanvasGroup>();
+			container.linesXfm = Part<RectTransform>("Lines", container.transform);
+			container.nodesXfm = Part<RectTransform>("Tiers", container.transform);
+			for (int tier = 0; tier < GameDefines.instance.techTierSprites.Count; tier++)
+			{
+				var tierUi = tier == 0 ? container.nodesXfm.gameObject.AddComponent<TechTreeTierUI>() : Part<TechTreeTierUI>("Tier" + tier, container.nodesXfm);
+				tierUi.tier = (TechTreeState.ResearchTier)(1 << tier);
+				tierUi.xfm = Part<RectTransform>("Nodes", tierUi.transform);
+			}
+			return container;
+		}
+		grid.categoryContainers = new TechTreeCategoryContainer[5];
+		for (int i = 0; i < grid.categoryContainers.Length; i++) grid.categoryContainers[i] = Container(grid.scrollContent);
+		grid.categoryPrefab = Container(parent);
+		grid.categoryPrefab.gameObject.SetActive(false);
+		var node = grid.elementPrefab = Part<TechTreeNode>("Node", parent);
+		node.gameObject.SetActive(false);
+		node.xfm = node.gameObject.AddComponent<RectTransform>();
+		node.myCanvas = node.gameObject.AddComponent<CanvasGroup>();
+		node.icon = Part<Image>("Icon", node.transform);
+		node.nodeBackground = Part<Image>("Background", node.transform);
+		node.activateFill = Part<Image>("ActivateFill", node.transform);
+		node.nodeNameText = Part<TextMeshProUGUI>("Name", node.transform);
+		node.statusText = Part<TextMeshProUGUI>("Status", node.transform);
+		node.energyCost = Part<TextMeshProUGUI>("Energy", node.transform);
+		node.scansNeeded = Part<TextMeshProUGUI>("Scans", node.transform);
+		node.needEnergyErrorText = Part<TextMeshProUGUI>("NeedEnergy", node.transform);
+		node.secondaryElements = new List<TextMeshProUGUI> { node.statusText, node.energyCost, node.needEnergyErrorText };
+		node.scansCanvas = Part<CanvasGroup>("ScansGroup", node.transform);
+		node.coreCostCG = Part<CanvasGroup>("CoreCost", node.transform);
+		node.textStatusCG = Part<CanvasGroup>("StatusGroup", node.transform);
+		node.needEnergyErrorCG = Part<CanvasGroup>("NeedEnergyGroup", node.transform);
+		node.selectionHighlight = Part<CanvasGroup>("Selection", node.transform);
+		node.coreSquare = CoreNeedCard.CreateView<CoreInfoSquare>(node.coreCostCG.transform);
+		return menu;
 	}
 }

@@ -47,4 +47,26 @@ public class CoreNeedCard : MonoBehaviour {
         amountText.text = amount.ToString();
         amountText.color = amount < 0 ? negativeTextColor : defaultTextColor;
     }
+
+    /// <summary>A core card's view as the prefabs held it: a group per core colour and its amount and total texts.</summary>
+    public static T CreateView<T>(Transform parent) where T : CoreNeedCard {
+        var card = new GameObject(typeof(T).Name).AddComponent<T>();
+        card.transform.SetParent(parent);
+        CanvasGroup Core(string name) {
+            var core = new GameObject(name).AddComponent<CanvasGroup>();
+            core.transform.SetParent(card.transform);
+            return core;
+        }
+        card.redCore = Core("Red");
+        card.blueCore = Core("Blue");
+        card.greenCore = Core("Green");
+        card.magentaCore = Core("Magenta");
+        card.lemonCore = Core("Lemon");
+        card.ultravioletCore = Core("Ultraviolet");
+        card.amountText = new GameObject("Amount").AddComponent<TextMeshProUGUI>();
+        card.amountText.transform.SetParent(card.transform);
+        card.totalText = new GameObject("Total").AddComponent<TextMeshProUGUI>();
+        card.totalText.transform.SetParent(card.transform);
+        return card;
+    }
 }

@@ -181,6 +181,7 @@ public partial class TechTreeState
 		for(int techIter = 0; techIter < numUnlocks; ++techIter)
 		{
 			var unlock = allUnlocks[techIter];
+			unlock.displayName = unlock.displayNameHash.Loc();
 
             ref var state = ref unlockStates[unlock.uniqueId];
 
