@@ -257,6 +257,9 @@ public partial class PlayerCrafting : MonoBehaviour
 
     public bool RecursiveCraft(ResourceInfo targetResource, int quantity)
     {
+        CheckForUnlocks();
+        InitDictionaryState();
+        _pendingTotalResAvailable[targetResource.uniqueId] = 0; //The craft makes all it asks for, whatever is held
         QueuedCraftable rootCraftable = new QueuedCraftable(null, targetResource, quantity, -1, 0, false);
         RecursiveCraft_Helper(targetResource, quantity, ref rootCraftable);
         return craftingQueue.TryStartCraft(rootCraftable);
@@ -268,6 +271,11 @@ public partial class PlayerCrafting : MonoBehaviour
         int availableQuantity = PretendTakeResources(targetResource.uniqueId, quantity);
         if (availableQuantity >= quantity)
             return;
+        if (targetResource.recipe == null)
+        {
+            targetCraftable = null;
+            return;
+        }
 
         //Are we going to need to do recipe resolution here?
         int numToCraft = quantity - availableQuantity;
@@ -279,8 +287,8 @@ public partial class PlayerCrafting : MonoBehaviour
             {
                 ResourceInfo nextResType = resourceToCraft[resourceIndex];
 
-                int amountRequired = -targetResource.recipe.ingQuantities[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds and returns all items available
-                bool recursiveCraft = CanRecursiveCraft_Helper(nextResType, amountRequired);
+                int amountRequired = targetResource.recipe.ingQuantities[resourceIndex] - PretendTakeResources(nextResType.uniqueId, targetResource.recipe.ingQuantities[resourceIndex]); //what is held is taken, the rest is crafted
+                bool recursiveCraft = amountRequired == 0 || CanCraftResourceWithCurrentTech(nextResType);
                 if (!recursiveCraft)
                 {
                     targetCraftable = null;
@@ -293,13 +301,18 @@ public partial class PlayerCrafting : MonoBehaviour
                     resCounts[i] = this._cachedConsumedResources[i];
                 }
 
-                int intermediateNumToQueue = targetResource.recipe.ingQuantities[resourceIndex] - _pendingTakeFromInventory[nextResType.uniqueId];
+                int intermediateNumToQueue = amountRequired;
                 QueuedCraftable nextCraftableItem = new QueuedCraftable(null, nextResType, intermediateNumToQueue, -1, 0, false);
                 if (_pendingTakeFromInventory[nextResType.uniqueId] > 0)
                     nextCraftableItem.PreRemoveCachedResources(resCounts);
 
                 ingredientCraftables[resourceIndex] = nextCraftableItem;
-                RecursiveCraft_Helper(nextResType, targetResource.recipe.ingQuantities[resourceIndex], ref ingredientCraftables[resourceIndex]);
+                RecursiveCraft_Helper(nextResType, intermediateNumToQueue, ref ingredientCraftables[resourceIndex]);
+                if (ingredientCraftables[resourceIndex] == null)
+                {
+                    targetCraftable = null;
+                    return;
+                }
             }
 
             int amountProduced = targetResource.recipe.outputQuantities[0];
@@ -311,6 +324,7 @@ public partial class PlayerCrafting : MonoBehaviour
                 targetCraftable.prerequisites.Add(ingredientCraftables[i]);
             }
         }
+        _pendingTotalResAvailable[targetResource.uniqueId] = 0; //What is crafted here goes to the craft that asked for it
     }
 
     public void WriteSaveState(SaveState.PlayerSaveInfo playerSave)
@@ -359,6 +373,14 @@ public partial class PlayerCrafting : MonoBehaviour
             craftingQueue.Dequeue();
             isCrafting = false;
             return false;
+        }
+        if (craftable.prerequisites != null)
+        {
+            foreach (var prerequisite in craftable.prerequisites)
+            {
+                inventory.TryRemoveResources(prerequisite.toCraft[0].resType, prerequisite.toCraft[0].quantity);
+            }
+            craftable.prerequisites.Clear();
         }
         return true;
     }

@@ -363,6 +363,9 @@ public class CraftingQueue
                 EnqueueWithPrerequisites(prerequisite);
             }
         }
-        Enqueue(craftable);
+        if (craftable.toCraft[0].quantity > 0)
+        {
+            Enqueue(craftable);
+        }
     }
 }
