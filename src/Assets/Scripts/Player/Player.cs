@@ -114,6 +114,7 @@ public class Player : MonoBehaviour
             var player = playerObject.AddComponent<Player>();
             player.crafting = playerObject.AddComponent<PlayerCrafting>();
             player.equipment = playerObject.AddComponent<PlayerEquipment>();
+            playerObject.AddComponent<PlayerState>();
             player.builder = playerObject.AddComponent<PlayerBuilder>();
             player.toolbar = playerObject.AddComponent<PlayerToolbar>();
             player.omniseeker = playerObject.AddComponent<PlayerOmniseeker>();
@@ -131,6 +132,10 @@ public class Player : MonoBehaviour
             GameManager.instance.cheats = player.cheats;
             GameManager.instance.grid = player.grid;
             GameManager.instance.playerDigger = playerObject.AddComponent<PlayerDigger>();
+            var interactionObject = new GameObject("Interaction");
+            interactionObject.SetActive(false);
+            interactionObject.transform.SetParent(playerObject.transform);
+            player.interaction = interactionObject.AddComponent<PlayerInteraction>();
         }
         PlayerInventoryController.instance.InitializeStartingItems();
         foreach (ResourceInfo info in _instance.inventory.myInv.GetAllResourceTypes())
@@ -152,6 +157,12 @@ public class Player : MonoBehaviour
             }
             part.transform.SetParent(_instance.transform);
             part._info = equippable;
+            equippable.owner = _instance;
+            if (part is Pickaxe pickaxe)
+            {
+                pickaxe.effectsXfm = new GameObject("Effects").transform;
+                pickaxe.effectsXfm.SetParent(part.transform);
+            }
             part.mainObj = new GameObject("Model");
             part.mainObj.transform.SetParent(part.transform);
             part.mainObj.SetActive(false);
