@@ -259,7 +259,6 @@ public partial class PlayerCrafting : MonoBehaviour
     {
         CheckForUnlocks();
         InitDictionaryState();
-        _pendingTotalResAvailable[targetResource.uniqueId] = 0; //The craft makes all it asks for, whatever is held
         QueuedCraftable rootCraftable = new QueuedCraftable(null, targetResource, quantity, -1, 0, false);
         RecursiveCraft_Helper(targetResource, quantity, ref rootCraftable);
         return craftingQueue.TryStartCraft(rootCraftable);

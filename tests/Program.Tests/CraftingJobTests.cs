@@ -24,31 +24,31 @@ public class CraftingJobTests
     public void CraftsTakeTheirIngredientsQueueMissingIntermediatesAndDeliverAfterTheirTime()
     {
         StartupTests.StartNewGameFromTheMainMenu();
-        const int ironOre = 1, copperOre = 2, ironIngot = 4, beacon = 16, lightningRod = 23, smelter = 30;
+        const int ironOre = 1, copperOre = 2, ironIngot = 4, beacon = 16, lightningRod = 23;
         var queue = Player.instance.crafting.craftingQueue;
-        Assert.Equal((20, 0, 2), (Held(ironOre), Held(ironIngot), Held(smelter)));
+        Assert.Equal((20, 0, 0), (Held(ironOre), Held(ironIngot), Held(beacon)));
 
         Assert.True(Craft(beacon, 1));
         Assert.Equal(18, Held(ironOre));
         Assert.Equal(2, queue.craftQueue.Count);
-        Assert.True(Craft(smelter, 1));
-        Assert.Equal(8, Held(ironOre));
+        Assert.True(Craft(ironIngot, 3));
+        Assert.Equal(15, Held(ironOre));
         Assert.Equal(3, queue.craftQueue.Count);
 
         Wait(0.5f);
-        Assert.Equal((0, 0, 2), (Held(ironIngot), Held(beacon), Held(smelter)));
+        Assert.Equal((0, 0), (Held(ironIngot), Held(beacon)));
         Wait(1f);
         Assert.Equal((0, 0), (Held(ironIngot), Held(beacon)));
         Wait(1f);
-        Assert.Equal((1, 2), (Held(beacon), Held(smelter)));
+        Assert.Equal((0, 1), (Held(ironIngot), Held(beacon)));
         Wait(1f);
-        Assert.Equal((1, 3, 0, 8), (Held(beacon), Held(smelter), Held(ironIngot), Held(ironOre)));
+        Assert.Equal((1, 3, 15), (Held(beacon), Held(ironIngot), Held(ironOre)));
         Assert.True(queue.isEmpty);
 
-        Assert.False(Craft(smelter, 1));
+        Assert.False(Craft(ironIngot, 20));
         Assert.False(Craft(lightningRod, 3));
         Wait(2f);
-        Assert.Equal((8, 10, 3), (Held(ironOre), Held(copperOre), Held(smelter)));
+        Assert.Equal((15, 10, 3), (Held(ironOre), Held(copperOre), Held(ironIngot)));
         Assert.Empty(queue.craftQueue);
     }
 }
