@@ -109,7 +109,9 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] = journal;
-        foreach (var menu in new CarouselMenu[] { journal })
+        var inventoryCrafting = InventoryAndCraftingUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.ArtificerStation] = inventoryCrafting;
+        foreach (var menu in new CarouselMenu[] { journal, inventoryCrafting })
         {
             manager.RegisterCarouselMenu(menu);
             manager.uiMenus.Add(menu);
@@ -279,10 +281,11 @@ public partial class UIManager : MonoBehaviour
             if (hasOpenMenu) CloseAllMenus();
             else OpenMenu(pauseMenu);
         }
+        else if (inputHandler.OpenInventoryCraftingMenu && inventoryCraftingMenuOpen) CloseMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
-        if (focusedMenu != null && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
+        if (focusedMenu != null && focusedMenu.isOpen && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)

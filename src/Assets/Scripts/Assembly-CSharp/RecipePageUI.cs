@@ -260,6 +260,7 @@ public partial class RecipePageUI : MonoBehaviour
 	public void SetCurrentRecipe(SchematicsRecipeData recipe)
 	{
 		currentRecipeSO = recipe;
+		resourceName.text = recipe.outputTypes[0].displayName;
 		RecipeSlotUI slot = _slotsPool.Find(s => s.recipeData == recipe);
 		if (slot != null)
 			_selectedRecipeUI = slot;
@@ -279,6 +280,8 @@ public partial class RecipePageUI : MonoBehaviour
 
 	public void SoftRefresh()
 	{
+		if (_needRebuildList)
+			RebuildList();
 		foreach (RecipeSlotUI slot in _slotsPool)
 			slot.SetSelected(currentRecipeSO != null && slot.recipeData == currentRecipeSO);
 	}
@@ -287,6 +290,46 @@ public partial class RecipePageUI : MonoBehaviour
 	{
 		_needRebuildList = true;
 		SoftRefresh();
+	}
+
+	public void RebuildList()
+	{
+		_needRebuildList = false;
+		_curResInfoList.Clear();
+		foreach (SchematicsRecipeData recipe in GameDefines.instance.schematicsRecipeEntries)
+		{
+			if (recipe.IsAvailable() && recipe.outputTypes[0].recipe == recipe)
+				_curResInfoList.Add(recipe.outputTypes[0]);
+		}
+		_curResInfoList.Sort(_resInfoSorter);
+		for (int i = _slotsPool.Count; i < _curResInfoList.Count; i++)
+		{
+			RecipeSlotUI slot = Instantiate(recipeSlotPrefab, content);
+			slot.MakeCallbacks(this);
+			_slotsPool.Add(slot);
+		}
+		_numSlotsUsed = _curResInfoList.Count;
+		for (int i = 0; i < _slotsPool.Count; i++)
+		{
+			_slotsPool[i].gameObject.SetActive(i < _numSlotsUsed);
+			if (i < _numSlotsUsed)
+				_slotsPool[i].Set(_curResInfoList[i].recipe, _curResInfoList[i], _curResInfoList[i].recipe.outputQuantities[0]);
+			else
+				_slotsPool[i].Clear();
+		}
+		Debug.Log("[RecipePageUI] " + string.Join(", ", _curResInfoList.ConvertAll(info => info.displayName)));
+		if ((currentRecipeSO == null || !currentRecipeSO.IsAvailable()) && _numSlotsUsed > 0)
+			SetCurrentRecipe(_slotsPool[0].recipeData);
+	}
+
+	public void ProcessInput()
+	{
+		if (currentRecipeSO == null)
+			return;
+		InputHandler input = InputHandler.instance;
+		int amount = input.Craft ? 1 : input.CraftFive ? 5 : input.CraftAll ? Player.instance.crafting.GetMaxNumProducableResources(currentRecipeSO.outputTypes[0]) : 0;
+		if (amount > 0)
+			GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = currentRecipeSO.resultingItem, amount = amount });
 	}
 
 	public void FilterHighlightOn(TabFilterUI.FilterUnit filterUnit)

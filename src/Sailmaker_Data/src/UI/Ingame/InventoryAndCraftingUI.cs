@@ -102,6 +102,7 @@ public class InventoryAndCraftingUI : CarouselMenu
         menuJustOpened = true;
         Debug.Log("Opened Inventory.");
         base.Open();
+        RegisterMenu();
     }
 
     public override void OnOpen()
@@ -273,6 +274,7 @@ public class InventoryAndCraftingUI : CarouselMenu
 
             SoftRefresh();
         }        
+        _recipePage.ProcessInput();
     }
     public override void SoftRefresh()
     {
@@ -280,5 +282,52 @@ public class InventoryAndCraftingUI : CarouselMenu
 
         _inventoryPage.SoftRefresh();
         _recipePage.SoftRefresh();
+    }
+
+    /// <summary>The screen's view that the game scene held: its canvas, the inventory page with a slot for each of the player's stacks, the recipe page with its slot prefab and inspector name.</summary>
+    public static InventoryAndCraftingUI CreateView(Transform parent)
+    {
+        var menu = new GameObject("InventoryAndCraftingUI").AddComponent<InventoryAndCraftingUI>();
+        menu.transform.SetParent(parent);
+        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        menu.myCanvas = menu.gameObject.AddComponent<Canvas>();
+        menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
+        menu.myScrollRects = new ScrollRect[0];
+        menu.menuType = CarouselMenuType.Inventory;
+        T Part<T>(string name, Transform partParent) where T : Component
+        {
+            var part = new GameObject(name).AddComponent<T>();
+            part.transform.SetParent(partParent);
+            return part;
+        }
+        menu._inventoryPage = Part<InventoryPageUI>("InventoryPage", menu.transform);
+        menu._inventoryPage.inventorySlots = new List<Inv_SlotUI>();
+        for (int i = 0; i < Player.instance.inventory.myInv.myStacks.Length; i++)
+        {
+            Inv_SlotUI slot = Part<Inv_SlotUI>("Slot" + i, menu._inventoryPage.transform);
+            slot.selectedMask = slot.gameObject.AddComponent<CanvasGroup>();
+            slot.label = Part<TMPro.TextMeshProUGUI>("Label", slot.transform);
+            menu._inventoryPage.inventorySlots.Add(slot);
+        }
+        RecipePageUI recipes = menu._recipePage = Part<RecipePageUI>("RecipePage", menu.transform);
+        recipes.combinedMenuUI = menu;
+        recipes.highlightCursor = Part<CanvasGroup>("HighlightCursor", recipes.transform);
+        recipes.content = Part<RectTransform>("Content", recipes.transform);
+        recipes.resourceName = Part<TMPro.TextMeshProUGUI>("ResourceName", recipes.transform);
+        recipes._curResInfoList = new List<ResourceInfo>();
+        recipes._slotsPool = new List<RecipeSlotUI>();
+        recipes._resInfoSorter = new RecipePageUI.DisplayResourceSorter();
+        RecipeSlotUI prefab = recipes.recipeSlotPrefab = Part<RecipeSlotUI>("RecipeSlot", recipes.transform);
+        prefab.gameObject.SetActive(false);
+        prefab.coloredMask = prefab.gameObject.AddComponent<CanvasGroup>();
+        prefab.grayedOutMask = Part<CanvasGroup>("GrayedOut", prefab.transform);
+        prefab.redMask = Part<CanvasGroup>("Red", prefab.transform);
+        prefab.selectedIndication = Part<CanvasGroup>("Selected", prefab.transform);
+        prefab.selectionDuration = 1f;
+        prefab.bouncingUndiscovered = Part<RectTransform>("Undiscovered", prefab.transform);
+        prefab.resourceIcons = new List<Image> { Part<Image>("Icon", prefab.transform) };
+        prefab.selectedMasks = new List<CanvasGroup> { Part<CanvasGroup>("SelectedMask", prefab.transform) };
+        prefab.resourceCountTexts = new List<TMPro.TextMeshProUGUI>();
+        return menu;
     }
 }

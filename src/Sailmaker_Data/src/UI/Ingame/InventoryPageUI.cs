@@ -57,7 +57,11 @@ public class InventoryPageUI : MonoBehaviour
     {
         int numStacks = InventorySystem.GetInventoryData().items.Count;
         for (int i = 0; i < inventorySlots.Count; i++)
+        {
             inventorySlots[i].gameObject.SetActive(i < numStacks);
+            ResourceStack stack = i < numStacks ? InventorySystem.GetInventoryData()[i] : ResourceStack.CreateEmptyStack();
+            inventorySlots[i].label.text = stack.isEmpty ? "" : stack.info.displayName + " " + stack.count;
+        }
         SoftRefresh();
     }
 }
