@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -129,6 +130,27 @@ public class ScreenJobTests
         Assert.Equal(cards, ui.journalMenu.entryPool.activeCards.Count);
         Press("Escape");
         Assert.False(ui.journalMenu.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+
+        text = Logged(() => Press("Tab"));
+        var screen = ui.inventoryCraftingMenu;
+        Assert.True(screen.isOpen);
+        Assert.Contains("[RecipePageUI] Assembler, Light Stick, Copper Ingot, Copper Wire", text);
+        Assert.Contains("[UIManager] InventoryAndCraftingUI: Iron Ore 20, Copper Ore 10, Coal 10,", text);
+        screen.recipePage._slotsPool[2].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        Assert.Equal("Copper Ingot", screen.recipePage.resourceName.text);
+        var queue = Player.instance.crafting.craftingQueue.craftQueue;
+        int CopperOre() => Player.instance.inventory.GetResourceCount(2);
+        foreach (var (key, left, queued) in new[] { ("C", 9, 1), ("V", 4, 2), ("B", 0, 3), ("C", 0, 3) })
+        {
+            Press(key);
+            Assert.Equal((left, queued), (CopperOre(), queue.Count));
+        }
+        Press("Tab");
+        Assert.False(screen.isOpen);
+        Press("Tab");
+        Press("Escape");
+        Assert.False(screen.isOpen);
         Assert.False(ui.pauseMenuOpen);
     }
 }
