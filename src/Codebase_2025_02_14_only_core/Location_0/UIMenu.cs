@@ -111,7 +111,9 @@ public partial class UIManager : MonoBehaviour
         manager.machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] = journal;
         var techTree = TechTreeUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.InfoTablet] = techTree;
-        foreach (var menu in new CarouselMenu[] { journal, techTree })
+        var inventoryCrafting = InventoryAndCraftingUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.ArtificerStation] = inventoryCrafting;
+        foreach (var menu in new CarouselMenu[] { journal, techTree, inventoryCrafting })
         {
             manager.RegisterCarouselMenu(menu);
             manager.uiMenus.Add(menu);
@@ -281,10 +283,11 @@ public partial class UIManager : MonoBehaviour
             if (hasOpenMenu) CloseAllMenus();
             else OpenMenu(pauseMenu);
         }
+        else if (inputHandler.OpenInventoryCraftingMenu && inventoryCraftingMenuOpen) CloseMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
-        if (focusedMenu != null && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
+        if (focusedMenu != null && focusedMenu.isOpen && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)
