@@ -112,7 +112,11 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.WorkAnnexCollectibles] = journal;
-        foreach (var menu in new CarouselMenu[] { journal })
+        var techTree = TechTreeUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.InfoTablet] = techTree;
+        var inventoryCrafting = InventoryAndCraftingUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.ArtificerStation] = inventoryCrafting;
+        foreach (var menu in new CarouselMenu[] { journal, techTree, inventoryCrafting })
         {
             manager.RegisterCarouselMenu(menu);
             manager.uiMenus.Add(menu);
@@ -283,6 +287,7 @@ public partial class UIManager : MonoBehaviour
             if (hasOpenMenu) CloseAllMenus();
             else OpenMenu(pauseMenu);
         }
+        else if (inputHandler.OpenInventoryCraftingMenu && inventoryCraftingMenuOpen) CloseMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
