@@ -34,7 +34,7 @@ namespace Rewired
             return frames > 0 ? (frames - 1) * Time.deltaTime : 0f;
         }
 
-        public float GetAxis(string actionName) => InputQueue.IsDown(actionName) ? 1f : 0f;
+        public float GetAxis(string actionName) => InputQueue.IsDown(actionName) ? 1f : InputQueue.IsDown("-" + actionName) ? -1f : 0f;
         public float GetAxis(int actionId) => GetAxis(actionId.ToString());
 
         public float GetAxisRaw(int actionId) => GetAxis(actionId);

@@ -165,8 +165,9 @@ public class ResearchAndSaveJobTests
 
     static void Choose(PauseMenu pause, PauseMenu.PauseMenuOptions option)
     {
-        pause.menuSelectionIndex = (int)option;
-        pause.ConfirmMenuSelection();
+        for (int press = 0; press < 20 && pause.menuSelectionIndex != (int)option; press++) Press("DownArrow");
+        Assert.Equal((int)option, pause.menuSelectionIndex);
+        Press("Return");
         Frames(2);
     }
 

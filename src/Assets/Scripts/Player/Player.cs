@@ -121,6 +121,7 @@ public class Player : MonoBehaviour
             player.omniseeker = playerObject.AddComponent<PlayerOmniseeker>();
             player.omniseeker.info = GameDefines.instance.resources.OfType<ResourceRadarInfo>().FirstOrDefault();
             player.audio = playerObject.AddComponent<PlayerAudio>();
+            player.altPlayerInput = playerObject.AddComponent<AltInputHandler>();
             player.grid = BuildingManager.instance.gm;
             player.cam = new GameObject("Main Camera").AddComponent<Camera>();
             player.cam.transform.SetParent(playerObject.transform);
@@ -138,6 +139,10 @@ public class Player : MonoBehaviour
             interactionObject.SetActive(false);
             interactionObject.transform.SetParent(playerObject.transform);
             player.interaction = interactionObject.AddComponent<PlayerInteraction>();
+            var controllerObject = new GameObject("FirstPersonController");
+            controllerObject.SetActive(false);
+            controllerObject.transform.SetParent(playerObject.transform);
+            player.fpcontroller = controllerObject.AddComponent<PlayerFirstPersonController>();
         }
         PlayerInventoryController.instance.InitializeStartingItems();
         foreach (ResourceInfo info in _instance.inventory.myInv.GetAllResourceTypes().Append(_instance.omniseeker.info))
