@@ -54,6 +54,11 @@ public class StartupTests
         Host.CreateStartupScene();
         for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
         for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+        for (int press = 0; press < 8 && MainMenuUI.instance.menuSelectionIndex != MainMenuUI.MainMenuOptions.NewGame; press++)
+        {
+            InputQueue.Press("DownArrow");
+            for (int frame = 0; frame < 10; frame++) EngineLoop.RunFrame();
+        }
 
         InputQueue.Press("Return");
         for (int frame = 0; frame < 60 * 5 && Player.instance == null; frame++) EngineLoop.RunFrame();
