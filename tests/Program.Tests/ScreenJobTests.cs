@@ -162,8 +162,21 @@ public class ScreenJobTests
         var tech = TechTreeState.instance;
         var unlocks = GameDefines.instance.unlocks;
         var red = ResearchCoreDefinition.CoreType.Red;
-        Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
+        var scanner = Player.instance.scanner;
+        var equipment = Player.instance.equipment;
+        Press($"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
+        void Scan(Unlock unlock, int index)
+        {
+            var prop = ScriptableObject.CreateInstance<ScannableData>();
+            prop.unlock = unlock;
+            Press("Use", 1);
+            Assert.True(scanner.isUsing);
+            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+        }
+        Scan(unlocks[0], 1);
         Assert.Equal(3, tech.NumCoresAvailable(red));
+        Scan(unlocks[0], 1);
+        Assert.Equal(1, tech.unlockStates[unlocks[0].uniqueId].scansCompleted);
 
         var text = Logged(() => Press("T"));
         var tree = ui.techTreeMenu;
@@ -181,7 +194,8 @@ public class ScreenJobTests
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId));
         Assert.Equal(1, tech.NumCoresAvailable(red));
 
-        Assert.False(tech.ProcessScan(unlocks[1].uniqueId));
+        Scan(unlocks[1], 2);
+        Assert.Equal(1, tech.unlockStates[unlocks[1].uniqueId].scansCompleted);
         Press("RightArrow");
         Assert.Equal(unlocks[1], tree.sidebarUI.CurrentUnlock);
         Press("Return");

@@ -44,6 +44,8 @@ public class ScannableData : ScriptableObject {
 
 	public int[] shaderIDs;
 
+	public Dictionary<PropStreaming.InstanceLookup, float> scanProgresses = new Dictionary<PropStreaming.InstanceLookup, float>();
+
 	public bool entryDiscovered {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get { return default; }
@@ -53,16 +55,22 @@ public class ScannableData : ScriptableObject {
 	public bool IsAlreadyScanned(PropStreaming.InstanceLookup lookup) { return false; }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public float GetScanDuration() { return default; }
+	public float GetScanDuration() { return unlock != null ? unlock.scanDuration : scanDuration; }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public bool IsAlreadyScanned(PropStreaming.InstanceLookup lookup, out float scanProgress) {
-		scanProgress = default;
-		return default;
+		scanProgresses.TryGetValue(lookup, out scanProgress);
+		return lookup.IsInstanceDiscovered(StreamableAssets.Instance.scannableInstances);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void Scan(PropStreaming.InstanceLookup lookup, bool isScanning, ref bool wasScanning) {}
+	public void Scan(PropStreaming.InstanceLookup lookup, bool isScanning, ref bool wasScanning) {
+		if (!isScanning)
+			return;
+		scanProgresses.TryGetValue(lookup, out float scanProgress);
+		scanProgresses[lookup] = scanProgress + Time.deltaTime;
+		wasScanning = true;
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void CompleteScan(PropStreaming.InstanceLookup lookup) {}

@@ -166,6 +166,10 @@ public class Player : MonoBehaviour
                 pickaxe.effectsXfm = new GameObject("Effects").transform;
                 pickaxe.effectsXfm.SetParent(part.transform);
             }
+            if (part is Scanner scanner)
+            {
+                scanner.mask = part.gameObject.AddComponent<CanvasGroup>();
+            }
             part.mainObj = new GameObject("Model");
             part.mainObj.transform.SetParent(part.transform);
             part.mainObj.SetActive(false);

@@ -7,9 +7,9 @@ public class ScannerInfo : EquippableResourceInfo
 {
     public Scanner scanner => owner.scanner;
 
-    public override void OnHold() { }
+    public override void OnHold() => scanner.Use();
 
-    public override void OnPress() { }
+    public override void OnPress() => scanner.Use();
 
     public override void OnEquip() { }
 

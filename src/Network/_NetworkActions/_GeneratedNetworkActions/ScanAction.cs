@@ -21,6 +21,8 @@ public class ScanAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool ProcessOnHost(NetworkConnectionToClient sender)
 	{
+		if (this.info.unlockId >= 0)
+			TechTreeState.instance.ProcessScan(this.info.unlockId);
 		return true;
 	}
 }

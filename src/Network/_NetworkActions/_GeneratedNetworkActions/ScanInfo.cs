@@ -13,6 +13,7 @@ public class ScanInfo : NetworkActionInfo
 {
 	public PropStreaming.InstanceLookup lookup;
 	public string instigatingPlayerNetworkID;
+	public int unlockId = -1;
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void ProcessOnClient()
 	{

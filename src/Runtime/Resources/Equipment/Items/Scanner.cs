@@ -60,6 +60,24 @@ public class Scanner : Equipment
         }
     }
 
+    public override bool equippedToToolbar
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        get
+        {
+            return _isOn;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        set
+        {
+            if (value)
+                TurnOn();
+            else
+                TurnOff();
+        }
+    }
+
     public bool _isOn = false;
     public bool wasScanningTarget = false;
 
@@ -161,14 +179,15 @@ public class Scanner : Equipment
 
                 wasScanningTarget = true;
             }
-            scannerProgress.eventInstance.setParameterByID(scannerIncrementId, scanProgress / scanData.scanDuration);
+            scanData.Scan(lookup, isScanning, ref wasScanningTarget);
+            scannerProgress.eventInstance.setParameterByID(scannerIncrementId, scanProgress / scanData.GetScanDuration());
 
             mask.alpha = Mathf.MoveTowards(mask.alpha, 1f, 3 * Time.deltaTime);
 
             // Speed up game time. Should be multiplicative with any other time shifts on top of it.
             Time.timeScale = 8f;
 
-            if (scanProgress >= scanData.scanDuration)
+            if (scanProgress >= scanData.GetScanDuration())
             {
                 // Force complete the prop streaming part of it if applicable - this pops it instantly in.
                 scanData.CompleteScan(lookup);
@@ -179,7 +198,7 @@ public class Scanner : Equipment
                 // Take note of the scan
                 GameAnalytics.NewDesignEvent("gameplay::instance_scan", scanData.GetInstanceID());
 
-                ScanAction scanAction = new ScanAction { info = new ScanInfo { lookup = lookup } };
+                ScanAction scanAction = new ScanAction { info = new ScanInfo { lookup = lookup, unlockId = scanData.unlock != null ? scanData.unlock.uniqueId : -1 } };
                 scanAction.info.instigatingPlayerNetworkID = Player.instance.networkedPlayer != null ? Player.instance.networkedPlayer.NetworkID : string.Empty;
                 if (scanAction.ProcessOnHost(null))
                     scanAction.GetInfo().ProcessOnClient();
