@@ -350,7 +350,7 @@ public class InventoryUI
 			IndustryMachine parent = _machineRef.parent;
 			EnsureSlots(GetAdjustedIndex(reference.numSlots - 1) + 1);
 			limitToCapacity = parent is ResourceProcessor;
-			_tableDimensions.x = parent.inventoryTableWidth;
+			_tableDimensions.x = parent ? parent.inventoryTableWidth : 0;
 		}
 		else
 		{
@@ -984,5 +984,18 @@ public class InventoryUI
 		isSelected = false;
 		_hasLiveReference = false;
 		_machineRef = default;
+	}
+
+	/// <summary>An inventory's view as the menus' prefabs held it: its slots (as many as the machine's inventory has), their index lookup and its grid.</summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static InventoryUI CreateView(Transform parent, string name, int count)
+	{
+		var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>(), indexLookup = new List<int>(Enumerable.Range(0, count)) };
+		for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(parent, name + i));
+		inventory.gridComponent = new GameObject(name + "Grid").AddComponent<InventoryGridUI>();
+		inventory.gridComponent.gameObject.SetActive(false);
+		inventory.gridComponent.transform.SetParent(parent);
+		inventory.gridComponent.ui = inventory;
+		return inventory;
 	}
 }
