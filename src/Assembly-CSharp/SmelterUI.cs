@@ -419,20 +419,10 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		menu.gameObject.SetActive(false);
 		menu.transform.SetParent(parent);
 		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
-		InventoryUI Inventory(string name, int count)
-		{
-			var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>() };
-			for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(menu.transform, name + i));
-			inventory.gridComponent = new GameObject(name + "Grid").AddComponent<InventoryGridUI>();
-			inventory.gridComponent.gameObject.SetActive(false);
-			inventory.gridComponent.transform.SetParent(menu.transform);
-			inventory.gridComponent.ui = inventory;
-			return inventory;
-		}
-		menu.inputInventoryUI = Inventory("Input", 9);
-		menu.outputInventoryUI = Inventory("Output", 9);
-		menu.fuelInventoryUI = Inventory("Fuel", 1);
-		menu.playerInventoryUI = Inventory("Player", 0);
+		menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 9);
+		menu.outputInventoryUI = InventoryUI.CreateView(menu.transform, "Output", 9);
+		menu.fuelInventoryUI = InventoryUI.CreateView(menu.transform, "Fuel", 1);
+		menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
 		TextMeshProUGUI Text(string name)
 		{
 			var text = new GameObject(name).AddComponent<TextMeshProUGUI>();
