@@ -227,11 +227,15 @@ public class ScreenJobTests
         var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(170, 10, 140));
         var inserter = Build<InserterInstance, InserterDefinition>(new Vector3Int(160, 10, 140));
         var thresherMenu = (ThresherUI)ui.machineMenus[(int)MachineTypeEnum.Thresher];
+        var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
+        Assert.True(chest.GetInventory(0).AddResources(seed, 3));
+        var chestMenu = ui.inventoryAndStorageMenu;
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
-            (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher") })
+            (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);

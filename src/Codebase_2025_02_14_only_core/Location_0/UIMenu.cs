@@ -116,6 +116,11 @@ public partial class UIManager : MonoBehaviour
         manager.machineMenus[(int)MachineTypeEnum.InfoTablet] = techTree;
         var inventoryCrafting = InventoryAndCraftingUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.ArtificerStation] = inventoryCrafting;
+        UIPage.main.inventoryGridColumns = BaseResourceGridUI.SlotsSetup.MIN_COLUMNS;
+        UIPage.main.inventoryGridRows = InventoryConstants.NUM_INV_SLOTS / BaseResourceGridUI.SlotsSetup.MIN_COLUMNS;
+        Player.instance.base_UI = InventoryUI.CreateView(manager.transform, "PlayerBase", InventoryConstants.NUM_INV_SLOTS).gridComponent;
+        Player.instance.full_UI = InventoryUI.CreateView(manager.transform, "PlayerFull", InventoryConstants.NUM_INV_SLOTS).gridComponent;
+        manager.RegisterMachineMenu(InventoryNavigator.CreateView(manager.transform, inventoryCrafting), MachineTypeEnum.Chest);
         foreach (var menu in new CarouselMenu[] { journal, techTree, inventoryCrafting })
         {
             manager.RegisterCarouselMenu(menu);

@@ -315,7 +315,7 @@ public class InventoryUI
 			dims = tableDimensions;
 			double posY = (float)rows * 0.5f + (float)dims.y * 0.5f;
 			Vector3 position = new Vector3((float)(posX - 110.0), (float)(posY * 52.0 - 26.0), 0f);
-			RectTransformPool.Get(gridComponent.slotPrefab, (BaseResourceGridUI)gridComponent, autoScale: false, position, false);
+			slots.Add(RectTransformPool.Get(gridComponent.slotPrefab, (BaseResourceGridUI)gridComponent, autoScale: false, position, false));
 		}
 		for (int i = slots.Count; i > count; i--)
 		{
@@ -990,12 +990,13 @@ public class InventoryUI
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static InventoryUI CreateView(Transform parent, string name, int count)
 	{
-		var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>(), indexLookup = new List<int>(Enumerable.Range(0, count)) };
+		var inventory = new InventoryUI { slots = new List<InventoryResourceSlotUI>(), activeSlots = new List<InventoryResourceSlotUI>(), indexLookup = new List<int>(Enumerable.Range(0, 10000)) };
 		for (int i = 0; i < count; i++) inventory.slots.Add(InventoryResourceSlotUI.CreateView(parent, name + i));
 		inventory.gridComponent = new GameObject(name + "Grid").AddComponent<InventoryGridUI>();
 		inventory.gridComponent.gameObject.SetActive(false);
 		inventory.gridComponent.transform.SetParent(parent);
 		inventory.gridComponent.ui = inventory;
+		inventory.gridComponent.slotPrefab = InventoryResourceSlotUI.CreateView(parent, name + "Slot");
 		return inventory;
 	}
 }

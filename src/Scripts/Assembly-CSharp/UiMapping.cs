@@ -5,7 +5,7 @@ public class UiMapping : MonoBehaviour
 {
 	public static UiMapping _main;
 
-	public Sprite nullImage;
+	public Sprite nullImage = new Sprite();
 
 	public static UiMapping main
 	{

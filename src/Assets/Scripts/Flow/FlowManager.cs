@@ -180,6 +180,7 @@ public partial class FlowManager : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IEnumerator LoadScreenCoroutine(ScreenType targetScreen, Action callback = null)
     {
+        currentScreen = targetScreen;
         LoadingScreenController.instance.OpenPanel();
 
         yield return new WaitForSeconds(0.25f);

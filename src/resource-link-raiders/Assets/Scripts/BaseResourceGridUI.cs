@@ -11,7 +11,7 @@ public abstract class BaseResourceGridUI : MonoBehaviour
 	public BaseResourceGridUI upNavUI;
 	public BaseResourceGridUI downNavUI;
 	[Space(10)]
-	public SlotsSetup slotsSetup;
+	public SlotsSetup slotsSetup = new SlotsSetup();
 	public InventoryUI.FilterFunction myFilterFunc;
 	public GenericMachineInstanceRef curMachine;
 	[System.NonSerialized] public HashSet<int> depositedResources;

@@ -107,6 +107,7 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 		otherInventoryUI.gridComponent.ResetToTop();
 
 		base.Open( machineRef );
+		Set();
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]
@@ -254,5 +255,34 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 			
 			selectedInfoText.text = $"<b>{selectedRes.name}</b> <color=#bbb>({selectedRes.craftTierRequired})</color>\n<color=#bbb><i>{selectedRes.description}</i></color>\n<color=yellow>N/A</color>";
 		}	
+	}
+
+	/// <summary>The chest menu's view that the game scene held: the player's and the chest's inventories, backdrops, texts, groups and prompts; the inventory and crafting screen it shares its inventories with.</summary>
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static InventoryNavigator CreateView( Transform parent, InventoryAndCraftingUI pauseMenuUI ) {
+		var menu = new GameObject( "InventoryNavigator" ).AddComponent<InventoryNavigator>();
+		menu.gameObject.SetActive( false );
+		menu.transform.SetParent( parent );
+		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		T Part<T>( string name ) where T : Component {
+			var part = new GameObject( name ).AddComponent<T>();
+			part.transform.SetParent( menu.transform );
+			return part;
+		}
+		menu.pauseMenuUI = pauseMenuUI;
+		menu.playerInventoryUI = InventoryUI.CreateView( menu.transform, "Player", 0 );
+		menu.otherInventoryUI = InventoryUI.CreateView( menu.transform, "Storage", 0 );
+		menu.playerBackdrop = Part<MouseInteraction>( "PlayerBackdrop" );
+		menu.storageBackdrop = Part<MouseInteraction>( "StorageBackdrop" );
+		menu.playerSortButton = Part<Button>( "PlayerSort" );
+		menu.selectedInfoText = Part<TMPro.TextMeshProUGUI>( "SelectedInfo" );
+		menu.resSelectedCG = Part<CanvasGroup>( "ResSelected" );
+		menu.emptySelectionCG = Part<CanvasGroup>( "EmptySelection" );
+		menu.turnOffWhenJustPlayerInventory = new List<GameObject>();
+		menu.controllerButtonPrompts = Part<ControllerInventoryButtonPrompts>( "ControllerButtonPrompts" );
+		menu.mkbButtonPrompts = Part<MKBInventoryButtonPrompts>( "MKBButtonPrompts" );
+		menu.grabDropStackBP = Part<ButtonPromptUI>( "GrabDropStack" );
+		menu.grabDrop1BP = Part<ButtonPromptUI>( "GrabDrop1" );
+		return menu;
 	}
 }
