@@ -798,10 +798,7 @@ public class PauseMenu : UIMenu
 	/// <summary>The pause menu's view that the game scene held: its entries, the saves, settings and controls groups, the settings and friends menus and the quit popup.</summary>
 	public static PauseMenu CreateView(Transform parent)
 	{
-		var menu = new GameObject("PauseMenu").AddComponent<PauseMenu>();
-		menu.gameObject.SetActive(false);
-		menu.transform.SetParent(parent);
-		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		var menu = CreateMenuView<PauseMenu>(parent);
 		menu.menuSelections = new MainMenuItem[(int)PauseMenuOptions.ExitGame + 1];
 		for (int i = 0; i < menu.menuSelections.Length; i++)
 		{

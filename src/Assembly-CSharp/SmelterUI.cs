@@ -415,20 +415,12 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static SmelterUI CreateView(Transform parent)
 	{
-		var menu = new GameObject("SmelterUI").AddComponent<SmelterUI>();
-		menu.gameObject.SetActive(false);
-		menu.transform.SetParent(parent);
-		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		var menu = CreateMenuView<SmelterUI>(parent);
 		menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 9);
 		menu.outputInventoryUI = InventoryUI.CreateView(menu.transform, "Output", 9);
 		menu.fuelInventoryUI = InventoryUI.CreateView(menu.transform, "Fuel", 1);
 		menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
-		TextMeshProUGUI Text(string name)
-		{
-			var text = new GameObject(name).AddComponent<TextMeshProUGUI>();
-			text.transform.SetParent(menu.transform);
-			return text;
-		}
+		TextMeshProUGUI Text(string name) => CreatePart<TextMeshProUGUI>(name, menu.transform);
 		menu.machineTypeText = Text("MachineType");
 		menu.machineNumberText = Text("MachineNumber");
 		menu.progressPercentText = Text("Progress");

@@ -251,16 +251,8 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ThresherUI CreateView(Transform parent)
 	{
-		var menu = new GameObject("ThresherUI").AddComponent<ThresherUI>();
-		menu.gameObject.SetActive(false);
-		menu.transform.SetParent(parent);
-		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
-		T Part<T>(string name) where T : Component
-		{
-			var part = new GameObject(name).AddComponent<T>();
-			part.transform.SetParent(menu.transform);
-			return part;
-		}
+		var menu = CreateMenuView<ThresherUI>(parent);
+		T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
 		menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 9).gridComponent;
 		menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
 		menu.machineTypeText = Part<TextMeshProUGUI>("MachineType");

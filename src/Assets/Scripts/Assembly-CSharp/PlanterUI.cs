@@ -215,16 +215,8 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
   /// <summary>The planter menu's view that the game scene held: its plant slots, inventories and texts.</summary>
   public static PlanterUI CreateView(Transform parent)
   {
-    var menu = new GameObject("PlanterUI").AddComponent<PlanterUI>();
-    menu.gameObject.SetActive(false);
-    menu.transform.SetParent(parent);
-    menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
-    T Part<T>(string name) where T : Component
-    {
-      var part = new GameObject(name).AddComponent<T>();
-      part.transform.SetParent(menu.transform);
-      return part;
-    }
+    var menu = CreateMenuView<PlanterUI>(parent);
+    T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
     menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
     menu.outputInventoryUI = InventoryUI.CreateView(menu.transform, "Output", 4);
     menu.plantSlots = new List<PlanterSlotUI>();

@@ -236,12 +236,7 @@ public class TechTreeUI : CarouselMenu
 		menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
 		menu.menuType = CarouselMenuType.TechTree;
 		menu._isScrollable = true;
-		T Part<T>(string name, Transform partParent) where T : Component
-		{
-			var part = new GameObject(name).AddComponent<T>();
-			part.transform.SetParent(partParent);
-			return part;
-		}
+		T Part<T>(string name, Transform partParent) where T : Component => CreatePart<T>(name, partParent);
 		menu.recTechsCG = Part<CanvasGroup>("RecommendedTechs", menu.transform);
 		menu.noRecsCG = Part<CanvasGroup>("NoRecommendations", menu.transform);
 		var sidebar = menu.sidebarUI = Part<TechTreeSidebar>("Sidebar", menu.transform);

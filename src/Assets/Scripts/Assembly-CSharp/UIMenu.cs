@@ -51,6 +51,23 @@ public abstract class UIMenu : MonoBehaviour
 		}
 	}
 
+	/// <summary>A part of a view as the scene held it: a new object with a T, under parent.</summary>
+	public static T CreatePart<T>(string name, Transform parent) where T : Component
+	{
+		T part = new GameObject(name).AddComponent<T>();
+		part.transform.SetParent(parent);
+		return part;
+	}
+
+	/// <summary>A menu's view as the scene held it: its object, closed until opened, with its canvas group.</summary>
+	public static T CreateMenuView<T>(Transform parent) where T : UIMenu
+	{
+		T menu = CreatePart<T>(typeof(T).Name, parent);
+		menu.gameObject.SetActive(false);
+		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+		return menu;
+	}
+
 	public void InitCameraReference(Camera cam)
 	{
 		if (this.myCanvas)

@@ -598,15 +598,8 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
 
     /// <summary>The assembler menu's view that the game scene held: its inventories, status texts, recipe slots (one a recipe) and the picker.</summary>
     public static AssemblerUI CreateView(Transform parent) {
-        var menu = new GameObject("AssemblerUI").AddComponent<AssemblerUI>();
-        menu.gameObject.SetActive(false);
-        menu.transform.SetParent(parent);
-        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
-        T Part<T>(string name) where T : Component {
-            var part = new GameObject(name).AddComponent<T>();
-            part.transform.SetParent(menu.transform);
-            return part;
-        }
+        var menu = CreateMenuView<AssemblerUI>(parent);
+        T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
         menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 10);
         menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
         menu.statusMenuGroup = Part<CanvasGroup>("Status");

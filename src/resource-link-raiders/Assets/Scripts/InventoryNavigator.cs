@@ -260,15 +260,8 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 	/// <summary>The chest menu's view that the game scene held: the player's and the chest's inventories, backdrops, texts, groups and prompts; the inventory and crafting screen it shares its inventories with.</summary>
 	[MethodImpl( MethodImplOptions.NoInlining )]
 	public static InventoryNavigator CreateView( Transform parent, InventoryAndCraftingUI pauseMenuUI ) {
-		var menu = new GameObject( "InventoryNavigator" ).AddComponent<InventoryNavigator>();
-		menu.gameObject.SetActive( false );
-		menu.transform.SetParent( parent );
-		menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
-		T Part<T>( string name ) where T : Component {
-			var part = new GameObject( name ).AddComponent<T>();
-			part.transform.SetParent( menu.transform );
-			return part;
-		}
+		var menu = CreateMenuView<InventoryNavigator>(parent);
+		T Part<T>( string name ) where T : Component => CreatePart<T>( name, menu.transform );
 		menu.pauseMenuUI = pauseMenuUI;
 		menu.playerInventoryUI = InventoryUI.CreateView( menu.transform, "Player", 0 );
 		menu.otherInventoryUI = InventoryUI.CreateView( menu.transform, "Storage", 0 );

@@ -294,12 +294,7 @@ public class InventoryAndCraftingUI : CarouselMenu
         menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
         menu.myScrollRects = new ScrollRect[0];
         menu.menuType = CarouselMenuType.Inventory;
-        T Part<T>(string name, Transform partParent) where T : Component
-        {
-            var part = new GameObject(name).AddComponent<T>();
-            part.transform.SetParent(partParent);
-            return part;
-        }
+        T Part<T>(string name, Transform partParent) where T : Component => CreatePart<T>(name, partParent);
         menu._inventoryPage = Part<InventoryPageUI>("InventoryPage", menu.transform);
         menu._inventoryPage.inventorySlots = new List<Inv_SlotUI>();
         for (int i = 0; i < Player.instance.inventory.myInv.myStacks.Length; i++)
