@@ -20,6 +20,6 @@ public static class BiomeManager
 				return biome.biome;
 			}
 		}
-		return null;
+		return VoxelandManager.instance.biomes[0];
 	}
 }

@@ -131,6 +131,15 @@ public class TeleporterUI : UIMenu
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void TryOpen(GenericMachineInstanceRef machineRef)
+	{
+		if (machineRef.typeIndex == MachineTypeEnum.TeleporterPad)
+		{
+			Open(machineRef.Cast<TeleporterPadInstance>());
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Open(MachineInstanceRef<TeleporterPadInstance> t)
 	{
 		Hologlobe.instance.CloseHologlobe(force: true);
@@ -151,7 +160,7 @@ public class TeleporterUI : UIMenu
 		float num = 500000000f;
 		for (int i = 0; i < teleporterEntries.Count; i++)
 		{
-			float magnitude = (teleporterEntries[i].transform.position - currentTeleporter.transform.position).magnitude;
+			float magnitude = (lastActiveList[i].transform.position - currentTeleporter.transform.position).magnitude;
 			if (magnitude < num && magnitude > 20f)
 			{
 				selectedIndex = i;
@@ -166,6 +175,7 @@ public class TeleporterUI : UIMenu
 	{
 		transform.localScale = Vector3.zero;
 		base.gameObject.SetActive(value: false);
+		UIManager.instance.activeMenus.Remove(this);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -225,5 +235,30 @@ public class TeleporterUI : UIMenu
 		selectedIndex = Mathf.Clamp(selectedIndex - axis, 0, teleporterEntries.Count - 1);
 		teleporterEntries[selectedIndex].selectedCG.alpha = 1f;
 		scrollbar.value = (teleporterEntries.Count > 1) ? (1f - (float)selectedIndex / (float)(teleporterEntries.Count - 1)) : 0f;
+	}
+
+	public static TeleporterUI CreateView(Transform parent)
+	{
+		var menu = CreateMenuView<TeleporterUI>(parent);
+		TeleporterOptionUI Option(string name, Transform optionParent)
+		{
+			var option = CreatePart<TeleporterOptionUI>(name, optionParent);
+			option.gameObject.AddComponent<TeleporterOptionCatcher>();
+			option.biomeIcon = CreatePart<Image>("BiomeIcon", option.transform);
+			option.biomeNameText = CreatePart<TextMeshProUGUI>("BiomeName", option.transform);
+			option.locationText = CreatePart<TextMeshProUGUI>("Location", option.transform);
+			option.selectedCG = CreatePart<CanvasGroup>("Selected", option.transform);
+			return option;
+		}
+		menu.statusText = CreatePart<TextMeshProUGUI>("Status", menu.transform);
+		menu.teleporterListCG = CreatePart<CanvasGroup>("TeleporterList", menu.transform);
+		menu.scrollbarViewportBounds = CreatePart<RectTransform>("Viewport", menu.teleporterListCG.transform);
+		menu.scrollbarContentBounds = menu.teleporterListParent = CreatePart<RectTransform>("Content", menu.scrollbarViewportBounds);
+		menu.scrollbar = CreatePart<Scrollbar>("Scrollbar", menu.teleporterListCG.transform);
+		menu.scrollbar.handleRect = CreatePart<RectTransform>("Handle", menu.scrollbar.transform);
+		menu.teleporterOptionPrefab = Option("TeleporterOption", menu.transform);
+		menu.teleporterEntries = new List<TeleporterOptionUI>();
+		MachineUIManager.instance.teleporterUsedSound = Option("TeleporterUsed", parent).gameObject;
+		return menu;
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -230,12 +231,15 @@ public class ScreenJobTests
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
         Assert.True(chest.GetInventory(0).AddResources(seed, 3));
         var chestMenu = ui.inventoryAndStorageMenu;
+        var pads = new[] { 140, 100, 200 }.Select(x => Build<TeleporterPadInstance, TeleporterPadDefinition>(new Vector3Int(x, 10, 200))).ToArray();
+        var teleporterMenu = ui.teleporterMenu;
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
-            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
+            (pads[0], teleporterMenu, () => string.Join("; ", teleporterMenu.teleporterEntries.Select(e => e.biomeNameText.text + " " + Regex.Replace(e.locationText.text, "<[^>]+>", ""))), "Generic 141, 201; Generic 101, 201; Generic 201, 201") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -245,6 +249,11 @@ public class ScreenJobTests
             Assert.False(menu.isOpen);
             Assert.False(ui.pauseMenuOpen);
         }
+
+        ui.OpenMachineMenu(pads[0]);
+        Press("Return");
+        Assert.False(teleporterMenu.isOpen);
+        Assert.Equal(new Vector3(100.5f, 10.5f, 200.5f), Player.instance.transform.position);
 
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
         Assert.Contains("Tried to open null menu", warning);

@@ -570,7 +570,7 @@ public partial class PlayerFirstPersonController : MonoBehaviour {
     }
 
     public void TeleportTo(Vector3 position) {
-        
+        Player.instance.transform.position = position;
     }
 
     public void ActivateHoverPack() {

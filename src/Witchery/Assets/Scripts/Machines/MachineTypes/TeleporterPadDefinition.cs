@@ -15,4 +15,12 @@ public class TeleporterPadDefinition : MachineDefinition<TeleporterPadInstance, 
         base.InitInstance(ref newInstance);
         newInstance.commonInfo.variationIndex = 0;
     }
+
+    public override void OnBuild(MachineInstanceRef<TeleporterPadInstance> instRef, in SaveState.BuildableSaveData saveData)
+    {
+        GameObject pad = new GameObject(name);
+        pad.transform.position = instRef.GetGridInfo().worldGridPosition;
+        instRef.Get().SetGameObjReference(pad);
+        base.OnBuild(instRef, in saveData);
+    }
 }

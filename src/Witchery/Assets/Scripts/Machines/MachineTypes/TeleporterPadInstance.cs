@@ -69,7 +69,7 @@ public struct TeleporterPadInstance : IMachineInstance<TeleporterPadInstance, Te
 
     public void SetGameObjReference(GameObject obj)
     {
-        commonInfo.myTransform = obj.transform;
+        commonInfo.SetGameObjReference(obj);
     }
 
     public void CopyFrom(in TeleporterPadInstance src)
