@@ -230,12 +230,19 @@ public class ScreenJobTests
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
         Assert.True(chest.GetInventory(0).AddResources(seed, 3));
         var chestMenu = ui.inventoryAndStorageMenu;
+        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(190, 10, 140));
+        terminal.Get().SetConfig(GameDefines.instance.prodTerminalConfigs[0]);
+        terminal.Get().MarkAsDiscovered();
+        var plate = SaveState.GetResInfoFromId(6);
+        Assert.True(terminal.GetInventory(0).AddResources(plate, 5));
+        var terminalMenu = ui.productionTerminalMenu;
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
-            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
+            (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -245,6 +252,22 @@ public class ScreenJobTests
             Assert.False(menu.isOpen);
             Assert.False(ui.pauseMenuOpen);
         }
+
+        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ui.OpenMachineMenu(terminal);
+        Frames(2);
+        Assert.Equal("Production Terminal", terminalMenu.menuTitle.text);
+        terminalMenu.mouseUpgradeButton.OnPointerClick(click);
+        Assert.Equal(1, terminal.Get().interactionState);
+        Press("Escape");
+        Assert.True(terminal.GetInventory(0).AddResources(plate, 15));
+        Assert.True(terminal.GetInventory(0).AddResources(SaveState.GetResInfoFromId(7), 10));
+        ui.OpenMachineMenu(terminal);
+        Frames(2);
+        terminalMenu.mouseUpgradeButton.OnPointerClick(click);
+        Assert.Equal(2, terminal.Get().interactionState);
+        Assert.Equal(0, terminal.GetInventory(0).GetResourceCount(6));
+        Press("Escape");
 
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
         Assert.Contains("Tried to open null menu", warning);

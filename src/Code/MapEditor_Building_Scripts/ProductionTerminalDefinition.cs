@@ -520,6 +520,8 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 		}
 		newInstance.hvcModules = new List<MachineInstanceRef<ProductionTerminalInstance>>();
 		newInstance.primary = MachineInstanceRef<ProductionTerminalInstance>.INVALID_REFERENCE;
+		newInstance.processor = new UnityEngine.GameObject(name).AddComponent<ResourceProcessor>();
+		newInstance.processor.processable = new Processable { resourceInfo = this };
 	}
 
 	[Serializable]

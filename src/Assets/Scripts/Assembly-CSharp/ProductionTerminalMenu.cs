@@ -244,12 +244,12 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
     if (_curInventoryIndex == ProductionTerminalInventoryIndices.Player && !(selectedSlot is InventorySlotUI))
     {
       selectedCoords.x = playerInventoryUI.selectedCoords.x;
-      selectedCoords.y = playerInventoryUI.selectedCoords.y - 3;
+      selectedCoords.y = playerInventoryUI.selectedCoords.y;
     }
     else if (_curInventoryIndex == ProductionTerminalInventoryIndices.Input && !(selectedSlot is InventorySlotUI))
     {
       selectedCoords.x = inputInventoryUI.selectedCoords.x;
-      selectedCoords.y = inputInventoryUI.selectedCoords.y + 3;
+      selectedCoords.y = inputInventoryUI.selectedCoords.y;
     }
   }
 
@@ -269,6 +269,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
     
     RefreshUpgradeRequirements();
     HardRefresh();
+    SoftRefresh();
 
     resourceDropbox.SetCallback(MouseExitHoverInventory, MouseInteractionType.OnPointerExit);
     resourceDropbox.SetCallback(MouseHoverInventory, MouseInteractionType.OnPointerEnter);
@@ -342,5 +343,25 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   public void OpenDiscordRoleLink()
   {
     _ = ActiveDiscordManager.instance.DisplayOpenActivityInvite(ProductionTerminalLink.applicationId, ProductionTerminalLink.launchId);
+  }
+
+  /// <summary>The production terminal menu's view that the game scene held: its input inventory (the terminal's 4 slots), the player's, the requirement list, title, upgrade button, dropbox and celebration.</summary>
+  public static ProductionTerminalMenu CreateView(Transform parent)
+  {
+    var menu = CreateMenuView<ProductionTerminalMenu>(parent);
+    T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
+    menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 4);
+    menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
+    menu.inputGrayedOut = new List<GrayedOutInventoryItem>();
+    menu.upgradeResourceList = Part<TextMeshProUGUI>("UpgradeResourceList");
+    menu.menuTitle = Part<TextMeshProUGUI>("MenuTitle");
+    menu.rewardMessageTMPro = Part<TextMeshProUGUI>("RewardMessage");
+    menu.panelGroup = Part<CanvasGroup>("Panel");
+    menu.mouseUpgradeButton = Part<ProductionTerminalUpgradeButton>("UpgradeButton");
+    menu.mouseUpgradeButton.buttonBG = menu.mouseUpgradeButton.gameObject.AddComponent<Image>();
+    menu.resourceDropbox = Part<MouseInteraction>("ResourceDropbox");
+    menu.celebration = Part<ProductionTerminalCelebration>("Celebration");
+    menu.popupTriggerTerminal = GameDefines.instance.buildableResources.Find(info => info is ProductionTerminalDefinition) as ProductionTerminalDefinition;
+    return menu;
   }
 }
