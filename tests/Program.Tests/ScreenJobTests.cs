@@ -233,13 +233,20 @@ public class ScreenJobTests
         var chestMenu = ui.inventoryAndStorageMenu;
         var pads = new[] { 140, 100, 200 }.Select(x => Build<TeleporterPadInstance, TeleporterPadDefinition>(new Vector3Int(x, 10, 200))).ToArray();
         var teleporterMenu = ui.teleporterMenu;
+        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(190, 10, 140));
+        terminal.Get().SetConfig(GameDefines.instance.prodTerminalConfigs[0]);
+        terminal.Get().MarkAsDiscovered();
+        var plate = SaveState.GetResInfoFromId(6);
+        Assert.True(terminal.GetInventory(0).AddResources(plate, 5));
+        var terminalMenu = ui.productionTerminalMenu;
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
             (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
-            (pads[0], teleporterMenu, () => string.Join("; ", teleporterMenu.teleporterEntries.Select(e => e.biomeNameText.text + " " + Regex.Replace(e.locationText.text, "<[^>]+>", ""))), "Generic 141, 201; Generic 101, 201; Generic 201, 201") })
+            (pads[0], teleporterMenu, () => string.Join("; ", teleporterMenu.teleporterEntries.Select(e => e.biomeNameText.text + " " + Regex.Replace(e.locationText.text, "<[^>]+>", ""))), "Generic 141, 201; Generic 101, 201; Generic 201, 201"),
+            (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -254,6 +261,21 @@ public class ScreenJobTests
         Press("Return");
         Assert.False(teleporterMenu.isOpen);
         Assert.Equal(new Vector3(100.5f, 10.5f, 200.5f), Player.instance.transform.position);
+        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ui.OpenMachineMenu(terminal);
+        Frames(2);
+        Assert.Equal("Production Terminal", terminalMenu.menuTitle.text);
+        terminalMenu.mouseUpgradeButton.OnPointerClick(click);
+        Assert.Equal(1, terminal.Get().interactionState);
+        Press("Escape");
+        Assert.True(terminal.GetInventory(0).AddResources(plate, 15));
+        Assert.True(terminal.GetInventory(0).AddResources(SaveState.GetResInfoFromId(7), 10));
+        ui.OpenMachineMenu(terminal);
+        Frames(2);
+        terminalMenu.mouseUpgradeButton.OnPointerClick(click);
+        Assert.Equal(2, terminal.Get().interactionState);
+        Assert.Equal(0, terminal.GetInventory(0).GetResourceCount(6));
+        Press("Escape");
 
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
         Assert.Contains("Tried to open null menu", warning);
