@@ -182,6 +182,12 @@ public class PowerMenu : CarouselMenu
 		}
 	}
 
+	public override void TryOpen(GenericMachineInstanceRef machineRef)
+	{
+		int network = machineRef.GetPowerInfo().powerNetwork;
+		Open(Mathf.Max(0, PowerNetwork.networks.FindIndex(powerNetwork => powerNetwork.id == network)));
+	}
+
 	public void Open(int networkIndex)
 	{
 		powerNetworkIndex = networkIndex;
@@ -250,5 +256,27 @@ public class PowerMenu : CarouselMenu
 
 	public void UpdateUsageChart(PowerNetwork network)
 	{
+	}
+
+	/// <summary>The power menu's view as the scene held it: the network's page with its texts and fills, and the no-network message.</summary>
+	public static PowerMenu CreateView(Transform parent)
+	{
+		var menu = CreateMenuView<PowerMenu>(parent);
+		menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
+		menu.menuType = CarouselMenuType.Power;
+		menu.networkSpecificInfoCG = CreatePart<RectTransform>("NetworkSpecificInfo", menu.transform).gameObject.AddComponent<CanvasGroup>();
+		menu.currentMenu = menu.networkSpecificInfoCG;
+		Transform page = menu.networkSpecificInfoCG.transform;
+		menu.title = CreatePart<TextMeshProUGUI>("Title", page);
+		menu.satisfactionFill = CreatePart<Image>("SatisfactionFill", page);
+		menu.satisfactionText = CreatePart<TextMeshProUGUI>("SatisfactionText", page);
+		menu.productionFill = CreatePart<Image>("ProductionFill", page);
+		menu.productionText = CreatePart<TextMeshProUGUI>("ProductionText", page);
+		menu.accumulatorText = CreatePart<TextMeshProUGUI>("AccumulatorText", page);
+		menu.powerUsageInfos = new MachineUsageInfoUI[0];
+		menu.biggestPowerTypes = new List<int>();
+		menu.noNetworkMessage = CreatePart<CanvasGroup>("NoNetworkMessage", menu.transform);
+		menu.noNetworkMessage.gameObject.SetActive(false);
+		return menu;
 	}
 }

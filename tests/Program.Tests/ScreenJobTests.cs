@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -230,12 +231,21 @@ public class ScreenJobTests
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
         Assert.True(chest.GetInventory(0).AddResources(seed, 3));
         var chestMenu = ui.inventoryAndStorageMenu;
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(190, 10, 140));
+        var accumulator = Build<AccumulatorInstance, AccumulatorDefinition>(new Vector3Int(192, 10, 140));
+        ui.OpenMachineMenu(generator);
+        Assert.True(ui.powerMenu.noNetworkMessage.gameObject.activeSelf);
+        Press("Escape");
+        Assert.True(generator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(3), 1));
+        Frames(60 * 11);
+        Assert.True(accumulator.Get().storedEnergy > 0f);
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
-            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
+            (generator, ui.powerMenu, () => ui.powerMenu.accumulatorText.text, accumulator.Get().storedEnergy.ToString("G3", CultureInfo.InvariantCulture)) })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);

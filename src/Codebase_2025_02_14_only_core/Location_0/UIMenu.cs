@@ -108,6 +108,8 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterMachineMenu(AssemblerUI.CreateView(manager.transform), MachineTypeEnum.Assembler);
         manager.RegisterMachineMenu(PlanterUI.CreateView(manager.transform), MachineTypeEnum.Planter);
         manager.RegisterMachineMenu(ThresherUI.CreateView(manager.transform), MachineTypeEnum.Thresher);
+        manager.machineMenus[(int)MachineTypeEnum.PowerGenerator] = PowerMenu.CreateView(manager.transform);
+        manager._hud = HUD.CreateView(manager.transform);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
@@ -121,7 +123,7 @@ public partial class UIManager : MonoBehaviour
         Player.instance.base_UI = InventoryUI.CreateView(manager.transform, "PlayerBase", InventoryConstants.NUM_INV_SLOTS).gridComponent;
         Player.instance.full_UI = InventoryUI.CreateView(manager.transform, "PlayerFull", InventoryConstants.NUM_INV_SLOTS).gridComponent;
         manager.RegisterMachineMenu(InventoryNavigator.CreateView(manager.transform, inventoryCrafting), MachineTypeEnum.Chest);
-        foreach (var menu in new CarouselMenu[] { journal, techTree, inventoryCrafting })
+        foreach (var menu in new CarouselMenu[] { journal, techTree, inventoryCrafting, manager.powerMenu })
         {
             manager.RegisterCarouselMenu(menu);
             manager.uiMenus.Add(menu);

@@ -23,7 +23,7 @@ public class PowerState {
 	public bool didAnyLosePower;
 	public bool flagMachineLostPower;
 	public bool isFirstUpdate;
-	public bool flagConduitsStateAsModified;
+	public bool flagConduitsStateAsModified = true;
 	public static readonly Queue<int> _pendingConduits = new Queue<int>();
 	public static readonly HashSet<int> _tempConduits = new HashSet<int>();
 	public static readonly HashSet<GenericMachineInstanceRef> _prevObjects = new HashSet<GenericMachineInstanceRef>();

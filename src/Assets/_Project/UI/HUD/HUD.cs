@@ -215,6 +215,16 @@ public class HUD : MonoBehaviour
 
     public static HUD instance;
 
+    /// <summary>The HUD's view as the game scene held it: its power meter, hidden until a power menu shows it.</summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public static HUD CreateView(Transform parent)
+    {
+        var hud = UIMenu.CreatePart<HUD>("HUD", parent);
+        hud.powerMeter = UIMenu.CreatePart<PowerMeter>("PowerMeter", hud.transform);
+        hud.powerMeter.gameObject.SetActive(false);
+        return hud;
+    }
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Awake()
     {
