@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -239,6 +240,14 @@ public class ScreenJobTests
         var plate = SaveState.GetResInfoFromId(6);
         Assert.True(terminal.GetInventory(0).AddResources(plate, 5));
         var terminalMenu = ui.productionTerminalMenu;
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(210, 10, 140));
+        var accumulator = Build<AccumulatorInstance, AccumulatorDefinition>(new Vector3Int(212, 10, 140));
+        ui.OpenMachineMenu(generator);
+        Assert.True(ui.powerMenu.noNetworkMessage.gameObject.activeSelf);
+        Press("Escape");
+        Assert.True(generator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(3), 1));
+        Frames(60 * 11);
+        Assert.True(accumulator.Get().storedEnergy > 0f);
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
@@ -246,7 +255,8 @@ public class ScreenJobTests
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
             (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
             (pads[0], teleporterMenu, () => string.Join("; ", teleporterMenu.teleporterEntries.Select(e => e.biomeNameText.text + " " + Regex.Replace(e.locationText.text, "<[^>]+>", ""))), "Generic 141, 201; Generic 101, 201; Generic 201, 201"),
-            (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20") })
+            (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20"),
+            (generator, ui.powerMenu, () => ui.powerMenu.accumulatorText.text, accumulator.Get().storedEnergy.ToString("G3", CultureInfo.InvariantCulture)) })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
