@@ -71,12 +71,8 @@ public class NetworkHostTests
     [Fact]
     public void JoinMultiplayerStartsAClientThatNeverConnectsAndGoesBackToTheMainMenu()
     {
-        EngineLoop.Reset();
+        StartupTests.ResetToAFreshStart();
         NetworkManager.Shutdown();
-        GameDefines._instance = null;
-        SaveState.resDictionary = null;
-        MachineManager._instance = null;
-        StartApp.isInitialized = false;
         var log = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(log);

@@ -8,11 +8,7 @@ public class StartupTests
     [Fact]
     public void StartupSceneRunsThroughFlowManagerToTheMainMenu()
     {
-        EngineLoop.Reset();
-        GameDefines._instance = null;
-        SaveState.resDictionary = null;
-        MachineManager._instance = null;
-        StartApp.isInitialized = false;
+        ResetToAFreshStart();
         var log = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(log);
@@ -43,13 +39,20 @@ public class StartupTests
         Assert.DoesNotContain("Exception", text);
     }
 
-    internal static void StartNewGameFromTheMainMenu()
+    /// <summary>What a fresh start of the program has: no objects, no loaded data, no listeners on the game's static events.</summary>
+    internal static void ResetToAFreshStart()
     {
         EngineLoop.Reset();
         GameDefines._instance = null;
         SaveState.resDictionary = null;
         MachineManager._instance = null;
         StartApp.isInitialized = false;
+        NetworkGameServer.s_OnSynchronizedMachinePlaced = new();
+    }
+
+    internal static void StartNewGameFromTheMainMenu()
+    {
+        ResetToAFreshStart();
         EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
         Host.CreateStartupScene();
         for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
