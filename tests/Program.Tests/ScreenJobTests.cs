@@ -230,12 +230,19 @@ public class ScreenJobTests
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
         Assert.True(chest.GetInventory(0).AddResources(seed, 3));
         var chestMenu = ui.inventoryAndStorageMenu;
+        var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(190, 10, 140));
+        var gateMenu = (ResourceGateUI)ui.machineMenus[(int)MachineTypeEnum.ResourceGate];
+        var player = Player.instance.inventory;
+        player.AddResources(6, 10);
+        int plates = player.myInv.GetFirstSlotWithResource(6, out _);
+        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(gate, true, 0, plates, SlotTransferMode.All, player.myInv.myStacks[plates]));
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
-            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
+            (gate, gateMenu, () => gateMenu.upgradeResourceList.text, "Iron Plate: 10/20\nCopper Wire: 0/10") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);

@@ -138,13 +138,13 @@ public struct ResourceGateInstance :
     public System.Collections.Generic.Dictionary<ResourceInfo, int> upgradeCostDict
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(resourcesRequired);
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(myConfig.resourceReqDataList);
     }
 
     public string[] upgradeCostStrings
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(resourcesRequired);
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(myConfig.resourceReqDataList);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

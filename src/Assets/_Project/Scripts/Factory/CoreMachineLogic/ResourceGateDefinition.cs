@@ -41,6 +41,9 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
     public override void InitInstance(ref ResourceGateInstance newInstance)
     {
         base.InitInstance(ref newInstance);
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
+            newInstance.commonInfo.inventories[i].InitData();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

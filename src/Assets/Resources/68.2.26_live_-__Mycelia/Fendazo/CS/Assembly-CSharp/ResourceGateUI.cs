@@ -184,12 +184,12 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
     if (_curInventoryIndex == ResourceGateInventoryIndices.Player && !(selectedSlot is InventorySlotUI))
     {
       selectedCoords.x = playerInventoryUI.selectedCoords.x;
-      selectedCoords.y = playerInventoryUI.selectedCoords.y - 3;
+      selectedCoords.y = playerInventoryUI.selectedCoords.y;
     }
     else if (_curInventoryIndex == ResourceGateInventoryIndices.Input && !(selectedSlot is InventorySlotUI))
     {
       selectedCoords.x = inputInventoryUI.selectedCoords.x;
-      selectedCoords.y = inputInventoryUI.selectedCoords.y + 3;
+      selectedCoords.y = inputInventoryUI.selectedCoords.y;
     }
   }
 
@@ -247,5 +247,19 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
   public void MouseExitHoverInventory()
   {
    
+  }
+
+  /// <summary>The resource gate menu's view that the game scene held: its inventories, the list of what it needs, its panel and dropbox.</summary>
+  public static ResourceGateUI CreateView(Transform parent)
+  {
+    var menu = CreateMenuView<ResourceGateUI>(parent);
+    T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
+    menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
+    menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 4);
+    menu.inputGrayedOut = new List<GrayedOutInventoryItem>();
+    menu.upgradeResourceList = Part<TextMeshProUGUI>("UpgradeResourceList");
+    menu.panelGroup = Part<CanvasGroup>("Panel");
+    menu.resourceDropbox = Part<MouseInteraction>("ResourceDropbox");
+    return menu;
   }
 }
