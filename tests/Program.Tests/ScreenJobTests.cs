@@ -248,6 +248,12 @@ public class ScreenJobTests
         Assert.True(generator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(3), 1));
         Frames(60 * 11);
         Assert.True(accumulator.Get().storedEnergy > 0f);
+        var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(240, 10, 140));
+        var gateMenu = (ResourceGateUI)ui.machineMenus[(int)MachineTypeEnum.ResourceGate];
+        var player = Player.instance.inventory;
+        player.AddResources(6, 10);
+        int plates = player.myInv.GetFirstSlotWithResource(6, out _);
+        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(gate, true, 0, plates, SlotTransferMode.All, player.myInv.myStacks[plates]));
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
@@ -256,7 +262,8 @@ public class ScreenJobTests
             (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
             (pads[0], teleporterMenu, () => string.Join("; ", teleporterMenu.teleporterEntries.Select(e => e.biomeNameText.text + " " + Regex.Replace(e.locationText.text, "<[^>]+>", ""))), "Generic 141, 201; Generic 101, 201; Generic 201, 201"),
             (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20"),
-            (generator, ui.powerMenu, () => ui.powerMenu.accumulatorText.text, accumulator.Get().storedEnergy.ToString("G3", CultureInfo.InvariantCulture)) })
+            (generator, ui.powerMenu, () => ui.powerMenu.accumulatorText.text, accumulator.Get().storedEnergy.ToString("G3", CultureInfo.InvariantCulture)),
+            (gate, gateMenu, () => gateMenu.upgradeResourceList.text, "Iron Plate: 10/20\nCopper Wire: 0/10") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);

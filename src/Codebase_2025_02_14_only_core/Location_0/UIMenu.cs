@@ -112,6 +112,7 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterMachineMenu(ProductionTerminalMenu.CreateView(manager.transform), MachineTypeEnum.ProductionTerminal);
         manager.machineMenus[(int)MachineTypeEnum.PowerGenerator] = PowerMenu.CreateView(manager.transform);
         manager._hud = HUD.CreateView(manager.transform);
+        manager.RegisterMachineMenu(ResourceGateUI.CreateView(manager.transform), MachineTypeEnum.ResourceGate);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
