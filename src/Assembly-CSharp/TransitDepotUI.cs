@@ -476,4 +476,40 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 			transitDepotInstance.playerSetName = setName;
 		}
 	}
+
+	/// <summary>The depot menu's view that the game scene held: its input and output inventories (the depot's 4 slots each), the player's, the unpacking, packing and arriving slots, texts, status, name field and prompts.</summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static TransitDepotUI CreateView(Transform parent)
+	{
+		var menu = CreateMenuView<TransitDepotUI>(parent);
+		T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
+		TransitSystemResourceSlotUI[] Slots(string name) => Enumerable.Range(0, 4).Select(i =>
+		{
+			var slot = Part<TransitSystemResourceSlotUI>(name + i);
+			slot.resourceIcons = new();
+			slot.pips = new();
+			slot.pipsGroup = slot.regularMask = slot.reddedOutMassk = slot.gameObject.AddComponent<CanvasGroup>();
+			slot.fullHighlightImg = slot.gameObject.AddComponent<UnityEngine.UI.Image>();
+			return slot;
+		}).ToArray();
+		menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 4);
+		menu.outputInventoryUI = InventoryUI.CreateView(menu.transform, "Output", 4);
+		menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
+		menu.unpackingSlots = Slots("Unpacking");
+		menu.packingSlots = Slots("Packing");
+		menu.arrivingSlots = Slots("Arriving");
+		menu.machineTypeText = Part<TextMeshProUGUI>("MachineType");
+		menu.machineNumberText = Part<TextMeshProUGUI>("MachineNumber");
+		menu.selectedInfoText = Part<TextMeshProUGUI>("SelectedInfo");
+		menu.status = Part<ActiveStatus>("Status");
+		menu.nameInputField = Part<NameInputField>("Name");
+		menu.nameInputField.inputField = menu.nameInputField.gameObject.AddComponent<TMP_InputField>();
+		menu.nameInputField.characterLimitCG = menu.nameInputField.gameObject.AddComponent<CanvasGroup>();
+		menu.nameInputField.characterLimitText = Part<TextMeshProUGUI>("CharacterLimit");
+		menu.controllerButtonPrompts = Part<ControllerInventoryButtonPrompts>("ControllerButtonPrompts");
+		menu.mkbButtonPrompts = Part<MKBInventoryButtonPrompts>("MKBButtonPrompts");
+		menu.grabDropStackBP = Part<ButtonPromptUI>("GrabDropStack");
+		menu.grabDrop1BP = Part<ButtonPromptUI>("GrabDrop1");
+		return menu;
+	}
 }

@@ -230,12 +230,16 @@ public class ScreenJobTests
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
         Assert.True(chest.GetInventory(0).AddResources(seed, 3));
         var chestMenu = ui.inventoryAndStorageMenu;
+        var depot = Build<TransitDepotInstance, TransitDepotDefinition>(new Vector3Int(190, 10, 140));
+        Assert.True(depot.Get().AddResources(seed.uniqueId, out _, 2));
+        var depotMenu = ui.transitDepotMenu;
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
-            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
+            (depot, depotMenu, () => depotMenu.inputInventoryUI.slots[0]._resourceType?.displayName + " " + depotMenu.inputInventoryUI.slots[0].count, seed.displayName + " 2") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -249,5 +253,16 @@ public class ScreenJobTests
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
         Assert.Contains("Tried to open null menu", warning);
         Assert.False(ui.hasOpenMenu);
+
+        ui.OpenMachineMenu(depot);
+        Frames(2);
+        depotMenu.nameInputField.Input.onEndEdit.Invoke("North");
+        Press("Escape");
+        ui.OpenMachineMenu(depot);
+        Frames(2);
+        Assert.Equal("North", depotMenu.nameInputField.Name);
+        Assert.True(new EraseMachineInfo { machineIDs = new[] { depot.instanceId } }.EraseMachines());
+        Assert.DoesNotContain("Exception", Logged(() => Frames(2)));
+        Assert.False(depotMenu.isOpen);
     }
 }

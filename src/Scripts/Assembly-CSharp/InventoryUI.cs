@@ -392,7 +392,7 @@ public class InventoryUI
 				}
 				else if (!reference.isInputInventory)
 				{
-					slots[i].count = GameManager.ConvertBigNumbersToString(resId);
+					slots[i].count = GameManager.ConvertBigNumbersToString(reference.myStacks[adjustedIndex].count);
 					if ((reference.hasInifiniteReource && reference.resInfo == info) || resId == 0)
 					{
 						slots[i].count = GameManager.ConvertBigNumbersToString(maxCount);
@@ -411,7 +411,7 @@ public class InventoryUI
 				}
 				else
 				{
-					slots[i].count = GameManager.ConvertBigNumbersToString(resId) + "/" + GameManager.ConvertBigNumbersToString(maxCount);
+					slots[i].count = GameManager.ConvertBigNumbersToString(reference.myStacks[adjustedIndex].count) + "/" + GameManager.ConvertBigNumbersToString(maxCount);
 				}
 				if (lockedSprite != 0)
 				{

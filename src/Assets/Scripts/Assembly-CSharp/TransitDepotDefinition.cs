@@ -94,6 +94,10 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         newInstance.packedTypes = new HashSet<int>();
         newInstance.lockedSlotAmountsForPacking = new List<TransitDepotInstance.SlotNumAmount>();
         newInstance.curBatchUnpackIndex = -1;
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
+            newInstance.commonInfo.inventories[i].InitData();
+        newInstance.myBatches = new TransitBatchInstance[] { new TransitBatchInstance { inputInventory = newInstance.commonInfo.inventories[0], outputInventory = newInstance.commonInfo.inventories[1] } };
     }
 
     public override void SaveStateData(ref TransitDepotInstance inst, ref SaveState.BuildableSaveData saveData) {}

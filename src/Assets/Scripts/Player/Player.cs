@@ -116,6 +116,7 @@ public class Player : MonoBehaviour
             player.crafting = playerObject.AddComponent<PlayerCrafting>();
             player.equipment = playerObject.AddComponent<PlayerEquipment>();
             playerObject.AddComponent<PlayerState>();
+            playerObject.AddComponent<WorldInteractionController>();
             player.builder = playerObject.AddComponent<PlayerBuilder>();
             player.toolbar = playerObject.AddComponent<PlayerToolbar>();
             player.omniseeker = playerObject.AddComponent<PlayerOmniseeker>();
