@@ -254,6 +254,9 @@ public class ScreenJobTests
         player.AddResources(6, 10);
         int plates = player.myInv.GetFirstSlotWithResource(6, out _);
         Assert.Equal(10, Inventory.TransferResourcesWithPlayer(gate, true, 0, plates, SlotTransferMode.All, player.myInv.myStacks[plates]));
+        var depot = Build<TransitDepotInstance, TransitDepotDefinition>(new Vector3Int(270, 10, 140));
+        Assert.True(depot.Get().AddResources(seed.uniqueId, out _, 2));
+        var depotMenu = ui.transitDepotMenu;
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
@@ -263,7 +266,8 @@ public class ScreenJobTests
             (pads[0], teleporterMenu, () => string.Join("; ", teleporterMenu.teleporterEntries.Select(e => e.biomeNameText.text + " " + Regex.Replace(e.locationText.text, "<[^>]+>", ""))), "Generic 141, 201; Generic 101, 201; Generic 201, 201"),
             (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20"),
             (generator, ui.powerMenu, () => ui.powerMenu.accumulatorText.text, accumulator.Get().storedEnergy.ToString("G3", CultureInfo.InvariantCulture)),
-            (gate, gateMenu, () => gateMenu.upgradeResourceList.text, "Iron Plate: 10/20\nCopper Wire: 0/10") })
+            (gate, gateMenu, () => gateMenu.upgradeResourceList.text, "Iron Plate: 10/20\nCopper Wire: 0/10"),
+            (depot, depotMenu, () => depotMenu.inputInventoryUI.slots[0]._resourceType?.displayName + " " + depotMenu.inputInventoryUI.slots[0].count, seed.displayName + " 2") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -297,5 +301,16 @@ public class ScreenJobTests
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
         Assert.Contains("Tried to open null menu", warning);
         Assert.False(ui.hasOpenMenu);
+
+        ui.OpenMachineMenu(depot);
+        Frames(2);
+        depotMenu.nameInputField.Input.onEndEdit.Invoke("North");
+        Press("Escape");
+        ui.OpenMachineMenu(depot);
+        Frames(2);
+        Assert.Equal("North", depotMenu.nameInputField.Name);
+        Assert.True(new EraseMachineInfo { machineIDs = new[] { depot.instanceId } }.EraseMachines());
+        Assert.DoesNotContain("Exception", Logged(() => Frames(2)));
+        Assert.False(depotMenu.isOpen);
     }
 }

@@ -113,6 +113,7 @@ public partial class UIManager : MonoBehaviour
         manager.machineMenus[(int)MachineTypeEnum.PowerGenerator] = PowerMenu.CreateView(manager.transform);
         manager._hud = HUD.CreateView(manager.transform);
         manager.RegisterMachineMenu(ResourceGateUI.CreateView(manager.transform), MachineTypeEnum.ResourceGate);
+        manager.RegisterMachineMenu(TransitDepotUI.CreateView(manager.transform), MachineTypeEnum.TransitDepot);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
