@@ -230,12 +230,17 @@ public class ScreenJobTests
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(180, 10, 140));
         Assert.True(chest.GetInventory(0).AddResources(seed, 3));
         var chestMenu = ui.inventoryAndStorageMenu;
+        var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(190, 10, 140));
+        var plate = SaveState.GetResInfoFromId(6);
+        Assert.True(elevator.GetInventory(0).AddResources(plate, 5));
+        var elevatorMenu = (RepairableElevatorUI)ui.machineMenus[(int)MachineTypeEnum.RepairableElevator];
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
             (planter, ui.planterUI, () => ui.planterUI.selectedInfoText.text, seed.displayName),
             (thresher, thresherMenu, () => thresherMenu.machineTypeText.text, "Thresher"),
-            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName) })
+            (chest, chestMenu, () => chestMenu.otherInventoryUI.slots[0]._resourceType?.displayName ?? "", seed.displayName),
+            (elevator, elevatorMenu, () => elevatorMenu.upgradeResourceList.text, $"{plate.displayName}: 5/20\nCopper Wire: 0/10") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -245,6 +250,18 @@ public class ScreenJobTests
             Assert.False(menu.isOpen);
             Assert.False(ui.pauseMenuOpen);
         }
+
+        ui.OpenMachineMenu(elevator);
+        void Repair() => elevatorMenu.mouseUpgradeButton.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        Repair();
+        Assert.Equal(0, elevator.Get().interactionState);
+        Assert.True(elevator.GetInventory(0).AddResources(plate, 15) && elevator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(7), 10));
+        elevator.RefreshInventoryState();
+        Repair();
+        Frames(2);
+        Assert.Equal(1, elevator.Get().interactionState);
+        Assert.StartsWith($"{plate.displayName}: 20/20\nCopper Wire: 10/10", elevatorMenu.upgradeResourceList.text);
+        Press("Escape");
 
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });
         Assert.Contains("Tried to open null menu", warning);

@@ -108,6 +108,7 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterMachineMenu(AssemblerUI.CreateView(manager.transform), MachineTypeEnum.Assembler);
         manager.RegisterMachineMenu(PlanterUI.CreateView(manager.transform), MachineTypeEnum.Planter);
         manager.RegisterMachineMenu(ThresherUI.CreateView(manager.transform), MachineTypeEnum.Thresher);
+        manager.RegisterMachineMenu(RepairableElevatorUI.CreateView(manager.transform), MachineTypeEnum.RepairableElevator);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);

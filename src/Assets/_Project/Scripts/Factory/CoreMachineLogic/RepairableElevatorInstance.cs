@@ -201,13 +201,10 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
                 {
                     ResourceEnum resType = ResourceEnum.IntToResourceEnum(resList[i].id);
                     int target = inv.GetFirstSlotWithResource((int)resType, out _);
+                    resourcesRequired[i].Initialize(resType, 0, resList[i].count);
                     if (target != -1)
                     {
                         resourcesRequired[i].addCount(Math.Min(inv.myStacks[target].count, resList[i].count));
-                    }
-                    else
-                    {
-                        resourcesRequired[i].Initialize(resType, 0, resList[i].count);
                     }
                 }
             }

@@ -186,12 +186,12 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
     if (_curInventoryIndex == RepairableElevatorInventoryIndices.Player && !(selectedSlot is InventorySlotUI))
     {
       selectedCoords.x = playerInventoryUI.selectedCoords.x;
-      selectedCoords.y = playerInventoryUI.selectedCoords.y - 3;
+      selectedCoords.y = playerInventoryUI.selectedCoords.y;
     }
     else if (_curInventoryIndex == RepairableElevatorInventoryIndices.Input && !(selectedSlot is InventorySlotUI))
     {
       selectedCoords.x = inputInventoryUI.selectedCoords.x;
-      selectedCoords.y = inputInventoryUI.selectedCoords.y + 3;
+      selectedCoords.y = inputInventoryUI.selectedCoords.y;
     }
   }
 
@@ -212,6 +212,7 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
 
     resourceDropbox.SetCallback(MouseExitHoverInventory, MouseInteractionType.OnPointerExit);
     resourceDropbox.SetCallback(MouseHoverInventory, MouseInteractionType.OnPointerEnter);
+    mouseUpgradeButton.SetClickCallback(TryUpgrade);
     UpdateInteractionButtons();
   }
 
@@ -241,6 +242,8 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
 
   public void TryUpgrade()
   {
+    GeneralSimManager.instance.SendMessageToServerFromClient(new CompleteRepairElevatorAction { actionType = NetworkAction.NetworkActionType.CompleteRepairElevator, info = new CompleteRepairElevatorInfo { machineId = _inventoryRef.instanceId } });
+    HardRefresh();
   }
 
   public void MouseHoverInventory()
@@ -251,5 +254,20 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
   public void MouseExitHoverInventory()
   {
    
+  }
+
+  /// <summary>The elevator menu's view that the game scene held: its input inventory's slots, the player's, the repair cost list, power text, panel, dropbox and repair button.</summary>
+  public static RepairableElevatorUI CreateView(Transform parent)
+  {
+    var menu = CreateMenuView<RepairableElevatorUI>(parent);
+    T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
+    menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
+    menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 4);
+    menu.upgradeResourceList = Part<TextMeshProUGUI>("UpgradeResourceList");
+    menu.powerText = Part<TextMeshProUGUI>("Power");
+    menu.panelGroup = Part<CanvasGroup>("Panel");
+    menu.resourceDropbox = Part<MouseInteraction>("ResourceDropbox");
+    menu.mouseUpgradeButton = Part<ProductionTerminalUpgradeButton>("UpgradeButton");
+    return menu;
   }
 }
