@@ -257,6 +257,9 @@ public class ScreenJobTests
         var depot = Build<TransitDepotInstance, TransitDepotDefinition>(new Vector3Int(270, 10, 140));
         Assert.True(depot.Get().AddResources(seed.uniqueId, out _, 2));
         var depotMenu = ui.transitDepotMenu;
+        var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(300, 10, 140));
+        Assert.True(elevator.GetInventory(0).AddResources(plate, 5));
+        var elevatorMenu = (RepairableElevatorUI)ui.machineMenus[(int)MachineTypeEnum.RepairableElevator];
 
         foreach (var (machine, menu, shown, holds) in new (GenericMachineInstanceRef, UIMenu, Func<string>, string)[] {
             (assembler, ui.assemblerMenu, () => ui.assemblerMenu.statusMenu_SelectedInfoText.text, recipe.outputTypes[0].displayName),
@@ -267,7 +270,8 @@ public class ScreenJobTests
             (terminal, terminalMenu, () => terminalMenu.upgradeResourceList.text, "Iron Plate: 5/20"),
             (generator, ui.powerMenu, () => ui.powerMenu.accumulatorText.text, accumulator.Get().storedEnergy.ToString("G3", CultureInfo.InvariantCulture)),
             (gate, gateMenu, () => gateMenu.upgradeResourceList.text, "Iron Plate: 10/20\nCopper Wire: 0/10"),
-            (depot, depotMenu, () => depotMenu.inputInventoryUI.slots[0]._resourceType?.displayName + " " + depotMenu.inputInventoryUI.slots[0].count, seed.displayName + " 2") })
+            (depot, depotMenu, () => depotMenu.inputInventoryUI.slots[0]._resourceType?.displayName + " " + depotMenu.inputInventoryUI.slots[0].count, seed.displayName + " 2"),
+            (elevator, elevatorMenu, () => elevatorMenu.upgradeResourceList.text, $"{plate.displayName}: 5/20\nCopper Wire: 0/10") })
         {
             var text = Logged(() => { ui.OpenMachineMenu(machine); Frames(2); });
             Assert.True(menu.isOpen);
@@ -296,6 +300,17 @@ public class ScreenJobTests
         terminalMenu.mouseUpgradeButton.OnPointerClick(click);
         Assert.Equal(2, terminal.Get().interactionState);
         Assert.Equal(0, terminal.GetInventory(0).GetResourceCount(6));
+        Press("Escape");
+        ui.OpenMachineMenu(elevator);
+        void Repair() => elevatorMenu.mouseUpgradeButton.OnPointerClick(click);
+        Repair();
+        Assert.Equal(0, elevator.Get().interactionState);
+        Assert.True(elevator.GetInventory(0).AddResources(plate, 15) && elevator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(7), 10));
+        elevator.RefreshInventoryState();
+        Repair();
+        Frames(2);
+        Assert.Equal(1, elevator.Get().interactionState);
+        Assert.StartsWith($"{plate.displayName}: 20/20\nCopper Wire: 10/10", elevatorMenu.upgradeResourceList.text);
         Press("Escape");
 
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });

@@ -114,6 +114,7 @@ public partial class UIManager : MonoBehaviour
         manager._hud = HUD.CreateView(manager.transform);
         manager.RegisterMachineMenu(ResourceGateUI.CreateView(manager.transform), MachineTypeEnum.ResourceGate);
         manager.RegisterMachineMenu(TransitDepotUI.CreateView(manager.transform), MachineTypeEnum.TransitDepot);
+        manager.RegisterMachineMenu(RepairableElevatorUI.CreateView(manager.transform), MachineTypeEnum.RepairableElevator);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
