@@ -245,6 +245,7 @@ public class ScreenJobTests
         ui.OpenMachineMenu(generator);
         Assert.True(ui.powerMenu.noNetworkMessage.gameObject.activeSelf);
         Press("Escape");
+        Assert.False(ui.hud.powerMeter.gameObject.activeSelf || ui.powerMenu.noNetworkMessage.gameObject.activeSelf);
         Assert.True(generator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(3), 1));
         Frames(60 * 11);
         Assert.True(accumulator.Get().storedEnergy > 0f);

@@ -371,6 +371,7 @@ public partial class UIManager : MonoBehaviour
     {
         if (menu && menu.isOpen)
         {
+            (menu as CarouselMenu)?.Close(closeCarousel);
             menu.Close();
         }
         activeMenus.Remove(menu);
