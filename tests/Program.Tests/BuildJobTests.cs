@@ -143,4 +143,57 @@ public class BuildJobTests
         StartupTests.StartNewGameFromTheMainMenu();
         Assert.Empty(WorldGrid.inst.occupiedCells);
     }
+
+    [Fact]
+    public void ThePlayerRotatesAWallAndAResourceGate()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var wall = Shipped<StructureDefinition>();
+        var gate = Shipped<ResourceGateDefinition>();
+        foreach (var (resID, amount) in new[] { (4, 5), (6, 10), (gate.uniqueId, 1) })
+        {
+            GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = resID, amount = amount });
+            for (int frame = 0; frame < 1200 && Player.instance.inventory.GetResourceCount(resID) < amount; frame++) EngineLoop.RunFrame();
+        }
+        Assert.Equal(1, Count(gate));
+
+        var wallCell = new Vector3Int(2200, 0, 2000);
+        Select(wall);
+        Aim(wallCell, Vector3.up);
+        Press("Use");
+        Select(gate);
+        Aim(new Vector3Int(2210, 0, 2000), Vector3.up);
+        Press("Use");
+        var gateCell = MachineAt(new Vector3Int(2210, 0, 2000)).GetGridInfo().gridMin;
+        Assert.Equal((wall, gate), (MachineAt(wallCell).builderInfo, MachineAt(gateCell).builderInfo));
+        Press("Toolbar2");
+
+        foreach (var cell in new[] { wallCell, gateCell })
+        {
+            Aim(cell + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+            Press("RotateRight");
+            Assert.Equal(1, MachineAt(cell).GetGridInfo().rotationIndex);
+        }
+        Press("RotateLeft");
+        Press("RotateLeft");
+        Assert.Equal((3, new Vector3Int(1, 3, 3)), (MachineAt(gateCell).GetGridInfo().rotationIndex, MachineAt(gateCell).GetGridInfo().size));
+        var left = gateCell + new Vector3Int(2, 0, 0);
+        var covered = gateCell + new Vector3Int(0, 0, 2);
+        Assert.False(WorldGrid.inst.occupiedCells.ContainsKey(left));
+        Assert.Equal(gate, MachineAt(covered).builderInfo);
+
+        Select(wall);
+        int walls = Count(wall);
+        Aim(covered, Vector3.up);
+        Press("Use");
+        Assert.Equal(walls, Count(wall));
+        Aim(left, Vector3.up);
+        Press("Use");
+        Assert.Equal((walls - 1, wall), (Count(wall), MachineAt(left).builderInfo));
+
+        Press("Toolbar2");
+        Aim(new Vector3(2220.5f, 1f, 2000.5f), Vector3.up);
+        Press("RotateRight");
+        Assert.Equal((1, 3), (MachineAt(wallCell).GetGridInfo().rotationIndex, MachineAt(gateCell).GetGridInfo().rotationIndex));
+    }
 }

@@ -36,7 +36,13 @@ public class RotateMachineAction : NetworkAction
 		{
 			return false;
 		}
+		ref GridInfo gridInfo = ref machine.GetGridInfo();
+		for (int x = gridInfo.xMin; x <= gridInfo.xMax; x++)
+			for (int y = gridInfo.yMin; y <= gridInfo.yMax; y++)
+				for (int z = gridInfo.zMin; z <= gridInfo.zMax; z++)
+					WorldGrid.inst.occupiedCells.Remove(new Vector3Int(x, y, z));
 		machine.builderInfo.RotateBy(machine, this.amount);
+		WorldGrid.inst.SetCollidersInGrid(ref gridInfo, (uint)machine.typeIndex, gridInfo.baseInstanceNum);
 		return true;
 	}
 }

@@ -33,9 +33,17 @@ public class StructureDefinition : MachineDefinition<StructureInstance, Structur
         base.InitInstance(ref newInstance);
     }
 
+    public override void OnBuild(MachineInstanceRef<StructureInstance> instRef, in SaveState.BuildableSaveData saveData)
+    {
+        GameObject wall = new GameObject(name);
+        wall.transform.rotation = instRef.GetGridInfo().orientation;
+        instRef.Get().SetGameObjReference(wall);
+        base.OnBuild(instRef, in saveData);
+    }
+
     public override void RotateBy(ref StructureInstance inst, int amount)
     {
-        amount %= 360;
+        amount = amount * 90 % 360;
         
         if(amount < 0)
             amount += 360;
