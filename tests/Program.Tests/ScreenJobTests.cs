@@ -329,4 +329,44 @@ public class ScreenJobTests
         Assert.DoesNotContain("Exception", Logged(() => Frames(2)));
         Assert.False(depotMenu.isOpen);
     }
+
+    [Fact]
+    public void InAGameZOpensTheShortcutEditorWherePickedItemsGoOnTheToolbar()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var menu = UIManager.instance.editShortcutMenu;
+        var toolbar = Player.instance.toolbar;
+        var smelter = GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First();
+        var pickaxe = GameDefines.instance.resources.OfType<PickaxeInfo>().First();
+        int SlotOf(int id) => Array.FindIndex(Player.instance.inventory.myInv.myStacks, stack => stack.id == id);
+
+        var text = Logged(() => Press("Z"));
+        Assert.True(menu.isOpen && menu.toolsHasFocus);
+        Assert.Contains("[UIManager] EditShortcutMenuUI", text);
+        Assert.DoesNotContain("Exception", text);
+        for (int i = 0; i < SlotOf(smelter.uniqueId); i++) Press("W");
+        Assert.Equal(smelter, menu.toolsMenu.selectedInfo);
+        Press("Return");
+        Assert.Equal(smelter, toolbar.toolbars[0][0]);
+
+        Press("Backspace");
+        Assert.True(menu.toolsHasFocus);
+        for (int i = SlotOf(smelter.uniqueId); i < SlotOf(0); i++) Press("W");
+        Press("Backspace");
+        Assert.False(menu.toolsHasFocus);
+        Press("D");
+        Press("Backspace");
+        Assert.True(menu.toolsHasFocus);
+        Assert.Equal(smelter, menu.toolsMenu.selectedInfo);
+        for (int i = SlotOf(pickaxe.uniqueId); i < SlotOf(smelter.uniqueId); i++) Press("S");
+        Press("Return");
+        Assert.Equal(pickaxe, toolbar.toolbars[0][1]);
+        Assert.Equal(smelter, toolbar.toolbars[0][0]);
+
+        Press("Escape");
+        Assert.False(menu.isOpen);
+        Assert.False(UIManager.instance.pauseMenuOpen);
+        Press("Alpha1");
+        Assert.Equal(smelter, Player.instance.builder.CurrentBuilderInfo);
+    }
 }

@@ -115,6 +115,9 @@ public partial class UIManager : MonoBehaviour
         manager.RegisterMachineMenu(ResourceGateUI.CreateView(manager.transform), MachineTypeEnum.ResourceGate);
         manager.RegisterMachineMenu(TransitDepotUI.CreateView(manager.transform), MachineTypeEnum.TransitDepot);
         manager.RegisterMachineMenu(RepairableElevatorUI.CreateView(manager.transform), MachineTypeEnum.RepairableElevator);
+        Player.instance.toolbar.ui = ToolbarUI.CreateView(manager.transform);
+        manager.editShortcutMenu = EditShortcutMenuUI.CreateView(manager.transform);
+        manager.uiMenus.Add(manager.editShortcutMenu);
         var carousel = CarouselUI.CreateView(manager.transform);
         manager.RegisterCarouselHeader(carousel, carousel.gameObject.AddComponent<RectTransform>());
         var journal = JournalUI.CreateView(manager.transform);
@@ -303,7 +306,8 @@ public partial class UIManager : MonoBehaviour
         else if (inputHandler.OpenInventoryCraftingMenu) OpenCarouselMenu(inventoryCraftingMenu);
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
-        if (focusedMenu != null && focusedMenu.isOpen && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
+        else if (inputHandler.OpenShortcutsMenu) { editShortcutMenu.Open(); OpenMenu(editShortcutMenu); }
+        if (focusedMenu != null && focusedMenu.isOpen && (machineMenus.Contains(focusedMenu) || focusedMenu == editShortcutMenu)) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;
         for (int i = 0; i < uiMenus.Count; i++)

@@ -496,6 +496,18 @@ public class ToolbarUI : MonoBehaviour
 		WorldInteractionController.localController.TryClearHotbar(1);
 	}
 
+	/// <summary>The HUD toolbar's view that the game scene held: a place for each of the player's toolbar slots (the shortcut menu links its slots in), its masks, prompts, containers and hover indication.</summary>
+	public static ToolbarUI CreateView(Transform parent)
+	{
+		var toolbar = UIMenu.CreatePart<ToolbarUI>("ToolbarUI", parent);
+		toolbar.toolbarSlots = new List<ToolbarSlotUI>(new ToolbarSlotUI[SaveState.ToolbarSettingsData.MAX_CAPACITY]);
+		toolbar.hotbarEditModeMask = toolbar.buildbarMask = toolbar.gameObject.AddComponent<CanvasGroup>();
+		toolbar.unhidePrompt = toolbar.clearRowPrompt = toolbar.clearShortcutPrompt = toolbar.swapWithBufferPrompt = toolbar.lockUnlockPrompt = UIMenu.CreatePart<ButtonPromptUI>("Prompt", toolbar.transform);
+		toolbar.primaryContainerXFM = toolbar.secondaryContainerXFM = toolbar.gameObject.AddComponent<RectTransform>();
+		toolbar.toolbarHoverIndication = UIMenu.CreatePart<MouseInteraction>("HoverIndication", toolbar.transform);
+		return toolbar;
+	}
+
 	public bool _toolbarHover;
 	[SerializeField]
 	public CanvasGroup mainCG;

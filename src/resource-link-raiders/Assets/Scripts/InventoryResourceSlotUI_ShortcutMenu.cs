@@ -41,4 +41,12 @@ public class InventoryResourceSlotUI_ShortcutMenu : InventoryResourceSlotUI
 	public override void Clear() {
 		base.Clear();
 	}
+
+	/// <summary>A shortcut menu slot's view as the menu's prefab held it: its highlight mask.</summary>
+	[MethodImpl( MethodImplOptions.NoInlining )]
+	public static new InventoryResourceSlotUI_ShortcutMenu CreateView( Transform parent, string name ) {
+		var slot = UIMenu.CreatePart<InventoryResourceSlotUI_ShortcutMenu>( name, parent );
+		slot.highlightedMask = slot.gameObject.AddComponent<CanvasGroup>();
+		return slot;
+	}
 }

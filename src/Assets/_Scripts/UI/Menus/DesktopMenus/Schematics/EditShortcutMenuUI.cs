@@ -2,8 +2,11 @@ using NaughtyAttributes;
 using Rewired;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Vector2 = UnityEngine.Vector2;
 
 public class EditShortcutMenuUI : UIMenu
@@ -99,6 +102,7 @@ public class EditShortcutMenuUI : UIMenu
         base.OnOpen();
         // Open child menus
         gameObject.SetActive(true);
+        Refresh(true);
 
         hitCancelThisFrame = false;
         UpdateHUD();
@@ -134,6 +138,7 @@ public class EditShortcutMenuUI : UIMenu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ProcessInput()
     {
+        toolsMenu.ProcessInput();
         ProcessButtons();
         ProcessJoysticks();
     }
@@ -309,6 +314,7 @@ public class EditShortcutMenuUI : UIMenu
     {
         if (buildingsMenu != null)
             buildingsMenu.Refresh(hardRefresh);
+        toolsMenu.Refresh(hardRefresh);
         RefreshToolbar();
     }
 
@@ -325,4 +331,38 @@ public class EditShortcutMenuUI : UIMenu
     }
 
     #endregion
+
+    /// <summary>The shortcut menu's view that the game scene held, open until the first update after the load closes it: its toolbar slots, cancel and exit prompts, the tools page with a slot for each inventory slot in one column, and the buildings page with a filter tab for each schematics header.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static EditShortcutMenuUI CreateView(Transform parent)
+    {
+        var menu = CreatePart<EditShortcutMenuUI>(nameof(EditShortcutMenuUI), parent);
+        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        T Part<T>(string name, Transform partParent) where T : Component => CreatePart<T>(name, partParent);
+        foreach (var prompt in new[] { menu.cancelPrompt = Part<ButtonPromptUI>("Cancel", menu.transform), menu.exitMenuPrompt = Part<ButtonPromptUI>("ExitMenu", menu.transform) })
+            prompt.canvasGroup = prompt.gameObject.AddComponent<CanvasGroup>();
+        for (int i = 0; i < SaveState.ToolbarSettingsData.MAX_CAPACITY; i++)
+        {
+            var slot = Part<ToolbarSlotUI>("ToolbarSlot" + i, menu.transform);
+            slot.resourceImage = slot.gameObject.AddComponent<Image>();
+            slot.iconCanvasGroup = slot.indexCanvasGroup = slot.gameObject.AddComponent<CanvasGroup>();
+            slot.toolbarIndex = Part<TextMeshProUGUI>("Index", slot.transform);
+            slot.selectedCanvasGroup = Part<CanvasGroup>("Selected", slot.transform);
+            slot.arrowCanvasGroup = Part<CanvasGroup>("Arrow", slot.transform);
+            menu.toolbarSlots.Add(slot);
+        }
+        var tools = menu._toolsMenu = Part<EditShortcutToolsUI>("Tools", menu.transform);
+        tools.shortcutMenuUI = menu;
+        tools.inventoryUI = new ShortcutMenuInventoryUI { shortcutSlots = new(), activeShortcutSlots = new(), _tableDimensions = new Vector2Int(1, InventoryConstants.NUM_INV_SLOTS) };
+        for (int i = 0; i < InventoryConstants.NUM_INV_SLOTS; i++)
+            tools.inventoryUI.shortcutSlots.Add(InventoryResourceSlotUI_ShortcutMenu.CreateView(tools.transform, "Slot" + i));
+        var buildings = menu._buildingsMenu = Part<EditShortcutBuildingsUI>("Buildings", menu.transform);
+        buildings.shortcutMenuUI = menu;
+        buildings.filterUI = new TabFilterUI { filterUnits = GameDefines.instance.schematicsHeaderEntries.Select(header =>
+        {
+            var mask = Part<CanvasGroup>(header.title, buildings.transform);
+            return new TabFilterUI.FilterUnit { filterType = header, selectedMask = mask, leftUnselectedMask = mask, rightUnselectedMask = mask, _highlight = mask };
+        }).ToList() };
+        return menu;
+    }
 }

@@ -327,6 +327,9 @@ public partial class EditShortcutToolsUI : MonoBehaviour
             return;
 
         _tempSelectedIndex = shortcutMenuUI.selectedIndex;
+        if (hardRefresh)
+            for (int i = 0; i < inventoryUI.shortcutSlots.Count; i++)
+                inventoryUI.SetSlot(i, SaveState.GetResInfoFromId(Player.instance.inventory.myInv.myStacks[i].id), Player.instance.inventory.myInv.myStacks[i].count);
 
         Set();
     }
