@@ -197,6 +197,39 @@ public class MachineJobTests
         Assert.IsType<MemoryTreeMachineList>(MachineManager.instance.GetMachineList(MachineTypeEnum.MemoryTree));
     }
 
+    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell, int rotation) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var def = GameDefines.instance.buildableResources.OfType<V>().First();
+        return def.BuildGenericHelper(rotation, cell, def.MACHINE_ID).Cast<T>();
+    }
+
+    static int Give<T>(MachineInstanceRef<T> machine, int resId, SlotTransferMode mode, int inventory = 0) where T : struct, IMachineInstance<T>
+    {
+        var inv = Player.instance.inventory.myInv;
+        int slot = inv.GetFirstSlotWithResource(resId, out _);
+        return Inventory.TransferResourcesWithPlayer(machine, true, inventory, slot, mode, inv.myStacks[slot]);
+    }
+
+    [Fact]
+    public void FromTheStartADrillsOreGoesByInserterAndBeltIntoASmelterFuelledByAnInserterFromACoalChest()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(8, 2, 4), 0);
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(6, 2, 4), 0);
+        Build<InserterInstance, InserterDefinition>(new Vector3Int(8, 2, 6), 0);
+        for (int z = 7; z < 10; z++) Build<ConveyorInstance, ConveyorDefinition>(new Vector3Int(8, 2, z), 0);
+        Build<InserterInstance, InserterDefinition>(new Vector3Int(8, 2, 10), 0);
+        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(8, 2, 11), 0);
+        Build<InserterInstance, InserterDefinition>(new Vector3Int(9, 2, 13), 2);
+        var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(9, 2, 14), 0);
+        Assert.Equal(1 + 5 + 1 + 3, Give(drill, 3, SlotTransferMode.Single, 1) + Give(generator, 3, SlotTransferMode.Half) + Give(smelter, 3, SlotTransferMode.Single) + Give(chest, 3, SlotTransferMode.All));
+        Frames(60 * 40);
+
+        Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 1);
+        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(3));
+        Assert.True(chest.GetInventory(0).GetResourceCount(3) < 3);
+    }
+
     [Fact]
     public void ANewElevatorRefusesARepairWithoutItsItemsAndAcceptsItWithThem()
     {

@@ -76,6 +76,7 @@ public class DrillDefinition : MachineDefinition<DrillInstance, DrillDefinition>
             newInstance.commonInfo.inventories[DrillInstance.fuelInventorySlot].maxStackSize = blastFuelStackLimit;
         for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
             newInstance.commonInfo.inventories[index].InitData();
+        newInstance.commonInfo.inventories[DrillInstance.fuelInventorySlot].isInputInventory = true;
         newInstance.powerInfo.maxConsumptionKw = kWPowerConsumption;
         newInstance.digRate = digRate;
         newInstance.digPower = digPower;
