@@ -257,6 +257,8 @@ public struct SmelterInstance :
         int count = 1)
     {
         remainder = count;
+        if (me.myDef.usesFuel && SaveState.GetResInfoFromId(resId).fuelAmount > 0f)
+            return me.commonInfo.TryAddToInventory(1, resId, out remainder, count);
         if (!me.isCrafting)
             me.targetRecipe = me.myDef.GetRecipe(resId);
         return me.commonInfo.TryAddToInventory(0, resId, out remainder, count);
