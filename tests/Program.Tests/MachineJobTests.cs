@@ -160,7 +160,7 @@ public class MachineJobTests
 
         Assert.Equal(PlanterInstance.PlantState.Empty, planter.Get().plantSlots[0].state);
         Assert.Equal(0, thresher.Get().GetInputInventory().GetResourceCount(wheat.uniqueId));
-        Assert.Equal(4, thresher.Get().GetInputInventory().GetResourceCount(flour.uniqueId));
+        Assert.Equal(4, thresher.Get().GetOutputInventory().GetResourceCount(flour.uniqueId));
     }
 
     [Fact]

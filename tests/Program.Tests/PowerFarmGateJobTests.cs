@@ -71,7 +71,7 @@ public class PowerFarmGateJobTests
 
         Assert.True(farStepper.Get().isSteppingVoltage);
         Assert.True(solar.Get().powerInfo.maxSupply > 0f);
-        Assert.Equal(4, thresher.Get().GetInputInventory().GetResourceCount(10));
+        Assert.Equal(4 + 2, thresher.Get().GetOutputInventory().GetResourceCount(10) + thresher.Get().GetOutputInventory().GetResourceCount(9));
         Assert.Equal(20 + 10, Give(gate, 6, 20) + Give(gate, 7, 10));
         Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
     }

@@ -226,7 +226,8 @@ public struct ThresherInstance :
             if (flag) {
                 progress = 0f;
                 if (curSchematic.amountObtained > 0 && TakePlantsToThresh()) {
-                    AddResources(curSchematic.resultingItem, out int _, curSchematic.amountObtained);
+                    for (int i = 0; i < curSchematic.outputTypes.Length; i++)
+                        GetOutputInventory().AddResources(curSchematic.outputTypes[i].uniqueId, out int _, curSchematic.outputQuantities[i]);
                     if(curSchematic.resultingItem == 24) {
                         // sugar cane gives more accelerant
                         AddResources(19, out _, (Mathf.Max(curSchematic.amountObtained / 2, 1))); // bonus accelerant output
