@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static TestWorld;
 
@@ -228,6 +229,37 @@ public class MachineJobTests
         Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 1);
         Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(3));
         Assert.True(chest.GetInventory(0).GetResourceCount(3) < 3);
+    }
+
+    [Fact]
+    public void FromTheStartThePlayerSetsAnAssemblersRecipeInItsMenuAndItCraftsWhatItIsGiven()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(300, 10, 300), 0);
+        var assembler = Build<AssemblerInstance, AssemblerDefinition>(new Vector3Int(310, 10, 300), 0);
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(313, 10, 300), 0);
+        Assert.Equal(2 + 2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single) + Give(generator, 3, SlotTransferMode.Single)
+            + Give(generator, 3, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
+        Frames(60 * 10);
+        int ingots = smelter.GetInventory(2).GetFirstSlotWithResource(4, out _);
+        Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, false, 2, ingots, SlotTransferMode.All, smelter.GetInventory(2).myStacks[ingots]));
+
+        var ui = UIManager.instance;
+        var menu = ui.assemblerMenu;
+        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ui.OpenMachineMenu(assembler);
+        Frames(2);
+        menu.slots[^1].OnPointerClick(click);
+        Assert.Null(assembler.Get().targetRecipe);
+        var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
+        menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(click);
+        Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], assembler.Get().targetRecipe);
+        InputQueue.Press("Escape");
+        Frames(2);
+        Assert.Equal(3, Give(assembler, 4, SlotTransferMode.All));
+        Frames(60 * 10);
+
+        Assert.Equal(6, assembler.Get().GetOutputInventory().GetResourceCount(6));
     }
 
     [Fact]

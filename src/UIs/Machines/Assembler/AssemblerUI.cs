@@ -232,6 +232,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         }
 
         UpdatePickerSelectionInfo(selectedInfo);
+        AssignRecipe(selectedInfo as SchematicsRecipeData);
     }
 
     public void RefreshAfterPicking() 
@@ -612,6 +613,13 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         menu.progressPercentText = Part<TextMeshProUGUI>("Progress");
         menu.progressBarFill = Part<Image>("ProgressFill");
         menu.statusMenu_SelectedInfoText = Part<TextMeshProUGUI>("SelectedInfo");
+        menu.itemNameText = Part<TextMeshProUGUI>("ItemName");
+        menu.itemDescriptionText = Part<TextMeshProUGUI>("ItemDescription");
+        menu.itemImage = Part<Image>("ItemImage");
+        menu.ingredientUI1 = Part<IngredientInfoUI>("Ingredient1");
+        menu.ingredientUI2 = Part<IngredientInfoUI>("Ingredient2");
+        menu.ingredientUI3 = Part<IngredientInfoUI>("Ingredient3");
+        menu.ingredientUI4 = Part<IngredientInfoUI>("Ingredient4");
         menu.curSelectedRecipe = InventoryResourceSlotUI.CreateView(menu.transform, "CurrentRecipe");
         menu.buttonPrompts = Part<ControllerInventoryButtonPrompts>("ControllerButtonPrompts");
         menu.mkbButtonPrompts = Part<MKBInventoryButtonPrompts>("MKBButtonPrompts");
@@ -627,6 +635,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
             slot.regularMask = slot.reddedOutMassk;
             slot.resourceCountText = new GameObject("Count").AddComponent<TextMeshProUGUI>();
             slot.resourceCountText.transform.SetParent(slot.transform);
+            slot.mouseLeftClickCallback = () => menu.PickerSelectCallback(slot.recipeData);
             menu.slots.Add(slot);
         }
         return menu;
