@@ -62,6 +62,7 @@ public class PowerFarmGateJobTests
         Assert.Equal(2, Inventory.TransferResourcesWithPlayer(planter, false, 0, plants, SlotTransferMode.All, planter.GetInventory(0).myStacks[plants]));
         Assert.Equal(2, Give(thresher, 8, 0));
         Assert.Equal(10, Give(thresher, 3, 0));
+        Assert.Equal(0, Give(generator, 1, 0));
         Assert.Equal(10, Give(generator, 3, 10));
         Frames(10);
         Assert.False(thresher.Get().powerInfo.hasConnection);

@@ -32,6 +32,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 		// Only support one produced item at a time currently.
 		var result = new FunctionContainerForMachineInstance<PowerGeneratorInstance>
 		{
+			addResources = PowerGeneratorInstance.AddResources,
 			canGiveAnyResource   = (ref PowerGeneratorInstance me) => me.InvContainsAtLeast(1),
 			canGiveResources = (ref PowerGeneratorInstance me, int resId, int count) => me.InvContainsAtLeast(resId, count),
 			takeInputStacksFunc = (ref PowerGeneratorInstance me, ref List<ResourceStack> stack, bool checkValidity, bool allGood) => me.FillAvailableFuelStacks(ref stack, checkValidity, allGood),
