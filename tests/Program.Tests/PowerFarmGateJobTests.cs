@@ -73,8 +73,15 @@ public class PowerFarmGateJobTests
         Assert.True(farStepper.Get().isSteppingVoltage);
         Assert.True(solar.Get().powerInfo.maxSupply > 0f);
         Assert.Equal(4 + 2, thresher.Get().GetOutputInventory().GetResourceCount(10) + thresher.Get().GetOutputInventory().GetResourceCount(9));
-        Assert.Equal(20 + 10, Give(gate, 6, 20) + Give(gate, 7, 10));
+        var second = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(300, 10, 210));
+        Assert.Equal(20 + 10, Give(gate, 6, 25) + Give(gate, 7, 10));
+        Assert.Equal(5, Player.instance.inventory.GetResourceCount(6));
+        Assert.Equal(0, Give(gate, 6, 0));
+        Assert.Equal(5, Give(second, 6, 0));
         Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
+        Assert.False(new CompleteResourceGateInfo { machineId = second.instanceId }.CompleteGate());
+        Assert.True(gate.GetCommonInfo().transform.GetChild(3).gameObject.activeSelf);
+        Assert.False(second.GetCommonInfo().transform.GetChild(3).gameObject.activeSelf);
     }
 
     [Fact]

@@ -964,11 +964,11 @@ public struct Inventory {
                     return totalAdded;
                 }
                 unaddedCount = remainder;
-                if (!(optionalDestinationSlotNum < 0 ? machine.AddResources(resourceStack.id, out remainder, resourceStack.count) : machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(resourceStack.id, optionalDestinationSlotNum, out remainder, resourceStack.count))) {
+                if (!(optionalDestinationSlotNum < 0 ? machine.AddResources(resourceStack.id, out remainder, resourceStack.count) : machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(resourceStack.id, optionalDestinationSlotNum, out remainder, resourceStack.count)) || remainder > 0) {
                     ResourceStack stack2 = ResourceStack.CreateSimpleStack(resourceStack.id, remainder);
                     Player.instance.inventory.RefreshUI();
                     Player.instance.inventory.myInv.AddResourcesToSlot(stack2.id, sourceSlotNum, out _, stack2.count);
-                    return totalAdded;
+                    return totalAdded + resourceStack.count - remainder;
                 }
                 totalAdded += resourceStack.count;
             } else {

@@ -138,13 +138,13 @@ public struct ResourceGateInstance :
     public System.Collections.Generic.Dictionary<ResourceInfo, int> upgradeCostDict
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(myConfig.resourceReqDataList);
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostDict(resourcesRequired);
     }
 
     public string[] upgradeCostStrings
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(myConfig.resourceReqDataList);
+        get => ProductionTerminalDefinition.ResourceRequirementData.GetCostStrings(resourcesRequired);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -159,9 +159,9 @@ public struct ResourceGateInstance :
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CheckForRequiredResources()
     {
-        for (int index = 0; index < this.myConfig.resourceReqDataList.Length; ++index)
+        for (int index = 0; index < this.resourcesRequired.Length; ++index)
         {
-            if (this.myConfig.resourceReqDataList[index].curCount != this.myConfig.resourceReqDataList[index].quantity)
+            if (this.resourcesRequired[index].curCount != this.resourcesRequired[index].quantity)
                 return false;
         }
         this.commonInfo.transform.GetChild(3).gameObject.SetActive(true);
@@ -175,9 +175,9 @@ public struct ResourceGateInstance :
         out int curCount,
         out int requiredCount)
     {
-        resId = this.myConfig.resourceReqDataList[index].resType.uniqueId;
-        curCount = this.myConfig.resourceReqDataList[index].curCount;
-        requiredCount = this.myConfig.resourceReqDataList[index].quantity;
+        resId = this.resourcesRequired[index].resType.uniqueId;
+        curCount = this.resourcesRequired[index].curCount;
+        requiredCount = this.resourcesRequired[index].quantity;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void MarkAsDiscovered()
@@ -209,9 +209,9 @@ public struct ResourceGateInstance :
         slotNum = 0;
         if (inventoryIndex > me.numInventories - 1)
             return false;
-        for (int index = 0; index < me.myConfig.resourceReqDataList.Length; ++index)
+        for (int index = 0; index < me.resourcesRequired.Length; ++index)
         {
-            ProductionTerminalDefinition.ResourceRequirementData resourceReqData = me.myConfig.resourceReqDataList[index];
+            ProductionTerminalDefinition.ResourceRequirementData resourceReqData = me.resourcesRequired[index];
             if (resId == resourceReqData.resType.uniqueId && resourceReqData.curCount != resourceReqData.quantity)
             {
                 slotNum = index;
@@ -239,9 +239,9 @@ public struct ResourceGateInstance :
         int count = 1)
     {
         remainder = count;
-        for (int index = 0; index < me.myConfig.resourceReqDataList.Length; ++index)
+        for (int index = 0; index < me.resourcesRequired.Length; ++index)
         {
-            ref ProductionTerminalDefinition.ResourceRequirementData resourceReqData = ref me.myConfig.resourceReqDataList[index];
+            ref ProductionTerminalDefinition.ResourceRequirementData resourceReqData = ref me.resourcesRequired[index];
             if (resId == resourceReqData.resType.uniqueId && resourceReqData.curCount != resourceReqData.quantity)
             {
                 remainder = 0;
@@ -255,6 +255,7 @@ public struct ResourceGateInstance :
                     me.commonInfo.SendUpdateMessage();
                     if (resourceReqData.curCount == resourceReqData.quantity)
                     {
+                        remainder = count - i - 1;
                         me.commonInfo.ResetState();
                         if (!GameManager.instance.isConstructing)
                             StatPanelHandler.main.UnregisterToGate();

@@ -53,7 +53,11 @@ public class ResourceGateDefinition : MachineDefinition<ResourceGateInstance, Re
         instRef.Get().SetConfig(GameDefines.instance.gatedDoorConfigurations.Find(c => c.uniqueId == configId));
         GameObject gate = new GameObject(name);
         for (int i = 0; i < 5; i++)
-            new GameObject(name + " " + i).transform.SetParent(gate.transform);
+        {
+            GameObject part = new GameObject(name + " " + i);
+            part.SetActive(false);
+            part.transform.SetParent(gate.transform);
+        }
         instRef.Get().SetGameObjReference(gate);
         base.OnBuild(instRef, in saveData);
     }
