@@ -311,7 +311,7 @@ public class ScreenJobTests
         Repair();
         Frames(2);
         Assert.Equal(1, elevator.Get().interactionState);
-        Assert.StartsWith($"{plate.displayName}: 20/20\nCopper Wire: 10/10", elevatorMenu.upgradeResourceList.text);
+        Assert.StartsWith($"{plate.displayName}: 0/20\nCopper Wire: 0/10", elevatorMenu.upgradeResourceList.text);
         Press("Escape");
 
         var warning = Logged(() => { ui.OpenMachineMenu(inserter); Frames(2); });

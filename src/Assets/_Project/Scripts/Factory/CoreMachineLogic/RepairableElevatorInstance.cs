@@ -258,6 +258,9 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
         if (CheckForRequiredResources())
         {
             interactionState++;
+            for (int i = 0; consumeResources && i < resourcesRequired.Length; i++)
+                GetInputInventory().TryRemoveResources((int)resourcesRequired[i].resourceId, resourcesRequired[i].quantity);
+            RefreshResourceRequirements();
         }
     }
 
@@ -314,8 +317,9 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static bool AddResources(ref RepairableElevatorInstance me, int resId, out int remainder, int count = 1)
     {
-        remainder = count;
-        return true;
+        bool added = me.GetInputInventory().AddResources(resId, out remainder, count);
+        me.RefreshResourceRequirements();
+        return added;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
