@@ -263,6 +263,33 @@ public class MachineJobTests
     }
 
     [Fact]
+    public void FromTheStartAnElevatorKeepsWhatItIsGivenAndUsesItUpOnRepairAndAProductionTerminalRunsOnceOpened()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(400, 10, 400), 0);
+        var repair = new CompleteRepairElevatorInfo { machineId = elevator.instanceId };
+        Player.instance.inventory.AddResources(6, 20);
+        Player.instance.inventory.AddResources(7, 10);
+        Assert.Equal(20, Give(elevator, 6, SlotTransferMode.All));
+        Assert.False(repair.CompleteRepair());
+        Assert.Equal(10, Give(elevator, 7, SlotTransferMode.All));
+        Assert.True(repair.CompleteRepair());
+        Assert.Equal(1, elevator.Get().interactionState);
+        Assert.Equal(0, elevator.GetInventory(0).GetResourceCount(6) + elevator.GetInventory(0).GetResourceCount(7));
+        Assert.False(repair.CompleteRepair());
+
+        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(420, 10, 400), 0);
+        Assert.Equal(1, Give(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0), 3, SlotTransferMode.Single));
+        Frames(60);
+        Assert.Equal(0f, terminal.Get().curEnergyAvailable);
+        UIManager.instance.OpenMachineMenu(terminal);
+        Frames(2);
+        InputQueue.Press("Escape");
+        Frames(60);
+        Assert.True(terminal.Get().curEnergyAvailable > 0f);
+    }
+
+    [Fact]
     public void ANewElevatorRefusesARepairWithoutItsItemsAndAcceptsItWithThem()
     {
         EngineLoop.Reset();

@@ -259,6 +259,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
     _inventoryRef = prodTerminal;
 
     _inventoryRef.Get().SetActive(true);
+    _inventoryRef.Get().MarkAsDiscovered();
 
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
     inputInventoryUI.Open(prodTerminal.Get().input);
