@@ -290,6 +290,42 @@ public class MachineJobTests
     }
 
     [Fact]
+    public void FromTheStartABuiltResearchCoreRaisesTheCoresSoAThirdTechIsResearchedAndErasingItLowersThem()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var tech = TechTreeState.instance;
+        var unlocks = GameDefines.instance.unlocks;
+        var red = ResearchCoreDefinition.CoreType.Red;
+        var scanner = Player.instance.scanner;
+        var equipment = Player.instance.equipment;
+        InputQueue.Press($"Hotkey{System.Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
+        Frames(3);
+        void Scan(Unlock unlock, int index)
+        {
+            var prop = ScriptableObject.CreateInstance<ScannableData>();
+            prop.unlock = unlock;
+            InputQueue.Press("Use");
+            Frames(1);
+            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+        }
+        Scan(unlocks[0], 1);
+        Scan(unlocks[1], 2);
+        Scan(unlocks[4], 3);
+        Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
+        int cores = tech.NumCoresAvailable(red);
+
+        var core = Build<ResearchCoreInstance, ResearchCoreDefinition>(new Vector3Int(500, 10, 500), 0);
+        Assert.True(tech.NumCoresAvailable(red) > cores);
+        Scan(unlocks[4], 4);
+        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        Assert.Equal(cores, tech.NumCoresAvailable(red));
+        Assert.True(new EraseMachineInfo { machineIDs = new[] { core.instanceId } }.EraseMachines());
+        Frames(2);
+        Assert.True(tech.NumCoresAvailable(red) < cores);
+    }
+
+    [Fact]
     public void ANewElevatorRefusesARepairWithoutItsItemsAndAcceptsItWithThem()
     {
         EngineLoop.Reset();

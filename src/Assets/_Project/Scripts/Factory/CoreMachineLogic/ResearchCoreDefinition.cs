@@ -57,5 +57,8 @@ public class ResearchCoreDefinition : MachineDefinition<ResearchCoreInstance, Re
         newInstance.maxNumProvided = numProvided;
         newInstance.coreType = coreType;
         newInstance._myDef = this;
+        newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+        for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
+            newInstance.commonInfo.inventories[i].InitData();
     }
 }

@@ -25,6 +25,7 @@ public class ResearchCoreMachineList : MachineInstanceList<ResearchCoreInstance,
     {
         var result = base.Add(ref newObj, newID);
         typeCounts[(int)newObj.coreType]++;
+        TechTreeState.instance.MarkResearchCoresAvailable(newObj.coreType, newObj.maxNumProvided);
         return result;
     }
 
@@ -32,6 +33,7 @@ public class ResearchCoreMachineList : MachineInstanceList<ResearchCoreInstance,
     public override void Destroy(int index, uint instance)
     {
         typeCounts[(int)myInstances[index].coreType]--;
+        TechTreeState.instance.MarkResearchCoresAvailable(myInstances[index].coreType, -myInstances[index].maxNumProvided);
         base.Destroy(index, instance);
     }
 
