@@ -53,11 +53,7 @@ public class PowerFarmGateJobTests
         Assert.Equal(2, Give(planter, 9, 2));
         Assert.Equal(0, Give(gate, 1, 0));
         Assert.False(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
-        for (int harvested = 0; harvested < 2; harvested++)
-        {
-            for (int tick = 0; tick < 60 * 100 && planter.Get().plantSlots[0].state != PlanterInstance.PlantState.Harvestable; tick++) MachineManager.instance.UpdateAll();
-            Assert.True(new HarvestPlantInfo { machineID = planter.instanceId, plantIndex = 0 }.Harvest());
-        }
+        for (int tick = 0; tick < 60 * 320 && planter.GetInventory(0).GetResourceCount(8) < 2; tick++) MachineManager.instance.UpdateAll();
         int plants = planter.GetInventory(0).GetFirstSlotWithResource(8, out _);
         Assert.Equal(2, Inventory.TransferResourcesWithPlayer(planter, false, 0, plants, SlotTransferMode.All, planter.GetInventory(0).myStacks[plants]));
         Assert.Equal(2, Give(thresher, 8, 0));

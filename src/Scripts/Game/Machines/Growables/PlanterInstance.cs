@@ -119,6 +119,7 @@ public struct PlanterInstance : IMachineInstance<PlanterInstance, PlanterDefinit
 			if (plantSlots[i].UpdateGrowth(dt))
 			{
 				// Stage changed; visuals will be updated in UpdateStreamedVisuals
+				GeneralSimManager.instance.SendMessageToServerFromClient(new HarvestPlantAction { actionType = NetworkAction.NetworkActionType.HarvestPlant, info = new HarvestPlantInfo { machineID = commonInfo.instanceId, plantIndex = i } });
 			}
 		}
 	}
