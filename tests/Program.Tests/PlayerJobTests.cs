@@ -102,11 +102,11 @@ public class PlayerJobTests
         EngineLoop.RunFrame();
         InputQueue.Press("InventoryTransfer");
         for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
-        Assert.Equal(20, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
-        Assert.Equal(10, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3)));
+        Assert.Equal(20 - 1, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
+        Assert.Equal(10 - 1, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3)));
         InputQueue.Press("InventoryTransfer");
         for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
-        Assert.Equal(20, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
+        Assert.Equal(20 - 1, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
 
         var inv = player.inventory.myInv;
         int last = inv.myStacks.Length - 1;

@@ -202,8 +202,9 @@ public struct SmelterInstance :
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshHasFuel()
     {
-        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId))
+        if ((double)this.fuelLeft <= 0.0 && this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId))
         {
+            this.fuelLeft = currentFuelInfo.fuelAmount;
             this.RefreshInventoryState();
             this.hasFuel = true;
         }
