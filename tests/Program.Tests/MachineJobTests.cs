@@ -224,6 +224,8 @@ public class MachineJobTests
         Build<InserterInstance, InserterDefinition>(new Vector3Int(9, 2, 13), 2);
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(9, 2, 14), 0);
         Assert.Equal(1 + 5 + 1 + 3, Give(drill, 3, SlotTransferMode.Single, 1) + Give(generator, 3, SlotTransferMode.Half) + Give(smelter, 3, SlotTransferMode.Single) + Give(chest, 3, SlotTransferMode.All));
+        Assert.Equal(1, Give(smelter, 1, SlotTransferMode.Single, 1));
+        Assert.Equal(0, smelter.GetInventory(1).GetResourceCount(1));
         Frames(60 * 40);
 
         Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 1);

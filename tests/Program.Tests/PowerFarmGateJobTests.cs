@@ -68,7 +68,8 @@ public class PowerFarmGateJobTests
 
         Assert.True(farStepper.Get().isSteppingVoltage);
         Assert.True(solar.Get().powerInfo.maxSupply > 0f);
-        Assert.Equal(4 + 2, thresher.Get().GetOutputInventory().GetResourceCount(10) + thresher.Get().GetOutputInventory().GetResourceCount(9));
+        Assert.Equal(4, thresher.Get().GetOutputInventory().GetResourceCount(10));
+        Assert.Equal(2, thresher.Get().GetOutputInventory().GetResourceCount(9));
         var second = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(300, 10, 210));
         Assert.Equal(20 + 10, Give(gate, 6, 25) + Give(gate, 7, 10));
         Assert.Equal(5, Player.instance.inventory.GetResourceCount(6));
