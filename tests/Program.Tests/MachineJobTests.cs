@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static TestWorld;
 
@@ -160,7 +161,7 @@ public class MachineJobTests
 
         Assert.Equal(PlanterInstance.PlantState.Empty, planter.Get().plantSlots[0].state);
         Assert.Equal(0, thresher.Get().GetInputInventory().GetResourceCount(wheat.uniqueId));
-        Assert.Equal(4, thresher.Get().GetInputInventory().GetResourceCount(flour.uniqueId));
+        Assert.Equal(4, thresher.Get().GetOutputInventory().GetResourceCount(flour.uniqueId));
     }
 
     [Fact]
@@ -195,6 +196,135 @@ public class MachineJobTests
 
         Assert.Equal(10f, wheel.Get().powerInfo.maxSupply);
         Assert.IsType<MemoryTreeMachineList>(MachineManager.instance.GetMachineList(MachineTypeEnum.MemoryTree));
+    }
+
+    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell, int rotation) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
+    {
+        var def = GameDefines.instance.buildableResources.OfType<V>().First();
+        return def.BuildGenericHelper(rotation, cell, def.MACHINE_ID).Cast<T>();
+    }
+
+    static int Give<T>(MachineInstanceRef<T> machine, int resId, SlotTransferMode mode, int inventory = 0) where T : struct, IMachineInstance<T>
+    {
+        var inv = Player.instance.inventory.myInv;
+        int slot = inv.GetFirstSlotWithResource(resId, out _);
+        return Inventory.TransferResourcesWithPlayer(machine, true, inventory, slot, mode, inv.myStacks[slot]);
+    }
+
+    [Fact]
+    public void FromTheStartADrillsOreGoesByInserterAndBeltIntoASmelterFuelledByAnInserterFromACoalChest()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(8, 2, 4), 0);
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(6, 2, 4), 0);
+        Build<InserterInstance, InserterDefinition>(new Vector3Int(8, 2, 6), 0);
+        for (int z = 7; z < 10; z++) Build<ConveyorInstance, ConveyorDefinition>(new Vector3Int(8, 2, z), 0);
+        Build<InserterInstance, InserterDefinition>(new Vector3Int(8, 2, 10), 0);
+        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(8, 2, 11), 0);
+        Build<InserterInstance, InserterDefinition>(new Vector3Int(9, 2, 13), 2);
+        var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(9, 2, 14), 0);
+        Assert.Equal(1 + 5 + 1 + 3, Give(drill, 3, SlotTransferMode.Single, 1) + Give(generator, 3, SlotTransferMode.Half) + Give(smelter, 3, SlotTransferMode.Single) + Give(chest, 3, SlotTransferMode.All));
+        Assert.Equal(1, Give(smelter, 1, SlotTransferMode.Single, 1));
+        Assert.Equal(0, smelter.GetInventory(1).GetResourceCount(1));
+        Frames(60 * 40);
+
+        Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 1);
+        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(3));
+        Assert.True(chest.GetInventory(0).GetResourceCount(3) < 3);
+    }
+
+    [Fact]
+    public void FromTheStartThePlayerSetsAnAssemblersRecipeInItsMenuAndItCraftsWhatItIsGiven()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(300, 10, 300), 0);
+        var assembler = Build<AssemblerInstance, AssemblerDefinition>(new Vector3Int(310, 10, 300), 0);
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(313, 10, 300), 0);
+        Assert.Equal(2 + 2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single) + Give(generator, 3, SlotTransferMode.Single)
+            + Give(generator, 3, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
+        Frames(60 * 10);
+        int ingots = smelter.GetInventory(2).GetFirstSlotWithResource(4, out _);
+        Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, false, 2, ingots, SlotTransferMode.All, smelter.GetInventory(2).myStacks[ingots]));
+
+        var ui = UIManager.instance;
+        var menu = ui.assemblerMenu;
+        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ui.OpenMachineMenu(assembler);
+        Frames(2);
+        menu.slots[^1].OnPointerClick(click);
+        Assert.Null(assembler.Get().targetRecipe);
+        var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
+        menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(click);
+        Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], assembler.Get().targetRecipe);
+        InputQueue.Press("Escape");
+        Frames(2);
+        Assert.Equal(3, Give(assembler, 4, SlotTransferMode.All));
+        Frames(60 * 10);
+
+        Assert.Equal(6, assembler.Get().GetOutputInventory().GetResourceCount(6));
+    }
+
+    [Fact]
+    public void FromTheStartAnElevatorKeepsWhatItIsGivenAndUsesItUpOnRepairAndAProductionTerminalRunsOnceOpened()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(400, 10, 400), 0);
+        var repair = new CompleteRepairElevatorInfo { machineId = elevator.instanceId };
+        Player.instance.inventory.AddResources(6, 20);
+        Player.instance.inventory.AddResources(7, 10);
+        Assert.Equal(20, Give(elevator, 6, SlotTransferMode.All));
+        Assert.False(repair.CompleteRepair());
+        Assert.Equal(10, Give(elevator, 7, SlotTransferMode.All));
+        Assert.True(repair.CompleteRepair());
+        Assert.Equal(1, elevator.Get().interactionState);
+        Assert.Equal(0, elevator.GetInventory(0).GetResourceCount(6) + elevator.GetInventory(0).GetResourceCount(7));
+        Assert.False(repair.CompleteRepair());
+
+        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(420, 10, 400), 0);
+        Assert.Equal(1, Give(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0), 3, SlotTransferMode.Single));
+        Frames(60);
+        Assert.Equal(0f, terminal.Get().curEnergyAvailable);
+        UIManager.instance.OpenMachineMenu(terminal);
+        Frames(2);
+        InputQueue.Press("Escape");
+        Frames(60);
+        Assert.True(terminal.Get().curEnergyAvailable > 0f);
+    }
+
+    [Fact]
+    public void FromTheStartABuiltResearchCoreRaisesTheCoresSoAThirdTechIsResearchedAndErasingItLowersThem()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var tech = TechTreeState.instance;
+        var unlocks = GameDefines.instance.unlocks;
+        var red = ResearchCoreDefinition.CoreType.Red;
+        var scanner = Player.instance.scanner;
+        var equipment = Player.instance.equipment;
+        InputQueue.Press($"Hotkey{System.Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
+        Frames(3);
+        void Scan(Unlock unlock, int index)
+        {
+            var prop = ScriptableObject.CreateInstance<ScannableData>();
+            prop.unlock = unlock;
+            InputQueue.Press("Use");
+            Frames(1);
+            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+        }
+        Scan(unlocks[0], 1);
+        Scan(unlocks[1], 2);
+        Scan(unlocks[4], 3);
+        Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
+        int cores = tech.NumCoresAvailable(red);
+
+        var core = Build<ResearchCoreInstance, ResearchCoreDefinition>(new Vector3Int(500, 10, 500), 0);
+        Assert.True(tech.NumCoresAvailable(red) > cores);
+        Scan(unlocks[4], 4);
+        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        Assert.Equal(cores, tech.NumCoresAvailable(red));
+        Assert.True(new EraseMachineInfo { machineIDs = new[] { core.instanceId } }.EraseMachines());
+        Frames(2);
+        Assert.True(tech.NumCoresAvailable(red) < cores);
     }
 
     [Fact]

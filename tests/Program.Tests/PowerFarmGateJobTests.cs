@@ -53,15 +53,12 @@ public class PowerFarmGateJobTests
         Assert.Equal(2, Give(planter, 9, 2));
         Assert.Equal(0, Give(gate, 1, 0));
         Assert.False(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
-        for (int harvested = 0; harvested < 2; harvested++)
-        {
-            for (int tick = 0; tick < 60 * 100 && planter.Get().plantSlots[0].state != PlanterInstance.PlantState.Harvestable; tick++) MachineManager.instance.UpdateAll();
-            Assert.True(new HarvestPlantInfo { machineID = planter.instanceId, plantIndex = 0 }.Harvest());
-        }
+        for (int tick = 0; tick < 60 * 320 && planter.GetInventory(0).GetResourceCount(8) < 2; tick++) MachineManager.instance.UpdateAll();
         int plants = planter.GetInventory(0).GetFirstSlotWithResource(8, out _);
         Assert.Equal(2, Inventory.TransferResourcesWithPlayer(planter, false, 0, plants, SlotTransferMode.All, planter.GetInventory(0).myStacks[plants]));
         Assert.Equal(2, Give(thresher, 8, 0));
         Assert.Equal(10, Give(thresher, 3, 0));
+        Assert.Equal(0, Give(generator, 1, 0));
         Assert.Equal(10, Give(generator, 3, 10));
         Frames(10);
         Assert.False(thresher.Get().powerInfo.hasConnection);
@@ -71,9 +68,17 @@ public class PowerFarmGateJobTests
 
         Assert.True(farStepper.Get().isSteppingVoltage);
         Assert.True(solar.Get().powerInfo.maxSupply > 0f);
-        Assert.Equal(4, thresher.Get().GetInputInventory().GetResourceCount(10));
-        Assert.Equal(20 + 10, Give(gate, 6, 20) + Give(gate, 7, 10));
+        Assert.Equal(4, thresher.Get().GetOutputInventory().GetResourceCount(10));
+        Assert.Equal(2, thresher.Get().GetOutputInventory().GetResourceCount(9));
+        var second = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(300, 10, 210));
+        Assert.Equal(20 + 10, Give(gate, 6, 25) + Give(gate, 7, 10));
+        Assert.Equal(5, Player.instance.inventory.GetResourceCount(6));
+        Assert.Equal(0, Give(gate, 6, 0));
+        Assert.Equal(5, Give(second, 6, 0));
         Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
+        Assert.False(new CompleteResourceGateInfo { machineId = second.instanceId }.CompleteGate());
+        Assert.True(gate.GetCommonInfo().transform.GetChild(3).gameObject.activeSelf);
+        Assert.False(second.GetCommonInfo().transform.GetChild(3).gameObject.activeSelf);
     }
 
     [Fact]

@@ -202,8 +202,9 @@ public struct SmelterInstance :
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RefreshHasFuel()
     {
-        if (this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId))
+        if ((double)this.fuelLeft <= 0.0 && this.currentFuelInfo != null && commonInfo.CanConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId) && commonInfo.TryConsumeResourceFromInventory(1, this.currentFuelInfo.uniqueId))
         {
+            this.fuelLeft = currentFuelInfo.fuelAmount;
             this.RefreshInventoryState();
             this.hasFuel = true;
         }
@@ -257,6 +258,8 @@ public struct SmelterInstance :
         int count = 1)
     {
         remainder = count;
+        if (me.myDef.usesFuel && SaveState.GetResInfoFromId(resId).fuelAmount > 0f)
+            return me.commonInfo.TryAddToInventory(1, resId, out remainder, count);
         if (!me.isCrafting)
             me.targetRecipe = me.myDef.GetRecipe(resId);
         return me.commonInfo.TryAddToInventory(0, resId, out remainder, count);
