@@ -185,6 +185,7 @@ public partial class PlayerBuilder : MonoBehaviour
         }
         _machineInstanceDefaultBuilder = gameObject.AddComponent<MachineInstanceDefaultBuilder>();
         _structureBuilder = gameObject.AddComponent<StructureBuilder>();
+        _massTransitBuilder = gameObject.AddComponent<MassTransitBuilder>();
         MachineBasedLogisticsObject aim = gameObject.AddComponent<MachineBasedLogisticsObject>();
         foreach (ProceduralBuilder builder in GetComponents<ProceduralBuilder>())
         {

@@ -91,9 +91,9 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
 
     public override void Register(MachineManager machineManager) {
         if (machineManager.typeBasedLists[(int)GetInstanceType()] == null) {
-            var machineList = GenerateMachineList();
-            myMachineList = machineList;
-            machineManager.typeBasedLists[(int)GetInstanceType()] = machineList;
+            MACHINE_ID = (uint)GetInstanceType();
+            myMachineList = GenerateMachineList();
+            machineManager.AddMachine(this, CreateResourceContainerImplementation());
         }
     }
 
@@ -147,6 +147,13 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
                 potentialCableInst.ClearNeighborList();
                 TransitLineGlobals.TransitCableDefinition.UpdateNeighborsList(ref potentialCableInst, instRef);
             }
+        }
+
+        List<TransitDepotInstance.CableSummary> cables = null;
+        MachineInstanceRef<TransitDepotInstance> frontDepot = inst.GetDepot(true, ref cables);
+        if (frontDepot.IsValid() && inst.primaryDepot.IsValid()) {
+            inst.primaryDepot.GetTyped<TransitDepotInstance>().HandleCableChanges(cables, frontDepot);
+            frontDepot.Get().HandleCableChanges(cables, inst.primaryDepot.Cast<TransitDepotInstance>());
         }
 
         if (inst.connectedCables == null || inst.stalledBatches == null) {

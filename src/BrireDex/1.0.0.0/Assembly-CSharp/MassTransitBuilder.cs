@@ -175,6 +175,7 @@ public class MassTransitBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override BuildMachineAction GenerateNetworkData()
 	{
+		PreBuild();
 		return new MassTransitBuildAction { info = newBuildInfo };
 	}
 
