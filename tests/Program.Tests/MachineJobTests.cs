@@ -216,4 +216,91 @@ public class MachineJobTests
         Assert.True(repair.CompleteRepair());
         Assert.Equal(1, elevator.Get().interactionState);
     }
+
+    static T Shipped<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();
+
+    static int Count(ResourceInfo info) => Player.instance.inventory.GetResourceCount(info.uniqueId);
+
+    static void Press(string action)
+    {
+        InputQueue.Press(action);
+        Frames(2);
+    }
+
+    static void Select(BuilderInfo info)
+    {
+        Player.instance.toolbar.SetToolbarKey(0, info);
+        Press("Toolbar1");
+    }
+
+    static void BuildAt(Vector3 point)
+    {
+        var builder = Player.instance.builder;
+        builder._hasRaycastHit = true;
+        builder._currentAimTarget = point;
+        builder._currentAimNormal = Vector3.up;
+        builder.UpdatePlacement();
+        Press("Use");
+    }
+
+    static void Craft(ResourceInfo info)
+    {
+        int held = Count(info);
+        GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = info.uniqueId, amount = 1 });
+        for (int frame = 0; frame < 60 * 60 && Count(info) == held; frame++) EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void APlayerBuiltMonorailTrackJoinsTwoDepotsAndTakesTheOreOfTheFirst()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var player = Player.instance;
+        var depot = Shipped<TransitDepotDefinition>();
+        var track = Shipped<TransitCableDefinition>();
+        foreach (var info in new[] { SaveState.GetResInfoFromId(4), track, depot }) Craft(info);
+
+        Select(track);
+        Select(depot);
+        BuildAt(new Vector3(4000.5f, 0f, 4000.5f));
+        Craft(depot);
+        Assert.Equal((1, 1), (Count(depot), Count(track)));
+        BuildAt(new Vector3(4001.5f, 0f, 4000.5f));
+        Assert.Equal((1, 1), (Count(depot), Count(track)));
+        BuildAt(new Vector3(4010.5f, 0f, 4000.5f));
+        Assert.Equal((0, 0), (Count(depot), Count(track)));
+        var first = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(4000, 0, 4000)).Cast<TransitDepotInstance>();
+        var second = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(4010, 0, 4000)).Cast<TransitDepotInstance>();
+        Assert.Equal(second, first.Get().pairedDepot);
+        Assert.Equal(first, second.Get().pairedDepot);
+        Assert.Equal(first.Get().cableConn, second.Get().cableConn);
+        Assert.Equal(first.AsGeneric(), first.Get().cableConn.Get().primaryDepot);
+
+        int slot = player.inventory.myInv.GetFirstSlotWithResource(2, out _);
+        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(first, true, 0, slot, SlotTransferMode.All, player.inventory.myInv.myStacks[slot]));
+        Assert.Equal(10, first.Get().GetInputInventory().GetResourceCount(2));
+    }
+
+    [Fact]
+    public void AGeneratorWithCoalPowersAnAssemblerThroughPlayerBuiltPlatformsOnly()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var player = Player.instance;
+        var platform = Shipped<FloorDefinition>();
+        Select(Shipped<AssemblerDefinition>());
+        BuildAt(new Vector3(3003.5f, 1f, 3000.5f));
+        var assembler = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3003, 1, 3000));
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(2998, 1, 3000));
+        int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(3, out _);
+        Assert.Equal(5, Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]));
+
+        Select(platform);
+        foreach (float x in new[] { 3000.5f, 3001.5f, 3003.5f }) BuildAt(new Vector3(x, 0f, 3001.5f));
+        Frames(60);
+        Assert.False(assembler.GetPowerInfo().hasConnection);
+        BuildAt(new Vector3(3002.5f, 0f, 3001.5f));
+        Frames(60);
+        Assert.Equal(0, Count(platform));
+        Assert.Equal((true, 1f), (assembler.GetPowerInfo().hasConnection, assembler.GetPowerInfo().powerSatisfaction));
+        Assert.Equal(generator.Get().powerInfo.powerNetwork, assembler.GetPowerInfo().powerNetwork);
+    }
 }

@@ -277,11 +277,12 @@ public class MassTransitBuilder : ProceduralBuilder
 		}
 		CableEndPoint newConn = default;
 		newConn.TrySet(in built);
-		if (buildInfo.useCableChain && cableDef != null && startCableConn.IsValid())
+		if (buildInfo.useCableChain && HasCableInInventory() && startCableConn.IsValid())
 		{
 			MachineInstanceRef<TransitCableInstance> cable = BuildCableHelper(cableDef, startCableConn, newConn, cableDef.MACHINE_ID);
 			if (cable.IsValid())
 			{
+				Player.instance.inventory.TryRemoveResources(cableDef, 1);
 				if (buildInfo.cableIds == null)
 				{
 					buildInfo.cableIds = new List<uint>();
