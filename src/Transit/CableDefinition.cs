@@ -149,11 +149,11 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
             }
         }
 
-        List<TransitDepotInstance.CableSummary> cables = null;
-        MachineInstanceRef<TransitDepotInstance> frontDepot = inst.GetDepot(true, ref cables);
-        if (frontDepot.IsValid() && inst.primaryDepot.IsValid()) {
-            inst.primaryDepot.GetTyped<TransitDepotInstance>().HandleCableChanges(cables, frontDepot);
-            frontDepot.Get().HandleCableChanges(cables, inst.primaryDepot.Cast<TransitDepotInstance>());
+        List<TransitDepotInstance.CableSummary> frontCables = null, backCables = null;
+        MachineInstanceRef<TransitDepotInstance> frontDepot = inst.GetDepot(true, ref frontCables), backDepot = inst.GetDepot(false, ref backCables);
+        if (frontDepot.IsValid() && backDepot.IsValid()) {
+            backDepot.Get().HandleCableChanges(frontCables, frontDepot);
+            frontDepot.Get().HandleCableChanges(backCables, backDepot);
         }
 
         if (inst.connectedCables == null || inst.stalledBatches == null) {
