@@ -74,7 +74,13 @@ public class ResearchAndSaveJobTests
         Assert.True(quests.IsQuestCompleted(allQuests[1]) && quests.IsQuestActive(allQuests[2]));
         Press("J");
         Assert.Equal(new[] { true, true, false }, UIManager.instance.journalMenu.allTasks["Tutorial"].OrderBy(t => t.id).Select(t => t.completed));
+        string Percents() => string.Join(" ", UIManager.instance.journalMenu.entryPool.activeCards.OrderBy(c => c.currentInfo.id).Select(c => c.progressPercent.text));
+        Assert.Equal("100% 100% 0%", Percents());
+        Press("Escape");
         Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
+        Frames(2);
+        Press("J");
+        Assert.Equal("100% 100% 100%", Percents());
         Assert.Equal(0, tech.NumCoresAvailable(red));
         Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));

@@ -81,7 +81,7 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
         taskTitle.color = c_text;
 
         progressPercent.color = c_text;
-        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.EvaluateProgress()*100)}%";
+        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.EvaluateProgress()*100/currentInfo.questData.mainEndCondition.progressMax)}%";
 
         time.color            = c_text;
         time.text             = currentInfo.completed ? "" : currentInfo.questData.validTimeRemaining(); 
