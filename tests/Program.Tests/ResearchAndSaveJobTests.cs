@@ -85,6 +85,15 @@ public class ResearchAndSaveJobTests
         Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
         Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId) || tech.IsUnlockActive(unlocks[4].uniqueId));
+
+        Press("F1");
+        for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        Frames(30);
+        for (int press = 0; press < 8 && MainMenuUI.instance.menuSelectionIndex != MainMenuUI.MainMenuOptions.NewGame; press++) Press("DownArrow");
+        Press("Return");
+        WaitForTheGame();
+        Assert.Equal(new[] { 0 }, PlayerQuestSystem.instance.activeQuestIds);
+        Assert.Empty(PlayerQuestSystem.instance.completedQuestIds);
     }
 
     static BuilderInfo Buildable<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();

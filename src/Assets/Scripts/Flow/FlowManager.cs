@@ -167,6 +167,8 @@ public partial class FlowManager : MonoBehaviour
         MachineManager._instance = null;
         WorldGrid.inst.occupiedCells.Clear();
         if (UIManager.instance != null) Destroy(UIManager.instance.gameObject);
+        if (PlayerQuestSystem.instance != null) Destroy(PlayerQuestSystem.instance.gameObject);
+        if (DataMapping._instance != null) Destroy(DataMapping._instance.gameObject);
 
 
         AirDynamics.ObjectIsInAir.Clear();
