@@ -1385,6 +1385,7 @@ public class SaveState
         voxeland.BeginSave();
 
         TechTreeState.instance.WriteSaveState(techTree);
+        PlayerQuestSystem.instance.SaveQuestState(questTracking = new QuestTrackingSaveInfo());
 
         buildings = new List<BuildableSaveData>();
         foreach (var machineList in MachineManager.instance.typeBasedLists)

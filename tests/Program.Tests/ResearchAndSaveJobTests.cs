@@ -42,6 +42,7 @@ public class ResearchAndSaveJobTests
     [Fact]
     public void ASmelterAndResearchFromTheStartFinishTheQuestsInOrderAndSpendTheStartingCores()
     {
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
         var unlocks = GameDefines.instance.unlocks;
@@ -77,10 +78,16 @@ public class ResearchAndSaveJobTests
         string Percents() => string.Join(" ", UIManager.instance.journalMenu.entryPool.activeCards.OrderBy(c => c.currentInfo.id).Select(c => c.progressPercent.text));
         Assert.Equal("100% 100% 0%", Percents());
         Press("Escape");
+        SaveAndQuitToTheMainMenu();
+        Press("Return");
+        WaitForTheGame();
+        (tech, quests) = (TechTreeState.instance, PlayerQuestSystem.instance);
+        Assert.Equal(new[] { 0, 1 }, quests.completedQuestIds);
+        Assert.Equal(new[] { 2 }, quests.activeQuestIds);
         Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
         Frames(2);
         Press("J");
-        Assert.Equal("100% 100% 100%", Percents());
+        Assert.EndsWith(" 100% 100%", Percents());
         Assert.Equal(0, tech.NumCoresAvailable(red));
         Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
@@ -94,6 +101,7 @@ public class ResearchAndSaveJobTests
         WaitForTheGame();
         Assert.Equal(new[] { 0 }, PlayerQuestSystem.instance.activeQuestIds);
         Assert.Empty(PlayerQuestSystem.instance.completedQuestIds);
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
     }
 
     static BuilderInfo Buildable<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();

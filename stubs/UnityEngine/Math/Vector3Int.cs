@@ -5,12 +5,12 @@ using System.Runtime.Serialization;
 
 namespace UnityEngine
 {
-    [Serializable]
+    [Serializable, DataContract]
     public struct Vector3Int : IEquatable<Vector3Int>, IFormattable
     {
-        public int x;
-        public int y;
-        public int z;
+        [DataMember] public int x;
+        [DataMember] public int y;
+        [DataMember] public int z;
 
         public Vector3Int(int x, int y, int z)
         {

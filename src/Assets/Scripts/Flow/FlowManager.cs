@@ -314,6 +314,7 @@ public partial class FlowManager : MonoBehaviour
             {
                 _saveToLoad.GenerateBuildingsOnLoad();
                 _saveToLoad.OnLoad();
+                PlayerQuestSystem.instance.LoadQuestState(_saveToLoad.questTracking);
                 _saveToLoad.GenerateTransitBatchesOnLoad();
                 _saveToLoad.UpdateScannableStatesOnLoad();
                 _saveToLoad.UpdateDetectionStatesOnLoad();

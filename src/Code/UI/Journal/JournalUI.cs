@@ -386,7 +386,7 @@ public class JournalUI : CarouselMenu
         this.allTasks = new Dictionary<string, List<TaskEntryInfo>> { { STORED_CATEGORY, new List<TaskEntryInfo>() }, { DEBUG_CATEGORY, new List<TaskEntryInfo>() } };
         foreach (int questId in this.currentInfoData.activeQuestIds.Concat(this.currentInfoData.completedQuestIds))
         {
-            TaskEntryInfo task = new TaskEntryInfo { questData = this.currentInfoData._questsToIds[questId], completed = this.currentInfoData.completedQuestIds.Contains(questId), lastModifiedInVersion = this.CurrentVersion };
+            TaskEntryInfo task = new TaskEntryInfo { questData = this.currentInfoData.IdToQuestData(questId), completed = this.currentInfoData.completedQuestIds.Contains(questId), lastModifiedInVersion = this.CurrentVersion };
             if (!this.allTasks.ContainsKey(task.category)) this.allTasks[task.category] = new List<TaskEntryInfo>();
             this.allTasks[task.category].Add(task);
         }

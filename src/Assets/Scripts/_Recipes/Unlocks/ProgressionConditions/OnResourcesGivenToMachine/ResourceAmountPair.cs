@@ -37,6 +37,7 @@ public class ResourceAmountPair : IEqualityComparer<ResourceAmountPair>
     }
 
     [System.Serializable]
+    [MessagePack.MessagePackObject(true)]
     public struct Serializable
     {
         public int info;
