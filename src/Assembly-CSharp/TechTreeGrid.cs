@@ -521,6 +521,7 @@ public partial class TechTreeGrid : MonoBehaviour
 				}
 
 				this.SelectNodeInCategoryTier(this._lastSelectedTier - 1, num2 == 0, true);
+				this.HandleSelectionChange(num2);
 				if (this._lastSelection != this._lastCursor)
 				{
 					FMODUnity.RuntimeManager.PlayOneShot("event:/SFX_UI/Tech_Tree/Tech_Scroll1");
