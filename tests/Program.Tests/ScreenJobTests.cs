@@ -185,24 +185,32 @@ public class ScreenJobTests
         Assert.True(tree.isOpen);
         Assert.Contains("Copper Smelting, ACTIVE", text);
         Assert.Contains("Assembly, INACTIVE", text);
+        Assert.Contains("Lighting, INACTIVE", text);
         Assert.DoesNotContain("Agriculture", text);
         Assert.Equal(Unlock.TechCategory.Synthesis, tree.gridUI.curCategory);
-        Assert.Equal(2, tree.gridUI.tierUiList[0].numElementsInTier(0));
+        Assert.Equal(3, tree.gridUI.tierUiList[0].numElementsInTier(0));
         Assert.Equal(unlocks[0], tree.sidebarUI.CurrentUnlock);
 
         Press("Return");
         Assert.False(tech.IsUnlockActive(unlocks[0].uniqueId));
+        Assert.Equal(5, tech.NumCoresAvailable(red));
         Press("Return");
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId));
-        Assert.Equal(1, tech.NumCoresAvailable(red));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
 
         Scan(unlocks[1], 2);
         Assert.Equal(1, tech.unlockStates[unlocks[1].uniqueId].scansCompleted);
+        Assert.True(tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.Equal(0, tech.NumCoresAvailable(red));
         Press("RightArrow");
         Assert.Equal(unlocks[1], tree.sidebarUI.CurrentUnlock);
         Press("Return");
         Assert.False(tech.IsUnlockActive(unlocks[1].uniqueId));
-        Assert.Equal(1, tech.NumCoresAvailable(red));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
+        Press("RightArrow");
+        Assert.Equal(unlocks[4], tree.sidebarUI.CurrentUnlock);
+        Press("Return");
+        Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
 
         Press("Escape");
         Assert.False(tree.isOpen);

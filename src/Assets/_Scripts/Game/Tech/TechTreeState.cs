@@ -637,6 +637,8 @@ public partial class TechTreeState
 		unlockState.isActive = false;
 
 		var unlockInfo = GameDefines.instance.unlocks[unlockId];
+		foreach (var cores in unlockInfo.coresNeeded)
+			MarkResearchCoresUsed(cores.type, -cores.number);
 
 		GameState.ProcessCustomOutputState(unlockInfo.associatedMachine, UnlockOutputState.State.Deactivate);
 		
