@@ -130,6 +130,12 @@ public class DatabankUI : CarouselMenu
         SetCategory(_selectedCategory);
     }
 
+    public override void Open()
+    {
+        base.Open();
+        OnOpen();
+    }
+
     public override void OnOpen()
     {
         base.OnOpen();
@@ -300,7 +306,7 @@ public class DatabankUI : CarouselMenu
             inactiveCategories.Push(cat);
         }
 
-        activeCategories.RemoveRange(parCatIdx + 1, closeCount);
+        activeCategories.RemoveRange(Mathf.Min(parCatIdx + 1, activeCategories.Count), closeCount);
     }
 
     public void ToggleCollapse(DatabankCategoryData cat)
@@ -776,5 +782,23 @@ public class DatabankUI : CarouselMenu
             canvasGroup.blocksRaycasts = false;
             Close();
         }
+    }
+
+    /// <summary>The databank's view that the game scene held: the category sidebar, the entry container, the knowledge panel and the card prefabs.</summary>
+    public static DatabankUI CreateView(Transform parent)
+    {
+        var menu = CreatePart<DatabankUI>("DatabankUI", parent);
+        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        menu.myCanvas = menu.gameObject.AddComponent<Canvas>();
+        menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
+        menu.menuType = CarouselMenuType.Databank;
+        menu.categoryContainer = CreatePart<RectTransform>("Categories", menu.transform);
+        menu.categoryTitle = CreatePart<TextMeshProUGUI>("CategoryTitle", menu.transform);
+        menu.itemNumberText = CreatePart<TextMeshProUGUI>("ItemNumber", menu.transform);
+        menu.entryContainer = CreatePart<RectTransform>("Entries", menu.transform);
+        menu.myKnowledgePanel = KnowledgePanelUI.CreateView(menu.transform);
+        menu.entryCardPrefab = DatabankEntryCard.CreateView(parent);
+        menu.categoryCardPrefab = DatabankCategoryCard.CreateView(parent);
+        return menu;
     }
 }

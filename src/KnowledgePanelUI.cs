@@ -481,4 +481,25 @@ public class KnowledgePanelUI : MonoBehaviour
         
         SetAlternatingBgColor(statistic4Section.GetComponent<Image>());
     }
+
+    /// <summary>The knowledge panel's view as the databank held it: a canvas group for each of its sections.</summary>
+    public static KnowledgePanelUI CreateView(Transform parent)
+    {
+        var panel = UIMenu.CreatePart<KnowledgePanelUI>("KnowledgePanel", parent);
+        CanvasGroup Section(string name) => UIMenu.CreatePart<CanvasGroup>(name, panel.transform);
+        panel.quoteSection = Section("Quote");
+        panel.longDescriptionSection = Section("LongDescription");
+        panel.categorySection = Section("Category");
+        panel.techTreeSection = Section("TechTree");
+        panel.fuelSection = Section("Fuel");
+        panel.biomeSection = Section("Biome");
+        panel.harvestableSection = Section("Harvestable");
+        panel.yieldSection = Section("Yield");
+        panel.statisticLabelSection = Section("Statistics");
+        panel.statistic1Section = Section("Statistic1");
+        panel.statistic2Section = Section("Statistic2");
+        panel.statistic3Section = Section("Statistic3");
+        panel.statistic4Section = Section("Statistic4");
+        return panel;
+    }
 }

@@ -217,6 +217,40 @@ public class ScreenJobTests
         Assert.False(ui.pauseMenuOpen);
     }
 
+    [Fact]
+    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAndLOpensTheLogWithTheEntryReceived()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        var databank = ui.narrativeDatabase;
+        var scanner = Player.instance.scanner;
+        var equipment = Player.instance.equipment;
+        var entry = GameDefines.instance.databankEntries[0];
+        DatabankEntryData[] Listed() => databank.GetComponentsInChildren<DatabankEntryCard>().Select(card => card._targetEntry).ToArray();
+        Press("K");
+        Assert.True(databank.isOpen);
+        Assert.Empty(Listed());
+        Press("Escape");
+        Assert.False(databank.isOpen);
+
+        Press($"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
+        foreach (var (named, index) in new[] { (null, 1), (entry, 2), (entry, 3) })
+        {
+            var prop = ScriptableObject.CreateInstance<ScannableData>();
+            prop.onScanDatabankEntry = named;
+            Press("Use", 1);
+            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+            Assert.Equal(named == null ? 0 : 1, GameState.instance.discoveredDatabankEntries.Count);
+        }
+        var text = Logged(() => Press("K"));
+        Assert.True(databank.isOpen);
+        Assert.Contains("[UIManager] DatabankUI: Machines", text);
+        Assert.Equal(new[] { entry }, Listed());
+        Press("Escape");
+        Assert.False(databank.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+    }
+
     static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
     {
         var def = GameDefines.instance.buildableResources.OfType<V>().First();

@@ -28,7 +28,7 @@ public class GameState
 
 	public List<SolarEntity> solarCrystals;
 
-	public HashSet<DatabankEntryData> discoveredDatabankEntries;
+	public HashSet<DatabankEntryData> discoveredDatabankEntries = new HashSet<DatabankEntryData>();
 
 	public HashSet<DatabankEntryData> readDatabankEntries;
 

@@ -73,7 +73,7 @@ public class ScannableData : ScriptableObject {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void CompleteScan(PropStreaming.InstanceLookup lookup) {}
+	public void CompleteScan(PropStreaming.InstanceLookup lookup) { DiscoverDatabankEntry(); }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public Bounds GetBounds(in PropStreaming.SpawnData spawnData) { return default; }
@@ -82,7 +82,10 @@ public class ScannableData : ScriptableObject {
 	public void SetScanEffect(PropStreaming.InstanceLookup lookup, bool isOn) {}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void DiscoverDatabankEntry() {}
+	public void DiscoverDatabankEntry() {
+		if (onScanDatabankEntry != null)
+			GeneralSimManager.instance.SendMessageToServerFromClient(new UnlockDatabankEntryAction { actionType = NetworkAction.NetworkActionType.Databank, info = new UnlockDatabankEntryInfo { databankEntryID = SaveState.GetIdForDatabankEntry(onScanDatabankEntry) } });
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void PlaybackDialogue(string instigatingPlayer) {}

@@ -273,6 +273,7 @@ public class GameDefines : ScriptableObject
         SetupSpeakerInfoLookup();
         SetupFrequencyInfoLookup();
         SetupSmelterRecipeDictionary();
+        SaveState.databankEntryDict = databankEntries.ToDictionary(SaveState.GetIdForDatabankEntry);
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]

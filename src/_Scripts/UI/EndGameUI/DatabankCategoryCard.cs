@@ -70,4 +70,14 @@ public class DatabankCategoryCard : MouseInteraction {
         interactable = false;
         gameObject.SetActive(false);
     }
+
+    /// <summary>A category card's view as the databank's prefab held it: its background, name and collapse arrow.</summary>
+    public static DatabankCategoryCard CreateView(Transform parent) {
+        var card = UIMenu.CreatePart<DatabankCategoryCard>("DatabankCategoryCard", parent);
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.background = card.gameObject.AddComponent<Image>();
+        card.categoryName = UIMenu.CreatePart<TextMeshProUGUI>("Name", card.transform);
+        card.expandCollapseButtonText = UIMenu.CreatePart<TextMeshProUGUI>("ExpandCollapse", card.transform);
+        return card;
+    }
 }

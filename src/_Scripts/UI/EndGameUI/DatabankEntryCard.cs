@@ -56,4 +56,13 @@ public class DatabankEntryCard : MouseInteraction {
         interactable = false;
         gameObject.SetActive(false);
     }
+
+    /// <summary>An entry card's view as the databank's prefab held it: its title, link and description texts.</summary>
+    public static DatabankEntryCard CreateView(Transform parent) {
+        var card = UIMenu.CreatePart<DatabankEntryCard>("DatabankEntryCard", parent);
+        card.entryTitleText = UIMenu.CreatePart<TextMeshProUGUI>("Title", card.transform);
+        card.entryURL = UIMenu.CreatePart<TextMeshProUGUI>("Link", card.transform);
+        card.entryDescText = UIMenu.CreatePart<TextMeshProUGUI>("Description", card.transform);
+        return card;
+    }
 }
