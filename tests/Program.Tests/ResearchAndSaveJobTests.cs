@@ -84,6 +84,7 @@ public class ResearchAndSaveJobTests
         (tech, quests) = (TechTreeState.instance, PlayerQuestSystem.instance);
         Assert.Equal(new[] { 0, 1 }, quests.completedQuestIds);
         Assert.Equal(new[] { 2 }, quests.activeQuestIds);
+        Assert.True(quests.HasDialoguePlayed(GameDefines.instance.narrativeEntries[0]));
         Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
         Frames(2);
         Press("J");

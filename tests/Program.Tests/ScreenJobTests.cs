@@ -218,7 +218,7 @@ public class ScreenJobTests
     }
 
     [Fact]
-    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAndLOpensTheLogWithTheEntryReceived()
+    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAndNOpensTheLogWithTheEntryReceived()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
@@ -245,9 +245,22 @@ public class ScreenJobTests
         var text = Logged(() => Press("K"));
         Assert.True(databank.isOpen);
         Assert.Contains("[UIManager] DatabankUI: Machines", text);
+        Assert.DoesNotContain("Exception", text);
         Assert.Equal(new[] { entry }, Listed());
         Press("Escape");
         Assert.False(databank.isOpen);
+
+        var received = GameDefines.instance.narrativeEntries[0];
+        foreach (var open in new[] { "first", "again" })
+        {
+            text = Logged(() => Press("N"));
+            Assert.True(ui.logMenu.isOpen);
+            Assert.Contains(received.shortText, text);
+            Assert.DoesNotContain("Exception", text);
+            Assert.Equal(new[] { received }, ui.logMenu.logEntryPool.activeCards.Select(card => card.currentLogEntryInfo.narrativeEntry));
+            Press("Escape");
+            Assert.False(ui.logMenu.isOpen);
+        }
         Assert.False(ui.pauseMenuOpen);
     }
 

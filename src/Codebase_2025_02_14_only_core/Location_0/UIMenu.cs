@@ -123,6 +123,8 @@ public partial class UIManager : MonoBehaviour
         manager.machineMenus[(int)MachineTypeEnum.InfoTablet] = techTree;
         var databank = DatabankUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.WorkAnnex] = databank;
+        var log = LogUI.CreateView(manager.transform);
+        manager.machineMenus[(int)MachineTypeEnum.BeaconPylon] = log;
         var inventoryCrafting = InventoryAndCraftingUI.CreateView(manager.transform);
         manager.machineMenus[(int)MachineTypeEnum.ArtificerStation] = inventoryCrafting;
         UIPage.main.inventoryGridColumns = BaseResourceGridUI.SlotsSetup.MIN_COLUMNS;
@@ -130,7 +132,7 @@ public partial class UIManager : MonoBehaviour
         Player.instance.base_UI = InventoryUI.CreateView(manager.transform, "PlayerBase", InventoryConstants.NUM_INV_SLOTS).gridComponent;
         Player.instance.full_UI = InventoryUI.CreateView(manager.transform, "PlayerFull", InventoryConstants.NUM_INV_SLOTS).gridComponent;
         manager.RegisterMachineMenu(InventoryNavigator.CreateView(manager.transform, inventoryCrafting), MachineTypeEnum.Chest);
-        foreach (var menu in new CarouselMenu[] { journal, techTree, databank, inventoryCrafting, manager.powerMenu })
+        foreach (var menu in new CarouselMenu[] { journal, techTree, databank, log, inventoryCrafting, manager.powerMenu })
         {
             manager.RegisterCarouselMenu(menu);
             manager.uiMenus.Add(menu);
@@ -306,6 +308,7 @@ public partial class UIManager : MonoBehaviour
         else if (inputHandler.OpenTechTreeMenu) OpenCarouselMenu(techTreeMenu);
         else if (inputHandler.OpenJournalMenu) OpenCarouselMenu(journalMenu);
         else if (inputHandler.OpenDatabankMenu) OpenCarouselMenu(narrativeDatabase);
+        else if (inputHandler.OpenLogMenu) OpenCarouselMenu(logMenu);
         if (focusedMenu != null && focusedMenu.isOpen && machineMenus.Contains(focusedMenu)) focusedMenu.ProcessInput();
         
         bool freezeGameTime = false;

@@ -210,6 +210,7 @@ public class LogUI : CarouselMenu {
 
     public override void Open() {
         base.Open();
+        OnOpen();
     }
     public override void OnOpen() {
         SetCardSelected();
@@ -505,5 +506,18 @@ public class LogUI : CarouselMenu {
         if (inputJustEnabled == false) {
             Close(true);
         }
+    }
+
+    /// <summary>The log's view that the game scene held: its scroll view and entry container, and the entry and day card prefabs.</summary>
+    public static LogUI CreateView(Transform parent) {
+        var menu = CreatePart<LogUI>("LogUI", parent);
+        menu.canvasGroup = menu.gameObject.AddComponent<CanvasGroup>();
+        menu.myCanvas = menu.gameObject.AddComponent<Canvas>();
+        menu.myRaycaster = menu.gameObject.AddComponent<GraphicRaycaster>();
+        menu.menuType = CarouselMenuType.Log;
+        menu.scrollView = menu.entryContainer = CreatePart<RectTransform>("ScrollView", menu.transform);
+        menu.entryCardPrefab = LogEntryCard.CreateView(parent);
+        menu.categoryCardPrefab = LogCategoryCard.CreateView(parent);
+        return menu;
     }
 }

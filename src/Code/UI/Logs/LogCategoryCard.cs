@@ -132,4 +132,19 @@ public class LogCategoryCard : CardUI<LogUI.LogCategoryInfo>
     {
         this.menu.SetCategoryHovered(null);
     }
+
+    /// <summary>A day's card as the log's prefab held it: its label, collapse button and state groups.</summary>
+    public static LogCategoryCard CreateView(Transform parent)
+    {
+        var card = UIMenu.CreatePart<LogCategoryCard>("LogCategoryCard", parent);
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.canvasGroup = card.gameObject.AddComponent<CanvasGroup>();
+        card.categoryLabel = UIMenu.CreatePart<TextMeshProUGUI>("Label", card.transform);
+        card.expandCollapseButton = UIMenu.CreatePart<MouseInteraction>("ExpandCollapse", card.transform);
+        card.expandCollapseButtonText = UIMenu.CreatePart<TextMeshProUGUI>("Text", card.expandCollapseButton.transform);
+        card.newGroup = UIMenu.CreatePart<CanvasGroup>("New", card.transform);
+        card.selectedCG = UIMenu.CreatePart<CanvasGroup>("Selected", card.transform);
+        card.hoveredCG = UIMenu.CreatePart<CanvasGroup>("Hovered", card.transform);
+        return card;
+    }
 }

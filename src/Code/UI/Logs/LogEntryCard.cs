@@ -82,7 +82,7 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
         }
     }
 
-    public void Start()
+    public void Awake()
     {
         this.speakerCardPool = new CardUIPool<LogEntrySpeakerNameCard, SpeakerInfo>(this.speakerCardPrefab, this.speakerContainer);
         this.transcriptCardPool = new CardUIPool<LogEntryTranscriptCard, NarrativeEntryData>(this.transcriptCardPrefab, this.transcriptContainer);
@@ -278,5 +278,26 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
     public void ExitMouseHover()
     {
         this.menu.SetEntryHovered(null);
+    }
+
+    /// <summary>An entry card's view as the log's prefab held it: its timestamp, playback and collapse buttons, state groups, and the speaker and transcript containers with their card prefabs.</summary>
+    public static LogEntryCard CreateView(Transform parent)
+    {
+        var card = UIMenu.CreatePart<LogEntryCard>("LogEntryCard", parent);
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.timestamp = UIMenu.CreatePart<TextMeshProUGUI>("Timestamp", card.transform);
+        card.playbackButton = UIMenu.CreatePart<LogEntryPlaybackButton>("Playback", card.transform);
+        card.playbackButton.playIcon = new GameObject("Play");
+        card.playbackButton.pauseIcon = new GameObject("Pause");
+        card.expandCollapseButton = UIMenu.CreatePart<MouseInteraction>("ExpandCollapse", card.transform);
+        card.expandCollapseButtonText = UIMenu.CreatePart<TextMeshProUGUI>("Text", card.expandCollapseButton.transform);
+        card.newGroup = UIMenu.CreatePart<CanvasGroup>("New", card.transform);
+        card.selectedCG = UIMenu.CreatePart<CanvasGroup>("Selected", card.transform);
+        card.hoveredCG = UIMenu.CreatePart<CanvasGroup>("Hovered", card.transform);
+        card.speakerContainer = UIMenu.CreatePart<RectTransform>("Speakers", card.transform);
+        card.transcriptContainer = UIMenu.CreatePart<RectTransform>("Transcripts", card.transform);
+        card.speakerCardPrefab = LogEntrySpeakerNameCard.CreateView(parent);
+        card.transcriptCardPrefab = LogEntryTranscriptCard.CreateView(parent);
+        return card;
     }
 }

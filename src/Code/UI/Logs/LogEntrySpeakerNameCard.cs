@@ -18,4 +18,14 @@ public class LogEntrySpeakerNameCard : CardUI<SpeakerInfo>
     }
 
     public RectTransform xfm;
+
+    /// <summary>A speaker card's view as the log entry's prefab held it: the speaker's name.</summary>
+    public static LogEntrySpeakerNameCard CreateView(Transform parent)
+    {
+        var card = UIMenu.CreatePart<LogEntrySpeakerNameCard>("SpeakerCard", parent);
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.canvasGroup = card.gameObject.AddComponent<CanvasGroup>();
+        card.speaker = UIMenu.CreatePart<TextMeshProUGUI>("Speaker", card.transform);
+        return card;
+    }
 }

@@ -21,6 +21,7 @@ public class LogEntryTranscriptCard : CardUI<NarrativeEntryData>
 
     public override void Set(NarrativeEntryData entry)
     {
+        transcription.text = entry.shortText;
     }
 
     public void SetOffset(float offsetY)
@@ -43,5 +44,15 @@ public class LogEntryTranscriptCard : CardUI<NarrativeEntryData>
     public float GetHeight()
     {
         return this._minHeight;
+    }
+
+    /// <summary>A transcript card's view as the log entry's prefab held it: its text.</summary>
+    public static LogEntryTranscriptCard CreateView(Transform parent)
+    {
+        var card = UIMenu.CreatePart<LogEntryTranscriptCard>("TranscriptCard", parent);
+        card.xfm = card.gameObject.AddComponent<RectTransform>();
+        card.canvasGroup = card.gameObject.AddComponent<CanvasGroup>();
+        card.transcription = UIMenu.CreatePart<TextMeshProUGUI>("Transcription", card.transform);
+        return card;
     }
 }

@@ -36,6 +36,6 @@ public class TerminalManager : MonoBehaviour
 
     public void LogSignalData(NarrativeEntryData entry)
     {
-        MapDataCore.IL.signalData.Add(entry);
+        PlayerQuestSystem.instance.DialogueEntryPlayed(entry);
     }
 }
