@@ -138,9 +138,11 @@ public class GameJobTests
         Assert.True(startPlating.Evaluate(conditions));
         Assert.False(startBasics.Evaluate(conditions));
 
+        var quests = new GameObject("Quests").AddComponent<PlayerQuestSystem>();
+        EngineLoop.RunFrame();
         var entry = ScriptableObject.CreateInstance<NarrativeEntryData>();
         Assert.True(new TriggerSignal { signalEntry = entry }.Evaluate(conditions));
-        Assert.Contains(entry, MapDataCore.IL.signalData);
+        Assert.True(quests.HasDialoguePlayed(entry));
     }
 
     [Fact]
