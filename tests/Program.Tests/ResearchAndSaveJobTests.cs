@@ -42,7 +42,8 @@ public class ResearchAndSaveJobTests
     [Fact]
     public void ASmelterAndResearchFromTheStartFinishTheQuestsInOrderAndSpendTheStartingCores()
     {
-        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
         var unlocks = GameDefines.instance.unlocks;
@@ -103,6 +104,7 @@ public class ResearchAndSaveJobTests
         Assert.Equal(new[] { 0 }, PlayerQuestSystem.instance.activeQuestIds);
         Assert.Empty(PlayerQuestSystem.instance.completedQuestIds);
         Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+        Directory.Delete(dataPath, true);
     }
 
     static BuilderInfo Buildable<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();
