@@ -42,6 +42,8 @@ public class ResearchAndSaveJobTests
     [Fact]
     public void ASmelterAndResearchFromTheStartFinishTheQuestsInOrderAndSpendTheStartingCores()
     {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
         var unlocks = GameDefines.instance.unlocks;
@@ -74,11 +76,35 @@ public class ResearchAndSaveJobTests
         Assert.True(quests.IsQuestCompleted(allQuests[1]) && quests.IsQuestActive(allQuests[2]));
         Press("J");
         Assert.Equal(new[] { true, true, false }, UIManager.instance.journalMenu.allTasks["Tutorial"].OrderBy(t => t.id).Select(t => t.completed));
+        string Percents() => string.Join(" ", UIManager.instance.journalMenu.entryPool.activeCards.OrderBy(c => c.currentInfo.id).Select(c => c.progressPercent.text));
+        Assert.Equal("100% 100% 0%", Percents());
+        Press("Escape");
+        SaveAndQuitToTheMainMenu();
+        Press("Return");
+        WaitForTheGame();
+        (tech, quests) = (TechTreeState.instance, PlayerQuestSystem.instance);
+        Assert.Equal(new[] { 0, 1 }, quests.completedQuestIds);
+        Assert.Equal(new[] { 2 }, quests.activeQuestIds);
+        Assert.True(quests.HasDialoguePlayed(GameDefines.instance.narrativeEntries[0]));
         Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
+        Frames(2);
+        Press("J");
+        Assert.EndsWith(" 100% 100%", Percents());
         Assert.Equal(0, tech.NumCoresAvailable(red));
         Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
         Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId) || tech.IsUnlockActive(unlocks[4].uniqueId));
+
+        Press("F1");
+        for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        Frames(30);
+        for (int press = 0; press < 8 && MainMenuUI.instance.menuSelectionIndex != MainMenuUI.MainMenuOptions.NewGame; press++) Press("DownArrow");
+        Press("Return");
+        WaitForTheGame();
+        Assert.Equal(new[] { 0 }, PlayerQuestSystem.instance.activeQuestIds);
+        Assert.Empty(PlayerQuestSystem.instance.completedQuestIds);
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+        Directory.Delete(dataPath, true);
     }
 
     static BuilderInfo Buildable<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();

@@ -185,27 +185,82 @@ public class ScreenJobTests
         Assert.True(tree.isOpen);
         Assert.Contains("Copper Smelting, ACTIVE", text);
         Assert.Contains("Assembly, INACTIVE", text);
+        Assert.Contains("Lighting, INACTIVE", text);
         Assert.DoesNotContain("Agriculture", text);
         Assert.Equal(Unlock.TechCategory.Synthesis, tree.gridUI.curCategory);
-        Assert.Equal(2, tree.gridUI.tierUiList[0].numElementsInTier(0));
+        Assert.Equal(3, tree.gridUI.tierUiList[0].numElementsInTier(0));
         Assert.Equal(unlocks[0], tree.sidebarUI.CurrentUnlock);
 
         Press("Return");
         Assert.False(tech.IsUnlockActive(unlocks[0].uniqueId));
+        Assert.Equal(5, tech.NumCoresAvailable(red));
         Press("Return");
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId));
-        Assert.Equal(1, tech.NumCoresAvailable(red));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
 
         Scan(unlocks[1], 2);
         Assert.Equal(1, tech.unlockStates[unlocks[1].uniqueId].scansCompleted);
+        Assert.True(tech.IsUnlockActive(unlocks[1].uniqueId));
+        Assert.Equal(0, tech.NumCoresAvailable(red));
         Press("RightArrow");
         Assert.Equal(unlocks[1], tree.sidebarUI.CurrentUnlock);
         Press("Return");
         Assert.False(tech.IsUnlockActive(unlocks[1].uniqueId));
-        Assert.Equal(1, tech.NumCoresAvailable(red));
+        Assert.Equal(3, tech.NumCoresAvailable(red));
+        Press("RightArrow");
+        Assert.Equal(unlocks[4], tree.sidebarUI.CurrentUnlock);
+        Press("Return");
+        Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
 
         Press("Escape");
         Assert.False(tree.isOpen);
+        Assert.False(ui.pauseMenuOpen);
+    }
+
+    [Fact]
+    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAndNOpensTheLogWithTheEntryReceived()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        var databank = ui.narrativeDatabase;
+        var scanner = Player.instance.scanner;
+        var equipment = Player.instance.equipment;
+        var entry = GameDefines.instance.databankEntries[0];
+        DatabankEntryData[] Listed() => databank.GetComponentsInChildren<DatabankEntryCard>().Select(card => card._targetEntry).ToArray();
+        Press("K");
+        Assert.True(databank.isOpen);
+        Assert.Empty(Listed());
+        Press("Escape");
+        Assert.False(databank.isOpen);
+
+        Press($"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
+        foreach (var (named, index) in new[] { (null, 1), (entry, 2), (entry, 3) })
+        {
+            var prop = ScriptableObject.CreateInstance<ScannableData>();
+            prop.onScanDatabankEntry = named;
+            Press("Use", 1);
+            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+            Assert.Equal(named == null ? 0 : 1, GameState.instance.discoveredDatabankEntries.Count);
+        }
+        var text = Logged(() => Press("K"));
+        Assert.True(databank.isOpen);
+        Assert.Contains("[UIManager] DatabankUI: Machines", text);
+        Assert.DoesNotContain("Exception", text);
+        Assert.Equal(new[] { entry }, Listed());
+        Press("Escape");
+        Assert.False(databank.isOpen);
+
+        var received = GameDefines.instance.narrativeEntries[0];
+        foreach (var open in new[] { "first", "again" })
+        {
+            text = Logged(() => Press("N"));
+            Assert.True(ui.logMenu.isOpen);
+            Assert.Contains(received.shortText, text);
+            Assert.DoesNotContain("Exception", text);
+            Assert.Equal(new[] { received }, ui.logMenu.logEntryPool.activeCards.Select(card => card.currentLogEntryInfo.narrativeEntry));
+            Press("Escape");
+            Assert.False(ui.logMenu.isOpen);
+        }
         Assert.False(ui.pauseMenuOpen);
     }
 
