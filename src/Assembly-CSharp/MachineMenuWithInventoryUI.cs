@@ -77,6 +77,7 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 	{
 		_inventoryRef = newMachine;
 		_isOpen = true;
+		InventoryUIController.openMachine = newMachine;
 		Init();
 		TransitionIn();
 		OnOpen();
@@ -128,6 +129,7 @@ public abstract class MachineMenuWithInventoryUI<T> : UIMenu where T : struct, I
 			return;
 		}
 		_isOpen = false;
+		InventoryUIController.openMachine = default;
 		RunOnClose();
 		TransitionOut(true);
 	}

@@ -313,6 +313,7 @@ public abstract class UIMenu : MonoBehaviour
 
 	public void Close()
 	{
+		InventoryUIController.openMachine = default;
 		this.OnClose(true);
 		this.TransitionOut(false, false);
 	}
