@@ -330,6 +330,9 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 				outputGrayedOut.slot.icon.sprite = resourceInfo2.icon;
 				outputGrayedOut.slot.SetSimple(resourceInfo2.displayName);
 			}
+			inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), _inventoryRef, 0);
+			fuelInventoryUI.SetInventory(in scopeInst.GetFuelInventory(), _inventoryRef, 1);
+			outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), _inventoryRef, 2);
 		}
 		else
 		{

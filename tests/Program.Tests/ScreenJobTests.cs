@@ -209,6 +209,49 @@ public class ScreenJobTests
         Assert.False(ui.pauseMenuOpen);
     }
 
+    [Fact]
+    public void TheSmelterMenuShowsWhatTheSmelterHoldsAndOnceClosedTakesNoTransfer()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        Player.instance.toolbar.SetToolbarKey(0, GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
+        Press("Alpha1");
+        var builder = Player.instance.builder;
+        builder._hasRaycastHit = true;
+        builder._currentAimTarget = new Vector3Int(3000, 0, 3000);
+        builder._currentAimNormal = Vector3.up;
+        builder.UpdatePlacement();
+        Press("Mouse0");
+        var smelter = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000));
+        var menu = ui.smelterMenu;
+        var stacks = Player.instance.inventory.myInv.myStacks;
+        int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
+        string Shown(InventoryUI inventory) => string.Join(", ", inventory.slots.Where(s => s._resourceType?.uniqueId > 0).Select(s => s._resourceType.displayName + " " + s.count));
+        string Held(int index) => string.Join(", ", smelter.GetInventory(index).myStacks.Where(s => s.id > 0).Select(s => SaveState.GetResInfoFromId(s.id).displayName + " " + s.count));
+
+        ui.OpenMachineMenu(smelter);
+        Frames(2);
+        InventoryUIController.OnClick(stacks.Length - 1, SlotTransferMode.All);
+        InventoryUIController.OnClick(Slot(1), SlotTransferMode.All);
+        InventoryUIController.OnClick(Slot(3), SlotTransferMode.Half);
+        Frames(2);
+        var shown = new[] { menu.inputInventoryUI, menu.fuelInventoryUI, menu.outputInventoryUI }.Select(Shown).ToArray();
+        Assert.Equal(new[] { Held(0), Held(1), Held(2) }, shown);
+        Assert.StartsWith("Iron Ore", shown[0]);
+        Assert.Contains("Coal 5", string.Join(", ", shown));
+        Press("Escape");
+        Assert.False(menu.isOpen);
+
+        Press("Tab");
+        int coal = Slot(3), last = stacks.Length - 1;
+        InventoryUIController.OnClick(coal, SlotTransferMode.All);
+        Frames(1);
+        InventoryUIController.OnClick(last, SlotTransferMode.All);
+        Frames(1);
+        Assert.Equal(5, Player.instance.inventory.GetResourceCount(3));
+        Assert.Equal((3, 5), (stacks[last].id, stacks[last].count));
+    }
+
     static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
     {
         var def = GameDefines.instance.buildableResources.OfType<V>().First();
