@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class CraftingJobTests
@@ -50,5 +51,29 @@ public class CraftingJobTests
         Wait(2f);
         Assert.Equal((15, 10, 3), (Held(ironOre), Held(copperOre), Held(ironIngot)));
         Assert.Empty(queue.craftQueue);
+    }
+
+    [Fact]
+    public void ACraftByInputGivesWhatItsCraftsMake()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        const int copperOre = 2, copperIngot = 5, copperWire = 7;
+        InputQueue.Press("Tab");
+        Wait(0.1f);
+        var page = UIManager.instance.inventoryCraftingMenu.recipePage;
+        void Craft(int slot, string key, float seconds)
+        {
+            page._slotsPool[slot].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            InputQueue.Press(key);
+            Wait(seconds);
+        }
+
+        Craft(3, "V", 10f);
+        Assert.Equal((6, 0, 7), (Held(copperWire), Held(copperIngot), Held(copperOre)));
+        Craft(2, "V", 12f);
+        Assert.Equal((6, 5, 2), (Held(copperWire), Held(copperIngot), Held(copperOre)));
+        Craft(2, "V", 12f);
+        Assert.Equal((5, 2), (Held(copperIngot), Held(copperOre)));
+        Assert.True(Player.instance.crafting.craftingQueue.isEmpty);
     }
 }
