@@ -166,17 +166,24 @@ public class ScreenJobTests
         var red = ResearchCoreDefinition.CoreType.Red;
         var scanner = Player.instance.scanner;
         var equipment = Player.instance.equipment;
-        Press($"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
-        void Scan(Unlock unlock, int index)
+        string hotkey = $"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}";
+        Press(hotkey);
+        void Scan(Unlock unlock, int index, int frames = 60)
         {
             var prop = ScriptableObject.CreateInstance<ScannableData>();
             prop.unlock = unlock;
             Press("Use", 1);
             Assert.True(scanner.isUsing);
-            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+            for (int frame = 0; frame < frames; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
         }
         Scan(unlocks[0], 1);
         Assert.Equal(3, tech.NumCoresAvailable(red));
+        Assert.Equal(1f, Time.timeScale);
+        Scan(unlocks[1], 3, 3);
+        Assert.Equal(8f, Time.timeScale);
+        Press(hotkey);
+        Assert.Equal(1f, Time.timeScale);
+        Press(hotkey);
         Scan(unlocks[0], 1);
         Assert.Equal(1, tech.unlockStates[unlocks[0].uniqueId].scansCompleted);
 

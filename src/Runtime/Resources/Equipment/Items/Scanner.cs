@@ -186,6 +186,7 @@ public class Scanner : Equipment
 
             // Speed up game time. Should be multiplicative with any other time shifts on top of it.
             Time.timeScale = 8f;
+            targetScannable = scanData;
 
             if (scanProgress >= scanData.GetScanDuration())
             {
@@ -204,6 +205,7 @@ public class Scanner : Equipment
                     scanAction.GetInfo().ProcessOnClient();
                 
                 wasScanningTarget = false;
+                StopUsing();
             }
         }
     }
@@ -293,6 +295,7 @@ public class Scanner : Equipment
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void TurnOff()
     {
+        StopUsing();
         mainObj.SetActive(_isOn = false);
     }
 }
