@@ -38,7 +38,7 @@ public class SaveState
 
     [NonSerialized]
     [IgnoreMember]
-    public List<SerializedHostAction> mpHostCommands;
+    public List<SerializedHostAction> mpHostCommands = new List<SerializedHostAction>();
 
     [NonSerialized]
     [IgnoreMember]
@@ -2086,6 +2086,7 @@ public class SaveState
 
             if (doSaveMirror)
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(mirroredPath));
                 RodSerializer.SerializeRodFormat(mirroredPath, (writer) =>
                 {
                     writer.Write((byte)1);

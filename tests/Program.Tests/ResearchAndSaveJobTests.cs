@@ -160,6 +160,7 @@ public class ResearchAndSaveJobTests
         {
             Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
             Directory.Delete(dataPath, true);
+            if (Directory.Exists(dataPath + "_mirrored")) Directory.Delete(dataPath + "_mirrored", true);
         }
     }
 
@@ -211,6 +212,7 @@ public class ResearchAndSaveJobTests
         {
             Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
             Directory.Delete(dataPath, true);
+            if (Directory.Exists(dataPath + "_mirrored")) Directory.Delete(dataPath + "_mirrored", true);
         }
     }
 
