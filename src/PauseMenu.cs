@@ -396,7 +396,7 @@ public class PauseMenu : UIMenu
 		switch (menuSelectionIndex)
 		{
 			case 0:
-				Close();
+				UIManager.instance.CloseMenu(this);
 				break;
 			case 1:
 				SaveState.AutoSave();
@@ -827,6 +827,7 @@ public class PauseMenu : UIMenu
 		menu._settingsMenu = SettingsMenu.CreateView(menu.transform);
 		menu.settingsGroup = menu._settingsMenu.gameObject.AddComponent<CanvasGroup>();
 		menu.settingsGroup.alpha = 0f;
+		menu._settingsMenu.InitSettingsUI();
 		menu._friendsMenu = FriendsMenu.CreateView(menu.transform);
 		menu.confirmQuitSubmenu = new GameObject("ConfirmQuitPopup").AddComponent<ConfirmQuitPopup>();
 		menu.confirmQuitSubmenu.transform.SetParent(menu.transform);

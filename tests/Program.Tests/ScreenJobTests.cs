@@ -259,6 +259,51 @@ public class ScreenJobTests
         Assert.Equal((3, 5), (stacks[last].id, stacks[last].count));
     }
 
+    [Fact]
+    public void ThePauseMenuSavesWithoutErrorsResumesThroughUIManagerAndOpensTheSettings()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
+        try
+        {
+            StartupTests.StartNewGameFromTheMainMenu();
+            var ui = UIManager.instance;
+            var pause = ui.pauseMenu;
+            void Choose(PauseMenu.PauseMenuOptions option)
+            {
+                for (int press = 0; press < 20 && pause.menuSelectionIndex != (int)option; press++) Press(pause.menuSelectionIndex < (int)option ? "DownArrow" : "UpArrow");
+                Press("Return");
+            }
+
+            Press("Escape");
+            var state = SaveState.instance;
+            var text = Logged(() =>
+            {
+                Choose(PauseMenu.PauseMenuOptions.SaveGame);
+                for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
+            });
+            Assert.NotNull(state.replaySaveName);
+            Assert.DoesNotContain("could not write", text);
+            Assert.DoesNotContain("Exception", text);
+
+            Choose(PauseMenu.PauseMenuOptions.Resume);
+            Assert.False(pause.isOpen);
+            Assert.False(ui.hasOpenMenu);
+            Press("Escape");
+            Assert.True(ui.pauseMenuOpen && pause.isOpen);
+
+            text = Logged(() => Choose(PauseMenu.PauseMenuOptions.Settings));
+            Assert.True(pause.settingsMenu.hasFocus);
+            Assert.Contains("[SettingsMenu] Gameplay: Sprint False", text);
+            Assert.DoesNotContain("Exception", text);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
+    }
+
     static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
     {
         var def = GameDefines.instance.buildableResources.OfType<V>().First();
