@@ -1,4 +1,7 @@
+using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 using Assert = Xunit.Assert;
 
@@ -64,5 +67,71 @@ public class SettingsJobTests
         Assert.True(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
         Assert.Equal(20f, Settings.instance.floatSettings[SettingsOptions.Volume_Music].value);
         Assert.Equal("Resolution: 1920x1080", Settings.instance.stringSettings[SettingsOptions.Resolutions].value);
+    }
+
+    static void Press(string key, int frames = 3)
+    {
+        InputQueue.Press(key);
+        for (int frame = 0; frame < frames; frame++) EngineLoop.RunFrame();
+    }
+
+    static string OpenTheMainMenuSettings()
+    {
+        Press("F1");
+        for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+        for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+        var menu = MainMenuUI.instance;
+        for (int i = 0; i < menu.menuSelections.Length && menu.menuSelectionIndex != MainMenuUI.MainMenuOptions.Settings; i++) Press("DownArrow");
+        var text = Logged(() => Press("Return"));
+        Assert.True(menu.settingsMenu.hasFocus);
+        return text;
+    }
+
+    static string Logged(System.Action action)
+    {
+        var log = new StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        try { action(); }
+        finally { System.Console.SetOut(stdout); }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void TheSettingsScreensShowTheKeptSettingsAndTheFrameRatePickedSurvivesARestart()
+    {
+        PlayerPrefs.DeleteAll();
+        StartupTests.StartNewGameFromTheMainMenu();
+        Assert.Contains("Gameplay: Sprint False, Fov 0", OpenTheMainMenuSettings());
+        var lookup = MainMenuUI.instance.settingsMenu.settingsLookup;
+        lookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
+        lookup[SettingsOptions.Fov].UI.slider.slider.onValueChanged.Invoke(90f);
+        var dropdown = lookup[SettingsOptions.FramerateLimiter].UI.dropdown;
+        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        dropdown.GetComponent<Button>().onClick.Invoke();
+        Assert.True(dropdown.ShowingOptions);
+        dropdown.GetComponent<Button>().onClick.Invoke();
+        Assert.False(dropdown.ShowingOptions);
+        dropdown.GetComponent<Button>().onClick.Invoke();
+        dropdown.options[3].OnPointerClick(click);
+        Assert.False(dropdown.ShowingOptions);
+        Assert.Equal("60FPS", Settings.instance.stringSettings[SettingsOptions.FramerateLimiter].value);
+        Press("Escape");
+
+        Settings.ResetDefaults();
+        StartupTests.StartNewGameFromTheMainMenu();
+        const string kept = "Gameplay: Sprint True, Fov 90; Audio: Volume_Master 70, Volume_Music 65; Video: VSync False, FramerateLimiter 60FPS";
+        var pause = UIManager.instance.pauseMenu;
+        Press("Escape");
+        for (int i = 0; i < 8 && pause.menuSelectionIndex != (int)PauseMenu.PauseMenuOptions.Settings; i++) Press("DownArrow");
+        Assert.Contains(kept, Logged(() => Press("Return")));
+        Assert.Contains(kept, OpenTheMainMenuSettings());
+        lookup = MainMenuUI.instance.settingsMenu.settingsLookup;
+        Assert.True(lookup[SettingsOptions.Sprint].UI.toggle.currentState);
+        Assert.Equal(90f, lookup[SettingsOptions.Fov].UI.slider.currentValue);
+        Assert.Equal(3, lookup[SettingsOptions.FramerateLimiter].UI.dropdown.curSelection);
+        lookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
+        Assert.False(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
+        Press("Escape");
     }
 }

@@ -205,6 +205,18 @@ public class SettingsTab : MonoBehaviour
         scrollbar.value = 1f / (scrollHeight / _optionSelected);
     }
 
+    public void RefreshUI()
+    {
+        var settings = Settings.instance;
+        foreach (var option in options)
+        {
+            if (option.UI.IsToggle) option.UI.toggle.Set(settings.boolSettings[option.setting].value);
+            if (option.UI.IsSlider) option.UI.slider.SetWithoutNotify(settings.floatSettings[option.setting].value);
+            if (option.UI.IsDropdown) option.UI.dropdown.curSelection = Mathf.Max(0, option.UI.dropdown.listEntries.IndexOf(settings.stringSettings[option.setting].value));
+        }
+        RefreshText();
+    }
+
     public void RefreshText()
     {
         _tabText.text = tabTitle;

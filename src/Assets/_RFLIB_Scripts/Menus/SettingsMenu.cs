@@ -688,7 +688,7 @@ public partial class SettingsMenu : MonoBehaviour {
         Cursor.lockState = CursorLockMode.None;
 
         foreach (var elem in tabs) {
-            elem.RefreshText();
+            elem.RefreshUI();
         }
 
         var rectXfms = GetComponentsInChildren<RectTransform>();
@@ -771,6 +771,12 @@ public partial class SettingsMenu : MonoBehaviour {
                 ui.dropdown.listOptionPrefab.gameObject.SetActive(false);
                 ui.dropdown.listOptionPrefab.transform.SetParent(ui.transform);
                 ui.dropdown.listParent.gameObject.transform.SetParent(ui.dropdown.transform);
+                ui.dropdown.rectTransform = ui.dropdown.gameObject.AddComponent<RectTransform>();
+                ui.dropdown.originalTransformParent = ui.xfm;
+                ui.dropdown.orderingTransformParent = UIMenu.CreatePart<RectTransform>("DropdownOrdering", menu.transform);
+                ui.dropdown.viewportBounds = UIMenu.CreatePart<RectTransform>("Viewport", ui.dropdown.transform);
+                ui.dropdown.scrollbar = UIMenu.CreatePart<Scrollbar>("Scrollbar", ui.dropdown.transform);
+                ui.dropdown.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.dropdown.ToggleList());
                 new GameObject("Value").AddComponent<TMPro.TextMeshProUGUI>().transform.SetParent(ui.dropdown.transform);
             } else {
                 ui.settingType = GameSettingUI.SettingType.Slider;
