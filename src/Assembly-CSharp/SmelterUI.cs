@@ -330,9 +330,15 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 				outputGrayedOut.slot.icon.sprite = resourceInfo2.icon;
 				outputGrayedOut.slot.SetSimple(resourceInfo2.displayName);
 			}
-			inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), _inventoryRef, 0);
-			fuelInventoryUI.SetInventory(in scopeInst.GetFuelInventory(), _inventoryRef, 1);
-			outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), _inventoryRef, 2);
+			for (int k = 0; k < scopeInst.GetInputInventory().numSlots; k++)
+			{
+				inputInventoryUI.slots[k].SetSlot(scopeInst.GetInputInventory().myStacks[k]);
+			}
+			for (int l = 0; l < scopeInst.GetOutputInventory().numSlots; l++)
+			{
+				outputInventoryUI.slots[l].SetSlot(scopeInst.GetOutputInventory().myStacks[l]);
+			}
+			fuelInventoryUI.slots[0].SetSlot(scopeInst.GetFuelInventory().myStacks[0]);
 		}
 		else
 		{

@@ -248,6 +248,10 @@ public class ScreenJobTests
         Assert.Contains("Coal 5", string.Join(", ", shown));
         Press("Escape");
         Assert.False(menu.isOpen);
+        var text = Logged(() => { ui.OpenMachineMenu(smelter); Frames(2); });
+        Assert.DoesNotContain("Exception", text);
+        Assert.Equal(shown, new[] { menu.inputInventoryUI, menu.fuelInventoryUI, menu.outputInventoryUI }.Select(Shown));
+        Press("Escape");
 
         Press("Tab");
         int coal = Slot(3), last = stacks.Length - 1;
