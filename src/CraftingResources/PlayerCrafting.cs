@@ -259,7 +259,8 @@ public partial class PlayerCrafting : MonoBehaviour
     {
         CheckForUnlocks();
         InitDictionaryState();
-        int held = Mathf.Min(quantity, inventory.GetResourceCount(targetResource.uniqueId)), made = targetResource.recipe == null ? 1 : targetResource.recipe.outputQuantities[0];
+        int held = Mathf.Min(quantity, inventory.GetResourceCount(targetResource.uniqueId));
+        int made = targetResource.recipe == null ? 1 : targetResource.recipe.outputQuantities[0];
         QueuedCraftable rootCraftable = new QueuedCraftable(null, targetResource, held + (quantity - held + made - 1) / made * made, -1, 0, false);
         RecursiveCraft_Helper(targetResource, quantity, ref rootCraftable);
         return craftingQueue.TryStartCraft(rootCraftable);
