@@ -186,6 +186,7 @@ public class ResearchAndSaveJobTests
         {
             Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
             Directory.Delete(dataPath, true);
+            if (Directory.Exists(dataPath + "_mirrored")) Directory.Delete(dataPath + "_mirrored", true);
         }
     }
 
@@ -237,6 +238,7 @@ public class ResearchAndSaveJobTests
         {
             Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
             Directory.Delete(dataPath, true);
+            if (Directory.Exists(dataPath + "_mirrored")) Directory.Delete(dataPath + "_mirrored", true);
         }
     }
 

@@ -166,17 +166,24 @@ public class ScreenJobTests
         var red = ResearchCoreDefinition.CoreType.Red;
         var scanner = Player.instance.scanner;
         var equipment = Player.instance.equipment;
-        Press($"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
-        void Scan(Unlock unlock, int index)
+        string hotkey = $"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}";
+        Press(hotkey);
+        void Scan(Unlock unlock, int index, int frames = 60)
         {
             var prop = ScriptableObject.CreateInstance<ScannableData>();
             prop.unlock = unlock;
             Press("Use", 1);
             Assert.True(scanner.isUsing);
-            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
+            for (int frame = 0; frame < frames; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
         }
         Scan(unlocks[0], 1);
         Assert.Equal(3, tech.NumCoresAvailable(red));
+        Assert.Equal(1f, Time.timeScale);
+        Scan(unlocks[1], 3, 3);
+        Assert.Equal(8f, Time.timeScale);
+        Press(hotkey);
+        Assert.Equal(1f, Time.timeScale);
+        Press(hotkey);
         Scan(unlocks[0], 1);
         Assert.Equal(1, tech.unlockStates[unlocks[0].uniqueId].scansCompleted);
 
@@ -262,6 +269,98 @@ public class ScreenJobTests
             Assert.False(ui.logMenu.isOpen);
         }
         Assert.False(ui.pauseMenuOpen);
+    }
+
+    [Fact]
+    public void TheSmelterMenuShowsWhatTheSmelterHoldsAndOnceClosedTakesNoTransfer()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
+        Player.instance.toolbar.SetToolbarKey(0, GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
+        Press("Alpha1");
+        var builder = Player.instance.builder;
+        builder._hasRaycastHit = true;
+        builder._currentAimTarget = new Vector3Int(3000, 0, 3000);
+        builder._currentAimNormal = Vector3.up;
+        builder.UpdatePlacement();
+        Press("Mouse0");
+        var smelter = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000));
+        var menu = ui.smelterMenu;
+        var stacks = Player.instance.inventory.myInv.myStacks;
+        int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
+        string Shown(InventoryUI inventory) => string.Join(", ", inventory.slots.Where(s => s._resourceType?.uniqueId > 0).Select(s => s._resourceType.displayName + " " + s.count));
+        string Held(int index) => string.Join(", ", smelter.GetInventory(index).myStacks.Where(s => s.id > 0).Select(s => SaveState.GetResInfoFromId(s.id).displayName + " " + s.count));
+
+        ui.OpenMachineMenu(smelter);
+        Frames(2);
+        InventoryUIController.OnClick(stacks.Length - 1, SlotTransferMode.All);
+        InventoryUIController.OnClick(Slot(1), SlotTransferMode.All);
+        InventoryUIController.OnClick(Slot(3), SlotTransferMode.Half);
+        Frames(2);
+        var shown = new[] { menu.inputInventoryUI, menu.fuelInventoryUI, menu.outputInventoryUI }.Select(Shown).ToArray();
+        Assert.Equal(new[] { Held(0), Held(1), Held(2) }, shown);
+        Assert.StartsWith("Iron Ore", shown[0]);
+        Assert.Contains("Coal 5", string.Join(", ", shown));
+        Press("Escape");
+        Assert.False(menu.isOpen);
+        var text = Logged(() => { ui.OpenMachineMenu(smelter); Frames(2); });
+        Assert.DoesNotContain("Exception", text);
+        Assert.Equal(shown, new[] { menu.inputInventoryUI, menu.fuelInventoryUI, menu.outputInventoryUI }.Select(Shown));
+        Press("Escape");
+
+        Press("Tab");
+        int coal = Slot(3), last = stacks.Length - 1;
+        InventoryUIController.OnClick(coal, SlotTransferMode.All);
+        Frames(1);
+        InventoryUIController.OnClick(last, SlotTransferMode.All);
+        Frames(1);
+        Assert.Equal(5, Player.instance.inventory.GetResourceCount(3));
+        Assert.Equal((3, 5), (stacks[last].id, stacks[last].count));
+    }
+
+    [Fact]
+    public void ThePauseMenuSavesWithoutErrorsResumesThroughUIManagerAndOpensTheSettings()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
+        try
+        {
+            StartupTests.StartNewGameFromTheMainMenu();
+            var ui = UIManager.instance;
+            var pause = ui.pauseMenu;
+            void Choose(PauseMenu.PauseMenuOptions option)
+            {
+                for (int press = 0; press < 20 && pause.menuSelectionIndex != (int)option; press++) Press(pause.menuSelectionIndex < (int)option ? "DownArrow" : "UpArrow");
+                Press("Return");
+            }
+
+            Press("Escape");
+            var state = SaveState.instance;
+            var text = Logged(() =>
+            {
+                Choose(PauseMenu.PauseMenuOptions.SaveGame);
+                for (var deadline = DateTime.Now.AddSeconds(10); state.replaySaveName == null && DateTime.Now < deadline; System.Threading.Thread.Sleep(20)) { }
+            });
+            Assert.NotNull(state.replaySaveName);
+            Assert.DoesNotContain("could not write", text);
+            Assert.DoesNotContain("Exception", text);
+
+            Choose(PauseMenu.PauseMenuOptions.Resume);
+            Assert.False(pause.isOpen);
+            Assert.False(ui.hasOpenMenu);
+            Press("Escape");
+            Assert.True(ui.pauseMenuOpen && pause.isOpen);
+
+            text = Logged(() => Choose(PauseMenu.PauseMenuOptions.Settings));
+            Assert.True(pause.settingsMenu.hasFocus);
+            Assert.Contains("[SettingsMenu] Gameplay: Sprint False", text);
+            Assert.DoesNotContain("Exception", text);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
     }
 
     static MachineInstanceRef<T> Build<T, V>(Vector3Int cell) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
