@@ -185,6 +185,11 @@ public partial class PlayerBuilder : MonoBehaviour
         }
         _machineInstanceDefaultBuilder = gameObject.AddComponent<MachineInstanceDefaultBuilder>();
         _structureBuilder = gameObject.AddComponent<StructureBuilder>();
+        _stairBuilder = gameObject.AddComponent<StairsBuilder>();
+        _waterWheelBuilder = gameObject.AddComponent<WaterWheelBuilder>();
+        _powerGeneratorBuilder = gameObject.AddComponent<PowerGeneratorBuilder>();
+        _researchCoreBuilderBuilder = gameObject.AddComponent<ResearchCoreBuilder>();
+        _explosiveBuilder = gameObject.AddComponent<ExplosiveBuilder>();
         MachineBasedLogisticsObject aim = gameObject.AddComponent<MachineBasedLogisticsObject>();
         foreach (ProceduralBuilder builder in GetComponents<ProceduralBuilder>())
         {

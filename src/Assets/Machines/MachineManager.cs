@@ -314,7 +314,7 @@ public partial class MachineManager
     public void Destroy<T>(MachineInstanceRef<T> miref) where T : struct, IMachineInstance<T> {
         IUntypedMachineInstance val = GetReadonlyUntyped(miref);
         val.OnDestroy(miref.AsGeneric());
-        for (int i = 0; i < miref.GetInventoriesList().Length; i++) {
+        for (int i = 0; miref.GetInventoriesList() != null && i < miref.GetInventoriesList().Length; i++) {
             miref.GetInventoriesList()[i].OnInventoryDestroyService(miref);
         }
         
@@ -328,7 +328,7 @@ public partial class MachineManager
     public void Destroy(GenericMachineInstanceRef miref) {
         IUntypedMachineInstance val = miref.GetReadonlyUntyped();
         val.OnDestroy(miref.AsGeneric());
-        for (int i = 0; i < miref.GetInventoriesList().Length; i++) {
+        for (int i = 0; miref.GetInventoriesList() != null && i < miref.GetInventoriesList().Length; i++) {
             miref.GetInventoriesList()[i].OnInventoryDestroyService(miref);
         }
         

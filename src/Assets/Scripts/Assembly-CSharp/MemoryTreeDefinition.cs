@@ -32,6 +32,8 @@ public class MemoryTreeDefinition : MachineDefinition<MemoryTreeInstance, Memory
 	public override void InitInstance(ref MemoryTreeInstance newInstance)
 	{
 		newInstance._myDef = this;
+		newInstance.commonInfo.inventories = new Inventory[1];
+		newInstance.commonInfo.inventories[0].InitData();
 		newInstance.Init();
 	}
 
