@@ -12,7 +12,7 @@ public class ExplosiveBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnShow()
 	{
-		newBuildInfo = new ExplosiveBuildInfo();
+		newBuildInfo = new ExplosiveBuildInfo { machineDef = (IMachineDefinition)curBuilderInfo, machineId = ((IMachineDefinition)curBuilderInfo).MACHINE_ID };
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -41,6 +41,7 @@ public class ExplosiveBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override BuildMachineAction GenerateNetworkData()
 	{
+		newBuildInfo.SetPlacement(curGridPlacement);
 		return new ExplosiveBuildAction { info = newBuildInfo };
 	}
 

@@ -241,7 +241,10 @@ public class StairsBuilder : ProceduralBuilder
         }
         
         if (!useEndPoint)
+        {
+            stairsBuildInfo.startCorner = curGridPlacement.gridMin;
             return;
+        }
         
         RefreshHolograms();
 
