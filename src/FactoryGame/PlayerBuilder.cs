@@ -189,6 +189,7 @@ public partial class PlayerBuilder : MonoBehaviour
         _waterWheelBuilder = gameObject.AddComponent<WaterWheelBuilder>();
         _powerGeneratorBuilder = gameObject.AddComponent<PowerGeneratorBuilder>();
         _researchCoreBuilderBuilder = gameObject.AddComponent<ResearchCoreBuilder>();
+        foreach (ResearchCoreDefinition core in GameDefines.instance.coreTypes) _researchCoreBuilderBuilder.pools[(int)core.coreType] = new ResearchCoreUnitPool { poolPrefab = new GameObject("ResearchCoreUnit").AddComponent<ResearchCoreVisuals>() };
         _explosiveBuilder = gameObject.AddComponent<ExplosiveBuilder>();
         MachineBasedLogisticsObject aim = gameObject.AddComponent<MachineBasedLogisticsObject>();
         foreach (ProceduralBuilder builder in GetComponents<ProceduralBuilder>())

@@ -236,8 +236,12 @@ public class ResearchCoreBuilder : ProceduralBuilder
         }
         else
         {
-            startPoint = currentAimTarget;
+            startPoint = endPoint = currentAimTarget;
             UpdateStartPoint(startPoint);
+            if (coreUnits.Count == 0)
+            {
+                AddNewInstance();
+            }
         }
     }
 
