@@ -43,6 +43,31 @@ public class BuildJobTests
 
     static GenericMachineInstanceRef MachineAt(Vector3Int cell) => WorldGrid.inst.GetMachineInstanceRefAt(cell);
 
+    static bool AnyCellTaken(GridInfo box) => WorldGrid.inst.occupiedCells.Keys.Any(cell => cell.x >= box.xMin && cell.x <= box.xMax && cell.y >= box.yMin && cell.y <= box.yMax && cell.z >= box.zMin && cell.z <= box.zMax);
+
+    static void Craft(int resId)
+    {
+        GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = resId, amount = 1 });
+        for (int frame = 0; frame < 60 * 90 && Player.instance.inventory.GetResourceCount(resId) == 0; frame++) EngineLoop.RunFrame();
+    }
+
+    static void BuildAt(BuilderInfo info, Vector3Int cell)
+    {
+        Aim(cell, Vector3.up);
+        Press("Use");
+        if (info is ConveyorDefinition || info is HighVoltageCableDefinition) Press("Use");
+    }
+
+    static void DigOre(params Vector3[] points)
+    {
+        var equipment = Player.instance.equipment;
+        var mole = equipment.GetAllEquipment<TerrainManipulator>().Single();
+        Press($"Hotkey{System.Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == mole) + 1}");
+        Press("SwapVariation");
+        Press("Use");
+        foreach (var point in points) mole.Use(new RaycastHit { point = point, normal = Vector3.up });
+    }
+
     [Fact]
     public void ThePlayerBuildsErasesAndRotatesMachinesFromTheToolbar()
     {
@@ -126,7 +151,7 @@ public class BuildJobTests
             Press("Use");
             Assert.Equal(1, Count(first));
             Assert.False(MachineAt(firstCell).IsValid());
-            Assert.DoesNotContain(WorldGrid.inst.occupiedCells.Keys, cell => cell.x >= erased.xMin && cell.x <= erased.xMax && cell.y >= erased.yMin && cell.y <= erased.yMax && cell.z >= erased.zMin && cell.z <= erased.zMax);
+            Assert.False(AnyCellTaken(erased));
             Press("Erase");
             Assert.False(Player.instance.builder.InEraseMode);
 
@@ -139,6 +164,33 @@ public class BuildJobTests
             Press("RotateRight");
             Assert.Equal((rotation + 1) % 4, MachineAt(lastCell).GetGridInfo().rotationIndex);
         }
+
+        DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f), new Vector3(24.5f, 2f, 24.5f));
+        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(part);
+        x = 2000;
+        foreach (var info in GameDefines.instance.buildableResources.Where(info => info.builderType != BuilderInfo.BuilderType.MassTransitBuilder && !(info is PlanterDefinition || info is FloorDefinition)))
+        {
+            if (Count(info) == 0) Craft(info.uniqueId);
+            Select(info);
+            int count = Count(info);
+            var cell = new Vector3Int(x += 8, 0, 2200);
+            BuildAt(info, cell);
+            Assert.True(MachineAt(cell).IsValid(), info.displayName);
+            Assert.Equal((info, count - 1), (MachineAt(cell).builderInfo, Count(info)));
+            var erased = MachineAt(cell).GetGridInfo();
+            Press("Erase");
+            Aim((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+            Press("Use");
+            Press("Erase");
+            Frames(1);
+            Assert.Equal(count, Count(info));
+            Assert.False(AnyCellTaken(erased));
+            BuildAt(info, cell);
+            Assert.Equal(info, MachineAt(cell).builderInfo);
+        }
+        int tick = MachineManager.instance.curTick;
+        Frames(30);
+        Assert.True(MachineManager.instance.curTick > tick);
 
         StartupTests.StartNewGameFromTheMainMenu();
         Assert.Empty(WorldGrid.inst.occupiedCells);
