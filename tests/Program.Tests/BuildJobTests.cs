@@ -21,10 +21,16 @@ public class BuildJobTests
         Frames(2);
     }
 
-    static void Select(BuilderInfo info)
+    /// <summary>The player's way to a buildable: Z opens the shortcut editor, W/S walk its tools page to the item's inventory slot, Return puts it on the first toolbar slot, Escape closes it, Alpha1 selects it.</summary>
+    internal static void Select(BuilderInfo info)
     {
-        Player.instance.toolbar.SetToolbarKey(0, info);
-        Press("Toolbar1");
+        var tools = UIManager.instance.editShortcutMenu.toolsMenu;
+        int slot = System.Array.FindIndex(Player.instance.inventory.myInv.myStacks, stack => stack.id == info.uniqueId);
+        Press("Z");
+        for (int step = 0; step < 64 && tools.selectedIndex != slot; step++) Press(tools.selectedIndex < slot ? "W" : "S");
+        Press("Return");
+        Press("Escape");
+        Press("Alpha1");
     }
 
     static void Aim(Vector3 point, Vector3 normal)

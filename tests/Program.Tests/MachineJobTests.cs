@@ -357,11 +357,7 @@ public class MachineJobTests
         Frames(2);
     }
 
-    static void Select(BuilderInfo info)
-    {
-        Player.instance.toolbar.SetToolbarKey(0, info);
-        Press("Toolbar1");
-    }
+    static void Select(BuilderInfo info) => BuildJobTests.Select(info);
 
     static void BuildAt(Vector3 point)
     {

@@ -80,9 +80,7 @@ public class PlayerJobTests
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var player = Player.instance;
-        player.toolbar.SetToolbarKey(0, GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
-        InputQueue.Press("Alpha1");
-        EngineLoop.RunFrame();
+        BuildJobTests.Select(GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
         player.builder._hasRaycastHit = true;
         player.builder._currentAimTarget = new Vector3Int(3000, 0, 3000);
         player.builder._currentAimNormal = Vector3.up;

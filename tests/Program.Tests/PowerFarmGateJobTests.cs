@@ -12,9 +12,7 @@ public class PowerFarmGateJobTests
 
     static void BuildCable(Vector3Int startPort, Vector3Int endPort)
     {
-        Player.instance.toolbar.SetToolbarKey(0, GameDefines.instance.buildableResources.OfType<HighVoltageCableDefinition>().First());
-        InputQueue.Press("Toolbar1");
-        Frames(2);
+        BuildJobTests.Select(GameDefines.instance.buildableResources.OfType<HighVoltageCableDefinition>().First());
         foreach (Vector3Int port in new[] { startPort, endPort })
         {
             Player.instance.builder._hasRaycastHit = true;

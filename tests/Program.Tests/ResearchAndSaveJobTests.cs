@@ -56,8 +56,7 @@ public class ResearchAndSaveJobTests
         var x = 4000;
         foreach (var info in new BuilderInfo[] { Buildable<AssemblerDefinition>(), Buildable<SmelterDefinition>() })
         {
-            Player.instance.toolbar.SetToolbarKey(0, info);
-            Press("Toolbar1");
+            BuildJobTests.Select(info);
             var builder = Player.instance.builder;
             builder._hasRaycastHit = true;
             builder._currentAimTarget = new Vector3(x += 10, 0, 4000);

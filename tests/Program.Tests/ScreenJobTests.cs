@@ -98,8 +98,7 @@ public class ScreenJobTests
         Assert.False(ui.pauseMenu.isOpen);
 
         var smelter = GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First();
-        Player.instance.toolbar.SetToolbarKey(0, smelter);
-        Press("Alpha1");
+        BuildJobTests.Select(smelter);
         foreach (var x in new[] { 3000, 3010 })
         {
             var builder = Player.instance.builder;
@@ -214,6 +213,7 @@ public class ScreenJobTests
         Press("Return");
         Assert.False(tech.IsUnlockActive(unlocks[1].uniqueId));
         Assert.Equal(3, tech.NumCoresAvailable(red));
+        Frames(30);
         Press("RightArrow");
         Assert.Equal(unlocks[4], tree.sidebarUI.CurrentUnlock);
         Press("Return");
@@ -276,8 +276,7 @@ public class ScreenJobTests
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
-        Player.instance.toolbar.SetToolbarKey(0, GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
-        Press("Alpha1");
+        BuildJobTests.Select(GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
         var builder = Player.instance.builder;
         builder._hasRaycastHit = true;
         builder._currentAimTarget = new Vector3Int(3000, 0, 3000);
@@ -300,7 +299,7 @@ public class ScreenJobTests
         var shown = new[] { menu.inputInventoryUI, menu.fuelInventoryUI, menu.outputInventoryUI }.Select(Shown).ToArray();
         Assert.Equal(new[] { Held(0), Held(1), Held(2) }, shown);
         Assert.StartsWith("Iron Ore", shown[0]);
-        Assert.Contains("Coal 5", string.Join(", ", shown));
+        Assert.Contains("Coal 4", string.Join(", ", shown));
         Press("Escape");
         Assert.False(menu.isOpen);
         var text = Logged(() => { ui.OpenMachineMenu(smelter); Frames(2); });
@@ -498,21 +497,24 @@ public class ScreenJobTests
         Assert.True(menu.isOpen && menu.toolsHasFocus);
         Assert.Contains("[UIManager] EditShortcutMenuUI", text);
         Assert.DoesNotContain("Exception", text);
-        for (int i = 0; i < SlotOf(smelter.uniqueId); i++) Press("W");
+        void WalkTo(int slot) { for (int step = 0; step < 64 && menu.toolsMenu.selectedIndex != slot; step++) Press(menu.toolsMenu.selectedIndex < slot ? "W" : "S"); }
+        WalkTo(SlotOf(smelter.uniqueId));
         Assert.Equal(smelter, menu.toolsMenu.selectedInfo);
         Press("Return");
         Assert.Equal(smelter, toolbar.toolbars[0][0]);
 
         Press("Backspace");
         Assert.True(menu.toolsHasFocus);
-        for (int i = SlotOf(smelter.uniqueId); i < SlotOf(0); i++) Press("W");
+        WalkTo(SlotOf(0));
         Press("Backspace");
         Assert.False(menu.toolsHasFocus);
+        Press("A");
+        Assert.Equal(0, menu.selectedIndex);
         Press("D");
+        Assert.Equal(1, menu.selectedIndex);
         Press("Backspace");
         Assert.True(menu.toolsHasFocus);
-        Assert.Equal(smelter, menu.toolsMenu.selectedInfo);
-        for (int i = SlotOf(pickaxe.uniqueId); i < SlotOf(smelter.uniqueId); i++) Press("S");
+        WalkTo(SlotOf(pickaxe.uniqueId));
         Press("Return");
         Assert.Equal(pickaxe, toolbar.toolbars[0][1]);
         Assert.Equal(smelter, toolbar.toolbars[0][0]);

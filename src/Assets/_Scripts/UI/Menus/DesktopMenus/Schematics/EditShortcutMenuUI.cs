@@ -138,8 +138,8 @@ public class EditShortcutMenuUI : UIMenu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ProcessInput()
     {
-        toolsMenu.ProcessInput();
         ProcessButtons();
+        toolsMenu.ProcessInput();
         ProcessJoysticks();
     }
 
