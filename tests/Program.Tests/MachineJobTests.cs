@@ -317,13 +317,40 @@ public class MachineJobTests
         Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
         int cores = tech.NumCoresAvailable(red);
 
-        var core = Build<ResearchCoreInstance, ResearchCoreDefinition>(new Vector3Int(500, 10, 500), 0);
+        var coreInfo = Shipped<ResearchCoreDefinition>();
+        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
+        Craft(coreInfo);
+        Select(coreInfo);
+        var cell = new Vector3Int(500, 0, 500);
+        BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
+        Assert.True(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
         Assert.True(tech.NumCoresAvailable(red) > cores);
         Scan(unlocks[4], 4);
         Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
         Assert.Equal(cores, tech.NumCoresAvailable(red));
-        Assert.True(new EraseMachineInfo { machineIDs = new[] { core.instanceId } }.EraseMachines());
+
+        string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString());
+        System.Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
+        try
+        {
+            ResearchAndSaveJobTests.SaveAndQuitToTheMainMenu();
+            Press("Return");
+            ResearchAndSaveJobTests.WaitForTheGame();
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
+        }
+        tech = TechTreeState.instance;
+        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        Assert.Equal(cores, tech.NumCoresAvailable(red));
+
+        Press("Erase");
+        var erased = WorldGrid.inst.GetMachineInstanceRefAt(cell).GetGridInfo();
+        BuildAt((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f));
         Frames(2);
+        Assert.False(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
         Assert.True(tech.NumCoresAvailable(red) < cores);
     }
 
@@ -365,7 +392,8 @@ public class MachineJobTests
         builder._hasRaycastHit = true;
         builder._currentAimTarget = point;
         builder._currentAimNormal = Vector3.up;
-        builder.UpdatePlacement();
+        if (builder.InEraseMode) builder.DeconstructionUpdate();
+        else builder.UpdatePlacement();
         Press("Use");
     }
 

@@ -20,7 +20,7 @@ public class ResearchAndSaveJobTests
         Frames(2);
     }
 
-    static void SaveAndQuitToTheMainMenu()
+    internal static void SaveAndQuitToTheMainMenu()
     {
         var state = SaveState.instance;
         FlowManager.QuitToMainMenu(true);
@@ -33,7 +33,7 @@ public class ResearchAndSaveJobTests
     static string[] SaveFiles(string dataPath) =>
         Directory.GetFiles(dataPath, "*.lrvoxelandsave").Where(f => new FileInfo(f).Length > 0).ToArray();
 
-    static void WaitForTheGame()
+    internal static void WaitForTheGame()
     {
         for (int frame = 0; frame < 60 * 5 && (FactorySimManager._instance == null || !FactorySimManager._instance.enabled); frame++) EngineLoop.RunFrame();
         Frames(60);

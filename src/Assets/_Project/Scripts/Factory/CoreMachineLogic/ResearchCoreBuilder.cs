@@ -159,6 +159,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
                 inst.SetMyGridInfo(targetSpawn.ModifyGridPositionWithSceneConversion(buildInfo.startCorner + line * ((float)i / Mathf.Max(1, lineDiv - 1))));
                 pbInst.coreUnits.Add(inst);
                 inst.myDef.BuildGenericHelper(inst.gridInfo.rotationIndex, inst.gridInfo.gridMin, inst.myDef.MACHINE_ID, forceBuild);
+                TechTreeState.instance.MarkResearchCoresAvailable(inst.coreType, inst.myDef.numProvided);
             }
             if (removeResources)
             {

@@ -25,7 +25,6 @@ public class ResearchCoreMachineList : MachineInstanceList<ResearchCoreInstance,
     {
         var result = base.Add(ref newObj, newID);
         typeCounts[(int)newObj.coreType]++;
-        TechTreeState.instance.MarkResearchCoresAvailable(newObj.coreType, newObj.maxNumProvided);
         return result;
     }
 
