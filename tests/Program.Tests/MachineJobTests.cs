@@ -443,7 +443,12 @@ public class MachineJobTests
         Select(Shipped<AssemblerDefinition>());
         BuildAt(new Vector3(3003.5f, 1f, 3000.5f));
         var assembler = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3003, 1, 3000));
-        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(2998, 1, 3000));
+        var generatorInfo = Shipped<PowerGeneratorDefinition>();
+        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
+        Craft(generatorInfo);
+        Select(generatorInfo);
+        BuildAt(new Vector3(2998.5f, 1f, 3000.5f));
+        var generator = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(2998, 1, 3000)).Cast<PowerGeneratorInstance>();
         int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(3, out _);
         Assert.Equal(5, Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]));
 
