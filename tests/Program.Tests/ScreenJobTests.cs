@@ -518,6 +518,10 @@ public class ScreenJobTests
         Press("Return");
         Assert.Equal(pickaxe, toolbar.toolbars[0][1]);
         Assert.Equal(smelter, toolbar.toolbars[0][0]);
+        var assembler = GameDefines.instance.buildableResources.OfType<AssemblerDefinition>().First();
+        WalkTo(SlotOf(assembler.uniqueId));
+        Assert.DoesNotContain("Exception", Logged(() => Press("Return")));
+        Assert.Equal(assembler, toolbar.toolbars[0][1]);
 
         Press("Escape");
         Assert.False(menu.isOpen);

@@ -353,6 +353,7 @@ public class EditShortcutMenuUI : UIMenu
         }
         var tools = menu._toolsMenu = Part<EditShortcutToolsUI>("Tools", menu.transform);
         tools.shortcutMenuUI = menu;
+        tools.filterUI = new TabFilterUI { filterUnits = new() };
         tools.inventoryUI = new ShortcutMenuInventoryUI { shortcutSlots = new(), activeShortcutSlots = new(), _tableDimensions = new Vector2Int(1, InventoryConstants.NUM_INV_SLOTS) };
         for (int i = 0; i < InventoryConstants.NUM_INV_SLOTS; i++)
             tools.inventoryUI.shortcutSlots.Add(InventoryResourceSlotUI_ShortcutMenu.CreateView(tools.transform, "Slot" + i));
