@@ -301,8 +301,9 @@ public struct TransitBatchInstance {
     }
 
     public static void MigrateData(ref TransitBatchInstance dest, ref TransitBatchInstance src) {
-        dest.inputInventory = src.inputInventory;
-        dest.outputInventory = src.outputInventory;
+        foreach (ResourceStack stack in src.TakeInputResources()) {
+            dest.outputInventory.AddResources(stack.id, out _, stack.count);
+        }
         dest.inventoryPoolIndex = src.inventoryPoolIndex;
         dest.batchPosition = src.batchPosition;
         dest.pathPosition = src.pathPosition;
@@ -311,8 +312,8 @@ public struct TransitBatchInstance {
         dest.outputLayout = src.outputLayout;
     }
 
-    public void MigrateData(ref Inventory newOutputInventory) {
-        outputInventory = newOutputInventory;
+    public void MigrateData(ref Inventory newInputInventory) {
+        inputInventory = newInputInventory;
     }
 
     public int ConvertIndex(int slotNum) {

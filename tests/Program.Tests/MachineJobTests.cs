@@ -381,7 +381,7 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void APlayerBuiltMonorailTrackJoinsTwoDepotsAndTakesTheOreOfTheFirst()
+    public void APlayerBuiltMonorailTrackJoinsTwoDepotsAndCarriesOreFromOneToTheOther()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var player = Player.instance;
@@ -406,8 +406,11 @@ public class MachineJobTests
         Assert.Equal(first.AsGeneric(), first.Get().cableConn.Get().primaryDepot);
 
         int slot = player.inventory.myInv.GetFirstSlotWithResource(2, out _);
-        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(first, true, 0, slot, SlotTransferMode.All, player.inventory.myInv.myStacks[slot]));
-        Assert.Equal(10, first.Get().GetInputInventory().GetResourceCount(2));
+        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(second, true, 0, slot, SlotTransferMode.All, player.inventory.myInv.myStacks[slot]));
+        Assert.Equal(10, second.Get().GetInputInventory().GetResourceCount(2));
+        Frames(60 * 15);
+        Assert.Equal(0, second.Get().GetInputInventory().GetResourceCount(2));
+        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(first, false, 1, 0, SlotTransferMode.All, first.GetInventory(1).myStacks[0]));
     }
 
     [Fact]

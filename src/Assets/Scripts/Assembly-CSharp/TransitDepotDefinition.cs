@@ -97,7 +97,9 @@ public class TransitDepotDefinition : MachineDefinition<TransitDepotInstance, Tr
         newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
         for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
             newInstance.commonInfo.inventories[i].InitData();
-        newInstance.myBatches = new TransitBatchInstance[] { new TransitBatchInstance { inputInventory = newInstance.commonInfo.inventories[0], outputInventory = newInstance.commonInfo.inventories[1] } };
+        newInstance.myBatches = new TransitBatchInstance[] { new TransitBatchInstance { inputInventory = newInstance.commonInfo.inventories[0], outputInventory = newInstance.commonInfo.inventories[1], movementState = 3, myLockedInv = new LockedInventory() } };
+        newInstance.gridGameObjectRefs = new GameObject[] { new GameObject() };
+        newInstance.CreateNewPackingBatch();
     }
 
     public override void SaveStateData(ref TransitDepotInstance inst, ref SaveState.BuildableSaveData saveData) {}

@@ -514,6 +514,10 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			pairedDepot = newPairedDepot;
 			isPrimaryDepot = commonInfo.instanceId > newPairedDepot.Get().commonInfo.instanceId;
+			if (isPrimaryDepot)
+			{
+				liftStateLeft = LiftState.WaitingTop;
+			}
 		}
 		if (newCables != null && newCables.Count > 0)
 		{
@@ -807,7 +811,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		case LiftState.WaitingTop:
 			if (curNumPacked == 0 && queuedPackingTypeDurations.Count == 0 && curEfficiency > 0f)
 			{
-				liftStateLeft = LiftState.Lowering;
+				StartPacking();
 			}
 			break;
 		case LiftState.Lowering:
@@ -837,6 +841,11 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			}
 			break;
 		case LiftState.WaitingBottomWithCarts:
+			TryUpdatePacking(dt);
+			if (totalPackingDuration <= 0f && curNumPacked > 0)
+			{
+				OnFinishPacking();
+			}
 			break;
 		case LiftState.Raising:
 		{
@@ -1142,7 +1151,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			return;
 		}
-		curNumPacked = ((packedTypes.Count != 0) ? ((int)(prevNumUnpacked + packingBatch.unlockedSlotAmountsForPacking.Sum((SlotNumAmount x) => x.amount))) : 0);
+		curNumPacked = ((packedTypes.Count != 0) ? ((int)(prevNumUnpacked + lockedSlotAmountsForPacking.Sum((SlotNumAmount x) => x.amount))) : 0);
 		packingTimeLeftForCurType -= dt * GetPackingSpeed();
 		totalPackingDuration -= dt;
 		if (!(packingTimeLeftForCurType <= 0f) || !(totalPackingDuration <= 0f))
@@ -1205,12 +1214,11 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		{
 			return false;
 		}
-		int num = pairedDepot.Get().inventoryPoolIndex;
 		if (!FactoryManager.instance.retrieveAsyncInventoriesSuccessful)
 		{
 			return false;
 		}
-		Inventory inventory = FactoryManager.instance.GetInventoryForPool(num);
+		Inventory inventory = GetInputInventory();
 		int num2 = 0;
 		while (true)
 		{
@@ -1236,7 +1244,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				lockedSlotAmountsForPacking = new List<SlotNumAmount>();
 				for (int i = 0; i < inventory.numSlots; i++)
 				{
-					ResourceStack resourceStack = pairedDepot.Get().GetAttachedTerminal().Get().GetInputInventory().myStacks[i];
+					ResourceStack resourceStack = inventory.myStacks[i];
 					if (resourceStack.id >= 0)
 					{
 						lockedSlotAmountsForPacking.Add(new SlotNumAmount(i, resourceStack.count));
@@ -1245,7 +1253,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				}
 				packingBatch.MigrateData(ref inventory);
 				packingBatch.outputLayout = myDef.myInventories[1].myLayout;
-				if (pairedDepot.Get().GetAttachedTerminal().Get().commonInfo.instanceId == pairedDepot.Get().attachedTerminalId)
+				if (pairedDepot.Get().AttachedToTerminal())
 				{
 					inventory.PushToTerminal(pairedDepot.Get().GetAttachedTerminal());
 				}
@@ -1300,7 +1308,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	public void TransferBatchOwnershipToPairedDepot()
 	{
 		packingBatch.movementState = 2;
-		pairedDepot.Get().AddBatch(packingBatch);
+		AddBatch(packingBatch);
 		CreateNewPackingBatch();
 	}
 
