@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -434,6 +435,8 @@ public partial class PlayerBuilder : MonoBehaviour
         targetDeconstructables.Clear();
         if (_targetInteractionMachineRef.IsValid())
         {
+            TrackCables(new HashSet<GenericMachineInstanceRef> { _targetInteractionMachineRef });
+            targetDeconstructables.AddRange(targetDeconstructableCables.Select(cable => cable.AsGeneric()));
             targetDeconstructables.Add(_targetInteractionMachineRef);
         }
     }
@@ -453,10 +456,18 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void TrackCables(HashSet<GenericMachineInstanceRef> toMarkDeconstructable)
     {
-
+        targetDeconstructableCables.Clear();
+        var cables = MachineManager.instance.GetMachineList<TransitCableInstance, TransitCableDefinition>(MachineTypeEnum.TransitCable);
+        for (int i = 0; i < cables.curCount; i++)
+        {
+            if (cables.IsValidIndex(i) && cables.myInstances[i].endPoints.Any(end => toMarkDeconstructable.Contains(end.myRef)))
+            {
+                targetDeconstructableCables.Add(new MachineInstanceRef<TransitCableInstance>(cables.myInstances[i]));
+            }
+        }
     }
 
-    public readonly HashSet<MachineInstanceRef<TransitCableInstance>> targetDeconstructableCables;
+    public readonly HashSet<MachineInstanceRef<TransitCableInstance>> targetDeconstructableCables = new HashSet<MachineInstanceRef<TransitCableInstance>>();
 
     public BuilderInfo _lastBuilderInfo;
 

@@ -7,7 +7,7 @@ public class MonorailRailMachineList : MachineInstanceList<TransitCableInstance,
     }
 
     public override void Destroy(int index, uint instance) {
-        MonorailTrackMeshManager.instance.EraseForInstance(instance);
+        MonorailTrackMeshManager.instance?.EraseForInstance(instance);
         base.Destroy(index, instance);
     }
 }

@@ -174,7 +174,7 @@ public class BuildJobTests
         DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f), new Vector3(24.5f, 2f, 24.5f));
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(part);
         x = 2000;
-        foreach (var info in GameDefines.instance.buildableResources.Where(info => info.builderType != BuilderInfo.BuilderType.MassTransitBuilder && !(info is PlanterDefinition || info is FloorDefinition)))
+        foreach (var info in GameDefines.instance.buildableResources.Where(info => !(info is TransitCableDefinition || info is PlanterDefinition || info is FloorDefinition)))
         {
             if (Count(info) == 0) Craft(info.uniqueId);
             Select(info);
@@ -194,8 +194,35 @@ public class BuildJobTests
             BuildAt(info, cell);
             Assert.Equal(info, MachineAt(cell).builderInfo);
         }
+        var track = Shipped<TransitCableDefinition>();
+        var depot = Shipped<TransitDepotDefinition>();
+        foreach (var info in new[] { track, depot }) Craft(info.uniqueId);
+        Select(track);
+        Select(depot);
+        var pair = new[] { new Vector3Int(x += 8, 0, 2200), new Vector3Int(x += 8, 0, 2200) };
+        BuildAt(depot, pair[0]);
+        Craft(depot.uniqueId);
+        BuildAt(depot, pair[1]);
+        Assert.Equal((0, 0), (Count(depot), Count(track)));
+        var kept = MachineAt(pair[1]).Cast<TransitDepotInstance>();
+        Assert.True(kept.Get().pairedDepot.IsValid());
+        var box = MachineAt(pair[0]).GetGridInfo();
+        Press("Erase");
+        Aim((Vector3)box.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+        Press("Use");
+        Press("Erase");
+        Assert.Equal((1, 1), (Count(depot), Count(track)));
+        Assert.False(AnyCellTaken(box));
+        Assert.False(kept.Get().pairedDepot.IsValid());
+        int oreSlot = Player.instance.inventory.myInv.GetFirstSlotWithResource(2, out _);
+        Assert.NotEqual(0, Inventory.TransferResourcesWithPlayer(kept, true, 0, oreSlot, SlotTransferMode.All, Player.instance.inventory.myInv.myStacks[oreSlot]));
         int tick = MachineManager.instance.curTick;
-        Frames(30);
+        var log = new System.IO.StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Frames(60 * 15); }
+        finally { System.Console.SetOut(stdout); }
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.True(MachineManager.instance.curTick > tick);
 
         StartupTests.StartNewGameFromTheMainMenu();

@@ -236,10 +236,6 @@ public static class EXTENSIONS_ForMachineTypeEnum
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static void OnDestroy(this IUntypedMachineInstance me, GenericMachineInstanceRef selfRef) {
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool ContributesToMusicIntensity(this MachineTypeEnum me) {
         switch (me) {
             case MachineTypeEnum.FACTORY_CUBE:

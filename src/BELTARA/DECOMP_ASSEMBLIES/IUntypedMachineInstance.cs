@@ -28,4 +28,8 @@ public interface IUntypedMachineInstance
 	{
 		return false;
 	}
+
+	void OnDestroy(GenericMachineInstanceRef selfRef)
+	{
+	}
 }

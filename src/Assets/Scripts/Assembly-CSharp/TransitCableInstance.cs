@@ -245,6 +245,13 @@ public struct TransitCableInstance : IMachineInstance<TransitCableInstance, Tran
 
     public void SimUpdate(float dt) {}
 
+    public void OnDestroy(GenericMachineInstanceRef selfRef) {
+        List<TransitDepotInstance.CableSummary> cables = null;
+        foreach (MachineInstanceRef<TransitDepotInstance> depot in new[] { GetDepot(true, ref cables), GetDepot(false, ref cables) }) {
+            if (depot.IsValid()) depot.Get().HandleCableChanges(null, new MachineInstanceRef<TransitDepotInstance>());
+        }
+    }
+
     public List<ResourceStack> GetAllResourcesOnDeconstruct() => output ?? new List<ResourceStack>();
 
     public int GetNoTilesCanLift() => Mathf.CeilToInt(distance);

@@ -195,7 +195,7 @@ public class MassTransitBuilder : ProceduralBuilder
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public MachineInstanceDefaultBuilder.UpdateInstanceFunc<TransitPoleInstance> InitPoleInstance(MassTransitBuildInfo buildInfo)
 	{
-		return (ref TransitPoleInstance inst) => inst.SetHeight(buildInfo.overrideHeight);
+		return (ref TransitPoleInstance inst) => inst.myHeight = buildInfo.overrideHeight;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -218,6 +218,7 @@ public class MassTransitBuilder : ProceduralBuilder
 		inst.isFrontAttachedB = endPt.isFrontConnection;
 		inst.ResetAttachPointsFromCurrentEndPoints();
 		inst.RecalculateDistance();
+		inst.gridInfo.InitWithSizeAndGridMin(Vector3Int.zero, inst.attachPointA);
 		MachineInstanceRef<TransitCableInstance> instRef = MachineManager.instance.machineDefinitionRefLookup[machineId].AddInstance(inst);
 		machineDef.OnBuild(instRef, saveData: default);
 		return instRef;
