@@ -174,7 +174,7 @@ public class BuildJobTests
         DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f), new Vector3(24.5f, 2f, 24.5f));
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(part);
         x = 2000;
-        foreach (var info in GameDefines.instance.buildableResources.Where(info => !(info is TransitCableDefinition || info is FloorDefinition)))
+        foreach (var info in GameDefines.instance.buildableResources.Where(info => !(info is TransitCableDefinition)))
         {
             if (Count(info) == 0) Craft(info.uniqueId);
             Select(info);

@@ -456,10 +456,10 @@ public class MachineJobTests
         Assert.Equal(5, Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]));
 
         Select(platform);
-        foreach (float x in new[] { 3000.5f, 3001.5f, 3003.5f }) BuildAt(new Vector3(x, 0f, 3001.5f));
+        foreach (float x in new[] { 2999.5f, 3000.5f, 3002.5f }) BuildAt(new Vector3(x, 0f, 3001.5f));
         Frames(60);
         Assert.False(assembler.GetPowerInfo().hasConnection);
-        BuildAt(new Vector3(3002.5f, 0f, 3001.5f));
+        BuildAt(new Vector3(3001.5f, 0f, 3001.5f));
         Frames(60);
         Assert.Equal(0, Count(platform));
         Assert.Equal((true, 1f), (assembler.GetPowerInfo().hasConnection, assembler.GetPowerInfo().powerSatisfaction));

@@ -121,14 +121,18 @@ public class ResearchAndSaveJobTests
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 7;
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(3000, 0, 3000), 0).IsValid());
+            Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(20, new Vector3Int(3005, 0, 3000), 0).IsValid());
             SaveAndQuitToTheMainMenu();
             Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
+            Assert.Empty(VoxelManager.instance.floorMap);
 
             Press("Return");
             WaitForTheGame();
             Assert.Equal(15, Player.instance.inventory.GetResourceCount(ironOre));
             Assert.Equal(7, TechTreeState.instance.freeCores);
             Assert.Equal(MachineTypeEnum.Smelter, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000)).typeIndex);
+            Assert.Equal(MachineTypeEnum.Floor, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3005, 0, 3000)).typeIndex);
+            Assert.Contains(new Vector3Int(3005, 0, 3000), VoxelManager.instance.floorMap);
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(3010, 0, 3000), 0).IsValid());
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 3;

@@ -116,6 +116,11 @@ public struct FloorInstance : IMachineInstance<FloorInstance, FloorDefinition>
 
     }
 
+    public void OnDestroy(GenericMachineInstanceRef selfRef)
+    {
+        VoxelManager.instance.floorMap.Remove(gridInfo.gridMin);
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CopyFrom(in FloorInstance src)
     {

@@ -166,6 +166,7 @@ public partial class FlowManager : MonoBehaviour
         if (FactorySimManager._instance != null) FactorySimManager._instance.enabled = false;
         MachineManager._instance = null;
         WorldGrid.inst.occupiedCells.Clear();
+        VoxelManager.instance.floorMap.Clear();
         if (UIManager.instance != null) Destroy(UIManager.instance.gameObject);
         if (PlayerQuestSystem.instance != null) Destroy(PlayerQuestSystem.instance.gameObject);
         if (DataMapping._instance != null) Destroy(DataMapping._instance.gameObject);

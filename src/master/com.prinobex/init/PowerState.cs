@@ -40,7 +40,6 @@ public class PowerState {
 	public static readonly HashSet<int> _pendingDiagonalsToCheck = new HashSet<int>();
 	public static readonly HashSet<int> _modifiedDiagonalConns = new HashSet<int>();
 	public static readonly Dictionary<Vector3Int, int> _conduitCells = new Dictionary<Vector3Int, int>();
-	public static readonly HashSet<Vector3Int> _floorTiles = new HashSet<Vector3Int>();
 
 	public static PowerState instance {
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -272,9 +271,6 @@ public class PowerState {
 				for (int y = gridInfo.gridMin.y - 1; y <= gridInfo.gridMax.y + 1; y++) {
 					for (int z = gridInfo.gridMin.z - 1; z <= gridInfo.gridMax.z + 1; z++) {
 						int outside = (x < gridInfo.gridMin.x || x > gridInfo.gridMax.x ? 1 : 0) + (y < gridInfo.gridMin.y || y > gridInfo.gridMax.y ? 1 : 0) + (z < gridInfo.gridMin.z || z > gridInfo.gridMax.z ? 1 : 0);
-						if (outside == 1 && VoxelManager.instance.floorMap.Contains(new Vector3Int(x, y, z))) {
-							AddFloorTiles(new Vector3Int(x, y, z), pn);
-						}
 						if (outside != 1 || !_conduitCells.TryGetValue(new Vector3Int(x, y, z), out int next) || allConduits[next].powerNetwork >= 0) {
 							continue;
 						}
@@ -283,28 +279,6 @@ public class PowerState {
 						pn.conduits.Add(next);
 						_toProcess.Enqueue(next);
 					}
-				}
-			}
-		}
-	}
-
-	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void AddFloorTiles(Vector3Int startingTile, PowerNetwork pn) {
-		Queue<Vector3Int> tiles = new Queue<Vector3Int>();
-		if (_floorTiles.Add(startingTile)) {
-			tiles.Enqueue(startingTile);
-		}
-		while (tiles.Count > 0) {
-			Vector3Int tile = tiles.Dequeue();
-			foreach (Vector3Int direction in WorldGrid.gridDirections) {
-				Vector3Int next = tile + direction;
-				if (_conduitCells.TryGetValue(next, out int conduit) && allConduits[conduit].powerNetwork < 0) {
-					allConduits[conduit].powerNetwork = pn.id;
-					pn.conduits.Add(conduit);
-					_toProcess.Enqueue(conduit);
-				}
-				if (VoxelManager.instance.floorMap.Contains(next) && _floorTiles.Add(next)) {
-					tiles.Enqueue(next);
 				}
 			}
 		}
@@ -347,7 +321,6 @@ public class PowerState {
 		}
 
 		_conduitCells.Clear();
-		_floorTiles.Clear();
 		foreach (int conduit in conduitMappings.Values) {
 			allConduits[conduit].powerNetwork = -1;
 			GridInfo gridInfo = allConduits[conduit].machineRef.GetGridInfo();

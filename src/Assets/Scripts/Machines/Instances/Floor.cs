@@ -24,5 +24,6 @@ public class FloorDefinition : MachineDefinition<FloorInstance, FloorDefinition>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnBuild(MachineInstanceRef<FloorInstance> myRef, in SaveState.BuildableSaveData saveData)
     {
+        VoxelManager.instance.floorMap.Add(myRef.GetGridInfo().gridMin);
     }
 }

@@ -184,6 +184,12 @@ public class FloorBuilder : ProceduralBuilder
 		var vm = VoxelManager.instance;
 
 		CreateFloorTilemapData(ref vm.floorMap, buildInfo.GetAxisBoundsPoints(0), buildInfo.GetAxisBoundsPoints(1), buildInfo.GetAxisBoundsPoints(2));
+		// Each tile is also a Floor machine, so the erase and the save find it.
+		HashSet<Vector3Int> tiles = null;
+		CreateFloorTilemapData(ref tiles, buildInfo.GetAxisBoundsPoints(0), buildInfo.GetAxisBoundsPoints(1), buildInfo.GetAxisBoundsPoints(2));
+		var floorDef = MachineManager.instance.machineDefinitionRefLookup[(uint)MachineTypeEnum.Floor];
+		foreach (Vector3Int tile in tiles)
+			floorDef.BuildGenericHelper(0, tile, floorDef.MACHINE_ID, forceBuild, true);
 
 		// We should always alert the player their connectivity is down when they place down floors, or build walls/wall pillars, basically anything that creates a face and not "empty space".
 		if (MachineManager.instance.powerState != null)
