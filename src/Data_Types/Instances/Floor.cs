@@ -116,6 +116,7 @@ public struct FloorInstance : IMachineInstance<FloorInstance, FloorDefinition>
 
     }
 
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDestroy(GenericMachineInstanceRef selfRef)
     {
         VoxelManager.instance.floorMap.Remove(gridInfo.gridMin);
