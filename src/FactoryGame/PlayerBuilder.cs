@@ -190,6 +190,7 @@ public partial class PlayerBuilder : MonoBehaviour
         _stairBuilder = gameObject.AddComponent<StairsBuilder>();
         _waterWheelBuilder = gameObject.AddComponent<WaterWheelBuilder>();
         _powerGeneratorBuilder = gameObject.AddComponent<PowerGeneratorBuilder>();
+        _powerGeneratorBuilder.myHolo = new GameObject("GeneratorHologram").AddComponent<StreamedHologramData>();
         _researchCoreBuilderBuilder = gameObject.AddComponent<ResearchCoreBuilder>();
         foreach (ResearchCoreDefinition core in GameDefines.instance.coreTypes) _researchCoreBuilderBuilder.pools[(int)core.coreType] = new ResearchCoreUnitPool { poolPrefab = new GameObject("ResearchCoreUnit").AddComponent<ResearchCoreVisuals>() };
         _explosiveBuilder = gameObject.AddComponent<ExplosiveBuilder>();

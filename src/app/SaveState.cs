@@ -174,7 +174,7 @@ public class SaveState
         {
             if (GameLoadIndicator.instance != null && GameLoadIndicator.instance.loadingActive == true)
                 return current = GameLoadIndicator.instance.saveToLoad;
-            else return current ??= new SaveState { metadata = new SaveMetadata { worldName = "" }, voxeland = new VoxelandSaveInfo(), playerSaves = new List<PlayerSaveInfo>(), techTree = new TechTreeSaveInfo() };
+            else return current ??= new SaveState { metadata = new SaveMetadata { worldName = "" }, voxeland = new VoxelandSaveInfo { scannedItems = new List<InstanceLookup>() }, playerSaves = new List<PlayerSaveInfo>(), techTree = new TechTreeSaveInfo() };
         }
     }
 
@@ -1625,6 +1625,7 @@ public class SaveState
     {
         foreach (var key in voxeland.scannedItems)
         {
+            StreamableAssets.Instance.scannableInstances.Add(key);
             ScannableFragment scanComponent;
             if (GameManager.scanLookup.TryGetValue(key, out scanComponent) == true)
             {

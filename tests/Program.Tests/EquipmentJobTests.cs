@@ -53,6 +53,8 @@ public class EquipmentJobTests
         Swing(pickaxe, new Vector3(15.5f, 4f, 5.5f));
         Assert.Equal(21, Count(1));
         Assert.Equal(11, Count(2));
+        Swing(pickaxe, new Vector3(21.5f, 4f, 5.5f));
+        Assert.Equal(11, Count(3));
         Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(5, 3, 5)));
         Swing(pickaxe, new Vector3(40.5f, 4f, 40.5f));
         Assert.Equal(21, Count(1));
@@ -76,8 +78,11 @@ public class EquipmentJobTests
         var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(6, 2, 4));
         int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(3, out _);
         Inventory.TransferResourcesWithPlayer(drill, true, 1, coalSlot, SlotTransferMode.Single, player.inventory.myInv.myStacks[coalSlot], 0);
-        Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]);
-        for (int frame = 0; frame < 60 * 25; frame++) EngineLoop.RunFrame();
+        for (int crank = 0; crank < 5; crank++)
+        {
+            MachineJobTests.Crank(generator);
+            for (int frame = 0; frame < 60 * 5; frame++) EngineLoop.RunFrame();
+        }
         Assert.True(drill.Get().GetOutputInventory().GetResourceCount(1) > 1);
     }
 

@@ -10,13 +10,13 @@ public class GameDataTests
         StartupTests.StartNewGameFromTheMainMenu();
 
         var defines = GameDefines.instance;
-        Assert.Equal(32, defines.buildableResources.Count);
+        Assert.Equal(33, defines.buildableResources.Count);
         foreach (var info in defines.buildableResources)
         {
             Assert.Same(info, BuilderInfo.builders[info.uniqueId]);
             Assert.NotEqual(0, info.uniqueId);
             Assert.True(info.dimensions.x > 0 && info.dimensions.y > 0 && info.dimensions.z > 0, info.name);
-            if (MachineManager.instance.machineDefinitionRefLookup.TryGetValue((uint)info.GetInstanceType(), out var registered)) Assert.Same(info, registered);
+            if (MachineManager.instance.machineDefinitionRefLookup.TryGetValue((uint)info.GetInstanceType(), out var registered)) Assert.Same(defines.buildableResources.First(other => other.GetInstanceType() == info.GetInstanceType()), registered);
             Assert.Same(info, SaveState.GetResInfoFromId(info.uniqueId));
             Assert.Same(info, info.recipe.outputTypes[0]);
         }

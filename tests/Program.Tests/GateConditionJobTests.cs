@@ -34,7 +34,7 @@ public class GateConditionJobTests
 
         var generatorDef = MachineManager.instance.GetMachineList<PowerGeneratorInstance, PowerGeneratorDefinition>(MachineTypeEnum.PowerGenerator).myDef;
         var generator = generatorDef.BuildGenericHelper(0, new Vector3Int(45, 0, 40), generatorDef.MACHINE_ID, forceBuild: true).Cast<PowerGeneratorInstance>();
-        Assert.True(generator.Get().AddResources(3, out _, 5));
+        MachineJobTests.Crank(generator);
         for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
         Assert.True(energy.Evaluate(none));
 

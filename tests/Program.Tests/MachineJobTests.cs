@@ -53,14 +53,16 @@ public class MachineJobTests
 
         var coal = SaveState.GetResInfoFromId(3);
         int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(coal.uniqueId, out _);
-        Assert.Equal(6, Inventory.TransferResourcesWithPlayer(smelter, true, 1, coalSlot, SlotTransferMode.Single, player.inventory.myInv.myStacks[coalSlot], 0)
-            + Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]));
+        Assert.Equal(1, Inventory.TransferResourcesWithPlayer(smelter, true, 1, coalSlot, SlotTransferMode.Single, player.inventory.myInv.myStacks[coalSlot], 0));
+        Crank(generator);
         int slot = player.inventory.myInv.GetFirstSlotWithResource(ore.uniqueId, out _);
         Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.Single, player.inventory.myInv.myStacks[slot])
             + Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.Single, player.inventory.myInv.myStacks[slot])
             + Inventory.TransferResourcesWithPlayer(smelter, true, 0, slot, SlotTransferMode.Single, player.inventory.myInv.myStacks[slot]));
         int tick = MachineManager.instance.curTick;
-        Frames(60 * 12);
+        Frames(60 * 6);
+        Crank(generator);
+        Frames(60 * 6);
 
         Assert.True(MachineManager.instance.curTick - tick > 60 * 10);
         Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(ore.uniqueId));
@@ -223,14 +225,18 @@ public class MachineJobTests
         var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(8, 2, 11), 0);
         Build<InserterInstance, InserterDefinition>(new Vector3Int(9, 2, 13), 2);
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(9, 2, 14), 0);
-        Assert.Equal(1 + 5 + 1 + 3, Give(drill, 3, SlotTransferMode.Single, 1) + Give(generator, 3, SlotTransferMode.Half) + Give(smelter, 3, SlotTransferMode.Single) + Give(chest, 3, SlotTransferMode.All));
+        Assert.Equal(1 + 1 + 8, Give(drill, 3, SlotTransferMode.Single, 1) + Give(smelter, 3, SlotTransferMode.Single) + Give(chest, 3, SlotTransferMode.All));
         Assert.Equal(1, Give(smelter, 1, SlotTransferMode.Single, 1));
         Assert.Equal(0, smelter.GetInventory(1).GetResourceCount(1));
-        Frames(60 * 40);
+        for (int crank = 0; crank < 8; crank++)
+        {
+            Crank(generator);
+            Frames(60 * 5);
+        }
 
         Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 1);
         Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(3));
-        Assert.True(chest.GetInventory(0).GetResourceCount(3) < 3);
+        Assert.True(chest.GetInventory(0).GetResourceCount(3) < 8);
     }
 
     [Fact]
@@ -240,8 +246,8 @@ public class MachineJobTests
         var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(300, 10, 300), 0);
         var assembler = Build<AssemblerInstance, AssemblerDefinition>(new Vector3Int(310, 10, 300), 0);
         var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(313, 10, 300), 0);
-        Assert.Equal(2 + 2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single) + Give(generator, 3, SlotTransferMode.Single)
-            + Give(generator, 3, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
+        Assert.Equal(2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single)
+            + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
         Frames(60 * 10);
         int ingots = smelter.GetInventory(2).GetFirstSlotWithResource(4, out _);
         Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, false, 2, ingots, SlotTransferMode.All, smelter.GetInventory(2).myStacks[ingots]));
@@ -259,7 +265,10 @@ public class MachineJobTests
         InputQueue.Press("Escape");
         Frames(2);
         Assert.Equal(3, Give(assembler, 4, SlotTransferMode.All));
-        Frames(60 * 10);
+        Crank(generator);
+        Frames(60 * 5);
+        Crank(generator);
+        Frames(60 * 5);
 
         Assert.Equal(6, assembler.Get().GetOutputInventory().GetResourceCount(6));
     }
@@ -281,7 +290,7 @@ public class MachineJobTests
         Assert.False(repair.CompleteRepair());
 
         var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(420, 10, 400), 0);
-        Assert.Equal(1, Give(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0), 3, SlotTransferMode.Single));
+        Crank(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0));
         Frames(60);
         Assert.Equal(0f, terminal.Get().curEnergyAvailable);
         UIManager.instance.OpenMachineMenu(terminal);
@@ -302,17 +311,9 @@ public class MachineJobTests
         var equipment = Player.instance.equipment;
         InputQueue.Press($"Hotkey{System.Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
         Frames(3);
-        void Scan(Unlock unlock, int index)
-        {
-            var prop = ScriptableObject.CreateInstance<ScannableData>();
-            prop.unlock = unlock;
-            InputQueue.Press("Use");
-            Frames(1);
-            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
-        }
-        Scan(unlocks[0], 1);
-        Scan(unlocks[1], 2);
-        Scan(unlocks[4], 3);
+        ResearchAndSaveJobTests.ScanProp(unlocks[0]);
+        ResearchAndSaveJobTests.ScanProp(unlocks[1]);
+        ResearchAndSaveJobTests.ScanProp(unlocks[4]);
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
         Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
         int cores = tech.NumCoresAvailable(red);
@@ -325,7 +326,13 @@ public class MachineJobTests
         BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
         Assert.True(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
         Assert.True(tech.NumCoresAvailable(red) > cores);
-        Scan(unlocks[4], 4);
+        Press("T");
+        Press("RightArrow");
+        Frames(30);
+        Press("RightArrow");
+        Assert.Equal(unlocks[4], UIManager.instance.techTreeMenu.sidebarUI.CurrentUnlock);
+        Press("Return");
+        Press("Escape");
         Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
         Assert.Equal(cores, tech.NumCoresAvailable(red));
 
@@ -404,6 +411,54 @@ public class MachineJobTests
         for (int frame = 0; frame < 60 * 60 && Count(info) == held; frame++) EngineLoop.RunFrame();
     }
 
+    /// <summary>E on a generator: the raycast's hit makes it the player's target, whose interactable E runs.</summary>
+    internal static void Crank<T>(MachineInstanceRef<T> generator) where T : struct, IMachineInstance<T>
+    {
+        var interaction = Player.instance.interaction;
+        interaction.targetMachineRef = generator.AsGeneric();
+        interaction.GetTargetInteractable().Interact();
+    }
+
+    [Fact]
+    public void FromTheStartTheStartingCrankGeneratorCrankedPowersAStartingAssemblerUntilItRunsDown()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var crank = Shipped<PowerGeneratorDefinition>();
+        var smelterInfo = Shipped<SmelterDefinition>();
+        Assert.Equal(1, Count(crank));
+        Select(Shipped<AssemblerDefinition>());
+        BuildAt(new Vector3(5000.5f, 0f, 5000.5f));
+        Select(crank);
+        BuildAt(new Vector3(5003.5f, 0f, 5000.5f));
+        var assembler = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(5000, 0, 5000)).Cast<AssemblerInstance>();
+        var generator = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(5003, 0, 5000)).Cast<PowerGeneratorInstance>();
+        Assert.Equal(crank, generator.AsGeneric().builderInfo);
+
+        var menu = UIManager.instance.assemblerMenu;
+        UIManager.instance.OpenMachineMenu(assembler);
+        Frames(2);
+        int recipe = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0] == smelterInfo);
+        menu.slots[menu.resIdsCached.IndexOf(recipe)].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        Press("Escape");
+        Assert.Equal(10, Give(assembler, 1, SlotTransferMode.Half));
+        Frames(60 * 3);
+        Assert.Equal(MachineStatus.NeedCranking, generator.Get().commonInfo.status);
+        Assert.Equal(0, assembler.Get().GetOutputInventory().GetResourceCount(smelterInfo.uniqueId));
+
+        Crank(generator);
+        Frames(60 * 3);
+        Assert.Equal(MachineStatus.Working, generator.Get().commonInfo.status);
+        Assert.Equal(1, assembler.Get().GetOutputInventory().GetResourceCount(smelterInfo.uniqueId));
+        Frames(60 * 8);
+        Assert.Equal(MachineStatus.NeedCranking, generator.Get().commonInfo.status);
+        Assert.Equal(10, Give(assembler, 1, SlotTransferMode.All));
+        Frames(60 * 3);
+        Assert.Equal(1, assembler.Get().GetOutputInventory().GetResourceCount(smelterInfo.uniqueId));
+        Crank(generator);
+        Frames(60 * 3);
+        Assert.Equal(2, assembler.Get().GetOutputInventory().GetResourceCount(smelterInfo.uniqueId));
+    }
+
     [Fact]
     public void APlayerBuiltMonorailTrackJoinsTwoDepotsAndCarriesOreFromOneToTheOther()
     {
@@ -438,7 +493,7 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void AGeneratorWithCoalPowersAnAssemblerThroughPlayerBuiltPlatformsOnly()
+    public void ACrankedGeneratorPowersAnAssemblerThroughPlayerBuiltPlatformsOnly()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var player = Player.instance;
@@ -446,14 +501,10 @@ public class MachineJobTests
         Select(Shipped<AssemblerDefinition>());
         BuildAt(new Vector3(3003.5f, 1f, 3000.5f));
         var assembler = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3003, 1, 3000));
-        var generatorInfo = Shipped<PowerGeneratorDefinition>();
-        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
-        Craft(generatorInfo);
-        Select(generatorInfo);
+        Select(Shipped<PowerGeneratorDefinition>());
         BuildAt(new Vector3(2998.5f, 1f, 3000.5f));
         var generator = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(2998, 1, 3000)).Cast<PowerGeneratorInstance>();
-        int coalSlot = player.inventory.myInv.GetFirstSlotWithResource(3, out _);
-        Assert.Equal(5, Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]));
+        Crank(generator);
 
         Select(platform);
         foreach (float x in new[] { 2999.5f, 3000.5f, 3002.5f }) BuildAt(new Vector3(x, 0f, 3001.5f));

@@ -48,7 +48,7 @@ public class PowerFarmGateJobTests
         var solar = Build<SolarPanelInstance, SolarPanelDefinition>(new Vector3Int(260, 10, 200));
         var planter = Build<PlanterInstance, PlanterDefinition>(new Vector3Int(280, 10, 200));
         var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(300, 10, 200));
-        Assert.Equal(2, Give(planter, 9, 2));
+        Assert.Equal(4, Give(planter, 9, 0));
         Assert.Equal(0, Give(gate, 1, 0));
         Assert.False(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
         for (int tick = 0; tick < 60 * 320 && planter.GetInventory(0).GetResourceCount(8) < 2; tick++) MachineManager.instance.UpdateAll();
@@ -56,13 +56,14 @@ public class PowerFarmGateJobTests
         Assert.Equal(2, Inventory.TransferResourcesWithPlayer(planter, false, 0, plants, SlotTransferMode.All, planter.GetInventory(0).myStacks[plants]));
         Assert.Equal(2, Give(thresher, 8, 0));
         Assert.Equal(10, Give(thresher, 3, 0));
-        Assert.Equal(0, Give(generator, 1, 0));
-        Assert.Equal(10, Give(generator, 3, 10));
+        MachineJobTests.Crank(generator);
         Frames(10);
         Assert.False(thresher.Get().powerInfo.hasConnection);
 
         BuildCable(new Vector3Int(203, 10, 200), new Vector3Int(239, 10, 200));
-        Frames(60 * 12);
+        Frames(60 * 6);
+        MachineJobTests.Crank(generator);
+        Frames(60 * 6);
 
         Assert.True(farStepper.Get().isSteppingVoltage);
         Assert.True(solar.Get().powerInfo.maxSupply > 0f);
@@ -89,7 +90,7 @@ public class PowerFarmGateJobTests
         var linked = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(241, 10, 300));
         Build<VoltageStepperInstance, VoltageStepperDefinition>(new Vector3Int(260, 10, 300));
         var apart = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(261, 10, 300));
-        Assert.Equal(10, Give(generator, 3, 0));
+        MachineJobTests.Crank(generator);
         BuildCable(new Vector3Int(203, 10, 300), new Vector3Int(239, 10, 300));
         BuildCable(new Vector3Int(203, 10, 301), new Vector3Int(258, 10, 300));
         Frames(10);

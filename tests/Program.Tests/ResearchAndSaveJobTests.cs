@@ -33,6 +33,21 @@ public class ResearchAndSaveJobTests
     static string[] SaveFiles(string dataPath) =>
         Directory.GetFiles(dataPath, "*.lrvoxelandsave").Where(f => new FileInfo(f).Length > 0).ToArray();
 
+    /// <summary>Use starts the scanner (on the toolbar through its hotkey) on what it looks at: each frame its hit on the shipped prop of the tech scans it.</summary>
+    internal static void ScanProp(Unlock unlock, int frames = 60)
+    {
+        var prop = PropStreaming.PropStreamer.placedProps.GetComponentsInChildren<Frobbable>().Single(frobbable => frobbable.streamData.scannableData.unlock == unlock);
+        InputQueue.Press("Use");
+        EngineLoop.RunFrame();
+        for (int frame = 0; frame < frames; frame++, EngineLoop.RunFrame()) Player.instance.scanner.Scan(prop.lookup, prop.streamData.scannableData, true);
+    }
+
+    internal static string ScannerHotkey()
+    {
+        var equipment = Player.instance.equipment;
+        return $"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == Player.instance.scanner) + 1}";
+    }
+
     internal static void WaitForTheGame()
     {
         for (int frame = 0; frame < 60 * 5 && (FactorySimManager._instance == null || !FactorySimManager._instance.enabled); frame++) EngineLoop.RunFrame();
@@ -68,8 +83,11 @@ public class ResearchAndSaveJobTests
         }
         Assert.True(quests.IsQuestActive(allQuests[1]));
 
-        Assert.False(tech.ProcessScan(unlocks[3].uniqueId));
-        Assert.True(tech.ProcessScan(unlocks[0].uniqueId));
+        Press(ScannerHotkey());
+        ScanProp(unlocks[3]);
+        Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId));
+        ScanProp(unlocks[0]);
+        Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId));
         Assert.Equal(3, tech.NumCoresAvailable(red));
         Frames(2);
         Assert.True(quests.IsQuestCompleted(allQuests[1]) && quests.IsQuestActive(allQuests[2]));
@@ -85,12 +103,17 @@ public class ResearchAndSaveJobTests
         Assert.Equal(new[] { 0, 1 }, quests.completedQuestIds);
         Assert.Equal(new[] { 2 }, quests.activeQuestIds);
         Assert.True(quests.HasDialoguePlayed(GameDefines.instance.narrativeEntries[0]));
-        Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
+        Press(ScannerHotkey());
+        ScanProp(unlocks[0]);
+        Assert.Equal(1, tech.unlockStates[unlocks[0].uniqueId].scansCompleted);
+        ScanProp(unlocks[1]);
+        Assert.True(tech.IsUnlockActive(unlocks[1].uniqueId));
         Frames(2);
         Press("J");
         Assert.EndsWith(" 100% 100%", Percents());
         Assert.Equal(0, tech.NumCoresAvailable(red));
-        Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
+        ScanProp(unlocks[4]);
+        Assert.Equal(1, tech.unlockStates[unlocks[4].uniqueId].scansCompleted);
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));
         Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId) || tech.IsUnlockActive(unlocks[4].uniqueId));
 

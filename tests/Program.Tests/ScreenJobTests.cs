@@ -167,23 +167,15 @@ public class ScreenJobTests
         var equipment = Player.instance.equipment;
         string hotkey = $"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}";
         Press(hotkey);
-        void Scan(Unlock unlock, int index, int frames = 60)
-        {
-            var prop = ScriptableObject.CreateInstance<ScannableData>();
-            prop.unlock = unlock;
-            Press("Use", 1);
-            Assert.True(scanner.isUsing);
-            for (int frame = 0; frame < frames; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
-        }
-        Scan(unlocks[0], 1);
+        ResearchAndSaveJobTests.ScanProp(unlocks[0]);
         Assert.Equal(3, tech.NumCoresAvailable(red));
         Assert.Equal(1f, Time.timeScale);
-        Scan(unlocks[1], 3, 3);
+        ResearchAndSaveJobTests.ScanProp(unlocks[1], 3);
         Assert.Equal(8f, Time.timeScale);
         Press(hotkey);
         Assert.Equal(1f, Time.timeScale);
         Press(hotkey);
-        Scan(unlocks[0], 1);
+        ResearchAndSaveJobTests.ScanProp(unlocks[0]);
         Assert.Equal(1, tech.unlockStates[unlocks[0].uniqueId].scansCompleted);
 
         var text = Logged(() => Press("T"));
@@ -204,7 +196,7 @@ public class ScreenJobTests
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId));
         Assert.Equal(3, tech.NumCoresAvailable(red));
 
-        Scan(unlocks[1], 2);
+        ResearchAndSaveJobTests.ScanProp(unlocks[1]);
         Assert.Equal(1, tech.unlockStates[unlocks[1].uniqueId].scansCompleted);
         Assert.True(tech.IsUnlockActive(unlocks[1].uniqueId));
         Assert.Equal(0, tech.NumCoresAvailable(red));
@@ -241,13 +233,10 @@ public class ScreenJobTests
         Assert.False(databank.isOpen);
 
         Press($"Hotkey{Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) == scanner) + 1}");
-        foreach (var (named, index) in new[] { (null, 1), (entry, 2), (entry, 3) })
+        foreach (var unlock in new[] { GameDefines.instance.unlocks[1], GameDefines.instance.unlocks[0], GameDefines.instance.unlocks[0] })
         {
-            var prop = ScriptableObject.CreateInstance<ScannableData>();
-            prop.onScanDatabankEntry = named;
-            Press("Use", 1);
-            for (int frame = 0; frame < 60; frame++, EngineLoop.RunFrame()) scanner.Scan(new PropStreaming.InstanceLookup { index = index }, prop, true);
-            Assert.Equal(named == null ? 0 : 1, GameState.instance.discoveredDatabankEntries.Count);
+            ResearchAndSaveJobTests.ScanProp(unlock);
+            Assert.Equal(unlock == GameDefines.instance.unlocks[0] ? 1 : 0, GameState.instance.discoveredDatabankEntries.Count);
         }
         var text = Logged(() => Press("K"));
         Assert.True(databank.isOpen);
@@ -399,7 +388,7 @@ public class ScreenJobTests
         Assert.True(ui.powerMenu.noNetworkMessage.gameObject.activeSelf);
         Press("Escape");
         Assert.False(ui.hud.powerMeter.gameObject.activeSelf || ui.powerMenu.noNetworkMessage.gameObject.activeSelf);
-        Assert.True(generator.GetInventory(0).AddResources(SaveState.GetResInfoFromId(3), 1));
+        MachineJobTests.Crank(generator);
         Frames(60 * 11);
         Assert.True(accumulator.Get().storedEnergy > 0f);
         var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(240, 10, 140));

@@ -86,7 +86,9 @@ public partial class PlayerInteraction : MonoBehaviour
         UpdateRaycastTarget();
         UpdateTakeResourcesBox();
         UpdateUI();
-        if (InputHandler.instance.InteractShortUp && targetMachineRef.IsValid())
+        if (InputHandler.instance.InteractShortUp && targetInteractable != null && targetInteractable.interactable)
+            targetInteractable.Interact();
+        else if (InputHandler.instance.InteractShortUp && targetMachineRef.IsValid())
             UIManager.instance.OpenMachineMenu(targetMachineRef);
 
         hasOutlineOn = false;

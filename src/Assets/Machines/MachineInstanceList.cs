@@ -165,7 +165,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public BuilderInfo GetBuilderInfo(int index) {
-        return myDef;
+        return myInstances[index].myDef;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -174,7 +174,6 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
             saveData.buildings = new List<SaveState.BuildableSaveData>();
         }
 
-        int buildType = SaveState.GetIdForResInfo(myDef);
         for (int i = 0; i < curCount; i++) {
             if (instanceIds[i] == 0) {
                 continue;
@@ -183,14 +182,14 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
             ref T inst = ref myInstances[i];
             ref GridInfo gridInfo = ref GetGridInfo(i);
             SaveState.BuildableSaveData buildingData = new SaveState.BuildableSaveData {
-                buildType = buildType,
+                buildType = SaveState.GetIdForResInfo(inst.myDef),
                 gridMin = gridInfo.gridMin,
                 gridDim = gridInfo.size,
                 uid = instanceIds[i],
                 _gridYaw = gridInfo.rotationIndex,
                 damaged = GetCommonInfo(i).isDamaged,
             };
-            myDef.SaveStateData(ref inst, ref buildingData);
+            inst.myDef.SaveStateData(ref inst, ref buildingData);
             saveData.buildings.Add(buildingData);
         }
     }
@@ -208,7 +207,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
             }
 
             GetCommonInfo(machineRef.index).isDamaged = buildingData.damaged;
-            myDef.LoadStateData(ref myInstances[machineRef.index], buildingData);
+            myInstances[machineRef.index].myDef.LoadStateData(ref myInstances[machineRef.index], buildingData);
         }
     }
 

@@ -708,6 +708,10 @@ public partial class MachineManager
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddMachine<T, V>(MachineDefinition<T, V> def, FunctionContainerForMachineInstance<T> funcs) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V> {
         def.funcContainer = funcs;
+        if (typeBasedLists[(int) def.GetInstanceType()] is MachineInstanceList<T, V> shared && shared.myDef != null) {
+            def.myMachineList = shared;
+            return;
+        }
         def.myMachineList.myType = def.GetInstanceType();
         def.myMachineList.Init((V)def);
         typeBasedLists[(int) def.GetInstanceType()] = def.myMachineList;

@@ -1,7 +1,7 @@
 using System;
 
 [Serializable]
-public struct PowerGeneratorInstance : IMachineInstance<PowerGeneratorInstance, PowerGeneratorDefinition>, IMachineInstance<PowerGeneratorInstance>, IUntypedMachineInstance
+public struct PowerGeneratorInstance : IMachineInstance<PowerGeneratorInstance, PowerGeneratorDefinition>, IMachineInstance<PowerGeneratorInstance>, IUntypedMachineInstance, IInteractable
 {
 	public PowerGeneratorDefinition myDef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return _myDef; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { _myDef = value; } }
 
@@ -45,6 +45,23 @@ public struct PowerGeneratorInstance : IMachineInstance<PowerGeneratorInstance, 
 	public void SetGameObjReference(UnityEngine.GameObject obj)
 	{
 		commonInfo.SetGameObjReference(obj);
+	}
+
+	public GenericMachineInstanceRef myMachineRef { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { MachineManager.instance.GetGenericRefFromId(commonInfo.instanceId, out GenericMachineInstanceRef machineRef); return machineRef; } }
+
+	public string interactButtonPromptOverride { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return "CRANK"; } }
+
+	public bool interactable { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return isCrankDriven; } }
+
+	public bool showHudPrompt { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return interactable; } }
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public void Interact()
+	{
+		if (interactable)
+		{
+			PowerGeneratorDefinition.ActivateCrank(myMachineRef.Cast<PowerGeneratorInstance>());
+		}
 	}
 
 	public bool isWaterWheelDriven { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return !isCrankDriven && powerInfo.powerOrientation == PowerOrientationEnum.AxleBased; } }

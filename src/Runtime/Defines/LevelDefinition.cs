@@ -8,6 +8,7 @@ public class LevelDefinition  : ScriptableObject
 
     public BiomeDefinition biome;
     public List<VoxelManager.TerrainBox> terrain;
+    public List<StreamableData> props;
     public InventoryStartingData startingResources;
 
     public List<Unlock> startingDiscoveredUnlock;

@@ -229,6 +229,7 @@ public partial class FlowManager : MonoBehaviour
             {
                 VoxelManager.instance.LoadLevelTerrain(curLevel);
             }
+            PropStreaming.PropStreamer.PlaceLevelProps(curLevel);
 
 
             yield return new WaitForSeconds(0.5f); // Wait for boxophobic to add slightly more wind as well

@@ -57,6 +57,7 @@ public class ScanInfo : NetworkActionInfo
 				rewards.Add(FragmentReward.ArtifactNear(instigatingPlayer, this.lookup.spawnData.position, instance.scanSettings.toleranceRadius));
 			}
 			instance.scannableInstances.Add(this.lookup);
+			SaveState.instance.MarkItemScanned(this.lookup, false);
 		}
 		return false;
 	}

@@ -31,6 +31,7 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 	{
 		GenericMachineInstanceRef targetMachine = MachineManager.instance.GetMachineList<PowerGeneratorInstance, PowerGeneratorDefinition>(MachineTypeEnum.PowerGenerator).LastRef();
 		GridInfo targetGridInfo = targetMachine.GetGridInfo();
+		if (targetGridInfo.axlePortConnections == null) { return; }
 		AlignPosition(ref placementPosition, ref targetGridInfo, ref targetMachine);
 	}
 
