@@ -407,7 +407,7 @@ public class PauseMenu : UIMenu
 				OpenControlMapper();
 				break;
 			case 4:
-				settingsMenu.Open();
+				OpenSettings();
 				break;
 			case 5:
 				break;
@@ -435,6 +435,11 @@ public class PauseMenu : UIMenu
 	public void CloseSubMenu()
 	{
 		submenuJustClosed = true;
+		if (settingsHasFocus)
+		{
+			settingsMenu.Close();
+			settingsHasFocus = false;
+		}
 		settingsGroup.alpha = 0f;
 		controlsGroup.alpha = 0f;
 		savesGroup.alpha = 1f;
@@ -540,6 +545,14 @@ public class PauseMenu : UIMenu
 		controlsGroup.alpha = 0f;
 		controlsHasFocus = false;
 		SoftRefresh();
+	}
+
+	public void OpenSettings()
+	{
+		savesGroup.alpha = 0f;
+		settingsGroup.alpha = 1f;
+		settingsHasFocus = true;
+		settingsMenu.Open();
 	}
 
 	public override void ProcessInput()

@@ -97,41 +97,74 @@ public class SettingsJobTests
         return log.ToString();
     }
 
+    static string Face(DropdownUI dropdown) => dropdown.transform.Find("Value").GetComponent<TMPro.TextMeshProUGUI>().text;
+
+    static void Pick(DropdownUI dropdown, int option)
+    {
+        dropdown.GetComponent<Button>().onClick.Invoke();
+        dropdown.options[option].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+    }
+
     [Fact]
     public void TheSettingsScreensShowTheKeptSettingsAndTheFrameRatePickedSurvivesARestart()
     {
         PlayerPrefs.DeleteAll();
         StartupTests.StartNewGameFromTheMainMenu();
+        Assert.Equal(-1, Application.targetFrameRate);
         Assert.Contains("Gameplay: Sprint False, Fov 0", OpenTheMainMenuSettings());
         var lookup = MainMenuUI.instance.settingsMenu.settingsLookup;
         lookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
         lookup[SettingsOptions.Fov].UI.slider.slider.onValueChanged.Invoke(90f);
         var dropdown = lookup[SettingsOptions.FramerateLimiter].UI.dropdown;
-        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
         dropdown.GetComponent<Button>().onClick.Invoke();
         Assert.True(dropdown.ShowingOptions);
         dropdown.GetComponent<Button>().onClick.Invoke();
         Assert.False(dropdown.ShowingOptions);
-        dropdown.GetComponent<Button>().onClick.Invoke();
-        dropdown.options[3].OnPointerClick(click);
+        Pick(dropdown, 1);
+        Assert.Equal(("System Native", -1), (Face(dropdown), Application.targetFrameRate));
+        Pick(dropdown, 3);
         Assert.False(dropdown.ShowingOptions);
         Assert.Equal("60FPS", Settings.instance.stringSettings[SettingsOptions.FramerateLimiter].value);
+        Assert.Equal(("60FPS", "Unlimited", 60), (Face(dropdown), dropdown.options[0].text.text, Application.targetFrameRate));
+        Press("Escape");
+
+        Settings.ResetDefaults();
+        Application.targetFrameRate = -1;
+        StartupTests.StartNewGameFromTheMainMenu();
+        Assert.Equal(60, Application.targetFrameRate);
+        const string kept = "Gameplay: Sprint True, Fov 90; Audio: Volume_Master 70, Volume_Music 65; Video: VSync False, FramerateLimiter 60FPS";
+        Assert.Contains(kept, OpenTheMainMenuSettings());
+        lookup = MainMenuUI.instance.settingsMenu.settingsLookup;
+        dropdown = lookup[SettingsOptions.FramerateLimiter].UI.dropdown;
+        Assert.Equal(("60FPS", "Unlimited", 60), (Face(dropdown), dropdown.options[0].text.text, Application.targetFrameRate));
+        Assert.True(lookup[SettingsOptions.Sprint].UI.toggle.currentState);
+        Assert.Equal(90f, lookup[SettingsOptions.Fov].UI.slider.currentValue);
+        Assert.Equal(3, dropdown.curSelection);
+        lookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
+        Assert.False(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
         Press("Escape");
 
         Settings.ResetDefaults();
         StartupTests.StartNewGameFromTheMainMenu();
-        const string kept = "Gameplay: Sprint True, Fov 90; Audio: Volume_Master 70, Volume_Music 65; Video: VSync False, FramerateLimiter 60FPS";
-        var pause = UIManager.instance.pauseMenu;
+        var ui = UIManager.instance;
+        var pause = ui.pauseMenu;
         Press("Escape");
         for (int i = 0; i < 8 && pause.menuSelectionIndex != (int)PauseMenu.PauseMenuOptions.Settings; i++) Press("DownArrow");
-        Assert.Contains(kept, Logged(() => Press("Return")));
-        Assert.Contains(kept, OpenTheMainMenuSettings());
-        lookup = MainMenuUI.instance.settingsMenu.settingsLookup;
-        Assert.True(lookup[SettingsOptions.Sprint].UI.toggle.currentState);
-        Assert.Equal(90f, lookup[SettingsOptions.Fov].UI.slider.currentValue);
-        Assert.Equal(3, lookup[SettingsOptions.FramerateLimiter].UI.dropdown.curSelection);
-        lookup[SettingsOptions.Sprint].UI.toggle.toggle.onClick.Invoke();
-        Assert.False(Settings.instance.boolSettings[SettingsOptions.Sprint].value);
+        Assert.Contains(kept.Replace("Sprint True", "Sprint False"), Logged(() => Press("Return")));
+        Assert.True(pause.settingsMenu.hasFocus);
+        Press("DownArrow");
+        Assert.Equal((int)PauseMenu.PauseMenuOptions.Settings, pause.menuSelectionIndex);
+        dropdown = pause.settingsMenu.settingsLookup[SettingsOptions.FramerateLimiter].UI.dropdown;
+        Assert.Equal("60FPS", Face(dropdown));
+        Pick(dropdown, 2);
+        Assert.Equal(("30FPS", 30), (Face(dropdown), Application.targetFrameRate));
+        Assert.Equal("60FPS", PlayerPrefs.GetString("FramerateLimiter_string"));
         Press("Escape");
+        Assert.True(ui.pauseMenuOpen && pause.isOpen);
+        Assert.False(pause.subMenuOpen || pause.settingsMenu.hasFocus);
+        Assert.Equal("30FPS", PlayerPrefs.GetString("FramerateLimiter_string"));
+        Press("Escape");
+        Assert.False(pause.isOpen);
+        Assert.False(ui.hasOpenMenu);
     }
 }

@@ -303,7 +303,8 @@ public partial class UIManager : MonoBehaviour
 
         if (inputHandler.Pause)
         {
-            if (hasOpenMenu) CloseAllMenus();
+            if (pauseMenuOpen && pauseMenu.subMenuOpen) pauseMenu.CloseSubMenu();
+            else if (hasOpenMenu) CloseAllMenus();
             else OpenMenu(pauseMenu);
         }
         else if (inputHandler.OpenInventoryCraftingMenu && inventoryCraftingMenuOpen) CloseMenu(inventoryCraftingMenu);

@@ -631,6 +631,9 @@ public partial class SettingsMenu : MonoBehaviour {
         if (setting.category == SettingsCategory.Gameplay) {
             settings.stringSettings[option].PersistPrefs();
         }
+        if (option == FramerateLimiter) {
+            OnFramerateLimiterSettingChanged();
+        }
         if (setting.UI.dirtyable) {
             setting.UI.dirty = true;
         }
@@ -763,6 +766,7 @@ public partial class SettingsMenu : MonoBehaviour {
                 ui.settingType = GameSettingUI.SettingType.Dropdown;
                 ui.dropdown = new GameObject("Dropdown").AddComponent<DropdownUI>();
                 ui.dropdown.transform.SetParent(ui.transform);
+                new GameObject("Value").AddComponent<TMPro.TextMeshProUGUI>().transform.SetParent(ui.dropdown.transform);
                 ui.dropdown.listParent = new GameObject("List").AddComponent<RectTransform>();
                 ui.dropdown.listCanvasGroup = ui.dropdown.gameObject.AddComponent<CanvasGroup>();
                 ui.dropdown.listOptionPrefab = new GameObject("Option").AddComponent<DropdownOptionUI>();
@@ -777,7 +781,6 @@ public partial class SettingsMenu : MonoBehaviour {
                 ui.dropdown.viewportBounds = UIMenu.CreatePart<RectTransform>("Viewport", ui.dropdown.transform);
                 ui.dropdown.scrollbar = UIMenu.CreatePart<Scrollbar>("Scrollbar", ui.dropdown.transform);
                 ui.dropdown.gameObject.AddComponent<Button>().onClick.AddListener(() => ui.dropdown.ToggleList());
-                new GameObject("Value").AddComponent<TMPro.TextMeshProUGUI>().transform.SetParent(ui.dropdown.transform);
             } else {
                 ui.settingType = GameSettingUI.SettingType.Slider;
                 ui.slider = ui.gameObject.AddComponent<SliderUI>();
@@ -1223,6 +1226,7 @@ public partial class SettingsMenu : MonoBehaviour {
             value = -1;
         }
         Application.targetFrameRate = value;
+        instance.OnFramerateLimiterSettingChanged();
 
 
         SettingsMenu.Instance().settingsLookup =
@@ -1752,7 +1756,7 @@ public partial class SettingsMenu : MonoBehaviour {
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnFramerateLimiterSettingChanged() {
 
-        var selection = Settings.instance.intSettings[FramerateLimiter].value;
+        var selection = frameRateLimiterOptions?.IndexOf(Settings.instance.stringSettings[FramerateLimiter].value) ?? -1;
 
         if (frameRateLimiterOptions == null || selection < 0 || selection >= frameRateLimiterOptions.Count) {
             return;
