@@ -159,7 +159,7 @@ public class SettingsJobTests
         Pick(dropdown, 2);
         Assert.Equal(("30FPS", 30), (Face(dropdown), Application.targetFrameRate));
         Assert.Equal("60FPS", PlayerPrefs.GetString("FramerateLimiter_string"));
-        Press("Escape");
+        Assert.DoesNotContain("Exception", Logged(() => Press("Escape", 10)));
         Assert.True(ui.pauseMenuOpen && pause.isOpen);
         Assert.False(pause.subMenuOpen || pause.settingsMenu.hasFocus);
         Assert.Equal("30FPS", PlayerPrefs.GetString("FramerateLimiter_string"));
