@@ -243,10 +243,15 @@ public class MachineJobTests
         Assert.Equal(2 + 2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single) + Give(generator, 3, SlotTransferMode.Single)
             + Give(generator, 3, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
         Frames(60 * 10);
-        int ingots = smelter.GetInventory(2).GetFirstSlotWithResource(4, out _);
-        Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, false, 2, ingots, SlotTransferMode.All, smelter.GetInventory(2).myStacks[ingots]));
-
         var ui = UIManager.instance;
+        var inv = Player.instance.inventory.myInv;
+        ui.OpenMachineMenu(smelter);
+        Frames(2);
+        InventoryUIController.OnClick(smelter.AsGeneric(), 2, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _), SlotTransferMode.All);
+        Assert.Equal(3, Player.instance.inventory.GetResourceCount(4));
+        InputQueue.Press("Escape");
+        Frames(2);
+
         var menu = ui.assemblerMenu;
         var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
         ui.OpenMachineMenu(assembler);
@@ -256,9 +261,17 @@ public class MachineJobTests
         var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
         menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(click);
         Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], assembler.Get().targetRecipe);
+        InventoryUIController.OnClick(inv.myStacks.Length - 1, SlotTransferMode.All);
+        InventoryUIController.OnClick(inv.GetFirstSlotWithResource(4, out _), SlotTransferMode.All);
+        Assert.Equal((0, 3), (Player.instance.inventory.GetResourceCount(4), assembler.GetInventory(0).GetResourceCount(4)));
         InputQueue.Press("Escape");
         Frames(2);
-        Assert.Equal(3, Give(assembler, 4, SlotTransferMode.All));
+        var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(320, 10, 300), 0);
+        ui.OpenMachineMenu(thresher);
+        Frames(2);
+        InventoryUIController.OnClick(inv.GetFirstSlotWithResource(2, out _), SlotTransferMode.All);
+        Assert.Equal(10, thresher.Get().GetInputInventory().GetResourceCount(2));
+        InputQueue.Press("Escape");
         Frames(60 * 10);
 
         Assert.Equal(6, assembler.Get().GetOutputInventory().GetResourceCount(6));

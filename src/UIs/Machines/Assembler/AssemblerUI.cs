@@ -511,6 +511,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     public override void Open(in MachineInstanceRef<AssemblerInstance> assembler) {
         _inventoryRef = assembler;
         _isOpen = true;
+        InventoryUIController.openMachine = assembler;
 
         prevInventoryUI = currentInventoryIndex;
         assemblerMenuMode = AssemblerMenuMode.Status;
