@@ -259,9 +259,9 @@ public partial class PlayerCrafting : MonoBehaviour
     {
         CheckForUnlocks();
         InitDictionaryState();
-        int held = Mathf.Min(quantity, inventory.GetResourceCount(targetResource.uniqueId));
+        _pendingTotalResAvailable[targetResource.uniqueId] = 0; //What is held of the product is not part of the craft
         int made = targetResource.recipe == null ? 1 : targetResource.recipe.outputQuantities[0];
-        QueuedCraftable rootCraftable = new QueuedCraftable(null, targetResource, held + (quantity - held + made - 1) / made * made, -1, 0, false);
+        QueuedCraftable rootCraftable = new QueuedCraftable(null, targetResource, (quantity + made - 1) / made * made, -1, 0, false);
         RecursiveCraft_Helper(targetResource, quantity, ref rootCraftable);
         return craftingQueue.TryStartCraft(rootCraftable);
     }

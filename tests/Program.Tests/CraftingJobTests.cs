@@ -74,6 +74,10 @@ public class CraftingJobTests
         Assert.Equal((6, 5, 2), (Held(copperWire), Held(copperIngot), Held(copperOre)));
         Craft(2, "V", 12f);
         Assert.Equal((5, 2), (Held(copperIngot), Held(copperOre)));
+        Craft(3, "C", 3f);
+        Assert.Equal((8, 4), (Held(copperWire), Held(copperIngot)));
+        Craft(3, "B", 8f);
+        Assert.Equal((16, 0, 2), (Held(copperWire), Held(copperIngot), Held(copperOre)));
         Assert.True(Player.instance.crafting.craftingQueue.isEmpty);
     }
 }

@@ -327,7 +327,7 @@ public partial class RecipePageUI : MonoBehaviour
 		if (currentRecipeSO == null)
 			return;
 		InputHandler input = InputHandler.instance;
-		int amount = input.Craft ? 1 : input.CraftFive ? 5 : input.CraftAll ? Player.instance.crafting.GetMaxNumProducableResources(currentRecipeSO.outputTypes[0]) : 0;
+		int amount = input.Craft ? 1 : input.CraftFive ? 5 : input.CraftAll ? Player.instance.crafting.GetMaxNumProducableResources(currentRecipeSO.outputTypes[0]) * currentRecipeSO.outputQuantities[0] : 0;
 		if (amount > 0)
 			GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = currentRecipeSO.resultingItem, amount = amount });
 	}
