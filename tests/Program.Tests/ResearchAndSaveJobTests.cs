@@ -54,9 +54,10 @@ public class ResearchAndSaveJobTests
         Assert.True(quests.IsQuestActive(allQuests[0]));
 
         var x = 4000;
-        foreach (var info in new BuilderInfo[] { Buildable<AssemblerDefinition>(), Buildable<SmelterDefinition>() })
+        BuilderInfo selected = null;
+        foreach (var info in new BuilderInfo[] { Buildable<AssemblerDefinition>(), Buildable<SmelterDefinition>(), Buildable<SmelterDefinition>() })
         {
-            BuildJobTests.Select(info);
+            if (info != selected) BuildJobTests.Select(selected = info);
             var builder = Player.instance.builder;
             builder._hasRaycastHit = true;
             builder._currentAimTarget = new Vector3(x += 10, 0, 4000);
@@ -88,7 +89,7 @@ public class ResearchAndSaveJobTests
         Assert.True(tech.ProcessScan(unlocks[1].uniqueId));
         Frames(2);
         Press("J");
-        Assert.EndsWith(" 100% 100%", Percents());
+        Assert.Equal("100% 100% 100%", Percents());
         Assert.Equal(0, tech.NumCoresAvailable(red));
         Assert.False(tech.ProcessScan(unlocks[4].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[0].uniqueId) && tech.IsUnlockActive(unlocks[1].uniqueId));

@@ -190,6 +190,11 @@ public class QuestData : UniqueIdScriptableObject
         return mainEndCondition.Progress(endConditions);
 	}
 
+    public float ReturnCompletionProgress()
+	{
+        return PlayerQuestSystem.instance.IsQuestCompleted(this) ? 1f : EvaluateProgress() / mainEndCondition.progressMax;
+	}
+
     public void EvaluateProgressFraction(out int amount, out int target)
 	{
         mainEndCondition.ProgressFraction(endConditions, out amount, out target);

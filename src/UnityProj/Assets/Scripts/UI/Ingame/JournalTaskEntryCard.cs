@@ -81,7 +81,7 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
         taskTitle.color = c_text;
 
         progressPercent.color = c_text;
-        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.EvaluateProgress()*100/currentInfo.questData.mainEndCondition.progressMax)}%";
+        progressPercent.text = $"{Mathf.RoundToInt(currentInfo.questData.ReturnCompletionProgress()*100)}%";
 
         time.color            = c_text;
         time.text             = currentInfo.completed ? "" : currentInfo.questData.validTimeRemaining(); 
