@@ -305,7 +305,7 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void FromTheStartABuiltResearchCoreRaisesTheCoresSoAThirdTechIsResearchedAndErasingItLowersThem()
+    public void FromTheStartEachBuiltResearchCoreRaisesTheCoresByItsNumberSoAThirdAndATier1TechAreResearchedAndErasingOneLowersThem()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
@@ -337,10 +337,22 @@ public class MachineJobTests
         var cell = new Vector3Int(500, 0, 500);
         BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
         Assert.True(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
-        Assert.True(tech.NumCoresAvailable(red) > cores);
+        Assert.Equal(cores + coreInfo.numProvided, tech.NumCoresAvailable(red));
         Scan(unlocks[4], 4);
+        Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
+        for (int x = 502; x < 510; x += 2)
+        {
+            Craft(coreInfo);
+            BuildAt(new Vector3(x + 0.5f, 0f, 500.5f));
+        }
+        Scan(unlocks[4], 5);
         Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        cores += 5 * coreInfo.numProvided - 2;
         Assert.Equal(cores, tech.NumCoresAvailable(red));
+
+        tech.MarkResearchTiersAvailable(TechTreeState.ResearchTier.Tier1);
+        Scan(unlocks[3], 6);
+        Assert.True(tech.IsUnlockActive(unlocks[3].uniqueId));
 
         string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString());
         System.Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
@@ -356,7 +368,7 @@ public class MachineJobTests
             foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
         }
         tech = TechTreeState.instance;
-        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId) && tech.IsUnlockActive(unlocks[3].uniqueId));
         Assert.Equal(cores, tech.NumCoresAvailable(red));
 
         Press("Erase");
@@ -364,7 +376,7 @@ public class MachineJobTests
         BuildAt((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f));
         Frames(2);
         Assert.False(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
-        Assert.True(tech.NumCoresAvailable(red) < cores);
+        Assert.Equal(cores - coreInfo.numProvided, tech.NumCoresAvailable(red));
     }
 
     [Fact]

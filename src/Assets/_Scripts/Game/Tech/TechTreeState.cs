@@ -1280,7 +1280,7 @@ public partial class TechTreeState
 		if(coreDef.consumeSpecificCore)
 			num = totalResearchCores[(int)type] - usedResearchCores[(int)type];
 		else
-			num = freeCores + totalResearchCores[(int)type] - usedResearchCores[(int)type];
+			num = freeCores - usedResearchCores[(int)type];
 
 		return num;
 	}
