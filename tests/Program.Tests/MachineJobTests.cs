@@ -249,10 +249,15 @@ public class MachineJobTests
         Assert.Equal(2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single)
             + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
         Frames(60 * 10);
-        int ingots = smelter.GetInventory(2).GetFirstSlotWithResource(4, out _);
-        Assert.Equal(3, Inventory.TransferResourcesWithPlayer(smelter, false, 2, ingots, SlotTransferMode.All, smelter.GetInventory(2).myStacks[ingots]));
-
         var ui = UIManager.instance;
+        var inv = Player.instance.inventory.myInv;
+        ui.OpenMachineMenu(smelter);
+        Frames(2);
+        InventoryUIController.OnClick(smelter.AsGeneric(), 2, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _), SlotTransferMode.All);
+        Assert.Equal(3, Player.instance.inventory.GetResourceCount(4));
+        InputQueue.Press("Escape");
+        Frames(2);
+
         var menu = ui.assemblerMenu;
         var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
         ui.OpenMachineMenu(assembler);
@@ -262,9 +267,17 @@ public class MachineJobTests
         var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
         menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(click);
         Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], assembler.Get().targetRecipe);
+        InventoryUIController.OnClick(inv.myStacks.Length - 1, SlotTransferMode.All);
+        InventoryUIController.OnClick(inv.GetFirstSlotWithResource(4, out _), SlotTransferMode.All);
+        Assert.Equal((0, 3), (Player.instance.inventory.GetResourceCount(4), assembler.GetInventory(0).GetResourceCount(4)));
         InputQueue.Press("Escape");
         Frames(2);
-        Assert.Equal(3, Give(assembler, 4, SlotTransferMode.All));
+        var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(320, 10, 300), 0);
+        ui.OpenMachineMenu(thresher);
+        Frames(2);
+        InventoryUIController.OnClick(inv.GetFirstSlotWithResource(2, out _), SlotTransferMode.All);
+        Assert.Equal(10, thresher.Get().GetInputInventory().GetResourceCount(2));
+        InputQueue.Press("Escape");
         Crank(generator);
         Frames(60 * 5);
         Crank(generator);
@@ -301,7 +314,7 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void FromTheStartABuiltResearchCoreRaisesTheCoresSoAThirdTechIsResearchedAndErasingItLowersThem()
+    public void FromTheStartEachBuiltResearchCoreRaisesTheCoresByItsNumberSoAThirdAndATier1TechAreResearchedAndErasingOneLowersThem()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
@@ -325,16 +338,33 @@ public class MachineJobTests
         var cell = new Vector3Int(500, 0, 500);
         BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
         Assert.True(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
-        Assert.True(tech.NumCoresAvailable(red) > cores);
-        Press("T");
-        Press("RightArrow");
-        Frames(30);
-        Press("RightArrow");
-        Assert.Equal(unlocks[4], UIManager.instance.techTreeMenu.sidebarUI.CurrentUnlock);
-        Press("Return");
-        Press("Escape");
+        Assert.Equal(cores + coreInfo.numProvided, tech.NumCoresAvailable(red));
+        void ResearchLighting()
+        {
+            Press("T");
+            for (int step = 0; step < 4 && UIManager.instance.techTreeMenu.sidebarUI.CurrentUnlock != unlocks[4]; step++)
+            {
+                Press("RightArrow");
+                Frames(30);
+            }
+            Press("Return");
+            Press("Escape");
+        }
+        ResearchLighting();
+        Assert.False(tech.IsUnlockActive(unlocks[4].uniqueId));
+        for (int x = 502; x < 510; x += 2)
+        {
+            Craft(coreInfo);
+            BuildAt(new Vector3(x + 0.5f, 0f, 500.5f));
+        }
+        ResearchLighting();
         Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        cores += 5 * coreInfo.numProvided - 2;
         Assert.Equal(cores, tech.NumCoresAvailable(red));
+
+        tech.MarkResearchTiersAvailable(TechTreeState.ResearchTier.Tier1);
+        ResearchAndSaveJobTests.ScanProp(unlocks[3]);
+        Assert.True(tech.IsUnlockActive(unlocks[3].uniqueId));
 
         string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString());
         System.Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
@@ -350,7 +380,7 @@ public class MachineJobTests
             foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
         }
         tech = TechTreeState.instance;
-        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId));
+        Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId) && tech.IsUnlockActive(unlocks[3].uniqueId));
         Assert.Equal(cores, tech.NumCoresAvailable(red));
 
         Press("Erase");
@@ -358,7 +388,7 @@ public class MachineJobTests
         BuildAt((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f));
         Frames(2);
         Assert.False(WorldGrid.inst.GetMachineInstanceRefAt(cell).IsValid());
-        Assert.True(tech.NumCoresAvailable(red) < cores);
+        Assert.Equal(cores - coreInfo.numProvided, tech.NumCoresAvailable(red));
     }
 
     [Fact]
