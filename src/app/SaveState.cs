@@ -1386,6 +1386,8 @@ public class SaveState
 
         TechTreeState.instance.WriteSaveState(techTree);
         PlayerQuestSystem.instance.SaveQuestState(questTracking = new QuestTrackingSaveInfo());
+        discoveredDatabankEntries = GameState.instance.discoveredDatabankEntries.Select(GetIdForDatabankEntry).ToList();
+        readDatabankEntries = GameState.instance.readDatabankEntries.Select(GetIdForDatabankEntry).ToList();
 
         buildings = new List<BuildableSaveData>();
         foreach (var machineList in MachineManager.instance.typeBasedLists)
@@ -1503,6 +1505,8 @@ public class SaveState
             QuickAccessArea.instance.SelectButton(quickAccessIndex);
         }
 
+        GameState.instance.discoveredDatabankEntries.UnionWith(discoveredDatabankEntries.Select(GetDatabankEntryFromId));
+        GameState.instance.readDatabankEntries.UnionWith(readDatabankEntries.Select(GetDatabankEntryFromId));
 
         TransitManager.LoadAllFromSave(this);
 

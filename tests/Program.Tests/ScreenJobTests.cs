@@ -225,8 +225,10 @@ public class ScreenJobTests
     }
 
     [Fact]
-    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAndNOpensTheLogWithTheEntryReceived()
+    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAlsoAfterContinueAndNOpensTheLogWithTheEntryReceived()
     {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
         var databank = ui.narrativeDatabase;
@@ -269,6 +271,23 @@ public class ScreenJobTests
             Assert.False(ui.logMenu.isOpen);
         }
         Assert.False(ui.pauseMenuOpen);
+
+        try
+        {
+            ResearchAndSaveJobTests.SaveAndQuitToTheMainMenu();
+            Press("Return");
+            ResearchAndSaveJobTests.WaitForTheGame();
+            databank = UIManager.instance.narrativeDatabase;
+            text = Logged(() => Press("K"));
+            Assert.True(databank.isOpen);
+            Assert.DoesNotContain("Exception", text);
+            Assert.Equal(new[] { entry }, Listed());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
     }
 
     [Fact]

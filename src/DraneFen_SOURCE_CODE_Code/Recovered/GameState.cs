@@ -30,7 +30,7 @@ public class GameState
 
 	public HashSet<DatabankEntryData> discoveredDatabankEntries = new HashSet<DatabankEntryData>();
 
-	public HashSet<DatabankEntryData> readDatabankEntries;
+	public HashSet<DatabankEntryData> readDatabankEntries = new HashSet<DatabankEntryData>();
 
 	public List<int> curKeyItems;
 
