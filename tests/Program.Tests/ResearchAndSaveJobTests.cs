@@ -122,6 +122,7 @@ public class ResearchAndSaveJobTests
             TechTreeState.instance.freeCores = 7;
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(3000, 0, 3000), 0).IsValid());
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(20, new Vector3Int(3005, 0, 3000), 0).IsValid());
+            Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(25, new Vector3Int(3030, 0, 3000), 0).IsValid());
             SaveAndQuitToTheMainMenu();
             Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
             Assert.Empty(VoxelManager.instance.floorMap);
@@ -133,6 +134,7 @@ public class ResearchAndSaveJobTests
             Assert.Equal(MachineTypeEnum.Smelter, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000)).typeIndex);
             Assert.Equal(MachineTypeEnum.Floor, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3005, 0, 3000)).typeIndex);
             Assert.Contains(new Vector3Int(3005, 0, 3000), VoxelManager.instance.floorMap);
+            Assert.Equal(MachineTypeEnum.PowerGenerator, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3030, 0, 3000)).typeIndex);
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(3010, 0, 3000), 0).IsValid());
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 3;

@@ -252,7 +252,7 @@ public class PowerGeneratorDefinition : MachineDefinition<PowerGeneratorInstance
 			inst.fuelType = data.fuelType;
 			inst.fuelLeft = data.fuelLeft;
 			
-			if (inst.fuelType != ResourceTypeEnum.INVALID_ItemType)
+			if (inst.fuelType != ResourceTypeEnum.Empty)
 			{
 				FuelInfo fuelInfo = (FuelInfo)GameDefines.instance.resources[data.fuelType];
 				inst.fuelAmount = fuelInfo.maxCount;
