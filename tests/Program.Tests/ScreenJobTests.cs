@@ -455,6 +455,19 @@ public class ScreenJobTests
             Assert.False(ui.pauseMenuOpen);
         }
 
+        ui.OpenMachineMenu(chest);
+        Frames(2);
+        var mine = Player.instance.inventory.myInv;
+        InventoryUIController.OnClick(mine.myStacks.Length - 1, SlotTransferMode.All);
+        InventoryUIController.OnClick(mine.GetFirstSlotWithResource(1, out _), SlotTransferMode.All);
+        InventoryUIController.OnClick(mine.GetFirstSlotWithResource(2, out _), SlotTransferMode.Half);
+        Frames(2);
+        string Listing(System.Collections.Generic.IEnumerable<(string, string)> stacks) => string.Join(", ", stacks.Select(s => s.Item1 + " " + s.Item2));
+        var inChest = Listing(chest.GetInventory(0).myStacks.Where(s => s.id > 0).Select(s => (SaveState.GetResInfoFromId(s.id).displayName, s.count.ToString())));
+        Assert.Equal("Iron Ore 23, Copper Ore 5", inChest);
+        Assert.Equal(inChest, Listing(chestMenu.otherInventoryUI.slots.Where(s => s._resourceType?.uniqueId > 0).Select(s => (s._resourceType.displayName, s.count))));
+        Press("Escape");
+
         ui.OpenMachineMenu(pads[0]);
         Press("Return");
         Assert.False(teleporterMenu.isOpen);

@@ -138,6 +138,9 @@ public class InventoryNavigator : MachineMenuWithInventoryUI<ChestInstance>
 		if ( !isOpen )
 			return;
 
+		if ( otherInventoryUI.needsRefreshAfterNetworkOpData )
+			otherInventoryUI.Refresh();
+
 		if ( playerInventoryUI.gridComponent.isActive && Player.instance.base_UI.isActive ) {
 			Player.instance.base_UI.ui.onGainedFocus();
 			otherInventoryUI.gridComponent._isActive = false;
