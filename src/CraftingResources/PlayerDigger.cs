@@ -341,7 +341,7 @@ public class PlayerDigger : MonoBehaviour
             maxVy -= yOffset;
         }
 
-        for (int vvx = vx; vvx < vx + v.chunkSize; vvx++)
+        for (int vvx = Mathf.Max(vx, overallMin.x); vvx < vx + v.chunkSize; vvx++)
         {
             // Left and Right for our terrain. Set to -1 to stop from rounding errors to over run
             if (centerPt.x < v.sizeX * v.chunkSize - 1 )
@@ -351,13 +351,13 @@ public class PlayerDigger : MonoBehaviour
                     break;
                 }
             }
-            for (int vvy = vy; vvy < vy + v.chunkSize; vvy++)
+            for (int vvy = Mathf.Max(vy, overallMin.y); vvy < vy + v.chunkSize; vvy++)
             {
                 if (vvy > maxVy)
                 {
                     break;
                 }
-                for (int vvz = vz; vvz < vz + v.chunkSize; vvz++)
+                for (int vvz = Mathf.Max(vz, overallMin.z); vvz < vz + v.chunkSize; vvz++)
                 {
                     // Front and Back for our terrain. Set to -1 to stop from rounding errors to over run
                     if (centerPt.z < v.sizeZ * v.chunkSize - 1)
@@ -906,7 +906,6 @@ public class PlayerDigger : MonoBehaviour
     public bool ExplodeArea(ExplodeActionInfo.Shape shape, int explosionRadius, int explosionDepth, int digPower, int miningTier, Vector3 blastDirection, Vector3 centerPt, Vector3 visualOffset, ref DigResultInfo digResultInfo)
     {
         digResultInfo.Init();
-        centerPt = PlayerDigger.instance.transform.position;
         bool digResult = false;
 
         switch (shape)

@@ -94,9 +94,13 @@ public class VoxelManager : MonoBehaviour
         voxeland.sizeY = worldSizeInChunks.y * VoxelChunkSize;
         voxeland.sizeZ = worldSizeInChunks.z * VoxelChunkSize;
         voxeland.mat = new Voxeland5.Matrix3<byte>(voxeland.sizeX, voxeland.sizeY, voxeland.sizeZ);
+        voxeland.chunkSize = VoxelChunkSize;
+        voxeland.chunks = new Voxeland5.VoxelChunkInfo[chunkData.Length];
         for (int i = 0; i < chunkData.Length; i++)
         {
             System.Array.Clear(chunkData[i].voxels, 0, chunkData[i].voxels.Length);
+            Vector3Int chunkMin = new Vector3Int(i % worldSizeInChunks.x, i / horizontalWorldSizeInChunks, i / worldSizeInChunks.x % worldSizeInChunks.z) * VoxelChunkSize;
+            voxeland.chunks[i] = new Voxeland5.VoxelChunkInfo { Min = chunkMin, centerPt = chunkMin };
         }
         foreach (TerrainBox box in level.terrain)
         {

@@ -39,7 +39,7 @@ public class EquipmentJobTests
     }
 
     [Fact]
-    public void ThePickaxeAndTheMoleMineTheShippedVeinsAndADrillMinesIronOre()
+    public void ThePickaxeAndTheMoleMineTheShippedVeinsADrillMinesIronOreAndAPoweredChargeBlastsTheGroundAroundIt()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var player = Player.instance;
@@ -79,6 +79,49 @@ public class EquipmentJobTests
         Inventory.TransferResourcesWithPlayer(generator, true, 0, coalSlot, SlotTransferMode.Half, player.inventory.myInv.myStacks[coalSlot]);
         for (int frame = 0; frame < 60 * 25; frame++) EngineLoop.RunFrame();
         Assert.True(drill.Get().GetOutputInventory().GetResourceCount(1) > 1);
+
+        var charge = GameDefines.instance.buildableResources.OfType<ExplosiveDefinition>().First();
+        foreach (int id in new[] { 4, charge.uniqueId }) Craft(id);
+        BuildJobTests.Select(charge);
+        var ground = VoxelandManager.instance.voxeland.mat;
+        var (apart, underGenerator) = (new Vector3Int(24, 2, 24), new Vector3Int(6, 1, 4));
+        Aim(apart);
+        Press("Use");
+        for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
+        Assert.Equal(MachineTypeEnum.Explosive, WorldGrid.inst.GetMachineInstanceRefAt(apart).typeIndex);
+        Assert.Equal((0, 1), (Count(charge.uniqueId), (int)ground[24, 1, 24]));
+        foreach (var key in new[] { "Erase", "Use", "Erase" })
+        {
+            Aim(apart + Vector3Int.up);
+            Press(key);
+            EngineLoop.RunFrame();
+        }
+        Assert.Equal(1, Count(charge.uniqueId));
+
+        Assert.Equal((1, 2, 1), (ground[6, 0, 4], ground[8, 2, 5], ground[10, 0, 10]));
+        Press("Alpha1");
+        Aim(underGenerator);
+        Press("Use");
+        for (int frame = 0; frame < 60; frame++) EngineLoop.RunFrame();
+        Assert.Equal(0, MachineManager.instance.GetMachineList(MachineTypeEnum.Explosive).liveMachineCount);
+        Assert.Equal((0, 0, 1), (ground[6, 0, 4], ground[8, 2, 5], ground[10, 0, 10]));
+    }
+
+    static void Aim(Vector3Int cell)
+    {
+        var builder = Player.instance.builder;
+        builder._hasRaycastHit = true;
+        builder._currentAimTarget = cell + new Vector3(0.5f, 0f, 0.5f);
+        builder._currentAimNormal = Vector3.up;
+        if (builder.InEraseMode) builder.DeconstructionUpdate();
+        else builder.UpdatePlacement();
+    }
+
+    static void Craft(int resId)
+    {
+        int held = Count(resId);
+        GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = resId, amount = 1 });
+        for (int frame = 0; frame < 60 * 60 && Count(resId) == held; frame++) EngineLoop.RunFrame();
     }
 
     [Fact]

@@ -93,7 +93,7 @@ public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveD
 
         if (curEfficiency >= 0.999f)
         {
-			detonated = true;
+			GeneralSimManager.instance.SendMessageToServerFromClient(new ExplodeAction { actionType = NetworkAction.NetworkActionType.Explode, info = new ExplodeActionInfo { explosiveIDs = new[] { commonInfo.instanceId } } });
 			commonInfo.status = MachineStatus.Blasted;
         }
         else
@@ -117,6 +117,8 @@ public struct ExplosiveInstance : IMachineInstance<ExplosiveInstance, ExplosiveD
 	public void Detonate()
 	{
 		detonated = true;
+		PlayerDigger.DigResultInfo digResultInfo = default;
+		PlayerDigger.instance.ExplodeArea(myDef.shape, myDef.explosionRadius, myDef.explosionDepth, myDef.maxHardness, myDef.maxHardness, blastDirection, WorldGrid.inst.WorldGridPosToUnityWorldPos(gridInfo.gridMin), visualPositionOffset, ref digResultInfo);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
