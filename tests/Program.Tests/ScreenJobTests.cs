@@ -217,8 +217,10 @@ public class ScreenJobTests
     }
 
     [Fact]
-    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAndNOpensTheLogWithTheEntryReceived()
+    public void InAGameAScanDiscoversTheDatabankEntryThatKListsAlsoAfterContinueAndNOpensTheLogWithTheEntryReceived()
     {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
         var databank = ui.narrativeDatabase;
@@ -258,6 +260,23 @@ public class ScreenJobTests
             Assert.False(ui.logMenu.isOpen);
         }
         Assert.False(ui.pauseMenuOpen);
+
+        try
+        {
+            ResearchAndSaveJobTests.SaveAndQuitToTheMainMenu();
+            Press("Return");
+            ResearchAndSaveJobTests.WaitForTheGame();
+            databank = UIManager.instance.narrativeDatabase;
+            text = Logged(() => Press("K"));
+            Assert.True(databank.isOpen);
+            Assert.DoesNotContain("Exception", text);
+            Assert.Equal(new[] { entry }, Listed());
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        }
     }
 
     [Fact]
@@ -424,6 +443,19 @@ public class ScreenJobTests
             Assert.False(menu.isOpen);
             Assert.False(ui.pauseMenuOpen);
         }
+
+        ui.OpenMachineMenu(chest);
+        Frames(2);
+        var mine = Player.instance.inventory.myInv;
+        InventoryUIController.OnClick(mine.myStacks.Length - 1, SlotTransferMode.All);
+        InventoryUIController.OnClick(mine.GetFirstSlotWithResource(1, out _), SlotTransferMode.All);
+        InventoryUIController.OnClick(mine.GetFirstSlotWithResource(2, out _), SlotTransferMode.Half);
+        Frames(2);
+        string Listing(System.Collections.Generic.IEnumerable<(string, string)> stacks) => string.Join(", ", stacks.Select(s => s.Item1 + " " + s.Item2));
+        var inChest = Listing(chest.GetInventory(0).myStacks.Where(s => s.id > 0).Select(s => (SaveState.GetResInfoFromId(s.id).displayName, s.count.ToString())));
+        Assert.Equal("Iron Ore 23, Copper Ore 5", inChest);
+        Assert.Equal(inChest, Listing(chestMenu.otherInventoryUI.slots.Where(s => s._resourceType?.uniqueId > 0).Select(s => (s._resourceType.displayName, s.count))));
+        Press("Escape");
 
         ui.OpenMachineMenu(pads[0]);
         Press("Return");
