@@ -104,6 +104,7 @@ public class EquipmentJobTests
         Assert.Equal(1, Count(charge.uniqueId));
 
         Assert.Equal((1, 2, 1), (ground[6, 0, 4], ground[8, 2, 5], ground[10, 0, 10]));
+        MachineJobTests.Crank(generator);
         Press("Alpha1");
         Aim(underGenerator);
         Press("Use");
