@@ -65,7 +65,7 @@ public class BuildJobTests
         if (info is ConveyorDefinition || info is HighVoltageCableDefinition) Press("Use");
     }
 
-    static void DigOre(params Vector3[] points)
+    internal static void DigOre(params Vector3[] points)
     {
         var equipment = Player.instance.equipment;
         var mole = equipment.GetAllEquipment<TerrainManipulator>().Single();

@@ -362,7 +362,16 @@ public class MachineJobTests
         cores += 5 * coreInfo.numProvided - 2;
         Assert.Equal(cores, tech.NumCoresAvailable(red));
 
-        tech.MarkResearchTiersAvailable(TechTreeState.ResearchTier.Tier1);
+        BuildJobTests.DigOre(new Vector3(5.5f, 4f, 5.5f));
+        var terminalInfo = Shipped<ProductionTerminalDefinition>();
+        Craft(terminalInfo);
+        Select(terminalInfo);
+        BuildAt(new Vector3(520.5f, 0f, 500.5f));
+        Assert.False(tech.HasTier(TechTreeState.ResearchTier.Tier1));
+        UIManager.instance.OpenMachineMenu(WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(520, 0, 500)));
+        Frames(2);
+        Press("Escape");
+        Assert.True(tech.HasTier(TechTreeState.ResearchTier.Tier0 | TechTreeState.ResearchTier.Tier1));
         ResearchAndSaveJobTests.ScanProp(unlocks[3]);
         Assert.True(tech.IsUnlockActive(unlocks[3].uniqueId));
 

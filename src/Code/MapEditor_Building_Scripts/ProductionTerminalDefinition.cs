@@ -271,10 +271,7 @@ public struct ProductionTerminalInstance : IMachineInstance<ProductionTerminalIn
 					TechTreeState.instance.UnlockTech(myConfig.discoveryGrantedUnlocks[i].uniqueId, false);
 				}
 			}
-			if (myConfig.discoveryGrantedTier > TechTreeState.instance.curTier)
-			{
-				TechTreeState.instance.curTier = myConfig.discoveryGrantedTier;
-			}
+			TechTreeState.instance.MarkResearchTiersAvailable(myConfig.discoveryGrantedTier);
 		}
 		SetConfigList(myConfig != null ? myConfig.tiers : null);
 	}
@@ -522,6 +519,13 @@ public class ProductionTerminalDefinition : MachineDefinition<ProductionTerminal
 		newInstance.primary = MachineInstanceRef<ProductionTerminalInstance>.INVALID_REFERENCE;
 		newInstance.processor = new UnityEngine.GameObject(name).AddComponent<ResourceProcessor>();
 		newInstance.processor.processable = new Processable { resourceInfo = this };
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public override void OnBuild(MachineInstanceRef<ProductionTerminalInstance> instRef, in SaveState.BuildableSaveData saveData)
+	{
+		instRef.Get().SetConfig(GameDefines.instance.prodTerminalConfigs[0]);
+		base.OnBuild(instRef, in saveData);
 	}
 
 	[Serializable]
