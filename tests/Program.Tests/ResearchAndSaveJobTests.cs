@@ -147,6 +147,9 @@ public class ResearchAndSaveJobTests
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(30, new Vector3Int(3000, 0, 3000), 0).IsValid());
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(20, new Vector3Int(3005, 0, 3000), 0).IsValid());
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(25, new Vector3Int(3030, 0, 3000), 0).IsValid());
+            var biofuel = BuildingManager.instance.ManuallyBuildSavedConstructable(48, new Vector3Int(3035, 0, 3000), 0).Cast<PowerGeneratorInstance>();
+            Assert.True(biofuel.Get().AddResources(3, out _, 1));
+            Frames(10);
             SaveAndQuitToTheMainMenu();
             Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
             Assert.Empty(VoxelManager.instance.floorMap);
@@ -159,6 +162,9 @@ public class ResearchAndSaveJobTests
             Assert.Equal(MachineTypeEnum.Floor, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3005, 0, 3000)).typeIndex);
             Assert.Contains(new Vector3Int(3005, 0, 3000), VoxelManager.instance.floorMap);
             Assert.Equal(MachineTypeEnum.PowerGenerator, WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3030, 0, 3000)).typeIndex);
+            var burning = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3035, 0, 3000));
+            Assert.Equal(48, burning.builderInfo.uniqueId);
+            Assert.True(burning.Cast<PowerGeneratorInstance>().Get().fuelLeft > 0f);
             Assert.True(BuildingManager.instance.ManuallyBuildSavedConstructable(19, new Vector3Int(3010, 0, 3000), 0).IsValid());
             Player.instance.inventory.TryRemoveResources(ironOre, 5);
             TechTreeState.instance.freeCores = 3;
