@@ -1252,7 +1252,7 @@ public class SaveState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int GetIdForDatabankEntry(DatabankEntryData narrativeEntry)
     {
-        return narrativeEntry.GetInstanceID();
+        return narrativeEntry.uniqueId;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -264,8 +264,10 @@ public class ScreenJobTests
         try
         {
             ResearchAndSaveJobTests.SaveAndQuitToTheMainMenu();
+            StartupTests.StartToTheMainMenu();
             Press("Return");
             ResearchAndSaveJobTests.WaitForTheGame();
+            entry = GameDefines.instance.databankEntries[0];
             databank = UIManager.instance.narrativeDatabase;
             text = Logged(() => Press("K"));
             Assert.True(databank.isOpen);

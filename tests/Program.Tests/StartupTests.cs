@@ -50,13 +50,18 @@ public class StartupTests
         NetworkGameServer.s_OnSynchronizedMachinePlaced = new();
     }
 
-    internal static void StartNewGameFromTheMainMenu()
+    internal static void StartToTheMainMenu()
     {
         ResetToAFreshStart();
         EngineLoop.RunInitializeOnLoadMethods(typeof(StartupScene).Assembly, RuntimeInitializeLoadType.BeforeSplashScreen);
         Host.CreateStartupScene();
         for (int frame = 0; frame < 60 * 10 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
         for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+    }
+
+    internal static void StartNewGameFromTheMainMenu()
+    {
+        StartToTheMainMenu();
         for (int press = 0; press < 8 && MainMenuUI.instance.menuSelectionIndex != MainMenuUI.MainMenuOptions.NewGame; press++)
         {
             InputQueue.Press("DownArrow");
