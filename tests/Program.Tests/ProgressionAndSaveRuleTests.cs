@@ -109,6 +109,7 @@ public class ProgressionAndSaveRuleTests
             new OnSkyhookDistanceTraveled { distanceAmount = 100f },
             new OnReachingTier { tier = TechTreeState.ResearchTier.Tier1 });
         next._startConditions.Add(new OnFinishQuest { quest = quest });
+        DataMapping._instance = new GameObject("DataMapping").AddComponent<DataMapping>();
         DataMapping.instance.allQuests.Add(next);
         quests.StartQuest(quest);
 
