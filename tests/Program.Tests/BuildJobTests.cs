@@ -232,7 +232,7 @@ public class BuildJobTests
     }
 
     [Fact]
-    public void ThePlayerRotatesAWallAndAResourceGate()
+    public void ThePlayerRotatesAWallAndAResourceGateAndTurnsASmelterAndAnAssemblerBeforeBuildingThem()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var wall = Shipped<StructureDefinition>();
@@ -282,5 +282,19 @@ public class BuildJobTests
         Aim(new Vector3(2220.5f, 1f, 2000.5f), Vector3.up);
         Press("RotateRight");
         Assert.Equal((1, 3), (MachineAt(wallCell).GetGridInfo().rotationIndex, MachineAt(gateCell).GetGridInfo().rotationIndex));
+
+        int x = 2300;
+        foreach (var info in new[] { Shipped<SmelterDefinition>(), Shipped<AssemblerDefinition>() })
+        {
+            Select(info);
+            foreach (var (turns, rotation) in new[] { (1, 1), (3, 0) })
+            {
+                for (int turn = 0; turn < turns; turn++) Press("R");
+                var cell = new Vector3Int(x += 10, 0, 2000);
+                Aim(cell, Vector3.up);
+                Press("Use");
+                Assert.Equal((info, rotation), (MachineAt(cell).builderInfo, MachineAt(cell).GetGridInfo().rotationIndex));
+            }
+        }
     }
 }

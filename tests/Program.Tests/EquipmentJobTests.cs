@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -128,6 +130,59 @@ public class EquipmentJobTests
         int held = Count(resId);
         GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = resId, amount = 1 });
         for (int frame = 0; frame < 60 * 60 && Count(resId) == held; frame++) EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void AfterContinueLoadGameAndARestartThePickaxeAndTheMoleGiveTheirOreAndTheSortSortsTheShownInventory()
+    {
+        string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
+        try
+        {
+            StartupTests.StartNewGameFromTheMainMenu();
+            var smelterCell = new Vector3Int(3000, 0, 3000);
+            BuildJobTests.Select(GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
+            Aim(smelterCell);
+            Press("Use");
+            ResearchAndSaveJobTests.SaveAndQuitToTheMainMenu();
+            foreach (var (restart, keys) in new[] { (false, "Return"), (false, "DownArrow DownArrow Return Return"), (true, "Return") })
+            {
+                if (restart) StartupTests.StartToTheMainMenu();
+                foreach (var key in keys.Split(' ')) ResearchAndSaveJobTests.Press(key);
+                ResearchAndSaveJobTests.WaitForTheGame();
+                Equip<Pickaxe>();
+                Press("Use");
+                Swing(Player.instance.equipment.pickaxe, new Vector3(5.5f, 4f, 5.5f));
+                Equip<Pickaxe>();
+                Equip<TerrainManipulator>();
+                Press("SwapVariation");
+                Press("Use");
+                Dig(Player.instance.equipment.GetAllEquipment<TerrainManipulator>().Single(), new Vector3(15.5f, 4f, 5.5f));
+                Assert.Equal((21, 10 + 32), (Count(1), Count(2)));
+
+                int coal = Player.instance.inventory.myInv.GetFirstSlotWithResource(3, out _), last = Player.instance.inventory.myInv.myStacks.Length - 1;
+                UIManager.instance.OpenMachineMenu(WorldGrid.inst.GetMachineInstanceRefAt(smelterCell));
+                EngineLoop.RunFrame();
+                foreach (int slot in new[] { last, coal }) UIManager.instance.smelterMenu.playerInventoryUI.gridComponent.HandleClickSlot(slot, true);
+                Assert.Equal(0, Count(3));
+                Press(RewiredConsts.Action.Sort_Inventory.ToString());
+                ResearchAndSaveJobTests.Press("Escape");
+                ResearchAndSaveJobTests.Press("Tab");
+                var shown = UIManager.instance.inventoryCraftingMenu.inventoryPage.inventorySlots.Select(slot => slot.label.text).ToList();
+                Assert.Equal("Iron Ore 21", shown[0]);
+                Assert.Equal(shown.OrderBy(label => label == ""), shown);
+                Press("Tab");
+                Press("F1");
+                for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+                for (int frame = 0; frame < 30; frame++) EngineLoop.RunFrame();
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", null);
+            Directory.Delete(dataPath, true);
+            if (Directory.Exists(dataPath + "_mirrored")) Directory.Delete(dataPath + "_mirrored", true);
+        }
     }
 
     [Fact]

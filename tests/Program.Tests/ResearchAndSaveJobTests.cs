@@ -14,7 +14,7 @@ public class ResearchAndSaveJobTests
         for (int frame = 0; frame < count; frame++) EngineLoop.RunFrame();
     }
 
-    static void Press(string key)
+    internal static void Press(string key)
     {
         InputQueue.Press(key);
         Frames(2);

@@ -316,6 +316,7 @@ public partial class FlowManager : MonoBehaviour
             {
                 _saveToLoad.GenerateBuildingsOnLoad();
                 _saveToLoad.OnLoad();
+                Player.instance.networkedPlayer.serverInventory.myInv.CopyFrom(ref Player.instance.inventory.myInv);
                 PlayerQuestSystem.instance.LoadQuestState(_saveToLoad.questTracking);
                 _saveToLoad.GenerateTransitBatchesOnLoad();
                 _saveToLoad.UpdateScannableStatesOnLoad();

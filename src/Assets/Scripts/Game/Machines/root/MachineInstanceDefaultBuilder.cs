@@ -74,6 +74,11 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnRotate() {
+		UpdateBasedOnScroll(1);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnUpdate() {
 		UpdateIfNotHolding();
 		
