@@ -293,6 +293,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			this._curCategory = (Unlock.TechCategory)this._visibleCategories[0];
 			this.GetNeighboringCategories(this.curCategory, out this._prevCategory, out this._nextCategory);
 			this.InitForCategoryHelper(this.curCategory, isPrimary: true);
+			this.InitForCategoryHelper(this.nextCategory, isPrimary: false);
 		}
 		else // This logic assumes that there are only up to 2 Visible Categories, which shouldn't happen as there should be 5 Replaced & Active / Visible Categories as soon as the research centers are unlocked, no matter their broken tiers
 		{
@@ -357,7 +358,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			if (unlock.category == category && TechTreeState.instance.HasTier(unlock.requiredTier))
 			{
 				int tier = unlock.requiredTier.ToIndex();
-				if (tier < numTiers)
+				if (tier < numTiers && !tiers[tier].nodes.Exists(node => node.unlockId == unlock.uniqueId))
 				{
 					tiers[tier].InstantiateElement(this, this.elementPrefab, unlock.uniqueId);
 				}
@@ -540,7 +541,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			vector2Int = (this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].HasAnyElements(moveUp ? Mathf.Clamp(num + vector2Int.x, 0, 4) : Mathf.Clamp(num - 1, 0, 4)) ? Vector2Int.zero : vector2Int);
 		}
 		tierBounds = new Vector2Int(num, num + vector2Int.x);
-		if (!this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].HasAnyElements(moveUp ? (tierBounds.y - vector2Int.y) : (tierBounds.x + vector2Int.x)) && num != -1)
+		if (!this.tierUiList[this._visibleCategories.FindIndex(x => x == (int)this.curCategory)].HasAnyElements(moveUp ? Mathf.Clamp(num + 1, 0, 4) : Mathf.Clamp(num - 1, 0, 4)) && num != -1)
 		{
 			return false;
 		}

@@ -27,7 +27,7 @@ namespace Rewired
             }
         }
 
-        /// <summary>The names that a queued key or action makes down: itself, the actions its key gives, and each action's id.</summary>
+        /// <summary>The names that a queued key or action makes down: itself, the actions its key gives, and each action's id ("-" before a negative axis's).</summary>
         internal static IEnumerable<string> Expand(string name)
         {
             yield return name;
@@ -36,7 +36,7 @@ namespace Rewired
                     foreach (var action in key.Value)
                     {
                         yield return action;
-                        if (data.actions.TryGetValue(action, out var id)) yield return id.ToString();
+                        if (data.actions.TryGetValue(action.TrimStart('-'), out var id)) yield return action.StartsWith("-") ? "-" + id : id.ToString();
                     }
             foreach (var action in data.actions)
                 if (string.Equals(action.Key, name, System.StringComparison.OrdinalIgnoreCase)) yield return action.Value.ToString();

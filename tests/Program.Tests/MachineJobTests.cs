@@ -314,7 +314,7 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void FromTheStartEachBuiltResearchCoreRaisesTheCoresByItsNumberSoAThirdAndATier1TechAreResearchedAndErasingOneLowersThem()
+    public void FromTheStartEachBuiltResearchCoreRaisesTheCoresByItsNumberSoAThirdAndTheTier1TechsAreResearchedInTheTechTreeAndErasingOneLowersThem()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var tech = TechTreeState.instance;
@@ -368,12 +368,31 @@ public class MachineJobTests
         Select(terminalInfo);
         BuildAt(new Vector3(520.5f, 0f, 500.5f));
         Assert.False(tech.HasTier(TechTreeState.ResearchTier.Tier1));
+        ResearchAndSaveJobTests.ScanProp(unlocks[2]);
+        ResearchAndSaveJobTests.ScanProp(unlocks[3]);
+        Assert.False(tech.IsUnlockActive(unlocks[2].uniqueId) || tech.IsUnlockActive(unlocks[3].uniqueId));
         UIManager.instance.OpenMachineMenu(WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(520, 0, 500)));
         Frames(2);
         Press("Escape");
         Assert.True(tech.HasTier(TechTreeState.ResearchTier.Tier0 | TechTreeState.ResearchTier.Tier1));
-        ResearchAndSaveJobTests.ScanProp(unlocks[3]);
-        Assert.True(tech.IsUnlockActive(unlocks[3].uniqueId));
+        void ReturnOnTheTechTreeAfter(Unlock selected, params string[] arrows)
+        {
+            var tree = UIManager.instance.techTreeMenu;
+            if (!tree.isOpen) Press("T");
+            Assert.All(unlocks, unlock => Assert.Single(tree.gridUI.GetComponentsInChildren<TechTreeNode>(true), node => node.myUnlock == unlock));
+            foreach (string arrow in arrows)
+            {
+                Press(arrow);
+                Frames(30);
+            }
+            Assert.Equal(selected, tree.sidebarUI.CurrentUnlock);
+            Press("Return");
+        }
+        ReturnOnTheTechTreeAfter(unlocks[2], "UpArrow");
+        Assert.True(tech.IsUnlockActive(unlocks[2].uniqueId));
+        ReturnOnTheTechTreeAfter(unlocks[3], "DownArrow", "DownArrow", "RightArrow", "UpArrow", "UpArrow");
+        Assert.False(tech.IsUnlockActive(unlocks[3].uniqueId));
+        Press("Escape");
 
         string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString());
         System.Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
@@ -389,6 +408,10 @@ public class MachineJobTests
             foreach (var dir in new[] { dataPath, dataPath + "_mirrored" }) if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
         }
         tech = TechTreeState.instance;
+        ReturnOnTheTechTreeAfter(unlocks[2], "UpArrow");
+        ReturnOnTheTechTreeAfter(unlocks[3], "DownArrow", "DownArrow", "LeftArrow", "UpArrow", "UpArrow");
+        Press("Escape");
+        Assert.False(tech.IsUnlockActive(unlocks[2].uniqueId));
         Assert.True(tech.IsUnlockActive(unlocks[4].uniqueId) && tech.IsUnlockActive(unlocks[3].uniqueId));
         Assert.Equal(cores, tech.NumCoresAvailable(red));
 

@@ -132,6 +132,8 @@ public class TechTreeUI : CarouselMenu
 
 	public bool _hasInit;
 
+	public TechTreeState.ResearchTier _initTier;
+
 	public Dictionary<int, TechTreePTGroup> _ptsToUIGroup;
 
 	public bool _isScrollable;
@@ -194,15 +196,16 @@ public class TechTreeUI : CarouselMenu
 
 	public override void Init()
 	{
-		if (_hasInit) return;
+		if (_initTier == TechTreeState.instance.curTier) return;
 		gridUI.Init(this, tierUiList);
 		gridUI.SelectNodeInCategoryTier(0, true, true);
-		_hasInit = true;
+		_initTier = TechTreeState.instance.curTier;
 	}
 
 	public override void Open()
 	{
 		base.Open();
+		Init();
 		RefreshState();
 	}
 
