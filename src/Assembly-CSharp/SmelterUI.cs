@@ -217,7 +217,7 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 			outputInventoryUI.slots[num].SetupEmpty(null);
 			num++;
 		}
-		for (int j = 0; j < 9 - scopeInst.myDef.outputCount - scopeInst.myDef.inputCount; j++)
+		for (int j = 0; j < outputInventoryUI.slots.Count - scopeInst.myDef.outputCount - scopeInst.myDef.inputCount; j++)
 		{
 			outputInventoryUI.slots[num].SetupEmpty(null);
 			num++;
@@ -229,7 +229,7 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 			inputGrayedOut[num].Set(true, scopeInst.GetInputInventory().myStacks[k].info);
 			num++;
 		}
-		for (int l = 0; l < 9 - scopeInst.myDef.inputCount; l++)
+		for (int l = 0; l < inputInventoryUI.slots.Count - scopeInst.myDef.inputCount; l++)
 		{
 			inputInventoryUI.slots[num].SetupEmpty(null);
 			num++;
@@ -250,6 +250,9 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	public override void Open(in MachineInstanceRef<SmelterInstance> smelter)
 	{
 		base.Open(in smelter);
+		inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), _inventoryRef, 0);
+		fuelInventoryUI.SetInventory(in scopeInst.GetFuelInventory(), _inventoryRef, 1);
+		outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), _inventoryRef, 2);
 		SoftRefresh();
 		fuelInventoryUI.controllable = true;
 		fuelInventoryUI.onGainedFocus();

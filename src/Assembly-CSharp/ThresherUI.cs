@@ -174,6 +174,7 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	public override void Open(in MachineInstanceRef<ThresherInstance> thresher)
 	{
 		base.Open(in thresher);
+		inputInventoryUI.SetInventory(ref scopeInst.GetInputInventory(), _inventoryRef, 1);
 		SoftRefresh();
 		inputInventoryUI.controllable = false;
 		inputInventoryUI.onLostFocus();

@@ -239,8 +239,12 @@ public class MachineJobTests
         Assert.True(chest.GetInventory(0).GetResourceCount(3) < 8);
     }
 
+    static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
+
+    static void Click(InventoryUI grid, int slot, bool isLeftClick = true) => grid.gridComponent.HandleClickSlot(slot, isLeftClick);
+
     [Fact]
-    public void FromTheStartThePlayerSetsAnAssemblersRecipeInItsMenuAndItCraftsWhatItIsGiven()
+    public void FromTheStartClicksInTheMenusEmptyASmeltersSlotsAndFillAThresherAndAnAssemblerWhoseRecipeIsSetThereAndItCraftsWhatItIsGiven()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(300, 10, 300), 0);
@@ -251,12 +255,21 @@ public class MachineJobTests
         Frames(60 * 10);
         var ui = UIManager.instance;
         var inv = Player.instance.inventory.myInv;
+        var smelterMenu = ui.smelterMenu;
         ui.OpenMachineMenu(smelter);
         Frames(2);
-        InventoryUIController.OnClick(smelter.AsGeneric(), 2, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _), SlotTransferMode.All);
-        Assert.Equal(3, Player.instance.inventory.GetResourceCount(4));
-        InputQueue.Press("Escape");
+        Click(smelterMenu.outputInventoryUI, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _));
+        Click(smelterMenu.fuelInventoryUI, 0);
+        Click(smelterMenu.playerInventoryUI, Slot(1), false);
+        Assert.Equal((3, 10 - 2 + 1, 17 - 9, 9), (Player.instance.inventory.GetResourceCount(4), Player.instance.inventory.GetResourceCount(3),
+            Player.instance.inventory.GetResourceCount(1), smelter.GetInventory(0).GetResourceCount(1)));
+        Click(smelterMenu.inputInventoryUI, 0);
+        Click(smelterMenu.outputInventoryUI, 0);
+        Assert.Equal((17, 3), (Player.instance.inventory.GetResourceCount(1), Player.instance.inventory.GetResourceCount(4)));
+        Press("Escape");
+        ui.OpenMachineMenu(smelter);
         Frames(2);
+        Press("Escape");
 
         var menu = ui.assemblerMenu;
         var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
@@ -267,17 +280,22 @@ public class MachineJobTests
         var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
         menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(click);
         Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], assembler.Get().targetRecipe);
-        InventoryUIController.OnClick(inv.myStacks.Length - 1, SlotTransferMode.All);
-        InventoryUIController.OnClick(inv.GetFirstSlotWithResource(4, out _), SlotTransferMode.All);
+        Click(menu.playerInventoryUI, inv.myStacks.Length - 1);
+        Click(menu.playerInventoryUI, Slot(4));
         Assert.Equal((0, 3), (Player.instance.inventory.GetResourceCount(4), assembler.GetInventory(0).GetResourceCount(4)));
-        InputQueue.Press("Escape");
-        Frames(2);
+        Click(menu.inputInventoryUI, assembler.GetInventory(0).GetFirstSlotWithResource(4, out _));
+        Assert.Equal((3, 0), (Player.instance.inventory.GetResourceCount(4), assembler.GetInventory(0).GetResourceCount(4)));
+        Click(menu.playerInventoryUI, Slot(4));
+        Press("Escape");
         var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(320, 10, 300), 0);
+        var thresherMenu = (ThresherUI)ui.machineMenus[(int)MachineTypeEnum.Thresher];
         ui.OpenMachineMenu(thresher);
         Frames(2);
-        InventoryUIController.OnClick(inv.GetFirstSlotWithResource(2, out _), SlotTransferMode.All);
+        Click(thresherMenu.playerInventoryUI, Slot(2));
         Assert.Equal(10, thresher.Get().GetInputInventory().GetResourceCount(2));
-        InputQueue.Press("Escape");
+        Click(thresherMenu.inputInventoryUI.ui, thresher.Get().GetInputInventory().GetFirstSlotWithResource(2, out _));
+        Assert.Equal((10, 0), (Player.instance.inventory.GetResourceCount(2), thresher.Get().GetInputInventory().GetResourceCount(2)));
+        Press("Escape");
         Crank(generator);
         Frames(60 * 5);
         Crank(generator);
@@ -287,30 +305,65 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void FromTheStartAnElevatorKeepsWhatItIsGivenAndUsesItUpOnRepairAndAProductionTerminalRunsOnceOpened()
+    public void FromTheStartClicksInTheMenusFillAndEmptyAPlanterARunningTerminalAndAnElevatorWhoseRepairUsesThemUpAndAGateCountsThem()
     {
         StartupTests.StartNewGameFromTheMainMenu();
+        var ui = UIManager.instance;
         var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(400, 10, 400), 0);
         var repair = new CompleteRepairElevatorInfo { machineId = elevator.instanceId };
+        var planter = Build<PlanterInstance, PlanterDefinition>(new Vector3Int(410, 10, 400), 0);
+        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(420, 10, 400), 0);
+        Crank(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0));
+        Frames(60);
+        Assert.Equal(0f, terminal.Get().curEnergyAvailable);
         Player.instance.inventory.AddResources(6, 20);
         Player.instance.inventory.AddResources(7, 10);
-        Assert.Equal(20, Give(elevator, 6, SlotTransferMode.All));
+        var terminalMenu = ui.productionTerminalMenu;
+        var elevatorMenu = (RepairableElevatorUI)ui.machineMenus[(int)MachineTypeEnum.RepairableElevator];
+        foreach (var (machine, grid, mine, item) in new (GenericMachineInstanceRef, InventoryUI, InventoryUI, ResourceInfo)[] {
+            (planter, ui.planterUI.outputInventoryUI, ui.planterUI.playerInventoryUI, SaveState.GetResInfoFromId(9)),
+            (terminal, terminalMenu.inputInventoryUI, terminalMenu.playerInventoryUI, SaveState.GetResInfoFromId(6)),
+            (elevator, elevatorMenu.inputInventoryUI, elevatorMenu.playerInventoryUI, SaveState.GetResInfoFromId(7)) })
+        {
+            ui.OpenMachineMenu(machine);
+            Frames(2);
+            int held = Count(item);
+            Click(mine, Slot(item.uniqueId));
+            Assert.Equal((0, held), (Count(item), machine.GetInventory(0).GetResourceCount(item.uniqueId)));
+            Click(grid, 0);
+            Assert.Equal((held, 0), (Count(item), machine.GetInventory(0).GetResourceCount(item.uniqueId)));
+            Press("Escape");
+        }
+        Frames(60);
+        Assert.True(terminal.Get().curEnergyAvailable > 0f);
+
+        ui.OpenMachineMenu(terminal);
+        Frames(2);
+        Click(terminalMenu.playerInventoryUI, Slot(1));
+        Assert.Equal((20, 0), (Count(SaveState.GetResInfoFromId(1)), terminal.GetInventory(0).GetResourceCount(1)));
+        Press("Escape");
+        ui.OpenMachineMenu(elevator);
+        Frames(2);
+        Click(elevatorMenu.playerInventoryUI, Slot(6));
         Assert.False(repair.CompleteRepair());
-        Assert.Equal(10, Give(elevator, 7, SlotTransferMode.All));
+        Click(elevatorMenu.playerInventoryUI, Slot(7));
+        Press("Escape");
         Assert.True(repair.CompleteRepair());
         Assert.Equal(1, elevator.Get().interactionState);
         Assert.Equal(0, elevator.GetInventory(0).GetResourceCount(6) + elevator.GetInventory(0).GetResourceCount(7));
         Assert.False(repair.CompleteRepair());
 
-        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(420, 10, 400), 0);
-        Crank(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0));
-        Frames(60);
-        Assert.Equal(0f, terminal.Get().curEnergyAvailable);
-        UIManager.instance.OpenMachineMenu(terminal);
+        var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(440, 10, 400), 0);
+        var gateMenu = (ResourceGateUI)ui.machineMenus[(int)MachineTypeEnum.ResourceGate];
+        var wire = SaveState.GetResInfoFromId(7);
+        Craft(wire);
+        int crafted = Count(wire);
+        ui.OpenMachineMenu(gate);
         Frames(2);
-        InputQueue.Press("Escape");
-        Frames(60);
-        Assert.True(terminal.Get().curEnergyAvailable > 0f);
+        Click(gateMenu.playerInventoryUI, Slot(7));
+        Click(gateMenu.inputInventoryUI, 0);
+        Assert.Equal((0, crafted), (Count(wire), gate.Get().resourcesRequired.Single(r => r.resType == wire).curCount));
+        Press("Escape");
     }
 
     [Fact]
@@ -502,7 +555,6 @@ public class MachineJobTests
     public void APlayerBuiltMonorailTrackJoinsTwoDepotsAndCarriesOreFromOneToTheOther()
     {
         StartupTests.StartNewGameFromTheMainMenu();
-        var player = Player.instance;
         var depot = Shipped<TransitDepotDefinition>();
         var track = Shipped<TransitCableDefinition>();
         foreach (var info in new[] { SaveState.GetResInfoFromId(4), track, depot }) Craft(info);
@@ -523,12 +575,25 @@ public class MachineJobTests
         Assert.Equal(first.Get().cableConn, second.Get().cableConn);
         Assert.Equal(first.AsGeneric(), first.Get().cableConn.Get().primaryDepot);
 
-        int slot = player.inventory.myInv.GetFirstSlotWithResource(2, out _);
-        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(second, true, 0, slot, SlotTransferMode.All, player.inventory.myInv.myStacks[slot]));
-        Assert.Equal(10, second.Get().GetInputInventory().GetResourceCount(2));
+        var menu = UIManager.instance.transitDepotMenu;
+        UIManager.instance.OpenMachineMenu(second);
+        Frames(2);
+        var ore = SaveState.GetResInfoFromId(1);
+        int held = Count(ore);
+        Click(menu.playerInventoryUI, Slot(1), false);
+        Assert.Equal(held - held / 2, second.Get().GetInputInventory().GetResourceCount(1));
+        Click(menu.inputInventoryUI, 0);
+        Click(menu.outputInventoryUI, 0);
+        Click(menu.playerInventoryUI, Slot(2));
+        Assert.Equal((held, 10), (Count(ore), second.Get().GetInputInventory().GetResourceCount(2)));
+        Press("Escape");
         Frames(60 * 15);
         Assert.Equal(0, second.Get().GetInputInventory().GetResourceCount(2));
-        Assert.Equal(10, Inventory.TransferResourcesWithPlayer(first, false, 1, 0, SlotTransferMode.All, first.GetInventory(1).myStacks[0]));
+        UIManager.instance.OpenMachineMenu(first);
+        Frames(2);
+        Click(menu.outputInventoryUI, 0);
+        Assert.Equal((10, 0), (Count(SaveState.GetResInfoFromId(2)), first.GetInventory(1).GetResourceCount(2)));
+        Press("Escape");
     }
 
     [Fact]

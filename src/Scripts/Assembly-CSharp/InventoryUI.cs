@@ -228,6 +228,7 @@ public class InventoryUI
 		_hasLiveReference = true;
 		_machineRef = machineRef;
 		invIndex = inventoryIndex;
+		gridComponent.curMachine = machineRef;
 		if (doRefresh)
 		{
 			Refresh();

@@ -105,6 +105,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
 
     ghostInventory = planter.Get().ghostInventory;
     _inventoryRef = planter;
+    InventoryUIController.openMachine = planter;
 
     ToggleCursor(CursorMode.ENABLE_CURSOR);
 

@@ -257,6 +257,7 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
   {
     ghostInventory = prodTerminal.Get().input;
     _inventoryRef = prodTerminal;
+    InventoryUIController.openMachine = prodTerminal;
 
     _inventoryRef.Get().SetActive(true);
     _inventoryRef.Get().MarkAsDiscovered();

@@ -12,8 +12,6 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	public InventoryUI ui;
 	public InventoryResourceSlotUI slotPrefab;
 
-	[SerializeField] int _inventoryIndex;
-	
 	public HashSet<int> lockedSlots;
 
 	[SerializeField] public int transferTargetInventory;
@@ -24,7 +22,7 @@ public partial class InventoryGridUI : BaseResourceGridUI
 
 	public InventoryResourceSlotUI[] inventory { [MethodImpl( MethodImplOptions.NoInlining )] get => ui.slots.ToArray(); }
 
-	public override int inventoryIndex { [MethodImpl( MethodImplOptions.NoInlining )] get => _inventoryIndex; }
+	public override int inventoryIndex { [MethodImpl( MethodImplOptions.NoInlining )] get => ui.invIndex; }
 	
 	public override Vector2Int tableDimensions { [MethodImpl( MethodImplOptions.NoInlining )] get => ui.tableDimensions; }
 

@@ -199,6 +199,7 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
   {
     ghostInventory = elevatorRef.Get().input;
     _inventoryRef = elevatorRef;
+    InventoryUIController.openMachine = elevatorRef;
 
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
     inputInventoryUI.Open(elevatorRef.Get().input);

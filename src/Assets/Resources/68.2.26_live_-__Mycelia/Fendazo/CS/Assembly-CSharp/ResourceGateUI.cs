@@ -197,6 +197,7 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
   {
     ghostInventory = resourceGate.Get().input;
     _inventoryRef = resourceGate;
+    InventoryUIController.openMachine = resourceGate;
     
     playerInventoryUI.OpenWrapper(StorageUser.terminalInventoryAccess);
     inputInventoryUI.Open(resourceGate.Get().input);
