@@ -12,6 +12,8 @@ public partial class InventoryGridUI : BaseResourceGridUI
 	public InventoryUI ui;
 	public InventoryResourceSlotUI slotPrefab;
 
+	[SerializeField] int _inventoryIndex;
+	
 	public HashSet<int> lockedSlots;
 
 	[SerializeField] public int transferTargetInventory;
