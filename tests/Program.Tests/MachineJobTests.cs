@@ -243,33 +243,51 @@ public class MachineJobTests
 
     static void Click(InventoryUI grid, int slot, bool isLeftClick = true) => grid.gridComponent.HandleClickSlot(slot, isLeftClick);
 
+    /// <summary>The machine's menu opened (E on it, with the raycast's hit), the slots clicked through their grids, Escape.</summary>
+    static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
+    {
+        UIManager.instance.OpenMachineMenu(machine);
+        Frames(2);
+        foreach (var (grid, slot, isLeftClick) in clicks) Click(grid, slot, isLeftClick);
+        Press("Escape");
+    }
+
+    /// <summary>The player's way to a machine: the buildable on the toolbar through the shortcut editor, the aim at the cell, Use.</summary>
+    static GenericMachineInstanceRef BuiltAt(BuilderInfo info, Vector3Int cell)
+    {
+        if (Player.instance.builder.CurrentBuilderInfo != info) Select(info);
+        BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
+        return WorldGrid.inst.GetMachineInstanceRefAt(cell);
+    }
+
     [Fact]
     public void FromTheStartClicksInTheMenusEmptyASmeltersSlotsAndFillAThresherAndAnAssemblerWhoseRecipeIsSetThereAndItCraftsWhatItIsGiven()
     {
         StartupTests.StartNewGameFromTheMainMenu();
-        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(300, 10, 300), 0);
-        var assembler = Build<AssemblerInstance, AssemblerDefinition>(new Vector3Int(310, 10, 300), 0);
-        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(313, 10, 300), 0);
-        Assert.Equal(2 + 3, Give(smelter, 3, SlotTransferMode.Single) + Give(smelter, 3, SlotTransferMode.Single)
-            + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single) + Give(smelter, 1, SlotTransferMode.Single));
-        Frames(60 * 10);
+        var smelter = BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(300, 0, 300));
+        var assembler = BuiltAt(Shipped<AssemblerDefinition>(), new Vector3Int(310, 0, 300)).Cast<AssemblerInstance>();
+        var generator = BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(313, 0, 300)).Cast<PowerGeneratorInstance>();
         var ui = UIManager.instance;
         var inv = Player.instance.inventory.myInv;
         var smelterMenu = ui.smelterMenu;
         ui.OpenMachineMenu(smelter);
         Frames(2);
+        Click(smelterMenu.playerInventoryUI, Slot(3));
+        Click(smelterMenu.playerInventoryUI, Slot(1), false);
+        Assert.Equal((0, 10, 10, 10), (Count(3), Count(1), smelter.GetInventory(1).GetResourceCount(3), smelter.GetInventory(0).GetResourceCount(1)));
+        Press("Escape");
+        Frames(60 * 25);
+        ui.OpenMachineMenu(smelter);
+        Frames(2);
         Click(smelterMenu.outputInventoryUI, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _));
         Click(smelterMenu.fuelInventoryUI, 0);
         Click(smelterMenu.playerInventoryUI, Slot(1), false);
-        Assert.Equal((3, 10 - 2 + 1, 17 - 9, 9), (Player.instance.inventory.GetResourceCount(4), Player.instance.inventory.GetResourceCount(3),
-            Player.instance.inventory.GetResourceCount(1), smelter.GetInventory(0).GetResourceCount(1)));
+        Assert.Equal((10, 10 - 1, 5, 5), (Count(4), Count(3), Count(1), smelter.GetInventory(0).GetResourceCount(1)));
         Click(smelterMenu.inputInventoryUI, 0);
         Click(smelterMenu.outputInventoryUI, 0);
-        Assert.Equal((17, 3), (Player.instance.inventory.GetResourceCount(1), Player.instance.inventory.GetResourceCount(4)));
+        Assert.Equal((10, 10), (Count(1), Count(4)));
         Press("Escape");
-        ui.OpenMachineMenu(smelter);
-        Frames(2);
-        Press("Escape");
+        InTheMenu(smelter);
 
         var menu = ui.assemblerMenu;
         var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
@@ -281,27 +299,31 @@ public class MachineJobTests
         menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(click);
         Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], assembler.Get().targetRecipe);
         Click(menu.playerInventoryUI, inv.myStacks.Length - 1);
-        Click(menu.playerInventoryUI, Slot(4));
-        Assert.Equal((0, 3), (Player.instance.inventory.GetResourceCount(4), assembler.GetInventory(0).GetResourceCount(4)));
+        Click(menu.playerInventoryUI, Slot(4), false);
+        Assert.Equal((5, 5), (Count(4), assembler.GetInventory(0).GetResourceCount(4)));
         Click(menu.inputInventoryUI, assembler.GetInventory(0).GetFirstSlotWithResource(4, out _));
-        Assert.Equal((3, 0), (Player.instance.inventory.GetResourceCount(4), assembler.GetInventory(0).GetResourceCount(4)));
-        Click(menu.playerInventoryUI, Slot(4));
+        Assert.Equal((10, 0), (Count(4), assembler.GetInventory(0).GetResourceCount(4)));
+        Click(menu.playerInventoryUI, Slot(4), false);
         Press("Escape");
-        var thresher = Build<ThresherInstance, ThresherDefinition>(new Vector3Int(320, 10, 300), 0);
+        InTheMenu(assembler);
+        var thresherInfo = Shipped<ThresherDefinition>();
+        Craft(thresherInfo);
+        var thresher = BuiltAt(thresherInfo, new Vector3Int(320, 0, 300)).Cast<ThresherInstance>();
         var thresherMenu = (ThresherUI)ui.machineMenus[(int)MachineTypeEnum.Thresher];
         ui.OpenMachineMenu(thresher);
         Frames(2);
         Click(thresherMenu.playerInventoryUI, Slot(2));
         Assert.Equal(10, thresher.Get().GetInputInventory().GetResourceCount(2));
         Click(thresherMenu.inputInventoryUI.ui, thresher.Get().GetInputInventory().GetFirstSlotWithResource(2, out _));
-        Assert.Equal((10, 0), (Player.instance.inventory.GetResourceCount(2), thresher.Get().GetInputInventory().GetResourceCount(2)));
+        Assert.Equal((10, 0), (Count(2), thresher.Get().GetInputInventory().GetResourceCount(2)));
         Press("Escape");
+        InTheMenu(thresher);
         Crank(generator);
         Frames(60 * 5);
         Crank(generator);
         Frames(60 * 5);
 
-        Assert.Equal(6, assembler.Get().GetOutputInventory().GetResourceCount(6));
+        Assert.Equal(10, assembler.Get().GetOutputInventory().GetResourceCount(6));
     }
 
     [Fact]
@@ -309,15 +331,24 @@ public class MachineJobTests
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
-        var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(400, 10, 400), 0);
+        var smelterMenu = ui.smelterMenu;
+        var smelters = new[] { BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(400, 0, 410)), BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(410, 0, 410)) };
+        InTheMenu(smelters[0], (smelterMenu.playerInventoryUI, Slot(3), false), (smelterMenu.playerInventoryUI, Slot(1), false));
+        InTheMenu(smelters[1], (smelterMenu.playerInventoryUI, Slot(3), false), (smelterMenu.playerInventoryUI, Slot(2), true));
+        BuildJobTests.DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f));
+        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
+        var built = new BuilderInfo[] { Shipped<RepairableElevatorDefinition>(), Shipped<PlanterDefinition>(), Shipped<ProductionTerminalDefinition>(), Shipped<ResourceGateDefinition>() }
+            .Select((info, i) => { Craft(info); return BuiltAt(info, new Vector3Int(401 + 10 * i, 0, 400)); }).ToArray();
+        var (elevator, planter, terminal, gate) = (built[0].Cast<RepairableElevatorInstance>(), built[1], built[2].Cast<ProductionTerminalInstance>(), built[3].Cast<ResourceGateInstance>());
         var repair = new CompleteRepairElevatorInfo { machineId = elevator.instanceId };
-        var planter = Build<PlanterInstance, PlanterDefinition>(new Vector3Int(410, 10, 400), 0);
-        var terminal = Build<ProductionTerminalInstance, ProductionTerminalDefinition>(new Vector3Int(420, 10, 400), 0);
-        Crank(Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(425, 10, 400), 0));
+        InTheMenu(smelters[0], (smelterMenu.outputInventoryUI, smelters[0].GetInventory(2).GetFirstSlotWithResource(4, out _), true));
+        InTheMenu(smelters[1], (smelterMenu.outputInventoryUI, smelters[1].GetInventory(2).GetFirstSlotWithResource(5, out _), true));
+        Assert.Equal((10, 10, 0, 0), (Count(4), Count(5), Count(6), Count(7)));
+        Craft(SaveState.GetResInfoFromId(6), 20);
+        Craft(SaveState.GetResInfoFromId(7), 10);
+        Crank(BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(424, 0, 400)).Cast<PowerGeneratorInstance>());
         Frames(60);
         Assert.Equal(0f, terminal.Get().curEnergyAvailable);
-        Player.instance.inventory.AddResources(6, 20);
-        Player.instance.inventory.AddResources(7, 10);
         var terminalMenu = ui.productionTerminalMenu;
         var elevatorMenu = (RepairableElevatorUI)ui.machineMenus[(int)MachineTypeEnum.RepairableElevator];
         foreach (var (machine, grid, mine, item) in new (GenericMachineInstanceRef, InventoryUI, InventoryUI, ResourceInfo)[] {
@@ -333,37 +364,28 @@ public class MachineJobTests
             Click(grid, 0);
             Assert.Equal((held, 0), (Count(item), machine.GetInventory(0).GetResourceCount(item.uniqueId)));
             Press("Escape");
+            InTheMenu(machine);
         }
         Frames(60);
         Assert.True(terminal.Get().curEnergyAvailable > 0f);
 
-        ui.OpenMachineMenu(terminal);
-        Frames(2);
-        Click(terminalMenu.playerInventoryUI, Slot(1));
-        Assert.Equal((20, 0), (Count(SaveState.GetResInfoFromId(1)), terminal.GetInventory(0).GetResourceCount(1)));
-        Press("Escape");
-        ui.OpenMachineMenu(elevator);
-        Frames(2);
-        Click(elevatorMenu.playerInventoryUI, Slot(6));
+        InTheMenu(terminal, (terminalMenu.playerInventoryUI, Slot(1), true));
+        Assert.Equal((17, 0), (Count(1), terminal.GetInventory(0).GetResourceCount(1)));
+        InTheMenu(elevator, (elevatorMenu.playerInventoryUI, Slot(6), true));
         Assert.False(repair.CompleteRepair());
-        Click(elevatorMenu.playerInventoryUI, Slot(7));
-        Press("Escape");
+        InTheMenu(elevator, (elevatorMenu.playerInventoryUI, Slot(7), true));
         Assert.True(repair.CompleteRepair());
         Assert.Equal(1, elevator.Get().interactionState);
         Assert.Equal(0, elevator.GetInventory(0).GetResourceCount(6) + elevator.GetInventory(0).GetResourceCount(7));
         Assert.False(repair.CompleteRepair());
 
-        var gate = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(440, 10, 400), 0);
         var gateMenu = (ResourceGateUI)ui.machineMenus[(int)MachineTypeEnum.ResourceGate];
         var wire = SaveState.GetResInfoFromId(7);
         Craft(wire);
         int crafted = Count(wire);
-        ui.OpenMachineMenu(gate);
-        Frames(2);
-        Click(gateMenu.playerInventoryUI, Slot(7));
-        Click(gateMenu.inputInventoryUI, 0);
+        InTheMenu(gate, (gateMenu.playerInventoryUI, Slot(7), true));
+        InTheMenu(gate, (gateMenu.inputInventoryUI, 0, true));
         Assert.Equal((0, crafted), (Count(wire), gate.Get().resourcesRequired.Single(r => r.resType == wire).curCount));
-        Press("Escape");
     }
 
     [Fact]
@@ -498,7 +520,9 @@ public class MachineJobTests
 
     static T Shipped<T>() where T : BuilderInfo => GameDefines.instance.buildableResources.OfType<T>().First();
 
-    static int Count(ResourceInfo info) => Player.instance.inventory.GetResourceCount(info.uniqueId);
+    static int Count(ResourceInfo info) => Count(info.uniqueId);
+
+    static int Count(int resId) => Player.instance.inventory.GetResourceCount(resId);
 
     static void Press(string action)
     {
@@ -519,11 +543,11 @@ public class MachineJobTests
         Press("Use");
     }
 
-    static void Craft(ResourceInfo info)
+    static void Craft(ResourceInfo info, int amount = 1)
     {
         int held = Count(info);
-        GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = info.uniqueId, amount = 1 });
-        for (int frame = 0; frame < 60 * 60 && Count(info) == held; frame++) EngineLoop.RunFrame();
+        GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = info.uniqueId, amount = amount });
+        for (int frame = 0; frame < 60 * 60 && Count(info) < held + amount; frame++) EngineLoop.RunFrame();
     }
 
     /// <summary>E on a generator: the raycast's hit makes it the player's target, whose interactable E runs.</summary>

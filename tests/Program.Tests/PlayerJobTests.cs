@@ -6,9 +6,9 @@ public class PlayerJobTests
 {
     static ResourceStack Slot(int index) => Player.instance.inventory.myInv.myStacks[index];
 
-    static void Click(int slot, SlotTransferMode mode)
+    static void Click(int slot, bool isLeftClick = true)
     {
-        InventoryUIController.OnClick(slot, mode);
+        Player.instance.full_UI.HandleClickSlot(slot, isLeftClick);
         EngineLoop.RunFrame();
     }
 
@@ -21,27 +21,30 @@ public class PlayerJobTests
         Assert.Equal(20, Slot(0).count);
         Assert.Equal(10, Slot(1).count);
         var held = Player.instance.networkedPlayer;
+        InputQueue.Press("Tab");
+        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
+        Assert.True(UIManager.instance.inventoryCraftingMenu.isOpen);
 
-        Click(0, SlotTransferMode.All);
+        Click(0);
         Assert.True(Slot(0).isEmpty);
         Assert.Equal(20, held.mouseBuffer.quantity);
-        Click(last, SlotTransferMode.All);
+        Click(last);
         Assert.Equal(1, Slot(last).id);
         Assert.Equal(20, Slot(last).count);
         Assert.Equal(0, held.mouseBuffer.quantity);
 
-        Click(1, SlotTransferMode.Half);
+        Click(1, false);
         Assert.Equal(5, Slot(1).count);
-        Click(2, SlotTransferMode.All);
+        Click(2);
         Assert.Equal(10, Slot(2).count);
         Assert.Equal(5, held.mouseBuffer.quantity);
-        Click(0, SlotTransferMode.All);
+        Click(0);
         Assert.Equal(2, Slot(0).id);
         Assert.Equal(5, Slot(0).count);
         Assert.Equal(5, Slot(1).count);
 
         held.pendingActions.Clear();
-        Click(last - 1, SlotTransferMode.All);
+        Click(last - 1);
         Assert.Empty(held.pendingActions);
         Assert.Equal(0, held.mouseBuffer.quantity);
         Assert.Equal(20, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));

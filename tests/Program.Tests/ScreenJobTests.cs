@@ -302,9 +302,9 @@ public class ScreenJobTests
 
         ui.OpenMachineMenu(smelter);
         Frames(2);
-        InventoryUIController.OnClick(stacks.Length - 1, SlotTransferMode.All);
-        InventoryUIController.OnClick(Slot(1), SlotTransferMode.All);
-        InventoryUIController.OnClick(Slot(3), SlotTransferMode.Half);
+        menu.playerInventoryUI.gridComponent.HandleClickSlot(stacks.Length - 1, true);
+        menu.playerInventoryUI.gridComponent.HandleClickSlot(Slot(1), true);
+        menu.playerInventoryUI.gridComponent.HandleClickSlot(Slot(3), false);
         Frames(2);
         var shown = new[] { menu.inputInventoryUI, menu.fuelInventoryUI, menu.outputInventoryUI }.Select(Shown).ToArray();
         Assert.Equal(new[] { Held(0), Held(1), Held(2) }, shown);
@@ -319,9 +319,9 @@ public class ScreenJobTests
 
         Press("Tab");
         int coal = Slot(3), last = stacks.Length - 1;
-        InventoryUIController.OnClick(coal, SlotTransferMode.All);
+        Player.instance.full_UI.HandleClickSlot(coal, true);
         Frames(1);
-        InventoryUIController.OnClick(last, SlotTransferMode.All);
+        Player.instance.full_UI.HandleClickSlot(last, true);
         Frames(1);
         Assert.Equal(5, Player.instance.inventory.GetResourceCount(3));
         Assert.Equal((3, 5), (stacks[last].id, stacks[last].count));
@@ -449,9 +449,9 @@ public class ScreenJobTests
         ui.OpenMachineMenu(chest);
         Frames(2);
         var mine = Player.instance.inventory.myInv;
-        InventoryUIController.OnClick(mine.myStacks.Length - 1, SlotTransferMode.All);
-        InventoryUIController.OnClick(mine.GetFirstSlotWithResource(1, out _), SlotTransferMode.All);
-        InventoryUIController.OnClick(mine.GetFirstSlotWithResource(2, out _), SlotTransferMode.Half);
+        chestMenu.playerInventoryUI.gridComponent.HandleClickSlot(mine.myStacks.Length - 1, true);
+        chestMenu.playerInventoryUI.gridComponent.HandleClickSlot(mine.GetFirstSlotWithResource(1, out _), true);
+        chestMenu.playerInventoryUI.gridComponent.HandleClickSlot(mine.GetFirstSlotWithResource(2, out _), false);
         Frames(2);
         string Listing(System.Collections.Generic.IEnumerable<(string, string)> stacks) => string.Join(", ", stacks.Select(s => s.Item1 + " " + s.Item2));
         var inChest = Listing(chest.GetInventory(0).myStacks.Where(s => s.id > 0).Select(s => (SaveState.GetResInfoFromId(s.id).displayName, s.count.ToString())));
