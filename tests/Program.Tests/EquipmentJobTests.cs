@@ -165,7 +165,7 @@ public class EquipmentJobTests
                 EngineLoop.RunFrame();
                 foreach (int slot in new[] { last, coal }) UIManager.instance.smelterMenu.playerInventoryUI.gridComponent.HandleClickSlot(slot, true);
                 Assert.Equal(0, Count(3));
-                Press(RewiredConsts.Action.Sort_Inventory.ToString());
+                Press("X");
                 ResearchAndSaveJobTests.Press("Escape");
                 ResearchAndSaveJobTests.Press("Tab");
                 var shown = UIManager.instance.inventoryCraftingMenu.inventoryPage.inventorySlots.Select(slot => slot.label.text).ToList();

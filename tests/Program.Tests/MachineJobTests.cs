@@ -324,6 +324,17 @@ public class MachineJobTests
         Frames(60 * 5);
 
         Assert.Equal(10, assembler.Get().GetOutputInventory().GetResourceCount(6));
+        int held = Count(6), made = assembler.GetInventory(1).GetFirstSlotWithResource(6, out _);
+        string Shown() => menu.outputInventoryUI.slots[made]._resourceType.displayName + " " + menu.outputInventoryUI.slots[made].count;
+        ui.OpenMachineMenu(assembler);
+        Frames(2);
+        Assert.Equal("Iron Plate 10", Shown());
+        Click(menu.outputInventoryUI, made, false);
+        Assert.Equal((held + 5, "Iron Plate 5"), (Count(6), Shown()));
+        Click(menu.outputInventoryUI, made);
+        Assert.Equal((held + 10, "NONE "), (Count(6), Shown()));
+        Click(menu.outputInventoryUI, made);
+        Assert.Equal((held + 10, "NONE "), (Count(6), Shown()));
     }
 
     [Fact]

@@ -302,6 +302,9 @@ public class ScreenJobTests
 
         ui.OpenMachineMenu(smelter);
         Frames(2);
+        var start = stacks.ToArray();
+        Press("F");
+        Assert.Equal(start, stacks);
         menu.playerInventoryUI.gridComponent.HandleClickSlot(stacks.Length - 1, true);
         menu.playerInventoryUI.gridComponent.HandleClickSlot(Slot(1), true);
         menu.playerInventoryUI.gridComponent.HandleClickSlot(Slot(3), false);
@@ -325,6 +328,12 @@ public class ScreenJobTests
         Frames(1);
         Assert.Equal(5, Player.instance.inventory.GetResourceCount(3));
         Assert.Equal((3, 5), (stacks[last].id, stacks[last].count));
+        Press("Tab");
+        ui.OpenMachineMenu(smelter);
+        Frames(60 * 5);
+        string ingots = Shown(menu.outputInventoryUI);
+        Press("F");
+        Assert.Equal((ingots, ""), ("Iron Ingot " + Player.instance.inventory.GetResourceCount(4), Shown(menu.outputInventoryUI)));
     }
 
     [Fact]

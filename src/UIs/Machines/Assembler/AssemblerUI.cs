@@ -48,6 +48,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
     }
 
     public InventoryUI inputInventoryUI;
+    public InventoryUI outputInventoryUI;
     public InventoryUI playerInventoryUI;
 
     public AssemblerInventoryIndices currentInventoryIndex {
@@ -518,6 +519,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         
         playerInventoryUI.Init(Player.instance);
         inputInventoryUI.SetInventory(in scopeInst.GetInputInventory(), assembler, 0);
+        outputInventoryUI.SetInventory(in scopeInst.GetOutputInventory(), assembler, 1);
 
         foreach (GrayedOutInventoryItem item in grayedOutIngredients) {
             item.Set();
@@ -603,6 +605,7 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         var menu = CreateMenuView<AssemblerUI>(parent);
         T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
         menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 10);
+        menu.outputInventoryUI = InventoryUI.CreateView(menu.transform, "Output", 10);
         menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
         menu.statusMenuGroup = Part<CanvasGroup>("Status");
         menu.pickerMenuGroup = Part<CanvasGroup>("Picker");
