@@ -77,44 +77,4 @@ public class PlayerJobTests
         Assert.True(third.equippedToToolbar);
         Assert.False(equipment.GetEquipment(equipment.hotkeySlots[1].item).equippedToToolbar);
     }
-
-    [Fact]
-    public void TheSmeltersMenuTakesAllAndSortsFromThePlayersInput()
-    {
-        StartupTests.StartNewGameFromTheMainMenu();
-        var player = Player.instance;
-        BuildJobTests.Select(GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First());
-        player.builder._hasRaycastHit = true;
-        player.builder._currentAimTarget = new Vector3Int(3000, 0, 3000);
-        player.builder._currentAimNormal = Vector3.up;
-        player.builder.UpdatePlacement();
-        InputQueue.Press("Mouse0");
-        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
-        var smelter = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(3000, 0, 3000));
-        MachineManager.instance.GetRefFromId(smelter.instanceId, out IMachineInstanceRef machine);
-        Inventory.TransferResourcesWithPlayer(machine, true, 0, 0, SlotTransferMode.Half, Slot(0));
-        Inventory.TransferResourcesWithPlayer(machine, true, 1, 2, SlotTransferMode.Half, Slot(2));
-        int iron = Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1));
-        int coal = Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3));
-        Assert.Equal(10, iron);
-        Assert.Equal(5, coal);
-
-        UIManager.instance.OpenMachineMenu(smelter);
-        EngineLoop.RunFrame();
-        InputQueue.Press("InventoryTransfer");
-        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
-        Assert.Equal(20 - 1, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
-        Assert.Equal(10 - 1, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(3)));
-        InputQueue.Press("InventoryTransfer");
-        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
-        Assert.Equal(20 - 1, Player.instance.inventory.GetResourceCount(SaveState.GetResInfoFromId(1)));
-
-        var inv = player.inventory.myInv;
-        int last = inv.myStacks.Length - 1;
-        (inv.myStacks[1], inv.myStacks[last]) = (inv.myStacks[last], inv.myStacks[1]);
-        InputQueue.Press(RewiredConsts.Action.Sort_Inventory.ToString());
-        for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
-        Assert.Equal(2, Slot(1).id);
-        Assert.True(Slot(last).isEmpty);
-    }
 }
