@@ -241,13 +241,25 @@ public class MachineJobTests
 
     static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
 
-    static void Click(InventoryUI grid, int slot, bool isLeftClick = true) => grid.gridComponent.HandleClickSlot(slot, isLeftClick);
+    /// <summary>A grid's slots show the stacks, slot for slot: each item and its count.</summary>
+    internal static void Shows(InventoryUI grid, ResourceStack[] stacks) =>
+        Assert.Equal(stacks.Select(s => (s.id, s.id == 0 ? "" : s.count.ToString())), grid.slots.Take(stacks.Length).Select(s => (s._resourceType.uniqueId, s.count)));
 
-    /// <summary>The machine's menu opened (E on it, with the raycast's hit), the slots clicked through their grids, Escape.</summary>
+    /// <summary>The open menu's player grid shows the player's stacks.</summary>
+    static void ShowsMine() => Shows((InventoryUI)((dynamic)UIManager.instance.focusedMenu).playerInventoryUI, Player.instance.inventory.myInv.myStacks);
+
+    static void Click(InventoryUI grid, int slot, bool isLeftClick = true)
+    {
+        grid.gridComponent.HandleClickSlot(slot, isLeftClick);
+        ShowsMine();
+    }
+
+    /// <summary>The machine's menu opened by UIManager.OpenMachineMenu (the step E takes after the raycast's hit), the slots clicked through their grids, Escape; the player's grid is checked on opening and after each click.</summary>
     static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
     {
         UIManager.instance.OpenMachineMenu(machine);
         Frames(2);
+        ShowsMine();
         foreach (var (grid, slot, isLeftClick) in clicks) Click(grid, slot, isLeftClick);
         Press("Escape");
     }
@@ -368,6 +380,19 @@ public class MachineJobTests
         }
         Frames(60);
         Assert.True(terminal.Get().curEnergyAvailable > 0f);
+        var planterUI = ui.planterUI;
+        InTheMenu(planter, (planterUI.playerInventoryUI, Slot(9), true));
+        foreach (var (frames, shown) in new[] { (2, 9), (60 * 91, 8) })
+        {
+            Frames(frames);
+            ui.OpenMachineMenu(planter);
+            Frames(2);
+            Shows(planterUI.outputInventoryUI, planter.GetInventory(0).myStacks);
+            Assert.Contains(planterUI.outputInventoryUI.slots, slot => slot._resourceType.uniqueId == shown);
+            Press("Escape");
+        }
+        InTheMenu(planter, (planterUI.outputInventoryUI, planter.GetInventory(0).GetFirstSlotWithResource(8, out _), true));
+        Assert.True(Count(8) > 0);
 
         InTheMenu(terminal, (terminalMenu.playerInventoryUI, Slot(1), true));
         Assert.Equal((17, 0), (Count(1), terminal.GetInventory(0).GetResourceCount(1)));
@@ -636,11 +661,8 @@ public class MachineJobTests
         Press("Escape");
         Frames(60 * 15);
         Assert.Equal(0, second.Get().GetInputInventory().GetResourceCount(2));
-        UIManager.instance.OpenMachineMenu(first);
-        Frames(2);
-        Click(menu.outputInventoryUI, 0);
+        InTheMenu(first, (menu.outputInventoryUI, 0, true));
         Assert.Equal((10, 0), (Count(SaveState.GetResInfoFromId(2)), first.GetInventory(1).GetResourceCount(2)));
-        Press("Escape");
     }
 
     [Fact]

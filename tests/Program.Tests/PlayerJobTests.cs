@@ -10,6 +10,7 @@ public class PlayerJobTests
     {
         Player.instance.full_UI.HandleClickSlot(slot, isLeftClick);
         EngineLoop.RunFrame();
+        MachineJobTests.Shows(Player.instance.full_UI.ui, Player.instance.inventory.myInv.myStacks);
     }
 
     [Fact]
@@ -24,6 +25,8 @@ public class PlayerJobTests
         InputQueue.Press("Tab");
         for (int frame = 0; frame < 3; frame++) EngineLoop.RunFrame();
         Assert.True(UIManager.instance.inventoryCraftingMenu.isOpen);
+        Assert.True(Player.instance.full_UI.gameObject.activeSelf);
+        MachineJobTests.Shows(Player.instance.full_UI.ui, Player.instance.inventory.myInv.myStacks);
 
         Click(0);
         Assert.True(Slot(0).isEmpty);

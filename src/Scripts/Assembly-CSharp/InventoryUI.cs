@@ -185,7 +185,7 @@ public class InventoryUI
 				}
 				return ref _machineRef.GetInventory(invIndex);
 			}
-			return ref Inventory.nullInventory;
+			return ref Player.instance.inventory.myInv;
 		}
 	}
 
@@ -386,7 +386,7 @@ public class InventoryUI
 						lockedColors = UIPalette.main.lockedSlotColors;
 					}
 				}
-				SetSlot(i, info, resId, !_machineRef.GetCommonInfo().canModifyInventory, xOut: false);
+				SetSlot(i, info, resId, _machineRef.IsValid() && !_machineRef.GetCommonInfo().canModifyInventory, xOut: false);
 				if (info == SaveState.GetResInfoFromId(0))
 				{
 					slots[i].count = "";

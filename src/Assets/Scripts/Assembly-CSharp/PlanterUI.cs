@@ -118,6 +118,7 @@ public class PlanterUI : MachineMenuWithInventoryUI<PlanterInstance>
 
     // The planters in the inventory UI are stateful per-instance and won't automatically refresh
     HardRefresh();
+    SoftRefresh();
   }
 
   public override void ProcessInput()

@@ -181,6 +181,12 @@ public partial class InventoryGridUI : BaseResourceGridUI
 		else
 			InventoryUIController.OnClick( index, mode );
 		ui.Refresh();
+		if ( grid.curMachine.IsValid() && grid.GetComponentInParent<UIMenu>() is UIMenu menu ) {
+			foreach ( InventoryGridUI playerGrid in menu.GetComponentsInChildren<InventoryGridUI>( true ) ) {
+				if ( !playerGrid.ui.HasInventory() )
+					playerGrid.ui.Refresh();
+			}
+		}
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]

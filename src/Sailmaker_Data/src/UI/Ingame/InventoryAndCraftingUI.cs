@@ -103,6 +103,8 @@ public class InventoryAndCraftingUI : CarouselMenu
         Debug.Log("Opened Inventory.");
         base.Open();
         RegisterMenu();
+        Player.instance.full_UI.gameObject.SetActive(true);
+        Player.instance.full_UI.RefreshWithDefaultSettings();
     }
 
     public override void OnOpen()
@@ -121,6 +123,7 @@ public class InventoryAndCraftingUI : CarouselMenu
     }
     public override void OnClose(bool closeCarouselUI=true)
     {
+        Player.instance.full_UI.gameObject.SetActive(false);
         base.OnClose(closeCarouselUI);
     }
 
