@@ -46,8 +46,8 @@ public class MachineJobTests
         var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(140, 10, 140));
         var inserter = Build<InserterInstance, InserterDefinition>(new Vector3Int(140, 10, 142));
         var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(140, 10, 143));
-        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(160, 10, 160));
-        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(162, 10, 160));
+        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(144, 10, 140));
+        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(142, 10, 140));
         var elevator = Build<RepairableElevatorInstance, RepairableElevatorDefinition>(new Vector3Int(180, 10, 180));
         Assert.False(new CompleteRepairElevatorInfo { machineId = elevator.instanceId }.CompleteRepair());
 
@@ -200,12 +200,6 @@ public class MachineJobTests
         Assert.IsType<MemoryTreeMachineList>(MachineManager.instance.GetMachineList(MachineTypeEnum.MemoryTree));
     }
 
-    static MachineInstanceRef<T> Build<T, V>(Vector3Int cell, int rotation) where T : struct, IMachineInstance<T, V> where V : MachineDefinition<T, V>
-    {
-        var def = GameDefines.instance.buildableResources.OfType<V>().First();
-        return def.BuildGenericHelper(rotation, cell, def.MACHINE_ID).Cast<T>();
-    }
-
     static int Give<T>(MachineInstanceRef<T> machine, int resId, SlotTransferMode mode, int inventory = 0) where T : struct, IMachineInstance<T>
     {
         var inv = Player.instance.inventory.myInv;
@@ -217,26 +211,87 @@ public class MachineJobTests
     public void FromTheStartADrillsOreGoesByInserterAndBeltIntoASmelterFuelledByAnInserterFromACoalChest()
     {
         StartupTests.StartNewGameFromTheMainMenu();
-        var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(8, 2, 4), 0);
-        var generator = Build<PowerGeneratorInstance, PowerGeneratorDefinition>(new Vector3Int(6, 2, 4), 0);
-        Build<InserterInstance, InserterDefinition>(new Vector3Int(8, 2, 6), 0);
-        for (int z = 7; z < 10; z++) Build<ConveyorInstance, ConveyorDefinition>(new Vector3Int(8, 2, z), 0);
-        Build<InserterInstance, InserterDefinition>(new Vector3Int(8, 2, 10), 0);
-        var smelter = Build<SmelterInstance, SmelterDefinition>(new Vector3Int(8, 2, 11), 0);
-        Build<InserterInstance, InserterDefinition>(new Vector3Int(9, 2, 13), 2);
-        var chest = Build<ChestInstance, ChestDefinition>(new Vector3Int(9, 2, 14), 0);
-        Assert.Equal(1 + 1 + 8, Give(drill, 3, SlotTransferMode.Single, 1) + Give(smelter, 3, SlotTransferMode.Single) + Give(chest, 3, SlotTransferMode.All));
-        Assert.Equal(1, Give(smelter, 1, SlotTransferMode.Single, 1));
-        Assert.Equal(0, smelter.GetInventory(1).GetResourceCount(1));
-        for (int crank = 0; crank < 8; crank++)
+        var (inserter, platform) = (Shipped<InserterDefinition>(), Shipped<FloorDefinition>());
+        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
+        Craft(inserter, 3);
+        Craft(Shipped<ChestDefinition>());
+        var generator = BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(6, 2, 8)).Cast<PowerGeneratorInstance>();
+        BuiltAt(Shipped<DrillDefinition>(), new Vector3Int(8, 2, 6));
+        BuiltAt(inserter, new Vector3Int(8, 2, 8));
+        BuiltAt(inserter, new Vector3Int(8, 2, 11));
+        Select(Shipped<ConveyorDefinition>());
+        BuildAt(new Vector3(8.5f, 2f, 9.5f));
+        BuildAt(new Vector3(8.5f, 2f, 10.5f));
+        var smelter = BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(8, 2, 12));
+        Select(Shipped<ChestDefinition>());
+        BuildAt(new Vector3(9f, 2f, 16f));
+        var chest = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(9, 2, 15));
+        Select(inserter);
+        Press("R");
+        Press("R");
+        BuiltAt(inserter, new Vector3Int(9, 2, 14));
+        BuiltAt(platform, new Vector3Int(7, 2, 10));
+        int coal = Count(3);
+        InTheMenu(chest, (UIManager.instance.inventoryAndStorageMenu.playerInventoryUI, Slot(3), true));
+        Crank(generator);
+        Frames(60 * 3);
+        Assert.Equal((coal, 0), (chest.GetInventory(0).GetResourceCount(3), smelter.GetInventory(1).GetResourceCount(3)));
+
+        BuiltAt(platform, new Vector3Int(7, 2, 11));
+        Frames(60 * 4);
+        Assert.True(chest.GetInventory(0).GetResourceCount(3) < coal && smelter.GetInventory(1).GetResourceCount(3) > 0);
+        Frames(60 * 4);
+        Assert.Equal(MachineStatus.NeedCranking, generator.Get().commonInfo.status);
+        coal = chest.GetInventory(0).GetResourceCount(3);
+        Frames(60 * 3);
+        Assert.Equal(coal, chest.GetInventory(0).GetResourceCount(3));
+        for (int crank = 0; crank < 4; crank++)
         {
             Crank(generator);
             Frames(60 * 5);
         }
 
-        Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 1);
-        Assert.Equal(0, smelter.Get().GetInputInventory().GetResourceCount(3));
-        Assert.True(chest.GetInventory(0).GetResourceCount(3) < 8);
+        Assert.True(chest.GetInventory(0).GetResourceCount(3) < coal);
+        Assert.True(smelter.GetInventory(2).GetResourceCount(4) > 1);
+        Assert.Equal(0, smelter.GetInventory(0).GetResourceCount(3));
+    }
+
+    [Fact]
+    public void FromTheStartABiofuelGeneratorFedCoalByAnInserterStartsAfterACrankAndKeepsItsNetworkRunningWhileTheCoalLasts()
+    {
+        StartupTests.StartNewGameFromTheMainMenu();
+        var biofuel = GameDefines.instance.buildableResources.OfType<PowerGeneratorDefinition>().Single(info => info.usesFuel);
+        var generator = BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(6002, 0, 6004)).Cast<PowerGeneratorInstance>();
+        foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
+        Craft(Shipped<ChestDefinition>());
+        var chest = BuiltAt(Shipped<ChestDefinition>(), new Vector3Int(6000, 0, 6000));
+        Craft(biofuel);
+        Craft(Shipped<InserterDefinition>());
+        BuiltAt(Shipped<InserterDefinition>(), new Vector3Int(6000, 0, 6002));
+        Select(biofuel);
+        BuildAt(new Vector3(6001f, 0f, 6004f));
+        var burner = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(6000, 0, 6003)).Cast<PowerGeneratorInstance>();
+        var assembler = BuiltAt(Shipped<AssemblerDefinition>(), new Vector3Int(6005, 0, 6005)).Cast<AssemblerInstance>();
+        Craft(SaveState.GetResInfoFromId(4), 4);
+        InTheMenu(chest, (UIManager.instance.inventoryAndStorageMenu.playerInventoryUI, Slot(3), false));
+        Crank(burner);
+        Frames(60 * 3);
+        Assert.Equal((5, MachineStatus.OutOfFuel), (chest.GetInventory(0).GetResourceCount(3), burner.Get().commonInfo.status));
+
+        Crank(generator);
+        Frames(60 * 15);
+        Assert.Equal((0, MachineStatus.NeedCranking, MachineStatus.Working), (chest.GetInventory(0).GetResourceCount(3), generator.Get().commonInfo.status, burner.Get().commonInfo.status));
+        var menu = UIManager.instance.assemblerMenu;
+        UIManager.instance.OpenMachineMenu(assembler);
+        Frames(2);
+        var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
+        menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        Click(menu.playerInventoryUI, Slot(4));
+        Press("Escape");
+        Frames(60 * 3);
+        Assert.True(assembler.Get().GetOutputInventory().GetResourceCount(6) > 0);
+        Frames(60 * 40);
+        Assert.Equal((MachineStatus.OutOfFuel, 0f), (burner.Get().commonInfo.status, assembler.Get().powerInfo.powerSatisfaction));
     }
 
     static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);

@@ -113,6 +113,10 @@ public class MachineRuleTests
         var smelter = Place<SmelterInstance, SmelterDefinition>(smelterDef, new Vector3Int(0, 0, 0));
         var inserter = Place<InserterInstance, InserterDefinition>(inserterDef, new Vector3Int(0, 0, 1));
         var assembler = Place<AssemblerInstance, AssemblerDefinition>(assemblerDef, new Vector3Int(0, 0, 2));
+        var generatorDef = ScriptableObject.CreateInstance<PowerGeneratorDefinition>();
+        generatorDef.kWPowerConsumption = 12;
+        generatorDef.Register(MachineManager.instance);
+        Place<PowerGeneratorInstance, PowerGeneratorDefinition>(generatorDef, new Vector3Int(1, 0, 1));
         smelter.Get().GetInputInventory().AddResources(ore.uniqueId, 3);
         smelter.Get().GetOutputInventory().AddResources(ingot.uniqueId, 3);
 

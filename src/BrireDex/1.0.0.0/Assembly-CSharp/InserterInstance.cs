@@ -173,7 +173,7 @@ public struct InserterInstance : IMachineInstance<InserterInstance, InserterDefi
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			return isBurner && !hasFuel ? 0f : 1f;
+			return isBurner ? (hasFuel ? 1f : 0f) : powerInfo.powerSatisfaction;
 		}
 	}
 
