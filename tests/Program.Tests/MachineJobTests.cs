@@ -239,12 +239,12 @@ public class MachineJobTests
         Assert.True(chest.GetInventory(0).GetResourceCount(3) < 8);
     }
 
-    static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
+    internal static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
 
     static void Click(InventoryUI grid, int slot, bool isLeftClick = true) => grid.gridComponent.HandleClickSlot(slot, isLeftClick);
 
     /// <summary>The machine's menu opened (E on it, with the raycast's hit), the slots clicked through their grids, Escape.</summary>
-    static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
+    internal static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
     {
         UIManager.instance.OpenMachineMenu(machine);
         Frames(2);
@@ -253,7 +253,7 @@ public class MachineJobTests
     }
 
     /// <summary>The player's way to a machine: the buildable on the toolbar through the shortcut editor, the aim at the cell, Use.</summary>
-    static GenericMachineInstanceRef BuiltAt(BuilderInfo info, Vector3Int cell)
+    internal static GenericMachineInstanceRef BuiltAt(BuilderInfo info, Vector3Int cell)
     {
         if (Player.instance.builder.CurrentBuilderInfo != info) Select(info);
         BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
@@ -543,7 +543,7 @@ public class MachineJobTests
         Press("Use");
     }
 
-    static void Craft(ResourceInfo info, int amount = 1)
+    internal static void Craft(ResourceInfo info, int amount = 1)
     {
         int held = Count(info);
         GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = info.uniqueId, amount = amount });

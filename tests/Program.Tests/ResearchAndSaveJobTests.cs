@@ -233,16 +233,34 @@ public class ResearchAndSaveJobTests
         Frames(2);
     }
 
+    static List<(Vector3Int cell, int yaw, ConveyorInstance.BeltShape shape, string ores)> Belts() =>
+        MachineManager.instance.GetMachineList<ConveyorInstance, ConveyorDefinition>(MachineTypeEnum.Conveyor).elements
+            .Select(b => (b.gridInfo.gridMin, b.gridInfo.rotationIndex, b.beltShape, string.Concat(b.curResPositions.Take(b.curResCount).Select(r => r.resId)))).ToList();
+
     [Fact]
-    public void ThePauseMenuSavesAndItsConfirmedQuitSavesAndReturnsToTheMainMenu()
+    public void ThePauseMenuSavesAndItsConfirmedQuitSavesAndReturnsToTheMainMenuAndBeltsComeBackWithTheirOre()
     {
         string dataPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         Environment.SetEnvironmentVariable("PROGRAM_DATA_PATH", dataPath);
         try
         {
             StartupTests.StartNewGameFromTheMainMenu();
-            var ironOre = SaveState.GetResInfoFromId(1);
-            Player.instance.inventory.TryRemoveResources(ironOre, 5);
+            var belt = Buildable<ConveyorDefinition>();
+            foreach (int part in new[] { 4, 5, 6, 7 }) MachineJobTests.Craft(SaveState.GetResInfoFromId(part));
+            MachineJobTests.Craft(Buildable<InserterDefinition>(), 2);
+            MachineJobTests.Craft(Buildable<ChestDefinition>());
+            var chest = MachineJobTests.BuiltAt(Buildable<ChestDefinition>(), new Vector3Int(700, 0, 698));
+            MachineJobTests.BuiltAt(Buildable<InserterDefinition>(), new Vector3Int(700, 0, 700));
+            MachineJobTests.BuiltAt(Buildable<PowerGeneratorDefinition>(), new Vector3Int(698, 0, 700));
+            foreach (int z in new[] { 702, 704 }) MachineJobTests.BuiltAt(Buildable<DrillDefinition>(), new Vector3Int(698, 0, z));
+            foreach (var (x, z) in new[] { (700, 701), (700, 704), (710, 700), (710, 700), (712, 700), (712, 700) }) MachineJobTests.BuiltAt(belt, new Vector3Int(x, 0, z));
+            var storage = UIManager.instance.inventoryAndStorageMenu.playerInventoryUI;
+            MachineJobTests.InTheMenu(chest, (storage, MachineJobTests.Slot(1), false), (storage, MachineJobTests.Slot(2), false));
+            void Cranked()
+            {
+                for (int crank = 0; crank < 4; crank++, Frames(60 * 5)) MachineJobTests.Crank(WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(698, 0, 700)).Cast<PowerGeneratorInstance>());
+            }
+            Cranked();
             var pause = UIManager.instance.pauseMenu;
             Press("Escape");
             Assert.True(pause.isOpen);
@@ -253,7 +271,14 @@ public class ResearchAndSaveJobTests
             Assert.True(pause.isOpen);
 
             System.Threading.Thread.Sleep(1100);
-            Player.instance.inventory.TryRemoveResources(ironOre, 5);
+            Press("Escape");
+            Press("Erase");
+            MachineJobTests.BuiltAt(belt, new Vector3Int(712, 1, 700));
+            Press("Erase");
+            var belts = Belts();
+            Assert.Equal(new[] { 2, 3, 3, 3, 0 }, belts.Select(b => b.ores.Length));
+            int held = Player.instance.inventory.GetResourceCount(belt);
+            Press("Escape");
             Choose(pause, PauseMenu.PauseMenuOptions.MainMenu);
             Assert.True(pause.confirmQuitSubmenu._isOpen);
             Assert.Single(SaveFiles(dataPath));
@@ -265,9 +290,23 @@ public class ResearchAndSaveJobTests
             Assert.Equal(2, SaveFiles(dataPath).Length);
             Assert.Equal(MainMenuUI.MainMenuOptions.Continue, MainMenuUI.instance.menuSelectionIndex);
 
-            Press("Return");
-            WaitForTheGame();
-            Assert.Equal(10, Player.instance.inventory.GetResourceCount(ironOre));
+            void ContinueWithTheBelts()
+            {
+                Press("Return");
+                WaitForTheGame();
+                Assert.Equal(belts, Belts());
+                Assert.Equal(held, Player.instance.inventory.GetResourceCount(belt));
+            }
+            ContinueWithTheBelts();
+            SaveAndQuitToTheMainMenu();
+            StartupTests.StartToTheMainMenu();
+            ContinueWithTheBelts();
+            MachineJobTests.BuiltAt(Buildable<InserterDefinition>(), new Vector3Int(700, 0, 705));
+            var smelter = MachineJobTests.BuiltAt(Buildable<SmelterDefinition>(), new Vector3Int(700, 0, 706));
+            Cranked();
+            string carried = string.Concat(belts.Select(b => b.ores));
+            Assert.Equal((carried.Count(c => c == '1'), carried.Count(c => c == '2')), (smelter.GetInventory(0).GetResourceCount(1), smelter.GetInventory(0).GetResourceCount(2)));
+            Assert.All(Belts(), b => Assert.Empty(b.ores));
         }
         finally
         {

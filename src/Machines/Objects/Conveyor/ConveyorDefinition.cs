@@ -122,6 +122,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
   {
     newInstance.myDef = this;
     newInstance.mainOutputRef.dontOutputToBelts = true;
+    newInstance.streamedState.entries = newInstance.curResPositions = new ResTransportData[ConveyorInstance.MACHINE_CAPACITY];
   }
 
   public override void OnBuild(MachineInstanceRef<ConveyorInstance> instRef, in SaveState.BuildableSaveData saveData)
@@ -284,7 +285,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
 
       var entries = streamedState.entries;
-      for (int i = 0; i < inst.myLength; i++)
+      for (int i = 0; i < inst.curResCount; i++)
       {
         ref var stateEl = ref entries[i];
         if (stateEl.amount < 0)
@@ -295,13 +296,13 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
         temp.Add(stateEl);
       }
 
-      saveData.extraData = new ExtraGridBeltSaveData
+      saveData.SetExtraData(new ExtraGridBeltSaveData
           {
             resources = temp.ToArray(),
             shape = inst.beltShape,
             giveNum = inst.nextGiveIndex,
             takeNum = inst.nextTakeIndex
-          };
+          });
     }
   }
 
@@ -322,8 +323,9 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
   public override void LoadStateData(ref ConveyorInstance inst, in SaveState.BuildableSaveData saveData)
   {
-    if (saveData.extraData is ConveyorVisStateData visData)
+    if (saveData.HasExtraData())
     {
+      var visData = saveData.ConvertExtraData<ExtraGridBeltSaveData>();
       ref var def = ref GlobalMachineManager.GetRef<ConveyorDefinition>();
       ref var splitters = ref def.GetInstanceSplitterData();
 
@@ -336,7 +338,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
       var machine = GlobalMachineManager.GetMachineFromRef(new MachineInstanceRef<ConveyorInstance>(id));
 
-      int oldId = ConveyorInstance.ChangeShape(ref inst, visData.lastShape);
+      int oldId = ConveyorInstance.ChangeShape(ref inst, visData.shape);
       var instanceData = new ConveyorInstance[] { inst };
       ConveyorInstance.SplitterHelper(in splitterParams, instanceData, GenericMachineInstanceRef.INVALID_ID, oldId);
 
@@ -344,11 +346,9 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
       ref var portDef = ref GlobalMachineManager.GetRef<AssemblerDefinition>();
       ref var resourceManager = ref ResourceManager.GetInstance();
 
-      ref var next = ref machine.streamedState.entries;
-
 
       // step 2 - fix all the position data of our resources
-      if (saveData.extraData is ExtraGridBeltSaveData extraData)
+      if (visData is ExtraGridBeltSaveData extraData)
       {
         bool set = false;
         var num = Mathf.RoundToInt(machine.myLength / ConveyorInstance.LENGTH_SCALE);
@@ -413,8 +413,6 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
           portDef.CloneRestockableData(res.backingRes, out data.DoubleRestockable, true);
 
           // finally, itll always be moving in the same direction (otherwise we wouldnt be backed...)
-          instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY].visibleResource = ResourcePool.Grab(next[j - extraData.takeNum].resourceMesh).Id;
-          instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY].newAmount = next[j - extraData.takeNum].newAmount;
           resourceManager.DetermineResourceDirection(instanceData, in j, 0, out _, out var direction);
           portDef.OnUnstockResource(res.resId, ref instanceData[0], other.restockable, other.metalValue);
 
@@ -422,11 +420,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
           ref var temp = ref instanceData[0].curResPositions[j % ConveyorInstance.MACHINE_CAPACITY];
           temp.travelingDir = direction;
 
-          data.inTransitPassengers[0].passengerResourceData = res.backingRes;
-          data.inTransitPassengers[0].lastTransitMode = InTransitData.TransitMode.None;
-          data.inTransitPassengers[0].transitDone = res.pos;
-          data.HasInTransitPassengers = true;
-          temp.AddPassenger(data);
+          inst.AddResAt(res, inst.curResCount);
         }
       }
     }
