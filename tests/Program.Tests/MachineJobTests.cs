@@ -294,7 +294,7 @@ public class MachineJobTests
         Assert.Equal((MachineStatus.OutOfFuel, 0f), (burner.Get().commonInfo.status, assembler.Get().powerInfo.powerSatisfaction));
     }
 
-    static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
+    internal static int Slot(int resId) => Player.instance.inventory.myInv.GetFirstSlotWithResource(resId, out _);
 
     /// <summary>A grid's slots show the stacks, slot for slot: each item and its count.</summary>
     internal static void Shows(InventoryUI grid, ResourceStack[] stacks) =>
@@ -310,7 +310,7 @@ public class MachineJobTests
     }
 
     /// <summary>The machine's menu opened by UIManager.OpenMachineMenu (the step E takes after the raycast's hit), the slots clicked through their grids, Escape; the player's grid is checked on opening and after each click.</summary>
-    static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
+    internal static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
     {
         UIManager.instance.OpenMachineMenu(machine);
         Frames(2);
@@ -320,7 +320,7 @@ public class MachineJobTests
     }
 
     /// <summary>The player's way to a machine: the buildable on the toolbar through the shortcut editor, the aim at the cell, Use.</summary>
-    static GenericMachineInstanceRef BuiltAt(BuilderInfo info, Vector3Int cell)
+    internal static GenericMachineInstanceRef BuiltAt(BuilderInfo info, Vector3Int cell)
     {
         if (Player.instance.builder.CurrentBuilderInfo != info) Select(info);
         BuildAt((Vector3)cell + new Vector3(0.5f, 0f, 0.5f));
@@ -634,7 +634,7 @@ public class MachineJobTests
         Press("Use");
     }
 
-    static void Craft(ResourceInfo info, int amount = 1)
+    internal static void Craft(ResourceInfo info, int amount = 1)
     {
         int held = Count(info);
         GeneralSimManager.instance.SendMessageToServerFromClient(new CraftAction { actionType = NetworkAction.NetworkActionType.Craft, info = new CraftInfo(), resID = info.uniqueId, amount = amount });
