@@ -204,6 +204,7 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		if (InputHandler.instance.InventoryTakeAll)
 		{
 			GeneralSimManager.instance.SendMessageToServerFromClient(new TakeAllAction { actionType = NetworkAction.NetworkActionType.TakeAll, info = new TakeAllInfo { machineIDs = new[] { _inventoryRef.instanceId } } });
+			playerInventoryUI.Refresh();
 		}
 	}
 

@@ -166,6 +166,7 @@ public class EquipmentJobTests
                 foreach (int slot in new[] { last, coal }) UIManager.instance.smelterMenu.playerInventoryUI.gridComponent.HandleClickSlot(slot, true);
                 Assert.Equal(0, Count(3));
                 Press("X");
+                MachineJobTests.ShowsMine();
                 ResearchAndSaveJobTests.Press("Escape");
                 ResearchAndSaveJobTests.Press("Tab");
                 var shown = UIManager.instance.inventoryCraftingMenu.inventoryPage.inventorySlots.Select(slot => slot.label.text).ToList();

@@ -300,8 +300,14 @@ public class MachineJobTests
     internal static void Shows(InventoryUI grid, ResourceStack[] stacks) =>
         Assert.Equal(stacks.Select(s => (s.id, s.id == 0 ? "" : s.count.ToString())), grid.slots.Take(stacks.Length).Select(s => (s._resourceType.uniqueId, s.count)));
 
-    /// <summary>The open menu's player grid shows the player's stacks.</summary>
-    static void ShowsMine() => Shows((InventoryUI)((dynamic)UIManager.instance.focusedMenu).playerInventoryUI, Player.instance.inventory.myInv.myStacks);
+    /// <summary>The open menu's grids show what they hold: its player grid the player's stacks, its machine grids the open machine's.</summary>
+    internal static void ShowsMine()
+    {
+        var menu = UIManager.instance.focusedMenu;
+        Shows((InventoryUI)((dynamic)menu).playerInventoryUI, Player.instance.inventory.myInv.myStacks);
+        foreach (var grid in menu.GetComponentsInChildren<InventoryGridUI>(true).Where(grid => grid.ui.HasInventory()))
+            Shows(grid.ui, InventoryUIController.openMachine.GetInventory(grid.ui.invIndex).myStacks);
+    }
 
     static void Click(InventoryUI grid, int slot, bool isLeftClick = true)
     {
@@ -309,7 +315,7 @@ public class MachineJobTests
         ShowsMine();
     }
 
-    /// <summary>The machine's menu opened by UIManager.OpenMachineMenu (the step E takes after the raycast's hit), the slots clicked through their grids, Escape; the player's grid is checked on opening and after each click.</summary>
+    /// <summary>The machine's menu opened by UIManager.OpenMachineMenu (the step E takes after the raycast's hit), the slots clicked through their grids, Escape; the menu's grids (the player's and the machine's) are checked on opening and after each click.</summary>
     internal static void InTheMenu(GenericMachineInstanceRef machine, params (InventoryUI grid, int slot, bool isLeftClick)[] clicks)
     {
         UIManager.instance.OpenMachineMenu(machine);

@@ -305,6 +305,7 @@ public class ScreenJobTests
         var start = stacks.ToArray();
         Press("F");
         Assert.Equal(start, stacks);
+        MachineJobTests.ShowsMine();
         menu.playerInventoryUI.gridComponent.HandleClickSlot(stacks.Length - 1, true);
         menu.playerInventoryUI.gridComponent.HandleClickSlot(Slot(1), true);
         menu.playerInventoryUI.gridComponent.HandleClickSlot(Slot(3), false);
@@ -334,6 +335,8 @@ public class ScreenJobTests
         string ingots = Shown(menu.outputInventoryUI);
         Press("F");
         Assert.Equal((ingots, ""), ("Iron Ingot " + Player.instance.inventory.GetResourceCount(4), Shown(menu.outputInventoryUI)));
+        Assert.Equal(new[] { "", "", "" }, new[] { Held(0), Held(1), Held(2) });
+        MachineJobTests.ShowsMine();
     }
 
     [Fact]

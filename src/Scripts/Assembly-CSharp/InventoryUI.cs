@@ -758,8 +758,8 @@ public class InventoryUI
 	public void SetAndExecuteSortCommand(string command)
 	{
 		sortInventory = !string.IsNullOrEmpty(command);
-		Refresh();
 		GeneralSimManager.instance.SendMessageToServerFromClient(new SortInventoryAction { actionType = NetworkAction.NetworkActionType.Sort, info = new SortInventoryInfo() });
+		Refresh();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

@@ -181,10 +181,9 @@ public partial class InventoryGridUI : BaseResourceGridUI
 		else
 			InventoryUIController.OnClick( index, mode );
 		ui.Refresh();
-		if ( grid.curMachine.IsValid() && grid.GetComponentInParent<UIMenu>() is UIMenu menu ) {
-			foreach ( InventoryGridUI playerGrid in menu.GetComponentsInChildren<InventoryGridUI>( true ) ) {
-				if ( !playerGrid.ui.HasInventory() )
-					playerGrid.ui.Refresh();
+		if ( grid.GetComponentInParent<UIMenu>() is UIMenu menu ) {
+			foreach ( InventoryGridUI menuGrid in menu.GetComponentsInChildren<InventoryGridUI>( true ) ) {
+				menuGrid.ui.Refresh();
 			}
 		}
 	}
