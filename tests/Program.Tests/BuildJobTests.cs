@@ -103,14 +103,41 @@ public class BuildJobTests
         var conveyor = Shipped<ConveyorDefinition>();
         Select(conveyor);
         int belts = Count(conveyor);
-        var runStart = new Vector3Int(2000, 0, 2100);
-        AimAtCell(runStart);
+        var turned = new[] { new Vector3Int(2000, 0, 2100), new Vector3Int(2000, 0, 2101), new Vector3Int(2000, 0, 2102), new Vector3Int(2001, 0, 2102), new Vector3Int(2002, 0, 2102) };
+        AimAtCell(turned[0]);
         Press("Use");
+        AimAtCell(turned[2]);
+        Press("R");
+        AimAtCell(turned[4]);
+        Press("Use");
+        Assert.Equal(belts - 5, Count(conveyor));
+        Assert.Equal(new[] { 0, 0, 1, 1, 1 }, turned.Select(cell => MachineAt(cell).GetGridInfo().rotationIndex));
+        AimAtCell(turned[0] + Vector3Int.left);
+        Press("Use");
+        AimAtCell(turned[0] + Vector3Int.right);
+        Press("Use");
+        Assert.Equal((belts - 5, false), (Count(conveyor), MachineAt(turned[0] + Vector3Int.left).IsValid()));
+        Press("Erase");
+        foreach (var cell in turned)
+        {
+            Aim((Vector3)cell + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+            Press("Use");
+        }
+        Press("Erase");
+        Frames(1);
         Assert.Equal(belts, Count(conveyor));
-        AimAtCell(runStart + new Vector3Int(0, 0, 3));
-        Press("Use");
-        Assert.Equal(belts - 4, Count(conveyor));
-        for (int z = 0; z < 4; z++) Assert.Equal(conveyor, MachineAt(runStart + new Vector3Int(0, 0, z)).builderInfo);
+        for (int turn = 1; turn <= 4; turn++, belts -= 4)
+        {
+            var runStart = new Vector3Int(2000 + 10 * turn, 0, 2110);
+            var step = Vector3Int.RoundToInt(Quaternion.Euler(0, 90 * turn, 0) * Vector3.forward);
+            if (turn > 1) Press("R");
+            AimAtCell(runStart);
+            Press("Use");
+            AimAtCell(runStart + step * 3);
+            Press("Use");
+            Assert.Equal(belts - 4, Count(conveyor));
+            for (int i = 0; i < 4; i++) Assert.Equal((conveyor, turn % 4), (MachineAt(runStart + step * i).builderInfo, MachineAt(runStart + step * i).GetGridInfo().rotationIndex));
+        }
 
         var cable = Shipped<HighVoltageCableDefinition>();
         Select(cable);

@@ -213,26 +213,34 @@ public class MachineJobTests
         StartupTests.StartNewGameFromTheMainMenu();
         var (inserter, platform) = (Shipped<InserterDefinition>(), Shipped<FloorDefinition>());
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
-        Craft(inserter, 3);
-        Craft(Shipped<ChestDefinition>());
         var generator = BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(6, 2, 8)).Cast<PowerGeneratorInstance>();
         BuiltAt(Shipped<DrillDefinition>(), new Vector3Int(8, 2, 6));
+        Craft(inserter, 5);
+        Craft(Shipped<ChestDefinition>(), 2);
         BuiltAt(inserter, new Vector3Int(8, 2, 8));
         BuiltAt(inserter, new Vector3Int(8, 2, 11));
+        BuiltAt(inserter, new Vector3Int(5, 2, 9));
         Select(Shipped<ConveyorDefinition>());
         BuildAt(new Vector3(8.5f, 2f, 9.5f));
         BuildAt(new Vector3(8.5f, 2f, 10.5f));
+        BuildAt(new Vector3(5.5f, 2f, 10.5f));
+        BuildAt(new Vector3(5.5f, 2f, 12.5f), "R");
+        BuildAt(new Vector3(6.5f, 2f, 12.5f));
         var smelter = BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(8, 2, 12));
         Select(Shipped<ChestDefinition>());
         BuildAt(new Vector3(9f, 2f, 16f));
-        var chest = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(9, 2, 15));
+        BuildAt(new Vector3(5f, 2f, 8f));
+        var (chest, oreChest) = (WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(9, 2, 15)), WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(5, 2, 8)));
         Select(inserter);
         Press("R");
+        BuiltAt(inserter, new Vector3Int(7, 2, 12));
         Press("R");
         BuiltAt(inserter, new Vector3Int(9, 2, 14));
         BuiltAt(platform, new Vector3Int(7, 2, 10));
         int coal = Count(3);
         InTheMenu(chest, (UIManager.instance.inventoryAndStorageMenu.playerInventoryUI, Slot(3), true));
+        InTheMenu(oreChest, (UIManager.instance.inventoryAndStorageMenu.playerInventoryUI, Slot(1), false));
+        int ore = oreChest.GetInventory(0).GetResourceCount(1);
         Crank(generator);
         Frames(60 * 3);
         Assert.Equal((coal, 0), (chest.GetInventory(0).GetResourceCount(3), smelter.GetInventory(1).GetResourceCount(3)));
@@ -254,6 +262,11 @@ public class MachineJobTests
         Assert.True(chest.GetInventory(0).GetResourceCount(3) < coal);
         Assert.True(smelter.GetInventory(2).GetResourceCount(4) > 1);
         Assert.Equal(0, smelter.GetInventory(0).GetResourceCount(3));
+        var run = new[] { new Vector3Int(5, 2, 10), new Vector3Int(5, 2, 11), new Vector3Int(5, 2, 12), new Vector3Int(6, 2, 12) }.Select(cell => WorldGrid.inst.GetMachineInstanceRefAt(cell).Cast<ConveyorInstance>().Get()).ToList();
+        var (straight, corner) = (ConveyorInstance.BeltShape.Straight, ConveyorInstance.BeltShape.Counterclockwise);
+        Assert.Equal(new[] { (0, straight), (0, straight), (1, corner), (1, straight) }, run.Select(belt => (belt.gridInfo.rotationIndex, belt.beltShape)));
+        Assert.Equal((0, 0), (oreChest.GetInventory(0).GetResourceCount(1), run.Sum(belt => belt.curResCount)));
+        Assert.True(ore > 0 && smelter.GetInventory(0).GetResourceCount(1) + smelter.GetInventory(2).GetResourceCount(4) >= ore);
     }
 
     [Fact]
@@ -623,7 +636,7 @@ public class MachineJobTests
 
     static void Select(BuilderInfo info) => BuildJobTests.Select(info);
 
-    static void BuildAt(Vector3 point)
+    static void BuildAt(Vector3 point, string key = "Use")
     {
         var builder = Player.instance.builder;
         builder._hasRaycastHit = true;
@@ -631,7 +644,7 @@ public class MachineJobTests
         builder._currentAimNormal = Vector3.up;
         if (builder.InEraseMode) builder.DeconstructionUpdate();
         else builder.UpdatePlacement();
-        Press("Use");
+        Press(key);
     }
 
     internal static void Craft(ResourceInfo info, int amount = 1)

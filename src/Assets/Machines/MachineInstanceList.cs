@@ -73,8 +73,8 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         if (freeIndices.Count > 0) {
             index = freeIndices.Pop();
         } else {
-            if (curCount == myInstances.Length) {
-                Array.Resize(ref myInstances, Math.Max(16, curCount * 2));
+            if (curCount >= machineRefs.Length) {
+                Array.Resize(ref myInstances, Math.Max(myInstances.Length, curCount * 2));
                 Array.Resize(ref instanceIds, myInstances.Length);
                 Array.Resize(ref machineIDToListIndex, myInstances.Length);
                 Array.Resize(ref _transformUpdateFlags, myInstances.Length);

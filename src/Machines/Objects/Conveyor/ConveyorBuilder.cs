@@ -177,6 +177,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
 
   public override void OnRotate()
   {
+    curYawRotation = myCurrentYawRotation = (myCurrentYawRotation + 90) % 360;
     if (beltBuildInfo.isBuilding)
     {
       curAxisIsX = !curAxisIsX;
@@ -199,9 +200,13 @@ public partial class ConveyorBuilder : ProceduralBuilder
 
 
       gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
+      var turned = beltBuildInfo.chainData[beltBuildInfo.chainData.Count - 1];
+      var turnAt = beltBuildInfo.GetLastPoint().ToVector3Int();
+      turned.count--;
+      beltBuildInfo.chainData[beltBuildInfo.chainData.Count - 1] = turned;
       beltBuildInfo.chainData.Add(new ConveyorBuildInfo.ChainData()
       {
-        start = gridBox.position.RoundToInt(),
+        start = turnAt,
         shape = ConveyorInstance.BeltShape.Straight,
         count = 1,
         rotation = curYawRotation,
