@@ -161,6 +161,10 @@ public class BuildJobTests
         AimAtCell(tile);
         Press("Use");
         Assert.Equal(floors - 1, Count(floor));
+        AimAtCell(new Vector3Int(12, 2, 7));
+        Press("Use");
+        Assert.Equal(new Vector3Int(12, 2, 7), Player.instance.builder.CurrentGridPlacementInfo.gridMin);
+        Assert.Equal(floors - 2, Count(floor));
 
         if (built.Count > 0)
         {

@@ -118,7 +118,7 @@ namespace UnityEngine
             float length = magA + (magB - magA) * t;
             float cos = Mathf.Clamp(Dot(dirA, dirB), -1f, 1f);
 
-            if (cos > 1f - kEpsilon) return Lerp(dirA, dirB, t).normalized * length;
+            if (cos > 1f - kEpsilon) return Lerp(a, b, t);
 
             Vector3 axis;
             if (cos < -1f + kEpsilon)
