@@ -145,6 +145,10 @@ public class BuildJobTests
         var port = new Vector3Int(2010, 0, 2100);
         AimAtCell(port);
         Press("Use");
+        AimAtCell(port);
+        Press("Use");
+        Assert.Equal(cables, Count(cable));
+        Assert.False(MachineAt(port).IsValid());
         AimAtCell(port + new Vector3Int(4, 0, 0));
         Press("Use");
         Assert.Equal(cables - 1, Count(cable));

@@ -156,7 +156,7 @@ public class HighVoltageCableBuilder : ProceduralBuilder
     public override BuildMachineAction GenerateNetworkData()
     {
         HVCBuildAction buildMachineData = new HVCBuildAction();
-        if (isPlacingStart)
+        if (isPlacingStart || !CheckBuildIsValid(ref newBuildInfo.machineInst.gridInfo))
             return buildMachineData;
         newBuildInfo.containingChunkRef = ChunkRef.NullChunk;
         buildMachineData.info = newBuildInfo;
