@@ -721,11 +721,11 @@ public class PlayerDigger : MonoBehaviour
             existingMatId = partialDig.voxType.indexNumForDigDestroyEffects;
         } else
         {
-            curIntegrity = GetStartIntegrity(b.materials[existingMatId - 1], vecCoord);
+            curIntegrity = existingMatId == 0 ? 0 : GetStartIntegrity(b.materials[existingMatId - 1], vecCoord);
             originalIntegrity = curIntegrity;
         }
 
-        VoxelMaterial existingMatType = b.materials[existingMatId - 1];
+        VoxelMaterial existingMatType = existingMatId == 0 ? VoxelMaterial.Air : b.materials[existingMatId - 1];
         List<ResourceInfo> materialResources = existingMatType.resourcesForDigDestroyEffects;
 
         if (isDigging)
@@ -837,7 +837,7 @@ public class PlayerDigger : MonoBehaviour
             }
 
             // Replace with ground material
-            VoxelMaterial fillMat = ((VoxelClearer.instance.needsVoxelMaterial && fillVoxMatId == 0) ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
+            VoxelMaterial fillMat = ((fillVoxMatId == 0) ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
             mat.Data[vx, vy, vz] = (byte)fillMat.indexNumForDigDestroyEffects; //can't replace with vertex swap stuff because those aren't applied in the Procedural Flatten drag
 
             // Consume resources

@@ -136,6 +136,7 @@ public class Player : MonoBehaviour
             GameManager.instance.cheats = player.cheats;
             GameManager.instance.grid = player.grid;
             GameManager.instance.playerDigger = playerObject.AddComponent<PlayerDigger>();
+            GameManager.instance.playerDigger.playerFillMaterial = FlowManager.instance.curLevel.biome.materials[0];
             var interactionObject = new GameObject("Interaction");
             interactionObject.SetActive(false);
             interactionObject.transform.SetParent(playerObject.transform);
