@@ -837,7 +837,7 @@ public class PlayerDigger : MonoBehaviour
             }
 
             // Replace with ground material
-            VoxelMaterial fillMat = ((fillVoxMatId == 0) ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
+            VoxelMaterial fillMat = ((VoxelClearer.instance.needsVoxelMaterial && fillVoxMatId == 0) ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
             mat.Data[vx, vy, vz] = (byte)fillMat.indexNumForDigDestroyEffects; //can't replace with vertex swap stuff because those aren't applied in the Procedural Flatten drag
 
             // Consume resources

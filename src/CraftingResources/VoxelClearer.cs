@@ -20,5 +20,5 @@ public class VoxelClearer : MonoBehaviour
         }
     }
 
-    public bool needsVoxelMaterial;
+    public bool needsVoxelMaterial = true;
 }
