@@ -721,11 +721,11 @@ public class PlayerDigger : MonoBehaviour
             existingMatId = partialDig.voxType.indexNumForDigDestroyEffects;
         } else
         {
-            curIntegrity = GetStartIntegrity(b.materials[existingMatId - 1], vecCoord);
+            curIntegrity = existingMatId == 0 ? 0 : GetStartIntegrity(b.materials[existingMatId - 1], vecCoord);
             originalIntegrity = curIntegrity;
         }
 
-        VoxelMaterial existingMatType = b.materials[existingMatId - 1];
+        VoxelMaterial existingMatType = existingMatId == 0 ? VoxelMaterial.Air : b.materials[existingMatId - 1];
         List<ResourceInfo> materialResources = existingMatType.resourcesForDigDestroyEffects;
 
         if (isDigging)
