@@ -205,6 +205,7 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		{
 			GeneralSimManager.instance.SendMessageToServerFromClient(new TakeAllAction { actionType = NetworkAction.NetworkActionType.TakeAll, info = new TakeAllInfo { machineIDs = new[] { _inventoryRef.instanceId } } });
 			playerInventoryUI.Refresh();
+			Refresh();
 		}
 	}
 

@@ -75,6 +75,7 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	public override void ProcessInput()
 	{
 		Refresh();
+		currentButtonPressed = InputHandler.instance.input.GetButtonDown(RewiredConsts.Action.Sort_Inventory) ? ECommand.Sort : ECommand.None;
 		ProcessButtonPresses();
 		ProcessJoystick();
 	}

@@ -420,6 +420,7 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	public override void ProcessInput()
 	{
 		Refresh();
+		currentButtonPressed = InputHandler.instance.input.GetButtonDown(RewiredConsts.Action.Sort_Inventory) ? ECommand.Sort : ECommand.None;
 		ProcessButtons();
 		ProcessJoystick();
 	}

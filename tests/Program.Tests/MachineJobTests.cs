@@ -743,6 +743,11 @@ public class MachineJobTests
         Click(menu.outputInventoryUI, 0);
         Click(menu.playerInventoryUI, Slot(2));
         Assert.Equal((held, 10), (Count(ore), second.Get().GetInputInventory().GetResourceCount(2)));
+        var inv = Player.instance.inventory.myInv;
+        Assert.NotEqual(inv.myStacks.OrderBy(s => s.id == 0), inv.myStacks);
+        Press("X");
+        ShowsMine();
+        Assert.Equal(inv.myStacks.OrderBy(s => s.id == 0), inv.myStacks);
         Press("Escape");
         Frames(60 * 15);
         Assert.Equal(0, second.Get().GetInputInventory().GetResourceCount(2));

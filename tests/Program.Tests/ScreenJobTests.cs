@@ -333,7 +333,7 @@ public class ScreenJobTests
         ui.OpenMachineMenu(smelter);
         Frames(60 * 5);
         string ingots = Shown(menu.outputInventoryUI);
-        Press("F");
+        Press("F", 2);
         Assert.Equal((ingots, ""), ("Iron Ingot " + Player.instance.inventory.GetResourceCount(4), Shown(menu.outputInventoryUI)));
         Assert.Equal(new[] { "", "", "" }, new[] { Held(0), Held(1), Held(2) });
         MachineJobTests.ShowsMine();
