@@ -424,7 +424,7 @@ public class MachineJobTests
     }
 
     [Fact]
-    public void FromTheStartClicksInTheMenusFillAndEmptyAPlanterARunningTerminalAndAnElevatorWhoseRepairUsesThemUpAndAGateCountsThem()
+    public void FromTheStartClicksInTheMenusFillAndEmptyAPlanterARunningTerminalAndAnElevatorWhoseRepairUsesThemUpAndAGateCountsThemAndItsButtonCompletesIt()
     {
         StartupTests.StartNewGameFromTheMainMenu();
         var ui = UIManager.instance;
@@ -490,12 +490,22 @@ public class MachineJobTests
         Assert.False(repair.CompleteRepair());
 
         var gateMenu = (ResourceGateUI)ui.machineMenus[(int)MachineTypeEnum.ResourceGate];
-        var wire = SaveState.GetResInfoFromId(7);
-        Craft(wire);
-        int crafted = Count(wire);
-        InTheMenu(gate, (gateMenu.playerInventoryUI, Slot(7), true));
-        InTheMenu(gate, (gateMenu.inputInventoryUI, 0, true));
-        Assert.Equal((0, crafted), (Count(wire), gate.Get().resourcesRequired.Single(r => r.resType == wire).curCount));
+        var done = gate.GetCommonInfo().transform.GetChild(3).gameObject;
+        Craft(SaveState.GetResInfoFromId(4), 10);
+        Craft(SaveState.GetResInfoFromId(6), 20);
+        foreach (var (wires, shown) in new[] { (4, "Iron Plate: 20/20\nCopper Wire: 4/10"), (6, "Iron Plate: 20/20\nCopper Wire: 10/10") })
+        {
+            Craft(SaveState.GetResInfoFromId(7), wires);
+            ui.OpenMachineMenu(gate);
+            Frames(2);
+            foreach (int part in new[] { 1, 6, 7 }.Where(part => Count(part) > 0)) Click(gateMenu.playerInventoryUI, Slot(part));
+            Click(gateMenu.inputInventoryUI, 0);
+            Assert.Equal((7, 0, 0, shown), (Count(1), Count(6), Count(7), gateMenu.upgradeResourceList.text));
+            gateMenu.mouseUpgradeButton.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            Assert.Equal((shown, wires == 6), (gateMenu.upgradeResourceList.text, done.activeSelf));
+            Press("Escape");
+        }
+        Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
     }
 
     [Fact]

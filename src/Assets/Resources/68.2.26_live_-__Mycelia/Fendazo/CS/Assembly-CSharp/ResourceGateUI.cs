@@ -211,6 +211,10 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
 
     resourceDropbox.SetCallback(MouseExitHoverInventory, MouseInteractionType.OnPointerExit);
     resourceDropbox.SetCallback(MouseHoverInventory, MouseInteractionType.OnPointerEnter);
+    mouseUpgradeButton.SetClickCallback(TryUpgrade);
+    foreach (InventoryUI grid in new[] { playerInventoryUI, inputInventoryUI })
+      for (int i = 0; i < grid.slots.Count; ++i)
+        grid.gridComponent.SetSlotCallback(i + 100, HardRefresh, HardRefresh);
     UpdateInteractionButtons();
   }
 
@@ -238,6 +242,8 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
 
   public void TryUpgrade()
   {
+    GeneralSimManager.instance.SendMessageToServerFromClient(new CompleteResourceGateAction { actionType = NetworkAction.NetworkActionType.CompleteResourceGate, info = new CompleteResourceGateInfo { machineId = _inventoryRef.instanceId } });
+    HardRefresh();
   }
 
   public void MouseHoverInventory()
@@ -250,7 +256,7 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
    
   }
 
-  /// <summary>The resource gate menu's view that the game scene held: its inventories, the list of what it needs, its panel and dropbox.</summary>
+  /// <summary>The resource gate menu's view that the game scene held: its inventories, the list of what it needs, its panel, dropbox and upgrade button.</summary>
   public static ResourceGateUI CreateView(Transform parent)
   {
     var menu = CreateMenuView<ResourceGateUI>(parent);
@@ -261,6 +267,7 @@ public class ResourceGateUI : MachineMenuWithInventoryUI<ResourceGateInstance>
     menu.upgradeResourceList = Part<TextMeshProUGUI>("UpgradeResourceList");
     menu.panelGroup = Part<CanvasGroup>("Panel");
     menu.resourceDropbox = Part<MouseInteraction>("ResourceDropbox");
+    menu.mouseUpgradeButton = Part<ProductionTerminalUpgradeButton>("UpgradeButton");
     return menu;
   }
 }
