@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class BuildJobTests
@@ -48,6 +49,23 @@ public class BuildJobTests
     static int Count(BuilderInfo info) => Player.instance.inventory.GetResourceCount(info.uniqueId);
 
     static GenericMachineInstanceRef MachineAt(Vector3Int cell) => WorldGrid.inst.GetMachineInstanceRefAt(cell);
+
+    static int Has(int resId) => Player.instance.inventory.GetResourceCount(resId);
+
+    static int Items() => Player.instance.inventory.myInv.myStacks.Sum(stack => stack.count);
+
+    /// <summary>Erase mode, the aim on the machine, Use: the player gets the machine and each stack it held.</summary>
+    static void ErasedGivesBack(Vector3Int cell, params (int id, int count)[] held)
+    {
+        var machine = MachineAt(cell);
+        Assert.DoesNotContain(held, stack => stack.count == 0);
+        var expected = held.Append((id: machine.builderInfo.uniqueId, count: 1)).Select(stack => (stack.id, Has(stack.id) + stack.count)).ToList();
+        Press("Erase");
+        Aim((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+        Press("Use");
+        Press("Erase");
+        Assert.Equal(expected, expected.Select(stack => (stack.id, Has(stack.id))));
+    }
 
     static bool AnyCellTaken(GridInfo box) => WorldGrid.inst.occupiedCells.Keys.Any(cell => cell.x >= box.xMin && cell.x <= box.xMax && cell.y >= box.yMin && cell.y <= box.yMax && cell.z >= box.zMin && cell.z <= box.zMax);
 
@@ -177,6 +195,11 @@ public class BuildJobTests
             Press("Use");
             Assert.False(MachineAt(freeCell).IsValid());
 
+            var smelterMenu = UIManager.instance.smelterMenu;
+            MachineJobTests.InTheMenu(MachineAt(firstCell), (smelterMenu.playerInventoryUI, MachineJobTests.Slot(3), true), (smelterMenu.playerInventoryUI, MachineJobTests.Slot(1), false));
+            Frames(60 * 12);
+            var smelted = new[] { 1, 3, 4 }.Select((id, grid) => (id, MachineAt(firstCell).GetInventory(grid).GetResourceCount(id))).ToArray();
+            var expected = smelted.Select(stack => (stack.id, Has(stack.id) + stack.Item2)).ToList();
             Press("Erase");
             Assert.True(Player.instance.builder.InEraseMode);
             var machine = MachineAt(firstCell);
@@ -184,6 +207,8 @@ public class BuildJobTests
             Aim((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
             Press("Use");
             Assert.Equal(1, Count(first));
+            Assert.DoesNotContain(smelted, stack => stack.Item2 == 0);
+            Assert.Equal(expected, expected.Select(stack => (stack.id, Has(stack.id))));
             Assert.False(MachineAt(firstCell).IsValid());
             Assert.False(AnyCellTaken(erased));
             Press("Erase");
@@ -201,6 +226,41 @@ public class BuildJobTests
 
         DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f), new Vector3(24.5f, 2f, 24.5f));
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(part);
+        var (chestAt, beltEnd, assemblerAt) = (new Vector3Int(2010, 0, 1996), new Vector3Int(2011, 0, 2001), new Vector3Int(2016, 0, 2000));
+        foreach (var info in new BuilderInfo[] { Shipped<ChestDefinition>(), Shipped<InserterDefinition>() }) Craft(info.uniqueId);
+        MachineJobTests.Craft(SaveState.GetResInfoFromId(4), 4);
+        var generator = MachineJobTests.BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(2012, 0, 1998)).Cast<PowerGeneratorInstance>();
+        MachineJobTests.BuiltAt(Shipped<InserterDefinition>(), new Vector3Int(2011, 0, 1998));
+        var chest = MachineJobTests.BuiltAt(Shipped<ChestDefinition>(), chestAt);
+        Select(conveyor);
+        AimAtCell(beltEnd - new Vector3Int(0, 0, 2));
+        Press("Use");
+        AimAtCell(beltEnd);
+        Press("Use");
+        var storage = UIManager.instance.inventoryAndStorageMenu.playerInventoryUI;
+        MachineJobTests.InTheMenu(chest, (storage, MachineJobTests.Slot(1), false), (storage, MachineJobTests.Slot(2), false));
+        var assembler = MachineAt(assemblerAt).Cast<AssemblerInstance>();
+        var menu = UIManager.instance.assemblerMenu;
+        UIManager.instance.OpenMachineMenu(assembler);
+        Frames(2);
+        int plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
+        menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        Press("Escape");
+        int ingotsAndPlates = 2 * Has(4) + Has(6);
+        MachineJobTests.InTheMenu(assembler, (menu.playerInventoryUI, MachineJobTests.Slot(4), true));
+        MachineJobTests.Crank(generator);
+        Frames(60 * 3);
+        Assert.True(assembler.Get().isCrafting && assembler.GetInventory(1).GetResourceCount(6) > 0);
+        ErasedGivesBack(assemblerAt);
+        Assert.Equal(ingotsAndPlates, 2 * Has(4) + Has(6));
+        Frames(60 * 9);
+        Assert.True(MachineAt(beltEnd).Cast<ConveyorInstance>().Get().curResCount > 0);
+        foreach (int back in new[] { 2, 1, 0 })
+        {
+            var belt = MachineAt(beltEnd - new Vector3Int(0, 0, back)).Cast<ConveyorInstance>().Get();
+            ErasedGivesBack(beltEnd - new Vector3Int(0, 0, back), belt.curResPositions.Take(belt.curResCount).GroupBy(item => item.resId).Select(item => (item.Key, item.Count())).ToArray());
+        }
+        ErasedGivesBack(chestAt, (1, chest.GetInventory(0).GetResourceCount(1)), (2, chest.GetInventory(0).GetResourceCount(2)));
         x = 2000;
         foreach (var info in GameDefines.instance.buildableResources.Where(info => !(info is TransitCableDefinition)))
         {
@@ -211,13 +271,13 @@ public class BuildJobTests
             BuildAt(info, cell);
             Assert.True(MachineAt(cell).IsValid(), info.displayName);
             Assert.Equal((info, count - 1), (MachineAt(cell).builderInfo, Count(info)));
-            var erased = MachineAt(cell).GetGridInfo();
+            var (erased, items) = (MachineAt(cell).GetGridInfo(), Items());
             Press("Erase");
             Aim((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
             Press("Use");
             Press("Erase");
             Frames(1);
-            Assert.Equal(count, Count(info));
+            Assert.Equal((count, items + 1), (Count(info), Items()));
             Assert.False(AnyCellTaken(erased));
             if (info is TransitDepotDefinition) continue;
             BuildAt(info, cell);

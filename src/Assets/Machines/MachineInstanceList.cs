@@ -513,7 +513,7 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public List<ResourceStack> GetAllResourcesOnDeconstruct(int index) {
-        return PeekResourcesToTake(index);
+        return myDef.funcContainer.getAllResourcesOnDeconstruct?.Invoke(ref myInstances[index]) ?? PeekResourcesToTake(index);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -169,7 +169,7 @@ public class ExplosiveDefinition : MachineDefinition<ExplosiveInstance, Explosiv
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public List<ResourceStack> GetCost() { return recipe != null ? recipe.ingredients : new List<ResourceStack>(); }
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public override FunctionContainerForMachineInstance<ExplosiveInstance> CreateResourceContainerImplementation() { return new FunctionContainerForMachineInstance<ExplosiveInstance> { getAllResourcesOnDeconstruct = ExplosiveInstance.GetAllResourcesOnDeconstruct }; }
+	public override FunctionContainerForMachineInstance<ExplosiveInstance> CreateResourceContainerImplementation() { return default; }
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void InitInstance(ref ExplosiveInstance newInstance)

@@ -34,6 +34,7 @@ public class EraseMachineInfo : NetworkActionInfo
                         for (int z = gridInfo.zMin; z <= gridInfo.zMax; z++)
                             WorldGrid.inst.occupiedCells.Remove(new UnityEngine.Vector3Int(x, y, z));
                 Player.instance.inventory.AddResources(machine.builderInfo.uniqueId, 1);
+                foreach (ResourceStack stack in MachineManager.instance.GetMachineList(machine.typeIndex).GetAllResourcesOnDeconstruct(machine.index)) Player.instance.inventory.AddResources(stack.id, stack.count);
                 machine.Destroy();
                 erasedAny = true;
             }

@@ -115,7 +115,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
 
   public override FunctionContainerForMachineInstance<ConveyorInstance> CreateResourceContainerImplementation()
   {
-    return default;
+    return new FunctionContainerForMachineInstance<ConveyorInstance> { getAllResourcesOnDeconstruct = ConveyorInstance.GetAllResourcesOnDeconstruct };
   }
 
   public override void InitInstance(ref ConveyorInstance newInstance)

@@ -243,7 +243,7 @@ public struct SmelterInstance :
         List<ResourceStack> onDeconstruct = new List<ResourceStack>(me.commonInfo.GetResourcesOnDeconstruct());
         DebugExtension.DebugWireSphere(me.gridInfo.worldGridPosition, Color.green, 1f, 10f);
         if (me.myDef.usesFuel && me.currentFuelInfo != null)
-            onDeconstruct.Add(ResourceStack.CreateSimpleStack(me.currentFuelInfo.uniqueId, (int)(me.currentFuelInfo.fuelAmount * me.fuelLeft)));
+            onDeconstruct.Add(ResourceStack.CreateSimpleStack(me.currentFuelInfo.uniqueId, (int)(me.fuelLeft / me.currentFuelInfo.fuelAmount)));
         return onDeconstruct;
     }
 

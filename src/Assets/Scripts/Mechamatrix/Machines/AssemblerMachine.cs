@@ -23,6 +23,7 @@ public class AssemblerDefinition : MachineDefinition<AssemblerInstance, Assemble
         numInventories = 2,
         SetGameObjReference = (ref AssemblerInstance inst, GameObject obj) => { },
         getCurEfficiency = (ref AssemblerInstance inst) => inst.commonInfo.curEfficiency,
+        getAllResourcesOnDeconstruct = AssemblerInstance.GetAllResourcesOnDeconstruct,
     };
 
     public enum AssemblerAudioSrcs {

@@ -300,12 +300,6 @@ public struct ThresherInstance :
         List<ResourceStack> allResourcesInInv3 = me.GetFuelInventory().GetAllResourcesInInv();
         allResourcesInInv.AddRange(allResourcesInInv2);
         allResourcesInInv.AddRange(allResourcesInInv3);
-        ResourceStack item = new ResourceStack
-        {
-            id = me.myDef.uniqueId,
-            count = 1
-        };
-        allResourcesInInv.Add(item);
         for (int i = 0; i < allResourcesInInv.Count; i++)
         {
             bool flag = false;
