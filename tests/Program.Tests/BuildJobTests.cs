@@ -46,11 +46,11 @@ public class BuildJobTests
 
     static void AimAtCell(Vector3Int cell) => Aim((Vector3)cell + new Vector3(0.5f, 0f, 0.5f), Vector3.up);
 
-    static int Count(BuilderInfo info) => Player.instance.inventory.GetResourceCount(info.uniqueId);
+    static int Count(BuilderInfo info) => Count(info.uniqueId);
 
     static GenericMachineInstanceRef MachineAt(Vector3Int cell) => WorldGrid.inst.GetMachineInstanceRefAt(cell);
 
-    static int Has(int resId) => Player.instance.inventory.GetResourceCount(resId);
+    static int Count(int resId) => Player.instance.inventory.GetResourceCount(resId);
 
     static int Items() => Player.instance.inventory.myInv.myStacks.Sum(stack => stack.count);
 
@@ -59,12 +59,12 @@ public class BuildJobTests
     {
         var machine = MachineAt(cell);
         Assert.DoesNotContain(held, stack => stack.count == 0);
-        var expected = held.Append((id: machine.builderInfo.uniqueId, count: 1)).Select(stack => (stack.id, Has(stack.id) + stack.count)).ToList();
+        var expected = held.Append((id: machine.builderInfo.uniqueId, count: 1)).Select(stack => (stack.id, Count(stack.id) + stack.count)).ToList();
         Press("Erase");
         Aim((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
         Press("Use");
         Press("Erase");
-        Assert.Equal(expected, expected.Select(stack => (stack.id, Has(stack.id))));
+        Assert.Equal(expected, expected.Select(stack => (stack.id, Count(stack.id))));
     }
 
     static bool AnyCellTaken(GridInfo box) => WorldGrid.inst.occupiedCells.Keys.Any(cell => cell.x >= box.xMin && cell.x <= box.xMax && cell.y >= box.yMin && cell.y <= box.yMax && cell.z >= box.zMin && cell.z <= box.zMax);
@@ -207,7 +207,7 @@ public class BuildJobTests
             MachineJobTests.InTheMenu(MachineAt(firstCell), (smelterMenu.playerInventoryUI, MachineJobTests.Slot(3), true), (smelterMenu.playerInventoryUI, MachineJobTests.Slot(1), false));
             Frames(60 * 12);
             var smelted = new[] { 1, 3, 4 }.Select((id, grid) => (id, MachineAt(firstCell).GetInventory(grid).GetResourceCount(id))).ToArray();
-            var expected = smelted.Select(stack => (stack.id, Has(stack.id) + stack.Item2)).ToList();
+            var expected = smelted.Select(stack => (stack.id, Count(stack.id) + stack.Item2)).ToList();
             Press("Erase");
             Assert.True(Player.instance.builder.InEraseMode);
             var machine = MachineAt(firstCell);
@@ -216,7 +216,7 @@ public class BuildJobTests
             Press("Use");
             Assert.Equal(1, Count(first));
             Assert.DoesNotContain(smelted, stack => stack.Item2 == 0);
-            Assert.Equal(expected, expected.Select(stack => (stack.id, Has(stack.id))));
+            Assert.Equal(expected, expected.Select(stack => (stack.id, Count(stack.id))));
             Assert.False(MachineAt(firstCell).IsValid());
             Assert.False(AnyCellTaken(erased));
             Press("Erase");
@@ -254,13 +254,13 @@ public class BuildJobTests
         int plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
         menu.slots[menu.resIdsCached.IndexOf(plates)].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
         Press("Escape");
-        int ingotsAndPlates = 2 * Has(4) + Has(6);
+        int ingotsAndPlates = 2 * Count(4) + Count(6);
         MachineJobTests.InTheMenu(assembler, (menu.playerInventoryUI, MachineJobTests.Slot(4), true));
         MachineJobTests.Crank(generator);
         Frames(60 * 3);
         Assert.True(assembler.Get().isCrafting && assembler.GetInventory(1).GetResourceCount(6) > 0);
         ErasedGivesBack(assemblerAt);
-        Assert.Equal(ingotsAndPlates, 2 * Has(4) + Has(6));
+        Assert.Equal(ingotsAndPlates, 2 * Count(4) + Count(6));
         Frames(60 * 9);
         Assert.True(MachineAt(beltEnd).Cast<ConveyorInstance>().Get().curResCount > 0);
         foreach (int back in new[] { 2, 1, 0 })
