@@ -684,6 +684,8 @@ public class MachineJobTests
         StartupTests.StartNewGameFromTheMainMenu();
         var crank = Shipped<PowerGeneratorDefinition>();
         var smelterInfo = Shipped<SmelterDefinition>();
+        var stepperInfo = Shipped<VoltageStepperDefinition>();
+        Craft(SaveState.GetResInfoFromId(7), 4);
         Assert.Equal(1, Count(crank));
         Select(Shipped<AssemblerDefinition>());
         BuildAt(new Vector3(5000.5f, 0f, 5000.5f));
@@ -696,8 +698,9 @@ public class MachineJobTests
         var menu = UIManager.instance.assemblerMenu;
         UIManager.instance.OpenMachineMenu(assembler);
         Frames(2);
-        int recipe = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0] == smelterInfo);
-        menu.slots[menu.resIdsCached.IndexOf(recipe)].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        void Pick(ResourceInfo info) => menu.slots[menu.resIdsCached.IndexOf(GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0] == info))]
+            .OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+        Pick(smelterInfo);
         Press("Escape");
         Assert.Equal(10, Give(assembler, 1, SlotTransferMode.Half));
         Frames(60 * 3);
@@ -713,6 +716,27 @@ public class MachineJobTests
         Assert.Equal(10, Give(assembler, 1, SlotTransferMode.All));
         Frames(60 * 3);
         Assert.Equal(1, assembler.Get().GetOutputInventory().GetResourceCount(smelterInfo.uniqueId));
+        Crank(generator);
+        Frames(60);
+        (int, int, int) Made() => (assembler.GetInventory(0).GetResourceCount(1), assembler.GetInventory(1).GetResourceCount(smelterInfo.uniqueId), assembler.GetInventory(1).GetResourceCount(stepperInfo.uniqueId));
+        Assert.Equal((true, (0, 1, 0)), (assembler.Get().isCrafting, Made()));
+        UIManager.instance.OpenMachineMenu(assembler);
+        Frames(2);
+        Pick(stepperInfo);
+        ShowsMine();
+        Frames(60 * 3);
+        Assert.Equal((false, (10, 1, 0)), (assembler.Get().isCrafting, Made()));
+        Click(menu.inputInventoryUI, assembler.GetInventory(0).GetFirstSlotWithResource(1, out _));
+        Click(menu.playerInventoryUI, Slot(7));
+        Press("Escape");
+        Frames(60 * 3);
+        Assert.Equal((10, 0, (0, 1, 1)), (Count(1), Count(7), Made()));
+        UIManager.instance.OpenMachineMenu(assembler);
+        Frames(2);
+        ShowsMine();
+        Pick(smelterInfo);
+        Click(menu.playerInventoryUI, Slot(1));
+        Press("Escape");
         Crank(generator);
         Frames(60 * 3);
         Assert.Equal(2, assembler.Get().GetOutputInventory().GetResourceCount(smelterInfo.uniqueId));

@@ -538,6 +538,13 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         if (recipe == null) {
             return;
         }
+        if (scopeInst.isCrafting) {
+            for (int i = 0; i < scopeInst.targetRecipe.ingTypes.Length; i++) {
+                scopeInst.GetInputInventory().AddResources(scopeInst.targetRecipe.ingTypes[i].uniqueId, scopeInst.targetRecipe.ingQuantities[i]);
+            }
+            scopeInst.isCrafting = false;
+            inputInventoryUI.Refresh();
+        }
         scopeInst.targetRecipe = GameDefines.instance.GetSchematicsRecipeDataById(recipe.uniqueId);
     }
 
