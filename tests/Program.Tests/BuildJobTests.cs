@@ -268,6 +268,17 @@ public class BuildJobTests
             var belt = MachineAt(beltEnd - new Vector3Int(0, 0, back)).Cast<ConveyorInstance>().Get();
             ErasedGivesBack(beltEnd - new Vector3Int(0, 0, back), belt.curResPositions.Take(belt.curResCount).GroupBy(item => item.resId).Select(item => (item.Key, item.Count())).ToArray());
         }
+        var log = new System.IO.StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        var blastAt = new Vector3Int(2010, 0, 2000);
+        Craft(Shipped<BlastSmelterDefinition>().uniqueId);
+        MachineJobTests.BuiltAt(Shipped<BlastSmelterDefinition>(), blastAt);
+        Frames(60 * 3);
+        var inserter = MachineAt(new Vector3Int(2011, 0, 1998)).Cast<InserterInstance>().Get();
+        Assert.Equal((1, 1, "Blast Smelter"), (inserter.currentHeldResType, inserter.currentHeldStackCount, MachineAt(blastAt).builderInfo.displayName));
+        ErasedGivesBack(blastAt);
+        Assert.DoesNotContain("Exception", log.ToString());
         ErasedGivesBack(chestAt, (1, chest.GetInventory(0).GetResourceCount(1)), (2, chest.GetInventory(0).GetResourceCount(2)));
         x = 2000;
         foreach (var info in GameDefines.instance.buildableResources.Where(info => !(info is TransitCableDefinition)))
@@ -287,6 +298,7 @@ public class BuildJobTests
             Frames(1);
             Assert.Equal((count, items + 1), (Count(info), Items()));
             Assert.False(AnyCellTaken(erased));
+            Assert.False(MachineAt(cell).IsValid() || log.ToString().Contains("Exception"), info.displayName);
             if (info is TransitDepotDefinition) continue;
             BuildAt(info, cell);
             Assert.Equal(info, MachineAt(cell).builderInfo);
@@ -314,9 +326,6 @@ public class BuildJobTests
         int oreSlot = Player.instance.inventory.myInv.GetFirstSlotWithResource(2, out _);
         Assert.NotEqual(0, Inventory.TransferResourcesWithPlayer(kept, true, 0, oreSlot, SlotTransferMode.All, Player.instance.inventory.myInv.myStacks[oreSlot]));
         int tick = MachineManager.instance.curTick;
-        var log = new System.IO.StringWriter();
-        var stdout = System.Console.Out;
-        System.Console.SetOut(log);
         try { Frames(60 * 15); }
         finally { System.Console.SetOut(stdout); }
         Assert.DoesNotContain("Exception", log.ToString());

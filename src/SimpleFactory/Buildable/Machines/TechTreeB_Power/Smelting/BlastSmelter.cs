@@ -38,6 +38,9 @@ public class BlastSmelterDefinition : MachineDefinition<BlastSmelterInstance, Bl
 	public override void InitInstance(ref BlastSmelterInstance newInstance)
 	{
 		newInstance._myDef = this;
+		newInstance.commonInfo.inventories = new Inventory[newInstance.numInventories];
+		for (int index = 0; index < newInstance.commonInfo.inventories.Length; ++index)
+			newInstance.commonInfo.inventories[index].InitData();
 	}
 	public override void CacheUpdateDelegates()
 	{
@@ -718,7 +721,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 			for (int i = 0; i < input.myStacks.Length; ++i)
 			{
 				var res = input.myStacks[i].id;
-				if (res == -1)
+				if (res == 0)
 				{
 					continue;
 				}
