@@ -14,7 +14,7 @@ public class EquipmentJobTests
         EngineLoop.RunFrame();
     }
 
-    static void Equip<T>() where T : Equipment
+    internal static void Equip<T>() where T : Equipment
     {
         var equipment = Player.instance.equipment;
         Press($"Hotkey{System.Array.FindIndex(equipment.hotkeySlots, s => equipment.GetEquipment(s.item) is T) + 1}");

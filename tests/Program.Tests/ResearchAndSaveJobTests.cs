@@ -307,6 +307,23 @@ public class ResearchAndSaveJobTests
             string carried = string.Concat(belts.Select(b => b.ores));
             Assert.Equal((carried.Count(c => c == '1'), carried.Count(c => c == '2')), (smelter.GetInventory(0).GetResourceCount(1), smelter.GetInventory(0).GetResourceCount(2)));
             Assert.All(Belts(), b => Assert.Empty(b.ores));
+
+            foreach (int part in new[] { 6, 7, 4 }) MachineJobTests.Craft(SaveState.GetResInfoFromId(part));
+            EquipmentJobTests.Equip<TerrainManipulator>();
+            Press("SwapVariation");
+            Assert.Equal(TerrainManipulator.Mode.Subtract, Player.instance.manipulator.currentMode);
+            Press("Escape");
+            Choose(UIManager.instance.pauseMenu, PauseMenu.PauseMenuOptions.MainMenu);
+            Choose(UIManager.instance.pauseMenu, PauseMenu.PauseMenuOptions.MainMenu);
+            for (int frame = 0; frame < 60 * 5 && MainMenuUI._instance == null; frame++) EngineLoop.RunFrame();
+            Frames(30);
+            for (int press = 0; press < 8 && MainMenuUI.instance.menuSelectionIndex != MainMenuUI.MainMenuOptions.NewGame; press++) Press("DownArrow");
+            Press("Return");
+            WaitForTheGame();
+            Assert.Equal(FlowManager.instance.curLevel.startingResources.startingResources.Select(s => (s.index, s._info.uniqueId, s._count)).OrderBy(s => s.index),
+                Player.instance.inventory.myInv.myStacks.Select((stack, slot) => (slot, stack.id, stack.count)).Where(s => s.count > 0));
+            Assert.Equal(TerrainManipulator.Mode.Add, Player.instance.manipulator.currentMode);
+            Assert.All(Player.instance.toolbar.toolbars, toolbar => Assert.All(toolbar, Assert.Null));
         }
         finally
         {

@@ -168,6 +168,8 @@ public partial class FlowManager : MonoBehaviour
         WorldGrid.inst.occupiedCells.Clear();
         VoxelManager.instance.floorMap.Clear();
         if (UIManager.instance != null) Destroy(UIManager.instance.gameObject);
+        if (Player.instance != null) Destroy(Player.instance.networkedPlayer.gameObject);
+        if (Player.instance != null) Destroy(Player.instance.gameObject);
         if (PlayerQuestSystem.instance != null) Destroy(PlayerQuestSystem.instance.gameObject);
         if (DataMapping._instance != null) Destroy(DataMapping._instance.gameObject);
 
