@@ -20,6 +20,8 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 
 	public InventoryGridUI inputInventoryUI;
 
+	public InventoryGridUI outputInventoryUI;
+
 	[Space(10f)]
 	[SerializeField]
 	public UITransformFiller progressBarFill;
@@ -176,6 +178,7 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	{
 		base.Open(in thresher);
 		inputInventoryUI.SetInventory(ref scopeInst.GetInputInventory(), _inventoryRef, 1);
+		outputInventoryUI.SetInventory(ref scopeInst.GetOutputInventory(), _inventoryRef, 0);
 		SoftRefresh();
 		inputInventoryUI.controllable = false;
 		inputInventoryUI.onLostFocus();
@@ -249,13 +252,14 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 		machineTypeText.text = Get(scopeInst.myDef.GetInstanceType());
 	}
 
-	/// <summary>The thresher menu's view that the game scene held: its input grid (9 slots), the player's inventory, texts and bar.</summary>
+	/// <summary>The thresher menu's view that the game scene held: its input grid (9 slots), its output grid, the player's inventory, texts and bar.</summary>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static ThresherUI CreateView(Transform parent)
 	{
 		var menu = CreateMenuView<ThresherUI>(parent);
 		T Part<T>(string name) where T : Component => CreatePart<T>(name, menu.transform);
 		menu.inputInventoryUI = InventoryUI.CreateView(menu.transform, "Input", 9).gridComponent;
+		menu.outputInventoryUI = InventoryUI.CreateView(menu.transform, "Output", 4).gridComponent;
 		menu.playerInventoryUI = InventoryUI.CreateView(menu.transform, "Player", 0);
 		menu.machineTypeText = Part<TextMeshProUGUI>("MachineType");
 		menu.machineNumberText = Part<TextMeshProUGUI>("MachineNumber");

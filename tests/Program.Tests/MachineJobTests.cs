@@ -443,7 +443,8 @@ public class MachineJobTests
         Assert.Equal((10, 10, 0, 0), (Count(4), Count(5), Count(6), Count(7)));
         Craft(SaveState.GetResInfoFromId(6), 20);
         Craft(SaveState.GetResInfoFromId(7), 10);
-        Crank(BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(424, 0, 400)).Cast<PowerGeneratorInstance>());
+        var generator = BuiltAt(Shipped<PowerGeneratorDefinition>(), new Vector3Int(424, 0, 400)).Cast<PowerGeneratorInstance>();
+        Crank(generator);
         Frames(60);
         Assert.Equal(0f, terminal.Get().curEnergyAvailable);
         var terminalMenu = ui.productionTerminalMenu;
@@ -506,6 +507,26 @@ public class MachineJobTests
             Press("Escape");
         }
         Assert.True(new CompleteResourceGateInfo { machineId = gate.instanceId }.CompleteGate());
+
+        var thresherMenu = (ThresherUI)ui.machineMenus[(int)MachineTypeEnum.Thresher];
+        foreach (var info in new BuilderInfo[] { Shipped<ThresherDefinition>(), Shipped<InserterDefinition>(), Shipped<ChestDefinition>() }) Craft(info);
+        var thresher = BuiltAt(Shipped<ThresherDefinition>(), new Vector3Int(424, 0, 402));
+        int kindlevine = Count(8);
+        InTheMenu(thresher, (thresherMenu.playerInventoryUI, Slot(3), false), (thresherMenu.playerInventoryUI, Slot(8), true));
+        Frames(60 * 10);
+        ui.OpenMachineMenu(thresher);
+        Frames(2);
+        Assert.Equal(new[] { $"Plantmatter {2 * kindlevine}", $"Kindlevine Seed {kindlevine}" }, thresherMenu.outputInventoryUI.ui.slots.Take(2).Select(slot => slot._resourceType.displayName + " " + slot.count));
+        Click(thresherMenu.outputInventoryUI.ui, 0, false);
+        Assert.Equal((kindlevine, kindlevine), (Count(10), thresher.GetInventory(0).GetResourceCount(10)));
+        Press("Escape");
+        BuiltAt(Shipped<InserterDefinition>(), new Vector3Int(424, 0, 404));
+        Select(Shipped<ChestDefinition>());
+        BuildAt(new Vector3(425f, 0f, 406f));
+        var chest = WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(424, 0, 405));
+        Crank(generator);
+        Frames(60 * 5);
+        Assert.Equal((kindlevine, kindlevine, 0), (chest.GetInventory(0).GetResourceCount(10), chest.GetInventory(0).GetResourceCount(9), chest.GetInventory(0).GetResourceCount(3)));
     }
 
     [Fact]

@@ -391,7 +391,7 @@ public class InventoryUI
 				{
 					slots[i].count = "";
 				}
-				else if (!reference.isInputInventory)
+				else if (!reference.isInputInventory || maxCount == 0.0)
 				{
 					slots[i].count = GameManager.ConvertBigNumbersToString(reference.myStacks[adjustedIndex].count);
 					if ((reference.hasInifiniteReource && reference.resInfo == info) || resId == 0)

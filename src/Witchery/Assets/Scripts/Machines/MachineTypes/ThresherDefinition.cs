@@ -49,6 +49,7 @@ public class ThresherDefinition : MachineDefinition<ThresherInstance, ThresherDe
         newInstance.commonInfo.inventories = new Inventory[3];
         for (int i = 0; i < newInstance.commonInfo.inventories.Length; i++)
             newInstance.commonInfo.inventories[i].InitData();
+        newInstance.GetInputInventory().isInputInventory = newInstance.GetFuelInventory().isInputInventory = true;
     }
 
     public override void CacheUpdateDelegates()
