@@ -263,6 +263,31 @@ public class BuildJobTests
         Assert.Equal(ingotsAndPlates, 2 * Count(4) + Count(6));
         Frames(60 * 9);
         Assert.True(MachineAt(beltEnd).Cast<ConveyorInstance>().Get().curResCount > 0);
+        var (behind, ahead, gap) = (MachineAt(beltEnd - new Vector3Int(0, 0, 2)).Cast<ConveyorInstance>(), MachineAt(beltEnd).Cast<ConveyorInstance>(), beltEnd - new Vector3Int(0, 0, 1));
+        ErasedGivesBack(gap, (1, MachineAt(gap).Cast<ConveyorInstance>().Get().curResCount));
+        int held = behind.Get().curResCount + ahead.Get().curResCount;
+        Frames(60 * 5);
+        Assert.Equal((held, false, false), (behind.Get().curResCount + ahead.Get().curResCount, behind.Get().canUseOutputRef, ahead.Get().canUseInputRef));
+        foreach (var cell in new[] { new Vector3Int(2011, 0, 2050), gap })
+        {
+            AimAtCell(cell);
+            Press("Use");
+            Press("Use");
+            Frames(60 * 10);
+            Assert.Equal((cell == gap, cell == gap), (behind.Get().curResCount == 0, MachineAt(cell).Cast<ConveyorInstance>().Get().curResCount > 0));
+        }
+        Craft(Shipped<InserterDefinition>().uniqueId);
+        ErasedGivesBack(tile);
+        foreach (int z in new[] { 2000, 2001, 2002 }) MachineJobTests.BuiltAt(Shipped<FloorDefinition>(), new Vector3Int(2012, 0, z));
+        MachineJobTests.BuiltAt(Shipped<InserterDefinition>(), beltEnd + new Vector3Int(0, 0, 1));
+        Select(Shipped<SmelterDefinition>());
+        BuildAt(Shipped<SmelterDefinition>(), beltEnd + new Vector3Int(1, 0, 3));
+        var smelter = MachineAt(beltEnd + new Vector3Int(0, 0, 2));
+        MachineJobTests.InTheMenu(smelter, (UIManager.instance.smelterMenu.playerInventoryUI, MachineJobTests.Slot(3), false));
+        MachineJobTests.Crank(generator);
+        Frames(60 * 8);
+        Assert.True(smelter.GetInventory(0).GetResourceCount(1) + smelter.GetInventory(2).GetResourceCount(4) > held);
+        foreach (var cell in new[] { beltEnd + new Vector3Int(0, 0, 2), beltEnd + new Vector3Int(0, 0, 1), new Vector3Int(2012, 0, 2000), new Vector3Int(2012, 0, 2001), new Vector3Int(2012, 0, 2002) }) ErasedGivesBack(cell);
         foreach (int back in new[] { 2, 1, 0 })
         {
             var belt = MachineAt(beltEnd - new Vector3Int(0, 0, back)).Cast<ConveyorInstance>().Get();

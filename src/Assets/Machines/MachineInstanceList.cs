@@ -106,6 +106,8 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         if (!VerifyIndex(index, instance)) {
             return;
         }
+        T erased = myInstances[index];
+        myDef.OnDeconstruct(ref erased);
 
         myInstances[index] = default;
         instanceIds[index] = 0;

@@ -190,7 +190,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
     if (list.Contains(ref erasedInstance, out var id))
     {
       var instance = list.GetRefFromIndex(id);
-      foreach (var conn in instance.connections)
+      foreach (var conn in instance.connections ?? new List<ConveyorConnection>())
       {
         if (!conn.IsConveyor() && !conn.IsPort())
         {
@@ -198,7 +198,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
           continue;
         }
         var erased = erasedInstance;
-        list.ApplyRefFromIndex(id, (ref ConveyorInstance singleInst) => singleInst.OnBeltRemoved(ref erased));
+        list.ApplyRefFromIndex(conn.machineRef.index, (ref ConveyorInstance singleInst) => singleInst.OnBeltRemoved(ref erased));
       }
       
       // this is possibly not the best split...

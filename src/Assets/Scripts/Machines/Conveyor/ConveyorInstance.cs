@@ -318,6 +318,7 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
                     mainOutputRef.Set(outRef);
                     canUseOutputRef = true;
                     other.HandleConnectionChange(myRef, true);
+                    AddConnectionAndUpdate(new ConveyorConnection(outRef));
                 }
             }
             else if (outRef.IsPort())
@@ -336,6 +337,7 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
                 mainInputRef.Set(inRef);
                 canUseInputRef = true;
                 other.HandleConnectionChange(myRef, true);
+                AddConnectionAndUpdate(new ConveyorConnection(inRef));
             }
         }
 
