@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using static TestWorld;
 
@@ -256,6 +257,13 @@ public class ResearchAndSaveJobTests
             foreach (var (x, z) in new[] { (700, 701), (700, 704), (710, 700), (710, 700), (712, 700), (712, 700) }) MachineJobTests.BuiltAt(belt, new Vector3Int(x, 0, z));
             var storage = UIManager.instance.inventoryAndStorageMenu.playerInventoryUI;
             MachineJobTests.InTheMenu(chest, (storage, MachineJobTests.Slot(1), false), (storage, MachineJobTests.Slot(2), false));
+            var assembler = MachineJobTests.BuiltAt(Buildable<AssemblerDefinition>(), new Vector3Int(720, 0, 698));
+            var plates = GameDefines.instance.schematicsRecipeEntries.FindIndex(r => r.craftingMethod == CraftingMethod.Assembler && r.outputTypes[0].uniqueId == 6);
+            var picker = UIManager.instance.assemblerMenu;
+            UIManager.instance.OpenMachineMenu(assembler);
+            Frames(2);
+            picker.slots[picker.resIdsCached.IndexOf(plates)].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            Press("Escape");
             void Cranked()
             {
                 for (int crank = 0; crank < 4; crank++, Frames(60 * 5)) MachineJobTests.Crank(WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(698, 0, 700)).Cast<PowerGeneratorInstance>());
@@ -278,6 +286,7 @@ public class ResearchAndSaveJobTests
             var belts = Belts();
             Assert.Equal(new[] { 2, 3, 3, 3, 0 }, belts.Select(b => b.ores.Length));
             int held = Player.instance.inventory.GetResourceCount(belt);
+            var stored = chest.GetInventory(0).myStacks.ToArray();
             Press("Escape");
             Choose(pause, PauseMenu.PauseMenuOptions.MainMenu);
             Assert.True(pause.confirmQuitSubmenu._isOpen);
@@ -296,6 +305,11 @@ public class ResearchAndSaveJobTests
                 WaitForTheGame();
                 Assert.Equal(belts, Belts());
                 Assert.Equal(held, Player.instance.inventory.GetResourceCount(belt));
+                UIManager.instance.OpenMachineMenu(WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(700, 0, 698)));
+                Frames(2);
+                MachineJobTests.Shows(UIManager.instance.inventoryAndStorageMenu.otherInventoryUI, stored);
+                Press("Escape");
+                Assert.Equal(GameDefines.instance.schematicsRecipeEntries[plates], WorldGrid.inst.GetMachineInstanceRefAt(new Vector3Int(720, 0, 698)).Cast<AssemblerInstance>().Get().targetRecipe);
             }
             ContinueWithTheBelts();
             SaveAndQuitToTheMainMenu();
@@ -304,7 +318,7 @@ public class ResearchAndSaveJobTests
             MachineJobTests.BuiltAt(Buildable<InserterDefinition>(), new Vector3Int(700, 0, 705));
             var smelter = MachineJobTests.BuiltAt(Buildable<SmelterDefinition>(), new Vector3Int(700, 0, 706));
             Cranked();
-            string carried = string.Concat(belts.Select(b => b.ores));
+            string carried = string.Concat(belts.Select(b => b.ores).Concat(stored.Select(s => new string((char)('0' + s.id), s.count))));
             Assert.Equal((carried.Count(c => c == '1'), carried.Count(c => c == '2')), (smelter.GetInventory(0).GetResourceCount(1), smelter.GetInventory(0).GetResourceCount(2)));
             Assert.All(Belts(), b => Assert.Empty(b.ores));
 

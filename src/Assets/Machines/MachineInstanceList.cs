@@ -192,6 +192,12 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
                 damaged = GetCommonInfo(i).isDamaged,
             };
             inst.myDef.SaveStateData(ref inst, ref buildingData);
+            if (buildingData.inventories == null && GetCommonInfo(i).inventories != null) {
+                buildingData.SaveInventories(GetCommonInfo(i).inventories);
+            }
+            if (buildingData.extraData != null) {
+                buildingData.SetExtraData(buildingData.extraData);
+            }
             saveData.buildings.Add(buildingData);
         }
     }
@@ -208,8 +214,17 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
                 continue;
             }
 
+            ref T inst = ref myInstances[machineRef.index];
+            SaveState.BuildableSaveData written = default, loaded = buildingData;
+            if (!string.IsNullOrEmpty(loaded.stateJson)) {
+                inst.myDef.SaveStateData(ref inst, ref written);
+                loaded.extraData = JsonUtility.FromJson(loaded.stateJson, written.extraData.GetType());
+            }
+            if (loaded.inventories != null) {
+                loaded.LoadInventories(ref GetCommonInfo(machineRef.index).inventories);
+            }
             GetCommonInfo(machineRef.index).isDamaged = buildingData.damaged;
-            myInstances[machineRef.index].myDef.LoadStateData(ref myInstances[machineRef.index], buildingData);
+            inst.myDef.LoadStateData(ref inst, loaded);
         }
     }
 

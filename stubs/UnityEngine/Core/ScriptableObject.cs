@@ -98,6 +98,8 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) => Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json, s_Settings);
 
+        public static object FromJson(string json, System.Type type) => Newtonsoft.Json.JsonConvert.DeserializeObject(json, type, s_Settings);
+
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             Newtonsoft.Json.JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
     }
