@@ -276,6 +276,20 @@ public class BuildJobTests
             Frames(60 * 10);
             Assert.Equal((cell == gap, cell == gap), (behind.Get().curResCount == 0, MachineAt(cell).Cast<ConveyorInstance>().Get().curResCount > 0));
         }
+        var log = new System.IO.StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        MachineJobTests.Crank(generator);
+        var fedAt = beltEnd + new Vector3Int(0, 0, 2);
+        foreach (var cell in new[] { fedAt, new Vector3Int(2100, 0, 2100), fedAt })
+        {
+            var fed = MachineJobTests.BuiltAt(Shipped<AssemblerDefinition>(), cell);
+            Frames(60 * 3);
+            Assert.Equal((cell == fedAt, true), (fed.GetInventory(0).GetResourceCount(1) > 0, cell == fedAt || ahead.Get().curResCount > 0));
+            ErasedGivesBack(cell);
+            Frames(1);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
         Craft(Shipped<InserterDefinition>().uniqueId);
         ErasedGivesBack(tile);
         foreach (int z in new[] { 2000, 2001, 2002 }) MachineJobTests.BuiltAt(Shipped<FloorDefinition>(), new Vector3Int(2012, 0, z));
@@ -293,9 +307,6 @@ public class BuildJobTests
             var belt = MachineAt(beltEnd - new Vector3Int(0, 0, back)).Cast<ConveyorInstance>().Get();
             ErasedGivesBack(beltEnd - new Vector3Int(0, 0, back), belt.curResPositions.Take(belt.curResCount).GroupBy(item => item.resId).Select(item => (item.Key, item.Count())).ToArray());
         }
-        var log = new System.IO.StringWriter();
-        var stdout = System.Console.Out;
-        System.Console.SetOut(log);
         var blastAt = new Vector3Int(2010, 0, 2000);
         Craft(Shipped<BlastSmelterDefinition>().uniqueId);
         MachineJobTests.BuiltAt(Shipped<BlastSmelterDefinition>(), blastAt);

@@ -125,7 +125,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
 
   public bool IsValid()
   {
-    return machineRef.IsValid();
+    return machineRef.Verify();
   }
 
   public bool Equals(ConveyorConnection other)
