@@ -15,7 +15,7 @@ public class OnTransitCableDistance : ProgressionCondition
         if (previouslyCompleted)
             return true;
 
-        if (Progress(otherConditions) > 0)
+        if (Progress(otherConditions) >= distanceAmount)
         {
             OnPostConditionEvaluate(true);
             return true;
