@@ -55,7 +55,7 @@ public class PortInfo
             return 1;
         if (pos.x == dims.x)
             return 3;
-        if (pos.z == -1)
+        if (pos.z == dims.z)
             return 2;
         return 0;
     }
