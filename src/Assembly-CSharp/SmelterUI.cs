@@ -170,7 +170,7 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ProcessJoystick()
 	{
-		if (scopeInst.Exists())
+		if (scopeInst.Exists() && selectedSlot != null)
 		{
 			selectedInfoText.text = selectedSlot.GetFacilitatorInfoText();
 		}
@@ -442,7 +442,8 @@ public class SmelterUI : MachineMenuWithInventoryUI<SmelterInstance>
 		menu.selectedInfoText = Text("SelectedInfo");
 		menu.producingText = Text("Producing");
 		menu.progressBarFill = menu.gameObject.AddComponent<UITransformFiller>();
-		menu.fuelLeftBarFill = menu.progressBarFill;
+		menu.fuelLeftBarFill = new GameObject("FuelLeftBar").AddComponent<UITransformFiller>();
+		menu.fuelLeftBarFill.transform.SetParent(menu.transform);
 		menu.fuelMask = new GameObject("FuelMask").AddComponent<CanvasGroup>();
 		menu.fuelMask.transform.SetParent(menu.transform);
 		menu.fuelGrayedOut = new GrayedOutInventoryItem { slot = InventoryResourceSlotUI.CreateView(menu.transform, "FuelGrayedOut") };
