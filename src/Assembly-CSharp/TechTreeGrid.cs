@@ -279,7 +279,7 @@ public partial class TechTreeGrid : MonoBehaviour
 			this._curCategory = (Unlock.TechCategory)this._visibleCategories[centeredActiveCategory];
 			this.GetNeighboringCategories(this.curCategory, out this._prevCategory, out this._nextCategory);
 
-			this.categoryContainers[this._categoryMapping[centeredActiveCategory]].transform.SetAsLastSibling();
+			this.categoryContainers[this._visibleCategories[centeredActiveCategory]].transform.SetAsLastSibling();
 
 			// Move Content to center the selected Category
 			scrollContent.anchoredPosition = new Vector2(-_categorySpacing * centeredActiveCategory, scrollContent.anchoredPosition.y);
@@ -479,7 +479,7 @@ public partial class TechTreeGrid : MonoBehaviour
 		this.InitForCategoryHelper(this.curCategory, isPrimary: true);
 		this.InitForCategoryHelper(this.prevCategory, isPrimary: false);
 		this.InitForCategoryHelper(this.nextCategory, isPrimary: false);
-		this.categoryContainers[this._categoryMapping[this._visibleCategories.FindIndex(x => x == (int)newCategory)]].transform.SetAsLastSibling();
+		this.categoryContainers[this._visibleCategories[this._visibleCategories.FindIndex(x => x == (int)newCategory)]].transform.SetAsLastSibling();
 	}
 
 	public void SetEntry(Unlock unlock, int tier, Vector2Int treeCoord)
