@@ -155,10 +155,10 @@ public class TeleporterUI : UIMenu
 		teleporterListCG.alpha = 1f;
 		lastActiveList = GameDefines.GetAllActiveTeleporters();
 		lastActiveList.Sort((MachineInstanceRef<TeleporterPadInstance> a, MachineInstanceRef<TeleporterPadInstance> b) => Hex.Dist(a.index, currentTeleporter.index) - Hex.Dist(b.index, currentTeleporter.index));
-		RefreshTeleportersList();
 		transform.localScale = Vector3.one;
 		float num = 500000000f;
-		for (int i = 0; i < teleporterEntries.Count; i++)
+		selectedIndex = 0;
+		for (int i = 0; i < lastActiveList.Count; i++)
 		{
 			float magnitude = (lastActiveList[i].transform.position - currentTeleporter.transform.position).magnitude;
 			if (magnitude < num && magnitude > 20f)
@@ -167,6 +167,7 @@ public class TeleporterUI : UIMenu
 				num = magnitude;
 			}
 		}
+		RefreshTeleportersList();
 		teleporterEntries[selectedIndex].selectedCG.alpha = 1f;
 	}
 
