@@ -145,7 +145,7 @@ public class ThresherUI : MachineMenuWithInventoryUI<ThresherInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ProcessJoystick()
 	{
-		if (scopeInst.Exists())
+		if (scopeInst.Exists() && selectedSlot != null)
 		{
 			selectedInfoText.text = selectedSlot.GetFacilitatorInfoText();
 		}
