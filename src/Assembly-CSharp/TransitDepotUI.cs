@@ -328,8 +328,9 @@ public class TransitDepotUI : MachineMenuWithInventoryUI<TransitDepotInstance>
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Open(in MachineInstanceRef<TransitDepotInstance> newMachine, in GenericMachineInstanceRef accessMachine)
 	{
-		accessedDepotRef = accessMachine;
 		Open(in newMachine);
+		accessedDepotRef = accessMachine;
+		inputInventoryUI.controllable = canInteractWithInventories;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
