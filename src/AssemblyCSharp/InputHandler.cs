@@ -144,7 +144,7 @@ public class InputHandler : MonoBehaviour
         PlayerPrefs.SetFloat("SettingsControllerSensitivity", value01);
         if (this.input.controllers.Controllers.Count > 0 && this.input.controllers.Controllers[this.ReadControllerConfig()].type != ControllerType.Keyboard)
         {
-            this.rewiredControllerSensitivity = value01;
+            this.rewiredControllerSensitivity = this.GetSensitivity(value01) * 45f;
         }
     }
 
@@ -1323,6 +1323,7 @@ public class InputHandler : MonoBehaviour
             {
                 this.activeController = ReInput.controllers.GetLastActiveController();
                 this.ReadControllerConfig();
+                this.wasMKB = this.activeController.type == ControllerType.Mouse;
                 if (this.activeController.type == ControllerType.Mouse)
                 {
                     this.SetInputDetectMode(InputDetectMode.MKB);
@@ -1333,8 +1334,8 @@ public class InputHandler : MonoBehaviour
                 }
                 this.ActiveControllerChanged?.Invoke();
             }
-            this.rewiredMouseSensitivity = this.mouseSensitivity01;
-            this.rewiredControllerSensitivity = this.controllerSensitivity01;
+            this.rewiredMouseSensitivity = this.GetSensitivity(this.mouseSensitivity01);
+            this.rewiredControllerSensitivity = this.GetSensitivity(this.controllerSensitivity01) * 45f;
         }
         else if (this.inputDetectMode == InputDetectMode.MKB)
         {
@@ -1348,8 +1349,8 @@ public class InputHandler : MonoBehaviour
             {
                 ReInput.controllers.SetLastActiveController(ReInput.controllers.Mouse);
             }
-            this.rewiredMouseSensitivity = this.mouseSensitivity01;
-            this.rewiredControllerSensitivity = this.controllerSensitivity01;
+            this.rewiredMouseSensitivity = this.GetSensitivity(this.mouseSensitivity01);
+            this.rewiredControllerSensitivity = this.GetSensitivity(this.controllerSensitivity01) * 45f;
         }
         else if (this.inputDetectMode == InputDetectMode.Controller)
         {
@@ -1365,8 +1366,8 @@ public class InputHandler : MonoBehaviour
                 Cursor.lockState = CursorLockMode.Confined;
                 Cursor.visible = true;
             }
-            this.rewiredMouseSensitivity = this.mouseSensitivity01;
-            this.rewiredControllerSensitivity = this.controllerSensitivity01;
+            this.rewiredMouseSensitivity = this.GetSensitivity(this.mouseSensitivity01);
+            this.rewiredControllerSensitivity = this.GetSensitivity(this.controllerSensitivity01) * 45f;
         }
         if (this.ExitHotbarEdit)
         {
@@ -1379,7 +1380,7 @@ public class InputHandler : MonoBehaviour
     {
         bool flag = ReInput.controllers.GetLastActiveController() != activeController;
         bool flag2 = ReInput.controllers.GetLastActiveController() == ReInput.controllers.Mouse && !wasMKB;
-        bool flag3 = ReInput.controllers.GetLastActiveController() != ReInput.controllers.Mouse && wasMKB;
+        bool flag3 = ReInput.controllers.GetLastActiveController() != ReInput.controllers.Mouse && ReInput.controllers.GetLastActiveController()?.type != ControllerType.Keyboard && wasMKB;
         if (flag && (flag2 || flag3))
         {
             activeController = ReInput.controllers.GetLastActiveController();
@@ -1550,7 +1551,7 @@ public class InputHandler : MonoBehaviour
                     this.input.controllers.maps.mapEnabler.Apply();
                 }
             }
-            else if (!value && ruleSet.enabled)
+            else if (!value)
             {
                 if (activeInteractionOverrides.Contains(ruleSetID))
                 {
@@ -1668,7 +1669,8 @@ public class InputHandler : MonoBehaviour
             this.input.controllers.SetLastActiveController(this.input.controllers.Mouse);
             this.activeController = this.input.controllers.Mouse;
             this.SetInputDetectMode(InputHandler.InputDetectMode.MKB);
-            this.ActiveControllerChanged();
+            this.wasMKB = true;
+            this.ActiveControllerChanged?.Invoke();
         }
     }
 
