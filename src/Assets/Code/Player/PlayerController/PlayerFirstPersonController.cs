@@ -416,7 +416,7 @@ public partial class PlayerFirstPersonController : MonoBehaviour {
         jumpDescentGravity = -1f * peakMaxHeight * 2.0f / timePeakToGroundSquared;
         calculatedGravity = gravity;
 
-        maxJumpVelocity = -jumpAscentGravity * timeToPeakMaxHeight;
+        maxJumpVelocity = jumpAscentGravity * timeToPeakMaxHeight;
         minJumpVelocity = Mathf.Sqrt(Mathf.Abs(2f * calculatedGravity * peakMinHeight));
 
         if (Mathf.Abs(timeToPeakMaxHeight * 2 - inAirDuration) > 0.02f) {
