@@ -251,7 +251,10 @@ public struct ResourceGateInstance :
                 {
                     ++resourceReqData.curCount;
                     if ((double)resourceReqData.delayBetweenResourceInPlacement != 0.0)
+                    {
+                        remainder = count - i - 1;
                         return true;
+                    }
                     me.commonInfo.SendUpdateMessage();
                     if (resourceReqData.curCount == resourceReqData.quantity)
                     {
