@@ -175,6 +175,7 @@ public partial class PlayerInteraction : MonoBehaviour
             Player.instance.inspector._destructibleHit = null;
             Player.instance.inspector._scannableHit = null;
             targetInteractable = null;
+            targetResourceTakeable = default;
         }
 
         return;
