@@ -261,9 +261,9 @@ public partial class PlayerOmniseeker : MonoBehaviour
             if (hud.selectedProps == null || hud.selectedProps.Count == 0)
                 hud.selectedProps = new List<bool>() { true, false, false, false };
 
-            if (CheckFreqMineable(GetFreqClosestToWaveHead()) && hud.selectedProps[0]
-                || CheckFreqScannable(GetFreqClosestToWaveHead()) && hud.selectedProps[1]
-                || CheckFreqSilent(GetFreqClosestToWaveHead()) && hud.selectedProps[2])
+            if (CheckFreqMineable(seekInfo.frequency) && hud.selectedProps[0]
+                || CheckFreqScannable(seekInfo.frequency) && hud.selectedProps[1]
+                || CheckFreqSilent(seekInfo.frequency) && hud.selectedProps[2])
             {
                 HashSet<Vector3Int> freqCoordLookupList = SeekVoxels(seekInfo, chunksInRange);
                 seekableFreqs.Add(seekInfo);
@@ -634,7 +634,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
             {
                 for (int z = -radius; z <= radius; z++)
                 {
-                    Vector3Int offsetPos = origCenter / 50 * 50 + new Vector3Int(c * 50, r * 50, z * 50);
+                    Vector3Int offsetPos = origCenter + new Vector3Int(c * CHUNK_SIZE, r * CHUNK_SIZE, z * CHUNK_SIZE);
 
                     chunkIds.Add(Voxeland.GetChunkIndexByPositionForInt(offsetPos));
                 }
@@ -663,7 +663,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
 
     public int GetCachedChunkDataIndex(int chunkId)
     {
-        int lastCached = int.MaxValue;
+        int lastCached = int.MinValue;
         int lastIndex = -1;
         int chunkIndex = -1;
         for(int i = 0; i < cachedChunkData.Count; i++)
@@ -674,7 +674,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
                 chunkIndex = i;
                 break;
             }
-            if (data.lastCached < lastCached)
+            if (data.lastCached > lastCached)
             {
                 lastCached = data.lastCached;
                 lastIndex = i;
@@ -684,6 +684,7 @@ public partial class PlayerOmniseeker : MonoBehaviour
         {
             // Get eviction candidate
             ChunkCacheSeekData evictCandidate = cachedChunkData[lastIndex];
+            cacheLookup.Remove(evictCandidate.chunkIndex);
             evictCandidate.Clear();
             cacheLookup[chunkId] = lastIndex;
             evictCandidate.chunkIndex = chunkId;
@@ -827,9 +828,15 @@ public partial class PlayerOmniseeker : MonoBehaviour
                     if (targetSeekInfo.associatedResId == resource)
                     {
                         if (targetSeekInfo.seekType == SeekType.Props)
-                            cachedChunkData[cacheIndex].resourceCoordLookup[resource].Add(v31);
+                        {
+                            cachedChunkData[cacheIndex].propCoordLookup.TryAdd(resource, new HashSet<Vector3Int>());
+                            cachedChunkData[cacheIndex].propCoordLookup[resource].Add(v31);
+                        }
                         else if (targetSeekInfo.seekType == SeekType.Buildables)
+                        {
+                            cachedChunkData[cacheIndex].buildableCoordLookup.TryAdd(resource, new HashSet<Vector3Int>());
                             cachedChunkData[cacheIndex].buildableCoordLookup[resource].Add(v31);
+                        }
                     }
 
                 }
