@@ -73,8 +73,8 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         if (freeIndices.Count > 0) {
             index = freeIndices.Pop();
         } else {
-            if (curCount >= machineRefs.Length) {
-                Array.Resize(ref myInstances, Math.Max(myInstances.Length, curCount * 2));
+            if (curCount >= myInstances.Length || curCount >= machineRefs.Length) {
+                Array.Resize(ref myInstances, Math.Max(myInstances.Length, Math.Max(1, curCount * 2)));
                 Array.Resize(ref instanceIds, myInstances.Length);
                 Array.Resize(ref machineIDToListIndex, myInstances.Length);
                 Array.Resize(ref _transformUpdateFlags, myInstances.Length);
@@ -149,6 +149,9 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         newList.myType = myType;
         newList.myInstances = (T[]) myInstances.Clone();
         newList.instanceIds = (uint[]) instanceIds.Clone();
+        newList.clearedInstanceFlags = (bool[]) clearedInstanceFlags.Clone();
+        newList.machineRefs = (MachineInstanceRef<T>[]) machineRefs.Clone();
+        newList.machineIDToListIndex = (uint[]) machineIDToListIndex.Clone();
         newList.curCount = curCount;
         newList.liveMachineCount = liveMachineCount;
         newList.preBuiltCount = preBuiltCount;
@@ -538,6 +541,13 @@ public class MachineInstanceList<T, V> : IMachineList where T : struct, IMachine
         if (myInstances.Length < count) {
             Array.Resize(ref myInstances, count);
             Array.Resize(ref instanceIds, count);
+        }
+        if (machineRefs.Length < count) {
+            Array.Resize(ref machineIDToListIndex, count);
+            Array.Resize(ref _transformUpdateFlags, count);
+            Array.Resize(ref _colorUpdateFlags, count);
+            Array.Resize(ref clearedInstanceFlags, count);
+            Array.Resize(ref machineRefs, count);
         }
         curCount = count;
         lastIndex = 0;
