@@ -62,6 +62,11 @@ public class EditorUniqueIdMapper : ScriptableObject
         mapper.quests.UpdateData(Singleton.GameData.Instance.quests);
         mapper.streamableDataEntries.UpdateStreamableDataEntries(EditorDefines.instance.takenStreamableGUIDs);
 
+        MarkDirty(mapper, mapper.resources, mapper.schematicsRecipeEntries, mapper.unlocks, mapper.upgrades,
+            mapper.gatedDoorConfigurations, mapper.narrativeEntries, mapper.databankEntries, mapper.databankCategories,
+            mapper.knowledgePanelEntries, mapper.keyItemEntries, mapper.schematicsHeaderEntries,
+            mapper.schematicsSubHeaderEntries, mapper.quests, mapper.streamableDataEntries);
+
         AssetDatabase.SaveAssets();
         AssetDatabase.Refresh();
 
@@ -69,6 +74,17 @@ public class EditorUniqueIdMapper : ScriptableObject
         Debug.Log($"Update Editor Unique ID Mapper Data Took: {sw.Elapsed.ToString()}");
 #endif
     }
+
+#if UNITY_EDITOR
+    private static void MarkDirty(params object[] targets)
+    {
+        foreach (object target in targets)
+        {
+            if (target is UnityEngine.Object obj && obj != null)
+                EditorUtility.SetDirty(obj);
+        }
+    }
+#endif
 
     [Serializable]
     public class DebugMappingInfo
