@@ -93,7 +93,10 @@ public class LockedInventory
 		{
 			destInventory.lockedSlots.Add(new LockedInventory.LockedSlot());
 		}
-		destInventory.lockedSlots[slotNum].myResource = resId;
+		LockedInventory.LockedSlot storedSlot = destInventory.lockedSlots[slotNum];
+		storedSlot.myResource = resId;
+		storedSlot.reserved = destSlot.reserved;
+		storedSlot.requested = destSlot.requested;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -104,7 +107,7 @@ public class LockedInventory
 		{
 			for (int i = 0; i < inventory.myStacks.Length; i++)
 			{
-				if (inventory.myStacks[i].id > 0 && !lockedSlots.Any((LockedInventory.LockedSlot x) => x.myResource == inventory.myStacks[i].id))
+				if (inventory.myStacks[i].id > 0 && !lockedSlots.Any((LockedInventory.LockedSlot x) => x.myResource == inventory.myStacks[i].id) && !queuedLocks.Contains(inventory.myStacks[i].id))
 				{
 					QueueAddLock(inventory.myStacks[i].id, false, out var _);
 					numLocked++;
