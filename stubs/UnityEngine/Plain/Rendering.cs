@@ -65,6 +65,8 @@ namespace UnityEngine
     {
         Color[] m_Pixels;
 
+        public static Texture2D whiteTexture { get; } = new Texture2D(4, 4);
+
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
@@ -162,6 +164,8 @@ namespace UnityEngine
         public Rect rect { get; set; }
         public Rect textureRect => rect;
         public bool packed { get; set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect };
     }
 
     public sealed class Mesh : Object

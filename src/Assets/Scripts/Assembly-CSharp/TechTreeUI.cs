@@ -248,7 +248,7 @@ public class TechTreeUI : CarouselMenu
 		sidebar.unlockDescription = Part<TextMeshProUGUI>("Description", sidebar.transform);
 		sidebar.unlockImage = Part<Image>("Image", sidebar.transform);
 		sidebar.unlockImage.gameObject.AddComponent<AspectRatioFitter>();
-		sidebar.normalSprite = new Sprite();
+		sidebar.normalSprite = Sprite.Create(Texture2D.whiteTexture, new Rect(0f, 0f, Texture2D.whiteTexture.width, Texture2D.whiteTexture.height), new Vector2(0.5f, 0.5f));
 		sidebar.powerRequired = Part<TextMeshProUGUI>("Power", Part<RectTransform>("PowerValue", Part<RectTransform>("PowerGroup", sidebar.transform)));
 		sidebar.unlockCoreReq = CoreNeedCard.CreateView<CoreNeedCard>(sidebar.transform);
 		var grid = menu.gridUI = Part<TechTreeGrid>("Grid", menu.transform);
