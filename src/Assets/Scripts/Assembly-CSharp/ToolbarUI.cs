@@ -385,7 +385,7 @@ public class ToolbarUI : MonoBehaviour
 			}
 			foreach (ToolbarSlotUI toolbarSlotUI2 in this.secondarySlots)
 			{
-				if (toolbarSlotUI2.slotIndex == selectedIndex)
+				if (toolbarSlotUI2.slotIndex == WorldInteractionController.hotbarIndex)
 				{
 					toolbarSlotUI2.Highlight(showArrow);
 					this.totalSelectedInfo = toolbarSlotUI2.setResource;
