@@ -404,7 +404,12 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			}
 			return new List<ResourceStack>();
 		}
-		return me.myBatches[num].TakeInputResources();
+		List<ResourceStack> list = new List<ResourceStack>();
+		for (; num < me.myBatches.Length; num++)
+		{
+			list.AddRange(me.myBatches[num].TakeInputResources());
+		}
+		return list;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -661,6 +666,12 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		if (curBatchUnpackIndex == -1)
 		{
 			curBatchUnpackIndex = GetNextBatchIndex();
+			if (curBatchUnpackIndex < 0)
+			{
+				curBatchUnpackIndex = myBatches.Length;
+				Array.Resize(ref myBatches, curBatchUnpackIndex + 1);
+				curBatchArraySize = myBatches.Length;
+			}
 			TransitBatchInstance.MigrateData(ref myBatches[curBatchUnpackIndex], ref incomingBatch);
 			myDef.myInventories[1].myLayout.EnforceLayout(ref myBatches[curBatchUnpackIndex].outputInventory);
 			myBatches[curBatchUnpackIndex].movementState = 5;
@@ -970,7 +981,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public float GetNumPackedForCurType(float timeElapsed)
 	{
-		return Mathf.Min((Mathf.Floor(curNumPacked / TransitBatchInstance.ITEMS_PER_TYPE) + 1f) * (float)TransitBatchInstance.ITEMS_PER_TYPE, timeElapsed / GetPackingSpeedForType(timeElapsed) + (float)curNumPacked);
+		return Mathf.Min((Mathf.Floor(curNumPacked / TransitBatchInstance.ITEMS_PER_TYPE) + 1f) * (float)TransitBatchInstance.ITEMS_PER_TYPE, timeElapsed * GetPackingSpeedForType(timeElapsed) + (float)curNumPacked);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -996,7 +1007,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 			UpdateDimensionGameObjsValue(ref value, 1, 0.96f);
 			return 1f / value;
 		}
-		float num = ((curBatchUnpackIndex == -1) ? 1.6f : (cables[0].distance + 7.2f - 1.6f)) / batchMovementSpeed;
+		float num = ((curBatchUnpackIndex == -1 || cables.Length == 0) ? 1.6f : (cables[0].distance + 7.2f - 1.6f)) / batchMovementSpeed;
 		float num2 = ((cableConn.IsValid()) ? cableConn.Get().GetNoTilesCanLift() : 0) + 15;
 		float num3 = ((curBatchUnpackIndex == -1) ? TransitBatchInstance.ITEMS_PER_TYPE : TransitBatchInstance.ITEMS_PER_TYPE * (curNumUnpacked - 1));
 		float currentWaitTime = num3 / GetUnpackingSpeed() + 2f + (float)packedTypes.Count;
@@ -1125,7 +1136,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 						pairedDepot.Get().packingBatch.myLockedInv.QueueAddLock(num, shouldPurgeBeforeAdding: false, out var _);
 						inventory.QueueReplaceResource(num3 / num5, num, i, shouldUpdateLocks: false);
 						List<SlotNumAmount> list2 = pairedDepot.Get().lockedSlotAmountsForPacking;
-						list2[num4] = new SlotNumAmount(j, pairedDepot.Get().lockedSlotAmountsForPacking[num4].amount - num3);
+						list2[j] = new SlotNumAmount(i, pairedDepot.Get().lockedSlotAmountsForPacking[j].amount - num3);
 						num4++;
 					}
 					break;
@@ -1154,7 +1165,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 		curNumPacked = ((packedTypes.Count != 0) ? ((int)(prevNumUnpacked + lockedSlotAmountsForPacking.Sum((SlotNumAmount x) => x.amount))) : 0);
 		packingTimeLeftForCurType -= dt * GetPackingSpeed();
 		totalPackingDuration -= dt;
-		if (!(packingTimeLeftForCurType <= 0f) || !(totalPackingDuration <= 0f))
+		if (!(packingTimeLeftForCurType <= 0f) && !(totalPackingDuration <= 0f))
 		{
 			return;
 		}
@@ -1253,7 +1264,7 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				}
 				packingBatch.MigrateData(ref inventory);
 				packingBatch.outputLayout = myDef.myInventories[1].myLayout;
-				if (pairedDepot.Get().AttachedToTerminal())
+				if (pairedDepot.IsValid() && pairedDepot.Get().AttachedToTerminal())
 				{
 					inventory.PushToTerminal(pairedDepot.Get().GetAttachedTerminal());
 				}
@@ -1286,17 +1297,13 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 	{
 		if (packingBatch.outputInventory.isEmpty)
 		{
+			FactoryManager.instance.ReturnInventoryToInventoryPool(packingBatch.inventoryPoolIndex);
 			packingBatch = default(TransitBatchInstance);
 		}
 		TransferBatchOwnershipToPairedDepot();
 		lastActionWasPack = true;
 		liftStateLeft = LiftState.RemovingCartsTop;
 		animStateLeft = myDef.visuals.leftAnimData.animationData[0].startTime;
-		if (packingBatch.outputInventory.isEmpty)
-		{
-			FactoryManager.instance.ReturnInventoryToInventoryPool(packingBatch.inventoryPoolIndex);
-			packingBatch = new TransitBatchInstance();
-		}
 		if (cableConn.IsValid())
 		{
 			animStateLeft = myDef.visuals.leftAnimData.animationData[1].endTime;
@@ -1329,6 +1336,10 @@ public partial struct TransitDepotInstance : IMachineInstance<TransitDepotInstan
 				{
 					num2 = i;
 				}
+			}
+			if (num == -1 || num2 == -1 || myBatches[num2].assignedVisuals == null)
+			{
+				return (num == -1) ? num2 : num;
 			}
 			if (myBatches[num].assignedVisuals.transform.localPosition.x >= myBatches[num2].assignedVisuals.transform.localPosition.x)
 			{
