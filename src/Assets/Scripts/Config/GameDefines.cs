@@ -419,7 +419,7 @@ public class GameDefines : ScriptableObject
         if(resId < 0 || resId >= _recipeAssociatedWithDisplayResource.Length)
             return false;
 
-        associatedResources.Add(resources[resId]);
+        associatedResources.Add(resourcesLookupSaveKeys[resId]);
         return true;
     }
 
