@@ -15,6 +15,8 @@ namespace Mirror
 
         public uint netId => netIdentity != null ? netIdentity.netId : 0;
 
+        public NetworkConnectionToClient connectionToClient => netIdentity != null ? netIdentity.connectionToClient : null;
+
         public virtual void OnStartServer() { }
 
         public virtual void OnStopServer() { }

@@ -80,7 +80,7 @@ public class NetworkedPlayer : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStartServer()
     {
-        RequestInitialSaveData();
+        StartCoroutine(SendSaveString(connectionToClient));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
