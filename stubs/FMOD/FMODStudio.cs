@@ -87,6 +87,8 @@ namespace FMOD.Studio
 
         public void clearHandle() => m_State = null;
 
+        public RESULT release() => m_State == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+
         public RESULT start()
         {
             if (m_State == null) return RESULT.ERR_INVALID_HANDLE;

@@ -230,6 +230,7 @@ public struct FMODAudioSource
         {
             if (!eventReference.IsNull)
             {
+                DestroyInstance(ref eventInstance);
                 eventInstance = RuntimeManager.CreateInstance(eventReference);
             }
 
@@ -309,11 +310,13 @@ public struct FMODAudioSource
                 {
                     
                     instToClear.stop(stopMode);
+                    instToClear.release();
                     instToClear.clearHandle();
                     return true;
                 }
                 else
                 {
+                    instToClear.release();
                     instToClear.clearHandle();
                 }
 
