@@ -53,6 +53,11 @@ namespace MachineAnimations
 			return isValid;
 		}
 
+		private float TransitionRatio(float transitionTime)
+		{
+			return transitionDuration > 0.0f ? transitionTime / transitionDuration : 1.0f;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CheckIsValid()
 		{
@@ -118,7 +123,7 @@ namespace MachineAnimations
 			floatData[floatIndex + 1] = Mathf.Min(floatData[floatIndex + 1], transitionDuration);//Transition can't go over transitionDuration
 
 			if (xfm != null)
-				xfm.localScale = baseScale * (Easing.SmoothMin(0.000000001f, floatData[floatIndex + 1] / transitionDuration));
+				xfm.localScale = baseScale * (Easing.SmoothMin(0.000000001f, TransitionRatio(floatData[floatIndex + 1])));
 
 		}
 
@@ -130,7 +135,7 @@ namespace MachineAnimations
 
 			xfm.localRotation = xfm.localRotation //Value must be a normalized quaternion
 							  * Quaternion.AngleAxis(floatData[floatIndex], axis);
-			xfm.localScale = baseScale * (Easing.SmoothMin(floatData[floatIndex + 1] / transitionDuration, 0.5f));
+			xfm.localScale = baseScale * (Easing.SmoothMin(TransitionRatio(floatData[floatIndex + 1]), 0.5f));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -140,7 +145,7 @@ namespace MachineAnimations
 				worldMatrices.matrices[matrixIndex].GetPosition(),
 				worldMatrices.matrices[matrixIndex].rotation
 				* Quaternion.AngleAxis(floatData[floatIndex], axis),
-				baseScale * (Easing.SmoothMin(floatData[floatIndex + 1] / transitionDuration, 0.5f)));
+				baseScale * (Easing.SmoothMin(TransitionRatio(floatData[floatIndex + 1]), 0.5f)));
 		}
 	}
 }
