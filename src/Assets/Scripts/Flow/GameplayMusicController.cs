@@ -52,6 +52,7 @@ public class GameplayMusicController : MonoBehaviour
                 yield return null;
             }
             previous.stop(STOP_MODE.IMMEDIATE);
+            previous.release();
             previous.clearHandle();
         }
 
