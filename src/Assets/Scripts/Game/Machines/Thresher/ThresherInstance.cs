@@ -249,7 +249,7 @@ public struct ThresherInstance :
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public bool CanAddResources(SchematicsRecipeData plantType)
     {
-        return !isCrafting && hasFuel && HasPlantsToThresh() && plantType != null;
+        return !isCrafting && (hasFuel || hasPower) && HasPlantsToThresh() && plantType != null;
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public bool HasPlantsToThresh()
