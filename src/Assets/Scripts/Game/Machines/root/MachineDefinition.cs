@@ -39,7 +39,8 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void InitStreamingDataFunctions(ref StreamedMachineData<T, V> streamedData, ref T inst) {
 		if (visualInfo.hasAudioEvents == true) {
-			SetCustomAudioUpdateFunction(out streamedData.updateAudioState);
+			if (SetCustomAudioUpdateFunction(out streamedData.updateAudioState) == false)
+				streamedData.updateAudioState = updateAudioStates;
 		}
 
 		if (visualInfo.hasAnyStates == true) {
@@ -196,7 +197,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void OnDeconstruct(ref T erasedInstance) {
-		ref GridInfo gridInfo = ref erasedInstance.GetGridInfo();
+		GridInfo gridInfo = erasedInstance.GetGridInfo();
 
 		// Copying is required, despite erasing the data afterwards
 		// This is due to the data being disposed of already, and passed-in machine being a copy
@@ -273,7 +274,7 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		Vector3Int gridMinInt = (Vector3Int)gridInfo.gridMin;
 
 		int rotation = gridInfo.rotationIndex;
-		uint machineId = instanceId;
+		uint machineId = MACHINE_ID;
 
 		bool forceBuild = false;
 		bool ignoreVoxels = true;
@@ -349,7 +350,11 @@ public abstract class MachineDefinition<T, V> : BuilderInfo, IMachineDefinition 
 		bool forceBuild = false;
 		bool ignoreVoxels = true;
 
-		return BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels).Cast<T>();
+		GenericMachineInstanceRef built = BuildGenericHelper(rotation, gridMinInt, machineId, forceBuild, ignoreVoxels);
+		if (useSaveData && built.instanceId != 0) {
+			LoadStateData(ref GetInstance(built.index), saveData);
+		}
+		return built.Cast<T>();
 	}
 
 	// Used to construct the loaded machine from a save
