@@ -287,8 +287,8 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
         }
         if (numHubConns >= hubConns.Length)
         {
-            Array.Resize(ref hubConns, numHubConns * 2);
-            Array.Resize(ref hubStates, numHubConns * 2);
+            Array.Resize(ref hubConns, Mathf.Max(numHubConns * 2, MACHINE_CAPACITY));
+            Array.Resize(ref hubStates, Mathf.Max(numHubConns * 2, MACHINE_CAPACITY));
         }
         hubConns[numHubConns] = newConn;
         hubStates[numHubConns] = connType;
@@ -577,7 +577,8 @@ public struct ConveyorInstance : IMachineInstance<ConveyorInstance, ConveyorDefi
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void AddResAt(ResTransportData r, int index)
     {
-        curResPositions ??= new ResTransportData[MACHINE_CAPACITY];
+        if (curResPositions == null || curResPositions.Length < MACHINE_CAPACITY)
+            Array.Resize(ref curResPositions, MACHINE_CAPACITY);
         if (curResCount >= curResPositions.Length || index < 0 || index > curResCount)
             return;
         for (int i = curResCount; i > index; i--)
