@@ -253,7 +253,7 @@ public class HighVoltageCableDefinition : MachineDefinition<HighVoltageCableInst
 
         cableHologram.spf_localStartPtPos = inst.startConn.GetLocalPos();
         cableHologram.spf_localEndPtPos   = inst.endConn.  GetLocalPos();
-        cableHologram.spf_toPos           = inst.endConn.  GetWorldPos();
+        cableHologram.spf_toPos           = inst.endConn.  GetWorldPos() - inst.startConn.GetWorldPos();
         cableHologram.ind_fromPos         = inst.startConn.GetWorldPos();
 
         cableHologram.RefreshWires
