@@ -61,6 +61,7 @@ public class AccumulatorDefinition : MachineDefinition<AccumulatorInstance, Accu
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void LoadStateData(ref AccumulatorInstance inst, in SaveState.BuildableSaveData saveData) {
         inst.storedEnergy = ((ExtraAccumulatorSaveData)saveData.extraData)?.energy ?? 0f;
+        inst.prevEnergy = inst.storedEnergy;
     }
 
     [System.Serializable]
