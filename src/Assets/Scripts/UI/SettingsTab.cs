@@ -133,7 +133,7 @@ public class SettingsTab : MonoBehaviour
         GameObject copyObject = new GameObject();
         copyObject.transform.SetParent(_contentXfm, false);
         copyObject.name = _contentXfm.name;
-        RectTransform copyXfm = copyObject.GetComponent<RectTransform>();
+        RectTransform copyXfm = copyObject.AddComponent<RectTransform>();
         
         VerticalLayoutGroup copyLayoutGroup = copyObject.AddComponent<VerticalLayoutGroup>();
         copyLayoutGroup.spacing = _mainCG.GetComponent<RectTransform>().GetComponent<VerticalLayoutGroup>().spacing;
@@ -188,6 +188,9 @@ public class SettingsTab : MonoBehaviour
                 HorizontalLayoutGroup assComboHorizontalLayout = newObject.AddComponent<HorizontalLayoutGroup>();
 
                 assComboHorizontalLayout.transform.SetParent(copyXfm);
+
+                Destroy(choice.gameObject);
+                Destroy(newObject);
             }
         }
     }
@@ -229,9 +232,12 @@ public class SettingsTab : MonoBehaviour
 
     public void SetFirstSelected()
     {
+        if ( options.Length == 0 )
+            return;
+
         options[_optionSelected].UI.SetSelected(true);
     
-        SetSelectedCarat(0);
+        SetSelectedCarat(_optionSelected);
     }
 
     public void SetSelectedCarat(int index)
