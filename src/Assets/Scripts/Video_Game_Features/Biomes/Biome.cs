@@ -63,6 +63,8 @@ public class Biome : MonoBehaviour, IComparable<Biome>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public int CompareTo(Biome other)
     {
+        if (other.biome.name == biome.name)
+            return 0;
         if (other.biome.name == "StoneBiome")
             return -1;
         else if (biome.name == "StoneBiome")
