@@ -181,7 +181,11 @@ public class BiomeBounds
 
             int insertionIndex = (bb1.min.x < bb2.min.x || bb1.min.y < bb2.min.y || bb1.min.z < bb2.min.z) ? otherIndex + 1 : otherIndex;
 
-            index += SplitBound(bb1, biomeBounds, min, max, insertionIndex, false, true);
+            int insertedCount = SplitBound(bb1, biomeBounds, min, max, insertionIndex, false, true);
+            if (insertionIndex <= index)
+                index += insertedCount;
+            if (insertionIndex <= otherIndex)
+                otherIndex += insertedCount;
 
             //switch otherIndex's one to an overlap border instead of interior border
             biomeBounds[otherIndex].borderType = BorderType.OverlapBorder;
@@ -327,7 +331,7 @@ public class BiomeBounds
             bb.borderType = BorderType.OverlapBorder;
 
             if (bb.biome == null && bb.biomeName != null)
-                bb.biome = VoxelSurveyor.instance.preloadedLevelData.GetBiomeByName(bb.biomeName);
+                bb1.biome = bb.biome = VoxelSurveyor.instance.preloadedLevelData.GetBiomeByName(bb.biomeName);
 
             if (bb.linkedBiomes == null)
                 bb.linkedBiomes = new List<int>();
@@ -356,6 +360,6 @@ public class BiomeBounds
 
         }
 
-        return 2 * insertedWallEntries + ((excludeCenter) ? 1 : 0);
+        return insertedWallEntries + ((excludeCenter) ? 1 : 0);
     }
 }
