@@ -16,7 +16,7 @@ public class TempAudioSource : MonoBehaviour {
             for (int i = 0; i < audioSources.Count; ++i) {
                 var s = audioSources[i];
 
-                var lengthScale = s.pitch;
+                var lengthScale = 1f / s.pitch;
 
                 var clip = s.clip;
                 if (clip != null) {
