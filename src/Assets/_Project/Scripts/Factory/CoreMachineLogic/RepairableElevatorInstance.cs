@@ -194,17 +194,18 @@ public struct RepairableElevatorInstance : IMachineInstance<RepairableElevatorIn
         {
             // Now check inventory for those resources and update the amount still required
             List<ResourceStack>[] secondaryIngredItem = { config.outerBoxIngredIDs, config.ingredNetworkResourceIDs, config.ingredNetworkEliteResourceIDs, config.ingredIDs, config.eliteIngredIDs };
+            int slot = 0;
             for (int j = 0; j < secondaryIngredItem.Length; j++)
             {
                 List<ResourceStack> resList = secondaryIngredItem[j];
-                for (int i = 0; i < resList.Count; i++)
+                for (int i = 0; i < resList.Count && slot < resourcesRequired.Length; i++, slot++)
                 {
                     ResourceEnum resType = ResourceEnum.IntToResourceEnum(resList[i].id);
                     int target = inv.GetFirstSlotWithResource((int)resType, out _);
-                    resourcesRequired[i].Initialize(resType, 0, resList[i].count);
+                    resourcesRequired[slot].Initialize(resType, 0, resList[i].count);
                     if (target != -1)
                     {
-                        resourcesRequired[i].addCount(Math.Min(inv.myStacks[target].count, resList[i].count));
+                        resourcesRequired[slot].addCount(Math.Min(inv.myStacks[target].count, resList[i].count));
                     }
                 }
             }
