@@ -127,8 +127,8 @@ public class ResearchCoreBuilder : ProceduralBuilder
         if (Build((ResearchCoreBuildInfo)buildInfo, false, forceBuild))
         {
             // Show extra forward point to indicate direction for subsequent builds. 
-            startPoint = coreBuildInfo.startCorner;
-            endPoint = coreBuildInfo.endCorner;
+            startPoint = ((ResearchCoreBuildInfo)buildInfo).startCorner;
+            endPoint = ((ResearchCoreBuildInfo)buildInfo).endCorner;
             UpdateStartPoint(startPoint);
             PreBuild();
             curGridPlacement = myNewGridInfo;
