@@ -29,7 +29,7 @@ public class ResearchCoreUnitPool
         }
         HashSet<ResearchCoreVisuals>.Enumerator checkActiveQuery = activeObjs.GetEnumerator();
         checkActiveQuery.MoveNext();
-        result = checkActiveQuery.Current;
+        result = activeObjs.Count > 0 ? checkActiveQuery.Current : inactiveObjs[0];
         return result;
     }
 
