@@ -61,6 +61,7 @@ namespace UnityEngine
                 m_Components[0] = rect;
                 return rect;
             }
+            if (typeof(UI.Graphic).IsAssignableFrom(type)) AddComponent(typeof(RectTransform));
             var c = AddComponentInternal(type);
             if (c is Transform) return c;
             FillSerializedCollections(c);

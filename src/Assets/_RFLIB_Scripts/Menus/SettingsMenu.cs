@@ -500,7 +500,7 @@ public partial class SettingsMenu : MonoBehaviour {
             if (joystickPushed) {
                 return;
             }
-            var deltaY = Mathf.SmoothStep(-1, 1, inputY);
+            var deltaY = Mathf.SmoothStep(-1, 1, (inputY + 1) / 2);
             if (Math.Abs(deltaY) < 0.5f) {
                 return;
             }
@@ -771,7 +771,7 @@ public partial class SettingsMenu : MonoBehaviour {
                 ui.dropdown.listCanvasGroup = ui.dropdown.gameObject.AddComponent<CanvasGroup>();
                 ui.dropdown.listOptionPrefab = new GameObject("Option").AddComponent<DropdownOptionUI>();
                 ui.dropdown.listOptionPrefab.text = ui.dropdown.listOptionPrefab.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
-                ui.dropdown.listOptionPrefab.rXfm = ui.dropdown.listOptionPrefab.gameObject.AddComponent<RectTransform>();
+                ui.dropdown.listOptionPrefab.rXfm = ui.dropdown.listOptionPrefab.gameObject.GetComponent<RectTransform>();
                 ui.dropdown.listOptionPrefab.gameObject.SetActive(false);
                 ui.dropdown.listOptionPrefab.transform.SetParent(ui.transform);
                 ui.dropdown.listParent.gameObject.transform.SetParent(ui.dropdown.transform);
@@ -1144,7 +1144,7 @@ public partial class SettingsMenu : MonoBehaviour {
 
             Debug.LogWarning("NO VALID RESOLUTION SELECTED!");
 
-            var options = Instance().GetResolutionsList();
+            var options = Screen.resolutions.Select(r => r.width + "x" + r.height).ToList();
 
             var res = options[options.Count - 1];
 
@@ -1183,7 +1183,9 @@ public partial class SettingsMenu : MonoBehaviour {
         var instance = Instance();
 
         string initialLanguage = GetInitialLanguage();
-        settings.stringSettings[SettingsOptions.Language].value = initialLanguage;
+        if (PlayerPrefs.GetInt(SettingsVersionNumberKey) != CURRENT_VERSION) {
+            settings.stringSettings[SettingsOptions.Language].value = initialLanguage;
+        }
 
         var resolution = String.Format(resolutionFormatString, Screen.width, Screen.height);
 
