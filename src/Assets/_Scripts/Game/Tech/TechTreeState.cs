@@ -1307,12 +1307,12 @@ public partial class TechTreeState
 		if (number < 0)
 		{
 			if(coreDef.consumeSpecificCore)
-				number = Mathf.Min(number, usedResearchCores[(int)type]);
+				number = Mathf.Max(number, -usedResearchCores[(int)type]);
 			else
 			{
 				// Free any generic cores first
 				int usedGenericCores = Mathf.Max(usedResearchCores[(int)type] - totalResearchCores[(int)type], 0);
-				number = Mathf.Min(number, usedGenericCores);
+				number = Mathf.Max(number, -usedResearchCores[(int)type]);
 			}
 		}
 
