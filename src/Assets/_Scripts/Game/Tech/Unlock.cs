@@ -141,7 +141,7 @@ public class Unlock : UniqueIdScriptableObject
 			++num;
 		}
 
-		return num > 0 && unlockState.scansCompleted == num;
+		return num > 0 && unlockState.scansCompleted >= unlockState.scansRequired;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
