@@ -181,7 +181,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
                         else
                             SetCoords(filterUI.GreedyToggleLeft());
                         leftJoystickUseShortWait = true;
-                        lastLeftStickDirection   = Direction_4Way.Right;
+                        lastLeftStickDirection   = JoystickHelper.curDirection;
                         leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
                     }
             }
@@ -193,7 +193,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
                     SetCoords(filterUI.GreedyToggleLeft());
                 
                 leftJoystickUseShortWait = true;
-                lastLeftStickDirection   = Direction_4Way.Right;
+                lastLeftStickDirection   = JoystickHelper.curDirection;
                 leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
             }
         }
@@ -232,7 +232,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
                             SetCoords(new Vector2Int(Mathf.Clamp(_selectedCoords.x + 1, 0, tableDimensions.x - 1), _selectedCoords.y));
                         rightJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
                         leftJoystickUseShortWait  = true;
-                        lastRightStickDirection   = Direction_4Way.Up;
+                        lastRightStickDirection   = JoystickHelper.curDirection;
                     }
             }
             else
@@ -243,7 +243,7 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
                     SetCoords(new Vector2Int(Mathf.Clamp(_selectedCoords.x + 1, 0, tableDimensions.x - 1), _selectedCoords.y));
                 
                 leftJoystickUseShortWait = true;
-                lastRightStickDirection   = Direction_4Way.Up;
+                lastRightStickDirection   = JoystickHelper.curDirection;
                 rightJoystickStartTime  = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
             }
         }
@@ -400,8 +400,11 @@ public partial class EditShortcutBuildingsUI : MonoBehaviour
             {
                 slotsToClear[i].transform.SetParent(inactiveSlotsParent);
                 slotsToClear[i].SetSelected(false);
+                if (slotsToClear[i].targetHeader != null)
+                    slotsToClear[i].targetHeader.recipeSlots.Remove(slotsToClear[i]);
                 inactiveRecipeSlots.Push(slotsToClear[i]);
             }
+            slotsToClear.RemoveAt(i);
         }
     }
 
