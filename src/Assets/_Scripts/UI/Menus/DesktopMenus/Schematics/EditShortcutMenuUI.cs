@@ -175,7 +175,7 @@ public class EditShortcutMenuUI : UIMenu
                 Player.instance.toolbar.SetToolbarKey(selectedIndex, toolsMenu.selectedInfo);
                 toolsMenu.Set();
             }
-            else if (buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceIcons[0].sprite != null)
+            else if (!(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <= 0) && buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceIcons[0].sprite != null)
             {
                 toolbarSlots[selectedIndex]._setResource = buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceType;
                 Player.instance.toolbar.SetToolbarKey(selectedIndex, buildingsMenu.activeRecipeSlots[buildingsMenu.schematicsData.Level0Tab(buildingsMenu.selectedFilterIndex).inventoryIndexAtCoord(buildingsMenu.selectedCoords)].resourceType);
@@ -228,7 +228,7 @@ public class EditShortcutMenuUI : UIMenu
                             selectedIndex = Mathf.Clamp(selectedIndex + (int)Mathf.Round(modifier), 0,
                                                         Mathf.Max(selectedToolbarCapacity - 1, 0));
                         leftJoystickUseShortWait = true;
-                        lastLeftStickDirection   = Direction_4Way.Right;
+                        lastLeftStickDirection   = JoystickHelper.curDirection;
                         leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
                     }
             }
@@ -238,7 +238,7 @@ public class EditShortcutMenuUI : UIMenu
                     selectedIndex = Mathf.Clamp(selectedIndex + (int)Mathf.Round(modifier), 0, Mathf.Max(selectedToolbarCapacity - 1, 0));
 
                 leftJoystickUseShortWait = true;
-                lastLeftStickDirection   = Direction_4Way.Right;
+                lastLeftStickDirection   = JoystickHelper.curDirection;
                 leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
             }
         }
