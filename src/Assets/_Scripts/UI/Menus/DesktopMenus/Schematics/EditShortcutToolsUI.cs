@@ -211,9 +211,9 @@ public partial class EditShortcutToolsUI : MonoBehaviour
                 leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
             }
 
-            lastLeftStickDirection       = Direction_4Way.Right;
+            lastLeftStickDirection       = JoystickHelper.curDirection;
         }
-        else if (ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0)
+        else if (!verticalInputDetected && ReInput.players.GetPlayer(0).GetAxis("Move Horizontal RawHardware") == 0)
         {
             // Reset wait time toggle
             leftJoystickUseShortWait = false;
@@ -255,9 +255,9 @@ public partial class EditShortcutToolsUI : MonoBehaviour
                 leftJoystickStartTime    = 0; // Yes, this should be here, basically we just throw the start time out once we count an input, Hold condition is at the top of this
             }
 
-            lastLeftStickDirection = Direction_4Way.Left;
+            lastLeftStickDirection = JoystickHelper.curDirection;
         }
-        else if (ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
+        else if (!horizontalInputDetected && ReInput.players.GetPlayer(0).GetAxis("Move Vertical RawHardware") == 0)
         {
             // Reset wait time toggle
             leftJoystickUseShortWait = false;
@@ -277,7 +277,8 @@ public partial class EditShortcutToolsUI : MonoBehaviour
             ClearTempSelection();
         }
 
-        if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm") && shortcutMenuUI.selectedIndex >= 0)
+        if (ReInput.players.GetPlayer(0).GetButtonDown("Confirm") && shortcutMenuUI.selectedIndex >= 0
+            && !selectedStack.isEmpty && (selectedStack.info.equippable || selectedStack.info.buildable))
         {
             // Set the selected output based on if the input is a target already (swap) or not (set)
             if (shortcutMenuUI.toolbarSlots[shortcutMenuUI.selectedIndex].setResource == null)
