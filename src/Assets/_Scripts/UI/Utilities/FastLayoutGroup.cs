@@ -125,7 +125,7 @@ public class FastLayoutGroup : UIBehaviour
                 if(paddingSize > 0)
                     --elementsWithPadding;
 
-                extraPaddingPerElement += paddingSize / (float) Mathf.Max(paddingCount, 1);
+                extraPaddingPerElement = padding + paddingSize / (float) Mathf.Max(paddingCount, 1);
             }
 
             UpdateLayoutEquidistant(actualStart, extraPaddingPerElement);
@@ -155,8 +155,8 @@ public class FastLayoutGroup : UIBehaviour
                 {
                     Vector3 oldPos = uiElements[i - 1].anchoredPosition3D;
                     float   oldOffset = LAST_START_POINT;
-                    startPoint = oldPos.x + oldOffset;
                     LAST_START_POINT += uiElements[i-1].sizeDelta.x + padding;
+                    startPoint = LAST_START_POINT;
                 }
 
                 transformElement.pivot             = new Vector2(0.5f, 1);
@@ -168,8 +168,8 @@ public class FastLayoutGroup : UIBehaviour
                 {
                     Vector3 oldPos    = uiElements[i - 1].anchoredPosition3D;
                     float   oldOffset = LAST_START_POINT;
-                    startPoint = oldPos.y + oldOffset;
                     LAST_START_POINT += uiElements[i-1].sizeDelta.y + padding;
+                    startPoint = LAST_START_POINT;
                 }
 
                 transformElement.pivot             = new Vector2(0, 0.5f);
@@ -197,8 +197,8 @@ public class FastLayoutGroup : UIBehaviour
                 {
                     Vector3 oldPos    = uiElements[i - 1].anchoredPosition3D;
                     float   oldOffset = LAST_START_POINT;
-                    startPoint       = oldPos.x + oldOffset;
                     LAST_START_POINT += uiElements[i-1].sizeDelta.x + extraPaddingPerElement;
+                    startPoint       = LAST_START_POINT;
                 }
 
                 transformElement.pivot             = new Vector2(0.5f, 1);
@@ -210,8 +210,8 @@ public class FastLayoutGroup : UIBehaviour
                 {
                     Vector3 oldPos    = uiElements[i - 1].anchoredPosition3D;
                     float   oldOffset = LAST_START_POINT;
-                    startPoint       = oldPos.y + oldOffset;
                     LAST_START_POINT += uiElements[i-1].sizeDelta.y + extraPaddingPerElement;
+                    startPoint       = LAST_START_POINT;
                 }
 
                 transformElement.pivot             = new Vector2(0, 0.5f);
