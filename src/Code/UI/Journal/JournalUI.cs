@@ -163,7 +163,7 @@ public class JournalUI : CarouselMenu
 
         list2.Sort((a, b) => a.completed == b.completed ? a.timestamp.CompareTo(b.timestamp) : b.completed.CompareTo(a.completed));
         List<string> list3 = new List<string>(this.allTasks.Keys);
-        list3.Sort((a, b) => a == b ? 0 : (a == "Archipelago Speedrun" ? -1 : 1));
+        list3.Sort((a, b) => a == b ? 0 : (a == "Archipelago Speedrun" ? -1 : (b == "Archipelago Speedrun" ? 1 : 0)));
         foreach (string text in list3)
         {
             bool flag = text == "STORED";
@@ -275,7 +275,7 @@ public class JournalUI : CarouselMenu
 
         list2.Sort((a, b) => a.completed == b.completed ? a.timestamp.CompareTo(b.timestamp) : b.completed.CompareTo(a.completed));
         List<string> list3 = new List<string>(this.allTasks.Keys);
-        list3.Sort((a, b) => a == b ? 0 : (a == "Archipelago Speedrun" ? -1 : 1));
+        list3.Sort((a, b) => a == b ? 0 : (a == "Archipelago Speedrun" ? -1 : (b == "Archipelago Speedrun" ? 1 : 0)));
         foreach (string text in list3)
         {
             bool flag = text == "STORED";
@@ -465,10 +465,10 @@ public class JournalUI : CarouselMenu
             return;
         }
 
-        if (selectedRect.position.y + selectedHeight / 2f * num < this.scrollView.position.y - this.scrollView.rect.height / 2f * num)
+        if (selectedRect.position.y - selectedHeight / 2f * num < this.scrollView.position.y - this.scrollView.rect.height / 2f * num)
         {
             Debug.Log("Above top");
-            float num4 = this.scrollView.position.y - this.scrollView.rect.height / 2f * num - (selectedRect.position.y + selectedHeight / 2f * num);
+            float num4 = this.scrollView.position.y - this.scrollView.rect.height / 2f * num - (selectedRect.position.y - selectedHeight / 2f * num);
             this.entryContainer.position = new Vector3(this.entryContainer.position.x, this.entryContainer.position.y + num4, this.entryContainer.position.z);
         }
     }
@@ -573,7 +573,7 @@ public class JournalUI : CarouselMenu
 
     public void TogglePinnedTask(TaskEntryInfo info)
     {
-        foreach (TaskEntryInfo taskEntryInfo in this.allTasks["DEBUG"])
+        foreach (TaskEntryInfo taskEntryInfo in this.allTasks.Values.SelectMany(l => l))
         {
             if (info.id == taskEntryInfo.id)
             {
