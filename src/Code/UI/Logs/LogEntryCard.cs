@@ -181,7 +181,7 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
 
             for (int i = 0; i < this.menu.logEntryPool.activeCards.Count; i++)
             {
-                this.menu.logEntryPool.activeCards[i].Refresh(false, true);
+                this.menu.logEntryPool.activeCards[i].Refresh(false, this.menu.newFlagEntries.Contains(this.menu.logEntryPool.activeCards[i].currentLogEntryInfo.id));
             }
 
         }
