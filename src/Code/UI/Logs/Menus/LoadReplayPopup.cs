@@ -37,6 +37,8 @@ public class LoadReplayPopup : MonoBehaviour
     public void Close()
     {
         this._open = false;
+        this.myCanvasGroup.interactable = this._open;
+        this.myCanvasGroup.blocksRaycasts = this._open;
         MouseInteractionController.main.CheckInputs();
     }
 
