@@ -199,5 +199,19 @@ namespace UnityEngine
             float h = Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad) * p.z;
             return new Vector2((p.x / (h * cam.aspect) + 1f) * 0.5f * cam.pixelWidth, (p.y / h + 1f) * 0.5f * cam.pixelHeight);
         }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 worldPoint = screenPoint;
+            if (cam != null)
+            {
+                float h = Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+                var dir = cam.transform.rotation * new Vector3((screenPoint.x / cam.pixelWidth * 2f - 1f) * h * cam.aspect, (screenPoint.y / cam.pixelHeight * 2f - 1f) * h, 1f);
+                float along = Vector3.Dot(rect.position - cam.transform.position, rect.forward) / Vector3.Dot(dir, rect.forward);
+                worldPoint = cam.transform.position + dir * along;
+            }
+            localPoint = rect.InverseTransformPoint(worldPoint);
+            return true;
+        }
     }
 }

@@ -22,8 +22,11 @@ public class LoadSaveUI : MonoBehaviour
         {
             float height = viewportBounds.rect.height;
             float height2 = contentBounds.rect.height;
-            RectTransformUtility.WorldToScreenPoint(viewportBounds.GetComponentInParent<Canvas>().worldCamera, xfm.position);
-            float num = (xfm.parent as RectTransform).rect.y * 2f + xfm.rect.height * (float)global::CameraSystem.playerCamera.activeCamera.pixelHeight / (viewportBounds.rect.height * viewportBounds.GetComponentInParent<Canvas>().transform.lossyScale.y);
+            Camera canvasCamera = viewportBounds.GetComponentInParent<Canvas>().worldCamera;
+            Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(canvasCamera, xfm.position);
+            Vector2 localPoint;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(contentBounds, screenPoint, canvasCamera, out localPoint);
+            float num = (contentBounds.rect.yMax - localPoint.y) / height2;
             float num2 = height / height2;
             float target = 1f - (num - num2 / 2f) / (1f - num2);
             ScrollLerpTo(scrollbar, scrollSpeed, target);
