@@ -15,6 +15,7 @@ public class MachineInventoryChange : Dictionary<int,List<NetworkInventorySlot>>
             }
             this[key].AddRange(other[key]);
         }
+        itemStacks.AddRange(other.itemStacks);
     }
 
     public void Remove(MachineInventoryChange other)
