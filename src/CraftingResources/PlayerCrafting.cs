@@ -182,13 +182,15 @@ public partial class PlayerCrafting : MonoBehaviour
 
     public bool CanRecursiveCraft_Helper(ResourceInfo targetResource, int quantity)
     {
-        if (targetResource == null || targetResource.recipe == null)
+        if (targetResource == null)
             return false;
 
         // Check exact number of resources avaialble by calculating the "numAvaialble" variable below
         int availableQuantity = PretendTakeResources(targetResource.uniqueId, quantity);
         if (availableQuantity == quantity)
             return true;
+        if (targetResource.recipe == null)
+            return false;
 
         //Are we going to need to do recipe resolution here?
         int numToCraft = quantity - availableQuantity;
@@ -199,7 +201,7 @@ public partial class PlayerCrafting : MonoBehaviour
             {
                 ResourceInfo nextResType = resourceToCraft[resourceIndex];
                 if (!isDiscovered(nextResType)) { return false; }
-                int amountRequired = -targetResource.recipe.ingQuantities[resourceIndex]; //make negative so PretendTakeResources code definitely succeeds
+                int amountRequired = targetResource.recipe.ingQuantities[resourceIndex];
                 if (!CanRecursiveCraft_Helper(nextResType, amountRequired))
                     return false;
             }
@@ -208,6 +210,7 @@ public partial class PlayerCrafting : MonoBehaviour
             PretendRefundResources(targetResource.uniqueId, amountProduced);
             numToCraft -= amountProduced;
         }
+        _pendingTotalResAvailable[targetResource.uniqueId] = -numToCraft;
 
         return true;
     }

@@ -140,13 +140,18 @@ public class InventoryAndCraftingRuleTests
         Assert.True(PlayerCrafting.CheckForCycleInRecursiveCraft(loopA));
         Assert.True(PlayerCrafting.CheckForCycleInRecursiveCraft(loopB));
 
-        var crafting = NewCraftingPlayer().crafting;
+        var player = NewCraftingPlayer();
+        var crafting = player.crafting;
+        crafting.Discover(ore);
         crafting.Discover(gear);
         crafting.Discover(plate);
         crafting.Discover(loopB);
-        Assert.True(crafting.CanRecursiveCraft(frame));
         Assert.False(crafting.CanRecursiveCraft(loopA));
         Assert.False(crafting.CanRecursiveCraft(ore));
+        player.inventory.AddResources(ore.uniqueId, 5);
+        Assert.False(crafting.CanRecursiveCraft(frame));
+        player.inventory.AddResources(ore.uniqueId, 1);
+        Assert.True(crafting.CanRecursiveCraft(frame));
     }
 
     [Fact]
