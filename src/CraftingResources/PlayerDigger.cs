@@ -92,16 +92,25 @@ public class PlayerDigger : MonoBehaviour
             voxelMaterial = playerFillMaterial;
         float magnitude = GetShapeDimensions(targetPos, diameter, isSphere, out var centerPt, out var overallMin, out var overallMax) / 2;
 
-        return DigOrFillRange(
-            overallMin,
-            overallMax,
-            mode,
-            digPower,
-            miningTier,
-            trackResources,
-            canMineOre,
-            true,
-            ref digResultInfo);
+        VoxelMaterial previousFillMaterial = playerFillMaterial;
+        playerFillMaterial = voxelMaterial;
+        try
+        {
+            return DigOrFillRange(
+                overallMin,
+                overallMax,
+                mode,
+                digPower,
+                miningTier,
+                trackResources,
+                canMineOre,
+                true,
+                ref digResultInfo);
+        }
+        finally
+        {
+            playerFillMaterial = previousFillMaterial;
+        }
     }
 
     /// <summary>
@@ -837,7 +846,7 @@ public class PlayerDigger : MonoBehaviour
             }
 
             // Replace with ground material
-            VoxelMaterial fillMat = ((VoxelClearer.instance.needsVoxelMaterial && fillVoxMatId == 0) ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
+            VoxelMaterial fillMat = (fillVoxMatId == 0 ? playerFillMaterial : b.materials[fillVoxMatId - 1]);
             mat.Data[vx, vy, vz] = (byte)fillMat.indexNumForDigDestroyEffects; //can't replace with vertex swap stuff because those aren't applied in the Procedural Flatten drag
 
             // Consume resources
@@ -944,6 +953,8 @@ public class PlayerDigger : MonoBehaviour
             for (int vIdx = 0; vIdx <= QuadTreeVoxels2.Instance.yLevel; ++vIdx)
             {
                 Vector3Int vec3Int = line[vIdx];
+                if (voxAboveProgress.Count <= vIdx)
+                    voxAboveProgress.Add(((float)(vIdx + 1) / line.Length) * QuadTreeVoxels2.Instance.detail);
                 if (v.mat.Data[vec3Int.x, vec3Int.y, vec3Int.z] != 0)
                 {
                     DoVoxOperation(true, vec3Int, vec3Int.x, vec3Int.y, vec3Int.z, b, ref v.mat, 0, 0, digPower, miningTier,
