@@ -21,6 +21,7 @@ public partial class TempConveyorAction : NetworkAction
         if (networkedPlayer == null || networkedPlayer.NetworkID != this.info.ownerID)
         {
             NetworkLogger.LogAction(this.actionType, this.GetInfo().senderDisplayNameRichText, (networkedPlayer == null) ? "player doesn't exist" : "owner doesn't match", 1);
+            return false;
         }
         else
         {
