@@ -280,6 +280,12 @@ public class DJManager : MonoBehaviour
             StartCoroutine(WaitThenRevertToBiomeMusic());
             audioSource.Stop();
         }
+        else
+        {
+            audioSource.clip = currentQueue[index].clip;
+            audioSource.Play();
+            queueIndex = index + 1;
+        }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
