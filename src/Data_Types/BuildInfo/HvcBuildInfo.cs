@@ -20,7 +20,7 @@ public class HvcBuildInfo : SimpleBuildInfo
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override NetworkBuildInfo Clone()
     {
-        return this;
+        return (HvcBuildInfo)MemberwiseClone();
     }
     
     [MethodImpl(MethodImplOptions.NoInlining)]
