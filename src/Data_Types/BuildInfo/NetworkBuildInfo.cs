@@ -37,6 +37,10 @@ public abstract class NetworkBuildInfo : NetworkActionInfo {
         result.xSize = xSize;
         result.ySize = ySize;
         result.zSize = zSize;
+        result.worldPos = worldPos;
+        result.needsPowerToBuild = needsPowerToBuild;
+        result.playerSelectedHotBarIndex = playerSelectedHotBarIndex;
+        result.machineIDs = machineIDs == null ? null : (uint[])machineIDs.Clone();
     }
 
     public int playerSelectedHotBarIndex;
