@@ -127,7 +127,7 @@ public class DatabankUI : CarouselMenu
 
     public override void HardRefresh()
     {
-        SetCategory(_selectedCategory);
+        SetCategory(selectedCategory);
     }
 
     public override void Open()
@@ -388,6 +388,7 @@ public class DatabankUI : CarouselMenu
         DatabankCategoryCard card;
 
         card = MakeNewDatabankCategory(newCat);
+        offsetY -= categoryHeight;
         activeCategories.Add(card);
     }
 
@@ -395,8 +396,8 @@ public class DatabankUI : CarouselMenu
     {
         DatabankEntryCard card;
 
-        card = Instantiate(entryCardPrefab);
-        inactiveCards.Push(card);
+        card = inactiveCards.Count > 0 ? inactiveCards.Pop() : Instantiate(entryCardPrefab);
+        card.gameObject.SetActive(true);
         card.Set(entry);
         card.interactable = false;
         RectTransform    xfm = card.GetComponent<RectTransform>();
@@ -417,14 +418,14 @@ public class DatabankUI : CarouselMenu
     {
         DatabankCategoryCard card;
 
-        card = Instantiate(categoryCardPrefab);
+        card = inactiveCategories.Count > 0 ? inactiveCategories.Pop() : Instantiate(categoryCardPrefab);
+        card.gameObject.SetActive(true);
 
         card.Set(category);
         RectTransform xfm = card.GetComponent<RectTransform>();
 
         card.transform.SetParent(categoryContainer, false);
         card.transform.localPosition = new Vector3(0, offsetY, 0);
-        offsetY -= categoryHeight;
 
         TryRemoveNewFlag(category);
 
@@ -500,6 +501,11 @@ public class DatabankUI : CarouselMenu
 
         if (VirtualMouse.currentState == VirtualMouse.VirtualMouseState.UI)
         {
+            if (orderedCatList.Count == 0) return;
+            if (Mathf.Approximately(-leftStickYAxis, 0)) leftStickDirection = rightStickDirection;
+            if (rightJoystickStartTime >= float.Epsilon && Time.time - rightJoystickStartTime < JoystickHelper.shortWait) return;
+            rightJoystickStartTime = Time.time;
+
             var changed = false;
 
             if (leftStickDirection == Direction_4Way.Down)
@@ -551,7 +557,7 @@ public class DatabankUI : CarouselMenu
                 pos.x += 25;
             }
 
-            pos.y = _selectedCatIndex * -categoryHeight;
+            pos.y = orderedCatList.IndexOf(hoveredCategory) * -categoryHeight;
             var localPosition = categoryScrollbar.transform.localPosition;
             localPosition = pos;
             categoryScrollbar.transform.localPosition = localPosition;
@@ -707,6 +713,7 @@ public class DatabankUI : CarouselMenu
         var currListIdx = 0;
 
         float offsetH = 0;
+        float categoryOffsetY = 0;
 
 
         HandleCategoryChange(prevCat, newCat, ref offsetH, ref offsetY, ref orderedCatList);
@@ -714,15 +721,13 @@ public class DatabankUI : CarouselMenu
         while (currListIdx < DatabankManager.databankinator.sortedDiscoveredEntries.Count)
         {
             currList = DatabankManager.databankinator.sortedDiscoveredEntries[currListIdx].category;
+            DrawCategory(currList, false, GetCategoryDepth(currList), ref categoryOffsetY);
 
             while (currListIdx < DatabankManager.databankinator.sortedDiscoveredEntries.Count)
             {
                 if (DatabankManager.databankinator.sortedDiscoveredEntries[currListIdx].category == currList)
                 {
                     // resuming draw
-                    DrawCategory(DatabankManager.databankinator.sortedDiscoveredEntries[currListIdx].category, false,
-                        GetCategoryDepth(DatabankManager.databankinator.sortedDiscoveredEntries[currListIdx].category),
-                        ref offsetY);
                     myEntries.Add(DatabankManager.databankinator.sortedDiscoveredEntries[currListIdx]);
                     DrawThisEntry(DatabankManager.databankinator.sortedDiscoveredEntries[currListIdx], offsetY);
                 }
