@@ -334,7 +334,7 @@ public class DialogueEntryPopupUI : MonoBehaviour
 
             if (PreferencesAndModifiers.pam.subtitlesEnabled)
             {
-                isValid = false;
+                isValid = true;
             }
             else
             {
