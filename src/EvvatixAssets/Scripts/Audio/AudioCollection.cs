@@ -27,26 +27,37 @@ public class AudioCollection : MonoBehaviour
     public void FadeIn(float duration)
     {
         foreach (AudioSource source in audioSources)
-            StartCoroutine(Fade(0f, maxVolumes[audioSources.IndexOf(source)], duration));
+            StartCoroutine(FadeSource(source, 0f, maxVolumes[audioSources.IndexOf(source)], duration));
     }
 
     public void FadeOut(float duration)
     {
         foreach (AudioSource source in audioSources)
-            StartCoroutine(Fade(source.volume, 0f, duration));
+            StartCoroutine(FadeSource(source, source.volume, 0f, duration));
     }
 
     public System.Collections.IEnumerator Fade(float startVolume, float targetVolume, float duration)
     {
         float time = 0f;
-        while (time < 1f)
+        while (time < duration)
         {
+            time += Time.deltaTime;
             float fadeValue = Mathf.Clamp01(time / duration);
             foreach (AudioSource source in audioSources)
                 source.volume = Mathf.Lerp(startVolume,
-                                           targetVolume / maxVolumes[audioSources.IndexOf(source)],
+                                           targetVolume,
                                            fadeValue);
+            yield return null;
+        }
+    }
+
+    private System.Collections.IEnumerator FadeSource(AudioSource source, float startVolume, float targetVolume, float duration)
+    {
+        float time = 0f;
+        while (time < duration)
+        {
             time += Time.deltaTime;
+            source.volume = Mathf.Lerp(startVolume, targetVolume, Mathf.Clamp01(time / duration));
             yield return null;
         }
     }
