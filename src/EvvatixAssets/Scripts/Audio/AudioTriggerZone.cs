@@ -98,7 +98,7 @@ public class AudioTriggerZone : TriggerZone
 	        var state = QuestState.Inactive;
 	        if (QuestData.QuestStateDictionary.ContainsKey(activeConditionQuest.guid))
 		        state = QuestData.QuestStateDictionary[activeConditionQuest.guid];
-            if (state == QuestState.Inactive || state == QuestState.Active)
+            if (state == QuestState.Inactive)
                 return false;
         }
         
