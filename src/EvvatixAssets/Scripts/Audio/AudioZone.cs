@@ -8,22 +8,22 @@ public class AudioZone : MonoBehaviour
 	[SerializeField] public Vector3 fadeInDistances;
 
 	#region Touch corners, for gizmos and player detection
-	public Vector3 InnerBackBottomLeft => transform.TransformPoint(new Vector3( -transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2 * -1));
-	public Vector3 InnerBackBottomRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2 * -1));
-	public Vector3 InnerBackTopLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2 * -1));
-	public Vector3 InnerBackTopRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2 * -1 ));
-	public Vector3 InnerFrontBottomLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2));
-	public Vector3 InnerFrontBottomRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2));
-	public Vector3 InnerFrontTopLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2));
-	public Vector3 InnerFrontTopRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2));
-	public Vector3 OuterBackBottomLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
-	public Vector3 OuterBackBottomRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
-	public Vector3 OuterBackTopLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
-	public Vector3 OuterBackTopRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
-	public Vector3 OuterFrontBottomLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
-	public Vector3 OuterFrontBottomRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
-	public Vector3 OuterFrontTopLeft => transform.TransformPoint(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
-	public Vector3 OuterFrontTopRight => transform.TransformPoint(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
+	public Vector3 InnerBackBottomLeft => transform.position + transform.TransformDirection(new Vector3( -transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2 * -1));
+	public Vector3 InnerBackBottomRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2 * -1));
+	public Vector3 InnerBackTopLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2 * -1));
+	public Vector3 InnerBackTopRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2 * -1 ));
+	public Vector3 InnerFrontBottomLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2));
+	public Vector3 InnerFrontBottomRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2, -transform.localScale.y / 2, transform.localScale.z / 2));
+	public Vector3 InnerFrontTopLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2));
+	public Vector3 InnerFrontTopRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2, transform.localScale.y / 2, transform.localScale.z / 2));
+	public Vector3 OuterBackBottomLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
+	public Vector3 OuterBackBottomRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
+	public Vector3 OuterBackTopLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
+	public Vector3 OuterBackTopRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 * -1 - fadeInDistances.z));
+	public Vector3 OuterFrontBottomLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
+	public Vector3 OuterFrontBottomRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, -transform.localScale.y / 2 - fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
+	public Vector3 OuterFrontTopLeft => transform.position + transform.TransformDirection(new Vector3(-transform.localScale.x / 2 - fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
+	public Vector3 OuterFrontTopRight => transform.position + transform.TransformDirection(new Vector3(transform.localScale.x / 2 + fadeInDistances.x, transform.localScale.y / 2 + fadeInDistances.y, transform.localScale.z / 2 + fadeInDistances.z));
 	#endregion
 
 	public void Start()
@@ -58,7 +58,7 @@ public class AudioZone : MonoBehaviour
                                                 Mathf.Abs(pos.z - InnerFrontTopRight.z) / fadeInDistances.z);
                         float val = Mathf.Min(valX, valY, valZ);
                         audioCollection.Unmute();
-                        audioCollection.SetVolume(val);
+                        audioCollection.SetVolume(1 - val);
                 } else {
                     audioCollection.Mute();
                 }
