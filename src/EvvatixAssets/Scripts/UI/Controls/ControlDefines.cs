@@ -48,7 +48,7 @@ public class ControlDefines : ScriptableObject
             for (var j = 0; j < Enum.GetValues(typeof(Rewired.AxisRange)).Length; j++)
             {
                 // iterate across map categories
-                for (var k = 0; k < Rewired.ReInput.mapping.MapCategories.Count; k++)
+                for (var k = -1; k < Rewired.ReInput.mapping.MapCategories.Count; k++)
                 {
                     // get each controller
                     foreach (var controllerDefine in controllerDefines)
@@ -81,7 +81,7 @@ public class ControlDefines : ScriptableObject
         if (Rewired.ReInput.controllers.IsControllerAttachedToPlayer(GameManager.instance.ReferencedPlayer.name, Rewired.ControllerType.Keyboard))
             currentController = KEYBOARD_INDEX;
         else if (Rewired.ReInput.controllers.IsControllerAttachedToPlayer(GameManager.instance.ReferencedPlayer.name, Rewired.ControllerType.Joystick))
-            currentController = Rewired.ReInput.controllers.GetCustomController(GameManager.instance.ReferencedPlayer.name, "Xbox Controller").deviceIndex;
+            currentController = (int)Rewired.ControllerType.Joystick;
         else
             currentController = -1;
     }
