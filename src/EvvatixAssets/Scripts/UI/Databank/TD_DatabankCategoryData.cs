@@ -54,7 +54,7 @@ public class DatabankCategoryData : UniqueIdScriptableObject
     
     public void ToggleCollapse()
     {
-        if (!collapseMe)
+        if (collapseChildren)
         {
             for (int i = 0; i < collapsedCategories.Count; i++)
             {
@@ -86,15 +86,19 @@ public class DatabankCategoryData : UniqueIdScriptableObject
             if (!Application.isPlaying)
                 return 0;
 
-            var topParent = parent;
-            if (parent.parent != null)
+            var topParent = this;
+            if (topParent.parent != null)
             {
                 topParent = parent;
                 while (topParent.parent != null)
                     topParent = topParent.parent;
             }
             
-            var totalEntries = DatabankEntryData.ALL_ENTRIES.FindAll(e => e.category == this || e.category.topCategory && e.category.guid == topParent.guid);
+            var totalEntries = DatabankEntryData.ALL_ENTRIES.FindAll(e => e.category.guid == guid
+                || e.category.parent != null && e.category.parent.guid == guid
+                || e.category.parent != null && e.category.parent.parent != null && e.category.parent.parent.guid == guid);
+            if (totalEntries.Count == 0)
+                return 0;
             int percent = (int)(NumDiscoveredEntries() / (float)totalEntries.Count * 100f);
             return percent;
         }
