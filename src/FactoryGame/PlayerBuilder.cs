@@ -127,9 +127,7 @@ public partial class PlayerBuilder : MonoBehaviour
         }
         set
         {
-            _yawRotation = ((value & 0x80000003) != 0
-                ? ((((value < 0 ? (value + 1) : value) / 4) << 2) + ((value & 1) == 1 ? 2 : 0) + (0)) 
-                : value);
+            _yawRotation = value;
             RefreshRotationQuaternion();
         }
     }
@@ -427,13 +425,13 @@ public partial class PlayerBuilder : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void DeconstructionUpdate()
     {
+        targetDeconstructables ??= new List<GenericMachineInstanceRef>();
+        targetDeconstructables.Clear();
         if (!_hasRaycastHit)
         {
             return;
         }
         CheckTargetLogisticsObject();
-        targetDeconstructables ??= new List<GenericMachineInstanceRef>();
-        targetDeconstructables.Clear();
         if (_targetInteractionMachineRef.IsValid())
         {
             TrackCables(new HashSet<GenericMachineInstanceRef> { _targetInteractionMachineRef });
@@ -518,7 +516,7 @@ public partial class PlayerBuilder : MonoBehaviour
         }
         if (input.UsePressed && InEraseMode && HasTargetDeconstructable(out _))
         {
-            EraseMachineAction erase = new EraseMachineAction { info = new EraseMachineInfo { machineIDs = targetDeconstructables.ConvertAll(machine => machine.instanceId).ToArray() } };
+            EraseMachineAction erase = new EraseMachineAction { info = new EraseMachineInfo { machineIDs = targetDeconstructables.Where(machine => machine.GetCommonInfo().canErase).Select(machine => machine.instanceId).ToArray() } };
             erase.ProcessOnHost(null);
             targetDeconstructables.Clear();
         }

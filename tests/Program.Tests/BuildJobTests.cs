@@ -46,6 +46,16 @@ public class BuildJobTests
 
     static void AimAtCell(Vector3Int cell) => Aim((Vector3)cell + new Vector3(0.5f, 0f, 0.5f), Vector3.up);
 
+    /// <summary>Use in erase mode: the frame reads Use while the stand-in's raycast hits nothing, so the hit is supplied after it and the builder's input step runs with it.</summary>
+    internal static void EraseAt(Vector3 point)
+    {
+        InputQueue.Press("Use");
+        EngineLoop.RunFrame();
+        Aim(point, Vector3.up);
+        Player.instance.builder.ProcessInput();
+        EngineLoop.RunFrame();
+    }
+
     static int Count(BuilderInfo info) => Count(info.uniqueId);
 
     static GenericMachineInstanceRef MachineAt(Vector3Int cell) => WorldGrid.inst.GetMachineInstanceRefAt(cell);
@@ -61,8 +71,7 @@ public class BuildJobTests
         Assert.DoesNotContain(held, stack => stack.count == 0);
         var expected = held.Append((id: machine.builderInfo.uniqueId, count: 1)).Select(stack => (stack.id, Count(stack.id) + stack.count)).ToList();
         Press("Erase");
-        Aim((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
-        Press("Use");
+        EraseAt((Vector3)machine.GetGridInfo().gridMax + new Vector3(0.5f, 1f, 0.5f));
         Press("Erase");
         Assert.Equal(expected, expected.Select(stack => (stack.id, Count(stack.id))));
     }
@@ -136,11 +145,10 @@ public class BuildJobTests
         Press("Use");
         Assert.Equal((belts - 5, false), (Count(conveyor), MachineAt(turned[0] + Vector3Int.left).IsValid()));
         Press("Erase");
-        foreach (var cell in turned)
-        {
-            Aim((Vector3)cell + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
-            Press("Use");
-        }
+        Aim((Vector3)turned[0] + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
+        Press("Use");
+        Assert.Equal(belts - 5, Count(conveyor));
+        foreach (var cell in turned) EraseAt((Vector3)cell + new Vector3(0.5f, 1f, 0.5f));
         Press("Erase");
         Frames(1);
         Assert.Equal(belts, Count(conveyor));
@@ -212,8 +220,7 @@ public class BuildJobTests
             Assert.True(Player.instance.builder.InEraseMode);
             var machine = MachineAt(firstCell);
             var erased = machine.GetGridInfo();
-            Aim((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
-            Press("Use");
+            EraseAt((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f));
             Assert.Equal(1, Count(first));
             Assert.DoesNotContain(smelted, stack => stack.Item2 == 0);
             Assert.Equal(expected, expected.Select(stack => (stack.id, Count(stack.id))));
@@ -328,8 +335,7 @@ public class BuildJobTests
             Assert.Equal((info, count - 1), (MachineAt(cell).builderInfo, Count(info)));
             var (erased, items) = (MachineAt(cell).GetGridInfo(), Items());
             Press("Erase");
-            Aim((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
-            Press("Use");
+            EraseAt((Vector3)erased.gridMax + new Vector3(0.5f, 1f, 0.5f));
             Press("Erase");
             Frames(1);
             Assert.Equal((count, items + 1), (Count(info), Items()));
@@ -353,8 +359,7 @@ public class BuildJobTests
         Assert.True(kept.Get().pairedDepot.IsValid());
         var box = MachineAt(pair[0]).GetGridInfo();
         Press("Erase");
-        Aim((Vector3)box.gridMax + new Vector3(0.5f, 1f, 0.5f), Vector3.up);
-        Press("Use");
+        EraseAt((Vector3)box.gridMax + new Vector3(0.5f, 1f, 0.5f));
         Press("Erase");
         Assert.Equal((1, 1), (Count(depot), Count(track)));
         Assert.False(AnyCellTaken(box));

@@ -109,6 +109,7 @@ public class EquipmentJobTests
         {
             Aim(apart + Vector3Int.up);
             Press(key);
+            if (key == "Use") { Aim(apart + Vector3Int.up); player.builder.ProcessInput(); }
             EngineLoop.RunFrame();
         }
         Assert.Equal(1, Count(charge.uniqueId));

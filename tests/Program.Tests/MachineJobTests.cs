@@ -676,11 +676,15 @@ public class MachineJobTests
     static void BuildAt(Vector3 point, string key = "Use")
     {
         var builder = Player.instance.builder;
+        if (builder.InEraseMode)
+        {
+            BuildJobTests.EraseAt(point);
+            return;
+        }
         builder._hasRaycastHit = true;
         builder._currentAimTarget = point;
         builder._currentAimNormal = Vector3.up;
-        if (builder.InEraseMode) builder.DeconstructionUpdate();
-        else builder.UpdatePlacement();
+        builder.UpdatePlacement();
         Press(key);
     }
 
