@@ -313,7 +313,7 @@ public class TerrainManipulator_TunnelMode : TerrainManipulatorMode
 
     public Vector3 GetCenterPoint_HorizontalAim(out Vector3Int intMin, out Vector3Int intMax, bool setLockPlane=false)
     {
-        Vector3 centerPt = new Vector3();
+        Vector3 centerPt = aimTarget.transform.position;
         intMin = new Vector3Int();
         intMax = new Vector3Int();
         if (currentShape == Shape.Sphere)
