@@ -98,6 +98,8 @@ public class KnowledgePanelUI : MonoBehaviour
 
     private float offsetY;
     private bool  darkBg;
+
+    private readonly Dictionary<RectTransform, float> statisticBaseHeights = new Dictionary<RectTransform, float>();
     
     public void Set(KnowledgePanelEntryData data)
     {
@@ -331,16 +333,23 @@ public class KnowledgePanelUI : MonoBehaviour
         // sets the height of the statistic section depending on the height of the value it contains - the value typically starts as one line of text and increases depending upon length of value
         float yVal;
 
+        var sectionXfm = sectionCg.GetComponent<RectTransform>();
+        if (!statisticBaseHeights.TryGetValue(sectionXfm, out var baseHeight))
+        {
+            baseHeight = sectionXfm.sizeDelta.y;
+            statisticBaseHeights[sectionXfm] = baseHeight;
+        }
+
         if (@field.text.Length > statisticFieldHeightThreshold)
         {
             var deltaHeight = @field.text.Length / statisticFieldHeightThreshold;
-            yVal = sectionCg.GetComponent<RectTransform>().sizeDelta.y * (deltaHeight + 0.9f);
+            yVal = baseHeight * (deltaHeight + 0.9f);
             sectionCg.GetComponent<RectTransform>().sizeDelta =
                 new Vector2(sectionCg.GetComponent<RectTransform>().sizeDelta.x, yVal);
         }
         else
         {
-            yVal = sectionCg.GetComponent<RectTransform>().sizeDelta.y * 1.0f;
+            yVal = baseHeight * 1.0f;
             sectionCg.GetComponent<RectTransform>().sizeDelta =
                 new Vector2(sectionCg.GetComponent<RectTransform>().sizeDelta.x, yVal);
         }
