@@ -215,7 +215,9 @@ public partial class ConveyorBuilder : ProceduralBuilder
       StartNewChain();
 
       //after we've added the chain data, we need to include the last rotation in the system...
-      beltBuildInfo.chainData.Last().ApplyRotationBefore(startRot);
+      var rotated = beltBuildInfo.chainData[beltBuildInfo.chainData.Count - 1];
+      rotated.ApplyRotationBefore(startRot);
+      beltBuildInfo.chainData[beltBuildInfo.chainData.Count - 1] = rotated;
       UpdateChainData();
       ClearTempBelts(beltBuildInfo.ownerID);
     }
@@ -638,7 +640,7 @@ public partial class ConveyorBuilder : ProceduralBuilder
     }
     var distToMove = Vector3Int.RoundToInt((_initialPos - (checkPos)).RoundToInt());
     gridBox.position = _initialPos - (checkPos - _initialPos);
-    gridBox.position.AddTo(Vector3.up * 1);
+    gridBox.position += Vector3.up * 1;
     lineAxis.SetPosition(0, gridBox.position);
     gridBox.localEulerAngles = new Vector3(0, curYawRotation, 0);
     endPoint = endPoint.RoundToInt() - Mathf.RoundToInt(gridBox.localScale.x) * distToMove; // undo the belt path changing!
