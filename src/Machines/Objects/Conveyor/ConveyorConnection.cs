@@ -39,7 +39,7 @@ public struct ConveyorConnection : IEquatable<GenericMachineInstanceRef>, IEquat
   public ConveyorConnection(MachineInstanceRef<TransitDepotInstance> depotRef, Vector3Int connectionPoint) : this()
   {
     machineRef = depotRef;
-    connectorIndex = Mathf.RoundToInt(connectionPoint.magnitude);
+    connectorIndex = unchecked((connectionPoint.x * 73856093) ^ (connectionPoint.y * 19349663) ^ (connectionPoint.z * 83492791));
   }
 
   public ref T Get<T>() where T : struct, IMachineInstance<T>
