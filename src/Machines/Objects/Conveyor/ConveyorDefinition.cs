@@ -249,7 +249,7 @@ public partial class ConveyorDefinition : MachineDefinition<ConveyorInstance, Co
       return null;
     }
     var ret = new List<ResTransportData>();
-    for (int i = 0; i < inst.myLength; i++)
+    for (int i = 0; i < inst.curResCount; i++)
     {
       ref var stateEl = ref entries[i];
       if (stateEl.amount < 0)
