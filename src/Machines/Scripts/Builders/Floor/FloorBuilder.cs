@@ -359,10 +359,10 @@ public class FloorBuilder : ProceduralBuilder
 		switch (myCurrentPerspective)
 		{
 			case PlayerBuilder.Perspective.Rotation:
-				ret = Vector3.Slerp(startPoint, endPoint, 1.0f * (index + 1) / numActiveHolograms);
+				ret = Vector3.Lerp(startPoint, endPoint, 1.0f * (index + 1) / numActiveHolograms);
 				break;
 			default:
-				ret = Vector3.Slerp(startPoint, endPoint, 1.0f * (index + 1) / numActiveHolograms);
+				ret = Vector3.Lerp(startPoint, endPoint, 1.0f * (index + 1) / numActiveHolograms);
 				break;
 		}
 
