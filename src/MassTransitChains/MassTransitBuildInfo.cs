@@ -22,6 +22,15 @@ public class MassTransitBuildInfo : SimpleBuildInfo {
         ret.rotation = rotation;
         ret.machineId = machineId;
         ret.cableStartPoint = cableStartPoint;
+        ret.overrideHeight = overrideHeight;
+        ret.nextCableChainPoint = nextCableChainPoint;
+        ret.useCableChain = useCableChain;
+        ret.erasedCableId = erasedCableId;
+        ret.cableIds = cableIds == null ? null : new List<uint>(cableIds);
+        ret.cableConnections = cableConnections == null ? null : new List<uint>(cableConnections);
+        ret.cableConnectionSides = cableConnectionSides == null ? null : new List<bool>(cableConnectionSides);
+        ret.canSplit = canSplit;
+        ret.Quantity = Quantity;
         return ret;
     }
 
