@@ -318,15 +318,16 @@ public static class WELVEREL_Utils
         float mid = (start + end) / 2f, retLen;
         Vector3 midPt = Bezier(ptA, ctrlA, ctrlB, ptB, mid),
             endPt = Bezier(ptA, ctrlA, ctrlB, ptB, end),
-            v1 = (startPos - midPt), v2 = (endPt - midPt);
+            v1 = (startPos - midPt), v2 = (endPt - midPt),
+            startPt = startPos;
 
         endPos = endPt;
         retLen = v1.magnitude + v2.magnitude;
 
         if (retLen < 0.01f || Vector3.Dot(v1.normalized, v2.normalized) < -0.999f) return retLen;
 
-        retLen = GetBezierLengthHelper(ptA, ctrlA, ctrlB, ptB, start, mid, startPos, out endPos) +
-                GetBezierLengthHelper(ptA, ctrlA, ctrlB, ptB, mid, end, endPos, out endPos);
+        retLen = GetBezierLengthHelper(ptA, ctrlA, ctrlB, ptB, start, mid, startPt, out Vector3 midPos) +
+                GetBezierLengthHelper(ptA, ctrlA, ctrlB, ptB, mid, end, midPos, out endPos);
 
         return retLen;
     }
@@ -375,9 +376,9 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static int GridDistance(this in Vector3Int me, in Vector3Int other)
     {
-        int xDiff = Mathf.Abs(Mathf.Abs(me.x) - Mathf.Abs(other.x));
-        int yDiff = Mathf.Abs(Mathf.Abs(me.y) - Mathf.Abs(other.y));
-        int zDiff = Mathf.Abs(Mathf.Abs(me.z) - Mathf.Abs(other.z));
+        int xDiff = Mathf.Abs(me.x - other.x);
+        int yDiff = Mathf.Abs(me.y - other.y);
+        int zDiff = Mathf.Abs(me.z - other.z);
 
         return xDiff + yDiff + zDiff;
     }
@@ -637,12 +638,12 @@ public static class WELVEREL_Utils
         float m00 = m.m00 * invScaleX,
             m11 = m.m11 * invScaleY,
             m22 = m.m22 * invScaleZ,
-            m10 = m.m10 * invScaleY,
-            m01 = m.m01 * invScaleX,
-            m20 = m.m20 * invScaleZ,
-            m02 = m.m02 * invScaleX,
-            m21 = m.m21 * invScaleZ,
-            m12 = m.m12 * invScaleY;
+            m10 = m.m10 * invScaleX,
+            m01 = m.m01 * invScaleY,
+            m20 = m.m20 * invScaleX,
+            m02 = m.m02 * invScaleZ,
+            m21 = m.m21 * invScaleY,
+            m12 = m.m12 * invScaleZ;
 
         float w, x, y, z;
 
@@ -758,7 +759,7 @@ public static class WELVEREL_Utils
     {
         transform.localScale = matrix.GetScaleFromMatrix();
         transform.rotation = matrix.GetRotationFromMatrix(transform.localScale);
-        transform.localPosition = new Vector3(matrix.m03, matrix.m13, matrix.m23);
+        transform.position = new Vector3(matrix.m03, matrix.m13, matrix.m23);
     }
 
 
@@ -803,17 +804,17 @@ public static class WELVEREL_Utils
         // Build the rotation matrix directly (Yaw (Y), Pitch (X), Roll (Z) ordering)
         Matrix4x4 result = new Matrix4x4();
         result.m00 = (cy * cz + sy * sx * sz) * scale.x;
-        result.m01 = (cx * sz) * scale.x;
-        result.m02 = (-sy * cz + cy * sx * sz) * scale.x;
+        result.m01 = (cx * sz) * scale.y;
+        result.m02 = (-sy * cz + cy * sx * sz) * scale.z;
         result.m03 = position.x;
 
-        result.m10 = (-cy * sz + sy * sx * cz) * scale.y;
+        result.m10 = (-cy * sz + sy * sx * cz) * scale.x;
         result.m11 = (cx * cz) * scale.y;
-        result.m12 = (sy * sz + cy * sx * cz) * scale.y;
+        result.m12 = (sy * sz + cy * sx * cz) * scale.z;
         result.m13 = position.y;
 
-        result.m20 = (sy * cx) * scale.z;
-        result.m21 = (-sx) * scale.z;
+        result.m20 = (sy * cx) * scale.x;
+        result.m21 = (-sx) * scale.y;
         result.m22 = (cy * cx) * scale.z;
         result.m23 = position.z;
 
@@ -834,18 +835,18 @@ public static class WELVEREL_Utils
         // Build the rotation matrix
         Matrix4x4 result = new Matrix4x4();
         result.m00 = (axis.x * xt + c) * scale.x;
-        result.m01 = (axis.x * yt - zs) * scale.x;
-        result.m02 = (axis.x * zt + ys) * scale.x;
+        result.m01 = (axis.x * yt - zs) * scale.y;
+        result.m02 = (axis.x * zt + ys) * scale.z;
         result.m03 = position.x;
 
-        result.m10 = (axis.y * xt + zs) * scale.y;
+        result.m10 = (axis.y * xt + zs) * scale.x;
         result.m11 = (axis.y * yt + c) * scale.y;
-        result.m12 = (axis.y * zt - xs) * scale.y;
+        result.m12 = (axis.y * zt - xs) * scale.z;
         result.m13 = position.y;
 
 
-        result.m20 = (axis.z * xt - ys) * scale.z;
-        result.m21 = (axis.z * yt + xs) * scale.z;
+        result.m20 = (axis.z * xt - ys) * scale.x;
+        result.m21 = (axis.z * yt + xs) * scale.y;
         result.m22 = (axis.z * zt + c) * scale.z;
         result.m23 = position.z;
 
@@ -1892,7 +1893,11 @@ public static class WELVEREL_Utils
         using (MemoryStream currentStream = new MemoryStream(bytesToDecompress))
         using (DeflateStream decompressStream = new DeflateStream(currentStream, CompressionMode.Decompress))
         {
-            decompressStream.Read(decompressedBytes, 0, maxSize);
+            int totalRead = 0, bytesRead;
+            while (totalRead < maxSize && (bytesRead = decompressStream.Read(decompressedBytes, totalRead, maxSize - totalRead)) > 0)
+            {
+                totalRead += bytesRead;
+            }
         }
     }
     #endregion
@@ -2694,8 +2699,9 @@ public static class WELVEREL_Utils
 
             while (mainThreadCalls.Count > 0)
             {
-                mainThreadCalls[0]();
+                Action call = mainThreadCalls[0];
                 mainThreadCalls.RemoveAt(0);
+                call();
             }
         }
     }
@@ -2703,7 +2709,7 @@ public static class WELVEREL_Utils
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void CallOnMainThread(Action a)
     {
-        if (a.Target as UnityEngine.Object == null && System.Threading.Thread.CurrentThread.ManagedThreadId != mainThreadId)
+        if (System.Threading.Thread.CurrentThread.ManagedThreadId != mainThreadId)
         {
             lock (mainThreadCalls)
             {
