@@ -156,7 +156,7 @@ public class NetworkConnector : MonoBehaviour
         {
             NetworkLogger.Log(string.Format("NetworkConnector::ConnectAsHost, lobbyConnector config: {0} useSteam={1} useEpic={2}", NetworkConnector.instance.lobbyConnectorReference.isConfigured, NetworkConnector.instance.lobbyConnector.useSteam, NetworkConnector.instance.lobbyConnector.useEpic), 2);
         }
-        if (NetworkConnector.instance.lobbyConnector.useSteam && PlatformManager.instance.platformLobby.CurrentLobby.IsValid)
+        if (NetworkConnector.instance.lobbyConnector.useSteam && PlatformManager.instance.platformLobby.CurrentLobby != null && PlatformManager.instance.platformLobby.CurrentLobby.IsValid)
         {
             NetworkLogger.Log("Going to start steam lobby host", 2);
             NetworkServer.StartSteamHost();
@@ -238,7 +238,7 @@ public class NetworkConnector : MonoBehaviour
         NetworkLogger.Log("Connecting to lobby host...", 2);
         NetworkConnector.isClient = true;
         NetworkLogger.Log(string.Format("NetworkConnector::ConnectAsClient, lobbyConnector config: {0} useSteam={1} useEpic={2}", NetworkConnector.instance.lobbyConnectorReference.isConfigured, NetworkConnector.instance.lobbyConnector.useSteam, NetworkConnector.instance.lobbyConnector.useEpic), 2);
-        if (NetworkConnector.instance.lobbyConnector.useSteam && PlatformManager.instance.platformLobby.CurrentLobby.IsValid)
+        if (NetworkConnector.instance.lobbyConnector.useSteam && PlatformManager.instance.platformLobby.CurrentLobby != null && PlatformManager.instance.platformLobby.CurrentLobby.IsValid)
         {
             NetworkLogger.Log("Going to start steam lobby client", 2);
             NetworkClient.StartSteamClient(Convert.ToInt32(NetworkConnector.Lobby.PlatformLobbyId));
