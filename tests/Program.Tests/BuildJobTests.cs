@@ -239,7 +239,7 @@ public class BuildJobTests
             Assert.Equal((rotation + 1) % 4, MachineAt(lastCell).GetGridInfo().rotationIndex);
         }
 
-        DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f), new Vector3(24.5f, 2f, 24.5f));
+        DigOre(new Vector3(5.5f, 3f, 5.5f), new Vector3(5.5f, 3f, 6.5f), new Vector3(8.5f, 3f, 5.5f), new Vector3(8.5f, 3f, 6.5f), new Vector3(10.5f, 3f, 5.5f), new Vector3(10.5f, 3f, 6.5f), new Vector3(15.5f, 3f, 5.5f), new Vector3(15.5f, 3f, 6.5f), new Vector3(16.5f, 3f, 5.5f), new Vector3(16.5f, 3f, 6.5f), new Vector3(24.5f, 2f, 24.5f));
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(part);
         var (chestAt, beltEnd, assemblerAt) = (new Vector3Int(2010, 0, 1996), new Vector3Int(2011, 0, 2001), new Vector3Int(2016, 0, 2000));
         foreach (var info in new BuilderInfo[] { Shipped<ChestDefinition>(), Shipped<InserterDefinition>() }) Craft(info.uniqueId);

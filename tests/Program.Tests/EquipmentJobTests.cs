@@ -68,20 +68,20 @@ public class EquipmentJobTests
         Assert.Equal(50, Filled());
         Press("Use");
         Dig(mole, new Vector3(28.5f, 2f, 28.5f));
-        Assert.Equal(100, Filled());
+        Assert.Equal(59, Filled());
         Dig(mole, new Vector3(28.5f, 2f, 28.5f));
-        Assert.Equal(100, Filled());
+        Assert.Equal(59, Filled());
         Press("SwapVariation");
         Assert.Equal(TerrainManipulator.Mode.Subtract, mole.currentMode);
         Press("Use");
         Dig(mole, new Vector3(5.5f, 4f, 5.5f));
         Dig(mole, new Vector3(15.5f, 4f, 5.5f));
-        Assert.Equal(21 + 31, Count(1));
-        Assert.Equal(11 + 31, Count(2));
-        Assert.Equal(0, VoxelandManager.instance.voxeland.mat[5, 1, 5]);
+        Assert.Equal(21 + 17, Count(1));
+        Assert.Equal(11 + 17, Count(2));
+        Assert.Equal(0, VoxelandManager.instance.voxeland.mat[5, 2, 5]);
         Dig(mole, new Vector3(40.5f, 20f, 40.5f));
         Dig(mole, new Vector3(0.5f, 2f, 0.5f));
-        Assert.Equal(11 + 31, Count(2));
+        Assert.Equal(11 + 17, Count(2));
         Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(1, 1, 1)));
 
         var drill = Build<DrillInstance, DrillDefinition>(new Vector3Int(8, 2, 4));
@@ -167,7 +167,7 @@ public class EquipmentJobTests
                 Press("SwapVariation");
                 Press("Use");
                 Dig(Player.instance.equipment.GetAllEquipment<TerrainManipulator>().Single(), new Vector3(15.5f, 4f, 5.5f));
-                Assert.Equal((21, 10 + 32), (Count(1), Count(2)));
+                Assert.Equal((21, 10 + 18), (Count(1), Count(2)));
 
                 int coal = Player.instance.inventory.myInv.GetFirstSlotWithResource(3, out _), last = Player.instance.inventory.myInv.myStacks.Length - 1;
                 UIManager.instance.OpenMachineMenu(WorldGrid.inst.GetMachineInstanceRefAt(smelterCell));

@@ -432,7 +432,7 @@ public class MachineJobTests
         var smelters = new[] { BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(400, 0, 410)), BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(410, 0, 410)) };
         InTheMenu(smelters[0], (smelterMenu.playerInventoryUI, Slot(3), false), (smelterMenu.playerInventoryUI, Slot(1), false));
         InTheMenu(smelters[1], (smelterMenu.playerInventoryUI, Slot(3), false), (smelterMenu.playerInventoryUI, Slot(2), true));
-        BuildJobTests.DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f));
+        BuildJobTests.DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f));
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
         var built = new BuilderInfo[] { Shipped<RepairableElevatorDefinition>(), Shipped<PlanterDefinition>(), Shipped<ProductionTerminalDefinition>(), Shipped<ResourceGateDefinition>() }
             .Select((info, i) => { Craft(info); return BuiltAt(info, new Vector3Int(401 + 10 * i, 0, 400)); }).ToArray();
@@ -481,7 +481,7 @@ public class MachineJobTests
         Assert.True(Count(8) > 0);
 
         InTheMenu(terminal, (terminalMenu.playerInventoryUI, Slot(1), true));
-        Assert.Equal((17, 0), (Count(1), terminal.GetInventory(0).GetResourceCount(1)));
+        Assert.Equal((21, 0), (Count(1), terminal.GetInventory(0).GetResourceCount(1)));
         InTheMenu(elevator, (elevatorMenu.playerInventoryUI, Slot(6), true));
         Assert.False(repair.CompleteRepair());
         InTheMenu(elevator, (elevatorMenu.playerInventoryUI, Slot(7), true));
@@ -501,7 +501,7 @@ public class MachineJobTests
             Frames(2);
             foreach (int part in new[] { 1, 6, 7 }.Where(part => Count(part) > 0)) Click(gateMenu.playerInventoryUI, Slot(part));
             Click(gateMenu.inputInventoryUI, 0);
-            Assert.Equal((7, 0, 0, shown), (Count(1), Count(6), Count(7), gateMenu.upgradeResourceList.text));
+            Assert.Equal((11, 0, 0, shown), (Count(1), Count(6), Count(7), gateMenu.upgradeResourceList.text));
             gateMenu.mouseUpgradeButton.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
             Assert.Equal((shown, wires == 6), (gateMenu.upgradeResourceList.text, done.activeSelf));
             Press("Escape");

@@ -73,7 +73,7 @@ public class MOLEActionInfo : NetworkActionInfo
             case Shape.Cube:
                 {
                     this.currentSize = 2 * this.currentSize + 1;
-                    this.currentSize = Mathf.RoundToInt(this.currentSize / 2f);
+                    this.currentSize = Mathf.FloorToInt(this.currentSize / 2f);
 
                     this.intMin = new Vector3Int((int)this.centerPt.x, (int)this.centerPt.y, (int)this.centerPt.z) - new Vector3Int(this.currentSize, this.currentSize, this.currentSize);
                     this.intMax = new Vector3Int((int)this.centerPt.x, (int)this.centerPt.y, (int)this.centerPt.z) + new Vector3Int(this.currentSize, this.currentSize, this.currentSize);
