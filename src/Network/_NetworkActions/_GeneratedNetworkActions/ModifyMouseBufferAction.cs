@@ -27,7 +27,7 @@ public class ModifyMouseBufferAction : NetworkAction
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override MouseBufferChange GetMouseBufferChange()
 	{
-		return new MouseBufferChange { resID = this.resID, deltaQuantity = this.quantity };
+		return new MouseBufferChange { resID = this.resID, deltaQuantity = this.isPickup ? this.quantity : -this.quantity };
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override List<NetworkInventorySlot> GetPlayerInventoryChanges()
