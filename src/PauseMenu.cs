@@ -133,8 +133,8 @@ public class PauseMenu : UIMenu
 	{
 		base.Start();
 
-		ReInput.ControllerConnectedEvent += args => HandleControllerChanged();
-		ReInput.ControllerDisconnectedEvent += args => HandleControllerChanged();
+		ReInput.ControllerConnectedEvent += OnControllerStatusChanged;
+		ReInput.ControllerDisconnectedEvent += OnControllerStatusChanged;
 		
 		indecesToskip = new HashSet<int>();
 		
@@ -143,8 +143,13 @@ public class PauseMenu : UIMenu
 
 	public void OnDestroy()
 	{
-		ReInput.ControllerConnectedEvent -= args => HandleControllerChanged();
-		ReInput.ControllerDisconnectedEvent -= args => HandleControllerChanged();
+		ReInput.ControllerConnectedEvent -= OnControllerStatusChanged;
+		ReInput.ControllerDisconnectedEvent -= OnControllerStatusChanged;
+	}
+
+	private void OnControllerStatusChanged(ControllerStatusChangedEventArgs args)
+	{
+		HandleControllerChanged();
 	}
 
 	public void HandleControllerChanged()
@@ -202,7 +207,7 @@ public class PauseMenu : UIMenu
 		
 		lastSaveUpdateTime = (uint)SaveState.GetMostRecentSave().playTime;
 		
-		RectTransform rect = saveEntries[saveFileSelectionIndex].transform as RectTransform;
+		RectTransform rect = saveFileSelectionIndex < saveEntries.Count ? saveEntries[saveFileSelectionIndex].transform as RectTransform : null;
 		if (force)
 			HardRefreshSaves();
 		else
@@ -668,7 +673,7 @@ public class PauseMenu : UIMenu
 				inSaveColumn = true;
 				saveEntries[saveFileSelectionIndex].Select();
 			}
-			else
+			else if (saveFileSelectionIndex < saveEntries.Count)
 			{
 				saveEntries[saveFileSelectionIndex].Deselect();
 			}
@@ -724,7 +729,7 @@ public class PauseMenu : UIMenu
 		
 		if (slotEntries != null && slotEntries.Count > 0)
 		{
-			float lerpProc = Mathf.Min(1f, Mathf.Max(0f, (float)(slotSelectionIndex - 5) / (float)(slotEntries.Count - 15)));
+			float lerpProc = slotEntries.Count > 15 ? Mathf.Min(1f, Mathf.Max(0f, (float)(slotSelectionIndex - 5) / (float)(slotEntries.Count - 15))) : 0f;
 
 			(xfmSlotEntries as RectTransform).localPosition = new Vector3((xfmSlotEntries as RectTransform).localPosition.x, lerpProc * ((xfmSlotEntries as RectTransform).rect.height - (savesGroup.transform as RectTransform).rect.height)	, (xfmSlotEntries as RectTransform).localPosition.z);
 		}
