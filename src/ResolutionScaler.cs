@@ -36,7 +36,7 @@ public partial class ResolutionScaler : MonoBehaviour {
 				var volumes = item.GetComponents<ResolutionScaler>();
 
 				for (int i = 0; i < volumes.Length; ++i) {
-					if (volumes[i] != null) continue;
+					if (volumes[i] == null) continue;
 					if (volumes[i] == this) break;
 
 					volumes[i] = (ResolutionScaler)item.gameObject.AddComponent(myCam.GetType());
