@@ -75,7 +75,7 @@ public class HighVoltageCableHologramData : StreamedHologramData
                 break;
         }
 
-        if (currentCableInstance != null && (currentCableInstance.attachPositions.Length < 1 || !hasStartSplitter))
+        if (currentCableInstance == null)
         {
             Debug.LogWarning("attach count must either: be at least 2 for spline knots, or...\ncount must be 1 when SplineControlFlags#SplineControlFlags_00000001 is not set.");
             return;
