@@ -168,9 +168,9 @@ public class ThirdPersonCameraController : MonoBehaviour
             bool isHit = Physics.SphereCast(origin, rs[i], (toAngle - fromAngle).normalized, out hit, camDistance, collisionDetection, QueryTriggerInteraction.Ignore);
 
             if (isHit && contributingWeight <= 0.02f) {
-                return hit.distance / Vector3.Distance(fromAngle, toAngle);
+                return hit.distance / camDistance;
             } else if(isHit) {
-                return GetMinHitDistance(camDistance, origin, startDirection, endDirection, minWeight, minWeight + ( maxWeight - minWeight ) * (contributingWeight / 2f), contributingWeight * contributingWeight, startingLengthMultiplier);
+                return GetMinHitDistance(camDistance, origin, startDirection, endDirection, minWeight, minWeight + ( maxWeight - minWeight ) * (contributingWeight / 2f), contributingWeight / 2f, startingLengthMultiplier);
             }
         }
 
@@ -219,6 +219,7 @@ public class ThirdPersonCameraController : MonoBehaviour
 
         if(VoxelManager._instance != null) {
             targetPosition = VoxelSafeTranslate(targetPosition, Vector3.zero, out tangentSpace);
+            tangentSpace = VoxelManager.instance.transform.position;
         } else {
             tangentSpace = VoxelManager.instance.transform.position;
         }
