@@ -287,7 +287,7 @@ public class CraftingQueue
                 throw new Exception("There is no resource with id " + productCount.resType);
             }
 
-            int stored = inventory.StoreResource(resData, productCount.quantity, allowPartialAdd: true);
+            int stored = inventory.StoreResource(resData, productCount.quantity, allowPartialAdd: false);
 
             if (stored < productCount.quantity)
             {
