@@ -171,7 +171,11 @@ public class ScreenJobTests
         Assert.Equal(3, tech.NumCoresAvailable(red));
         Assert.Equal(1f, Time.timeScale);
         ResearchAndSaveJobTests.ScanProp(unlocks[1], 3);
+        var prop = PropStreaming.PropStreamer.placedProps.GetComponentsInChildren<Frobbable>().Single(frobbable => frobbable.streamData.scannableData.unlock == unlocks[1]);
+        scanner.Scan(prop.lookup, prop.streamData.scannableData, true);
         Assert.Equal(8f, Time.timeScale);
+        EngineLoop.RunFrame();
+        Assert.Equal(1f, Time.timeScale);
         Press(hotkey);
         Assert.Equal(1f, Time.timeScale);
         Press(hotkey);

@@ -132,7 +132,7 @@ public class Scanner : Equipment
                 {
                     if (_isOn)
                     {
-                        if (!isUsing)
+                        if (hasScannableTarget)
                         {
                             StopUsing();
                         }
