@@ -8,8 +8,16 @@ public class CameraClippingPlaneCulling : MonoBehaviour
     [SerializeField] public float     maxClippingDistance    = 3;
     [SerializeField] public LayerMask collisionMask          = 1;
 
+    private float baseNearClipPlane;
+
+    public void Awake()
+    {
+        baseNearClipPlane = cam.nearClipPlane;
+    }
+
     public void LateUpdate()
     {
+        cam.nearClipPlane = baseNearClipPlane;
 	    var xPlus                   = cam.nearClipPlane * cam.aspect * cam.transform.right * numCasts.x;
 	    var yPlus                   = cam.nearClipPlane * cam.transform.up * numCasts.y;
 	    var bounds                  = cam.transform.position + cam.transform.forward * cam.nearClipPlane;
@@ -23,12 +31,13 @@ public class CameraClippingPlaneCulling : MonoBehaviour
 
                 pos += cam.transform.up * 10;
 
-				var ray = new Ray(pos, -cam.transform.up);
+				var ray = new Ray(pos, cam.transform.up);
 				ray.direction *= -1;
 		        
                 if (Physics.Raycast(ray, out var hit, maxClippingDistance, collisionMask)) {
                     var d = cam.nearClipPlane - hit.distance + 0.1f;
-                    cam.nearClipPlane = Mathf.Min(cam.nearClipPlane, d);
+                    if (d > 0)
+                        cam.nearClipPlane = Mathf.Min(cam.nearClipPlane, d);
                 }
 	        }
         }
