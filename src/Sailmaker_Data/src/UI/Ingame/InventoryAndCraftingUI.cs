@@ -203,7 +203,7 @@ public class InventoryAndCraftingUI : CarouselMenu
         bool hasKeyboardControl = !usingController;
         bpToolbarHold.alpha    = _isOverToolbar & hasKeyboardControl ? 1 : 0;
         bpToolbarHover.alpha   = _isOverToolbar & hasKeyboardControl ? 1 : 0;
-        Vector2Int pulledUpCoords = hasKeyboardControl ? _controllerCoordinates : new Vector2Int(1, inventoryPage._hotbarIndex % 5);// mouse control
+        Vector2Int pulledUpCoords = hasKeyboardControl ? new Vector2Int(1, inventoryPage._hotbarIndex % 5) : _controllerCoordinates;// mouse control
         _inventoryPage.SetSelectedCoordinates(pulledUpCoords.x, pulledUpCoords.y);
 
         ResourceInfo secondaryResource = recipePage._selectedRecipeUI.ReturnSecondaryInfo();
@@ -249,9 +249,6 @@ public class InventoryAndCraftingUI : CarouselMenu
         _inventoryPage.ResetBoth();
         _recipePage.ResetBoth();
 
-        _isOverToolbar = false;
-        _isOverInventory = false;
-        _isOverCrafting = false;
         _isHoveringOverInventory = this as InventoryAndCraftingUI is not null && menu as InventoryAndCraftingUI is not null;
 
         if (_isHoveringOverInventory)
@@ -274,6 +271,10 @@ public class InventoryAndCraftingUI : CarouselMenu
                         inventoryPage.SetSelected(_lastSelectedInfoIndex);
                 }
             }
+
+            _isOverToolbar = false;
+            _isOverInventory = false;
+            _isOverCrafting = false;
 
             SoftRefresh();
         }        
