@@ -105,6 +105,7 @@ public class AudioManager : MonoBehaviour
         if (playingOneShots.TryGetValue(eventReference, out var oneShot))
         {
             oneShot.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            oneShot.release();
             playingOneShots.Remove(eventReference);
         }
     }
