@@ -27,7 +27,7 @@ public class FirstPersonArmsSpring : MonoBehaviour
     public float lastYaw, lastPitch, yawVelocity, pitchVelocity;
     public void OnEnable()
     {
-        camHeightOffset = transform.position.y;
+        camHeightOffset = transform.localPosition.y;
         lastPitch = pitchPivot.transform.rotation.eulerAngles.x;
         lastYaw = yawPivot.transform.rotation.eulerAngles.y;
         lastRotSpeed = Vector3.zero;
