@@ -195,7 +195,7 @@ public class InventoryUI
 		get
 		{
 			Vector2Int dims = _tableDimensions;
-			if (dims.x == 0)
+			if (dims.x == 0 || dims.y == 0)
 			{
 				return 9;
 			}
@@ -312,9 +312,9 @@ public class InventoryUI
 		{
 			double posX = i % tableDimensions.x * 52;
 			Vector2Int dims = tableDimensions;
-			int rows = dims.y;
+			int rows = i / dims.x;
 			dims = tableDimensions;
-			double posY = (float)rows * 0.5f + (float)dims.y * 0.5f;
+			double posY = (float)dims.y * 0.5f - (float)rows;
 			Vector3 position = new Vector3((float)(posX - 110.0), (float)(posY * 52.0 - 26.0), 0f);
 			slots.Add(RectTransformPool.Get(gridComponent.slotPrefab, (BaseResourceGridUI)gridComponent, autoScale: false, position, false));
 		}
@@ -479,7 +479,7 @@ public class InventoryUI
 				{
 					resourceProcessor = ((ResourceMachine)parent).resourceProcessor;
 				}
-				if (resourceProcessor.parent is ResourceMachine)
+				if ((bool)resourceProcessor && resourceProcessor.parent is ResourceMachine)
 				{
 					resourceProcessor = ((ResourceMachine)resourceProcessor.parent).resourceProcessor;
 				}
@@ -529,7 +529,7 @@ public class InventoryUI
 				{
 					slots[i].canvas.enabled = false;
 				}
-				int shownCount = ((reference.hasInifiniteReource && reference.resInfo == info) ? reference.myStacks[0].count : reference.myStacks[adjustedIndex].count);
+				int shownCount = ((reference.hasInifiniteReource && reference.resInfo == info) ? reference.myStacks[0].count : ((reference.myStacks.Length > adjustedIndex) ? reference.myStacks[adjustedIndex].count : 0));
 				if (info == SaveState.GetResInfoFromId(0))
 				{
 					slots[i].count = "";
@@ -609,7 +609,7 @@ public class InventoryUI
 					slots[k].count = GameManager.ConvertBigNumbersToString(slotMax);
 					continue;
 				}
-				slots[k].count = GameManager.ConvertBigNumbersToString(slotResId) + "/" + GameManager.ConvertBigNumbersToString(slotMax);
+				slots[k].count = GameManager.ConvertBigNumbersToString(reference.myStacks[adjustedIndex].count) + "/" + GameManager.ConvertBigNumbersToString(slotMax);
 			}
 			return;
 		}
@@ -714,8 +714,8 @@ public class InventoryUI
 		ResourceInfo resourceInfo = (reference.hasOnlyOneResource ? reference.resInfo : SaveState.GetResInfoFromId(resId1));
 		int resId2 = ((reference.numSlots > slotNum2 && reference.numSlots != 0) ? reference.myStacks[slotNum2].id : 0);
 		ResourceInfo resourceInfo2 = (reference.hasOnlyOneResource ? reference.resInfo : SaveState.GetResInfoFromId(resId2));
-		int count1 = (reference.hasInifiniteReource ? reference.myStacks[0].count : reference.myStacks[slotNum1].count);
-		int count2 = (reference.hasInifiniteReource ? reference.myStacks[0].count : reference.myStacks[slotNum2].count);
+		int count1 = (reference.hasInifiniteReource ? reference.myStacks[0].count : ((reference.myStacks.Length > slotNum1) ? reference.myStacks[slotNum1].count : 0));
+		int count2 = (reference.hasInifiniteReource ? reference.myStacks[0].count : ((reference.myStacks.Length > slotNum2) ? reference.myStacks[slotNum2].count : 0));
 		bool passes1 = GetCachedFilterResult(resourceInfo.uniqueId);
 		bool passes2 = GetCachedFilterResult(resourceInfo2.uniqueId);
 		Func<bool, int> func = delegate(bool isSlotFilledWithRes)
@@ -724,7 +724,7 @@ public class InventoryUI
 			{
 				return slotNum1 - slotNum2;
 			}
-			return 2 * slotNum1 - slotNum2;
+			return slotNum1 - slotNum2;
 		};
 		if ((!passes1 && !passes2) || (resourceInfo.uniqueId == resourceInfo2.uniqueId && !reference.hasOnlyOneResource))
 		{
@@ -797,7 +797,7 @@ public class InventoryUI
 		{
 			result = "Unstock";
 		}
-		else if (slots != null && index < slots.Count && slots[index] != null && slots[index].isEquipped)
+		else if (slots != null && index >= 0 && index < slots.Count && slots[index] != null && slots[index].isEquipped)
 		{
 			result = "Equipped";
 		}
@@ -879,6 +879,7 @@ public class InventoryUI
 				gridComponent.SetSlotCallback(_i + 100, delegate
 				{
 					GameManager.instance.ShowInfoOnGridItem(index);
+					UIPage.main.investButton.onClick.RemoveAllListeners();
 					UIPage.main.investButton.onClick.AddListener(action.Invoke);
 				}, delegate
 				{
