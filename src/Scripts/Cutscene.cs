@@ -21,10 +21,18 @@ public class Cutscene : ScriptableObject
             camera.TryGetComponent(out postProcess);
         }
 
-        camera.TryGetComponent(out LensDistortion lensDistortion);
-        camera.TryGetComponent(out ChromaticAberration chromaticAberration);
-        camera.TryGetComponent(out MotionBlur motionBlur);
-        camera.TryGetComponent(out Vignette vignette);
+        LensDistortion lensDistortion = null;
+        ChromaticAberration chromaticAberration = null;
+        MotionBlur motionBlur = null;
+        Vignette vignette = null;
+
+        if (postProcess && postProcess.profile)
+        {
+            postProcess.profile.TryGetSettings(out lensDistortion);
+            postProcess.profile.TryGetSettings(out chromaticAberration);
+            postProcess.profile.TryGetSettings(out motionBlur);
+            postProcess.profile.TryGetSettings(out vignette);
+        }
 
         var focusPoints = new List<GameObject>();
 
@@ -260,8 +268,8 @@ public class Cutscene : ScriptableObject
                         yield return
                             FunctionUtility.CameraShake(intensity, Player.instance.cam);
 
-                        if (Player.instance.cam.TryGetComponent(out LensDistortion thisLens))
-                            thisLens.intensity.value += lensDist;
+                        if (lensDistortion)
+                            lensDistortion.intensity.value += lensDist;
                     }
 
                     break;
@@ -279,8 +287,8 @@ public class Cutscene : ScriptableObject
                         yield return
                             FunctionUtility.CameraSnapShake(intensity, Player.instance.cam);
 
-                        if (Player.instance.cam.TryGetComponent(out LensDistortion thisLens))
-                            thisLens.intensity.value += lensDist;
+                        if (lensDistortion)
+                            lensDistortion.intensity.value += lensDist;
                     }
                     break;
                 }
@@ -450,7 +458,7 @@ public class Cutscene : ScriptableObject
 
                         while (time <= 1)
                         {
-                            Player.instance.fpcontroller.camController._camEulerRotation.x += 9 + intensityVar * Time.deltaTime;
+                            Player.instance.fpcontroller.camController._camEulerRotation.x += (9 + intensityVar) * Time.deltaTime;
                             time += Time.deltaTime / 0.8f;
 
                             yield return null;
