@@ -60,11 +60,10 @@ public class LightningBounds : MonoBehaviour
             for ( int j = 0; j < proximityCheckAmt; j++ ) {
 
                 // Start at front top left
-                // Offset by transform forward radius
-                // Offset by transform right radius
+                // Offset by transform forward diameter to reach back top left, in world space
                 // Add i*2+1 on X, j*2+1 on Z
-                var posn = frontTopLeft + transform.forward * -transform.localScale.z / 2 +
-                           transform.right * transform.localScale.x / 2 + new Vector3( ( i * 2 ) + 1, 0, ( j * 2 ) + 1 );
+                var posn = transform.position + frontTopLeft + transform.forward * -transform.localScale.z +
+                           new Vector3( ( i * 2 ) + 1, 0, ( j * 2 ) + 1 );
 
                 StrikeColumn newStrikeCol = new StrikeColumn();
                 if (doScan) { 
@@ -123,6 +122,8 @@ public class LightningBounds : MonoBehaviour
         int colIndex = -1;
         for ( int i = 0; i < columns.Count; i++ ) {
             colIndex = i;
+            if ( i == 0 && weightIndex < columns[0]._strikeWeight )
+                break;
             if ( i != 0 ) { 
                 if ( columns[i - 1]._strikeWeight <= weightIndex && weightIndex < columns[i]._strikeWeight )
                     break;
