@@ -23,7 +23,7 @@ public class LightningVFX : MonoBehaviour
         fxTransform.position = (endPoint - startPoint)/2 + startPoint;
         fxTransform.up = (endPoint - startPoint).normalized;
 
-        fxTransform.localScale = new Vector3(fxTransform.localScale.x, fxTransform.localScale.y, (endPoint - startPoint).magnitude);
+        fxTransform.localScale = new Vector3(fxTransform.localScale.x, (endPoint - startPoint).magnitude, fxTransform.localScale.z);
 
         active = true;
     }
