@@ -42,6 +42,8 @@ public class StrikeColumn
             Debug.Log("Hit " + hitLO);
             if ( hitRod )
                 hitConductiveVoxelPosn = center;
+            else if ( !hit )
+                hitConductiveVoxelPosn = hitPosn;
 
             hit = true;
         }
@@ -93,7 +95,7 @@ public class StrikeColumn
             for(int z = -radius; z <= radius; z++) {
 
                 Vector3Int topPosn;
-                if ( fullModelTree.TryGetTopmostCoordAbove( center, center.y + 2 + radius, out topPosn ) ) {
+                if ( fullModelTree.TryGetTopmostCoordAbove( new Vector3Int( center.x + x, center.y, center.z + z ), center.y + 2 + radius, out topPosn ) ) {
                     topPosn += Vector3Int.down * 1;
                     i = topPosn.y;
                 } else { 
@@ -112,7 +114,7 @@ public class StrikeColumn
                     return true;
                 }
 
-                if ( fullModelTree.TryGetTopmostCoordAbove( center, center.y - 2 + radius, out topPosn ) ) {
+                if ( fullModelTree.TryGetTopmostCoordAbove( new Vector3Int( center.x + x, center.y, center.z + z ), center.y - 2 + radius, out topPosn ) ) {
                     topPosn += Vector3Int.down * 1;
                     i = topPosn.y;
                 } else {
