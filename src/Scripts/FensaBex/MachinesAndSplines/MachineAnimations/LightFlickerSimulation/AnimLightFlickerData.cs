@@ -102,6 +102,9 @@ namespace MachineAnimations
             curCyclePos = 0.0f;
             curTransitionTime = 0.0f;
             wasOn = isOn;
+            floatData[floatIndex] = curCyclePos;
+            floatData[floatIndex + 1] = curTransitionTime;
+            boolData[boolIndex] = wasOn;
 
             if (isOn)
             {
@@ -119,7 +122,7 @@ namespace MachineAnimations
                 return;
             }
 
-            proxy.intensity = floatData[floatIndex + 1];
+            proxy.intensity = Easing.Elastic(floatData[floatIndex + 1], prevIntensity, curTargetIntensity - prevIntensity, 0.15f);
             if (hasTranslationModifier.x)
                 xfm.localPosition = new Vector3(floatData[floatIndex] + positionStart.x, xfm.localPosition.y, xfm.localPosition.z);
             if (hasTranslationModifier.y)
@@ -157,8 +160,8 @@ namespace MachineAnimations
             proxy.intensity
                 = Easing.Elastic(state.curTransitionTime, prevIntensity, curTargetIntensity - prevIntensity, 0.15f);
 
-            if (hasTranslationModifier.x)
-                xfm.localPosition = Easing.Elastic(state.curTransitionTime, prevOffset, curTargetOffset - prevOffset, 0.3f);
+            if (hasTranslationModifier.ContainsTrue())
+                xfm.localPosition = Easing.Elastic(state.curTransitionTime, prevOffset, positionStart + curTargetOffset - prevOffset, 0.3f);
 
             if (state.curCyclePos >= 1.0f)
             {
@@ -205,7 +208,7 @@ namespace MachineAnimations
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RefreshAnim(ref float[] floatData, ref bool[] boolData)
         {
-            proxy.intensity = floatData[floatIndex + 1];
+            proxy.intensity = Easing.Elastic(floatData[floatIndex + 1], prevIntensity, curTargetIntensity - prevIntensity, 0.15f);
             if (hasTranslationModifier.x)
                 xfm.localPosition = new Vector3(floatData[floatIndex] + positionStart.x, xfm.localPosition.y, xfm.localPosition.z);
             if (hasTranslationModifier.y)
