@@ -5,6 +5,8 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 {
 	public PowerGeneratorDefinition myDef => (PowerGeneratorDefinition) curBuilderInfo;
 
+	private bool foundAxlePort;
+
 	public override void OnUpdate()
 	{
 		// Only adjust the transform for crank generators, they are the ones with axle ports.
@@ -38,6 +40,7 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 	public bool AlignPosition(ref Vector3 placementPosition, ref GridInfo gridInfo, ref GenericMachineInstanceRef targetMachine, bool closestPort = true)
 	{
 		AxlePortConnection nearestPort = GetAxlePort(ref gridInfo, placementPosition, closestPort);
+		if (!foundAxlePort) { return false; }
 
 		// If we are too close to the one we are following snap it using the relative anchor.
 		// Relative anchors mean we can do this trickery.
@@ -59,6 +62,7 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 	public AxlePortConnection GetAxlePort(ref GridInfo targetGridInfo, Vector3 targetPosition, bool closestPort)
 	{
 		AxlePortConnection nearestPort = new AxlePortConnection();
+		foundAxlePort = false;
 		ref List<AxlePortConnection> targetPorts = ref targetGridInfo.axlePortConnections;
 		int targetPortCount = targetPorts.Count;
 
@@ -74,12 +78,13 @@ public class PowerGeneratorBuilder : MachineInstanceDefaultBuilder
 			
 			if (port.interactDir != InOutEnum.Input) { continue; }
 
-			if (GridDataHashless.GridDistance(port.port.gridCenter, targetPosition) <= GridDataHashless.GridDistance(nearestPort.port.gridCenter, targetPosition))
+			if (!foundAxlePort || GridDataHashless.GridDistance(port.port.gridCenter, targetPosition) <= GridDataHashless.GridDistance(nearestPort.port.gridCenter, targetPosition))
 			{
 				// If this is true we are either looking for the closestPort or it is off limits.
 				if (closestPort || !ValidMachineToCheckAxlePortAlignmentWith(port.connectedMachine, port.connectedMachine.GetTyped<PowerGeneratorInstance>().gridInfo.axleCount))
 				{
 					nearestPort = port;
+					foundAxlePort = true;
 				}
 				else
 				{
