@@ -159,7 +159,14 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ReplaceCores(PendingCore[] cores)
 	{
-		List<PendingCore> merged = pendingCores == null ? new List<PendingCore>() : new List<PendingCore>(pendingCores);
+		List<PendingCore> merged = new List<PendingCore>();
+		if (pendingCores != null)
+		{
+			for (int i = 0; i < pendingCoreCount && i < pendingCores.Length; i++)
+			{
+				merged.Add(pendingCores[i]);
+			}
+		}
 		foreach (PendingCore core in cores)
 		{
 			int index = merged.FindIndex(pending => pending.place == core.place);
@@ -172,8 +179,11 @@ public partial struct MemoryTreeInstance : IMachineInstance<MemoryTreeInstance, 
 				merged.Add(core);
 			}
 		}
-		pendingCores = merged.ToArray();
-		pendingCoreCount = pendingCores.Length;
+		int capacity = pendingCores == null ? merged.Count : Math.Max(pendingCores.Length, merged.Count);
+		PendingCore[] result = new PendingCore[capacity];
+		merged.CopyTo(result);
+		pendingCores = result;
+		pendingCoreCount = merged.Count;
 	}
 
 	public bool treeMeshDataInitialized;
