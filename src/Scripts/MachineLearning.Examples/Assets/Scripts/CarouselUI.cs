@@ -64,6 +64,8 @@ public class CarouselUI : MonoBehaviour
     bool _isOpen;
     public bool isOpen => _isOpen;
 
+    UIMenu registeredMenu;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
@@ -111,6 +113,7 @@ public class CarouselUI : MonoBehaviour
     public void OpenCarouselMenu(UIMenu menu)
     {
         UIMenuManager.RegisterUIMenu(menu);
+        registeredMenu = menu;
         this._isOpen = true;
         menu.TransitionIn();
         SetMenuIndexByMenu(menu);
@@ -160,7 +163,7 @@ public class CarouselUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void CloseCarouselMenu()
     {
-        UIMenuManager.menus.Remove(carouselMenus[menuIndex].myMenu);
+        UIMenuManager.menus.Remove(registeredMenu);
         carouselMenus[menuIndex].myMenu.TransitionOut(false);
         this._isOpen = false;
         topLevelRect.gameObject.SetActive(false);
@@ -306,6 +309,8 @@ public class CarouselUI : MonoBehaviour
         }
         carousel.changeQuickAccessCG = new GameObject("ChangeQuickAccess").AddComponent<CanvasGroup>();
         carousel.changeQuickAccessCG.transform.SetParent(carousel.transform);
+        carousel.changeQuickAccessMessage = new GameObject("Message").AddComponent<TextMeshProUGUI>();
+        carousel.changeQuickAccessMessage.transform.SetParent(carousel.changeQuickAccessCG.transform);
         return carousel;
     }
 }
