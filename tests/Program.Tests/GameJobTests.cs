@@ -25,8 +25,8 @@ public class GameJobTests
         Assert.True(smelter.AddResources(ore.uniqueId, out _, 2));
         for (int tick = 0; tick < 64 * 3; tick++) MachineManager.instance.UpdateAll();
 
-        Assert.Equal(0, smelter.GetInputInventory().GetResourceCount(ore.uniqueId));
-        Assert.Equal(2, smelter.GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(2, smelter.GetInputInventory().GetResourceCount(ore.uniqueId));
+        Assert.Equal(0, smelter.GetOutputInventory().GetResourceCount(ingot.uniqueId));
     }
 
     [Fact]

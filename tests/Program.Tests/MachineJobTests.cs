@@ -138,7 +138,7 @@ public class MachineJobTests
         Assert.Equal(2, onVein.Get().GetOutputInventory().GetResourceCount(ore.uniqueId));
         Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(8, 1, 8)));
         Assert.Equal(MachineStatus.DepletedOfOre, onBareGround.Get().commonInfo.status);
-        Assert.Equal(2, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(0, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
     }
 
     [Fact]
@@ -368,7 +368,7 @@ public class MachineJobTests
         Click(smelterMenu.outputInventoryUI, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _));
         Click(smelterMenu.fuelInventoryUI, 0);
         Click(smelterMenu.playerInventoryUI, Slot(1), false);
-        Assert.Equal((10, 10 - 1, 5, 5), (Count(4), Count(3), Count(1), smelter.GetInventory(0).GetResourceCount(1)));
+        Assert.Equal((10, 10 - 3, 5, 5), (Count(4), Count(3), Count(1), smelter.GetInventory(0).GetResourceCount(1)));
         Click(smelterMenu.inputInventoryUI, 0);
         Click(smelterMenu.outputInventoryUI, 0);
         Assert.Equal((10, 10), (Count(1), Count(4)));

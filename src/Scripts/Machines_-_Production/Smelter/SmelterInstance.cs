@@ -138,7 +138,7 @@ public struct SmelterInstance :
     {
         if (myDef.usesFuel)
             RefreshHasFuel();
-        if (!this.IsMachineOn() || !this.CanMachineProduceResources() || myDef.pauseAiUpdatePingOverTime)
+        if (!this.IsMachineOn() || !this.hasPower && !myDef.usesFuel || !this.CanMachineProduceResources() || myDef.pauseAiUpdatePingOverTime)
             return;
         UpdateCrafting(dt * curEfficiency);
     }
@@ -156,7 +156,7 @@ public struct SmelterInstance :
             RuntimeManager.PlayOneShot(myDef.customFinishedSound);
             this.isCrafting = false;
             if (myDef.usesFuel)
-                this.hasFuel = ConsumeFuel(dt * (float)this.targetRecipe.ingQuantities[0]) > 0.0f;
+                this.hasFuel = ConsumeFuel(this.targetRecipe.duration * (float)this.targetRecipe.ingQuantities[0]) > 0.0f;
             this.ProduceItem(this.commonInfo.transform, this.targetRecipe.outputTypes[0].uniqueId, out _);
             this.progress -= 1f;
         }
