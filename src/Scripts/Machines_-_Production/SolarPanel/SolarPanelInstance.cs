@@ -141,7 +141,7 @@ public partial struct SolarPanelInstance : IMachineInstance<SolarPanelInstance, 
                 }
             }
 
-            this.myDef.funcContainer.setPowerSupplyData(ref this, nearestEntity.powerOutput * this.distanceModdedPower);
+            this.myDef.funcContainer.setPowerSupplyData(ref this, this.nearestEntity.powerOutput * this.distanceModdedPower);
         }
     }
 
