@@ -62,6 +62,7 @@ public class BuilderUI : MonoBehaviour
 
         public Dictionary<Vector3Int, int> coordToRotation = new();
         public List<Transform> markers = new();
+        private Dictionary<int, Vector3> basePositions = new();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<Transform> GetArrayOf_Local_Rotated(int minCount, int count, out int writeCount)
@@ -94,11 +95,16 @@ public class BuilderUI : MonoBehaviour
         {
             for (int i = 0; i < gpuiData.GetTransformDataListCount(); i++)
             {
-                Vector3Int cubePosition = Vector3Int.FloorToInt(gpuiData.GetTransformData(i).position);
+                if (!basePositions.TryGetValue(i, out Vector3 basePosition))
+                {
+                    basePosition = gpuiData.GetTransformData(i).position;
+                    basePositions[i] = basePosition;
+                }
+                Vector3Int cubePosition = Vector3Int.FloorToInt(basePosition);
                 if (currentCoords.Contains(cubePosition))
                 {
                     gpuiData.SetVisiblityTypeValue(i, 0);
-                    var newMat = Matrix4x4.TRS(gpuiData.GetTransformData(i).matrix.GetPosition() + offset,
+                    var newMat = Matrix4x4.TRS(basePosition + offset,
                         gpuiData.GetTransformData(i).matrix.rotation, Vector3.one);
                     gpuiData.SetTransformDataMatrix(i, newMat);
                     if(coordToRotation.TryGetValue(cubePosition, out int ra))
@@ -513,7 +519,7 @@ public class BuilderUI : MonoBehaviour
         var counter = 0;
 
         #region inserter interact
-        bool hasCurrentPosition = pb.hologram.gameObject.activeInHierarchy;
+        bool hasCurrentPosition = pb.hologram != null && pb.hologram.gameObject.activeInHierarchy;
 
         void HandleInserterProcess(List<LineRenderer> lineRenderers)
         {
