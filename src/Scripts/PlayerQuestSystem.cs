@@ -298,7 +298,6 @@ public class PlayerQuestSystem : MonoBehaviour
         filterInsertersSetThisFrame = new List<int>();
         plantsGrowingThisFrame = new List<int>();
         machineBuiltThisFrame = false;
-        dialogueEntriesPlayed = new HashSet<int>();
         unlocksActivatedThisFrame = new HashSet<int>();
     }
 
