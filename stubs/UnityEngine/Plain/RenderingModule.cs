@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine.Rendering
 {
     public enum BuiltinShaderType { DepthNormals }
-    public enum BuiltinShaderMode { UseCustom }
+    public enum BuiltinShaderMode { UseBuiltin = 1, UseCustom }
     public enum ShaderPropertyType { Vector }
 
     public static class GraphicsSettings
@@ -14,6 +14,8 @@ namespace UnityEngine.Rendering
 
         public static void SetShaderMode(BuiltinShaderType type, BuiltinShaderMode mode) => s_Modes[type] = mode;
         public static void SetCustomShader(BuiltinShaderType type, Shader shader) => s_Shaders[type] = shader;
+        public static BuiltinShaderMode GetShaderMode(BuiltinShaderType type) => s_Modes.TryGetValue(type, out var mode) ? mode : BuiltinShaderMode.UseBuiltin;
+        public static Shader GetCustomShader(BuiltinShaderType type) => s_Shaders.TryGetValue(type, out var shader) ? shader : null;
     }
 
     public class VolumeParameter<T>

@@ -18,15 +18,22 @@ public class InWorldUIPrePass : MonoBehaviour
 
     public RenderTexture prePass = null;
 
+	private CameraClearFlags prevClearFlags;
+	private BuiltinShaderMode prevDepthNormalsMode;
+	private Shader prevDepthNormalsShader;
+
 	public void OnEnable()
 	{
         prePass = RenderTexture.GetTemporary(cam.pixelWidth, cam.pixelHeight, 0, RenderTextureFormat.ARGBHalf);
+		prevClearFlags = cam.clearFlags;
 		cam.clearFlags = CameraClearFlags.Color;
 		cam.backgroundColor = new Color(0, 0, 0, 0);
 		cam.renderingPath = RenderingPath.Forward;
 		cam.SetReplacementShader(prePassShader, replacementTag);
 		cam.targetTexture = prePass;
 		cam.useOcclusionCulling = false;
+		prevDepthNormalsMode = GraphicsSettings.GetShaderMode(BuiltinShaderType.DepthNormals);
+		prevDepthNormalsShader = GraphicsSettings.GetCustomShader(BuiltinShaderType.DepthNormals);
 		GraphicsSettings.SetShaderMode(BuiltinShaderType.DepthNormals, BuiltinShaderMode.UseCustom);
 		GraphicsSettings.SetCustomShader(BuiltinShaderType.DepthNormals, prePassShader);
 	}
@@ -36,6 +43,9 @@ public class InWorldUIPrePass : MonoBehaviour
 		cam.ResetReplacementShader();
         cam.targetTexture = null;
         cam.backgroundColor = new Color(0, 0, 0, 0);
+		cam.clearFlags = prevClearFlags;
+		GraphicsSettings.SetCustomShader(BuiltinShaderType.DepthNormals, prevDepthNormalsShader);
+		GraphicsSettings.SetShaderMode(BuiltinShaderType.DepthNormals, prevDepthNormalsMode);
 		RenderTexture.ReleaseTemporary(prePass);
 		prePass = null;
 	}
