@@ -681,7 +681,7 @@ public struct Inventory {
             }
         }
 
-        return hasEmptySlot;
+        return false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -976,10 +976,10 @@ public struct Inventory {
                     return totalAdded;
                 }
                 unaddedCount = remainder2;
-                if (!Player.instance.inventory.myInv.AddResources(resourceStack2.id, out remainder2, resourceStack2.count)) {
+                if (!Player.instance.inventory.myInv.AddResources(resourceStack2.id, out remainder2, resourceStack2.count) || remainder2 > 0) {
                     ResourceStack stack3 = ResourceStack.CreateSimpleStack(resourceStack2.id, remainder2);
                     machine.GetInventory(machineInventoryIndex).AddResourcesToSlot(stack3.id, sourceSlotNum, out _, stack3.count);
-                    return totalAdded;
+                    return totalAdded + resourceStack2.count - remainder2;
                 }
                 totalAdded += resourceStack2.count;
             }
