@@ -60,6 +60,9 @@ public class BeltShapeVisuals : MonoBehaviour, IHologramRenderable
 
 	public void Configure(Vector3 pos, Quaternion rot, float speed)
     {
+		SetTransform(pos, rot);
+		cachedMaterialSpeed = speed;
+		SetMaterialSpeed(speed);
 		GetHologramTRSMatrix(out var hologramMatrix);
 
 		HologramPreviewManager.CreateHologramPreview(hologramMatrix, this);
@@ -104,7 +107,7 @@ public class BeltShapeVisuals : MonoBehaviour, IHologramRenderable
 			if (HologramPreviewManager.instance != null)
 				HologramPreviewManager.instance.CompleteHologramPreview(currentHologramTRSMatrix, this, immediatelyRecycle);
 
-			if (currentBuildEffect != default)
+			if (currentBuildEffect != default && HologramPreviewManager.instance != null)
 				HologramPreviewManager.instance.CompleteBuildEffectPreview(currentHologramTRSMatrix, this, immediatelyRecycle);
 
 			hasHologramPreview = false;
