@@ -250,6 +250,9 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		if (!HasResourcesToCraft())
 			return;
 
+		if (!HasOutputSpace())
+			return;
+
 		TakeResourcesToCraft();
 		//We've just taken input so its about time to try and refill the fuel
 		ConsumeFuel();
@@ -257,6 +260,18 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 		GetOutputInventory().AddResources(targetRecipe.resultingItem, targetRecipe.amountObtained);
 		cooldown = myDef.cooldown;
 
+	}
+
+	private bool HasOutputSpace()
+	{
+		Inventory output = GetOutputInventory();
+		if (output.myStacks == null)
+			return false;
+
+		int space = 0;
+		for (int i = 0; i < output.myStacks.Length; ++i)
+			space += output.AvailableSpaceForAdd(targetRecipe.resultingItem, i);
+		return space >= targetRecipe.amountObtained;
 	}
 
 	public bool HasResourcesToCraft()
@@ -485,14 +500,15 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 				if (recipe.ingredients.Count != 1)
 					return false;
 
-				remainder = 0;
+				me.targetRecipe = recipe;
 			}
             else
             {
 				if (recipe.ingredients.Count < 1)
 					return false;
 
-                if(me.AddResources(recipe.ingredients[0].id, out remainder, recipe.ingredients[0].count))
+				me.targetRecipe = recipe;
+                if(me.AddResources(resId, out remainder, count))
                 {
 					return true;
                 }
@@ -507,8 +523,10 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 
 		if (input.AvailableSpaceForAdd(resId, slotNum) >= me.targetRecipe.ingredients[slotNum].count)
 		{
-			input.myStacks[slotNum] = new ResourceStack(resId, me.targetRecipe.ingredients[slotNum].count);
-			remainder = 0;
+			int added = Math.Min(count, input.AvailableSpaceForAdd(resId, slotNum));
+			int existing = input.myStacks[slotNum].id == resId ? input.myStacks[slotNum].count : 0;
+			input.myStacks[slotNum] = new ResourceStack(resId, existing + added);
+			remainder = count - added;
 			return true;
 		}
 		else if (input.ContainsWithSlotValidation(resId, slotNum))
