@@ -76,7 +76,7 @@ public class TerrainManipulator : Equipment {
 
     public enum Mode { Add = 0, Subtract = 1, Flatten = 2, Tunnel = 3, Fill = 4, SlopedTunnel = 5, Mole = 6, ChangeSize = 7 }
 
-    public DigTargetsDrawer drawer => GetComponent<DigTargetsDrawer>() ?? gameObject.AddComponent<DigTargetsDrawer>();
+    public DigTargetsDrawer drawer { get { DigTargetsDrawer d = GetComponent<DigTargetsDrawer>(); return d != null ? d : gameObject.AddComponent<DigTargetsDrawer>(); } }
 
     public class ActionUI {
         public static ActionUI _actionUI;
