@@ -145,7 +145,7 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
             if(potentialCableInst.ConnectsTo(in inst.attachPointA) || potentialCableInst.ConnectsTo(in inst.attachPointB) ||
                 inst.ConnectsTo(in potentialCableInst.attachPointA) || inst.ConnectsTo(in potentialCableInst.attachPointB)) {
                 potentialCableInst.ClearNeighborList();
-                TransitLineGlobals.TransitCableDefinition.UpdateNeighborsList(ref potentialCableInst, instRef);
+                TransitLineGlobals.TransitCableDefinition.UpdateNeighborsList(ref potentialCableInst, potentialCables[i].Cast<TransitCableInstance>());
             }
         }
 
