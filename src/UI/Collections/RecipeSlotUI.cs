@@ -48,7 +48,7 @@ public class RecipeSlotUI : MouseInteraction
     }
     public void Update() 
     {
-        if (_curAnim == null && _resourceType.IsPlayerCraftable())
+        if (_curAnim == null && _resourceType != null && _resourceType.IsPlayerCraftable())
         {
             var info = GetData<SchematicsRecipeData>();
             bool selected = _recipePageUI is null ? false : _recipePageUI.currentRecipeSO == info; // recipe data won't match if menu is closed.
