@@ -11,7 +11,7 @@ public class TransitSystemResourceSlotUI : ResourceSlotUI
         lockedMask.alpha = isLocked ? 1 : 0;
 
         regularMask.alpha    = !isLocked ? 1 : 0;
-        reddedOutMassk.alpha = !isLocked ? 1 : 0;
+        reddedOutMassk.alpha = 0;
 
         resourceCountText.enabled = !isLocked;
         foreach (CanvasGroup pip in pips)
