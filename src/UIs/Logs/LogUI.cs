@@ -436,7 +436,7 @@ public class LogUI : CarouselMenu {
                 }
             }
         } else {
-            leftJoystickUseShortWait = true;
+            leftJoystickUseShortWait = false;
             leftJoystickStartTime = Time.time;
             direction = Direction_4Way.None;
         }
@@ -451,6 +451,8 @@ public class LogUI : CarouselMenu {
         }
 
         if (direction != Direction_4Way.None) {
+            leftJoystickUseShortWait = true;
+            leftJoystickStartTime = Time.time;
             if (RelativeNav(direction)) {
                 SetCardSelected();
             }
