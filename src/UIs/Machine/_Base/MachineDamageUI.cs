@@ -34,6 +34,8 @@ public class MachineDamageUI : MonoBehaviour {
 
     public bool wasDamaged;
 
+    private Coroutine pipRoutine;
+
     //show machine damaged text - without specifying which machine
     //handling multiple machines damaged
 
@@ -41,17 +43,21 @@ public class MachineDamageUI : MonoBehaviour {
         machineDamagedText.enabled = false;
     }
 
+    public void OnDisable() {
+        pipRoutine = null;
+    }
+
     public void LateUpdate() {
         if (isDamaged == true) {
             machineDamagedText.enabled = true;
 
             if (wasOut == false)
-                StartCoroutine(SlidePipIn());
+                pipRoutine = pipRoutine ?? StartCoroutine(SlidePipIn());
             else 
                 timerGoing = true;
         } else {
             if (wasOut == true)
-                StartCoroutine(SlidePipOut());
+                pipRoutine = pipRoutine ?? StartCoroutine(SlidePipOut());
             else
                 timerGoing = true;
         }
@@ -88,6 +94,7 @@ public class MachineDamageUI : MonoBehaviour {
 
         timerGoing = true;
         wasOut = true;
+        pipRoutine = null;
     }
 
     public IEnumerator SlidePipOut() {
@@ -111,5 +118,6 @@ public class MachineDamageUI : MonoBehaviour {
         wasDamaged = false;
         timerGoing = false;
         timeElapsed = 0;
+        pipRoutine = null;
     }
 }
