@@ -246,7 +246,8 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
             SetStatus();
         }
         else {
-            pickerGrid.cursorIndex = controllingInventoryIndex;
+            SchematicsRecipeData targetRecipe = scopeInst.targetRecipe;
+            pickerGrid.cursorIndex = targetRecipe == null ? 0 : resIdsCached.IndexOf(GameDefines.instance.schematicsRecipeEntries.FindIndex(info => info.uniqueId == targetRecipe.uniqueId));
 
             for (int i = 0; i < slots.Count && i < resIdsCached.Count; i++) {
                 slots[i].Set(GameDefines.instance.schematicsRecipeEntries[resIdsCached[i]]);
@@ -399,7 +400,8 @@ public class AssemblerUI : MachineMenuWithInventoryUI<AssemblerInstance> {
         this.itemImage.sprite = info.outputTypes[0].sprite;
 
         foreach (GrayedOutInventoryItem item in grayedOutIngredients) {
-            item.intendedResource = info.outputTypes[0];
+            int ingredientIndex = grayedOutIngredients.IndexOf(item);
+            item.intendedResource = ingredientIndex < info.ingTypes.Length ? info.ingTypes[ingredientIndex] : null;
 
             if (item.intendedResource == null)
                 item.slot.gameObject.SetActive(false);
