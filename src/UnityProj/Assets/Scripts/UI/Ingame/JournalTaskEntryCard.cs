@@ -94,7 +94,7 @@ public partial class JournalTaskEntryCard : CardUI<JournalUI.TaskEntryInfo>
         Rect rect = menu.scrollView.rect;
         bool offScreen = xfm.anchoredPosition.y > rect.yMin
                       && xfm.anchoredPosition.y < rect.yMax - xfm.sizeDelta.y;
-        if (offScreen)
+        if (!offScreen)
         {
         }
         else 
