@@ -171,7 +171,7 @@ public class MoleUI : UIMenu
 
     public void AddButton(string rowLabel, string label, ButtonCallback callback, bool on = false)
     {
-        int rowNumber = currentRow.Count;
+        int rowNumber = buttonContainers[rowLabel].childCount;
 
         // create buttons in rows for each of our mole's brain settings
         GameObject button = Instantiate(buttonPrefab);
@@ -308,14 +308,17 @@ public class MoleUI : UIMenu
         currentRow[cursorY].image.color = ButtonColor(false, false);
         currentRow[cursorY].GetComponentInChildren<TMPro.TextMeshProUGUI>().color = TextColor(false);
 
-        currentRow[cursorY] = currentRow[cursorY].transform.parent.GetChild(index + amt).GetComponent<Button>();
+        Transform row = currentRow[cursorY].transform.parent;
+        int target = index + amt;
 
         // can only move left-right onto interactable button objects
-        while (!currentRow[cursorY].interactable)
+        while (target >= 0 && target < row.childCount && !row.GetChild(target).GetComponent<Button>().interactable)
         {
-            index = currentRow[cursorY].transform.GetSiblingIndex();
-            currentRow[cursorY] = currentRow[cursorY].transform.parent.GetChild(index + amt).GetComponent<Button>();
+            target += amt;
         }
+
+        if (target >= 0 && target < row.childCount)
+            currentRow[cursorY] = row.GetChild(target).GetComponent<Button>();
 
         currentRow[cursorY].image.color = ButtonColor(true, false);
         currentRow[cursorY].GetComponentInChildren<TMPro.TextMeshProUGUI>().color = TextColor(true);
