@@ -142,6 +142,8 @@ public class MouseInteraction : MonoBehaviour,
     public static void CheckMouseIntersect(MouseInteraction target, bool isEnabled, System.Action onClick)
     {
         target.enabled = isEnabled;
-        target.SetCallback(isEnabled ? onClick : null, MouseInteractionType.OnLEFTCLICK);
+        target.RemoveCallback(MouseInteractionType.OnLEFTCLICK);
+        if (isEnabled)
+            target.SetCallback(onClick, MouseInteractionType.OnLEFTCLICK);
     }
 }
