@@ -17,7 +17,8 @@ public class StairsBuildInfo : MultiBuildInfo
             startCorner = startCorner,
             dragDiff = dragDiff,
             rotation = rotation,
-            entries = new List<BuildData>()
+            entries = new List<BuildData>(),
+            stairs = (Stair[])stairs.Clone()
         };
         foreach (var entry in entries)
         {
