@@ -28,7 +28,7 @@ public class StairsBuilder : ProceduralBuilder
     public GenericMachineInstanceRef lastSnapMachine;
     public int lastSnapIndex;
     
-    public override int currentNumUnits => Mathf.Abs((stairsBuildInfo.startCorner.y - stairsBuildInfo.dragDiff.y) + 1);
+    public override int currentNumUnits => Mathf.Abs(stairsBuildInfo.dragDiff.y) + 1;
 
     public override bool allowSnapping => true;
     public override bool needsSnapRaycasts => true;
@@ -159,19 +159,20 @@ public class StairsBuilder : ProceduralBuilder
         var sBuilder = Player.instance.builder._stairBuilder;
         {
             sBuilder.PreBuild();
-            bool placeForward = sBuilder.stairsBuildInfo.dragDiff.y >= 0;
+            bool placeForward = sBuildInfo.dragDiff.y >= 0;
             float heightDir = placeForward ? 1 : -1;
+            int numUnits = Mathf.Abs(sBuildInfo.dragDiff.y) + 1;
             int startSpotId, endSpotId;
             int iterAppend;
             if (placeForward)
             {
                 startSpotId = 0;
-                endSpotId = sBuilder.currentNumUnits - 1;
+                endSpotId = numUnits - 1;
                 iterAppend = 1;
             }
             else
             {
-                startSpotId = sBuilder.currentNumUnits - 1;
+                startSpotId = numUnits - 1;
                 endSpotId = 0;
                 iterAppend = -1;
             }
@@ -204,7 +205,7 @@ public class StairsBuilder : ProceduralBuilder
         {
             Debug.Log("Press G before building to avoid incorrect build orientation");
         }
-        var rotatedYaw = (stairsBuildInfo.entries[0].buildRot + offset) % 4;
+        var rotatedYaw = ((stairsBuildInfo.entries[0].buildRot + offset) % 4 + 4) % 4;
 
         for (int i = 0; i < stairsBuildInfo.entries.Count; ++i)
         {
