@@ -99,13 +99,13 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
                     myMin++;
                     continue;
                 }
-                arr[i] = new ProceduralRBALVisuals.VisualPkg(in partScene, curPkg);
+                arr[i - myMin] = new ProceduralRBALVisuals.VisualPkg(in partScene, curPkg);
             }
 
             if (arr.Length != 0 && myMin > 0)
             {
                 var newArr = new ProceduralRBALVisuals.VisualPkg[arr.Length - myMin];
-                Array.Copy(arr, myMin, newArr, 0, newArr.Length);
+                Array.Copy(arr, 0, newArr, 0, newArr.Length);
                 arr = newArr;
             }
             
@@ -190,7 +190,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
             if (gpuiMan != null && gpuiMan.TryMarkColliderItemForTick(curTick, (UInt16) i))
             {
                 ref var colliderStatesCurIndex = ref allColliderStates[i];
-                if (colliderStatesCurIndex.updateInfo.bSetMask)
+                if (colliderStatesCurIndex != null && colliderStatesCurIndex.updateInfo.bSetMask)
                 {
                     ref var cachedColliderStates = ref allColliderStates;
                     ref var cachedState = ref cachedColliderStates[i];
