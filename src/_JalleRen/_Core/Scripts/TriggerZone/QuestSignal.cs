@@ -20,7 +20,7 @@ public class QuestSignal : MonoBehaviour
         if(hudMarker)
         {
             bool shouldBeVisible = shouldSetVisible;
-            if(wasVisible != shouldBeVisible)
+            if(hudMarker.activeSelf != shouldBeVisible)
             {
                 hudMarker.SetActive(shouldBeVisible);
             }
