@@ -459,7 +459,11 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 					}
 
 					if (inv.RemoveResource(bestItem.uniqueId, needed))
+					{
 						ResourceContainer.AddResourcesToInventory(ref fuelInv, bestItem.uniqueId, out needed, needed);
+						if (needed > 0)
+							ResourceContainer.AddResourcesToInventory(ref inv, bestItem.uniqueId, out _, needed);
+					}
 
 					if (needed > 0)
 					{
@@ -482,10 +486,12 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 					if (addItemsToInventory)
 					{
 						ResourceContainer.AddResourcesToInventory(ref fuelInv, possibleFuel.uniqueId, out int newRemainder,(int) (neededResourcesFromPlayerInventory - remainder));
+						if (newRemainder > 0)
+							ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out _, newRemainder);
 
 						if (addItemsToInventory)
 						{
-							float drilledFuelLeft = ((neededResourcesFromPlayerInventory - remainder) * possibleFuel.fuelAmount) + remainder;
+							float drilledFuelLeft = ((neededResourcesFromPlayerInventory - remainder - newRemainder) * possibleFuel.fuelAmount) + remainder;
 							fuelLeft = drilledFuelLeft;
 							lastFuel = fuelInv.numSlots;
 							RefreshHasFuel();
@@ -502,7 +508,6 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 					}
 					else
 					{
-						ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out int newRemainder, neededResourcesFromPlayerInventory);
 						RefreshHasFuel();
 						return 0.0f;
 					}
@@ -511,7 +516,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 				else
 				{
 					PlayerInventory inv = Player.instance.inventory;
-					bool addItemsToInventory = inv.RemoveResource(possibleFuel.uniqueId, neededResourcesFromPlayerInventory);
+					bool addItemsToInventory = inv != null && inv.RemoveResource(possibleFuel.uniqueId, neededResourcesFromPlayerInventory);
 
 					if (addItemsToInventory)
 					{
@@ -535,7 +540,6 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 					}
 					else
 					{
-						ResourceContainer.AddResourcesToInventory(ref inv, possibleFuel.uniqueId, out _, neededResourcesFromPlayerInventory);
 						RefreshHasFuel();
 						return 0.0f;
 					}
@@ -623,7 +627,7 @@ public struct DrillInstance : IMachineInstance<DrillInstance, DrillDefinition>
 
                 //Set the flag that we're turning off that notes a chunk wasn't being found any further.
                 //If this macine has no ore beneath it and is automated, we set this flag such that the ontick function will turn the machine back on if it lands on new ore
-                if (commonInfo.groundOre.IsNone() || (digDimensions.z == 1 && triedVoxelSum == VoxelMaterial.Host.uniqueId)) //If there's no change in the dig dimensions when we shut down, shut down for good. Otherwise, update the length.
+                if (commonInfo.groundOre.IsNone() || digDimensions.z <= 1 || triedVoxelSum == VoxelMaterial.Host.uniqueId && digDimensions.z == 1) //If there's no change in the dig dimensions when we shut down, shut down for good. Otherwise, update the length.
                 {
                     isOn = false;
                     commonInfo.status = MachineStatus.Automated;
