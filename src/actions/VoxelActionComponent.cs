@@ -115,7 +115,7 @@ public class VoxelActionComponent : MonoBehaviour, System.IComparable<VoxelActio
         {
             aContainsB = workspace.Contains(in a0, in a1, in b0, in b1);
             bContainsA = workspace.Contains(in b0, in b1, in a0, in a1);
-            int compareBounds = aContainsB.CompareTo(bContainsA);
+            int compareBounds = bContainsA.CompareTo(aContainsB);
             if (compareBounds != 0)
             {
                 return compareBounds;
@@ -160,13 +160,13 @@ public class VoxelActionComponent : MonoBehaviour, System.IComparable<VoxelActio
             }
         }
 
-        // if remove comes before add and it intersects or
-        // it wouldn't be contained by add, remove should go first
+        // if remove comes before add and it wouldn't be contained by add,
+        // remove should go first; if they intersect, add goes first
         if (firstType == VoxelActionType.Remove && secondType == VoxelActionType.Add)
         {
             if (bIntersectsA || !bContainsA)
             {
-                return -1;
+                return bIntersectsA ? 1 : -1;
             }
         }
         if (firstType == VoxelActionType.Join && secondType == VoxelActionType.Add)
@@ -248,9 +248,17 @@ public class VoxelActionComponent : MonoBehaviour, System.IComparable<VoxelActio
 
         pathU = a;
         pathV = b;
+        for (int i = depthV; i < depthU; ++i)
+        {
+            pathU = pathU.parent;
+        }
+        for (int i = depthU; i < depthV; ++i)
+        {
+            pathV = pathV.parent;
+        }
         for (int i = 0; i < Mathf.Min(depthU, depthV); ++i)
         {
-            int compare = pathU.GetSiblingIndex().CompareTo(pathV.GetSiblingIndex());
+            int compare = pathU.parent == pathV.parent ? pathU.GetSiblingIndex().CompareTo(pathV.GetSiblingIndex()) : 0;
             if (compare != 0)
             {
                 return compare;
