@@ -256,41 +256,41 @@ public class VoxelAlignedGroup : VoxelActionComponent
 
         if (transform.right.x < -0.99)
         {
-            xDir.x = -xDir.x;
+            xDir.x = -1;
         }
         if (transform.right.y < -0.99)
         {
-            xDir.y = -xDir.y;
+            xDir.y = -1;
         }
         if (transform.right.z < -0.99)
         {
-            xDir.z = -xDir.z;
+            xDir.z = -1;
         }
 
         if (transform.up.x < -0.99)
         {
-            yDir.x = -yDir.x;
+            yDir.x = -1;
         }
         if (transform.up.y < -0.99)
         {
-            yDir.y = -yDir.y;
+            yDir.y = -1;
         }
         if (transform.up.z < -0.99)
         {
-            yDir.z = -yDir.z;
+            yDir.z = -1;
         }
 
         if (transform.forward.x < -0.99)
         {
-            zDir.x = -zDir.x;
+            zDir.x = -1;
         }
         if (transform.forward.y < -0.99)
         {
-            zDir.y = -zDir.y;
+            zDir.y = -1;
         }
         if (transform.forward.z < -0.99)
         {
-            zDir.z = -zDir.z;
+            zDir.z = -1;
         }
     }
 
