@@ -1000,9 +1000,9 @@ public class SaveState
         savesInSlot = all.GroupBy(x => x.slot, (k, v) => new KeyValuePair<int, List<SaveMetadata>>(k, v.ToList())).ToDictionary(x => x.Key, x => x.Value);
 
         if (world != null)
-            return savesInSlot[worldToSlot[world]];
+            return worldToSlot.TryGetValue(world, out var worldSlot) ? savesInSlot[worldSlot] : new List<SaveMetadata>();
         else
-            return savesInSlot[currentSlot];
+            return savesInSlot.GetValueOrDefault(currentSlot) ?? new List<SaveMetadata>();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1360,6 +1360,11 @@ public class SaveState
         foreach (var playerInfo in this.playerSaves)
         {
             if (LocalSettings.instance.enableAnonymousMP && playerInfo.id.First() == '6' && GameManager.isLoading)
+            {
+                continue;
+            }
+
+            if (playerInfo.id != PlayerState.instance.netId.ToString())
             {
                 continue;
             }
@@ -2138,10 +2143,13 @@ public class SaveState
                 Debug.Log("Skipping NA actions save path : " + mpPath);
             }
 
-            if (saveNotify)
-                ToastMessageWindow.instance.Popup((SceneManager.GetActiveScene().name == "MyWorld").ToString(), "SAVED WORLD @ " + path);
+            Dispatcher.Instance.Dispatch(() =>
+            {
+                if (saveNotify)
+                    ToastMessageWindow.instance.Popup((SceneManager.GetActiveScene().name == "MyWorld").ToString(), "SAVED WORLD @ " + path);
+            });
             Dispatcher.Instance.Dispatch(() => Dispatcher.Instance.RunAllInQueue());
-            SaveState.HardUpdateCachedSaveData();
+            Dispatcher.Instance.Dispatch(() => SaveState.HardUpdateCachedSaveData());
         });
         myThread.Name = "serializer";
         myThread.Priority = System.Threading.ThreadPriority.Highest;
