@@ -21,23 +21,30 @@ public class MemoryTreeInspectorItem : InspectorItem
 
         for (int i = 0; i < queued.Length; i++)
         {
-            var resStack = queued.Length < i ? new ResourceStack(queued[i].curResourceId, queued[i].resourceQuantity) : ResourceStack.CreateEmptyStack();
+            var resStack = i < queued.Length ? new ResourceStack(queued[i].curResourceId, queued[i].resourceQuantity) : ResourceStack.CreateEmptyStack();
             if (!resStack.isEmpty)
             {
                 int item = resStack.id;
                 int batchSize = resStack.count;
                 int curCount = resCount[item] = resCount.GetValueOrDefault(item) + batchSize;
+                if (curCount == batchSize)
+                {
+                    resList.Add(item);
+                }
             }
             else
             {
                 resCount[-1] = 0;
             }
         }
-        foreach (var result in resList)
+        for (int r = 0; r < resList.Count; r++)
         {
-            queued[result].SetSlot(ResourceStack.CreateSimpleStack(result, resCount[result]));
+            int result = resList[r];
+            queued[r].SetSlot(ResourceStack.CreateSimpleStack(result, resCount[result]));
 
         }
+        for (int r = resList.Count; r < queued.Length; r++)
+            queued[r].Clear();
 
         var remaining = (tree.myDef.maxCores * tree.curEfficiency) - tree.pendingCoreCount;
         int growthPer = tree.pendingCoreCount / tree.myDef.maxCores;
