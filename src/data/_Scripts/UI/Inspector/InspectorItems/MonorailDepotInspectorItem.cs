@@ -103,7 +103,7 @@ public class MonorailDepotInspector : InspectorItem
             {
                 var oneT = received.myStacks[i];
                 meters[i].SetActive(singleFillBot && oneT.count > 0);
-                meterFills[i].fillAmount = ame(oneT.count, TransitDepotInstance.maxStackSizeOfSlot(i, received));
+                meterFills[i].fillAmount = (float)oneT.count / TransitDepotInstance.maxStackSizeOfSlot(i, received);
                 if (oneT.isEmpty)
                 {
                     var allD = received.GetTopResources(received.numSlots);
