@@ -72,6 +72,7 @@ public class PlanterInspectorItem : InspectorItem
             if (invenSlot.state == PlanterInstance.PlantState.Empty)
             {
                 curSlot.ClearSlot();
+                curTimeLeftText.text = "";
             }
             else
             {
