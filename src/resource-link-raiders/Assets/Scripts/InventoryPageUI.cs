@@ -162,7 +162,7 @@ public partial class InventoryPageUI : MonoBehaviour
 			inspectorNoResourceMask.blocksRaycasts = false;
 			inspectorNoResourceMask.alpha = 0;
 			inspectorContentMask.alpha = 1;
-		} else if ( selectedInfo.resId == VoxelType._EMPTY ) {
+		} else if ( selectedInfo == null || selectedInfo.resId == VoxelType._EMPTY ) {
 
 			if ( tempSelectedBuilding == BuilderInfo.stationaryMiningDrill ) {
 				
