@@ -108,7 +108,7 @@ public class InventoryResourceSlotUI : MouseInteraction
 			resourceCountTexts[i].text = quantity == -1 ? "" : quantity.ToString();
 		}
 
-		if ( grayedOut != _grayedOut ) {
+		if ( grayedOut != _grayedOut || coloredMask != null && ( coloredMask.alpha > 0f ) == grayedOut ) {
 			_grayedOut = grayedOut;
 			RefreshCG( coloredMask, !grayedOut );
 			RefreshCG( grayedOutMask, grayedOut );
@@ -236,7 +236,7 @@ public class InventoryResourceSlotUI : MouseInteraction
 		slot.cross = new GameObject( "Cross" ).AddComponent<Image>();
 		foreach ( Component part in new Component[] { slot.grayedOutMask, slot.availableBackground, slot.selectedMasks[0], slot.resourceCountTexts[0], slot.topText, slot.spriteImage, slot.cross } )
 			part.transform.SetParent( slot.transform );
-		slot._rect = slot.gameObject.AddComponent<RectTransform>();
+		slot._rect = slot.gameObject.GetComponent<RectTransform>();
 		return slot;
 	}
 }
