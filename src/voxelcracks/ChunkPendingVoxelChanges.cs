@@ -53,6 +53,7 @@ public struct ChunkPendingVoxelChanges
         chunkX = src.chunkX;
         chunkY = src.chunkY;
         chunkZ = src.chunkZ;
+        numCachedCoords = src.numCachedCoords;
 
         while (numCachedCoords > 0)
         {
