@@ -296,8 +296,10 @@ public class ProductionTerminalMenu : MachineMenuWithInventoryUI<ProductionTermi
     var upgradeCosts = _inventoryRef.Get().upgradeCostStrings;
     int length = upgradeCosts.Length;
 
+    string costText = "";
     for (int i = 0; i < length; ++i)
-      upgradeResourceList.SetText(i, upgradeCosts[i]);
+      costText += (i > 0 ? "\n" : "") + upgradeCosts[i];
+    upgradeResourceList.SetText(costText);
 
     RefreshUpgradeRequirements();
   }
