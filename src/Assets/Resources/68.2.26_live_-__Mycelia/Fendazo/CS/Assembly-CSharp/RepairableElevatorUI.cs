@@ -233,8 +233,10 @@ public class RepairableElevatorUI : MachineMenuWithInventoryUI<RepairableElevato
     var upgradeCosts = _inventoryRef.Get().upgradeCostStrings;
     int length = upgradeCosts.Length;
 
+    string costText = "";
     for (int i = 0; i < length; ++i)
-      upgradeResourceList.SetText(i, upgradeCosts[i]);
+      costText += (i > 0 ? "\n" : "") + upgradeCosts[i];
+    upgradeResourceList.SetText(costText);
 
     RefreshUpgradeRequirements();
 
