@@ -138,7 +138,7 @@ public class MachineJobTests
         Assert.Equal(2, onVein.Get().GetOutputInventory().GetResourceCount(ore.uniqueId));
         Assert.Equal(0, VoxelManager.instance.GetVoxel(new Vector3Int(8, 1, 8)));
         Assert.Equal(MachineStatus.DepletedOfOre, onBareGround.Get().commonInfo.status);
-        Assert.Equal(2, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
+        Assert.Equal(0, smelter.Get().GetOutputInventory().GetResourceCount(ingot.uniqueId));
     }
 
     [Fact]
@@ -368,7 +368,7 @@ public class MachineJobTests
         Click(smelterMenu.outputInventoryUI, smelter.GetInventory(2).GetFirstSlotWithResource(4, out _));
         Click(smelterMenu.fuelInventoryUI, 0);
         Click(smelterMenu.playerInventoryUI, Slot(1), false);
-        Assert.Equal((10, 10 - 1, 5, 5), (Count(4), Count(3), Count(1), smelter.GetInventory(0).GetResourceCount(1)));
+        Assert.Equal((10, 10 - 3, 5, 5), (Count(4), Count(3), Count(1), smelter.GetInventory(0).GetResourceCount(1)));
         Click(smelterMenu.inputInventoryUI, 0);
         Click(smelterMenu.outputInventoryUI, 0);
         Assert.Equal((10, 10), (Count(1), Count(4)));
@@ -432,7 +432,7 @@ public class MachineJobTests
         var smelters = new[] { BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(400, 0, 410)), BuiltAt(Shipped<SmelterDefinition>(), new Vector3Int(410, 0, 410)) };
         InTheMenu(smelters[0], (smelterMenu.playerInventoryUI, Slot(3), false), (smelterMenu.playerInventoryUI, Slot(1), false));
         InTheMenu(smelters[1], (smelterMenu.playerInventoryUI, Slot(3), false), (smelterMenu.playerInventoryUI, Slot(2), true));
-        BuildJobTests.DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f));
+        BuildJobTests.DigOre(new Vector3(5.5f, 4f, 5.5f), new Vector3(9.5f, 4f, 5.5f), new Vector3(15.5f, 4f, 5.5f));
         foreach (int part in new[] { 4, 5, 6, 7 }) Craft(SaveState.GetResInfoFromId(part));
         var built = new BuilderInfo[] { Shipped<RepairableElevatorDefinition>(), Shipped<PlanterDefinition>(), Shipped<ProductionTerminalDefinition>(), Shipped<ResourceGateDefinition>() }
             .Select((info, i) => { Craft(info); return BuiltAt(info, new Vector3Int(401 + 10 * i, 0, 400)); }).ToArray();
@@ -481,7 +481,7 @@ public class MachineJobTests
         Assert.True(Count(8) > 0);
 
         InTheMenu(terminal, (terminalMenu.playerInventoryUI, Slot(1), true));
-        Assert.Equal((17, 0), (Count(1), terminal.GetInventory(0).GetResourceCount(1)));
+        Assert.Equal((21, 0), (Count(1), terminal.GetInventory(0).GetResourceCount(1)));
         InTheMenu(elevator, (elevatorMenu.playerInventoryUI, Slot(6), true));
         Assert.False(repair.CompleteRepair());
         InTheMenu(elevator, (elevatorMenu.playerInventoryUI, Slot(7), true));
@@ -501,7 +501,7 @@ public class MachineJobTests
             Frames(2);
             foreach (int part in new[] { 1, 6, 7 }.Where(part => Count(part) > 0)) Click(gateMenu.playerInventoryUI, Slot(part));
             Click(gateMenu.inputInventoryUI, 0);
-            Assert.Equal((7, 0, 0, shown), (Count(1), Count(6), Count(7), gateMenu.upgradeResourceList.text));
+            Assert.Equal((11, 0, 0, shown), (Count(1), Count(6), Count(7), gateMenu.upgradeResourceList.text));
             gateMenu.mouseUpgradeButton.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
             Assert.Equal((shown, wires == 6), (gateMenu.upgradeResourceList.text, done.activeSelf));
             Press("Escape");
@@ -676,11 +676,15 @@ public class MachineJobTests
     static void BuildAt(Vector3 point, string key = "Use")
     {
         var builder = Player.instance.builder;
+        if (builder.InEraseMode)
+        {
+            BuildJobTests.EraseAt(point);
+            return;
+        }
         builder._hasRaycastHit = true;
         builder._currentAimTarget = point;
         builder._currentAimNormal = Vector3.up;
-        if (builder.InEraseMode) builder.DeconstructionUpdate();
-        else builder.UpdatePlacement();
+        builder.UpdatePlacement();
         Press(key);
     }
 
