@@ -162,7 +162,7 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
     }
 
     public override void OnDeconstruct(ref TransitCableInstance cable) {
-        TerminalManager.IL.LocalWorldModel.MassTransitManager.TotalDistanceTraveled += cable.massTransitCurrentDistanceTraveled;
+        TerminalManager.instance.LocalWorldModel.MassTransitManager.TotalDistanceTraveled += cable.massTransitCurrentDistanceTraveled;
         TransitVisualsManager.FetchAndClearAllBatchesForCable(new MachineInstanceRef<TransitCableInstance>(cable), out List<TransitBatchInstance> loadedBatches, out List<TransitBatchInstance> offloadedBatches);
         while(loadedBatches.Count > 0) {
             List<ResourceStack> returnItems = new List<ResourceStack>();

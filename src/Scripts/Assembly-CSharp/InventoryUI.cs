@@ -642,7 +642,7 @@ public class InventoryUI
 			{
 				slots[index].spriteImage.color = Color.white;
 			}
-			slots[index].cross.sprite = ((!xOut) ? null : TerminalManager.IL.GetXSpr());
+			slots[index].cross.sprite = ((!xOut) ? null : TerminalManager.instance.GetXSpr());
 		}
 	}
 

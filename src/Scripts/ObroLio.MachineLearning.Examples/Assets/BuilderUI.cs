@@ -151,7 +151,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     void Start()
     {
-        if (((GenericWorldState)TerminalManager.IL.LocalWorldModel).doesContainBlocks == true && Constants.buildReqIsFree == false)
+        if (((GenericWorldState)TerminalManager.instance.LocalWorldModel).doesContainBlocks == true && Constants.buildReqIsFree == false)
         {
             long invProgressionCheck = GameState.instance.simStats.FindStatByName("InventoryProgression60");
 
@@ -358,7 +358,7 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        GenericWorldState gws = (GenericWorldState)TerminalManager.IL.LocalWorldModel;
+        GenericWorldState gws = (GenericWorldState)TerminalManager.instance.LocalWorldModel;
         ProceduralBuilder pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
         var playerGrid = Player.instance.grid;
         Color gridClear = Settings.instance.gridClear;

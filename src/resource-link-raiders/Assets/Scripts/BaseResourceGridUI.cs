@@ -87,7 +87,7 @@ public abstract class BaseResourceGridUI : MonoBehaviour
 	public void _UpdateSlotXOut( int index, bool xOut ) {
 		InventoryUI inventoryUI = GetInventoryUI();
 		if ( inventoryUI != null && index >= 0 && index < inventoryUI.slots.Count )
-			inventoryUI.slots[index].cross.sprite = xOut ? TerminalManager.IL.GetXSpr() : null;
+			inventoryUI.slots[index].cross.sprite = xOut ? TerminalManager.instance.GetXSpr() : null;
 	}
 
 	[MethodImpl( MethodImplOptions.NoInlining )]

@@ -32,7 +32,7 @@ public class OnPlanterGrowsResources : ProgressionCondition
     public override int progressMax => amount;
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        LinkedListNode<MachineInstance> curNode = TerminalManager.instance.LocalWorldModel.MachineList.First;
         LocalPlantData lpdata;
 
         while (curNode != null) {

@@ -27,7 +27,7 @@ public class OnPlanterStartGrowing : ProgressionCondition
     public override bool showProgressBar => false;
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        LinkedListNode<MachineInstance> curNode = TerminalManager.instance.LocalWorldModel.MachineList.First;
         LocalPlantData lpdata;
 
         while (curNode != null) {

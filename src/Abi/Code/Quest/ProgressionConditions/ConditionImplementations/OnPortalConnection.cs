@@ -25,7 +25,7 @@ public class OnPortalConnection : ProgressionCondition
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        LinkedListNode<MachineInstance> curNode = TerminalManager.instance.LocalWorldModel.MachineList.First;
 
         while (curNode != null) {
 

@@ -28,7 +28,7 @@ public class OnTransitCableDistance : ProgressionCondition
     public override int progressMax => (int)distanceAmount;
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        float totalDistance = TerminalManager.IL.LocalWorldModel.MassTransitManager.TotalDistanceTraveled;
+        float totalDistance = TerminalManager.instance.LocalWorldModel.MassTransitManager.TotalDistanceTraveled;
 
         var list = MachineManager.instance.GetMachineList<TransitCableInstance, TransitCableDefinition>(MachineTypeEnum.TransitCable);
         for (int i = 0; i < list.curCount; i++)

@@ -2,26 +2,26 @@ using UnityEngine;
 
 public class TerminalManager : MonoBehaviour
 {
-    private static TerminalManager _il;
+    private static TerminalManager _instance;
 
     public GenericWorldState LocalWorldModel = new GenericWorldState();
     public Sprite xSpr;
 
-    public static TerminalManager IL
+    public static TerminalManager instance
     {
         get
         {
-            if (_il == null)
+            if (_instance == null)
             {
-                _il = new GameObject("TerminalManager").AddComponent<TerminalManager>();
+                _instance = new GameObject("TerminalManager").AddComponent<TerminalManager>();
             }
-            return _il;
+            return _instance;
         }
     }
 
     public void Awake()
     {
-        _il = this;
+        _instance = this;
     }
 
     public Sprite GetXSpr()

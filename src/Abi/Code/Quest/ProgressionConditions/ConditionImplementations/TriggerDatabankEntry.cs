@@ -18,7 +18,7 @@ public class TriggerDatabankEntry : ProgressionCondition
             return true;
 
         // Logs the entry directly instead of unlocking it, so its unlocked state is ignored.
-        TerminalManager.IL.LogDatabankData(databankEntry);
+        TerminalManager.instance.LogDatabankData(databankEntry);
 
         return true;
 

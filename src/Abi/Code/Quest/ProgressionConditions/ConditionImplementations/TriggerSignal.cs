@@ -16,7 +16,7 @@ public class TriggerSignal : ProgressionCondition
 
         if (MapDataCore.IL.signalData == null)
             Debug.LogError("DATA DOES NOT EXIST (???) Signal is unlocked already. Self-healing.");
-        TerminalManager.IL.LogSignalData(signalEntry);
+        TerminalManager.instance.LogSignalData(signalEntry);
 
         return true;
 

@@ -25,7 +25,7 @@ public class TriggerTutorialTip : ProgressionCondition
         if (previouslyCompleted)
             return true;
 
-        LinkedListNode<MachineInstance> curNode = TerminalManager.IL.LocalWorldModel.MachineList.First;
+        LinkedListNode<MachineInstance> curNode = TerminalManager.instance.LocalWorldModel.MachineList.First;
 
         MachinePermaData perma = null;
         while (curNode != null)
