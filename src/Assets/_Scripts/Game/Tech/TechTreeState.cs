@@ -1046,8 +1046,8 @@ public partial class TechTreeState
 
 		if (canResearch)
 		{
-			ResearchNetworkManager.IL.isResearching = true;
-			ResearchNetworkManager.IL.researchingUnlock = u;
+			ResearchNetworkManager.instance.isResearching = true;
+			ResearchNetworkManager.instance.researchingUnlock = u;
 			researched = MarkTechAsActive(u, true);
 			if (researched)
 			{

@@ -27,7 +27,7 @@ public class OnStartResearch : ProgressionCondition
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        if (ResearchNetworkManager.IL.isResearching && ResearchNetworkManager.IL.researchingUnlock == targetUnlock)
+        if (ResearchNetworkManager.instance.isResearching && ResearchNetworkManager.instance.researchingUnlock == targetUnlock)
             return 1;
 
         return 0;

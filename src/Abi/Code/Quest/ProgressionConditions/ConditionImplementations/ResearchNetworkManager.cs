@@ -1,6 +1,6 @@
 public class ResearchNetworkManager
 {
-    public static ResearchNetworkManager IL = new ResearchNetworkManager();
+    public static ResearchNetworkManager instance = new ResearchNetworkManager();
 
     public bool isResearching;
     public Unlock researchingUnlock;
