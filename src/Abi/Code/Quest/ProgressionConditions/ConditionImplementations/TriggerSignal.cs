@@ -14,7 +14,7 @@ public class TriggerSignal : ProgressionCondition
         if (previouslyCompleted)
             return true;
 
-        if (MapDataCore.IL.signalData == null)
+        if (MapDataCore.instance.signalData == null)
             Debug.LogError("DATA DOES NOT EXIST (???) Signal is unlocked already. Self-healing.");
         TerminalManager.instance.LogSignalData(signalEntry);
 
