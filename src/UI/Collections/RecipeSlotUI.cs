@@ -104,9 +104,9 @@ public class RecipeSlotUI : MouseInteraction
         bool seenIt = TechTreeState.instance.IsResourceKnown(info);
         coloredMask.alpha = seenIt ? 1 : 0;
 
-        Color idkHelp = new Color(0.2573848f, 0.35546875f, 0.46875f);
+        Color textColor = new Color(0.2573848f, 0.35546875f, 0.46875f);
         foreach (TextMeshProUGUI tmp in resourceCountTexts)
-            tmp.color = info == null ? Color.white : idkHelp;
+            tmp.color = info == null ? Color.white : textColor;
     }
     public void Clear() 
     {

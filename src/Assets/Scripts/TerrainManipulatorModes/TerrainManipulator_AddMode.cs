@@ -139,8 +139,8 @@ public class TerrainManipulator_AddMode : TerrainManipulatorMode
 
     public Vector3 GetGridAlignedCenter(Vector3 centerPt)
     {
-        Vector3 schmoo = centerPt - Vector3.one * 0.5f;
-        Vector3Int intMin = new Vector3Int((int)schmoo.x, (int)schmoo.y, (int)schmoo.z);
+        Vector3 minCorner = centerPt - Vector3.one * 0.5f;
+        Vector3Int intMin = new Vector3Int((int)minCorner.x, (int)minCorner.y, (int)minCorner.z);
         return new Vector3(intMin.x, intMin.y, intMin.z) + Vector3.one * 0.5f;
     }
 

@@ -84,28 +84,28 @@ public class HighVoltageCableHologramData : StreamedHologramData
         Array.Resize(ref currentCableInstance.attachPositions, hasStartSplitter ? 2 : 1);
         if(hasStartSplitter)
         {
-            var synthOpknt = currentCableInstance.attachPositions[0].knot;
-            synthOpknt.Position = controlA;
-            synthOpknt.Rotation = targetRotationA;
-            synthOpknt.TangentIn  = new float3(  controlA*0.334f);
-            synthOpknt.TangentOut = new float3( -controlAEnd*0.334f);
-            synthOpknt.Bitangent  = new float3(0, 1, 0);
+            var firstKnot = currentCableInstance.attachPositions[0].knot;
+            firstKnot.Position = controlA;
+            firstKnot.Rotation = targetRotationA;
+            firstKnot.TangentIn  = new float3(  controlA*0.334f);
+            firstKnot.TangentOut = new float3( -controlAEnd*0.334f);
+            firstKnot.Bitangent  = new float3(0, 1, 0);
 
-            currentCableInstance.attachPositions[0].knot                = synthOpknt;
+            currentCableInstance.attachPositions[0].knot                = firstKnot;
             currentCableInstance.attachPositions[0].twistDirection      = TwistDirection.Default;
             currentCableInstance.attachPositions[0].twistRotation       = 0;
             currentCableInstance.attachPositions[0].twistCompletions    = 0;
         }
-        var synthOpknt2 = currentCableInstance.attachPositions[^1].knot;
-        synthOpknt2.Position = controlB;
-        synthOpknt2.Rotation = targetRotationB;
+        var lastKnot = currentCableInstance.attachPositions[^1].knot;
+        lastKnot.Position = controlB;
+        lastKnot.Rotation = targetRotationB;
         
-        synthOpknt2.TangentIn  = new float3(  controlBEnd*0.334f);
-        synthOpknt2.TangentOut = new float3( -controlB*0.334f);
+        lastKnot.TangentIn  = new float3(  controlBEnd*0.334f);
+        lastKnot.TangentOut = new float3( -controlB*0.334f);
         
-        synthOpknt2.Bitangent  = new float3(0, 1, 0);
+        lastKnot.Bitangent  = new float3(0, 1, 0);
         
-        currentCableInstance.attachPositions[^1].knot               = synthOpknt2;
+        currentCableInstance.attachPositions[^1].knot               = lastKnot;
         currentCableInstance.attachPositions[^1].twistDirection     = TwistDirection.Default;
         currentCableInstance.attachPositions[^1].twistRotation      = 0;
         currentCableInstance.attachPositions[^1].twistCompletions   = 0;
