@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Voxeland5;
 using UnityEngine;
-using Boxophobic.TheVehetationEngine.QuadTreeTerrain;
+using Boxophobic.TheVegetationEngine.QuadTreeTerrain;
 using System.Linq;
 
 // This component manages triggering digging and filling voxels in the surrounding Voxel scene

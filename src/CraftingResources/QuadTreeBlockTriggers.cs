@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
-namespace Boxophobic.TheVehetationEngine.QuadTreeTerrain
+namespace Boxophobic.TheVegetationEngine.QuadTreeTerrain
 {
     public class QuadTreeBlockTriggers : MonoBehaviour
     {
