@@ -128,7 +128,7 @@ public class PowerMenu : CarouselMenu
 		
 		if (PowerNetwork.networks.Count > powerNetworkIndex)
 		{
-			float accumulatorTotalCapacity = (float)powerNetwork.storedPower + (float)powerNetwork.batteryCapacity;
+			float accumulatorTotalCapacity = powerNetwork.storedPower + powerNetwork.batteryCapacity;
 
 			float totalPower = powerNetwork.storedPower;
 
@@ -149,10 +149,10 @@ public class PowerMenu : CarouselMenu
 			string locSatisfactionText = "0";
 			if (accumulatorTotalCapacity > 0)
 				locSatisfactionText = Localization.GetAndFormat("Power_Menu_Info_Metric_Format", General.LocCategory.ItemMenu,
-					((float)powerNetwork.storedPower / accumulatorTotalCapacity * 100).ToString("G5", System.Globalization.CultureInfo.InvariantCulture));
+					(powerNetwork.storedPower / accumulatorTotalCapacity * 100).ToString("G5", System.Globalization.CultureInfo.InvariantCulture));
 			
 			
-			float lerpProgress = accumulatorTotalCapacity > 0 ? Mathf.Clamp01(((float)powerNetwork.storedPower / accumulatorTotalCapacity)) : 0f;
+			float lerpProgress = accumulatorTotalCapacity > 0 ? Mathf.Clamp01((powerNetwork.storedPower / accumulatorTotalCapacity)) : 0f;
 			satisfactionFill.fillAmount = lerpProgress;
 			satisfactionText.text = locSatisfactionText;
 			
@@ -161,7 +161,7 @@ public class PowerMenu : CarouselMenu
 				Localization.GetAndFormat("Power_Menu_Info_PowerRate_Format", General.LocCategory.ItemMenu,
 					totalPower.ToString("G5", System.Globalization.CultureInfo.InvariantCulture), TextUnit);
 			
-			productionFill.fillAmount = Mathf.Clamp01((float)powerNetwork.storedPower / ((float)powerNetwork.outputPower));
+			productionFill.fillAmount = Mathf.Clamp01(powerNetwork.storedPower / powerNetwork.outputPower);
 
 			biggestPowerTypes.Clear();
 			foreach (KeyValuePair<MachineUsageInfoType, int> val in PowerUsageInfoManager.instance.typesToIndeces)

@@ -56,7 +56,7 @@ public class DestructibleData : ScriptableObject
         }
 
         // Apply muscle rankup health bonus
-        switch ((int)TraitManager.instance.rankData.muscle.ranks)
+        switch (TraitManager.instance.rankData.muscle.ranks)
         {
             // Rank 2
             case 20:

@@ -286,7 +286,7 @@ public class TransitCableDefinition : MachineDefinition<TransitCableInstance, Tr
         saveData.gridMin = Vector3Int.RoundToInt(inst.attachPointA);
 
         if(inst.myDef is TransitCableDefinition transitCableDef) {
-            SaveState.TransitCableSaveData specialData = ((TransitCableSaveDataHelper)inst.myDef.saveHelper).saveInstance;
+            SaveState.TransitCableSaveData specialData = inst.myDef.saveHelper.saveInstance;
             transitCableDef.TryBuildAndOverwriteFromInstance(inst, specialData, null);
 
             if(saveData.specialData == null) {

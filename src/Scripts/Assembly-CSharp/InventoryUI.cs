@@ -382,7 +382,7 @@ public class InventoryUI
 					}
 					else
 					{
-						lockedSprite = (int)UIPalette.main.lockedSlotSprite;
+						lockedSprite = UIPalette.main.lockedSlotSprite;
 						lockedColors = UIPalette.main.lockedSlotColors;
 					}
 				}

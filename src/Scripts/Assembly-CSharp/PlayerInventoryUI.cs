@@ -100,16 +100,16 @@ public class PlayerInventoryUI : MonoBehaviour
 		{
 			((InventoryGridUI)playerInventoryGridUI).ResetPseudoElementsIfPossible(new List<int>
 			{
-				((BasePseudoButton)InventoryUIPseudoGridContainer.materialInfoActive).playerActiveSlot
+				InventoryUIPseudoGridContainer.materialInfoActive.playerActiveSlot
 			});
 			InventoryUIPseudoGridContainer.materialInfoActive.root.elementInfo = null;
 			InventoryUIPseudoGridContainer.materialInfoActive.ResetButtons(false);
 			playerInventoryGridUI._containerRef.RefreshActiveElementsList();
 			playerInventoryGridUI.pseudo._containerRef.RefreshActiveElementsList();
 			UIPageMappingDreamland.main.pickerMenuHeader.gameObject.SetActive(false);
-			UIPage.main.ActionAfterSnapping(InventoryUIPseudoGridContainer.uiPageMappingInfoActive, (BasePseudoButton)InventoryUIPseudoGridContainer.materialInfoActive, true);
+			UIPage.main.ActionAfterSnapping(InventoryUIPseudoGridContainer.uiPageMappingInfoActive, InventoryUIPseudoGridContainer.materialInfoActive, true);
 			UIPageMappingDreamland.main.EnablePickerDropdown(false);
-			InventoryUIPseudoGridContainer.materialInfoActive.SetElementData(UIPage.ContentID.MachinePicker, (BasePseudoButton)UIPageMappingDreamland.main.extractorInfoButton, (PickerSceneListDataElement)InventoryUIPseudoGridContainer.activeElement);
+			InventoryUIPseudoGridContainer.materialInfoActive.SetElementData(UIPage.ContentID.MachinePicker, UIPageMappingDreamland.main.extractorInfoButton, InventoryUIPseudoGridContainer.activeElement);
 		}
 		playerInventoryXfm.gameObject.SetActive(false);
 		BasePseudoButton[] componentsInChildren = GetComponentsInChildren<BasePseudoButton>();

@@ -18,7 +18,7 @@ public class BuildModeUI : MonoBehaviour
 
     public void LateUpdate()
     {
-        var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
+        var pb = Player.instance.builder.CurrentBuilder;
         var canvasGroup = pb.HasGridAlignedMode() == false || Player.instance.builder.InEraseMode ? multiPlaceText : singlePlaceText;
 
         float turnOnOff = Player.instance.builder.HasBuilder ? 1 : 0;

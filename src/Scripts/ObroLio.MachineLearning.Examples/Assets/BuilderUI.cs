@@ -151,7 +151,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     void Start()
     {
-        if (((GenericWorldState)TerminalManager.instance.LocalWorldModel).doesContainBlocks == true && Constants.buildReqIsFree == false)
+        if (TerminalManager.instance.LocalWorldModel.doesContainBlocks == true && Constants.buildReqIsFree == false)
         {
             long invProgressionCheck = GameState.instance.simStats.FindStatByName("InventoryProgression60");
 
@@ -201,7 +201,7 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        ProceduralBuilder pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
+        ProceduralBuilder pb = Player.instance.builder.CurrentBuilder;
         GridManager gm = Player.instance.grid;
         var self = this;
 
@@ -317,7 +317,7 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
+        var pb = Player.instance.builder.CurrentBuilder;
         var cube = eraseModePostProcess.startPositionOuterCube;
         bool isDeconstruct = Player.instance.builder.InEraseMode;
         if (isDeconstruct)
@@ -358,8 +358,8 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        GenericWorldState gws = (GenericWorldState)TerminalManager.instance.LocalWorldModel;
-        ProceduralBuilder pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
+        GenericWorldState gws = TerminalManager.instance.LocalWorldModel;
+        ProceduralBuilder pb = Player.instance.builder.CurrentBuilder;
         var playerGrid = Player.instance.grid;
         Color gridClear = Settings.instance.gridClear;
 
@@ -554,7 +554,7 @@ public class BuilderUI : MonoBehaviour
         if (_hasInit == false)
             return;
 
-        var pb = (ProceduralBuilder)Player.instance.builder.CurrentBuilder;
+        var pb = Player.instance.builder.CurrentBuilder;
 
         float animationOffset = 0.1f;
 
@@ -643,7 +643,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool GetValidInserterPosition(Vector3Int currentIntPosition)
     {
-        return ((ProceduralBuilder)Player.instance.builder.CurrentBuilder).GetValidInserterPosition(currentIntPosition);
+        return Player.instance.builder.CurrentBuilder.GetValidInserterPosition(currentIntPosition);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -654,7 +654,7 @@ public class BuilderUI : MonoBehaviour
 
         extraSnapFeedbackBox.SetActive(hasGridAlignment);
 
-        var ig = ((ProceduralBuilder)Player.instance.builder.CurrentBuilder).ignoreShadowCasts;
+        var ig = Player.instance.builder.CurrentBuilder.ignoreShadowCasts;
         ig.Clear();
         if(dimensionsBox.activeInHierarchy == true)
         {
@@ -700,7 +700,7 @@ public class BuilderUI : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateEraserBox()
     {
-        var pb = ((ProceduralBuilder)Player.instance.builder.CurrentBuilder);
+        var pb = Player.instance.builder.CurrentBuilder;
         eraserBox.SetActive(!Player.instance.builder.InEraseMode);
     }
 }

@@ -244,7 +244,7 @@ public class Scanner : Equipment
                 StreamableData d = ch.streamData;
 
                 if(d.scannableData is ScannableData) {
-                    ScannableData r = (ScannableData)d.scannableData;
+                    ScannableData r = d.scannableData;
 
                     if(r)
                     {

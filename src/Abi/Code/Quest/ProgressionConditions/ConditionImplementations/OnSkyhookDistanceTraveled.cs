@@ -28,6 +28,6 @@ public class OnSkyhookDistanceTraveled : ProgressionCondition
     public override int progressMax => (int)distanceAmount;
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        return (float)PlayerQuestSystem.instance.skyhookDistanceTravelled;
+        return PlayerQuestSystem.instance.skyhookDistanceTravelled;
     }
 }
