@@ -83,7 +83,7 @@ public class TeleporterUI : UIMenu
 				TeleportTo(t, teleporterPosn);
 			}
 		}
-		else if (inputControllerTeleport || ReInput.players.GetPlayer(0).GetButtonDown(21) || ReInput.players.GetPlayer(0).GetButtonDown(5) || inputButtonRelease)
+		else if (inputControllerTeleport || ReInput.players.GetPlayer(0).GetButtonDown(21) || ReInput.players.GetPlayer(0).GetButtonDown(RewiredConsts.Action.Interact) || inputButtonRelease)
 		{
 			Close();
 		}

@@ -6,7 +6,7 @@ public class TransitPoleMenu : UIMenu
 
 	public override void ProcessInput()
 	{
-		if (ReInput.players.GetPlayer(0).GetButtonDown(21) || ReInput.players.GetPlayer(0).GetButtonDown(5))
+		if (ReInput.players.GetPlayer(0).GetButtonDown(21) || ReInput.players.GetPlayer(0).GetButtonDown(RewiredConsts.Action.Interact))
 		{
 			if (searching)
 			{
