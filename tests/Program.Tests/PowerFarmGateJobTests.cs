@@ -96,6 +96,9 @@ public class PowerFarmGateJobTests
         Frames(10);
         Assert.True(linked.Get().hasPower);
         Assert.False(apart.Get().powerInfo.hasConnection);
+        Assert.Equal(2, Give(linked, 8, 2));
+        Frames(60 * 6);
+        Assert.True(linked.Get().GetOutputInventory().GetResourceCount(10) > 0);
 
         var cable = MachineManager.instance.GetMachineList<HighVoltageCableInstance, HighVoltageCableDefinition>(MachineTypeEnum.HighVoltageCable);
         Assert.True(new EraseMachineInfo { machineIDs = new[] { cable.myInstances[0].commonInfo.instanceId } }.EraseMachines());
