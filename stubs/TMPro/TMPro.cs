@@ -11,13 +11,6 @@ namespace TMPro
         public float fontSize { get; set; } = 36f;
         public float alpha { get => color.a; set { var c = color; c.a = value; color = c; } }
         public void SetText(string sourceText) => text = sourceText;
-        public void SetText(int line, string sourceText)
-        {
-            var lines = new System.Collections.Generic.List<string>((text ?? "").Split('\n'));
-            while (lines.Count <= line) lines.Add("");
-            lines[line] = sourceText;
-            text = string.Join("\n", lines);
-        }
         public Material fontMaterial { get; set; } = new Material((Shader)null);
         public bool autoSizeTextContainer { get; set; }
     }
