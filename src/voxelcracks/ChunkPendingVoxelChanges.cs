@@ -58,6 +58,11 @@ public struct ChunkPendingVoxelChanges
         while (numCachedCoords > 0)
         {
             VoxelModificationCache cache = LevelGenerator.Instance.workspace.voxelManager.GetFreeModificationCache();
+            if (cache.cacheCoords.Length < numCachedCoords)
+            {
+                Array.Resize(ref cache.cacheCoords, numCachedCoords);
+                Array.Resize(ref cache.coordData, numCachedCoords);
+            }
             int size = Mathf.Min(cache.cacheCoords.Length, numCachedCoords);
             Array.Copy(src.cachedCoords, numCachedCoords - size, cache.cacheCoords, 0, size);
             cache.numCacheCoords = size;
