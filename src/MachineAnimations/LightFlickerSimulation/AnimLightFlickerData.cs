@@ -141,7 +141,7 @@ namespace MachineAnimations
             {
                 if (state.wasOn) //was on and is now off
                 {
-                    state.Reset();
+                    Reset(ref floatData, ref boolData);
                     isValid = false;
                     return;
                 }
