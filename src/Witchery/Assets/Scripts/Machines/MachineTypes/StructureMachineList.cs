@@ -202,7 +202,7 @@ public class StructureMachineList : MachineInstanceList<StructureInstance, Struc
                     }
                     else
                     {
-                        if (curState.hasOverride != cachedState.hasOverride || curState.overrideDistance != cachedState.overrideDistance)
+                        if (curState.hasOverride != gpuiMan.colliderOverrideByIndex.TryGetValue(i, out var sentDistance) || curState.overrideDistance != sentDistance)
                         {
                             gpuiMan.ChangeColliderOverride(i, curState.hasOverride, curState.overrideDistance);
                         }
