@@ -93,6 +93,7 @@ namespace MachineAnimations
 
 			if (isOn)
 			{
+				floatData[floatIndex] = Mathf.Repeat(floatData[floatIndex] + Easing.Exponential(floatData[floatIndex + 1], 0.0f, 360.0f * revsPerSec * dt), 360.0f);
 				if (xfm != null)
 				{
 					xfm.localRotation = xfm.localRotation //Value must be a normalized quaternion
