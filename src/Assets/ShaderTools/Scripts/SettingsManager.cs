@@ -25,4 +25,5 @@ public class SettingsManager : MonoBehaviour
 
     public int terrainTextureQuality;
     public int anisotropicFilteringLevel;
+    public int voxelMeshQuality;
 }

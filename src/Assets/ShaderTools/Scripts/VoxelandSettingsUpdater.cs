@@ -34,6 +34,9 @@ public class VoxelandSettingsUpdater : MonoBehaviour
     
     public void OnVoxelMeshQualitySettingsChanged()
     {
-        voxeland.ChangeMaterialsAnisotropicFiltering(SettingsManager.Instance.anisotropicFilteringLevel);
+        Voxeland.meshLOD = SettingsManager.Instance.voxelMeshQuality;
+        voxeland.ClearAllChunkSectors();
+        voxeland.material.SetInt(VoxelandAccess.ID_LOD, Voxeland.meshLOD);
+        voxeland.R_MarkDirtyForRebuild(new BoundsInt(position: new Vector3Int(int.MinValue, int.MinValue, int.MinValue), size: new Vector3Int(int.MaxValue, int.MaxValue, int.MaxValue)), VoxelandComponentTypes.Mesh);
     }
 }
