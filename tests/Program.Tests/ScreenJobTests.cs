@@ -260,6 +260,7 @@ public class ScreenJobTests
             Assert.Contains(received.shortText, text);
             Assert.DoesNotContain("Exception", text);
             Assert.Equal(new[] { received }, ui.logMenu.logEntryPool.activeCards.Select(card => card.currentLogEntryInfo.narrativeEntry));
+            ui.logMenu.logEntryPool.activeCards[0].OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
             Press("Escape");
             Assert.False(ui.logMenu.isOpen);
         }

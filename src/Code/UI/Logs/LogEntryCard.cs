@@ -289,6 +289,7 @@ public class LogEntryCard : CardUI<LogUI.LogEntryInfo>
         card.playbackButton = UIMenu.CreatePart<LogEntryPlaybackButton>("Playback", card.transform);
         card.playbackButton.playIcon = new GameObject("Play");
         card.playbackButton.pauseIcon = new GameObject("Pause");
+        card.playbackButton._button = card.playbackButton.gameObject.AddComponent<UnityEngine.UI.Button>();
         card.expandCollapseButton = UIMenu.CreatePart<MouseInteraction>("ExpandCollapse", card.transform);
         card.expandCollapseButtonText = UIMenu.CreatePart<TextMeshProUGUI>("Text", card.expandCollapseButton.transform);
         card.newGroup = UIMenu.CreatePart<CanvasGroup>("New", card.transform);
