@@ -617,7 +617,7 @@ public class JournalUI : CarouselMenu
 
     public bool CardCollapsed(ISelectable card)
     {
-        return (card as TaskCategoryInfo != null) && (card as TaskCategoryInfo) != null && this.collapsedCategoryCards.ContainsKey((card as TaskCategoryInfo).label) && this.collapsedCategoryCards[(card as TaskCategoryInfo).label];
+        return (card as JournalCategoryCard != null) && (card as JournalCategoryCard) != null && this.collapsedCategoryCards.ContainsKey((card as JournalCategoryCard).currentInfo.label) && this.collapsedCategoryCards[(card as JournalCategoryCard).currentInfo.label];
     }
 
     public void ExpandSelected()
@@ -627,7 +627,7 @@ public class JournalUI : CarouselMenu
         {
             this.selectedCard.Expand(true);
         }
-        else if (this.selectedCard.myCardType == ISelectable.CardType.Entry && !this.collapsedEntryCards.ContainsKey((this.selectedCard as TaskEntryInfo).id))
+        else if (this.selectedCard.myCardType == ISelectable.CardType.Entry && !this.collapsedEntryCards.ContainsKey((this.selectedCard as JournalTaskEntryCard).currentInfo.id))
         {
             this.selectedCard.Expand(true);
         }
@@ -642,7 +642,7 @@ public class JournalUI : CarouselMenu
         {
             this.selectedCard.Expand(false);
         }
-        else if (this.selectedCard.myCardType == ISelectable.CardType.Entry && this.collapsedEntryCards.ContainsKey((this.selectedCard as TaskEntryInfo).id))
+        else if (this.selectedCard.myCardType == ISelectable.CardType.Entry && this.collapsedEntryCards.ContainsKey((this.selectedCard as JournalTaskEntryCard).currentInfo.id))
         {
             this.selectedCard.Expand(false);
         }
