@@ -145,7 +145,7 @@ public class EditShortcutMenuUI : UIMenu
 
     public void ProcessButtons()
     {
-        if (Input.mousePosition.x + Input.mousePosition.y > 0)
+        if (Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0)
             selectedIndex = -1;
 
         if (ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && !(buildingsMenu.activeRecipeSlots == null || buildingsMenu.activeRecipeSlots.Count <=0))
