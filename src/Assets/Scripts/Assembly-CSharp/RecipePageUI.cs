@@ -298,7 +298,7 @@ public partial class RecipePageUI : MonoBehaviour
 		_curResInfoList.Clear();
 		foreach (SchematicsRecipeData recipe in GameDefines.instance.schematicsRecipeEntries)
 		{
-			if (recipe.IsAvailable() && recipe.outputTypes[0].recipe == recipe)
+			if (recipe.IsAvailable() && recipe.outputTypes[0].recipe == recipe && (filterUI?.hasFilterSet != true || recipe.outputTypes[0].headerFilterType == filterUI.filterUnits[selectedFilterIndex].filterType))
 				_curResInfoList.Add(recipe.outputTypes[0]);
 		}
 		_curResInfoList.Sort(_resInfoSorter);
