@@ -116,7 +116,7 @@ public class GameSettingUI : MonoBehaviour
         // custom updating examples here
         if (playerPrefsKey.Equals(PPKeys.SETTING_PLAYER_NAME))
         {
-          slider.Set(PlayerPrefs.GetFloat(playerPrefsKey));
+          dropdown.Set(PlayerPrefs.GetString(playerPrefsKey));
         }
     }
 
