@@ -76,6 +76,7 @@ public partial class InventoryGridUI : BaseResourceGridUI
 			return;
 		slot.count = "";
 		slot._resourceType = SaveState.GetResInfoFromId( 0 );
+		slot._curResourceId = 0;
 		slot._resourceQuantity = 0;
 	}
 
