@@ -180,6 +180,11 @@ public class ProgressionAndSaveRuleTests
         MachineManager.instance.Destroy(generatorRef);
         Assert.False(new OnMachineTypeHasPower { machineType = MachineTypeEnum.PowerGenerator }.Evaluate(conditions));
         Assert.True(generatorOn.Evaluate(conditions));
+        var runningSmelter = new SmelterInstance();
+        ScriptableObject.CreateInstance<SmelterDefinition>().InitInstance(ref runningSmelter);
+        runningSmelter.commonInfo.showAsOn = true;
+        MachineManager.instance.Add<SmelterInstance, SmelterDefinition>(runningSmelter);
+        Assert.True(smelterOn.Evaluate(conditions));
 
         var stepperDef = ScriptableObject.CreateInstance<VoltageStepperDefinition>();
         var stepping = new VoltageStepperInstance();

@@ -26,17 +26,15 @@ public class OnMachineTypeHasPower : ProgressionCondition {
 
     public override float Progress(List<ProgressionCondition> otherConditions)
     {
-        var list = MachineManager.instance.GetMachineList<PowerGeneratorInstance, PowerGeneratorDefinition>(MachineTypeEnum.PowerGenerator);
+        var list = MachineManager.instance.GetMachineList(machineType);
 
-        for (int i = 0; i < list.curCount; i++)
+        for (int i = 0; i < list.GetCurrentArrayCount(); i++)
         {
             if (!list.IsValidIndex(i)) {
                 continue;
             }
 
-            PowerGeneratorInstance pginstance = list.myInstances[i];
-
-            if (list.myType == machineType && pginstance.commonInfo.showAsOn)
+            if (list.myType == machineType && list.GetCommonInfo(i).showAsOn)
                 return 1;
         }
 
