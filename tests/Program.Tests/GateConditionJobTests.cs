@@ -62,6 +62,7 @@ public class GateConditionJobTests
         Assert.True(new OnHvcDistance { distanceAmount = 5, location = here }.Evaluate(none));
         Assert.False(new OnHvcDistance { distanceAmount = 5, location = new Vector3Int(50, 0, 50) }.Evaluate(none));
         Assert.False(new OnHvcDistance { distanceAmount = 12, location = here }.Evaluate(none));
+        Assert.False(new OnHvcDistance { distanceAmount = 12, location = here }.Evaluate(none)); // evaluated again: the short cable is not flagged as completed
     }
 
     static void BuildCable(HighVoltageCableDefinition def, Vector3Int start, Vector3Int end)

@@ -58,7 +58,7 @@ public class OnHvcDistance : ProgressionCondition
                     {
                         break;
                     }
-                    activeInstance.previouslyCompletedCondition = true;
+                    activeInstance.previouslyCompletedCondition = pass;
                     s_activeHighVoltageCables.myInstances[i] = activeInstance;
                 }
             }
