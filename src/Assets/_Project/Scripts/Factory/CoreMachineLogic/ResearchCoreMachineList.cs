@@ -40,6 +40,11 @@ public class ResearchCoreMachineList : MachineInstanceList<ResearchCoreInstance,
     public override void UpdateAll(bool shouldElapseTime, bool isRefresh)
     {
         base.UpdateAll(shouldElapseTime, isRefresh);
-        if (needRebuild) for (int i = 0; i < typeCounts.Length; i++) typeCounts[i] = 0;
+        if (needRebuild)
+        {
+            for (int i = 0; i < typeCounts.Length; i++) typeCounts[i] = 0;
+            for (int i = 0; i < curCount; i++) if (IsValidIndex(i)) typeCounts[(int)myInstances[i].coreType]++;
+            needRebuild = false;
+        }
     }
 }
