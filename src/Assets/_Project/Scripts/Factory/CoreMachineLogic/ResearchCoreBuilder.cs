@@ -141,7 +141,7 @@ public class ResearchCoreBuilder : ProceduralBuilder
     public static bool Build(ResearchCoreBuildInfo buildInfo, bool removeResources, bool forceBuild, List<ResearchCoreVisuals> logObjs = null)
     {
         var pbInst = Player.instance.builder._researchCoreBuilderBuilder;
-        if (forceBuild || (pbInst.CheckCanBuildResearchCore(new GridInfo(buildInfo.startCorner), BuildingManager.instance.gm)))
+        if (forceBuild || (pbInst.CheckCanBuildResearchCore(new GridInfo(buildInfo.startCorner), BuildingManager.instance.gm, buildInfo)))
         {
             ProceduralBuilder.BuildBasic<ResearchCoreDefinition>(pbInst.currentType, new GridInfo(buildInfo.startCorner), out var targetSize, out var targetSpawn);
             Vector3 line = buildInfo.endCorner - buildInfo.startCorner;
@@ -274,15 +274,15 @@ public class ResearchCoreBuilder : ProceduralBuilder
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public bool CheckCanBuildResearchCore(GridInfo gridInfo, GridManager gm)
+    public bool CheckCanBuildResearchCore(GridInfo gridInfo, GridManager gm, ResearchCoreBuildInfo buildInfo)
     {
         // No grid construction should occur beneath other structures
         canBuildHere = true;
-        Vector3Int mainPoint = coreBuildInfo.startCorner;
+        Vector3Int mainPoint = buildInfo.startCorner;
         GridInfo validation = gridInfo.ModifyGridPositionWithSceneConversion(mainPoint);
         if (WorldGrid.inst.CheckCanBuild(ref validation, true))
         {
-            Vector3Int truePt = coreBuildInfo.endCorner;
+            Vector3Int truePt = buildInfo.endCorner;
             var link = WorldGrid.inst;
             if (link.occupiedCells.ContainsKey(truePt) || link.occupiedCells.ContainsKey(mainPoint))
             {
