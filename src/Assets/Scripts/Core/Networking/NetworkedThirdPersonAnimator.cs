@@ -123,7 +123,8 @@ public class NetworkedThirdPerson : NetworkBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStartClient()
     {
-        networkColor = colors[UnityEngine.Random.Range(0, colors.Count)];
+        if (isServer)
+            networkColor = colors[UnityEngine.Random.Range(0, colors.Count)];
 
         if (name == "LocalPlayer")
             name = "NTP_Local_" + name;
