@@ -312,6 +312,7 @@ public class DialogueEntryPopupUI : MonoBehaviour
             speakerPortraitCanvasGroup.alpha = 0;
         }
 
+        voInstance = VOPlaybackManager.instance.GetDialogueEventInstance(_currentEntryBeingShown.shortTextVOKey, _currentEntryBeingShown.speaker, out voTrackLength);
         voInstance.setReverbLevel(0, (_currentEntryBeingShown.receivesReverb) ? 0.25f : 0);
         voInstance.setParameterByName("Reverb Enabled?", (_currentEntryBeingShown.receivesReverb) ? 1 : 0);
 
