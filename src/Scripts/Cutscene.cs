@@ -135,8 +135,8 @@ public class Cutscene : ScriptableObject
                     }
                     else
                     {
-                        quest.rootQuest.transform.parent = chair;
-                        quest.rootQuest.transform.position = chair.position;
+                        QuestSpawnManager.spawnedObjects["Particular Body"].transform.parent = chair;
+                        QuestSpawnManager.spawnedObjects["Particular Body"].transform.position = chair.position;
                     }
 
                     break;
