@@ -118,7 +118,7 @@ public class FirstPersonCameraController : MonoBehaviour
     {
         _camEulerRotation = new Vector3(
             Mathf.Clamp(_camEulerRotation.x, -90f, 90f),
-            Mathf.Clamp(_camEulerRotation.y, -179f, 180),
+            Mathf.Repeat(_camEulerRotation.y + 180f, 360f) - 180f,
             _camEulerRotation.z
         );
     }
