@@ -69,6 +69,14 @@ public class PowerFarmGateJobTests
         Assert.True(solar.Get().powerInfo.maxSupply > 0f);
         Assert.Equal(4, thresher.Get().GetOutputInventory().GetResourceCount(10));
         Assert.Equal(2, thresher.Get().GetOutputInventory().GetResourceCount(9));
+        int matter = thresher.GetInventory(0).GetFirstSlotWithResource(10, out _);
+        Assert.Equal(4, Inventory.TransferResourcesWithPlayer(thresher, false, 0, matter, SlotTransferMode.All, thresher.GetInventory(0).myStacks[matter]));
+        MachineJobTests.Craft(SaveState.GetResInfoFromId(11));
+        var smelter = MachineJobTests.BuiltAt(GameDefines.instance.buildableResources.OfType<SmelterDefinition>().First(), new Vector3Int(320, 0, 200)).Cast<SmelterInstance>();
+        Assert.Equal(1, Inventory.TransferResourcesWithPlayer(smelter, true, 1, MachineJobTests.Slot(11), SlotTransferMode.All, Player.instance.inventory.myInv.myStacks[MachineJobTests.Slot(11)]));
+        Assert.True(Give(smelter, 1, 0) > 0);
+        Frames(60 * 5);
+        Assert.True(smelter.Get().GetOutputInventory().GetResourceCount(4) > 0);
         var second = Build<ResourceGateInstance, ResourceGateDefinition>(new Vector3Int(300, 10, 210));
         Assert.Equal(20 + 10, Give(gate, 6, 25) + Give(gate, 7, 10));
         Assert.Equal(5, Player.instance.inventory.GetResourceCount(6));

@@ -215,10 +215,11 @@ public struct SmelterInstance :
             bool flag = false;
             for (int index = 0; index < 4; ++index)
             {
-                if (commonInfo.TryConsumeResourceFromInventory(1, index))
+                int resId = this.GetFuelInventory().myStacks[index].id;
+                if (commonInfo.TryConsumeResourceFromInventory(1, resId))
                 {
                     flag = true;
-                    this.currentFuelInfo = SaveState.GetResInfoFromId(index);
+                    this.currentFuelInfo = SaveState.GetResInfoFromId(resId);
                     this.fuelLeft = currentFuelInfo.fuelAmount;
                     this.RefreshInventoryState();
                     break;
