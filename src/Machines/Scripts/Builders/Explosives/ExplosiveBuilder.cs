@@ -57,7 +57,7 @@ public class ExplosiveBuilder : ProceduralBuilder
 		HologramPreview currentHologram = MachineManager.instance.buildingHologram;
 
 		//Instantiate a new machine of the correct type and initialize it with build info information
-		var generatedInstance = MachineInstanceDefaultBuilder.BuildImmediate(buildInfo.GetCopyAs<SimpleBuildInfo>());
+		var generatedInstance = MachineInstanceDefaultBuilder.BuildImmediate(buildInfo.GetCopyAs<SimpleBuildInfo>(), forceBuild);
 
 		return Build(removeResources, forceBuild, buildInfo, currentHologram, generatedInstance, logObj);
     }

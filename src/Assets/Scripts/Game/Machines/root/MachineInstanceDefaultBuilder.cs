@@ -287,7 +287,7 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static bool Build(SimpleBuildInfo buildInfo, bool removeResources, out GenericMachineInstanceRef retRef, bool forceBuild, bool ignoreVoxels = false) {
-		retRef = BuildImmediate(buildInfo);
+		retRef = BuildImmediate(buildInfo, forceBuild, ignoreVoxels);
 		if (removeResources && retRef != default)
 			Player.instance.inventory.TryRemoveResources(retRef.builderInfo, 1);
 
@@ -295,11 +295,11 @@ public class MachineInstanceDefaultBuilder : ProceduralBuilder {
 	}
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static GenericMachineInstanceRef BuildImmediate(SimpleBuildInfo buildInfo) {
+	public static GenericMachineInstanceRef BuildImmediate(SimpleBuildInfo buildInfo, bool forceBuild = false, bool ignoreVoxels = false) {
 		ref var gridInfo = ref buildInfo.gridInfo;
 		var vec3IntMin = new Vector3Int(gridInfo.xMin, gridInfo.yMin, gridInfo.zMin);
 		
-		return buildInfo.machineDef.BuildGenericHelper(gridInfo.rotationIndex, vec3IntMin, buildInfo.machineId);
+		return buildInfo.machineDef.BuildGenericHelper(gridInfo.rotationIndex, vec3IntMin, buildInfo.machineId, forceBuild, ignoreVoxels);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
