@@ -23,7 +23,7 @@ public class GameDefines : ScriptableObject
         {
             if (_instance == null)
             {
-                _instance = Resources.Load<GameDefines>(ASSET_PATH);
+                _instance = Resources.Load<GameDefines>("GameDefines");
             }
 
             return _instance;
