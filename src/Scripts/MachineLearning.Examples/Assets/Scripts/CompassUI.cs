@@ -75,6 +75,7 @@ public class CompassUI : MonoBehaviour
         foreach (CompassWaypoint waypoint in waypoints)
         {
             waypoint.hasDuration = playerWaypoints.ContainsKey(Player.instance.networkedPlayer.netId) == false || playerWaypoints[Player.instance.networkedPlayer.netId] != waypoint;
+            waypoint.duration -= waypoint.hasDuration ? timeToAdd : 0;
 
             if (waypoint.hasDuration == false || timeToAdd == 0)
             {
