@@ -536,7 +536,7 @@ public struct BlastSmelterInstance : IMachineInstance<BlastSmelterInstance, Blas
 			if (count >= amtExtra)
 			{
 				input.myStacks[slotNum] = new ResourceStack(resId, me.targetRecipe.ingredients[slotNum].count);
-				remainder = 0;
+				remainder = count - amtExtra;
 			}
 			else
 			{
