@@ -251,7 +251,8 @@ public class ThirdPersonCameraController : MonoBehaviour
 
         currentSelectedTilePointer.transform.position = new Vector3(surface.coord.x, pointerY, surface.coord.z) + new Vector3(.5f, .5f, .5f);
 
-        currentSelectedTileOutline.transform.position = voxCoord;
+        // Keeps the height offset that ProcessInput gave the outline; the cursor holds it negated
+        currentSelectedTileOutline.transform.position = voxCoord - Vector3.up * currentSelectedTileCursor.transform.localPosition.y;
 
         float threshold = pointerHeightOffset + (.1f / 2f) - .001f;
         currentSelectedTilePointer.transform.localScale = Vector3.one * (pointerY <= threshold ? .5f : 1f);
